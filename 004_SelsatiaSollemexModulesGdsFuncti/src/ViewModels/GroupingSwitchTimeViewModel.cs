@@ -1,0 +1,238 @@
+namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Linq;
+    using System.Runtime.CompilerServices;
+    using System.Windows;
+    using System.Windows.Data;
+    using Selsatia.Sollemex.Core.Contracts;
+    using Selsatia.Sollemex.Core.Contracts.Device;
+    using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts;
+    using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Model;
+    using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Interfaces;
+    using Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels;
+    using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Views;
+    using Selsatia.Sollemex.Universal;
+    using Selsatia.Sollemex.Universal.Collections;
+    using Selsatia.Sollemex.Universal.Extensions;
+    using Selsatia.Sollemex.Universal.Helper;
+    using Selsatia.Sollemex.Universal.Interfaces;
+    using Selsatia.Sollemex.Universal.Items;
+    using Prism.Regions;
+    using SollemexResources = Properties.Resources;
+    using UniversalResources = Selsatia.Sollemex.Universal.Properties.Resources;
+
+    /// <summary>
+    /// Tree group for switch-time channels: lists only enabled channels, shows used versus
+    /// available counts and enables the next free channel on request.
+    /// </summary>
+    public class GroupingSwitchTimeViewModel : FunctionalItemViewModelBase, IGroupingItemViewModel
+    {
+        /// <summary> The device model. </summary>
+        private readonly IPhysicalDeviceModel physicalDeviceModel;
+
+        /// <summary> The service factory. </summary>
+        private readonly IFunctionalChannelServiceFactory serviceFactory;
+
+        /// <summary> The children. </summary>
+        private readonly Lazy<IViewModelCollection<SwitchTimeViewModel>> children;
+
+        /// <summary> The children observer. </summary>
+        private readonly IList<PropertyObserver<ISwitchTimeModel>> childrenObserver = new List<PropertyObserver<ISwitchTimeModel>>();
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GroupingSwitchTimeViewModel" /> class.
+        /// </summary>
+        /// <param name="deviceModel">
+        /// The device Model.
+        /// </param>
+        /// <param name="channels">
+        /// The channel.
+        /// </param>
+        /// <param name="viewModelFactory">
+        /// The view Model Factory.
+        /// </param>
+        /// <param name="channelServiceFactory">
+        /// The Function channel Service Factory.
+        /// </param>
+        /// <param name="focusSelectionBuffer">
+        /// The focus Selection Buffer.
+        /// </param>
+        /// <param name="createCommandMessageDecorator">
+        /// The create Command Message Decorator.
+        /// </param>
+        public GroupingSwitchTimeViewModel(
+            IPhysicalDeviceModel deviceModel,
+            IObservableCollection<ISwitchTimeModel> channels,
+            IViewModelCollectionFactory<ISwitchTimeModel, SwitchTimeViewModel> viewModelFactory,
+            IFunctionalChannelServiceFactory channelServiceFactory,
+            IFocusSelectionBuffer focusSelectionBuffer,
+            Func<System.Windows.Input.ICommand, Func<string>, ICommandMessageDecorator> createCommandMessageDecorator)
+            : base(focusSelectionBuffer)
+        {
+            this.physicalDeviceModel = deviceModel;
+            this.serviceFactory = channelServiceFactory;
+            this.DisplayName = Resources.Resources.GroupingHeaderSwitchTimes;
+            // The child view models are built on the first read of Children, which happens no
+            // later than ApplyFilter in this constructor.
+            this.children = new Lazy<IViewModelCollection<SwitchTimeViewModel>>(() => viewModelFactory.Create(channels));
+            // The total channel count is fixed here as the upper limit; channels added to the
+            // collection later are not counted.
+            this.MaxNumberOfItems = channels.Count();
+            this.NumberOfUsedItems = channels.Count(ch => ch.Enabled);
+            // An empty group hides its expander; UpdateUsedChannels keeps this in step when the
+            // count changes.
+            this.TreeItemExpanderVisibility = this.NumberOfUsedItems == 0 ? Visibility.Hidden : Visibility.Visible;
+            this.AddCommand = createCommandMessageDecorator(
+                new RelayCommand(this.CreateNewSwitchTimeChannel, this.CanCreateNewSwitchTimeChannel),
+                () => SollemexResources.NoChannelLeft);
+
+            this.ApplyFilter();
+
+            this.IsTreeItemExpanderExpanded = true;
+            this.AddCommandString = Resources.Resources.CreateSwitchTime;
+            // One observer per channel calls UpdateUsedChannels whenever that channel's Enabled
+            // changes; the list keeps the observers referenced for the lifetime of this view
+            // model.
+            channels.ForEach(ch => this.childrenObserver.Add(
+                new PropertyObserverFactory(new WeakPropertyChangedEventManagerProvider()).Create(ch, () => ch.Enabled, this.UpdateUsedChannels)));
+            SetAutomationId(this.GetType().Name);
+        }
+
+        /// <summary>
+        /// Gets the channels.
+        /// </summary>
+
+        public override IObservableCollection<IFunctionalItemViewModel> Children => this.children.Value;
+
+        /// <summary>
+        /// Gets the number of used items.
+        /// </summary>
+        public int NumberOfUsedItems
+        {
+            get => this.Get<int>();
+
+            private set => this.Set(value);
+        }
+
+        /// <summary>
+        /// Gets the maximum number of items.
+        /// </summary>
+        public int MaxNumberOfItems
+        {
+            get => this.Get<int>();
+
+            private set => this.Set(value);
+        }
+
+        /// <summary>
+        /// Gets the channel type URN.
+        /// </summary>
+        public string ChannelTypeUrn => "de.selsatia.schema.channels.SwitchTime";
+
+        /// <summary>
+        /// Default Update Detail View.
+        /// </summary>
+        public override void UpdateDetailView()
+        {
+            // Do Nothing.
+        }
+
+        /// <summary>
+        /// Applies a live filter that shows only enabled channels.
+        /// </summary>
+        private void ApplyFilter()
+        {
+            // The cast assumes the default view over Children is a ListCollectionView; another
+            // view type would throw here.
+            var collectionView = (ListCollectionView)CollectionViewSource.GetDefaultView(this.Children);
+            collectionView.IsLiveFiltering = true;
+            // Every child is assumed to be a SwitchTimeViewModel; any other item type would make
+            // the filter throw.
+            collectionView.Filter = o => ((SwitchTimeViewModel)o).Model.Enabled;
+            // Live filtering re-evaluates an item only when a listed property changes, so without
+            // "Model.Enabled" a channel enabled or disabled later would keep its old visibility.
+            collectionView.LiveFilteringProperties.Add("Model." + PropertyNameResolver.GetPropertyName<IChannelModel>(cm => cm.Enabled));
+        }
+
+        /// <summary>
+        /// Updates the used channels.
+        /// </summary>
+        /// <param name="switchTimeModel">The switch time model.</param>
+        private void UpdateUsedChannels(ISwitchTimeModel switchTimeModel)
+        {
+            using (IFunctionalChannelService service = this.serviceFactory.Create())
+            {
+                // The count is read again through a fresh service instead of the changed model
+                // alone, so it reflects every channel of the device. For example, with 2 of 4
+                // enabled and one disabled, it becomes 1.
+                this.NumberOfUsedItems = service.GetChannels<ISwitchTimeModel>(this.physicalDeviceModel).Count(ch => ch.Enabled);
+                this.TreeItemExpanderVisibility = this.NumberOfUsedItems == 0 ? Visibility.Hidden : Visibility.Visible;
+            }
+
+            // A channel that was just disabled is filtered out of the view, so its selection is
+            // cleared to avoid keeping a hidden item selected.
+            var channel = this.Children.OfType<SwitchTimeViewModel>().FirstOrDefault(vm => vm.Model.Enabled == false && vm.IsTreeItemSelected);
+            if (channel != null)
+            {
+                channel.IsTreeItemSelected = false;
+            }
+
+            // The channel matching the buffered focus id is selected, so a newly enabled channel
+            // becomes the selected tree item.
+            var foundElement = this.Children.OfType<SwitchTimeViewModel>()
+                .FirstOrDefault(t => t.Model.Id.Equals(this.FocusAndSelectionTrigger.Id));
+
+            if (foundElement != null)
+            {
+                foundElement.IsTreeItemSelected = true;
+            }
+        }
+
+        #region CanCreateChannel
+
+        /// <summary>
+        /// Command to add an instance.
+        /// </summary>
+        /// <param name="obj">Activate command can be performed if there is a free channel left.</param>
+        /// <returns>If the create command could be performed.</returns>
+        private bool CanCreateNewSwitchTimeChannel(object obj)
+        {
+            using (IFunctionalChannelService service = this.serviceFactory.Create())
+            {
+                // True only while fewer channels are enabled than exist. For example, with
+                // MaxNumberOfItems 4 the command is available at 3 enabled and not at 4.
+                return service.GetChannels<ISwitchTimeModel>(this.physicalDeviceModel).Count(ch => ch.Enabled) < this.MaxNumberOfItems;
+            }
+        }
+
+        #endregion
+
+        #region CreateChannel
+
+        /// <summary>
+        /// Creates a new Switch Time channel.
+        /// </summary>
+        /// <param name="obj">not used by this implementation</param>
+        private void CreateNewSwitchTimeChannel(object obj)
+        {
+            using (IFunctionalChannelService channelService = this.serviceFactory.Create())
+            {
+                // The first free channel is looked up only to supply its entity name to the second
+                // service below.
+                var channel = channelService.GetFirstFreeChannel<ISwitchTimeModel>(
+                    channelService.GetChannels<ISwitchTimeModel>(this.physicalDeviceModel));
+                // This service is created with the added-message resource name and the channel's
+                // entity name, and it is the one that enables the channel.
+                using (IFunctionalChannelService service = this.serviceFactory.Create(PropertyNameResolver.GetPropertyName(() => SollemexResources.SwitchTimeAdded), channel.EntityName))
+                {
+                    service.EnableChannel<ISwitchTimeModel>(this.physicalDeviceModel);
+                }
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,93 @@
+namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
+{
+	using System.Linq;
+
+	using Selsatia.Sollemex.Core.Contracts;
+	using Selsatia.Sollemex.Core.Contracts.Device;
+	using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
+	using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+	using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Model;
+	using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Interfaces;
+	using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Properties;
+	using Selsatia.Sollemex.Universal.Helper;
+
+	using Prism.Events;
+
+	using Selsatia.Sollemex.Universal.Infrastructure;
+
+	public class TimerApplicationSettingsViewModel : ProjectScopeApplicationViewModelBase, ITimerApplicationSettingsViewModel
+	{
+		private readonly IApplicationSettingsRepository<ITimerApplicationSettingsModel> settingsRepository;
+
+		/// <summary>
+		/// Every opened project reloads the settings model, so the entry never shows values from
+		/// the project that was open before.
+		/// </summary>
+		public TimerApplicationSettingsViewModel(IApplicationSettingsRepository<ITimerApplicationSettingsModel> settingsRepository, IProjectScopeRelationObserver projectScopeRelationObserver, IEventAggregator eventAggregator)
+			: base(projectScopeRelationObserver, ApplicationType.DaliTimer)
+		{
+			this.settingsRepository = settingsRepository;
+			eventAggregator.GetEvent<OpenedProjectEvent>().Subscribe(openMessage =>
+				{
+					((IProjectScopeApplicationSettingViewModel)this).RefreshViewModelData();
+				});
+
+			((IProjectScopeApplicationSettingViewModel)this).RefreshViewModelData();
+			// Whether the entry can be edited is set once here, from the observer's editable
+			// applications at construction.
+			base.UpdateIsChangeAble(projectScopeRelationObserver.EditableApplications.Contains(this.ApplicationType));
+		}
+
+		public ITimerApplicationSettingsModel ApplicationSettingModel { get; private set; }
+		public override T GetModel<T>()
+		{
+			return this.ApplicationSettingModel as T;
+		}
+		public override void SaveChanges(IRepository repository)
+		{
+			// The entry's switch state is copied into the model just before the update, so only
+			// saved changes reach the repository.
+			this.ApplicationSettingModel.IsActive = this.IsActive;
+			repository.Update(this.ApplicationSettingModel);
+		}
+
+		public sealed override void RefreshViewModelData()
+		{
+			base.RefreshViewModelData();
+
+			// Each refresh replaces the model with a fresh one from the repository, and the
+			// observer below watches that new instance.
+			this.ApplicationSettingModel = this.settingsRepository.Get();
+			this.IsActive = this.ApplicationSettingModel.IsActive;
+			this.DisplayName = Resources.TimerSettingsName;
+			this.GroupingHeader = Selsatia.Sollemex.Resources.Resources.ProjectScopeApplicationSettingsHeader;
+			// The sort index places this entry second within grouping 2, just before the scene
+			// entry.
+			this.SortIndex = 2;
+			this.GroupingIndex = 2;
+			this.IsSelectedDefault = false;
+			this.Icon1ResourceKey = "SelsatiaIconTimeTimer";
+			this.Id = this.ApplicationSettingModel.Id;
+			
+			this.IsAvailable = true;
+
+			PropertyObserverFactory.CreateStatic(
+				this.ApplicationSettingModel, () => this.ApplicationSettingModel.IsActive,
+				_ => this.IsActiveChanged(),
+				false)
+				.Register(this);
+		}
+
+		/// <summary>
+		/// Keeps the entry in step when the model's IsActive changes outside this view model.
+		/// </summary>
+		private void IsActiveChanged()
+		{
+			this.IsActive = this.ApplicationSettingModel.IsActive;
+
+			this.IsChangeableChanged();
+		}
+
+		ApplicationType IProjectScopeApplicationSettingViewModel.ApplicationType => base.ApplicationType;
+	}
+}

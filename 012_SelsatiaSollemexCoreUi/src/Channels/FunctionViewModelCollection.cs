@@ -1,0 +1,35 @@
+namespace Selsatia.Sollemex.Core.Ui.Channels
+{
+    using System.Collections.Generic;
+    using Contracts;
+    using Contracts.Channel;
+    using ConfigurationServiceClient.Contracts;
+    using Contracts.Device.ViewModel;
+    using Interfaces.ViewModel;
+    using Universal.Interfaces;
+    using Universal.Interfaces.Helper;
+    using Universal.Collections;
+
+    /// <summary>
+    /// Hosting the <see cref="IFunctionTileViewModel"/> objects of an <see cref="IChannelViewModel"/>
+    /// </summary>
+    public class FunctionViewModelCollection :
+        ViewModelCollection<IFunctionModel, IFunctionTileViewModel>, 
+        IFunctionViewModelCollection
+    {
+        /// <summary>
+        /// Id of the model collection the functions came from. It is set by the factory.
+        /// </summary>
+        private readonly IIdObject id;
+
+        public FunctionViewModelCollection(
+            IEnumerable<IFunctionModel> models,
+            IViewModelCreator<IFunctionModel, IFunctionTileViewModel> viewModelCreator,
+            IIdObject id) : base(models, viewModelCreator)
+        {
+            this.id = id;
+        }
+
+        public IIdObject Id => this.id;
+    }
+}

@@ -1,0 +1,34 @@
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Components;
+using Selsatia.Sollemex.Core.Contracts.ComponentConnection;
+using Selsatia.Sollemex.Core.Contracts.Icons;
+using Selsatia.Sollemex.Core.Contracts.Location;
+using Selsatia.Sollemex.Core.Contracts.Parameter;
+using Selsatia.Sollemex.Core.Contracts.Ui;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Universal.Interfaces;
+using Prism.Events;
+using System;
+using Selsatia.Sollemex.ConfigurationServiceClient.Events;
+
+namespace Selsatia.Sollemex.Core.Ui.ComponentConnection.ViewModels
+{
+    public class ConnectionDestinationChannelViewModel : ConnectionDestinationItemViewModel, IConnectionDestinationChannelViewModel
+    {
+        #region CTOR
+
+        /// <summary>
+        /// Passes compareToEventName as null to the base, so this channel item uses none;
+        /// everything else is forwarded unchanged to ConnectionDestinationItemViewModel, which
+        /// holds all behaviour, including tree level, icon resolution, repositories and focus
+        /// handling.
+        /// </summary>
+        public ConnectionDestinationChannelViewModel(IChannelModel channelModel, IServiceObject selectedSourceModel, int treeLevel, IApplication applicationWrapper, IVisualizationIconResolver iconResolver, ISetCategoryAndTypeService setCategoryAndTypeService, IComponentConnectionService componentConnectionService, IEventAggregator eventAggregator, IChannelRefService channelRefService, IComponentService componentService, IRepositoryFactory repositoryFactory, Func<IRepository, IRepositoryWithNewItems> createRepositoryWithNewItem, IFocusSelectionBuffer focusSelectionBuffer, IParameterValueEvaluator parameterValueEvaluator, Func<IServiceObject, ILocationInfoHelper> locationInfoHelperCreator)
+            : base(channelModel, selectedSourceModel, treeLevel, applicationWrapper, iconResolver, setCategoryAndTypeService, componentConnectionService, compareToEventName: null, eventAggregator, channelRefService, componentService, repositoryFactory, createRepositoryWithNewItem, focusSelectionBuffer, parameterValueEvaluator, locationInfoHelperCreator)
+        {
+
+        }
+
+        #endregion //CTOR
+    }
+}

@@ -1,0 +1,15 @@
+using Selsatia.Sollemex.Core.Contracts.Dialogs;
+
+namespace Selsatia.Sollemex.Core.Ui.Dialogs
+{
+    public partial class PasswordEnterDialogView
+    {
+        public PasswordEnterDialogView(IPasswordEnterDialogViewModel viewModel)
+        {
+            // DataContext is set before InitializeComponent so bindings resolve against the view
+            // model on first load.
+            DataContext = viewModel;
+            InitializeComponent();
+        }
+    }
+}

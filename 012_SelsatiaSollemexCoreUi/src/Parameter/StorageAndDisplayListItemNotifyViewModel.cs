@@ -1,0 +1,41 @@
+using System;
+using System.ComponentModel;
+using System.Linq.Expressions;
+using Selsatia.Sollemex.Universal.Helper;
+using Selsatia.Sollemex.Universal.Helper.PropertyObserver;
+using Selsatia.Sollemex.Universal.Mvvm;
+
+namespace Selsatia.Sollemex.Core.Ui.Parameter
+{
+    /// <summary>
+    /// List item whose display text tracks a property of an observed model, while the stored value
+    /// stays fixed.
+    /// </summary>
+    public class StorageAndDisplayListItemNotifyViewModel<TModel> : NotifyBindableBase
+        where TModel : class, INotifyPropertyChanged
+    {
+        public int Index { get; set; }
+
+        public string StorageValue { get; }
+
+        public string DisplayValue
+        {
+            get => Get<string>();
+            private set => Set(value);
+        }
+
+        public StorageAndDisplayListItemNotifyViewModel(TModel observedInstance,
+                                                Expression<Func<object>> propertyNameExpression,
+                                                Func<TModel, string> update,
+                                                int index, string storageValue)
+        {
+            Index = index;
+            StorageValue = storageValue;
+
+            // DisplayValue is only set when the observed property raises a change, so it stays
+            // null until the first notification.
+            PropertyObserverFactory.CreateStatic(observedInstance, propertyNameExpression,
+                    (TModel model) => { DisplayValue = update(model); }).Register(this);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Parameter;
+using System.Windows.Controls;
+
+namespace Selsatia.Sollemex.Core.Ui.Parameter.Views
+{
+    /// <summary>
+    /// Interaction logic for ParameterHostSidebarView.xaml
+    /// </summary>
+    public partial class ParameterHostSidebarView : UserControl
+    {
+        public ParameterHostSidebarView(IViewModelIncarnator<IParameterHostSidebarViewModel, IGenericParameterHostModel> viewModelIncarnator)
+        {
+            // The incarnator itself is the DataContext; bindings in the view must go through it to
+            // reach the view model.
+            DataContext = viewModelIncarnator;
+            InitializeComponent();
+        }
+    }
+}

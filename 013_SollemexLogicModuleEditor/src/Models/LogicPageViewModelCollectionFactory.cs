@@ -1,0 +1,45 @@
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Universal.Collections;
+using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using Sollemex.LogicModule.Editor.ViewModels;
+
+namespace Sollemex.LogicModule.Editor.Models
+{
+    /// <summary>
+    /// Builds view-model lists for logic pages that follow changes to the page-model collection
+    /// they are created from.
+    /// </summary>
+    internal class LogicPageViewModelCollectionFactory : ILogicPageViewModelCollectionFactory
+    {
+        #region members
+        private readonly IViewModelCreator<LogicPageModel, ILogicPageViewModel> creator;
+        private readonly IWeakCollectionChangeEventManagerProvider weakCollectionChangeEventManagerProvider;
+        #endregion
+
+        #region construction and initialization
+        public LogicPageViewModelCollectionFactory(
+            IViewModelCreator<LogicPageModel, ILogicPageViewModel> creator,
+            IWeakCollectionChangeEventManagerProvider weakCollectionChangeEventManagerProvider)
+        {
+            this.creator = creator;
+            this.weakCollectionChangeEventManagerProvider = weakCollectionChangeEventManagerProvider;
+        }
+        #endregion
+
+        #region ILogicPageViewModelCollectionFactory Members
+        public IObservableCollection<ILogicPageViewModel> Create(IObservableCollection<LogicPageModel> models)
+        {
+            // The collection is first filled from the current models through the creator, then
+            // given an observer that keeps it in step with later changes.
+            var viewModels = new ViewModelCollection<LogicPageModel, ILogicPageViewModel>(models, this.creator);
+
+            // The observer subscribes through weak collection-change events, so the model
+            // collection does not by itself keep the view-model list alive.
+            viewModels.SetObserver(new CollectionObserver<LogicPageModel, ILogicPageViewModel>(models, viewModels, this.creator, this.weakCollectionChangeEventManagerProvider));
+
+            return viewModels;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,16 @@
+namespace Sollemex.LogicModule.Editor.Simulation
+{
+    /// <summary>
+    /// Execution states of the debugger.
+    /// </summary>
+    public enum StepMode
+    {
+        Stopped,
+
+        Running,
+
+        StepMode,
+
+        EventMode
+    }
+}

@@ -1,0 +1,21 @@
+namespace Selsatia.Service.Configuration.Data.Undo
+{
+    /// <summary>
+    ///     Describes the kind of changed data.
+    /// </summary>
+    public enum EntityCategory
+    {
+        /// <summary>
+        ///     Changed entity is a document.
+        /// </summary>
+        Doc,
+        /// <summary>
+        ///     Changed entity is a file.
+        /// </summary>
+        File,
+        /// <summary>
+        ///     Changed entity is a association.
+        /// </summary>
+        Assoc
+    }
+}

@@ -1,0 +1,11 @@
+namespace Selsatia.Service.Configuration.Handler
+{
+    /// <summary>
+    /// Which thread a handler runs on.
+    /// </summary>
+    public enum ExecutionContext
+    {
+        MainThread,
+        ForkWorkerThread
+    }
+}

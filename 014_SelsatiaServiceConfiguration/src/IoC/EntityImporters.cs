@@ -1,0 +1,7 @@
+namespace Selsatia.Service.Configuration.IoC
+{
+    public enum EntityImporters
+    {
+        Download
+    }
+}

@@ -1,0 +1,7 @@
+namespace Selsatia.Service.Configuration.IoC
+{
+    public interface IIocBootstrapper
+    {
+        void Initialize();
+    }
+}

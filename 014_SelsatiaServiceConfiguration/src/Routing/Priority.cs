@@ -1,0 +1,9 @@
+namespace Selsatia.Service.Configuration.Routing
+{
+    public enum Priority
+    {
+        Low,
+        Medium,
+        High
+    }
+}

@@ -1,0 +1,7 @@
+namespace Selsatia.Service.Configuration.Routing.Rules
+{
+    public interface IAddressRule : IRule
+    {
+        string Address { get; }
+    }
+}

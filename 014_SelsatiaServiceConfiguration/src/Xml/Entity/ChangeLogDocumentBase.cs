@@ -1,0 +1,21 @@
+using System.Xml;
+using System.Xml.Linq;
+
+namespace Selsatia.Service.Configuration.Xml.Entity
+{
+    /// <summary>
+    /// Class ChangeLogDocumentBase.
+    /// </summary>
+    public class ChangeLogDocumentBase : SelsatiaXmlDocument, IChangeLogDocument
+    {
+        internal ChangeLogDocumentBase(XElement root) : base(root)
+        {
+        }
+
+        /// <summary>
+        /// Gets or sets the SubType
+        /// </summary>
+        /// <value>The value of the SubType</value>
+        public string SubType { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Selsatia.Service.Configuration.Xml.Entity
+{
+    public interface IChangeLogDocument : IDocument
+    {
+        string SubType { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Selsatia.Service.Configuration.Xml.Entity
+{
+    public interface ITypedElementDocument : IDocument
+    {
+        string SubType { get; }
+
+        string SmartIndex { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Xml.Linq;
+
+namespace Selsatia.Service.Configuration.Xml
+{
+    public interface IXmlDocument : IDocument
+    {
+        XElement Root { get; }
+    }
+}

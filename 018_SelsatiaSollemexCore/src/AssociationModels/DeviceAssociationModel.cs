@@ -1,0 +1,183 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Universal.Helper;
+using Selsatia.Sollemex.Universal.Types;
+using System;
+using System.Collections.Generic;
+
+namespace Selsatia.Sollemex.Core.AssociationModels
+{
+    /// <summary>
+    /// Presents an associated device as an IPhysicalDeviceModel itself: every member reads or
+    /// writes straight through to AssociatedModel, so this wrapper stores no device state of its
+    /// own.
+    /// </summary>
+    public class DeviceAssociationModel : AssociationModelBase<IPhysicalDeviceModel>, IPhysicalDeviceModel
+    {
+        public DeviceAssociationModel(IIdObject associationId, IPhysicalDeviceModel model) : base(associationId, model)
+        {
+            // Each observer forwards a change on the wrapped device as a change of the same-named
+            // property here, so bindings on the association refresh without reaching into
+            // AssociatedModel.
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.ProductInformation)
+                .OnChanged(a => OnPropertyChanged(() => ProductInformation))
+                .Register(this);
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.FirmwareVersion)
+                .OnChanged(a => OnPropertyChanged(() => FirmwareVersion))
+                .Register(this);
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.HardwareVersion)
+                .OnChanged(a => OnPropertyChanged(() => HardwareVersion))
+                .Register(this);
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.Type)
+                .OnChanged(a => OnPropertyChanged(() => Type))
+                .Register(this);
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).DeviceCredentialsContent)
+                .OnChanged(a => OnPropertyChanged(() => DeviceCredentialsContent))
+                .Register(this);
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.SystemType)
+              .OnChanged(a => OnPropertyChanged(() => SystemType))
+              .Register(this);
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).Tags)
+             .OnChanged(a => OnPropertyChanged(() => Tags))
+             .Register(this);
+            // LogicalName is read through IGdsObject, so a LogicalName that the device exposes
+            // through that interface is the one being observed.
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel as IGdsObject).LogicalName)
+             .OnChanged(a => OnPropertyChanged(() => LogicalName))
+             .Register(this);
+            // Only the properties observed in this constructor raise change notifications here.
+            // LastDataSync, MacAddress, CommissioningState, PackageId, the addressing-scheme
+            // members and ForeignUrnAssociationCollection are passed through without any.
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).LastDownload)
+             .OnChanged(a => OnPropertyChanged(() => LastDownload))
+             .Register(this);
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).DeviceId)
+             .OnChanged(a => OnPropertyChanged(() => DeviceId))
+             .Register(this);
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).IpConfigWasSet)
+             .OnChanged(a => OnPropertyChanged(() => IpConfigWasSet))
+             .Register(this);
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).IpConfiguration)
+             .OnChanged(a => OnPropertyChanged(() => IpConfiguration))
+             .Register(this);
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).IpConfigurationLastChanged)
+             .OnChanged(a => OnPropertyChanged(() => IpConfigurationLastChanged))
+             .Register(this);
+            // A new observed member needs both a pass-through property below and an observer here,
+            // or views bound to the association will not update when it changes.
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).InstallerNotes)
+             .OnChanged(a => OnPropertyChanged(() => InstallerNotes))
+             .Register(this);
+        }
+        public ProductInfo ProductInformation
+        {
+            get => AssociatedModel.ProductInformation;
+            // Setting a value writes to the wrapped device. The change comes back to this wrapper
+            // only through the observer registered in the constructor.
+            set => AssociatedModel.ProductInformation = value;
+        }
+        public Version FirmwareVersion
+        {
+            get => AssociatedModel.FirmwareVersion;
+            set => AssociatedModel.FirmwareVersion = value;
+        }
+        public string HardwareVersion
+        {
+            get => AssociatedModel.HardwareVersion;
+            set => AssociatedModel.HardwareVersion = value;
+        }
+        public string Type
+        {
+            get => AssociatedModel.Type;
+            set => AssociatedModel.Type = value;
+        }
+        /// <summary>
+        /// PackageId, AddressingSchemePrefix, AddressingSchemePreSeparatorGroup and
+        /// ForeignUrnAssociationCollection are read-only here because this wrapper defines no
+        /// setter for them.
+        /// </summary>
+        public string PackageId => AssociatedModel.PackageId;
+        public SystemTypeEnum SystemType
+        {
+            get => AssociatedModel.SystemType;
+            set => AssociatedModel.SystemType = value;
+        }
+        public IEnumerable<string> Tags
+        {
+            get => AssociatedModel.Tags;
+            set => AssociatedModel.Tags = value;
+        }
+        public string LogicalName
+        {
+            get => AssociatedModel.LogicalName;
+            set => AssociatedModel.LogicalName = value;
+        }
+        public string AddressingSchemePrefix => AssociatedModel.AddressingSchemePrefix;
+        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AssociatedModel.AddressingSchemePreSeparatorGroup;
+        /// <summary>
+        /// The collection is returned as the device exposes it, so what callers see always matches
+        /// the device.
+        /// </summary>
+        public IEnumerable<QualifiedName> ForeignUrnAssociationCollection => AssociatedModel.ForeignUrnAssociationCollection;
+        public DateTime? LastDownload
+        {
+            get => AssociatedModel.LastDownload;
+            set => AssociatedModel.LastDownload = value;
+        }
+        public DateTime? LastDataSync
+        {
+            get => AssociatedModel.LastDataSync;
+            set => AssociatedModel.LastDataSync = value;
+        }
+        public string DeviceId
+        {
+            get => AssociatedModel.DeviceId;
+            set => AssociatedModel.DeviceId = value;
+        }
+        public string MacAddress
+        {
+            get => AssociatedModel.MacAddress;
+            set => AssociatedModel.MacAddress = value;
+        }
+        public bool IpConfigWasSet
+        {
+            get => AssociatedModel.IpConfigWasSet;
+            set => AssociatedModel.IpConfigWasSet = value;
+        }
+        public IIpConfiguration IpConfiguration
+        {
+            get => AssociatedModel.IpConfiguration;
+            set => AssociatedModel.IpConfiguration = value;
+        }
+        public DateTime? IpConfigurationLastChanged
+        {
+            get => AssociatedModel.IpConfigurationLastChanged;
+            set => AssociatedModel.IpConfigurationLastChanged = value;
+        }
+        public CommissioningStateType CommissioningState
+        {
+            get => AssociatedModel.CommissioningState;
+            set => AssociatedModel.CommissioningState = value;
+        }
+        public string InstallerNotes
+        {
+            get => AssociatedModel.InstallerNotes;
+            set => AssociatedModel.InstallerNotes = value;
+        }
+        public string DeviceCredentialsContent
+        {
+            get => AssociatedModel.DeviceCredentialsContent;
+            set => AssociatedModel.DeviceCredentialsContent = value;
+        }
+        /// <summary>
+        /// Any change to the URN collection happens on the wrapped device. No notification is
+        /// raised for ForeignUrnAssociationCollection here.
+        /// </summary>
+        public void SetForeignUrn(string urn)
+        {
+            AssociatedModel.SetForeignUrn(urn);
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+
+namespace Selsatia.Sollemex.Core.DataPoints
+{
+    /// <summary>
+    /// Radio-button style converter: true when the bound value equals the parameter, ignoring case;
+    /// checking sets the value to the parameter.
+    /// </summary>
+    public class DefaultValueInitConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value == null || parameter == null)
+            {
+                return false;
+            }
+
+            return value.ToString().Equals(parameter.ToString(), StringComparison.InvariantCultureIgnoreCase);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value == null || parameter == null)
+            {
+                return null;
+            }
+
+            // An unchecked button yields null rather than clearing to a fixed value. A non-bool
+            // value throws.
+            if (!(bool)value)
+            {
+                return null;
+            }
+
+            return parameter.ToString();
+        }
+    }
+}

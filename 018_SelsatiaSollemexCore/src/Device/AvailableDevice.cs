@@ -1,0 +1,6 @@
+namespace Selsatia.Sollemex.Core.Device
+{
+    public class AvailableDevice
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using Selsatia.Sollemex.Core.Contracts.Commissioning;
+using Selsatia.Sollemex.Core.Contracts.Import;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+
+namespace Selsatia.Sollemex.Core.Device
+{
+    internal interface IEntityFactory
+    {
+        /// <summary>
+        /// Builds service objects keyed by identity from the entries of a project archive.
+        /// </summary>
+        IDictionary<IKey, IServiceObject> Create(IEnumerable<IEntry> projectZip);
+    }
+}

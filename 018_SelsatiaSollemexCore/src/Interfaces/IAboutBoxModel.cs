@@ -1,0 +1,14 @@
+using System;
+using Selsatia.Sollemex.Universal.Version;
+
+namespace Selsatia.Sollemex.Core.Interfaces
+{
+    /// <summary>
+    /// Version data that the about box shows.
+    /// </summary>
+    public interface IAboutBoxModel
+    {
+        SemVersion Version { get; }
+        Version VersionTelerik { get; }
+    }
+}

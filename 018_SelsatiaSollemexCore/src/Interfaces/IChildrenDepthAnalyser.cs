@@ -1,0 +1,12 @@
+using Selsatia.Sollemex.Universal.Interfaces;
+
+namespace Selsatia.Sollemex.Core.Interfaces
+{
+    /// <summary>
+    /// Reports how deep the children of a service object go.
+    /// </summary>
+    public interface IChildrenDepthAnalyser
+    {
+        int GetDepth(IServiceObject serviceObject);
+    }
+}

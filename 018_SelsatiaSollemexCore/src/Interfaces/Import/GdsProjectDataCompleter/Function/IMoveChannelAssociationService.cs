@@ -1,0 +1,10 @@
+namespace Selsatia.Sollemex.Core.Interfaces.Import.GdsProjectDataCompleter.Function
+{
+    internal interface IMoveChannelAssociationService
+    {
+        /// <summary>
+        /// Moves an existing association so that it points at the given free channel.
+        /// </summary>
+        void PatchExistingAssociationToNewTarget(IAssocEntry channelView, IXmlEntry freeChannel);
+    }
+}

@@ -1,0 +1,12 @@
+using Selsatia.Sollemex.Universal.Interfaces;
+
+namespace Selsatia.Sollemex.Core.Interfaces.Model
+{
+    /// <summary>
+    /// Performs a move of a service object into a target collection at a drop position.
+    /// </summary>
+    public interface IMoveRequestExecuter
+    {
+        void Execute(IIdObject movingServiceObjectId, string dropTargetSmartIndex, IIdObject targetCollectionId);
+    }
+}

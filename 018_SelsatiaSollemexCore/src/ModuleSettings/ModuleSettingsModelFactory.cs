@@ -1,0 +1,14 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
+
+namespace Selsatia.Sollemex.Core.ModuleSettings
+{
+    public class ModuleSettingsModelFactory : IModuleSettingsModelFactory<IModuleSettingsModel>
+    {
+        public IModuleSettingsModel Create(IIdObject idObject, string settingsId)
+        {
+            // New settings start inactive, and the settings id becomes the entity name.
+            return new ModuleSettingsModel(idObject) { IsActive = false, EntityName = settingsId };
+        }
+    }
+}

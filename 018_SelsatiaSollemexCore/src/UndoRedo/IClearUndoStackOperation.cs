@@ -1,0 +1,10 @@
+namespace Selsatia.Sollemex.Core.UndoRedo
+{
+    public interface IClearUndoStackOperation
+    {
+        /// <summary>
+        /// Clears the undo stack of the given project.
+        /// </summary>
+        void Execute(string projectId);
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Selsatia.Sollemex.Modules.AlarmSystem.Interfaces
+{
+    public interface IAlarmEvents
+    {
+        /// <summary>
+        /// Builds one view model per given event under the parent host; an empty argument list is
+        /// allowed by params.
+        /// </summary>
+        IEnumerable<IAlarmEventViewModel> Create(IAlarmEventHostModel parent, params AlarmEvent[] strings);
+    }
+}

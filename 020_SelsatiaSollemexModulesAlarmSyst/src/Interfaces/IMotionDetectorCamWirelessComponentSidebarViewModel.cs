@@ -1,0 +1,20 @@
+namespace Selsatia.Sollemex.Modules.AlarmSystem.Interfaces
+{
+    using Selsatia.Sollemex.Core.Contracts.Components;
+    using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
+    using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces.Channels;
+    using System.Windows.Input;
+
+    /// <summary>
+    /// Sidebar view model for a wireless motion detector with camera; it also takes the shared
+    /// detector sidebar members.
+    /// </summary>
+    public interface IMotionDetectorCamWirelessComponentSidebarViewModel : IAlarmComponentSidebarViewModelBase<IAlarmComponentModel, IMotionDetectorCamWirelessChannelModel>, IAlarmComponentDetectorSidebarViewModelBase
+    {
+        /// <summary>
+        /// Stay-armed changes are saved through this command; the interface has no stay-armed
+        /// property.
+        /// </summary>
+        ICommand SaveStayArmedCommand { get; }
+    }
+}

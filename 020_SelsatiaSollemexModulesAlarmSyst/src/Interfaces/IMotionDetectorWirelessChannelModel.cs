@@ -1,0 +1,14 @@
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
+using Selsatia.Sollemex.Universal.Interfaces;
+
+namespace Selsatia.Sollemex.Modules.AlarmSystem.Interfaces
+{
+    /// <summary>
+    /// The plain motion detector channel carries a single detector profile.
+    /// </summary>
+    public interface IMotionDetectorWirelessChannelModel : IChannelModel, IChannelSimpleModel, IEntityModel, IObservableServiceObject, IServiceObject, System.ComponentModel.INotifyPropertyChanged, IGdsObject, IGdsParameterSet, IStayArmedAware
+    {
+        int DetectorProfile1 { get; set; }
+    }
+}

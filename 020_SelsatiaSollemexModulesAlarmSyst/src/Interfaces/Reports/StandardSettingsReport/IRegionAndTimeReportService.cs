@@ -1,0 +1,16 @@
+namespace Selsatia.Sollemex.Modules.AlarmSystem.Interfaces.Reports.StandardSettingsReport
+{
+  using System.Collections.Generic;
+  using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
+
+  /// <summary>
+  /// Gets the report data.
+  /// </summary>
+  public interface IRegionAndTimeReportService
+  {
+    /// <summary>
+    /// Gets the report data.
+    /// </summary>
+    IEnumerable<IAlarmSystemChapterContentDataSource> GetReportData();
+  }
+}

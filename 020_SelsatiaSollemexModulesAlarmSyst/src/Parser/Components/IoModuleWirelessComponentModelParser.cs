@@ -1,0 +1,69 @@
+#region Using Directives
+
+using System;
+using System.Xml.Linq;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
+
+#endregion Using Directives
+
+namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Components
+{
+	/// <summary>
+	/// Defines a data parser for the wireless io module model.
+	/// </summary>
+	public class IoModuleWirelessComponentModelParser : AlarmComponentModelParserBase
+	{
+		#region Constructors and Destructors
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="IoModuleWirelessComponentModelParser" /> class.
+		/// </summary>
+		/// <param name="xmlInterpreterCreator">The XML interpreter creator.</param>
+		/// <param name="templateFetcher">The template fetcher.</param>
+		public IoModuleWirelessComponentModelParser(Func<XElement, IXmlInterpreter> xmlInterpreterCreator, ITemplateFetcher templateFetcher)
+			: base(xmlInterpreterCreator, templateFetcher)
+		{
+		}
+
+		#endregion Constructors and Destructors
+
+		#region Public Methods and Operators
+
+		/// <summary>
+		/// Checks if the provided content can be parsed.
+		/// </summary>
+		/// <param name="content">The content.</param>
+		/// <returns>
+		/// 	<c>true</c> if this instance can parse the content, <c>false</c> if not.
+		/// </returns>
+		public override bool CanExecute(XElement content)
+		{
+			// This parser claims an element only when its TypeUrn is exactly the IOModule string
+			// below.
+			var xmlInterpreter = this.CreateXmlInterpreter(content);
+			// String.Equals is exact and case-sensitive; an element with no TypeUrn depends on
+			// what GetNodeValue returns for a missing node.
+			var result = xmlInterpreter.GetNodeValue("TypeUrn").Equals("de.selsatia.schema.components.Alarm.Wireless.IOModule");
+			return result;
+		}
+
+		/// <summary>
+		/// Creates the model out of the syndication item.
+		/// </summary>
+		/// <param name="syndicationItem">The syndication item.</param>
+		/// <returns>The created service object.</returns>
+		public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
+		{
+			// The model is built from the item's Id and then filled by the shared component Parse
+			// in the base class.
+			var model = new IoModuleWirelessComponentModel(syndicationItem.Id);
+			this.Parse(model, syndicationItem);
+
+			return model;
+		}
+
+		#endregion Public Methods and Operators
+	}
+}

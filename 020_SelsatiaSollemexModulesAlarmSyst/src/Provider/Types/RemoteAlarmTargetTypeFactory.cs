@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
+
+namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider.Types
+{
+    /// <summary>
+    /// Holds the sort position and change-history text key for each remote alarm target type.
+    /// </summary>
+    public static class RemoteAlarmTargetTypeFactory
+    {
+        private class RemoteAlarmTargetTypeMetaData
+        {
+            internal int SortOrder { get; set; }
+
+            internal string HistoryKey { get; set; }
+        }
+
+        /// <summary>
+        /// Sort order does not follow declaration order: NoEntry sorts third, at 2, between Sms and
+        /// Ip. Any type missing from this table makes both getters throw KeyNotFoundException.
+        /// </summary>
+        private static readonly Dictionary<RemoteAlarmTargetType, RemoteAlarmTargetTypeMetaData> TargetDictionary =
+            new Dictionary<RemoteAlarmTargetType, RemoteAlarmTargetTypeMetaData>
+            {
+                { RemoteAlarmTargetType.VoiceDialer, new RemoteAlarmTargetTypeMetaData { SortOrder = 0, HistoryKey = "AlarmSystemRuleTargetVoiceName" } },
+                { RemoteAlarmTargetType.Sms, new RemoteAlarmTargetTypeMetaData { SortOrder = 1, HistoryKey = "AlarmSystemRuleTargetSmsName" } },
+                { RemoteAlarmTargetType.Ip, new RemoteAlarmTargetTypeMetaData { SortOrder = 3, HistoryKey = "AlarmSystemRuleTargetIpName" } },
+                { RemoteAlarmTargetType.Pstn, new RemoteAlarmTargetTypeMetaData { SortOrder = 4, HistoryKey = "AlarmSystemRuleTargetPstnName" } },
+                { RemoteAlarmTargetType.Gsm, new RemoteAlarmTargetTypeMetaData { SortOrder = 5, HistoryKey = "AlarmSystemRuleTargetGsmName" } },
+                { RemoteAlarmTargetType.NoEntry, new RemoteAlarmTargetTypeMetaData { SortOrder = 2, HistoryKey = "AlarmSystemRuleTargetNoAlternativeName" } }
+            };
+
+        public static int GetSortOrder(RemoteAlarmTargetType remoteAlarmTargetType)
+        {
+            return RemoteAlarmTargetTypeFactory.TargetDictionary[remoteAlarmTargetType].SortOrder;
+        }
+
+        public static string GetHistoryKey(RemoteAlarmTargetType remoteAlarmTargetType)
+        {
+            return RemoteAlarmTargetTypeFactory.TargetDictionary[remoteAlarmTargetType].HistoryKey;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Components;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Validation;
+using Selsatia.Sollemex.Interactivity.DialogHelper;
+using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
+using Prism.Interactivity.InteractionRequest;
+
+namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
+{
+    /// <summary>
+    /// Indoor wireless siren sidebar; it adds no settings of its own, so all editing, naming, zone
+    /// and save behaviour comes from the shared base class.
+    /// </summary>
+    public class SirenIndoorWirelessComponentSidebarViewModel : AlarmComponentSidebarViewModelBase<IAlarmComponentModel, IChannelModel>, ISirenIndoorWirelessComponentSidebarViewModel
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Passes every dependency to the base unchanged; a new dependency here must also be
+        /// supplied wherever this view model is created.
+        /// </summary>
+        public SirenIndoorWirelessComponentSidebarViewModel(IAlarmComponentModel model, IChannelModel channelModel,
+            IAlarmComponentService alarmComponentService,
+            IChannelService channelService,
+            IZoneService zoneService,
+            InteractionRequest<DialogConfirmation> dialogConfirmationInteractionRequest,
+            IPropertyValidator nameValidator,
+            ISetCategoryAndTypeService setCategoryAndTypeService,
+            IAlarmComponentDefinitionMapper componentDefinitionMapper,
+            IMultiBindingHistoryKeyHandler historyKeyHandler)
+            : base(model, channelModel, alarmComponentService, channelService, zoneService, dialogConfirmationInteractionRequest, nameValidator, setCategoryAndTypeService, componentDefinitionMapper, historyKeyHandler)
+        {
+        }
+
+        #endregion Constructors
+    }
+}

@@ -1,0 +1,12 @@
+using PrioritizedDataPatcher;
+
+namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData
+{
+    internal interface IActionFactory
+    {
+        /// <summary>
+        /// Derives the action to take from the detected changes.
+        /// </summary>
+        ActionEnum Create(IResult changes);
+    }
+}

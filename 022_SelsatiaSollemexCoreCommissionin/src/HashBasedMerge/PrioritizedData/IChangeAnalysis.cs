@@ -1,0 +1,13 @@
+using PrioritizedDataPatcher;
+using Selsatia.Sollemex.Core.Contracts.Commissioning;
+
+namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData
+{
+    internal interface IChangeAnalysis
+    {
+        /// <summary>
+        /// Returns the changes detected for the entity with this key.
+        /// </summary>
+        IResult GetChanges(IKey key);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Selsatia.Sollemex.Core.Commissioning.Interfaces
+{
+    /// <summary>
+    /// Creates the sub-device synchronization step.
+    /// </summary>
+    internal interface ISubDeviceSynchronizationOperationStepFactory
+    {
+        IStep Create();
+    }
+}

@@ -1,0 +1,18 @@
+namespace Selsatia.Sollemex.Core.Commissioning.Services.CommissioningViewLock
+{
+    using Enforcements;
+
+    internal class CriticalCommissioningSectionDisposal : ICriticalCommissioningSectionDisposal
+    {
+        private readonly ICriticalCommissioningSection criticalSection;
+        public CriticalCommissioningSectionDisposal(ICriticalCommissioningSection criticalSection)
+        {
+            this.criticalSection = criticalSection;
+        }
+
+        public void Dispose()
+        {
+            criticalSection.Leave();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Selsatia.Sollemex.Core.Commissioning.ViewModels.ProgressGroups
+{
+    /// <summary>
+    /// Commissioning progress groups, numbered from zero.
+    /// </summary>
+    public enum CommissioningProgressGroupEnum
+    {
+        Initializing,
+
+        FirmwareUpdate,
+
+        Upload,
+
+        Merge
+    }
+}

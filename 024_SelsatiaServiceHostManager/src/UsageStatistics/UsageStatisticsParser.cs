@@ -1,0 +1,22 @@
+namespace Selsatia.Service.HostManager.UsageStatistics
+{
+    using Service.Configuration.DataObject;
+    using Service.Configuration.Handler.Request;
+    using Service.Configuration.Handler.Request.Parser;
+
+    internal class UsageStatisticsParser : IRequestParser
+    {
+        /// <summary>
+        /// Returns an empty parameter because the request isn´t meant to be parsed
+        /// </summary>
+        public IRequestParameter Parse(IHttpRequest httpRequest, IDataObject body)
+        {
+            return new UsageStatisticsParameter();
+        }
+
+        public bool CanParse(IHttpRequest httpRequest, IDataObject body)
+        {
+            return true;
+        }
+    }
+}

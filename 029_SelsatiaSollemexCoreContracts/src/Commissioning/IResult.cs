@@ -1,0 +1,16 @@
+using System;
+using Selsatia.Sollemex.Core.Contracts.GraphQl.Strings.Types;
+using Selsatia.Sollemex.Core.Contracts.GraphQl.Base.Types;
+
+namespace Selsatia.Sollemex.Core.Contracts.Commissioning
+{
+    /// <summary>
+    /// Status level, system message and error detail of an operation.
+    /// </summary>
+    public interface IResult
+    {
+        ResultLevel Status { get; }
+        String SystemMessage { get; }
+        String ErrorDetail { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Selsatia.Sollemex.Core.Contracts.Device
+{
+   /// <summary>
+   /// Which part of the catalog is shown.
+   /// </summary>
+   public enum DeviceCatalogContext
+   {
+      Default,
+      SyriTroDeviceAndComponents,
+      SyriTroFunctions
+   }
+}

@@ -1,0 +1,14 @@
+namespace Selsatia.Sollemex.Core.Contracts.Device
+{
+   /// <summary>
+   /// Top catalog groups, one for each system kind.
+   /// </summary>
+   public enum DeviceCatalogGrouping
+   {
+      Knx,
+      Dcs,
+      Alarm,
+      Sda,
+      Display
+   }
+}

@@ -1,0 +1,22 @@
+namespace Selsatia.Sollemex.Core.Contracts.Device
+{
+    using Selsatia.Sollemex.Universal.Interfaces;
+    using Selsatia.Sollemex.Universal.Interfaces.DragDropTransferMechanism;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// used for transfering a device model to another location
+    /// </summary>
+    public interface IDeviceTransferObject : ITransferObject, ISerializable
+    {
+        /// <summary>
+        /// device model
+        /// </summary>
+        IDeviceInfo Model { get; }
+
+        /// <summary>
+        /// id of the device model
+        /// </summary>
+        IIdObject ModelId { get; }
+    }
+}

@@ -1,0 +1,20 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Package;
+
+namespace Selsatia.Sollemex.Core.Contracts.Device
+{
+    /// <summary>
+    /// Catalog view of a discovered alarm component; RawHardwareId is the id as found, HardwareId
+    /// the form used for display.
+    /// </summary>
+    public interface IDiscoveredAlarmComponentViewModel : ICatalogItemViewModel
+    {
+        string HardwareId { get; }
+
+        string RawHardwareId { get; }
+
+        string TypeUrn { get; }
+
+        IPackageAlarmComponentModel Model { get; }
+    }
+}

@@ -1,0 +1,16 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Universal.Collections;
+
+namespace Selsatia.Sollemex.Core.Contracts
+{
+	/// <summary>
+	/// Observable view model collection that can also be indexed by model identifier.
+	/// </summary>
+	public interface IViewModelCollection<TViewModel> : IObservableCollection<TViewModel> where TViewModel : IViewModel
+	{
+		/// <summary>
+		/// Looks up a view model by the IIdObject its Id exposes.
+		/// </summary>
+		TViewModel this[IIdObject id] { get; }
+	}
+}

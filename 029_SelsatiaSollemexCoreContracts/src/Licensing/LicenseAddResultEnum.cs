@@ -1,0 +1,20 @@
+namespace Selsatia.Sollemex.Core.Contracts.Licensing
+{
+    /// <summary>
+    /// Partial means only some files were added.
+    /// </summary>
+    public enum LicenseAddResultEnum
+    {
+        Failed,
+
+        Partial,
+
+        Success,
+
+        NotAvailable,
+
+        ValidationFailed,
+
+        Cancelled
+    }
+}

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Universal.Interfaces;
+
+namespace Selsatia.Sollemex.Core.Contracts.Operations
+{
+    public class DuplicationResult : IDuplicationResult
+    {
+        /// <summary>
+        /// The params array is stored as is; a call with no items gives an empty sequence, not
+        /// null.
+        /// </summary>
+        public DuplicationResult(ISmartIndex newLastItemIndex, params IServiceObject[] duplicatedItemsInTarget)
+        {
+            this.NewLastItemIndex = newLastItemIndex;
+            this.DuplicatedItemsInTarget = duplicatedItemsInTarget;
+        }
+
+        public ISmartIndex NewLastItemIndex { get; }
+
+        public IEnumerable<IServiceObject> DuplicatedItemsInTarget { get; }
+    }
+}

@@ -1,0 +1,29 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.Universal.Types;
+
+namespace Selsatia.Sollemex.Core.Contracts.Operations
+{
+    /// <summary>
+    /// An operation for copying operations (Duplicate and copy in and out of ram).
+    /// </summary>
+    public interface IAssociationDuplicateOperation
+    {
+        /// <summary>
+        /// Create a copy of a service object with its direct parents e.g. a link.
+        /// </summary>
+        /// <param name="copyTarget">The target parent.</param>
+        /// <param name="copyMe">The object to duplicate.</param>
+        /// <param name="repository">The project repository.</param>
+        /// <param name="predecessor">The predecessors index.</param>
+        /// <returns>The duplicated objects.</returns>
+        IDuplicationResult Execute(IServiceObject copyTarget, IServiceObject copyMe, IRepository repository, ISmartIndex predecessor);
+        /// <summary>
+        /// Create a copy of a service object with its direct parents e.g. a link.
+        /// </summary>
+        /// <param name="copyTarget">The target parent.</param>
+        /// <param name="copyMe">The object to duplicate.</param>
+        /// <param name="repository">The project repository.</param>
+        void Execute(IServiceObject copyTarget, IServiceObject copyMe, IRepository repository);
+    }
+}

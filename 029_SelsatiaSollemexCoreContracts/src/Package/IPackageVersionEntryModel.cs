@@ -1,0 +1,24 @@
+namespace Selsatia.Sollemex.Core.Contracts.Package
+{
+  using System;
+
+  /// <summary>
+  /// NotSet marks an entry whose type was not given.
+  /// </summary>
+  public enum PackageVersionTypeEnum
+  {
+    ConfigurationData,
+    Protocoll,
+    NotSet
+  }
+
+  /// <summary>
+  /// One version entry, made of a version and its kind.
+  /// </summary>
+  public interface IPackageVersionEntryModel
+  {
+    Version Version { get; }
+
+    PackageVersionTypeEnum Type { get; }
+  }
+}

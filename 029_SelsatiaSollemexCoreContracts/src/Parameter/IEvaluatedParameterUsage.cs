@@ -1,0 +1,28 @@
+using Selsatia.Sollemex.Core.Contracts.Package;
+using System.Collections.Generic;
+using System.Windows;
+
+using Selsatia.Sollemex.Core.Contracts.DiagnosticsLog;
+using Selsatia.Sollemex.Core.Contracts.ProjectEnvironment;
+using Selsatia.Sollemex.Core.Contracts.UserEnvironment;
+
+
+
+namespace Selsatia.Sollemex.Core.Contracts.Parameter
+{
+  /// <summary>
+  /// Holds the result of evaluating one parameter: its set, its value and flags for unused or
+  /// generic use.
+  /// </summary>
+  public interface IEvaluatedParameterUsage
+  {
+    Core.Contracts.Parameter.IParameterModel Model { get; }
+    string Set { get; }
+    IEnumerable<IParameterDependency> Dependencies { get; }
+    string ValueString { get; }
+    string Id { get; }
+    bool Persist { get; }
+    bool IsUnused { get; }
+    bool IsGeneric { get; }
+  }
+}

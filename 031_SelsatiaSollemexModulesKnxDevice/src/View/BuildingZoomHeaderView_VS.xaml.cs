@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+using Selsatia.Sollemex.Core.Contracts;
+
+namespace Selsatia.Sollemex.Modules.KnxDevices.View
+{
+    public partial class BuildingZoomHeaderView : UserControl
+    {
+        public BuildingZoomHeaderView(IViewModelIncarnator<Interfaces.IBuildingZoomHeaderViewModel, ConfigurationServiceClient.Contracts.IServiceObject> incarnator)
+        {
+            // DataContext is set before InitializeComponent, so XAML bindings resolve against the
+            // incarnator from the start.
+            DataContext = incarnator;
+            InitializeComponent();
+        }
+    }
+}

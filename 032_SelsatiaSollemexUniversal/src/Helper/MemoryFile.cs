@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using JetBrains.Annotations;
+
+namespace Selsatia.Sollemex.Universal.Helper
+{
+    /// <summary>
+    /// Keeps a full in-memory copy of an entry, so it can be read after the source archive is
+    /// closed.
+    /// </summary>
+    public class MemoryFile : IFileAccessItem, IDisposable
+    {
+        private readonly MemoryStream memoryStream;
+
+        /// <summary>
+        /// The stream from zipEntry.Open() is read to the end but never disposed here.
+        /// </summary>
+        public MemoryFile(IFileAccessItem zipEntry) : this(zipEntry.FileName, zipEntry.Open())
+        {
+        }
+
+        public MemoryFile(string fileName, Stream fileStream)
+        {
+            FileName     = fileName;
+            memoryStream = CopyDisposableStream(fileStream);
+        }
+
+        public string  FileName { get; }
+
+        /// <summary>
+        /// Always returns the same stream, rewound to the start. Disposing it also disposes this
+        /// file's content, and open readers share one position.
+        /// </summary>
+        public Stream Open()
+        {
+            memoryStream.Position = 0;
+            return memoryStream;
+        }
+
+        public void Dispose() => memoryStream?.Dispose();
+
+        private static MemoryStream CopyDisposableStream(Stream fileStream)
+        {
+            var localMemoryStream = new MemoryStream();
+            fileStream.CopyTo(localMemoryStream);
+            return localMemoryStream;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Prism.Events;
+
+namespace Selsatia.Sollemex.Universal.Infrastructure.Assistant
+{
+    public class BuildingZoomViewStateChangedEvent : PubSubEvent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Selsatia.Sollemex.Universal.Infrastructure
+{
+    public class SelsatiaEventArgs : EventArgs
+    {
+        public object Any { get; set; }
+    }
+}

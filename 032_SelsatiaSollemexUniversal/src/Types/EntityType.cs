@@ -1,0 +1,59 @@
+using System.ComponentModel;
+using Selsatia.Sollemex.Universal.Converter;
+
+namespace Selsatia.Sollemex.Universal.Types
+{
+    /// <summary>
+    /// Values are implicit and follow declaration order, so add new members only at the end to keep
+    /// stored numbers stable.
+    /// </summary>
+    [TypeConverter(typeof(EntityTypeConverter))]
+    public enum EntityType
+    {
+        Project,
+        ServiceDocument,
+        ProjectPart,
+        Device,
+        Channel,
+        ChangesEvent,
+        ChangeLog,
+        TypedElement,
+        ProjectScope,
+        UserGroup,
+        User,
+        /// <summary>
+        /// NotSet is not the default; a default-initialised field holds Project, which is 0.
+        /// </summary>
+        NotSet,
+        UndoStack,
+        ProjectSetting,
+        LogicPage,
+        DeviceTile,
+        LogicNode,
+        LogicConnection,
+        Application,
+        Logic,
+        FileContainer,
+        File,
+        KnxDataPoint,
+        KnxGroupAddressInformation,
+        InternalDataPoint,
+        DeviceDataPoint,
+        ChannelView,
+        ChannelRef,
+        DatapointView,
+        Alarm,
+        Component,
+        AlarmSystemRule,
+        AlarmSystemRuleTarget,
+        Right,
+        GenericComponent,
+        GenericSubComponent,
+        Address,
+        DeviceCommissioningState,
+        CommissioningSnapshot,
+        ChannelConnector,
+        ChannelMapping,
+        AssistantState
+    }
+}

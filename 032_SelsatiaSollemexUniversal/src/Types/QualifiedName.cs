@@ -1,0 +1,94 @@
+using System.ComponentModel;
+
+namespace Selsatia.Sollemex.Universal.Types
+{
+    /// <remarks>
+    /// Do not change existing values, because they are serialized in the xml or other artifacts.
+    /// </remarks>
+    [TypeConverter(typeof(Converter.QualifiedNameConverter))]
+    public enum QualifiedName
+    {
+        /// <summary>
+        /// Values are implicit and count up from zero in declaration order, so each member's number
+        /// is its position in this list. Projects is 0, ProjectParts 1, Devices 2 and so on.
+        /// </summary>
+        Projects, ProjectParts, Devices, Channels, TypedElements, 
+        Images, Attachments, 
+        /// <summary>
+        /// Inserting, removing or reordering any member shifts the number of every member after it
+        /// and breaks saved data that stores numbers. New members belong at the end.
+        /// </summary>
+        Colors, 
+        ChangeLogs,
+        KnxDataPoints, 
+        GroupAddresses, 
+        ProjectScope, 
+        UserGroups, Groups, Users,
+        UndoStack,
+        ProjectSettings,
+        Addresses,
+        /// <summary>
+        /// Several members can share one line, but each still takes the next implicit number.
+        /// Moving a member to a different line without changing its order does not change its
+        /// value.
+        /// </summary>
+        LogicPages, DeviceTiles, LogicNodes, LogicConnections,
+        Applications,
+        Logic,
+        FileContainers,
+        LogicNodeCollection,
+        CommissioningItems,
+        Roots,
+        Files,
+        KnxGroupAddressInformations,
+        AdditionalInformation,
+        InternalDataPoints,
+        DeviceDataPoints,
+        SceneSets,
+        SubDevices,
+        Timer,
+        ChannelViews,
+        ChannelViewTrigger,
+        ChannelRefs,
+        ChannelRefAndChannelAssociation,
+        DatapointViews,
+        Profiles,
+        Alarm, AlarmConfigFiles, AlarmRoots,
+        Components,
+        Changes,
+        UsersAndGroupsAssociation, TypedElementsAndDevicesAssociation, TypedElementsAndChannelsAssociation,       
+        TypedElementAndVisuMenuItemsAssociation, DeviceDataPointsAndDataPointViewsAssociation, KnxDataPointsAndDataPointViewsAssociation, InternalDataPointsAndDataPointViewsAssociation, ChannelAndVisuMenuItemsAssociation,
+        Zones, Trades, Locations,
+        TypedElementsAndZonesAssociation, ComponentsAndDeviceAssociation, ComponentAndChannelsAssociation, ComponentsAndTypedElementAssociation,
+        AlarmSystemRules, AlarmSystemRuleTargets, AlarmSystemRulesAndTargetAssociation,
+        AlarmSystemRule2TargetsAssociationCollection, AlarmSystemRulesAndAlternativeTargetAssociation,
+        AlarmSystemRule2AlternativeTargetsAssociationCollection,
+        FireAlarmSecurityAreas, MedicalAlarmSecurityAreas, PanicAlarmSecurityAreas, VitalAlarmSecurityAreas,
+        Fire2SecAreas, Medical2SecAreas, Panic2SecAreas, Vital2SecAreas,
+        Rights, ProfileRights, ZoneRights, Rights2Users, Rights2Groups, Rights2Profiles,
+        Functions, ChannelViewsToChannels,
+        Profile2User,
+        AssocRules, AssocRulesAlternate,
+        ChannelViewsToFunctionTimerChannels, TradesAndChannelViewsAssociation, SecurityAreas, LocationsAndChannelViewsAssociation, ProfilesAndChannelViewsAssociation, Rights2Zones,
+        TradeChannelViews, LocationChannelViews, ProfileChannelViews, FunctionTimerChannels,
+        ChannelViewsToPhysicalDevices,
+        GenericComponents, GenericSubComponents, GenericComponentsAndTypedElementAssociation, GenericSubComponentsAndTypedElementAssociation,
+        Firmwares, Licenses, DeviceCommissioningStates,
+        UserChannelViewAssociation,
+        ApplyChangedPassword, ApplyChangedPasswordAssociation,
+        CommissioningSnapshots,
+        ProjectZips,
+        ChannelConnectors, ChannelConnectorToChannelAssociation, ChannelConnectorToChannelMappingAssociation,
+        ChannelMapping2DeviceAssociation, ChannelMapping2ChannelAssociation, ChannelMappingDeviceDatapointsAssociation, ChannelMappingKNXDatapointsAssociation, Channels2SensorVisualizations, ChannelMappings,
+        ChannelMapping2ChannelViewAssociation,
+        ComponentChannelToSensorVisualizationAssociation, SensorVisualizationToComponentChannelAssociation,
+        DualTecArtifacts,
+        AssistantStates,
+        ChannelMappingDatapointviews,
+        /// <summary>
+        /// The Obsolete members keep their positions so that the numbers of the members before them
+        /// stay valid. Append new members after this line, not before it.
+        /// </summary>
+        Obsolete, ObsoleteSecurity, ObsoleteCompany, ObsoleteEmployees, ObsoleteObject, ObsoleteCompanies, ObsoletePersons, ObsoleteContatcs, ObsoleteLiabilities, ObsoleteDataPointContainers, ObsoleteVisuEditor, ObsoleteVisuCommissioning, ObsoleteDataModels, ObsoleteVisuFileContainers, ObsoleteVisuFiles, ObsoleteMenuElementItems, ObsoleteVisuProfiles     
+    };
+}

@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using Selsatia.Sollemex.Core.Contracts.Assistant;
+using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumerConfiguration;
+using Selsatia.Sollemex.Universal.Infrastructure.CommandProcessing;
+using Selsatia.Sollemex.Universal.Infrastructure.General.ViewModels;
+using Selsatia.Sollemex.Universal.Interfaces.CommandProcessing;
+using Prism.Regions;
+using Prism.Regions.Behaviors;
+
+namespace Selsatia.Sollemex.Modules.SyriTro.Assistant
+{
+    /// <summary>
+    /// Shows a simple assistant message. The header row is shown unless showHeader is false.
+    /// </summary>
+    public interface IAssistantDialog
+    {
+        void Show(string header, string content, bool showHeader = true);
+    }
+}

@@ -1,0 +1,37 @@
+using Selsatia.Sollemex.Core.Contracts.Channel;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
+{
+    class AssociationRetriever : IAssociationRetriever
+    {
+        private readonly IEnumerable<IAssociationLinkParser> associations;
+
+        public AssociationRetriever(IEnumerable<IAssociationLinkParser> associations)
+        {
+            this.associations = associations;
+        }
+
+        /// <summary>
+        /// Lazy: the stored sequence is scanned again on each enumeration of the result. A link
+        /// item with a null IdObject never matches.
+        /// </summary>
+        public IEnumerable<IAssociationLinkParser> GetAssociations(IFunctionModel functionModel)
+        {
+            foreach (var association in associations)
+            {
+                if (association.LinkItems.Any(linkedItem =>
+                {
+                    // Compares whole id objects, not just the inner id strings.
+                    return linkedItem.IdObject?.Equals(functionModel.Id) == true;
+                }))
+                {
+                    yield return association;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,105 @@
+using System.Linq;
+using System.Windows.Input;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Navigation;
+using Selsatia.Sollemex.Core.Contracts.WorkInProgress;
+using Selsatia.Sollemex.Modules.Commissioning.Contracts;
+using Selsatia.Sollemex.Modules.Commissioning.Properties;
+using Selsatia.Sollemex.Universal;
+
+namespace Selsatia.Sollemex.Modules.Commissioning {
+   /// <summary>
+   /// Work-in-progress entry that reports whether any setup entry still has an unpair pending or
+   /// failed, and offers a button into the setup window.
+   /// </summary>
+   public class CommissioningItemNeedsUnpair : IWorkInProgressPlugin {
+
+      private readonly ICommissioningItemModelProvider commissioningItemModelProvider;
+
+      private readonly IViewController viewController;
+
+      public CommissioningItemNeedsUnpair( ICommissioningItemModelProvider commissioningItemModelProvider, 
+                                           IViewController viewController ) {
+         this.commissioningItemModelProvider = commissioningItemModelProvider;
+         this.viewController = viewController;
+      }
+
+
+      public string Title {
+         get {
+            string FunctionResult = Resources.CommissioningItemNeedsUnpairMessageTitle;
+            return FunctionResult;
+         }
+      }
+
+
+      /// <summary>
+      /// Returning false ties this entry to the open project rather than showing it independently
+      /// of one.
+      /// </summary>
+      public bool ProjectIndependent {
+         get {
+            bool FunctionResult = false;
+            return FunctionResult;
+         }
+      }
+
+
+      public string NavigateButtonContent {
+         get {
+            string FunctionResult = Resources.CommissioningItemNeedsUnpairButton;
+            return FunctionResult;
+         }
+      }
+
+
+      public string Description {
+         get {
+            string FunctionResult = Resources.CommissioningItemNeedsUnpairMessageDescription;
+            return FunctionResult;
+         }
+      }
+
+
+      /// <summary>
+      /// Each read builds a new command bound to Navigate; callers should not rely on getting the
+      /// same instance twice.
+      /// </summary>
+      public ICommand GoTo {
+         get {
+            ICommand FunctionResult = new RelayCommand(Navigate);
+            return FunctionResult;
+         }
+      }
+
+
+      /// <summary>
+      /// True when at least one entry is marked Unpair or ErrorDuringUnpair, so a failed unpair
+      /// keeps the warning up. A null list counts as nothing outstanding.
+      /// </summary>
+      public bool GetState() {
+         if ( commissioningItemModelProvider.CommissioningItems != null ) {
+            bool FunctionResult = commissioningItemModelProvider.CommissioningItems.Any(me => me.CommissioningAction == CommissioningActionType.Unpair || me.CommissioningAction == CommissioningActionType.ErrorDuringUnpair);
+            return FunctionResult;
+         }
+         else {
+            bool FunctionResult = false;
+            return FunctionResult;
+
+
+         }
+      }
+
+
+      /// <summary>
+      /// The work-in-progress dialog is closed before the setup window is shown and then opened, so
+      /// the two are not left up together.
+      /// </summary>
+      private void Navigate( object obj ) {
+         viewController.CloseWorkInProgressDialog();
+         viewController.ShowCommissioningPopup();
+         viewController.OpenCommissioningPopup();
+      }
+   }
+}

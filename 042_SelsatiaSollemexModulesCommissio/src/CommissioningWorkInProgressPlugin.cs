@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using System.Windows.Input;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Navigation;
+using Selsatia.Sollemex.Core.Contracts.WorkInProgress;
+using Selsatia.Sollemex.Modules.Commissioning.Contracts;
+using Selsatia.Sollemex.Modules.Commissioning.Properties;
+using Selsatia.Sollemex.Universal;
+
+namespace Selsatia.Sollemex.Modules.Commissioning {
+
+   /// <summary>
+   /// Work-in-progress entry that warns while any setup process is still running and offers a
+   /// button into the setup window.
+   /// </summary>
+   public class CommissioningWorkInProgressPlugin : IWorkInProgressPlugin {
+
+      private readonly ICommissioningService commissioningService;
+      private readonly IViewController viewController;
+
+      public CommissioningWorkInProgressPlugin( ICommissioningService commissioningService, IViewController viewController ) {
+         this.commissioningService = commissioningService;
+         this.viewController = viewController;
+      }
+
+
+      public string Description {
+         get {
+            string FunctionResult = Resources.CommissioningWorkInProgressMessageDescription;
+            return FunctionResult;
+         }
+      }
+
+
+      public ICommand GoTo {
+         get {
+            ICommand FunctionResult = new RelayCommand(Navigate);
+            return FunctionResult;
+         }
+      }
+
+
+      public string NavigateButtonContent {
+         get {
+            string FunctionResult = Resources.CommissioningWorkInProgressButton;
+            return FunctionResult;
+         }
+      }
+
+
+      public string Title {
+         get {
+            string FunctionResult = Resources.CommissioningWorkInProgressMessageTitle;
+            return FunctionResult;
+         }
+      }
+
+
+      /// <summary>
+      /// False ties this warning to the open project.
+      /// </summary>
+      public bool ProjectIndependent {
+         get {
+            bool FunctionResult = false;
+            return FunctionResult;
+         }
+      }
+
+
+      /// <summary>
+      /// True when any process known to the shared setup service reports Progress.IsRunning. No
+      /// processes gives false.
+      /// </summary>
+      public bool GetState() {
+         bool FunctionResult = commissioningService.GetProcesses().Any(me => me.Value.Progress.IsRunning == true);
+         return FunctionResult;
+
+      }
+
+      /// <summary>
+      /// Same order as the unpair entry: the dialog is closed first, then the setup window is shown
+      /// and opened.
+      /// </summary>
+      private void Navigate( object obj ) {
+         viewController.CloseWorkInProgressDialog();
+         viewController.ShowCommissioningPopup();
+         viewController.OpenCommissioningPopup();
+      }
+   }
+}

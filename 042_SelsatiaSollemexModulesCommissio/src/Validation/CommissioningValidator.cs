@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Threading;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Buildings;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.GdsApi;
+using Selsatia.Sollemex.Core.Contracts.Navigation;
+using Selsatia.Sollemex.Core.Contracts.Validation;
+using Selsatia.Sollemex.Core.Interfaces.Discovery;
+using Selsatia.Sollemex.Universal.Helper;
+using Selsatia.Sollemex.Universal.Interfaces;
+
+namespace Selsatia.Sollemex.Modules.Commissioning.Validation
+{
+    /// <summary>
+    /// Checks paired devices before programming and reports each one whose recorded firmware
+    /// differs from the detected firmware as an error that navigates to that device.
+    /// </summary>
+    public class CommissioningValidator : IValidator
+    {
+        private readonly IStatefulConnectionPool statefulConnectionPool;
+        private readonly IBuildingStructureExtractor buildingStructureExtractor;
+        private ICurrentProjectProvider currentProjectProvider;
+
+        private INavigationRequestCreator navigationRequestCreator;
+        private readonly IAllDevicesCollectionProvider allDevicesCollectionProvider;
+        private readonly IDeviceResolver deviceResolver;
+
+
+        public CommissioningValidator(IAllDevicesCollectionProvider allDevicesCollectionProvider, ICurrentProjectProvider currentProjectProvider, INavigationRequestCreator navigationRequestCreator, IDeviceResolver deviceResolver, IStatefulConnectionPool statefulConnectionPool, IBuildingStructureExtractor buildingStructureExtractor)
+        {
+            this.deviceResolver = deviceResolver;
+            this.statefulConnectionPool = statefulConnectionPool;
+            this.buildingStructureExtractor = buildingStructureExtractor;
+            this.allDevicesCollectionProvider = allDevicesCollectionProvider;
+            this.currentProjectProvider = currentProjectProvider;
+            this.navigationRequestCreator = navigationRequestCreator;
+            this.Messages = new ObservableCollection<ValidationMessage>();
+        }
+
+        public ObservableCollection<ValidationMessage> Messages { get; private set; }
+
+        public bool Validate()
+        {
+            var valid = true;
+            // Messages is bound to the UI, so it is cleared and filled through the dispatcher;
+            // earlier results are dropped before each run.
+            Universal.Helper.Dispatch.Action(() => Messages.Clear(), DispatcherPriority.Normal, true);
+            var pairedDevices = allDevicesCollectionProvider.GetAllPhysicalDevices().Where(d => d.IsPaired);
+            foreach (var deviceModel in pairedDevices)
+            {
+                var connection = statefulConnectionPool.GetConnection(deviceModel.DeviceId);
+
+                // Only these three connection states count as reachable; a device in any other
+                // state is skipped and cannot make validation fail.
+                if (connection.State == ConnectionState.Connected || connection.State == ConnectionState.Connecting || connection.State == ConnectionState.Disconnected)
+                {
+                    // The project's recorded firmware is compared with the firmware reported by
+                    // discovery for the same device id; any inequality counts as a mismatch.
+                    if (deviceModel.FirmwareVersion != deviceResolver.GetDiscoveredDeviceById(deviceModel.DeviceId).FirmwareVersion)
+                    {
+                        // One error message per mismatching device, carrying the navigation path
+                        // that leads to that device.
+                        Universal.Helper.Dispatch.Action(() => { Messages.Add(new ValidationMessage(deviceModel.EntityName, ErrorLevel.Error, Properties.Resources.DeviceVersionProjectDeviceVersionMismatch, CreateNavigationRequest(deviceModel.Id))); }, DispatcherPriority.Normal, true);
+                        // Validation keeps going after a mismatch so that every affected device
+                        // gets its own message.
+                        valid = false;
+                    }
+                }
+            }
+            return valid;
+        }
+
+        /// <summary>
+        /// Builds the navigation path in order: opened project, then the device container in logic
+        /// context, then the steps down to the selected item.
+        /// </summary>
+        private IEnumerable<INavigationRequest> CreateNavigationRequest(IIdObject selectedTarget = null)
+        {
+            var navigationRequests = new List<INavigationRequest>();
+            var projectId = currentProjectProvider.GetCurrentProjectId();
+            
+                    navigationRequests.Add(navigationRequestCreator.CreateNavigationRequest(
+                        "OpenedProject",
+                        "MiddleRegion",
+                        projectId));
+
+                    navigationRequests.Add(navigationRequestCreator.CreateNavigationRequest(
+                        "KnxContainer",
+                        "MiddleRegion",
+                        context: new Dictionary<string, string>
+                        {
+                            {
+                                "context", "logic"
+                            },
+                            {
+                                "breadcrumbname", Sollemex.Resources.Resources.KnxDevicesTileName
+                            }
+                        }));
+
+                    // With no target, the path stops at the device container.
+                    if (selectedTarget != null)
+                        navigationRequests.AddRange(
+                            buildingStructureExtractor.GetNavigationRequestsForSelectedItem(
+                                selectedTarget, null));
+
+            return navigationRequests;
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Threading;
+
+namespace Selsatia.BaseSystem.Threading
+{
+	/// <summary>
+	/// Maps a key to one ReaderWriterLock, so every holder of the same key shares a single lock
+	/// object.
+	/// </summary>
+	public class GlobalLockPool : Dictionary<string, ReaderWriterLock>, IGlobalLockPool
+	{
+		private readonly object mutex = new object();
+
+		public GlobalReaderLock LockReader(string key)
+		{
+			return new GlobalReaderLock(key, this.AddOrGetReaderWriterLock(key), this);
+		}
+
+		public GlobalWriterLock LockWriter(string key)
+		{
+			return new GlobalWriterLock(key, this.AddOrGetReaderWriterLock(key), this);
+		}
+
+		public void RemoveLock(string key)
+		{
+			lock (mutex)
+			{
+				this.Remove(key);
+			}
+		}
+
+		/// <summary>
+		/// Lookup and insert share one critical section, so two callers racing on a new key receive
+		/// the same lock.
+		/// </summary>
+		private ReaderWriterLock AddOrGetReaderWriterLock(string key)
+		{
+			lock (mutex)
+			{
+				if (!this.ContainsKey(key))
+				{
+					var readerWriterLock = new ReaderWriterLock();
+					this.Add(key, readerWriterLock);
+					return readerWriterLock;
+				}
+				else
+				{
+					return this[key];
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using LogicModule.Nodes.Helpers;
+using LogicModule.ObjectModel;
+using LogicModule.ObjectModel.TypeSystem;
+
+namespace LogicModule.Nodes
+{
+    public  abstract  class LogicGateNInputsBase : LocalizablePrefixLogicNodeBase
+    {
+        private const string InputPrefix = "Input";
+
+        [Output(IsRequired = true)]
+        public BoolValueObject Output { get; private set; }
+
+        [Input(InitOrder = 2, DisplayOrder = 1, IsRequired = true)]
+        public IList<BoolValueObject> Inputs { get; private set; }
+
+        [Parameter(IsDefaultShown = false, InitOrder = 1, DisplayOrder = 2)]
+        public IntValueObject InputCount { get; private set; }
+
+        public abstract override void Execute();
+
+
+        protected LogicGateNInputsBase(INodeContext context)
+            : base(context, InputPrefix)
+        {
+            // Throw argument if null
+            context.ThrowIfNull("context");
+            // Every value object of the gate is created through this type service.
+            var typeService = context.GetService<ITypeService>();
+
+            // object creation
+            Output = typeService.CreateBool("BINARY","Output");
+            Inputs = new List<BoolValueObject>();
+            // Defaults to two inputs and is limited to the range 2 to 99.
+            InputCount = typeService.CreateInt("INTEGER", "InputCount", 2);
+            InputCount.MinValue = 2;
+            InputCount.MaxValue = 99;
+
+            // Inputs grows or shrinks to match InputCount, each new entry a binary value named
+            // with the Input prefix.
+            Inputs.ConnectListToCounter(InputCount, ListHelpers.GetValueObjectCreator(typeService, "BINARY", InputPrefix, false));
+        }
+    }
+}

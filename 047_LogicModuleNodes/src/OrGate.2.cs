@@ -1,0 +1,29 @@
+using System.Linq;
+using LogicModule.ObjectModel;
+
+namespace LogicModule.Nodes
+{
+    /// <summary>
+    /// Logic node representing a logic OR gate with a variable number of inputs.
+    /// </summary>
+    public class OrGate : LogicGateNInputsBase
+    {
+        /// <summary>
+        /// Creates a new instance of the logic node.
+        /// </summary>
+        public OrGate(INodeContext context)
+            : base(context)
+        {
+
+        }
+
+        /// <summary>
+        /// Gets called when the logic node gets executed.
+        /// </summary>      
+        public override void Execute()
+        {
+            // True when at least one input is true; stops at the first true input.
+            Output.Value = Inputs.Any(input => input.Value);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.ServiceEventHandling
+{
+    public interface IServiceChangeMoveEvent : IServiceChangeEntityEvent
+    {
+        /// <summary>
+        /// Addresses before and after the move, with both collection ids.
+        /// </summary>
+        Uri SourceEntityUrl { get; }
+        Uri TargetEntityUrl { get; }
+        string TargetCollectionId { get; }
+        string SourceCollectionId { get; }
+    }
+}

@@ -1,0 +1,70 @@
+using Selsatia.Sollemex.Universal.Extensions;
+using Selsatia.Sollemex.Universal.Interfaces;
+using System;
+using System.ComponentModel;
+using System.Linq.Expressions;
+
+namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
+{
+    /// <summary>
+    /// Base for service objects that report property changes; setting Id or Etag does not raise
+    /// PropertyChanged by itself.
+    /// </summary>
+    public class ModelBase : IObservableServiceObject
+    {
+        private IIdObject idObject;
+
+        public ModelBase(IIdObject idObject)
+        {
+            this.idObject = idObject;
+        }
+
+        public ModelBase(string id, Uri uri)
+        {
+            this.idObject = new Universal.Model.IdObject(uri, id);           
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public IIdObject Id
+        {
+            get { return idObject; }
+            set { idObject = value; }
+        }
+
+        public string Etag { get; set; }
+
+        /// <summary>
+        /// Same effect as RaisePropertyChanged with the same expression.
+        /// </summary>
+        public void NotifyProperty(Expression<Func<object>> property)
+        {
+            RaisePropertyChanged(property);
+        }
+
+        public void RaisePropertyChanged(Expression<Func<object>> property)
+        {
+            // The event carries the member name taken from the lambda, not a hand-typed string.
+            string propertyName = ExpressionExtensions.GetExpressionMemberName(property);
+            PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
+            OnPropertyChanged(e);
+        }
+
+        public void RaisePropertyChanged(string propertyName)
+        {
+            PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
+            OnPropertyChanged(e);
+        }
+
+        private void OnPropertyChanged(PropertyChangedEventArgs e)
+        {
+            // Copying the handler to a local keeps an unsubscribe on another thread between the
+            // check and the call from causing a null reference.
+            PropertyChangedEventHandler handler = this.PropertyChanged;
+            if (null != handler)
+            {
+                handler(this, e);
+            }
+        }
+    }
+}

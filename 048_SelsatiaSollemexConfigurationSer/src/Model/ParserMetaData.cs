@@ -1,0 +1,31 @@
+using Selsatia.Sollemex.Universal.Types;
+using System;
+using System.Collections.Generic;
+
+namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
+{
+  public class ParserMetaData
+  {
+    /// <summary>
+    /// A null dictionary, missing keys or values of the wrong type leave Model null and Category at
+    /// its default value.
+    /// </summary>
+    public ParserMetaData(IDictionary<string, object> modelIdentifier)
+    {
+      if (modelIdentifier != null && modelIdentifier.ContainsKey("Model") && modelIdentifier["Model"] is Type)
+      {
+        this.Model = modelIdentifier["Model"] as Type;
+      }
+
+      if (modelIdentifier != null && modelIdentifier.ContainsKey("Category") &&
+        modelIdentifier["Category"] is EntityType)
+      {
+        this.Category = (EntityType)modelIdentifier["Category"];
+      }
+    }
+
+    public EntityType Category { get; set; }
+
+    public Type Model { get; set; }
+  }
+}

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.IO;
+using System.ServiceModel.Syndication;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
+{
+    public static class XElementAtom10Extensions
+    {
+        /// <summary>
+        /// Lazily yields one reader per feed element; each subtree must be consumed before asking
+        /// for the next, and the stream stays open until enumeration ends.
+        /// </summary>
+        public static IEnumerable<XmlReader> GetFeeds(this Stream stream)
+        {
+            using (var reader = XmlReader.Create(stream))
+            {
+                while (reader.ReadToFollowing("feed"))
+                {
+                    yield return reader.ReadSubtree();
+                }
+            }
+        }
+
+        public static XElement AsXml(this SyndicationFeed feed)
+        {
+            XElement result;
+
+            using (var memoryStream = new MemoryStream())
+            {
+                // The writer must be disposed first so that everything is flushed into the stream
+                // before it is rewound and read back.
+                using (var writer = XmlWriter.Create(memoryStream))
+                {
+                    feed.SaveAsAtom10(writer);
+                }
+
+                memoryStream.Position = 0;
+                using (var reader = XmlReader.Create(memoryStream))
+                {
+                    var feedItemDoc = XDocument.Load(reader);
+                    result = feedItemDoc.Root;
+                }
+            }
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Models {
+  /// <summary>
+  /// Empty model class; it carries no state or behaviour.
+  /// </summary>
+  public class ProjectDevicePackageModel {
+  }
+}

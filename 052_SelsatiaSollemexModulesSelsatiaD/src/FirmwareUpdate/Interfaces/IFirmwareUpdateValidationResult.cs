@@ -1,0 +1,16 @@
+namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.Interfaces
+{
+    public interface IFirmwareUpdateValidationResult
+    {
+        /// <summary>
+        /// Set when the check did not succeed.
+        /// </summary>
+        bool Failure { get; }
+
+        void SetFlags(params FirmwareUpdateValidationResultErrorReasonEnum[] flags);
+        /// <summary>
+        /// Tests whether the given reason flag is present.
+        /// </summary>
+        bool ItIs(FirmwareUpdateValidationResultErrorReasonEnum value);
+    }
+}

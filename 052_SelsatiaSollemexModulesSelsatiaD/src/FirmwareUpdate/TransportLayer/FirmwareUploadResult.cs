@@ -1,0 +1,14 @@
+namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.TransportLayer
+{
+    /// <summary>
+    /// Cancelled is never returned by the fragmented XML-RPC upload shown.
+    /// </summary>
+    public enum FirmwareUploadResult
+    {
+        Cancelled,
+
+        ResetImplicitly,
+
+        ResetNeeded
+    }
+}

@@ -1,0 +1,11 @@
+using System.Xml.Linq;
+
+namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package
+{
+    public interface IRawOrderParser
+    {
+        bool CanParse(XElement element);
+
+        IRawOrderModel Parse(XElement element);
+    }
+}
