@@ -1,11 +1,16 @@
+using LogicModule.Nodes.Helpers;
 using LogicModule.ObjectModel;
 using LogicModule.ObjectModel.TypeSystem;
 
 namespace LogicModule.Nodes
 {
+    /// <summary>
+    /// Logic node representing a logic NOT gate.
+    /// </summary>
     public  class NotGate : LogicGateBase
     {
         /// <summary>
+        /// Creates a new instance of the logic node.
         /// With a null context no value objects are created, so Execute would then fail on null
         /// Input or Output.
         /// </summary>
@@ -18,18 +23,29 @@ namespace LogicModule.Nodes
 
                 // Create value objects using the factory.
                 Output = typeService.CreateBool("BINARY","Output");
+                // The single input uses InputPrefix alone as its name, with no index.
                 Input = typeService.CreateBool("BINARY",InputPrefix);
             }
         }
 
+        /// <summary>
+        /// Input.
+        /// </summary>
         [Input]
         public BoolValueObject Input { get; private set; }
 
+        /// <summary>
+        /// Output.
+        /// </summary>
         [Output(IsRequired = true)]
         public BoolValueObject Output { get; private set; }
 
+        /// <summary>
+        /// Gets called when the logic node gets executed.
+        /// </summary>      
         public override void Execute()
         {
+            // Inverts the current input on each run; there is no stored state.
             // Output is always the inverse of the single input.
             Output.Value = !Input.Value;
         }

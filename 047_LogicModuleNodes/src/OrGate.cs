@@ -4,15 +4,26 @@ using LogicModule.ObjectModel.TypeSystem;
 
 namespace LogicModule.Nodes
 {
-    public  class OrGate : LogicGateNInputsBase
+    /// <summary>
+    /// Logic node representing a logic OR gate with a variable number of inputs.
+    /// </summary>
+    public class OrGate : LogicGateNInputsBase
     {
+        /// <summary>
+        /// Creates a new instance of the logic node.
+        /// </summary>
         public OrGate(INodeContext context)
             : base(context)
         {
+
         }
 
+        /// <summary>
+        /// Gets called when the logic node gets executed.
+        /// </summary>      
         public override void Execute()
         {
+            // True when at least one input is true; stops at the first true input.
             // True as soon as any input is true; false only when all are false.
             Output.Value = Inputs.Any(input => input.Value);
         }

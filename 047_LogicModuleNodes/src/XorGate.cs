@@ -4,17 +4,29 @@ using LogicModule.ObjectModel.TypeSystem;
 
 namespace LogicModule.Nodes
 {
+    /// <summary>
+    /// Logic node representing a logic XOR gate with a variable number of inputs.
+    /// </summary>
     public class XorGate : LogicGateNInputsBase
     {
+        /// <summary>
+        /// Creates a new instance of the logic node.
+        /// </summary>
         public XorGate(INodeContext context)
             : base(context)
         {
+
         }
 
+        /// <summary>
+        /// Gets called when the logic node gets executed.
+        /// </summary>      
         public override void Execute()
         {
+            // Odd parity: true when an odd number of inputs are true, e.g. 3 true of 4 gives true,
+            // 2 true gives false.
             // True for an odd number of true inputs, so three true of four gives true.
-            Output.Value = Inputs.Count(input => input.Value) % 2 == 1;
+            Output.Value = ((Inputs.Count(input => input.Value) % 2) == 1);
         }
     }
 }
