@@ -25,5 +25,15 @@ namespace Selsatia.Sollemex.WPFSetup.Views
             if (e.ChangedButton == MouseButton.Left)
                 DragMove();
         }
+
+        private MainViewModel ViewModel => (MainViewModel)DataContext;
+
+        private void Next_Click(object sender, RoutedEventArgs e) => ViewModel.Next();
+
+        private void Previous_Click(object sender, RoutedEventArgs e) => ViewModel.Previous();
+
+        private void Confirm_Click(object sender, RoutedEventArgs e) => ViewModel.Confirm();
+
+        private void Close_Click(object sender, RoutedEventArgs e) => ViewModel.Close();
     }
 }
