@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net;
-using LibSdaClient.SdaClient;
+using static LibSdaClient.SdaClient;
 using SdaClientProtocolProxies.Properties;
 
 namespace SdaClientProtocolProxies.KnxIp

@@ -53,7 +53,7 @@ namespace SdaClientProtocolProxies.KnxIp
             // where replies are expected.
             _remoteIp = overrideRemoteIp ?? activeConnection.RemoteIp;
 
-            if (_udpServer.OpenSync(IPAddress.Parse("224.0.23.12"), 0, (uint)GlobalSettings.SdaTimeout.TotalMilliseconds))
+            if (_udpServer.OpenSync(IPAddress.Parse(GlobalSettings.KnxIpMulticastAddress), 0, (uint)GlobalSettings.SdaTimeout.TotalMilliseconds))
             {
                 // Resolves an empty host name. Its result is discarded, and the call blocks up to
                 // the same timeout before the first search.
@@ -153,11 +153,11 @@ namespace SdaClientProtocolProxies.KnxIp
                 req.Hpai.Port = _udpServer.LocalPort;
                 // Both requests go to the KNX multicast group on the standard KNXnet/IP port 3671.
                 // The lock keeps FreeResources from disposing the server during a send.
-                _udpServer.SendToSync(IPAddress.Parse("224.0.23.12"), 3671, (byte[])req, (uint)GlobalSettings.SdaTimeout.TotalMilliseconds);
+                _udpServer.SendToSync(IPAddress.Parse(GlobalSettings.KnxIpMulticastAddress), 3671, (byte[])req, (uint)GlobalSettings.SdaTimeout.TotalMilliseconds);
                 var req2 = new SearchRequestExtended();
                 req2.Hpai.IpAddress = _remoteIp;
                 req2.Hpai.Port = _udpServer.LocalPort;
-                _udpServer.SendToSync(IPAddress.Parse("224.0.23.12"), 3671, (byte[])req2, (uint)GlobalSettings.SdaTimeout.TotalMilliseconds);
+                _udpServer.SendToSync(IPAddress.Parse(GlobalSettings.KnxIpMulticastAddress), 3671, (byte[])req2, (uint)GlobalSettings.SdaTimeout.TotalMilliseconds);
                 Log.DebugFormat("sent out SEARCH_REQUEST + EXTENDED from {0}:{1}", _remoteIp, _udpServer.LocalPort);
             }
 

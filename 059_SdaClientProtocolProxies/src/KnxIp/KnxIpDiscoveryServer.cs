@@ -78,7 +78,7 @@ namespace SdaClientProtocolProxies.KnxIp
 				sock.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 				sock.ExclusiveAddressUse = false;
 				sock.Client.Bind(new IPEndPoint(ad, 3671));
-				var adr = IPAddress.Parse("224.0.23.12");
+				var adr = IPAddress.Parse(GlobalSettings.KnxIpMulticastAddress);
 				// Joined on each interface's own address, so multicast requests are received per
 				// interface.
 				sock.JoinMulticastGroup(adr,ad);

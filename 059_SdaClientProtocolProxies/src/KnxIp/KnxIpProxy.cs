@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using SdaClientProtocolProxies.KnxIp.KnxIpMessages;
-using LibSdaClient.SdaClient;
+using static LibSdaClient.SdaClient;
 using log4net;
 
 namespace SdaClientProtocolProxies.KnxIp

@@ -35,7 +35,7 @@ namespace SdaClientProtocolProxies.KnxIp
                 UdpClient client = new UdpClient();
                 // Connecting a UDP socket sends no packet; it only makes the OS pick the outgoing
                 // interface, whose address becomes the local endpoint.
-                client.Connect(IPAddress.Parse("8.8.8.8"), 53);
+                client.Connect(IPAddress.Parse(GlobalSettings.LanRouteProbeAddress), 53);
                 _localIp = ((IPEndPoint)client.Client.LocalEndPoint).Address;
                 _lastLocalIpUpdate = DateTime.UtcNow;
             }

@@ -59,7 +59,7 @@ namespace SdaClientProtocolProxies.ProxyHandlers
 
                 // Port 0 lets the remote side pick a free port, with a 2000 ms timeout. A failure
                 // throws, but the finally block still marks the handler exposed.
-                if (!_udpServer.OpenSync(IPAddress.Parse("239.255.255.250"), 0, 2000))
+                if (!_udpServer.OpenSync(IPAddress.Parse(GlobalSettings.SsdpMulticastAddress), 0, 2000))
                 {
                     throw new SdaException("Error opening SSDP Client in remote network");
                 }
@@ -67,7 +67,7 @@ namespace SdaClientProtocolProxies.ProxyHandlers
                     _udpServer.LocalAddress + ":" + _udpServer.LocalPort);
                 // Created before the send so the receive handler has a list to add to.
                 _iseSmartConnectDevices = new List<IPAddress>();
-                _udpServer.SendToAsync(IPAddress.Parse("239.255.255.250"), 1900, Encoding.UTF8.GetBytes(request));
+                _udpServer.SendToAsync(IPAddress.Parse(GlobalSettings.SsdpMulticastAddress), 1900, Encoding.UTF8.GetBytes(request));
 
                 // Replies count only during this fixed wait. Anything arriving after the handler
                 // is detached is dropped.
