@@ -30,18 +30,24 @@ namespace Selsatia.Sollemex.Universal.Collections
             this.creator = creator;
         }
 
-        protected override void Add(TModel newObject)
+        protected override void Add(IEnumerable<TModel> newItems)
         {
-            TViewModel viewModel = creator.Create(newObject);
-            Subscriber.Add(viewModel);
+            foreach (var newObject in newItems)
+            {
+                TViewModel viewModel = creator.Create(newObject);
+                Subscriber.Add(viewModel);
+            }
         }
 
-        protected override void Remove(TModel oldItem)
+        protected override void Remove(IEnumerable<TModel> oldItems)
         {
-            // Matches by Id, so TModel must implement IServiceObject; when nothing matches, Remove
-            // gets the default value and removes nothing.
-            TViewModel removeCandidate = Subscriber.FirstOrDefault(i => i.Id.Equals(((IServiceObject)oldItem).Id));
-            Subscriber.Remove(removeCandidate);
+            foreach (var oldItem in oldItems)
+            {
+                // Matches by Id, so TModel must implement IServiceObject; when nothing matches, Remove
+                // gets the default value and removes nothing.
+                TViewModel removeCandidate = Subscriber.FirstOrDefault(i => i.Id.Equals(((IServiceObject)oldItem).Id));
+                Subscriber.Remove(removeCandidate);
+            }
         }
     }
 }

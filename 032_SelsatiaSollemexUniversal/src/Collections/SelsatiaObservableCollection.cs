@@ -11,7 +11,7 @@ namespace Selsatia.Sollemex.Universal.Collections
     /// ObservableCollection with batch add and remove that raise one notice per batch. Collection
     /// views are refreshed rather than given range args.
     /// </summary>
-    public class SelsatiaObservableCollection<T> : System.Collections.ObjectModel.ObservableCollection<T>, IObservableCollection<T>
+    public class SelsatiaObservableCollection<T> : System.Collections.ObjectModel.ObservableCollection<T>, IObservableCollection<T>, IWeakEventListenerHost
     {
         public SelsatiaObservableCollection(List<T> list)
             : base(list)

@@ -17,7 +17,7 @@ namespace Selsatia.Sollemex.Universal.Collections
     /// returns.
     /// </summary>
     public class SelsatiaSyncedObservableCollectionAsync<TPublisher, TSubscriber, TKey>
-        : IObservableCollection<TSubscriber>, INotifyPropertyChanged, IReadOnlyList<TSubscriber>, IDisposable
+        : IObservableCollection<TSubscriber>, INotifyPropertyChanged, IReadOnlyList<TSubscriber>, IDisposable, IWeakEventListenerHost
     {
         private readonly Func<TPublisher, TKey> getPublisherProperty;
         private readonly Func<TSubscriber, TKey> getSubscriberProperty;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.Windows;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
-using Selsatia.Sollemex.Universal.Weak;
 
 namespace Selsatia.Sollemex.Universal.Collections
 {
@@ -28,13 +27,13 @@ namespace Selsatia.Sollemex.Universal.Collections
         }
 
         /// <summary>
-        /// The handler is stored in the host's symbiont collection, so the host's lifetime keeps it
+        /// The handler is stored in the host's listener collection, so the host's lifetime keeps it
         /// alive while the publisher holds it only weakly.
         /// </summary>
         public void CreateSymbiosis(IWeakEventListenerHost weakEventListenerHost)
         {
             IWeakCollectionChangeHandler handler = new WeakCollectionChangeHandler(publisher, handleCollectionChange);
-            weakEventListenerHost.SymbiontCollection.Add(handler);
+            weakEventListenerHost.WeakEventListenerCollection.Add(handler);
         }
     }
 }

@@ -66,6 +66,9 @@ namespace Selsatia.Sollemex.Universal.Converter
             { EntityType.ChannelConnector, new []{ "channelconnector" }},
             { EntityType.ChannelMapping, new []{ "channelmapping" }},
             { EntityType.AssistantState, new []{ "assistantstate" }},
+            { EntityType.GroupAddress, new[] { "groupaddress" } },
+            { EntityType.Timer, new[] { "timer" } },
+            { EntityType.CommissioningItem, new[] { "commissioningitem" } },
             { EntityType.NotSet, new[]
             {
                 string.Empty,

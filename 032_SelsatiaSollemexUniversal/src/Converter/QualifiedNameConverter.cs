@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Selsatia.Sollemex.Universal.Types;
-using Selsatia.Sollemex.Universal.Types.Interface;
 
 namespace Selsatia.Sollemex.Universal.Converter
 {

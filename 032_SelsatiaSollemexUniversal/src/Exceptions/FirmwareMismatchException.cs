@@ -2,6 +2,8 @@ using System;
 
 namespace Selsatia.Sollemex.Universal.Exceptions
 {
+    using Version = System.Version;
+
     /// <summary>
     ///     Device firmware version mismatch exception.
     /// </summary>

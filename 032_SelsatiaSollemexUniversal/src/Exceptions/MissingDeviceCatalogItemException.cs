@@ -2,6 +2,8 @@ using System;
 
 namespace Selsatia.Sollemex.Universal.Exceptions
 {
+    using Version = System.Version;
+
     ///  <summary>
     /// Raised in case a device item is missing in the device catalog
     /// </summary>

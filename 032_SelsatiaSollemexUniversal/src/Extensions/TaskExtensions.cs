@@ -6,6 +6,16 @@ namespace Selsatia.Sollemex.Universal.Extensions
 {
     public static class TaskExtensions
     {
+        private static readonly log4net.ILog Log = Logging.EnUsLogManager.GetLogger(typeof(TaskExtensions));
+
+        /// <summary>
+        /// Lets the task run on without awaiting it; a fault is logged instead of going unobserved.
+        /// </summary>
+        public static void Load(this Task task)
+        {
+            task.ContinueWith(t => Log.Error("A task that was not awaited failed.", t.Exception), TaskContinuationOptions.OnlyOnFaulted);
+        }
+
         public static async Task<T> WithTimeoutAndException<T>(this Task<T> task, TimeSpan timeout)
         {
             var delayTask = Task.Delay(timeout);

@@ -4,6 +4,8 @@ using System.Text;
 
 namespace Selsatia.Sollemex.Universal.Extensions
 {
+    using Version = System.Version;
+
     public static class VersionExtensions
     {
         public static string ToShortString(this Version source)

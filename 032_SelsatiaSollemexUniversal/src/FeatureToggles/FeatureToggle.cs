@@ -104,7 +104,7 @@ namespace Selsatia.Sollemex.Universal.FeatureToggles
         /// <summary>
         /// Reads always go to the current Instance, so a reload is visible through this wrapper.
         /// </summary>
-        internal class FeatureToggleWrapper : IFeatureToggle
+        public class FeatureToggleWrapper : IFeatureToggle
         {
             /// <summary>
             ///     Gets a value indicating whether a specified Feature is enabled or not.

@@ -1,3 +1,5 @@
+using Selsatia.Sollemex.Universal.Collections;
+
 namespace Selsatia.Sollemex.Universal.Interfaces
 {
 	/// <summary>

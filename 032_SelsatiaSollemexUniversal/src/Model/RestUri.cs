@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Selsatia.Sollemex.ConfigurationServiceClient;
 using Selsatia.Sollemex.Universal.Extensions;
 namespace Selsatia.Sollemex.Universal.Model
 {
@@ -61,6 +62,49 @@ namespace Selsatia.Sollemex.Universal.Model
 				// For ".../devices/$42/" this returns "42".
 				return OriginalString.TrimEnd('/').Split('/').Last().Trim('$');
 			}
+		}
+
+		/// <summary>
+		/// The id of the addressed entity, or the name of the addressed collection.
+		/// </summary>
+		public string UriPart => RestUriParser.GetAddressedResourceInfo(OriginalString).UriPart;
+
+		/// <summary>
+		/// The id of the entity that owns the addressed resource, when the address names one.
+		/// </summary>
+		public string ParentId => RestUriParser.GetAddressedResourceInfo(OriginalString).ParentId;
+
+		/// <summary>
+		/// For ".../projects/$42/devices" this gives "42"; null when no project is addressed.
+		/// </summary>
+		public string ProjectId => RestUriParser.ProjectId(OriginalString);
+
+		/// <summary>
+		/// The relative address from the segment before the first entity id on, so that the same
+		/// resource on another host gives the same result: "http://h/svc/projects/$1/x" gives
+		/// "projects/$1/x". Without an entity id only the last segment is kept.
+		/// </summary>
+		public RestUri TrimBase()
+		{
+			var uriString = (IsAbsoluteUri ? AbsolutePath : OriginalString).TrimEnd('/');
+			var trimIndex = 0;
+			var secondLastIndex = 0;
+			for (var i = 0; i < uriString.Length; i++)
+			{
+				if (uriString[i] == '/')
+				{
+					secondLastIndex = trimIndex;
+					trimIndex = i;
+				}
+
+				if (uriString[i] == '$')
+				{
+					trimIndex = secondLastIndex;
+					break;
+				}
+			}
+
+			return new RestUri(uriString.Substring(trimIndex).Trim('/'), UriKind.Relative);
 		}
 
 		public static RestUri FromUri(Uri uri)

@@ -54,6 +54,15 @@ namespace Selsatia.Sollemex.Universal.Types
         CommissioningSnapshot,
         ChannelConnector,
         ChannelMapping,
-        AssistantState
+        AssistantState,
+        GroupAddress,
+        Timer,
+        CommissioningItem,
+        VisuFileContainer,
+        VisuProfile,
+        Association,
+        None,
+        Content,
+        Undefined
     }
 }

@@ -89,6 +89,11 @@ namespace Selsatia.Sollemex.Universal.Types
         /// The Obsolete members keep their positions so that the numbers of the members before them
         /// stay valid. Append new members after this line, not before it.
         /// </summary>
-        Obsolete, ObsoleteSecurity, ObsoleteCompany, ObsoleteEmployees, ObsoleteObject, ObsoleteCompanies, ObsoletePersons, ObsoleteContatcs, ObsoleteLiabilities, ObsoleteDataPointContainers, ObsoleteVisuEditor, ObsoleteVisuCommissioning, ObsoleteDataModels, ObsoleteVisuFileContainers, ObsoleteVisuFiles, ObsoleteMenuElementItems, ObsoleteVisuProfiles     
+        Obsolete, ObsoleteSecurity, ObsoleteCompany, ObsoleteEmployees, ObsoleteObject, ObsoleteCompanies, ObsoletePersons, ObsoleteContatcs, ObsoleteLiabilities, ObsoleteDataPointContainers, ObsoleteVisuEditor, ObsoleteVisuCommissioning, ObsoleteDataModels, ObsoleteVisuFileContainers, ObsoleteVisuFiles, ObsoleteMenuElementItems, ObsoleteVisuProfiles,
+        Association,
+        Device,
+        CreatedBy,
+        Parameter,
+        VisuEditor = ObsoleteVisuEditor
     };
 }

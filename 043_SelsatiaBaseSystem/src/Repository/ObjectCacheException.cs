@@ -9,7 +9,14 @@ namespace Selsatia.BaseSystem.Repository
 		{
 			PrimaryKeyNotFound,
 			EntryWithPrimaryKeyAlreadyExists,
-			ContentValidationFailed
+			ContentValidationFailed,
+			ResourceNotFound,
+			AttemptToUpdateNonexisting,
+			CacheKeyNotExist,
+			ElementNotFound,
+			UnsupportedMedia,
+			WrongDataObjectType,
+			XmlMismatch
 		}
 
 		public ObjectCacheException(string message) : base(message)

@@ -84,6 +84,18 @@ namespace Selsatia.BaseSystem.Rest
 			/// URI is not formatted properly. 
 			/// </summary>
 			Unformatted = 2,
+
+			/// <summary>
+			/// Other names the callers use: an entity (element) or a project entity, an entity
+			/// collection.
+			/// </summary>
+			Element = Entity,
+
+			EntityUri = Entity,
+
+			Project = Entity,
+
+			CollectionUri = Collection,
 		}
 
 		#endregion

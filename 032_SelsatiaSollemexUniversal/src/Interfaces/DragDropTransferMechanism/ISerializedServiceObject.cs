@@ -1,6 +1,7 @@
 namespace Selsatia.Sollemex.Universal.Interfaces.DragDropTransferMechanism
 {
 	using System.Runtime.Serialization;
+	using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 	using System.Xml.Serialization;
 
 	/// <summary>

@@ -8,3 +8,13 @@ namespace Selsatia.Sollemex.Universal.Interfaces.Helper
         void Unregister();
     }
 }
+
+namespace Selsatia.Sollemex.Universal.Interfaces.Helper
+{
+    /// <summary>
+    /// Observer that mirrors a collection of TPublisher items into one of TSubscriber items.
+    /// </summary>
+    public interface ICollectionObserver<TPublisher, TSubscriber> : ICollectionObserver
+    {
+    }
+}

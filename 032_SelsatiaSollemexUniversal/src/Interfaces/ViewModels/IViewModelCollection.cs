@@ -1,5 +1,6 @@
 namespace Selsatia.Sollemex.Universal.Interfaces.ViewModels
 {
+	using Selsatia.Sollemex.Universal.Collections;
 	using Selsatia.Sollemex.Universal.Interfaces.Helper;
 
 	/// <summary>

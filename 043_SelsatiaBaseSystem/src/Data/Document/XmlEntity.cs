@@ -4,7 +4,7 @@ namespace Selsatia.BaseSystem.Data.Document
 {
     public class XmlEntity : DomainEntity
     {
-        public XmlEntity(EntityKey id, string content, DateTime created, DateTime lastModified, Uri url, string collectionUid, EntityKey parentId = null)
+        public XmlEntity(EntityKey id, string content, DateTime created, DateTime lastModified, Uri url, string collectionUid = null, EntityKey parentId = null)
             : base(id, created, lastModified, url, collectionUid, parentId)
         {
             // Content and url are both required. An empty string is still accepted as content, and

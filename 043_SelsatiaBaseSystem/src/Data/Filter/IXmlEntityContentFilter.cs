@@ -50,6 +50,12 @@ namespace Selsatia.BaseSystem.Data.Filter
         /// <summary>
         /// Filter after get(read).
         /// </summary>
-        AfterGet
+        AfterGet,
+
+        /// <summary>
+        /// Other names of the filters before insert and before update.
+        /// </summary>
+        Create = BeforeInsert,
+        Update = BeforeUpdate
     }
 }

@@ -3,13 +3,13 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Resources;
 
-namespace Selsatia.Sollemex.Universal.EnumLocalization
+namespace Selsatia.Sollemex.Universal.Attributes
 {
     /// <summary>
     /// LocalizableDescriptionAttribute
     /// </summary>
     [AttributeUsage(AttributeTargets.All, Inherited = false, AllowMultiple = true)]
-    public sealed class LocalizableDescriptionAttribute : DescriptionAttribute
+    public sealed class LocalizableDescriptionAttribute : System.ComponentModel.DescriptionAttribute, IDescriptionAttribute
     {
         #region Fields
 

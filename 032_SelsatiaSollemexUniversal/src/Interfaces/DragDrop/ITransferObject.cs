@@ -1,4 +1,4 @@
-namespace Selsatia.Sollemex.Universal.Interfaces.DragDropTransferMechanism
+namespace Selsatia.Sollemex.Universal.Interfaces.DragDrop
 {
 	using System.Runtime.Serialization;
 	using System.Xml.Serialization;

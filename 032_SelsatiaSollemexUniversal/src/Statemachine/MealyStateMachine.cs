@@ -2,36 +2,27 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization;
 using System.Text;
 using Selsatia.Sollemex.Universal.Logging;
 
-namespace Selsatia.Sollemex.Interactivity.RePositioning
+namespace Selsatia.Sollemex.Universal.Statemachine
 {
-	[Serializable]
-	public class MealyStateMachineException : Exception
-	{
-		public MealyStateMachineException()
-		{
-		}
-
-		public MealyStateMachineException(String message) : base(message)
-		{
-		}
-
-		public MealyStateMachineException(String message, Exception innerException) : base(message, innerException)
-		{
-		}
-
-		protected MealyStateMachineException(SerializationInfo info, StreamingContext context) : base(info, context)
-		{
-		}
-	}
-
 	public class MealyStateMachine
 	{
 		private readonly IList<MealyTransition> transitions = new List<MealyTransition>();
 		private static readonly log4net.ILog Log = EnUsLogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+
+		public MealyStateMachine()
+		{
+		}
+
+		/// <summary>
+		/// Starts the machine in the given state.
+		/// </summary>
+		public MealyStateMachine(Enum initialState)
+		{
+			CurrentState = initialState;
+		}
 
 		protected Enum CurrentState { get; set; }
 

@@ -1,0 +1,17 @@
+using System;
+using System.Windows.Input;
+using Selsatia.Sollemex.Universal.Interfaces;
+
+namespace Selsatia.Sollemex.Universal
+{
+    /// <summary>
+    /// <see cref="IMouseCursorFactory"/> over <see cref="MouseCursor"/>.
+    /// </summary>
+    public class MouseCursorFactory : IMouseCursorFactory
+    {
+        public IDisposable Create(Cursor cursor)
+        {
+            return MouseCursor.Create(cursor);
+        }
+    }
+}

@@ -1,0 +1,114 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using Selsatia.Sollemex.ConfigurationServiceClient;
+using Selsatia.Sollemex.Universal.Extensions;
+using Selsatia.Sollemex.Universal.FeatureToggles;
+using Selsatia.Sollemex.Universal.Helper;
+using Selsatia.Sollemex.Universal.Http;
+using Selsatia.Sollemex.Universal.Json;
+using Selsatia.Sollemex.Universal.Version;
+using Xunit;
+
+namespace Selsatia.Sollemex.Universal.Tests
+{
+    public class HelperTests
+    {
+        [Fact]
+        public void EncryptedTextDecryptsOnlyWithTheSameKey()
+        {
+            var encrypted = new CryptographyHelper("key").EncryptString("geheim ü");
+
+            Assert.NotEqual("geheim ü", encrypted);
+            Assert.Equal("geheim ü", new CryptographyHelper("key").DecryptString(encrypted));
+            Assert.ThrowsAny<Exception>(() => new CryptographyHelper("other").DecryptString(encrypted));
+        }
+
+        [Fact]
+        public void HashedPasswordMatchesOnlyItsPassword()
+        {
+            var helper = new CryptographyHelper();
+            var hash = helper.HashPassword("secret");
+
+            Assert.True(helper.ComparePassword(hash, "secret"));
+            Assert.False(helper.ComparePassword(hash, "Secret"));
+        }
+
+        [Fact]
+        public void BasicHeaderIsReencodedAsUtf8AndOtherSchemesPass()
+        {
+            var basic = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes("jörg:pässwort"));
+            var wrapper = new BasicAuthenticationClientWrapper(new FixedModule(new Authorization(basic, true)));
+
+            var result = wrapper.Authenticate("challenge", null, null);
+
+            Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("jörg:pässwort")), result.Message);
+            var digest = new Authorization("Digest abc", true);
+            Assert.Same(digest, new BasicAuthenticationClientWrapper(new FixedModule(digest)).PreAuthenticate(null, null));
+        }
+
+        [Fact]
+        public void VersionsCompareByTheirFirstThreeParts()
+        {
+            Assert.True(new Version.Version("2.4.1.1234") == new Version.Version("2.4.1"));
+            Assert.True(new Version.Version("2.4.1") < new Version.Version("2.10.0"));
+            Assert.True(SemVersion.Parse("1.2.0-beta.2") < SemVersion.Parse("1.2.0-beta.10"));
+            Assert.True(SemVersion.Parse("1.2.0-beta") < "1.2.0");
+            Assert.Throws<ArgumentException>(() => SemVersion.Parse("1.2", true));
+        }
+
+        [Fact]
+        public void RestUriIsParsedIntoItsCollectionNames()
+        {
+            Assert.Equal(new[] { "x", "y", "z" }, RestUriParser.ParseCollectionNames("/x/$1/y/$2/z"));
+            Assert.Equal(new[] { "x", "y" }, RestUriParser.ParseCollectionNames("http://host/x/$1/y/$a2"));
+            Assert.Empty(RestUriParser.ParseCollectionNames("not a rest uri"));
+            Assert.Equal("projects/$7/devices", new Model.RestUri("http://host/service/projects/$7/devices", UriKind.Absolute).TrimBase().ToString());
+        }
+
+        [Fact]
+        public void JsonIsParsedOrRejected()
+        {
+            Assert.True("{\"a\": [1, 2]}".TryParseJson(out JToken token));
+            Assert.Equal(2, token["a"].Count());
+            Assert.False("{\"a\": }".TryParseJson(out _));
+
+            var parser = new JsonParser<Sample>();
+            Assert.Equal("x", parser.Parse(parser.Serialize(new Sample { Name = "x" })).Name);
+        }
+
+        [Fact]
+        public void FeatureToggleAnswersSetAndUnknownFeatures()
+        {
+            FeatureToggle.Instance["UseShowModal"] = true;
+
+            Assert.True(FeatureToggle.Instance["UseShowModal"]);
+            Assert.False(FeatureToggle.Instance["NoSuchFeature"]);
+        }
+
+        public class Sample
+        {
+            public string Name { get; set; }
+        }
+
+        private class FixedModule : IAuthenticationModule
+        {
+            private readonly Authorization authorization;
+
+            public FixedModule(Authorization authorization)
+            {
+                this.authorization = authorization;
+            }
+
+            public bool CanPreAuthenticate => true;
+
+            public string AuthenticationType => "Basic";
+
+            public Authorization Authenticate(string challenge, WebRequest request, ICredentials credentials) => authorization;
+
+            public Authorization PreAuthenticate(WebRequest request, ICredentials credentials) => authorization;
+        }
+    }
+}
