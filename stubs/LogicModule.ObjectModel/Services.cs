@@ -62,11 +62,22 @@ namespace LogicModule.ObjectModel
 	}
 
 	/// <summary>
-	/// Identifies a scheduled action.
+	/// Identifies a scheduled action; copies of a token handed across application domains stay equal.
 	/// </summary>
 	[Serializable]
 	public class SchedulerToken
 	{
+		private readonly Guid id = Guid.NewGuid();
+
+		public override bool Equals(object obj)
+		{
+			return (obj as SchedulerToken)?.id == id;
+		}
+
+		public override int GetHashCode()
+		{
+			return id.GetHashCode();
+		}
 	}
 
 	/// <summary>

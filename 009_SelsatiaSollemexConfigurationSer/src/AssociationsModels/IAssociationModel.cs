@@ -1,5 +1,4 @@
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Infrastructure.EventAggregator.PubSubEvents;
 using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels
@@ -13,5 +12,12 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsMod
         /// Get or set the id object of the association.
         /// </summary>
         IIdObject AssociationId { get; set; }
+    }
+
+    /// <summary>
+    /// An association model that wraps an entity of type <typeparamref name="TServiceObject"/>.
+    /// </summary>
+    public interface IAssociationModel<TServiceObject> : IAssociationModel
+    {
     }
 }

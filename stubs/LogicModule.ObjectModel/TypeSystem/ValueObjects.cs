@@ -1,6 +1,7 @@
 // Stand-in for the logic engine's object model (LogicModule.ObjectModel.TypeSystem): the value objects (ports) of
 // the nodes. A value object stores its value, keeps it in its limits and raises ValueSet. Written from the nodes' calls.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
@@ -24,9 +25,19 @@ namespace LogicModule.ObjectModel.TypeSystem
 		/// </summary>
 		bool WasSet { get; }
 
+		/// <summary>
+		/// What the editor shows of the port's limits (MinValue, MaxValue, Unit, OutOfRangeBehavior, AcceptedAccessTypes).
+		/// </summary>
+		IDictionary<string, object> Metadata { get; }
+
 		event EventHandler<ValueChangedEventArgs> ValueSet;
 
 		bool ValueEquals(object value);
+
+		/// <summary>
+		/// The value as it would be stored: converted and kept in the limits; a value refused throws.
+		/// </summary>
+		object Validate(object value);
 	}
 
 	[Serializable]
@@ -90,6 +101,7 @@ namespace LogicModule.ObjectModel.TypeSystem
 		public DataPointAccess AccessType { get; private set; }
 	}
 
+	[Serializable]
 	public abstract class ValueObject : IValueObject
 	{
 		private object value;
@@ -108,7 +120,18 @@ namespace LogicModule.ObjectModel.TypeSystem
 
 		public bool WasSet { get; private set; }
 
+		[field: NonSerialized]
 		public event EventHandler<ValueChangedEventArgs> ValueSet;
+
+		public IDictionary<string, object> Metadata
+		{
+			get
+			{
+				var metadata = new Dictionary<string, object>();
+				AddMetadata(metadata);
+				return metadata;
+			}
+		}
 
 		object IValueObject.Value
 		{
@@ -121,6 +144,12 @@ namespace LogicModule.ObjectModel.TypeSystem
 		public bool ValueEquals(object other)
 		{
 			return Equals(value, other);
+		}
+
+		public object Validate(object newValue)
+		{
+			newValue = ConvertValue(newValue);
+			return newValue == null || Limit(ref newValue) ? newValue : value;
 		}
 
 		public override string ToString()
@@ -161,6 +190,10 @@ namespace LogicModule.ObjectModel.TypeSystem
 			return newValue;
 		}
 
+		protected virtual void AddMetadata(IDictionary<string, object> metadata)
+		{
+		}
+
 		/// <summary>
 		/// Keeps a value in the limits; false drops it.
 		/// </summary>
@@ -170,6 +203,7 @@ namespace LogicModule.ObjectModel.TypeSystem
 		}
 	}
 
+	[Serializable]
 	public abstract class ValueObject<T> : ValueObject
 	{
 		protected ValueObject(IPortType portType, string name, object defaultValue)
@@ -202,6 +236,7 @@ namespace LogicModule.ObjectModel.TypeSystem
 	/// <summary>
 	/// A value object with optional lower and upper limits.
 	/// </summary>
+	[Serializable]
 	public abstract class RangeValueObject<T> : ValueObject<T>
 		where T : struct, IComparable<T>
 	{
@@ -217,6 +252,14 @@ namespace LogicModule.ObjectModel.TypeSystem
 		public OutOfRangeBehavior OutOfRangeBehavior { get; set; }
 
 		public string Unit { get; set; }
+
+		protected override void AddMetadata(IDictionary<string, object> metadata)
+		{
+			if (MinValue.HasValue) metadata.Add("MinValue", MinValue.Value);
+			if (MaxValue.HasValue) metadata.Add("MaxValue", MaxValue.Value);
+			if (Unit != null) metadata.Add("Unit", Unit);
+			metadata.Add("OutOfRangeBehavior", OutOfRangeBehavior);
+		}
 
 		protected override bool Limit(ref object newValue)
 		{
@@ -242,6 +285,7 @@ namespace LogicModule.ObjectModel.TypeSystem
 		}
 	}
 
+	[Serializable]
 	public class BoolValueObject : ValueObject<bool>
 	{
 		public BoolValueObject(IPortType portType, string name, object defaultValue)
@@ -250,6 +294,7 @@ namespace LogicModule.ObjectModel.TypeSystem
 		}
 	}
 
+	[Serializable]
 	public class IntValueObject : RangeValueObject<int>
 	{
 		public IntValueObject(IPortType portType, string name, object defaultValue)
@@ -258,6 +303,7 @@ namespace LogicModule.ObjectModel.TypeSystem
 		}
 	}
 
+	[Serializable]
 	public class DoubleValueObject : RangeValueObject<double>
 	{
 		public DoubleValueObject(IPortType portType, string name, object defaultValue)
@@ -266,6 +312,7 @@ namespace LogicModule.ObjectModel.TypeSystem
 		}
 	}
 
+	[Serializable]
 	public class TimeSpanValueObject : RangeValueObject<TimeSpan>
 	{
 		public TimeSpanValueObject(IPortType portType, string name, object defaultValue)
@@ -274,6 +321,7 @@ namespace LogicModule.ObjectModel.TypeSystem
 		}
 	}
 
+	[Serializable]
 	public class DateTimeValueObject : ValueObject<DateTime>
 	{
 		public DateTimeValueObject(IPortType portType, string name, object defaultValue)
@@ -282,6 +330,7 @@ namespace LogicModule.ObjectModel.TypeSystem
 		}
 	}
 
+	[Serializable]
 	public class StringValueObject : ValueObject<string>
 	{
 		public StringValueObject(IPortType portType, string name, object defaultValue)
@@ -290,6 +339,7 @@ namespace LogicModule.ObjectModel.TypeSystem
 		}
 	}
 
+	[Serializable]
 	public class AnyValueObject : ValueObject<object>
 	{
 		public AnyValueObject(IPortType portType, string name, object defaultValue)
@@ -301,6 +351,7 @@ namespace LogicModule.ObjectModel.TypeSystem
 	/// <summary>
 	/// One of a fixed list of strings.
 	/// </summary>
+	[Serializable]
 	public class EnumValueObject : ValueObject<string>
 	{
 		public EnumValueObject(EnumPortType portType, string name, object defaultValue)
@@ -320,6 +371,7 @@ namespace LogicModule.ObjectModel.TypeSystem
 		}
 	}
 
+	[Serializable]
 	public class DataPointValueObject : ValueObject<DataPoint>
 	{
 		public DataPointValueObject(IPortType portType, string name, object defaultValue)
@@ -328,5 +380,29 @@ namespace LogicModule.ObjectModel.TypeSystem
 		}
 
 		public DataPointAccess AcceptedAccessTypes { get; set; }
+
+		protected override void AddMetadata(IDictionary<string, object> metadata)
+		{
+			metadata.Add("AcceptedAccessTypes", AcceptedAccessTypes);
+		}
+	}
+
+	/// <summary>
+	/// A value made of the member values of a <see cref="StructPortType"/>, each a value object of its own.
+	/// </summary>
+	[Serializable]
+	public class StructValueObject : ValueObject<IDictionary<string, object>>
+	{
+		public StructValueObject(StructPortType portType, string name)
+			: base(portType, name, null)
+		{
+			Members = new Dictionary<string, IValueObject>();
+			foreach (var member in portType.Members)
+			{
+				Members.Add(member.Key, ((PortTypeBase)member.Value).CreateValueObject(member.Key, null));
+			}
+		}
+
+		public IDictionary<string, IValueObject> Members { get; private set; }
 	}
 }

@@ -2,7 +2,7 @@ using Selsatia.Sollemex.Universal.Types;
 using System;
 using System.Collections.Generic;
 
-namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
+namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
 {
   public class ParserMetaData
   {
@@ -22,10 +22,17 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
       {
         this.Category = (EntityType)modelIdentifier["Category"];
       }
+
+      if (modelIdentifier != null && modelIdentifier.ContainsKey("Interface") && modelIdentifier["Interface"] is Type)
+      {
+        this.Interface = modelIdentifier["Interface"] as Type;
+      }
     }
 
     public EntityType Category { get; set; }
 
     public Type Model { get; set; }
+
+    public Type Interface { get; set; }
   }
 }

@@ -1,8 +1,7 @@
 using System;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.DeferredEventing;
 
-namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository.BatchItems
+namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
 {
     /// <summary>
     /// A <see cref="BatchItem"/> represents an item of batch list. 
@@ -33,7 +32,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository.BatchItems
             // Only updates of models that support specific eventing can be skipped, and only when
             // they also implement IDeferredPropertyEventing and report no changes. Creates,
             // deletes and all other models are always sent.
-            if (OperationType.Equals(OperationType.Updated) && Model is ISupportSpecificEventing)
+            if (OperationType.Equals(OperationType.UpdateEntity) && Model is ISupportSpecificEventing)
             {
                 var propertyEventing = Model as IDeferredPropertyEventing;
                 if (propertyEventing != null)

@@ -1,8 +1,6 @@
-using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
-using Selsatia.Sollemex.Universal.Interfaces;
 using System;
 
-namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
+namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
 {
     /// <summary>
     /// Adds entity metadata to ModelBase; the IIdObject constructor leaves Author and EntityName

@@ -1,10 +1,10 @@
 using Selsatia.Sollemex.Universal.Extensions;
-using Selsatia.Sollemex.Universal.Interfaces;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
 
-namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
+namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
 {
     /// <summary>
     /// Base for service objects that report property changes; setting Id or Etag does not raise
@@ -14,6 +14,8 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
     {
         private IIdObject idObject;
 
+        private readonly List<string> deferredPropertyNames = new List<string>();
+
         public ModelBase(IIdObject idObject)
         {
             this.idObject = idObject;
@@ -21,7 +23,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
 
         public ModelBase(string id, Uri uri)
         {
-            this.idObject = new Universal.Model.IdObject(uri, id);           
+            this.idObject = new IdObject(uri, id);           
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -54,6 +56,56 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
         {
             PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
             OnPropertyChanged(e);
+        }
+
+        /// <summary>
+        /// Buffers the name; the change is raised by RaiseBufferedDeferredChangeEvents, once a name.
+        /// </summary>
+        public void SetNotifyPropertyChangeAction(string propertyName)
+        {
+            lock (this.deferredPropertyNames)
+            {
+                if (!this.deferredPropertyNames.Contains(propertyName))
+                {
+                    this.deferredPropertyNames.Add(propertyName);
+                }
+            }
+        }
+
+        public void RaiseBufferedDeferredChangeEvents()
+        {
+            string[] names;
+            lock (this.deferredPropertyNames)
+            {
+                names = this.deferredPropertyNames.ToArray();
+                this.deferredPropertyNames.Clear();
+            }
+
+            foreach (var name in names)
+            {
+                this.RaisePropertyChanged(name);
+            }
+        }
+
+        public void ClearBufferedDeferredChangeEvents()
+        {
+            lock (this.deferredPropertyNames)
+            {
+                this.deferredPropertyNames.Clear();
+            }
+        }
+
+        public bool HasChanges()
+        {
+            lock (this.deferredPropertyNames)
+            {
+                return this.deferredPropertyNames.Count > 0;
+            }
+        }
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            this.RaisePropertyChanged(propertyName);
         }
 
         private void OnPropertyChanged(PropertyChangedEventArgs e)

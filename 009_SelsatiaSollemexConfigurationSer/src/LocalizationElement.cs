@@ -1,4 +1,4 @@
-namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
+namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
 {
     public class LocalizationElement
     {
