@@ -69,6 +69,20 @@ namespace Selsatia.Sollemex.Universal.Tests
         }
 
         [Fact]
+        public void ValuesConvertToAndFromTheirCultureText()
+        {
+            var german = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+
+            Assert.Equal(1.5, TypeConversion.Convert<double>("1,5", german));
+            Assert.Equal("1,5", TypeConversion.ConvertToString(1.5, german));
+            Assert.True(TypeConversion.ConvertToBoolean("True", german));
+            Assert.Equal(TimeSpan.FromMinutes(90), TypeConversion.Convert<TimeSpan>("01:30:00", german));
+            Assert.Equal(DayOfWeek.Monday, TypeConversion.Convert(typeof(DayOfWeek), "monday", german));
+            Assert.Null(TypeConversion.Convert<int?>(" ", german));
+            Assert.Throws<FormatException>(() => TypeConversion.ConvertToInt32("", german));
+        }
+
+        [Fact]
         public void JsonIsParsedOrRejected()
         {
             Assert.True("{\"a\": [1, 2]}".TryParseJson(out JToken token));

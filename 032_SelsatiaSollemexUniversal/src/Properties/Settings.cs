@@ -2,7 +2,8 @@
 // values are saved per user, application-scoped values come from the program's app.config.
 // Addresses point at this machine by default (the configuration service that
 // 030_SelsatiaServiceWindowsService starts: host manager on 8880, notifications on 8881,
-// configuration service on 8882).
+// configuration service on 8882). Only types that load without WPF are used here, so the
+// settings can be read under Mono; the main window's state belongs to the program's own settings.
 namespace Selsatia.Sollemex.Universal.Properties {
     
     
@@ -323,18 +324,6 @@ namespace Selsatia.Sollemex.Universal.Properties {
             }
             set {
                 this["WindowLeft"] = value;
-            }
-        }
-        
-        [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("Normal")]
-        public global::System.Windows.WindowState WindowState {
-            get {
-                return ((global::System.Windows.WindowState)(this["WindowState"]));
-            }
-            set {
-                this["WindowState"] = value;
             }
         }
         

@@ -1,0 +1,24 @@
+using System;
+using System.Timers;
+
+namespace Selsatia.Sollemex.Universal.Interfaces
+{
+    /// <summary>
+    /// A timer that raises Elapsed on a pool thread, implemented by TimerWrapper.
+    /// </summary>
+    public interface ITimer : IDisposable
+    {
+        event ElapsedEventHandler Elapsed;
+
+        /// <summary>
+        /// In milliseconds.
+        /// </summary>
+        double Interval { get; set; }
+
+        bool Enabled { get; set; }
+
+        void Start();
+
+        void Stop();
+    }
+}
