@@ -25,7 +25,7 @@ namespace Selsatia.Service.Configuration
         /// </summary>
         public static readonly string[] ContentTypesApplicationXml = { ContentTypeApplicationXml, ContentTypeApplicationAtomXml };
 
-        public static readonly XNamespace ConfigurationXmlNamespace = "http://service.schema.vendor.example/configuration";
+        public static readonly XNamespace ConfigurationXmlNamespace = "http://service.schema.selsatia.de/configuration";
         public static readonly XNamespace AtomNamespace = "http://www.w3.org/2005/Atom";
 
         public static readonly string FileRepresentationUriExtension = "bin";

@@ -17,6 +17,7 @@ using Selsatia.Service.Configuration.Handler.Data;
 using Selsatia.Service.Configuration.Resources;
 using Selsatia.Service.Configuration.Service.DataModel;
 using Selsatia.Service.Configuration.Syndication;
+using XmlEntity = Selsatia.BaseSystem.Data.Document.XmlEntity;
 
 namespace Selsatia.Service.Configuration.Assembler
 {

@@ -2,6 +2,7 @@ using Selsatia.BaseSystem.Data;
 using Selsatia.BaseSystem.Data.Document;
 using System;
 using System.Xml;
+using XmlEntity = Selsatia.BaseSystem.Data.Document.XmlEntity;
 
 namespace Selsatia.Service.Configuration.Assembler
 {
@@ -19,7 +20,7 @@ namespace Selsatia.Service.Configuration.Assembler
             var xmlEntity = (XmlEntity)entity;
             // Parsing rather than writing the string raw means malformed content throws here,
             // before anything reaches the writer.
-            System.Xml.Linq.XElement element = System.Xml.Linq.XElement.Parse(xmlEntity.Content.StringContent);
+            System.Xml.Linq.XElement element = System.Xml.Linq.XElement.Parse(xmlEntity.Content);
             element.WriteTo(writer);
         }
     }

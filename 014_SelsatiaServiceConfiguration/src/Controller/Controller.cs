@@ -131,6 +131,7 @@ namespace Selsatia.Service.Configuration.Controller
                 ErrorResponse(context.Response, ex, 500);
             }
 
+            CloseResponse(context.Response);
             return false;
         }
 
@@ -409,7 +410,7 @@ namespace Selsatia.Service.Configuration.Controller
                 }
 
                 var handlerInvoker = handlerInvokerCreator(handler.Parser);
-                var handlerResult = handlerInvoker(handler, request, requestBody);
+                var handlerResult = handlerInvoker.Invoke(handler, request, requestBody);
 
                 // For asynchronous requests the handler result is ignored; the handler answers
                 // later through SendResponse.

@@ -82,8 +82,9 @@ namespace Selsatia.Service.Configuration.Data
             using (var pragmaCmd = new System.Data.SQLite.SQLiteCommand(connection))
             {
                 pragmaCmd.CommandText = "PRAGMA recursive_triggers = 1;";
+                // A setting changes no rows: 0, or -1 where the provider counts no changes.
                 var pragmaResult = pragmaCmd.ExecuteNonQuery();
-                if (pragmaResult != 0)
+                if (pragmaResult > 0)
                 {
                     throw new Exception(string.Format("CreatePragmaRecursiveTrigger sql command could no be executed [result={0}]", pragmaResult));
                 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
-using Selsatia.Service.Configuration.DataModel.Association;
+using static Selsatia.Service.Configuration.DataModel.Association;
 
 namespace Selsatia.Service.Configuration.DataModel
 {

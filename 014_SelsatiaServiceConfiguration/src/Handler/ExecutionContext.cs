@@ -6,6 +6,7 @@ namespace Selsatia.Service.Configuration.Handler
     public enum ExecutionContext
     {
         MainThread,
-        ForkWorkerThread
+        ForkWorkerThread,
+        Background = ForkWorkerThread
     }
 }

@@ -231,7 +231,7 @@ namespace Selsatia.Service.Configuration.IoC
 
 			// Keyed, not registered As, so only a lookup by EntityImporters.Download resolves this
 			// importer. Plain IEntityImportService resolution does not reach it.
-			ContainerBuilder.RegisterType<Service.Import.EntityImportBatchService>()
+			ContainerBuilder.RegisterType<Service.Import.EntityImportService>()
 							.Keyed<Service.Import.IEntityImportService>(EntityImporters.Download);
 
 			// Not a single instance, so every resolution makes a BufferFile with a new GUID name.
@@ -338,14 +338,14 @@ namespace Selsatia.Service.Configuration.IoC
 			                .As<Service.Batch.IBatchOperation>()
 			                .SingleInstance();
 
-			// The factory appends "BatchOperation" to the name it is given. For example,
-			// "HideDelete" resolves "HideDeleteBatchOperation". A call with "document" looks up
-			// "documentBatchOperation" and fails, because "document", "file" and "association" are
-			// registered without that suffix.
+			// The factory resolves the operation registered under the name it is given, e.g.
+			// "document" or "HideDeleteBatchOperation".
 			ContainerBuilder.Register<Func<string, Service.Batch.IBatchOperation>>(
 				ctx =>
-				name =>
-				ctx.ResolveNamed<Service.Batch.IBatchOperation>(name + "BatchOperation"));
+				{
+					var context = ctx.Resolve<IComponentContext>();
+					return name => context.ResolveNamed<Service.Batch.IBatchOperation>(name);
+				});
 
 			ContainerBuilder.RegisterType<Service.Batch.BatchService>()
 			                .As<Service.Batch.IBatchService>();

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 
-using Selsatia.BaseSystem.ExtensionMethods.EnumerableExtensions;
+using static Selsatia.BaseSystem.ExtensionMethods.EnumerableExtensions;
 using Selsatia.BaseSystem.Helper;
 
 using log4net;
@@ -24,6 +24,12 @@ namespace Selsatia.Service.Configuration.IoC
 			// not used here.
 			GetSystemVariables().Foreach(output.WriteLine);
 			GetValues(configuration).Foreach(output.WriteLine);
+		}
+
+		public void WriteToLog(IIocBootstrapperConfiguration configuration)
+		{
+			GetSystemVariables().Foreach(line => Log.Info(line));
+			GetValues(configuration).Foreach(line => Log.Info(line));
 		}
 
 		private IEnumerable<string> GetSystemVariables() =>

@@ -13,7 +13,7 @@ namespace Selsatia.Service.Configuration.Constraint.V2
     {
         private readonly IEnumerable<IDocumentConstraint> constraints;
 
-        public ConstraintRunner(IEnumerable<IDocumentConstraint> constraints)
+        public ConstraintRunner(params IDocumentConstraint[] constraints)
         {
             if (constraints == null) throw new ArgumentNullException("constraints");
             this.constraints = constraints;

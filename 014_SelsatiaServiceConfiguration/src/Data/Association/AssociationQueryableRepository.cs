@@ -174,6 +174,7 @@ namespace Selsatia.Service.Configuration.Data.Association
             // in the joined query.
             using (var selectAssociationsCommand = TableGateway.CreateSelectCommand(Connection, commandFactory.CreateWhere(query.Where, "a.")))
             {
+                SqliteCommandFactory.BindWhere(selectAssociationsCommand, query.Where);
                 using (var reader = selectAssociationsCommand.ExecuteReader())
                 {
                     while (reader.Read())

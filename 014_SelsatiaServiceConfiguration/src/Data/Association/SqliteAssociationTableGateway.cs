@@ -71,7 +71,7 @@ namespace Selsatia.Service.Configuration.Data.Association
             command.Parameters.Add(id2Parameter);
 
             var associationUidParameter = command.CreateParameter();
-            associationUidParameter.ParameterName = "@associationUid";
+            associationUidParameter.ParameterName = "@associationuid";
             associationUidParameter.Value = associationUid;
             command.Parameters.Add(associationUidParameter);
 
@@ -186,7 +186,7 @@ namespace Selsatia.Service.Configuration.Data.Association
             command.Parameters.Add(idParameter);
 
             var associationUidParameter = command.CreateParameter();
-            associationUidParameter.ParameterName = "@associationUid";
+            associationUidParameter.ParameterName = "@associationuid";
             associationUidParameter.Value = associationUid;
             command.Parameters.Add(associationUidParameter);
 

@@ -30,6 +30,8 @@ namespace Selsatia.Service.Configuration.Data.DataContext
     using global::Selsatia.Service.Configuration.Service.DataModel;
     using Model;
 
+    using Respository;
+
     using Resources;
 
     using Service.Data;

@@ -1,6 +1,7 @@
 using Selsatia.BaseSystem.Data;
 using Selsatia.BaseSystem.Url;
 using System;
+using UriType = Selsatia.BaseSystem.Rest.RestUriParser.ResourceType;
 
 namespace Selsatia.Service.Configuration.Data.Key
 {

@@ -9,7 +9,7 @@ namespace Selsatia.Service.Configuration.Data.Undo
     /// Describes one recorded change: what was done (Action) and to which kind of entity
     /// (Category). Both are set once at construction.
     /// </summary>
-    public class ChangeInfo
+    public class ChangeInfo : IChangeInfo
     {
         public ChangeInfo(Action changeAction, EntityCategory category)
         {

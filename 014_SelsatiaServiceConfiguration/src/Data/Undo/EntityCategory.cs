@@ -16,6 +16,11 @@ namespace Selsatia.Service.Configuration.Data.Undo
         /// <summary>
         ///     Changed entity is a association.
         /// </summary>
-        Assoc
+        Assoc,
+        /// <summary>
+        ///     Other names of a document, as the undo steps and their converter read it.
+        /// </summary>
+        Device = Doc,
+        Entity = Doc
     }
 }

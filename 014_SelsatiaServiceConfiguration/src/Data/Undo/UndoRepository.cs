@@ -18,6 +18,8 @@ using Selsatia.Service.Configuration.Database.Trigger.Factory;
 
 namespace Selsatia.Service.Configuration.Data.Undo
 {
+    using Association = Selsatia.BaseSystem.Data.Association.Association;
+
     public class UndoRepository : IUndoRepository
     {
         #region Cache

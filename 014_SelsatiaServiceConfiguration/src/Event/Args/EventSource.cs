@@ -5,6 +5,6 @@ namespace Selsatia.Service.Configuration.Event.Args
         /// <summary>
         /// Where a change came from; NotSet covers changes with no special origin.
         /// </summary>
-        UndoRedo,NotSet
+        UndoRedo,NotSet,User
     }
 }

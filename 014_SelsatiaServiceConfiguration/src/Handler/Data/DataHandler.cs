@@ -36,6 +36,8 @@ using Selsatia.Service.Configuration.Xml.Entity;
 using Selsatia.Service.Configuration.Xml.Parser;
 using log4net;
 using AssemblerAccess = Selsatia.Service.Configuration.Assembler.Access;
+using Selsatia.Service.Configuration.Data;
+using XmlEntity = Selsatia.BaseSystem.Data.Document.XmlEntity;
 
 namespace Selsatia.Service.Configuration.Handler.Data
 {

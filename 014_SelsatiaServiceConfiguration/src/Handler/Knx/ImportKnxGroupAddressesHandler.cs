@@ -170,7 +170,7 @@ namespace Selsatia.Service.Configuration.Handler.Knx
                     // the transaction.
                     var groupAddressList = groupAddresses.ToList();
 
-                    collectionEntityRepository = dataContext.CreateXmlEntityRepository(trimmedImportUrl);
+                    collectionEntityRepository = dataContext.FindXmlRepository(trimmedImportUrl.ToString());
                     // The whole collection is cleared before inserting, so an empty export leaves
                     // it empty and writes no change log entry.
                     collectionEntityRepository.Delete();

@@ -118,8 +118,8 @@ namespace Selsatia.Service.Configuration.Handler.UndoRedo
                                     ule =>
                                         changeLog.CreateChangeLogUndoRedoEntry(
                                             undoRedoParameter.IsUndo
-                                                ? ChangeLogAction.UndoChangeLog
-                                                : ChangeLogAction.RedoChangeLog, ule));
+                                                ? ChangeLogAction.Undo
+                                                : ChangeLogAction.Redo, ule));
                             }
                         }
 

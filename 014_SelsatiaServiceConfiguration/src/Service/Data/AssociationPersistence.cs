@@ -15,7 +15,7 @@ using Selsatia.Service.Configuration.Data.DataContext;
 using Selsatia.Service.Configuration.Data.Key;
 using Selsatia.Service.Configuration.Data.Query;
 using Selsatia.Service.Configuration.DataModel;
-using Selsatia.Service.Configuration.DataModel.Association;
+using static Selsatia.Service.Configuration.DataModel.Association;
 using Selsatia.Service.Configuration.Dto.Association;
 using Selsatia.Service.Configuration.Service.DataModel;
 

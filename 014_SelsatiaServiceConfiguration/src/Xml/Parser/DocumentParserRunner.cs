@@ -15,7 +15,7 @@ namespace Selsatia.Service.Configuration.Xml.Parser
         /// Initializes a new instance of the <see cref="DocumentParserRunner"/> class.
         /// </summary>
         /// <param name="parsers">parsers description</param>
-        public DocumentParserRunner(IEnumerable<IDocumentParser> parsers)
+        public DocumentParserRunner(params IDocumentParser[] parsers)
         {
             // The sequence is stored and enumerated again on every call; a null sequence throws
             // only on the first parse.

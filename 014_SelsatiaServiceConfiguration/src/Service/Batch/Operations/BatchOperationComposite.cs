@@ -13,7 +13,7 @@ namespace Selsatia.Service.Configuration.Service.Batch.Operations
     {
         private readonly IEnumerable<IBatchOperation> batchOperations;
 
-        public BatchOperationComposite(IEnumerable<IBatchOperation> batchOperations)
+        public BatchOperationComposite(params IBatchOperation[] batchOperations)
         {
             this.batchOperations = batchOperations;
         }

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Selsatia.Service.Configuration.Routing
+{
+    public class RulesCollection : List<IRule>, IRulesCollection
+    {
+    }
+}

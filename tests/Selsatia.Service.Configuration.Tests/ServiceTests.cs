@@ -1,0 +1,194 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Xunit;
+
+namespace Selsatia.Service.Configuration.Tests
+{
+    /// <summary>
+    /// One test a job of the configuration service, each over HTTP on its own project.
+    /// </summary>
+    public class ServiceTests : IClassFixture<ServiceFixture>
+    {
+        private const string Ns = "http://service.schema.selsatia.de/configuration";
+        private readonly ServiceFixture service;
+
+        public ServiceTests(ServiceFixture service)
+        {
+            this.service = service;
+        }
+
+        [Fact]
+        public void NewEntityComesFromItsTemplate()
+        {
+            Assert.Contains("<Device", Read("new/device.xml"));
+            Assert.Contains("<category term=\"usergroup\"", Read("new/usergroup"));
+            Assert.Equal(HttpStatusCode.NotFound, service.Send("GET", "new/nosuchtype").StatusCode);
+        }
+
+        [Fact]
+        public void EntitiesAreCreatedReadUpdatedAndDeleted()
+        {
+            var device = Create(CreateProject() + "/devices", Device("D1"));
+            Assert.Contains("D1", Read(device));
+            Assert.Equal(HttpStatusCode.OK, service.Send("PUT", device, Entry(Device("D2"))).StatusCode);
+            Assert.Contains("D2", Read(device));
+            Assert.Equal(HttpStatusCode.OK, service.Send("DELETE", device).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, service.Send("GET", device).StatusCode);
+        }
+
+        [Fact]
+        public void AssociationsLinkTwoEntities()
+        {
+            var project = CreateProject();
+            var device = Create(project + "/devices", Device("D1"));
+            var element = Create(project + "/typedelements", Doc("TypedElement", "T1", "<Subtype /><UiType /><SmartIndex>1</SmartIndex>"));
+            var link = Send("POST", device + "/typedelements", $"<Association xmlns=\"{Ns}\" removable=\"true\"><End href=\"{element}\" sortindex=\"1\" /></Association>", "application/xml;type=associations");
+            Assert.Equal(HttpStatusCode.Created, link.StatusCode);
+            Assert.Contains(element, Read(device + "/typedelements"));
+            Assert.Contains(device, Read(element + "/devices"));
+            Assert.Equal(HttpStatusCode.OK, service.Send("DELETE", Relative(link.Headers.Location)).StatusCode);
+            Assert.DoesNotContain(element, Read(device + "/typedelements"));
+        }
+
+        [Fact]
+        public void FilesAreStoredAndRead()
+        {
+            var file = Send("POST", CreateProject() + "/files", "file content", "application/octet-stream");
+            Assert.Equal(HttpStatusCode.Created, file.StatusCode);
+            Assert.Equal("file content", Read(Relative(file.Headers.Location)));
+        }
+
+        [Fact]
+        public void RootDocumentLinksTheProjects()
+        {
+            Assert.Contains("href=\"projects\"", Read(""));
+        }
+
+        [Fact]
+        public void ChangesEventAnswersWithTheTriggeredChanges()
+        {
+            var project = CreateProject();
+            var buffered = Create(project + "/devices", Device("D1"));
+            Assert.Contains(buffered, Subscribe(project + "/devices", "starttimestamp=\"2000-01-01T00:00:00Z\"").Content.ReadAsStringAsync().Result);
+            var waiting = Task.Run(() => Subscribe(project + "/devices", string.Empty).Content.ReadAsStringAsync().Result);
+            Assert.False(waiting.Wait(500));
+            var later = Create(project + "/devices", Device("D2"));
+            Assert.Contains(later, waiting.Result);
+        }
+
+        [Fact]
+        public void MoveTakesTheEntityToTheTargetCollection()
+        {
+            var project = CreateProject();
+            var parent = Create(project + "/typedelements", Doc("TypedElement", "Parent", "<Subtype /><UiType /><SmartIndex>1</SmartIndex>"));
+            var child = Create(project + "/typedelements", Doc("TypedElement", "Child", "<Subtype /><UiType /><SmartIndex>1</SmartIndex>"));
+            var moved = Send("POST", $"operations/move?srcurl={child}&target={parent}/typedelements&smartindex=7");
+            Assert.Equal(HttpStatusCode.Created, moved.StatusCode);
+            Assert.Contains("<SmartIndex>7</SmartIndex>", Read(Relative(moved.Headers.Location) + ".xml"));
+            Assert.Equal(HttpStatusCode.NotFound, service.Send("GET", child).StatusCode);
+        }
+
+        [Fact]
+        public void UndoRedoAndClearWorkOnTheUndoStack()
+        {
+            var project = CreateProject();
+            var device = Create(project + "/devices", Device("D1"));
+            var logEntry = Regex.Match(Read(project + "/undostack"), "logentryurl=([^<]*)").Groups[1].Value;
+            Assert.Equal(HttpStatusCode.OK, Send("POST", "operations/undostack/undo?logentryurl=" + logEntry).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, service.Send("GET", device).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, Send("POST", "operations/undostack/redo?logentryurl=" + logEntry).StatusCode);
+            Assert.Contains("D1", Read(device));
+            Assert.Equal(HttpStatusCode.OK, Send("POST", "operations/clearundostack?projectid=" + project.Substring(project.IndexOf('$') + 1)).StatusCode);
+            Assert.DoesNotContain("logentryurl", Read(project + "/undostack"));
+        }
+
+        [Fact]
+        public void ExportedZipImportsTheProjectAgain()
+        {
+            var project = CreateProject();
+            var device = Create(project + "/devices", Device("D1"));
+            var zip = service.Client.GetByteArrayAsync("operations/export?baseurl=" + project).Result;
+            Assert.Equal(HttpStatusCode.NoContent, service.Send("DELETE", "test").StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, service.Send("GET", device).StatusCode);
+            var content = new ByteArrayContent(zip);
+            content.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
+            Assert.Equal(HttpStatusCode.Created, service.Client.PostAsync("operations/import", content).Result.StatusCode);
+            Assert.Contains("D1", Read(device));
+        }
+
+        [Fact]
+        public void BatchAppliesItsEntries()
+        {
+            var device = CreateProject() + "/devices/$0b0b0b0b-0000-0000-0000-000000000001";
+            var feed = $"<feed xmlns=\"http://www.w3.org/2005/Atom\" xmlns:c=\"{Ns}\"><title>b</title><c:batchhistory key=\"Batch\" /><entry><title>e</title><category term=\"device\" /><content type=\"text/xml\">{Device("B1")}</content><c:batch url=\"{device}\" operation=\"insert\" undo=\"true\" /></entry></feed>";
+            Assert.Equal(HttpStatusCode.OK, Send("POST", "operations/batch", feed).StatusCode);
+            Assert.Contains("B1", Read(device));
+        }
+
+        [Fact]
+        public void CollectionInfoCountsTheEntities()
+        {
+            var project = CreateProject();
+            Create(project + "/devices", Device("D1"));
+            Create(project + "/devices", Device("D2"));
+            Assert.Contains("<entitycount>2</entitycount>", Read("collectioninfo?url=" + project + "/devices"));
+        }
+
+        [Fact]
+        public void TestRoutesResetTheDatabase()
+        {
+            var project = CreateProject();
+            Assert.Equal(HttpStatusCode.NoContent, service.Send("DELETE", "test").StatusCode);
+            Assert.DoesNotContain(project, Read("projects"));
+            CreateProject();
+            Assert.Equal(HttpStatusCode.NoContent, service.Send("DELETE", "test/database").StatusCode);
+            Assert.DoesNotContain("<entry>", Read("projects"));
+        }
+
+        [Fact]
+        public void ErrorsAnswerWithTheirStatus()
+        {
+            var project = CreateProject();
+            Assert.Equal(HttpStatusCode.NotFound, service.Send("GET", "nowhere/at/all").StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, service.Send("GET", project + "/devices/$0b0b0b0b-0000-0000-0000-00000000000f").StatusCode);
+            Assert.Equal(HttpStatusCode.MethodNotAllowed, service.Send("DELETE", "collectioninfo").StatusCode);
+            Assert.Equal(HttpStatusCode.BadRequest, Send("POST", project + "/devices", "no xml").StatusCode);
+            Assert.Equal(HttpStatusCode.BadRequest, Send("POST", "changes/event", "no xml", "application/xml").StatusCode);
+        }
+
+        private static string Entry(string doc) => $"<entry xmlns=\"http://www.w3.org/2005/Atom\"><title>t</title><id>urn:t</id><updated>2020-01-01T00:00:00Z</updated><content type=\"application/xml\">{doc}</content></entry>";
+
+        private static string Doc(string root, string name, string extra = "") => $"<{root} xmlns=\"{Ns}\"><EntityId /><EntityName>{name}</EntityName><Created /><LastModified /><Author />{extra}</{root}>";
+
+        private static string Device(string name) => Doc("Device", name, "<LogicalName /><DeviceType />");
+
+        private static string Relative(Uri url) => url.ToString().Substring(url.ToString().IndexOf("projects/"));
+
+        private HttpResponseMessage Send(string method, string url, string body = null, string contentType = "application/atom+xml") => service.Send(method, url, body, contentType);
+
+        private string Read(string url)
+        {
+            var response = service.Send("GET", url);
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            return response.Content.ReadAsStringAsync().Result;
+        }
+
+        private string Create(string collection, string doc)
+        {
+            var response = Send("POST", collection, Entry(doc));
+            Assert.Equal(HttpStatusCode.Created, response.StatusCode);
+            return Relative(response.Headers.Location);
+        }
+
+        private string CreateProject() => Create("projects", Doc("Project", "P", XElement.Load("RestDataModel.xml").ToString()));
+
+        private HttpResponseMessage Subscribe(string url, string startTimestamp) =>
+            Send("POST", "changes/event", $"<Subscribe xmlns=\"{Ns}\" {startTimestamp}><EventTrigger uri=\"{url}\" recursive=\"true\" /></Subscribe>", "application/xml");
+    }
+}
