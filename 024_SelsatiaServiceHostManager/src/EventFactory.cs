@@ -29,7 +29,7 @@ namespace Selsatia.Service.HostManager
 					new XElement(ns + "Changed", GetNow() ?? ""),
 					new XElement(ns + "EventId", $"{Guid.NewGuid()}"),
 					new XElement(ns + "EntityId", projectId ?? ""),
-					new XElement(ns + "Action", $"{ChangeAction.Insert}"),
+					new XElement(ns + "Action", $"{ChangeAction.Create}"),
 					new XElement(ns + "Etag", "unsupported")
 				)
 			);

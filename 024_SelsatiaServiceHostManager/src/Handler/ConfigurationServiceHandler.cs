@@ -43,6 +43,21 @@ namespace Selsatia.Service.HostManager.Handler
             }
             throw new Exception("Unable to get entity id (null)");
         }
+
+        public HandlerResult Delete(IHttpRequest httpRequest, IRequestParameter parameter = null)
+        {
+            throw new NotSupportedException();
+        }
+
+        public HandlerResult Read(IHttpRequest httpRequest, IRequestParameter parameter = null)
+        {
+            throw new NotSupportedException();
+        }
+
+        public HandlerResult Update(IHttpRequest httpRequest, IDataObject dataObject, IRequestParameter parameter = null)
+        {
+            throw new NotSupportedException();
+        }
    
         /// <summary>
         ///     Gets the entity identifier.

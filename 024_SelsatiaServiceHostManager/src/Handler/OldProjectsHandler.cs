@@ -5,11 +5,11 @@ namespace Selsatia.Service.HostManager.Handler
 
     using Persistence;
 
-    using Service.Configuration.DataObject;
-    using Service.Configuration.Handler;
-    using Service.Configuration.Handler.Request;
-    using Service.Configuration.Handler.Request.Parser;
-    using Service.Configuration.Handler.Result;
+    using Selsatia.Service.Configuration.DataObject;
+    using Selsatia.Service.Configuration.Handler;
+    using Selsatia.Service.Configuration.Handler.Request;
+    using Selsatia.Service.Configuration.Handler.Request.Parser;
+    using Selsatia.Service.Configuration.Handler.Result;
 
     public class OldProjectsHandler : IOldProjectsHandler
     {

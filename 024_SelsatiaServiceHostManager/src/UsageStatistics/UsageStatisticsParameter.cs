@@ -4,7 +4,7 @@ namespace Selsatia.Service.HostManager.UsageStatistics
 
     using BaseSystem.Url;
 
-    using Service.Configuration.Handler.Request.Parser;
+    using Selsatia.Service.Configuration.Handler.Request.Parser;
 
     public class UsageStatisticsParameter : IRequestParameter
     {

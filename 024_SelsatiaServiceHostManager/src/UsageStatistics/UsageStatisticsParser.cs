@@ -1,8 +1,8 @@
 namespace Selsatia.Service.HostManager.UsageStatistics
 {
-    using Service.Configuration.DataObject;
-    using Service.Configuration.Handler.Request;
-    using Service.Configuration.Handler.Request.Parser;
+    using Selsatia.Service.Configuration.DataObject;
+    using Selsatia.Service.Configuration.Handler.Request;
+    using Selsatia.Service.Configuration.Handler.Request.Parser;
 
     internal class UsageStatisticsParser : IRequestParser
     {
