@@ -1,20 +1,18 @@
 using Selsatia.Sollemex.Universal.Extensions;
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.DeferredEventing;
 using System.Linq.Expressions;
 
 namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
 {
     /// <summary>
-    /// Base for service objects that report property changes; setting Id or Etag does not raise
+    /// Base for service objects that report property changes, with the property store and the
+    /// deferred events of <see cref="DeferredModelEventsBase"/>; setting Id or Etag does not raise
     /// PropertyChanged by itself.
     /// </summary>
-    public class ModelBase : IObservableServiceObject
+    public class ModelBase : DeferredModelEventsBase, IObservableServiceObject
     {
         private IIdObject idObject;
-
-        private readonly List<string> deferredPropertyNames = new List<string>();
 
         public ModelBase(IIdObject idObject)
         {
@@ -25,8 +23,6 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
         {
             this.idObject = new IdObject(uri, id);           
         }
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public IIdObject Id
         {
@@ -47,76 +43,12 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
         public void RaisePropertyChanged(Expression<Func<object>> property)
         {
             // The event carries the member name taken from the lambda, not a hand-typed string.
-            string propertyName = ExpressionExtensions.GetExpressionMemberName(property);
-            PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
-            OnPropertyChanged(e);
+            OnPropertyChanged(ExpressionExtensions.GetExpressionMemberName(property));
         }
 
         public void RaisePropertyChanged(string propertyName)
         {
-            PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
-            OnPropertyChanged(e);
-        }
-
-        /// <summary>
-        /// Buffers the name; the change is raised by RaiseBufferedDeferredChangeEvents, once a name.
-        /// </summary>
-        public void SetNotifyPropertyChangeAction(string propertyName)
-        {
-            lock (this.deferredPropertyNames)
-            {
-                if (!this.deferredPropertyNames.Contains(propertyName))
-                {
-                    this.deferredPropertyNames.Add(propertyName);
-                }
-            }
-        }
-
-        public void RaiseBufferedDeferredChangeEvents()
-        {
-            string[] names;
-            lock (this.deferredPropertyNames)
-            {
-                names = this.deferredPropertyNames.ToArray();
-                this.deferredPropertyNames.Clear();
-            }
-
-            foreach (var name in names)
-            {
-                this.RaisePropertyChanged(name);
-            }
-        }
-
-        public void ClearBufferedDeferredChangeEvents()
-        {
-            lock (this.deferredPropertyNames)
-            {
-                this.deferredPropertyNames.Clear();
-            }
-        }
-
-        public bool HasChanges()
-        {
-            lock (this.deferredPropertyNames)
-            {
-                return this.deferredPropertyNames.Count > 0;
-            }
-        }
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            this.RaisePropertyChanged(propertyName);
-        }
-
-        private void OnPropertyChanged(PropertyChangedEventArgs e)
-        {
-            // Copying the handler to a local keeps an unsubscribe on another thread between the
-            // check and the call from causing a null reference.
-            PropertyChangedEventHandler handler = this.PropertyChanged;
-            if (null != handler)
-            {
-                handler(this, e);
-            }
+            OnPropertyChanged(propertyName);
         }
     }
 }

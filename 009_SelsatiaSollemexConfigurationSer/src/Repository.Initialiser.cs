@@ -44,13 +44,18 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
 
         IObservableCollection<T> GetChildCollection<T>(IServiceObject serviceObject, QualifiedName qualifiedName) where T : class;
 
+        /// <summary>
+        /// The child collection of the object that holds the entities of T.
+        /// </summary>
+        IObservableCollection<T> GetChildCollection<T>(IServiceObject serviceObject) where T : class;
+
         IObservableCollection<T> GetCollection<T>(string uri) where T : class;
 
         /// <summary>
         /// historyKey and undoable name the undo entry and decide whether it can be undone.
         /// Together with the localization elements they go to IBatchFactory.CreateFeed.
         /// </summary>
-        void SaveChanges(string historyKey, params LocalizationElement[] localizationElements);
+        void SaveChanges(string historyKey = "", params LocalizationElement[] localizationElements);
         void SaveChanges(string historyKey, bool undoable, params LocalizationElement[] localizationElements);
         void SaveChanges(bool undoable, params LocalizationElement[] localizationElements);
 

@@ -17,7 +17,7 @@ namespace Selsatia.Sollemex.Universal
         /// <summary>
         /// Closes the dialog with the given result.
         /// </summary>
-        protected void Close(TResult result)
+        public void Close(TResult result)
         {
             CloseRequested?.Invoke(this, new ModalDialogEventArgs(result));
         }

@@ -21,6 +21,11 @@ namespace Selsatia.Sollemex.Universal
             this.ignoreParameter = ignoreParameter;
         }
 
+        public RelayCommand(Action<object> execute, bool ignoreParameter)
+            : this(execute, null, ignoreParameter)
+        {
+        }
+
         public RelayCommand(Action execute)
             : this(parameter => execute())
         {

@@ -12,7 +12,7 @@ namespace Selsatia.Sollemex.Universal
     public static class TypeConversion
     {
         /// <exception cref="FormatException">The text is no value of that type.</exception>
-        public static T Convert<T>(object value, CultureInfo culture)
+        public static T Convert<T>(this object value, CultureInfo culture)
         {
             return (T)Convert(typeof(T), value, culture);
         }

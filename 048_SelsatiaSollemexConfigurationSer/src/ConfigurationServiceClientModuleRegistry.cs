@@ -79,7 +79,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient
             containerBuilder
                 .Register(
                     c =>
-                        new ServiceEventManager())
+                        new ServiceEventManager(c.Resolve<IServiceEventClient>(), c.Resolve<System.Lazy<IObjectCache>>(), c.Resolve<IServiceChangeEventFactory>()))
                 .As<IServiceEventManager>()
                 .SingleInstance();
 

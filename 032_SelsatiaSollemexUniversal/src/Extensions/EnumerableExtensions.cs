@@ -11,6 +11,21 @@ namespace Selsatia.Sollemex.Universal.Extensions
     public static class EnumerableExtensions
     {
         /// <summary>
+        /// The first element of each key, in source order.
+        /// </summary>
+        public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
+        {
+            var keys = new HashSet<TKey>();
+            foreach (var item in source)
+            {
+                if (keys.Add(keySelector(item)))
+                {
+                    yield return item;
+                }
+            }
+        }
+
+        /// <summary>
         /// performs a deligated action for each item
         /// </summary>
         /// <typeparam name="TClass">any type</typeparam>

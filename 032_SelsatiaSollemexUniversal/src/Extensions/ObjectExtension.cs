@@ -27,5 +27,10 @@ namespace Selsatia.Sollemex.Universal.Extensions
 
             return target;
         }
+
+        public static bool IsNulll(this object value)
+        {
+            return value == null;
+        }
     }
 }

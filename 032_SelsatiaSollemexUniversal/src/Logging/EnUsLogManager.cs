@@ -23,6 +23,14 @@ namespace Selsatia.Sollemex.Universal.Logging
 		}
 
 		/// <summary>
+		/// Get/create the logger of the given name.
+		/// </summary>
+		public static ILog GetLogger(string name)
+		{
+			return new EnUsLogger(LogManager.GetLogger(typeof(EnUsLogManager).Assembly, name));
+		}
+
+		/// <summary>
 		/// Forwards every ILog member to the wrapped logger, passing each logging call through
 		/// InEnUsCulture.
 		/// </summary>

@@ -63,6 +63,11 @@ namespace Selsatia.Sollemex.Universal.Types
         Association,
         None,
         Content,
-        Undefined
+        Undefined,
+        Zone,
+        UserType,
+        SecurityGroup,
+        DataPoint,
+        RuleInstanceCode
     }
 }

@@ -8,6 +8,14 @@ namespace Selsatia.Sollemex.Universal.Types
         EnterAndCheckFactoryDefault,
         EnterWithoutCheck,
         ChangePassword,
-        SetProjectPassword
+        SetProjectPassword,
+        JustEnterPassword,
+        SetPassword,
+        AddPassword,
+        ChangePasswordSet,
+        NEW_PASSWORD,
+        FIRMWARE_PASSWORD,
+        FactorySetting,
+        NoFactorySetting
     }
 }

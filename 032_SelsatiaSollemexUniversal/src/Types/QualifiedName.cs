@@ -94,6 +94,17 @@ namespace Selsatia.Sollemex.Universal.Types
         Device,
         CreatedBy,
         Parameter,
+        Location,
+        Function,
+        AlarmComponent,
+        GenericComponent,
+        GenericSubComponent,
+        LocationHasZone,
+        LocationOfDevice,
+        FullAccessRight,
+        HasAccessTo,
+        NeededSecurityClearance,
+        Node,
         VisuEditor = ObsoleteVisuEditor
     };
 }

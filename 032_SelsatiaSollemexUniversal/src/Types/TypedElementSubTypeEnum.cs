@@ -41,5 +41,11 @@ namespace Selsatia.Sollemex.Universal.Types
         Multimedia = 23,
         Links = 24,
         User = 25,
+        Project = 26,
+        Area = 27,
+        Group = 28,
+        OtherRoom = 29,
+        Compatible = 30,
+        WelcomeLayer = 31,
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.Validation;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Types;
 
@@ -60,6 +59,14 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Associations
         {
             // Does nothing when sourceId is not a member.
             RespectingMember(sourceId)?.UpdateSortIndex(newIndex);
+        }
+
+        /// <summary>
+        /// The category of the other end; EntityType.None when sourceId is no member.
+        /// </summary>
+        public EntityType GetTargetCategory(IIdObject sourceId)
+        {
+            return OtherMember(sourceId)?.Category ?? EntityType.None;
         }
 
         public override string ToString()

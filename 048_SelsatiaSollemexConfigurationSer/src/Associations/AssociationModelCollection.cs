@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Associations
     /// fires for them when RaiseBufferedDeferredChangeEvents runs. Clear is the exception and
     /// raises Reset at once.
     /// </summary>
-    public class AssociationModelCollection : IAssociationModelCollection
+    public class AssociationModelCollection : IAssociationModelCollection, INotifyChangedEventDeferred
     {
         private readonly IIdObject id;
         private readonly IDeferredEventContainer deferredChangeEventing;

@@ -14,20 +14,13 @@ using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Model;
 using Selsatia.Sollemex.Universal.Types;
 
-using Selsatia.Sollemex.ConfigurationServiceClient.Collections.Extensions;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels.Extensions;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.Extensions;
-using Selsatia.Sollemex.ConfigurationServiceClient.DeferredEvented;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Associations;
-using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.AssociationsModels;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Cache;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Model;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.ServiceEventHandling;
 using Selsatia.Sollemex.ConfigurationServiceClient.Model;
-using Selsatia.Sollemex.ConfigurationServiceClient.Model.DataModel.AssociationDataModel;
-using Selsatia.Sollemex.ConfigurationServiceClient.Model.DataModel.IdDataModel;
 using Selsatia.Sollemex.ConfigurationServiceClient.Parser;
 using Selsatia.Sollemex.ConfigurationServiceClient.ServiceEventHandling;
 

@@ -64,7 +64,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
     {
       if (element == null)
       {
-        return EntityType.Unrecognized;
+        return EntityType.Undefined;
       }
 
       // Only the first category counts; any others are ignored.
@@ -72,7 +72,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
 
       if (category == null)
       {
-        return EntityType.Unrecognized;
+        return EntityType.Undefined;
       }
 
       // "category.file" is rewritten to the File enum name on the item itself, so the item's
@@ -87,7 +87,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
         return ParseCategory(category);
       }
 
-      return EntityType.Unrecognized;
+      return EntityType.Undefined;
     }
 
     public static SyndicationItem SetIdObject(this SyndicationItem item, IIdObject idObject)
@@ -132,7 +132,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
 
     /// <summary>
     /// Any conversion failure, such as an unknown name, yields null, which the callers map to
-    /// Unrecognized. GetCategory converts the same string twice.
+    /// Undefined. GetCategory converts the same string twice.
     /// </summary>
     private static object ParseEntityTypeFromString(string value)
     {

@@ -46,5 +46,25 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
 
             return result;
         }
+
+        /// <summary>
+        /// The item as an Atom 1.0 entry element, written and read back like the feed.
+        /// </summary>
+        public static XElement AsXml(this SyndicationItem item)
+        {
+            using (var memoryStream = new MemoryStream())
+            {
+                using (var writer = XmlWriter.Create(memoryStream))
+                {
+                    item.SaveAsAtom10(writer);
+                }
+
+                memoryStream.Position = 0;
+                using (var reader = XmlReader.Create(memoryStream))
+                {
+                    return XDocument.Load(reader).Root;
+                }
+            }
+        }
     }
 }

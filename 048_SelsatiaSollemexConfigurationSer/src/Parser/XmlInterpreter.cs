@@ -5,10 +5,10 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Exceptions;
-using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Types;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
 {
@@ -443,10 +443,45 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
             AddNodesWithValues(parentNodeName, childNodeName, new[] { value });
         }
 
-        public void AddNode(string parentNodeName, string childNodeName)
+        public void AddNode(string parentNodeName, string childNodeName, string value = null)
         {
             var collectionNode = GetAggregatedNode(parentNodeName);
-            collectionNode.Add(new XElement(selsatiaNamespace + childNodeName));
+            collectionNode.Add(new XElement(selsatiaNamespace + childNodeName, value));
+        }
+
+        public string GetNodeValue(string nodeName)
+        {
+            return GetNodeValue(selsatiaNamespace, nodeName);
+        }
+
+        public T GetCustomTypeValueWithParent<T>(string parentName, params string[] nodeNames)
+        {
+            var value = GetNodeValueWithParent(parentName, nodeNames);
+            return string.IsNullOrEmpty(value) ? default(T) : (T)System.ComponentModel.TypeDescriptor.GetConverter(typeof(T)).ConvertFromInvariantString(value);
+        }
+
+        /// <summary>
+        /// A missing or empty node gives an empty list.
+        /// </summary>
+        public List<string> GetListFromNode(string xmlNodeName, char seperator)
+        {
+            var value = GetNodeValue(xmlNodeName);
+            return string.IsNullOrEmpty(value) ? new List<string>() : value.Split(seperator).ToList();
+        }
+
+        public void SetListToNode(string xmlNodeName, char seperator, IEnumerable<string> list)
+        {
+            SetNode(xmlNodeName, string.Join(seperator.ToString(), list));
+        }
+
+        public void SetNodeElements(string nodeName, IEnumerable<XElement> content)
+        {
+            GetNode(nodeName)?.ReplaceNodes(content);
+        }
+
+        public string GetAttributeValue(string attributeName)
+        {
+            return XmlFile?.Attribute(attributeName)?.Value;
         }
 
         public void RemoveNodesInsedeOfParent(string node)

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Xml.Linq;
 
-using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Service;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Types;
@@ -16,16 +16,18 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
     public class XmlInterpreterFallbackDecorator : IXmlInterpreter
     {
         private readonly Func<IXmlInterpreter> createXmlInterpreterForTemplate;
-        private IXmlInterpreter templateXmlInterpreter;
+        private XmlInterpreter templateXmlInterpreter;
 
         public XmlInterpreterFallbackDecorator(IXmlInterpreter templateXmlInterpreter, ITemplateFetcher templateFetcher, Func<IXmlInterpreter> createXmlInterpreterForTemplate)
         {
             this.createXmlInterpreterForTemplate = createXmlInterpreterForTemplate;
-            DecoratedInterpreter = templateXmlInterpreter;
+            // The decorated interpreter is the project's XmlInterpreter, whose members beyond the
+            // contract (GetUri, GetElements, AddNodesWithValues ...) the decorator hands on.
+            DecoratedInterpreter = (XmlInterpreter)templateXmlInterpreter;
             TemplateFetcher = templateFetcher;
             // The lambda reads EntityType each time it runs, so EntityType must be set before the
             // first fallback read.
-            GetTemplate = () => TemplateFetcher.GetTemplate(EntityType, TemplateRepresentation.None);
+            GetTemplate = () => TemplateFetcher.GetTemplate(EntityType);
         }
         
         public XElement XmlFile
@@ -45,7 +47,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
         public Func<XElement> GetTemplate { get; set; }
 
         private ITemplateFetcher TemplateFetcher { get; set; }
-        private IXmlInterpreter DecoratedInterpreter { get; set; }
+        private XmlInterpreter DecoratedInterpreter { get; set; }
 
         #region Methods
     
@@ -238,6 +240,41 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
             DecoratedInterpreter.RenameNode(nodeName, newName);
         }
 
+        public string GetNodeValue(string nodeName)
+        {
+            return GetNodeValue(new[] { nodeName });
+        }
+
+        public void AddNode(string parentNodeName, string childNodeName, string value = null)
+        {
+            DecoratedInterpreter.AddNode(parentNodeName, childNodeName, value);
+        }
+
+        public T GetCustomTypeValueWithParent<T>(string parentName, params string[] nodeNames)
+        {
+            return DecoratedInterpreter.GetCustomTypeValueWithParent<T>(parentName, nodeNames);
+        }
+
+        public System.Collections.Generic.List<string> GetListFromNode(string xmlNodeName, char seperator)
+        {
+            return DecoratedInterpreter.GetListFromNode(xmlNodeName, seperator);
+        }
+
+        public void SetListToNode(string xmlNodeName, char seperator, System.Collections.Generic.IEnumerable<string> list)
+        {
+            DecoratedInterpreter.SetListToNode(xmlNodeName, seperator, list);
+        }
+
+        public void SetNodeElements(string nodeName, System.Collections.Generic.IEnumerable<XElement> content)
+        {
+            DecoratedInterpreter.SetNodeElements(nodeName, content);
+        }
+
+        public string GetAttributeValue(string attributeName)
+        {
+            return DecoratedInterpreter.GetAttributeValue(attributeName);
+        }
+
         #endregion
 
         #region Helper
@@ -246,14 +283,14 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
         /// The template is fetched and cached on first use. If the fetch returns null, nothing is
         /// cached, so every later fallback fetches again.
         /// </summary>
-        private IXmlInterpreter GetTemplateXml()
+        private XmlInterpreter GetTemplateXml()
         {
             if (templateXmlInterpreter == null)
             {
                 var template = GetTemplate();
                 // The factory runs even when the template is null, and that interpreter is then
                 // discarded.
-                var templateXml = createXmlInterpreterForTemplate();
+                var templateXml = (XmlInterpreter)createXmlInterpreterForTemplate();
                 if (template != null)
                 {
                     templateXml.XmlFile = template;

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Xml.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.ProjectMetadata;
-using Selsatia.Sollemex.ConfigurationServiceClient.Service.ServiceConnector;
+using static Selsatia.Sollemex.ConfigurationServiceClient.Service.ServiceConnector;
 using Selsatia.Sollemex.Universal.Properties;
 using SyndicationHandler = Selsatia.Sollemex.ConfigurationServiceClient.Cache.SyndicationHandler;
 

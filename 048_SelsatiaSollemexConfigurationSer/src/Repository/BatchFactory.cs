@@ -21,13 +21,13 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
 
 		private static readonly IDictionary<OperationType, string> MapToCommand = new Dictionary<OperationType, string>
 		{
-			{ OperationType.Create, "insert" },
-			{ OperationType.Delete, "delete" },
-			{ OperationType.Update, "update" },
-			{ OperationType.Create_Association, "insert" },
-			{ OperationType.Create_AssociationLink, "insert" },
-			{ OperationType.Delete_Association, "delete" },
-			{ OperationType.Create_Migration, "insert" }
+			{ OperationType.CreateEntity, "insert" },
+			{ OperationType.DeleteEntity, "delete" },
+			{ OperationType.UpdateEntity, "update" },
+			{ OperationType.CreateAssociation, "insert" },
+			{ OperationType.UpdateAssociationLink, "insert" },
+			{ OperationType.DeleteAssociation, "delete" },
+			{ OperationType.CreateFixedAssociation, "insert" }
 		};
 
 		/// <summary>
@@ -61,7 +61,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
 				IBatchItem batchItem = changes.Dequeue();
 				string value = null;
 				object serializedItem = null;
-				if (batchItem.OperationType == OperationType.Create || batchItem.OperationType == OperationType.Update)
+				if (batchItem.OperationType == OperationType.CreateEntity || batchItem.OperationType == OperationType.UpdateEntity)
 				{
 					IEntityParser parserByModel = parserRegistration.GetParserByModel(batchItem.Model);
 					lock (syncRoot)
@@ -81,18 +81,18 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
 						value = System.Convert.ToString(parserByModel.Category).ToLowerInvariant();
 					}
 				}
-				else if (batchItem.OperationType == OperationType.Create_Association || batchItem.OperationType == OperationType.Create_Migration)
+				else if (batchItem.OperationType == OperationType.CreateAssociation || batchItem.OperationType == OperationType.CreateFixedAssociation)
 				{
 					AssociationBatchItem associationBatchItem = (AssociationBatchItem)batchItem;
 					value = "Association";
 					serializedItem = new XElement(XmlNamespace.Configuration + "Association", new XAttribute("removable", System.Xml.XmlConvert.ToString(associationBatchItem.Removable)), new XElement(XmlNamespace.Configuration + "End", new XAttribute("href", batchItem.Model.Id.UriString), new XAttribute("sortindex", associationBatchItem.SortIndex)));
 				}
-				else if (batchItem.OperationType == OperationType.Create_AssociationLink)
+				else if (batchItem.OperationType == OperationType.UpdateAssociationLink)
 				{
 					value = "Association";
 					serializedItem = associationLinkParser.Serialize(((IAssociationLinkBatchItem)batchItem).AssociationLink);
 				}
-				// Delete and Delete_Association leave value null, so their entry has no category
+				// DeleteEntity and DeleteAssociation leave value null, so their entry has no category
 				// or content, only the batch element.
 				XElement xElement2 = CreateAtomElement("entry", value);
 				if (value != null)

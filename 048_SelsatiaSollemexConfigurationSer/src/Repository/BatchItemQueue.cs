@@ -46,7 +46,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
 			IBatchItem firstExistingOrNull = internalList.FirstOrDefault((IBatchItem existingItem) => existingItem.BatchUri == batchItem.BatchUri);
 			if (firstExistingOrNull != null)
 			{
-				if (firstExistingOrNull.OperationType == OperationType.Update || firstExistingOrNull.OperationType == OperationType.Create_AssociationLink)
+				if (firstExistingOrNull.OperationType == OperationType.UpdateEntity || firstExistingOrNull.OperationType == OperationType.UpdateAssociationLink)
 				{
 					internalList.Remove(firstExistingOrNull);
 				}
@@ -74,7 +74,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
 			}
 			// Level skips descendants of Delete items, since deleting the parent removes them; the
 			// result is ordered by OperationType value.
-			internalList = (from orderItem in hierarchicalList.Level(filterItem => filterItem.OperationType != OperationType.Delete)
+			internalList = (from orderItem in hierarchicalList.Level(filterItem => filterItem.OperationType != OperationType.DeleteEntity)
 							orderby orderItem.OperationType
 							select orderItem).ToList<IBatchItem>();
 		}

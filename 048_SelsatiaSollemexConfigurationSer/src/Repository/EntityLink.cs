@@ -72,7 +72,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
             var restUri = new RestUri(parentUri, UriKind.RelativeOrAbsolute);
             // The relative part is appended to the ancestor of the type named by the lower-cased
             // name, reversing FromAbsoluteUri.
-            var parentRestUri = restUri.AncestorUrlOfType(name.ToString().ToLower(CultureInfo.InvariantCulture));
+            var parentRestUri = new RestUri(restUri.AncestorUrlOfType(name.ToString().ToLower(CultureInfo.InvariantCulture)), UriKind.RelativeOrAbsolute);
             var absoluteUri = parentRestUri.Append(RelativeUri).ToString();
             return new IdObject(absoluteUri);
         }

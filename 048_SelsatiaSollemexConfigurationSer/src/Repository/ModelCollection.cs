@@ -40,9 +40,9 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
             {
                 this.Add(item);
             }
-            // The weak event manager keeps the source from holding this collection alive, so a
-            // collection that is never disposed can still be collected.
-            CollectionChangedEventManager.AddHandler(synchronizedSource, this.SourceCollectionChanged);
+            // Subscribed directly (the weak CollectionChangedEventManager does not run under Mono),
+            // so the source holds this collection until Dispose unsubscribes it.
+            synchronizedSource.CollectionChanged += this.SourceCollectionChanged;
         }
 
         #endregion
@@ -55,7 +55,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
             {
                 if (synchronizedSource != null)
                 {
-                    CollectionChangedEventManager.RemoveHandler(synchronizedSource, this.SourceCollectionChanged);
+                    synchronizedSource.CollectionChanged -= this.SourceCollectionChanged;
                 }
             }
         }

@@ -136,6 +136,16 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
             return new NonSynchedCollection<T>(newServiceObjects);
         }
 
+        /// <summary>
+        /// Like the form with a qualified name: new children of type T first, then the stored ones.
+        /// </summary>
+        public IObservableCollection<T> GetChildCollection<T>(IServiceObject serviceObject) where T : class
+        {
+            IList<T> newServiceObjects = NewItemsWhere<T>(i => IsChildOf(i.Id, serviceObject.Id)).ToList();
+            repository.GetChildCollection<T>(serviceObject)?.Foreach(newServiceObjects.Add);
+            return new NonSynchedCollection<T>(newServiceObjects);
+        }
+
         public IObservableCollection<T> GetCollection<T>(string uri) where T : class
         {
             NonSynchedCollection<T> collection = new NonSynchedCollection<T>(repository.GetCollection<T>(uri));
@@ -667,12 +677,12 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
                 // never reaches the repository.
                 if (operations.ContainsKey(key))
                 {
-                    // File models under QualifiedNames.File keep their pending operation on a
+                    // File models under QualifiedName.Files keep their pending operation on a
                     // second delete and the new delete is ignored.
                     IFileModel file = model as IFileModel;
                     if (file != null)
                     {
-                        if (file.Id.IsChildOf(QualifiedNames.File))
+                        if (file.Id.IsChildOf(QualifiedName.Files))
                         {
                             Log.Debug("Found another instance of IFileModel named " + file.Id.Id + ".");
                             return;

@@ -106,6 +106,11 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
             return this.decorated.GetChildCollection<T>(PatchProjectId(serviceObject), qualifiedName);
         }
 
+        public IObservableCollection<T> GetChildCollection<T>(IServiceObject serviceObject) where T : class
+        {
+            return this.decorated.GetChildCollection<T>(PatchProjectId(serviceObject));
+        }
+
         public IObservableCollection<T> GetCollection<T>(string uri) where T : class
         {
             return this.decorated.GetCollection<T>(this.PatchUri(uri));
@@ -297,10 +302,10 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
                                                                   .Select(element => element.Attribute(XName.Get("href")))
                                                                   .Where(attribute => attribute != null)
                                                                   .ToArray();
-            foreach (var oldProjectIdWithPrefix in oldProjectIds)
+            foreach (var oldMemberProjectIdWithPrefix in oldProjectIds)
             {
                 associationLinkEntityUris.ForEach(entityUri => 
-                    entityUri.Value = entityUri.Value.Replace(oldProjectIdWithPrefix, newProjectUrlPrefix));
+                    entityUri.Value = entityUri.Value.Replace(oldMemberProjectIdWithPrefix, newProjectUrlPrefix));
             }
 
             // associationLink.Id was reassigned above, so this line logs the patched URI, not the

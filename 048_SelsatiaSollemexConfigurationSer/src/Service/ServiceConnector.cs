@@ -549,14 +549,15 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service
 
         private string AddBaseUri(string targetUri)
         {
-            // Any string that begins with "http" is treated as absolute and used unchanged.
+            // Any string that begins with "http" is treated as absolute and used unchanged; a
+            // relative one is joined to the base with exactly one slash.
             if (targetUri.StartsWith("http"))
             {
                 return targetUri;
             }
             else
             {
-                return $"{BaseUri}{targetUri}";
+                return $"{BaseUri.ToString().TrimEnd('/')}/{targetUri.TrimStart('/')}";
             }
         }
 

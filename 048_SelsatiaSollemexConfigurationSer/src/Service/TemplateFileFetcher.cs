@@ -31,9 +31,9 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service
             {
                 var template = XElement.Parse(item.Value as string ?? string.Empty);
                 var category = this.GetCategory(template);
-                // Roots that convert to Undefined are skipped; two templates of the same type
-                // throw from Add.
-                if (category != EntityType.Undefined)
+                // Roots that convert to Undefined or to NotSet (retired names) are skipped; two
+                // templates of the same type throw from Add.
+                if (category != EntityType.Undefined && category != EntityType.NotSet)
                 {
                     this.templates.Add(category, template);
                 }

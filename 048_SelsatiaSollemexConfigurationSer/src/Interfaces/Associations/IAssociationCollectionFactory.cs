@@ -1,6 +1,7 @@
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using System.Collections.Generic;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Associations
 {

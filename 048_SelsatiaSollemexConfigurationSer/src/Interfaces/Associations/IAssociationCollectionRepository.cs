@@ -1,7 +1,6 @@
 namespace Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Associations
 {
     using System.Collections.Generic;
-    using Universal.Interfaces;
     using Universal.Types;
     using Contracts;
 

@@ -1,4 +1,5 @@
 using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Associations
 {

@@ -1,3 +1,4 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 namespace Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Associations
 {
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.DynamicModel
 {

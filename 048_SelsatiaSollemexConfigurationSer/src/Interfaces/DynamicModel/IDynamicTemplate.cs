@@ -2,6 +2,7 @@ using System.Xml.Linq;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Types;
 using System.Runtime.Serialization;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.DynamicModel
 {

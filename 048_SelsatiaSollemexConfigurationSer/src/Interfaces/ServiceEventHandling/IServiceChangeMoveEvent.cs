@@ -1,4 +1,5 @@
 using System;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.ServiceEventHandling
 {

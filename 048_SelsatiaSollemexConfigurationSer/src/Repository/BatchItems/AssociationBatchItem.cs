@@ -22,14 +22,14 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository.BatchItems
         {
             get
             {
-                // Removable items report AssociationRemoved; all others report
-                // AssociationCompared.
+                // Removable items report CreateAssociation; all others report
+                // CreateFixedAssociation.
                 if (this.Removable)
                 {
-                    return OperationType.AssociationRemoved;
+                    return OperationType.CreateAssociation;
                 }
 
-                return OperationType.AssociationCompared;
+                return OperationType.CreateFixedAssociation;
             }
         }
 

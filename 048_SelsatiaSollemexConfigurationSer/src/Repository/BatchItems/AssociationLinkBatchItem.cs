@@ -7,7 +7,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository.BatchItems
     /// </summary>
     public class AssociationLinkBatchItem : IAssociationLinkBatchItem
     {
-        public AssociationLinkBatchItem(IAssociationLink association, string batchUri, OperationType operationType = OperationType.AssociationLinkCreated)
+        public AssociationLinkBatchItem(IAssociationLink association, string batchUri, OperationType operationType = OperationType.UpdateAssociationLink)
         {
             this.AssociationLink = association;
             this.BatchUri = batchUri;

@@ -2,6 +2,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository.BatchItems
 {
     using Contracts;
     using Universal.Interfaces;
+    using IIdObject = Contracts.IIdObject;
     using Universal.Types;
 
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
 
-namespace Selsatia.Sollemex.CustomControls
+namespace Selsatia.Sollemex.Universal.Parser
 {
     /// <summary>
     /// Wraps a 16-bit group address packed as main (5 bits) | middle (3 bits) | sub (8 bits). In
