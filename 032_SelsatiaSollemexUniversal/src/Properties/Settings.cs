@@ -198,7 +198,7 @@ namespace Selsatia.Sollemex.Universal.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8882/service/configuration")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8882/service/configuration/")]
         public string ServiceUri {
             get {
                 return ((string)(this["ServiceUri"]));
@@ -210,7 +210,7 @@ namespace Selsatia.Sollemex.Universal.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8882/service/configuration")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8882/service/configuration/")]
         public string ServiceUriForIntegrationTests {
             get {
                 return ((string)(this["ServiceUriForIntegrationTests"]));
@@ -380,7 +380,7 @@ namespace Selsatia.Sollemex.Universal.Properties {
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8880/")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8880/service/configuration/")]
         public string HostManagerServiceUri {
             get {
                 return ((string)(this["HostManagerServiceUri"]));
