@@ -1,6 +1,8 @@
 using System;
 using System.Xml.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.ConfigurationServiceClient.Model;
+using Selsatia.Sollemex.ConfigurationServiceClient.Parser;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Types;
 

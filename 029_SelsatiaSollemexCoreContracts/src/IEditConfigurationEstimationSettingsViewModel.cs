@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using Selsatia.Sollemex.Universal.Interfaces.Dialogs;
 
 namespace Selsatia.Sollemex.Core.Contracts
 {

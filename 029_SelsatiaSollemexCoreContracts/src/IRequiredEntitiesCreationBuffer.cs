@@ -1,6 +1,6 @@
 namespace Selsatia.Sollemex.Core.Contracts
 {
-    using Selsatia.Sollemex.Universal.Interfaces;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
     public interface IRequiredEntitiesCreationBuffer
     {

@@ -144,7 +144,7 @@ namespace Selsatia.Sollemex.Core.Contracts
 		/// </summary>
 		/// <param name="dialogName"></param>
 		/// <param name="parameters">Optional parameters to register to the dialog context.</param>
-		void ShowDialog(string dialogName, params Parameter[] parameters);
+		void ShowDialog(string dialogName, params Autofac.Core.Parameter[] parameters);
 
 		/// <summary>
 		/// Opens an popup window with the Commissioning dialog

@@ -10,7 +10,7 @@ namespace Selsatia.Sollemex.Core.Contracts
 	/// Configuration entry backed by an XElement. The helpers below read and write child nodes by
 	/// name.
 	/// </summary>
-	public interface IXmlEntry : IEntry
+	public interface IXmlEntry : Import.IEntry
 	{
 		/// <summary>
 		/// Key that identifies the entry.

@@ -135,5 +135,12 @@ namespace Selsatia.Sollemex.Core.Contracts
         public string ViewName { get; set; }
 
         public string TileImageRessourceName { get; set; }
+
+        public int SortIndex { get; set; }
+
+        /// <summary>
+        /// The icon key is the tile image resource name.
+        /// </summary>
+        public string IconResourceKey => TileImageRessourceName;
     }
 }

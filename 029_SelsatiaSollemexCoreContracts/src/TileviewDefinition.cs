@@ -11,7 +11,7 @@ namespace Selsatia.Sollemex.Core.Contracts
 		/// Parsed once on first use; later lookups reuse the same tree.
 		/// </summary>
 		private static readonly Lazy<XElement> Root = new Lazy<XElement>(() =>
-			XDocument.Parse(Resources.TileviewDefinition).Root.Element("OpenedProjectContainer"));
+			XDocument.Parse(NotTranslatedResources.Resources.TileviewDefinition).Root.Element("OpenedProjectContainer"));
 
 		/// <summary>
 		/// Returns the sort index of a tile, looked up among the subtiles of parentTile when one is

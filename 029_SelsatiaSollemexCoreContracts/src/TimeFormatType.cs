@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Selsatia.Sollemex.Universal.Attributes;
-using Selsatia.Sollemex.Universal.Contract;
 using Selsatia.Sollemex.Universal.Extensions;
 
 namespace Selsatia.Sollemex.Core.Contracts

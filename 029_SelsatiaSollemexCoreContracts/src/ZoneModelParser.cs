@@ -1,7 +1,4 @@
-using Selsatia.Sollemex.Core.Contracts.Dynamics.Event;
-using Selsatia.Sollemex.Core.Contracts.EntityNames;
 using Selsatia.Sollemex.Core.Contracts.Functions;
-using Selsatia.Sollemex.Core.Contracts.UiRepresentations.NaviTrees;
 using Selsatia.Sollemex.Universal.Types;
 using System;
 using System.Xml.Linq;

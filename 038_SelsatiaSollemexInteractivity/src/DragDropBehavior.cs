@@ -24,6 +24,7 @@ using Selsatia.Sollemex.Universal.Types.DragDrop;
 using Microsoft.Practices.ServiceLocation;
 using System.Windows.Interactivity;
 using System.Xaml;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Interactivity
 {
@@ -283,6 +284,7 @@ namespace Selsatia.Sollemex.Interactivity
                 var transferObjects = SelectedItems
                     .OfType<IDragSource>()
                     .Select(s => s.CreateTransferObject())
+                    .OfType<ITransferObject>()
                     .ToList();
 
                 dragData = transferObjects;
@@ -296,7 +298,8 @@ namespace Selsatia.Sollemex.Interactivity
                 var transferObject = viewModelHolder
                     .CreateTransferObject();
 
-                dragData = new List<ITransferObject>(new[] { transferObject });
+                // IDragSource hands out an ISerializable; GetDragData reads ITransferObjects back.
+                dragData = new[] { transferObject }.OfType<ITransferObject>().ToList();
             }
         }
 

@@ -25,6 +25,7 @@ namespace Selsatia.Sollemex.Interactivity
     using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
     using Selsatia.Sollemex.Universal.Interfaces.Helper;
     using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
+    using Selsatia.Sollemex.Universal.Statemachine;
     using Selsatia.Sollemex.Universal.Types.DragDrop;
 
     /// <summary>

@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Interactivity
         /// Walks up to the nearest ancestor of type T that is not refObject. The walk stops at the
         /// first non-visual node, so a ContentElement in the chain returns null.
         /// </summary>
-        public static T GetVisualParent<T>(object childObject, object refObject = null) where T : Visual
+        public static T GetVisualParent<T>(this object childObject, object refObject = null) where T : Visual
         {
             DependencyObject depObj = childObject as DependencyObject;
 
@@ -73,7 +73,7 @@ namespace Selsatia.Sollemex.Interactivity
         /// Collects every T ancestor above parentObject, nearest first. parentObject itself is
         /// never included.
         /// </summary>
-        public static List<T> GetVisualParents<T>(object parentObject, object refObject = null) where T : DependencyObject
+        public static List<T> GetVisualParents<T>(this object parentObject, object refObject = null) where T : DependencyObject
         {
             List<T> vParent = new List<T>();
             DependencyObject depObj = parentObject as DependencyObject;
@@ -98,7 +98,7 @@ namespace Selsatia.Sollemex.Interactivity
         /// Lazy depth-first, pre-order enumeration of all visual descendants of type T. The element
         /// itself is not included.
         /// </summary>
-        public static IEnumerable<T> GetVisualChildren<T>(DependencyObject element) where T :
+        public static IEnumerable<T> GetVisualChildren<T>(this DependencyObject element) where T :
             DependencyObject
         {
             int childCount = VisualTreeHelper.GetChildrenCount(element);
@@ -127,7 +127,7 @@ namespace Selsatia.Sollemex.Interactivity
         /// Depth-first collection that stops descending once the walk has passed through distance +
         /// 1 elements whose type derives from match.
         /// </summary>
-        public static List<T> GetVisualChildrenUntilTypeMatch<T>(DependencyObject element, System.Type match, int distance) where T :
+        public static List<T> GetVisualChildrenUntilTypeMatch<T>(this DependencyObject element, System.Type match, int distance) where T :
             DependencyObject
         {
             List<T> result = new List<T>();
@@ -275,7 +275,7 @@ namespace Selsatia.Sollemex.Interactivity
         /// Returns the first T found depth-first. Each child's subtree is searched before that
         /// child's next sibling.
         /// </summary>
-        public static T GetVisualChild<T>(Visual parent) where T : Visual
+        public static T GetVisualChild<T>(this Visual parent) where T : Visual
         {
             T child = default(T);
 

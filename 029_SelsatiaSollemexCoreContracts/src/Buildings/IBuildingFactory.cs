@@ -1,6 +1,7 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 
 namespace Selsatia.Sollemex.Core.Contracts.Buildings

@@ -1,5 +1,6 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Projects;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Core.Contracts.Buildings
 {

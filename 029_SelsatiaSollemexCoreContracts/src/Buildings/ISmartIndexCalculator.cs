@@ -2,6 +2,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Buildings
 {
 	using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 	using Selsatia.Sollemex.Universal.Interfaces;
+	using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 	/// <summary>
 	/// Computes a sort key string between a predecessor and a successor.

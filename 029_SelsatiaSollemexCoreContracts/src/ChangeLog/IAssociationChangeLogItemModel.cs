@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Core.Contracts.ChangeLog.Gds;
 using Selsatia.Sollemex.Core.Contracts.ChangeLog.Model;
 using Selsatia.Sollemex.Universal.Types;
 

@@ -1,6 +1,5 @@
 using Selsatia.Sollemex.Core.Contracts.ChangeLog.Model;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Collections.Filters;
 
 namespace Selsatia.Sollemex.Core.Contracts.ChangeLog
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Universal.Converter;
-using Selsatia.Sollemex.Universal.Interfaces.Converter;
 using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Core.Contracts.Channel

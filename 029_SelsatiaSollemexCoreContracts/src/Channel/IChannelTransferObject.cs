@@ -1,6 +1,6 @@
 namespace Selsatia.Sollemex.Core.Contracts.Channel
 {
-    using Selsatia.Sollemex.Universal.Interfaces.DragDropTransferMechanism;
+    using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
     using System.Linq;
     using System.Runtime.Serialization;
 

@@ -17,6 +17,6 @@ namespace Selsatia.Sollemex.Core.Contracts.Channel
         /// <summary>
         /// Overload that works against a caller-supplied repository instead of a default one.
         /// </summary>
-        void DeleteChannel(Selsatia.Sollemex.ConfigurationServiceClient.Repository.IRepository repository, IChannelView channelView);
+        void DeleteChannel(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IRepository repository, IChannelView channelView);
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using Selsatia.Sollemex.Core.Contracts.GraphQl.Strings.Types;
-using Selsatia.Sollemex.Core.Contracts.GraphQl.Base.Types;
 
 namespace Selsatia.Sollemex.Core.Contracts.Commissioning
 {

@@ -15,5 +15,6 @@ namespace Selsatia.Sollemex.Core.Contracts.Commissioning
         /// </summary>
         NotSet,
         ConnectionLost,
+        INFO
     }
 }

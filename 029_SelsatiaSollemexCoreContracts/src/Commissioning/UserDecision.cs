@@ -13,6 +13,9 @@ namespace Selsatia.Sollemex.Core.Contracts.Commissioning
         /// <summary>
         /// Stops the commissioning instead of resolving the collision.
         /// </summary>
-        Cancel
+        Cancel,
+        Remove,
+        Patch,
+        Ignore
     }
 }

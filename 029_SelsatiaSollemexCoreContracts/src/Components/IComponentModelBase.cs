@@ -7,7 +7,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Components
     /// <summary>
     /// Base for a component configuration model for operational and programming processes of the Sollemex system.
     /// </summary>
-    public interface IComponentModelBase: IParameterSetsHostModel, ISlotHostModel
+    public interface IComponentModelBase: IParameterSetsHostModel, ISlotHostModel, IGenericParameterHostModel, IVisualizationElementHostModel, IOrderedModel
     {
         /// <summary>
         /// Settable here, unlike the read-only SystemType of IAlarmComponentModel.

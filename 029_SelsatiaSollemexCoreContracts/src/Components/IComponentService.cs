@@ -4,8 +4,10 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Package;
+using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 
 namespace Selsatia.Sollemex.Core.Contracts.Components

@@ -3,7 +3,6 @@ using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.GroupAddress;
 
 namespace Selsatia.Sollemex.Core.Contracts.CopyPaste
 {

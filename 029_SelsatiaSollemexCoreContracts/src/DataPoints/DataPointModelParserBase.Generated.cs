@@ -15,7 +15,6 @@ using Selsatia.Sollemex.Universal.Logging;
 
 namespace Selsatia.Sollemex.Core.Contracts.DataPoints
 {
-    using Infrastructure;
 
     /// <summary>
     /// Parses the datapoint model object with inheritance support.

@@ -6,8 +6,6 @@ namespace Selsatia.Sollemex.Core.Contracts.DataPoints
     using System.Windows;
     using System.Windows.Data;
 
-    using Selsatia.Sollemex.Core.Contracts.Definitions;
-
     using Microsoft.Practices.ServiceLocation;
     
     /// <summary>

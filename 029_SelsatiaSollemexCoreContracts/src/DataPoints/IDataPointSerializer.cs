@@ -1,6 +1,6 @@
 namespace Selsatia.Sollemex.Core.Contracts.DataPoints
 {
-    using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
     public interface IDataPointSerializer
     {

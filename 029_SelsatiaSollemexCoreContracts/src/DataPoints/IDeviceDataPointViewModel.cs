@@ -4,6 +4,7 @@ using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 
 namespace Selsatia.Sollemex.Core.Contracts.DataPoints

@@ -1,5 +1,4 @@
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.GroupAddress;
 using System.ComponentModel;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 

@@ -1,6 +1,6 @@
 namespace Selsatia.Sollemex.Core.Contracts.Device
 {
-    using Selsatia.Sollemex.Universal.Interfaces;
+    using Selsatia.Sollemex.Universal.Collections;
     using System.Collections.Generic;
 
     public interface IAllDevicesCollectionProvider

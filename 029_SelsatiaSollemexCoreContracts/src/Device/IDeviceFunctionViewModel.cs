@@ -1,10 +1,10 @@
 using System;
 
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Enumerations;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Collections;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Core.Contracts.Device
 {

@@ -1,7 +1,7 @@
 namespace Selsatia.Sollemex.Core.Contracts.Device
 {
     using Selsatia.Sollemex.Universal.Interfaces;
-    using Selsatia.Sollemex.Universal.Interfaces.DragDropTransferMechanism;
+    using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
     using System.Runtime.Serialization;
 
     /// <summary>

@@ -1,5 +1,3 @@
-using Selsatia.Sollemex.Core.Contracts.Enumerations;
-
 namespace Selsatia.Sollemex.Core.Contracts.Device
 {
     /// <summary>

@@ -18,6 +18,6 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
     public interface IProjectPatchingResult
     {
         IList<IChangedEntity> Changes { get; set; }
-        IEnumerable<IEntry> PatchedProject { get; }
+        IEnumerable<Import.IEntry> PatchedProject { get; }
     }
 }

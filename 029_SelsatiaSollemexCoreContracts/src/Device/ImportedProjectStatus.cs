@@ -46,6 +46,11 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
         /// Added without a description; the names are the only guide to their meaning.
         /// </summary>
         MissingFirmware,
-        NoContentForCommissioningGuid
+        NoContentForCommissioningGuid,
+
+        /// <summary>
+        /// The project could not be fetched for another reason than those above (for example an unexpected error).
+        /// </summary>
+        None
     }
 }

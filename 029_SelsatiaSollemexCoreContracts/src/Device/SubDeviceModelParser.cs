@@ -47,7 +47,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
             this.parameterModelsParser = parameterModelsParserCreator(GenericParameterSetName);
         }
 
-        public override EntityType Category => EntityType.Subdevice;
+        public override EntityType Category => EntityType.Device;
 
         /// <summary>
         /// A node named ApplicationTypes is what distinguishes a sub-device; alarm systems carry

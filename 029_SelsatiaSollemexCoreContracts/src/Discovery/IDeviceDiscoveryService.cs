@@ -1,5 +1,4 @@
 using System.Net;
-using Selsatia.Sollemex.Core.Contracts.Context;
 
 namespace Selsatia.Sollemex.Core.Contracts.Discovery
 {

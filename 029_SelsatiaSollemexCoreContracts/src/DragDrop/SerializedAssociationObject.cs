@@ -45,6 +45,8 @@ namespace Selsatia.Sollemex.Core.Contracts.DragDrop
 
         public string SourceType => serializedServiceObject.SourceType;
 
+        public string Name => serializedServiceObject.Name;
+
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             info.AddValue("AssociationId", AssociationId);

@@ -19,5 +19,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Import
         ChannelConnector,
 
         SmartIndex,
+
+        Sda
     }
 }

@@ -13,6 +13,15 @@ namespace Selsatia.Sollemex.Core.Contracts.Import
 
         Success,
 
-        UpdateRequired
+        UpdateRequired,
+        Cancel,
+        Completed,
+        Error,
+        NoErrors,
+        Ok,
+        Skipped,
+        Succeeded,
+        SuccessPartial,
+        WarningMessageToUser
     }
 }

@@ -11,6 +11,12 @@ namespace Selsatia.Sollemex.Core.Contracts.Import
 
         MovedLocationsCompleterService,
 
-        UserCompleterService
+        UserCompleterService,
+        DeviceHashingMergeRules,
+        MovedLocations,
+        ProjectUser,
+        RemoveXml,
+        SmartIndex,
+        Visualization
     }
 }

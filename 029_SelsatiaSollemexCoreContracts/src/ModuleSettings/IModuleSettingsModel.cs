@@ -1,6 +1,6 @@
 namespace Selsatia.Sollemex.Core.Contracts.ModuleSettings
 {
-    using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
     /// <summary>
     /// Model base for device panel dialogs.

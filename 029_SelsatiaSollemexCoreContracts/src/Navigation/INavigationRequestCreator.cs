@@ -14,7 +14,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Navigation
         /// </summary>
         /// <param name="viewName">The view name to use for the navigationrequest.</param>
         /// <param name="regionName">The target region to navigate to.</param>
-        /// <param name="modelUri">The primary model id to use for the request.</param>        
+        /// <param name="modelId">The primary model id to use for the request.</param>        
         /// <param name="queryParameter">The query parameters to use for the request.</param>
         /// <param name="skipStep">Determine whether the navigation history should be skipped.</param>
         /// <param name="navigationSource">A nomnative value to determine which feature triggered the navigation.</param>
@@ -22,7 +22,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Navigation
         INavigationRequest CreateNavigationRequest(
             string viewName, 
             string regionName, 
-            IIdObject modelUri = null,
+            IIdObject modelId = null,
             IDictionary<string, string> queryParameter = null,
             bool skipStep = false,
             string navigationSource = null);

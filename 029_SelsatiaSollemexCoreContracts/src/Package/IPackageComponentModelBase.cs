@@ -7,7 +7,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
     /// <summary>
     /// Common component model.
     /// </summary>
-    public interface IPackageComponentModelBase : IPackageParameterSetsHostModel, IPackageChannelHostModel, IPackageChannelRefHostModel, IPackageSlotHostModel
+    public interface IPackageComponentModelBase : IPackageModelBase, IPackageParameterSetsHostModel, IPackageChannelHostModel, IPackageChannelRefHostModel, IPackageSlotHostModel
     {
         /// <summary>
         /// Gets the type of the system.

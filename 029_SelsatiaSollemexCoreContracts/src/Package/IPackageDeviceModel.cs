@@ -1,6 +1,5 @@
 using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Package.DeviceFeatures;
-using Selsatia.Sollemex.Universal.Reporting;
 using System;
 using System.Collections.Generic;
 

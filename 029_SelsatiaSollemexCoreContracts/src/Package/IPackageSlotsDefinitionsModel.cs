@@ -31,12 +31,4 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
   {
     string SlotId { get; }
   }
-
-  /// <summary>
-  /// A merged slot combines the slots listed in SlotRelations.
-  /// </summary>
-  public interface IPackageMergedSlotModel : IPackageSlotModelBase
-  {
-    IEnumerable<IPackageSlotModelBase> SlotRelations { get; }
-  }
 }

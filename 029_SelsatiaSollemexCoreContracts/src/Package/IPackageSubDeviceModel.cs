@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
 
     string Name { get; }
 
-    Universal.Types.SystemTypeEnum SystemType { get; }
+    SystemTypeEnum SystemType { get; }
 
     IEnumerable<IPackageChannelModel> Channels { get; }
 

@@ -7,7 +7,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Parameter
   /// </summary>
   public interface IChannelParameterAggregator
   {
-    IEnumerable<Channel.IChannelModel> GetChannels(
+    IEnumerable<IChannelModel> GetChannels(
       IParameterHostBaseModel parameterHostModel,
       IParameterChannelModel parameterChannelModel);
   }

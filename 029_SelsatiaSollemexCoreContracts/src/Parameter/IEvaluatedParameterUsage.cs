@@ -2,9 +2,6 @@ using Selsatia.Sollemex.Core.Contracts.Package;
 using System.Collections.Generic;
 using System.Windows;
 
-using Selsatia.Sollemex.Core.Contracts.DiagnosticsLog;
-using Selsatia.Sollemex.Core.Contracts.ProjectEnvironment;
-using Selsatia.Sollemex.Core.Contracts.UserEnvironment;
 
 
 

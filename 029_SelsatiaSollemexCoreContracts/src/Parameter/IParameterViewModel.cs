@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Wpf.RdWiUserControls;
 
 namespace Selsatia.Sollemex.Core.Contracts.Parameter
 {

@@ -37,37 +37,37 @@ namespace Selsatia.Sollemex.Core.Contracts.Parameter
                             // the order TryCreateParameter tests them in.
                             ParameterType = typeof(IParameterIntModel),
                             Creator = new Func<IParameterModelCreator, string, IParameterModel>(
-                                (creator, key) => creator.CreateIntParameter(key))
+                                (creator, key) => creator.CreateIntParameter(key, default))
                         },
                         new 
                         {
                             ParameterType = typeof(IParameterUIntModel),
                             Creator = new Func<IParameterModelCreator, string, IParameterModel>(
-                                (creator, key) => creator.CreateUIntParameter(key))
+                                (creator, key) => creator.CreateUIntParameter(key, default))
                         },
                         new 
                         {
                             ParameterType = typeof(IParameterFloatModel),
                             Creator = new Func<IParameterModelCreator, string, IParameterModel>(
-                                (creator, key) => creator.CreateFloatParameter(key))
+                                (creator, key) => creator.CreateFloatParameter(key, default))
                         },
                         new 
                         {
                             ParameterType = typeof(IParameterBoolModel),
                             Creator = new Func<IParameterModelCreator, string, IParameterModel>(
-                                (creator, key) => creator.CreateBoolParameter(key))
+                                (creator, key) => creator.CreateBoolParameter(key, default))
                         },
                         new 
                         {
                             ParameterType = typeof(IParameterStringModel),
                             Creator = new Func<IParameterModelCreator, string, IParameterModel>(
-                                (creator, key) => creator.CreateStringParameter(key))
+                                (creator, key) => creator.CreateStringParameter(key, default))
                         },
                         new 
                         {
                             ParameterType = typeof(IParameterJsonArrayModel),
                             Creator = new Func<IParameterModelCreator, string, IParameterModel>(
-                                (creator, key) => creator.CreateJsonArrayParameter(key))
+                                (creator, key) => creator.CreateJsonArrayParameter(key, default))
                         }
                     }.ToDictionary(entry => entry.ParameterType, entry => entry.Creator);
 

@@ -9,6 +9,8 @@ namespace Selsatia.Sollemex.Core.Contracts.ProjectIntegrity
         /// Zero is the default value, so an unset level is treated as runtime critical.
         /// </summary>
         GdsRuntimeCritical = 0,
-        ObvobexOnly
+        ObvobexOnly,
+        Collection,
+        Project
     }
 }

@@ -26,7 +26,7 @@ namespace Selsatia.Sollemex.Core.Contracts.ProjectSettings
             this.modelFactory = modelFactory;
         }
 
-        public override EntityType Category => EntityType.AppSettings;
+        public override EntityType Category => EntityType.ProjectSetting;
 
         public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
         {

@@ -38,7 +38,7 @@ namespace Selsatia.Sollemex.Core.Contracts.ProjectSettings
 
         public IApplicationSettingsModel Get(IProjectModel projectModel, IRepository repository, string id)
         {
-            return repository.GetChildCollection<IApplicationSettingsModel>(projectModel, QualifiedName.AppSettings)
+            return repository.GetChildCollection<IApplicationSettingsModel>(projectModel, QualifiedName.ProjectSettings)
                 .FirstOrDefault(m => m.EntityName == id);
         }
 
@@ -56,7 +56,7 @@ namespace Selsatia.Sollemex.Core.Contracts.ProjectSettings
             var currentProject = currentProjectProvider.GetCurrentOpenedProject();
             using (var repository = repositoryFactory.CreateRepository(existingRepository))
             {
-                return repository.GetChildCollection<IApplicationSettingsModel>(currentProject, QualifiedName.AppSettings);
+                return repository.GetChildCollection<IApplicationSettingsModel>(currentProject, QualifiedName.ProjectSettings);
             }
         }
 

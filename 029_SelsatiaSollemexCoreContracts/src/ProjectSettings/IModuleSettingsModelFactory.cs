@@ -1,4 +1,5 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts.ModuleSettings;
 
 namespace Selsatia.Sollemex.Core.Contracts.ProjectSettings
 {

@@ -1,4 +1,5 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts.ModuleSettings;
 using Selsatia.Sollemex.Universal.Collections;
 
 namespace Selsatia.Sollemex.Core.Contracts.ProjectSettings

@@ -1,5 +1,3 @@
-using Selsatia.Sollemex.Universal.Interfaces.Controls;
-
 namespace Selsatia.Sollemex.Core.Contracts.ProjectSettings
 {
     using System.Windows.Controls;

@@ -13,7 +13,11 @@ namespace Selsatia.Sollemex.Core.Contracts.Projects
         SyriTro = 1,
         SelsatiaX1 = 2,
         As2 = 3,
-        Dcs = 4
+        Dcs = 4,
+        Full,
+        FLEXProject,
+        KNXProject,
+        ServicesProject
     }
 
 }

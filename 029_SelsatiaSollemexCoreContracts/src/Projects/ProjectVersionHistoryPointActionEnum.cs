@@ -16,6 +16,16 @@ namespace Selsatia.Sollemex.Core.Contracts.Projects
         Imported,
         Duplicated,
         CopiedAndConverted,
-        Converted
+        Converted,
+        ConvertedDatamodel,
+        DuplicateAfterImport,
+        DuplicateAfterImportWithConverting,
+        ImportedFromProjectFile,
+        AutomaticDataModelUpgrade,
+        AutomaticUpgrade,
+        CreatedProjectFromTemplate,
+        Transformed,
+        Unknown,
+        Upgrade
     }
 }

@@ -3,7 +3,6 @@ using Selsatia.Sollemex.Core.Contracts.Buildings;
 namespace Selsatia.Sollemex.Core.Contracts.Reports
 {
     using System.Collections.Generic;
-    using Selsatia.Sollemex.Core.Contracts.Visualization;
     
     /// <summary>
     /// Adds report rows for the alarm components of a location to the shared list of report

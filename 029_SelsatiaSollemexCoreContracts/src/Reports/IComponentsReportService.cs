@@ -3,7 +3,6 @@ namespace Selsatia.Sollemex.Core.Contracts.Reports
     using System.Collections.Generic;
     using Selsatia.Sollemex.Core.Contracts.Buildings;
     using Selsatia.Sollemex.Core.Contracts.Projects;
-    using Selsatia.Sollemex.Core.Contracts.Visualization;
     
     /// <summary>
     /// Adds report rows for a location's components to the shared list. The SyriTro flag

@@ -1,5 +1,4 @@
 using Selsatia.Sollemex.Core.Contracts.Channel;
-using Selsatia.Sollemex.Core.Contracts.Visualization;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Core.Contracts.SlotDefinitions

@@ -1,10 +1,8 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
-using Selsatia.Sollemex.Core.Contracts.Graph;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Core.Contracts.Visualization;
 
 namespace Selsatia.Sollemex.Core.Contracts.UndoRedo
 {

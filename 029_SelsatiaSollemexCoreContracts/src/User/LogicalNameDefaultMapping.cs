@@ -39,7 +39,7 @@ namespace Selsatia.Sollemex.Core.Contracts.User
             {
                 EntityType.SecurityGroup, new Dictionary<string, string>
                 {
-                    { UiTypeEnum.SecurityArea1.ToString(), "SecurityArea1" },
+                    { UiTypeEnum.MainSecurityArea.ToString(), "SecurityArea1" },
                     { UiTypeEnum.SecurityArea2.ToString(), "SecurityArea2" },
                     { UiTypeEnum.SecurityArea3.ToString(), "SecurityArea3" },
                     { UiTypeEnum.SecurityArea4.ToString(), "SecurityArea4" },
@@ -70,7 +70,7 @@ namespace Selsatia.Sollemex.Core.Contracts.User
                     { UiTypeEnum.StoreRoom.ToString(), "StoreRoom" },
                     { TypedElementSubTypeEnum.Switching.ToString(), "Switching" },
                     { TypedElementSubTypeEnum.Lighting.ToString(), "Lighting" },
-                    { TypedElementSubTypeEnum.HVAC.ToString(), "HVAC" },
+                    { TypedElementSubTypeEnum.Hvac.ToString(), "HVAC" },
                     { TypedElementSubTypeEnum.Covering.ToString(), "Covering" },
                     { TypedElementSubTypeEnum.Monitor.ToString(), "Monitor" },
                     { TypedElementSubTypeEnum.Control.ToString(), "Control" },

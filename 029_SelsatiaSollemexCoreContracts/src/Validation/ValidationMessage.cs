@@ -14,7 +14,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Validation
         /// </summary>
         /// <param name="source">The source that sends the validation message.</param>
         public ValidationMessage(string source)
-            : this(source, ErrorLevel.Warning, string.Empty, null)
+            : this(source, ErrorLevel.Warning, string.Empty, (IEnumerable<INavigationRequest>)null)
         {
         }
 

@@ -6,7 +6,6 @@ using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Exceptions;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Mvvm;
-using Selsatia.Sollemex.Universal.UiException;
 
 namespace Selsatia.Sollemex.Core.Contracts.ValueEditors
 {

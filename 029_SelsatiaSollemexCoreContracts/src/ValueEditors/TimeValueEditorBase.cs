@@ -3,7 +3,6 @@ using System.Globalization;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Exceptions;
 using Selsatia.Sollemex.Universal.Mvvm;
-using Selsatia.Sollemex.Universal.UiException;
 
 namespace Selsatia.Sollemex.Core.Contracts.ValueEditors
 {

@@ -6,7 +6,7 @@ namespace Selsatia.Sollemex.Core.Contracts.ViewModelIncarnation
     /// <summary>
     /// Like the must-have-devices decorator, but for a paired device.
     /// </summary>
-    public interface IMustHavePairedDeviceViewModelIncarnatorDecorator<T> : IViewModelIncarnator<T> where T : class
+    public interface IMustHavePairedDeviceViewModelIncarnatorDecorator<T> : IViewModelIncarnator<T>, System.Windows.IWeakEventListener where T : class
     {
         IPhysicalDeviceModel GetMatchingDevice();
     }

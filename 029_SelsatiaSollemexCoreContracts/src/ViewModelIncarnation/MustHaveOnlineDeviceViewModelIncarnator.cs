@@ -2,7 +2,6 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Dialogs;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
-using Selsatia.Sollemex.Core.Contracts.ViewModels;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Helper;

@@ -7,7 +7,6 @@ using Prism.Regions;
 using System;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Dialogs;
-using Selsatia.Sollemex.Core.Contracts.ViewModels;
 
 namespace Selsatia.Sollemex.Core.Contracts.ViewModelIncarnation
 {

@@ -1,5 +1,6 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
 using Prism.Regions;
 using System;
 

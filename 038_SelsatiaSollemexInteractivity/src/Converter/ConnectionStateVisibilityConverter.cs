@@ -14,7 +14,7 @@ namespace Selsatia.Sollemex.Interactivity.Converter
             // unknown name throws.
             var state = (ConnectionState)Enum.Parse(typeof(ConnectionState), value.ToString());
             // Every other state collapses the element, so no space is reserved.
-            return state == ConnectionState.Connected ? Visibility.Visible : Visibility.Collapsed;
+            return state == ConnectionState.ConnectionEstablished ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -14,6 +14,9 @@ using Selsatia.Sollemex.Universal.Properties;
 
 namespace Selsatia.Sollemex.Interactivity.Converter
 {
+	// The key names are Universal's resources, not the Selsatia.Sollemex.Resources namespace.
+	using Resources = Selsatia.Sollemex.Universal.Properties.Resources;
+
 	/// <summary>
 	/// Builds localized shortcut text such as "Ctrl+Shift+S" for menu items, using resource strings
 	/// for key and modifier names.

@@ -7,6 +7,8 @@ using Microsoft.Practices.ServiceLocation;
 
 namespace Selsatia.Sollemex.Interactivity.Converter
 {
+	using IVisualizationIconResolver = Selsatia.Sollemex.Core.Contracts.Icons.IVisualizationIconResolver;
+
 	public class HostIconIdToImageConverter : IValueConverter
 	{
 		private readonly Lazy<IVisualizationIconResolver> iconResolver;

@@ -35,21 +35,21 @@ namespace Selsatia.Sollemex.Interactivity.Converter
 
             switch (recurrenceValue)
             {
-                case TimerRecurrenceEnum.NoRecurrence:
+                case TimerRecurrenceEnum.Once:
                     // "RecurrenceSelection" appears in every case, so the selector itself stays
                     // visible for any known recurrence.
                     return CheckForValidParameter(convertParameter, "RecurrenceSelection", "Date");
-                case TimerRecurrenceEnum.IntervalPeriodic:
+                case TimerRecurrenceEnum.Periodic:
                     return CheckForValidParameter(convertParameter, "RecurrenceSelection", "Interval");
-                case TimerRecurrenceEnum.DayPeriodic:
+                case TimerRecurrenceEnum.Day:
                     return CheckForValidParameter(convertParameter, "RecurrenceSelection", "DayPeriodic", "WeekDays");
-                case TimerRecurrenceEnum.WeekPeriodic:
+                case TimerRecurrenceEnum.Week:
                     return CheckForValidParameter(convertParameter, "RecurrenceSelection", "WeekPeriodic", "WeekDays");
-                case TimerRecurrenceEnum.Monthly:
-                    // Monthly and Yearly both show "DayOrWeekSelection"; DayPeriodic and
-                    // WeekPeriodic share "WeekDays".
+                case TimerRecurrenceEnum.Month:
+                    // Month and Year both show "DayOrWeekSelection"; Day and Week share
+                    // "WeekDays".
                     return CheckForValidParameter(convertParameter, "RecurrenceSelection", "DayMonthly", "MonthPeriodic", "DayOrWeekSelection");
-                case TimerRecurrenceEnum.Yearly:
+                case TimerRecurrenceEnum.Year:
                     return CheckForValidParameter(convertParameter, "RecurrenceSelection", "DayYearly", "MonthYearly", "DayOrWeekSelection");
                 default:
                     return Return(false);

@@ -25,15 +25,15 @@ namespace Selsatia.Sollemex.Interactivity.Converter
 
             switch (timerValidity)
             {
-                case TimerValidityEnum.FromBeginDate:
+                case TimerValidityEnum.Begin:
                     return CheckForValidParameter(convertParameter, "BeginDate");
-                case TimerValidityEnum.ToEndDate:
+                case TimerValidityEnum.End:
                     return CheckForValidParameter(convertParameter, "EndDate");
                 // This mode is the only one showing both dates; each single-date mode shows just
                 // its own date.
-                case TimerValidityEnum.BetweenBeginDateAndEndDate:
+                case TimerValidityEnum.BeginToEnd:
                     return CheckForValidParameter(convertParameter, "BeginDate", "EndDate");
-                case TimerValidityEnum.ByOccurrences:
+                case TimerValidityEnum.Occurrences:
                     return CheckForValidParameter(convertParameter, "Occurrences");
                 // Unknown validity modes hide every field.
                 default:

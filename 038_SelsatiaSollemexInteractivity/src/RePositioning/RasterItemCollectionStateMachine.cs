@@ -1,4 +1,4 @@
-using Selsatia.Sollemex.Core.Extensions;
+using Selsatia.Sollemex.Universal.Statemachine;
 
 namespace Selsatia.Sollemex.Interactivity.RePositioning
 {

@@ -1,8 +1,8 @@
 namespace Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel
 {
     using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
-    using Selsatia.Sollemex.Universal.Interfaces;
-    using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using Selsatia.Sollemex.Universal.Collections;
 
     public interface ILocationCollection : IViewModelCollection<ILocationViewModel>, IObservableCollection<ILocationViewModel>
     {

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 using Selsatia.Sollemex.Universal.Types;

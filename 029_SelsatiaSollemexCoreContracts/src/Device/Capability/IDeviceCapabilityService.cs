@@ -1,5 +1,7 @@
 namespace Selsatia.Sollemex.Core.Contracts.Device.Capability
 {
+    using Selsatia.Sollemex.Core.Contracts.Discovery;
+
     /// <summary>
     /// Defines the device capability service.
     /// </summary>

@@ -1,16 +1,7 @@
 using System.ComponentModel;
 using System.Windows.Input;
-using Selsatia.Sollemex.Core.Contracts.ConfigurationDevice;
-using Selsatia.Sollemex.Core.Contracts.ExportProject;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
-using Selsatia.Sollemex.Core.Contracts.GipsComLoadBalancer.Models;
-using Selsatia.Sollemex.Core.Contracts.Messaging;
-using Selsatia.Sollemex.Core.Contracts.Project;
-using Selsatia.Sollemex.Core.Contracts.SecurityAreaScope;
-using Selsatia.Sollemex.Core.Contracts.UiNavigation;
-using Selsatia.Sollemex.Core.Contracts.Visualization;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Events;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;

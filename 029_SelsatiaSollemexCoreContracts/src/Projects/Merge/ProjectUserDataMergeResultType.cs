@@ -7,6 +7,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Projects.Merge
     {
         UnknowError = 0,
         Ok = 1,
-        DeviceProjectNewer = 2
+        DeviceProjectNewer = 2,
+        DataModelMismatch
     }
 }

@@ -6,7 +6,7 @@ namespace Selsatia.Sollemex.Core.Contracts.User.Model
 	/// <summary>
 	/// A user group defined by its role.
 	/// </summary>
-	public interface IUserGroupModel : IEntityModel
+	public interface IUserGroupModel : IEntityModel, IGdsObject
 	{
 		UserRole Role { get; set; }
 	}

@@ -8,7 +8,7 @@ namespace Selsatia.Sollemex.Core.Contracts.User.Model
 	/// A user account. The optional second access period applies only while SecondTimePeriodActive
 	/// is true.
 	/// </summary>
-	public interface IUserModel : IOrderedModel
+	public interface IUserModel : IOrderedModel, IGdsObject
 	{
 		bool IsDeletable { get; set; }
 		BuiltInUserTypes Type { get; set; }

@@ -14,6 +14,8 @@ namespace Selsatia.Sollemex.Core.Contracts.User.Model
 		User,
 		Administrator,
 		Installer,
-		SecurityGuard
+		SecurityGuard,
+		None,
+		ZoneManager
 	}
 }

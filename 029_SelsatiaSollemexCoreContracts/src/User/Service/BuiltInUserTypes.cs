@@ -11,6 +11,16 @@ namespace Selsatia.Sollemex.Core.Contracts.User.Service
 		Admin,
 		Installer,
 		Device,
-		Intercom
+		Intercom,
+		AdminUser,
+		Administrators,
+		AdministratorsRestricted,
+		Default,
+		Editors,
+		Guest,
+		Invalid,
+		Physician,
+		SecurityUser,
+		ServiceTechnician
 	}
 }

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Selsatia.Sollemex.CustomControls
+{
+    /// <summary>
+    /// Menu of the program's views; its look comes from the styles that target it.
+    /// </summary>
+    public class SelsatiaMenu : Menu
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Selsatia.Sollemex.Core.Contracts.Device
+{
+    /// <summary>
+    /// Limits of the alarm area; it carries none yet.
+    /// </summary>
+    public interface IDeviceConstraintAlarm
+    {
+    }
+}

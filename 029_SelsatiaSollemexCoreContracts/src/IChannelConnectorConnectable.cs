@@ -1,0 +1,11 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+
+namespace Selsatia.Sollemex.Core.Contracts
+{
+    /// <summary>
+    /// A channel (or channel mapping) that can be attached to a channel connector as sensor or actuator.
+    /// </summary>
+    public interface IChannelConnectorConnectable : IEntityModel, IGdsObject
+    {
+    }
+}
