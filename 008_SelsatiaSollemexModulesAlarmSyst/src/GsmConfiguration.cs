@@ -17,10 +17,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Contracts
         public GsmConfiguration()
         {
             // These assignments set the starting values through Set, so a new instance begins with
-            // automatic configuration and voice on, data and SMS off, and the IPv4v6 APN protocol.
+            // automatic configuration and voice on, data and SMS off, and the APN protocol for both IPv4 and IPv6.
             AutomaticConfiguration = true;
             DataEnable = false;
-            CurrentApnProtocol = ApnProtocol.Ipv4v6;
+            CurrentApnProtocol = ApnProtocol.Both;
             SMSEnable = false;
             // The constructor turns voice on although the attribute says false; the constructor's
             // value is the one a new instance actually starts with.
@@ -186,7 +186,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Contracts
         public ApnProtocol CurrentApnProtocol
         {
             // The enum property returns ApnProtocol's default value if it was never set, but the
-            // constructor always sets it to Ipv4v6.
+            // constructor always sets it to Both.
             get { return this.Get<ApnProtocol>(); }
             set { this.Set(value); }
         }

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
-using Selsatia.Sollemex.Core.Contracts.DataPoints.Util;
 using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.Contracts

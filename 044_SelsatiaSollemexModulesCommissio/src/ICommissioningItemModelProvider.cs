@@ -1,4 +1,5 @@
 using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Interfaces;
 
 namespace Selsatia.Sollemex.Modules.Commissioning.Contracts

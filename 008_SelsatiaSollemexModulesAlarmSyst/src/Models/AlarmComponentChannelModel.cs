@@ -19,7 +19,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models
     {
         [HasSlotInformation(CorrespondingAllowedTypes = SlotType.Simple, Prefix = "AlarmComponentChannel", ItemList = "DefaultVisualizations", RelationReference = "HostModelDefaultVisualizations", RelationSync = true)]
         [NavigationProperty(TargetType = typeof(DefaultImageMapEntryModel), ListItemReference = "DefaultVisualizations")]
-        public override Core.Contracts.AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.GdsObject;
+        public override Core.Contracts.AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.ComponentAndChannel;
 
         public AlarmComponentChannelModel(IIdObject id, IChannelInformation channelInformation, Func<IParameterSetsModel> parameterSetsCreator)
             : base(id, channelInformation, parameterSetsCreator)

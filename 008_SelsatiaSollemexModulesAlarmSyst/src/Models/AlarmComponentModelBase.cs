@@ -61,11 +61,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models
         #region IAlarmComponentModel implementation
 
         /// <summary>
-        /// All alarm components share the "urn:gds:cmp" prefix with the GdsObject group.
+        /// All alarm components share the "urn:gds:cmp" prefix with the ComponentAndChannel group.
         /// </summary>
         public string AddressingSchemePrefix => "urn:gds:cmp";
 
-        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.GdsObject;
+        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.ComponentAndChannel;
 
         public IEnumerable<QualifiedName> ForeignUrnAssociationCollection { get; }
 

@@ -96,7 +96,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.DataClasses
             // reads can come from different hours.
             return new TimerType()
             {
-                SelectedType = TimerTypeEnum.Time,
+                SelectedType = TimerTypeEnum.PointInTime,
                 Time = new TimeSpan(DateTime.Now.Hour, DateTime.Now.Minute, 0)
             };
         }

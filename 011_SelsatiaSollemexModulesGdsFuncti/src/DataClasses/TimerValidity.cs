@@ -47,7 +47,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.DataClasses
             // null.
             return new TimerValidity()
             {
-                SelectedValidity = TimerValidityEnum.Unlimited,
+                SelectedValidity = TimerValidityEnum.Begin,
                 Begin = DateTime.Now.Date
             };
         }

@@ -1,0 +1,15 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.DeferredEventing;
+using Selsatia.Sollemex.Core.Contracts;
+
+namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Model
+{
+    /// <summary>
+    /// Switch time set channel: timer configurations and the scene data points they set.
+    /// </summary>
+    public interface ISwitchTimeSetModel : IChannelModel
+    {
+        IDeferredEventingObservableCollection<ITimerConfiguration> TimerConfigurations { get; }
+
+        IDeferredEventingObservableCollection<ISceneDataPoint> SceneDataPoints { get; }
+    }
+}
