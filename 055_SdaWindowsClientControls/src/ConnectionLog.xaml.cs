@@ -1,4 +1,3 @@
-using NLibSdaClient;
 using SdaClientProtocolProxies;
 using System.Windows;
 

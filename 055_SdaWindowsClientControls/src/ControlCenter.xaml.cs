@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows.Input;
-using SdaClientProtocolProxies.Controls;
 
 namespace SdaWindowsClient.Controls
 {

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Selsatia.Sollemex.CustomControls;
-using NLibSdaClient;
-using SdaWindowsClient.SelsatiaCustomControls;
 using SdaWindowsClient.Properties;
 
 namespace SdaWindowsClient.Controls

@@ -1,7 +1,5 @@
 using Selsatia.Sollemex.CustomControls;
-using NLibSdaClient;
 using System.Windows;
-using SdaWindowsClient.Controls.SettingsDialog;
 
 namespace SdaWindowsClient.Controls
 {

@@ -93,13 +93,18 @@ namespace Selsatia.Sollemex.Core.Contracts.Discovery
   public enum SsdpEventType
   {
     /// <summary>
-    /// Response answers a search; Alive, Update and Byebye are unsolicited announcements; Unknown
-    /// is any other message.
+    /// RequestResponse answers a search; Registered, PropertyChange and Unregistered are unsolicited
+    /// announcements; Invalid is any other message.
     /// </summary>
-    Response,
-    Alive,
-    Update,
-    Byebye,
-    Unknown
+    RequestResponse,
+    Registered,
+    PropertyChange,
+    Unregistered,
+    Invalid,
+
+    /// <summary>
+    /// A device found by the direct-connection fallback instead of by an SSDP message.
+    /// </summary>
+    NewDevice
   }
 }

@@ -14,7 +14,7 @@ namespace Selsatia.Sollemex.Universal.Helper
     public class PropertyObserver<T> : IWeakPropertyChangeHandler, IWeakEventListener, IDisposable
         where T : class
     {
-        private readonly Action<T> action;
+        private Action<T> action;
         private readonly INotifyPropertyChanged propertyChanged;
 
         private readonly string propertyName;
@@ -103,6 +103,17 @@ namespace Selsatia.Sollemex.Universal.Helper
             return this;
         }
 
+        /// <summary>
+        ///     Sets the action to be run when the observed property is changed
+        /// </summary>
+        /// <param name="onChange">The action, given the observed object</param>
+        /// <returns>The current instance</returns>
+        public PropertyObserver<T> OnChangeDo(Action<T> onChange)
+        {
+            action = onChange;
+            return this;
+        }
+
         #endregion
 
         private void HandlePropertyChangedEvent(PropertyChangedEventArgs propertyChangedEventArgs)
@@ -113,7 +124,7 @@ namespace Selsatia.Sollemex.Universal.Helper
             {
                 // The source is cast with "as", so the action receives null when the source is not
                 // a T.
-                action(propertyChanged as T);
+                action?.Invoke(propertyChanged as T);
             }
         }
     }

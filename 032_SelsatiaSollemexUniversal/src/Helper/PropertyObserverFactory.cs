@@ -27,12 +27,12 @@ namespace Selsatia.Sollemex.Universal.Helper
         /// <typeparam name="T">Contained object in which the property is defined</typeparam>
         /// <param name="observedInstance">The observed object.</param>
         /// <param name="propertyNameExpression">Property to observe</param>
-        /// <param name="action">The action to be run when the given property is changed</param>
+        /// <param name="action">The action to be run when the given property is changed; without one, set it by PropertyObserver.OnChangeDo</param>
         /// <param name="initAction">Default false, true to run the action when the PropertyObserver is created</param>
         /// <returns>A PropertyObserver</returns>
         public static PropertyObserver<T> CreateStatic<T>(T observedInstance,
                                                           Expression<Func<object>> propertyNameExpression,
-                                                          Action<T> action, bool initAction = false)
+                                                          Action<T> action = null, bool initAction = false)
             where T : class, INotifyPropertyChanged
         {
             // The initial action runs before the observer subscribes, so a change raised by the

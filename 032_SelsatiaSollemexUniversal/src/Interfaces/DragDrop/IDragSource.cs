@@ -1,5 +1,3 @@
-using System.Runtime.Serialization;
-
 namespace Selsatia.Sollemex.Universal.Interfaces.DragDrop
 {
     /// <summary>
@@ -7,6 +5,6 @@ namespace Selsatia.Sollemex.Universal.Interfaces.DragDrop
     /// </summary>
     public interface IDragSource
     {
-        ISerializable CreateTransferObject();
+        ITransferObject CreateTransferObject();
     }
 }

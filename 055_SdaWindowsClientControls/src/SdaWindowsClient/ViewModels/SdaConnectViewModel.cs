@@ -1190,6 +1190,20 @@ namespace SdaWindowsClient.ViewModels
     private static List<ProxyConnectionInfo> _openProxyInfoList = new List<ProxyConnectionInfo>();
     private static readonly object _lock = new object();
 
+    internal static void AddOpenedConnection(string id, string type, string details)
+    {
+      lock (_lock)
+      {
+        _openProxyInfoList.Add(new ProxyConnectionInfo { Id = id, Type = type, Details = details });
+      }
+
+      if (_current != null)
+      {
+        _current.OnPropertyChanged(nameof(ActiveConnectionTextWithSummary));
+        _current.OnPropertyChanged("ActiveConnectionTextDetails");
+      }
+    }
+
     internal static void RemoveOpenedProxy(string id)
     {
       lock (_lock)
