@@ -31,6 +31,7 @@ namespace Selsatia.Sollemex.Core.Contracts
         [LocalizableDescription("ApplicationTagSda", typeof(Resources.Resources))]
         Sda,
         [LocalizableDescription("ApplicationTagDualTec", typeof(Resources.Resources))]
-        DualTec
+        DualTec,
+        VisuServer,
     }
 }

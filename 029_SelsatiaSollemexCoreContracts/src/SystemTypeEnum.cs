@@ -36,6 +36,8 @@ namespace Selsatia.Sollemex.Core.Contracts
 		Dcs,
 
 		[LocalizableDescription("SystemTagSda", typeof(Resources.Resources))]
-		Sda
+		Sda,
+		KnxAndIp,
+		DoorCommunicationModule,
 	}
 }

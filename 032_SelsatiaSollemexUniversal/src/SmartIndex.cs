@@ -21,6 +21,18 @@ namespace Selsatia.Sollemex.Universal
             this.setValue = setValue;
         }
 
+        /// <summary>
+        /// An index holding its own value, placed between the two neighbours; a null neighbour
+        /// means the list's end.
+        /// </summary>
+        public SmartIndex(ISmartIndex predecessor, ISmartIndex successor)
+        {
+            string value = null;
+            getValue = () => value;
+            setValue = newValue => value = newValue;
+            SetNewIndex(predecessor, successor);
+        }
+
         public string Value
         {
             get { return getValue(); }
@@ -45,6 +57,14 @@ namespace Selsatia.Sollemex.Universal
         public override string ToString()
         {
             return Value;
+        }
+
+        /// <summary>
+        /// Returns an index that sorts after the predecessor's value and before the successor's.
+        /// </summary>
+        public static string CreateNewIndex(ISmartIndex predecessor, ISmartIndex successor = null)
+        {
+            return CreateNewIndex(predecessor?.Value, successor?.Value);
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace Selsatia.Sollemex.Core.Licensing.Report
                 this.createReport(
                     new LicenseReport(),
                     new Lazy<IReportData>(this.CreateLicenseReportData),
-                    ReportType.Licensing);
+                    ReportType.License);
         }
 
         /// <summary>

@@ -74,8 +74,8 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
             // than re-querying the service.
             var vendorDomainLicenses = licenses.Where(IsVendorAndDomainMatching.Invoke).ToArray();
 
-            // Devices whose package offers neither the disable nor the generate feature are left
-            // out. Their licenses end up in the unassigned group below.
+            // Devices whose package offers neither the licensable functions nor the licensable
+            // datapoints feature are left out. Their licenses end up in the unassigned group below.
             var deviceFeatureCapableDevices = physicalDevices.Where(DeviceSupportsLicensableFeatures).ToArray();
 
             foreach (var physicalDeviceModel in deviceFeatureCapableDevices)
@@ -208,8 +208,8 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
         /// </summary>
         private bool DeviceSupportsLicensableFeatures(IPhysicalDeviceModel deviceModel)
         {
-            return this.projectDevicePackageCollection[deviceModel?.PackageId]?.Features?[FeatureEnum.DeviceFeatureLicenseDisable]?.Available == true ||
-                   this.projectDevicePackageCollection[deviceModel?.PackageId]?.Features?[FeatureEnum.DeviceFeatureLicenseGenerate]?.Available == true;
+            return this.projectDevicePackageCollection[deviceModel?.PackageId]?.Features?[FeatureEnum.LicensableFunctionsQuantitySupport]?.Available == true ||
+                   this.projectDevicePackageCollection[deviceModel?.PackageId]?.Features?[FeatureEnum.LicensableDatapointsQuantitySupport]?.Available == true;
         }
 
         /// <summary>

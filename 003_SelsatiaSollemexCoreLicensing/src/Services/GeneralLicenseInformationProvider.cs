@@ -47,7 +47,7 @@ namespace Selsatia.Sollemex.Core.Licensing.Services {
             this.resultCreator = resultCreator;
             this.providerService = providerService;
 
-            eventAggregator.GetEvent<ClosingProjectEvent>().Subscribe(_ => this.OnProjectClosing());
+            eventAggregator.GetEvent<Core.Contracts.Projects.ClosingProjectEvent>().Subscribe(_ => this.OnProjectClosing());
             eventAggregator.GetEvent<OpenedProjectEvent>().Subscribe(_ => this.ReInitialize());
 
             this.Initialize();

@@ -23,10 +23,10 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
                 
                 if (validity.HasValue)
                 {
-                    return LicensingValidityType.Valid;
+                    return LicensingValidityType.ValidTo;
                 }
 
-                return LicensingValidityType.Invalid;
+                return LicensingValidityType.Unlimited;
             }
 
             return LicensingValidityType.Undefined;
@@ -65,7 +65,7 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
         public DateTime? GetLatestValidity(ILicenseModel[] licenseModels)
         {
             // A single license without ValidTo makes the whole set count as having no latest date,
-            // so GetValidity reports Invalid and status checks report Valid. An empty array yields
+            // so GetValidity reports Unlimited and status checks report Valid. An empty array yields
             // null from Max.
             if (licenseModels.Any(license => !license.ValidTo.HasValue))
             {
@@ -93,7 +93,7 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
 
                 if (validTo <= DateTime.Now.AddDays(DaysForSoonExpirationCheck).Date)
                 {
-                    return LicensingStatusType.SoonExpirationLimitReached;
+                    return LicensingStatusType.SoonExpired;
                 }
             }
 

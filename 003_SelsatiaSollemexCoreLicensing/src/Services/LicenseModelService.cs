@@ -69,7 +69,7 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
             {
                 var openProject = currentProjectProvider.GetCurrentOpenedProject();
 
-                var licenseStorage = repository.GetChildCollection<IFileModel>(openProject, (int)Universal.Types.ModelType.Licenses);
+                var licenseStorage = repository.GetChildCollection<IFileModel>(openProject, Universal.Types.QualifiedName.Licenses);
 
                 var collectionObserverFactory = new CollectionObserverFactory();
 
@@ -229,7 +229,7 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
             // A batch made only of duplicates still reports Success, though it returns no licenses
             // and Add saves nothing.
             return new LicenseAddResult(isValid.All(value => value) ? LicenseAddResultEnum.Success :
-                                        containsSuccessfulLicense ? LicenseAddResultEnum.PartialSuccess :
+                                        containsSuccessfulLicense ? LicenseAddResultEnum.Partial :
                                         LicenseAddResultEnum.Failed,
                                         messages, filteredLicenses);
         }

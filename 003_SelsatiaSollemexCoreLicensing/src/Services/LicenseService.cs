@@ -119,7 +119,7 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
             // unpaired before the pool is asked.
             if (string.IsNullOrEmpty(physicalDeviceModel.DeviceId))
             {
-                return new LicenseAddResult(LicenseAddResultEnum.ErrorOnLicenseAdd, new[]
+                return new LicenseAddResult(LicenseAddResultEnum.Failed, new[]
                 {
                     Resources.LicenseOverviewErrorDeviceUnpaired,
                 }, new ILicenseModel[] { });
@@ -130,7 +130,7 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
             // falls through to the final "device not available" result.
             if (statefulDeviceConnection?.IsOffline == true)
             {
-                return new LicenseAddResult(LicenseAddResultEnum.ErrorOnLicenseAdd, new[]
+                return new LicenseAddResult(LicenseAddResultEnum.Failed, new[]
                 {
                     Resources.LicenseOverviewErrorDeviceOffline,
                 }, new ILicenseModel[] { });
@@ -141,10 +141,10 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
             if (statefulDeviceConnection?.IsUnauthorized == true)
             {
                 // ReSharper disable once RedundantArgumentDefaultValue >> We use it for readability
-                var authorizationResult = await statefulDeviceConnection.CheckAuthorizationAsync(silent: true).ConfigureAwait(false);
+                var authorizationResult = await statefulDeviceConnection.CheckAuthorizationAsync(true).ConfigureAwait(false);
                 if (authorizationResult.Canceled)
                 {
-                    return new LicenseAddResult(LicenseAddResultEnum.Cancel, Enumerable.Empty<string>(), new ILicenseModel[] { });
+                    return new LicenseAddResult(LicenseAddResultEnum.Cancelled, Enumerable.Empty<string>(), new ILicenseModel[] { });
                 }
             }
 
@@ -158,16 +158,16 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
                     // The error code is turned into a string for the lookup; a missing code
                     // becomes an empty string. Localized text wins, then the device's own error
                     // text, then a generic busy message.
-                    var localizedErrorCodeMessage = await this.errorLocalizationService.GetLocalizedMessageOrDefaultAsync(physicalDeviceModel.PackageId, SelsatiaDeviceErrorType.Device, $@"{refreshLicensesResponse.Result?.Error?.Code}", true)
+                    var localizedErrorCodeMessage = await this.errorLocalizationService.GetLocalizedMessageOrDefaultAsync(physicalDeviceModel.PackageId, SelsatiaDeviceErrorType.GdsApi, $@"{refreshLicensesResponse.Result?.Error?.Code}", true)
                         .ConfigureAwait(false);
 
                     var refreshErrorMessage = localizedErrorCodeMessage.LocalizationSucceeded
                         ? localizedErrorCodeMessage.LocalizedText
                         : refreshLicensesResponse.Result?.Error?.Text ?? Resources.LicenseOverviewErrorDeviceBuisy;
 
-                    // A refresh failure is returned with status Default rather than
-                    // ErrorOnLicenseAdd. ShowLicenseAddResult still shows both as errors.
-                    return new LicenseAddResult(LicenseAddResultEnum.Default, new[]
+                    // A refresh failure is returned with status NotAvailable rather than
+                    // Failed. ShowLicenseAddResult still shows both as errors.
+                    return new LicenseAddResult(LicenseAddResultEnum.NotAvailable, new[]
                     {
                         refreshErrorMessage,
                     }, new ILicenseModel[] { });
@@ -187,7 +187,7 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
                     return this.licenseModelService.Add(streams);
                 }
 
-                var localizedMessage = await this.errorLocalizationService.GetLocalizedMessageOrDefaultAsync(physicalDeviceModel.PackageId, SelsatiaDeviceErrorType.Device, $@"{getLicensesResponse.Result?.Error?.Code}", true)
+                var localizedMessage = await this.errorLocalizationService.GetLocalizedMessageOrDefaultAsync(physicalDeviceModel.PackageId, SelsatiaDeviceErrorType.GdsApi, $@"{getLicensesResponse.Result?.Error?.Code}", true)
                     .ConfigureAwait(false);
 
                 // Same fallback order as for the refresh error, but the final fallback is the
@@ -196,13 +196,13 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
                     ? localizedMessage.LocalizedText
                     : getLicensesResponse.Result?.Error?.Text ?? Resources.LicenseOverviewErrorUnknown;
 
-                return new LicenseAddResult(LicenseAddResultEnum.ErrorOnLicenseAdd, new[]
+                return new LicenseAddResult(LicenseAddResultEnum.Failed, new[]
                 {
                     getErrorMessage,
                 }, new ILicenseModel[] { });
             }
 
-            return new LicenseAddResult(LicenseAddResultEnum.ErrorOnLicenseAdd, new[]
+            return new LicenseAddResult(LicenseAddResultEnum.Failed, new[]
             {
                 Resources.DeviceNotAvailable,
             }, new ILicenseModel[] { });
@@ -217,7 +217,7 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
             // A null result has no status, matches no case, and nothing is shown.
             switch (addResult?.Status)
             {
-                case LicenseAddResultEnum.ErrorOnLicenseAdd:
+                case LicenseAddResultEnum.Failed:
                     {
                         // Duplicate messages are dropped and the rest are joined with newlines.
                         // With no messages, an empty error text is still shown.
@@ -226,14 +226,14 @@ namespace Selsatia.Sollemex.Core.Licensing.Services
                         break;
                     }
 
-                case LicenseAddResultEnum.Default:
+                case LicenseAddResultEnum.NotAvailable:
                 {
                         this.asyncResultNotifier.Notify(addResult.Messages.Any() ? addResult.Messages.Distinct().Aggregate((message, line) => message + "\n" + line) : string.Empty, InfoMessageEventLevel.Error);
 
                         break;
                     }
 
-                case LicenseAddResultEnum.Warning:
+                case LicenseAddResultEnum.Partial:
                     {
                         // The summary of added licenses comes after the warnings. A Warning with
                         // no content still adds the "no new licenses" line.

@@ -112,7 +112,7 @@ namespace Selsatia.Sollemex.Core.Licensing.Validator
                                 Add(new ValidationMessage(featureTexts.Header, ErrorLevel.Warning, featureTexts.AlmostReached(device), CreateNavigationRequestLicenseOverview()));
                                 break;
 
-                            // Reached is added at warning level, while Exceeded and OverMax are
+                            // Reached is added at warning level, while Exceeded and MaxReached are
                             // added at error level.
                             case DeviceFeatureQuantityStatus.Reached:
                                 Add(new ValidationMessage(featureTexts.Header, ErrorLevel.Warning, featureTexts.Reached(device), CreateNavigationRequestLicenseOverview()));
@@ -125,7 +125,7 @@ namespace Selsatia.Sollemex.Core.Licensing.Validator
                             // Adds a message only when the current count is strictly above the
                             // absolute maximum. A count equal to the maximum adds nothing. This
                             // message links to the device list, not to the license overview.
-                            case DeviceFeatureQuantityStatus.OverMax:
+                            case DeviceFeatureQuantityStatus.MaxReached:
                                 if (deviceFeatureLicenseService.CurrentCount > deviceFeatureLicenseService.AbsoluteMax)
                                 {
                                     Add(new ValidationMessage(featureTexts.Header, ErrorLevel.Error, featureTexts.OverMax(device), CreateNavigationRequestBuildings()));

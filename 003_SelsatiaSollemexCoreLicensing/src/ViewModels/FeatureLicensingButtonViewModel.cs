@@ -127,10 +127,10 @@ namespace Selsatia.Sollemex.Core.Licensing.ViewModels
 
         private void UpdateStatus()
         {
-            ShowError = deviceFeatureLicenseService.CountStatus == DeviceFeatureQuantityStatus.Error;
-            // Info is shown with the same warning look as Warning.
-            ShowWarning = deviceFeatureLicenseService.CountStatus == DeviceFeatureQuantityStatus.Warning || 
-                          deviceFeatureLicenseService.CountStatus == DeviceFeatureQuantityStatus.Info;
+            ShowError = deviceFeatureLicenseService.CountStatus == DeviceFeatureQuantityStatus.Exceeded;
+            // AlmostReached is shown with the same warning look as Reached.
+            ShowWarning = deviceFeatureLicenseService.CountStatus == DeviceFeatureQuantityStatus.Reached || 
+                          deviceFeatureLicenseService.CountStatus == DeviceFeatureQuantityStatus.AlmostReached;
 
             MaxCountReached = deviceFeatureLicenseService.CountStatus == DeviceFeatureQuantityStatus.MaxReached;
             UpdateToolTip();
@@ -138,10 +138,10 @@ namespace Selsatia.Sollemex.Core.Licensing.ViewModels
         
         private void UpdateToolTip()
         {
-            // Warning is treated like Error for the tooltip text, so it reads "reached" instead of
+            // Reached is treated like Exceeded for the tooltip text, so it reads "reached" instead of
             // "almost reached".
-            bool functionHintMaximumReached = deviceFeatureLicenseService.CountStatus == DeviceFeatureQuantityStatus.Warning;
-            if (context == DeviceFeatureLicenseContextType.Function)
+            bool functionHintMaximumReached = deviceFeatureLicenseService.CountStatus == DeviceFeatureQuantityStatus.Reached;
+            if (context == DeviceFeatureLicenseContextType.Functions)
             {
                 // Priority is maximum reached, then reached, then almost reached; otherwise there
                 // is no tooltip.

@@ -10,7 +10,6 @@ namespace Selsatia.Sollemex.Core.Licensing.ViewModels
     using Selsatia.Sollemex.Resources;
     using Selsatia.Sollemex.Universal.Infrastructure;
     using Selsatia.Sollemex.Universal.Model;
-    using Selsatia.Sollemex.Universal.RegistrationTypes;
 
     using Prism.Events;
 
@@ -54,7 +53,7 @@ namespace Selsatia.Sollemex.Core.Licensing.ViewModels
         {
             switch (licenseInformationResult.Validity)
             {
-                case LicensingValidityType.IsValid:
+                case LicensingValidityType.ValidTo:
                     // A valid license without an end date yields null rather than an empty string.
                     return licenseInformationResult.ValidTo?.ToShortDateString();
                 case LicensingValidityType.Unlimited:
@@ -68,13 +67,13 @@ namespace Selsatia.Sollemex.Core.Licensing.ViewModels
         {
             switch (licenseInformationResult.Status)
             {
-                case LicensingStatusType.UsageValid:
+                case LicensingStatusType.Valid:
                     return Resources.LicenseStatusUsageValid;
                 case LicensingStatusType.SoonExpired:
                     return Resources.LicenseStatusSoonExpired;
                 case LicensingStatusType.Expired:
                     return Resources.LicenseStatusExpired;
-                case LicensingStatusType.UsageInvalid:
+                case LicensingStatusType.Invalid:
                     return Resources.LicenseStatusUsageInvalid;
                 case LicensingStatusType.Unused:
                     return Resources.LicenseStatusUnused;
@@ -88,7 +87,7 @@ namespace Selsatia.Sollemex.Core.Licensing.ViewModels
             // Expired, invalid usage and soon-expired statuses are highlighted; valid usage and
             // unused are not.
             return licenseInformationResult.Status.Equals(LicensingStatusType.Expired)
-                   || licenseInformationResult.Status.Equals(LicensingStatusType.UsageInvalid)
+                   || licenseInformationResult.Status.Equals(LicensingStatusType.Invalid)
                    || licenseInformationResult.Status.Equals(LicensingStatusType.SoonExpired);
         }
 

@@ -132,20 +132,20 @@ namespace Selsatia.Sollemex.Core.Licensing.ViewModels
             // A null result matches no case and shows no message.
             switch (addResult?.Status)
             {
-                case LicenseAddResultEnum.XmlError:
+                case LicenseAddResultEnum.Failed:
                     // All result messages are joined one per line; Aggregate throws if Messages is
                     // empty.
                     this.asyncResultNotifier.Notify(addResult.Messages.Aggregate((message, line) => $"{message}\n{line}"), InfoMessageEventLevel.Error);
                     break;
-                case LicenseAddResultEnum.UnknownError:
-                    // An unknown error is reported only as a warning, while XML and read errors
-                    // are reported as errors.
+                case LicenseAddResultEnum.Partial:
+                    // A partial success is reported only as a warning, while failed and unvalidated
+                    // files are reported as errors.
                     this.asyncResultNotifier.Notify(addResult.Messages.Aggregate((message, line) => $"{message}\n{line}"), InfoMessageEventLevel.Warning);
                     break;
-                case LicenseAddResultEnum.ReadError:
+                case LicenseAddResultEnum.ValidationFailed:
                     this.asyncResultNotifier.Notify(addResult.Messages.Aggregate((message, line) => $"{message}\n{line}"), InfoMessageEventLevel.Error);
                     break;
-                case LicenseAddResultEnum.AddSuccessfully:
+                case LicenseAddResultEnum.Success:
                     // A successful call that added nothing still gives feedback, so the user knows
                     // the files held no new licenses.
                     if (addResult.Content.Any())

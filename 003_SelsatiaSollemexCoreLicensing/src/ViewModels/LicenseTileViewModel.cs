@@ -13,13 +13,13 @@ namespace Selsatia.Sollemex.Core.Licensing.ViewModels
     using Selsatia.Sollemex.Universal.Collections;
     using Selsatia.Sollemex.Universal.Helper;
     using Selsatia.Sollemex.Universal.Mvvm;
-    using Selsatia.Sollemex.Universal.RegistrationTypes;
 
     using Prism.Mvvm;
 
     public class LicenseTileViewModel : 
         BindableBase,
-        ILicenseTileViewModel
+        ILicenseTileViewModel,
+        IWeakEventListenerHost
     {
         private readonly INavigationRequestPerformer navigationRequestPerformer;
         private readonly ICurrentProjectProvider currentProjectProvider;

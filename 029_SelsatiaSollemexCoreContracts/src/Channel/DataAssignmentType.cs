@@ -14,6 +14,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Channel
         Channel,
         Both,
         Auto,
-        AutoGroup
+        AutoGroup,
+        Manual,
+        AutoWired,
     }
 }

@@ -34,5 +34,20 @@ namespace Selsatia.Sollemex.Core.Contracts.Licensing
         /// The license is expired, has no validity and has expired usages.
         /// </summary>
         Invalid = 5,
+
+        /// <summary>
+        /// No license exists for it.
+        /// </summary>
+        NotExisting = 6,
+
+        /// <summary>
+        /// Nothing is counted against the license, so it has no limit.
+        /// </summary>
+        Unlimited = 7,
+
+        /// <summary>
+        /// The license is a trial.
+        /// </summary>
+        Trial = 8,
     }
 }

@@ -155,6 +155,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
         /// <summary>
         /// The device supports the generation and posting of usage statistics.
         /// </summary>
-        UsageStatisticsForwarding
+        UsageStatisticsForwarding,
+        EhVisuMaster,
+        ReportsVisuMasterCouplings,
     }
 }

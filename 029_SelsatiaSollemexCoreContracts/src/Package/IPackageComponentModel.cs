@@ -6,7 +6,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
     /// <summary>
     /// Defines device component model.
     /// </summary>
-    public interface IPackageComponentModel : IPackageComponentModelBase
+    public interface IPackageComponentModel : IPackageComponentModelBase, IPackageParameterHostModel
     {
         /// <summary>
         /// Gets a value indicating whether this instance is standalone (only standalone components are listed in adding component dialog).

@@ -12,7 +12,9 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
   {
     None,
     Contains,
-    Extension
+    Extension,
+    Simple,
+    Complex,
   }
 
   /// <summary>

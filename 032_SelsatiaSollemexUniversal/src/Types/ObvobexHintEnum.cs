@@ -12,6 +12,8 @@ namespace Selsatia.Sollemex.Universal.Types
         Hide,
         Show,
         Dynamic,
-        ReadOnly
+        ReadOnly,
+        None,
+        Affix,
     }
 }

@@ -105,6 +105,7 @@ namespace Selsatia.Sollemex.Universal.Types
         HasAccessTo,
         NeededSecurityClearance,
         Node,
+        ComponentSubComponent,
         VisuEditor = ObsoleteVisuEditor
     };
 }

@@ -20,5 +20,12 @@ namespace Selsatia.Sollemex.Universal.Types
 
         // For generic components
         Generic = 4,
+        // Types the project converters (Sollemex.Core.Project) create
+        Room = 5,
+        Default = 6,
+        AreaPoint = 7,
+        FunctionalInstallationVersions = 8,
+        Location_1 = 9,
+        Scene = 10,
     }
 }

@@ -74,6 +74,20 @@ namespace Selsatia.Sollemex.Universal.Types
         /// New entries should continue at 53. None of the existing numbers may be reused or
         /// renumbered.
         /// </summary>
-        TechnicalContact = 52 // Technischer Melder
+        TechnicalContact = 52, // Technischer Melder
+        Undefined = 53,
+        Folder = 54,
+        DeviceOnly = 55,
+        UiFunctionalGroup = 56,
+        UiRoomTypeDefault = 57,
+        UiRoomTypeBedroom = 58,
+        UiRoomTypeFloor = 59,
+        UiRoomTypeFloorBasement = 60,
+        UiRoomTypeFloorGround = 61,
+        UiRoomTypeFloorMezzanine = 62,
+        UiRoomTypeFloorPenthouse = 63,
+        UiRoomTypeFloorTopmost = 64,
+        UiRoomTypeOutside = 65,
+        UiRoomTypeSeparator = 66,
     }
 }

@@ -25,6 +25,12 @@ namespace Selsatia.Sollemex.NotTranslatedResources
 
         public static string ExtensionPackageFeatures => Read("ExtensionPackageFeatures.xml");
 
+        public static string TerminalMapping => Read("TerminalMapping.xml");
+
+        public static string BusScanReportAsText => Read("BusScanReportAsText.txt");
+
+        public static string BusScanRowTemplateAsText => Read("BusScanRowTemplateAsText.txt");
+
         internal static string Read(string name)
         {
             using (var stream = typeof(Resources).Assembly.GetManifestResourceStream(name))
