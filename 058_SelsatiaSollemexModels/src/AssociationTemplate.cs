@@ -1,6 +1,6 @@
 using System;
 using System.Xml.Linq;
-using Sollemex.LegacyModule.Contracts;
+using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Universal.Infrastructure;
 
 namespace Selsatia.Sollemex.Models
@@ -59,7 +59,7 @@ namespace Selsatia.Sollemex.Models
 		/// Emits an Association element marked removable with two End children, first entity then
 		/// second, each holding the URI as href.
 		/// </summary>
-		public XElement Serialize()
+		public XNode Serialize()
 		{
 			XElement content = new XElement(new XElement(XmlNamespace.Configuration + "End", new XAttribute("href", entityUrlOne)));
 			XElement content2 = new XElement(new XElement(XmlNamespace.Configuration + "End", new XAttribute("href", entityUrlTwo)));

@@ -5,7 +5,6 @@ namespace Selsatia.Sollemex.Models
 
     using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
     using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.DynamicModel;
-    using Selsatia.Sollemex.Universal.Interfaces;
 
     /// <summary>
     ///     Repository providing all accessible models at runtime.
@@ -99,7 +98,7 @@ namespace Selsatia.Sollemex.Models
                 this.Add(serviceObject);
 
                 // Add notification on updates for the item
-                this.serviceObjectRegistration.RegisterCollection(serviceObject.Id.Uri);
+                this.serviceObjectRegistration.RegisterSingleCollection(serviceObject.Id.UriString);
             }
         }
 

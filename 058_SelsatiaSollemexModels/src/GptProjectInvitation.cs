@@ -8,7 +8,7 @@ namespace Selsatia.Sollemex.Models
     using Selsatia.Sollemex.Core.Contracts.Navigation;
     using Selsatia.Sollemex.Models.Exceptions;
     using Selsatia.Sollemex.Models.Interfaces;
-    using Selsatia.Sollemex.Universal.Interfaces;
+    using Selsatia.Sollemex.Core.Project.Managment;
 
     /// <summary>
     /// The GPT project invitation model.

@@ -7,10 +7,7 @@ namespace Selsatia.Sollemex.Models
 
     using Selsatia.Sollemex.Core.Contracts.Navigation;
     using Selsatia.Sollemex.Models.Interfaces;
-    using Selsatia.Sollemex.Core.Interfaces.Navigation;
-    using Selsatia.Sollemex.Core.Navigation;
-    using Selsatia.Sollemex.Universal.Interfaces;
-    using Selsatia.Sollemex.Universal.Model;
+    using Selsatia.Sollemex.Core.Project.Managment;
 
     /// <summary>
     /// The GPT start up project model.

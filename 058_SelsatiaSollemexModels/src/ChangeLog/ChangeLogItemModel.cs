@@ -8,7 +8,7 @@ namespace Selsatia.Sollemex.Models.ChangeLog
 	/// Common base for all change history entries, either built from raw fields or from an id
 	/// object that a parser later fills in.
 	/// </summary>
-	public class ChangeLogItemModel : EntityModelBase, global::Sollemex.LegacyModule.Contracts.ChangeLog.IChangeLogItemModel
+	public class ChangeLogItemModel : EntityModelBase, global::Selsatia.Sollemex.Core.Contracts.ChangeLog.Model.IChangeLogItemModel
 	{
 		public ChangeLogItemModel(string id, Uri uri, string author, DateTime created, DateTime lastModified) : base(id, uri, author, created, lastModified)
 		{

@@ -1,6 +1,7 @@
 namespace Selsatia.Sollemex.Models.Interfaces
 {
     using System;
+    using Selsatia.Sollemex.Core.Project.Managment;
 
     /// <summary>
     /// Interface for a gpt project invitation

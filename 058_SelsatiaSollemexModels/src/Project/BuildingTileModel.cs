@@ -66,7 +66,7 @@ namespace Selsatia.Sollemex.Models.Project
 			}
 			// Depth-first search: an element whose own subtype cannot contain devices still counts
 			// if any descendant's can, and Any stops at the first match.
-			return ((IEnumerable<IServiceObject>)((IParent)dynamicModel).GetChildCollection (QualifiedName.DynamicModelCollectionName)).Any(IsTypedElementInCollectionThatCanContainDevices);
+			return ((IEnumerable<IServiceObject>)((IParent)dynamicModel).GetChildCollection (QualifiedName.TypedElements)).Any(IsTypedElementInCollectionThatCanContainDevices);
 		}
 
 		private bool BuildingStructureEmpty (IDynamicModel serviceObject)
@@ -75,7 +75,7 @@ namespace Selsatia.Sollemex.Models.Project
 			if (dynamicModel == null)
 				return true;
 
-			return !((IEnumerable<IServiceObject>)((IParent)dynamicModel).GetChildCollection (QualifiedName.DynamicModelCollectionName)).Any ();
+			return !((IEnumerable<IServiceObject>)((IParent)dynamicModel).GetChildCollection (QualifiedName.TypedElements)).Any ();
 		}
 
 		private void OnPropertyChanged (string propertyName)
