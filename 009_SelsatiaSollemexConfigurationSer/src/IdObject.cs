@@ -78,6 +78,19 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
             return CreateNewId(GetChildCollectionUri(parentUri, childCollection));
         }
 
+        public static IdObject CreateNewId(IServiceObject parent, QualifiedName childCollection)
+        {
+            return CreateNewId(parent.Id.UriString, childCollection);
+        }
+
+        /// <summary>
+        /// The id of an entry with the given guid in the child collection of the parent.
+        /// </summary>
+        public static IdObject CreateNewIdWithGuid(string parentUri, QualifiedName childCollection, string guid)
+        {
+            return new IdObject(CreateUriForCollectionEntry(GetChildCollectionUri(parentUri, childCollection), guid), guid);
+        }
+
         public string GetProjectId()
         {
             int start = this.uriString.IndexOf(ProjectsSegment, StringComparison.OrdinalIgnoreCase);

@@ -591,6 +591,8 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
         /// <summary>Noun: Valdity date</summary>
         public const string Validity = "Validity";
 
+        public const string ValidityNextTriggerTime = "ValidityNextTriggerTime";
+
         /// <summary>Noun: Value</summary>
         public const string Value = "Value";
 

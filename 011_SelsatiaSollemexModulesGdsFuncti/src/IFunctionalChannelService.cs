@@ -2,7 +2,12 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts
 {
     using System;
 
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using Selsatia.Sollemex.Core.Contracts;
+    using Selsatia.Sollemex.Core.Contracts.DataPoints;
+    using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Model;
+    using Selsatia.Sollemex.Universal.Collections;
 
     /// <summary>
     /// Creates, deletes, enables and resets timer or scene settings; disposable, so release it
@@ -10,6 +15,40 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts
     /// </summary>
     public interface IFunctionalChannelService : IDisposable
     {
+        #region Channels
+        IObservableCollection<T> GetChannels<T>(IPhysicalDeviceModel deviceModel) where T : class, IChannelModel;
+
+        IObservableCollection<IChannelModel> GetAllFunctionalChannels(IPhysicalDeviceModel deviceModel);
+
+        void EnableChannel<T>(IPhysicalDeviceModel physicalDeviceModel) where T : class, IChannelModel;
+
+        void EnableChannel<T>(IChannelModel channel) where T : class, IChannelModel;
+
+        T MoveChannel<T>(T source, IPhysicalDeviceModel device) where T : class, IChannelModel;
+
+        T MoveChannel<T>(T source, T target) where T : class, IChannelModel;
+
+        void DisableChannel<T>(T channelModel) where T : class, IChannelModel;
+
+        T GetParentDeviceOf<T>(IServiceObject model);
+
+        void UpdateModel(IServiceObject model);
+
+        bool HasFreeChannel<T>(IPhysicalDeviceModel device) where T : class, IChannelModel;
+        #endregion
+
+        #region DataPoints
+        void CreateSceneOrOutputDataPoint<T>(T sceneSetModel, string datapointModelId) where T : IChannelModel;
+
+        void CreateTriggerDatapoint<T>(T model, IDataPointModel dp) where T : IChannelModel;
+
+        void RemoveInputDataPoint(IChannelModel model, string datapoint);
+
+        void RemoveOutputDataPoint(IChannelModel model, string datapoint);
+
+        void RemoveSceneSetDataPoint<T>(T model, string dataPointId) where T : IChannelModel;
+        #endregion
+
         #region Create
         void CreateTimeOrSceneSetting(ISwitchTimeModel model);
 

@@ -33,5 +33,8 @@ namespace Selsatia.Sollemex.Core.Contracts
         [LocalizableDescription("ApplicationTagDualTec", typeof(Resources.Resources))]
         DualTec,
         VisuServer,
+        Heating,
+        TimeProgram,
+        TrueState
     }
 }

@@ -13,5 +13,10 @@ namespace Selsatia.Sollemex.Core.Contracts
         /// It's a kind of on the fly migration
         /// </summary>
         void EnsureRequiredEntitiesExist(IRepository repository, IIdObject projectId, bool alwaysCreate = false);
+
+        /// <summary>
+        /// The same, with a buffer shared by all managers of one update, so an entity one manager creates is reused by the next.
+        /// </summary>
+        void EnsureRequiredEntitiesExist(IRepository repository, IIdObject projectId, IRequiredEntitiesCreationBuffer buffer, bool alwaysCreate = false);
     }
 }

@@ -25,6 +25,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
       /// <summary>
       /// Commissioning is required. Device still works.
       /// </summary>
-      CommissioningRequired = 2
+      CommissioningRequired = 2,
+      CommunicationEstablished = 3
    }
 }

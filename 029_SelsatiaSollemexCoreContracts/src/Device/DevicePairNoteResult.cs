@@ -8,6 +8,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
       Cancel,
       NoBackup,
       Backup,
-      FirmwareSettings
+      FirmwareSettings,
+      GoToActionCenter,
+      Start
    }
 }

@@ -16,5 +16,12 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
         string TypeUrn { get; }
 
         IPackageAlarmComponentModel Model { get; }
+
+        /// <summary>
+        /// Whether a device of the project already holds the component.
+        /// </summary>
+        bool IsAssigned { get; }
+
+        void SetAssigned(bool value);
     }
 }

@@ -30,7 +30,11 @@ namespace Selsatia.Sollemex.Core.Contracts.GdsApi
     WaitingForDevice,
     PreCommissioning,
     CommissioningDownload,
-    Configuring
+    Configuring,
+    ConfiguringAccess,
+    ConfiguringNoAccess,
+    Connecting,
+    Timeout
   }
 
   /// <summary>

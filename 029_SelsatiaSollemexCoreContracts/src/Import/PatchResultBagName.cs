@@ -17,6 +17,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Import
         ProjectUser,
         RemoveXml,
         SmartIndex,
-        Visualization
+        Visualization,
+        ComponentArrivingOnTarget
     }
 }

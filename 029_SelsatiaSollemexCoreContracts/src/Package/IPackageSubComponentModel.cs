@@ -15,6 +15,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
     Extension,
     Simple,
     Complex,
+    UserInterface,
   }
 
   /// <summary>

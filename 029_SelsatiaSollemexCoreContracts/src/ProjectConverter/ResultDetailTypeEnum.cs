@@ -21,58 +21,58 @@ namespace Selsatia.Sollemex.Core.Contracts.ProjectConverter
         ComponentMismatch,
 
         /// <summary>
-        /// A plain message (the default of the result details).
-        /// </summary>
-        Message,
-
-        /// <summary>
-        /// An error.
-        /// </summary>
-        Error,
-
-        /// <summary>
-        /// A part of a template that could not be integrated.
-        /// </summary>
-        IntegrationError,
-
-        /// <summary>
-        /// A failure of the project creation.
-        /// </summary>
-        Failure,
-
-        /// <summary>
-        /// An information about the project creation.
-        /// </summary>
-        Information,
-
-        /// <summary>
-        /// A note on components that do not match their package.
-        /// </summary>
-        ComponentMismatchInfo,
-
-        /// <summary>
-        /// A note on the component hierarchy.
+        /// A note on the component hierarchy of a device import.
         /// </summary>
         ComponentHierarchyInfo,
 
         /// <summary>
-        /// A missing or unmatched device package.
+        /// A simple message: the default of the converters' details. Another name of <see cref="String"/>.
         /// </summary>
-        PackageModel,
+        Message = String,
 
         /// <summary>
-        /// A text of a terminal import.
+        /// A message shown by a terminal import. Another name of <see cref="String"/>.
         /// </summary>
-        Text,
+        Text = String,
 
         /// <summary>
-        /// A file of a file import.
+        /// A message shown by a file import. Another name of <see cref="String"/>.
         /// </summary>
-        File,
+        File = String,
 
         /// <summary>
-        /// A time of a file import.
+        /// A message of a template import, written to the import report. Another name of <see cref="String"/>.
         /// </summary>
-        Time,
+        Error = String,
+
+        /// <summary>
+        /// A message on a template part that could not be read or integrated. Another name of <see cref="String"/>.
+        /// </summary>
+        IntegrationError = String,
+
+        /// <summary>
+        /// A message on a missing or unmatched device package. Another name of <see cref="String"/>.
+        /// </summary>
+        PackageModel = String,
+
+        /// <summary>
+        /// A logged detail shown by a file import. Another name of <see cref="Log"/>.
+        /// </summary>
+        Time = Log,
+
+        /// <summary>
+        /// A component of a device import that is offline or not supported. Another name of <see cref="ComponentMismatch"/>.
+        /// </summary>
+        ComponentMismatchInfo = ComponentMismatch,
+
+        /// <summary>
+        /// A component mismatch, shown as failed entry of a device import. Another name of <see cref="ComponentMismatch"/>.
+        /// </summary>
+        Failure = ComponentMismatch,
+
+        /// <summary>
+        /// A note shown as information of a device import. Another name of <see cref="ComponentHierarchyInfo"/>.
+        /// </summary>
+        Information = ComponentHierarchyInfo,
     }
 }

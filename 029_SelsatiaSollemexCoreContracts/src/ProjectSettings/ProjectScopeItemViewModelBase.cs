@@ -94,5 +94,13 @@ namespace Selsatia.Sollemex.Core.Contracts.ProjectSettings
         {
             IsChangeAble = changeAble;
         }
+
+        /// <summary>
+        /// Raises the change notification of IsChangeAble for derived items that change what it depends on.
+        /// </summary>
+        protected void IsChangeableChanged()
+        {
+            this.RaisePropertyChanged(() => IsChangeAble, base.RaisePropertyChanged);
+        }
     }
 }

@@ -10,6 +10,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Projects
         /// </summary>
         TwoLevel = 0,
         ThreeLevel,
-        Free
+        Free,
+        Combined
     }
 }

@@ -8,7 +8,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Rights
 	/// Holds the three access levels of a right as independent flags that can be set in any
 	/// combination.
 	/// </summary>
-	public interface IRightModel : IEntityModel, INotifyPropertyChanged
+	public interface IRightModel : IEntityModel, INotifyPropertyChanged, IGdsObject
 	{
 		bool Read { get; set; }
 		bool Write { get; set; }

@@ -70,6 +70,12 @@ namespace Selsatia.Sollemex.Universal.Converter
             { EntityType.Timer, new[] { "timer" } },
             { EntityType.CommissioningItem, new[] { "commissioningitem" } },
             { EntityType.Zone, new[] { "zone" } },
+            { EntityType.ApplicationSettings, new[] { "applicationsettings" } },
+            { EntityType.SystemSettings, new[] { "systemsettings" } },
+            { EntityType.Function, new[] { "function" } },
+            { EntityType.FunctionDatapoint, new[] { "functiondatapoint" } },
+            { EntityType.Role, new[] { "role" } },
+            { EntityType.Room, new[] { "room" } },
             { EntityType.NotSet, new[]
             {
                 string.Empty,

@@ -68,6 +68,12 @@ namespace Selsatia.Sollemex.Universal.Types
         UserType,
         SecurityGroup,
         DataPoint,
-        RuleInstanceCode
+        RuleInstanceCode,
+        ApplicationSettings,
+        SystemSettings,
+        Function,
+        FunctionDatapoint,
+        Role,
+        Room
     }
 }

@@ -96,5 +96,11 @@ namespace Selsatia.Sollemex.Universal.Types
         Screen = 77,
         Currency = 78,
         Language = 79,
+        EntireSystem = 80,
+        Function = 81,
+        LocationRoot = 82,
+        RoomsCollection = 83,
+        System = 84,
+        UserProfile = 85,
     }
 }

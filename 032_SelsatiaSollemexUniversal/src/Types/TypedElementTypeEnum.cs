@@ -27,5 +27,6 @@ namespace Selsatia.Sollemex.Universal.Types
         FunctionalInstallationVersions = 8,
         Location_1 = 9,
         Scene = 10,
+        System = 11,
     }
 }

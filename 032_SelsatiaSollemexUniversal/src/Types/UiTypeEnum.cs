@@ -89,5 +89,7 @@ namespace Selsatia.Sollemex.Universal.Types
         UiRoomTypeFloorTopmost = 64,
         UiRoomTypeOutside = 65,
         UiRoomTypeSeparator = 66,
+        Group = 67,
+        Profile = 68,
     }
 }

@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Universal.Logging;
 using log4net;
 using System.Collections.Generic;
 using System.Globalization;
+using IParameter = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IParameter;
 
 namespace Selsatia.Sollemex.Core.Project.ProjectCreation
 {

@@ -8,11 +8,11 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;    
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Contracts.Components;
-    using Selsatia.Sollemex.Core.Contracts.Components.ParameterAdjustment;
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.Parameter;
     using Selsatia.Sollemex.Core.Contracts.ProjectCreation;
     using Selsatia.Sollemex.Universal.Types;    
+    using IParameter = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IParameter;
 
     /// <summary>
     /// This <see langword="class"/> can be used to change parameters at devices and their children (for detailed information about supported <see cref="IParameterHost"/>, see <see cref="UpdateComponentParameter{TParent, THost}"/>.
@@ -35,10 +35,10 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
         /// </summary>
         private static readonly Func<IGenericParameterHostModel, IGenericParameterModel, IRepository, string, bool>[] UpdateParameter =
             {
-                (parameterHost, target, repository, key) => UpdateComponentParameter<ISubDeviceModel, IComponentModel>(parameterHost, target, repository, QualifiedName.SubDeviceComponent, key, component => ((IComponentModel)parameterHost).TypeUrn.Equals(component.TypeUrn)),
+                (parameterHost, target, repository, key) => UpdateComponentParameter<ISubDeviceModel, IComponentModel>(parameterHost, target, repository, QualifiedName.ComponentsAndDeviceAssociation, key, component => ((IComponentModel)parameterHost).TypeUrn.Equals(component.TypeUrn)),
                 (parameterHost, target, repository, key) => UpdateComponentParameter<IComponentModel, ISubComponentModel>(parameterHost, target, repository, QualifiedName.ComponentSubComponent, key, subComponent => ((ISubComponentModel)parameterHost).TypeUrn.Equals(subComponent.TypeUrn)),
-                (parameterHost, target, repository, key) => UpdateComponentParameter<IComponentModel, IChannelModel>(parameterHost, target, repository, QualifiedName.ComponentChannel, key, channel => ((IChannelModel)parameterHost).TypeUrn.Equals(channel.TypeUrn)),
-                (parameterHost, target, repository, key) => UpdateComponentParameter<ISubComponentModel, IChannelModel>(parameterHost, target, repository, QualifiedName.ComponentChannel, key, channel => ((IChannelModel)parameterHost).TypeUrn.Equals(channel.TypeUrn))
+                (parameterHost, target, repository, key) => UpdateComponentParameter<IComponentModel, IChannelModel>(parameterHost, target, repository, QualifiedName.ComponentAndChannelsAssociation, key, channel => ((IChannelModel)parameterHost).TypeUrn.Equals(channel.TypeUrn)),
+                (parameterHost, target, repository, key) => UpdateComponentParameter<ISubComponentModel, IChannelModel>(parameterHost, target, repository, QualifiedName.ComponentAndChannelsAssociation, key, channel => ((IChannelModel)parameterHost).TypeUrn.Equals(channel.TypeUrn))
             };
 
         #endregion

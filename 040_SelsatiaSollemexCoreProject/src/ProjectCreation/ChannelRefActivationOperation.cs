@@ -8,6 +8,7 @@ using Selsatia.Sollemex.Core.Contracts.ProjectCreation;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Logging;
 using log4net;
+using IParameter = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IParameter;
 
 namespace Selsatia.Sollemex.Core.Project.ProjectCreation
 {

@@ -13,6 +13,8 @@ using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Types;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IParameter = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IParameter;
 
 namespace Selsatia.Sollemex.Core.Project.ProjectCreation
 {
@@ -296,7 +298,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
                     // no sub-components yet.
                     var lastSubComponent = FindLastSubComponentInComponent(repository, componentModel);
                     var subComponentModel = componentService.Create(packageSubComponentModel, componentModel,
-                        repository, lastSubComponent);
+                        repository, lastSubComponent, null);
                     AddSubComponentAndRunFurtherOperations(subComponent, repository, subComponent.Id,
                         subComponentModel);
                     break;
@@ -331,7 +333,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
         private ISmartIndex FindLastSubComponentInComponent(IRepository repository, IComponentModel componentModel)
         {
             var subComponents =
-                repository.GetChildCollection<ISubComponentModel>(componentModel, QNames.HasSubComponent);
+                repository.GetChildCollection<ISubComponentModel>(componentModel, QualifiedName.ComponentSubComponent);
             // Ordering by SmartIndex picks the sub-component at the end of the sequence, not the
             // one inserted last.
             var predecessorModel = subComponents?.OrderBy(assoc => assoc.SmartIndex).LastOrDefault();

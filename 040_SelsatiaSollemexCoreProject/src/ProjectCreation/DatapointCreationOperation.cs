@@ -14,6 +14,7 @@ using Selsatia.Sollemex.Core.Contracts.User;
 using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
 using Selsatia.Sollemex.Universal.Extensions;
+using GroupAddress = Selsatia.Sollemex.Core.Contracts.DataPoints.GroupAddress;
 
 #endregion
 

@@ -8,7 +8,6 @@ using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.ProjectCreation;
 using Selsatia.Sollemex.Core.Contracts.Projects;
-using Selsatia.Sollemex.Core.Project.ServiceInterfaces;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Types;
@@ -83,7 +82,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
         private void ActivateUsedSystemSettings([NotNull] IProjectModel projectModel, [NotNull] IRepository repository, params SystemTypeEnum[] systems)
         {
             // Settings are read once per call and searched in memory for each system type.
-            ISystemSettingsModel[] settings = repository.GetChildCollection<ISystemSettingsModel>(projectModel, 1).ToArray();
+            ISystemSettingsModel[] settings = repository.GetChildCollection<ISystemSettingsModel>(projectModel, QualifiedName.ProjectSettings).ToArray();
             foreach (SystemTypeEnum system in systems)
             {
                 // SingleOrDefault throws if two settings entries share a system type; a system

@@ -125,6 +125,13 @@ public partial class FunctionCreationOperation : CreationOperationBase, IFunctio
         this.HandleDatapointviews(functionModel, function, repository);
     }
 
+    private IUserModel[] GetVisuAccessUsers(IProjectModel projectModel, IRepository repository)
+    {
+        return repository.GetChildCollection<IUserModel>(projectModel, Selsatia.Sollemex.Universal.Types.QualifiedName.Users)
+            .Where(user => this.userService.IsVisuAccessConfigurable(user))
+            .ToArray();
+    }
+
     private IPackageFunctionChannelModel GetPackageFunctionModel(string packageId, string functionUrn, string channelUrn)
     {
         return this.packageService.GetFunctionChannel(packageId, functionUrn, channelUrn);
@@ -137,7 +144,7 @@ public partial class FunctionCreationOperation : CreationOperationBase, IFunctio
     {
         // Views are not created; they come from creating the function and are matched to the
         // import by Index alone.
-        var existingDatapointViews = repository.GetChildren<IDatapointviewModel>(functionModel, DatapointviewModel.QualifiedName).ToArray();
+        var existingDatapointViews = repository.GetChildren<IDatapointviewModel>(functionModel, Selsatia.Sollemex.Universal.Types.QualifiedName.DatapointViews).ToArray();
         foreach (var datapointview in function.DatapointViews)
         {
             var datapointviewModel = existingDatapointViews.FirstOrDefault(dpvm => dpvm.Index.Equals(datapointview.Index));

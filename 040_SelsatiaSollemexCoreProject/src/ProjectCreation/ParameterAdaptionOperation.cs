@@ -4,11 +4,11 @@ using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.ProjectCreation;
-using Selsatia.Sollemex.Core.Project.ServiceInterfaces;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Logging;
 using JetBrains.Annotations;
 using log4net;
+using IParameter = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IParameter;
 
 namespace Selsatia.Sollemex.Core.Project.ProjectCreation
 {

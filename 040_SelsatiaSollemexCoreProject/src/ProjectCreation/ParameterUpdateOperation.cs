@@ -14,6 +14,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
     using Selsatia.Sollemex.Universal.Logging;
 
     using log4net;
+    using IParameter = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IParameter;
 
     /// <summary>
     /// This class provides a default implementation for a <see cref="IParameterUpdateOperation"/>, <see cref="IParameterUpdateOperation.Update"/> is called separately on each device and searches for parameters of entities that might have been modified by another parameter change.

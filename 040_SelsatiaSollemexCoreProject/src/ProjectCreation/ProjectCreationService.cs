@@ -105,11 +105,11 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
         {
             var conversionResult = GetJsonConverted(jsonDoc);
 
-            if (conversionResult.Result.Equals(ConversionResultEnum.Ok) || conversionResult.Result.Equals(ConversionResultEnum.OkWithWarnings))
+            if (conversionResult.Result.Equals(ConversionResultEnum.Success) || conversionResult.Result.Equals(ConversionResultEnum.PartialSuccess))
             {
                 var projectCreationResult = CreateProject(conversionResult);
 
-                if (projectCreationResult.Result.Equals(ConversionResultEnum.Ok) || projectCreationResult.Result.Equals(ConversionResultEnum.OkWithWarnings))
+                if (projectCreationResult.Result.Equals(ConversionResultEnum.Success) || projectCreationResult.Result.Equals(ConversionResultEnum.PartialSuccess))
                 {
                     // Publishes one validation request for each converted document that is
                     // flagged, all with the same created project id, even though only the first
@@ -163,7 +163,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
                 conversionResult = getSpecificConversionResult(fileStream);
             }
 
-            if (conversionResult.Result.Equals(ConversionResultEnum.Ok) || conversionResult.Result.Equals(ConversionResultEnum.OkWithWarnings))
+            if (conversionResult.Result.Equals(ConversionResultEnum.Success) || conversionResult.Result.Equals(ConversionResultEnum.PartialSuccess))
             {
                 return CreateProject(conversionResult);
             }

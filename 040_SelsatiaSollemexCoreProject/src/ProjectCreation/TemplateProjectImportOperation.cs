@@ -59,8 +59,8 @@ public class TemplateProjectImportOperation : ITemplateProjectImportOperation
         var result = await this.dialogService.ShowProcessDialogAsync(
             this.processingViewModelCreator.Invoke(FileImportContext.Template),
             () => this.projectCreationService.CreateProjectFromTemplate(fileName));
-        // ErrorImport and Warning both open the report dialog so the user can read the details.
-        if (result.Result == ConversionResultEnum.ErrorImport || result.Result == ConversionResultEnum.Warning)
+        // Failed and PartialSuccess both open the report dialog so the user can read the details.
+        if (result.Result == ConversionResultEnum.Failed || result.Result == ConversionResultEnum.PartialSuccess)
         {
             await this.dialogService.ShowDialogAsync(
                 this.fileImportResultViewModel.Invoke(FileImportContext.Template, result));

@@ -68,7 +68,7 @@ public class TerminalProjectImportOperation : ITerminalProjectImportOperation
             this.processingViewModelCreator.Invoke(FileImportContext.Terminal),
             () => this.projectCreationService.CreateProjectFromTerminal(fileName));
         // Errors and warnings both open the report dialog so the user can read the details.
-        if (result.Result == ConversionResultEnum.ErrorImport || result.Result == ConversionResultEnum.Warning)
+        if (result.Result == ConversionResultEnum.Failed || result.Result == ConversionResultEnum.PartialSuccess)
         {
             await this.dialogService.ShowDialogAsync(
                 this.fileImportResultViewModel.Invoke(FileImportContext.Terminal, result));

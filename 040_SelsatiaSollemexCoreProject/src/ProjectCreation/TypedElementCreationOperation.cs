@@ -13,6 +13,8 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Universal.Extensions;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Core.Project.ProjectCreation
 {
@@ -216,11 +218,11 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
             where TZone : class, IZoneModel
         {
             // Beware that there can only be one zonecollection per project
-            var zonecollection = repository.GetChildCollection<IZoneModel>(projectModel, QualifiedName.Child_04).FirstOrDefault();
+            var zonecollection = repository.GetChildCollection<IZoneModel>(projectModel, QualifiedName.Zones).FirstOrDefault();
 
             // ToDictionary throws if two project zones share a logical name. If there is no zone
             // collection, zonecollection is null and is passed straight to the lookup.
-            Dictionary<string, TZone> projectZones = repository.GetChildCollection<TZone>(zonecollection, QualifiedName.Child_04)
+            Dictionary<string, TZone> projectZones = repository.GetChildCollection<TZone>(zonecollection, QualifiedName.Zones)
                 .ToDictionary(zone => zone.LogicalName, zone => zone);
 
             // Matching uses case-sensitive ordinal string equality on LogicalName. An imported

@@ -18,11 +18,11 @@ namespace Selsatia.Sollemex.Core.Project.ViewModels
             ViewName = "ProcessingView";
             // Only TerminalImport uses the terminal texts; every other context gets the template
             // texts.
-            HeaderText = importContext == FileImportContext.TerminalImport
+            HeaderText = importContext == FileImportContext.Terminal
                 ? TerminalProjectConverterResource.ImportTerminalProcessingHeaderText
                 : ProjectCreationReportResource.ImportTemplateProcessingHeaderText;
 
-            ProcessIndicatorText = importContext == FileImportContext.TerminalImport
+            ProcessIndicatorText = importContext == FileImportContext.Terminal
                 ? TerminalProjectConverterResource.ImportTerminalProcessingIndicatorText
                 : ProjectCreationReportResource.ImportTemplateProcessingIndicatorText;
 

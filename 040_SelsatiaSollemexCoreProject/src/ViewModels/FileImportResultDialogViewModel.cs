@@ -93,7 +93,7 @@ namespace Selsatia.Sollemex.Core.Project.ViewModels
 
             switch (this.projectCreationResult.Result)
             {
-                case ConversionResultEnum.Error:
+                case ConversionResultEnum.Failed:
                     HeaderText = GetCorrectText(
                         terminalText: TerminalProjectConverterResource.TerminalProjectImportResultIntroErrors,
                         templateText: ProjectCreationReportResource.TemplateFileImportResultIntroErrors,
@@ -101,7 +101,7 @@ namespace Selsatia.Sollemex.Core.Project.ViewModels
                     HeaderIconStyle = errorIconStyleName;
                     break;
 
-                case ConversionResultEnum.Warnings:
+                case ConversionResultEnum.PartialSuccess:
                     HeaderText = GetCorrectText(
                         terminalText: TerminalProjectConverterResource.TerminalProjectImportResultIntroWarnings,
                         templateText: ProjectCreationReportResource.TemplateFileImportResultIntroWarnings,
@@ -131,7 +131,7 @@ namespace Selsatia.Sollemex.Core.Project.ViewModels
             {
                 switch (this.importContext)
                 {
-                    case FileImportContext.TerminalImport:
+                    case FileImportContext.Terminal:
                         text = terminalText;
                         break;
 
@@ -174,7 +174,7 @@ namespace Selsatia.Sollemex.Core.Project.ViewModels
 
         private IEnumerable<IFileImportResultEntryViewModel> GetDefaultEntryOnError(IProjectCreationResult creationResult)
         {
-            if (creationResult.Result == ConversionResultEnum.Error)
+            if (creationResult.Result == ConversionResultEnum.Failed)
             {
                 // A failed import with no details still shows one row: the result message, or
                 // "Unknown error" when there is none.

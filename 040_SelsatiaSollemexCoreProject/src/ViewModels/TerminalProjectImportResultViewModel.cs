@@ -53,14 +53,14 @@ namespace Selsatia.Sollemex.Core.Project.ViewModels
         private void SetHeaderProperties()
         {
             var result = projectCreationResult.Result;
-            if (result == ConversionResultEnum.Error)
+            if (result == ConversionResultEnum.Failed)
             {
                 HeaderText = TerminalProjectConverterResource.TerminalProjectImportResultIntroErrors;
                 HeaderIconStyle = errorIconStyleName;
                 return;
             }
 
-            if (result == ConversionResultEnum.Warning)
+            if (result == ConversionResultEnum.PartialSuccess)
             {
                 HeaderText = TerminalProjectConverterResource.TerminalProjectImportResultIntroWarnings;
                 HeaderIconStyle = warningIconStyleName;

@@ -15,6 +15,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Device.Credentials
         /// <summary>
         /// The result of a successful validation.
         /// </summary>
-        Success
+        Success,
+        Invalid,
+        UnknownDeviceType
     }
 }

@@ -114,13 +114,13 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Json
         // non-throwing case.
         return !details.Errors.Any() && !details.Warnings.Any()
                  ? new ConversionResult { Result = ConversionResultEnum.Success, Header = "The conversion was successfully performed.", Message = details.Information.Any() ? "See the details for more information." : "No additional information available.", Details = details, Content = new[] { project } }
-                 : new ConversionResult { Result = details.Errors.Any() ? ConversionResultEnum.Error : ConversionResultEnum.Warning, Header = details.Errors.Any() ? "The conversion ended with errors and warnings." : "The conversion ended with warnings.", Message = "See the details for more information.", Details = details, Content = new[] { project } };
+                 : new ConversionResult { Result = details.Errors.Any() ? ConversionResultEnum.Failed : ConversionResultEnum.PartialSuccess, Header = details.Errors.Any() ? "The conversion ended with errors and warnings." : "The conversion ended with warnings.", Message = "See the details for more information.", Details = details, Content = new[] { project } };
       }
       catch (Exception exception)
       {
         return new ConversionResult
                  {
-                   Result = ConversionResultEnum.Error, Header = "The conversion failed.", Message = exception.Message
+                   Result = ConversionResultEnum.Failed, Header = "The conversion failed.", Message = exception.Message
                  };
       }
     }
@@ -561,7 +561,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Json
       var type = subType ?? TypedElementSubTypeEnum.Locations;
       // The logical name is taken from the default mapping for the sub type, else the enum member
       // name. A missing sub type counts as Locations.
-      var logicalNameStart = LogicalNameDefaultMapping.GetLogicalName(EntityType.XX_Typed_Element, type.ToString()) ?? Enum.GetName(typeof(TypedElementSubTypeEnum), type);
+      var logicalNameStart = LogicalNameDefaultMapping.GetLogicalName(EntityType.TypedElement, type.ToString()) ?? Enum.GetName(typeof(TypedElementSubTypeEnum), type);
       // The numeric ending of the logical name is preferred over that of the name. For example,
       // logical name "Floor_3" with a mapping giving "Floor" yields "Floor3".
       var logicalNameEnding = this.ReceiveNumericEnding(logicalName) ?? this.ReceiveNumericEnding(name);
@@ -682,12 +682,12 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Json
         return new ProjectSettings
                  {
                    Name = string.IsNullOrWhiteSpace(settings.Name) ? Resources.DefaultTextNewProject : settings.Name,
-                   AlarmSystemSettings = settings.AlarmSystemSettings ?? default(int),
-                   DoorCommunicationSettings = settings.DoorCommunicationSettings ?? default(int),
-                   LogicEditorSettings = settings.LogicEditorSettings ?? default(int),
-                   ScenesSettings = settings.ScenesSettings ?? default(int),
-                   TimerSettings = settings.TimerSettings ?? default(int),
-                   VisualizationSettings = settings.VisualizationSettings ?? default(int)
+                   AlarmSystemSettings = settings.AlarmSystemSettings ?? default(bool),
+                   DoorCommunicationSettings = settings.DoorCommunicationSettings ?? default(bool),
+                   LogicEditorSettings = settings.LogicEditorSettings ?? default(bool),
+                   ScenesSettings = settings.ScenesSettings ?? default(bool),
+                   TimerSettings = settings.TimerSettings ?? default(bool),
+                   VisualizationSettings = settings.VisualizationSettings ?? default(bool)
                  };
       }
 

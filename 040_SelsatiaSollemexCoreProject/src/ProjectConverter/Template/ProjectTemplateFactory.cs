@@ -15,6 +15,8 @@ using Selsatia.Sollemex.Universal.Helper;
 using IProject = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IProject;
 using IDevice = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IDevice;
 using IFunction = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IFunction;
+using IProjectSettings = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IProjectSettings;
+using IUser = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IUser;
 
 namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Template
 {
@@ -56,7 +58,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Template
                     ? new ConversionResult
                     {
                         Header = ProjectTemplateConverterResource.ProjectTemplateImportHeaderOnSuccess,
-                        Message = status == ConversionResultEnum.Warning
+                        Message = status == ConversionResultEnum.PartialSuccess
                             ? ProjectTemplateConverterResource.ProjectTemplateImportMessageOnWarnings
                             : ProjectTemplateConverterResource.ProjectTemplateImportMessageOnSuccess,
                         Result = status,
@@ -132,7 +134,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Template
             projects = TryCreateProject(details, configuration, out var project, out result)
                 ? new[] {project}
                 : new IProject[0];
-            return result == ConversionResultEnum.Warning || result == ConversionResultEnum.Success;
+            return result == ConversionResultEnum.PartialSuccess || result == ConversionResultEnum.Success;
         }
 
         private bool TryCreateProject(IResultDetails details, IConfiguration configuration, out IProject project, out ConversionResultEnum result)
@@ -161,7 +163,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Template
                     // IsValid is checked again because CreateItems sets it to false when a factory
                     // is missing. A project is then still assigned, but the result is Failed.
                     result = validation.IsValid
-                        ? validation.HasWarnings ? ConversionResultEnum.Warning : ConversionResultEnum.Success
+                        ? validation.HasWarnings ? ConversionResultEnum.PartialSuccess : ConversionResultEnum.Success
                         : ConversionResultEnum.Failed;
                     // The details are merged after the items are built, so errors added by
                     // CreateItems are included.

@@ -23,6 +23,7 @@ using Selsatia.Sollemex.Universal.Types;
 using log4net;
 using IProject = Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal.Models.IProject;
 using IFunction = Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal.Models.IFunction;
+using IDevice = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IDevice;
 
 namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal
 {
@@ -704,7 +705,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal
                 Id = buildingId,
                 IconId = DefaultBuildingIcon,
                 Name = Sollemex.Resources.Resources.Building,
-                LogicalName = LogicalNameDefaultMapping.GetLogicalName(EntityType.UiElement, TypedElementSubTypeEnum.Building.ToString()) ??
+                LogicalName = LogicalNameDefaultMapping.GetLogicalName(EntityType.TypedElement, TypedElementSubTypeEnum.Building.ToString()) ??
                               Enum.GetName(typeof(TypedElementSubTypeEnum), TypedElementSubTypeEnum.Building),
                 Type = TypedElementTypeEnum.Default,
                 SubType = TypedElementSubTypeEnum.Building,
@@ -745,7 +746,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal
                     Id = floor.Id.Value,
                     IconId = DefaultFloorIcon,
                     Name = floor.Name,
-                    LogicalName = LogicalNameDefaultMapping.GetLogicalName(EntityType.UiElement, TypedElementSubTypeEnum.Floor.ToString()) ??
+                    LogicalName = LogicalNameDefaultMapping.GetLogicalName(EntityType.TypedElement, TypedElementSubTypeEnum.Floor.ToString()) ??
                                   Enum.GetName(typeof(TypedElementSubTypeEnum), TypedElementSubTypeEnum.Floor),
                     Type = TypedElementTypeEnum.Default,
                     SubType = TypedElementSubTypeEnum.Floor,
@@ -790,7 +791,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal
                 Id = room.Id.Value,
                 IconId = roomMatch.IconId,
                 Name = string.IsNullOrWhiteSpace(room.Name) ? "Room" : room.Name,
-                LogicalName = LogicalNameDefaultMapping.GetLogicalName(EntityType.UiElement, TypedElementSubTypeEnum.Room.ToString()) ??
+                LogicalName = LogicalNameDefaultMapping.GetLogicalName(EntityType.TypedElement, TypedElementSubTypeEnum.Room.ToString()) ??
                               Enum.GetName(typeof(TypedElementSubTypeEnum), TypedElementSubTypeEnum.Room),
                 Type = roomMatch.Type,
                 SubType = roomMatch.SubType,
@@ -852,7 +853,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal
                 {
                     return new ConversionResult
                            {
-                               Result = ConversionResultEnum.PartiallySuccessful,
+                               Result = ConversionResultEnum.PartialSuccess,
                                Header = TerminalProjectConverterResource.ResultHeaderPartialSuccess,
                                Message = TerminalProjectConverterResource.ResultMessageSeeDetails,
                                Details = details,
@@ -862,7 +863,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal
 
                 return new ConversionResult
                        {
-                           Result = ConversionResultEnum.Successful,
+                           Result = ConversionResultEnum.Success,
                            Header = TerminalProjectConverterResource.ResultHeaderSuccess,
                            Message = TerminalProjectConverterResource.ResultMessageNoDetails,
                            Details = details,

@@ -4,6 +4,7 @@ using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Types;
 using log4net;
 using System;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Core.Project.ProjectCreation.CreateAssociationOperations
 {

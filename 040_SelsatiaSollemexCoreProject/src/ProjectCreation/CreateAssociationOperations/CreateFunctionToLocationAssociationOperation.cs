@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation.CreateAssociationOperat
 
             // location?.Id passes null when neither argument is a location, so the cast results
             // must match what CanAssociate verified.
-            Associate(repository, location, function, QualifiedName.iHasFunction, FindLastSmartIndexInLocation(location?.Id));
+            Associate(repository, location, function, QualifiedName.LocationsAndChannelViewsAssociation, FindLastSmartIndexInLocation(location?.Id));
         }
 
     }

@@ -23,7 +23,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation.CreateAssociationOperat
             var datapointview = source as IDatapointviewModel ?? target as IDatapointviewModel;
             var datapoint = target as IKnxDataPointModel ?? source as IKnxDataPointModel;
 
-            Associate(repository, datapointview, datapoint, QualifiedName.iAssociated);
+            Associate(repository, datapointview, datapoint, QualifiedName.KnxDataPointsAndDataPointViewsAssociation);
         }
     }
 }

@@ -5,12 +5,14 @@ using Selsatia.Sollemex.Core.Project.ProjectConverter.Template.Rules;
 using Selsatia.Sollemex.Core.Project.ProjectCreation.Models;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
 using Selsatia.Sollemex.Universal.Helper;
-using Selsatia.Sollemex.Universal.Logger;
 using Selsatia.Sollemex.Universal.Parser;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using IDevice = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IDevice;
+using IDatapoint = Selsatia.Sollemex.Core.Project.ProjectConverter.Template.Models.IDatapoint;
+using IFunction = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IFunction;
+using IParameter = Selsatia.Sollemex.Core.Contracts.ProjectCreation.IParameter;
 
 namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Template.Factories
 {

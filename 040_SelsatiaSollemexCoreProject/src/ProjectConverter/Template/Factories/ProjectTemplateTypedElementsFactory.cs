@@ -13,6 +13,7 @@ using Selsatia.Sollemex.Core.Project.ProjectCreation.Models;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Core.Project.ProjectConverter.Template.Models;
 using Selsatia.Sollemex.Universal.Types;
+using ILocation = Selsatia.Sollemex.Core.Project.ProjectConverter.Template.Models.ILocation;
 
 namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Template.Factories
 {

@@ -1,4 +1,3 @@
-using Selsatia.Sollemex.Common;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.ProjectConverter;
 using Selsatia.Sollemex.Core.Contracts.ProjectCreation;

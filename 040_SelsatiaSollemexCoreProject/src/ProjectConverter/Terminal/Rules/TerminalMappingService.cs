@@ -22,7 +22,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal.Rules
 
         public TerminalMappingService(ITerminalMappingParser terminalMappingParser)
         {
-            var xDoc = XDocument.Parse(Resources.TerminalMapping);
+            var xDoc = XDocument.Parse(NotTranslatedResources.Resources.TerminalMapping);
             terminalMappings = terminalMappingParser.Parse(xDoc);
         }
 

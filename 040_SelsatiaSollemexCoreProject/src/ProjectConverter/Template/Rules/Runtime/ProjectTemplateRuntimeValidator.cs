@@ -1,7 +1,6 @@
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.ProjectConverter;
 using Selsatia.Sollemex.Core.Project.ProjectConverter.Template.Models;
-using Selsatia.Sollemex.NotTranslatedResources.Contracts.Runtime;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using System;

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Channel;
+using Selsatia.Sollemex.Core.Contracts.DataPoints;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Package;
+using Selsatia.Sollemex.Core.Contracts.Projects;
+using Selsatia.Sollemex.Core.Contracts.User.Model;
+using Selsatia.Sollemex.Universal.Collections;
+
+namespace Selsatia.Sollemex.Modules.Visualization.Contracts.Service
+{
+    /// <summary>
+    /// The functions of a project and their user associations (implemented by the visualization module's FunctionService).
+    /// </summary>
+    public interface IFunctionService
+    {
+        IObservableCollection<IFunctionModel> GetFunctions();
+
+        IObservableCollection<IFunctionModel> GetFunctions(IProjectModel projectModel);
+
+        bool IsSecurityAreaFunction(IFunctionModel function);
+
+        void CreateAssociationToUser(IFunctionModel functionModel, IUserModel user, IRepository repository);
+
+        void DeleteAssociationToUser(IFunctionModel functionModel, IUserModel user, IRepository repository);
+
+        IObservableCollection<IDatapointviewModel> GetDatapointviews(IChannelviewModel functionModel);
+
+        IDataPointModel GetAssociatedDataPoint(IDatapointviewModel datapointviewModel);
+
+        IObservableCollection<IChannelModel> GetAssociatedChannels(IChannelviewModel channelviewModel);
+
+        IPhysicalDeviceModel GetAssociatedDevice(IFunctionModel model);
+
+        void AssociateWithFunctionTimer(IFunctionModel function, IIdObject deviceId, IRepository repository);
+
+        IFunctionModel CreateFunctionWithMainDependencies(IPackageFunctionChannelModel model, IIdObject deviceId, IRepository repository, IProjectModel projectModel, IEnumerable<IFunctionModel> createdFunctions, IUserModel[] users, string name = null, int? iconId = null);
+
+        void Update(IFunctionModel model, IRepository repository);
+
+        void Update(IFunctionModel model);
+
+        void ChangeAssociatedDataPoint(IDatapointviewModel datapointviewModel, IDataPointModel dataPointToAssociate, string functionDataPointName);
+
+        void ChangeAssociatedDataPointWithoutSaving(IDatapointviewModel datapointviewModel, IDataPointModel dataPointToAssociate, IRepository repository);
+
+        IObservableCollection<IDataPointModel> GetAssociatedDataPointModelCollection(IDatapointviewModel datapointviewModel, IWeakEventListenerHost host = null);
+
+        void RemoveDatapointAssociation(IDatapointviewModel datapointviewModel, IDataPointModel datapointModel);
+
+        void RemoveDatapointAssociation(IDatapointviewModel datapointviewModel, IDataPointModel datapointModel, IRepository repository);
+
+        IEnumerable<IServiceObject> GetAssociatedDataPointViews(IDataPointModel dataPointModel);
+
+        IObservableCollection<IFunctionModel> GetDeviceFunctions(IPhysicalDeviceModel physicalDeviceModel);
+
+        void SetUniqueLogicalName(IFunctionModel copy, IGdsObject existingGdsObject, IRepository repo);
+
+        void SetEntityNameCopy(IFunctionModel functionModel, IRepository repository);
+
+        void DeleteAssociationToUsers(IFunctionModel functionModel, IRepository repository);
+
+        IObservableCollection<IUserModel> GetAssociatedUsers(IFunctionModel functionModel);
+
+        void CreateChannelMappingIfFeaturesMatch(IFunctionModel functionModel, IChannelModel deviceChannel, IIdObject deviceId, IRepository repository);
+    }
+}
