@@ -1,12 +1,13 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using Selsatia.Sollemex.Core.Contracts;
 
 namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts
 {
     /// <summary>
     /// Function timer entry in the channel tree, with enable state and location names.
     /// </summary>
-    public interface IFunctionTimerViewModel : IFunctionalItemViewModel, INotifyPropertyChanged
+    public interface IFunctionTimerViewModel : IFunctionalItemViewModel, IViewModel, INotifyPropertyChanged
     {
         bool HasSettings { get; }
 

@@ -39,5 +39,11 @@ namespace Selsatia.Sollemex.Core.Contracts
 		Sda,
 		KnxAndIp,
 		DoorCommunicationModule,
+		IOSubsystem,
+		Gateway,
+		FromEnvironment,
+		LxControl,
+		LxMotion,
+		TempTaster
 	}
 }

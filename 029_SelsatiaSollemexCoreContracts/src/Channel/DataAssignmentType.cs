@@ -17,5 +17,6 @@ namespace Selsatia.Sollemex.Core.Contracts.Channel
         AutoGroup,
         Manual,
         AutoWired,
+        NotAssigned
     }
 }

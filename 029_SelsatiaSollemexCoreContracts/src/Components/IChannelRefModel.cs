@@ -12,7 +12,9 @@ namespace Selsatia.Sollemex.Core.Contracts.Components
         IGenericParameterHostModel, 
         INamedEntity, 
         IVisualizationElementHostModel,
-        IChannelSimpleModel
+        IChannelSimpleModel,
+        IParameterSetsHostModel,
+        IOrderedModel
     {
         /// <summary>
         /// Urn naming the channel type this reference may point to.

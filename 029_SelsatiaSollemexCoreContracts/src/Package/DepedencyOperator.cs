@@ -12,6 +12,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
         /// <summary>
         /// The and
         /// </summary>
-        And
+        And,
+        Match
     }
 }

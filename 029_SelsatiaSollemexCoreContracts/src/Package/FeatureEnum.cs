@@ -158,5 +158,6 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
         UsageStatisticsForwarding,
         EhVisuMaster,
         ReportsVisuMasterCouplings,
+        VisualisationMasterSoftware
     }
 }

@@ -12,6 +12,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
   {
     SubComponent,
     Channel,
-    ChannelRef
+    ChannelRef,
+    Component
   }
 }

@@ -12,7 +12,7 @@ namespace Selsatia.Sollemex.Core.Contracts.ValueEditors
     /// Yes/no editor that writes to the model only through ToggleCommand; the Value setter changes
     /// local state alone.
     /// </summary>
-    public abstract class BoolValueEditorBase : ValueEditorBase
+    public abstract class BoolValueEditorBase : ValueEditorBase, IValueEditor
     {
         private bool? value;
 

@@ -13,7 +13,7 @@ namespace Selsatia.Sollemex.Core.Contracts.ValueEditors
     /// Date-time editor that writes every changed Value straight to the model and validates through
     /// IDataErrorInfo.
     /// </summary>
-    public abstract class DateTimeValueEditorBase : ValueEditorBase, IDataErrorInfo
+    public abstract class DateTimeValueEditorBase : ValueEditorBase, IDataErrorInfo, IValueEditor
     {
         private DateTime? value;
 

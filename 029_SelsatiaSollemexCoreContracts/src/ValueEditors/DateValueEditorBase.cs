@@ -10,7 +10,7 @@ namespace Selsatia.Sollemex.Core.Contracts.ValueEditors
     /// <summary>
     /// Date-only editor with no validation; each changed Value is written to the model right away.
     /// </summary>
-    public abstract class DateValueEditorBase : ValueEditorBase
+    public abstract class DateValueEditorBase : ValueEditorBase, IValueEditor
     {
         private DateTime? value;
 

@@ -13,7 +13,7 @@ namespace Selsatia.Sollemex.Core.Contracts.ValueEditors
     /// Numeric editor that edits text, then converts and saves it on command; the unit is appended
     /// to the display texts.
     /// </summary>
-    public abstract class NumericValueEditorBase : ValueEditorBase, IDataErrorInfo
+    public abstract class NumericValueEditorBase : ValueEditorBase, IDataErrorInfo, IValueEditor
     {
         private readonly Func<string> getUnitFunction;
 

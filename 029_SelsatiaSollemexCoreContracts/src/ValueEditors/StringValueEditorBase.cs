@@ -12,7 +12,7 @@ namespace Selsatia.Sollemex.Core.Contracts.ValueEditors
     /// <summary>
     /// Text editor that saves EditDisplayText unchanged and validates it through IDataErrorInfo.
     /// </summary>
-    public abstract class StringValueEditorBase : ValueEditorBase, IDataErrorInfo
+    public abstract class StringValueEditorBase : ValueEditorBase, IDataErrorInfo, IValueEditor
     {
         private string editDisplayText;
 

@@ -76,6 +76,7 @@ namespace Selsatia.Sollemex.Universal.Converter
             { EntityType.FunctionDatapoint, new[] { "functiondatapoint" } },
             { EntityType.Role, new[] { "role" } },
             { EntityType.Room, new[] { "room" } },
+            { EntityType.Trade, new[] { "trade" } },
             { EntityType.NotSet, new[]
             {
                 string.Empty,

@@ -74,6 +74,7 @@ namespace Selsatia.Sollemex.Universal.Types
         Function,
         FunctionDatapoint,
         Role,
-        Room
+        Room,
+        Trade
     }
 }

@@ -110,6 +110,7 @@ namespace Selsatia.Sollemex.Universal.Types
         /// Collections and associations of older project data that the import's upgrade steps read.
         /// </summary>
         ApplicationSettings, SystemSettings, UserCredentials, Version, ProjectLocationCollection, ASSOC_SECAREA_RIGHT_BGGRUENID, ASSOC_USER_SECAREADEFPERM_RIGHT_BGGRUENID, ButtonIncludesChannel, CFUNCTIONSENSORCHANNEL, CPHYSICALDEVICELOCATION, ChannelRelatedToDevice, ChannelSchutzFenster2Wind, ExtensionBuilding, ExtensionChannel, ExtensionFunction, ExtensionLocation, ExtensionRoom, FunctionViewsAssignToChannelGroup, FunctionViewsEventFunctionGroup, SystemIncludesChannelGuid, VisualizationUserFunction, Z2TeNotEnterprise,
+        Actions, Indicators, DeviceActuatorAssociation, DpaAssignment, LockComponentIntoBuilding,
         VisuEditor = ObsoleteVisuEditor
     };
 }

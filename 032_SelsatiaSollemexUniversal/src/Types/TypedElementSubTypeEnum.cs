@@ -102,5 +102,23 @@ namespace Selsatia.Sollemex.Universal.Types
         RoomsCollection = 83,
         System = 84,
         UserProfile = 85,
+        // Trade types of the visualization's trade list (Sollemex.Modules.Visualization TradeService, TradeToSmartIndexConverter)
+        TradeCollection = 86,
+        Trade_Sun = 87,
+        Trade_Air = 88,
+        Trade_Churches = 89,
+        Trade_AirConditioned = 90,
+        Trade_EnergyManagement = 91,
+        Trade_FireMonitoring = 92,
+        Trade_Heating = 93,
+        Trade_Lighting = 94,
+        Trade_Swimming = 95,
+        Trade_Security = 96,
+        Trade_Shading = 97,
+        Trade_Water = 98,
+        Trade_ComfortT = 99,
+        Trade_Miscellaneous = 100,
+        Visualization = 101,
+        unknown = 102,
     }
 }

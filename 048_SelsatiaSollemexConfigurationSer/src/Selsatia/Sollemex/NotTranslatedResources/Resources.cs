@@ -31,6 +31,13 @@ namespace Selsatia.Sollemex.NotTranslatedResources
 
         public static string BusScanRowTemplateAsText => Read("BusScanRowTemplateAsText.txt");
 
+        /// <summary>
+        /// Help chapters behind the device-credentials label of the device sidebar: the sidebar's own chapter (device properties).
+        /// </summary>
+        public static string DeviceCredentialsLabelHyperlink => "main/Devices/DevicemanagerProperties.htm#DeviceManagerProperties";
+
+        public static string DeviceCredentialsLabelHyperlink_InitialDevicePassword => DeviceCredentialsLabelHyperlink;
+
         internal static string Read(string name)
         {
             using (var stream = typeof(Resources).Assembly.GetManifestResourceStream(name))
