@@ -1,6 +1,7 @@
 namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts
 {
     using System;
+    using System.Collections.Generic;
 
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using Selsatia.Sollemex.Core.Contracts;
@@ -35,6 +36,8 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts
         void UpdateModel(IServiceObject model);
 
         bool HasFreeChannel<T>(IPhysicalDeviceModel device) where T : class, IChannelModel;
+
+        T GetFirstFreeChannel<T>(IEnumerable<T> channels) where T : class, IChannelModel;
         #endregion
 
         #region DataPoints

@@ -6,6 +6,7 @@ namespace Selsatia.Sollemex.Core
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Interfaces;
     using Selsatia.Sollemex.Universal.Version;
+    using Version = System.Version;
 
     public class AboutBoxModel : IAboutBoxModel
     {

@@ -13,6 +13,7 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Selsatia.Sollemex.Universal.Types;
+using ITypedElementBase = Selsatia.Sollemex.Core.Contracts.ITypedElementBase;
 
 namespace Selsatia.Sollemex.Core
 {

@@ -4,7 +4,9 @@ namespace Selsatia.Sollemex.Core
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Contracts.Buildings;
     using Selsatia.Sollemex.Core.Interfaces;
-    using Selsatia.Sollemex.Universal.Interfaces;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using Selsatia.Sollemex.Core.Buildings.Models;
+    using Selsatia.Sollemex.Universal.Types;
 
     public class ChildrenDepthAnalyser : IChildrenDepthAnalyser
     {
@@ -27,7 +29,7 @@ namespace Selsatia.Sollemex.Core
             {
                 var childrenCollection = repository.GetChildCollection<ILocationModel>(
                     model,
-                    LocationModel.EntityTypeStatic);
+                    QualifiedName.TypedElements);
 
                 if (childrenCollection != null)
                 {

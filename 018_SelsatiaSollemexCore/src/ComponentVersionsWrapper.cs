@@ -6,6 +6,7 @@ namespace Selsatia.Sollemex.Core
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Contracts.Projects;
     using Selsatia.Sollemex.Universal.Version;
+    using Version = System.Version;
 
     /// <inheritdoc />
     /// <summary>

@@ -72,6 +72,10 @@ namespace Selsatia.Sollemex.Core
     using Universal.Mvvm;
     using Universal.Types;
     using TimeZone = Device.TimeZone;
+    using Commissioning;
+    using SelectedTreeItemViewModelCollectionProvider = Selsatia.Sollemex.Core.Common.SelectedTreeItemViewModelCollectionProvider;
+    using ISelectedTreeItemViewModelCollectionProvider = Selsatia.Sollemex.Core.Contracts.ISelectedTreeItemViewModelCollectionProvider;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     /// <summary>
     /// Containes the Sollemex.Core.Autofac registration
@@ -187,7 +191,7 @@ namespace Selsatia.Sollemex.Core
             containerBuilder.RegisterType<ServiceViewModel>().As<IServiceViewModel>();
             containerBuilder.RegisterType<UndoRedoModelParser>().As<IEntityParser>()
                             .WithMetadata<ParserMetaData>(
-                                m => m.For(s => s.Category, EntityType.UndoRedo))
+                                m => m.For(s => s.Category, EntityType.UndoStack))
                             .WithMetadata<ParserMetaData>(
                                 m => m.For(em => em.Model, typeof(UndoRedoModel)));
 
@@ -299,7 +303,7 @@ namespace Selsatia.Sollemex.Core
                             .As<IAssociationModel<IAlarmComponentModel>>();
 
             #endregion
-            containerBuilder.RegisterType<ServiceEntryPointModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ServiceEntryPoint)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ServiceEntryPointModel)));
+            containerBuilder.RegisterType<ServiceEntryPointModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ServiceDocument)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ServiceEntryPointModel)));
             containerBuilder.RegisterType<FileParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.File)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(FileModel)));
             // FileParser is registered twice, with the same File category but different Model
             // types. It therefore appears twice in an IEnumerable<IEntityParser>, once for
@@ -324,6 +328,9 @@ namespace Selsatia.Sollemex.Core
             containerBuilder.RegisterType<UndoRedoOperation>().SingleInstance().As<IUndoRedoOperation>();
             containerBuilder.RegisterType<ProjectOperationsHandler>().As<IInternalProjectOperationsHandler>();
             containerBuilder.RegisterType<ProjectMetadataOperations>().As<IProjectOperations>();
+            // The project list of the service, registered once as a single collection.
+            containerBuilder.RegisterType<Project.Managment.ProjectService>().As<IProjectService>().SingleInstance();
+            containerBuilder.RegisterType<Project.Merge.ProjectUserDataEntityMerger>().As<Contracts.Projects.Merge.IProjectUserDataEntityMerger>();
             
             containerBuilder.RegisterType<InternalModelIoCRepository>().As<IInternalModelIoCRepository>().SingleInstance(); 
 

@@ -18,7 +18,6 @@ using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
 using Selsatia.Sollemex.Core.Contracts.Security;
 using Selsatia.Sollemex.Core.Contracts.Validation;
-using Selsatia.Sollemex.Core.Contracts.Device.Capability.FirmwareUpdate;
 using Selsatia.Sollemex.Core.DataPoints;
 using Selsatia.Sollemex.Core.DataPoints.DataPointOnlineMonitoringService;
 using Selsatia.Sollemex.Core.DataPoints.Models;
@@ -37,17 +36,15 @@ using Selsatia.Sollemex.Core.Model.Validation;
 using Selsatia.Sollemex.Core.Navigation;
 using Selsatia.Sollemex.Core.Project;
 using Selsatia.Sollemex.Core.Security;
-using Selsatia.Sollemex.Interactivity.Interfaces;
-using Selsatia.Sollemex.Resources.Contracts.Helpers;
-using Selsatia.Sollemex.Resources.Contracts.Shared;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Statemachine;
 using Selsatia.Sollemex.Universal.Types;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 using Autofac;
-using Selsatia.Sollemex.Resources.Contracts.Device;
+using IDeviceViewModel = Selsatia.Sollemex.Core.Contracts.Device.ViewModel.IDeviceViewModel;
+using Selsatia.Sollemex.Core.Navigation.BreadCrumbNameResolvers;
 
-using Selsatia.Sollemex.Core.Contracts.Device.Capability.ConnectionCredentials;
 
 namespace Selsatia.Sollemex.Core
 {
@@ -290,15 +287,15 @@ namespace Selsatia.Sollemex.Core
             containerBuilder.RegisterAssociationCapableParser<PhysicalDeviceModelParser>(
                 EntityType.Device, typeof(PhysicalDeviceModel), typeof(DeviceAssociationModel));
 
-            // Keyed by system type, so KnxSensor, Zigbee and BidCoS all map to SubDeviceModel;
+            // Keyed by system type, so the sub devices of Knx, Generic, Dcs and Sda devices all map to SubDeviceModel;
             // resolving by any other SystemTypeEnum key fails unless another registration supplies
             // it.
             containerBuilder.RegisterType<SubDeviceModel>()
                 .As<ISubDeviceModel>()
                 .Named<ISubDeviceModel>("SubDeviceModel")
-                .Keyed<ISubDeviceModel>(SystemTypeEnum.KnxSensor)
-                .Keyed<ISubDeviceModel>(SystemTypeEnum.Zigbee)
-                .Keyed<ISubDeviceModel>(SystemTypeEnum.BidCoS);
+                .Keyed<ISubDeviceModel>(SystemTypeEnum.Knx)
+                .Keyed<ISubDeviceModel>(SystemTypeEnum.Generic)
+                .Keyed<ISubDeviceModel>(SystemTypeEnum.Dcs).Keyed<ISubDeviceModel>(SystemTypeEnum.Sda);
 
             // The metadata routes device entities with the SubDeviceModel model type to this
             // parser. The same instance-per-dependency type is also available as
@@ -399,6 +396,16 @@ namespace Selsatia.Sollemex.Core
 
             containerBuilder.RegisterType<DeviceDiscoveryEventArgs>()
                             .As<IDeviceDiscoveryEventArgs>();
+
+            // The discovered devices as view models, kept up to date by the observer that the shell starts.
+            containerBuilder.RegisterType<DiscoveredDeviceViewModel>()
+                            .As<IDiscoveredDeviceViewModel>();
+            containerBuilder.RegisterType<DiscoveredDeviceViewModelCollection>()
+                            .As<Interfaces.Modules.UpnpDiscoveryModule.IDiscoveredDeviceViewModelCollection>()
+                            .SingleInstance();
+            containerBuilder.RegisterType<DiscoveredDeviceCollectionObserver>()
+                            .As<Interfaces.Modules.UpnpDiscoveryModule.IDiscoveredDeviceCollectionObserver>()
+                            .SingleInstance();
 
             // Started as IStartable when the container is built, so discovery begins without being
             // resolved; single instance, so every IDeviceDiscoveryManager consumer shares it.

@@ -325,6 +325,8 @@ namespace Selsatia.Sollemex.Core
                 .As<IServiceObject>();
 
             containerBuilder.RegisterType<CoreRequiredEntities>().As<Contracts.IRequiredEntitiesManager>();
+            containerBuilder.RegisterType<RequiredEntitiesCreationBuffer>().As<Contracts.IRequiredEntitiesCreationBuffer>();
+            containerBuilder.RegisterType<Project.Operations.ProjectEntityUpdater>().As<Interfaces.Project.IProjectEntityUpdater>();
 
             containerBuilder.RegisterType<ProjectNameResolver>().As<Contracts.Navigation.IBreadCrumbNameResolver>();
 

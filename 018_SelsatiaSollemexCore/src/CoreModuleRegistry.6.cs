@@ -3,49 +3,32 @@ namespace Selsatia.Sollemex.Core
     using System.Net.Http;
     using Autofac;
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-    using Selsatia.Sollemex.Core.Activities;
     using Selsatia.Sollemex.Core.AssociationModels;
-    using Selsatia.Sollemex.Core.Backup;
     using Selsatia.Sollemex.Core.Buildings;
     using Selsatia.Sollemex.Core.Commissioning;
-    using Selsatia.Sollemex.Core.ComponentDependencies;
     using Selsatia.Sollemex.Core.Components;
     using Selsatia.Sollemex.Core.Contracts;
-    using Selsatia.Sollemex.Core.Contracts.Activities;
     using Selsatia.Sollemex.Core.Contracts.AssociationModels;
-    using Selsatia.Sollemex.Core.Contracts.Backup;
     using Selsatia.Sollemex.Core.Contracts.Buildings;
     using Selsatia.Sollemex.Core.Contracts.Commissioning;
-    using Selsatia.Sollemex.Core.Contracts.ComponentDependencies;
     using Selsatia.Sollemex.Core.Contracts.Components;
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.Device.ViewModel;
-    using Selsatia.Sollemex.Core.Contracts.Notification;
     using Selsatia.Sollemex.Core.Contracts.Parameter;
-    using Selsatia.Sollemex.Core.Contracts.Project;
-    using Selsatia.Sollemex.Core.Contracts.ProjectHistory;
     using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
-    using Selsatia.Sollemex.Core.Contracts.Visualization;
     using Selsatia.Sollemex.Core.Device;
-    using Selsatia.Sollemex.Core.DeviceConfiguration;
-    using Selsatia.Sollemex.Core.Floors;
-    using Selsatia.Sollemex.Core.FunctionalChannel;
-    using Selsatia.Sollemex.Core.Health;
     using Selsatia.Sollemex.Core.Interfaces;
-    using Selsatia.Sollemex.Core.Notification;
     using Selsatia.Sollemex.Core.Parameter;
     using Selsatia.Sollemex.Core.Project;
-    using Selsatia.Sollemex.Core.ProjectHistory;
-    using Selsatia.Sollemex.Core.Rooms;
     using Selsatia.Sollemex.Core.SlotDefinitions;
     using Selsatia.Sollemex.Core.Trades;
-    using Selsatia.Sollemex.Core.Visualization;
-    using Selsatia.Sollemex.ProductModule;
     using Selsatia.Sollemex.Universal.Http;
     using Selsatia.Sollemex.Universal.Interfaces;
-    using Selsatia.Sollemex.Universal.ModuleLoader;
     using GoDevice = Selsatia.Sollemex.Modules.SelsatiaDevice;
     using log4net;
+    using IDeviceViewModel = Selsatia.Sollemex.Core.Contracts.Device.ViewModel.IDeviceViewModel;
+    using StructureItemGrouping = Selsatia.Sollemex.Core.Buildings.StructureItemGrouping;
+    using IDownloadOperation = Selsatia.Sollemex.Core.Contracts.Commissioning.IDownloadOperation;
 
     public partial class CoreModuleRegistry : Module
     {
@@ -129,8 +112,8 @@ namespace Selsatia.Sollemex.Core
             // register component parsers
             builder.RegisterAssociationCapableParser<ComponentModelParser>(Universal.Types.EntityType.Component, typeof(ComponentModel), typeof(ComponentAssociationModel));
             // This goes through the same association-capable helper as components, with the
-            // SubComponent category and both the model and association model types.
-            builder.RegisterAssociationCapableParser<SubComponentModelParser>(Universal.Types.EntityType.SubComponent, typeof(SubComponentModel), typeof(SubComponentAssociationModel));
+            // Component category and both the model and association model types.
+            builder.RegisterAssociationCapableParser<SubComponentModelParser>(Universal.Types.EntityType.Component, typeof(SubComponentModel), typeof(SubComponentAssociationModel));
 
             // ChannelRef parsers are registered as IEntityParser with Category and Model metadata
             // in the same way as zone parsers, but without an association model.

@@ -2,32 +2,20 @@ namespace Selsatia.Sollemex.Core
 {
 	using Autofac;
 	using Selsatia.Sollemex.Core.ChangeLog;
-	using Selsatia.Sollemex.Core.ChangeLog.EditChangeLogItemDetails.ChangeLogItemAssociationDetails;
-	using Selsatia.Sollemex.Core.ChangeLog.EditChangeLogItemDetails.ChangeLogItemCopyDetails;
-	using Selsatia.Sollemex.Core.ChangeLog.EditChangeLogItemDetails.ChangeLogItemEntityDetails;
-	using Selsatia.Sollemex.Core.ChangeLog.EditChangeLogItemDetails.ChangeLogItemImportKnxGroupAddressesDetails;
-	using Selsatia.Sollemex.Core.ChangeLog.EditChangeLogItemDetails.ChangeLogItemMoveDetails;
-	using Selsatia.Sollemex.Core.ChangeLog.EditChangeLogItemDetails.ChangeLogItemUndoRedoDetails;
-	using Selsatia.Sollemex.Core.ChangeLog.EditChangeLogItemDetails.UndoRedoMovedEntityDetails;
 	using Selsatia.Sollemex.Core.ChangeLog.Models;
 	using Selsatia.Sollemex.Core.ChangeLog.Parser;
-	using Selsatia.Sollemex.Core.ChangeLog.Parser.RedoChangeLogItemParser;
+	using static Selsatia.Sollemex.Core.ChangeLog.Parser.RedoChangeLogItemParser;
 	using Selsatia.Sollemex.Core.Contracts;
 	using Selsatia.Sollemex.Core.Contracts.ChangeLog;
 	using Selsatia.Sollemex.Core.Contracts.ChangeLog.Model;
-	using Selsatia.Sollemex.Core.Domain.Project;
-	using Selsatia.Sollemex.Core.Domain.Util;
-	using Selsatia.Sollemex.Core.DomainHelpers;
 	using Selsatia.Sollemex.Core.GdsApi;
 	using Selsatia.Sollemex.Core.GdsApi.Events.Parsers;
-	using Selsatia.Sollemex.Core.GdsApi.Requests.GdsRequestApplicationEvent;
+	using static Selsatia.Sollemex.Core.GdsApi.Requests.GdsRequestApplicationEvent;
 	using Selsatia.Sollemex.Core.GdsApi.Requests.Serializers;
 	using Selsatia.Sollemex.Core.GdsApi.Responses.Parsers;
 	using Selsatia.Sollemex.Core.Interfaces.GdsApi.Events.Parsers;
 	using Selsatia.Sollemex.Core.Interfaces.GdsApi.Requests.Serializers;
 	using Selsatia.Sollemex.Core.Interfaces.GdsApi.Responses.Parsers;
-	using Selsatia.Sollemex.Core.Parser;
-	using Selsatia.Sollemex.Core.Tools;
 	using Selsatia.Sollemex.Core.ViewModels;
 	using Selsatia.Sollemex.Universal.Interfaces;
 	using Module = Autofac.Module;
@@ -142,20 +130,20 @@ namespace Selsatia.Sollemex.Core
 			// last one registered under that key; consumers must resolve
 			// IEnumerable<IGdsRequestSerializer> by key 1 and pick among them, or each writer
 			// needs a key of its own.
-			containerBuilder.RegisterType<GdsRequestToChangePasswordSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToGetConfigurationSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToGetDeviceConfigurationSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToGetValueSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToRegisterApplicationSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToRestartSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToSetDeviceConfigurationSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToSetMessageFormatSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToSetValueSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToGetProcessViewSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToGetAppValueSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToGetLicensesSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToRefreshLicensesSerializerV1>().Keyed<IGdsRequestSerializer>(1);
-			containerBuilder.RegisterType<GdsRequestToGetApplicationEventSerializerV1>().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToChangePasswordSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToGetConfigurationSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToGetDeviceConfigurationSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToGetValueSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToRegisterApplicationSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToRestartSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToSetDeviceConfigurationSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToSetMessageFormatSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToSetValueSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToGetProcessViewSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToGetAppValueSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToGetLicensesSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToRefreshLicensesSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
+			containerBuilder.RegisterType<GdsRequestToGetApplicationEventSerializerV1>().AsSelf().Keyed<IGdsRequestSerializer>(1);
 			// Usage statistics are resolved through their own interface, not through the keyed
 			// writer collection.
 			containerBuilder.RegisterType<UsageStatisticsGdsRequest>().As<IUsageStatisticsGdsRequest>();

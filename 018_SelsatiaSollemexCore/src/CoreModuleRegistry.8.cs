@@ -3,15 +3,14 @@ namespace Selsatia.Sollemex.Core
     using Autofac;
     using Contracts;
     using Contracts.Device.Credentials;
-    using Contracts.Infrastructure;
     using Contracts.ProjectIntegrity;
     using Contracts.Releases;
     using Device.Credentials;
-    using Infrastructure;
     using Interfaces.Releases;
-    using Interfaces.UiThreadRepresenter;
     using ProjectIntegrity;
     using Releases;
+    using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Modules.SceneSet.Service.Validation;
+    using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Modules.SwitchTimeSet.Service.Validation;
 
     /// <inheritdoc/>
     public partial class CoreModuleRegistry : Module

@@ -29,13 +29,12 @@ using Selsatia.Sollemex.Core.ProjectMetadata;
 using Selsatia.Sollemex.Core.Rights;
 using Selsatia.Sollemex.Core.UsageStatistics;
 using Selsatia.Sollemex.Core.UsageStatistics.Interfaces;
-using Selsatia.Sollemex.Modules.DoorCommunication.Contracts;
-using Selsatia.Sollemex.Modules.Visualization.Contracts;
 using Selsatia.Sollemex.Universal.Http;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Types;
 using System.Linq.Expressions;
 using EntityType = Selsatia.Sollemex.Universal.Types.EntityType;
+using Selsatia.Sollemex.Core.Navigation.BreadCrumbNameResolvers;
 
 namespace Selsatia.Sollemex.Core
 {
@@ -88,7 +87,9 @@ namespace Selsatia.Sollemex.Core
             // the ISslEnvironment instance the same object.
             builder.RegisterType<SslEnvironment>().As<ISslEnvironment>().As<IStartable>().SingleInstance();
             builder.RegisterType<ProcessWrapper>().As<IProcess>();
-            builder.RegisterType<AsyncResultNotifier>().As<IAsyncResultNotifier>().SingleInstance();
+            // Universal's notifier implements the interface (it publishes the texts for the views); Core's popup of the
+            // same name does not.
+            builder.RegisterType<Universal.Infrastructure.AsyncResultNotifier>().As<IAsyncResultNotifier>().SingleInstance();
 			builder.RegisterType<SleepPreventer>().As<ISleepPreventer>();
             builder.RegisterType<NativeMethodsWrapper>().As<INativeMethods>();
 			builder.RegisterType<MemoryFileFactory>().As<IMemoryFileFactory>();
@@ -142,7 +143,7 @@ namespace Selsatia.Sollemex.Core
 			// match.
 			builder.RegisterType<LocationDuplicateOperation>()
 			       .As<IParentChildDuplicateOperation>()
-			       .WithMetadata<DuplicateMetaData>(meta => { meta.For(data => data.Category, EntityType.Location); })
+			       .WithMetadata<DuplicateMetaData>(meta => { meta.For(data => data.Category, EntityType.TypedElement); })
 			       .WithMetadata<DuplicateMetaData>(meta => { meta.For(data => data.Model, typeof(ILocationModel)); });
 
 			builder.RegisterType<DeviceDataPointDuplicateOperation>()
@@ -181,7 +182,7 @@ namespace Selsatia.Sollemex.Core
 			// RightModel, not IRightModel, so it points at the type the parser produces.
 			builder.RegisterType<RightModelParser>()
 			       .As<Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IEntityParser>()
-			       .WithMetadata<Selsatia.Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Category, EntityType.Rights); })
+			       .WithMetadata<Selsatia.Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Category, EntityType.Right); })
 			       .WithMetadata<Selsatia.Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Model, typeof(RightModel)); });
 		}
 
@@ -200,9 +201,9 @@ namespace Selsatia.Sollemex.Core
 		private static void LoadBuildingTypes(ContainerBuilder containerBuilder)
 		{
 			// The Category key must be unique among IEntityParser registrations. A second parser
-			// for EntityType.Location would make lookup by category ambiguous.
+			// for EntityType.TypedElement would make lookup by category ambiguous.
 			containerBuilder.RegisterType<LocationModelParser>().As<Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IEntityParser>()
-			                .WithMetadata<Selsatia.Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Category, EntityType.Location); })
+			                .WithMetadata<Selsatia.Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Category, EntityType.TypedElement); })
 			                .WithMetadata<Selsatia.Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(em => em.Model, typeof(LocationModel)); });
 			containerBuilder.RegisterType<ActionMessage>().As<IActionMessage>().SingleInstance();
 			// Both resolvers register against IBreadCrumbNameResolver, so consumers must take the

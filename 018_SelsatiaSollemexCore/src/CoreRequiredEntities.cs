@@ -53,6 +53,15 @@ namespace Selsatia.Sollemex.Core
             moduleRequiredEntities.Foreach(m => m.EnsureRequiredEntitiesExist(repository, projectId, createdEntities, alwaysCreate));
         }
 
+        /// <summary>
+        /// Core keeps its own record of the entities it creates and hands it to the modules, so the shared buffer is
+        /// not needed here.
+        /// </summary>
+        public void EnsureRequiredEntitiesExist(IRepository repository, IIdObject projectId, IRequiredEntitiesCreationBuffer buffer, bool alwaysCreate = false)
+        {
+            EnsureRequiredEntitiesExist(repository, projectId, alwaysCreate);
+        }
+
         private void CreateDefaultProjectPart(IRepository repository, IIdObject projectId, bool alwaysCreate)
         {
             // QualifedNameMapping: 1 --> KnxSystemSettings
@@ -84,7 +93,7 @@ namespace Selsatia.Sollemex.Core
             // The groups must be added before this point, because the indexer throws
             // KeyNotFoundException when a role key is missing. Administrator gets user id 1 and
             // smart index 2, Installer gets id 2 and smart index 1.
-            createdEntities.Add(GetOrCreateBuiltInUserWithAssociation(createdEntities[UserRole.Administrator], repository, projectId, BuiltInUserTypes.Administrator, Resources.Resources.Administrator, 1, alwaysCreate, 2));
+            createdEntities.Add(GetOrCreateBuiltInUserWithAssociation(createdEntities[UserRole.Administrator], repository, projectId, BuiltInUserTypes.Admin, Resources.Resources.Administrator, 1, alwaysCreate, 2));
             // Only the installer receives a personal access code.
             createdEntities.Add(GetOrCreateBuiltInUserWithAssociation(createdEntities[UserRole.Installer], repository, projectId, BuiltInUserTypes.Installer, Resources.Resources.Installer, 2, alwaysCreate, 1, "1234"));
         }
@@ -93,7 +102,7 @@ namespace Selsatia.Sollemex.Core
         {
             // Falls back to the enum member name when the mapping has no logical name for this
             // user type.
-            string logicalName = LogicalNameDefaultMapping.GetLogicalName(Universal.Types.EntityType.SollemexUser, userType.ToString());
+            string logicalName = LogicalNameDefaultMapping.GetLogicalName(Universal.Types.EntityType.UserGroup, userType.ToString());
             if (logicalName == null || logicalName.IsEmpty())
             {
                 logicalName = userType.ToString();
@@ -145,7 +154,7 @@ namespace Selsatia.Sollemex.Core
         private KeyValuePair<object, IEntityModel> GetOrCreateGroup(IRepository repository, IIdObject projectId, UserRole role, string name, bool alwaysCreate)
         {
             // Falls back to role.ToString() when the mapping returns no logical name for the role.
-            string logicalName = LogicalNameDefaultMapping.GetLogicalName(Universal.Types.EntityType.SollemexUserGroup, role.ToString());
+            string logicalName = LogicalNameDefaultMapping.GetLogicalName(Universal.Types.EntityType.UserType, role.ToString());
             if (logicalName == null || logicalName.IsEmpty())
             {
                 logicalName = role.ToString();
@@ -167,14 +176,14 @@ namespace Selsatia.Sollemex.Core
         {
             // QualifedNameMapping: 4 --> ILocationItemModel
             modelCreator.GetOrCreate<ILocationModel>(repository, projectId, (QualifiedName)4, alwaysCreate, locationModel =>
-                    locationModel.Type.Equals(TypedElementTypeEnum.Room) && locationModel.SubType.Equals(TypedElementSubTypeEnum.Logical),
+                    locationModel.Type.Equals(TypedElementTypeEnum.Location) && locationModel.SubType.Equals(TypedElementSubTypeEnum.Collection),
                     locationModel =>
                     {
                         locationModel.EntityName = Resources.Resources.LocationCollectionDefaultEntityName;
                         locationModel.LogicalName = "LocationCollection";
-                        locationModel.Type = TypedElementTypeEnum.Room;
-                        locationModel.SubType = TypedElementSubTypeEnum.Logical;
-                        locationModel.UiType = UiTypeEnum.LocationCollection;
+                        locationModel.Type = TypedElementTypeEnum.Location;
+                        locationModel.SubType = TypedElementSubTypeEnum.Collection;
+                        locationModel.UiType = UiTypeEnum.Collection;
                         locationModel.IconId = "63";                                  // Equals to ViewConstParameters.NativeElementIconIdBuildingCollection
                         locationModel.SmartIndex = "1";                               // For backward compatibility to old gds-format
                     });
@@ -184,15 +193,15 @@ namespace Selsatia.Sollemex.Core
         {
             // QualifedNameMapping: 4 --> IZoneItemModel
             return new KeyValuePair<object, IEntityModel>(TypedElementTypeEnum.Zone, modelCreator.GetOrCreate<IZoneModel>(repository, projectId, (QualifiedName)4, alwaysCreate, zoneModel => zoneModel.Type.Equals(TypedElementTypeEnum.Zone)
-                                && zoneModel.SubType.Equals(TypedElementSubTypeEnum.Logical),
+                                && zoneModel.SubType.Equals(TypedElementSubTypeEnum.Collection),
                     zoneModel =>
                     {
                         zoneModel.EntityName = Resources.Resources.ZoneCollectionDefaultEntityName;
                         zoneModel.LogicalName = "ZoneCollection";
                         zoneModel.Type = TypedElementTypeEnum.Zone;
-                        zoneModel.SubType = TypedElementSubTypeEnum.Logical;
+                        zoneModel.SubType = TypedElementSubTypeEnum.Collection;
                         // Uses the same UiType as the building collection.
-                        zoneModel.UiType = UiTypeEnum.LocationCollection;
+                        zoneModel.UiType = UiTypeEnum.Collection;
                         zoneModel.IconId = "284";                               // Equals to ViewConstParameters.NativeElementIconIdZoneCollection
                         zoneModel.SmartIndex = "1";                             // For backward compatibility to old gds-format
                     })

@@ -2,6 +2,7 @@ using System;
 using System.Xml;
 using System.Xml.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces;

@@ -51,12 +51,12 @@ namespace Selsatia.Sollemex.Core
             this.createRepositoryWithNewItemsDecorator = createRepositoryWithNewItemsDecorator;
             this.currentProjectProvider = currentProjectProvider;
 
-            additionalActions.Add(OperationType.ADD, new List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>());
-            additionalActions.Add(OperationType.ADD_RELATION, new List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>());
-            additionalActions.Add(OperationType.ADD_RELATION_FIXED, new List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>());
-            additionalActions.Add(OperationType.UPDATE, new List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>());
-            additionalActions.Add(OperationType.DELETE, new List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>());
-            additionalActions.Add(OperationType.DELETE_RELATION, new List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>());
+            additionalActions.Add(OperationType.CreateEntity, new List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>());
+            additionalActions.Add(OperationType.CreateAssociation, new List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>());
+            additionalActions.Add(OperationType.CreateFixedAssociation, new List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>());
+            additionalActions.Add(OperationType.UpdateEntity, new List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>());
+            additionalActions.Add(OperationType.DeleteEntity, new List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>());
+            additionalActions.Add(OperationType.DeleteAssociation, new List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>());
         }
 
         public IRepository CreateRepository()
@@ -73,7 +73,7 @@ namespace Selsatia.Sollemex.Core
         /// </summary>
         public void RegisterCreateAction(Predicate<IServiceObject> predicate, Action<IServiceObject, IRepository> action)
         {
-            additionalActions[OperationType.ADD].Add(new Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>(predicate, action));
+            additionalActions[OperationType.CreateEntity].Add(new Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>(predicate, action));
         }
 
         public void RegisterCreateAction<T>(Action<T, IRepository> action) where T : IServiceObject
@@ -85,7 +85,7 @@ namespace Selsatia.Sollemex.Core
 
         public void RegisterCreateAssociationAction(Predicate<IServiceObject> predicate, Action<IServiceObject, IRepository> action)
         {
-            additionalActions[OperationType.ADD_RELATION].Add(new Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>(predicate, action));
+            additionalActions[OperationType.CreateAssociation].Add(new Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>(predicate, action));
         }
 
         public void RegisterCreateAssociationAction<T>(Action<T, IRepository> action) where T : IServiceObject
@@ -95,7 +95,7 @@ namespace Selsatia.Sollemex.Core
 
         public void RegisterCreateFixedAssociationAction(Predicate<IServiceObject> predicate, Action<IServiceObject, IRepository> action)
         {
-            additionalActions[OperationType.ADD_RELATION_FIXED].Add(new Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>(predicate, action));
+            additionalActions[OperationType.CreateFixedAssociation].Add(new Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>(predicate, action));
         }
 
         public void RegisterCreateFixedAssociationAction<T>(Action<T, IRepository> action) where T : IServiceObject
@@ -105,7 +105,7 @@ namespace Selsatia.Sollemex.Core
 
         public void RegisterDeleteAction(Predicate<IServiceObject> predicate, Action<IServiceObject, IRepository> action)
         {
-            additionalActions[OperationType.DELETE].Add(new Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>(predicate, action));
+            additionalActions[OperationType.DeleteEntity].Add(new Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>(predicate, action));
         }
 
         public void RegisterDeleteAction<T>(Action<T, IRepository> action) where T : IServiceObject
@@ -115,7 +115,7 @@ namespace Selsatia.Sollemex.Core
 
         public void RegisterDeleteAssociationAction(Predicate<IServiceObject> predicate, Action<IServiceObject, IRepository> action)
         {
-            additionalActions[OperationType.DELETE_RELATION].Add(new Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>(predicate, action));
+            additionalActions[OperationType.DeleteAssociation].Add(new Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>(predicate, action));
         }
 
         public void RegisterDeleteAssociationAction<T>(Action<T, IRepository> action) where T : IServiceObject
@@ -125,7 +125,7 @@ namespace Selsatia.Sollemex.Core
 
         public void RegisterUpdateAction(Predicate<IServiceObject> predicate, Action<IServiceObject, IRepository> action)
         {
-            additionalActions[OperationType.UPDATE].Add(new Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>(predicate, action));
+            additionalActions[OperationType.UpdateEntity].Add(new Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>(predicate, action));
         }
 
         public void RegisterUpdateAction<T>(Action<T, IRepository> action) where T : IServiceObject
@@ -252,6 +252,11 @@ namespace Selsatia.Sollemex.Core
             public Universal.Collections.IObservableCollection<T> GetChildCollection<T>(IServiceObject serviceObject, QualifiedName qualifiedName) where T : class
             {
                 return repository.GetChildCollection<T>(serviceObject, qualifiedName);
+            }
+
+            public Universal.Collections.IObservableCollection<T> GetChildCollection<T>(IServiceObject serviceObject) where T : class
+            {
+                return repository.GetChildCollection<T>(serviceObject);
             }
 
             public Universal.Collections.IObservableCollection<T> GetChildCollection<T>(IIdObject idObject, QualifiedName qualifiedName) where T : class

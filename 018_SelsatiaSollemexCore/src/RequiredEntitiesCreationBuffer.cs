@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Core
 {

@@ -4,6 +4,7 @@ namespace Selsatia.Sollemex.Core
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Universal.Collections;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IServiceObjectReadOnlyCollection = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObjectReadOnlyCollection;
     using Selsatia.Sollemex.Universal.Interfaces.Helper;
 
     using System.Linq;
@@ -53,11 +54,11 @@ namespace Selsatia.Sollemex.Core
             // Only elements of the collection that are TModel get a view model; elements of any
             // other type are skipped here, so the view model list can hold fewer items than the
             // service collection.
-            var viewModelCollection = new ViewModelCollection<TModel, TViewModel>(models.OfType<TModel>(), this.creator);
+            var viewModelCollection = new Contracts.ViewModelCollection<TModel, TViewModel>(models.OfType<TModel>(), this.creator);
 
             // The observer is built after the collection is filled from the current models, so it
             // only has to carry later changes from the model list into the view model list.
-            var observer = new CollectionObserver<TModel, TViewModel>(models, viewModelCollection, this.creator, this.weakCollectionChangeEventManagerProvider);
+            var observer = new Contracts.CollectionObserver<TModel, TViewModel>(models, viewModelCollection, this.creator, this.weakCollectionChangeEventManagerProvider);
 
             // The collection is handed its observer, which is created over that same collection,
             // so the two are linked only once both exist.
@@ -71,9 +72,9 @@ namespace Selsatia.Sollemex.Core
         /// </summary>
         public IViewModelCollection<TViewModel> Create(IObservableCollection<TModel> models)
         {
-            var viewModelCollection = new ViewModelCollection<TModel, TViewModel>(models, this.creator);
+            var viewModelCollection = new Contracts.ViewModelCollection<TModel, TViewModel>(models, this.creator);
 
-            var observer = new CollectionObserver<TModel, TViewModel>(models, viewModelCollection, this.creator, this.weakCollectionChangeEventManagerProvider);
+            var observer = new Contracts.CollectionObserver<TModel, TViewModel>(models, viewModelCollection, this.creator, this.weakCollectionChangeEventManagerProvider);
 
             viewModelCollection.SetObserver(observer);
 

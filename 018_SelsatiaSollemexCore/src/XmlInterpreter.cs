@@ -26,7 +26,7 @@ namespace Selsatia.Sollemex.Core
         /// <summary>
         /// Cache for type converters
         /// </summary>
-        private static readonly ConcurrentDictionary<Type, TypeConverter> Converters = new ConcurrentDictionary<Type, TypeConverter>();
+        private static readonly ConcurrentDictionary<Type, System.ComponentModel.TypeConverter> Converters = new ConcurrentDictionary<Type, System.ComponentModel.TypeConverter>();
 
         /// <summary>
         /// The configuration name space
@@ -198,7 +198,7 @@ namespace Selsatia.Sollemex.Core
             {
                 // Unlike GetCustomTypeValue, the converter is looked up on every call and not
                 // cached.
-                TypeConverter converter = TypeDescriptor.GetConverter(typeof(T));
+                System.ComponentModel.TypeConverter converter = TypeDescriptor.GetConverter(typeof(T));
                 if (!string.IsNullOrEmpty(nodeValue))
                 {
                     nodeValueAsT = converter.ConvertFromInvariantString(nodeValue);
@@ -331,7 +331,7 @@ namespace Selsatia.Sollemex.Core
                 if (!string.IsNullOrEmpty(nodeValue))
                 {
                     // The first converter cached for a type is reused on all later calls.
-                    TypeConverter converter = Converters.GetOrAdd(typeof(T), TypeDescriptor.GetConverter(typeof(T)));
+                    System.ComponentModel.TypeConverter converter = Converters.GetOrAdd(typeof(T), TypeDescriptor.GetConverter(typeof(T)));
                     nodeValueAsT = converter.ConvertFromInvariantString(nodeValue);
                 }
             }

@@ -35,6 +35,10 @@ namespace Selsatia.Sollemex.Core.Contracts
         VisuServer,
         Heating,
         TimeProgram,
-        TrueState
+        TrueState,
+        PTM,
+        SceneModule,
+        SingleFunctionActuator,
+        MultipleFunctionActuator
     }
 }

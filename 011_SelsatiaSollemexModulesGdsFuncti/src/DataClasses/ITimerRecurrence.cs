@@ -1,4 +1,5 @@
 using System;
+using Selsatia.Sollemex.Core.Contracts;
 
 namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.DataClasses
 {
@@ -8,6 +9,8 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.DataClasses
     /// </summary>
     public interface ITimerRecurrence
     {
+        TimerRecurrenceEnum SelectedRecurrence { get; set; }
+
         #region Once
         DateTime? Date { get; set; }
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using Selsatia.Sollemex.Core.Contracts;
 
 namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.DataClasses
 {
@@ -8,6 +9,12 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.DataClasses
     /// </summary>
     public interface ITimerType
     {
+        TimerTypeEnum SelectedType { get; set; }
+
+        TimerOffsetDirectionEnum? Direction { get; set; }
+
+        TimerOffsetDirectionEnum? EndDirection { get; set; }
+
         #region Time
         TimeSpan? Time { get; set; }
         TimeSpan? EndTime { get; set; }

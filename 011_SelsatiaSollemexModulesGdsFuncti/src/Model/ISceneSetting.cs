@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Model
 {
@@ -7,6 +8,8 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Model
     /// </summary>
     public interface ISceneSetting : INotifyPropertyChanged
     {
+        IIdObject Id { get; }
+
         string Name { get; set; }
 
         bool Enabled { get; set; }

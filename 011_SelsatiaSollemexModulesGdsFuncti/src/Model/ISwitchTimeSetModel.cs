@@ -6,7 +6,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Model
     /// <summary>
     /// Switch time set channel: timer configurations and the scene data points they set.
     /// </summary>
-    public interface ISwitchTimeSetModel : IChannelModel
+    public interface ISwitchTimeSetModel : ISwitchTimeModel
     {
         IDeferredEventingObservableCollection<ITimerConfiguration> TimerConfigurations { get; }
 

@@ -22,53 +22,53 @@ namespace Selsatia.Sollemex.Core.AssociationModels
             // property here, so bindings on the association refresh without reaching into
             // AssociatedModel.
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.ProductInformation)
-                .OnChanged(a => OnPropertyChanged(() => ProductInformation))
+                .OnChangeDo(a => OnPropertyChanged(() => ProductInformation))
                 .Register(this);
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.FirmwareVersion)
-                .OnChanged(a => OnPropertyChanged(() => FirmwareVersion))
+                .OnChangeDo(a => OnPropertyChanged(() => FirmwareVersion))
                 .Register(this);
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.HardwareVersion)
-                .OnChanged(a => OnPropertyChanged(() => HardwareVersion))
+                .OnChangeDo(a => OnPropertyChanged(() => HardwareVersion))
                 .Register(this);
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.Type)
-                .OnChanged(a => OnPropertyChanged(() => Type))
+                .OnChangeDo(a => OnPropertyChanged(() => Type))
                 .Register(this);
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).DeviceCredentialsContent)
-                .OnChanged(a => OnPropertyChanged(() => DeviceCredentialsContent))
+                .OnChangeDo(a => OnPropertyChanged(() => DeviceCredentialsContent))
                 .Register(this);
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.SystemType)
-              .OnChanged(a => OnPropertyChanged(() => SystemType))
+              .OnChangeDo(a => OnPropertyChanged(() => SystemType))
               .Register(this);
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).Tags)
-             .OnChanged(a => OnPropertyChanged(() => Tags))
+             .OnChangeDo(a => OnPropertyChanged(() => Tags))
              .Register(this);
             // LogicalName is read through IGdsObject, so a LogicalName that the device exposes
             // through that interface is the one being observed.
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel as IGdsObject).LogicalName)
-             .OnChanged(a => OnPropertyChanged(() => LogicalName))
+             .OnChangeDo(a => OnPropertyChanged(() => LogicalName))
              .Register(this);
             // Only the properties observed in this constructor raise change notifications here.
             // LastDataSync, MacAddress, CommissioningState, PackageId, the addressing-scheme
             // members and ForeignUrnAssociationCollection are passed through without any.
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).LastDownload)
-             .OnChanged(a => OnPropertyChanged(() => LastDownload))
+             .OnChangeDo(a => OnPropertyChanged(() => LastDownload))
              .Register(this);
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).DeviceId)
-             .OnChanged(a => OnPropertyChanged(() => DeviceId))
+             .OnChangeDo(a => OnPropertyChanged(() => DeviceId))
              .Register(this);
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).IpConfigWasSet)
-             .OnChanged(a => OnPropertyChanged(() => IpConfigWasSet))
+             .OnChangeDo(a => OnPropertyChanged(() => IpConfigWasSet))
              .Register(this);
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).IpConfiguration)
-             .OnChanged(a => OnPropertyChanged(() => IpConfiguration))
+             .OnChangeDo(a => OnPropertyChanged(() => IpConfiguration))
              .Register(this);
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).IpConfigurationLastChanged)
-             .OnChanged(a => OnPropertyChanged(() => IpConfigurationLastChanged))
+             .OnChangeDo(a => OnPropertyChanged(() => IpConfigurationLastChanged))
              .Register(this);
             // A new observed member needs both a pass-through property below and an observer here,
             // or views bound to the association will not update when it changes.
             PropertyObserverFactory.CreateStatic(AssociatedModel, () => (AssociatedModel).InstallerNotes)
-             .OnChanged(a => OnPropertyChanged(() => InstallerNotes))
+             .OnChangeDo(a => OnPropertyChanged(() => InstallerNotes))
              .Register(this);
         }
         public ProductInfo ProductInformation

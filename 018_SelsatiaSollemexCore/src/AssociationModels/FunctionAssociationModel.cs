@@ -60,6 +60,21 @@ namespace Selsatia.Sollemex.Core.AssociationModels
         }
 
         [DataMember, JsonProperty]
+        public string ChannelTypeId
+        {
+            get => AssociatedModel.ChannelTypeId;
+            set => AssociatedModel.ChannelTypeId = value;
+        }
+
+        public IParameterSetsModel ParameterSetsModel
+        {
+            get => AssociatedModel.ParameterSetsModel;
+            set => AssociatedModel.ParameterSetsModel = value;
+        }
+
+        public IParameterModel GetParameterSetParameter(string parameterSetKey, string parameterId) => AssociatedModel.GetParameterSetParameter(parameterSetKey, parameterId);
+
+        [DataMember, JsonProperty]
         public string ChannelUrn
         {
             get => AssociatedModel.ChannelUrn;
@@ -128,8 +143,8 @@ namespace Selsatia.Sollemex.Core.AssociationModels
         [DataMember, JsonProperty]
         public IParameterSets ParameterSets
         {
-            get => AssociatedModel.ParameterSets;
-            set => AssociatedModel.ParameterSets = value;
+            get => (AssociatedModel as IParameterSetsHost)?.ParameterSets;
+            set { if (AssociatedModel is IParameterSetsHost host) host.ParameterSets = value; }
         }
 
         /// <summary>

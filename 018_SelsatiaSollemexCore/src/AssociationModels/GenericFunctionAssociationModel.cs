@@ -21,27 +21,33 @@ namespace Selsatia.Sollemex.Core.AssociationModels
         {
             // Each observer re-raises a change notice from the linked model on this wrapper, so
             // bindings to the wrapper refresh when the linked model changes.
-            PropertyObserverFactory.CreateStatic(AssociatedModel, a => a.LogicalName)
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.LogicalName)
+                .OnChangeDo(a => OnPropertyChanged(() => LogicalName))
                 .Register(this);
 
 
-            PropertyObserverFactory.CreateStatic(AssociatedModel, a => a.Urn)
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.Urn)
+                .OnChangeDo(a => OnPropertyChanged(() => Urn))
                .Register(this);
 
-            PropertyObserverFactory.CreateStatic(AssociatedModel, a => a.ChannelTypeUrn)
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.ChannelTypeUrn)
+                .OnChangeDo(a => OnPropertyChanged(() => ChannelTypeUrn))
                .Register(this);    
 
 
-            PropertyObserverFactory.CreateStatic(AssociatedModel, a => a.IconId)
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.IconId)
+                .OnChangeDo(a => OnPropertyChanged(() => IconId))
                 .Register(this);
 
 
             // Parameters has no setter here, but the observer still reports when the linked model
             // replaces its list.
-            PropertyObserverFactory.CreateStatic(AssociatedModel, a => a.Parameters)
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.Parameters)
+                .OnChangeDo(a => OnPropertyChanged(() => Parameters))
                 .Register(this);
 
-            PropertyObserverFactory.CreateStatic(AssociatedModel, a => a.FullName)
+            PropertyObserverFactory.CreateStatic(AssociatedModel, () => AssociatedModel.FullName)
+                .OnChangeDo(a => OnPropertyChanged(() => FullName))
                 .Register(this);
 
         }

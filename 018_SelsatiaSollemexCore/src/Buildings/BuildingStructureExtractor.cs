@@ -6,10 +6,11 @@ using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Contracts.Assistant;
 using Selsatia.Sollemex.Universal.Types;
-using Resources = Selsatia.Sollemex.Resources.Resources;
 
 namespace Selsatia.Sollemex.Core.Buildings
 {
+    using Resources = Selsatia.Sollemex.Resources.Resources;
+
     /// <summary>
     /// Builds the ordered list of navigation requests that lead from the building root down to a
     /// room or device.

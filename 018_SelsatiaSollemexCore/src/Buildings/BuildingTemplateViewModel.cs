@@ -35,7 +35,7 @@ namespace Selsatia.Sollemex.Core.Buildings
             // used.
             ModelTemplate = new LocationModel(null)
             {
-                Type = TypedElementTypeEnum.Building,
+                Type = TypedElementTypeEnum.Location,
                 SubType = subType,
                 EntityName = GetName(subType),
                 LogicalName = GetLogicalName(subType),
@@ -138,7 +138,7 @@ namespace Selsatia.Sollemex.Core.Buildings
         private string GetLogicalName(TypedElementSubTypeEnum subType)
         {
             // Uses the mapped logical name when one exists, otherwise the enum member name.
-            return LogicalNameDefaultMapping.GetLogicalName(EntityType.LocationTemplate, subType.ToString())
+            return LogicalNameDefaultMapping.GetLogicalName(EntityType.SecurityGroup, subType.ToString())
                 ?? Enum.GetName(typeof(TypedElementSubTypeEnum), subType);
         }
 
@@ -150,19 +150,19 @@ namespace Selsatia.Sollemex.Core.Buildings
         }
 
         /// <summary>
-        /// Library order: villa 1, apartment 2, lodging 3, every other subtype 4.
+        /// Library order: building (villa) 1, building part (apartment) 2, room (lodging) 3, every other subtype 4.
         /// </summary>
         private void SetFirstSortGroup()
         {
             switch (SubType)
             {
-                case TypedElementSubTypeEnum.DEFAULT_LOCATION_VILLA:
+                case TypedElementSubTypeEnum.Building:
                     SortGroup = 1;
                     break;
-                case TypedElementSubTypeEnum.DEFAULT_LOCATION_APARTMENT:
+                case TypedElementSubTypeEnum.BuildingPart:
                     SortGroup = 2;
                     break;
-                case TypedElementSubTypeEnum.DEFAULT_LOCATION_LODGING:
+                case TypedElementSubTypeEnum.Room:
                     SortGroup = 3;
                     break;
                 default:

@@ -20,15 +20,15 @@ namespace Selsatia.Sollemex.Core.Buildings
 		/// </summary>
 		public IEnumerable<ILocationViewModelTemplate> StandardTemplates { get; } = new List<ILocationViewModelTemplate>
 		{
-			new LocationViewModelTemplate(TypedElementSubTypeEnum.Building, UiTypeEnum.GenericBuilding, 63, Resources.Building),
-			new LocationViewModelTemplate(TypedElementSubTypeEnum.Storey, UiTypeEnum.Apartment, 390, Resources.Apartment),
-			new LocationViewModelTemplate(TypedElementSubTypeEnum.Story, UiTypeEnum.Cellar, 135, Resources.Cellar),
-			new LocationViewModelTemplate(TypedElementSubTypeEnum.Story, UiTypeEnum.Cellar, 136, Resources.GroundFloor),
-			new LocationViewModelTemplate(TypedElementSubTypeEnum.Story, UiTypeEnum.Cellar, 137, Resources.UpperFloor),
-			new LocationViewModelTemplate(TypedElementSubTypeEnum.Story, UiTypeEnum.Cellar, 138, Resources.AtticFloor),
+			new LocationViewModelTemplate(TypedElementSubTypeEnum.Building, UiTypeEnum.Building, 63, Resources.Building),
+			new LocationViewModelTemplate(TypedElementSubTypeEnum.BuildingPart, UiTypeEnum.BuildingPart, 390, Resources.Apartment),
+			new LocationViewModelTemplate(TypedElementSubTypeEnum.Floor, UiTypeEnum.Floor, 135, Resources.Cellar),
+			new LocationViewModelTemplate(TypedElementSubTypeEnum.Floor, UiTypeEnum.Floor, 136, Resources.GroundFloor),
+			new LocationViewModelTemplate(TypedElementSubTypeEnum.Floor, UiTypeEnum.Floor, 137, Resources.UpperFloor),
+			new LocationViewModelTemplate(TypedElementSubTypeEnum.Floor, UiTypeEnum.Floor, 138, Resources.AtticFloor),
 			new LocationViewModelTemplate(TypedElementSubTypeEnum.Room, UiTypeEnum.Bedroom, 139, Resources.Room),
-			new LocationViewModelTemplate(TypedElementSubTypeEnum.Cabinet, UiTypeEnum.ControlCabinet, 134, Resources.ControlCabinet),
-			new LocationViewModelTemplate(TypedElementSubTypeEnum.Building, UiTypeEnum.GenericBuilding, 132, Resources.OutsideArea),
+			new LocationViewModelTemplate(TypedElementSubTypeEnum.ControlCabinet, UiTypeEnum.ControlCabinet, 134, Resources.ControlCabinet),
+			new LocationViewModelTemplate(TypedElementSubTypeEnum.Building, UiTypeEnum.Building, 132, Resources.OutsideArea),
 			new LocationViewModelTemplate(TypedElementSubTypeEnum.Room, UiTypeEnum.Bedroom, 139, Resources.NeutralElement),
 		};
 

@@ -75,7 +75,7 @@ internal class GroupMembershipItemFactory : IGroupMembershipItemFactory
         return componentRelatedSerializedServiceObjects
             .Select(serializedServiceObject => groupingService.GetEntity<IComponentModelBase>(serializedServiceObject.Id))
             .Select(entity => groupingService.GetParentComponent(entity))
-            .Select(componentModel => associationResolver.ResolveCorrespondingAssociation(componentModel, QualifiedName.LocationContainsComponent))
+            .Select(componentModel => associationResolver.ResolveCorrespondingAssociation(componentModel, QualifiedName.Components))
             .Select(associatedComponent => transferObjectFactory.Create(associatedComponent, "parent component of group"));
     }
 
@@ -104,7 +104,7 @@ internal class GroupMembershipItemFactory : IGroupMembershipItemFactory
             using IRepository repo = repositoryFactory.CreateRepository();
             foreach (var entityOrAssociation in entitiesInGroup)
             {
-                var containedAssociation = ResolveCorrespondingAssociation(entityOrAssociation, QualifiedName.LocationContainsComponent, repo);
+                var containedAssociation = ResolveCorrespondingAssociation(entityOrAssociation, QualifiedName.Components, repo);
                 if (containedAssociation != null)
                 {
                     yield return containedAssociation;
@@ -112,7 +112,7 @@ internal class GroupMembershipItemFactory : IGroupMembershipItemFactory
 
                 // A single entity can yield both a containment and a placement association, so the
                 // result may hold up to two entries per entity.
-                var placedAssociation = ResolveCorrespondingAssociation(entityOrAssociation, QualifiedName.LocationHasPlacedSubLocation, repo);
+                var placedAssociation = ResolveCorrespondingAssociation(entityOrAssociation, QualifiedName.TypedElements, repo);
                 if (placedAssociation != null)
                 {
                     yield return placedAssociation;
@@ -130,7 +130,7 @@ internal class GroupMembershipItemFactory : IGroupMembershipItemFactory
             // The first location reached via ViewContainsLocation is used; the association is the
             // entry under that location whose Id matches the entity, and null results at either
             // step yield null.
-            return repo.GetAssociatedEntities<ILocationModel>(entityOrAssociation, QualifiedName.ViewContainsLocation)?.FirstOrDefault()
+            return repo.GetAssociatedEntities<ILocationModel>(entityOrAssociation, QualifiedName.TypedElements)?.FirstOrDefault()
                 is ILocationModel {} associatedLocation
                 ? (IAssociationModel)repo.GetAssociatedEntities<IComponentModelBase>(associatedLocation, qualifiedName)?.FirstOrDefault(cmb => cmb.Id?.Equals(entityOrAssociation.Id) ?? false)
                 : null;

@@ -7,6 +7,7 @@ namespace Selsatia.Sollemex.Core.Buildings
 	using Selsatia.Sollemex.Core.Contracts.Buildings;
 	using Selsatia.Sollemex.Core.Contracts.Validation;
 	using Selsatia.Sollemex.Universal.Types;
+	using ITypedElementBase = Selsatia.Sollemex.Core.Contracts.ITypedElementBase;
 
 	public class LocationHierarchyService : ILocationHierarchyService
 	{

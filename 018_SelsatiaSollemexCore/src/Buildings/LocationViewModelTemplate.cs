@@ -38,7 +38,7 @@ public class LocationViewModelTemplate : ILocationViewModelTemplate
             UiType = uiType,
             IconId = iconId.ToString(),
             EntityName = name,
-            LogicalName = LogicalNameDefaultMapping.GetLogicalName(EntityType.Location, uiType.ToString()) ?? Enum.GetName(typeof(UiTypeEnum), uiType)
+            LogicalName = LogicalNameDefaultMapping.GetLogicalName(EntityType.SecurityGroup, uiType.ToString()) ?? Enum.GetName(typeof(UiTypeEnum), uiType)
         };
     }
 
@@ -59,7 +59,7 @@ public class LocationViewModelTemplate : ILocationViewModelTemplate
         newValue => this.ModelTemplate.SmartIndex = newValue);
 
     /// <inheritdoc/>
-    public string CantAddText => Resources.Resources.ToolTipCantAddToCurrentSelection;
+    public string CantAddText => global::Selsatia.Sollemex.Resources.Resources.ToolTipCantAddToCurrentSelection;
 
     /// <inheritdoc/>
     public string DragDropMessage => this.ModelTemplate.EntityName;

@@ -14,12 +14,12 @@ namespace Selsatia.Sollemex.Core.Buildings
     {
         public RoomTemplateViewModel(TypedElementSubTypeEnum subType,
              string iconId,
-             UiTypeEnum uiSubTypeEnum = UiTypeEnum.DEFAULT_ROOM_OFFICE) : base(subType, iconId)
+             UiTypeEnum uiSubTypeEnum = UiTypeEnum.NoSubType) : base(subType, iconId)
             
         {
-            // DEFAULT_ROOM_OFFICE means "no specific room kind", so passing it keeps the UI type,
+            // NoSubType means "no specific room kind", so passing it keeps the UI type,
             // name and logical name set by the base constructor.
-            if (!uiSubTypeEnum.Equals(UiTypeEnum.DEFAULT_ROOM_OFFICE))
+            if (!uiSubTypeEnum.Equals(UiTypeEnum.NoSubType))
             {
                 ModelTemplate.UiType = uiSubTypeEnum;
                 ModelTemplate.EntityName = GetName(uiSubTypeEnum);
@@ -46,7 +46,7 @@ namespace Selsatia.Sollemex.Core.Buildings
 
         private string GetLogicalName(UiTypeEnum roomType)
         {
-            return LogicalNameDefaultMapping.GetLogicalName(EntityType.LocationTemplate, roomType.ToString())
+            return LogicalNameDefaultMapping.GetLogicalName(EntityType.SecurityGroup, roomType.ToString())
                 ?? Enum.GetName(typeof(UiTypeEnum), roomType);
         }
     }

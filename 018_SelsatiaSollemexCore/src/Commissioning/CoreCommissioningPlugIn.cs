@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.ConfigurationServiceClient.Service;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Model;
 using Selsatia.Sollemex.Universal.Types;
@@ -50,7 +51,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
 
             // Finds the first data model element whose qualified name attribute matches the
             // Project qualified name, compared as the converter's string form.
-            var projectDataModel = openedProject.RestDataModel.Descendants().FirstOrDefault(d => d.Attributes().Any(a => a.Name == DataModelConstants.QualifiedNameAttributeName && a.Value.Equals(TypeDescriptor.GetConverter(typeof(QualifiedName)).ConvertToString(QualifiedName.Project))));
+            var projectDataModel = openedProject.RestDataModel.Descendants().FirstOrDefault(d => d.Attributes().Any(a => a.Name == DataModelConstants.QualifiedNameAttributeName && a.Value.Equals(TypeDescriptor.GetConverter(typeof(QualifiedName)).ConvertToString(QualifiedName.Projects))));
 
             // Without a project node in the data model nothing is patched and the result list
             // stays empty.

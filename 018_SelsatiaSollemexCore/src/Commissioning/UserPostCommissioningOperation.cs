@@ -30,7 +30,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
         private void ResetPasswordFlag(IRepository repository)
         {
             var openedProject = currentProjectProvider.GetCurrentOpenedProject();
-            var usersList = repository.GetChildCollection<IUserModel>(openedProject, QualifiedName.UserModel).ToList();
+            var usersList = repository.GetChildCollection<IUserModel>(openedProject, QualifiedName.Users).ToList();
 
             // More than one flagged user is reported in the change log as a group instead of by
             // name.

@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Core.Common
         {
         }
 
-        public EntityType Category => EntityType.VisuFolder;
+        public EntityType Category => EntityType.ServiceDocument;
 
         public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
         {

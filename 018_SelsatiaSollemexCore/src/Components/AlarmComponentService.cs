@@ -14,6 +14,7 @@ using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Types;
 using System;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Core.Components
 {
@@ -142,7 +143,7 @@ namespace Selsatia.Sollemex.Core.Components
         {
             using (var repo = repoFactory.CreateRepository())
             {
-                return repo.GetChildCollection<IChannelModel>(alarmComponentModel, QualifiedName.ChannelIsChildOfAlarmComponent);
+                return repo.GetChildCollection<IChannelModel>(alarmComponentModel, QualifiedName.Channels);
             }
         }
 
@@ -151,7 +152,7 @@ namespace Selsatia.Sollemex.Core.Components
             using (var repo = repoFactory.CreateRepository())
             {
                 return
-                     repo.GetAssociatedEntities<ILocationModel>(alarmComponentModel, QualifiedName.IsAssociatedToLocation);
+                     repo.GetAssociatedEntities<ILocationModel>(alarmComponentModel, QualifiedName.AlarmComponent);
             }
         }
 
@@ -167,7 +168,7 @@ namespace Selsatia.Sollemex.Core.Components
                 var ioSubDevice = physicalDeviceModel == null
                     ? null
                     : repo.GetChildCollection<ISubDeviceModel>(physicalDeviceModel,
-                        QualifiedName.ItemIsChildOfPhysicalDevice)
+                        QualifiedName.SubDevices)
                     ?.FirstOrDefault(subDevice => SystemTypeEnum.IOSubsystem.Equals(subDevice.SystemType));
                 return ioSubDevice != null ? GetComponents(ioSubDevice, repo) : null;
             }
@@ -185,7 +186,7 @@ namespace Selsatia.Sollemex.Core.Components
             }
             using (var repository = repoFactory.CreateRepository(repo))
             {
-                return repository.GetChildCollection<IAlarmComponentModel>(subDevice, QualifiedName.AlarmComponentIsChildOfSubDevice);
+                return repository.GetChildCollection<IAlarmComponentModel>(subDevice, QualifiedName.Components);
             }
         }
 
@@ -202,7 +203,7 @@ namespace Selsatia.Sollemex.Core.Components
             using (var repo = repoFactory.CreateRepository())
             {
                 return repo.GetAssociatedEntities<IAlarmComponentModel>(location,
-                    QualifiedName.AlarmComponentIsAssociatedToLocation);
+                    QualifiedName.AlarmComponent);
             }
         }
 
@@ -313,7 +314,7 @@ namespace Selsatia.Sollemex.Core.Components
 
         private void AssociateWithLocation(ILocationModel locationModel, IRepository repository, IAlarmComponentModel componentModel, ISmartIndex predecessor, ISmartIndex sucessor)
         {
-            repository.CreateAssociation(locationModel, componentModel, QualifiedName.AlarmComponentIsAssociatedToLocation, predecessor, sucessor);
+            repository.CreateAssociation(locationModel, componentModel, QualifiedName.AlarmComponent, predecessor, sucessor);
         }
     }
 }

@@ -1,6 +1,5 @@
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Components;
-using Selsatia.Sollemex.Core.Contracts.Events;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.DeferredEventing;
@@ -32,7 +31,7 @@ namespace Selsatia.Sollemex.Core.Components
         /// </summary>
         public string AddressingSchemePrefix => "urn:gds:chr";
 
-        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.ChannelRef;
+        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.ComponentAndChannel;
 
         public IEnumerable<QualifiedName> ForeignUrnAssociationCollection { get; }
 

@@ -1,6 +1,5 @@
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Components;
-using Selsatia.Sollemex.Core.Contracts.Events;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.Validation;
@@ -9,8 +8,7 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.DeferredEventing;
 using Selsatia.Sollemex.Universal;
 using System.Collections.Generic;
 using System.Linq;
-using Selsatia.Sollemex.Core.Factories.Components;
-using Selsatia.Sollemex.Core.Package;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Core.Components
 {
@@ -48,7 +46,7 @@ namespace Selsatia.Sollemex.Core.Components
             var logicalName = this.nameValidator.CreateLogicalName( new HashSet<string>( existingChannelRefModels.Select( c => c.LogicalName ) ), string.Format( packageChannelRefModel.LogicalNameTemplate, 1 ) );
 
             // The id is created under the subcomponent when given, otherwise under the component.
-            var channelRefModel = new ChannelRefModel( IdObject.CreateNewId( ( IServiceObject ) subComponentModel ?? componentModel, ConfigurationServiceSchema.EntityCollection.ChannelRefCollection ) ) {
+            var channelRefModel = new ChannelRefModel( IdObject.CreateNewId( ( IServiceObject ) subComponentModel ?? componentModel, QualifiedName.ChannelRefs ) ) {
                 EntityName = name,
                 LogicalName = logicalName,
                 TypeUrn = packageChannelRefModel.TypeUrn,
@@ -66,7 +64,7 @@ namespace Selsatia.Sollemex.Core.Components
 
             // The smart index calculator sees latestSmartIndex as a read-only value; writes to it
             // are discarded.
-            channelRefModel.SmartIndex = this.smartIndexCalculator.Execute( channelRefModel, new SmartIndex( () => latestSmartIndex, newValue => { } ) );
+            channelRefModel.SmartIndex = this.smartIndexCalculator.Execute( channelRefModel, new SmartIndex( () => latestSmartIndex, newValue => { } ), null );
 
             return channelRefModel;
         }

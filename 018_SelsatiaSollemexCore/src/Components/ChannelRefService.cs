@@ -12,6 +12,7 @@ namespace Selsatia.Sollemex.Core.Components
 
 	using log4net;
 	using Selsatia.Sollemex.Universal.Logging;
+	using Selsatia.Sollemex.Universal.Types;
 
 	/// <summary>
 	/// Links channel-ref slots of components to channels through IsReferencing associations, and
@@ -65,7 +66,7 @@ namespace Selsatia.Sollemex.Core.Components
 				// reactivation
 				this.DeActivateChannelRef(true, channelRefModel, repository);
 
-				repository.CreateAssociation(channelRefModel, channel, QualifiedNameConstants.IsReferencing);
+				repository.CreateAssociation(channelRefModel, channel, QualifiedName.ChannelRefAndChannelAssociation);
 
 				this.componentService.ComponentChanged(channelRefModel, repository);
 				this.componentService.ComponentChanged(channel, repository);
@@ -149,7 +150,7 @@ namespace Selsatia.Sollemex.Core.Components
 			// otherwise.
 			using (IRepository internalRepo = this.repositoryFactory.CreateRepository(repo))
 			{
-				return internalRepo.GetChildCollection<IChannelRefModel>(componentModel, QualifiedNameConstants.ContainedIn);
+				return internalRepo.GetChildCollection<IChannelRefModel>(componentModel, QualifiedName.ChannelRefs);
 			}
 		}
 
@@ -182,23 +183,23 @@ namespace Selsatia.Sollemex.Core.Components
 
 		public IEnumerable<IChannelModel> GetAssociatedChannels(IRepository repo, IChannelRefModel channelRef)
 		{
-			return repo.GetAssociatedEntities<IChannelModel>(channelRef, QualifiedNameConstants.IsReferencing);
+			return repo.GetAssociatedEntities<IChannelModel>(channelRef, QualifiedName.ChannelRefAndChannelAssociation);
 		}
 
 		public IObservableCollection<IChannelRefModel> GetAssociatedChannelRefs(IChannelModel channelModel)
 		{
 			using (IRepository repo = this.repositoryFactory.CreateRepository())
 			{
-				return repo.GetAssociatedEntities<IChannelRefModel>(channelModel, QualifiedNameConstants.ContainedIn);
+				return repo.GetAssociatedEntities<IChannelRefModel>(channelModel, QualifiedName.ChannelRefAndChannelAssociation);
 			}
 		}
 
 		public IObservableCollection<IChannelModel> GetPossibleChannels(string referenceUrn)
 		{
 			// Candidate channels come only from the first physical device of system type
-			// SivicoSmartCentral; null means there is no such device, while an empty collection
+			// Dcs; null means there is no such device, while an empty collection
 			// means the device has no matching channels.
-			IPhysicalDeviceModel dcs = this.devicesCollectionProvider.GetPhysicalDeviceBy(d => d.SystemType.Equals(SystemTypeEnum.SivicoSmartCentral));
+			IPhysicalDeviceModel dcs = this.devicesCollectionProvider.GetPhysicalDeviceBy(d => d.SystemType.Equals(SystemTypeEnum.Dcs));
 			if (dcs != null)
 			{
 				SelsatiaObservableCollection<IChannelModel> channels = new SelsatiaObservableCollection<IChannelModel>();
@@ -303,7 +304,7 @@ namespace Selsatia.Sollemex.Core.Components
 			IChannelModel channel = this.GetAssociatedChannel(channelRefModel, repository);
 			if (channel != null)
 			{
-				repository.DeleteAssociation<IChannelModel>(channelRefModel, channel, QualifiedNameConstants.IsReferencing);
+				repository.DeleteAssociation<IChannelModel>(channelRefModel, channel, QualifiedName.ChannelRefAndChannelAssociation);
 
 				// Both ends of the removed link are reported as changed, the same as when a link
 				// is created.

@@ -10,6 +10,7 @@ using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Types;
+using Selsatia.Sollemex.Core.Contracts.Components;
 
 namespace Selsatia.Sollemex.Core.Components
 {
@@ -19,11 +20,6 @@ namespace Selsatia.Sollemex.Core.Components
     public class ComponentChannelModelFactory : IChannelModelFactory
     {
         private const string ChannelUrnPrefix = "de.selsatia.schema.channels.";
-        /// <summary>
-        /// Lowercased entity name of the channel qualified name, used when new channel ids are
-        /// built.
-        /// </summary>
-        private static readonly string ChannelEntityString = QualifiedName.Channel.ToString().ToLowerInvariant();
         private readonly IPropertyValidator nameValidator;
         private readonly Func<IIdObject, IChannelInformation, IChannelModel> createGenericChannelModel;
         private readonly IGenericParameterModelFactory genericParameterModelFactory;
@@ -89,7 +85,7 @@ namespace Selsatia.Sollemex.Core.Components
             params IPackageModelBase[] dependencies)
         {
             var channelInformation = this.CreateChannelInformation(channel, smartIndex, calculatedIndex, calculatedObjectId, existingNames, dependencies);
-            var channelModel = this.createGenericChannelModel(IdObject.CreateNewId(parentUri, ChannelEntityString), channelInformation);
+            var channelModel = this.createGenericChannelModel(IdObject.CreateNewId(parentUri, QualifiedName.Channels), channelInformation);
 
             var lastIndex = 0;
             // A channel with no parameter list gets no parameter models, though its parameter sets

@@ -102,7 +102,7 @@ namespace Selsatia.Sollemex.Core.Components
             IEnumerable<IPackageRestrictionModel> packageRestrictionModels)
         {
             // Only Maximum restrictions are checked; any other restriction type is ignored here.
-            var maxRestrictions = packageRestrictionModels.Where(r => r.Type.Equals(RestrictionType.Maximum));
+            var maxRestrictions = packageRestrictionModels.Where(r => r.Type.Equals(RestrictionType.Max));
 
             foreach (var restriction in maxRestrictions)
             {
@@ -303,7 +303,7 @@ namespace Selsatia.Sollemex.Core.Components
             IComponentModelBase componentModel,
             IRepository repository)
             => repository
-                .GetChildCollection<IChannelRefModel>(componentModel, QualifiedName.ChannelRef)
+                .GetChildCollection<IChannelRefModel>(componentModel, QualifiedName.ChannelRefs)
                 .Where(cr => cr.Visible);
     }
 }

@@ -19,13 +19,13 @@ namespace Selsatia.Sollemex.Core.Components
                 var mapping = this.GetMappingFor(typeUrn);
                 if (mapping == null)
                 {
-                    return SystemTypeEnum.Unknown;
+                    return SystemTypeEnum.Undefined;
                 }
 
                 return mapping.SystemType;
             }
 
-            return SystemTypeEnum.Unknown;
+            return SystemTypeEnum.Undefined;
         }
 
         public UiTypeEnum GetUiType(string typeUrn)
@@ -35,13 +35,13 @@ namespace Selsatia.Sollemex.Core.Components
                 var mapping = this.GetMappingFor(typeUrn);
                 if (mapping == null)
                 {
-                    return UiTypeEnum.Unknown;
+                    return UiTypeEnum.Undefined;
                 }
 
                 return mapping.UiType;
             }
 
-            return UiTypeEnum.Unknown;
+            return UiTypeEnum.Undefined;
         }
 
         internal void AddMapping(ComponentMappingInformation mapping)

@@ -69,7 +69,7 @@ namespace Selsatia.Sollemex.Core.Components
                 yield return component as IEntityModel;
 
                 // A null child collection is treated as an empty group.
-                IEntityModel[] childGroup = repo.GetChildCollection<IEntityModel>(component, QualifiedName.GRP)?.Where(child => HasOtherLocationAssociation(child, repo)).ToArray() ?? new IEntityModel[0];
+                IEntityModel[] childGroup = repo.GetChildCollection<IEntityModel>(component, QualifiedName.GenericSubComponents)?.Where(child => HasOtherLocationAssociation(child, repo)).ToArray() ?? new IEntityModel[0];
 
                 foreach (var children in childGroup)
                 {
@@ -81,7 +81,7 @@ namespace Selsatia.Sollemex.Core.Components
 
         private bool HasOtherLocationAssociation(IEntityModel entity, IRepository repository)
         {
-            return repository.GetAssociatedEntities<ILocationModel>(entity, QualifiedName.FU).Any();
+            return repository.GetAssociatedEntities<ILocationModel>(entity, QualifiedName.GenericSubComponentsAndTypedElementAssociation).Any();
         }
 
     }

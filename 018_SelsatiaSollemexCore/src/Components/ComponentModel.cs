@@ -10,11 +10,11 @@ namespace Selsatia.Sollemex.Core.Components
     public class ComponentModel : ComponentModelBase, IComponentModel
     {
         /// <summary>
-        /// Components associate foreign URNs only under the CMP qualified name.
+        /// Components associate foreign URNs only under the Components qualified name.
         /// </summary>
         public ComponentModel(IIdObject idObject, Func<IParameterSetsModel> parameterSetsCreator) : base(idObject, parameterSetsCreator)
         {
-            ForeignUrnAssociationCollection = new[] { QualifiedName.CMP };
+            ForeignUrnAssociationCollection = new[] { QualifiedName.Components };
             // Every new instance starts with a fresh change id.
             ObvobexChangeId = Guid.NewGuid().ToString();
         }

@@ -4,7 +4,6 @@ using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.Attributes;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Universal.Types;
 
@@ -57,7 +56,7 @@ namespace Selsatia.Sollemex.Core.Components
         /// </summary>
         public string AddressingSchemePrefix => "urn:gds:cmp";
 
-        public virtual AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.BUILDING_STUDIO_ROUTES;
+        public virtual AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.ComponentAndChannel;
 
         public IEnumerable<QualifiedName> ForeignUrnAssociationCollection { get; protected set; }
    

@@ -58,9 +58,9 @@ namespace Selsatia.Sollemex.Core.Components
             var logicalName = nameValidator.CreateLogicalName(new HashSet<string>(existingComponents.Select(c => c.LogicalName)),
                                                               string.Format(devicePackageComponentModel.LogicalNameTemplate, 1));
 
-            // The id is derived from the sub-device under the CMP qualified name, and parameter
+            // The id is derived from the sub-device under the Components qualified name, and parameter
             // sets are built from the package model.
-            IComponentModel componentModel = new ComponentModel(IdObject.CreateNewId(subDeviceModel, QualifiedName.CMP),
+            IComponentModel componentModel = new ComponentModel(IdObject.CreateNewId(subDeviceModel, QualifiedName.Components),
                                                                 () => parameterSetsModelFactory.Create(devicePackageComponentModel))
             {
                 EntityName = entityName,
@@ -99,10 +99,10 @@ namespace Selsatia.Sollemex.Core.Components
             var localizedPackageSubComponentModel = localizationService.GetPackageSubComponentModel(componentModel.TypeUrn,
                                                                                                    devicePackageSubComponentModel);
 
-            // Sub-components are created under the GRP qualified name, the same one used to find
+            // Sub-components are created under the GenericSubComponents qualified name, the same one used to find
             // group members.
             SubComponentModel subComponentModel = new SubComponentModel(IdObject.CreateNewId(componentModel,
-                                                                                             QualifiedName.GRP),
+                                                                                             QualifiedName.GenericSubComponents),
                                                                         () => parameterSetsModelFactory.Create(devicePackageSubComponentModel))
             {
                 EntityName = nameValidator.CreateValidValue(new HashSet<string>(existingSubComponents.Select(c => c.EntityName)),
@@ -136,8 +136,8 @@ namespace Selsatia.Sollemex.Core.Components
                                                                                            devicePackageComponentModel,
                                                                                            devicePackageParameterModel,
                                                                                            i,
-                                                                                           subIndex: 1,
-                                                                                           index: currentIndex);
+                                                                                           parentNumber: 1,
+                                                                                           lastIndex: currentIndex);
                     // The factory returns the index it assigned, which feeds the next call, so
                     // indices continue across all parameters rather than restarting per parameter.
                     currentIndex = parameterModel.Index;

@@ -18,10 +18,10 @@ namespace Selsatia.Sollemex.Core.Components
     using Core.Contracts.Parameter;
     using Core.Contracts.SlotDefinitions;
     using Core.Contracts.Validation;
-    using Core.Contracts.ZoneService;
+    using static Core.Contracts.ZoneService;
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using Resources = Resources.Resources;
-    using Types;
+    using Selsatia.Sollemex.Universal.Types;
     using Selsatia.Sollemex.Modules.DoorCommunication.Contracts.Models;
     using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
     using Selsatia.Sollemex.Universal;
@@ -29,7 +29,10 @@ namespace Selsatia.Sollemex.Core.Components
     using Selsatia.Sollemex.Universal.Extensions;
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Logging;
+    using Selsatia.Sollemex.Core.Contracts.Parameter;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
     using static Core.Contracts.Components.ComponentChangedEvent;
+    using static Selsatia.Sollemex.ConfigurationServiceClient.Contracts.QualifiedNames;
 
     public class ComponentService : IComponentService
     {
@@ -204,7 +207,7 @@ namespace Selsatia.Sollemex.Core.Components
                     
                     return new CreateSubComponentResult
                     {
-                        AddResult = CreateSubComponentResultEnum.IllegalCountOfPossibleParentsInLocation,
+                        AddResult = CreateSubComponentResultEnum.Invalid,
                         Messages = new[] { Resources.IllegalCountOfLocatedComponents }
                     };
                    
@@ -217,7 +220,7 @@ namespace Selsatia.Sollemex.Core.Components
             return new CreateSubComponentResult
             {
                 PossibleParents = unambiguousParents,
-                AddResult = CreateSubComponentResultEnum.ParentToSelect
+                AddResult = CreateSubComponentResultEnum.ParentMissing
             };
         }
 
@@ -282,7 +285,7 @@ namespace Selsatia.Sollemex.Core.Components
                 // The change log key differs for components and sub components, and the entity
                 // name is logged as literal text rather than as a localization key.
                 repository.SaveChanges(componentModel is IComponentModel ? "ChangeLogDeleteComponent" : "ChangeLogDeleteSubComponent",
-                                         new LocalizationElement(componentModel.EntityName, isLocalizationParameter: false));
+                                         new LocalizationElement(componentModel.EntityName, isResource: false));
             }
         }
 
@@ -442,7 +445,7 @@ namespace Selsatia.Sollemex.Core.Components
             var channels = this.GetChannels(componentModel);
             if (channels != null)
             {
-                return channels.Where(channelModel => channelModel.Parameters.Any(p => p.ObvobexHint != GadPa.None));
+                return channels.Where(channelModel => channelModel.Parameters.Any(p => p.ObvobexHint != ObvobexHintEnum.Hide));
             }
 
             return new List<IChannelModel>();
@@ -457,7 +460,7 @@ namespace Selsatia.Sollemex.Core.Components
             using (var repository = this.repositoryFactory.CreateRepository())
             {
                 repository.Update(model);
-                repository.SaveChanges("ChangeLogUpdatedComponent", new LocalizationElement(model.EntityName, isLocalizationParameter: false));
+                repository.SaveChanges("ChangeLogUpdatedComponent", new LocalizationElement(model.EntityName, isResource: false));
             }
         }
 
@@ -479,7 +482,7 @@ namespace Selsatia.Sollemex.Core.Components
         public bool IsContainedComponent(ISubComponentModel model)
         {
             var subComponent = this.packageService.GetSubComponent(model, null);
-            return subComponent?.Type.Equals(SubComponentType.Contained) ?? false;
+            return subComponent?.Type.Equals(SubComponentType.Contains) ?? false;
         }
 
         public void SetUniqueLogicalName(IComponentModel componentModel, ISubDeviceModel subDevice, IRepository repository = null)
@@ -632,7 +635,7 @@ namespace Selsatia.Sollemex.Core.Components
         private string CreateContainedSubComponents(IPackageComponentModel devicePackageComponentModel, IComponentModel componentModel, IRepository repository, string predecessorSmartIndex)
         {
             var startSmartIndex = predecessorSmartIndex;
-            foreach (var devicePackageSubComponentModel in devicePackageComponentModel.SubComponents.Where(sc => sc.Type.Equals(SubComponentType.Contained)))
+            foreach (var devicePackageSubComponentModel in devicePackageComponentModel.SubComponents.Where(sc => sc.Type.Equals(SubComponentType.Contains)))
             {
                 // A null predecessor falls back to the fixed index "1", so the first contained sub
                 // component still gets a defined starting position.
@@ -834,7 +837,7 @@ namespace Selsatia.Sollemex.Core.Components
             {
                 return new CreateSubComponentResult()
                 {
-                    AddResult = CreateSubComponentResultEnum.IllegalCountOfPossibleParentsInLocation,
+                    AddResult = CreateSubComponentResultEnum.Invalid,
                     Messages = new[] { restrictionResult.RestrictionErrorMessage }
                 };
             }
@@ -842,11 +845,11 @@ namespace Selsatia.Sollemex.Core.Components
             var subComponent = this.Create(packageSubComponentModel, foundParent, locationModel, repository, predecessor, successor);
             // Only sub component creation saves here. The repository passed in is saved with a
             // change log entry for the new sub component.
-            repository.SaveChanges("ChangeLogCreateSubComponent", new LocalizationElement(subComponent.EntityName, isLocalizationParameter: false));
+            repository.SaveChanges("ChangeLogCreateSubComponent", new LocalizationElement(subComponent.EntityName, isResource: false));
 
             return new CreateSubComponentResult
             {
-                AddResult = CreateSubComponentResultEnum.SuccessfullyAdded,
+                AddResult = CreateSubComponentResultEnum.Added,
                 CreatedSubComponent = subComponent
             };
         }

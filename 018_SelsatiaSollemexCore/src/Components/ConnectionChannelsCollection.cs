@@ -82,20 +82,20 @@ public class ConnectionChannelsCollection : SelsatiaObservableCollection<IChanne
         // and so does a reference with no associated channel.
         return usedChannelRefCollection
             .Where(reference => (repository.GetParent<IComponentModelBase>(reference)?.Equals(originModel)) ?? false)
-            .Select(reference => repository.GetAssociatedEntities<IChannelModel>(reference, Urn.Channel)?.SingleOrDefault())
+            .Select(reference => repository.GetAssociatedEntities<IChannelModel>(reference, QualifiedName.ChannelRefAndChannelAssociation)?.SingleOrDefault())
             .Where(channel => channel != null);
     }
 
     private static IEnumerable<IChannelSimpleModel> GetReferenceChannelsAssociatedToAnyOriginChildChannel(
         IComponentModelBase originModel, IRepository repository, IUsedChannelRefCollection usedChannelRefCollection)
     {
-        var originChannels = repository.GetChildCollection<IChannelModel>(originModel, Urn.Channel)?.ToArray() ?? Array.Empty<IChannelModel>();
-        return usedChannelRefCollection.Where(reference => originChannels.Contains(repository.GetAssociatedEntities<IChannelModel>(reference, Urn.Channel).SingleOrDefault()));
+        var originChannels = repository.GetChildCollection<IChannelModel>(originModel, QualifiedName.Channels)?.ToArray() ?? Array.Empty<IChannelModel>();
+        return usedChannelRefCollection.Where(reference => originChannels.Contains(repository.GetAssociatedEntities<IChannelModel>(reference, QualifiedName.ChannelRefAndChannelAssociation).SingleOrDefault()));
     }
 
     private static IEnumerable<IComponentModelBase> GetChildComponents(IComponentModelBase originModel, IRepository repository)
     {
-        return repository.GetChildCollection<IComponentModelBase>(originModel, Urn.Component.Component)?.ToArray() ?? Array.Empty<IComponentModelBase>();
+        return repository.GetChildCollection<IComponentModelBase>(originModel, QualifiedName.Components)?.ToArray() ?? Array.Empty<IComponentModelBase>();
     }
 
     /// <summary>

@@ -36,7 +36,7 @@ namespace Selsatia.Sollemex.Core.Components
 
             // Only the first sub-device whose application types include Dcs is used; any others
             // are ignored.
-            var dcsSubDevice = this.devicesCollectionProvider.GetSubDevicesBy<ISubDeviceModel>(deviceModel, sd => sd.ApplicationTypes.Contains(ApplicationType.Dcs)).FirstOrDefault();
+            var dcsSubDevice = this.devicesCollectionProvider.GetSubDevicesBy<ISubDeviceModel>(deviceModel, sd => sd.ApplicationTypes.Contains(ApplicationType.DCS)).FirstOrDefault();
 
             var dcsRootComponents = this.componentService.GetComponents(dcsSubDevice);
             foreach (var component in dcsRootComponents)

@@ -3,13 +3,10 @@ namespace Selsatia.Sollemex.Core.Components
     using System.Linq;
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using Selsatia.Sollemex.Core.Contracts;
-    using Selsatia.Sollemex.Core.Contracts.Console;
     using Selsatia.Sollemex.Core.Contracts.Components;
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.Package;
     using Selsatia.Sollemex.Core.Contracts.Validation;
-    using Selsatia.Sollemex.Core.Model.Telegrams;
-    using Selsatia.Sollemex.Core.Repositories;
     using Selsatia.Sollemex.Universal.Collections;
     using Selsatia.Sollemex.Universal.Types;
 
@@ -48,7 +45,7 @@ namespace Selsatia.Sollemex.Core.Components
             using (var repository = this.repositoryFactory.CreateRepository()) {
                 var subDevices =
                     repository.GetChildCollection<ISubDeviceModel>(physicalDeviceModel,
-                        TypeCategoryUrn.AlarmSubDevice);
+                        QualifiedName.SubDevices);
                 // Only the first alarm sub-device is used, and any further ones are ignored.
                 if (subDevices.Any()) {
                     return this.alarmComponentService.GetComponents(subDevices.First());

@@ -24,6 +24,6 @@ public class SubComponentModel : ComponentModelBase, ISubComponentModel
         : base(idObject, parameterSetsCreator)
     {
         // Declares that a sub-component associates only with entities of the component URN.
-        this.ForeignUrnAssociationCollection = new[] { Urn.Component.Component };
+        this.ForeignUrnAssociationCollection = new[] { QualifiedName.Components };
     }
 }

@@ -27,7 +27,7 @@ namespace Selsatia.Sollemex.Core.CoreObjects
 
         public string AddressingSchemePrefix => EntityAddressingSchemeConstants.UndefinedPrefix;
 
-        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.EntityName;
+        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.Application;
 
         public IEnumerable<QualifiedName> ForeignUrnAssociationCollection { get; private set; }
 

@@ -6,6 +6,9 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Core.DataPoints
 {

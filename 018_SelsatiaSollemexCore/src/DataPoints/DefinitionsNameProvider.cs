@@ -76,6 +76,12 @@ namespace Selsatia.Sollemex.Core.DataPoints
             return this.GetLocalizedDataPointNameAsync(dataPointModel.Urn, dataPointModel);
         }
 
+        public Task<string> GetLocalizedChannelDataPointNameAsync(IChannelModel channelModel, IDataPointModel dataPointModel)
+        {
+            // Here the channel, not the data point, is the host object that selects the definitions.
+            return this.GetLocalizedDataPointNameAsync(dataPointModel.Urn, channelModel);
+        }
+
         #endregion
 
         public string ExtractTextFromUrn(string urn)

@@ -160,9 +160,9 @@ namespace Selsatia.Sollemex.Core.DataPoints
 
             public void RemoveReferences(IChannelviewModel channelView, IRepository repository)
             {
-                // Passes the Datapointview child collection to every controller; a null collection
+                // Passes the DatapointViews child collection to every controller; a null collection
                 // is handed on unchecked.
-                this.RemoveReferences(repository.GetChildCollection<IDatapointviewModel>(channelView, QualifiedName.Datapointview), repository);
+                this.RemoveReferences(repository.GetChildCollection<IDatapointviewModel>(channelView, QualifiedName.DatapointViews), repository);
             }
 
             private void RemoveReferences(IEnumerable<IDatapointviewModel> datapointViews, IRepository repository)

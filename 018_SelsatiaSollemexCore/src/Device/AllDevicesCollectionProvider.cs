@@ -11,7 +11,10 @@ using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Selsatia.Sollemex.Universal.Types;
-using Microsoft.Practices.Prism.Events;
+using Prism.Events;
+using ClosingProjectEvent = Selsatia.Sollemex.Core.Contracts.Projects.ClosingProjectEvent;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Core.Device
 {
@@ -71,7 +74,7 @@ namespace Selsatia.Sollemex.Core.Device
                         // Project parts whose ProjectPart is null are skipped.
                         foreach (var projectPart in projectPartServices.Select(pp => pp.ProjectPart).Where(pp => pp != null))
                         {
-                            var singleDevices = repository.GetChildCollection<IDeviceModel>(projectPart, QualifiedName.SingleDevices);
+                            var singleDevices = repository.GetChildCollection<IDeviceModel>(projectPart, QualifiedName.Devices);
                             singleDevices.Foreach(allDeviceModelCollection.Add);
                             // The synchronizer is stored in collectionObserver, so it stays
                             // referenced for as long as this provider exists.

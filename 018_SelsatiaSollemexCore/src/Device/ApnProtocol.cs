@@ -1,5 +1,5 @@
 using Selsatia.Sollemex.Resources;
-using Selsatia.Sollemex.Universal.EnumLocalization;
+using Selsatia.Sollemex.Universal.Attributes;
 
 namespace Selsatia.Sollemex.Core.Device
 {

@@ -142,7 +142,7 @@ namespace Selsatia.Sollemex.Core.Device
             // Raises a change notification on the command so bound controls re-query CanExecute
             // after canLockOrUnlockDevice changes.
             this.RaisePropertyChanged(() => this.ResolveWarningCommand, base.RaisePropertyChanged);
-            this.ShowWarningIcon = deviceConnection.State != ConnectionState.ConNoAccess;
+            this.ShowWarningIcon = deviceConnection.State != ConnectionState.UnAuthorized;
             this.SetFirmwareVersionShort();
         }
 
@@ -174,7 +174,7 @@ namespace Selsatia.Sollemex.Core.Device
                 if (this.Connection.State is
                     ConnectionState.ConfiguringAccess or
                     ConnectionState.ConfiguringNoAccess or
-                    ConnectionState.ConAccess)
+                    ConnectionState.ConnectionEstablished)
                 {
                     var discoveredDevice = this.deviceResolver.GetDiscoveredDeviceById(this.Model.DeviceId);
                     if (!this.Model.FirmwareVersion.Equals(discoveredDevice.FirmwareVersion))

@@ -44,7 +44,7 @@ namespace Selsatia.Sollemex.Core.Device
                     return null;
                 }
 
-                return modelInformations.GetFiles(QualifiedName.Module, QualifiedName.Snapshot)
+                return modelInformations.GetFiles(QualifiedName.Devices, QualifiedName.CommissioningSnapshots)
                     .Select(this.CreateModel)
                     .SingleOrDefault(snapshotModel => snapshotModel.DeviceId == device.DeviceId)
                     ?.CommissioningUploadGuid;
@@ -57,7 +57,7 @@ namespace Selsatia.Sollemex.Core.Device
         {
             using var guidStream = arg.Open();
             var key = this.keyFactory.Create(arg.FileName).IdObject;
-            return (ICommissioningSnapshotModel)this.modelFactory.CreateServiceObject(EntityType.Snapshot, XElement.Load(guidStream), key);
+            return (ICommissioningSnapshotModel)this.modelFactory.CreateServiceObject(EntityType.CommissioningSnapshot, XElement.Load(guidStream), key);
         }
     }
 }

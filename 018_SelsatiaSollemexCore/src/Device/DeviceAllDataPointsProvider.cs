@@ -3,6 +3,8 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Core.Device
 {
@@ -24,11 +26,11 @@ namespace Selsatia.Sollemex.Core.Device
         {
             using (var repository = repositoryFactory.CreateRepository())
             {
-                foreach (var subDeviceModel in repository.GetChildCollection<ISubDeviceModel>(deviceModel, SollemexSchema.Relationships.DeviceContainsSubDevices))
+                foreach (var subDeviceModel in repository.GetChildCollection<ISubDeviceModel>(deviceModel, QualifiedName.SubDevices))
                 {
-                    foreach (var channelModel in repository.GetChildCollection<IChannelModel>(subDeviceModel, SollemexSchema.Relationships.ContainsChannels))
+                    foreach (var channelModel in repository.GetChildCollection<IChannelModel>(subDeviceModel, QualifiedName.Channels))
                     {
-                        foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channelModel, SollemexSchema.Relationships.ContainsKnxDataPoints))
+                        foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channelModel, QualifiedName.KnxDataPoints))
                         {
                             yield return dataPointModel;
                         }
@@ -44,11 +46,11 @@ namespace Selsatia.Sollemex.Core.Device
         {
             using (var repository = repositoryFactory.CreateRepository())
             {
-                foreach (var subDeviceModel in repository.GetChildCollection<ISubDeviceModel>(deviceModel, SollemexSchema.Relationships.DeviceContainsSubDevices))
+                foreach (var subDeviceModel in repository.GetChildCollection<ISubDeviceModel>(deviceModel, QualifiedName.SubDevices))
                 {
-                    foreach (var channelModel in repository.GetChildCollection<IChannelModel>(subDeviceModel, SollemexSchema.Relationships.ContainsChannels))
+                    foreach (var channelModel in repository.GetChildCollection<IChannelModel>(subDeviceModel, QualifiedName.Channels))
                     {
-                        foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channelModel, SollemexSchema.Relationships.ContainsInternalDataPoints))
+                        foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channelModel, QualifiedName.InternalDataPoints))
                         {
                             yield return dataPointModel;
                         }
@@ -66,11 +68,11 @@ namespace Selsatia.Sollemex.Core.Device
         {
             using (var repository = repositoryFactory.CreateRepository())
             {
-                foreach (var subDevice in repository.GetChildCollection<ISubDeviceModel>(deviceModel, SollemexSchema.Relationships.DeviceContainsSubDevices))
+                foreach (var subDevice in repository.GetChildCollection<ISubDeviceModel>(deviceModel, QualifiedName.SubDevices))
                 {
-                    foreach (var channelModel in repository.GetChildCollection<IChannelModel>(subDevice, SollemexSchema.Relationships.ContainsChannels))
+                    foreach (var channelModel in repository.GetChildCollection<IChannelModel>(subDevice, QualifiedName.Channels))
                     {
-                        foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channelModel, SollemexSchema.Relationships.ContainsDeviceDataPoints))
+                        foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channelModel, QualifiedName.DeviceDataPoints))
                         {
                             yield return dataPointModel;
                         }
@@ -78,22 +80,22 @@ namespace Selsatia.Sollemex.Core.Device
 
                     // Alarm components use their own relationship and are not included in the
                     // component query below.
-                    foreach (var alarmComponentModel in repository.GetChildCollection<IAlarmComponentModel>(subDevice, SollemexSchema.Relationships.SubDeviceContainsAlarmComponent))
+                    foreach (var alarmComponentModel in repository.GetChildCollection<IAlarmComponentModel>(subDevice, QualifiedName.Components))
                     {
-                        foreach (var channelModel in repository.GetChildCollection<IChannelModel>(alarmComponentModel, SollemexSchema.Relationships.ContainsChannels))
+                        foreach (var channelModel in repository.GetChildCollection<IChannelModel>(alarmComponentModel, QualifiedName.Channels))
                         {
-                            foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channelModel, SollemexSchema.Relationships.ContainsDeviceDataPoints))
+                            foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channelModel, QualifiedName.DeviceDataPoints))
                             {
                                 yield return dataPointModel;
                             }
                         }
                     }
 
-                    foreach (var componentModel in repository.GetChildCollection<IComponentModel>(subDevice, SollemexSchema.Relationships.SubDeviceContainsComponent))
+                    foreach (var componentModel in repository.GetChildCollection<IComponentModel>(subDevice, QualifiedName.Components))
                     {
-                        foreach (var channelModel in repository.GetChildCollection<IChannelModel>(componentModel, SollemexSchema.Relationships.ContainsChannels))
+                        foreach (var channelModel in repository.GetChildCollection<IChannelModel>(componentModel, QualifiedName.Channels))
                         {
-                            foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channelModel, SollemexSchema.Relationships.ContainsDeviceDataPoints))
+                            foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channelModel, QualifiedName.DeviceDataPoints))
                             {
                                 yield return dataPointModel;
                             }
@@ -101,11 +103,11 @@ namespace Selsatia.Sollemex.Core.Device
 
                         // Only one level of sub-components is visited; deeper nesting is not
                         // walked.
-                        foreach (var subComponentModel in repository.GetChildCollection<ISubComponentModel>(componentModel, SollemexSchema.Relationships.ComponentContainsSubComponent))
+                        foreach (var subComponentModel in repository.GetChildCollection<ISubComponentModel>(componentModel, QualifiedName.GenericSubComponents))
                         {
-                            foreach (var channelModel in repository.GetChildCollection<IChannelModel>(subComponentModel, SollemexSchema.Relationships.ContainsChannels))
+                            foreach (var channelModel in repository.GetChildCollection<IChannelModel>(subComponentModel, QualifiedName.Channels))
                             {
-                                foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channelModel, SollemexSchema.Relationships.ContainsDeviceDataPoints))
+                                foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channelModel, QualifiedName.DeviceDataPoints))
                                 {
                                     yield return dataPointModel;
                                 }

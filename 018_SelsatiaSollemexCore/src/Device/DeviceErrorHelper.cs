@@ -47,7 +47,7 @@ namespace Selsatia.Sollemex.Core.Device
         {
             // Throws if httpClientResult is null, since Information is read without a check. When
             // localization fails the same instance is returned unchanged.
-            var result = await localizationService.GetLocalizedMessageOrDefaultAsync(packageId, SelsatiaDeviceErrorType.Sollemex, httpClientResult.Information).ConfigureAwait(false);
+            var result = await localizationService.GetLocalizedMessageOrDefaultAsync(packageId, SelsatiaDeviceErrorType.Gds, httpClientResult.Information).ConfigureAwait(false);
             if (result.LocalizationSucceeded)
             {
                 return new HttpClientResult(httpClientResult.Level, result.LocalizedText);
@@ -66,7 +66,7 @@ namespace Selsatia.Sollemex.Core.Device
             {
                 // The call turns off the fallback to the original text, so failure is read only
                 // from LocalizationSucceeded.
-                var result = await localizationService.GetLocalizedMessageOrDefaultAsync(packageId, SelsatiaDeviceErrorType.Gips, xmlRpcException.Faultcode.ToString(), useOriginalIfLocalizationFails: false).ConfigureAwait(false);
+                var result = await localizationService.GetLocalizedMessageOrDefaultAsync(packageId, SelsatiaDeviceErrorType.XmlRpc, xmlRpcException.Faultcode.ToString(), evaluateFallback: false).ConfigureAwait(false);
                 if (result.LocalizationSucceeded)
                 {
                     Log.Info("Localized xml rpc exception text: " + result.LocalizedText);
@@ -101,7 +101,7 @@ namespace Selsatia.Sollemex.Core.Device
 
         private async Task<DeviceErrorHelperResult> LocalizeErrorCode(IGdsResponseError gdsResponseError, string packageId)
         {
-            var innerResult = await localizationService.GetLocalizedMessageOrDefaultAsync(packageId, SelsatiaDeviceErrorType.GdsErrorCode, gdsResponseError?.Code.ToString()).ConfigureAwait(false);
+            var innerResult = await localizationService.GetLocalizedMessageOrDefaultAsync(packageId, SelsatiaDeviceErrorType.GdsApi, gdsResponseError?.Code.ToString()).ConfigureAwait(false);
             if (innerResult.LocalizationSucceeded)
             {
                 return DeviceErrorHelperResult.CreateValidLocalizationResult(innerResult.LocalizedText);
@@ -114,7 +114,7 @@ namespace Selsatia.Sollemex.Core.Device
 
         private async Task<DeviceErrorHelperResult> LocalizeText(IGdsResponseError gdsResponseError, string packageId)
         {
-            var innerResult = await localizationService.GetLocalizedMessageOrDefaultAsync(packageId, SelsatiaDeviceErrorType.Sollemex, gdsResponseError?.Text).ConfigureAwait(false);
+            var innerResult = await localizationService.GetLocalizedMessageOrDefaultAsync(packageId, SelsatiaDeviceErrorType.Gds, gdsResponseError?.Text).ConfigureAwait(false);
             if (innerResult.LocalizationSucceeded)
             {
                 return DeviceErrorHelperResult.CreateValidLocalizationResult(innerResult.LocalizedText);
@@ -127,7 +127,7 @@ namespace Selsatia.Sollemex.Core.Device
         {
             // A null or empty hint is still passed to the lookup; on failure the original hint
             // comes back unchanged.
-            var result = await localizationService.GetLocalizedMessageOrDefaultAsync(packageId, SelsatiaDeviceErrorType.Sollemex, gdsResponseError?.Hint).ConfigureAwait(false);
+            var result = await localizationService.GetLocalizedMessageOrDefaultAsync(packageId, SelsatiaDeviceErrorType.Gds, gdsResponseError?.Hint).ConfigureAwait(false);
             if (result.LocalizationSucceeded)
             {
                 return result.LocalizedText;

@@ -69,7 +69,7 @@ namespace Selsatia.Sollemex.Core.Device
 
         public void GoToFirmwareSettingsCommand()
         {
-            Close(DevicePairNoteResult.GoToFirmwareSettingsPage);
+            Close(DevicePairNoteResult.FirmwareSettings);
         }
 
         public void StartCommand()
@@ -79,7 +79,7 @@ namespace Selsatia.Sollemex.Core.Device
 
         public void CancelCommand()
         {
-            Close(DevicePairNoteResult.Abort);
+            Close(DevicePairNoteResult.Cancel);
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Import;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 using Selsatia.Sollemex.Core.Project;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Types;

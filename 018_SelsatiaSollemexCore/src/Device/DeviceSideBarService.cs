@@ -61,7 +61,7 @@ namespace Selsatia.Sollemex.Core.Device
         public IEnumerable<ISubDeviceModel> GetVisuSubDevices(IPhysicalDeviceModel physicalDevice)
         {
             return allDevicesCollectionProvider.GetSubDevicesBy<ISubDeviceModel>(physicalDevice,
-                subDevice => subDevice.ApplicationTypes.Contains(ApplicationType.Visualization), null);
+                subDevice => subDevice.ApplicationTypes.Contains(ApplicationType.Visu), null);
         }
 
         public void ValidateAndUpdateVisuMaster(bool value)
@@ -98,7 +98,7 @@ namespace Selsatia.Sollemex.Core.Device
 
         public Version GetPhysicalDeviceFirmware()
         {
-            IDiscoveredDevice discoveredDevice = deviceResolver.GetDiscoveredDeviceById(model.DeviceId);
+            IDiscoveredDeviceModel discoveredDevice = deviceResolver.GetDiscoveredDeviceById(model.DeviceId);
             return discoveredDevice?.FirmwareVersion;
         }
 
@@ -134,7 +134,7 @@ namespace Selsatia.Sollemex.Core.Device
         {
             return IsPaired() &&
                    !isDisconnectingDevice &&
-                   (deviceConnection.State.Equals(ConnectionState.Connected) ||
+                   (deviceConnection.State.Equals(ConnectionState.ConnectionEstablished) ||
                     deviceConnection.State.Equals(ConnectionState.Connecting) ||
                     deviceConnection.State.Equals(ConnectionState.Timeout));
         }

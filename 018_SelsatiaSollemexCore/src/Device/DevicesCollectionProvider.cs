@@ -12,18 +12,17 @@ using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.ConfigurationService;
-using Selsatia.Sollemex.Universal.ConfigurationService.Object;
-using Selsatia.Sollemex.Universal.ConfigurationService.Object.QualifiedName;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Infrastructure;
+using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Universal.Logging;
 using Prism.Events;
-using Resources = Selsatia.Sollemex.Resources.Resources;
+using ClosingProjectEvent = Selsatia.Sollemex.Core.Contracts.Projects.ClosingProjectEvent;
 
 namespace Selsatia.Sollemex.Core.Device
 {
+    using Resources = Selsatia.Sollemex.Resources.Resources;
     /// <summary>
     /// Provider for devices.
     /// </summary>
@@ -118,7 +117,7 @@ namespace Selsatia.Sollemex.Core.Device
             {
                 // A caller-supplied repository is passed through to the factory so the lookup can
                 // share it.
-                return repo.GetChildCollection<TDeviceModel>(physicalDevice, BasicDeviceQualifiedNames.ChildModelsName);
+                return repo.GetChildCollection<TDeviceModel>(physicalDevice, QualifiedName.SubDevices);
             }
         }
 
@@ -208,9 +207,7 @@ namespace Selsatia.Sollemex.Core.Device
                 var allPhysicalDevices = GetAllPhysicalDevices();
                 // Paired means a non-empty DeviceId; the filter re-evaluates a device when its
                 // DeviceId property changes, and the result is cached until the project closes.
-                pairedDevices = SynchronizedObservedPropertyFilterCollection<IPhysicalDeviceModel>
-                    .CreateStatic(allPhysicalDevices, PropertyNameResolver.GetPropertyName<IPhysicalDeviceModel>(pdm => pdm.DeviceId),
-                        m => !string.IsNullOrEmpty(m.DeviceId));
+                pairedDevices = new SelsatiaPropertyFilteredObservableCollection<IPhysicalDeviceModel>(m => !string.IsNullOrEmpty(m.DeviceId), allPhysicalDevices);
             }
 
             return pairedDevices;
@@ -480,7 +477,7 @@ namespace Selsatia.Sollemex.Core.Device
 
         private IObservableCollection<IPhysicalDeviceModel> GetPhysicalDevices(ISystemSettingsModel systemSettingsModel, IRepository repository)
         {
-            return repository.GetChildCollection<IPhysicalDeviceModel>(systemSettingsModel, BasicXmlQualifiedNames.Devices);
+            return repository.GetChildCollection<IPhysicalDeviceModel>(systemSettingsModel, QualifiedName.Devices);
         }
 
         /// <summary>
@@ -530,7 +527,7 @@ namespace Selsatia.Sollemex.Core.Device
         {
             // With no open project the parent is null; a null result then means "no states", and
             // creation is skipped for that device.
-            var deviceCommissioningStates = repository.GetChildCollection<IDeviceCommissioningState>(projectProvider?.GetCurrentOpenedProject(), DeviceQualifiedNames.DeviceCommissioningStates);
+            var deviceCommissioningStates = repository.GetChildCollection<IDeviceCommissioningState>(projectProvider?.GetCurrentOpenedProject(), QualifiedName.DeviceCommissioningStates);
             return deviceCommissioningStates?.Where(state => state.DeviceId.Equals(device.Id.Id));
         }
 
@@ -555,13 +552,13 @@ namespace Selsatia.Sollemex.Core.Device
                     // project.
                     if (deviceCommissioningStates != null && !deviceCommissioningStates.Any())
                     {
-                        var commissioningState = modelCreator.Create<IDeviceCommissioningState>(repository, projectProvider.GetCurrentProjectId(), DeviceQualifiedNames.DeviceCommissioningStates);
+                        var commissioningState = modelCreator.Create<IDeviceCommissioningState>(repository, projectProvider.GetCurrentProjectId(), QualifiedName.DeviceCommissioningStates);
                         commissioningState.DeviceId = device.Id.Id;
                         var subDevices = GetSubDevices<ISubDeviceModel>(device);
                         // The new state records the ids of every component of every sub-device of
                         // the device; a device without sub-devices gets a state with no
                         // components.
-                        subDevices?.SelectMany(s => repository.GetChildCollection<IComponentModel>(s, UniversalDeviceQualifiedNames.Components)).Select(c => c.Id).ForEach(commissioningState.Add);
+                        subDevices?.SelectMany(s => repository.GetChildCollection<IComponentModel>(s, QualifiedName.Components)).Select(c => c.Id).ForEach(commissioningState.Add);
                     }
                 }
 

@@ -100,14 +100,14 @@ namespace Selsatia.Sollemex.Core.Device
         }
 
         /// <summary>
-        /// An element name that the converter does not map to an EntityType falls back to Unknown.
+        /// An element name that the converter does not map to an EntityType falls back to Undefined.
         /// </summary>
         private EntityType GetEntityType(XElement element)
         {
             EntityType? entityType = (EntityType?)EntityConverter.ConvertFromString(element?.Name?.LocalName);
             if (!entityType.HasValue)
             {
-                return EntityType.Unknown;
+                return EntityType.Undefined;
             }
             return entityType.GetValueOrDefault();
         }

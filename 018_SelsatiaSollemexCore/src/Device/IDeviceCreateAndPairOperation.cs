@@ -1,5 +1,6 @@
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
 
 namespace Selsatia.Sollemex.Core.Device
 {

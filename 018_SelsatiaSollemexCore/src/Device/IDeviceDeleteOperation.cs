@@ -1,6 +1,7 @@
 namespace Selsatia.Sollemex.Core.Device
 {
     using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
     public interface IDeviceDeleteOperation
     {

@@ -93,7 +93,7 @@ namespace Selsatia.Sollemex.Core.Device
         {
             // Throws on a null package after the other checks pass, because SystemType is read
             // without a null check.
-            return ShouldShow(package) && Validate(package) && !SystemTypeEnum.None.Equals(package.SystemType);
+            return ShouldShow(package) && Validate(package) && !SystemTypeEnum.Undefined.Equals(package.SystemType);
         }
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace Selsatia.Sollemex.Core.Device
         /// </summary>
         public string GetIncompatibilityReason(IPackageInformation package)
         {
-            if (package != null && package.SystemType.Equals(SystemTypeEnum.None))
+            if (package != null && package.SystemType.Equals(SystemTypeEnum.Undefined))
             {
                 return StringResources.IncompatibleFirmware;
             }

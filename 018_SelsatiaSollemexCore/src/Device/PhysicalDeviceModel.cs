@@ -37,7 +37,7 @@ namespace Selsatia.Sollemex.Core.Device
             ProductInformation = new ProductInfo();
             Tags = new List<string>();
             ForeignUrnAssociationCollection = new QualifiedName[0];
-            CommissioningState = CommissioningStateType.NewDeviceWithNoPairingDone;
+            CommissioningState = CommissioningStateType.Initial;
         }
 
         public WeakEventListenerCollection WeakEventListenerCollection { get; }
@@ -134,7 +134,7 @@ namespace Selsatia.Sollemex.Core.Device
 
         public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup
         {
-            get { return AddressingSchemePreSeparatorGroup.Channels_or_Devices; }
+            get { return AddressingSchemePreSeparatorGroup.Device; }
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Core.Device
 
         public override EntityType Category
         {
-            get { return EntityType.PhysicalDevice; }
+            get { return EntityType.Device; }
         }
 
         /// <summary>

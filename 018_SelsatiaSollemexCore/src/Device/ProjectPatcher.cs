@@ -78,7 +78,7 @@ namespace Selsatia.Sollemex.Core.Device
                     changedEntities.Add(new ChangedEntity()
                     {
                         Key = keyFactory.Create(filePath),
-                        Modification = ModificationType.AssociationAdded
+                        Modification = ModificationType.AddAssoc
                     });
                 });
                 item.MergeActionsToIgnore.ForEach(delegate (string filePath)
@@ -86,7 +86,7 @@ namespace Selsatia.Sollemex.Core.Device
                     changedEntities.Add(new ChangedEntity()
                     {
                         Key = keyFactory.Create(filePath),
-                        Modification = ModificationType.RemovedFromPatch
+                        Modification = ModificationType.IgnoreEntity
                     });
                 });
                 item.EntitiesToUpdate.ForEach(delegate (string filePath)
@@ -94,7 +94,7 @@ namespace Selsatia.Sollemex.Core.Device
                     changedEntities.Add(new ChangedEntity()
                     {
                         Key = keyFactory.Create(filePath),
-                        Modification = ModificationType.Updated
+                        Modification = ModificationType.UpdateEntity
                     });
                 });
                 item.EntitiesToMerge.ForEach(delegate (string filePath)
@@ -102,7 +102,7 @@ namespace Selsatia.Sollemex.Core.Device
                     changedEntities.Add(new ChangedEntity()
                     {
                         Key = keyFactory.Create(filePath),
-                        Modification = ModificationType.Added
+                        Modification = ModificationType.MergeEntity
                     });
                 });
                 item.EntitiesToDelete.ForEach(delegate (string filePath)
@@ -110,7 +110,7 @@ namespace Selsatia.Sollemex.Core.Device
                     changedEntities.Add(new ChangedEntity()
                     {
                         Key = keyFactory.Create(filePath),
-                        Modification = ModificationType.Removed
+                        Modification = ModificationType.DeleteEntity
                     });
                 });
                 item.AssociationsToDelete.ForEach(delegate (string filePath)
@@ -119,7 +119,7 @@ namespace Selsatia.Sollemex.Core.Device
                     {
 
                         Key = keyFactory.Create(filePath),
-                        Modification = ModificationType.AssociationRemoved
+                        Modification = ModificationType.DeleteAssoc
                     });
                 });
             }

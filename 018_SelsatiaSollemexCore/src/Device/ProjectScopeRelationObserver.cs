@@ -43,14 +43,14 @@ namespace Selsatia.Sollemex.Core.Device
         {
             SystemTypeEnum.LxControl,
             SystemTypeEnum.LxMotion,
-            SystemTypeEnum.KNX_TP,
+            SystemTypeEnum.Knx,
             SystemTypeEnum.TempTaster
         };
 
         private static readonly ApplicationType[] ObservableApplications =
         {
             ApplicationType.Timer,
-            ApplicationType.Scene,
+            ApplicationType.Scenes,
             ApplicationType.TimeProgram,
             ApplicationType.TrueState
         };
@@ -135,7 +135,7 @@ namespace Selsatia.Sollemex.Core.Device
         }
 
         /// <summary>
-        /// TimeProgram and Scene become non-editable while KNX_TP is active in the project. Other
+        /// TimeProgram and Scenes become non-editable while Knx is active in the project. Other
         /// applications are unaffected.
         /// </summary>
         private bool ApplicationNotUnEditableBecauseOfKnx(ApplicationType applicationType)
@@ -145,12 +145,12 @@ namespace Selsatia.Sollemex.Core.Device
 
         private bool ApplicationIsNotTimerOrScenes(ApplicationType applicationType)
         {
-            return (false == applicationType.Equals(ApplicationType.TimeProgram)) && (false == applicationType.Equals(ApplicationType.Scene));
+            return (false == applicationType.Equals(ApplicationType.TimeProgram)) && (false == applicationType.Equals(ApplicationType.Scenes));
         }
 
         private bool KnxIsNotActive()
         {
-            return false == this.projectSystemUsageBag[SystemTypeEnum.KNX_TP];
+            return false == this.projectSystemUsageBag[SystemTypeEnum.Knx];
         }
 
         private bool ApplicationIsNotAlreadyAdded(IList<ApplicationType> editableApplications, ApplicationType applicationType)

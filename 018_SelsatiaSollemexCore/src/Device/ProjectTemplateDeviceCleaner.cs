@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Core.Device
             {
                 // Devices whose DeviceId is already null or empty are skipped, so they are neither
                 // changed nor written back.
-                foreach (var physicalDevice in repository.GetChildren<Contracts.Device.IPhysicalDeviceModel>(systemSetting, QualifiedName.PhysicalDevice)
+                foreach (var physicalDevice in repository.GetChildren<Contracts.Device.IPhysicalDeviceModel>(systemSetting, QualifiedName.Devices)
                     .Where(physicalDeviceModel => !string.IsNullOrEmpty(physicalDeviceModel.DeviceId)))
                 {
                     physicalDevice.DeviceId = string.Empty;

@@ -7,6 +7,8 @@ namespace Selsatia.Sollemex.Core.Device
     using Selsatia.Sollemex.Core.Contracts.Navigation;
     using Selsatia.Sollemex.Core.Navigation;
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using Selsatia.Sollemex.Core.Navigation.BreadCrumbNameResolvers;
+    using ChangeableBreadCrumbName = Selsatia.Sollemex.Core.Navigation.ChangeableBreadCrumbName;
 
     /// <summary>
     /// Resolves the name of a Selsatia device.

@@ -69,13 +69,13 @@ namespace Selsatia.Sollemex.Core.DeviceDataStorage
                         .WithTimeoutAndException(httpTimeout)
                         .ConfigureAwait(false);
 
-                    // Only a non-OK info.xml maps to StoreStatusFileNotFound; other failures fall
+                    // Only a non-OK info.xml maps to NotFound; other failures fall
                     // through to the final return.
                     if (projectInfoFile.StatusCode == HttpStatusCode.OK)
                     {
                         // The info file is read fully before parsing so the parser gets a complete
                         // stream.
-                        var projectInfoFileStream = await createStreamService(await projectInfoFile.Content.ReadAsStreamAsync().ConfigureAwait(false)).ReadStreamWithTimeoutAndProgress(projectInfoFile.Content.Headers.ContentLength, 40000, httpTimeout, cancellationToken).ConfigureAwait(false);
+                        var projectInfoFileStream = await createStreamService(await projectInfoFile.Content.ReadAsStreamAsync().ConfigureAwait(false)).ReadStreamWithTimeoutAndProgress(projectInfoFile.Content.Headers.ContentLength, 40000, httpTimeout, cancellationToken, null).ConfigureAwait(false);
 
                         deviceDataStorageInfoXmlParser.Parse(projectInfoFileStream);
                         // An empty file name means info.xml could not be parsed (the parser resets
@@ -94,15 +94,15 @@ namespace Selsatia.Sollemex.Core.DeviceDataStorage
                             {
                                 // This task is awaited only when the result is built; it runs
                                 // while the factory arguments are evaluated.
-                                var projectFileStream = createStreamService(await projectFile.Content.ReadAsStreamAsync().ConfigureAwait(false)).ReadStreamWithTimeoutAndProgress(projectFile.Content.Headers.ContentLength, 40000, httpTimeout, cancellationToken);
+                                var projectFileStream = createStreamService(await projectFile.Content.ReadAsStreamAsync().ConfigureAwait(false)).ReadStreamWithTimeoutAndProgress(projectFile.Content.Headers.ContentLength, 40000, httpTimeout, cancellationToken, null);
 
-                                return importedProjectFactory.CreateSuccessfulResult(ImportedProjectStatus.Successful, await projectFileStream.ConfigureAwait(false), deviceDataStorageInfoXmlParser.StoreTimeSuffix);
+                                return importedProjectFactory.CreateSuccessfulResult(ImportedProjectStatus.Success, await projectFileStream.ConfigureAwait(false), deviceDataStorageInfoXmlParser.StoreTimeSuffix);
                             }
                         }
                     }
                     else
                     {
-                        return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.StoreStatusFileNotFound);
+                        return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NotFound);
                     }
                 }
             }
@@ -113,26 +113,26 @@ namespace Selsatia.Sollemex.Core.DeviceDataStorage
                 var httpRequestException = ae.InnerException as HttpRequestException;
                 if (httpRequestException != null)
                 {
-                    return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.DeviceNotAvailable);
+                    return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.ConnectionException);
                 }
 
-                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.Unsuccessful);
+                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.None);
             }
             catch (HttpRequestException)
             {
-                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.DeviceNotAvailable);
+                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.ConnectionException);
             }
             catch (UriFormatException)
             {
-                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.DeviceNotAvailable);
+                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.ConnectionException);
             }
             catch (Exception)
             {
-                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.Unsuccessful);
+                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.None);
             }
 
             // Reached when info.xml has no file name or the project file request is not OK.
-            return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.StoreStatusFileNotFound);
+            return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NotFound);
         }
 
         /// <summary>

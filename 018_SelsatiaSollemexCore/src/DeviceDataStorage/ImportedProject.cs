@@ -22,7 +22,7 @@ namespace Selsatia.Sollemex.Core.DeviceDataStorage
             /// Failures always carry a null stream and an empty suffix, so callers need to check
             /// ImportStatus before using the stream.
             /// </summary>
-            public IImportedProject CreateUnsuccessfulResult(ImportedProjectStatus failureStatus = ImportedProjectStatus.Failed)
+            public IImportedProject CreateUnsuccessfulResult(ImportedProjectStatus failureStatus = ImportedProjectStatus.None)
             {
                 return new ImportedProject
                                 {

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
+using Selsatia.Sollemex.Universal;
 
 namespace Selsatia.Sollemex.Core.Dialogs
 {

@@ -24,6 +24,11 @@ namespace Selsatia.Sollemex.Core.Discovery
         private bool disposed;
 
         /// <summary>
+        /// The manager the program started; the shell's bootstrapper sets it and the application disposes it on exit.
+        /// </summary>
+        public static IDeviceDiscoveryManager Instance { get; set; }
+
+        /// <summary>
         /// The aggregator may be null; without it the manager is only disposed explicitly. The
         /// clients are copied once, so later changes to the passed sequence are not seen.
         /// </summary>
@@ -63,7 +68,7 @@ namespace Selsatia.Sollemex.Core.Discovery
                     AddOrUpdate(args.Device);
                     RaiseStateEvent(args.Device, true);
                     break;
-                case EventType.Lost:
+                case EventType.Bye:
                     RaiseStateEvent(args.Device, false);
                     break;
                 default:

@@ -1,12 +1,10 @@
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.Device.Components;
 using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
 using Selsatia.Sollemex.Core.Contracts.GdsApi.Responses;
 using Selsatia.Sollemex.Core.Contracts.Package;
-using Selsatia.Sollemex.Core.Discovery.State;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
@@ -158,7 +156,7 @@ namespace Selsatia.Sollemex.Core.Discovery
                 }
                 else
                 {
-                    DeviceConnection.CheckAuthorization();
+                    DeviceConnection.CheckAuthorizationAsync();
                 }
             }
             else
@@ -200,7 +198,7 @@ namespace Selsatia.Sollemex.Core.Discovery
             var deviceInfo = await DeviceConnection.GetConfigurationFromDevice(isImplicit);
 
             // hardware is potentially null
-            var hardwareId = deviceInfo.AlarmHardwareId;
+            var hardwareId = deviceInfo.Result?.AlarmHardwareId;
             // A null or empty ID from the device keeps the previously known HardwareId, and that
             // value is returned.
             if (!string.IsNullOrEmpty(hardwareId))
@@ -228,7 +226,7 @@ namespace Selsatia.Sollemex.Core.Discovery
             if (DeviceConnection.IsConnected)
             {
                 var deviceInfo = await DeviceConnection.GetConfigurationFromDevice();
-                var learnedComponents = deviceInfo.AlarmLearnedComponents;
+                var learnedComponents = deviceInfo.Result?.AlarmLearnedComponents;
                 // The list is cleared only after the configuration has been read, so it is not
                 // left empty while the read is pending.
                 discoveredAlarmComponents.Clear();
@@ -348,11 +346,11 @@ namespace Selsatia.Sollemex.Core.Discovery
                     DeviceConnection.GetConfigurationFromDevice().ContinueWith(task =>
                     {
                         // If the read reports an error, the list is left untouched.
-                        if (task.Result.HasError == false)
+                        if (task.Result.Result?.HasError == false)
                         {
                             // AlarmLearnedComponents may be null; the null-conditional chain then
                             // removes every component and adds none.
-                            List<string> allCurrentHardwareIds = task.Result.AlarmLearnedComponents?.ToList();
+                            List<string> allCurrentHardwareIds = task.Result.Result.AlarmLearnedComponents?.ToList();
                             // The new IDs are computed on the worker thread against the collection
                             // as it is at that moment, before the dispatcher runs the update.
                             List<string> newHardwareIds =

@@ -11,7 +11,7 @@ namespace Selsatia.Sollemex.Core.Discovery
     /// Entries are keyed by each model's Uid, and every successful add, remove or clear raises
     /// CollectionChanged.
     /// </summary>
-    public class DiscoveredDeviceCollection : IDiscoveredDeviceCollection
+    public class DiscoveredDeviceCollection : IDiscoveredDeviceCollection, IDictionary<string, IDiscoveredDeviceModel>
     {
         private readonly ConcurrentDictionary<string, IDiscoveredDeviceModel> internalDictionary = new ConcurrentDictionary<string, IDiscoveredDeviceModel>();
 

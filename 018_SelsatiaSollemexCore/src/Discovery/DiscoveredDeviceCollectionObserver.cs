@@ -1,4 +1,5 @@
 using Selsatia.Sollemex.Core.Contracts.Discovery;
+using Selsatia.Sollemex.Core.Interfaces.Modules.UpnpDiscoveryModule;
 using Selsatia.Sollemex.Universal.Collections;
 using System;
 using System.Collections.Generic;

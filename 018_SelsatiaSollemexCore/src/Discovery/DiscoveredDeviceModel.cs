@@ -115,9 +115,9 @@ namespace Selsatia.Sollemex.Core.Discovery
             this.diagnosticUrl = !string.IsNullOrEmpty(this.presentationUrl) ? this.presentationUrl + DiagnosticPath : this.presentationUrl;
             this.healthStates = healthStates;
             this.LogicalName = logicalName;
-            // Every model starts as Grow. Nothing in this class derives the system type from
+            // Every model starts as Undefined. Nothing in this class derives the system type from
             // discovery data.
-            this.SystemType = SystemTypeEnum.Grow;
+            this.SystemType = SystemTypeEnum.Undefined;
             // Starts as an empty ProductInfo. The factory may fill it through the product
             // information service.
             this.productInformation = new ProductInfo();
@@ -148,7 +148,7 @@ namespace Selsatia.Sollemex.Core.Discovery
             // back here.
             this.firmwareVersion = info.GetString(PropertyNameResolver.GetPropertyName<IDiscoveredDeviceModel>(m => m.FirmwareVersion)).ToVersion();
             this.productInformation = new ProductInfo();
-            this.SystemType = SystemTypeEnum.Grow;
+            this.SystemType = SystemTypeEnum.Undefined;
             this.tags = new List<string>();
         }
 

@@ -223,7 +223,7 @@ namespace Selsatia.Sollemex.Core.Discovery
             // disconnects to release the device.
             if (DeviceConnection.IsUnauthorized)
             {
-                DeviceConnection.CheckAuthorization();
+                DeviceConnection.CheckAuthorizationAsync();
             }
             else
             {
@@ -270,7 +270,7 @@ namespace Selsatia.Sollemex.Core.Discovery
         {
             // Only Authorizing shows the auth icon; every other state, including connected or
             // disconnected, shows the wrong-password icon.
-            WarningIcon = visualizationIconResolver.GetIcon(ConnectionState.Authorizing == connection.State ? IconType.StateAuthIcon : IconType.StatePasswordWrongIcon);
+            WarningIcon = visualizationIconResolver.GetIcon(ConnectionState.UnAuthorized == connection.State ? IconType.StateAuthIcon : IconType.StatePasswordWrongIcon);
             // Re-raised so bindings query the command again after the icon changes.
             OnPropertyChanged(() => ResolveWarningCommand);
         }

@@ -1,4 +1,5 @@
 using Selsatia.Sollemex.Core.Contracts.Discovery;
+using Selsatia.Sollemex.Core.Interfaces.Modules.UpnpDiscoveryModule;
 using System.Collections.ObjectModel;
 
 namespace Selsatia.Sollemex.Core.Discovery

@@ -1,3 +1,4 @@
+using System.Linq;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Discovery;
@@ -36,10 +37,10 @@ namespace Selsatia.Sollemex.Core.Discovery
             // null-conditional operators below handle that case.
             var packageDeviceModel = await foundDevicePackagesCollection.GetDevicePackage(model);
             // Check whether the model is a alarm device or not.
-            IDiscoveredDeviceViewModel vm = packageDeviceModel?.SystemType == Contracts.SystemTypeEnum.AlarmGroup ? createAlarmViewModel(model) : createNormalViewModel(model);
+            IDiscoveredDeviceViewModel vm = packageDeviceModel?.SystemType == Contracts.SystemTypeEnum.Alarm ? createAlarmViewModel(model) : createNormalViewModel(model);
             // Tags are set after creation and come from the package Id, which is null when no
             // package was found; the tag factory receives that null as it is.
-            vm.Tags = this.tagFactory.GetTagObjectsFromDevicePackage(packageDeviceModel?.Id);
+            vm.Tags = this.tagFactory.GetSystemTagsFromDevicePackage(packageDeviceModel?.PackageId).Concat(this.tagFactory.GetApplicationTagsFromDevicePackage(packageDeviceModel?.PackageId));
             return vm;
         }
     }

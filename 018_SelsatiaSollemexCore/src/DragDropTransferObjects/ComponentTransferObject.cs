@@ -2,7 +2,6 @@ namespace Selsatia.Sollemex.Core.DragDropTransferObjects
 {
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.DragDrop;
-    using Selsatia.Sollemex.Core.ModelClasses;
     using Selsatia.Sollemex.Universal.Helper;
     using System;
     using System.Runtime.Serialization;

@@ -3,7 +3,6 @@ namespace Selsatia.Sollemex.Core.DragDropTransferObjects
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.DragDrop;
-    using Selsatia.Sollemex.Core.ModelClasses;
     using Selsatia.Sollemex.Universal.Helper;
     using System;
     using System.Runtime.Serialization;
@@ -37,6 +36,7 @@ namespace Selsatia.Sollemex.Core.DragDropTransferObjects
         public string FunctionUrn { get; private set; }
         public string ChannelTypeId { get; private set; }
         public string DevicePackageId { get; private set; }
+        public string Name { get; private set; }
 
         public IIdObject PhysicalDeviceId { get; private set; }
 

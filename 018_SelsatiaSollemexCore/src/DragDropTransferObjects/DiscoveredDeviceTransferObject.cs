@@ -26,6 +26,8 @@ namespace Selsatia.Sollemex.Core.DragDropTransferObjects
 
         public string Uid { get; set; }
 
+        public string Name { get; private set; }
+
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             info.AddValue(PropertyNameResolver.GetPropertyName(() => this.Uid), this.Uid);

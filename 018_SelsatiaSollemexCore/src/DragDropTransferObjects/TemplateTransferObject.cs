@@ -1,6 +1,5 @@
 namespace Selsatia.Sollemex.Core.DragDropTransferObjects
 {
-    using Buildings.ViewModel;
     using Contracts.Buildings.ViewModel;
     using System;
     using System.Runtime.Serialization;

@@ -5,7 +5,6 @@ namespace Selsatia.Sollemex.Core.DragDropTransferObjects
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.DragDrop;
-    using Selsatia.Sollemex.Core.DragDrop;
 
     /// <summary>
     /// Factory for the drag and drop transfer objects.

@@ -4,11 +4,9 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.ProjectMetadata;
-using Selsatia.Sollemex.Core.Contracts.ProjectMetadata.ProjectFunctions;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Projects.Export;
 using Selsatia.Sollemex.Core.Export.SensibleDataEraser.Interfaces;
-using Selsatia.Sollemex.Core.Interactivity.Views.Projects;
 using Selsatia.Sollemex.Universal.Logging;
 using System;
 using System.Collections.Generic;
@@ -128,8 +126,8 @@ namespace Selsatia.Sollemex.Core.Export
         }
 
         /// <summary>
-        /// Child collections of technical rooms, device database and functions are exported
-        /// recursively, and the project URL itself non-recursively, as the final entry.
+        /// The project's child collections but the functions are exported recursively, and the
+        /// project URL itself non-recursively, as the final entry.
         /// </summary>
         private IEnumerable<Tuple<string, bool>> GetExportUrls(IProjectModel project)
         {
@@ -137,12 +135,7 @@ namespace Selsatia.Sollemex.Core.Export
                 .GetChildrenCollectionUrls(
                     project.RestDataModel,
                     project.Id.Uri,
-                    new QualifiedName[]
-                    {
-                        TechnicalRoomModel.Id,
-                        DeviceDatabaseModel.Id,
-                        FunctionModel.Id
-                    })
+                    new[] { QualifiedName.Functions })
                 .Select(url => new Tuple<string, bool>(url.OriginalString, true))
                 .ToList();
 

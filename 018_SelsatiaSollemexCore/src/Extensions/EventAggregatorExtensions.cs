@@ -1,5 +1,5 @@
 using Selsatia.Sollemex.Universal.Infrastructure;
-using Microsoft.Practices.Prism.Events;
+using Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 
 namespace Selsatia.Sollemex.Core.Extensions

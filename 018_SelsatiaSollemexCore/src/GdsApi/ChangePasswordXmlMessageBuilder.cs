@@ -67,7 +67,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
                 new System.Uri(string.Empty), string.Empty);
             user = credentials.UserName;
             oldPassword = credentials.Password;
-            newPassword = decrypter.DecrypString(password.ToPlainString());
+            newPassword = decrypter.DecryptString(password.ToPlainString());
 
             return this;
         }

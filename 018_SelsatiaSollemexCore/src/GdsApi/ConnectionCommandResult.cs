@@ -14,7 +14,7 @@ public class ConnectionCommandResult<T>(ConnectionCommandResultState state) : IC
     /// </summary>
     /// <param name="result">The result.</param>
     /// <param name="state">The state.</param>
-    public ConnectionCommandResult(T result, ConnectionCommandResultState state = ConnectionCommandResultState.Success) : this(state)
+    public ConnectionCommandResult(T result, ConnectionCommandResultState state = ConnectionCommandResultState.Succeeded) : this(state)
         => Result = result;
 
     /// <summary>
@@ -33,7 +33,7 @@ public class ConnectionCommandResult<T>(ConnectionCommandResultState state) : IC
     /// <value>
     /// <c>true</c> if success; otherwise, <c>false</c>.
     /// </value>
-    public bool Success => ConnectionCommandResultState.Success.Equals(State);
+    public bool Success => ConnectionCommandResultState.Succeeded.Equals(State);
 
     /// <summary>
     /// Gets a value indicating whether this instance is user canceled.

@@ -1,9 +1,16 @@
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
+using Selsatia.Sollemex.Core.Contracts.GdsApi.Responses;
 
 namespace Selsatia.Sollemex.Core.GdsApi;
 
 internal class ConnectionCommandResultFactory : IConnectionCommandResultFactory
 {
+    /// <summary>
+    /// Wraps the device's answer; whether the answer counts as success is decided by the caller's check of it.
+    /// </summary>
+    public IConnectionCommandResult<T> CreateResultFromGdsResponse<T>(T result) where T : IGdsResponse
+        => new ConnectionCommandResult<T>(result);
+
     internal class ApplicationCommandResult<T>(T result = default(T)) : IApplicationCommandResult<T>, IApplicationCommandResult
     {
         public T Result { get; } = result;

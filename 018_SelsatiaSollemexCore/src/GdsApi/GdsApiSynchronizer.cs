@@ -254,7 +254,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
         /// </summary>
         public Task<IGdsResponseForGetConfigurationFromDevice> GetConfigurationFromDeviceAsync(
             string objectIdUrn,
-            GdsApiIdentificationType identificationType = GdsApiIdentificationType.Path,
+            GdsApiIdentificationType identificationType = GdsApiIdentificationType.Urn,
             bool thrownExceptions = false)
         {
             var request = new GdsRequestToGetConfiguration(objectIdUrn, identificationType);
@@ -268,7 +268,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
 
         public Task<IGdsResponseForGetConfigurationFromChannel> GetConfigurationFromChannelAsync(
             string objectIdUrn,
-            GdsApiIdentificationType identificationType = GdsApiIdentificationType.Path,
+            GdsApiIdentificationType identificationType = GdsApiIdentificationType.Urn,
             bool thrownExceptions = false)
         {
             var request = new GdsRequestToGetConfiguration(objectIdUrn, identificationType);
@@ -297,7 +297,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
         }
 
         public Task<IGdsResponseForGetValue> GetValueAsync(string identifierValue,
-            GdsApiIdentificationType identificationType = GdsApiIdentificationType.Path, bool? internalValue = true,
+            GdsApiIdentificationType identificationType = GdsApiIdentificationType.Urn, bool? internalValue = true,
             bool thrownExceptions = false)
         {
             var request = new GdsRequestToGetValue(identifierValue, identificationType, internalValue);
@@ -306,7 +306,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
 
         public Task<IGdsResponseForGetProcessView> GetProcessViewAsync(bool thrownExceptions = false)
         {
-            var request = new GdsRequestToGetProcessView(resolve: true);
+            var request = new GdsRequestToGetProcessView(all: true);
             return CreateTaskSendRequest(request, thrownExceptions ? null : GdsResponseForGetProcessView.CreateDefault());
         }
 
@@ -326,7 +326,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
         }
 
         public Task<IGdsResponseForSetValue> SetValueAsync(object value, string identifierValue,
-            GdsApiIdentificationType identificationType = GdsApiIdentificationType.Path, bool? internalValue = null,
+            GdsApiIdentificationType identificationType = GdsApiIdentificationType.Urn, bool? internalValue = null,
             bool thrownExceptions = false)
         {
             var request = new GdsRequestToSetValue(value, identifierValue, identificationType, internalValue);
@@ -391,7 +391,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
         /// <returns></returns>
         public Task<T> GetApplicationEvent<T>(IGdsResponseForGetApplicationEvent request)
         {
-            return gdsApiApplicationEventSynchronizerTaskService.CreateAndAddTask<T>(CreateRequestAdapter(request));
+            return gdsApiApplicationEventSynchronizerTaskService.CreateAndAddTask<T>(CreateRequestAdapter(request), null);
         }
 
         public override string ToString()
@@ -438,7 +438,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
         }
 
         private Task<IGdsResponseForSetMessageFormat> SetMessageFormatAsync(
-            GdsApiMessageFormat format = GdsApiMessageFormat.Verbose, bool thrownExceptions = false)
+            GdsApiMessageFormat format = GdsApiMessageFormat.Xml, bool thrownExceptions = false)
         {
             var request = new GdsRequestToSetMessageFormat(format);
             return CreateTaskSendRequest(request,
@@ -508,7 +508,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
                     return;
                 }
 
-                await SetMessageFormatAsync(GdsApiMessageFormat.Verbose).ConfigureAwait(false);
+                await SetMessageFormatAsync(GdsApiMessageFormat.Xml).ConfigureAwait(false);
             }
         }
 
@@ -606,7 +606,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
             Log.Debug($"Handling {gdsEventForConfigurationChanged.What}");
             switch (gdsEventForConfigurationChanged.What)
             {
-                case GdsApiConfigurationSource.OvService:
+                case GdsApiConfigurationSource.Network:
                 case GdsApiConfigurationSource.Device:
                     Log.Debug("Clearing IPC CONFIGURATION cache");
                     // The cached device configuration is stale after this change, so the next
@@ -627,7 +627,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
                         Task.Run(() => OnProjectConfigurationChanged());
                     }
                     break;
-                case GdsApiConfigurationSource.DeviceConfigQuery:
+                case GdsApiConfigurationSource.Object:
                     // Only id 1000 clears the configuration cache; any other id is ignored.
                     if (gdsEventForConfigurationChanged.Id == 1000)
                     {

@@ -14,7 +14,7 @@ internal class GdsConnectionStateMachine : MealyStateMachineAsync
 
   public GdsConnectionStateMachine(
     string deviceId, ISynchronizationEventFactory synchronizationEventFactory,
-    ConnectionState initState = ConnectionState.Offline)
+    ConnectionState initState = ConnectionState.Discovered)
     : base(synchronizationEventFactory)
   {
     Log.Debug("Creating connection state machine for " + deviceId);

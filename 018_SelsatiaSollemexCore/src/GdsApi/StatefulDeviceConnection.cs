@@ -22,12 +22,11 @@ using Selsatia.Sollemex.Core.Contracts.Projects.Operations;
 using Selsatia.Sollemex.Core.Contracts.Security;
 using Selsatia.Sollemex.Core.GdsApi.Events;
 using Selsatia.Sollemex.Core.GdsApi.Events.Parsers;
-using Selsatia.Sollemex.Core.GdsApi.Requests.GdsRequestApplicationEvent;
+using static Selsatia.Sollemex.Core.GdsApi.Requests.GdsRequestApplicationEvent;
 using Selsatia.Sollemex.Core.Interfaces;
 using Selsatia.Sollemex.Core.Interfaces.DeviceDataStorage;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.ExecutionStatistics;
 using Selsatia.Sollemex.Universal.Exceptions;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
@@ -137,7 +136,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
         /// <summary>
         /// Unpaired connections report an empty state text.
         /// </summary>
-        public string LocalizedState => !string.IsNullOrEmpty(DeviceId) ? State.Localize() : string.Empty;
+        public string LocalizedState => !string.IsNullOrEmpty(DeviceId) ? ConnectionStateLocalizer.Localize(State) : string.Empty;
 
         public bool HasGds { get; private set; }
 
@@ -272,7 +271,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
             return ExecuteCommandAsyncOnCondition(
                 async () => allowForCommissioning ? await CanExecuteInCommissioningCommand() : await CanExecuteGeneralCommand(),
                 connectionCommandResultFactory.CreateResultFromGdsResponse,
-                () => GetCurrentConnection()?.Restart(GdsRestartType.ResetDeviceDataOnly),
+                () => GetCurrentConnection()?.Restart(GdsRestartType.AppDataReset),
                 result => !result.HasError);
         }
 
@@ -286,7 +285,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
 
             return ExecuteCommandAsyncOnCondition(CanExecuteGeneralCommand,
                 connectionCommandResultFactory.CreateResultFromGdsResponse,
-                () => GetCurrentConnection()?.Restart(GdsRestartType.ResetProjectDataOnly),
+                () => GetCurrentConnection()?.Restart(GdsRestartType.ProjectDataReset),
                 result => !result.HasError);
         }
 
@@ -305,14 +304,14 @@ namespace Selsatia.Sollemex.Core.GdsApi
         {
             // In any state other than Initializing, this first waits for the ready service before
             // trying to enter Commissioning.
-            if(!ConnectionState.Initializing.Equals(State))
+            if(!ConnectionState.ConnectionEstablished.Equals(State))
             {
                 Log.Info($"Device is in state: '{State}'");
                 await deviceReadyService.WaitForDeviceReadyAsync(GetCurrentConnection).ConfigureAwait(false);
             }
-            if(ConnectionState.Initializing.Equals(State))
+            if(ConnectionState.ConnectionEstablished.Equals(State))
             {
-                Log.Info($"Device is ready for commissioning. Deactivating ready data point handling and trying to enter: '{ConnectionState.Commissioning}'");
+                Log.Info($"Device is ready for commissioning. Deactivating ready data point handling and trying to enter: '{ConnectionState.PreCommissioning}'");
             }
 
             // The transition is attempted even when waiting did not reach Initializing. The state
@@ -320,9 +319,9 @@ namespace Selsatia.Sollemex.Core.GdsApi
             // Commissioning.
             await stateMachine.ExecuteTransitionAsync(InputEvents.CommissioningStarted).ConfigureAwait(false);
 
-            if(ConnectionState.Commissioning.Equals(State))
+            if(ConnectionState.PreCommissioning.Equals(State))
             {
-                Log.Info($"Entered state: '{ConnectionState.Commissioning}' successfully");
+                Log.Info($"Entered state: '{ConnectionState.PreCommissioning}' successfully");
             }
         }
 
@@ -363,13 +362,13 @@ namespace Selsatia.Sollemex.Core.GdsApi
         public Task<IConnectionCommandResult<IGdsResponseForRestart>> FactoryReset()
         {
             Log.Info($"FactoryReset of {DeviceId} with connection state {State}");
-            return ResetAndRemovePassword(GdsRestartType.ResetToFactoryDefaults, InputEvents.FactoryReset);
+            return ResetAndRemovePassword(GdsRestartType.FactoryReset, InputEvents.FactoryReset);
         }
 
         public Task<IConnectionCommandResult<IGdsResponseForRestart>> ConfigurationReset()
         {
             Log.Info($"ConfigurationReset of {DeviceId} with connection state {State}");
-            return ResetAndRemovePassword(GdsRestartType.ResetConfigurationData, InputEvents.ConfigurationReset);
+            return ResetAndRemovePassword(GdsRestartType.ConfigurationReset, InputEvents.ConfigurationReset);
         }
 
         public Task<IConnectionCommandResult<IGdsResponseForSetDeviceConfiguration>> FireSetDeviceConfigAndKillConnection(
@@ -471,7 +470,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
             return ExecuteCommandAsyncOnCondition(CanExecuteGeneralCommand,
                 r => CreateResultFromImportedProjectResult(r),
                 () => deviceDataStorageService.GetProject(DeviceId, cancellationToken),
-                result => ImportedProjectStatus.Ok.Equals(result.ImportStatus));
+                result => ImportedProjectStatus.Success.Equals(result.ImportStatus));
         }
 
 		/// <summary>
@@ -510,7 +509,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
             var importProjectTask = await ExecuteCommandAsyncOnCondition(CanExecuteGeneralCommand,
                 r => CreateResultFromImportedProjectResult(r ),
                 () => operation.GetConfiguration(DeviceId, cancellationToken, fileName),
-                result => ImportedProjectStatus.Ok == result?.ImportStatus).ConfigureAwait(false);
+                result => ImportedProjectStatus.Success == result?.ImportStatus).ConfigureAwait(false);
             if(!importProjectTask.CommunicationProhibited)
             {
                 await WaitOnConfiguringDoneForTimeout().ConfigureAwait(false);
@@ -631,7 +630,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
             Log.Info($"Reload of {DeviceId} with connection state {State}");
             return ExecuteCommandAsyncOnCondition(CanExecuteGeneralCommand,
                 connectionCommandResultFactory.CreateResultFromGdsResponse,
-                () => GetCurrentConnection()?.Restart(),
+                () => GetCurrentConnection()?.Restart(GdsRestartType.Device),
                 result => !result.HasError);
         }
 
@@ -641,16 +640,16 @@ namespace Selsatia.Sollemex.Core.GdsApi
             Log.Info($"SaveProject of {DeviceId} with connection state {State}");
             // Saving is allowed in any state except the five listed. ConfigurationRunning and
             // Commissioning are therefore accepted.
-            var result = await ExecuteCommandAsyncOnCondition(() => Task.FromResult(State != ConnectionState.Offline &&
-                                                                                    State != ConnectionState.Unreachable &&
-                                                                                    State != ConnectionState.Maintenance &&
-                                                                                    State != ConnectionState.Unauthorized &&
-                                                                                    State != ConnectionState.SearchingAndProbing),
+            var result = await ExecuteCommandAsyncOnCondition(() => Task.FromResult(State != ConnectionState.Discovered &&
+                                                                                    State != ConnectionState.Offline &&
+                                                                                    State != ConnectionState.FirmwareUpdate &&
+                                                                                    State != ConnectionState.UnAuthorized &&
+                                                                                    State != ConnectionState.WaitingForDevice),
                 r =>
                     new ConnectionCommandResult<HttpClientResult>(r,
                         !r.Level.Equals(ErrorLevel.Success)
-                            ? ConnectionCommandResultState.UnspecifiedError
-                            : ConnectionCommandResultState.Success),
+                            ? ConnectionCommandResultState.TransportLayerFailure
+                            : ConnectionCommandResultState.Succeeded),
                 () => deviceDataStorageService.SaveProject(device, content, cancellationToken),
                 _ => true,
                 enterState: InputEvents.ChangeConfig).ConfigureAwait(false);
@@ -658,7 +657,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
             // This replaces a null result with an error result, so the branches below never
             // dereference null.
             result = result ?? new ConnectionCommandResult<HttpClientResult>(new HttpClientResult(ErrorLevel.Error, string.Empty),
-                         ConnectionCommandResultState.UnspecifiedError);
+                         ConnectionCommandResultState.TransportLayerFailure);
             if(result.Success)
             {
                 // After a successful save this raises DatapointReady only if the ready service
@@ -731,9 +730,9 @@ namespace Selsatia.Sollemex.Core.GdsApi
                 return Unauthorized;
             }
 
-            if(State.Equals(ConnectionState.SearchingAndProbing))
+            if(State.Equals(ConnectionState.WaitingForDevice))
             {
-                return NotPossible;
+                return Busy;
             }
 
             if(IsOffline)
@@ -753,16 +752,16 @@ namespace Selsatia.Sollemex.Core.GdsApi
 
                 switch (result)
                 {
-                    // Finished and Prepared leave the state in Maintenance. Leaving it depends on
+                    // ResetNotRequired and ResetNeeded leave the state in Maintenance. Leaving it depends on
                     // a later event such as Reboot, DeviceIsHealthy or OperationCompleted.
-                    case Finished:
+                    case ResetNotRequired:
                         Log.Info($"Firmware update performed on {deviceUrl}, reset not required.");
                         break;
-                    case Canceled:
+                    case UserCancelled:
                         Log.Info($"Firmware update canceled on {deviceUrl}.");
                         await stateMachine.ExecuteTransitionAsync(InputEvents.FirmwareUpdateFailure).ConfigureAwait(false);
                         break;
-                    case Prepared:
+                    case ResetNeeded:
                         Log.Info($"Firmware update performed on {deviceUrl}, reset pending.");
                         break;
                 }
@@ -866,7 +865,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
             await WaitOnConfiguringDoneForTimeout().ConfigureAwait(false);
             // Pre-commissioning commands are also allowed in Commissioning, in addition to
             // Initializing.
-            return State.Equals(ConnectionState.Initializing) || State.Equals(ConnectionState.Commissioning);
+            return State.Equals(ConnectionState.ConnectionEstablished) || State.Equals(ConnectionState.PreCommissioning);
         }
 
         private Task<IConnectionCommandResult<IGdsResponseForSetValue>> SetDataPointValueAsync(
@@ -887,26 +886,23 @@ namespace Selsatia.Sollemex.Core.GdsApi
 
         private IConnectionCommandResult<T> CreateResultFromImportedProjectResult<T>(T statusObject) where T : class, IGetProjectStatus
         {
-            var connectionCommandResultState = ConnectionCommandResultState.UnexpectedResult;
-            // Ok and ChannelCountMismatch both count as success; None maps to an error and
-            // NotSupported to AwaitingAuthorization. The remaining statuses and a null object keep
-            // UnexpectedResult.
+            var connectionCommandResultState = ConnectionCommandResultState.ResourceUnavailable;
+            // Success and VersionMismatch both count as success; None maps to an error and
+            // NotCapable to CommunicationProhibited. The remaining statuses and a null object keep
+            // ResourceUnavailable.
             switch (statusObject?.ImportStatus)
             {
-                case ImportedProjectStatus.Ok:
-                case ImportedProjectStatus.ChannelCountMismatch:
-                    connectionCommandResultState = ConnectionCommandResultState.Success;
+                case ImportedProjectStatus.Success:
+                case ImportedProjectStatus.VersionMismatch:
+                    connectionCommandResultState = ConnectionCommandResultState.Succeeded;
                     break;
                 case ImportedProjectStatus.None:
-                    connectionCommandResultState = ConnectionCommandResultState.UnspecifiedError;
+                    connectionCommandResultState = ConnectionCommandResultState.TransportLayerFailure;
                     break;
-                case ImportedProjectStatus.NotSupported:
-                    connectionCommandResultState = ConnectionCommandResultState.AwaitingAuthorization;
+                case ImportedProjectStatus.NotCapable:
+                    connectionCommandResultState = ConnectionCommandResultState.CommunicationProhibited;
                     break;
-                case ImportedProjectStatus.KnownExceptions:
-                case ImportedProjectStatus.UnspecifiedError:
-                case ImportedProjectStatus.FilenameAlreadyInUse:
-                case ImportedProjectStatus.GatewayDecoupling:
+                case ImportedProjectStatus.ConnectionException:
                     break;
             }
 
@@ -972,8 +968,8 @@ namespace Selsatia.Sollemex.Core.GdsApi
                 connectionCommandResultFactory.CreateResultFromGdsResponse,
                 () => GetCurrentConnection()?.Restart(restartType),
                 result => result?.HasError == false, transition,
-                checkFactoryPassword: restartType != GdsRestartType.ResetToFactoryDefaults && restartType !=
-                                      GdsRestartType.ResetConfigurationData);
+                checkFactoryPassword: restartType != GdsRestartType.FactoryReset && restartType !=
+                                      GdsRestartType.ConfigurationReset);
         }
 
         private Task<IConnectionCommandResult<IGdsResponseForSetDeviceConfiguration>> SetDeviceConfigInternalAndWaitOnConfiguring(
@@ -1008,7 +1004,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
         /// </summary>
         private async Task WaitOnConfiguringDoneForTimeout(TimeSpan? timeout = null)
         {
-            if(State.Equals(ConnectionState.ConfigurationRunning))
+            if(State.Equals(ConnectionState.Configuring))
             {
                 var readyWaitTimeSpan = timeout ?? TimeSpan.FromMilliseconds(readyDataPointWaitTimeout);
                 Log.Debug($"Device is in configuring state. Waiting for up to {readyWaitTimeSpan} for ready data point.");
@@ -1037,7 +1033,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
         {
             while(true)
             {
-                if(State == ConnectionState.Initializing)
+                if(State == ConnectionState.ConnectionEstablished)
                 {
                     break;
                 }
@@ -1051,7 +1047,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
             await WaitOnConfiguringDoneForTimeout().ConfigureAwait(false);
             // General commands run only in Initializing or Unauthorized. Any other state refuses
             // them after the bounded wait.
-            return State.Equals(ConnectionState.Initializing) || State.Equals(ConnectionState.Unauthorized);
+            return State.Equals(ConnectionState.ConnectionEstablished) || State.Equals(ConnectionState.UnAuthorized);
         }
 
         private async Task<bool> CanExecuteGetCommand(bool isImplicit = true)
@@ -1064,14 +1060,14 @@ namespace Selsatia.Sollemex.Core.GdsApi
             await WaitOnConfiguringDoneForTimeout().ConfigureAwait(false);
             // The && binds tighter than ||, so Unauthorized is accepted only for explicit calls
             // where isImplicit is false.
-            return IsReadable || !isImplicit && State.Equals(ConnectionState.Unauthorized);
+            return IsReadable || !isImplicit && State.Equals(ConnectionState.UnAuthorized);
         }
 
         private async Task<bool> CanExecuteInCommissioningCommand()
         {
             await WaitOnConfiguringDoneForTimeout().ConfigureAwait(false);
             // Commissioning-time commands are allowed in Configuring or Initializing.
-            return State.Equals(ConnectionState.Configuring) || State.Equals(ConnectionState.Initializing);
+            return State.Equals(ConnectionState.CommissioningDownload) || State.Equals(ConnectionState.ConnectionEstablished);
         }
 
         private async Task OnDataPointReadyValueAsync(IGdsEventForValueChanged datapointReadyValue)
@@ -1163,10 +1159,10 @@ namespace Selsatia.Sollemex.Core.GdsApi
                         {
                             if(checkAuthorizationResult.Canceled)
                             {
-                                return new ConnectionCommandResult<T>(ConnectionCommandResultState.Canceled);
+                                return new ConnectionCommandResult<T>(ConnectionCommandResultState.UserCanceled);
                             }
 
-                            return new ConnectionCommandResult<T>(ConnectionCommandResultState.AwaitingAuthorization);
+                            return new ConnectionCommandResult<T>(ConnectionCommandResultState.CommunicationProhibited);
                         }
                     }
 
@@ -1218,14 +1214,14 @@ namespace Selsatia.Sollemex.Core.GdsApi
 
             // Reached on a false gate and after any caught exception. Callers cannot tell a
             // refused command from a failed one by this value alone.
-            return new ConnectionCommandResult<T>(ConnectionCommandResultState.AwaitingAuthorization);
+            return new ConnectionCommandResult<T>(ConnectionCommandResultState.CommunicationProhibited);
         }
 
         private Task CallAbortOperationIfNeeded(InputEvents enterState)
         {
             // No abort is raised while the state is ConfigurationRunning. Raising it there would
             // restart the ready check through the OperationAborted self-transition of that state.
-            if(!InputEvents.None.Equals(enterState) && !ConnectionState.ConfigurationRunning.Equals(State))
+            if(!InputEvents.None.Equals(enterState) && !ConnectionState.Configuring.Equals(State))
             {
                 Log.Info($"Initial transition was {enterState} raising {InputEvents.OperationAborted}");
                 return stateMachine.ExecuteTransitionAsync(InputEvents.OperationAborted);
@@ -1400,14 +1396,14 @@ namespace Selsatia.Sollemex.Core.GdsApi
                         return "---";
                     }
 
-                    if(State.Equals(ConnectionState.SearchingAndProbing))
+                    if(State.Equals(ConnectionState.WaitingForDevice))
                     {
                         return Resources.Resources.Searching;
                     }
 
                     // The resolver is queried only when the state is not Unreachable. A null
                     // result or DeviceResolverException falls through to the not-available text.
-                    if(!State.Equals(ConnectionState.Unreachable))
+                    if(!State.Equals(ConnectionState.Offline))
                     {
                         Log.Debug("RefreshIpString:");
                         var descriptionUrl = deviceResolver?.GetDeviceConnectionInfo(DeviceId);
@@ -1441,71 +1437,71 @@ namespace Selsatia.Sollemex.Core.GdsApi
         /// </summary>
         private void InitializeStateMachine()
         {
-            // ConnectionState.Offline
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.Offline,
-                ConnectionState.Unreachable, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.AuthorizationException, ConnectionState.Offline,
-                ConnectionState.Unauthorized, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.Offline,
-                ConnectionState.Unreachable, OutputFunction()));
+            // ConnectionState.Discovered
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.Discovered,
+                ConnectionState.Offline, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.AuthorizationException, ConnectionState.Discovered,
+                ConnectionState.UnAuthorized, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.Discovered,
+                ConnectionState.Offline, OutputFunction()));
             // Connecting from Offline enters ConfigurationRunning and reads data point 1002 once.
             // Its value then decides between DatapointReady and DatapointNotReady.
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Connected, ConnectionState.Offline,
-                ConnectionState.ConfigurationRunning,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Connected, ConnectionState.Discovered,
+                ConnectionState.Configuring,
                 OutputFunction(() => GetValueAsEventIntern(1002))));
             // Maintenance from Offline starts a connect attempt, which is needed so the state can
             // later be confirmed through Connected in Maintenance.
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Maintenance, ConnectionState.Offline,
-                ConnectionState.Maintenance,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Maintenance, ConnectionState.Discovered,
+                ConnectionState.FirmwareUpdate,
                 OutputFunction(() => ConnectAsync())));
 
-            // ConnectionState.Initializing
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ChangeIp, ConnectionState.Initializing,
-                ConnectionState.SearchingAndProbing,
+            // ConnectionState.ConnectionEstablished
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ChangeIp, ConnectionState.ConnectionEstablished,
+                ConnectionState.WaitingForDevice,
                 OutputFunction(() =>
                     {
                         StartSearchingTimer();
                         return Task.CompletedTask;
                     }
                 )));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.Initializing,
-                ConnectionState.Unreachable, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.Initializing,
-                ConnectionState.Unreachable, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.AuthorizationException, ConnectionState.Initializing,
-                ConnectionState.Unauthorized, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Disconnect, ConnectionState.Initializing,
-                ConnectionState.Unauthorized, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Reboot, ConnectionState.Initializing,
-                ConnectionState.SearchingAndProbing,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.ConnectionEstablished,
+                ConnectionState.Offline, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.ConnectionEstablished,
+                ConnectionState.Offline, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.AuthorizationException, ConnectionState.ConnectionEstablished,
+                ConnectionState.UnAuthorized, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Disconnect, ConnectionState.ConnectionEstablished,
+                ConnectionState.UnAuthorized, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Reboot, ConnectionState.ConnectionEstablished,
+                ConnectionState.WaitingForDevice,
                 OutputFunction(() =>
                     {
                         StartSearchingTimer();
                         return Task.CompletedTask;
                     }
                 )));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Maintenance, ConnectionState.Initializing,
-                ConnectionState.Maintenance, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Maintenance, ConnectionState.ConnectionEstablished,
+                ConnectionState.FirmwareUpdate, OutputFunction()));
             // Entering Commissioning turns off ready data point handling, so ready values during
             // commissioning cannot move the state back to Initializing.
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.CommissioningStarted, ConnectionState.Initializing,
-                ConnectionState.Commissioning,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.CommissioningStarted, ConnectionState.ConnectionEstablished,
+                ConnectionState.PreCommissioning,
                 OutputFunction(() =>
                     {
                         DeactivateReadyDpEvents();
                         return Task.CompletedTask;
                     }
                 )));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.FactoryReset, ConnectionState.Initializing,
-                ConnectionState.SearchingAndProbing,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.FactoryReset, ConnectionState.ConnectionEstablished,
+                ConnectionState.WaitingForDevice,
                 OutputFunction(() =>
                 {
                     StartSearchingTimer();
                     return Task.CompletedTask;
                 }
                 )));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConfigurationReset, ConnectionState.Initializing,
-                ConnectionState.SearchingAndProbing,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConfigurationReset, ConnectionState.ConnectionEstablished,
+                ConnectionState.WaitingForDevice,
                 OutputFunction(() =>
                 {
                     StartSearchingTimer();
@@ -1514,34 +1510,34 @@ namespace Selsatia.Sollemex.Core.GdsApi
                 )));
             // Configuration changes and aborts from Initializing start a ready request. Its
             // callbacks raise DatapointReady or Timeout.
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ChangeConfig, ConnectionState.Initializing,
-                ConnectionState.ConfigurationRunning,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ChangeConfig, ConnectionState.ConnectionEstablished,
+                ConnectionState.Configuring,
                 OutputFunction(CheckIfDeviceGettingReadyAsync)));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.DatapointNotReady, ConnectionState.Initializing,
-                ConnectionState.ConfigurationRunning, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationAborted, ConnectionState.Initializing,
-                ConnectionState.ConfigurationRunning, OutputFunction(CheckIfDeviceGettingReadyAsync)));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.DatapointNotReady, ConnectionState.ConnectionEstablished,
+                ConnectionState.Configuring, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationAborted, ConnectionState.ConnectionEstablished,
+                ConnectionState.Configuring, OutputFunction(CheckIfDeviceGettingReadyAsync)));
 
-            // ConnectionState.SearchingAndProbing
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Discovered, ConnectionState.SearchingAndProbing,
-                ConnectionState.Offline,
+            // ConnectionState.WaitingForDevice
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Discovered, ConnectionState.WaitingForDevice,
+                ConnectionState.Discovered,
                 OutputFunction(() =>
                     {
                         StopSearchingTimer();
                         return ConnectAsync();
                     }
                 )));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.NonGdsDeviceDiscovered, ConnectionState.SearchingAndProbing, ConnectionState.Offline, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Timeout, ConnectionState.SearchingAndProbing,
-                ConnectionState.Unreachable, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Maintenance, ConnectionState.SearchingAndProbing,
-                ConnectionState.Maintenance, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationAborted, ConnectionState.SearchingAndProbing,
-                ConnectionState.ConfigurationRunning, OutputFunction(CheckIfDeviceGettingReadyAsync)));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.NonGdsDeviceDiscovered, ConnectionState.WaitingForDevice, ConnectionState.Discovered, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Timeout, ConnectionState.WaitingForDevice,
+                ConnectionState.Offline, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Maintenance, ConnectionState.WaitingForDevice,
+                ConnectionState.FirmwareUpdate, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationAborted, ConnectionState.WaitingForDevice,
+                ConnectionState.Configuring, OutputFunction(CheckIfDeviceGettingReadyAsync)));
 
-            // ConnectionState.Maintenance
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Discovered, ConnectionState.Maintenance,
-                ConnectionState.Maintenance,
+            // ConnectionState.FirmwareUpdate
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Discovered, ConnectionState.FirmwareUpdate,
+                ConnectionState.FirmwareUpdate,
                 OutputFunction(() =>
                     {
                         if(GetCurrentConnection() == null)
@@ -1554,126 +1550,126 @@ namespace Selsatia.Sollemex.Core.GdsApi
                         return Task.CompletedTask;
                     }
                 )));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.NonGdsDeviceDiscovered, ConnectionState.Maintenance, ConnectionState.Offline, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.NonGdsDeviceDiscovered, ConnectionState.FirmwareUpdate, ConnectionState.Discovered, OutputFunction()));
             // A healthy report ends Maintenance through Offline and reconnects, which then leads
             // through Connected to ConfigurationRunning.
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.DeviceIsHealthy, ConnectionState.Maintenance,
-                ConnectionState.Offline,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.DeviceIsHealthy, ConnectionState.FirmwareUpdate,
+                ConnectionState.Discovered,
                 OutputFunction(() => ConnectAsync())));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Connected, ConnectionState.Maintenance,
-                ConnectionState.Maintenance,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Connected, ConnectionState.FirmwareUpdate,
+                ConnectionState.FirmwareUpdate,
                 OutputFunction(() =>
                     {
                         Log.Debug("Connection re-establsihed during firmware update");
                         return Task.CompletedTask;
                     }
                 )));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.FirmwareUpdateFailure, ConnectionState.Maintenance,
-                ConnectionState.Unreachable,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.FirmwareUpdateFailure, ConnectionState.FirmwareUpdate,
+                ConnectionState.Offline,
                 OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.Maintenance,
-                ConnectionState.Unreachable, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Maintenance, ConnectionState.Maintenance,
-                ConnectionState.Maintenance, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Reboot, ConnectionState.Maintenance,
-                ConnectionState.SearchingAndProbing,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.FirmwareUpdate,
+                ConnectionState.Offline, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Maintenance, ConnectionState.FirmwareUpdate,
+                ConnectionState.FirmwareUpdate, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Reboot, ConnectionState.FirmwareUpdate,
+                ConnectionState.WaitingForDevice,
                 OutputFunction(() =>
                     {
                         StartSearchingTimer();
                         return Task.CompletedTask;
                     }
                 )));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.Maintenance,
-                ConnectionState.SearchingAndProbing,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.FirmwareUpdate,
+                ConnectionState.WaitingForDevice,
                 OutputFunction(() =>
                     {
                         StartSearchingTimer();
                         return Task.CompletedTask;
                     }
                 )));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationCompleted, ConnectionState.Maintenance,
-                ConnectionState.ConfigurationRunning,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationCompleted, ConnectionState.FirmwareUpdate,
+                ConnectionState.Configuring,
                 OutputFunction(CheckIfDeviceGettingReadyAsync)));
 
-            // ConnectionState.Unauthorized
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Connected, ConnectionState.Unauthorized,
-                ConnectionState.ConfigurationRunning,
+            // ConnectionState.UnAuthorized
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Connected, ConnectionState.UnAuthorized,
+                ConnectionState.Configuring,
                 OutputFunction(() => GetValueAsEventIntern(1002))));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.Unauthorized,
-                ConnectionState.Unreachable, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.UnAuthorized,
+                ConnectionState.Offline, OutputFunction()));
             stateMachine.AddTransition(
-                transitionFactory.Create(InputEvents.AuthorizationException, ConnectionState.Unauthorized, ConnectionState.Unauthorized, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.Unauthorized,
-                ConnectionState.Unreachable, OutputFunction()));
+                transitionFactory.Create(InputEvents.AuthorizationException, ConnectionState.UnAuthorized, ConnectionState.UnAuthorized, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.UnAuthorized,
+                ConnectionState.Offline, OutputFunction()));
 
-            // ConnectionState.Unreachable
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Discovered, ConnectionState.Unreachable,
-                ConnectionState.Offline,
+            // ConnectionState.Offline
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Discovered, ConnectionState.Offline,
+                ConnectionState.Discovered,
                 OutputFunction(() => ConnectAsync())));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.NonGdsDeviceDiscovered, ConnectionState.Unreachable, ConnectionState.Offline, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.NonGdsDeviceDiscovered, ConnectionState.Offline, ConnectionState.Discovered, OutputFunction()));
 
-            // ConnectionState.ConfigurationRunning
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.ConfigurationRunning,
-                ConnectionState.Unreachable, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.ConfigurationRunning,
-                ConnectionState.Unreachable, OutputFunction()));
+            // ConnectionState.Configuring
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.Configuring,
+                ConnectionState.Offline, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.Configuring,
+                ConnectionState.Offline, OutputFunction()));
             // A ready timeout while ConfigurationRunning stays in that state and retries the ready
             // request.
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Timeout, ConnectionState.ConfigurationRunning,
-                ConnectionState.ConfigurationRunning,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Timeout, ConnectionState.Configuring,
+                ConnectionState.Configuring,
                 OutputFunction(StartTimerForReadyDatapointRetry)));
             // An abort here turns ready handling back on before the ready check, in case
             // commissioning had turned it off.
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationAborted, ConnectionState.ConfigurationRunning,
-                ConnectionState.ConfigurationRunning,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationAborted, ConnectionState.Configuring,
+                ConnectionState.Configuring,
                 OutputFunction(() =>
                     {
                         ActivateReadyDpEvents();
                         return CheckIfDeviceGettingReadyAsync();
                     }
                 )));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Reboot, ConnectionState.ConfigurationRunning,
-                ConnectionState.SearchingAndProbing, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Maintenance, ConnectionState.ConfigurationRunning,
-                ConnectionState.Maintenance, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Reboot, ConnectionState.Configuring,
+                ConnectionState.WaitingForDevice, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Maintenance, ConnectionState.Configuring,
+                ConnectionState.FirmwareUpdate, OutputFunction()));
             // Reaching Initializing turns ready handling back on and tells listeners that the
             // device is ready.
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.DatapointReady, ConnectionState.ConfigurationRunning,
-                ConnectionState.Initializing,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.DatapointReady, ConnectionState.Configuring,
+                ConnectionState.ConnectionEstablished,
                 OutputFunction(() =>
                 {
                     ActivateReadyDpEvents();
-                    OnUpdateEvent(new ConnectionUpdateEventArgs(ConnectionUpdateEventArgs.UpdateEnum.DatapointReady));
+                    OnUpdateEvent(new ConnectionUpdateEventArgs(ConnectionUpdateEventArgs.UpdateEnum.Ready));
                     return Task.CompletedTask;
                 })));
 
-            // ConnectionState.Commissioning
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.Commissioning,
-                ConnectionState.Unreachable, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.Commissioning,
-                ConnectionState.Unreachable, OutputFunction()));
+            // ConnectionState.PreCommissioning
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.PreCommissioning,
+                ConnectionState.Offline, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.PreCommissioning,
+                ConnectionState.Offline, OutputFunction()));
             // A timeout or abort in Commissioning falls back to ConfigurationRunning and re-checks
             // readiness.
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Timeout, ConnectionState.Commissioning,
-                ConnectionState.ConfigurationRunning, OutputFunction(CheckIfDeviceGettingReadyAsync)));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationAborted, ConnectionState.Commissioning,
-                ConnectionState.ConfigurationRunning,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.Timeout, ConnectionState.PreCommissioning,
+                ConnectionState.Configuring, OutputFunction(CheckIfDeviceGettingReadyAsync)));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationAborted, ConnectionState.PreCommissioning,
+                ConnectionState.Configuring,
                 OutputFunction(CheckIfDeviceGettingReadyAsync)));
             // Completing commissioning moves to Configuring; a second OperationCompleted then
             // moves on to ConfigurationRunning.
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationCompleted, ConnectionState.Commissioning,
-                ConnectionState.Configuring,
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationCompleted, ConnectionState.PreCommissioning,
+                ConnectionState.CommissioningDownload,
                 OutputFunction()));
 
-            // ConnectionState.Configuring
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationCompleted, ConnectionState.Configuring,
-                ConnectionState.ConfigurationRunning, OutputFunction(CheckIfDeviceGettingReadyAsync)));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationAborted, ConnectionState.Configuring,
-                ConnectionState.ConfigurationRunning, OutputFunction(CheckIfDeviceGettingReadyAsync)));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.Configuring,
-                ConnectionState.Unreachable, OutputFunction()));
-            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.Configuring,
-                ConnectionState.Unreachable, OutputFunction()));
+            // ConnectionState.CommissioningDownload
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationCompleted, ConnectionState.CommissioningDownload,
+                ConnectionState.Configuring, OutputFunction(CheckIfDeviceGettingReadyAsync)));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.OperationAborted, ConnectionState.CommissioningDownload,
+                ConnectionState.Configuring, OutputFunction(CheckIfDeviceGettingReadyAsync)));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.ConnectionException, ConnectionState.CommissioningDownload,
+                ConnectionState.Offline, OutputFunction()));
+            stateMachine.AddTransition(transitionFactory.Create(InputEvents.SsdpBye, ConnectionState.CommissioningDownload,
+                ConnectionState.Offline, OutputFunction()));
 
             // This initialises the derived flags once the transition table is in place.
             StateChanged();
@@ -1683,7 +1679,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
         {
             // Every change of CurrentState refreshes the flags and raises the property
             // notifications.
-            var statePropertyObserver = PropertyObserverFactory.CreateStatic(stateMachine, nameof(GdsConnectionStateMachine.CurrentState),
+            var statePropertyObserver = PropertyObserverFactory.CreateStatic(stateMachine, "CurrentState",
                 _ => { SetStateAndNotify(); });
             statePropertyObserver.Register(this);
         }
@@ -1770,7 +1766,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
             // readable.
             if(!IsReadable)
             {
-                OnUpdateEvent(new ConnectionUpdateEventArgs(ConnectionUpdateEventArgs.UpdateEnum.DataPointNotification));
+                OnUpdateEvent(new ConnectionUpdateEventArgs(ConnectionUpdateEventArgs.UpdateEnum.ConnectionLost));
             }
         }
 

@@ -1,4 +1,4 @@
-using Selsatia.Sollemex.Core.Interfaces.Http;
+using Selsatia.Sollemex.Universal.Http;
 using System.Net;
 
 namespace Selsatia.Sollemex.Core.Http

@@ -27,10 +27,10 @@ namespace Selsatia.Sollemex.Core.Import
 
         private static readonly log4net.ILog Log = EnUsLogManager.GetLogger(typeof(AssocEntry));
 
-        private static readonly TypeConverter QualifiedNameConverter =
+        private static readonly System.ComponentModel.TypeConverter QualifiedNameConverter =
             TypeDescriptor.GetConverter(typeof(QualifiedName));
 
-        private static readonly TypeConverter EntityTypeConverter =
+        private static readonly System.ComponentModel.TypeConverter EntityTypeConverter =
             TypeDescriptor.GetConverter(typeof(EntityType));
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Selsatia.Sollemex.Core.Import
         /// </summary>
         private const string Template =
             @"<?xml version=""1.0"" encoding=""utf-8"" ?>
-<Association uaid="""" uid="""" selfurl="""" removable=""false"" xmlns=""http://service.schema.vendor.example/configuration"">
+<Association uaid="""" uid="""" selfurl="""" removable=""false"" xmlns=""http://service.schema.selsatia.de/configuration"">
 <End href="""" cat="""" uid="""" sortindex=""""/>
 <End href="""" cat="""" uid="""" sortindex=""""/>
 </Association>";
@@ -290,7 +290,7 @@ namespace Selsatia.Sollemex.Core.Import
         /// </summary>
         public class End : IAssocEndEntry
         {
-            private static readonly TypeConverter EntityTypeConverter = TypeDescriptor.GetConverter(typeof(EntityType));
+            private static readonly System.ComponentModel.TypeConverter EntityTypeConverter = TypeDescriptor.GetConverter(typeof(EntityType));
 
             internal End(XElement content)
             {

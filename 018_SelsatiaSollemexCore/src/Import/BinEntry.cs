@@ -25,7 +25,7 @@ namespace Selsatia.Sollemex.Core.Import
 		/// <summary>
 		/// Reads a full copy of the content on every access.
 		/// </summary>
-		public bool IsEmpty => this.GetContent().IsDefaultData();
+		public bool IsEmpty => FileModelConstants.IsDefaultData(this.GetContent());
 
 
 		/// <summary>

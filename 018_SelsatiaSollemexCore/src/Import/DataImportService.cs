@@ -1,7 +1,7 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Core.Interfaces.Import;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace Selsatia.Sollemex.Core.Import
 {
@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Core.Import
             this.serviceProvider = serviceProvider;
         }
         
-        public void Import(Stream importFile)
+        public Task<IServiceResponse> Import(Stream importFile)
         {
             // The lock runs one import at a time, so a second caller waits until the first Post
             // returns.
@@ -26,7 +26,7 @@ namespace Selsatia.Sollemex.Core.Import
                 // field.
                 cancellationTokenSource = new CancellationTokenSource();
 
-                Post("operations/import", importFile);
+                return Task.FromResult(Post("operations/import", importFile));
             }
         }
 
@@ -40,7 +40,8 @@ namespace Selsatia.Sollemex.Core.Import
                 operationUrl,
                 importFile,
                 "application/xml",
-                cancellationTokenSource);
+                cancellationTokenSource,
+                Timeout.Infinite);
         }
 
     }

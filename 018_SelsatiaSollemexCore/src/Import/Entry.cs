@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml.Linq;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Universal.Converter;
 using Selsatia.Sollemex.Universal.Types;
@@ -34,7 +35,7 @@ namespace Selsatia.Sollemex.Core.Import
         private readonly Lazy<IKeyFactory> keyFactory;
         private Lazy<IKey> key;
 
-        private static readonly TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
+        private static readonly System.ComponentModel.TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
 
         public abstract void CopyContentTo(Stream dest);
 

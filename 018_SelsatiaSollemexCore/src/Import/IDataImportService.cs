@@ -1,6 +1,6 @@
 using System.IO;
 using System.Threading.Tasks;
-using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Core.Import
 {

@@ -137,7 +137,7 @@ namespace Selsatia.Sollemex.Core.Import
 		{
 			// Exactly one project entry must exist; Single throws when there is none or more than
 			// one.
-			return entries.Entries.Single(entry => QualifiedName.Project.Equals(entry.GetQualifiedName));
+			return entries.Entries.Single(entry => QualifiedName.Projects.Equals(entry.GetQualifiedName));
 		}
 
 		private SecureString CreateNewPassword(IProjectModel projectModel, IEntries entries, string deviceId)

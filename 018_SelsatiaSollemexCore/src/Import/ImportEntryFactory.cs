@@ -4,14 +4,11 @@ namespace Selsatia.Sollemex.Core.Import
 	using System.IO;
 	using System.Xml.Linq;
 
-	using Arributes;
 
 	using Contracts;
 	using Contracts.Commissioning;
-	using Contracts.Copy;
 	using Contracts.Import;
 	using Contracts.User.Service;
-	using Contracts.Utilities;
 
 	using ProjectScope;
 

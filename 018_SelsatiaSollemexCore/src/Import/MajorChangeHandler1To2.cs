@@ -8,7 +8,6 @@ using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Interfaces.Import;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Types;
-using Selsatia.Sollemex.Universal.Utils;
 
 namespace Selsatia.Sollemex.Core.Import
 {
@@ -62,7 +61,7 @@ namespace Selsatia.Sollemex.Core.Import
 			// content of the new entry.
 			interpreter = xmlInterpreterCreator(interpreter.GetNode(EntityType.Room.ToString()));
 			interpreter.SetNode("EntityId", locationCollectionElementId.Id);
-			interpreter.SetCustomTypeNode("Type", TypedElementTypeEnum.Standort);
+			interpreter.SetCustomTypeNode("Type", TypedElementTypeEnum.Location);
 			interpreter.SetCustomTypeNode("Subtype", TypedElementSubTypeEnum.LocationRoot);
 			return entryFactory.CreateXmlEntry(locationCollectionElementId.UriString + ".xml",
 				interpreter.XmlFile,

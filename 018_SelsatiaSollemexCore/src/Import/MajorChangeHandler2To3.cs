@@ -6,7 +6,7 @@ using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Contracts.User;
 using Selsatia.Sollemex.Core.Contracts.User.Service;
 using Selsatia.Sollemex.Core.Contracts.Validation;
-using Selsatia.Sollemex.Core.Data.Contracts.Entity;
+using XmlKeys = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.XmlConstants;
 using Selsatia.Sollemex.Core.Interfaces.Import;
 using Selsatia.Sollemex.Core.Interfaces.Import.Tools;
 using Selsatia.Sollemex.Resources;
@@ -71,7 +71,7 @@ namespace Selsatia.Sollemex.Core.Import
         private static readonly Regex UiSortIndexExpression = new Regex("^(\\w*\\-)*\\{0\\}1+$");
         // ReSharper disable once InconsistentNaming
         private static readonly Regex UiSortIndexValue = new Regex("1+$");
-        private static readonly TypeConverter ApplicationTypeConverter = TypeDescriptor.GetConverter(typeof (ApplicationType));
+        private static readonly System.ComponentModel.TypeConverter ApplicationTypeConverter = TypeDescriptor.GetConverter(typeof (ApplicationType));
         private readonly IAssociationPatcherList associationPatcherCollection;
         private readonly ConcurrentDictionary<EntityType, bool> entityNeedsLogicalName = new ConcurrentDictionary<EntityType, bool>();
 
@@ -211,7 +211,7 @@ namespace Selsatia.Sollemex.Core.Import
         {
             // Only an enabled scene-set channel triggers the warning; the comparison is
             // case-sensitive, so "True" does not count.
-            return entries.OfType<IXmlEntry>().Any(entry => entry.CollectionMatches(QualifiedName.Channel) &&
+            return entries.OfType<IXmlEntry>().Any(entry => entry.CollectionMatches(QualifiedName.Channels) &&
                                                             SceneSetTypeUrn.Equals(entry.GetElementValue<string>("ChannelTypeUrn")) &&
                                                             "true".Equals(entry.GetElementValue<string>("Enabled")));
         }
@@ -300,7 +300,7 @@ namespace Selsatia.Sollemex.Core.Import
             // keeps its current editability.
             if (builtInType != null && (builtInType.Value == BuiltInUserTypes.Administrators.ToString()
                                     || builtInType.Value == BuiltInUserTypes.Editors.ToString()
-                                    || builtInType.Value == BuiltInUserTypes.EveryOne.ToString()
+                                    || builtInType.Value == BuiltInUserTypes.Everyone.ToString()
                                     || builtInType.Value == BuiltInUserTypes.AdministratorsRestricted.ToString()))
             {
                 interpreter.SetNode(XmlKeys.IsEditable, XmlConvert.ToString(false));
@@ -461,7 +461,7 @@ namespace Selsatia.Sollemex.Core.Import
                     // even though FixBuiltInUserSpelling runs later and renames it.
                     return GetTypeSpecificLogicalName(entityType, "BuildInType", interpreter);
                 case EntityType.Role:
-                    return GetTypeSpecificLogicalName(entityType, XmlKeys.Role, interpreter);
+                    return GetTypeSpecificLogicalName(entityType, XmlKeys.UserRole, interpreter);
                 case EntityType.TypedElement:
                     // A typed element whose subtype is literally "Collection" always gets
                     // "LocationCollection" regardless of its UI type.
@@ -885,7 +885,7 @@ namespace Selsatia.Sollemex.Core.Import
                 // application types.
                 var iot = new ApplicationTypesUpdateValue
                 {
-                    Indicator = ApplicationType.Devicestack,
+                    Indicator = ApplicationType.DeviceStack,
                     TypesToAdd = new[] {ApplicationType.Timer, ApplicationType.Scenes}
                 };
                 UpdateApplicationTypes(deviceCapability, iot);
@@ -1139,12 +1139,12 @@ namespace Selsatia.Sollemex.Core.Import
             {
                 this.patchEntries.Add(TeTe2dFileNameUid, new List<IAssociationPatcher>
                 {
-                    new AssociationPatcher("projects.projectparts.devices.typedelements", QualifiedName.TypedElement)
+                    new AssociationPatcher("projects.projectparts.devices.typedelements", QualifiedName.TypedElements)
                 });
                 this.patchEntries.Add(R2ZFileNameUid, new List<IAssociationPatcher>
                 {
-                    new AssociationPatcher("projects.typedelements.typedelements.rights", QualifiedName.Right),
-                    new AssociationPatcher("projects.rights.zones", QualifiedName.Zone)
+                    new AssociationPatcher("projects.typedelements.typedelements.rights", QualifiedName.Rights),
+                    new AssociationPatcher("projects.rights.zones", QualifiedName.Zones)
                 });
             }
 

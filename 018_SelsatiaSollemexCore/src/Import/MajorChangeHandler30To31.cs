@@ -55,7 +55,7 @@ namespace Selsatia.Sollemex.Core.Import
         /// The enum name is upper-cased because device files are compared against it with
         /// case-sensitive Equals.
         /// </summary>
-        private static readonly string DcsSystemIdentifier = SystemTypeEnum.DCS.ToString().ToUpper();
+        private static readonly string DcsSystemIdentifier = SystemTypeEnum.Dcs.ToString().ToUpper();
 
         private readonly IMajorChangeHandlerFirmwareService firmwareService;
         private readonly ILocalDevicePackageCollection localDevicePackageCollection;
@@ -288,13 +288,13 @@ namespace Selsatia.Sollemex.Core.Import
             // Each sub-component gets a pair of associations, one stored under the sub-component's
             // locations and one under the location's genericsubcomponents. The ends are mirrored
             // so navigation works in both directions.
-            var locationToSubComponent = associationService.CreateAssociation(QualifiedName.LocationToGenericSubComponent, subComponentUri + "/locations" );
+            var locationToSubComponent = associationService.CreateAssociation(QualifiedName.GenericSubComponentsAndTypedElementAssociation, subComponentUri + "/locations" );
             locationToSubComponent.Removable = true;
             UpdateAssociationEnd(locationToSubComponent.Source, subComponentUid, SubComponentCategoryName, subComponentUri, sortIndex);
             UpdateAssociationEnd(locationToSubComponent.Target, locationId, TypedElementCategoryName, locationUri);
             entries.Add(locationToSubComponent);
 
-            var subComponentToLocation = associationService.CreateAssociation(QualifiedName.LocationToGenericSubComponent, locationUri + "/genericsubcomponents");
+            var subComponentToLocation = associationService.CreateAssociation(QualifiedName.GenericSubComponentsAndTypedElementAssociation, locationUri + "/genericsubcomponents");
             subComponentToLocation.Removable = true;
             UpdateAssociationEnd(subComponentToLocation.Source, locationId, TypedElementCategoryName, locationUri);
             UpdateAssociationEnd(subComponentToLocation.Target, subComponentUid, SubComponentCategoryName, subComponentUri, sortIndex);
@@ -309,7 +309,7 @@ namespace Selsatia.Sollemex.Core.Import
 
             // Collects type URNs of firmware components that have at least one Global
             // sub-component.
-            var componentUrns = firmware.SubDevices.SelectMany(subDevice => subDevice.Components.Where(component => component.SubComponents.Any(subComponent => subComponent.Type.Equals(SubComponentType.Global)))).Select(component => component.TypeUrn).ToArray();
+            var componentUrns = firmware.SubDevices.SelectMany(subDevice => subDevice.Components.Where(component => component.SubComponents.Any(subComponent => subComponent.Type.Equals(SubComponentType.Extension)))).Select(component => component.TypeUrn).ToArray();
             // When a single location holds two or more such components, the project is flagged for
             // validation on opening, and the user is told that sub-components must be moved.
             if (locationRelationContents.Any(relation => relation.Components.Count(component => componentUrns.Contains(component.Component.GetElementValue<string>(XmlElementTypeUrn))) >= 2))
@@ -337,7 +337,7 @@ namespace Selsatia.Sollemex.Core.Import
         {
             foreach (var location in content.Locations)
             {
-                IList<IAssocEntry> matchedLocationAssociations = GetContainedAssociations(location.GetEntityId(), QualifiedName.Zone2TypedElement, content.LocationAssociations);
+                IList<IAssocEntry> matchedLocationAssociations = GetContainedAssociations(location.GetEntityId(), QualifiedName.TypedElementsAndZonesAssociation, content.LocationAssociations);
 
                 if (matchedLocationAssociations.Any())
                 {
@@ -359,7 +359,7 @@ namespace Selsatia.Sollemex.Core.Import
                 // SingleOrDefault throws if several associations of this location target the same
                 // component.
                 var matchedComponentAssociation = locationAssociations.SingleOrDefault(assoc => assoc.Target.Uid.Equals(component.GetEntityId()));
-                var matchedSubComponentAssociation = GetContainedAssociations(component.GetEntityId(), QualifiedName.TypedElement2GenericSubComponent, content.LocationAssociations)
+                var matchedSubComponentAssociation = GetContainedAssociations(component.GetEntityId(), QualifiedName.GenericSubComponentsAndTypedElementAssociation, content.LocationAssociations)
                     .SingleOrDefault(assoc => assoc.Uid.Equals(component.GetEntityId()));
 
                 // A component is included if it is linked to the location directly or through a
@@ -508,14 +508,14 @@ namespace Selsatia.Sollemex.Core.Import
                 foreach (var subComponent in subComponents)
                 {
                     var subUrn = subComponent.GetElementValue<string>(XmlElementTypeUrn);
-                    var componentId = subComponent.GetParentId(QualifiedName.TypedElement2GenericSubComponent);
+                    var componentId = subComponent.GetParentId(QualifiedName.GenericSubComponentsAndTypedElementAssociation);
                     // Single throws if the parent component of a sub-component is not among the
                     // components or appears more than once.
                     var componentUrn = result.Components.Single(compont => componentId.Equals(compont.GetEntityId())).GetElementValue<string>(XmlElementTypeUrn);
 
                     // Local sub-components are dropped. Only non-local ones take part in location
                     // associations.
-                    if (necessaryPackage.GetSubComponentByTypeUrn(componentUrn, subUrn).Type != SubComponentType.Local)
+                    if (necessaryPackage.GetSubComponentByTypeUrn(componentUrn, subUrn).Type != SubComponentType.Contains)
                     {
                         necessarySubComponents.Add(subComponent);
                     }

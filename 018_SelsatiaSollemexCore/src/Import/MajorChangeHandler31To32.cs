@@ -52,7 +52,7 @@ namespace Selsatia.Sollemex.Core.Import
             var entriesForUpdate = new EntriesForUpdate();
             foreach (var xmlEntry in entries.OfType<IXmlEntry>())
             {
-                if (xmlEntry.CollectionMatches(Selsatia.Sollemex.Universal.Types.QualifiedName.User))
+                if (xmlEntry.CollectionMatches(Selsatia.Sollemex.Universal.Types.QualifiedName.Users))
                 {
                     entriesForUpdate.Users.Add(xmlEntry);
                 }
@@ -86,7 +86,7 @@ namespace Selsatia.Sollemex.Core.Import
                 {
                     var association = associationService.CreateAssociation(
                         Selsatia.Sollemex.Universal.Types.QualifiedName.VisualizationUserFunction,
-                        function.GetChildCollectionUri(Selsatia.Sollemex.Universal.Types.QualifiedName.User));
+                        function.GetChildCollectionUri(Selsatia.Sollemex.Universal.Types.QualifiedName.Users));
 
                     // Marked removable so these generated defaults can be taken away later.
                     association.Removable = true;
@@ -106,7 +106,7 @@ namespace Selsatia.Sollemex.Core.Import
         {
             var systemUserTypes = new[]
                          {
-                             Contracts.User.Service.BuiltInUserTypes.Administrator.ToString(),
+                             Contracts.User.Service.BuiltInUserTypes.Admin.ToString(),
                              Contracts.User.Service.BuiltInUserTypes.Default.ToString()
                          };
 

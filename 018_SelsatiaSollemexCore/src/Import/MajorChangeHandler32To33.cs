@@ -14,6 +14,7 @@ namespace Selsatia.Sollemex.Core.Import
     using Universal.Infrastructure;
     using Universal.Logging;
     using Universal.Types;
+    using CollectionType = Selsatia.Sollemex.Core.Contracts.Utilities.CollectionId;
 
     /// <summary>
     /// Upgrades entries from format 32 to 33 in place. Steps run in a fixed order and the first
@@ -304,7 +305,7 @@ namespace Selsatia.Sollemex.Core.Import
             {
                 // The Value element's content is replaced by a single Enabled element set to true,
                 // whatever was stored there before.
-                sdaApplicationEntry.SetElementValues(@"Value", new XElement(XmlNamespace.Configuration + @"Enabled", XmlConvert.ToString(true)));
+                sdaApplicationEntry.SetElementValues(@"Value", new[] { new XElement(XmlNamespace.Configuration + @"Enabled", XmlConvert.ToString(true)) });
                 return true;
             }
 
@@ -315,7 +316,7 @@ namespace Selsatia.Sollemex.Core.Import
         {
             var sdaSettingsEntry = entries.OfType<IXmlEntry>()
                 .Where(entry => entry.CollectionMatches(CollectionType.ProjectParts))
-                .SingleOrDefault(entry => SystemTypeEnum.SDA.Equals(entry.GetElementValue<SystemTypeEnum>(@"SystemType")));
+                .SingleOrDefault(entry => SystemTypeEnum.Sda.Equals(entry.GetElementValue<SystemTypeEnum>(@"SystemType")));
 
             if (sdaSettingsEntry == null)
             {

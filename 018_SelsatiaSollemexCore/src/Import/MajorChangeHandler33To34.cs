@@ -6,6 +6,7 @@ namespace Selsatia.Sollemex.Core.Import
     using System.Collections.Generic;
     using Universal.Converter;
     using Universal.Types;
+    using CollectionType = Selsatia.Sollemex.Core.Contracts.Utilities.CollectionId;
 
     /// <summary>
     /// Upgrades entries from format 33 to 34 by correcting file names of device associations.

@@ -73,7 +73,7 @@ namespace Selsatia.Sollemex.Core.Import
                 /// Entries of any other qualified name are skipped here, which keeps the dictionary
                 /// lookups below from throwing on a missing key.
                 /// </summary>
-                private static readonly QualifiedName[] QualifiedNames = { QualifiedName.Channel, QualifiedName.DeviceDatapoint };
+                private static readonly QualifiedName[] QualifiedNames = { QualifiedName.Channels, QualifiedName.DeviceDataPoints };
 
                 private static readonly string[] ChannelTypeUrns =
                 {
@@ -89,8 +89,8 @@ namespace Selsatia.Sollemex.Core.Import
                 private static readonly IDictionary<QualifiedName, Predicate<XElement>> ContentMatches =
                     new Dictionary<QualifiedName, Predicate<XElement>>
                     {
-                        { QualifiedName.Channel, xml => Array.Exists(ChannelTypeUrns, channelUrn => channelUrn == (string)xml.Element(XmlNamespace.Configuration + "ChannelTypeUrn")) },
-                        { QualifiedName.DeviceDatapoint, xml => true }
+                        { QualifiedName.Channels, xml => Array.Exists(ChannelTypeUrns, channelUrn => channelUrn == (string)xml.Element(XmlNamespace.Configuration + "ChannelTypeUrn")) },
+                        { QualifiedName.DeviceDataPoints, xml => true }
                     };
 
                 public IEnumerable<IEntry> Get(IEnumerable<IEntry> entries)
@@ -120,7 +120,7 @@ namespace Selsatia.Sollemex.Core.Import
             {
                 private static readonly Dictionary<QualifiedName, Action<XElement>> ResetHandlers = new Dictionary<QualifiedName, Action<XElement>>
                 {
-                    { QualifiedName.Channel, CleanupChannelConfiguration }, { QualifiedName.DeviceDatapoint, CleanupDatapointConfiguration }
+                    { QualifiedName.Channels, CleanupChannelConfiguration }, { QualifiedName.DeviceDataPoints, CleanupDatapointConfiguration }
                 };
 
                 /// <summary>

@@ -30,8 +30,8 @@ namespace Selsatia.Sollemex.Core.Import
 		private readonly ISdaCredentialsReEncrypter sdaReEncrypter;
 		private readonly IPortalPasswordReEncrypter portalPasswordChangeHandler;
 
-		private static readonly TypeConverter SystemTypeConverter = TypeDescriptor.GetConverter(typeof(SystemTypeEnum));
-		private static readonly TypeConverter UserTypeConverter = TypeDescriptor.GetConverter(typeof(BuiltInUserTypes));
+		private static readonly System.ComponentModel.TypeConverter SystemTypeConverter = TypeDescriptor.GetConverter(typeof(SystemTypeEnum));
+		private static readonly System.ComponentModel.TypeConverter UserTypeConverter = TypeDescriptor.GetConverter(typeof(BuiltInUserTypes));
 
 		/// <summary>
 		/// Maps each application to the EntityName of its project setting. Its values are also the
@@ -42,17 +42,17 @@ namespace Selsatia.Sollemex.Core.Import
 			{
 				new
 				{
-					ApplicationType = ApplicationType.AlarmSystem,
+					ApplicationType = ApplicationType.Alarm,
 					SettingsId = "AlarmSystemSettings"
 				},
 				new
 				{
-					ApplicationType = ApplicationType.DoorCommunication,
+					ApplicationType = ApplicationType.DCS,
 					SettingsId = "DoorCommunicationSettings"
 				},
 				new
 				{
-					ApplicationType = ApplicationType.LogicEditor,
+					ApplicationType = ApplicationType.Logic,
 					SettingsId = "LogicEditorSettings"
 				},
 				new
@@ -62,7 +62,7 @@ namespace Selsatia.Sollemex.Core.Import
 				},
 				new
 				{
-					ApplicationType = ApplicationType.SecureDeviceAccess,
+					ApplicationType = ApplicationType.Sda,
 					SettingsId = "SecureDeviceAccessSettings"
 				},
 				new
@@ -72,7 +72,7 @@ namespace Selsatia.Sollemex.Core.Import
 				},
 				new
 				{
-					ApplicationType = ApplicationType.Visualization,
+					ApplicationType = ApplicationType.Visu,
 					SettingsId = "VisualizationSettings"
 				}
 			}.ToDictionary(entry => entry.ApplicationType, entry => entry.SettingsId);
@@ -238,7 +238,7 @@ namespace Selsatia.Sollemex.Core.Import
 					{
 						smartIndex.Value = "2";
 					}
-					else if (userType == BuiltInUserTypes.Administrator)
+					else if (userType == BuiltInUserTypes.Admin)
 					{
 						smartIndex.Value = "1";
 					}

@@ -48,7 +48,7 @@ namespace Selsatia.Sollemex.Core.Import
 
         private static readonly ILog Log = EnUsLogManager.GetLogger(typeof(MajorChangeHandler8To9));
 
-        private static readonly TypeConverter SystemTypeConverter = TypeDescriptor.GetConverter(typeof(SystemTypeEnum));
+        private static readonly System.ComponentModel.TypeConverter SystemTypeConverter = TypeDescriptor.GetConverter(typeof(SystemTypeEnum));
 
         private readonly System.Func<XElement, IXmlInterpreter> xmlInterpreterCreator;
 
@@ -100,7 +100,7 @@ namespace Selsatia.Sollemex.Core.Import
                     }
                     else if (entityName.Equals("DoorCommunicationSettings"))
                     {
-                        relations.ActivateApplication(ApplicationType.DoorCommunication);
+                        relations.ActivateApplication(ApplicationType.DCS);
                     }
                     else if (entityName.Equals(FunctionalChannelsSettingsId))
                     {
@@ -109,7 +109,7 @@ namespace Selsatia.Sollemex.Core.Import
                     }
                     else if (entityName.Equals("LogicEditorSettings"))
                     {
-                        relations.ActivateApplication(ApplicationType.LogicEditor);
+                        relations.ActivateApplication(ApplicationType.Logic);
                     }
                     else if (entityName.Equals("ScenesSettings"))
                     {
@@ -121,7 +121,7 @@ namespace Selsatia.Sollemex.Core.Import
                     }
                     else if (entityName.Equals("VisualizationSettings"))
                     {
-                        relations.ActivateApplication(ApplicationType.Visualization);
+                        relations.ActivateApplication(ApplicationType.Visu);
                     }
                 }
             }
@@ -146,7 +146,7 @@ namespace Selsatia.Sollemex.Core.Import
                     xmlEntry.Content.Add(
                         new XElement(XmlNamespace.Configuration + "Enabled", relations.IsSystemUsed(SystemTypeEnum.Alarm)));
                 }
-                else if ((systemType.HasValue && systemType.Equals(SystemTypeEnum.DoorMonitoring)) || entityName.Equals(DcsProjectPart))
+                else if ((systemType.HasValue && systemType.Equals(SystemTypeEnum.Dcs)) || entityName.Equals(DcsProjectPart))
                 {
                     xmlEntry.Content.SetElementValue(
                         XmlNamespace.Configuration + "EntityName",
@@ -154,13 +154,13 @@ namespace Selsatia.Sollemex.Core.Import
                     xmlEntry.Content.Add(
                         new XElement(
                             XmlNamespace.Configuration + "Enabled",
-                            relations.IsSystemUsed(SystemTypeEnum.DoorMonitoring)));
+                            relations.IsSystemUsed(SystemTypeEnum.Dcs)));
                 }
-                else if ((systemType.HasValue && systemType.Equals(SystemTypeEnum.KNX)) || entityName.Equals(KnxProjectPart))
+                else if ((systemType.HasValue && systemType.Equals(SystemTypeEnum.Knx)) || entityName.Equals(KnxProjectPart))
                 {
                     xmlEntry.Content.SetElementValue(XmlNamespace.Configuration + "EntityName", KnxSystemSettings);
                     xmlEntry.Content.Add(
-                        new XElement(XmlNamespace.Configuration + "Enabled", relations.IsSystemUsed(SystemTypeEnum.KNX)));
+                        new XElement(XmlNamespace.Configuration + "Enabled", relations.IsSystemUsed(SystemTypeEnum.Knx)));
                 }
                 else
                 {
@@ -170,7 +170,7 @@ namespace Selsatia.Sollemex.Core.Import
                         $"Unable to identify system type from project part. System type was used as KNX.\n{xmlEntry}");
                     xmlEntry.Content.SetElementValue(XmlNamespace.Configuration + "EntityName", KnxSystemSettings);
                     xmlEntry.Content.Add(
-                        new XElement(XmlNamespace.Configuration + "Enabled", relations.IsSystemUsed(SystemTypeEnum.KNX)));
+                        new XElement(XmlNamespace.Configuration + "Enabled", relations.IsSystemUsed(SystemTypeEnum.Knx)));
                 }
             }
         }
@@ -272,15 +272,15 @@ namespace Selsatia.Sollemex.Core.Import
                 {
                     case SystemTypeEnum.Alarm:
                         return this.activatedApplications.Contains(ApplicationType.Alarm);
-                    case SystemTypeEnum.DoorMonitoring:
-                        return this.activatedApplications.Contains(ApplicationType.DoorCommunication);
-                    case SystemTypeEnum.KNX:
+                    case SystemTypeEnum.Dcs:
+                        return this.activatedApplications.Contains(ApplicationType.DCS);
+                    case SystemTypeEnum.Knx:
                         // KNX counts as used when any of the KNX-side applications is active.
-                        return this.activatedApplications.Contains(ApplicationType.LogicEditor)
+                        return this.activatedApplications.Contains(ApplicationType.Logic)
                                || this.activatedApplications.Contains(ApplicationType.Scenes)
-                               || this.activatedApplications.Contains(ApplicationType.Time)
                                || this.activatedApplications.Contains(ApplicationType.Timer)
-                               || this.activatedApplications.Contains(ApplicationType.Visualization);
+                               || this.activatedApplications.Contains(ApplicationType.Timer)
+                               || this.activatedApplications.Contains(ApplicationType.Visu);
                     default:
                         {
                             // Only the three system types handled in UpdateProjectParts reach this

@@ -178,13 +178,13 @@ namespace Selsatia.Sollemex.Core.Import
         private IPackageDataPointModel GetPackageDataPointModel(IXmlEntry importedEntity, Entries entries)
         {
             var device = GetPackageDeviceModel(importedEntity, entries);
-            var channel = entries.GetById(importedEntity?.GetParentId(QualifiedName.Channel)) as IXmlEntry;
+            var channel = entries.GetById(importedEntity?.GetParentId(QualifiedName.Channels)) as IXmlEntry;
             return packageService?.Invoke(device).GetSubdevice().GetChannel(channel).GetDataPoint(importedEntity).GetModel<IPackageDataPointModel>();
         }
 
         private void FixLogicNodeReferences(IList<IXmlEntry> entries)
         {
-            foreach (var logicNode in entries.Where(e => e.CollectionMatches(QualifiedName.LogicNode)))
+            foreach (var logicNode in entries.Where(e => e.CollectionMatches(QualifiedName.LogicNodes)))
             {
                 foreach (var reference in logicNode.GetDataPointParameters())
                 {
@@ -199,7 +199,7 @@ namespace Selsatia.Sollemex.Core.Import
                     var matchEntries = entries.Where(entry => entry.FileName.Contains(extendedIdentityName)).ToArray();
                     if (matchEntries.Length == 1)
                     {
-                        index = matchEntries.First().FileName.IndexOf(new QualifiedNameConverter().ConvertToString(QualifiedName.Project) ?? string.Empty, StringComparison.Ordinal);
+                        index = matchEntries.First().FileName.IndexOf(new QualifiedNameConverter().ConvertToString(QualifiedName.Projects) ?? string.Empty, StringComparison.Ordinal);
                         // The new id is cut from the matching file name, starting one character
                         // before the project collection name and trimmed three characters at the
                         // end. A reference that matches zero or several entries is cleared
@@ -216,7 +216,7 @@ namespace Selsatia.Sollemex.Core.Import
 
         private void FixFunctionalChannelReferences(IList<IXmlEntry> entries)
         {
-            foreach (var functionalChannel in entries.Where(e => e.CollectionMatches(QualifiedName.Channel)))
+            foreach (var functionalChannel in entries.Where(e => e.CollectionMatches(QualifiedName.Channels)))
             {
                 // ToList takes a snapshot so that elements can be removed while iterating.
                 foreach (var dataPointElement in functionalChannel.GetNodes("SceneDataPoint").Concat(functionalChannel.GetNodes("DataPoint")).ToList())

@@ -7,6 +7,7 @@ namespace Selsatia.Sollemex.Core.Import
 	using Interfaces.Import;
 
 	using Contracts;
+	using Contracts.Utilities;
 
 	using Universal.Interfaces.Helper;
 
@@ -23,7 +24,7 @@ namespace Selsatia.Sollemex.Core.Import
 		{
 			// Throws if no project entry exists; SdaCredentialsReEncrypter shares this
 			// precondition.
-			var project = entries.First(e => e.CollectionMatches(Universal.Types.CollectionId.Project));
+			var project = entries.First(e => e.CollectionMatches(CollectionId.Project));
 			var portalPassword = project.GetElementValue<string>("PortalPassword");
 
 			if (!string.IsNullOrEmpty(portalPassword))

@@ -17,6 +17,7 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 using Selsatia.Sollemex.Core.Contracts.Exceptions;
 using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Contracts.Projects;
@@ -196,7 +197,7 @@ namespace Selsatia.Sollemex.Core.Import
                         return new ProjectImportResult(
                             newProjectId,
                             null,
-                            new ProjectImportException(importInfo, "cancelled"),
+                            new ProjectImportException(importInfo, "cancelled", null),
                             Array.Empty<string>(),
                             true);
                     }
@@ -385,8 +386,8 @@ namespace Selsatia.Sollemex.Core.Import
 
         private static IEnumerable<IPhysicalDeviceModel> GetAllDevices(IRepository repository, IProjectModel projectModel)
         {
-            return repository.GetChildren<ISystemSettingsModel>(projectModel, QualifiedName.Tgd).SelectMany(pp =>
-                repository.GetChildren<IPhysicalDeviceModel>(pp, QualifiedName.GdsPhysicalDevice));
+            return repository.GetChildren<ISystemSettingsModel>(projectModel, QualifiedName.ProjectParts).SelectMany(pp =>
+                repository.GetChildren<IPhysicalDeviceModel>(pp, QualifiedName.Devices));
         }
 
         private void RemoveLastCommissioningInconclusiveFlags(IRepositoryWithNewItems repository, IProjectModel projectModel)
@@ -532,16 +533,16 @@ namespace Selsatia.Sollemex.Core.Import
         /// </summary>
         private bool AreScenesInvolved(IRepository repository, IProjectModel projectModel)
         {
-            foreach (var systemSettingsModel in repository.GetChildren<Contracts.Projects.ISystemSettingsModel>(projectModel, QualifiedName.Tgd))
+            foreach (var systemSettingsModel in repository.GetChildren<Contracts.Projects.ISystemSettingsModel>(projectModel, QualifiedName.ProjectParts))
             {
                 if (repository
-                    .GetChildren<IPhysicalDeviceModel>(systemSettingsModel, QualifiedName.GdsPhysicalDevice)
+                    .GetChildren<IPhysicalDeviceModel>(systemSettingsModel, QualifiedName.Devices)
                     .Select(physicalDeviceModel =>
-                        repository.GetChildren<ISubDeviceModel>(physicalDeviceModel, QualifiedName.GdsSubdevice))
+                        repository.GetChildren<ISubDeviceModel>(physicalDeviceModel, QualifiedName.SubDevices))
                     .Any(subDeviceModels =>
                         repository
                             .GetChildren<ISceneSetModel>(subDeviceModels.FirstOrDefault(),
-                                QualifiedName.GdsSceneHolder)
+                                QualifiedName.SceneSets)
                             .Any(s => s.Enabled)))
                 {
                     return true;

@@ -18,7 +18,7 @@ namespace Selsatia.Sollemex.Core.Import
 
         public void PatchDataModelVersion(XElement projectXml)
         {   
-            var helper = new XmlInterpreter(projectXml);
+            var helper = new ConfigurationServiceClient.Parser.XmlInterpreter(projectXml);
             var dataModelVersion = componentVersion.DataModel.ToString();
 
             if (helper.HasNode(DatamodelVersion))
@@ -31,7 +31,7 @@ namespace Selsatia.Sollemex.Core.Import
             helper.InsertNodeInsideOfParent("Project", DatamodelVersion, dataModelVersion);
         }
 
-        private void PatchMinorVersionChange(XmlInterpreter xmlInterpreter)
+        private void PatchMinorVersionChange(ConfigurationServiceClient.Parser.XmlInterpreter xmlInterpreter)
         {
             var version = xmlInterpreter.GetNodeValue(DatamodelVersion);
             var parsedVersion = SemVersion.Parse(version, false);

@@ -11,6 +11,7 @@ namespace Selsatia.Sollemex.Core.Import
 	using Contracts;
 	using Contracts.Import;
 	using Contracts.Projects;
+	using Contracts.Utilities;
 	using Contracts.UserCredentials.Service;
 
 	using Universal.Extensions;
@@ -36,8 +37,8 @@ namespace Selsatia.Sollemex.Core.Import
 		public void Execute(IEnumerable<IXmlEntry> entries)
 		{
 			// Only the first credentials entry whose SystemType is ServerSda is re-encrypted.
-			var userCredentials = entries.Where(e => e.CollectionMatches(Universal.Types.CollectionId.UserCredentials))
-				.FirstOrDefault(pp => ServerSda.Equals(pp.GetElementValue<SystemTypeEnum>(nameof(IUserCredentialsModel.SystemType))));
+			var userCredentials = entries.Where(e => e.CollectionMatches(CollectionId.UserCredentials))
+				.FirstOrDefault(pp => Sda.Equals(pp.GetElementValue<SystemTypeEnum>(nameof(IUserCredentialsModel.SystemType))));
 			var sdaAuthorizationKey = userCredentials?.GetElementValue<string>(nameof(IUserCredentialsModel.SdaAuthorizationKey));
 
 			if (!string.IsNullOrEmpty(sdaAuthorizationKey))
@@ -60,7 +61,7 @@ namespace Selsatia.Sollemex.Core.Import
 
 		private string GetPassword(IEnumerable<IXmlEntry> entries)
 		{
-			var project = entries.First(e => e.CollectionMatches(Universal.Types.CollectionId.Project));
+			var project = entries.First(e => e.CollectionMatches(CollectionId.Project));
 			return project.GetElementValue<string>(nameof(IProjectModel.LogicalName));
 		}
 	}

@@ -1,16 +1,18 @@
+using System;
 using System.Xml.Linq;
 using log4net;
 
 namespace Selsatia.Sollemex.Core.Import
 {
+	using Selsatia.Sollemex.Core.Contracts.Commissioning;
 	using Selsatia.Sollemex.Universal.Logging;
 
 	public abstract class XElementEntry : Entry
 	{
 		private static readonly ILog Log = EnUsLogManager.GetLogger("XElementEntry");
 
-		protected XElementEntry(string fileName, string collection)
-			: base(fileName, collection)
+		protected XElementEntry(string fileName, string collection, Lazy<IKeyFactory> keyFactory)
+			: base(fileName, collection, keyFactory)
 		{
 		}
 

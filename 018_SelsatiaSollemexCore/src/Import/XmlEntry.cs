@@ -21,9 +21,9 @@ namespace Selsatia.Sollemex.Core.Import
         private static readonly log4net.ILog Log = EnUsLogManager.GetLogger(typeof(XmlEntry));
         private const string XmlEntityFileExtension = ".xml";
         private const string DatapointNodeName = "datapoint";
-        private static readonly TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
+        private static readonly System.ComponentModel.TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
 
-        private static readonly TypeConverter EntityTypeConverter =
+        private static readonly System.ComponentModel.TypeConverter EntityTypeConverter =
             TypeDescriptor.GetConverter(typeof(EntityType));
 
         private readonly Lazy<EntityType> category;
@@ -41,7 +41,7 @@ namespace Selsatia.Sollemex.Core.Import
             // interpreter, as CloneContentFrom does.
             xmlInterpreter = new Lazy<XmlInterpreter>(() => new XmlInterpreter(Content));
             category = new Lazy<EntityType>(() =>
-                EntityTypeConverter.ConvertFromString(Content.Name.LocalName) is EntityType type ? type : EntityType._Unspecified);
+                EntityTypeConverter.ConvertFromString(Content.Name.LocalName) is EntityType type ? type : EntityType.NotSet);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using Selsatia.Sollemex.Universal.Version;
+using Version = System.Version;
 
 namespace Selsatia.Sollemex.Core.Interfaces
 {

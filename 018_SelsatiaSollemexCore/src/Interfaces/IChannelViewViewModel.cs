@@ -1,4 +1,5 @@
 using Selsatia.Sollemex.Core.Interfaces.Model;
+using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;

@@ -2,7 +2,7 @@ namespace Selsatia.Sollemex.Core.Interfaces
 {
     using System.Windows;
     using System.Windows.Controls;
-    using global::Sollemex.LegacyModule.Contracts.Building;
+    using Universal.Collections;
     using ViewModel;
     using Universal.Interfaces.Helper;
 

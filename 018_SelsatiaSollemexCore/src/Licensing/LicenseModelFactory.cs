@@ -45,7 +45,7 @@ namespace Selsatia.Sollemex.Core.Licensing
             var file = this.GetLicenseFile(licenseStream);
             // Raw bytes are wrapped with a new license id under the project before they are
             // parsed.
-            var importedModel = new FileModel(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(project, Universal.Types.QualifiedName.License))
+            var importedModel = new FileModel(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(project.Id.UriString, Universal.Types.QualifiedName.Licenses))
             {
                 Data = file
             };

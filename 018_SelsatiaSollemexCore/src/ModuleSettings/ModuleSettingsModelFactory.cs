@@ -1,5 +1,7 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
+using Selsatia.Sollemex.Core.Contracts.ModuleSettings;
+using Selsatia.Sollemex.Core.ModuleSettings.Model;
 
 namespace Selsatia.Sollemex.Core.ModuleSettings
 {

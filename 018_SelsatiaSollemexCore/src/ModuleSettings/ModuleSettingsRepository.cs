@@ -3,7 +3,9 @@ using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.ModuleSettings;
+using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
 using Selsatia.Sollemex.Universal.Types;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Core.ModuleSettings
 {
@@ -11,7 +13,7 @@ namespace Selsatia.Sollemex.Core.ModuleSettings
     /// Stores one module's settings as a child of the current project, identified by settingsId as
     /// its entity name.
     /// </summary>
-    public class ModuleSettingsRepository<TModuleSettingsModel> : IModuleSettingsRepository<TModuleSettingsModel> where TModuleSettingsModel : class, IModuleSettingsModel
+    public class ModuleSettingsRepository<TModuleSettingsModel> : Contracts.ModuleSettings.IModuleSettingsRepository<TModuleSettingsModel> where TModuleSettingsModel : class, IModuleSettingsModel
     {
         private readonly ICurrentProjectProvider currentProjectProvider;
         private readonly IRepositoryFactory repositoryFactory;
@@ -53,7 +55,7 @@ namespace Selsatia.Sollemex.Core.ModuleSettings
         public TModuleSettingsModel CreateInstance()
         {
             var currentOpenedProject = currentProjectProvider.GetCurrentOpenedProject();
-            return modelFactory.Create(Repository.CreateNewId(currentOpenedProject.Id.Uri, QualifiedName.ModuleSettings), settingsId);
+            return modelFactory.Create(IdObject.CreateNewId(currentOpenedProject.Id.UriString, QualifiedName.ProjectSettings), settingsId);
         }
 
         public void Update(TModuleSettingsModel model)
@@ -63,7 +65,7 @@ namespace Selsatia.Sollemex.Core.ModuleSettings
                 repository.Update(model);
                 // Uses the default undoable flag of SaveChanges, unlike Create, where the caller
                 // chooses.
-                repository.SaveChanges("UpdateModuleSettings", transactionName: new LocalizationElement(settingsId));
+                repository.SaveChanges("UpdateModuleSettings", new LocalizationElement(settingsId));
             }
         }
 
@@ -74,7 +76,7 @@ namespace Selsatia.Sollemex.Core.ModuleSettings
             {
                 // The collection is returned after the repository is disposed, so callers should
                 // not rely on it for further repository work.
-                return repository.GetChildCollection<IModuleSettingsModel>(currentOpenedProject, QualifiedName.ModuleSettings);
+                return (ModelCollection<IModuleSettingsModel>)repository.GetChildCollection<IModuleSettingsModel>(currentOpenedProject, QualifiedName.ProjectSettings);
             }
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Interfaces.Navigation;
+using Selsatia.Sollemex.Core.Navigation.BreadCrumbNameResolvers;
 
 namespace Selsatia.Sollemex.Core.Navigation;
 

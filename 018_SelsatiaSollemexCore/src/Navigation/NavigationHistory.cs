@@ -8,6 +8,7 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Interactivity;
 using Selsatia.Sollemex.Universal.Extensions;
+using Selsatia.Sollemex.Universal.Infrastructure;
 using Prism.Events;
 
 namespace Selsatia.Sollemex.Core.Navigation

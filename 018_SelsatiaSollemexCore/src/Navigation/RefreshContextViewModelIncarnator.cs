@@ -2,12 +2,13 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Cache;
 using Selsatia.Sollemex.Core.DataPoints.Interfaces;
 using Selsatia.Sollemex.Core.Extensions;
 using Selsatia.Sollemex.Universal.Infrastructure;
-using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Core;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
-using Microsoft.Practices.Prism.Regions;
+using Prism.Regions;
 using System;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts;
 namespace Selsatia.Sollemex.Core.Navigation
 {
     /// <summary>

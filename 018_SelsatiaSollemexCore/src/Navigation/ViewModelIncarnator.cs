@@ -1,14 +1,14 @@
 using System;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
-using ConfigurationServiceClient.Exceptions;
+using Selsatia.Sollemex.ConfigurationServiceClient.Exceptions;
 using Selsatia.Sollemex.Core.Exceptions;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Cache;
-using Selsatia.Sollemex.Core.Extensions;
-using Selsatia.Sollemex.Universal.Exceptions.ConfigurationService;
+using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Universal.Helper;
-using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Core;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts;
 
 namespace Selsatia.Sollemex.Core.Navigation
 {
@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Core.Navigation
 
         #region INavigationAware Members
 
-        public override bool IsNavigationTarget(Microsoft.Practices.Prism.Regions.NavigationContext navigationContext)
+        public override bool IsNavigationTarget(Prism.Regions.NavigationContext navigationContext)
         {
             // serviceObjectId is set only in OnNavigatedTo, so this check assumes a navigation has
             // already happened. Instances are reused only for the same object id.
@@ -45,7 +45,7 @@ namespace Selsatia.Sollemex.Core.Navigation
             return base.IsNavigationTarget(navigationContext);
         }
 
-        public override void OnNavigatedTo(Microsoft.Practices.Prism.Regions.NavigationContext navigationContext)
+        public override void OnNavigatedTo(Prism.Regions.NavigationContext navigationContext)
         {
             // The base call runs first, so the URI and view name are recorded even if loading
             // fails below.

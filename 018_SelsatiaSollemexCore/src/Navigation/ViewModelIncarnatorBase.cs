@@ -1,4 +1,4 @@
-using Microsoft.Practices.Prism.Regions;
+using Prism.Regions;
 using System;
 using Selsatia.Sollemex.Core.Extensions;
 using Selsatia.Sollemex.Universal.Helper;

@@ -225,7 +225,7 @@ namespace Selsatia.Sollemex.Core.ObjectModel
     private async Task<string> LoadTypeNameAsync(IComponentModelBase model)
     {
       var packageModelBase = model is ISubComponentModel subComponentModelBase
-        ? await localizationService.GetPackageSubComponentModelAsync(subComponentModelBase)
+        ? (IPackageComponentModelBase)await localizationService.GetPackageSubComponentModelAsync(subComponentModelBase)
         : await localizationService.GetPackageComponentModelAsync(model);
       return packageModelBase?.Name ?? definitionsNameProvider.ExtractTextFromUrn(model.TypeUrn);
     }

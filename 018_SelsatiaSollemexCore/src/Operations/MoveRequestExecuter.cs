@@ -6,6 +6,8 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Cache;
 using Selsatia.Sollemex.Core.Interfaces.Model;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Model;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Core.Operations
 {
@@ -55,7 +57,7 @@ namespace Selsatia.Sollemex.Core.Operations
             var moveToRequestUri = new Uri(moveCommandString, UriKind.Relative);
 
             // The request goes through the object cache so that the cache can act on the response.
-            this.objectCache.ExecuteServiceRequest(this.service.Create(moveToRequestUri));
+            this.objectCache.ExecuteServiceRequest(this.service.Create(moveToRequestUri.ToString()));
         }
     }
 }

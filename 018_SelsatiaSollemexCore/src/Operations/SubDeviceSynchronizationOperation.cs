@@ -26,7 +26,7 @@ namespace Selsatia.Sollemex.Core.Operations
 
         public void Execute(IPhysicalDeviceModel physicalDeviceModel, IRepository repository)
         {
-            IObservableCollection<ISubDeviceModel> subDevices = repository.GetChildCollection<ISubDeviceModel>(physicalDeviceModel, Universal.Types.QualifiedName.SubDeviceModel_List);
+            IObservableCollection<ISubDeviceModel> subDevices = repository.GetChildCollection<ISubDeviceModel>(physicalDeviceModel, Universal.Types.QualifiedName.SubDevices);
             // A physical device without a sub-device list is a no-op.
             if (subDevices == null)
             {

@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Universal.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Core.Parameter
 {
@@ -35,9 +36,9 @@ namespace Selsatia.Sollemex.Core.Parameter
         {
             using (var repository = this.factory.CreateRepository())
             {
-                // ConfigurableAtTime searches every physical device; any other restriction only
+                // All searches every physical device; any other restriction only
                 // looks at channels directly under the parameter host.
-                if (parameterChannelModel.RestrictSelection.Equals(ParameterChannelSelectionType.ConfigurableAtTime))
+                if (parameterChannelModel.RestrictSelection.Equals(ParameterChannelSelectionType.All))
                 {
                     return this.GetChannelsWithoutRestriction(parameterChannelModel, repository);
                 }
@@ -50,7 +51,7 @@ namespace Selsatia.Sollemex.Core.Parameter
             IParameterHostBaseModel parameterHostModel,
             IParameterChannelModel parameterChannelModel,
             IRepository repository) =>
-            repository.GetChildCollection<IChannelModel>(parameterHostModel, CoreModelConstants.ChannelType)
+            repository.GetChildCollection<IChannelModel>(parameterHostModel, QualifiedName.Channels)
                 .Where(channel => parameterChannelModel.Values.Contains(channel.TypeUrn));
 
         private IEnumerable<IChannelModel> GetChannelsWithoutRestriction(IParameterChannelModel parameterChannelModel,
@@ -59,11 +60,11 @@ namespace Selsatia.Sollemex.Core.Parameter
             // Flattens the channels of all sub devices into one sequence per physical device, so
             // derived types can be resolved against that device's package.
             var physicalDeviceChannels = this.devicesCollectionProvider.GetAllPhysicalDevices()
-               .Select(pdm => new PhysicalSubDevices { PhysicalDevice = pdm, SubDevices = repository.GetChildCollection<ISubDeviceModel>(pdm, CoreModelConstants.SubDeviceType) })
+               .Select(pdm => new PhysicalSubDevices { PhysicalDevice = pdm, SubDevices = repository.GetChildCollection<ISubDeviceModel>(pdm, QualifiedName.SubDevices) })
                .Select(psdm => new PhysicalDeviceChannels
                {
                    PhysicalDevice = psdm.PhysicalDevice,
-                   Channels = psdm.SubDevices.Select(subDeviceModel => repository.GetChildCollection<IChannelModel>(subDeviceModel, CoreModelConstants.ChannelType))
+                   Channels = psdm.SubDevices.Select(subDeviceModel => repository.GetChildCollection<IChannelModel>(subDeviceModel, QualifiedName.Channels))
                                              .SelectMany(chm => chm),
                });
 

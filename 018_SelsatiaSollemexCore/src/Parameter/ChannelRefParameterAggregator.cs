@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Core.Parameter
                 // Only component hosts contribute sub-components; other hosts, or a null child
                 // collection, give none.
                 var subComponents = parameterHostModel is IComponentModel componentModel ?
-                                        repository.GetChildCollection<ISubComponentModel>(componentModel, ServiceUrn.Component_HasSubComponent)?.ToArray() ?? new ISubComponentModel[0] :
+                                        repository.GetChildCollection<ISubComponentModel>(componentModel, QualifiedName.GenericSubComponents)?.ToArray() ?? new ISubComponentModel[0] :
                                         new ISubComponentModel[0];
 
                 // The repository is disposed when this method returns, so the results are
@@ -51,7 +51,7 @@ namespace Selsatia.Sollemex.Core.Parameter
                                                                        IParameterChannelRefModel genericParameterChannelRefModel,
                                                                        IRepository repository)
         {
-            var channelReferences = repository.GetChildCollection<IChannelRefModel>(parameterHostModel, ServiceUrn.FunctionalGroup_Channel);
+            var channelReferences = repository.GetChildCollection<IChannelRefModel>(parameterHostModel, QualifiedName.ChannelRefs);
             // A channel reference is kept only when its URN is among the parameter's values; a
             // null collection yields an empty sequence.
             return channelReferences

@@ -9,7 +9,6 @@ namespace Selsatia.Sollemex.Core.Parameter
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.Parameter;
     using Selsatia.Sollemex.Core.Contracts.Projects.Merge;
-    using Selsatia.Sollemex.Object;
     using Selsatia.Sollemex.Universal.Extensions;
     using Selsatia.Sollemex.Universal.Logging;
     using log4net;

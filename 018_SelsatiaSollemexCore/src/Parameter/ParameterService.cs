@@ -94,7 +94,7 @@ namespace Selsatia.Sollemex.Core.Parameter {
             // Only channels and channel references that depend on this parameter are re-evaluated.
             // A null child list counts as empty. ToArray fixes the list before evaluation can
             // remove references.
-            foreach (IChannelSimpleModel channel in (repository.GetChildren<IChannelSimpleModel>(parent, QualifiedName.Channel) ?? Array.Empty<IChannelSimpleModel>()).Concat(repository.GetChildren<IChannelSimpleModel>(parent, QualifiedName.ChannelRef) ?? Array.Empty<IChannelSimpleModel>()).Where(channel => channel.Dependencies.Any(dependency => dependency.Parameter.Equals(parameter.Id))).ToArray()) {
+            foreach (IChannelSimpleModel channel in (repository.GetChildren<IChannelSimpleModel>(parent, QualifiedName.Channels) ?? Array.Empty<IChannelSimpleModel>()).Concat(repository.GetChildren<IChannelSimpleModel>(parent, QualifiedName.ChannelRefs) ?? Array.Empty<IChannelSimpleModel>()).Where(channel => channel.Dependencies.Any(dependency => dependency.Parameter.Equals(parameter.Id))).ToArray()) {
                 this.Evaluate(repository, parent, parameter, channel);
             }
 
@@ -115,14 +115,14 @@ namespace Selsatia.Sollemex.Core.Parameter {
             // A change is refused when a visible and enabled channel whose condition would fail
             // still has channel references, or when such a channel reference still points to a
             // channel. Otherwise the change would break existing links.
-            foreach (IChannelSimpleModel channel in repository.GetChildren<IChannelSimpleModel>(parent, QualifiedName.Channel)?.Where(channel => this.CheckDependency(parent, parameter, channel)).ToArray() ?? Array.Empty<IChannelSimpleModel>()) {
-                if (repository.GetAssociatedEntities<IChannelRefModel>(channel, QualifiedName.ChannelRef).Any()) {
+            foreach (IChannelSimpleModel channel in repository.GetChildren<IChannelSimpleModel>(parent, QualifiedName.Channels)?.Where(channel => this.CheckDependency(parent, parameter, channel)).ToArray() ?? Array.Empty<IChannelSimpleModel>()) {
+                if (repository.GetAssociatedEntities<IChannelRefModel>(channel, QualifiedName.ChannelRefAndChannelAssociation).Any()) {
                     return false;
                 }
             }
 
-            foreach (IChannelRefModel channelRef in repository.GetChildren<IChannelRefModel>(parent, QualifiedName.ChannelRef)?.Where(channelRef => this.CheckDependency(parent, parameter, channelRef)).ToArray() ?? Array.Empty<IChannelRefModel>()) {
-                if (repository.GetAssociatedEntities<IChannelModel>(channelRef, QualifiedName.Channel).Any()) {
+            foreach (IChannelRefModel channelRef in repository.GetChildren<IChannelRefModel>(parent, QualifiedName.ChannelRefs)?.Where(channelRef => this.CheckDependency(parent, parameter, channelRef)).ToArray() ?? Array.Empty<IChannelRefModel>()) {
+                if (repository.GetAssociatedEntities<IChannelModel>(channelRef, QualifiedName.ChannelRefAndChannelAssociation).Any()) {
                     return false;
                 }
             }
@@ -130,12 +130,12 @@ namespace Selsatia.Sollemex.Core.Parameter {
             return true;
         }
 
-        public IEnumerable<IParameterHostBaseModel> CollectParameterHosts(IParameterHostBaseModel source, ParameterAdoptionType adoptionType = ParameterAdoptionType.AfterUpdateById) {
+        public IEnumerable<IParameterHostBaseModel> CollectParameterHosts(IParameterHostBaseModel source, ParameterAdoptionType adoptionType = ParameterAdoptionType.HostTypeUrnParameterId) {
             // Import adoption uses the unfiltered collectors and update adoption the URN
             // collectors. The first collector whose type matches the source wins, so the array
             // order decides the host type. A source that is both a component and a sub component
             // is treated as a component.
-            foreach (Func<IParameterHostBaseModel, IRepositoryFactory, IEnumerable<IParameterHostBaseModel>> method in adoptionType == ParameterAdoptionType.AfterImportById || adoptionType == ParameterAdoptionType.AfterImportByKey ? CollectParameterHostMethods : CollectParameterHostByUrnMethods) {
+            foreach (Func<IParameterHostBaseModel, IRepositoryFactory, IEnumerable<IParameterHostBaseModel>> method in adoptionType == ParameterAdoptionType.HostTypeParameterId || adoptionType == ParameterAdoptionType.HostTypeParameterKey ? CollectParameterHostMethods : CollectParameterHostByUrnMethods) {
                 IEnumerable<IParameterHostBaseModel> result = method(source, this.repositoryFactory);
                 if (result != null) {
                     return result;
@@ -147,11 +147,11 @@ namespace Selsatia.Sollemex.Core.Parameter {
             return Array.Empty<IGenericParameterHostModel>();
         }
 
-        public string UpdateParameterValue<THost, TParameter, TValue>(IEnumerable<THost> hosts, TParameter parameter, TValue value, ParameterAdoptionType adoptionType = ParameterAdoptionType.AfterUpdateById)
+        public string UpdateParameterValue<THost, TParameter, TValue>(IEnumerable<THost> hosts, TParameter parameter, TValue value, ParameterAdoptionType adoptionType = ParameterAdoptionType.HostTypeUrnParameterId)
             where THost : class, IParameterHostBaseModel
             where TParameter : class, IParameterModel {
             TValue previousValue = default;
-            Func<IParameterModel, IParameterModel, bool> identify = adoptionType == ParameterAdoptionType.AfterUpdateByKey || adoptionType == ParameterAdoptionType.AfterImportByKey ? IdentifyByKey : IdentifyById;
+            Func<IParameterModel, IParameterModel, bool> identify = adoptionType == ParameterAdoptionType.HostTypeUrnParameterKey || adoptionType == ParameterAdoptionType.HostTypeParameterKey ? IdentifyByKey : IdentifyById;
             int parameterChangedCount = 0;
 
             using IRepository repository = this.repositoryFactory.CreateRepository();
@@ -268,7 +268,7 @@ namespace Selsatia.Sollemex.Core.Parameter {
 
             // When the adoption types differ, the target must still match the source under the
             // target's own identity rule, and the value must also pass the value evaluator.
-            return (target.Adoptable == ParameterAdoptionType.AfterUpdateByKey || target.Adoptable == ParameterAdoptionType.AfterImportByKey ? IdentifyByKey : IdentifyById)(target, source) && this.parameterValueEvaluator.ValidateValue(target, value);
+            return (target.Adoptable == ParameterAdoptionType.HostTypeUrnParameterKey || target.Adoptable == ParameterAdoptionType.HostTypeParameterKey ? IdentifyByKey : IdentifyById)(target, source) && this.parameterValueEvaluator.ValidateValue(target, value);
         }
 
         private void Evaluate<TModel>(IRepository repository, IParameterHostBaseModel parent, IParameterModel parameter, TModel channel) where TModel : IChannelSimpleModel {

@@ -9,7 +9,6 @@ namespace Selsatia.Sollemex.Core.Parameter
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.Parameter;
     using Selsatia.Sollemex.Core.Contracts.Projects.Merge;
-    using Selsatia.Sollemex.Object;
     using Selsatia.Sollemex.Universal.Extensions;
     using Selsatia.Sollemex.Universal.Logging;
     using log4net;
@@ -47,7 +46,7 @@ namespace Selsatia.Sollemex.Core.Parameter
         private async Task ClearRemovedParameterHostModels(IRepository repository, IUserDataRepository userDataRepository, IPhysicalDeviceModel physicalDeviceModel)
         {
             var allParameterHostModels =
-                repository.GetChildrenRecursive(physicalDeviceModel).OfType<IParameterSetsHost>().ToArray();
+                repository.GetChildCollectionsRecursive(physicalDeviceModel.Id).OfType<IParameterSetsHost>().ToArray();
             foreach (var parameterSetsHost in allParameterHostModels)
             {
                 // Presence is checked by the host's Id against the device repository. The host's

@@ -5,6 +5,7 @@ using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using log4net;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using Selsatia.Sollemex.Universal.Logging;
 using Prism.Events;
 using System.Windows.Threading;

@@ -87,7 +87,7 @@ namespace Selsatia.Sollemex.Core.Project
                         {
                             informationDialog.Close(_);
                             return;
-                        }, Resources.ProjctBackupWasCreatedContinueWorking);
+                        }, Resources.ProjctBackupWasCreatedContinueWorking, false);
                     informationDialog.AddCommand(this.CloseProject, Resources.ProjctBackupWasCreatedCloseProject, true);
                     // Not awaited: the method returns at once and the stored name is updated
                     // before the user answers.

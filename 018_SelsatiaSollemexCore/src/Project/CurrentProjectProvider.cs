@@ -109,7 +109,7 @@ namespace Selsatia.Sollemex.Core.Project
                     Dispatch.Action(
                         () => this.eventAggregator.GetEvent<OpenedProjectEvent>()
                                                      .Publish(new OpenProjectEventArgs(projectModel)), DispatcherPriority.Normal);
-                    return ProjectOpenResult.Succeed;
+                    return ProjectOpenResult.Success;
                 }
                 catch (Exception e)
                 {

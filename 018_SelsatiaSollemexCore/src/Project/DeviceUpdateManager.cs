@@ -5,6 +5,7 @@ using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Universal.Exceptions;
 using Selsatia.Sollemex.Universal.Types;
+using MissingDeviceCatalogItemException = Selsatia.Sollemex.Universal.Exceptions.MissingDeviceCatalogItemException;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -48,7 +49,7 @@ namespace Selsatia.Sollemex.Core.Project
             IList<IDeviceUpdateResult> updateResults = new List<IDeviceUpdateResult>();
             // Devices are gathered across every system settings entry of the project, so a project
             // with several systems has all its devices checked.
-            IEnumerable<IPhysicalDeviceModel> devices = repository.GetChildCollection<ISystemSettingsModel>(project, QualifiedName.SystemSettings)
+            IEnumerable<IPhysicalDeviceModel> devices = repository.GetChildCollection<ISystemSettingsModel>(project, QualifiedName.ProjectSettings)
                                                                   .SelectMany(systemSettings => repository.GetChildCollection<IPhysicalDeviceModel>(systemSettings, QualifiedName.Devices));
             foreach (IPhysicalDeviceModel device in devices)
             {

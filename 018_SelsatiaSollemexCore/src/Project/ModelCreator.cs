@@ -3,7 +3,6 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Extensions;
-using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Types;
 using JetBrains.Annotations;
 using System;

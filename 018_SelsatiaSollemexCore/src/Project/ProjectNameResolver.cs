@@ -1,6 +1,7 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Navigation;
+using Selsatia.Sollemex.Core.Navigation.BreadCrumbNameResolvers;
 using JetBrains.Annotations;
 using System;
 

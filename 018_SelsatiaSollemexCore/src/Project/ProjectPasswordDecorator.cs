@@ -109,7 +109,7 @@ namespace Selsatia.Sollemex.Core.Project
                 return decorated.OpenProject(projectModel);
             }
             // Reached when the password check did not authorize, whether canceled or rejected.
-            return ProjectOpenResult.Canceled;
+            return ProjectOpenResult.Unauthorized;
         }
 
         internal class PasswordCheck

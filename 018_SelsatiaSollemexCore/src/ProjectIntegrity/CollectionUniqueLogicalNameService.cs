@@ -8,7 +8,6 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.ProjectIntegrity;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Logging;
-using Selsatia.Sollemex.Universal.Models;
 
 namespace Selsatia.Sollemex.Core.ProjectIntegrity
 {

@@ -9,7 +9,6 @@ using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Model;
 using Selsatia.Sollemex.Modules.Visualization.Contracts.Service;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Logging;
-using Selsatia.Sollemex.Universal.Models;
 
 namespace Selsatia.Sollemex.Core.ProjectIntegrity
 {
@@ -157,7 +156,7 @@ namespace Selsatia.Sollemex.Core.ProjectIntegrity
             // Data points come either from the function's data point views or from its single
             // channel whose type matches the function's channel type. Any other selection yields
             // nothing, so every scene point then counts as without view.
-            if (functionModel.AssignmentSelection == DataAssignmentSelection.DataPointViews)
+            if (functionModel.AssignmentSelection == DataAssignmentSelection.Datapoint)
             {
                 var dataPoints = functionService.GetDatapointviews(functionModel)
                     .Select(datapointviewModel =>

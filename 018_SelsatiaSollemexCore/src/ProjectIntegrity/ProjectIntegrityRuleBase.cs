@@ -10,7 +10,6 @@ namespace Selsatia.Sollemex.Core.ProjectIntegrity
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.DataPoints;
     using Selsatia.Sollemex.Core.Contracts.ProjectIntegrity;
-    using Selsatia.Sollemex.Core.Contracts.Properties;
     using Selsatia.Sollemex.Core.Contracts.Projects;
     using Selsatia.Sollemex.Universal.Types;
 
@@ -193,7 +192,7 @@ namespace Selsatia.Sollemex.Core.ProjectIntegrity
 
             var locationModel = model as ILocationModel;
             // Other locations are deletable; only the root location is kept.
-            return !(model is ILocationModel && locationModel.SubType == TypedElementSubTypeEnum.RootLocation);
+            return !(model is ILocationModel && locationModel.SubType == TypedElementSubTypeEnum.LocationRoot);
         }
 
         private string CreateMessage(TModel model, string messageTemplate, string propertyName, IRepository repository)
@@ -215,7 +214,7 @@ namespace Selsatia.Sollemex.Core.ProjectIntegrity
             {
                 // Only the first associated location is named; with none, or a null result, the
                 // suffix is empty.
-                var locations = repository.GetAssociatedEntities<ILocationModel>(serviceObject, ServiceUrn.Location_FunctionApplicationLocation);
+                var locations = repository.GetAssociatedEntities<ILocationModel>(serviceObject, QualifiedName.LocationsAndChannelViewsAssociation);
                 var location = locations?.FirstOrDefault();
                 if (location != null)
                 {

@@ -4,12 +4,14 @@ namespace Selsatia.Sollemex.Core.ProjectMetadata
    using System.Collections.Generic;
    using System.Linq;
    using System.Windows;
+   using System.Xml.Linq;
    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.ProjectMetadata;
    using Selsatia.Sollemex.Core.Contracts.ProjectMetadata;
    using Selsatia.Sollemex.Core.Contracts.Projects;
    using Selsatia.Sollemex.Universal.Collections;
    using Selsatia.Sollemex.Universal.Extensions;
+   using Selsatia.Sollemex.Universal.Infrastructure;
    using Prism.Events;
 
    /// <summary>
@@ -85,13 +87,13 @@ namespace Selsatia.Sollemex.Core.ProjectMetadata
       /// <inheritdoc />
       public void UpdateProject(IProjectModel projectModel)
       {
-         this.serviceManager.UpdateProject(this.projectParser.Value.Serialize(projectModel));
+         this.serviceManager.UpdateProject((XElement)this.projectParser.Value.Serialize(projectModel));
       }
 
       /// <inheritdoc />
       public void CreateProject(IProjectModel projectModel)
       {
-         this.serviceManager.CreateProject(this.projectParser.Value.Serialize(projectModel));
+         this.serviceManager.CreateProject((XElement)this.projectParser.Value.Serialize(projectModel));
       }
 
       /// <summary>

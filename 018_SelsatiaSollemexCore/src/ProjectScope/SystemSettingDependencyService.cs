@@ -94,17 +94,17 @@ namespace Selsatia.Sollemex.Core.ProjectScope
 
 			if (systemTypes != null)
 			{
-				if (systemTypes[SystemTypeEnum.KNX])
+				if (systemTypes[SystemTypeEnum.Knx])
 				{
 					return ProjectType.KNXProject;
 				}
 
-				if (systemTypes[SystemTypeEnum.Flex])
+				if (systemTypes[SystemTypeEnum.Generic])
 				{
 					return ProjectType.FLEXProject;
 				}
 
-				if (systemTypes[SystemTypeEnum.Services])
+				if (systemTypes[SystemTypeEnum.Sda])
 				{
 					return ProjectType.ServicesProject;
 				}

@@ -8,7 +8,7 @@ namespace Selsatia.Sollemex.Core.Releases
     using Prism.Mvvm;
 
     /// <summary>A service that provides updated information of new application releases.</summary>
-    public class ObvobexReleaseService : BindableBase, IObvobexReleaseService
+    public class ObvobexReleaseService : BindableBase, IObvobexReleaseService, IWeakEventListenerHost
     {
         /// <summary>Defines the log message system.</summary>
         private static readonly ILog Log = EnUsLogManager.GetLogger(typeof(ObvobexReleaseService));

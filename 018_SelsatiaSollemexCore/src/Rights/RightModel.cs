@@ -38,7 +38,7 @@ namespace Selsatia.Sollemex.Core.Rights
         public string AddressingSchemePrefix => EntityAddressingSchemeConstants.UndefinedPrefix;
 
         /// <inheritdoc cref="IFullyAddressableEntity.AddressingSchemePreSeparatorGroup"/>
-        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.None;
+        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.NotSet;
 
         /// <inheritdoc cref="IGdsObject.ForeignUrnAssociationCollection" />
         public IEnumerable<QualifiedName> ForeignUrnAssociationCollection { get; private set; }

@@ -19,7 +19,7 @@ namespace Selsatia.Sollemex.Core.Rights
         }
 
         /// <inheritdoc cref="AggregateParserBase.Category"/>
-        public override EntityType Category => EntityFunctions.RightEntityType;
+        public override EntityType Category => EntityType.Right;
 
         /// <inheritdoc cref="AggregateParserBase.Create"/>
         public override IServiceObject Create(SimpleSyndicationItem syndicationItem)

@@ -27,7 +27,7 @@ namespace Selsatia.Sollemex.Core.Rights
             this.createRightModel = createRightModel;
         }
 
-        public IObservableCollection<IRightModel> Rights => this.GetCollection<IRightModel>(EntityFunctions.RightEntityType);
+        public IObservableCollection<IRightModel> Rights => this.GetCollection<IRightModel>(QualifiedName.Rights);
 
         public string CreateRightName(string rightName)
         {
@@ -62,7 +62,7 @@ namespace Selsatia.Sollemex.Core.Rights
         {
             // The new id is scoped to the project URI, so the right becomes a child of that
             // project.
-            var rightModel = this.createRightModel(IdObject.CreateNewId(projectModel.Id.UriString, EntityFunctions.RightEntityType));
+            var rightModel = this.createRightModel(IdObject.CreateNewId(projectModel.Id.UriString, QualifiedName.Rights));
             rightModel.EntityName = rightName;
             // Logical name always mirrors the entity name at creation.
             rightModel.LogicalName = rightModel.EntityName;

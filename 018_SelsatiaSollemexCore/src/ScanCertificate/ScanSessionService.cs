@@ -13,6 +13,7 @@ using Selsatia.Sollemex.Core.Contracts.Location;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.ScanCertificate;
+using Selsatia.Sollemex.Core.Extensions;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces.HelpSystem;
@@ -93,7 +94,7 @@ namespace Selsatia.Sollemex.Core.ScanCertificate
         {
             // Yields null when any request part is missing; the JSON string is only produced for a
             // complete request.
-            string request = this.CreateRequest(componentOrDevice)?.Apply(JsonConvert.SerializeObject);
+            string request = this.CreateRequest(componentOrDevice)?.Let(JsonConvert.SerializeObject);
             return request;
         }
 

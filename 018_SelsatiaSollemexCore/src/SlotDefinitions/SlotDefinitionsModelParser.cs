@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Linq;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
+using Selsatia.Sollemex.Core.Extensions;
 using Selsatia.Sollemex.Universal.Logging;
 
 namespace Selsatia.Sollemex.Core.SlotDefinitions;

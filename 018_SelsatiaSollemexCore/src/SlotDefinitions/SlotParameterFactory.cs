@@ -98,15 +98,9 @@ namespace Selsatia.Sollemex.Core.SlotDefinitions
                             var parameterStringModel = this.parameterModelCreator.CreateStringParameter(
                                 slotModel.ParameterKey,
                                 value: defaultSelection,
-                                access: null,
-                                type: null,
-                                acl: 0,
-                                category: null,
-                                encoding: EncodingTypeEnum.Default,
-                                translation: 0,
-                                unit: null,
+                                encoding: EncodingTypeEnum.None,
                                 dependencies: null,
-                                hint: ObvobexHintEnum.None
+                                obvobexHint: ObvobexHintEnum.None
                             );
                             if (parameterStringModel != null)
                             {

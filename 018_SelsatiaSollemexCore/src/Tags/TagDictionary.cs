@@ -12,7 +12,6 @@ namespace Selsatia.Sollemex.Core.Tags
     public class TagDictionary<TKey> : ITagDictionary<TKey>
     {
         private readonly IDictionary<TKey, string> typeDictionary = new Dictionary<TKey, string>();
-        private readonly EnumToFriendlyNameConverter enumConverter = new EnumToFriendlyNameConverter();
         
         public string this[TKey key]
         {
@@ -20,7 +19,7 @@ namespace Selsatia.Sollemex.Core.Tags
             {
                 if (!typeDictionary.ContainsKey(key))
                 {
-                    typeDictionary.Add(key, enumConverter.Convert(key, typeof(string), null, CultureInfo.CurrentUICulture)?.ToString());
+                    typeDictionary.Add(key, new EnumToFriendlyNameConverter().Convert(key, typeof(string), null, CultureInfo.CurrentUICulture)?.ToString());
                 }
 
                 // A key whose conversion gave null is stored as null and read back as an empty

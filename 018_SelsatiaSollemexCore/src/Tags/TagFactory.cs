@@ -25,12 +25,12 @@ namespace Selsatia.Sollemex.Core.Tags
         private static readonly Dictionary<string, IEnumerable<SystemTypeEnum>> FallbackDeviceSystemDictionary =
             new Dictionary<string, IEnumerable<SystemTypeEnum>>
             {
-                { "GIADEVKX01", new[] { SystemTypeEnum.SmartHome } },
-                { "GIBDEVDC01", new[] { SystemTypeEnum.LiveBuilding } },
-                { "GILOMOKX01", new[] { SystemTypeEnum.SmartHome } },
-                { "GIGSRVKX02", new[] { SystemTypeEnum.SmartHome } },
+                { "GIADEVKX01", new[] { SystemTypeEnum.Knx } },
+                { "GIBDEVDC01", new[] { SystemTypeEnum.Dcs } },
+                { "GILOMOKX01", new[] { SystemTypeEnum.Knx } },
+                { "GIGSRVKX02", new[] { SystemTypeEnum.Knx } },
                 { "GIALRMKXIP", new[] { SystemTypeEnum.Alarm } },
-                { "GIG1LXKXIP", new[] { SystemTypeEnum.DoorCommunication } },
+                { "GIG1LXKXIP", new[] { SystemTypeEnum.Dcs } },
             };
 
         /// <summary>
@@ -41,12 +41,12 @@ namespace Selsatia.Sollemex.Core.Tags
         private static readonly Dictionary<string, IEnumerable<ApplicationType>> FallbackDeviceApplicationDictionary =
             new Dictionary<string, IEnumerable<ApplicationType>>
             {
-                { "GIADEVKX01", new[] { ApplicationType.General, ApplicationType.LogicEditor, ApplicationType.Timer, ApplicationType.Scenes, ApplicationType.TimeZone, ApplicationType.Visualization } },
-                { "GIBDEVDC01", new[] { ApplicationType.General, ApplicationType.DoorCommunication } },
-                { "GILOMOKX01", new[] { ApplicationType.General, ApplicationType.LogicEditor, ApplicationType.Timer, ApplicationType.Scenes, ApplicationType.TimeZone } },
-                { "GIGSRVKX02", new[] { ApplicationType.General, ApplicationType.LogicEditor, ApplicationType.Timer, ApplicationType.Scenes, ApplicationType.TimeZone, ApplicationType.Visualization } },
-                { "GIALRMKXIP", new[] { ApplicationType.General, ApplicationType.Alarm } },
-                { "GIG1LXKXIP", new[] { ApplicationType.General } },
+                { "GIADEVKX01", new[] { ApplicationType.DeviceStack, ApplicationType.Logic, ApplicationType.Timer, ApplicationType.Scenes, ApplicationType.Sequences, ApplicationType.Visu } },
+                { "GIBDEVDC01", new[] { ApplicationType.DeviceStack, ApplicationType.DCS } },
+                { "GILOMOKX01", new[] { ApplicationType.DeviceStack, ApplicationType.Logic, ApplicationType.Timer, ApplicationType.Scenes, ApplicationType.Sequences } },
+                { "GIGSRVKX02", new[] { ApplicationType.DeviceStack, ApplicationType.Logic, ApplicationType.Timer, ApplicationType.Scenes, ApplicationType.Sequences, ApplicationType.Visu } },
+                { "GIALRMKXIP", new[] { ApplicationType.DeviceStack, ApplicationType.Alarm } },
+                { "GIG1LXKXIP", new[] { ApplicationType.DeviceStack } },
             };
 
         /// <summary>
@@ -59,9 +59,9 @@ namespace Selsatia.Sollemex.Core.Tags
                 { "AlarmSystemSettings", ApplicationType.Alarm },
                 { "TimerSettings", ApplicationType.Timer },
                 { "ScenesSettings", ApplicationType.Scenes },
-                { "LogicEditorSettings", ApplicationType.LogicEditor },
-                { "VisualizationSettings", ApplicationType.Visualization },
-                { "DoorCommunicationSettings", ApplicationType.DoorCommunication }
+                { "LogicEditorSettings", ApplicationType.Logic },
+                { "VisualizationSettings", ApplicationType.Visu },
+                { "DoorCommunicationSettings", ApplicationType.DCS }
             };
 
         /// <summary>
@@ -72,22 +72,22 @@ namespace Selsatia.Sollemex.Core.Tags
             new Dictionary<string, IEnumerable<ApplicationType>>
             {
                 { NavigationContextTags.Alarm, new[] { ApplicationType.Alarm } },
-                { NavigationContextTags.Logic, new[] { ApplicationType.LogicEditor } },
-                { NavigationContextTags.TimerScenesAndSequences, new[] { ApplicationType.Timer, ApplicationType.Scenes, ApplicationType.TimeZone } },
-                { NavigationContextTags.Visualization, new[] { ApplicationType.Visualization } },
+                { NavigationContextTags.Logic, new[] { ApplicationType.Logic } },
+                { NavigationContextTags.TimerScenesAndSequences, new[] { ApplicationType.Timer, ApplicationType.Scenes, ApplicationType.Sequences } },
+                { NavigationContextTags.Visualization, new[] { ApplicationType.Visu } },
                 { NavigationContextTags.Timer, new[] { ApplicationType.Timer } },
                 { NavigationContextTags.Scenes, new[] { ApplicationType.Scenes } },
                 { NavigationContextTags.GeneralBuildingsAndDevices, new[] 
                     {
                         ApplicationType.Alarm,
-                        ApplicationType.LogicEditor,
-                        ApplicationType.Visualization,
+                        ApplicationType.Logic,
+                        ApplicationType.Visu,
                         ApplicationType.Timer,
                         ApplicationType.Scenes,
-                        ApplicationType.TimeZone,
-                        ApplicationType.DoorCommunication
+                        ApplicationType.Sequences,
+                        ApplicationType.DCS
                     } },
-                { NavigationContextTags.GeneralUsers, new[] { ApplicationType.Alarm, ApplicationType.Visualization } },
+                { NavigationContextTags.GeneralUsers, new[] { ApplicationType.Alarm, ApplicationType.Visu } },
                 { NavigationContextTags.Undefined, new ApplicationType[0] }
             };
 
@@ -198,7 +198,7 @@ namespace Selsatia.Sollemex.Core.Tags
             }
 
             // Unknown device types, including those absent from the table, map to None.
-            return SystemTypeEnum.None;
+            return SystemTypeEnum.Undefined;
         }
 
         public string GetSystemKey(SystemTypeEnum systemType)

@@ -30,7 +30,7 @@ namespace Selsatia.Sollemex.Core.Trades
         {
             get
             {
-                return AddressingSchemePreSeparatorGroup.Trades;
+                return AddressingSchemePreSeparatorGroup.Trade;
             }
         }
 

@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Core.UndoRedo
 
         public override EntityType Category
         {
-            get { return EntityType.UndoRedo; }
+            get { return EntityType.UndoStack; }
         }
 
         public override IServiceObject Create(SimpleSyndicationItem syndicationItem)

@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Core.UsageStatistics
         public Task<bool> ShouldForwardUsageStatistics(string deviceId)
         {
             var discoveredDeviceModel = GetDiscoveredDeviceModel(deviceId);
-            return _featureService.IsFeatureAvailable(discoveredDeviceModel, FeatureEnum.UsageStatistics);
+            return _featureService.IsFeatureAvailable(discoveredDeviceModel, FeatureEnum.UsageStatisticsForwarding);
         }
 
         private IDiscoveredDeviceModel GetDiscoveredDeviceModel(string deviceId)

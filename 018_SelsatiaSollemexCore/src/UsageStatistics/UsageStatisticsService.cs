@@ -62,7 +62,7 @@ namespace Selsatia.Sollemex.Core.UsageStatistics
             }
             else
             {
-                Log.Debug($"Skipping usage statistics delivery, because device {deviceId} does not have corresponding feature enum {FeatureEnum.UsageStatistics}");
+                Log.Debug($"Skipping usage statistics delivery, because device {deviceId} does not have corresponding feature enum {FeatureEnum.UsageStatisticsForwarding}");
             }
         }
 

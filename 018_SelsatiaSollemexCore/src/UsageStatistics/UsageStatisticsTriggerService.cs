@@ -1,6 +1,7 @@
 using log4net;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Device;
+using IResult = Selsatia.Sollemex.Core.Contracts.Commissioning.IResult;
 using Selsatia.Sollemex.Core.Contracts.UsageStatistics;
 using Selsatia.Sollemex.Core.UsageStatistics.Interfaces;
 using Selsatia.Sollemex.Universal.Logging;
@@ -27,7 +28,7 @@ namespace Selsatia.Sollemex.Core.UsageStatistics
         {
             // Only successful or informational commissioning results count; other levels send
             // nothing.
-            if (commissioningResult.Status.Equals(ResultLevel.SUCC) ||
+            if (commissioningResult.Status.Equals(ResultLevel.Success) ||
                 commissioningResult.Status.Equals(ResultLevel.INFO))
             {
                 // Configurable devices are skipped here because TriggerFromConfigurationFinished

@@ -3,10 +3,10 @@ using System.Linq;
 using API = Selsatia.Sollemex.Core.Contracts;
 using DeviceAPI = Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
 using RestrictionAPI = Selsatia.Sollemex.Core.Contracts.Validation;
-using Resources = Selsatia.Sollemex.Resources.Resources;
 
 namespace Selsatia.Sollemex.Core.Validation
 {
+    using Resources = Selsatia.Sollemex.Resources.Resources;
     /// <summary>
     /// Fails a device when it or any device it is checked against lacks the intercom feature; an
     /// empty set of other devices always passes.
@@ -60,13 +60,13 @@ namespace Selsatia.Sollemex.Core.Validation
             if (usedDevices.Any())
             {
                 // Blocks on the async feature lookup through Result.
-                if (!featureService.IsFeatureAvailable(device, API.Package.FeatureEnum.Intercom).Result)
+                if (!featureService.IsFeatureAvailable(device, API.Package.FeatureEnum.DeviceIntercomIsSupported).Result)
                 {
                     result.Add(device.Name + " " + device.FirmwareVersion);
                 }
                 foreach (var usedDevice in usedDevices)
                 {
-                    if (!featureService.IsFeatureAvailable(usedDevice, API.Package.FeatureEnum.Intercom).Result)
+                    if (!featureService.IsFeatureAvailable(usedDevice, API.Package.FeatureEnum.DeviceIntercomIsSupported).Result)
                     {
                         // The null-conditional covers a missing package collection; a package not
                         // found there falls back to type and firmware below.

@@ -9,10 +9,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using API = Selsatia.Sollemex.Core.Contracts;
-using Resources = Selsatia.Sollemex.Resources.Resources;
 
 namespace Selsatia.Sollemex.Core.Validation
 {
+    using Resources = Selsatia.Sollemex.Resources.Resources;
     /// <summary>
     /// Limits how many devices of a type group a project may hold; the device's group maximum
     /// decides the result.

@@ -20,6 +20,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Threading;
 
 namespace Selsatia.Sollemex.Core.ViewModels
 {
@@ -78,7 +79,7 @@ namespace Selsatia.Sollemex.Core.ViewModels
             set
             {
                 canExecuteValidateCommand = value;
-                ValidateCommand.RaiseCanExecuteChanged();
+                ((RelayCommand)ValidateCommand).RaiseCanExecuteChanged();
             }
         }
 
@@ -154,6 +155,11 @@ namespace Selsatia.Sollemex.Core.ViewModels
             }
         }
 
+        private void DispatchShowMessageService()
+        {
+            Dispatch.Action(this.viewController.ShowMessageService, DispatcherPriority.Normal, true);
+        }
+
         /// <summary>
         /// Sorting and grouping are applied to the default collection view, so every binding to
         /// Messages that uses that view sees them; calling this again would add duplicate
@@ -185,7 +191,7 @@ namespace Selsatia.Sollemex.Core.ViewModels
             // The message service can be shown only when no lock is held; with no locks at all it
             // is allowed.
             canShowMessageService = !projectValidationLocks.Any(locker => locker.IsLocked);
-            ShowMessageServiceCommand.RaiseCanExecuteChanged();
+            ((RelayCommand)ShowMessageServiceCommand).RaiseCanExecuteChanged();
         }
     }
 }

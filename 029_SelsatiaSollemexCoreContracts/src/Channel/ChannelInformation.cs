@@ -9,6 +9,13 @@ namespace Selsatia.Sollemex.Core.Contracts.Channel
     public class ChannelInformation:IChannelInformation
     {
         /// <summary>
+        /// An empty channel information, filled by the channel parsers.
+        /// </summary>
+        public ChannelInformation()
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="ChannelInformation"/> class.
         /// </summary>
         /// <param name="name">The name.</param>

@@ -5,7 +5,7 @@ namespace Selsatia.Sollemex.Core.Contracts.DataPoints
     /// <summary>
     /// The tile that opens the data points of the project.
     /// </summary>
-    public interface IDataPointTileViewModel : ITileViewModel
+    public interface IDataPointTileViewModel : ITileViewModel, IQuickNavigationItemViewModel
     {
     }
 }

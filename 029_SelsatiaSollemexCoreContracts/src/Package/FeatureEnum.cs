@@ -158,6 +158,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
         UsageStatisticsForwarding,
         EhVisuMaster,
         ReportsVisuMasterCouplings,
-        VisualisationMasterSoftware
+        VisualisationMasterSoftware,
+        RandomizedTime
     }
 }

@@ -27,6 +27,14 @@ namespace Selsatia.Sollemex.Universal.Extensions
             return value.ToString(culture.DateTimeFormat.LongTimePattern);
         }
 
+        /// <summary>
+        /// A time of day, written as ToTimeString writes the time of a date.
+        /// </summary>
+        public static string ToTimeString(this TimeSpan value, CultureInfo culture)
+        {
+            return ToTimeString(DateTime.MinValue.Add(value), culture);
+        }
+
         public static string ToDateTimeString(this DateTime value)
         {
             // The date and time parts are joined with a single space, each using the UI culture's

@@ -5,6 +5,8 @@ namespace Selsatia.Sollemex.Core.Buildings.CopyPaste {
     using Selsatia.Sollemex.Core.Contracts.Buildings;
     using Selsatia.Sollemex.Core.Contracts.Operations;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+    using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
     using Selsatia.Sollemex.Universal.Types;
 
     /// <summary>
@@ -22,11 +24,11 @@ namespace Selsatia.Sollemex.Core.Buildings.CopyPaste {
 
         public void Execute(IServiceObject copyTarget, IServiceObject copyMe, IRepository repository)
         {
-            var channel = duplicator.Execute<IChannelModel>(copyMe, IdObject.CreateNewId(copyTarget, QualifiedName.Channel));
+            var channel = duplicator.Execute<IChannelModel>(copyMe, IdObject.CreateNewId(copyTarget, QualifiedName.Channels));
             // The channel must exist in the repository before its children are copied, since they
             // receive Ids derived from it as their parent.
             repository.Create(channel);
-            parentChildHandler.Execute(copyMe, channel, repository, new[] { QualifiedName.DeviceDataPoint, QualifiedName.KnxDataPoint });
+            parentChildHandler.Execute(copyMe, channel, repository, new[] { QualifiedName.DeviceDataPoints, QualifiedName.KnxDataPoints });
         }
 
         /// <summary>

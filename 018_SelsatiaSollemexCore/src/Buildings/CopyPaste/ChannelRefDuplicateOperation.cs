@@ -5,6 +5,8 @@ namespace Selsatia.Sollemex.Core.Buildings.CopyPaste {
     using Selsatia.Sollemex.Core.Contracts.Components;
     using Selsatia.Sollemex.Core.Contracts.Operations;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+    using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
     using Selsatia.Sollemex.Universal.Types;
 
     /// <summary>
@@ -23,7 +25,7 @@ namespace Selsatia.Sollemex.Core.Buildings.CopyPaste {
 
         public void Execute(IServiceObject copyTarget, IServiceObject copyMe, IRepository repository)
         {
-            var channelRef = duplicator.Execute<IChannelRefModel>(copyMe, IdObject.CreateNewId(copyTarget, QualifiedName.ChannelRef));
+            var channelRef = duplicator.Execute<IChannelRefModel>(copyMe, IdObject.CreateNewId(copyTarget, QualifiedName.ChannelRefs));
             repository.Create(channelRef);
             // Runs after Create so the service acts on the copy already stored in the repository,
             // never on the source reference.

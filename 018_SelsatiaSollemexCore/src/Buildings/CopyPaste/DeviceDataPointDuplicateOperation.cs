@@ -6,6 +6,8 @@ namespace Selsatia.Sollemex.Core.Buildings.CopyPaste {
     using Selsatia.Sollemex.Core.Contracts.DataPoints;
     using Selsatia.Sollemex.Core.Contracts.Operations;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+    using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
     using Selsatia.Sollemex.Universal.Types;
 
     /// <summary>
@@ -22,7 +24,7 @@ namespace Selsatia.Sollemex.Core.Buildings.CopyPaste {
 
         public void Execute(IServiceObject copyTarget, IServiceObject copyMe, IRepository repository)
         {
-            var dataPoint = duplicator.Execute<IDeviceDataPointModel>(copyMe, IdObject.CreateNewId(copyTarget, QualifiedName.DeviceDataPoint));
+            var dataPoint = duplicator.Execute<IDeviceDataPointModel>(copyMe, IdObject.CreateNewId(copyTarget, QualifiedName.DeviceDataPoints));
             repository.Create(dataPoint);
         }
 

@@ -7,6 +7,8 @@ namespace Selsatia.Sollemex.Core.Buildings.CopyPaste {
     using Selsatia.Sollemex.Core.Contracts.Operations;
     using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+    using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
     using Selsatia.Sollemex.Universal.Types;
 
     /// <summary>
@@ -24,7 +26,7 @@ namespace Selsatia.Sollemex.Core.Buildings.CopyPaste {
         {
             // The new Id is derived from the copy target, so the duplicate belongs to the target
             // parent, not to the parent of the source.
-            var dataPoint = duplicator.Execute<IKnxDataPointModel>(copyMe, IdObject.CreateNewId(copyTarget, QualifiedName.KnxDataPoint));
+            var dataPoint = duplicator.Execute<IKnxDataPointModel>(copyMe, IdObject.CreateNewId(copyTarget, QualifiedName.KnxDataPoints));
             repository.Create(dataPoint);
         }
 

@@ -6,6 +6,8 @@ namespace Selsatia.Sollemex.Core.Buildings.CopyPaste {
     using Selsatia.Sollemex.Core.Contracts.Operations;
     using Selsatia.Sollemex.Universal;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+    using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
     using Selsatia.Sollemex.Universal.Types;
 
     /// <summary>
@@ -55,7 +57,7 @@ namespace Selsatia.Sollemex.Core.Buildings.CopyPaste {
             locationService.SetEntityNameCopy(copyTarget, location, repository);
             repository.Create(location);
             associationHandler.CopyAssociations(location, copyMe, (QualifiedName)55, repository);
-            associationHandler.Execute(copyMe, location, repository, new[] { (QualifiedName)2, (QualifiedName)94, (QualifiedName)45, (QualifiedName)98, QualifiedName.Channel });
+            associationHandler.Execute(copyMe, location, repository, new[] { (QualifiedName)2, (QualifiedName)94, (QualifiedName)45, (QualifiedName)98, QualifiedName.Channels });
             // Only Location children are passed, so nested locations are copied recursively
             // through this handler while other child kinds are left behind.
             parentChildHandler.Execute(copyMe, location, repository, new[] { QualifiedName.Location });

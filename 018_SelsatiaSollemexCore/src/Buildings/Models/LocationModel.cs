@@ -7,7 +7,7 @@ namespace Selsatia.Sollemex.Core.Buildings.Models
 
 	public class LocationModel : TypedElementModel, ILocationModel
 	{
-		public LocationModel(IIdObject idObject)
+		public LocationModel(IIdObject idObject = null)
 			: base(idObject)
 		{
 		}

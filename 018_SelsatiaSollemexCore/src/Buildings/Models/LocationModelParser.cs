@@ -70,10 +70,10 @@ namespace Selsatia.Sollemex.Core.Buildings.Models
 
 			base.InternalParse(xmlInterpreter, locationModel);
 
-			// A parsed UI type of test29 is replaced by one derived from the sub type, by turning
+			// A parsed UI type of NoSubType is replaced by one derived from the sub type, by turning
 			// the sub type into its string and reading that back as a UI type. This only works
 			// where both enums share a name.
-			if (locationModel.UiType.Equals(UiTypeEnum.test29))
+			if (locationModel.UiType.Equals(UiTypeEnum.NoSubType))
 			{
 				locationModel.UiType = this.GetUiTypeFromSubType(locationModel.SubType);
 			}

@@ -18,7 +18,7 @@ namespace Selsatia.Sollemex.Core.ChangeLog.Parser
         {
         }
 
-        public override EntityType Category => EntityType.ChangeLogElement;
+        public override EntityType Category => EntityType.ChangeLog;
 
         public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
         {

@@ -20,7 +20,7 @@ namespace Selsatia.Sollemex.Core.ChangeLog.Parser
         {
         }
 
-        public override EntityType Category => EntityType.ChangeLogElement;
+        public override EntityType Category => EntityType.ChangeLog;
 
         public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
         {

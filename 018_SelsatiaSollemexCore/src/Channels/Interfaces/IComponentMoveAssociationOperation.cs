@@ -1,5 +1,6 @@
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 namespace Selsatia.Sollemex.Core.Channels.Interfaces
 {
     public interface IComponentMoveAssociationOperation

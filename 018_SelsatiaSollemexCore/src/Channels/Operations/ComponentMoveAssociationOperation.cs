@@ -13,6 +13,8 @@ namespace Selsatia.Sollemex.Core.Channels.Operations
     using Selsatia.Sollemex.Core.Contracts.Components;
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Types;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Moves a component's building lock by replacing its association and saving a change-log
@@ -50,7 +52,7 @@ namespace Selsatia.Sollemex.Core.Channels.Operations
             using (var repository = this.repositoryFactory.CreateRepository())
             {
                 var component = repository.GetById<IComponentModel>(componentId);
-                Uri existingAssociationUri;
+                IIdObject existingAssociationUri;
                 // Nothing happens when the component is not found or has no existing lock, so a
                 // component is never locked for the first time here.
                 if (component != null && this.TryFindOldComponentAssociation(component.Id, out existingAssociationUri))
@@ -74,7 +76,7 @@ namespace Selsatia.Sollemex.Core.Channels.Operations
         /// <summary>
         /// Looks up the single cached lock link for the component.
         /// </summary>
-        private bool TryFindOldComponentAssociation(IIdObject componentId, out Uri existingAssociationUri)
+        private bool TryFindOldComponentAssociation(IIdObject componentId, out IIdObject existingAssociationUri)
         {
             existingAssociationUri = null;
             var linksMatchingComponentId =
@@ -84,7 +86,7 @@ namespace Selsatia.Sollemex.Core.Channels.Operations
             var existingAssociation = linksMatchingComponentId.SingleOrDefault();
             if (existingAssociation != null)
             {
-                existingAssociationUri = existingAssociation.AssociationId.Uri;
+                existingAssociationUri = existingAssociation.Id;
             }
 
             return existingAssociationUri != null;

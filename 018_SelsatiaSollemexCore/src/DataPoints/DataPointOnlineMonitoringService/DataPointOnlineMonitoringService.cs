@@ -163,12 +163,12 @@ namespace Selsatia.Sollemex.Core.DataPoints.DataPointOnlineMonitoringService
 
         public Task<IConnectionCommandResult<IGdsResponseForGetValue>> GetSpecificDataPointValue(IPhysicalDeviceModel device, string dataPointUrn)
         {
-            return GetConnection(device).GetValueAsEvent(dataPointUrn, Selsatia.Sollemex.Core.Contracts.GdsApi.Requests.GdsApiIdentificationType.Id, dontSubscribe: false);
+            return GetConnection(device).GetValueAsEvent(dataPointUrn, Selsatia.Sollemex.Core.Contracts.GdsApi.Requests.GdsApiIdentificationType.Id);
         }
 
         public async Task<bool> SetDataPointValue(IPhysicalDeviceModel device, string dataPointUrn, string value)
         {
-            IConnectionCommandResult<bool> result = await GetConnection(device).SetDataPointValueAsync(dataPointUrn, value).ConfigureAwait(false);
+            var result = await GetConnection(device).SetDataPointValueAsync(dataPointUrn, value).ConfigureAwait(false);
             return result.Success;
         }
 
@@ -213,7 +213,7 @@ namespace Selsatia.Sollemex.Core.DataPoints.DataPointOnlineMonitoringService
         private async Task<bool> RegisterDevice(IPhysicalDeviceModel device)
         {
             IStatefulDeviceConnection deviceConnection = GetConnection(device);
-            IGdsAuthenticationResult result = await deviceConnection.CheckAuthorizationAsync(true).ConfigureAwait(false);
+            ICheckAuthorizationResult result = await deviceConnection.CheckAuthorizationAsync(true).ConfigureAwait(false);
             // A null result counts as not authorized.
             if (result?.AuthorizedAndReadable == true)
             {

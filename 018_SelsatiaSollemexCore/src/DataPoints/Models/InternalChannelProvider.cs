@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Core.DataPoints.Models
         /// <summary>
         /// Data points of this provider are read from the channel variable collection.
         /// </summary>
-        public override QualifiedName DataPointCollectionName => ConfigurationServiceSchema.EntityCollection.ChannelVariableCollection;
+        public override QualifiedName DataPointCollectionName => QualifiedName.InternalDataPoints;
 
         /// <summary>
         /// Picks the first channel whose logical name matches; returns null when the repository is
@@ -32,7 +32,7 @@ namespace Selsatia.Sollemex.Core.DataPoints.Models
         /// </summary>
         protected override IChannelModel GetChannel( ISubDeviceModel logicalDevice, IRepository repository )
         {
-            return repository?.GetChildCollection<IChannelModel>( logicalDevice, ConfigurationServiceSchema.EntityCollection.ComponentChannelCollection )
+            return repository?.GetChildCollection<IChannelModel>( logicalDevice, QualifiedName.Channels )
                               .FirstOrDefault( cm => cm.LogicalName == "VAR-Channel" );
         }
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Selsatia.Sollemex.Core.Dialogs;
+using Selsatia.Sollemex.Universal;
 
 namespace Selsatia.Sollemex.Core.DataPoints.ViewModels
 {

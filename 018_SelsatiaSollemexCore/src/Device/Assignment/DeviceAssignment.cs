@@ -95,20 +95,20 @@ namespace Selsatia.Sollemex.Core.Device.Assignment
                         switch (dialogResult)
                         {
                             case DevicePairNoteResult.Cancel:
-                                return new AssignmentResult { Result = ResultEnum.Cancel, Reason = dialogResult };
+                                return new AssignmentResult { Result = ResultEnum.UserCancelled, Reason = dialogResult };
                             // An installation note cancels the pairing but leaves a follow-up that
                             // opens the firmware update view for this device.
-                            case DevicePairNoteResult.InstallationNote:
+                            case DevicePairNoteResult.GoToActionCenter:
                                 return new AssignmentResult
                                 {
-                                    Result = ResultEnum.Cancel,
+                                    Result = ResultEnum.UserCancelled,
                                     Reason = dialogResult,
                                     HandleError = () => this.ShowFirmwareUpdate(discoveredDevice?.Uid, device.PackageId),
                                 };
-                            case DevicePairNoteResult.FirmwareUpdateNote:
+                            case DevicePairNoteResult.FirmwareSettings:
                                 return new AssignmentResult
                                 {
-                                    Result = ResultEnum.Cancel,
+                                    Result = ResultEnum.UserCancelled,
                                     Reason = dialogResult,
                                     HandleError = () => this.NavigateToFirmwareSettings(),
                                 };
@@ -137,9 +137,9 @@ namespace Selsatia.Sollemex.Core.Device.Assignment
                         Result = result.Success
                             ? ResultEnum.Success
                             : result.Error
-                                ? ResultEnum.Error
+                                ? ResultEnum.Failure
                                 : result.IsUserCancelled
-                                    ? ResultEnum.Cancel
+                                    ? ResultEnum.UserCancelled
                                     : ResultEnum.Unknown,
                         Reason = result.Error
                             ? result.GdsError?.Code != 0
@@ -152,14 +152,14 @@ namespace Selsatia.Sollemex.Core.Device.Assignment
 
                 if (authorizationResult is { Canceled: true })
                 {
-                    return new AssignmentResult { Result = ResultEnum.Cancel };
+                    return new AssignmentResult { Result = ResultEnum.UserCancelled };
                 }
             }
             catch (Exception ex)
             {
                 return new AssignmentResult
                 {
-                    Result = ResultEnum.Error,
+                    Result = ResultEnum.Failure,
                     Exception = ex,
                 };
             }

@@ -67,7 +67,7 @@ namespace Selsatia.Sollemex.Core.Device.Assignment
         }
 
         public async Task<IResult> Execute(
-            IPhysicalDeviceModel physicalDeviceModel, DevicePairContext pairContext = DevicePairContext.Unknown)
+            IPhysicalDeviceModel physicalDeviceModel, DevicePairContext pairContext = DevicePairContext.General)
         {
             var pairServiceResult = await this.ExecuteInternal(physicalDeviceModel, pairContext).ConfigureAwait(false);
 
@@ -84,22 +84,22 @@ namespace Selsatia.Sollemex.Core.Device.Assignment
         }
 
         private async Task<IPairServiceResult> ExecuteInternal(
-            IPhysicalDeviceModel physicalDeviceModel, DevicePairContext pairContext = DevicePairContext.Unknown)
+            IPhysicalDeviceModel physicalDeviceModel, DevicePairContext pairContext = DevicePairContext.General)
         {
             // start device search
             var selectionResult = await this.deviceSelector.Select(physicalDeviceModel).ConfigureAwait(false);
             // A null selection result fails both checks and is reported as a selection error.
-            if (ResultEnum.Cancel.Equals(selectionResult?.Result))
+            if (ResultEnum.UserCancelled.Equals(selectionResult?.Result))
             {
-                return new DevicePairServiceResult { Result = ResultEnum.Cancel };
+                return new DevicePairServiceResult { Result = ResultEnum.UserCancelled };
             }
 
             if (!ResultEnum.Success.Equals(selectionResult?.Result))
             {
                 return new DevicePairServiceResult
                                 {
-                                    Result = ResultEnum.Error,
-                                    Reason = DevicePairReasonEnum.DeviceSelection,
+                                    Result = ResultEnum.Failure,
+                                    Reason = DevicePairReasonEnum.SelectFailure,
                                     InnerResult = selectionResult,
                                     HandleError = selectionResult?.HandleError ?? (() => this.CreatePairingDialog(selectionResult?.Reason)),
                                 };
@@ -122,7 +122,7 @@ namespace Selsatia.Sollemex.Core.Device.Assignment
             return new DevicePairServiceResult
                             {
                                 Result = result?.Result ?? ResultEnum.Unknown,
-                                Reason = DevicePairReasonEnum.DeviceAssignment,
+                                Reason = DevicePairReasonEnum.AssignFailure,
                                 InnerResult = result,
                             };
         }

@@ -183,7 +183,7 @@ namespace Selsatia.Sollemex.Core.Device.Assignment
                                                                                                                                          .ConfigureAwait(true);
 
             var result = selectedDefaultDevice == null
-                ? CreateSelectionResult(ResultEnum.Cancel, DeviceSelectorReasonEnum.NotSet)
+                ? CreateSelectionResult(ResultEnum.UserCancelled, DeviceSelectorReasonEnum.NotSet)
                 : CreateSelectionResult(ResultEnum.Success, DeviceSelectorReasonEnum.NotSet, selectedDevice: selectedDefaultDevice);
             return result;
         }

@@ -54,7 +54,7 @@ namespace Selsatia.Sollemex.Core.Device.Assignment
          // equal version or a downgrade never shows it.
          configuration.ShowAlarmSystemFirmwareUpdateMessage =
              configuration.FirmwareUpgradeNeeded
-             && SystemTypeEnum.AlarmSystem.Equals(device?.SystemType);
+             && SystemTypeEnum.Alarm.Equals(device?.SystemType);
 
          // Reads the device's own configuration only when the planned device has no id and a live
          // connection exists; otherwise ShowBackup keeps its default.

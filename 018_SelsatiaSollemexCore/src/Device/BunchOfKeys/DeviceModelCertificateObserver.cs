@@ -6,7 +6,6 @@ using Selsatia.Sollemex.Core.Contracts.Device.Credentials;
 using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Diagnostics;
 using Selsatia.Sollemex.Universal.Logging;
 using log4net;
 
@@ -51,7 +50,7 @@ namespace Selsatia.Sollemex.Core.Device.BunchOfKeys
     {
       var credentials = factory.CreateCredentials(device);
       if (credentials is IDeviceCredentialsWithMac deviceCredentials && 
-          DeviceCredentialsResult.AcceptedMacAndPassword.Equals(deviceCredentials.Result))
+          DeviceCredentialsResult.Success.Equals(deviceCredentials.Result))
       {
         // MAC comparison ignores case. The colon separators from the credentials must still match
         // the discovered format exactly.

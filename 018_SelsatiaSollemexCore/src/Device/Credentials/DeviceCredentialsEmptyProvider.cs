@@ -39,7 +39,7 @@ namespace Selsatia.Sollemex.Core.Device.Credentials
             {
                 credentials = new DeviceCredentialsPasswordOnly
                 {
-                    Result = DeviceCredentialsResult.Valid,
+                    Result = DeviceCredentialsResult.Success,
                     Password = DefaultPassword
                 };
 

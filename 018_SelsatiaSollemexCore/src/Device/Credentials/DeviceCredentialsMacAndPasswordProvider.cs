@@ -49,7 +49,7 @@ namespace Selsatia.Sollemex.Core.Device.Credentials
         return true;
       }
 
-      result = DeviceCredentialsResult.Unknown;
+      result = DeviceCredentialsResult.WrongSyntax;
       return false;
     }
 
@@ -69,7 +69,7 @@ namespace Selsatia.Sollemex.Core.Device.Credentials
           {
             credentials = new DeviceCredentialsWithMac
             {
-              Result = DeviceCredentialsResult.AcceptedMacAndPassword,
+              Result = DeviceCredentialsResult.Success,
               MacAddress = mac,
               Password = password
             };
@@ -89,8 +89,8 @@ namespace Selsatia.Sollemex.Core.Device.Credentials
       }
 
       // True exactly when the syntax matched, because only a non-matching input leaves Result at
-      // Unknown.
-      return (DeviceCredentialsResult.Unknown != credentials.Result);
+      // WrongSyntax.
+      return (DeviceCredentialsResult.WrongSyntax != credentials.Result);
     }
 
     private string GetMacAddress(string content)

@@ -5,7 +5,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Device.Credentials;
-using Selsatia.Sollemex.Universal.Encoding;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Model;
 using log4net;
@@ -75,7 +74,7 @@ namespace Selsatia.Sollemex.Core.Device.Credentials
         return true;
       }
 
-      result = DeviceCredentialsResult.Unknown;
+      result = DeviceCredentialsResult.WrongSyntax;
       return false;
     }
 
@@ -140,7 +139,7 @@ namespace Selsatia.Sollemex.Core.Device.Credentials
                   {
                     credentials = new DeviceCredentialsWithMacAndType
                     {
-                      Result = DeviceCredentialsResult.AcceptedMacAndPassword,
+                      Result = DeviceCredentialsResult.Success,
                       MacAddress = mac,
                       Password = password,
                       TypeId = typeId,
@@ -157,7 +156,7 @@ namespace Selsatia.Sollemex.Core.Device.Credentials
                 Log.Warn($"Failed to receive advanced content from '{content}'.");
                 credentials = new DeviceCredentialsWithMac
                 {
-                  Result = DeviceCredentialsResult.AcceptedMacAndPassword,
+                  Result = DeviceCredentialsResult.Success,
                   MacAddress = mac,
                   Password = password
                 };

@@ -71,7 +71,7 @@ namespace Selsatia.Sollemex.Core.Device.Credentials
                     // provider.
                     switch (result)
                     {
-                        case DeviceCredentialsResult.Valid:
+                        case DeviceCredentialsResult.Success:
                             errorMessage = null;
                             return true;
                         case DeviceCredentialsResult.Invalid:
@@ -79,7 +79,7 @@ namespace Selsatia.Sollemex.Core.Device.Credentials
                                 Resources.Resources.DeviceCredentialsIsNotValid,
                                 device.EntityName);
                             return false;
-                        case DeviceCredentialsResult.Wrong:
+                        case DeviceCredentialsResult.WrongDevice:
                             errorMessage = string.Format(
                                 Resources.Resources.DeviceCredentialsForWrongDevice,
                                 device.EntityName);

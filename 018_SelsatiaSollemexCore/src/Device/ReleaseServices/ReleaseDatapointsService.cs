@@ -17,7 +17,7 @@ namespace Selsatia.Sollemex.Core.Device.ReleaseServices
         {
             // The repository is required here; a null one throws, unlike in the channel
             // dispatcher.
-            repository.GetChildren<IDataPointModel>(channel).ForEach(model =>
+            repository.GetChildCollection<IDataPointModel>(channel).ForEach(model =>
                                                                      {
                                                                          model.Enabled = model.Visible =
                                                                              false;

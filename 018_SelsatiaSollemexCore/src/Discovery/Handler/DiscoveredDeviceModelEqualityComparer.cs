@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
 
 namespace Selsatia.Sollemex.Core.Discovery.Handler
 {

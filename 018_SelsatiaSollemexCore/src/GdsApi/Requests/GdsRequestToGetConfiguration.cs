@@ -18,7 +18,7 @@ namespace Selsatia.Sollemex.Core.GdsApi.Requests
         /// <summary>
         /// Initializes a new instance of the <see cref="GdsRequestToGetConfiguration"/> class.
         /// </summary>
-        public GdsRequestToGetConfiguration(string identifierValue, GdsApiIdentificationType identificationType = GdsApiIdentificationType.ProtocolId, string requestId = null)
+        public GdsRequestToGetConfiguration(string identifierValue, GdsApiIdentificationType identificationType = GdsApiIdentificationType.Id, string requestId = null)
             : base(requestId)
         {
             IdentifierValue = identifierValue;

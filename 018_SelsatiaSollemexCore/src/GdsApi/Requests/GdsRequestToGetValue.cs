@@ -20,7 +20,7 @@ namespace Selsatia.Sollemex.Core.GdsApi.Requests
         /// <summary>
         /// Initializes a new instance of the <see cref="GdsRequestToGetValue"/> class.
         /// </summary>
-        public GdsRequestToGetValue(string identifierValue, GdsApiIdentificationType identificationType = GdsApiIdentificationType.ProtocolId, bool? @internal = null, string requestId = null)
+        public GdsRequestToGetValue(string identifierValue, GdsApiIdentificationType identificationType = GdsApiIdentificationType.Id, bool? @internal = null, string requestId = null)
             : base(requestId)
         {
             // The flag is nullable so that an unset internal option can be told apart from an

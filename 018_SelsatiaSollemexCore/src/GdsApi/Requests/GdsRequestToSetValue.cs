@@ -26,7 +26,7 @@ namespace Selsatia.Sollemex.Core.GdsApi.Requests
         /// Initializes a new instance of the <see cref="GdsRequestToSetValue"/> class.
         /// </summary>
         public GdsRequestToSetValue(object value, string identifierValue,
-            GdsApiIdentificationType identificationType = GdsApiIdentificationType.ProtocolId,
+            GdsApiIdentificationType identificationType = GdsApiIdentificationType.Id,
             bool? internalValue = null, bool? response = null, string requestId = null)
             : base(requestId)
         {

@@ -1,4 +1,3 @@
-using Selsatia.Sollemex.Core.GdsApi.Responses.Bases;
 using Selsatia.Sollemex.Core.Contracts.GdsApi.Responses;
 using Selsatia.Sollemex.Core.Contracts.GdsApi.Requests;
 

@@ -1,6 +1,7 @@
 using Autofac.Features.Indexed;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Import;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using System.Collections.Generic;
 using System.Linq;

@@ -16,8 +16,8 @@ namespace Selsatia.Sollemex.Core.Import.Tools
     /// </summary>
     public class AssociationEntryFactory : IAssociationEntryFactory
     {
-        private static readonly TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
-        private static readonly TypeConverter EntityTypeConverter = TypeDescriptor.GetConverter(typeof(EntityType));
+        private static readonly System.ComponentModel.TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
+        private static readonly System.ComponentModel.TypeConverter EntityTypeConverter = TypeDescriptor.GetConverter(typeof(EntityType));
 
         private readonly IAssociationLinkParser associationLinkParser;
         private readonly Func<IIdObject, string, EntityType, IBidirectionalAssociationMember> associationMemberCreator;

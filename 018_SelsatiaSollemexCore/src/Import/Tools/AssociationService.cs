@@ -13,7 +13,7 @@ namespace Selsatia.Sollemex.Core.Import.Tools
     /// </summary>
     public class AssociationService : IAssociationService
     {
-        private static readonly TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
+        private static readonly System.ComponentModel.TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
 
         private readonly Func<string, QualifiedName, IAssocEntry> createAssocEntry;
 

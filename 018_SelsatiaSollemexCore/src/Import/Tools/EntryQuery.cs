@@ -14,7 +14,7 @@ namespace Selsatia.Sollemex.Core.Import.Tools
     /// </summary>
     public class EntryQuery : List<IXmlEntry>, IEntryQuery
     {
-        private static readonly TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
+        private static readonly System.ComponentModel.TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
 
         public EntryQuery(IEnumerable<IXmlEntry> entries)
         {

@@ -3,6 +3,8 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using Selsatia.Sollemex.Core.Contracts.Package;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Interfaces.Import;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Selsatia.Sollemex.Universal.Logging;
@@ -23,7 +25,7 @@ namespace Selsatia.Sollemex.Core.Import.Tools
 		{
 			// The memory stream and zip are disposed on return, so the factory must finish reading
 			// during CreateDevice.
-			using (MemoryStream stream = new MemoryStream(entry.Content))
+			using (MemoryStream stream = new MemoryStream(entry.GetContent()))
 			using (IZipFile zip = zipFileHelper.Open(stream, ZipArchiveMode.Read))
 			{
 				IPackageDeviceModel device = packageFactory.CreateDevice(zip);

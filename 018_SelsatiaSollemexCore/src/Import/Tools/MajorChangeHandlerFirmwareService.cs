@@ -4,7 +4,6 @@ using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Interfaces.Import.Tools;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Selsatia.Sollemex.Universal.Logging;
-using Selsatia.Sollemex.Universal.Manifest;
 using log4net;
 using System;
 using System.IO;

@@ -17,7 +17,7 @@ namespace Selsatia.Sollemex.Core.Import.Tools
     /// </summary>
     internal class XmlEntryFactory : IXmlEntryFactory
     {
-        private static readonly TypeConverter SystemTypeConverter = TypeDescriptor.GetConverter(typeof(SystemTypeEnum));
+        private static readonly System.ComponentModel.TypeConverter SystemTypeConverter = TypeDescriptor.GetConverter(typeof(SystemTypeEnum));
 
         private readonly IParserRegistration parserRegistration;
         private readonly ITemplateFetcher templateFetcher;
@@ -66,14 +66,14 @@ namespace Selsatia.Sollemex.Core.Import.Tools
             string logicalName = newUser.GetElementValue<string>("LogicalName") + "FullAccess";
             // The rights entry is a sibling of the user, placed under the user's parent and not
             // under the user.
-            IXmlEntry xmlEntry = this.CreateXmlEntry((QualifiedName)QualifiedNameInfo.System_SdaCatalog_UserType_FullAccessRightModel, newUser.GetParentUri(), this.templateFetcher.GetTemplate(EntityType.FullAccessRightModel), this.keyFactory);
+            IXmlEntry xmlEntry = this.CreateXmlEntry((QualifiedName)QualifiedNameInfo.System_SdaCatalog_UserType_FullAccessRightModel, newUser.GetParentUri(), this.templateFetcher.GetTemplate(EntityType.Right), this.keyFactory);
             // Configure, Write and Read are all granted, which is what makes this a full-access
             // model.
-            xmlEntry.SetElementValue(elementName: "Configure", value: true);
-            xmlEntry.SetElementValue(elementName: "Write", value: true);
-            xmlEntry.SetElementValue(elementName: "Read", value: true);
-            xmlEntry.SetElementValue(elementName: "EntityName", value: logicalName);
-            xmlEntry.SetElementValue(elementName: "LogicalName", value: logicalName);
+            xmlEntry.SetElementValue(nodeName: "Configure", value: true);
+            xmlEntry.SetElementValue(nodeName: "Write", value: true);
+            xmlEntry.SetElementValue(nodeName: "Read", value: true);
+            xmlEntry.SetElementValue(nodeName: "EntityName", value: logicalName);
+            xmlEntry.SetElementValue(nodeName: "LogicalName", value: logicalName);
 
             return xmlEntry;
         }
@@ -89,7 +89,7 @@ namespace Selsatia.Sollemex.Core.Import.Tools
             var idObject = IdObject.CreateNewId(parentId, qualifiedName);
             IXmlEntry xmlEntry = this.createXmlEntry(idObject, xmlTemplate, qualifiedName);
 
-            xmlEntry.SetElementValue(elementName: "EntityId", value: idObject.Id);
+            xmlEntry.SetElementValue(nodeName: "EntityId", value: idObject.Id);
             return xmlEntry;
         }
 
@@ -97,7 +97,7 @@ namespace Selsatia.Sollemex.Core.Import.Tools
             EntityType entityType,
             XElement baseTemplateWithSystemTypeSda)
         {
-            IModuleXmlParser parser = this.parserRegistration.GetSuitableParser(entityType, baseTemplateWithSystemTypeSda);
+            IEntityParser parser = this.parserRegistration.GetSuitableParser(entityType, baseTemplateWithSystemTypeSda);
             return parser.GetXmlTemplate();
         }
 

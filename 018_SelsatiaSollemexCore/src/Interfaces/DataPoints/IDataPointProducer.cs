@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.DataPoints.Definitions;
+using static Selsatia.Sollemex.Core.DataPoints.Definitions;
 using Selsatia.Sollemex.Universal.Interfaces;
 
 namespace Selsatia.Sollemex.Core.Interfaces.DataPoints

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Selsatia.Sollemex.Core.DataPoints.Definitions;
+using static Selsatia.Sollemex.Core.DataPoints.Definitions;
 
 namespace Selsatia.Sollemex.Core.Interfaces.DataPoints
 {

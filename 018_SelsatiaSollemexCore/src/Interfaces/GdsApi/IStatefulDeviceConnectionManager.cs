@@ -3,6 +3,7 @@ namespace Selsatia.Sollemex.Core.Interfaces.GdsApi
     using System.ComponentModel;
 
     using Selsatia.Sollemex.Core.Contracts.Device;
+    using Selsatia.Sollemex.Core.Contracts.Discovery;
     using Selsatia.Sollemex.Core.Contracts.GdsApi;
 
     public interface IStatefulDeviceConnectionManager : IStatefulDeviceConnection, INotifyPropertyChanged

@@ -1,4 +1,4 @@
-using Selsatia.Sollemex.Universal.Model;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Core.Interfaces.Project
 {

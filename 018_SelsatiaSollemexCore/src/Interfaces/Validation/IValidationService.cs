@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 
 using Selsatia.Sollemex.Core.Contracts.Validation;
-using Selsatia.Sollemex.Core.Services.ValidationServices;
 using Selsatia.Sollemex.Universal.Collections;
 
 namespace Selsatia.Sollemex.Core.Interfaces.Validation

@@ -36,7 +36,7 @@ namespace Selsatia.Sollemex.Core.Licensing.ExtensionPackages
 		/// </summary>
 		private static IEnumerable<Feature> ParseFeatures()
 		{
-			XDocument metaInformation = XDocument.Parse(Resources.ExtensionPackageFeatures);
+			XDocument metaInformation = XDocument.Parse(NotTranslatedResources.Resources.ExtensionPackageFeatures);
 			foreach (XElement feature in metaInformation.Element(LicenseFeatures).Elements())
 			{
 				Feature licenseFeature = new Feature { Id = feature.Attribute(IdAttribute).Value };

@@ -1,6 +1,6 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Model;
 using Selsatia.Sollemex.Core.Contracts.ModuleSettings;
-using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Core.ModuleSettings.Model
 {

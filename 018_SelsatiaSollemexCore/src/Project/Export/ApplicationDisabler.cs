@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Threading;
-using Selsatia.Sollemex.Core.Export.SensibleDataEraser.Extra;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
 

@@ -1,5 +1,4 @@
 using System;
-using Selsatia.Sollemex.Core.Contracts.ProjectMetadata.Helper;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Interactivity;
 using Selsatia.Sollemex.Resources;

@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Core.Project.Export
                 projectNeedsToBeClosedAgain = true;
                 // Authorization follows the open result; a project opened here is closed again on
                 // Dispose.
-                Authorized = ProjectOpenResult.Ok.Equals(currentProjectProvider.OpenProject(project));
+                Authorized = ProjectOpenResult.Success.Equals(currentProjectProvider.OpenProject(project));
             }
             else
             {

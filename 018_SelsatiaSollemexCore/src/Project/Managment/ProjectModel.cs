@@ -149,7 +149,7 @@ namespace Selsatia.Sollemex.Core.Project.Managment
         /// Urn prefix under which projects are addressed.
         /// </summary>
         public string AddressingSchemePrefix => "urn:gds:prj";
-        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.PersistenceUrn;
+        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.Project;
         public IEnumerable<QualifiedName> ForeignUrnAssociationCollection { get; }
 
         public string VpnUserPort

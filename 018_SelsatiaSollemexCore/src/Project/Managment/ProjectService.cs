@@ -25,7 +25,7 @@ namespace Selsatia.Sollemex.Core.Project.Managment
       // it stays in use.
       using (var repository = this.repositoryFactory.CreateRepository())
       {
-        const QualifiedName childQualifiedName = QualifiedName.UnitInstance;
+        const QualifiedName childQualifiedName = QualifiedName.Projects;
         var uri = IdObject.GetChildCollectionUri(string.Empty, childQualifiedName);
         serviceObjectRegistration.RegisterSingleCollection(uri);
         Projects = repository.GetCollection<IProjectModel>(uri);

@@ -18,6 +18,8 @@ namespace Selsatia.Sollemex.Core.Project.Merge
     using Selsatia.Sollemex.Universal.Extensions;
     using Selsatia.Sollemex.Universal.Logging;
     using log4net;
+    using Selsatia.Sollemex.Core.Contracts.Import;
+    using Selsatia.Sollemex.Universal.Types;
 
     /// <summary>
     /// The <see cref="ProjectUserDataMergeController"/>
@@ -50,7 +52,7 @@ namespace Selsatia.Sollemex.Core.Project.Merge
 
         private static readonly ApplicationType[] VerifiedApplicationTypes = new[]
         {
-            ApplicationType.SmartVisu, ApplicationType.ConfigLoader, ApplicationType.ClickablePanel
+            ApplicationType.Visu
         };
 
         /// <summary>
@@ -102,13 +104,13 @@ namespace Selsatia.Sollemex.Core.Project.Merge
         /// <returns>User Data Merge Result.</returns>
         public async Task<ProjectUserDataMergeResultType> CheckAndExecuteMerge(IPhysicalDeviceModel physicalDeviceModel)
         {
-            bool hideDataMergeUserOption = await this.featureService.IsFeatureAvailable(physicalDeviceModel, FeatureEnum.DataMergeIgnoringPackageFlags);
+            bool hideDataMergeUserOption = await this.featureService.IsFeatureAvailable(physicalDeviceModel, FeatureEnum.MergeAfterCommissioning);
 
             if (this.VerifyDevicesApplicationTypes(physicalDeviceModel))
             {
                 // A fresh import context is opened around the whole merge, so smart-index state
                 // from one device does not leak into the next.
-                using (this.context.Create())
+                using (this.context.Create(physicalDeviceModel))
                 using (IUserDataRepository userRepository =
                     this.userDataRepositoryCreator.Invoke(
                         physicalDeviceModel.Id?.GetProjectId(),
@@ -179,7 +181,7 @@ namespace Selsatia.Sollemex.Core.Project.Merge
 
             // Successful is returned for every other path as well, including unverified
             // application types, no device changes, and a declined dialog.
-            return ProjectUserDataMergeResultType.Successful;
+            return ProjectUserDataMergeResultType.Ok;
         }
 
         private IUserDataRepository CreateFilteredUserRepository(IUserDataRepository fullUserRepository, IPhysicalDeviceModel parentDevice)
@@ -193,7 +195,27 @@ namespace Selsatia.Sollemex.Core.Project.Merge
         /// </summary>
         private bool IsVisualizationMaster(IPhysicalDeviceModel physicalDeviceModel, IRepository repository)
         {
-            return repository.GetChildren<ISubDeviceModel>(physicalDeviceModel, QualifiedName.SubDevice).Any(subDevice => subDevice.IsVisuMaster);
+            return repository.GetChildren<ISubDeviceModel>(physicalDeviceModel, QualifiedName.SubDevices).Any(subDevice => subDevice.IsVisuMaster);
+        }
+
+        /// <summary>
+        /// Asks whether the data on the device replaces the local data of the project; true when the user takes the
+        /// device's data. The commissioning popup, which the dialog covers, is opened again afterwards.
+        /// </summary>
+        /// <param name="physicalDeviceModel">The <see cref="IPhysicalDeviceModel"/> whose project differs.</param>
+        /// <returns>If the device's data is to be merged.</returns>
+        private bool ShowDeviceProjectDiffersDialog(IPhysicalDeviceModel physicalDeviceModel)
+        {
+            var migrate = false;
+            this.deviceProjectDiffersDialog = this.messageDialogCreator();
+            this.deviceProjectDiffersDialog.Title = Resources.ProjectDiffersTitle;
+            this.deviceProjectDiffersDialog.AutomationId = "deviceProjectDiffersDialog";
+            this.deviceProjectDiffersDialog.AddCommand(x => migrate = true, Resources.MigrateDataFromDevice, true, "keepDeviceData");
+            this.deviceProjectDiffersDialog.AddCommand(x => migrate = false, Resources.KeepLocalData, false, "keepObvobexData");
+            this.deviceProjectDiffersDialog.Content = string.Format(Resources.ProjectDiffersContent, physicalDeviceModel.EntityName);
+            this.deviceProjectDiffersDialog.Show();
+            this.viewController.OpenCommissioningPopup();
+            return migrate;
         }
 
         /// <summary>

@@ -5,11 +5,9 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
-using Selsatia.Sollemex.Core.Contracts.Dataset;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Core.Contracts.Http;
-using Selsatia.Sollemex.Core.Contracts.ProjectMetadata.Helper;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Projects.Operations;
 using Selsatia.Sollemex.Core.Properties;
@@ -63,7 +61,7 @@ namespace Selsatia.Sollemex.Core.Project.Operations
                             // The content length may be absent, in which case null is passed on
                             // for progress reporting.
                             Stream downloadedStream = await createStreamService(await response.Content.ReadAsStreamAsync().ConfigureAwait(false))
-                                .ReadStreamWithTimeoutAndProgress(response.Content.Headers.ContentLength, 40_000, readTimeout, cancellationToken)
+                                .ReadStreamWithTimeoutAndProgress(response.Content.Headers.ContentLength, 40_000, readTimeout, cancellationToken, null)
                                 .ConfigureAwait(false);
 
                             // The copy to disk reads the same stream before it is handed to the
@@ -73,11 +71,11 @@ namespace Selsatia.Sollemex.Core.Project.Operations
                                 CopyToDisk(downloadedStream);
                             }
 
-                            return importedProjectFactory.CreateSuccessfulResult(ImportedProjectStatus.Ok, downloadedStream, DateTime.Now.ToString(NameSuffixFormat));
+                            return importedProjectFactory.CreateSuccessfulResult(ImportedProjectStatus.Success, downloadedStream, DateTime.Now.ToString(NameSuffixFormat));
                         case HttpStatusCode.NotImplemented:
-                            return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NotImplemented);
+                            return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NotCapable);
                         case HttpStatusCode.NoContent:
-                            return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NoProject);
+                            return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NotFound);
                     }
                 }
             }
@@ -85,26 +83,26 @@ namespace Selsatia.Sollemex.Core.Project.Operations
             {
                 if (ex.InnerException is HttpRequestException)
                 {
-                    return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NotImplemented);
+                    return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NotCapable);
                 }
                 
-                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.Failure);
+                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.None);
             }
             catch (HttpRequestException)
             {
-                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NotImplemented);
+                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NotCapable);
             }
             catch (UriFormatException)
             {
-                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NotImplemented);
+                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NotCapable);
             }
             catch (Exception)
             {
-                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.Failure);
+                return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.None);
             }
             
             // Any other status code ends up here and is reported as a parser error.
-            return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.ParserError);
+            return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.NotAvailable);
         }
 
         /// <summary>

@@ -63,7 +63,7 @@ namespace Selsatia.Sollemex.Core.Project.Operations
 			{
 				if ( ae.InnerException is HttpRequestException )
 				{
-					return CreateResult( ImportedProjectStatus.NoDevice );
+					return CreateResult( ImportedProjectStatus.ConnectionException );
 				}
 				else
 				{
@@ -72,18 +72,18 @@ namespace Selsatia.Sollemex.Core.Project.Operations
 			}
 			catch ( HttpRequestException )
 			{
-				return CreateResult( ImportedProjectStatus.NoDevice );
+				return CreateResult( ImportedProjectStatus.ConnectionException );
 			}
 			catch ( UriFormatException )
 			{
-				return CreateResult( ImportedProjectStatus.NoDevice );
+				return CreateResult( ImportedProjectStatus.ConnectionException );
 			}
 			catch ( Exception )
 			{
 				return CreateResult( ImportedProjectStatus.None );
 			}
 
-			return CreateResult( ImportedProjectStatus.NoProject );
+			return CreateResult( ImportedProjectStatus.NotFound );
 		}
 
 		private IProjectConfigurationResult CreateResult( ImportedProjectStatus importStatus )

@@ -4,6 +4,9 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Interfaces.Project;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Model;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
 
 namespace Selsatia.Sollemex.Core.Project.Operations
 {

@@ -84,7 +84,7 @@ namespace Selsatia.Sollemex.Core.Project.Operations
             IIdObject idObject = new IdObject(new Uri(string.Empty, UriKind.Relative).OriginalString, null);
             // The setters run in the order given; the logical name is derived from the project Id
             // assigned by CreateWithGuid.
-            IProjectModel projectModel = modelCreator.CreateWithGuid<IProjectModel>(repository, idObject, Universal.Types.QualifiedName.Undefined,
+            IProjectModel projectModel = modelCreator.CreateWithGuid<IProjectModel>(repository, idObject, Universal.Types.QualifiedName.Projects,
                 projectId,
                 project => project.EntityName = name,
                 project => project.LogicalName = ProjectHelper.GenerateLogicalName(project.Id?.Id),
@@ -99,7 +99,7 @@ namespace Selsatia.Sollemex.Core.Project.Operations
                 project => project.SyriTro = isSyriTroProject,
                 project => project.RecommendedUpdatesAlways = true,
                 project => project.VersionHistory?.AddHistoryEntry(
-                    ProjectVersionHistoryPointActionEnum.Create,
+                    ProjectVersionHistoryPointActionEnum.Created,
                     componentVersions.Obvobex?.ToString(),
                     null,
                     null,

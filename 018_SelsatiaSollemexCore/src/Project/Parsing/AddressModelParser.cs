@@ -17,7 +17,7 @@ namespace Selsatia.Sollemex.Core.Project.Parsing
 
         #region Overrides of EntityParserBase
 
-        public override EntityType Category => EntityType.RootChildDeprecated;
+        public override EntityType Category => EntityType.Address;
 
         /// <summary>
         /// Uses the syndication item's id for the new model, then fills its fields from the item's

@@ -29,7 +29,7 @@ namespace Selsatia.Sollemex.Core.Project.Parsing
 	public class ProjectModelParser : Contracts.EntityParserBase
 	{
 		private static readonly ILog Log = EnUsLogManager.GetLogger( typeof( ProjectModelParser ) );
-		private static readonly TypeConverter HistoryPointConverter = TypeDescriptor.GetConverter( typeof( ProjectVersionHistoryPointActionEnum ) );
+		private static readonly System.ComponentModel.TypeConverter HistoryPointConverter = TypeDescriptor.GetConverter( typeof( ProjectVersionHistoryPointActionEnum ) );
 		private readonly IProjectModelVersionParser projectModelVersionParser;
 
 		public ProjectModelParser( Func<XElement, IXmlInterpreter> xmlInterpreterCreator, ITemplateFetcher templateFetcher, IProjectModelVersionParser projectModelVersionParser )

@@ -1,5 +1,4 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Universal.Interfaces.Validation;
 
 namespace Selsatia.Sollemex.Core.Project.Validation
 {

@@ -12,6 +12,7 @@ using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Types;
 
 using Prism.Events;
+using Selsatia.Sollemex.Core.Contracts.Projects;
 
 namespace Selsatia.Sollemex.Core.Project.Validation
 {
@@ -81,7 +82,7 @@ namespace Selsatia.Sollemex.Core.Project.Validation
 				if ( validationResult.Messages.Any() )
 				{
 					projectCheckStatus.SetMessages( validationResult.Messages );
-					messageServiceViewModel.ShowMessageServiceCommand.Execute();
+					messageServiceViewModel.ShowMessageServiceCommand.Execute(null);
 				}
 			}
 		}

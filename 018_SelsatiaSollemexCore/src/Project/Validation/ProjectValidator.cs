@@ -4,7 +4,6 @@ using System.Linq;
 
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Projects;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.FileSystem;
 using Selsatia.Sollemex.Core.Contracts.ProjectMetadata;
 using Selsatia.Sollemex.Core.Contracts.Validation;
 using RR = Selsatia.Sollemex.Resources.Resources;

@@ -36,8 +36,8 @@ namespace Selsatia.Sollemex.Core.Reports.ReportDataSources
                 // Tracks points already yielded so a point shared by several devices is reported
                 // only once.
                 var usedDataPoints =  new List<IInternalDataPointModel>();
-                foreach (var device in allDeviceCollectionProvider.GetAllPhysicalDevices())
-                    foreach (IInternalDataPointModel dataPointModel in internalChannelProvider.GetDataPointCollection(device).Where(m => !usedDataPoints.Contains(m)))
+                foreach (var device in allDeviceCollectionProvider.GetAllPhysicalDevices().OfType<IPhysicalDeviceModel>())
+                    foreach (IInternalDataPointModel dataPointModel in internalChannelProvider.GetDataPointCollection<IInternalDataPointModel>(device).Where(m => !usedDataPoints.Contains(m)))
                         if (usedByControllersCollection.Any(c => c.GetNavigationInformation(dataPointModel).GetState()))
                         {
                             // Must be added before yielding; the Where filter on later devices

@@ -310,7 +310,7 @@ namespace Selsatia.Sollemex.Core.User.Model
         {
             get
             {
-                return (this.Type == BuiltInUserTypes.Administrator);
+                return (this.Type == BuiltInUserTypes.Admin);
             }
         }
 
@@ -355,7 +355,7 @@ namespace Selsatia.Sollemex.Core.User.Model
         {
             get
             {
-                return AddressingSchemePreSeparatorGroup.OneLevel;
+                return AddressingSchemePreSeparatorGroup.User;
             }
         }
 

@@ -83,7 +83,7 @@ namespace Selsatia.Sollemex.Core.User.Service
             IUserGroupModel[] userGroupModels = this.UserGroups?.ToArray();
             if (userGroupModels != null && userGroupModels.Any())
             {
-                if (role == UserRole.Admin || role == UserRole.ZoneManager)
+                if (role == UserRole.Administrator || role == UserRole.ZoneManager)
                 {
                     // Admin and ZoneManager see only their own role's groups; every other role,
                     // including the None default, sees User and None groups.
@@ -674,11 +674,11 @@ namespace Selsatia.Sollemex.Core.User.Service
 
         private string CreateLogicalName(IUserModel[] users, UserRole role, string defaultLoginName)
         {
-            if (role.Equals(UserRole.Admin))
+            if (role.Equals(UserRole.Administrator))
             {
                 // Admin always gets the fixed mapped name, falling back to "Admin", with no
                 // uniqueness check against existing users.
-                return LogicalNameDefaultMapping.GetLogicalName(EntityType.Ets, UserRole.Admin.ToString()) ?? UserRole.Admin.ToString();
+                return LogicalNameDefaultMapping.GetLogicalName(EntityType.UserType, UserRole.Administrator.ToString()) ?? UserRole.Administrator.ToString();
             }
 
             // For other roles the logical name is made unique against the existing users' logical
@@ -688,7 +688,7 @@ namespace Selsatia.Sollemex.Core.User.Service
 
         private string GetLogicalName(string defaultLoginName)
         {
-            return defaultLoginName ?? LogicalNameDefaultMapping.GetLogicalName(EntityType.Ets, UserRole.None.ToString());
+            return defaultLoginName ?? LogicalNameDefaultMapping.GetLogicalName(EntityType.UserType, UserRole.None.ToString());
         }
 
         private IUserGroupModel UserGroupModel(IRepository repository, IProjectModel projectModel, UserRole role)

@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Core.Export.SensibleDataEraser.Erasers
             try {
                 var service = this.keyFactory.Create(fullFileName);
                 var qualifiedName = service.QualifiedNameEnum;
-                return qualifiedName.Equals(QualifiedName.DualTecApplication);
+                return qualifiedName.Equals(QualifiedName.DualTecArtifacts);
             } catch (IndexOutOfRangeException) {
                 return false;
             }

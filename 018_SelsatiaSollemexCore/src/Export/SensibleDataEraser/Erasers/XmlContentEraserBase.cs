@@ -30,5 +30,12 @@ namespace Selsatia.Sollemex.Core.Export.SensibleDataEraser.Erasers
         }
 
         protected abstract void InternalExecute(XElement xml);
+
+        /// <summary>
+        /// An eraser of personal data; the entries it matches are set by the subclass.
+        /// </summary>
+        internal abstract class XmlPersonalDataEraser : XmlContentEraserBase
+        {
+        }
     }
 }

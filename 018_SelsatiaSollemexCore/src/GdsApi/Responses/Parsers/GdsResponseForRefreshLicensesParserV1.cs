@@ -1,6 +1,5 @@
 using System.Xml.Linq;
 using System.Xml.XPath;
-using Selsatia.Sollemex.Core.GdsApi.Responses.Bases;
 using Selsatia.Sollemex.Core.Interfaces.GdsApi.Requests.Serializers;
 using Selsatia.Sollemex.Core.GdsApi.Requests.Serializers;
 using Selsatia.Sollemex.Core.Contracts.GdsApi.Responses;

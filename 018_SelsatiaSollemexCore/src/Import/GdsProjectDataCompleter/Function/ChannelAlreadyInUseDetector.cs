@@ -26,7 +26,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
         private static readonly IEnumerable<QualifiedName> ChannelBasedAssociations = new QualifiedName[]
         {
             QualifiedName.ButtonIncludesChannel,
-            QualifiedName.ChannelView
+            QualifiedName.ChannelViews
         };
 
         public ChannelAlreadyInUseDetector(IRepository repository,

@@ -6,7 +6,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
     using System.Linq;
     using Contracts;
     using Contracts.Commissioning;
-    using Contracts.GdsModel;
+    using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
     using Contracts.Import;
     using DeviceRepositoryPatcher;
     using Extensions;
@@ -18,6 +18,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
     using Universal.Annotations;
     using Universal.Extensions;
     using Universal.Interfaces;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
     using Universal.Logging;
     using Universal.Types;
 
@@ -102,7 +103,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
                 case UserDecision.Remove:
                     // The timer is found through the channel view of the first association entry.
                     // With no entries, FirstOrDefault passes null to the retriever.
-                    var timer = entityRetriever?.GetAssociatedEntry(assocsArray.FirstOrDefault(), EntityType.ChannelViewR) as IXmlEntry;
+                    var timer = entityRetriever?.GetAssociatedEntry(assocsArray.FirstOrDefault(), EntityType.ChannelView) as IXmlEntry;
                     createDeviceRepositoryRemoveOperation?.Invoke(entityRetriever).Execute(timer);
                     break;
                 case UserDecision.Patch:
@@ -245,7 +246,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
                 // deviceEntries is the entity retriever passed in from Move, so the factories get
                 // the same entry set on both paths.
                 this.createMoveService?.Invoke(deviceEntries).Execute(conflictingChannel, freeChannel);
-                this.moveEntryService?.UpdateAssociationsToNewTarget(assocEntry, EntityType.ChannelR, freeChannel?.GetUriString(), deviceEntries, this.patchResult.Value);
+                this.moveEntryService?.UpdateAssociationsToNewTarget(assocEntry, EntityType.Channel, freeChannel?.GetUriString(), deviceEntries, this.patchResult.Value);
                 // Values read from the free channel before the move are written back after it, so
                 // that it keeps its own EntityName, Index, SmartIndex, ObjectId and UiSortIndex
                 // instead of taking them from the conflicting channel.
@@ -259,8 +260,8 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
             private void MoveFunctionChannel(IAssocEntry assocEntry, IXmlEntry freeChannel, IXmlEntry conflictingChannel, IEntityRetriever entityRetriever)
             {
                 this.createMoveService?.Invoke(entityRetriever).Execute(conflictingChannel, freeChannel);
-                this.moveEntryService?.UpdateAssociationsToNewTarget(assocEntry, EntityType.ChannelR, freeChannel?.GetUriString(), entityRetriever, this.patchResult.Value);
-                var channelView = entityRetriever?.GetAssociatedEntry(assocEntry, EntityType.ChannelViewR) as IXmlEntry;
+                this.moveEntryService?.UpdateAssociationsToNewTarget(assocEntry, EntityType.Channel, freeChannel?.GetUriString(), entityRetriever, this.patchResult.Value);
+                var channelView = entityRetriever?.GetAssociatedEntry(assocEntry, EntityType.ChannelView) as IXmlEntry;
                 this.UpdateNames(channelView, conflictingChannel, freeChannel);
             }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Import;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 
 namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
 {

@@ -7,6 +7,7 @@ using System.Xml.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Contracts.User.Model;
 using Selsatia.Sollemex.Core.Contracts.User.Service;
@@ -24,9 +25,9 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
 
 		private readonly Func<XElement, IXmlInterpreter> xmlInterpreterCreator;
 
-		private static readonly TypeConverter EntityTypeConverter = TypeDescriptor.GetConverter(typeof(EntityType));
+		private static readonly System.ComponentModel.TypeConverter EntityTypeConverter = TypeDescriptor.GetConverter(typeof(EntityType));
 
-		private static readonly TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
+		private static readonly System.ComponentModel.TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
 
 		/// <summary>
 		/// Only this constructor sets deviceEntries. Through the internal constructor it stays
@@ -47,7 +48,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
 
 		public IEnumerable<IXmlEntry> GetUsers()
 		{
-			return GetEntries(QualifiedName.USER_DIRECTORY_BGGRUENID);
+			return GetEntries(QualifiedName.Users);
 		}
 
 		public IEnumerable<IXmlEntry> GetUsers(BuiltInUserTypes builtInUserType)
@@ -66,7 +67,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
 		{
 			// With no group for the role, a null id is passed on. ToList runs the search at once,
 			// so a missing entity throws here rather than later.
-			return GetAssociatedEntities(GetUserGroup(userRole)?.GetEntityId(), QualifiedName.ASSOC_USERGROUP_MEMBEROF_BGGRUENID).ToList();
+			return GetAssociatedEntities(GetUserGroup(userRole)?.GetEntityId(), QualifiedName.UsersAndGroupsAssociation).ToList();
 		}
 
 		public IEnumerable<IXmlEntry> GetEntries(QualifiedName entryCollection)
@@ -76,14 +77,14 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
 
 		public IEnumerable<IXmlEntry> GetTypedElements(TypedElementTypeEnum type)
 		{
-			return from entry in GetEntries(QualifiedName.TYPEDELEMENT_DIRECTORY_BGGRUENID)
+			return from entry in GetEntries(QualifiedName.TypedElements)
 				where entry.GetElementValue<TypedElementTypeEnum>("Type").Equals(type)
 				select entry;
 		}
 
 		public IEnumerable<IXmlEntry> GetChannels(string typeUrn)
 		{
-			return from entry in GetEntries(QualifiedName.CHANNEL_DIRECTORY_BGGRUENID)
+			return from entry in GetEntries(QualifiedName.Channels)
 				where entry.GetElementValue<string>("ChannelTypeUrn").Equals(typeUrn)
 				select entry;
 		}
@@ -171,10 +172,10 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
 		public IEnumerable<IXmlEntry> GetSecurityAreas()
 		{
 			foreach (IXmlEntry item in from entry in GetEntries().OfType<IXmlEntry>()
-				where entry.CollectionMatches(QualifiedName.TYPEDELEMENT_DIRECTORY_BGGRUENID)
+				where entry.CollectionMatches(QualifiedName.TypedElements)
 				select entry)
 			{
-				if (xmlInterpreterCreator(item.Content).GetCustomTypeValue<TypedElementSubTypeEnum>("Subtype").Equals(TypedElementSubTypeEnum.SECURITY_AREA))
+				if (xmlInterpreterCreator(item.Content).GetCustomTypeValue<TypedElementSubTypeEnum>("Subtype").Equals(TypedElementSubTypeEnum.SecurityArea))
 				{
 					yield return item;
 				}
@@ -185,12 +186,12 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
 		{
 			IXmlInterpreter xmlInterpreter = xmlInterpreterCreator(user.Content);
 			string nodeValue = xmlInterpreter.GetNodeValue("LogicalName");
-			foreach (IXmlEntry item in GetEntries().OfType<IXmlEntry>().Where((IXmlEntry entry) => entry.CollectionMatches(QualifiedName.TYPEDELEMENT_DIRECTORY_BGGRUENID)))
+			foreach (IXmlEntry item in GetEntries().OfType<IXmlEntry>().Where((IXmlEntry entry) => entry.CollectionMatches(QualifiedName.TypedElements)))
 			{
 				xmlInterpreter = xmlInterpreterCreator(item.Content);
 				// Returns the first profile with the same LogicalName as the user, or null when
 				// there is none.
-				if (xmlInterpreter.GetCustomTypeValue<TypedElementTypeEnum>("Type").Equals(TypedElementTypeEnum.PROFILE) && nodeValue == xmlInterpreter.GetNodeValue("LogicalName"))
+				if (xmlInterpreter.GetCustomTypeValue<TypedElementTypeEnum>("Type").Equals(TypedElementTypeEnum.Profile) && nodeValue == xmlInterpreter.GetNodeValue("LogicalName"))
 				{
 					return item;
 				}
@@ -271,7 +272,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
 
 		private IXmlEntry GetUserGroup(UserRole userRole)
 		{
-			foreach (IXmlEntry item in GetEntries(QualifiedName.USER_GROUP_DIRECTORY_BGGRUENID))
+			foreach (IXmlEntry item in GetEntries(QualifiedName.UserGroups))
 			{
 				if (xmlInterpreterCreator(item.Content).GetCustomTypeValue<UserRole>("Role") == userRole)
 				{

@@ -5,6 +5,7 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Import;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Core.Channel;
 using Selsatia.Sollemex.Core.Commissioning;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
@@ -14,8 +13,9 @@ using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Extensions;
 using Selsatia.Sollemex.Core.Interfaces;
 using Selsatia.Sollemex.Core.Interfaces.Import.GdsProjectDataCompleter.Function;
-using Selsatia.Sollemex.Universal.DependencyInjection.Autofac;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function

@@ -4,7 +4,6 @@ using Autofac.Features.Indexed;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Interfaces.Import.GdsProjectDataCompleter.Function;
-using Selsatia.Sollemex.Universal.DependencyInjection.Autofac;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Types;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Import;
-using Selsatia.Sollemex.Core.Import.Export;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Types;
 using log4net;
@@ -29,7 +28,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
         /// </summary>
         public IEnumerable<IXmlEntry> GetNewFunctions() => entiryRetriever
                                                           .OfType<IXmlEntry>()
-                                                          .Where(xmlEntry => xmlEntry.CollectionMatches(QualifiedName.ChannelView))
+                                                          .Where(xmlEntry => xmlEntry.CollectionMatches(QualifiedName.ChannelViews))
                                                           .Where(channelViewEntry => !lastCommissionedHashTable.ContainsKey(channelViewEntry.Key));
 
         /// <summary>

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Interfaces.Import;
 using Selsatia.Sollemex.Core.Interfaces.Import.GdsProjectDataCompleter.Function;
 using Selsatia.Sollemex.Universal.Types;
@@ -13,7 +15,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
 	/// </summary>
 	internal class MoveChannelAssociationService : IMoveChannelAssociationService
 	{
-		private static readonly TypeConverter EntityTypeConverter = TypeDescriptor.GetConverter(typeof(EntityType));
+		private static readonly System.ComponentModel.TypeConverter EntityTypeConverter = TypeDescriptor.GetConverter(typeof(EntityType));
 		private readonly IEnumerable<IAssocEntry> deviceEntries;
 
 		public MoveChannelAssociationService(IEnumerable<IEntry> deviceEntries)
@@ -39,7 +41,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
 					// Plain substring replacement: every occurrence of the old id in URL, file
 					// name, href and uid is swapped.
 					item.SelfUrl = item.SelfUrl.Replace(originalIdInTheArea, newReplacementId);
-					item.FileName = item.FileName.Replace(originalIdInTheArea, newReplacementId);
+					item.SetFileName(item.FileName.Replace(originalIdInTheArea, newReplacementId));
 					foreach (IAssocEndEntry end in item.Ends)
 					{
 						end.Href = end.Href.Replace(originalIdInTheArea, newReplacementId);

@@ -30,7 +30,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
             var physicalDevice = repository.GetCachedModelById<IPhysicalDeviceModel>(associatedDevice.GetEntityId());
             // Returns the first location linked to the cached physical device, or null if there is
             // none.
-            return repository.GetAssociatedEntities<ILocationModel>(physicalDevice, QualifiedName.LocationRelatedToDevice)
+            return repository.GetAssociatedEntities<ILocationModel>(physicalDevice, QualifiedName.TypedElementsAndDevicesAssociation)
                              .FirstOrDefault();
         }
 

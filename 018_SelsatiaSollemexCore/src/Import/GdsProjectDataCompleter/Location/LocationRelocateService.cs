@@ -5,6 +5,7 @@ using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 using System;
 using System.Linq;
 

@@ -6,11 +6,12 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Import;
-using Selsatia.Sollemex.Core.Contracts.Import.GdsProjectDataCompleter.ObvobexSystemData;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.ObvobexSystemData

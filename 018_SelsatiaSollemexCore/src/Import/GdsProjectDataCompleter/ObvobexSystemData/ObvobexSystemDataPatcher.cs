@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.ObvobexSystemData
 {

@@ -52,6 +52,6 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.SmartIndex
         }
 
         private IAssociationModel GetExistingLocationToFunctionAssociation(IAssocEntry assocEntry) =>
-            associationService.IsAssociatedWith(assocEntry.GetEnd(EntityType.Location).Uid, assocEntry.GetEnd(EntityType.Function).Uid);
+            associationService.IsAssociatedWith(assocEntry.GetEnd(EntityType.TypedElement).Uid, assocEntry.GetEnd(EntityType.Function).Uid);
     }
 }

@@ -1,5 +1,6 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 using Selsatia.Sollemex.Universal.Types;
 using System;
 using System.Linq;
@@ -28,7 +29,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.SmartIndex
             if (serviceObject is null) 
                 return null;
 
-            return repository.Value.GetAssociatedEntities<IAssociationModel>(serviceObject, QualifiedName.LocationToFunctionLink)
+            return repository.Value.GetAssociatedEntities<IAssociationModel>(serviceObject, QualifiedName.LocationsAndChannelViewsAssociation)
                 .FirstOrDefault(func => func.Id.Id == targetId);
         }
     }

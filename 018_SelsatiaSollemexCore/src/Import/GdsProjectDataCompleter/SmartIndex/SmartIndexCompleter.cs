@@ -6,6 +6,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.SmartIndex
     using Contracts.Commissioning;
     using Contracts.Buildings;
     using Contracts.Import;
+    using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
     using log4net;
     using Interfaces.Import.GdsProjectDataCompleter.SmartIndex;
     using Universal;

@@ -6,6 +6,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.SmartIndex
     using Selsatia.Sollemex.Universal.Types;
     using Contracts.Commissioning;
     using Contracts.Import;
+    using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
     using Interfaces.Import.GdsProjectDataCompleter.SmartIndex;
     using Universal;
 

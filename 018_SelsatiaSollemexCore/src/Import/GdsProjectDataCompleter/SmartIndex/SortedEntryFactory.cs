@@ -4,6 +4,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.SmartIndex
     using log4net;
     using Contracts;
     using Contracts.Import;
+    using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
     using Contracts.Commissioning;
     using Interfaces.Import.GdsProjectDataCompleter.SmartIndex;
     using Universal;

@@ -2,11 +2,13 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Interfaces.Import.GdsProjectDataCompleter.SmartIndex;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 using Selsatia.Sollemex.Universal.Types;
 using System;
 using System.Collections.Generic;
@@ -109,7 +111,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.SmartIndex
                     var mergeAction = mergeActions[assocEntry.Key];
                     if (mergeAction != null)
                     {
-                        if (mergeAction.ActionType.Equals(ActionType.Add))
+                        if (mergeAction.ActionType.Equals(ActionType.AddAssoc))
                         {
                             return true;
                         }
@@ -117,7 +119,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.SmartIndex
 
                     var identity = associationIdentityFactory.Create(assocEntry);
                     // A null modifications list is treated as having no entry.
-                    if (assocModifications?.Contains(identity) == true && assocModifications[identity] == AssociationModification.Add)
+                    if (assocModifications?.Contains(identity) == true && assocModifications[identity] == AssociationModification.AddedByGds)
                     {
                         return true;                        
                     }

@@ -10,6 +10,7 @@ using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 
 namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Users
 {
@@ -53,10 +54,10 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Users
         /// </summary>
         public void ExecuteOnImport(IEnumerable<IEntry> deviceEntries)
         {
-            IEnumerable<IXmlEntry> deviceUsers = entityRetriever.Value.GetUsers()?.Where(user => user.GetElementValue<BuiltInUserTypes>("BuiltInType").Equals(BuiltInUserTypes.Administrator));
+            IEnumerable<IXmlEntry> deviceUsers = entityRetriever.Value.GetUsers()?.Where(user => user.GetElementValue<BuiltInUserTypes>("BuiltInType").Equals(BuiltInUserTypes.Admin));
 
             PatchUserIds(null, null, deviceUsers);
-            CompleteUserRights(null, entityRetriever.Value.GetUsers(BuiltInUserTypes.Administrator));
+            CompleteUserRights(null, entityRetriever.Value.GetUsers(BuiltInUserTypes.Admin));
             RemoveObsoleteChangedPasswordAssocs();
         }
 
@@ -124,9 +125,9 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Users
         /// </summary>
         private void RemoveObsoleteChangedPasswordAssocs()
         {
-            foreach (IXmlEntry user in entityRetriever.Value.GetEntries(QualifiedName.User))
+            foreach (IXmlEntry user in entityRetriever.Value.GetEntries(QualifiedName.Users))
             {
-                foreach (var changedPasswordAssoc in entityRetriever.Value.GetAssociationsAssociatedWith(user, QualifiedName.UserChangedPasswordLink))
+                foreach (var changedPasswordAssoc in entityRetriever.Value.GetAssociationsAssociatedWith(user, QualifiedName.ApplyChangedPasswordAssociation))
                 {
                     bool hasObsoleteEnds = changedPasswordAssoc.Ends.Any(end =>
                         entityRetriever.Value.GetBy(end.Uid) is null);
@@ -171,7 +172,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Users
             if (userProfile is null)
                 return;
 
-            bool profileHasRights = entityRetriever.Value.GetAssociatedEntities(userProfile.GetEntityId(), QualifiedName.UserProfileRightLink).Any();
+            bool profileHasRights = entityRetriever.Value.GetAssociatedEntities(userProfile.GetEntityId(), QualifiedName.Rights2Profiles).Any();
 
             if (profileHasRights)
                 return;
@@ -185,7 +186,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Users
         private void AddNewRight2UserAssociation(IXmlEntry user, IXmlEntry right)
         {
             IEnumerable<IAssocEntry> assocEntries = associationEntryFactory.CreateAssociations(user.GetUriString(), right.GetUriString(),
-                QualifiedName.UserRight, QualifiedName.Right, QualifiedName.UserRightLink);
+                QualifiedName.Rights, QualifiedName.Rights, QualifiedName.Rights2Users);
 
             assocEntries.ForEach(entry => entries.Value.Add(entry));
         }
@@ -193,8 +194,8 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Users
         private void AddNewProfile2RightAssociation(IXmlEntry userProfile, IXmlEntry userFullAccessRightModel)
         {
             IEnumerable<IAssocEntry> assocEntries = associationEntryFactory.CreateAssociations(
-                userProfile.GetUriString(), userFullAccessRightModel.GetUriString(), QualifiedName.UserProfile,
-                QualifiedName.ProfileRight, QualifiedName.UserProfileRightLink);
+                userProfile.GetUriString(), userFullAccessRightModel.GetUriString(), QualifiedName.Profiles,
+                QualifiedName.ProfileRights, QualifiedName.Rights2Profiles);
 
             assocEntries.ForEach(entry => entries.Value.Add(entry));
         }
@@ -209,7 +210,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Users
         private void SupplementAdminAccessToAllSecuritryAreas(IEnumerable<IXmlEntry> users)
         {
             // Only administrators within the given users get every security area.
-            IEnumerable<IXmlEntry> adminUsers = entityRetriever.Value.GetUsers(UserRole.Admin).Intersect(users);
+            IEnumerable<IXmlEntry> adminUsers = entityRetriever.Value.GetUsers(UserRole.Administrator).Intersect(users);
             AddMissingSecurityAreaAccess(adminUsers);
         }
 
@@ -238,7 +239,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Users
         /// </summary>
         private void RemoveOrphanedRightModels(IPatchResult patchResult)
         {
-            foreach (IXmlEntry right in entityRetriever.Value.GetEntries(QualifiedName.UserRight))
+            foreach (IXmlEntry right in entityRetriever.Value.GetEntries(QualifiedName.Rights))
             {
                 if (entityRetriever.Value.GetAssociatedEntities(right.GetEntityId()).Any())
                     continue;

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
 
 namespace Selsatia.Sollemex.Core.Interfaces.Discovery.Device
 {

@@ -45,7 +45,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function.DeviceR
                 .GetAssociationsAssociatedWith(function, QualifiedName.CPHYSICALDEVICELOCATION)
                 .FirstOrDefault();
 
-            IXmlEntry functionGroup = entityRetriever.Value.GetAssociatedEntry(associationToFunctionGroup, EntityType.Location);
+            IXmlEntry functionGroup = entityRetriever.Value.GetAssociatedEntry(associationToFunctionGroup, EntityType.TypedElement);
 
             if (LocationWasDeleted(functionGroup))
             {
@@ -55,7 +55,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function.DeviceR
                 ILocationModel newLocation = newFunctionLocationFinder.GetParentLocationRecursive(functionGroup, entityRetriever.Value)
                     ?? newFunctionLocationFinder.GetDeviceLocation(function, entityRetriever.Value);
 
-                moveEntryService.UpdateAssociationsToNewTarget(associationToFunctionGroup, EntityType.Location, newLocation?.Id?.UriString, deviceEntries, patchResult.Value);
+                moveEntryService.UpdateAssociationsToNewTarget(associationToFunctionGroup, EntityType.TypedElement, newLocation?.Id?.UriString, deviceEntries, patchResult.Value);
             }
         }
 

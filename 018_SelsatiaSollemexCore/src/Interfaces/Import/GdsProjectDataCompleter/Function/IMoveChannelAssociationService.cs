@@ -1,5 +1,8 @@
 namespace Selsatia.Sollemex.Core.Interfaces.Import.GdsProjectDataCompleter.Function
 {
+    using Selsatia.Sollemex.Core.Contracts;
+    using Selsatia.Sollemex.Core.Contracts.Import;
+
     internal interface IMoveChannelAssociationService
     {
         /// <summary>

@@ -5,6 +5,7 @@ using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.ConfigurationServiceClient.Service;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using System.Linq;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
 {
@@ -22,7 +23,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
 
         public System.Xml.Linq.XElement Create()
         {
-            var simpleProjectSettings = this.templateFetcher.GetTemplate(EntityType.SimpleProjectSettings, TemplateRepresentation.Custom);
+            var simpleProjectSettings = this.templateFetcher.GetTemplate(EntityType.ProjectSetting);
 
             var enabled = new XElement(XmlNamespace.Configuration + "Enabled");
             // The empty Enabled element goes under the first configuration-namespace Value

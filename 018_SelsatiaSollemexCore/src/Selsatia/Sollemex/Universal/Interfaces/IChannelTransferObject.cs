@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 namespace Selsatia.Sollemex.Universal.Interfaces
 {
     using Selsatia.Sollemex.Universal.Interfaces.DragDropTransferMechanism;
+    using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 
     /// <summary>
     /// Implementers must also implement ISerializable, so GetObjectData has to write everything

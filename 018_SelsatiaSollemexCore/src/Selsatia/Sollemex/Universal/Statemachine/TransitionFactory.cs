@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Selsatia.Sollemex.Core.GdsApi;
 
 namespace Selsatia.Sollemex.Universal.Statemachine
 {

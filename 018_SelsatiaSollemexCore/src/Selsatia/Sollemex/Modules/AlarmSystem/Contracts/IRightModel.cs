@@ -1,4 +1,5 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Contracts
 {

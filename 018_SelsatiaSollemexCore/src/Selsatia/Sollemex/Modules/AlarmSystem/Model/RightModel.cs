@@ -1,6 +1,6 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Model;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
-using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model
 {

@@ -1,0 +1,250 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Autofac;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Components;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
+using Selsatia.Sollemex.Core.Contracts.GdsApi;
+using Selsatia.Sollemex.Core.Contracts.ProjectIntegrity;
+using Selsatia.Sollemex.Core.Contracts.WorkInProgress;
+using Selsatia.Sollemex.Core.ProjectIntegrity;
+using Selsatia.Sollemex.Universal;
+using Selsatia.Sollemex.Universal.Http;
+using Xunit;
+using IDownloadOperation = Selsatia.Sollemex.Core.Contracts.Commissioning.IDownloadOperation;
+using IHttpClient = Selsatia.Sollemex.Core.Contracts.Http.IHttpClient;
+
+namespace Selsatia.Sollemex.Core.Tests
+{
+	/// <summary>
+	/// Work in progress, commissioning download, device HTTP and project integrity jobs of area C,
+	/// through Core's services as CoreModuleRegistry wires them.
+	/// </summary>
+	public class AreaCTests
+	{
+		private static IContainer Build(Action<ContainerBuilder> host)
+		{
+			var builder = new ContainerBuilder();
+			builder.RegisterModule<CoreModuleRegistry>();
+			host(builder);
+			return builder.Build(Autofac.Builder.ContainerBuildOptions.IgnoreStartableComponents);
+		}
+
+		/// <summary>
+		/// A plugin that answers false blocks; true and null (undecided) do not, and then no dialog
+		/// is shown. The dialog itself is a WPF window and does not run here.
+		/// </summary>
+		[Fact]
+		public void WorkInProgress_PluginsThatDoNotBlock_LetTheCloseGoAheadWithoutDialog()
+		{
+			var allowing = Fake<IWorkInProgressPlugin>.Create((name, args) => name == "get_CanCloseProject" ? (object)true : null);
+			var undecided = Fake<IWorkInProgressPlugin>.Create();
+			using (var container = Build(host =>
+			{
+				host.RegisterInstance(allowing).As<IWorkInProgressPlugin>();
+				host.RegisterInstance(undecided).As<IWorkInProgressPlugin>();
+				host.Register<IViewController>(c => throw new InvalidOperationException("no dialog expected"));
+			}))
+			{
+				var service = container.Resolve<IWorkInProgressService>();
+
+				Assert.False(service.CheckCanCloseProject());
+				Assert.False(service.CheckCanCloseObvobex());
+			}
+		}
+
+		[Fact]
+		public void Download_PostsTheStreamToTheDeviceImport_AndReportsAcceptedAsWarning()
+		{
+			var port = FreePort();
+			var saved = new List<string>();
+			var device = Fake<IPhysicalDeviceModel>.Create((name, args) => { saved.Add(name); return name == "get_DeviceId" ? "dev1" : null; });
+			using (var listener = Listen(port, HttpStatusCode.Accepted, "check the wiring"))
+			using (var container = Build(host => RegisterDevice(host, port, saved)))
+			{
+				var operation = container.Resolve<IDownloadOperation>();
+				var result = operation.DownloadAsync(device, new MemoryStream(Encoding.UTF8.GetBytes("project")), false, CancellationToken.None).Result;
+
+				Assert.Equal(ErrorLevel.Warning, result.Level);
+				Assert.Equal("check the wiring", result.Information);
+				Assert.Equal("POST /api/configuration/operations/import project", listener.Result);
+				Assert.Contains("set_LastDownload", saved);
+				Assert.Contains("SaveChanges", saved);
+				Assert.Null(operation.DownloadAsync(device, null, false, CancellationToken.None).Result);
+			}
+		}
+
+		[Fact]
+		public void Download_DeviceError_IsReturnedAsErrorResult()
+		{
+			var port = FreePort();
+			using (Listen(port, HttpStatusCode.BadRequest, "wrong file"))
+			using (var container = Build(host => RegisterDevice(host, port, new List<string>())))
+			{
+				var result = container.Resolve<IDownloadOperation>()
+					.DownloadAsync(Fake<IPhysicalDeviceModel>.Create(), new MemoryStream(new byte[1]), false, CancellationToken.None).Result;
+
+				Assert.Equal(ErrorLevel.Error, result.Level);
+				Assert.Equal("wrong file", result.Information);
+			}
+		}
+
+		[Fact]
+		public void HttpClient_PostReturnsTheDeviceStatusAndBody_EvenOnServerError()
+		{
+			var port = FreePort();
+			using (var listener = Listen(port, HttpStatusCode.InternalServerError, "failed"))
+			using (var container = Build(host => { }))
+			{
+				var response = new MemoryStream();
+				var status = container.Resolve<IHttpClient>().Post(new Uri($"http://127.0.0.1:{port}/upload"), new MemoryStream(Encoding.UTF8.GetBytes("data")), "text/plain", response);
+
+				Assert.Equal(500, status);
+				Assert.Equal("failed", Encoding.UTF8.GetString(response.ToArray()));
+				Assert.Equal("POST /upload data", listener.Result);
+			}
+		}
+
+		[Fact]
+		public void ProjectIntegrity_RepairerMessagesPass_RuleMessagesFail_OnlyProjectObjectsAreChecked()
+		{
+			var inProject = Fake<IServiceObject>.Create();
+			var outside = Fake<IServiceObject>.Create();
+			var repository = Fake<IRepository>.Create((name, args) => name == "GetAllServiceObjects" ? new[] { inProject, outside } : null);
+			var checkedObjects = new List<IServiceObject>();
+			var repairer = Fake<IProjectIntegrityRepairer>.Create((name, args) => name == "CheckAndRepair" ? new[] { "repaired", string.Empty } : null);
+			var rule = Fake<IProjectIntegrityRule>.Create((name, args) => name == "Validate" ? Checked(checkedObjects, args[0]) : null);
+			var service = new ProjectIntegrityService(
+				new[] { repairer },
+				new[] { rule },
+				Fake<IRepositoryFactory>.Create((name, args) => name == "CreateRepository" ? repository : null),
+				Fake<ICurrentProjectProvider>.Create((name, args) => name == "IsInProject" ? (object)(args[0] == inProject) : null));
+
+			Assert.True(service.Repair());
+			Assert.Equal(new[] { "repaired" }, service.ValidationMessages);
+			Assert.False(service.RepairAndValidate());
+			Assert.Equal(new[] { "repaired", "broken" }, service.ValidationMessages);
+			Assert.Equal(new[] { inProject }, checkedObjects);
+		}
+
+		[Fact]
+		public void ProjectIntegrity_ComponentWithoutTypeUrn_IsReportedWithDeleteHint()
+		{
+			var blank = Fake<IComponentModel>.Create((name, args) => name == "get_TypeUrn" ? " " : name == "get_EntityName" ? "Lamp" : null);
+			var filled = Fake<IComponentModel>.Create((name, args) => name == "get_TypeUrn" ? "urn:lamp" : null);
+			var repository = Fake<IRepository>.Create((name, args) => name == "GetParents" ? new IServiceObject[0] : null);
+
+			var messages = new ComponentModelBaseRule().Validate(new List<IServiceObject> { blank, filled }, repository).ToList();
+
+			Assert.Equal(string.Empty, messages[1]);
+			Assert.Contains("TypeUrn from ", messages[0]);
+			Assert.EndsWith("'Lamp' must not be empty. You may have to remove it and create it anew.", messages[0]);
+		}
+
+		private static string[] Checked(List<IServiceObject> checkedObjects, object objects)
+		{
+			checkedObjects.AddRange((IList<IServiceObject>)objects);
+			return new[] { "broken" };
+		}
+
+		private static void RegisterDevice(ContainerBuilder host, int port, List<string> saved)
+		{
+			var connection = Fake<IDeviceConnectionInfo>.Create((name, args) => name == "get_ConfigurationOperationUrl" ? new Uri($"http://127.0.0.1:{port}/api/configuration/operations") : null);
+			var repository = Fake<IRepository>.Create((name, args) => { saved.Add(name); return null; });
+			host.RegisterInstance(Fake<IDeviceResolver>.Create((name, args) => name == "GetDeviceConnectionInfo" ? connection : null)).As<IDeviceResolver>();
+			host.RegisterInstance(Fake<IStatefulConnectionPool>.Create()).As<IStatefulConnectionPool>();
+			host.RegisterInstance(Fake<IRepositoryFactory>.Create((name, args) => name == "CreateRepository" ? repository : null)).As<IRepositoryFactory>();
+			host.RegisterInstance(Fake<IApplicationSettings>.Create((name, args) => name == "get_IgnoreProxyForDeviceCommunication" ? (object)true : null)).As<IApplicationSettings>();
+		}
+
+		/// <summary>
+		/// Answers one request on this machine with the given status and body; the result is the
+		/// request's method, path and body.
+		/// </summary>
+		private static Listener Listen(int port, HttpStatusCode status, string answer)
+		{
+			var listener = new HttpListener();
+			listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+			listener.Start();
+			return new Listener(listener, listener.GetContextAsync().ContinueWith(task =>
+			{
+				var context = task.Result;
+				var body = new StreamReader(context.Request.InputStream).ReadToEnd();
+				context.Response.StatusCode = (int)status;
+				var bytes = Encoding.UTF8.GetBytes(answer);
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+				return $"{context.Request.HttpMethod} {context.Request.Url.AbsolutePath} {body}";
+			}));
+		}
+
+		private static int FreePort()
+		{
+			var socket = new TcpListener(IPAddress.Loopback, 0);
+			socket.Start();
+			var port = ((IPEndPoint)socket.LocalEndpoint).Port;
+			socket.Stop();
+			return port;
+		}
+
+		private sealed class Listener : IDisposable
+		{
+			private readonly HttpListener listener;
+			private readonly Task<string> request;
+
+			public Listener(HttpListener listener, Task<string> request)
+			{
+				this.listener = listener;
+				this.request = request;
+			}
+
+			public string Result => this.request.Wait(10000) ? this.request.Result : "no request";
+
+			public void Dispose() => this.listener.Close();
+		}
+
+		/// <summary>
+		/// An interface whose calls are answered by a function of the member name and arguments;
+		/// value-type results default when the function gives null.
+		/// </summary>
+		private sealed class Fake<T> : RealProxy where T : class
+		{
+			private readonly Func<string, object[], object> answer;
+
+			private Fake(Func<string, object[], object> answer) : base(typeof(T))
+			{
+				this.answer = answer;
+			}
+
+			public static T Create(Func<string, object[], object> answer = null)
+			{
+				return (T)new Fake<T>(answer ?? ((name, args) => null)).GetTransparentProxy();
+			}
+
+			public override IMessage Invoke(IMessage message)
+			{
+				var call = (IMethodCallMessage)message;
+				var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+				var result = this.answer(call.MethodName, call.Args);
+				if (result == null && returnType.IsValueType && returnType != typeof(void))
+				{
+					result = Activator.CreateInstance(returnType);
+				}
+
+				return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+			}
+		}
+	}
+}
