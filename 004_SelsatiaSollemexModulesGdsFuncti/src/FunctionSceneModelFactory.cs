@@ -25,9 +25,9 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
         }
         /// <summary>
         /// Lower-cased entity name used when new channel ids are created; the timer factory passes
-        /// QualifiedName.Channel itself.
+        /// QualifiedName.Channels itself.
         /// </summary>
-        private static readonly string ChannelEntityString = QualifiedName.Channel.ToString().ToLowerInvariant();
+        private static readonly string ChannelEntityString = QualifiedName.Channels.ToString().ToLowerInvariant();
 
         public bool CanCreate(IPackageChannelModel channel, IServiceObject channelHost)
         {
@@ -42,7 +42,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
             var channelInformation = channelInformationCreator.Create(channel, existingNames, calculatedObjectId, calcualatedIndex, smartIndex);
             // Every call creates a new id under parentUri, so repeated calls for one package
             // channel give distinct models.
-            var entityId = IdObject.CreateNewId(parentUri, ChannelEntityString);
+            var entityId = IdObject.CreateNewId(parentUri, QualifiedName.Channels);
 
             return createFunctionSceneModel(entityId, channelInformation);
         }

@@ -19,7 +19,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
         /// <summary>
         /// Lower-cased channel entity name for new ids, computed once for all instances.
         /// </summary>
-        private static readonly string ChannelEntityString = QualifiedName.Channel.ToString().ToLowerInvariant();
+        private static readonly string ChannelEntityString = QualifiedName.Channels.ToString().ToLowerInvariant();
 
         public FunctionTimerModelFactory(Func<IIdObject, IChannelInformation, IFunctionTimerModel> createFunctionTimerModel,
             IChannelInformationCreator channelInformationCreator)
@@ -39,7 +39,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
             // The shared creator resolves name, object id and index, with existingNames passed in.
             var channelInformation = channelInformationCreator.Create(channel, existingNames, calculatedObjectId, calcualatedIndex, smartIndex);
             // A new id is created on every call, so the same input never reuses an entity id.
-            var entityId = IdObject.CreateNewId(parentUri, ChannelEntityString);
+            var entityId = IdObject.CreateNewId(parentUri, QualifiedName.Channels);
             return createFunctionTimerModel(entityId, channelInformation);
         }
         private readonly Func<IIdObject, IChannelInformation, IFunctionTimerModel> createFunctionTimerModel;

@@ -57,19 +57,19 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
             // Equals is ordinal and case-sensitive, so URNs must match the list exactly.
             if (channel.TypeUrn.Equals("de.selsatia.schema.channels.Timer"))
             {
-                var timer = createTimerChannelModel(IdObject.CreateNewId(parentUri, QualifiedName.Channel), channelInformation);
+                var timer = createTimerChannelModel(IdObject.CreateNewId(parentUri, QualifiedName.Channels), channelInformation);
                
                 return timer;
             }
             if (channel.TypeUrn.Equals("de.selsatia.schema.channels.SwitchTime"))
             {
-                var switchTime = createSwitchTimeChannelModel(IdObject.CreateNewId(parentUri, QualifiedName.Channel), channelInformation);
+                var switchTime = createSwitchTimeChannelModel(IdObject.CreateNewId(parentUri, QualifiedName.Channels), channelInformation);
                 return switchTime;
     
             }
             if (channel.TypeUrn.Equals("de.selsatia.schema.channels.SwitchTimeSet"))
             {
-                var switchTimeSet = createSwitchTimeSetChannelModel(IdObject.CreateNewId(parentUri, QualifiedName.Channel), channelInformation);
+                var switchTimeSet = createSwitchTimeSetChannelModel(IdObject.CreateNewId(parentUri, QualifiedName.Channels), channelInformation);
                 return switchTimeSet;
             }
             // Reached only when Create is called without CanCreate having accepted the channel.

@@ -108,7 +108,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
                 .RegisterType<ApplicationSettingsEntityParser<ITimerApplicationSettingsModel>>()
                 .WithParameter(new NamedParameter(SettingsId, "TimerSettings"))
                 .As<IEntityParser>()
-                .WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSettings))
+                .WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting))
                 .WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(TimerProjectSettingModel)));
 
             // Same pairing as the timer settings, under the id "ScenesSettings", which must stay
@@ -122,11 +122,18 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
                 .RegisterType<ApplicationSettingsEntityParser<IScenesApplicationSettingsModel>>()
                 .WithParameter(new NamedParameter(SettingsId, "ScenesSettings"))
                 .As<IEntityParser>()
-                .WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSettings))
+                .WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting))
                 .WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ScenesProjectSettingModel)));
 
             // One instance serves both IFunctionalChannelsViewConfiguration and IViewConfiguration
             // for the container's lifetime, so both services see the same state.
+            // The timer and scenes items of the project scope settings and their views, registered as the other
+            // modules register theirs.
+            builder.RegisterType<TimerApplicationSettingsViewModel>().As<ITimerApplicationSettingsViewModel>().As<IProjectScopeApplicationSettingViewModel>().As<IProjectScopeItemViewModel>().SingleInstance();
+            builder.RegisterType<TimerSettingsItemControl>().As<IProjectScopeSettingView>();
+            builder.RegisterType<ScenesApplicationSettingsViewModel>().As<IScenesApplicationSettingsViewModel>().As<IProjectScopeApplicationSettingViewModel>().As<IProjectScopeItemViewModel>().SingleInstance();
+            builder.RegisterType<SceneSettingsItemControl>().As<IProjectScopeSettingView>();
+
             builder.RegisterType<FunctionalChannelsViewConfiguration>()
                 .As<IFunctionalChannelsViewConfiguration>()
                 .As<IViewConfiguration>()
@@ -140,7 +147,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
             // The localizer is built once here, when the container is built, and that one object
             // is returned on every resolve.
             builder
-                .RegisterInstance(new ChangeLogItemLocalizer(Resources.ResourceManager))
+                .RegisterInstance(new ChangeLogItemLocalizer(Properties.Resources.ResourceManager))
                 .As<IChangeLogItemLocalizer>();
             builder.RegisterType<GdsFunctionalChannelRequiredEntities>().As<IModuleRequiredEntities>();
             // SingleInstance keeps a single module object for the container's lifetime.

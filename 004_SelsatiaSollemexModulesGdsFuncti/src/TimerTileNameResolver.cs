@@ -19,8 +19,8 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
             // Anything without the timer context, including no query at all, is named as the scene
             // tile.
             if (uri.ToString().Contains("context=timer"))
-                return new StaticBreadCrumbName(Resources.FunctionalChannelsTimerTileName);
-            return new StaticBreadCrumbName(Resources.FunctionalChannelsSceneTileName);
+                return new StaticBreadCrumbName(Properties.Resources.FunctionalChannelsTimerTileName);
+            return new StaticBreadCrumbName(Properties.Resources.FunctionalChannelsSceneTileName);
         }
     }
 }

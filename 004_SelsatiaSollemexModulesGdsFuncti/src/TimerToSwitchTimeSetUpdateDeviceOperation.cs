@@ -76,7 +76,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
 
                 // The set is enabled before it is written back, so the migrated timer stays
                 // active.
-                functionalChannelService.EnableChannel(switchTimeSet);
+                functionalChannelService.EnableChannel<ISwitchTimeSetModel>(switchTimeSet);
                 repository.Update(switchTimeSet);
             }
         }

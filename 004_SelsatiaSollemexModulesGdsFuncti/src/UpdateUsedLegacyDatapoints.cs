@@ -41,7 +41,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
             foreach (var channel in removedChannels)
             {
                 // Data points come from the repository's child collection of each removed channel.
-                foreach (var datapoint in repository.GetChildCollection<IDataPointModel>(channel, QN.Datapoints))
+                foreach (var datapoint in repository.GetChildCollection<IDataPointModel>(channel, QualifiedName.DeviceDataPoints))
                 {
                     // The references are copied to a list before the loop, so the enumeration does
                     // not depend on the reference sources staying unchanged during it.

@@ -34,7 +34,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
 
         public bool CanGenerateData(IPhysicalDeviceModel device)
         {
-            return device.SystemType == SystemTypeEnum.DCS;
+            return device.SystemType == SystemTypeEnum.Dcs;
         }
 
         public GenerationResult GenerateData(IPhysicalDeviceModel device, IRepository repository)
@@ -51,7 +51,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
         {
             var subComponentUrn = devicesCollectionProvider
                 .GetSubDevicesBy<ISubDeviceModel>(device, subDevice =>
-                    subDevice.SystemType.Equals(SystemTypeEnum.DCS), repository)
+                    subDevice.SystemType.Equals(SystemTypeEnum.Dcs), repository)
                 .FirstOrDefault();
 
             if (subComponentUrn == null) return;

@@ -96,7 +96,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
             // the same pair would compete for the same entities.
             builder.RegisterType<ApplicationSettingsEntityParser<IDoorCommunicationApplicationSettingsModel>>().WithParameter(new NamedParameter(SettingsId, "DoorCommunicationSettings"))
                 .As<Sollemex.ConfigurationServiceClient.Contracts.IEntityParser>()
-                .WithMetadata<Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Category, Universal.Types.EntityType.ApplicationSettings); })
+                .WithMetadata<Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Category, Universal.Types.EntityType.ProjectSetting); })
                 .WithMetadata<Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Model, typeof(DoorCommunicationProjectSettingModel)); });
 
             // A single instance serves all three interfaces, so the settings view and the project
@@ -113,7 +113,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
         private void RegisterProjectPart(ContainerBuilder builder)
         {
             builder.RegisterType<DoorCommunicationProjectPartModelParser>().As<Sollemex.ConfigurationServiceClient.Contracts.IEntityParser>()
-                .WithMetadata<Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Category, Universal.Types.EntityType.ProjectStructure); })
+                .WithMetadata<Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Category, Universal.Types.EntityType.ProjectPart); })
                 .WithMetadata<Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Model, typeof(DoorCommunicationProjectPartModel)); });
 
             // Not a single instance, so every resolve yields a new, separate model.
@@ -130,7 +130,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
             builder.RegisterType<DcsLineModel>().As<IDcsLineModel>().As<Sollemex.ConfigurationServiceClient.Contracts.IServiceObject>();
 
             builder.RegisterType<DcsLineModelParser>().As<Sollemex.ConfigurationServiceClient.Contracts.IEntityParser>()
-                .WithMetadata<Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Category, Universal.Types.EntityType.ProjectZone); })
+                .WithMetadata<Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Category, Universal.Types.EntityType.Zone); })
                 .WithMetadata<Sollemex.ConfigurationServiceClient.Contracts.ParserMetaData>(m => { m.For(s => s.Model, typeof(DcsLineModel)); });
             // The add-on and the line service are shared for the container's lifetime, so any
             // state they hold spans projects.
@@ -156,10 +156,10 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
             // Generic duplication is keyed to any IComponentModel under DefaultEntity, while sub
             // components use the parent-child operation under DefaultRepository.
             builder.RegisterType<GenericComponentDuplicationOperation>().As<IAssociationDuplicateOperation>()
-                .WithMetadata<DuplicateMetaData>(m => { m.For(s => s.Category, Universal.Types.EntityType.DefaultEntity); })
+                .WithMetadata<DuplicateMetaData>(m => { m.For(s => s.Category, Universal.Types.EntityType.Component); })
                 .WithMetadata<DuplicateMetaData>(m => { m.For(s => s.Model, typeof(IComponentModel)); });
             builder.RegisterType<SubComponentDuplicationOperation>().As<IParentChildDuplicateOperation>()
-                .WithMetadata<DuplicateMetaData>(m => { m.For(s => s.Category, Universal.Types.EntityType.DefaultRepository); })
+                .WithMetadata<DuplicateMetaData>(m => { m.For(s => s.Category, Universal.Types.EntityType.GenericSubComponent); })
                 .WithMetadata<DuplicateMetaData>(m => { m.For(s => s.Model, typeof(ISubComponentModel)); });
             builder.RegisterType<AdditionalCreateConnectionOperation>().As<IAdditionalCreateConnectionOperation>();
             builder.RegisterType<AdditionalDisconnectConnectionOperation>().As<IAdditionalDisconnectConnectionOperation>();

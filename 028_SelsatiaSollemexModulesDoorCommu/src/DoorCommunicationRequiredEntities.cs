@@ -49,7 +49,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
             this.AddDefaultDcsLines(repository, createdEntities, alwaysCreate);
 
             // add system settings of the project
-            this.modelCreator.GetOrCreate<IDoorCommunicationSystemSettingsModel>(repository, projectId, QualifiedName.SystemTypeSettings, alwaysCreate, p => p.SystemType.Equals(SystemTypeEnum.DoorCommunication));
+            this.modelCreator.GetOrCreate<IDoorCommunicationSystemSettingsModel>(repository, projectId, QualifiedName.ProjectParts, alwaysCreate, p => p.SystemType.Equals(SystemTypeEnum.Dcs));
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
         /// <param name="alwaysCreate">Always create the default entities..</param>
         private void AddModuleSettings(IRepository repository, IIdObject projectId, bool alwaysCreate)
         {
-            this.modelCreator.GetOrCreate<IApplicationSettingsModel>(repository, projectId, QualifiedName.ModuleSettings, alwaysCreate, settingsModel => settingsModel.EntityName.Equals("DoorCommunicationSettings"), settingsModel =>
+            this.modelCreator.GetOrCreate<IApplicationSettingsModel>(repository, projectId, QualifiedName.ProjectSettings, alwaysCreate, settingsModel => settingsModel.EntityName.Equals("DoorCommunicationSettings"), settingsModel =>
              {
                  settingsModel.EntityName = "DoorCommunicationSettings";
                  settingsModel.IsActive = false;
@@ -81,7 +81,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
             // An existing door communication line under the zone collection skips creating all
             // default lines, so a project with only some lines is never topped up. A null zone
             // collection model makes the Id access throw.
-            if (!alwaysCreate && this.modelCreator.GetExisting<IDcsLineModel>(repository, zoneCollectionModel.Id, QualifiedName.ProjectSingle, s => s.UiType.Equals(UiTypeEnum.DoorCommunicationLine)) != null)
+            if (!alwaysCreate && this.modelCreator.GetExisting<IDcsLineModel>(repository, zoneCollectionModel.Id, QualifiedName.TypedElements, s => s.UiType.Equals(UiTypeEnum.DcsLine)) != null)
             {
                 return;
             }
@@ -132,30 +132,30 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
             // and "DoorCommunicationLine3" with it.
             string enhanced = Sollemex.Universal.FeatureToggles.FeatureToggle.Instance["UseEnhancedDcsLines"] ? string.Empty : "Simple";
 
-            string entityName = Resources.Resources.ResourceManager.GetString(Enum.GetName(typeof(UiTypeEnum), UiTypeEnum.DoorCommunicationLine) + enhanced + lineCount.ToString());
+            string entityName = Resources.Resources.ResourceManager.GetString(Enum.GetName(typeof(UiTypeEnum), UiTypeEnum.DcsLine) + enhanced + lineCount.ToString());
             // With no resource found the name falls back to the enum name and number, e.g.
             // "DoorCommunicationLine 3".
-            entityName = string.IsNullOrEmpty(entityName) ? $"{UiTypeEnum.DoorCommunicationLine.ToString()} {lineCount}" : entityName;
-            var logicalName = UiTypeEnum.DoorCommunicationLine.ToString() + lineCount.ToString();
+            entityName = string.IsNullOrEmpty(entityName) ? $"{UiTypeEnum.DcsLine.ToString()} {lineCount}" : entityName;
+            var logicalName = UiTypeEnum.DcsLine.ToString() + lineCount.ToString();
             var smartIndex = lineCount.ToString();
 
             // The match checks only type, sub type and UI type, not the line number, so without
             // alwaysCreate every call may return the same first existing line instead of creating
             // line N.
-            this.modelCreator.GetOrCreate<IDcsLineModel>(repository, zonesCollectionId, QualifiedName.ProjectSingle, alwaysCreate, lineModel => (lineModel.Type.Equals(TypedElementTypeEnum.ZoneCollections)) && (lineModel.SubType.Equals(TypedElementSubTypeEnum.DoorCommunication)) && (lineModel.UiType.Equals(UiTypeEnum.DoorCommunicationLine)), lineModel =>
+            this.modelCreator.GetOrCreate<IDcsLineModel>(repository, zonesCollectionId, QualifiedName.TypedElements, alwaysCreate, lineModel => (lineModel.Type.Equals(TypedElementTypeEnum.Zone)) && (lineModel.SubType.Equals(TypedElementSubTypeEnum.DcsLine)) && (lineModel.UiType.Equals(UiTypeEnum.DcsLine)), lineModel =>
             {
-                lineModel.UiType = UiTypeEnum.DoorCommunicationLine;
+                lineModel.UiType = UiTypeEnum.DcsLine;
                 lineModel.EntityName = entityName;
                 lineModel.LogicalName = logicalName;
-                lineModel.Type = TypedElementTypeEnum.ZoneCollections;
-                lineModel.SubType = TypedElementSubTypeEnum.DoorCommunication;
+                lineModel.Type = TypedElementTypeEnum.Zone;
+                lineModel.SubType = TypedElementSubTypeEnum.DcsLine;
                 lineModel.IconId = iconId.ToString();
                 lineModel.SmartIndex = smartIndex;
             });
         }
 
         /// <summary>
-        /// Get a <see cref="ITypedElementModel"/> for <see cref="TypedElementTypeEnum"/> <see cref="TypedElementTypeEnum.ZoneCollections"/> and <see cref="TypedElementSubTypeEnum"/> <see cref="TypedElementSubTypeEnum.ZoneCollections"/>.
+        /// Get a <see cref="ITypedElementModel"/> for <see cref="TypedElementTypeEnum"/> <see cref="TypedElementTypeEnum.Zone"/> and <see cref="TypedElementSubTypeEnum"/> <see cref="TypedElementSubTypeEnum.Collection"/>.
         /// </summary>
         /// <param name="createdEntities">The created entities.</param>
         /// <returns>The <see cref="ITypedElementModel"/>.</returns>
@@ -163,7 +163,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
         {
             // The indexer throws if the dictionary has no ZoneCollections entry; a wrong type or
             // sub type returns null.
-            return createdEntities[TypedElementTypeEnum.ZoneCollections] is ITypedElementModel typedElementModel && typedElementModel.SubType.Equals(TypedElementSubTypeEnum.ZoneCollections) ? typedElementModel : null;
+            return createdEntities[TypedElementTypeEnum.Zone] is ITypedElementModel typedElementModel && typedElementModel.SubType.Equals(TypedElementSubTypeEnum.Collection) ? typedElementModel : null;
         }
     }
 }

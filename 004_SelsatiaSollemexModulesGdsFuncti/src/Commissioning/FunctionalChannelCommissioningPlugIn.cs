@@ -28,9 +28,9 @@ public class FunctionalChannelCommissioningPlugIn : ICommissioningPlugIn
     {
         foreach (var pDevice in allDevicesCollectionProvider.GetAllPhysicalDevices())
         {
-            foreach (var subDevice in repository.GetChildCollection<ISubDeviceModel>(pDevice, QualifiedNameExtension.NodeArrayMember))
+            foreach (var subDevice in repository.GetChildCollection<ISubDeviceModel>(pDevice, QualifiedName.SubDevices))
             {
-                foreach (var channel in repository.GetChildCollection<IChannelModel>(subDevice, QualifiedNameExtension.ChannelArrayMember))
+                foreach (var channel in repository.GetChildCollection<IChannelModel>(subDevice, QualifiedName.Channels))
                 {
                     foreach (var datapoint in channel.OutputDataPoints)
                     {

@@ -544,11 +544,11 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Models
 
         private IObservableCollection<T> GetChannelByType<T>(IPhysicalDeviceModel deviceModel) where T : class, IChannelModel
         {
-            var subDevices = repository.GetChildCollection<ISubDeviceModel>(deviceModel, TypeQualifier.Device.FunctionalChannels);
+            var subDevices = repository.GetChildCollection<ISubDeviceModel>(deviceModel, QualifiedName.SubDevices);
             // Only the first functional-channel sub-device is searched. First() throws if the
             // child collection exists but is empty.
             return subDevices != null
-                ? repository.GetChildCollection<T>(subDevices.First(), TypeQualifier.Device.Channel) : null;
+                ? repository.GetChildCollection<T>(subDevices.First(), QualifiedName.Channels) : null;
         }
 
         private void MoveChannelProperties<T>(T source, T target) where T : class, IChannelModel

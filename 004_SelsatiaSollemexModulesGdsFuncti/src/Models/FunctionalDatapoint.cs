@@ -2,7 +2,6 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Models
 {
     using Selsatia.Sollemex.Core.Contracts.DataPoints;
     using Selsatia.Sollemex.Core.Contracts.Device;
-    using Selsatia.Sollemex.Core.Contracts.DeviceFactory;
     using Selsatia.Sollemex.Universal.Helper;
 
     using Properties;

@@ -83,10 +83,10 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
             {
                 if (currentSceneConfigurations.Any(tc => tc.Index == serviceConfiguration.Index))
                 {
-                    var configuration = currentSceneConfigurations.First(tc => tc.Index == serviceConfiguration.Index);
+                    var currentConfiguration = currentSceneConfigurations.First(tc => tc.Index == serviceConfiguration.Index);
 
-                    configuration.Enabled = serviceConfiguration.Enabled;
-                    configuration.Name = serviceConfiguration.Name;
+                    currentConfiguration.Enabled = serviceConfiguration.Enabled;
+                    currentConfiguration.Name = serviceConfiguration.Name;
                 }
                 else
                 {

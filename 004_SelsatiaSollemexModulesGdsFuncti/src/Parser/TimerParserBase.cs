@@ -11,7 +11,6 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.DataClasses;
-using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Interfaces;
 using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Model;
 using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Interfaces;
 using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Models;
@@ -273,7 +272,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
                     }
                 },
                 {
-                    TimerRecurrenceEnum.Daily, (parent, model) =>
+                    TimerRecurrenceEnum.Day, (parent, model) =>
                     {
                         parent.Add(new XElement(Namespace + "Type", RecurrenceValues.Daily));
                         // DayPeriodic and WeekDays are optional for daily recurrence and are
@@ -285,7 +284,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
                     }
                 },
                 {
-                    TimerRecurrenceEnum.Weekly, (parent, model) =>
+                    TimerRecurrenceEnum.Week, (parent, model) =>
                     {
                         parent.Add(new XElement(Namespace + "Type", RecurrenceValues.Weekly));
                         // Weekly always writes WeekDays. Its parser reads WeekDays without a null
@@ -296,7 +295,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
                     }
                 },
                 {
-                    TimerRecurrenceEnum.Monthly, (parent, model) =>
+                    TimerRecurrenceEnum.Month, (parent, model) =>
                     {
                         parent.Add(new XElement(Namespace + "Type", RecurrenceValues.Monthly));
                         // Day is written unconditionally. If it is null, XElement writes an empty
@@ -309,7 +308,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
                     }
                 },
                 {
-                    TimerRecurrenceEnum.Yearly, (parent, model) =>
+                    TimerRecurrenceEnum.Year, (parent, model) =>
                     {
                         parent.Add(new XElement(Namespace + "Type", RecurrenceValues.Yearly));
                         parent.Add(new XElement(Namespace + "Day", model.Recurrence.Day));
@@ -340,7 +339,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
                 {
                     RecurrenceValues.Daily, xml => new TimerRecurrence
                     {
-                        SelectedRecurrence = TimerRecurrenceEnum.Daily,
+                        SelectedRecurrence = TimerRecurrenceEnum.Day,
                         DayPeriodic = xml.Element(Namespace + "DayPeriodic") != null
                             ? IntFromXml(xml.Element(Namespace + "DayPeriodic"))
                             : (int?) null,
@@ -352,7 +351,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
                 {
                     RecurrenceValues.Weekly, xml => new TimerRecurrence
                     {
-                        SelectedRecurrence = TimerRecurrenceEnum.Weekly,
+                        SelectedRecurrence = TimerRecurrenceEnum.Week,
                         WeekDays = WeekDaysFromXml(xml.Element(Namespace + "WeekDays")),
                         WeekPeriodic = xml.Element(Namespace + "WeekPeriodic") != null
                             ? IntFromXml(xml.Element(Namespace + "WeekPeriodic"))
@@ -362,7 +361,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
                 {
                     RecurrenceValues.Monthly, xml => new TimerRecurrence
                     {
-                        SelectedRecurrence = TimerRecurrenceEnum.Monthly,
+                        SelectedRecurrence = TimerRecurrenceEnum.Month,
                         Day = IntFromXml(xml.Element(Namespace + "Day")),
                         MonthPeriodic = xml.Element(Namespace + "MonthPeriodic") != null
                             ? IntFromXml(xml.Element(Namespace + "MonthPeriodic"))
@@ -375,7 +374,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
                 {
                     RecurrenceValues.Yearly, xml => new TimerRecurrence
                     {
-                        SelectedRecurrence = TimerRecurrenceEnum.Yearly,
+                        SelectedRecurrence = TimerRecurrenceEnum.Year,
                         Day = IntFromXml(xml.Element(Namespace + "Day")),
                         Month = IntFromXml(xml.Element(Namespace + "Month")),
                         WeekDays = xml.Element(Namespace + "WeekDays") != null
@@ -396,7 +395,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
                     }
                 },
                 {
-                    TimerValidityEnum.BeginEnd, (parent, model) =>
+                    TimerValidityEnum.BeginToEnd, (parent, model) =>
                     {
                         parent.Add(new XElement(Namespace + "Type", ValidityValues.BeginEnd));
                         parent.Add(new XElement(Namespace + "BeginDate", ToXml(model.Validity.Begin)));
@@ -452,7 +451,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
                         }
                         else
                         {
-                            timerValidity.SelectedValidity = TimerValidityEnum.BeginEnd;
+                            timerValidity.SelectedValidity = TimerValidityEnum.BeginToEnd;
                             timerValidity.Begin = date;
                             timerValidity.End = DateFromXml(xml.Element(Namespace + "EndDate"));
                         }

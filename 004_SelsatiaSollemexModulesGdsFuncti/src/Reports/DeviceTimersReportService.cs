@@ -6,7 +6,6 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Reports;
 using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts;
 using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Interfaces.Reports;
-using Selsatia.Sollemex.Resources.Modules;
 using Selsatia.Sollemex.Universal.Extensions;
 using Telerik.Reporting;
 using Telerik.Reporting.Expressions;
@@ -82,7 +81,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Reports
             // One functional channel service is shared by every device and timer service and
             // disposed only after all rows are built, so the rows must be fully collected inside
             // this block.
-            using (IFunctionalChannelService functionalChannelService = this.serviceFactory.Create(null))
+            using (IFunctionalChannelService functionalChannelService = this.serviceFactory.Create())
             {
                 return this.createReportData(
                     new Dictionary<string, object>

@@ -13,10 +13,10 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Reports
     public sealed class SceneDataPointValuesService : DataPointValuesServiceBase, ISceneDatapointValuesService
     {
         /// <summary>
-        /// Only timers whose selected type is Period count as timed scenes; only those get exit
+        /// Only timers whose selected type is TimeRange count as timed scenes; only those get exit
         /// value and exit delay lines in the report.
         /// </summary>
-        private static readonly TimerTypeEnum[] PeriodConfiguraionTypes = new[] { TimerTypeEnum.Period };
+        private static readonly TimerTypeEnum[] PeriodConfiguraionTypes = new[] { TimerTypeEnum.TimeRange };
         private readonly IDatapointValueTypeService datapointValueTypeService;
         private readonly IReportValueDataSourceFactory reportValueDataSourceFactory;
 

@@ -29,13 +29,13 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Reports
          {
             case TimerRecurrenceEnum.Once:
                return CreateNoRecurence(timerRecurrence);
-            case TimerRecurrenceEnum.Daily:
+            case TimerRecurrenceEnum.Day:
                return CreateDailyRecurence(timerRecurrence);
-            case TimerRecurrenceEnum.Weekly:
+            case TimerRecurrenceEnum.Week:
                return CreateWeeklyRecurence(timerRecurrence);
-            case TimerRecurrenceEnum.Monthly:
+            case TimerRecurrenceEnum.Month:
                return CreateMonthlyRecurence(timerRecurrence);
-            case TimerRecurrenceEnum.Yearly:
+            case TimerRecurrenceEnum.Year:
                return CreateYearlyRecurence(timerRecurrence);
             case TimerRecurrenceEnum.Periodic:
                return CreatePeriodicRecurence(timerRecurrence);

@@ -39,7 +39,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Reports
             {
                 case TimerValidityEnum.Begin:
                     return this.CreateBeginValidity(timerValidity);
-                case TimerValidityEnum.BeginEnd:
+                case TimerValidityEnum.BeginToEnd:
                     return this.CreateBeginToEndValidity(timerValidity);
                 case TimerValidityEnum.End:
                     return this.CreateEndValidity(timerValidity);

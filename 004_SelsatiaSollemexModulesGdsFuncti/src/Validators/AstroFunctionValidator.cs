@@ -83,9 +83,9 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Validators
 
         private bool HasAstroFunctionConfigured(ITimerConfiguration timerConfiguration)
         {
-            // A configuration with no type never counts as astro. Sunrise, Sunset, Astronomophone
-            // and Countdown all count.
-            return timerConfiguration.Type != null && (timerConfiguration.Type.SelectedType == Core.Contracts.TimerTypeEnum.Sunrise || timerConfiguration.Type.SelectedType == Core.Contracts.TimerTypeEnum.Sunset || timerConfiguration.Type.SelectedType == Core.Contracts.TimerTypeEnum.Astronomophone || timerConfiguration.Type.SelectedType == Core.Contracts.TimerTypeEnum.Countdown);
+            // A configuration with no type never counts as astro. Dawn, Dusk, DuskTillDawn
+            // and DawnTillDusk all count.
+            return timerConfiguration.Type != null && (timerConfiguration.Type.SelectedType == Core.Contracts.TimerTypeEnum.Dawn || timerConfiguration.Type.SelectedType == Core.Contracts.TimerTypeEnum.Dusk || timerConfiguration.Type.SelectedType == Core.Contracts.TimerTypeEnum.DuskTillDawn || timerConfiguration.Type.SelectedType == Core.Contracts.TimerTypeEnum.DawnTillDusk);
         }
 
         private void SetValidationMessage(string name, string text, ErrorLevel level = ErrorLevel.Error)
@@ -102,9 +102,9 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Validators
         {
             IIdObject projectId = this.currentProjectProvider.GetCurrentProjectId();
 
-            yield return this.navigationRequestCreator.CreateNavigationRequest(NavigationTargets.OpenedProject, NavigationRegions.MiddleRegion, projectId);
-            yield return this.navigationRequestCreator.CreateNavigationRequest(ViewName, NavigationRegions.MiddleRegion, projectId, null, true);
-            yield return this.navigationRequestCreator.CreateNavigationRequest(ViewName, NavigationRegions.MiddleRegion, projectId, new Dictionary<string, string>() { ["SelectedTab"] = "1" }, queryKey: "ProjectCheck");
+            yield return this.navigationRequestCreator.CreateNavigationRequest(ViewNames.OpenedProject, Universal.Infrastructure.RegionNames.MiddleRegion, projectId);
+            yield return this.navigationRequestCreator.CreateNavigationRequest(ViewName, Universal.Infrastructure.RegionNames.MiddleRegion, projectId, null, true);
+            yield return this.navigationRequestCreator.CreateNavigationRequest(ViewName, Universal.Infrastructure.RegionNames.MiddleRegion, projectId, new Dictionary<string, string>() { ["SelectedTab"] = "1" }, navigationSource: "ProjectCheck");
         }
     }
 }

@@ -56,7 +56,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Validators
                 // The device list is materialised before channels are fetched inside the open
                 // service.
                 var allPhysicalDevices = this.devicesProvider.GetAllPhysicalDevices().ToList();
-                foreach (var channelModel in allPhysicalDevices.SelectMany(i => service.GetChannels<T>(i as IServiceObject)))
+                foreach (var channelModel in allPhysicalDevices.SelectMany(i => service.GetChannels<T>(i)))
                 {
                     this.ValidateChannel(channelModel);
                 }
@@ -102,9 +102,9 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Validators
 
             var projectId = this.projectProvider.GetCurrentProjectId();
 
-            result.Add(this.requestCreator.CreateNavigationRequest(NavigationTargets.OpenedProject, NavigationRegions.MiddleRegion, projectId));
+            result.Add(this.requestCreator.CreateNavigationRequest(ViewNames.OpenedProject, Universal.Infrastructure.RegionNames.MiddleRegion, projectId));
             // The view request carries no project id; only the first request opens the project.
-            result.Add(queryParameter == null ? this.requestCreator.CreateNavigationRequest(this.viewName, NavigationRegions.MiddleRegion, null, null, queryKey: "ProjectCheck") : this.requestCreator.CreateNavigationRequest(this.viewName, NavigationRegions.MiddleRegion, null, queryParameter, queryKey: "ProjectCheck"));
+            result.Add(queryParameter == null ? this.requestCreator.CreateNavigationRequest(this.viewName, Universal.Infrastructure.RegionNames.MiddleRegion, null, null, navigationSource: "ProjectCheck") : this.requestCreator.CreateNavigationRequest(this.viewName, Universal.Infrastructure.RegionNames.MiddleRegion, null, queryParameter, navigationSource: "ProjectCheck"));
 
             return result;
         }

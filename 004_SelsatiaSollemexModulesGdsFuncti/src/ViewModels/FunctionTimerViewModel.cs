@@ -17,6 +17,8 @@ using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 using Selsatia.Sollemex.Universal.Items;
 using Selsatia.Sollemex.Universal.Mvvm;
 
@@ -166,7 +168,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
 			{
 				// Takes the first associated function only; with none, Type, location and name
 				// observers stay unset and the name shows only the location.
-				this.FunctionModel = ((repository != null) ? repository.GetAssociatedEntities<IFunctionModel>(this.Model, NodeTypeKey.ModelToLocalizedTextPreview).FirstOrDefault<IFunctionModel>() : null);
+				this.FunctionModel = ((repository != null) ? repository.GetAssociatedEntities<IFunctionModel>(this.Model, Universal.Types.QualifiedName.Functions).FirstOrDefault<IFunctionModel>() : null);
 				if (this.FunctionModel != null)
 				{
 					this.locationInfoHelper = this.locationInfoHelperCreator(this.FunctionModel);

@@ -4,7 +4,6 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts;
 using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Interfaces;
-using Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Timer;
 using Selsatia.Sollemex.Universal.Extensions;
 using Prism.Regions;
 
@@ -28,9 +27,9 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
         {
             // The view configuration is applied before the help chapter is chosen, because
             // SetHelpContext reads ShowTimer from it.
-            viewConfiguration.Configure((string)navigationContext.Parameters[NavigationParameter.Context]);
+            viewConfiguration.Configure((string)navigationContext.Parameters["context"]);
             SetHelpContext();
-            SetSelectedItem((string)navigationContext.Parameters[NavigationParameter.SelectedId]);
+            SetSelectedItem((string)navigationContext.Parameters["selectedId"]);
 
             base.OnNavigatedTo(navigationContext);
         }
@@ -40,9 +39,8 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
         {
             if (ViewModel is FunctionalChannelsContainerViewModel viewModel)
             {
-                // With no timers configured the timer help page is shown; otherwise the scenes
-                // page.
-                viewModel.HelpChapter = viewConfiguration.ShowTimer == TimerCount.None ? "main/Timer/CreateTimer.htm#TimerMain" : "main/Scenes/CreateScenes.htm#ScenesMain";
+                // In the timer context the timer help page is shown; otherwise the scenes page.
+                viewModel.HelpChapter = viewConfiguration.ShowTimer == System.Windows.Visibility.Visible ? "main/Timer/CreateTimer.htm#TimerMain" : "main/Scenes/CreateScenes.htm#ScenesMain";
             }
         }
 

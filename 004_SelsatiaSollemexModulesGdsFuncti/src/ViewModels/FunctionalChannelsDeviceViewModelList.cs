@@ -17,7 +17,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
     /// for the tree.
     /// </summary>
     public class FunctionalChannelsDeviceViewModelList
-        : ViewModelCollection<IPhysicalDeviceModel, FunctionalItemDeviceViewModel>, IFunctionalChannelsDeviceViewModelList
+        : Core.Contracts.ViewModelCollection<IPhysicalDeviceModel, FunctionalItemDeviceViewModel>, IFunctionalChannelsDeviceViewModelList
     {
         private readonly IDevicesCollectionProvider devicesCollectionProvider;
 
@@ -29,7 +29,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
         {
             // The observer keeps this collection in step with the provider's device collection
             // after the initial fill.
-            SetObserver(new CollectionObserver<IPhysicalDeviceModel, FunctionalItemDeviceViewModel>(allDevicesCollectionProvider.GetAllPhysicalDevices(),
+            SetObserver(new Core.Contracts.CollectionObserver<IPhysicalDeviceModel, FunctionalItemDeviceViewModel>(allDevicesCollectionProvider.GetAllPhysicalDevices(),
                 this,
                 viewModelFactory));
 

@@ -21,7 +21,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
     /// Tree node for one physical device; its children are the grouping view models that the
     /// factory creates for the device.
     /// </summary>
-    public class FunctionalItemDeviceViewModel : FunctionalItemViewModelBase
+    public class FunctionalItemDeviceViewModel : FunctionalItemViewModelBase, IViewModel
     {
         private readonly IPhysicalDeviceModel model;
         private readonly DrawingBrush icon;
@@ -116,12 +116,12 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
             // set groups pass, and only when scene sets are hidden.
             collectionViewOfChildren.Filter = o =>
             {
-                if (!viewConfig.ShowTimer)
+                if (viewConfig.ShowTimer == Visibility.Visible)
                 {
                     return o is GroupingTimerViewModel || o is GroupingSwitchTimeViewModel || o is GroupingSwitchTimeSetViewModel || o is GroupingFunctionTimerViewModel;
                 }
 
-                return !viewConfig.ShowSceneSets && o is GroupingSceneSetViewModel;
+                return viewConfig.ShowSceneSets == Visibility.Visible && o is GroupingSceneSetViewModel;
             };
             collectionViewOfChildren.IsLiveFiltering = true;
         }
@@ -170,11 +170,11 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
             IFunctionalItemViewModel vm = null;
             // Timer settings win over scene set settings; with both shown, no default group is
             // chosen.
-            if (!defaultAddCommand.ShowTimer)
+            if (defaultAddCommand.ShowTimer == Visibility.Visible)
             {
                 vm = GetDefaultGroupingTimerViewModel(functionalItemViewModels);
             }
-            else if (!defaultAddCommand.ShowSceneSets)
+            else if (defaultAddCommand.ShowSceneSets == Visibility.Visible)
             {
                 vm = GetDefaultGroupingSceneSetViewModel(functionalItemViewModels);
             }

@@ -130,7 +130,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
             // The free channel is looked up only for its EntityName, which the second service
             // receives along with the SceneSetAdded resource key.
             IChannelModel channel = service.GetFirstFreeChannel(service.GetChannels<ISceneSetModel>(physicalDeviceModel));
-            using IFunctionalChannelService channelService = serviceFactory.Create(PropertyNameResolver.GetPropertyName(() => Modules.GdsFunctionalChannels.Properties.Resources.SceneSetAdded), channel.EntityName);
+            using IFunctionalChannelService channelService = serviceFactory.Create(PropertyNameResolver.GetPropertyName(() => Properties.Resources.SceneSetAdded), channel.EntityName);
             channelService.EnableChannel<ISceneSetModel>(physicalDeviceModel);
         }
     }

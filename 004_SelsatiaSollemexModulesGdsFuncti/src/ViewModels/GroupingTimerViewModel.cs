@@ -133,7 +133,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
             // Only the free channel's EntityName is used, to label the service that carries the
             // TimerAdded resource key.
             IChannelModel channel = service.GetFirstFreeChannel(service.GetChannels<ITimerModel>(physicalDeviceModel));
-            using var channelService = serviceFactory.Create(PropertyNameResolver.GetPropertyName(() => Modules.GdsFunctionalChannels.Properties.Resources.TimerAdded), channel.EntityName);
+            using var channelService = serviceFactory.Create(PropertyNameResolver.GetPropertyName(() => Properties.Resources.TimerAdded), channel.EntityName);
             channelService.EnableChannel<ITimerModel>(physicalDeviceModel);
         }
     }

@@ -15,6 +15,7 @@ using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Resources = Selsatia.Sollemex.Modules.GdsFunctionalChannels.Properties.Resources;
 
@@ -107,7 +108,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
 
 		private void AddSceneSetSetting(object obj)
 		{
-			using (IFunctionalChannelService functionalChannelService = functionalChannelServiceFactory.Create(PropertyNameResolver.GetPropertyName(() => Resources.SceneAddedToSceneSet), this.Name))
+			using (IFunctionalChannelService functionalChannelService = functionalChannelServiceFactory.Create(PropertyNameResolver.GetPropertyName(() => Properties.Resources.SceneAddedToSceneSet), this.Name))
 			{
 				// Subscribe before creating the setting, because the collection may raise Add
 				// during CreateTimeOrSceneSetting. The handler selects the new child and then
@@ -152,7 +153,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
 
 		private void DeleteSceneSetChannel(object obj)
 		{
-			using (IFunctionalChannelService functionalChannelService = functionalChannelServiceFactory.Create(PropertyNameResolver.GetPropertyName(() => Resources.SceneSetChannelHasBeenDeleted), this.Name))
+			using (IFunctionalChannelService functionalChannelService = functionalChannelServiceFactory.Create(PropertyNameResolver.GetPropertyName(() => Properties.Resources.SceneSetChannelHasBeenDeleted), this.Name))
 			{
 				functionalChannelService.DisableChannel<ISceneSetModel>(Model);
 			}
@@ -223,7 +224,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
 				}
 				// The trimmed name is what gets stored in the model and written to the log.
 				Name = Name.Trim();
-				actionLogType = PropertyNameResolver.GetPropertyName(() => Resources.SceneSetRenamed);
+				actionLogType = PropertyNameResolver.GetPropertyName(() => Properties.Resources.SceneSetRenamed);
 				// The old EntityName is captured for the log before it is overwritten on the next
 				// line.
 				description = new string[] { Model.EntityName, Name };
@@ -261,7 +262,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
 			// InvalidCastException.
 			var selectedSceneSetting = (SceneSettingViewModel)obj;
 
-			using (IFunctionalChannelService functionalChannelService = functionalChannelServiceFactory.Create(PropertyNameResolver.GetPropertyName(() => Resources.SceneSettingHasBeenDeleted), selectedSceneSetting.Name))
+			using (IFunctionalChannelService functionalChannelService = functionalChannelServiceFactory.Create(PropertyNameResolver.GetPropertyName(() => Properties.Resources.SceneSettingHasBeenDeleted), selectedSceneSetting.Name))
 			{
 				functionalChannelService.DeleteTimeOrSceneSetting(Model, selectedSceneSetting.Model);
 			}

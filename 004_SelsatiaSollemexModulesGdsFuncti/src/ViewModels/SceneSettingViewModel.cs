@@ -12,6 +12,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
     using Selsatia.Sollemex.Universal.Collections;
     using Selsatia.Sollemex.Universal.Helper;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
     using Selsatia.Sollemex.Universal.Logging;
     using Selsatia.Sollemex.Universal.Mvvm;
     using Sollemex.Resources;

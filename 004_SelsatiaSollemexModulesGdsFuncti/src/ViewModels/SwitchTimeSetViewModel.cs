@@ -16,8 +16,8 @@ using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using Selsatia.Sollemex.Universal.Mvvm;
-using Selsatia.Sollemex.Universal.Mvvm.Collection;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels

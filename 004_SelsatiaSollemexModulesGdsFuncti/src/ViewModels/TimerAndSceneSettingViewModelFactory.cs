@@ -63,7 +63,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
             // The initializer runs after the constructor, so this DisplayName is the final one;
             // SetNameProperties skips function timer channels and leaves it unchanged.
             return new TimerSettingViewModel(
-                model, parent.AddCommand, new RelayCommand(_ => { }, _ => false), parent.Model, serviceFactory, createDataPointHost, selectionBuffer, timerConfigurationHostCreator, sceneDpConfigFactory) { DisplayName = string.Format(Resources.TimerSetting, index) };
+                model, parent.AddCommand, new RelayCommand(_ => { }, _ => false), parent.Model, serviceFactory, createDataPointHost, selectionBuffer, timerConfigurationHostCreator, sceneDpConfigFactory) { DisplayName = string.Format(Resources.Resources.TimerSetting, index) };
         }
 
         public ITimerSettingViewModel Create(SwitchTimeViewModel parent, ITimerConfiguration model)

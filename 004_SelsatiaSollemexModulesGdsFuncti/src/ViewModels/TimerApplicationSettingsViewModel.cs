@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
 		/// the project that was open before.
 		/// </summary>
 		public TimerApplicationSettingsViewModel(IApplicationSettingsRepository<ITimerApplicationSettingsModel> settingsRepository, IProjectScopeRelationObserver projectScopeRelationObserver, IEventAggregator eventAggregator)
-			: base(projectScopeRelationObserver, ApplicationType.DaliTimer)
+			: base(projectScopeRelationObserver, ApplicationType.Timer)
 		{
 			this.settingsRepository = settingsRepository;
 			eventAggregator.GetEvent<OpenedProjectEvent>().Subscribe(openMessage =>
@@ -43,6 +43,13 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
 		{
 			return this.ApplicationSettingModel as T;
 		}
+		/// <summary>
+		/// The entry is saved through SaveChanges by the project scope that observes it (it holds no repository).
+		/// </summary>
+		public override void HandleIsActiveChanged()
+		{
+		}
+
 		public override void SaveChanges(IRepository repository)
 		{
 			// The entry's switch state is copied into the model just before the update, so only

@@ -197,7 +197,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
                         GetTime(timerConfiguration.Type.Time))
                 },
                 {
-                    TimerTypeEnum.DawnTime, timerConfiguration =>
+                    TimerTypeEnum.Dawn, timerConfiguration =>
                     {
                         // A zero offset uses the plain dawn text; only a non-zero offset shows its
                         // direction and length.
@@ -218,7 +218,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
                     }
                 },
                 {
-                    TimerTypeEnum.Dusktime, timerConfiguration =>
+                    TimerTypeEnum.Dusk, timerConfiguration =>
                     {
                         if (!timerConfiguration.Type.Offset.Equals(TimeSpan.Zero))
                         {
@@ -241,7 +241,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
                             GetTime(timerConfiguration.Type.EndTime))
                 },
                 {
-                    TimerTypeEnum.TimeRangeFromDawnTillDusk, timerConfiguration =>
+                    TimerTypeEnum.DawnTillDusk, timerConfiguration =>
                     {
                         var text = string.Empty;
                         // When both offsets are zero a single combined text replaces the start and
@@ -290,7 +290,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
                     }
                 },
                 {
-                    TimerTypeEnum.TimeRangeFromDuskTillDawn, timerConfiguration =>
+                    TimerTypeEnum.DuskTillDawn, timerConfiguration =>
                     {
                         var text = string.Empty;
                         // Mirrors the dawn-till-dusk case: both offsets zero gives one combined
@@ -375,7 +375,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
                         GetTimeSpan(timerConfiguration.Recurrence.Interval))
                 },
                 {
-                    TimerRecurrenceEnum.EveryDay,
+                    TimerRecurrenceEnum.Day,
                      timerConfiguration =>
                      {
                          // A DayPeriodic of null or 1 both mean "every day"; only other values
@@ -386,7 +386,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
                      }
                 },
                 {
-                    TimerRecurrenceEnum.EveryWeek,
+                    TimerRecurrenceEnum.Week,
                     timerConfiguration =>
                     {
                         // Same rule as the daily case: WeekPeriodic of null or 1 gives the plain
@@ -397,7 +397,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
                     }
                 },
                 {
-                    TimerRecurrenceEnum.EveryMonth,
+                    TimerRecurrenceEnum.Month,
                     timerConfiguration =>
                     {
                         // A non-null WeekDays array selects the weekday-in-month wording;
@@ -418,7 +418,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
                     }
                 },
                 {
-                    TimerRecurrenceEnum.EveryYear,
+                    TimerRecurrenceEnum.Year,
                     timerConfiguration =>
                     {
                         // A missing month is shown as January, the same as the out-of-range
@@ -457,20 +457,20 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
             TimerValidityTextResources = new Dictionary<TimerValidityEnum, Func<ITimerConfiguration, string>>
             {
                 {
-                    TimerValidityEnum.NoEnd, timerConfiguration => string.Format(Resources.TimerInfoValidityBegin,
+                    TimerValidityEnum.Begin, timerConfiguration => string.Format(Resources.TimerInfoValidityBegin,
                         GetDate(timerConfiguration.Validity.Begin))
                 },
                 {
-                    TimerValidityEnum.OnlyEnd, timerConfiguration => string.Format(Resources.TimerInfoValidityEnd,
+                    TimerValidityEnum.End, timerConfiguration => string.Format(Resources.TimerInfoValidityEnd,
                         GetDate(timerConfiguration.Validity.End))
                 },
                 {
-                    TimerValidityEnum.BeginAndEnd, timerConfiguration => string.Format(
+                    TimerValidityEnum.BeginToEnd, timerConfiguration => string.Format(
                         Resources.TimerInfoValidityBeginToEnd, GetDate(timerConfiguration.Validity.Begin),
                         GetDate(timerConfiguration.Validity.End))
                 },
                 {
-                    TimerValidityEnum.TimedOut, timerConfiguration => string.Format(
+                    TimerValidityEnum.Occurrences, timerConfiguration => string.Format(
                         Resources.TimerInfoValidityOccurrences, timerConfiguration.Validity.Occurrences)
                 }
             };

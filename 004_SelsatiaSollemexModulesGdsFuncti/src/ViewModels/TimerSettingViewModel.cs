@@ -64,7 +64,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
             // Renaming the model elsewhere refreshes Name and DisplayName here and drops any
             // pending validation errors on Name.
             PropertyObserverFactory.CreateStatic(Model, () => Model.Name, _ => UpdateName()).Register(this);
-            AddCommandString = Resources.CreateTimeConfiguration;
+            AddCommandString = Resources.Resources.CreateTimeConfiguration;
             RenameCommand = new RelayCommand(_ => { FocusAndSelectionTrigger.Id = Model.Id; });
             // Built on first access. Only switch time set channels get a collection kept in sync
             // with their scene data points, with entries matched by ParentEntityId against
@@ -178,16 +178,16 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
         private void SaveSetting(object propertyName)
         {
             var property = propertyName as string;
-            string actionName = PropertyNameResolver.GetPropertyName(() => Resources.TimerWasSaved);
-            object[] actionParams = {Name};
+            string actionName = PropertyNameResolver.GetPropertyName(() => Properties.Resources.TimerWasSaved);
+            string[] actionParams = {Name};
             if (property == nameof (Name))
             {
                 // A name with validation errors is neither trimmed nor written to the model.
                 if (ErrorsContainer.GetErrors<string>(() => Name).Any())
                     return;
                 Name = Name.Trim();
-                actionName = PropertyNameResolver.GetPropertyName(() => Resources.Renamed);
-                actionParams = new object[]{Model.Name, Name};
+                actionName = PropertyNameResolver.GetPropertyName(() => Properties.Resources.Renamed);
+                actionParams = new string[]{Model.Name, Name};
                 Model.Name = Name;
             }
 

@@ -14,7 +14,6 @@ using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Interfaces;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Helper;
-using Selsatia.Sollemex.Universal.Interfaces.Services;
 using Selsatia.Sollemex.Universal.Mvvm;
 using GdsFunctionalChannelsResources = Selsatia.Sollemex.Modules.GdsFunctionalChannels.Properties.Resources;
 using SollemexResources = Selsatia.Sollemex.Resources.Resources;
@@ -24,7 +23,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
     /// <summary>
     /// The class <see cref="TimerTileViewModel" />
     /// </summary>
-    public class TimerTileViewModel : BindableBase, ITimerTileViewModel
+    public class TimerTileViewModel : BindableBase, ITimerTileViewModel, IWeakEventListenerHost
     {
         /// <summary>
         /// Resolved once in the constructor and reused by IsFinished on every read, so channel

@@ -13,6 +13,7 @@ using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using Selsatia.Sollemex.Universal.Mvvm;
 using GdsFunctionalChannelsResources = Selsatia.Sollemex.Modules.GdsFunctionalChannels.Properties.Resources;
 using SollemexResources = Selsatia.Sollemex.Resources.Resources;

@@ -10,7 +10,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Models
         public DoorCommunicationProjectPartModel(IIdObject idObject)
             : base(idObject)
         {
-            this.SystemType = SystemTypeEnum.DoorCommunication;
+            this.SystemType = SystemTypeEnum.Dcs;
             // Fixed display name assigned on creation; KNX is off by default.
             this.EntityName = "Door Communication System Settings";
             this.UseKnx = false;

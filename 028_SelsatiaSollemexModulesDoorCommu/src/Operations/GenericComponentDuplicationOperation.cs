@@ -9,9 +9,9 @@ using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Operations;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Core.Contracts.ProgrammingState;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 using Selsatia.Sollemex.Universal.Types;
 using Prism.Events;
 
@@ -64,7 +64,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Operations
             var targetDevice = repository.GetParent<ISubDeviceModel>(copyMe);
             var entityModel = this.duplicator.Execute<IComponentModel>(
                 GetEntity(copyMe, repository),
-                IdObject.CreateNewId(targetDevice, ProjectPartTypes.BusComponent));
+                IdObject.CreateNewId(targetDevice, QualifiedName.Components));
 
             // Logical name and entity name are made unique before the model is created in the
             // repository.
@@ -84,7 +84,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Operations
                 entityModel,
                 copyTarget,
                 copyMe,
-                ProjectPartTypes.DeviceBusComponent,
+                QualifiedName.ComponentsAndDeviceAssociation,
                 repository,
                 predecessor);
 
@@ -94,25 +94,25 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Operations
                 copyMe,
                 entityModel,
                 repository,
-                TypedElementTypeEnum.ComponentChannelRef);
+                QualifiedName.ChannelRefs);
             this.parentChildHandler.Execute(
                 copyMe,
                 entityModel,
                 repository,
-                TypedElementTypeEnum.UserText);
+                QualifiedName.AdditionalInformation);
             this.parentChildHandler.Execute(
                 copyMe,
                 entityModel,
                 repository,
-                TypedElementTypeEnum.SubComponent);
+                QualifiedName.GenericSubComponents);
 
             IList<IServiceObject> createdObjects = new List<IServiceObject> { entityModel };
             // Reads the sub components just copied by the handler above, so this must follow the
             // SubComponent copy.
-            var subComponents = repository.GetChildCollection<ISubComponentModel>(entityModel, TypedElementTypeEnum.SubComponent);
+            var subComponents = repository.GetChildCollection<ISubComponentModel>(entityModel, QualifiedName.GenericSubComponents);
             // Each added association gets its own index chained after the previous one, keeping
             // sub components in order after the copy.
-            ISmartIndex smartIndex = new SmartIndex(predecessor);
+            ISmartIndex smartIndex = new SmartIndex(predecessor, null);
 
             // Lazy so the package descriptor is only resolved when there is at least one sub
             // component to check.
@@ -127,9 +127,9 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Operations
                     repository.CreateAssociation(
                         copyTarget,
                         subComponent,
-                        ProjectPartTypes.DeviceBusComponent,
+                        QualifiedName.ComponentsAndDeviceAssociation,
                         smartIndex);
-                    smartIndex = new SmartIndex(smartIndex);
+                    smartIndex = new SmartIndex(smartIndex, null);
                     createdObjects.Add(subComponent);
                 }
             }

@@ -5,9 +5,10 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Operations;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Core.Contracts.ProgrammingState;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.Universal.Types;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Modules.DoorCommunication.Operations
 {
@@ -45,7 +46,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Operations
             // component.
             var entityModel = this.duplicator.Execute<ISubComponentModel>(
                 copyMe,
-                IdObject.CreateNewId(copyTarget, ProjectPartTypes.SubComponent));
+                IdObject.CreateNewId(copyTarget, QualifiedName.GenericSubComponents));
 
             // Reset before the model is created so the stored copy never holds the source's
             // address.
@@ -63,13 +64,13 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Operations
                 copyMe,
                 entityModel,
                 repository,
-                TypedElementTypeEnum.ComponentChannelRef);
+                QualifiedName.ChannelRefs);
 
             this.parentChildHandler.Execute(
                 copyMe,
                 entityModel,
                 repository,
-                TypedElementTypeEnum.UserText);
+                QualifiedName.AdditionalInformation);
         }
 
         /// <summary>

@@ -92,7 +92,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Reports
             return result;
         }
 
-        private void AddParameters(IGenericReportSource report, IParameterSetsHostModel parameterHost, string headerName, bool withBlankLine = false,
+        private void AddParameters(IGenericReportSource report, IParameterHostBaseModel parameterHost, string headerName, bool withBlankLine = false,
             int groupLevel = 0)
         {
             this.parameterReportService.Add(parameterHost, report.Right, headerName, withBlankLine, groupLevel);

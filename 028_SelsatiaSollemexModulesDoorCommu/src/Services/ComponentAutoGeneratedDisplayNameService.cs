@@ -161,7 +161,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Services
 		{
 			return new IComponentModelBase[] {componentModel}
 				.Concat(repository.GetChildCollection<ISubComponentModel>(componentModel,
-					QualifiedName.SubComponents)).ToArray();
+					QualifiedName.GenericSubComponents)).ToArray();
 		}
 
 		private IChannelRefModel[] GetAssociatedChannelRefs(IRepository repository,

@@ -13,7 +13,6 @@ using Selsatia.Sollemex.Modules.DoorCommunication.Contracts.Models;
 using Selsatia.Sollemex.Modules.DoorCommunication.Services;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Core.Contracts.Extensions;
 using ValidationMessage = Selsatia.Sollemex.Core.Contracts.Validation.ValidationMessage;
 
 namespace Selsatia.Sollemex.Modules.DoorCommunication.Validator
@@ -95,7 +94,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Validator
         private IPhysicalDeviceModel GetDcsDevice()
         {
             // Only the door intercom physical device is checked, picked by its system type.
-            return devicesCollectionProvider.GetPhysicalDeviceBy(device => device.SystemType.Equals(SystemTypeEnum.DoorCommunication));
+            return devicesCollectionProvider.GetPhysicalDeviceBy(device => device.SystemType.Equals(SystemTypeEnum.Dcs));
         }
 
         private void CreateValidationMessage(IComponentModel component)
@@ -103,7 +102,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Validator
             // Navigation targets let the project check jump from the message to the component in
             // the building structure.
             var navigationTarget = buildingStructureExtractor.GetNavigationRequestsToTargetWithRoot(component.Id, "ProjectCheck").ToList();
-            Add(new Selsatia.Sollemex.Core.Contracts.Validation.ValidationMessage(sourceName, ErrorLevel.ERROR,
+            Add(new Selsatia.Sollemex.Core.Contracts.Validation.ValidationMessage(sourceName, ErrorLevel.Error,
                 string.Format(Resources.Resources.ComponentsWithExtensionErrorMessage, component.EntityName), navigationTarget));
         }
 

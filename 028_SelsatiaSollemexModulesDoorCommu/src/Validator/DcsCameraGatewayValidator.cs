@@ -32,7 +32,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Validator
         private readonly IBuildingStructureExtractor buildingStructureExtractor;
         private readonly IChannelRefService channelRefService;
         private readonly IRepositoryFactory repositoryFactory;
-        private readonly string sourceName = Resources.DoorCommunicationValidatorSource;
+        private readonly string sourceName = Resources.Resources.DoorCommunicationValidatorSource;
 
         public DcsCameraGatewayValidator(
             IComponentService componentService,
@@ -50,7 +50,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Validator
 
         protected override void ValidateInternal()
         {
-            var physicalDevices = devicesCollectionProvider.GetPhysicalDevicesBy(d => d.SystemType.Equals(SystemTypeEnum.DCS));
+            var physicalDevices = devicesCollectionProvider.GetPhysicalDevicesBy(d => d.SystemType.Equals(SystemTypeEnum.Dcs));
             foreach (var physicalDeviceModel in physicalDevices)
             {
                 IterateSubDeviceModels(physicalDeviceModel);
@@ -103,7 +103,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Validator
                     var navigationRequests = buildingStructureExtractor.GetNavigationRequestsToTargetWithRoot(component.Id, "ProjectCheck").ToList();
                     // One error per offending ref, so a channel linked to two gateways reports the
                     // same door station twice.
-                    Add(new ValidationMessage(sourceName, ErrorLevel.Error, string.Format(Resources.DcsCameraGatewayValidationErrorMessage, component.EntityName), navigationRequests));
+                    Add(new ValidationMessage(sourceName, ErrorLevel.Error, string.Format(Resources.Resources.DcsCameraGatewayValidationErrorMessage, component.EntityName), navigationRequests));
                 }
             }
         }

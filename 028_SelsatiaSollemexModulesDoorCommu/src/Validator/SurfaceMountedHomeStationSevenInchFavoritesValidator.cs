@@ -55,7 +55,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Validator
             using (var repository = repositoryFactory.CreateRepository())
             {
                 foreach (var physicalDeviceModel in devicesCollectionProvider
-                    .GetPhysicalDevicesBy(d => d.SystemType.Equals(SystemTypeEnum.HomeStation)))
+                    .GetPhysicalDevicesBy(d => d.SystemType.Equals(SystemTypeEnum.Dcs)))
                 {
                     ValidateSubDeviceModels(repository, physicalDeviceModel);
                 }
@@ -169,7 +169,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Validator
             // The parameter stores the channel's URN, so the channel is found by comparing each
             // child's URN from the addressing scheme. SingleOrDefault throws if two channels share
             // that URN.
-            var addressedChannel = repository.GetChildCollection<IChannelModel>(componentModel, QualifiedName.ConnectionComponent)
+            var addressedChannel = repository.GetChildCollection<IChannelModel>(componentModel, QualifiedName.Channels)
                 .ToArray().SingleOrDefault(ch => entityAddressingScheme.GetUrn(ch).Equals(channelAddress));
 
             if (addressedChannel == null)
@@ -180,7 +180,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Validator
 
             // A channel counts as connected when at least one channel reference is associated with
             // it; an existing but unconnected channel gets its own warning naming that channel.
-            if (!repository.GetAssociatedEntities<IChannelRefModel>(addressedChannel, QualifiedName.ComponentHostRefMembers).Any())
+            if (!repository.GetAssociatedEntities<IChannelRefModel>(addressedChannel, QualifiedName.ChannelRefAndChannelAssociation).Any())
             {
                 AddValidationMessage(componentModel,
                     NotConnectedSelectionMessage(localizedComponent, favoriteId, selectionName, addressedChannel.EntityName));
@@ -194,10 +194,10 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Validator
             var subComponents = repository
                 .GetChildCollection<ISubComponentModel>(componentModel, QualifiedName.ComponentSubComponent)
                 .ToArray();
-            var addressedChannelRef = repository.GetChildCollection<IChannelRefModel>(componentModel, QualifiedName.ComponentHostRefMembers)
+            var addressedChannelRef = repository.GetChildCollection<IChannelRefModel>(componentModel, QualifiedName.ChannelRefs)
                 .Concat(subComponents
                     .SelectMany(subComponent => repository.GetChildCollection<IChannelRefModel>(subComponent,
-                        QualifiedName.ComponentHostRefMembers))).ToArray()
+                        QualifiedName.ChannelRefs))).ToArray()
                 .SingleOrDefault(ch => entityAddressingScheme.GetUrn(ch).Equals(channelRefAddress));
 
             if (addressedChannelRef == null)
@@ -210,7 +210,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Validator
 
             // The reverse of the channel check: a reference counts as connected when it is
             // associated with at least one channel.
-            if (!repository.GetAssociatedEntities<IChannelModel>(addressedChannelRef, QualifiedName.ConnectionComponent).Any())
+            if (!repository.GetAssociatedEntities<IChannelModel>(addressedChannelRef, QualifiedName.ChannelRefAndChannelAssociation).Any())
             {
                 AddValidationMessage(componentModel,
                     NotConnectedSelectionMessage(localizedComponent, favoriteId, selectionName, addressedChannelRef.EntityName));

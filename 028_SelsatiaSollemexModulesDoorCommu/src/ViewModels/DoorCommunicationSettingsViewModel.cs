@@ -35,7 +35,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.ViewModels
             IEventAggregator eventAggregator,
             IRepositoryFactory repositoryFactory,
             IApplicationActivationService applicationActivationService)
-            : base(projectScopeRelationObserver, SystemTypeEnum.DoorCommunication)
+            : base(projectScopeRelationObserver, SystemTypeEnum.Dcs)
         {
             this.settingsRepository = settingsRepository;
             this.systemSettingsService = systemSettingsService;
@@ -90,7 +90,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.ViewModels
             // The base refresh runs first, then the models are replaced; IsActive is read from the
             // system settings, not the application settings.
             base.RefreshViewModelData();
-            this.SystemSettingsModel = systemSettingsService.SystemSettings;
+            this.SystemSettingsModel = (IDoorCommunicationSystemSettingsModel)systemSettingsService.SystemSettings;
             ApplicationSettingModel = settingsRepository.Get();
             this.IsActive = SystemSettingsModel.IsActive;
             DisplayName = Resources.Resources.DoorCommunicationTileName;

@@ -103,5 +103,10 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
       /// Refreshes the set parameter values of the view from the view's bind model
       /// </summary>
       void UpdateFromModel();
+
+      /// <summary>
+      /// Clears the exit values and exit delays this timer's scene data points hold.
+      /// </summary>
+      void SetExitDelayValuesNull();
    }
 }

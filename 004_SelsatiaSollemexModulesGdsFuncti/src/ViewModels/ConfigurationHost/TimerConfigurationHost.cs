@@ -65,7 +65,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
         /// IsPointInTime.
         /// </summary>
         private static readonly TimerTypeEnum?[] PointInTimeValues
-            = { TimerTypeEnum.PointInTime, TimerTypeEnum.ChangingAtSunrise, TimerTypeEnum.ChangingAtSunset };
+            = { TimerTypeEnum.PointInTime, TimerTypeEnum.Dawn, TimerTypeEnum.Dusk };
 
         /// <summary>
         /// Every enum member not listed as a point in time counts as a time-frame type, including
@@ -152,6 +152,25 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
         public string IntervalTimeText => Properties.Resources.IntervalTimeText;
 
         /// <summary>
+        /// Clears the exit values and exit delays of this timer's configurations in the scene data points of its
+        /// switch time set (the report shows exits for time ranges only); called when IsPointInTime changes.
+        /// </summary>
+        public void SetExitDelayValuesNull()
+        {
+            if (!(parentChannelModel is ISwitchTimeSetModel switchTimeSet))
+            {
+                return;
+            }
+
+            foreach (var configuration in switchTimeSet.SceneDataPoints.SelectMany(dataPoint => dataPoint.SceneDataPointConfigurations)
+                         .Where(configuration => configuration.Index == TimerConfiguration.Index))
+            {
+                configuration.ExitValue = null;
+                configuration.ExitDelay = null;
+            }
+        }
+
+        /// <summary>
         /// False when Type is null, because the array holds no null entry. TimerTypes then offers
         /// the time-frame types.
         /// </summary>
@@ -164,7 +183,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
         /// read.
         /// </summary>
         public Array TimerRecurrences => IsPointInTime ? AllTimerRecurrences.Where(
-            recurence => recurence != TimerRecurrenceEnum.Interval).ToArray() : AllTimerRecurrences;
+            recurence => recurence != TimerRecurrenceEnum.Periodic).ToArray() : AllTimerRecurrences;
 
         public Int32 SelectedWeekDay
         {
@@ -622,7 +641,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
                         break;
                     case "TimerTypePreSelectionPeriodOfTime":
                         timerSettingChangedText = "ChangeLogTimerSettingTypeChanged";
-                        TimerConfiguration.Type.SelectedType = TimerTypeEnum.PeriodOfTime;
+                        TimerConfiguration.Type.SelectedType = TimerTypeEnum.TimeRange;
                         SetDefaultValuesAfterSwitchingTimerType();
                         break;
                     case "TimerTypeSelection":
@@ -874,8 +893,8 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
                     }
 
                     break;
-                case TimerTypeEnum.ChangingAtSunrise:
-                case TimerTypeEnum.ChangingAtSunset:
+                case TimerTypeEnum.Dawn:
+                case TimerTypeEnum.Dusk:
                     if (!TimerConfiguration.Type.Offset.HasValue)
                     {
                         TimerConfiguration.Type.Offset = TimeSpan.Zero;
@@ -883,7 +902,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
                     }
 
                     break;
-                case TimerTypeEnum.PeriodOfTime:
+                case TimerTypeEnum.TimeRange:
                     if (!TimerConfiguration.Type.Time.HasValue)
                     {
                         TimerConfiguration.Type.Time = new TimeSpan(DateTime.Now.Hour, DateTime.Now.Minute, 0);
@@ -896,8 +915,8 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
                     }
 
                     break;
-                case TimerTypeEnum.ChangingToNighttime:
-                case TimerTypeEnum.ChangingToDaylight:
+                case TimerTypeEnum.DuskTillDawn:
+                case TimerTypeEnum.DawnTillDusk:
 
                     if (!TimerConfiguration.Type.Offset.HasValue)
                     {
@@ -919,14 +938,14 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
         {
             switch (TimerConfiguration.Recurrence.SelectedRecurrence)
             {
-                case TimerRecurrenceEnum.OnlyOnce:
+                case TimerRecurrenceEnum.Once:
                     if (!TimerConfiguration.Recurrence.Date.HasValue)
                     {
                         TimerConfiguration.Recurrence.Date = DateTime.Now.Date;
                     }
 
                     break;
-                case TimerRecurrenceEnum.Interval:
+                case TimerRecurrenceEnum.Periodic:
                     if (!TimerConfiguration.Recurrence.Interval.HasValue)
                     {
                         // An interval recurrence starts at one minute.
@@ -934,7 +953,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
                     }
 
                     break;
-                case TimerRecurrenceEnum.Daily:
+                case TimerRecurrenceEnum.Day:
                     if (!TimerConfiguration.Recurrence.DayPeriodic.HasValue)
                     {
                         TimerConfiguration.Recurrence.DayPeriodic = 1;
@@ -944,7 +963,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
                     // day/week-day selection back into day mode on reload.
                     TimerConfiguration.Recurrence.WeekDays = null;
                     break;
-                case TimerRecurrenceEnum.Weekly:
+                case TimerRecurrenceEnum.Week:
                     if (!TimerConfiguration.Recurrence.WeekPeriodic.HasValue)
                     {
                         TimerConfiguration.Recurrence.WeekPeriodic = 1;
@@ -957,7 +976,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
                     }
 
                     break;
-                case TimerRecurrenceEnum.Monthly:
+                case TimerRecurrenceEnum.Month:
                     if (!TimerConfiguration.Recurrence.Day.HasValue)
                     {
                         TimerConfiguration.Recurrence.Day = 1;
@@ -970,7 +989,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
 
                     TimerConfiguration.Recurrence.WeekDays = null;
                     break;
-                case TimerRecurrenceEnum.Yearly:
+                case TimerRecurrenceEnum.Year:
                     if (!TimerConfiguration.Recurrence.Day.HasValue)
                     {
                         TimerConfiguration.Recurrence.Day = 1;
@@ -990,21 +1009,21 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
         {
             switch (TimerConfiguration.Validity.SelectedValidity)
             {
-                case TimerValidityEnum.ForeverFrom:
+                case TimerValidityEnum.Begin:
                     if (!TimerConfiguration.Validity.Begin.HasValue)
                     {
                         TimerConfiguration.Validity.Begin = DateTime.Now.Date;
                     }
 
                     break;
-                case TimerValidityEnum.ForeverTo:
+                case TimerValidityEnum.End:
                     if (!TimerConfiguration.Validity.End.HasValue)
                     {
                         TimerConfiguration.Validity.End = DateTime.Now.Date;
                     }
 
                     break;
-                case TimerValidityEnum.Limited:
+                case TimerValidityEnum.BeginToEnd:
                     if (!TimerConfiguration.Validity.Begin.HasValue)
                     {
                         TimerConfiguration.Validity.Begin = DateTime.Now.Date;
@@ -1032,8 +1051,8 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
         /// </summary>
         private void SelectedWeekdayIndexFromWeekDayBoolean()
         {
-            if (TimerConfiguration.Recurrence.SelectedRecurrence == TimerRecurrenceEnum.Monthly ||
-                TimerConfiguration.Recurrence.SelectedRecurrence == TimerRecurrenceEnum.Yearly)
+            if (TimerConfiguration.Recurrence.SelectedRecurrence == TimerRecurrenceEnum.Month ||
+                TimerConfiguration.Recurrence.SelectedRecurrence == TimerRecurrenceEnum.Year)
             {
                 if (TimerConfiguration?.Recurrence?.WeekDays != null)
                 {
@@ -1055,7 +1074,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
             // Only PeriodOfTime is checked, and only within one day. 08:00–08:00 passes, while
             // 22:00–06:00 fails because a period may not cross midnight. The error goes only on
             // the property being validated.
-            if (SelectedTimerType.Equals(TimerTypeEnum.PeriodOfTime) && startTime.TimeOfDay > endTime.TimeOfDay)
+            if (SelectedTimerType.Equals(TimerTypeEnum.TimeRange) && startTime.TimeOfDay > endTime.TimeOfDay)
             {
                 ErrorsContainer.SetErrors(timeProperty,
                     new List<string>
@@ -1070,9 +1089,9 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
             // For sunrise, sunset and daylight types, AtEarliest must be strictly before AtLatest:
             // 06:00/08:00 passes, 08:00/08:00 fails. ChangingToNighttime is checked by the reverse
             // rule below.
-            if (SelectedTimerType.Equals(TimerTypeEnum.ChangingAtSunrise) ||
-                SelectedTimerType.Equals(TimerTypeEnum.ChangingAtSunset) ||
-                SelectedTimerType.Equals(TimerTypeEnum.ChangingToDaylight))
+            if (SelectedTimerType.Equals(TimerTypeEnum.Dawn) ||
+                SelectedTimerType.Equals(TimerTypeEnum.Dusk) ||
+                SelectedTimerType.Equals(TimerTypeEnum.DawnTillDusk))
                 if (atearliest != null && atlatest != null)
                     if (atearliest.Value.TimeOfDay >= atlatest.Value.TimeOfDay)
                     {
@@ -1084,7 +1103,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
             // For nighttime the window wraps past midnight, so AtEarliest must be strictly after
             // AtLatest: 20:00/06:00 passes, 06:00/20:00 and 20:00/20:00 fail. The error is set
             // only on the property passed in, not on its partner.
-            if (SelectedTimerType.Equals(TimerTypeEnum.ChangingToNighttime) && atearliest != null &&
+            if (SelectedTimerType.Equals(TimerTypeEnum.DuskTillDawn) && atearliest != null &&
                 atlatest != null)
                 if (atearliest.Value.TimeOfDay <= atlatest.Value.TimeOfDay)
                 {
@@ -1112,7 +1131,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
         {
             // Only a Limited validity is checked, and a single-day range with begin equal to end
             // is allowed.
-            if (SelectedTimerValidity == TimerValidityEnum.Limited && validityEnd < validityBegin)
+            if (SelectedTimerValidity == TimerValidityEnum.BeginToEnd && validityEnd < validityBegin)
             {
                 yield return Properties.Resources.ValidationValidityBeginAndEndDateError;
             }

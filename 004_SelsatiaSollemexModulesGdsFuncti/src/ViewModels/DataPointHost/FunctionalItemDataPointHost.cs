@@ -13,7 +13,6 @@ using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Properties;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Extensions;
-using Selsatia.Sollemex.Universal.Extensions.Collections;
 using Selsatia.Sollemex.Universal.Mvvm;
 
 namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.DataPointHost
@@ -125,10 +124,10 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.DataPointHo
                 if (model is ISwitchTimeSetModel || model is ISceneSetModel)
                 {
                     // For example, 4 points with a limit of 16 gives the title followed by "4/16".
-                    return $"{Resources.DataPointTitleScenes} {DataPoints.Count()}/{maxNumberOfDataPoints.Value}";
+                    return $"{Properties.Resources.DataPointTitleScenes} {DataPoints.Count()}/{maxNumberOfDataPoints.Value}";
                 }
 
-                return $"{Resources.DataPointTitle} {DataPoints.Count()}/{maxNumberOfDataPoints.Value}";
+                return $"{Properties.Resources.DataPointTitle} {DataPoints.Count()}/{maxNumberOfDataPoints.Value}";
             }
         }
 
@@ -151,7 +150,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.DataPointHo
         {
             // The list is cleared and released before base disposal. After this, members that use
             // DataPoints directly, such as the title and the delete-all check, must not be called.
-            DataPoints?.Clear();
+            (DataPoints as System.Collections.IList)?.Clear();
             DataPoints = null;
 
             base.Dispose();
@@ -263,7 +262,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.DataPointHo
             // The context must be set before the view is shown, so the dialog reports its
             // selection through DataPointSelectedCommand. That command is wrapped by the
             // decorator, which is given the same source collection and limit.
-            dataPointContext.SetContext(DataPointSelectedCommand.Execute, DataPointSelectionType.Multiple);
+            dataPointContext.SetContext(DataPointSelectedCommand.Execute, DataPointSelectionType.MultipleSelection);
             viewController.ShowBigDatapointView();
         }
     }

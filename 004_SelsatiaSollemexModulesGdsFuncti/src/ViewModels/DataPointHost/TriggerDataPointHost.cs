@@ -151,7 +151,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.DataPointHo
         {
             // The selection view gets single selection and reports back through the decorated
             // command, so its limit check still runs.
-            this.dataPointContext.SetContext(this.DataPointSelectedCommand.Execute, DataPointSelectionType.SingleSelection);
+            this.dataPointContext.SetContext(this.DataPointSelectedCommand.Execute, DataPointSelectionType.SingleSet);
 
             this.viewController.ShowBigDatapointView();
         }

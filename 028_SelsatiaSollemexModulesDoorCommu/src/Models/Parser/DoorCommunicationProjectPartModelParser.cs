@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Models.Parser
         public override bool CanExecute(XElement content)
         {
             return CreateXmlInterpreter(content).GetCustomTypeValue<SystemTypeEnum>("SystemType")
-                .Equals(SystemTypeEnum.DoorCommunicationSystem);
+                .Equals(SystemTypeEnum.Dcs);
         }
 
         public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
@@ -34,7 +34,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Models.Parser
             DoorCommunicationProjectPartModel doorCommunicationProjectPartModel =
                 new DoorCommunicationProjectPartModel(syndicationItem.Id)
                 {
-                    SystemType = SystemTypeEnum.DoorCommunicationSystem,
+                    SystemType = SystemTypeEnum.Dcs,
                 };
 
             Parse(doorCommunicationProjectPartModel, syndicationItem);

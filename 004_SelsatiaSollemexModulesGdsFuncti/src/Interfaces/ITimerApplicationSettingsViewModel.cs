@@ -1,0 +1,13 @@
+namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Interfaces
+{
+    using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
+    using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Model;
+
+    /// <summary>
+    /// The timer application item of the project scope settings.
+    /// </summary>
+    public interface ITimerApplicationSettingsViewModel : IProjectScopeApplicationSettingViewModel
+    {
+        ITimerApplicationSettingsModel ApplicationSettingModel { get; }
+    }
+}
