@@ -1,3 +1,4 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.DeferredEventing;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Core.Contracts
@@ -5,7 +6,7 @@ namespace Selsatia.Sollemex.Core.Contracts
     /// <summary>
     /// Scene settings of one data point, kept as strings for value, delay and exit steps.
     /// </summary>
-    public interface ISceneDataPointConfiguration : INotifyChangedEventDeferred
+    public interface ISceneDataPointConfiguration : IDeferredPropertyEventing, INotifyChangedEventDeferred
     {
         string ParentEntityId { get; set; }
         /// <summary>

@@ -11,7 +11,7 @@ namespace Selsatia.Sollemex.Universal
     {
         private readonly Action<MessageDialogCommand> action;
 
-        public MessageDialogCommand(Action<MessageDialogCommand> action, string label, bool isDefault = false, string automationId = null)
+        public MessageDialogCommand(Action<MessageDialogCommand> action = null, string label = null, bool isDefault = false, string automationId = null)
         {
             this.action = action;
             Label = label;

@@ -1,4 +1,5 @@
 using System;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
 using System.Net.NetworkInformation;
 
 namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Interfaces

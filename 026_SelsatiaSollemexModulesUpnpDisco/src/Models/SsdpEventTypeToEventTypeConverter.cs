@@ -4,25 +4,25 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Models
     using Selsatia.Sollemex.Modules.UpnpDiscovery.Contracts.Ssdp;
 
     /// <summary>
-    /// Unknown SSDP event types map to Create, the initial value. The fallback-created type is
-    /// treated like a normal creation.
+    /// Unknown SSDP event types map to Discovered, the initial value. A device found by the
+    /// direct-connection fallback (NewDevice) is treated like a normal discovery.
     /// </summary>
     internal class SsdpEventTypeToEventTypeConverter : ISsdpEventTypeToEventTypeConverter
     {
         public EventType ConvertEventType(SsdpEventType eventType)
         {
-            var convertedType = EventType.Create;
+            var convertedType = EventType.Discovered;
             switch (eventType)
             {
-                case SsdpEventType.Changed:
+                case SsdpEventType.PropertyChange:
                     convertedType = EventType.Update;
                     break;
-                case SsdpEventType.Created:
-                case SsdpEventType.CreatedThroughSsdpFallback:
-                    convertedType = EventType.Create;
+                case SsdpEventType.Registered:
+                case SsdpEventType.NewDevice:
+                    convertedType = EventType.Discovered;
                     break;
-                case SsdpEventType.Deleted:
-                    convertedType = EventType.Delete;
+                case SsdpEventType.Unregistered:
+                    convertedType = EventType.Bye;
                     break;
             }
 

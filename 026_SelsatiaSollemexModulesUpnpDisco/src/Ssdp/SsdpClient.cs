@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Modules.UpnpDiscovery.Interfaces;
 using Selsatia.Sollemex.Modules.UpnpDiscovery.Interfaces.Handler;
 using Selsatia.Sollemex.Universal.Logging;

@@ -59,9 +59,9 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Ssdp
         protected const int SsdpPort = 1900;
 
         /// <summary>
-        /// SSDP multicast group, used with port 1900.
+        /// SSDP multicast group, used with port 1900; the SsdpMulticastAddress app setting may point it elsewhere.
         /// </summary>
-        protected static readonly IPAddress SsdpDefaultAddress = IPAddress.Parse("239.255.255.250");
+        protected static readonly IPAddress SsdpDefaultAddress = IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["SsdpMulticastAddress"] ?? "239.255.255.250");
 
         protected static readonly ILog Log = Selsatia.Sollemex.Universal.Logging.EnUsLogManager.GetLogger(typeof(SsdpClientBase));
 

@@ -6,6 +6,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Dialogs
   public enum SuppressibleDialog
   {
     AssistantSkipDeviceCertificateCheck,
-    AssistantSkipStepIntroduction
+    AssistantSkipStepIntroduction,
+    OpenSoftwareConfigurationReaderDialog,
+    AssistantHelpChapterDialog
   }
 }

@@ -49,6 +49,16 @@ namespace Selsatia.Sollemex.Universal.Helper
         }
 
         /// <summary>
+        ///     Creates a Property Observer for the property that the selector names, e.g. o => o.Name
+        /// </summary>
+        public static PropertyObserver<T> CreateStatic<T>(T observedInstance, Expression<Func<T, object>> propertySelector,
+                                                          Action<T> action, bool raiseInitially)
+            where T : class, INotifyPropertyChanged
+        {
+            return CreateStatic(observedInstance, propertySelector.GetExpressionMemberName(), action, raiseInitially);
+        }
+
+        /// <summary>
         ///     Creates a Property Observer that handles a PropertyChanged event for the given property
         /// </summary>
         /// <typeparam name="T">Contained object in which the property is defined</typeparam>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Prism.Regions;
 
 namespace Selsatia.Sollemex.Universal.Interfaces
@@ -7,5 +8,9 @@ namespace Selsatia.Sollemex.Universal.Interfaces
     /// </summary>
     public interface IRegionManagerWrapper : IRegionManager
     {
+        /// <summary>
+        /// The active views of type T in the named region.
+        /// </summary>
+        IEnumerable<T> GetActiveViews<T>(string regionName);
     }
 }

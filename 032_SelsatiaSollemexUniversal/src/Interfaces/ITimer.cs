@@ -17,6 +17,11 @@ namespace Selsatia.Sollemex.Universal.Interfaces
 
         bool Enabled { get; set; }
 
+        /// <summary>
+        /// Whether Elapsed is raised each interval (true) or only once.
+        /// </summary>
+        bool AutoReset { get; set; }
+
         void Start();
 
         void Stop();

@@ -1,6 +1,7 @@
 namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Interfaces.Handler
 {
     using System.Net;
+    using Selsatia.Sollemex.Core.Contracts.Discovery;
 
     /// <summary>
     /// Turns one raw SSDP message into event data.
