@@ -5,26 +5,6 @@ using System.Windows.Input;
 namespace Selsatia.Sollemex.Core.Ui
 {
     /// <summary>
-    /// Supplies the application version and the version of the Telerik component library for the
-    /// about box.
-    /// </summary>
-    public interface IAboutBoxModel
-    {
-        Version Version { get; }
-
-        Version VersionTelerik { get; }
-    }
-
-    public interface IAboutBoxViewModel
-    {
-        RelayCommand DeleteDatabase { get; }
-
-        string VersionString { get; }
-
-        string VersionStringTelerik { get; }
-    }
-
-    /// <summary>
     /// A dialog view model with a message and a header that can be cancelled.
     /// </summary>
     public interface IDefaultCancelDialogViewModel

@@ -56,6 +56,7 @@ using Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints;
 using Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints;
 using Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.ProjectDeviceStatus;
 using Selsatia.Sollemex.Core.Ui.DataPoints.Views;
+using Selsatia.Sollemex.Core.Ui.DataPoints.ViewProviders;
 using Selsatia.Sollemex.Core.Ui.Device;
 using Selsatia.Sollemex.Core.Ui.Eventing;
 using Selsatia.Sollemex.Core.Ui.Firmware;
@@ -98,10 +99,16 @@ using Selsatia.Sollemex.Core.Ui.UndoRedo;
 using Selsatia.Sollemex.Core.Ui.User;
 using Selsatia.Sollemex.Core.Ui.User.ViewModel;
 using Selsatia.Sollemex.Core.Ui.ViewModel;
+using Selsatia.Sollemex.Core.Ui.ViewModels;
 using Selsatia.Sollemex.Universal.Http;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using DeviceIconReceiver = Selsatia.Sollemex.Core.Ui.Icons.DeviceIconReceiver;
+using ILocatedItemsListViewModel = Selsatia.Sollemex.Core.Contracts.ILocatedItemsListViewModel;
+using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
+using UserTileViewModel = Selsatia.Sollemex.Core.Ui.User.UserTileViewModel;
+using IGeneralProjectSettingsViewModel = Selsatia.Sollemex.Core.Ui.Project.IGeneralProjectSettingsViewModel;
 
 namespace Selsatia.Sollemex.Core.Ui
 {
@@ -324,7 +331,7 @@ namespace Selsatia.Sollemex.Core.Ui
                 .SingleInstance();
             containerBuilder.RegisterType<Settings>()
                .Named<System.Windows.FrameworkElement>("SettingsView");
-            containerBuilder.RegisterType<LanguageRestartDialog>();
+            containerBuilder.RegisterType<RestartDialog>();
             containerBuilder.RegisterType<GenericRestartDialog>();
             containerBuilder.RegisterType<GenericRestartDialogViewModel>().As<IGenericRestartDialogViewModel>();
             // The same type is available both as IFirmwareIssueDialogViewModel and as IDialogBase
@@ -504,7 +511,7 @@ namespace Selsatia.Sollemex.Core.Ui
                 .As<IViewModelCreator<ILocationModel, ILocationViewModel>>();
             containerBuilder.RegisterType<TypedElementTemplateFactory>().As<Ui.Interfaces.Buildings.ITypedElementTemplateFactory>();
             containerBuilder.RegisterType<ProductRestrictionService>().As<IProductRestrictionService>();
-            containerBuilder.RegisterType<LocationViewModel>().As<ILocationViewModel>();
+            containerBuilder.RegisterType<LocationViewModelBase>().As<ILocationViewModel>();
             containerBuilder.RegisterType<ProductFactory>().As<IProductFactory>();
             containerBuilder.RegisterType<PackageDeviceModelService>().As<IPackageDeviceModelService>();
             containerBuilder.RegisterType<ComponentHandler>().As<IComponentHandler>();
@@ -931,7 +938,7 @@ namespace Selsatia.Sollemex.Core.Ui
             containerBuilder.RegisterGeneric(typeof(ContextFreeViewModelIncarnator<>))
                 .As(typeof(Universal.Interfaces.Core.IViewModelIncarnator<>));
             containerBuilder.RegisterGeneric(typeof(ViewModelIncarnator<,>))
-                .As(typeof(IViewModelIncarnator<,>));
+                .As(typeof(Universal.Interfaces.Core.IViewModelIncarnator<,>));
             containerBuilder.RegisterGeneric(typeof(DataPointContainerViewModelIncarnator<>))
                .As(typeof(IDataPointContainerViewModelIncarnator<>));
             // Constructor pinned to the view-model overload. The control is not disposed by the

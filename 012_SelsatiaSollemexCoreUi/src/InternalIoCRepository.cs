@@ -102,7 +102,7 @@ namespace Selsatia.Sollemex.Core.Ui
         }
         public Window GetShowLanguageRestartDialog()
         {
-            return context.Resolve<LanguageRestartDialog>();
+            return context.Resolve<RestartDialog>();
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Selsatia.Sollemex.Core.Ui
         {
             var errorLevel = value is Contracts.Validation.ErrorLevel
                 ? (Contracts.Validation.ErrorLevel)value
-                : Contracts.Validation.ErrorLevel.Debug;
+                : Contracts.Validation.ErrorLevel.Unspecified;
 
             // The resource lookup starts at the element passed as ConverterParameter, otherwise at
             // the main window, and then searches upward through its ancestors and the application
@@ -25,7 +25,7 @@ namespace Selsatia.Sollemex.Core.Ui
                     return frameworkElement.TryFindResource("SelsatiaIconGeneralError") as DrawingBrush;
                 case Contracts.Validation.ErrorLevel.Warning:
                     return frameworkElement.TryFindResource("SelsatiaIconGeneralWarning") as DrawingBrush;
-                case Contracts.Validation.ErrorLevel.Debug:
+                case Contracts.Validation.ErrorLevel.Unspecified:
                     return frameworkElement.TryFindResource("SelsatiaIconTodo") as DrawingBrush;
                 default:
                     return frameworkElement.TryFindResource("SelsatiaIconTodo") as DrawingBrush;

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Input;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -21,7 +22,6 @@ using Selsatia.Sollemex.Core.Contracts.ScanCertificate;
 using Selsatia.Sollemex.Core.Contracts.WorkInProgress;
 using Selsatia.Sollemex.Core.Interfaces;
 using Selsatia.Sollemex.Core.Ui.ChangeLog;
-using Selsatia.Sollemex.Core.Ui.Commissioning;
 using Selsatia.Sollemex.Core.Ui.CommissioningPopup;
 using Selsatia.Sollemex.Core.Ui.Common;
 using Selsatia.Sollemex.Core.Ui.Components.Slots;
@@ -50,6 +50,10 @@ using Microsoft.Practices.ServiceLocation;
 namespace Selsatia.Sollemex.Core.Ui
 {
     using Resources = Selsatia.Sollemex.Resources.Resources;
+    using IInversionOfControlRepository = Selsatia.Sollemex.Core.Ui.Interfaces.IInversionOfControlRepository;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+    using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
+    using IViewInjector = Selsatia.Sollemex.Core.Interfaces.IViewInjector;
 
     internal class ViewController : NotifyBindableBase, IViewController, ICommissioningPopUpState, IWeakEventListenerHost
     {
@@ -159,7 +163,7 @@ namespace Selsatia.Sollemex.Core.Ui
             // below, and also on the early return when no shell exists.
             using (createObvobexMainWindowLock?.Invoke())
             {
-                var shell = application?.GetWindow<Selsatia.Sollemex.Core.Ui.Shell>();
+                var shell = application?.GetWindow<Selsatia.Sollemex.Shell>();
                 if (shell == null)
                 {
                     return null;
@@ -343,7 +347,7 @@ namespace Selsatia.Sollemex.Core.Ui
         /// Fire-and-forget: the async show is not awaited, so this returns before the dialog
         /// closes. An unregistered name makes Autofac throw.
         /// </summary>
-        public void ShowDialog(string dialogName, params Parameter[] parameters)
+        public void ShowDialog(string dialogName, params Autofac.Core.Parameter[] parameters)
         {
             componentContext.ResolveNamed<IDialogBase>(dialogName, parameters).ShowDialogAsync();
         }
@@ -368,7 +372,7 @@ namespace Selsatia.Sollemex.Core.Ui
 
         public bool ShowWorkInProgressDialogForCloseObvobex()
         {
-            return ShowWorkInProgressDialog(WorkInProgressCommandRequestEnum.CloseApplication);
+            return ShowWorkInProgressDialog(WorkInProgressCommandRequestEnum.CloseObvobex);
         }
 
         public void ShowAvailableUpdates()
@@ -634,7 +638,7 @@ namespace Selsatia.Sollemex.Core.Ui
         {
             IDialogBase dialog;
             T result;
-            using (this.mouseCursorFactory?.Create())
+            using (this.mouseCursorFactory?.Create(Cursors.Wait))
             {
                 result = await action(false);
             }
@@ -648,7 +652,7 @@ namespace Selsatia.Sollemex.Core.Ui
                 // observed by this method's task.
                 dialog.Commands.Add(new MessageDialogCommand(async command => {
                     dialog.Close(command);
-                    using (this.mouseCursorFactory?.Create()) await action(true);
+                    using (this.mouseCursorFactory?.Create(Cursors.Wait)) await action(true);
                 }, Resources.Ignore, false));
                 await dialog.ShowDialogAsync();
             }

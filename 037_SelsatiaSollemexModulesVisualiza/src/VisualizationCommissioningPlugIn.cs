@@ -159,7 +159,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
         private bool ProjectHasVisuDevice()
         {
             return allDevicesCollectionProvider.GetAllPhysicalDevices().Any(device =>
-                   allDevicesCollectionProvider.GetSubDevices<ISubDeviceModel>(device, null).Any(subDevice => subDevice.ApplicationTypes.Contains(ApplicationType.Visualization)));
+                   allDevicesCollectionProvider.GetSubDevices<ISubDeviceModel>(device, null).Any(subDevice => subDevice.ApplicationTypes.Contains(ApplicationType.Visu)));
         }
     }
 }

@@ -32,7 +32,9 @@ using Selsatia.Sollemex.Modules.Visualization.ViewModels.Trades;
 using Selsatia.Sollemex.Modules.Visualization.ViewModels.VisuAccess;
 using Selsatia.Sollemex.Modules.Visualization.Validator;
 using Selsatia.Sollemex.Modules.Visualization.Views;
+#if CORE_UI // needs 012 Core.Ui (the function side bar and tile view models); define CORE_UI once 012 is in the build
 using Selsatia.Sollemex.Modules.Visualization.Views.Functions;
+#endif
 using Selsatia.Sollemex.Modules.Visualization.Views.Trades;
 using Selsatia.Sollemex.Universal.Types;
 using System;
@@ -62,7 +64,9 @@ namespace Selsatia.Sollemex.Modules.Visualization
                 .As<IDatapointviewViewModel>();
             builder.RegisterType<FunctionsLibraryTab>();
             builder.RegisterType<FunctionsLibraryTabViewModel>().As<IFunctionsLibraryTabViewModel>();
+#if CORE_UI // needs 012 Core.Ui (the function side bar and tile view models); define CORE_UI once 012 is in the build
             builder.RegisterType<FunctionSidebarViewModel>().As<IFunctionSidebarViewModel>();
+#endif
             builder.RegisterType<FunctionModelFactory>().As<IFunctionModelFactory>();
             // One shared instance serves both interfaces, so a caller that resolves
             // IFreeChannelService sees the same state as a caller that resolves IFunctionService.
@@ -78,8 +82,10 @@ namespace Selsatia.Sollemex.Modules.Visualization
                 .SingleInstance();
             builder.RegisterType<VisuLibraryDeviceViewModel>()
                 .As<IVisuLibraryDeviceViewModel>();
+#if CORE_UI // needs 012 Core.Ui (the function side bar and tile view models); define CORE_UI once 012 is in the build
             builder.RegisterType<FunctionTileViewModel>().As<IFunctionTileViewModel>();
             builder.RegisterType<FunctionSideBarView>().Named<Object>("FunctionSideBarView");
+#endif
             // These three validators are all registered as IValidator. Resolving
             // IEnumerable<IValidator> returns all of them, while a single IValidator resolve
             // returns the one registered last.
@@ -149,7 +155,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
             // type. It also stays in the plain IDeviceFeatureLicenseService set.
             builder.RegisterType<DeviceFunctionsQuantityLicenseService>()
                 .As<IDeviceFeatureLicenseService>()
-                .Keyed<IDeviceFeatureLicenseService>(DeviceFeatureLicenseContextType.Function);
+                .Keyed<IDeviceFeatureLicenseService>(DeviceFeatureLicenseContextType.Functions);
 
             builder.RegisterType<FunctionSidebarHelpCollection>()
                 .As<IFunctionSidebarHelpCollection>()
@@ -235,6 +241,9 @@ namespace Selsatia.Sollemex.Modules.Visualization
             builder.RegisterType<ApplicationSettingsRepository<IVisualizationApplicationSettingsModel>>()
                 .WithParameter(new NamedParameter(SettingsId, "VisualizationSettings"))
                 .As<IApplicationSettingsRepository<IVisualizationApplicationSettingsModel>>();
+
+            builder.RegisterType<VisualizationSettingsViewModel>().As<IVisualizationSettingsViewModel>().As<IProjectScopeApplicationSettingViewModel>().As<IProjectScopeItemViewModel>().SingleInstance();
+            builder.RegisterType<VisualizationSettingsItemControl>().As<IProjectScopeSettingView>();
 
             builder.RegisterType<VisualizationSettingsModelFactory>()
                 .As<IApplicationSettingsModelFactory<IVisualizationApplicationSettingsModel>>();

@@ -8,6 +8,12 @@ using Selsatia.Sollemex.Universal.Interfaces.DragDropTransferMechanism;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Resources;
+using ITypedElementBase = Selsatia.Sollemex.Core.Contracts.ITypedElementBase;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
+using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
+using System.Collections.Generic;
+using System.Linq;
+using Selsatia.Sollemex.Core.Contracts.Buildings;
 namespace Selsatia.Sollemex.Core.Ui.Buildings {
     /// <summary>
     /// Builds the status text shown while dragging devices, channels, rooms and templates into a
@@ -30,6 +36,25 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
                 CultureInfo.CurrentUICulture,
                 Resources.Resources.ActionMessageAdded,
                 Resources.Resources.ResourceManager.GetString(resourceName));
+        }
+
+        public void SetMessage(ILocationModel locationModel) {
+            this.SetMessage((ITypedElementBase)locationModel);
+        }
+
+        public void SetMessage(ILocationModel locationModel, int countDropableChilds) {
+            this.SetMessage((ITypedElementBase)locationModel, countDropableChilds);
+        }
+
+        /// <summary>
+        /// Text for moving the given objects onto targetElement: one object gives the plain
+        /// "moved" text, several the count.
+        /// </summary>
+        public void SetMessage(IEnumerable<ITransferObject> transferObjects, IStructureItem targetElement) {
+            var count = transferObjects == null ? 0 : transferObjects.Count();
+            this.message = count > 1
+                ? string.Format(CultureInfo.CurrentUICulture, Resources.Resources.ActionMessageMovedMultiple, count)
+                : Resources.Resources.ActionMessageMoved;
         }
 
         public void SetMessage(ITransferObject transferObject, IPositionable target) {
@@ -150,6 +175,9 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
         public string Message {
             get {
                 return this.message;
+            }
+            set {
+                this.message = value;
             }
         }
         #endregion

@@ -18,6 +18,7 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Selsatia.Sollemex.Universal.Types;
 using QN = Selsatia.Sollemex.Universal.Types.QualifiedName;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {
@@ -66,7 +67,8 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         }
 
         /// <summary>
-        /// Single throws unless the project has exactly one building among its top-level locations.
+        /// Single throws unless the project has exactly one location collection (the building entry
+        /// point) among its top-level locations.
         /// </summary>
         public ILocationModel GetEntryPoint()
         {
@@ -75,7 +77,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 var project = this.currentProjectProvider.GetCurrentOpenedProject();
                 // The repository is disposed on return, so the result must not rely on it staying
                 // open.
-                return repository.GetChildCollection<ILocationModel>(project, QN.Location).Single(m => m.Type.Equals(TypedElementTypeEnum.Building));
+                return repository.GetChildCollection<ILocationModel>(project, QN.Location).Single(m => m.Type.Equals(TypedElementTypeEnum.Location) && m.SubType.Equals(TypedElementSubTypeEnum.Collection));
             }
         }
 
@@ -160,7 +162,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         {
             if (models != null)
             {
-                viewModels.SetObserver(new CollectionObserver<T, IViewModel>(models, viewModels, creator));
+                viewModels.SetObserver(new Contracts.CollectionObserver<T, IViewModel>(models, viewModels, creator));
                 // Only the initial fill applies the visibility filter, and no caller here passes
                 // one, so every model is added.
                 models.Where(m => visibility?.Invoke(m) ?? true).Foreach(m => viewModels.Add(creator.Create(m)));
@@ -173,7 +175,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         /// </summary>
         private IViewModelCollection<IViewModel> CreateChildCollection(ILocationModel instance, IObservableCollection<ILocationModel> children)
         {
-            var viewModels = new ViewModelCollection<IServiceObject, IViewModel>();
+            var viewModels = new Contracts.ViewModelCollection<IServiceObject, IViewModel>();
             this.Observe(children, viewModels, new ViewModelCreator<ILocationModel, IViewModel>(this.Create));
 
             using (var repository = this.repositoryFactory.CreateRepository())
@@ -182,8 +184,8 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 {
                     switch (qualifiedName)
                     {
-                        case QN.PhysicalDevice:
-                            this.Observe(repository.GetAssociatedEntities<IPhysicalDeviceModel>(instance, QN.PhysicalDevice), viewModels, this.deviceViewModelCreator);
+                        case QN.Device:
+                            this.Observe(repository.GetAssociatedEntities<IPhysicalDeviceModel>(instance, QN.Device), viewModels, this.deviceViewModelCreator);
                             break;
                         case QN.Function:
                             this.Observe(repository.GetAssociatedEntities<IFunctionModel>(instance, QN.Function), viewModels, this.functionViewModelCreator);
@@ -191,11 +193,11 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                         case QN.AlarmComponent:
                             this.Observe(repository.GetAssociatedEntities<IAlarmComponentModel>(instance, QN.AlarmComponent), viewModels, this.alarmComponentTileViewModelCreator);
                             break;
-                        case QN.Component:
-                            this.Observe(repository.GetAssociatedEntities<IComponentModel>(instance, QN.Component), viewModels, this.componentTileViewModelCreator);
+                        case QN.GenericComponent:
+                            this.Observe(repository.GetAssociatedEntities<IComponentModel>(instance, QN.GenericComponent), viewModels, this.componentTileViewModelCreator);
                             break;
-                        case QN.SubComponent:
-                            this.Observe(repository.GetAssociatedEntities<ISubComponentModel>(instance, QN.SubComponent), viewModels, this.subComponentTileViewModelCreator);
+                        case QN.GenericSubComponent:
+                            this.Observe(repository.GetAssociatedEntities<ISubComponentModel>(instance, QN.GenericSubComponent), viewModels, this.subComponentTileViewModelCreator);
                             break;
                         default:
                             // Any type added to AssociatedTypes needs a case here, or opening a

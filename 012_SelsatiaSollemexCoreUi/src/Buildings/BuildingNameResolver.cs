@@ -6,6 +6,9 @@ using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Navigation;
 using Selsatia.Sollemex.Resources;
 using Microsoft.Practices.Prism;
+using StaticBreadCrumbName = Selsatia.Sollemex.Core.Contracts.StaticBreadCrumbName;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Navigation.BreadCrumbNameResolvers;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {

@@ -12,6 +12,7 @@ using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 using Selsatia.Sollemex.Universal.Interfaces.DragDropTransferMechanism;
 using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Resources;
+using Selsatia.Sollemex.Universal.Converter;
 namespace Selsatia.Sollemex.Core.Ui.Buildings {
     /// <summary>
     /// The template itself is the drag payload; the GetObjectData keys must match those read by the
@@ -33,7 +34,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
             // UiType is found by passing the SubType's string form through the UiType converter,
             // so each building subtype needs a UiType value of the same name.
             this.ModelTemplate = new LocationModel(null) {
-                Type = TypedElementTypeEnum.Container,
+                Type = TypedElementTypeEnum.Location,
                 SubType = subType,
                 UiType = (UiTypeEnum)uiTypeEnumConverter.ConvertFrom(this.subTypeEnumConverter.ConvertToString(subType)),
                 EntityName = this.GetName(subType)
@@ -56,7 +57,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
 
         #region Methods
 
-        public ISerializable CreateTransferObject() {
+        public ITransferObject CreateTransferObject() {
             // Returns this instance rather than a copy, so the drop target gets the same object.
             return this;
         }

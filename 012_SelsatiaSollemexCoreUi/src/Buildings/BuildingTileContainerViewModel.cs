@@ -17,6 +17,7 @@ using System.Windows.Input;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Resources;
 using IBuildingTileContainerViewModel = Selsatia.Sollemex.Core.Ui.Interfaces.Buildings.IBuildingTileContainerViewModel;
+using ISelectedTreeItemViewModelCollectionProvider = Selsatia.Sollemex.Core.Contracts.ISelectedTreeItemViewModelCollectionProvider;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {

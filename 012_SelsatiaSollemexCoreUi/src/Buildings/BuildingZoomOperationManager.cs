@@ -302,7 +302,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             foreach (ILocationModel locationModel in servieceObjects.OfType<ILocationModel>())
             {
-                foreach (IPhysicalDeviceModel device in repository.GetAssociatedEntities<IPhysicalDeviceModel>(locationModel, Sollemex.Universal.Types.QualifiedName.DeviceToLocation))
+                foreach (IPhysicalDeviceModel device in repository.GetAssociatedEntities<IPhysicalDeviceModel>(locationModel, Sollemex.Universal.Types.QualifiedName.Device))
                 {
                     if (!devices.Any(d => device.Id.Id.Equals(d.Id.Id)))
                     {
@@ -336,7 +336,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             foreach (ILocationModel locationModel in servieceObjects.OfType<ILocationModel>())
             {
-                foreach (IFunctionModel functionModel in repository.GetAssociatedEntities<IFunctionModel>(locationModel, Universal.Types.QualifiedName.FunctionToLocation))
+                foreach (IFunctionModel functionModel in repository.GetAssociatedEntities<IFunctionModel>(locationModel, Universal.Types.QualifiedName.Function))
                 {
                     if (!functions.Any(f => functionModel.Id.Id.Equals(f.Id.Id)))
                     {
@@ -347,7 +347,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             foreach (IPhysicalDeviceModel deviceModel in servieceObjects.OfType<IPhysicalDeviceModel>())
             {
-                foreach (IFunctionModel functionModel in repository.GetAssociatedEntities<IFunctionModel>(deviceModel, Universal.Types.QualifiedName.FunctionToDevice))
+                foreach (IFunctionModel functionModel in repository.GetAssociatedEntities<IFunctionModel>(deviceModel, Universal.Types.QualifiedName.Function))
                 {
                     if (!functions.Any(f => functionModel.Id.Id.Equals(f.Id.Id)))
                     {
@@ -648,7 +648,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             foreach (ILocationModel locationModel in items.OfType<ILocationModel>())
             {
-                foreach (IAlarmComponentModel componentModel in repository.GetAssociatedEntities<IAlarmComponentModel>(locationModel, Sollemex.Universal.Types.QualifiedName.AlarmComponentToLocation))
+                foreach (IAlarmComponentModel componentModel in repository.GetAssociatedEntities<IAlarmComponentModel>(locationModel, Sollemex.Universal.Types.QualifiedName.AlarmComponent))
                 {
                     if (!components.Any(c => componentModel.Id.Id.Equals(c.Id.Id)))
                     {
@@ -680,7 +680,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             foreach (ILocationModel locationModel in items.OfType<ILocationModel>())
             {
-                foreach (IComponentModel componentModel in repository.GetAssociatedEntities<IComponentModel>(locationModel, Sollemex.Universal.Types.QualifiedName.ComponentToLocation))
+                foreach (IComponentModel componentModel in repository.GetAssociatedEntities<IComponentModel>(locationModel, Sollemex.Universal.Types.QualifiedName.GenericComponent))
                 {
                     if (!components.Any(c => componentModel.Id.Id.Equals(c.Id.Id)))
                     {
@@ -713,9 +713,9 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             foreach (IPhysicalDeviceModel deviceModel in items.OfType<IPhysicalDeviceModel>())
             {
-                foreach (ISubDeviceModel subDeviceModel in repository.GetChildCollection<ISubDeviceModel>(deviceModel, QualifiedName.DeviceSubDevice))
+                foreach (ISubDeviceModel subDeviceModel in repository.GetChildCollection<ISubDeviceModel>(deviceModel, QualifiedName.SubDevices))
                 {
-                    foreach (IAlarmComponentModel componentModel in repository.GetChildCollection<IAlarmComponentModel>(subDeviceModel, QualifiedName.AlarmComponentToLocation))
+                    foreach (IAlarmComponentModel componentModel in repository.GetChildCollection<IAlarmComponentModel>(subDeviceModel, QualifiedName.Components))
                     {
                         if (!components.Any(c => componentModel.Id.Id.Equals(c.Id.Id)))
                         {
@@ -748,9 +748,9 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             foreach (IPhysicalDeviceModel deviceModel in items.OfType<IPhysicalDeviceModel>())
             {
-                foreach (ISubDeviceModel subDeviceModel in repository.GetChildCollection<ISubDeviceModel>(deviceModel, QualifiedName.DeviceSubDevice))
+                foreach (ISubDeviceModel subDeviceModel in repository.GetChildCollection<ISubDeviceModel>(deviceModel, QualifiedName.SubDevices))
                 {
-                    foreach (IComponentModel componentModel in repository.GetChildCollection<IComponentModel>(subDeviceModel, QualifiedName.ComponentToLocation))
+                    foreach (IComponentModel componentModel in repository.GetChildCollection<IComponentModel>(subDeviceModel, QualifiedName.GenericComponents))
                     {
                         if (!components.Any(c => componentModel.Id.Id.Equals(c.Id.Id)))
                         {
@@ -783,7 +783,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             foreach (IComponentModel component in items.OfType<IComponentModel>())
             {
-                foreach (ISubComponentModel subComponent in repository.GetChildCollection<ISubComponentModel>(component, QualifiedName.SubComponentToComponent))
+                foreach (ISubComponentModel subComponent in repository.GetChildCollection<ISubComponentModel>(component, QualifiedName.GenericSubComponents))
                 {
                     if (!components.Any(c => subComponent.Id.Id.Equals(c.Id.Id)))
                     {
@@ -814,7 +814,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             foreach (IComponentModelBase componentModel in items.OfType<IComponentModelBase>())
             {
-                foreach (IChannelRefModel channelRefModel in repository.GetChildCollection<IChannelRefModel>(componentModel, Sollemex.Universal.Types.QualifiedName.ChannelRefToComponent))
+                foreach (IChannelRefModel channelRefModel in repository.GetChildCollection<IChannelRefModel>(componentModel, Sollemex.Universal.Types.QualifiedName.ChannelRefs))
                 {
                     if (!channelRefModels.Any(c => channelRefModel.Id.Id.Equals(c.Id.Id)))
                     {
@@ -845,7 +845,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             // of one.
             IList<ILocationModel> locationModels = new List<ILocationModel> { locationModel };
             // A null child collection from the repository counts as no sub-locations.
-            ILocationModel[] subLocations = repository.GetChildCollection<ILocationModel>(locationModel, QualifiedName.LocationToSubLocation)?.ToArray() ?? new ILocationModel[0];
+            ILocationModel[] subLocations = repository.GetChildCollection<ILocationModel>(locationModel, QualifiedName.Location)?.ToArray() ?? new ILocationModel[0];
 
             foreach (ILocationModel subLocation in subLocations)
             {

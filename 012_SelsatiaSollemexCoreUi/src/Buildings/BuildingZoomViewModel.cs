@@ -39,6 +39,12 @@ using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Universal.Types.DragDrop;
 using Prism.Events;
 using Prism.Interactivity.InteractionRequest;
+using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using ISelectedTreeItemViewModelCollectionProvider = Selsatia.Sollemex.Core.Contracts.ISelectedTreeItemViewModelCollectionProvider;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IBuildingZoomViewModel = Selsatia.Sollemex.Core.Contracts.IBuildingZoomViewModel;
+using IBuildingFactory = Selsatia.Sollemex.Core.Contracts.Buildings.IBuildingFactory;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {
@@ -333,13 +339,13 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                                      target => target.GetType() == typeof(IViewModel) ||
                                                target.GetType() == typeof(ILocationViewModel) &&
                                                ((ILocationViewModel) target).SubType ==
-                                               TypedElementSubTypeEnum.NotDefined || target is BuildingModel ||
+                                               TypedElementSubTypeEnum.NoSubType || target is BuildingModel ||
                                                target is ApartmentModel ||
                                                target is FloorModel)
                              .ToList();
             }
 
-            if (!containers.Any() && CurrentLevelViewModel is ILocationViewModel locationViewModel && !locationViewModel.SubType.Equals(TypedElementSubTypeEnum.NotDefined))
+            if (!containers.Any() && CurrentLevelViewModel is ILocationViewModel locationViewModel && !locationViewModel.SubType.Equals(TypedElementSubTypeEnum.NoSubType))
             {
                 containers.Add(locationViewModel);
             }
@@ -350,12 +356,12 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             }
 
             Type? locationViewModelType = typeof(ILocationViewModel);
-            // If any target is a location with SubType NotDefined and the dragged info is one of
+            // If any target is a location with SubType NoSubType and the dragged info is one of
             // the NotDropableOnRoot types, all targets are refused. A warning is published and an
             // empty list is returned. A null dragDropInfo never matches, so paste always passes
             // this check.
             if (containers.Any(target => locationViewModelType.IsInstanceOfType(target) &&
-                                         target is ILocationViewModel {SubType: TypedElementSubTypeEnum.NotDefined}) &&
+                                         target is ILocationViewModel {SubType: TypedElementSubTypeEnum.NoSubType}) &&
                 NotDropableOnRoot.Any(intrfc => intrfc.IsInstanceOfType(dragDropInfo)))
             {
                 eventAggregator.GetEvent<SetInfoMessageEvent>().Publish(new SetInfoMessageEventArgs(
@@ -575,9 +581,9 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             }
             else
             {
-                var noType = TypedElementSubTypeEnum.NotDefined;
+                var noType = TypedElementSubTypeEnum.NoSubType;
                 // With no structure items the hint appears only when the level is a location whose
-                // SubType is NotDefined. Any other level, including one that is not a location,
+                // SubType is NoSubType. Any other level, including one that is not a location,
                 // compares against null and gives false.
                 ShowDropHint = noType.Equals((CurrentLevelViewModel as ILocationViewModel)?.SubType);
             }
@@ -632,7 +638,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                     ZoomInWithOutSelectedItem(location.Id);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
             }
         }

@@ -1,13 +1,12 @@
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {
-    using Interactivity.Contracts;
     using Sollemex.Core.Contracts;
     using Sollemex.Core.Contracts.Navigation;
-    using Sollemex.Core.Ui.Views.Buildings;
     using Sollemex.ConfigurationServiceClient.Contracts;
     using Sollemex.Universal.Extensions;
     using Prism.Events;
     using Prism.Regions;
+    using Selsatia.Sollemex.Universal.Infrastructure;
 
     /// <summary>
     /// Incarnator that registers type IBuildingZoomView to view implementation BuildingZoomView. This kind of incarnator is designed to

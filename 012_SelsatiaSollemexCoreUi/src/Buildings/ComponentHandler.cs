@@ -13,6 +13,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Logging;
     using Sollemex.Core.Contracts.Buildings;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Adds a package component or sub-component to a location in its own repository, saving only
@@ -75,7 +76,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                     ICreateSubComponentResult? result = this.componentService.TryAddSubComponent(location, subModel, repository, predecessor, successor, null);
                     switch (result.AddResult)
                     {
-                        case CreateSubComponentResultEnum.Success:
+                        case CreateSubComponentResultEnum.Added:
                             return new ComponentHandlerResult
                             {
                                 ItemId = result.CreatedSubComponent?.Id
@@ -83,7 +84,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                         // The sub-component needs a parent device that does not exist yet; a
                         // fitting parent is created first, then the sub-component is added under
                         // it.
-                        case CreateSubComponentResultEnum.PackageComponentNotFound:
+                        case CreateSubComponentResultEnum.ParentMissing:
                             if (result != null && result.PossibleParents.Any())
                             {
                                 IPackageComponentModel? parentModel = this.parentResolver.GetParent(result.PossibleParents, subModel);
@@ -96,7 +97,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                                     // The new parent's position is used as predecessor so the
                                     // sub-component lands right after its parent.
                                     ICreateSubComponentResult? subComponentResult = this.componentService.TryAddSubComponent(location, subModel, repository, parentResult.Position, successor, parentResult.CreatedComponent);
-                                    if (CreateSubComponentResultEnum.Success.Equals(subComponentResult?.AddResult))
+                                    if (CreateSubComponentResultEnum.Added.Equals(subComponentResult?.AddResult))
                                     {
                                         repository.SaveChanges("ChangeLogCreateSubComponentWithParent", new LocalizationElement(subComponentResult?.CreatedSubComponent?.EntityName, false), new LocalizationElement(parentResult.CreatedComponent.EntityName, false));
 
@@ -128,7 +129,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                             return null;
                         // Other result values fall out of the switch and return an empty,
                         // non-error result.
-                        case CreateSubComponentResultEnum.NoFreeAddress:
+                        case CreateSubComponentResultEnum.Invalid:
                             return new ComponentHandlerResult
                             {
                                 HasError = true,

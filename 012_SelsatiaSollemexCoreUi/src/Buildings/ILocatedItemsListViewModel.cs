@@ -1,6 +1,7 @@
 using System.Windows.Input;
 using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
 using Selsatia.Sollemex.Universal.Collections;
+using Selsatia.Sollemex.Core.Contracts;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {

@@ -7,7 +7,6 @@ using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
-using Selsatia.Sollemex.Modules.Devices.Contracts;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Extensions;
@@ -22,6 +21,8 @@ using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
 using Selsatia.Sollemex.Core.Ui.Interfaces.Channels;
 using Selsatia.Sollemex.Core.Ui.Interfaces.Components;
 using Selsatia.Sollemex.Universal.Types;
+using ILocatedItemViewModel = Selsatia.Sollemex.Core.Contracts.ILocatedItemViewModel;
+using IBuildingZoomViewModel = Selsatia.Sollemex.Core.Contracts.IBuildingZoomViewModel;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {

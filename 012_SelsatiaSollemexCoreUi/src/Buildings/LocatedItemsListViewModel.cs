@@ -25,6 +25,10 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Interfaces.Helper;
     using Selsatia.Sollemex.Universal.Mvvm;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+    using ILocatedItemViewModel = Selsatia.Sollemex.Core.Contracts.ILocatedItemViewModel;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+    using IBuildingFactory = Selsatia.Sollemex.Core.Contracts.Buildings.IBuildingFactory;
 
     public class LocatedItemsListViewModel : NotifyBindableBase, ILocatedItemsListViewModel
     {

@@ -4,13 +4,14 @@ using Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {
     /// <summary>
     /// Represents an observable collection of Locations
     /// </summary>
-    public class LocationCollection : ViewModelCollection<ILocationModel, ILocationViewModel>, ILocationCollection
+    public class LocationCollection : Core.Contracts.ViewModelCollection<ILocationModel, ILocationViewModel>, ILocationCollection
     {
         /// <summary>
         /// Captured once at construction; a parameterless instance keeps a null id.

@@ -6,6 +6,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
     using Contracts.Buildings;
     using Contracts.Validation;
     using Interfaces.Buildings;
+    using IBuildingFactory = Selsatia.Sollemex.Core.Contracts.Buildings.IBuildingFactory;
 
 
     /// <summary>

@@ -97,11 +97,11 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
 
     public ILocationModel GetEntryPoint(IRepository repository, IProjectModel projectModel) {
 
-      // First throws when the project has no location of type BasicModel. The first match is used
+      // First throws when the project has no location collection (the entry point). The first match is used
       // as the entry point.
       return repository
         .GetChildCollection<ILocationModel>(projectModel, (QualifiedName)EntityTypeEnum.LocationModel)
-        .First(m => m.Type.Equals(TypedElementTypeEnum.BasicModel));
+        .First(m => m.Type.Equals(TypedElementTypeEnum.Location) && m.SubType.Equals(TypedElementSubTypeEnum.Collection));
     }
 
     public IEnumerable<ILocationModel> GetChildren(IRepository repository, ILocationModel locationModel) {
@@ -220,7 +220,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
 
     private string GetUniqueLogicalName(IRepository repository, ILocationModel parent, IGdsObject newInstance) {
       IProjectModel projectModel = repository.GetParent<IProjectModel>(parent);
-      ILocationModel entryPoint = repository.GetChildCollection<ILocationModel>(projectModel, (QualifiedName)EntityTypeEnum.LocationModel).First(m => m.Type.Equals(TypedElementTypeEnum.BasicModel));
+      ILocationModel entryPoint = repository.GetChildCollection<ILocationModel>(projectModel, (QualifiedName)EntityTypeEnum.LocationModel).First(m => m.Type.Equals(TypedElementTypeEnum.Location) && m.SubType.Equals(TypedElementSubTypeEnum.Collection));
       // Logical names are collected from the whole location tree under the entry point, so they
       // must be unique across the project. Entity names in CreateEntityNameCopy only need to be
       // unique among siblings.

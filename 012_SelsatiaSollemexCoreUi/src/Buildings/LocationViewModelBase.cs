@@ -17,7 +17,6 @@ using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.DragDropTransferObjects;
-using Selsatia.Sollemex.Core.Interfaces.Buildings;
 using Selsatia.Sollemex.Core.Interfaces.Model;
 using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
 using Selsatia.Sollemex.Resources;
@@ -35,6 +34,13 @@ using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Universal.Types.DragDrop;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
+using ISmartIndexCalculator = Selsatia.Sollemex.Core.Contracts.Buildings.ISmartIndexCalculator;
+using ISerializedServiceObject = Selsatia.Sollemex.Core.Contracts.ISerializedServiceObject;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Validation;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using Selsatia.Sollemex.Core.Contracts.DragDrop;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {
@@ -228,11 +234,11 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             get { return childCollection.Value; }
         }
 
-        public IList Children
+        public IGhostPreviewCollection Children
         {
-            // A leaf has no previewable children, so an empty list is returned to keep bindings
-            // non-null.
-            get { return (PreviewableChildren == null) ? new List<IStructureItem>() : PreviewableChildren; }
+            // A leaf has no previewable children, so an empty collection is returned to keep
+            // bindings non-null.
+            get { return PreviewableChildren ?? new GhostPreviewCollection(new SelsatiaObservableCollection<object>()); }
         }
 
         public bool ClearMultiSelectionOnDrag { get; set; }
@@ -292,9 +298,79 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             get { return Name; }
         }
 
-        public DrawingBrush Icon
+        public string Icon
         {
             get { return null; }
+        }
+
+        public string BigIcon
+        {
+            get { return null; }
+        }
+
+        public DrawingBrush WarningIcon
+        {
+            get { return null; }
+        }
+
+        public int ColorCode
+        {
+            get { return 0; }
+        }
+
+        public bool IsDeletable
+        {
+            get { return true; }
+        }
+
+        public bool IsHighlighted
+        {
+            get { return Get<bool>(); }
+            set { Set(value); }
+        }
+
+        public bool ShowTileMarker
+        {
+            get { return false; }
+        }
+
+        public bool ShowTileUnavailableMarker
+        {
+            get { return false; }
+        }
+
+        public string TileMarkerToolTipText { get; set; }
+
+        public ICommand ChangeIconCommand { get; protected set; }
+
+        /// <summary>
+        /// Set by the building factory for a location that can hold no child locations.
+        /// </summary>
+        public bool IsEndOfLocationTree
+        {
+            get { return Get<bool>(); }
+            set { Set(value); }
+        }
+
+        /// <summary>
+        /// The zones that are DCS lines; the security areas are listed by SecurityAreas.
+        /// </summary>
+        public IEnumerable<IZoneModel> DcsLines
+        {
+            get { return SecurityAreas?.Where(zone => zone.SubType == TypedElementSubTypeEnum.DcsLine); }
+        }
+
+        /// <summary>
+        /// The first DCS line associated with this location, or null.
+        /// </summary>
+        public IZoneModel SelectedDcsLine
+        {
+            get { return AssociatedZones.FirstOrDefault(zone => zone.SubType == TypedElementSubTypeEnum.DcsLine); }
+        }
+
+        public T GetModel<T>() where T : class
+        {
+            return Model as T;
         }
 
         public IIdObject Id
@@ -475,7 +551,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             }
         }
 
-        public bool ShowLocateableMessageOnCreateChild { get; set; }
+        public bool ShowLocatableMessageOnCreateChild { get; set; }
 
         public bool ShowPastedLabelCommon { get; set; }
 
@@ -483,7 +559,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
         public Visibility ShowSecurity
         {
-            get { return viewConfiguration.ShowSecurityAreas; }
+            get { return viewConfiguration.ShowSecurityAreas ? Visibility.Visible : Visibility.Collapsed; }
         }
 
         public bool ShowWarningIcon
@@ -678,7 +754,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             }
         }
 
-        public ISerializable CreateTransferObject()
+        public ITransferObject CreateTransferObject()
         {
             return
                 new SerializedServiceObject(Id, GetType().Name);
@@ -694,7 +770,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             {
                 if (withActionMessage)
                 {
-                    messageProvider.SetMessage(buildingTemplate);
+                    messageProvider.SetMessage(buildingTemplate.ModelTemplate);
                     eventAggregator.GetEvent<SetInfoMessageEvent>()
                                    .Publish(
                                        new SetInfoMessageEventArgs(messageProvider.Message, InfoMessageEventLevel.Info));
@@ -703,9 +779,10 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             using (var repository = repositoryFactory.CreateRepository())
             {
-                // The new location is created under this model; its id is returned so callers can
-                // select it.
-                building = locationService.CreateLocation(buildingTemplate.ModelTemplate, Model, repository);
+                // The template's model becomes the new location under this model; its id is
+                // returned so callers can select it.
+                locationService.CreateLocation(buildingTemplate.ModelTemplate, Model, repository);
+                building = buildingTemplate.ModelTemplate;
             }
 
             return building.Id;
@@ -719,7 +796,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             }
         }
 
-        public void ExecuteDrop(IDragDropOperationArgs operation)
+        public System.Threading.Tasks.Task ExecuteDrop(IDragDropOperationArgs operation)
         {
             switch (operation.Request)
             {
@@ -822,6 +899,26 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                     }
                     break;
             }
+
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// A location that is no room holds no products, so nothing is created; RoomViewModelBase
+        /// creates them.
+        /// </summary>
+        public virtual System.Threading.Tasks.Task<IServiceObject> CreateProduct(object product, IDictionary<string, string> properties, IIdObject physicalDeviceId = null)
+        {
+            return System.Threading.Tasks.Task.FromResult<IServiceObject>(null);
+        }
+
+        public void SetActionMessage(string resourceName, IBuildingTileViewItemContainer target)
+        {
+            messageProvider.SetMessage(resourceName, target, true);
+            if (ActionMessage != null)
+            {
+                RaisePropertyChanged(() => ActionMessage);
+            }
         }
 
         public IEnumerable<ILocationViewModel> GetChildLocations(TypedElementSubTypeEnum locationType)
@@ -918,7 +1015,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             {
                 CreateTypedElement(template);
 
-                if (ShowLocateableMessageOnCreateChild)
+                if (ShowLocatableMessageOnCreateChild)
                 {
                     SetActionMessage(template);
                     OnNotification(

@@ -32,6 +32,10 @@ using Prism.Events;
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {
     using Resources = Selsatia.Sollemex.Resources.Resources;
+    using MissingDeviceCatalogItemException = Selsatia.Sollemex.Core.Contracts.Device.MissingDeviceCatalogItemException;
+    using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Turns a dropped product into a service object, dispatching on its runtime type, and reports

@@ -7,6 +7,9 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
     using Selsatia.Sollemex.Universal;
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Types;
+    using ITypedElementBase = Selsatia.Sollemex.Core.Contracts.ITypedElementBase;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     public class PseudoBuildingViewModel : IPseudoBuildingViewModel
     {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Universal.Interfaces;
@@ -29,6 +31,28 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         /// dragged item, so dropping there would change nothing. A null neighbour stands for a list
         /// end and never matches.
         /// </summary>
+        /// <summary>
+        /// Only items that already are among the existing children can be reordered there; a single
+        /// item dropped right next to itself is already on that position.
+        /// </summary>
+        public Result CanReOrder(IEnumerable<IOrderedModel> existingChildren, ISmartIndex predecessor, ISmartIndex sucessor, params ISerializedServiceObject[] dragObjects)
+        {
+            var children = existingChildren.ToList();
+            var dragItems = dragObjects.Select(dragObject => children.FirstOrDefault(child => child.Id.Equals(dragObject.Id))).ToList();
+
+            if (dragItems.Count == 0 || dragItems.Contains(null))
+            {
+                return Result.UneligibleForReOrder;
+            }
+
+            if (dragItems.Count == 1 && this.IsOnSamePosition(dragItems[0], predecessor, sucessor))
+            {
+                return Result.AlreadyOnThatPosition;
+            }
+
+            return Result.ReOrder;
+        }
+
         private bool IsOnSamePosition(IOrderedModel dragItem, ISmartIndex predecessor, ISmartIndex sucessor)
         {
             if (predecessor != null && predecessor.Value.Equals(dragItem.SmartIndex))

@@ -11,7 +11,6 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.Device.Capability;
     using Selsatia.Sollemex.Core.Device;
-    using Selsatia.Sollemex.Core.Interfaces.Device;
     using Selsatia.Sollemex.Core.Interfaces.Model;
     using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
     using Selsatia.Sollemex.Universal;
@@ -33,6 +32,18 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
     using System.Linq;
     using System.Security.Authentication;
     using System.Windows.Input;
+    using IViewModel = Selsatia.Sollemex.Core.Contracts.IViewModel;
+    using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
+    using ISmartIndexCalculator = Selsatia.Sollemex.Core.Contracts.Buildings.ISmartIndexCalculator;
+    using ISerializedServiceObject = Selsatia.Sollemex.Core.Contracts.ISerializedServiceObject;
+    using IDeviceCreateAndPairOperation = Selsatia.Sollemex.Core.Contracts.Device.IDeviceCreateAndPairOperation;
+    using IDeviceCreateAndAssociateOperation = Selsatia.Sollemex.Core.Contracts.Device.IDeviceCreateAndAssociateOperation;
+    using IChannelViewTemplateModel = Selsatia.Sollemex.Core.Contracts.Channel.IChannelViewTemplateModel;
+    using IChannelTransferObject = Selsatia.Sollemex.Core.Contracts.Channel.IChannelTransferObject;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using Selsatia.Sollemex.Core.Contracts.Discovery;
+    using Selsatia.Sollemex.Core.Contracts.Validation;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     /// <summary>
     /// RoomViewModelBase
@@ -59,7 +70,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
         private readonly IEventAggregator eventAggregator;
 
-        private readonly IViewModelCollection<IViewModel> itemsCollection;
+        private readonly Contracts.IViewModelCollection<IViewModel> itemsCollection;
 
         private readonly IActionMessage messageProvider;
 
@@ -131,7 +142,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         public RoomViewModelBase(
             ILocationModel model,
             Lazy<ILocationCollection> childCollection,
-            IViewModelCollection<IViewModel> viewModels,
+            Contracts.IViewModelCollection<IViewModel> viewModels,
             bool hasChilds,
             IActionMessage messageProvider,
             IDeviceCreateAndPairOperation deviceCreateAndPairOperation,
@@ -324,8 +335,8 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 using (MouseCursor.Create(Cursors.Arrow))
                 {
                     this.viewcontroller.ShowDefaultCancelDialog(
-                        string.Format(Resources.Resources.MaximumCountOfDevicesReached, Settings.Default.MaxNumberOfDevices, product.ProductInformation.ProductName), 
-                        Resources.Resources.MaximumCountOfDevicesReachedForThisTypeHeader);
+                        string.Format(Sollemex.Resources.Resources.MaximumCountOfDevicesReached, Settings.Default.MaxNumberOfDevices, product.ProductInformation.ProductName), 
+                        Sollemex.Resources.Resources.MaximumCountOfDevicesReachedForThisTypeHeader);
                 }
 
                 return null;
@@ -423,7 +434,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         /// <param name="operation">
         /// The operation.
         /// </param>
-        public new void ExecuteDrop(IDragDropOperationArgs operation)
+        public new System.Threading.Tasks.Task ExecuteDrop(IDragDropOperationArgs operation)
         {
             switch (operation.Request)
             {
@@ -480,6 +491,17 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                     base.ExecuteDrop(operation);
                     break;
             }
+
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Creates the dragged product in this room; the properties and the physical device id are
+        /// not used here.
+        /// </summary>
+        public override System.Threading.Tasks.Task<IServiceObject> CreateProduct(object product, System.Collections.Generic.IDictionary<string, string> properties, Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject physicalDeviceId = null)
+        {
+            return System.Threading.Tasks.Task.FromResult(this.CreateProduct(product as IProduct));
         }
 
         /// <summary>
@@ -493,7 +515,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         /// </param>
         public void SetActionMessage(string resourceName, IRoomViewModel target)
         {
-            this.messageProvider.SetMessage(resourceName, target);
+            this.messageProvider.SetMessage(resourceName, target, true);
             if (this.ActionMessage != null)
             {
                 this.RaisePropertyChanged(() => this.ActionMessage);
@@ -526,7 +548,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
                     if (createComponent == null)
                     {
-                        this.SetTopMessage(Resources.Resources.CouldNotAddComponent, InfoMessageEventLevel.Error);
+                        this.SetTopMessage(Sollemex.Resources.Resources.CouldNotAddComponent, InfoMessageEventLevel.Error);
                     }
 
                     return createComponent;
@@ -586,7 +608,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             // notification after a move.
             if (this.IsTinyTile)
             {
-                this.SetActionMessage(null, Resources.Resources.Device);
+                this.SetActionMessage(null, Sollemex.Resources.Resources.Device);
                 this.OnNotification(new NotifyActionPerformedEventArgs());
             }
         }

@@ -4,6 +4,8 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
     using Selsatia.Sollemex.Core.Contracts.Buildings;
     using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using ISmartIndexCalculator = Selsatia.Sollemex.Core.Contracts.Buildings.ISmartIndexCalculator;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     /// <summary>
     /// Computes a position value for an object placed between two neighbours, using a throwaway

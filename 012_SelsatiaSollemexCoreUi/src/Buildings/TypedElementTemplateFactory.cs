@@ -11,6 +11,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
     using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
     using Selsatia.Sollemex.Universal;
     using Selsatia.Sollemex.Universal.Types;
+    using IBuildingFactory = Selsatia.Sollemex.Core.Contracts.Buildings.IBuildingFactory;
 
     public class TypedElementTemplateFactory : ITypedElementTemplateFactory
     {
@@ -67,7 +68,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             location.EntityName = entityName;
             // Base logical name: the default for the room type, then for the sub-type, then the
             // room type's enum name; the validator then makes it distinct from the given names.
-            location.LogicalName = this.nameValidator.CreateLogicalName(new HashSet<string>(existingLogicalNames), LogicalNameDefaultMapping.GetLogicalName(EntityType.Location, roomSubType.ToString()) ?? LogicalNameDefaultMapping.GetLogicalName(EntityType.Location, subType.ToString()) ?? Enum.GetName(typeof(UiTypeEnum), roomSubType));
+            location.LogicalName = this.nameValidator.CreateLogicalName(new HashSet<string>(existingLogicalNames), LogicalNameDefaultMapping.GetLogicalName(EntityType.TypedElement, roomSubType.ToString()) ?? LogicalNameDefaultMapping.GetLogicalName(EntityType.TypedElement, subType.ToString()) ?? Enum.GetName(typeof(UiTypeEnum), roomSubType));
             location.SubType = subType;
             location.UiType = roomSubType;
             // Invariant culture keeps the index free of locale digits or separators, e.g. 12

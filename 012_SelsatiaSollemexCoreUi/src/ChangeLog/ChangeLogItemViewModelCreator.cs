@@ -9,6 +9,8 @@ namespace Selsatia.Sollemex.Core.Ui.ChangeLog
     using Selsatia.Sollemex.Core.Interfaces.ChangeLog;
     using Selsatia.Sollemex.Core.Ui.UndoRedo;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using Selsatia.Sollemex.Core.ChangeLog;
+    using Selsatia.Sollemex.Core.Contracts;
 
     /// <summary>
     /// This simple factory creates the view models for a given model.

@@ -36,7 +36,7 @@ namespace Selsatia.Sollemex.Core.Ui.ChangeLog
                 // The changelog entry id is built from the open project's URI, the changelog
                 // qualified name and the undo/redo change id; this needs a project to be open when
                 // Create is called.
-                var changelogId = IdObject.CreateId(this.currentProjectProvider.GetCurrentOpenedProject().Id.UriString, QualifiedName.ChangeLog, model.ChangeId);
+                var changelogId = IdObject.CreateNewIdWithGuid(this.currentProjectProvider.GetCurrentOpenedProject().Id.UriString, QualifiedName.ChangeLogs, model.ChangeId);
                 var changelogModel = repository.GetById<IChangeLogItemModel>(changelogId);
                 return this.viewModelCreator.Create(changelogModel);
             }

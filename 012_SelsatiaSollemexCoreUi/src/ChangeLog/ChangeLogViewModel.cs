@@ -7,6 +7,7 @@ namespace Selsatia.Sollemex.Core.Ui.ChangeLog
     using Selsatia.Sollemex.Core.Interfaces.ChangeLog;
     using Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel;
     using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
+    using Selsatia.Sollemex.Core.Contracts.ChangeLog;
 
     /// <summary>
     /// Wraps the entry view models in the default WPF collection view, grouped by timestamp heading

@@ -2,6 +2,7 @@ namespace Selsatia.Sollemex.Core.Ui.ChangeLog
 {
     using Selsatia.Sollemex.Core.Contracts.ChangeLog.Model;
     using Selsatia.Sollemex.Core.Interfaces.ChangeLog;
+    using Selsatia.Sollemex.Core.Contracts.ChangeLog;
 
     /// <summary>
     /// Message text comes ready-made from a localizer and may be empty.

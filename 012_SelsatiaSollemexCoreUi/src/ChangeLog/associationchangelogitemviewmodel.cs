@@ -4,6 +4,7 @@ namespace Selsatia.Sollemex.Core.Ui.ChangeLog
 
     using Selsatia.Sollemex.Core.Interfaces.ChangeLog;
     using Selsatia.Sollemex.Resources;
+    using Selsatia.Sollemex.Core.Contracts.ChangeLog;
 
     /// <summary>
     /// Builds the message for a link created or removed between two entities.

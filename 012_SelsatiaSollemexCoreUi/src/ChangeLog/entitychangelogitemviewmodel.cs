@@ -8,6 +8,7 @@ namespace Selsatia.Sollemex.Core.Ui.ChangeLog
     using Selsatia.Sollemex.Core.Interfaces.ChangeLog;
     using Selsatia.Sollemex.Resources;
     using Selsatia.Sollemex.Universal.Types;
+    using Selsatia.Sollemex.Core.Contracts.ChangeLog;
 
     /// <summary>
     /// Builds the message for a created, updated or deleted entity. An update can give several

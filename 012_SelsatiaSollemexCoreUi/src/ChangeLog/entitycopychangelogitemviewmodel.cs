@@ -2,6 +2,7 @@ namespace Selsatia.Sollemex.Core.Ui.ChangeLog
 {
     using Selsatia.Sollemex.Core.Interfaces.ChangeLog;
     using Selsatia.Sollemex.Resources;
+    using Selsatia.Sollemex.Core.Contracts.ChangeLog;
 
     /// <summary>
     /// Message for an entity copied from one name to another. The type text comes from resources

@@ -2,6 +2,7 @@ namespace Selsatia.Sollemex.Core.Ui.ChangeLog
 {
     using Selsatia.Sollemex.Core.Interfaces.ChangeLog;
     using Selsatia.Sollemex.Resources;
+    using Selsatia.Sollemex.Core.Contracts.ChangeLog;
 
     /// <summary>
     /// Message naming the moved entity with its old and new parent, as given without translation.

@@ -19,6 +19,7 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
     using Selsatia.Sollemex.Core.Contracts.ViewModel;
     using Ui.Interfaces.Channels;
     using Selsatia.Sollemex.Universal.Interfaces.Helper;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Tile view model for a channel reference; most IStructureItem members map straight onto the

@@ -5,11 +5,8 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
     using System.Windows.Input;
     using Contracts;
     using Contracts.Buildings;
-    using Contracts.DeviceService;
     using Contracts.DragDrop;
     using Contracts.Icons;
-    using Contracts.Interfaces.Wireless;
-    using Contracts.Messaging;
     using Contracts.Navigation;
     using ConfigurationServiceClient.Contracts;
     using Prism.Interactivity.InteractionRequest;
@@ -20,8 +17,8 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
     using Universal.Interfaces;
     using Universal.Interfaces.DragDrop;
     using Universal.Interfaces.Helper;
-    using Universal.Interfaces.Messaging;
     using Universal.Mvvm;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Tile view model for one building channel. Name, icon and smart index come from the channel

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device.ViewModel;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 #endregion
 
@@ -31,11 +32,15 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
 
         public IChannelModel Model { get; private set; }
 
+        public T GetModel<T>() where T : class => Model as T;
+
         #endregion
 
         #region IChannelViewModel Members
 
-        public string EntityName { get; set; }
+        public string Name { get; set; }
+
+        public string DisplayName => Name;
 
         public string ChannelTypeUrn { get; private set; }
 
@@ -44,7 +49,7 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
         #region INotifyPropertyChanged Members
 
         /// <summary>
-        /// Declared for the interface but never raised here, so bindings to EntityName see no
+        /// Declared for the interface but never raised here, so bindings to Name see no
         /// change notifications.
         /// </summary>
         public event PropertyChangedEventHandler PropertyChanged;

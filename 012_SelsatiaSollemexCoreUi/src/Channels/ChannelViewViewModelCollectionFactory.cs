@@ -13,6 +13,8 @@ using System.Collections.Specialized;
 using System.Linq;
 using Autofac;
 using Autofac.Core;
+using Selsatia.Sollemex.Core.Contracts;
+using IViewModel = Selsatia.Sollemex.Core.Contracts.IViewModel;
 
 
 #endregion
@@ -62,11 +64,11 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
 
         /// <summary>
         /// Explicit implementation that forwards to the public Create, so both interfaces give the
-        /// same collection with observer attached.
+        /// same collection with observer attached. The models are the repository's collection.
         /// </summary>
-        IViewModelCollection<IChannelViewViewModel> IViewModelCollectionFactory<IChannelViewModel, IChannelViewViewModel>.Create(IServiceObjectReadOnlyCollection models)
+        Contracts.IViewModelCollection<IChannelViewViewModel> IViewModelCollectionFactory<IChannelViewModel, IChannelViewViewModel>.Create(IObservableCollection<IChannelViewModel> models)
         {
-            return Create(models);
+            return Create((IServiceObjectReadOnlyCollection)models);
         }
 
         #endregion
@@ -77,10 +79,10 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
         /// Unlike the non-generic Create, no id parameter is passed, so the resulting collection
         /// gets none from this call.
         /// </summary>
-        public IViewModelCollection<TViewModel> Create<TViewModel>(IServiceObjectReadOnlyCollection channelModelCollection)
+        public Contracts.IViewModelCollection<TViewModel> Create<TViewModel>(IServiceObjectReadOnlyCollection channelModelCollection)
             where TViewModel : IViewModel
         {
-            var channelViewCollection = this.context.Create<IViewModelCollection<TViewModel>>(
+            var channelViewCollection = this.context.Create<Contracts.IViewModelCollection<TViewModel>>(
                 new TypedParameter(typeof(IEnumerable<IChannelView>), channelModelCollection.OfType<IChannelView>()));
 
             // The target collection parameter is typed as ICollection of IChannelViewViewModel,

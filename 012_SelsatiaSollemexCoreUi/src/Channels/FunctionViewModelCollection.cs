@@ -9,12 +9,13 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
     using Universal.Interfaces;
     using Universal.Interfaces.Helper;
     using Universal.Collections;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Hosting the <see cref="IFunctionTileViewModel"/> objects of an <see cref="IChannelViewModel"/>
     /// </summary>
     public class FunctionViewModelCollection :
-        ViewModelCollection<IFunctionModel, IFunctionTileViewModel>, 
+        Contracts.ViewModelCollection<IFunctionModel, IFunctionTileViewModel>, 
         IFunctionViewModelCollection
     {
         /// <summary>

@@ -12,6 +12,8 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
     using Universal.Collections;
     using Universal.Interfaces;
     using Universal.Interfaces.Helper;
+    using IServiceObjectReadOnlyCollection = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObjectReadOnlyCollection;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Creating collections of <see cref="IFunctionTileViewModel"/> objects
@@ -49,6 +51,14 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
                     viewModelCollection)));
 
             return viewModelCollection;
+        }
+
+        /// <summary>
+        /// Forwards to Create; the models are the repository's collection.
+        /// </summary>
+        IViewModelCollection<IFunctionTileViewModel> IViewModelCollectionFactory<IChannelViewModel, IFunctionTileViewModel>.Create(IObservableCollection<IChannelViewModel> models)
+        {
+            return Create((IServiceObjectReadOnlyCollection)models);
         }
 
         /// <summary>

@@ -11,9 +11,6 @@ namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Contracts.Channel;
-    using Selsatia.Sollemex.Core.Contracts.Channel.Model;
-    using Selsatia.Sollemex.Core.Misc;
-    using Selsatia.Sollemex.Core.Models.Models.Main;
     using Selsatia.Sollemex.Universal;
     using Selsatia.Sollemex.Universal.Collections;
     using Selsatia.Sollemex.Universal.Interfaces;
@@ -21,13 +18,9 @@ namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
     using Selsatia.Sollemex.Universal.Localization;
     using Selsatia.Sollemex.Universal.Logging;
     using Selsatia.Sollemex.Universal.Mvvm;
-    using Selsatia.Sollemex.Universal.VisualizationProxy;
     using log4net;
-    using Models;
     using Prism.Commands;
     using Prism.Events;
-    using Regions.Universal;
-    using Resources.Controls;
     using Telerik.Windows.Controls;
     using Telerik.Windows.Data;
 

@@ -5,7 +5,6 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Package.DeviceFeatures;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
-using Selsatia.Sollemex.Core.Ui.GmfvEditor;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.Universal.Types;

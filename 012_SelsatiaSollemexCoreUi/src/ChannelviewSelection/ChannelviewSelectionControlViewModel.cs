@@ -1,6 +1,5 @@
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
-using Selsatia.Sollemex.Core.Ui.GmfvEditor;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Mvvm;

@@ -10,6 +10,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Input;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
 {
@@ -165,5 +167,33 @@ namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
         /// scroll to it.
         /// </summary>
         IChannelviewSelectionItemViewModel FindCorrespondingView(IEnumerable<IChannelviewSelectionItemViewModel> searchCollection, IIdObject targetTargetId);
+    }
+
+    /// <summary>
+    /// The selection control placed in a slot table row; disposing it releases its view model.
+    /// </summary>
+    public interface IChannelviewSelectionControl : IDisposable
+    {
+    }
+
+    /// <summary>
+    /// A location in the channel view selection tree, holding its child items.
+    /// </summary>
+    public interface IChannelviewSelectionLocationViewModel : IChannelviewSelectionLocationViewModelBase, IChannelviewSelectionItemViewModel
+    {
+    }
+
+    /// <summary>
+    /// A channel view that can be connected to the slot of the current context.
+    /// </summary>
+    public interface IChannelviewSelectionChannelviewViewModel : IChannelviewSelectionSelectableBase
+    {
+    }
+
+    /// <summary>
+    /// A hardware channel mapping that can be connected to the slot of the current context.
+    /// </summary>
+    public interface IChannelviewSelectionChannelMappingViewModel : IChannelviewSelectionSelectableBase
+    {
     }
 }

@@ -13,6 +13,7 @@ using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.Universal.Items;
 using System.ComponentModel;
 using System.Windows.Input;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
 {

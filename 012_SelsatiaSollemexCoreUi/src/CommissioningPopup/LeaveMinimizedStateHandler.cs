@@ -5,7 +5,7 @@ namespace Selsatia.Sollemex.Core.Ui.CommissioningPopup
     using Selsatia.Sollemex.Core.Contracts.Commissioning;
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Statemachine;
-    using Selsatia.Sollemex.Universal.Threading;
+    using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
 
     /// <inheritdoc />
     internal class LeaveMinimizedStateHandler

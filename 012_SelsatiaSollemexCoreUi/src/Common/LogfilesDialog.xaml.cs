@@ -14,6 +14,7 @@ using Microsoft.Win32;
 
 namespace Selsatia.Sollemex.Core.Ui.Common
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Interaction logic for LogfilesDialog.xaml
     /// </summary>

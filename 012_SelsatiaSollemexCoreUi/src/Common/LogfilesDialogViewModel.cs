@@ -12,6 +12,7 @@ using Selsatia.Sollemex.Universal.Extensions;
 
 namespace Selsatia.Sollemex.Core.Ui.Common
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Loads today's log for display, and raises events so the view can open a save dialog or a
     /// mail client.

@@ -13,6 +13,7 @@ using System.Windows;
 
 namespace Selsatia.Sollemex.Core.Ui.Common
 {
+    using Exception = System.Exception;
     /// <summary>
     ///     A testcontrol for all of our controls
     /// </summary>

@@ -1,6 +1,5 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Component;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device.ViewModel;
 using Selsatia.Sollemex.Core.Contracts.Package;

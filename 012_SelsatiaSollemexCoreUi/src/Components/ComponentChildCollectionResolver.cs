@@ -17,6 +17,7 @@ namespace Selsatia.Sollemex.Core.Ui.Components
     using Universal.Interfaces.Helper;
     using ConfigurationServiceClient.Contracts;
     using Contracts.Components;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     /// <summary>
     /// Creates tile view models for a component's children and keeps them in sync with their source
@@ -57,7 +58,7 @@ namespace Selsatia.Sollemex.Core.Ui.Components
 
         public IObservableCollection<IViewModel> GetChildren(IComponentModelBase componentModelBase)
         {
-            var children = new ViewModelCollection<IServiceObject, IViewModel>();
+            var children = new Contracts.ViewModelCollection<IServiceObject, IViewModel>();
 
             // Subcomponent tiles apply only to full component models; other component model bases
             // get only channel tiles, and only when the feature switch is on.

@@ -10,7 +10,6 @@ using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Icons;
-using Selsatia.Sollemex.Core.Contracts.MessageProvider;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Contracts.ViewModel;
 using Selsatia.Sollemex.Core.Ui.Buildings;
@@ -25,7 +24,8 @@ using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Universal.Types.DragDrop;
 using Selsatia.Sollemex.Core.Ui.Components;
-using Selsatia.Sollemex.Core.Contracts.Messages;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Core.Ui.Components
 {

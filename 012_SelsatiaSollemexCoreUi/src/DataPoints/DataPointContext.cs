@@ -46,7 +46,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints
         /// <summary>
         /// Both single-selection types count here; every other type allows several points.
         /// </summary>
-        public bool IsSingleSelection => this.selectionType.Equals(DataPointSelectionType.SingleObjectSelect) || this.selectionType.Equals(DataPointSelectionType.SingleSelect);
+        public bool IsSingleSelection => this.selectionType.Equals(DataPointSelectionType.SingleSet) || this.selectionType.Equals(DataPointSelectionType.SingleUpdate);
         public int DatapointsCount => this.currentContext.Datapoints.Count();
 
         public void SetContext(Action<IEnumerable<IDataPointModel>> dataPointsChangedAction, DataPointSelectionType datapointSelectionType, params IDataPointModel[] currentAssociatedDataPoints)

@@ -32,6 +32,8 @@ using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Universal.Types.DragDrop;
 using Prism.Interactivity.InteractionRequest;
 using Prism.Regions;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Core.Ui.Device
 {
@@ -173,10 +175,10 @@ namespace Selsatia.Sollemex.Core.Ui.Device
       get
       {
         // An unpaired device never shows the unavailable marker, even though its state is forced
-        // to NotConnected.
+        // to Offline.
         if (!this.IsPaired)
           return false;
-        return this.ConnectionState.Equals((object) ConnectionState.NotConnected) || this.ConnectionState.Equals((object) ConnectionState.LostConnection);
+        return this.ConnectionState.Equals((object) ConnectionState.Offline) || this.ConnectionState.Equals((object) ConnectionState.Timeout);
       }
     }
 
@@ -184,11 +186,11 @@ namespace Selsatia.Sollemex.Core.Ui.Device
     /// Security info shows only when the view enables security areas and the device belongs to the
     /// security system.
     /// </summary>
-    public Visibility ShowSecurity => this.viewConfiguration.ShowSecurityAreas && ((IDeviceInfo) this.Model).SystemType.Equals((object) SystemTypeEnum.Security) ? Visibility.Visible : Visibility.Collapsed;
+    public Visibility ShowSecurity => this.viewConfiguration.ShowSecurityAreas && ((IDeviceInfo) this.Model).SystemType.Equals((object) SystemTypeEnum.Alarm) ? Visibility.Visible : Visibility.Collapsed;
 
     /// <summary>Gets a value indicating whether to a warning icon or not.</summary>
     /// <value>Indicates whether the warning icon should be displayed or not.</value>
-    public bool ShowWarningIcon => this.IsPaired && this.ConnectionState != ConnectionState.NotConnected;
+    public bool ShowWarningIcon => this.IsPaired && this.ConnectionState != ConnectionState.Offline;
 
     public int ColorCode => 2;
 
@@ -279,13 +281,13 @@ namespace Selsatia.Sollemex.Core.Ui.Device
     /// The password can be changed only while the device is reachable, whether or not it is
     /// authorized yet.
     /// </summary>
-    private bool CanChangeDevicePassword() => this.ConnectionState == ConnectionState.NotAuthorized || this.ConnectionState == ConnectionState.Connected;
+    private bool CanChangeDevicePassword() => this.ConnectionState == ConnectionState.UnAuthorized || this.ConnectionState == ConnectionState.ConnectionEstablished;
 
     private void ConnectionStateChanged(IStatefulDeviceConnection statefulDeviceConnection)
     {
       // An unpaired device is always shown as NotConnected, whatever state the pooled connection
       // reports.
-      this.ConnectionState = this.IsPaired ? statefulDeviceConnection.State : ConnectionState.NotConnected;
+      this.ConnectionState = this.IsPaired ? statefulDeviceConnection.State : ConnectionState.Offline;
       this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.ShowWarningIcon), new Action<string>(this.RaisePropertyChanged));
       this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.ShowTileUnavailableMarker), new Action<string>(this.RaisePropertyChanged));
       // The warning icon is only resolved for paired devices; for unpaired ones ShowWarningIcon is
@@ -299,7 +301,7 @@ namespace Selsatia.Sollemex.Core.Ui.Device
     {
       // NotAuthorized shows the lock icon; every other state, including Connected, maps to the
       // no-connection icon.
-      this.WarningIcon = this.visualizationIconResolver.GetIcon(statefulDeviceConnection.State == ConnectionState.NotAuthorized ? GraphicalIcons.Lock : GraphicalIcons.NoConnection);
+      this.WarningIcon = this.visualizationIconResolver.GetIcon(statefulDeviceConnection.State == ConnectionState.UnAuthorized ? GraphicalIcons.Lock : GraphicalIcons.NoConnection);
       // Raised so bindings re-query the command after the state behind its can-execute check has
       // changed.
       this.RaisePropertyChanged<ICommand>((Expression<Func<ICommand>>) (() => this.ResolveWarningCommand), new Action<string>(this.RaisePropertyChanged));
@@ -311,7 +313,7 @@ namespace Selsatia.Sollemex.Core.Ui.Device
     {
       // A device awaiting authorization is asked to authorize; any other state reaching here,
       // which CanLockOrUnlockDevice limits to Connected, is disconnected.
-      if (this.ConnectionState == ConnectionState.NotAuthorized)
+      if (this.ConnectionState == ConnectionState.UnAuthorized)
         await this.connectionPool.GetConnection(this.Model.DeviceId).CheckAuthorizationAsync(true).ConfigureAwait(true);
       else
         await this.connectionPool.GetConnection(this.Model.DeviceId).DisconnectAsync().ConfigureAwait(true);
@@ -320,7 +322,7 @@ namespace Selsatia.Sollemex.Core.Ui.Device
     /// <summary>
     /// Only paired devices that are Connected or NotAuthorized can be locked or unlocked.
     /// </summary>
-    private bool CanLockOrUnlockDevice() => this.IsPaired && (this.ConnectionState == ConnectionState.Connected || this.ConnectionState == ConnectionState.NotAuthorized);
+    private bool CanLockOrUnlockDevice() => this.IsPaired && (this.ConnectionState == ConnectionState.ConnectionEstablished || this.ConnectionState == ConnectionState.UnAuthorized);
 
     /// <summary>Updates the selected security area.</summary>
     /// <param name="obj">The obj.</param>

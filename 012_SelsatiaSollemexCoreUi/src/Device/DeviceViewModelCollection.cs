@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Core.Ui.Device
 {
@@ -14,7 +15,7 @@ namespace Selsatia.Sollemex.Core.Ui.Device
     /// Holds one view model per physical device model and keeps the id given at construction, which
     /// the factory takes from the source collection.
     /// </summary>
-    public class DeviceViewModelCollection : ViewModelCollection<IPhysicalDeviceModel, IDeviceViewModel>, IDeviceViewModelCollection
+    public class DeviceViewModelCollection : Contracts.ViewModelCollection<IPhysicalDeviceModel, IDeviceViewModel>, IDeviceViewModelCollection
     {
         private IIdObject id;
 

@@ -11,6 +11,8 @@ using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using IServiceObjectReadOnlyCollection = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObjectReadOnlyCollection;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Core.Ui.Device
 {
@@ -38,6 +40,14 @@ namespace Selsatia.Sollemex.Core.Ui.Device
             // collection without one.
             deviceViewModels.SetObserver(collectionObserver);
             return deviceViewModels;
+        }
+
+        /// <summary>
+        /// Forwards to Create; the models are the repository's collection.
+        /// </summary>
+        IViewModelCollection<IDeviceViewModel> IViewModelCollectionFactory<IPhysicalDeviceModel, IDeviceViewModel>.Create(IObservableCollection<IPhysicalDeviceModel> models)
+        {
+            return Create((IServiceObjectReadOnlyCollection)models);
         }
     }
 }

@@ -86,7 +86,7 @@ namespace Selsatia.Sollemex.Core.Ui.Dialogs
             // reads it; a missing or unavailable hint yields an empty string.
             changePasswordAdvice = new Lazy<string>(() =>
             {
-                var hint = this.localizedDevicePackageInformation.GetAdvice(DeviceHintEnum.PASSWORD_CHANGE, deviceId);
+                var hint = this.localizedDevicePackageInformation.GetAdvice(DeviceHintEnum.ChangePasswordAdvice, deviceId);
                 if (hint != null && hint.Available)
                 {
                     return hint.Value;

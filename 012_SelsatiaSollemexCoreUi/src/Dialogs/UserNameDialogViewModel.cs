@@ -43,7 +43,7 @@ namespace Selsatia.Sollemex.Core.Ui.Dialogs
             }
         }
 
-        public ICommand SaveCommand { get; }
+        public DelegateCommand<string> SaveCommand { get; }
 
         public void Save()
         {

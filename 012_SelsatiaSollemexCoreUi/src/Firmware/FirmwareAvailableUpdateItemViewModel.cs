@@ -11,7 +11,6 @@ using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Releases;
-using Selsatia.Sollemex.Core.Ui.Resources;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Extensions;
@@ -19,7 +18,6 @@ using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Progress;
 using Selsatia.Sollemex.Universal.Mvvm;
-using Selsatia.Sollemex.Universal.QueryBuilder;
 using log4net;
 using Microsoft.Practices.ServiceLocation;
 
@@ -237,6 +235,18 @@ namespace Selsatia.Sollemex.Core.Ui.Firmware
             }
 
             return relevantLocalPackageModels.Any() ? new[] { GetLatestHardwareAndFirmware(relevantLocalPackageModels) } : new IPackageDeviceModel[0];
+        }
+
+        private IPackageDeviceModel[] GetRelevantPhysicalDevices(IProjectDevicePackageCollection projectPackages)
+        {
+            // The project's packages of the physical devices whose type resolves to this row's
+            // MainType.
+            return devicesCollectionProvider.GetAllPhysicalDevices()
+                .Where(device => MainType.Equals(createDeviceType?.Invoke(device.Type).MainType))
+                .Select(device => projectPackages?[device.PackageId])
+                .Where(package => package != null)
+                .Distinct()
+                .ToArray();
         }
 
         private IDevicePackageCollectionQuery<IPackageDeviceModel> GetRelevantLocalPackageModels(IDevicePackageCollectionQuery<IPackageDeviceModel> localPackageQuery)

@@ -20,7 +20,6 @@ using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.ExceptionHandling;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Infrastructure;
@@ -32,9 +31,11 @@ using Selsatia.Sollemex.Universal.Types;
 using log4net;
 using Microsoft.Practices.ServiceLocation;
 using Prism.Events;
+using GptShutdownRequestEvent = Selsatia.Sollemex.Core.Contracts.GptShutdownRequestEvent;
 
 namespace Selsatia.Sollemex.Core.Ui.Firmware
 {
+    using Exception = System.Exception;
     public class FirmwareAvailableUpdatesWindowViewModel : NotifyBindableBase, IFirmwareAvailableUpdatesWindowViewModel
     {
         private const string ProjectSettingsButtonControlName = "ProjectMasterData";
@@ -228,7 +229,7 @@ namespace Selsatia.Sollemex.Core.Ui.Firmware
                             }
 
                             UpdateFailed?.Invoke(this, EventArgs.Empty);
-                            StartUpdatesCommand.RaiseCanExecuteChanged();
+                            ((RelayCommand)StartUpdatesCommand).RaiseCanExecuteChanged();
                             EnableSelection();
                         });
                 }
@@ -246,7 +247,7 @@ namespace Selsatia.Sollemex.Core.Ui.Firmware
                 {
                     ResultDetails = new[] { new FirmwareUpdateResultDetail(backupResult.Message, null, null) };
                     BackupFailed?.Invoke(this, EventArgs.Empty);
-                    StartUpdatesCommand.RaiseCanExecuteChanged();
+                    ((RelayCommand)StartUpdatesCommand).RaiseCanExecuteChanged();
                 });
             }
         }

@@ -204,6 +204,21 @@ namespace Selsatia.Sollemex.Core.Ui.Firmware
             return new IPackageDeviceModel[0];
         }
 
+        private IDevicePackageCollectionQuery<IPackageDeviceModel> GetRelevantLocalPackageModels(IDevicePackageCollectionQuery<IPackageDeviceModel> localPackageQuery)
+        {
+            // Local packages must match the main type, pass OBVOBEX validation, not be special
+            // packages and be compatible with the project type.
+            return localPackageQuery.GetDevicesByFilter(package => FilterByMainType(package)
+                                                                   && obvobexConfigurationValidator.Validate(package)
+                                                                   && !package.IsSpecialDevicePackage
+                                                                   && syriTroCompatibilityValidator.IsDeviceModelCompatibleToProjectType(package));
+        }
+
+        private IDevicePackageCollectionQuery<IPackageDeviceModel> GetRelevantProjectPackageModels(IDevicePackageCollectionQuery<IPackageDeviceModel> projectPackageQuery)
+        {
+            return projectPackageQuery.GetDevicesByFilter(FilterByMainType);
+        }
+
         private bool FilterByMainType(IPackageDeviceModel model)
         {
             return MainType.Equals(createDeviceType?.Invoke(model.Type).MainType);

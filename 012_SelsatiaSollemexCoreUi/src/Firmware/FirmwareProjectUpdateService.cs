@@ -18,6 +18,7 @@ using log4net;
 
 namespace Selsatia.Sollemex.Core.Ui.Firmware
 {
+	using Exception = System.Exception;
 	public class FirmwareProjectUpdateService : IFirmwareProjectUpdateService
 	{
 		private const string DeviceHardwareLink = "main/RemoteAccess/RemoteAccess_SmartConnect.htm#HardwareIndex";

@@ -2,7 +2,6 @@ using System;
 using Selsatia.Sollemex.Core.Contracts.Licensing;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Universal;
-using Selsatia.Sollemex.Universal.Entities;
 
 namespace Selsatia.Sollemex.Core.Ui.Licensing
 {

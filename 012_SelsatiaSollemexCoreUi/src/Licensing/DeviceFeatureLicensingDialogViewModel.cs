@@ -4,7 +4,6 @@ using System.Windows.Input;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Entities;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 using Selsatia.Sollemex.Universal.Mvvm;
@@ -134,12 +133,12 @@ namespace Selsatia.Sollemex.Core.Ui.Licensing
       // exceeded state.
       switch (deviceQuantityFeatureLicenseService?.CountStatus)
       {
-        case DeviceFeatureQuantityStatus.LicensedFeatureReaching:
+        case DeviceFeatureQuantityStatus.AlmostReached:
           ViewState = DeviceFeatureLicensingDialogStateNames.AlmostReachedState;
           DeviceFeatureAlmostReachedEvent?.Invoke(this, EventArgs.Empty);
           break;
 
-        case DeviceFeatureQuantityStatus.LicensedFeaturesAvailable:
+        case DeviceFeatureQuantityStatus.Ok:
           ViewState = DeviceFeatureLicensingDialogStateNames.ItemsAvailableState;
           DeviceFeatureAmountOkEvent?.Invoke(this, EventArgs.Empty);
           break;

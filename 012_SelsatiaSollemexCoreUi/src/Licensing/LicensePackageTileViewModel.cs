@@ -4,7 +4,6 @@ using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Core.Contracts.Licensing;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Entities;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;

@@ -32,7 +32,7 @@ namespace Selsatia.Sollemex.Core.Ui.Licensing
         : await devicePairService.Execute(device).ConfigureAwait(false);
 
       // Licenses are fetched only when the device is paired; a failed pairing ends silently.
-      if (deviceAlreadyPaired || result?.Result == ResultEnum.Ok)
+      if (deviceAlreadyPaired || result?.Result == ResultEnum.Success)
       {
         RetrieveLicensesAndShowNotifier(device);
       }

@@ -5,7 +5,6 @@ using Selsatia.Sollemex.Core.Contracts.Location;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Mvvm;
-using static Selsatia.Sollemex.Universal.Types.KnownSchemaTypes;
 
 namespace Selsatia.Sollemex.Core.Ui.Location
 {
@@ -41,7 +40,7 @@ namespace Selsatia.Sollemex.Core.Ui.Location
         {
             using var repository = repositoryFactory.CreateRepository();
 
-            var locations = repository.GetAssociatedEntities<ILocationModel>(model, Schema.Building.Location);
+            var locations = repository.GetAssociatedEntities<ILocationModel>(model, QualifiedNames.Associations.IsLocatedIn);
             // The observer keeps both properties current after construction; the initial call
             // below fills them because registration alone does not run the callback.
             new CollectionObserverFactory().Observe(locations).OnChangeDo(_ => UpdateProperties()).Register(this);
@@ -69,7 +68,7 @@ namespace Selsatia.Sollemex.Core.Ui.Location
         private void UpdateProperties()
         {
             using var repository = repositoryFactory.CreateRepository();
-            var locations = repository.GetAssociatedEntities<ILocationModel>(model, Schema.Building.Location);
+            var locations = repository.GetAssociatedEntities<ILocationModel>(model, QualifiedNames.Associations.IsLocatedIn);
             // Only the first associated location counts; any further ones are ignored.
             var currentLocation = locations.FirstOrDefault();
 

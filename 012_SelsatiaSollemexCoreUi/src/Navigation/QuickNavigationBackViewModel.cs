@@ -11,10 +11,12 @@ using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Mvvm;
+using Selsatia.Sollemex.Universal.Infrastructure;
 
 
 namespace Selsatia.Sollemex.Core.Ui.Navigation
 {
+    using Resources = Selsatia.Sollemex.Resources.Resources;
     /// <summary>
     /// Back entry of the quick navigation menu. It watches the breadcrumb history and offers a
     /// return to the alarm overview, the logic overview or the project overview, whichever applies.

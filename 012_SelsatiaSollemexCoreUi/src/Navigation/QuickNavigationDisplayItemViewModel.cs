@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Universal.Helper;
 
 namespace Selsatia.Sollemex.Core.Ui.Navigation
 {
+    using Resources = Selsatia.Sollemex.Resources.Resources;
     /// <summary>
     /// Wraps a project function tile as a menu item, placed in the project functions group and
     /// sorted by the tile's sort index.

@@ -3,10 +3,12 @@ using System.ComponentModel;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
+using Selsatia.Sollemex.Core.Contracts.ViewModelIncarnation;
 using Selsatia.Sollemex.Core.Ui.Interfaces.DataPoints;
 using Selsatia.Sollemex.Universal.Interfaces.Core;
 using Prism.Events;
 using Prism.Regions;
+using Selsatia.Sollemex.Universal.Infrastructure;
 
 namespace Selsatia.Sollemex.Core.Ui.Navigation
 {

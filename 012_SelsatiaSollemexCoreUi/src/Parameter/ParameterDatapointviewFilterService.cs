@@ -24,6 +24,22 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter
         }
 
         /// <summary>
+        /// Each filter map is applied to all functions on its own; a datapoint view matched by
+        /// several filters is returned once per filter. A parameter without filter values (null)
+        /// matches nothing.
+        /// </summary>
+        public IEnumerable<IDatapointviewModel> ReceiveMatchingDatapointviews( IEnumerable<IFunctionModel> functionModels, params IDictionary<ParameterDatapointviewFilterValue, string>[] filters )
+        {
+            if ( filters == null )
+            {
+                return Enumerable.Empty<IDatapointviewModel>();
+            }
+
+            var functions = functionModels.ToArray();
+            return filters.SelectMany( filter => FunctionsDatapointsMatches( filter, functions ) ).ToList();
+        }
+
+        /// <summary>
         /// A filter key that is absent places no constraint, so an empty filter returns every
         /// datapoint of every given function.
         /// </summary>
@@ -37,9 +53,9 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter
                   || !filter.ContainsKey( ParameterDatapointviewFilterValue.FunctionUrn ) )
                 {
                     // The function type filter is compared against ChannelTypeUrn.
-                    if ( ( filter.ContainsKey( ParameterDatapointviewFilterValue.FunctionTypeUrn )
-                        && function.ChannelTypeUrn.Equals( filter[ParameterDatapointviewFilterValue.FunctionTypeUrn] ) )
-                      || !filter.ContainsKey( ParameterDatapointviewFilterValue.FunctionTypeUrn ) )
+                    if ( ( filter.ContainsKey( ParameterDatapointviewFilterValue.ChannelUrn )
+                        && function.ChannelTypeUrn.Equals( filter[ParameterDatapointviewFilterValue.ChannelUrn] ) )
+                      || !filter.ContainsKey( ParameterDatapointviewFilterValue.ChannelUrn ) )
                     {
                         // Datapoints are produced lazily; nothing is queried until the result is
                         // enumerated.
@@ -64,21 +80,21 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter
                 {
                     // All datapoint criteria must hold together; for example, type and logical
                     // name given means both must match.
-                    if ( ( filter.ContainsKey( ParameterDatapointviewFilterValue.DatapointviewTypeUrn )
-                        && filter[ParameterDatapointviewFilterValue.DatapointviewTypeUrn].Equals( dpt.TypeUrn ) )
-                      || !filter.ContainsKey( ParameterDatapointviewFilterValue.DatapointviewTypeUrn ) )
+                    if ( ( filter.ContainsKey( ParameterDatapointviewFilterValue.DatapointUrn )
+                        && filter[ParameterDatapointviewFilterValue.DatapointUrn].Equals( dpt.TypeUrn ) )
+                      || !filter.ContainsKey( ParameterDatapointviewFilterValue.DatapointUrn ) )
                     {
-                        if ( ( filter.ContainsKey( ParameterDatapointviewFilterValue.DatapointviewLogicalName )
-                            && filter[ParameterDatapointviewFilterValue.DatapointviewLogicalName].Equals( dpt.LogicalName ) )
-                          || !filter.ContainsKey( ParameterDatapointviewFilterValue.DatapointviewLogicalName ) )
+                        if ( ( filter.ContainsKey( ParameterDatapointviewFilterValue.DatapointName )
+                            && filter[ParameterDatapointviewFilterValue.DatapointName].Equals( dpt.LogicalName ) )
+                          || !filter.ContainsKey( ParameterDatapointviewFilterValue.DatapointName ) )
                         {
                             // The index is parsed with invariant culture; text that does not parse
                             // as an integer matches no datapoint, for example "2" matches index 2
                             // but "two" matches none.
-                            if ( ( filter.ContainsKey( ParameterDatapointviewFilterValue.DatapointviewIndex )
-                                && int.TryParse( filter[ParameterDatapointviewFilterValue.DatapointviewIndex], NumberStyles.Integer, CultureInfo.InvariantCulture, out int index )
+                            if ( ( filter.ContainsKey( ParameterDatapointviewFilterValue.DatapointIndex )
+                                && int.TryParse( filter[ParameterDatapointviewFilterValue.DatapointIndex], NumberStyles.Integer, CultureInfo.InvariantCulture, out int index )
                                 && dpt.Index == index )
-                              || !filter.ContainsKey( ParameterDatapointviewFilterValue.DatapointviewIndex ) )
+                              || !filter.ContainsKey( ParameterDatapointviewFilterValue.DatapointIndex ) )
                             {
                                 yield return dpt;
                             }

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
 
 namespace Selsatia.Sollemex.Core.Ui.Parameter
 {

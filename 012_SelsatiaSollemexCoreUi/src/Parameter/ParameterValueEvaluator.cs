@@ -350,7 +350,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter
             byte[] byteValue;
             switch (encoding)
             {
-                case EncodingTypeEnum.UTF8:
+                case EncodingTypeEnum.Utf8:
                     // The value is normalized with FormKC before it is encoded, so compatibility
                     // characters are measured in their composed, folded form, not as typed.
                     byteValue = Encoding.UTF8.GetBytes(value.Normalize(NormalizationForm.FormKC));
@@ -361,14 +361,14 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter
                         return false;
                     break;
 
-                case EncodingTypeEnum.UTF7:
+                case EncodingTypeEnum.Utf7:
                     byteValue = Encoding.UTF7.GetBytes(value.Normalize(NormalizationForm.FormKC));
 
                     if (byteValue.Length > byteLength)
                         return false;
                     break;
 
-                case EncodingTypeEnum.UTF32:
+                case EncodingTypeEnum.Utf32:
                     // UTF-32 always uses 4 bytes per code point, so byteLength 8 allows two
                     // characters.
                     byteValue = Encoding.UTF32.GetBytes(value.Normalize(NormalizationForm.FormKC));
@@ -384,7 +384,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter
                     if (byteValue.Length > byteLength)
                         return false;
                     break;
-                case EncodingTypeEnum.ASCII:
+                case EncodingTypeEnum.Ascii:
                     // Characters outside ASCII become '?', one byte each, so for ASCII this check
                     // counts characters.
                     byteValue = Encoding.ASCII.GetBytes(value.Normalize(NormalizationForm.FormKC));

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using Selsatia.Sollemex.Universal.Helper;
-using Selsatia.Sollemex.Universal.Helper.PropertyObserver;
 using Selsatia.Sollemex.Universal.Mvvm;
 
 namespace Selsatia.Sollemex.Core.Ui.Parameter

@@ -25,11 +25,11 @@ namespace Selsatia.Sollemex.Core.Ui.Project
                                                                                            {
                                                                                                {ApplicationType.Timer, "TimerSettings"},
                                                                                                {ApplicationType.Scenes, "ScenesSettings"},
-                                                                                               {ApplicationType.Visualization, "VisualizationSettings"},
-                                                                                               {ApplicationType.LogicEditor, "LogicEditorSettings"},
-                                                                                               {ApplicationType.AlarmSystem, "AlarmSystemSettings"},
-                                                                                               {ApplicationType.DoorCommunication, "DoorCommunicationSettings"},
-                                                                                               {ApplicationType.SecureDeviceAccess, "SecureDeviceAccessSettings"},
+                                                                                               {ApplicationType.Visu, "VisualizationSettings"},
+                                                                                               {ApplicationType.Logic, "LogicEditorSettings"},
+                                                                                               {ApplicationType.Alarm, "AlarmSystemSettings"},
+                                                                                               {ApplicationType.DCS, "DoorCommunicationSettings"},
+                                                                                               {ApplicationType.Sda, "SecureDeviceAccessSettings"},
                                                                                            };
 
         public ApplicationActivationService(ISystemSettingDependencyService systemSettingDependencyService, ICurrentProjectProvider currentProjectProvider, IApplicationSettingsRepository<IApplicationSettingsModel> applicationSettingsRepository)

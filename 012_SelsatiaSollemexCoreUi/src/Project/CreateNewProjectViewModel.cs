@@ -17,7 +17,6 @@ using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Mvvm;
-using Selsatia.Sollemex.Universal.Presentation;
 
 namespace Selsatia.Sollemex.Core.Ui.Project
 {

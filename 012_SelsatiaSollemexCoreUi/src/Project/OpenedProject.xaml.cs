@@ -11,6 +11,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
+using Selsatia.Sollemex.Core.Contracts.Projects;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
 
 namespace Selsatia.Sollemex.Core.Ui.Project
 {

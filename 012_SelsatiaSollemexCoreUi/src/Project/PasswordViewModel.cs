@@ -3,6 +3,7 @@ namespace Selsatia.Sollemex.Core.Ui.Project
    using System;
    using System.Security;
    using System.Windows.Input;
+   using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
    using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
    using Selsatia.Sollemex.Core.Contracts;
    using Selsatia.Sollemex.Core.Contracts.Projects;
@@ -227,7 +228,7 @@ namespace Selsatia.Sollemex.Core.Ui.Project
       private string GetPasswordFromPersistence()
       {
          var encryptedPassword = this.Model.Password;
-         return this.cryptographyHelper.DecrypString(encryptedPassword);
+         return this.cryptographyHelper.DecryptString(encryptedPassword);
       }
 
       /// <summary>
@@ -239,7 +240,7 @@ namespace Selsatia.Sollemex.Core.Ui.Project
          {
             // Only the encrypted form is stored on the model; the plain value stays in this view
             // model.
-            this.Model.Password = this.cryptographyHelper.EncrypString(this.Password);
+            this.Model.Password = this.cryptographyHelper.EncryptString(this.Password);
             repository.UpdateAndSave(this.Model);
          }
 

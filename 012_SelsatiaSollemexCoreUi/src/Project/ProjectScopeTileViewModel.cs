@@ -76,6 +76,10 @@ namespace Selsatia.Sollemex.Core.Ui.Project
         /// <inheritdoc />
         public bool IsEnabled => true;
 
+        public int SortIndex => TileviewDefinition.GetSortindex("ProjectScope");
+
+        public string IconResourceKey => "SelsatiaIconGeneralProjectScope";
+
         /// <summary>
         /// Set result of predicate to IsFinished from all tiles excluding this
         /// </summary>

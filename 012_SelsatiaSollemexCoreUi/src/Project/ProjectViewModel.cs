@@ -29,6 +29,7 @@ using Prism.Interactivity.InteractionRequest;
 namespace Selsatia.Sollemex.Core.Ui.Project
 {
     using Resources = Selsatia.Sollemex.Resources.Resources;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     ///     View model of a project.
@@ -135,6 +136,8 @@ namespace Selsatia.Sollemex.Core.Ui.Project
         public ICommand ExportWithoutPasswordsCommand { get; }
 
         public IIdObject Id => this.Model.Id;
+
+        Universal.Interfaces.IIdObject Universal.Interfaces.ViewModels.IViewModel.Id => new Universal.Model.IdObject(this.Model.Id.UriString);
 
         public DateTime LastUsedTime => this.Model.LastChanged;
 
@@ -371,7 +374,7 @@ namespace Selsatia.Sollemex.Core.Ui.Project
                     else
                     {
                         // Cancel the opening if the user decides so or the project could not be opened
-                        this.closeProjectOperation.Execute();
+                        this.closeProjectOperation.Execute(this.Model.Id);
                     }
                 }
                 else
@@ -380,7 +383,7 @@ namespace Selsatia.Sollemex.Core.Ui.Project
                     // duplicate under this internal name, and stopped only after the close.
                     this.openOldProjectDialogService.WatchForProjectDuplicate(this.Model.LogicalName);
                     this.openProjectOperation.HandleVersionMismatch(this.Model);
-                    this.closeProjectOperation.Execute();
+                    this.closeProjectOperation.Execute(this.Model.Id);
                     this.openOldProjectDialogService.StopWatchingForProjectDuplicate(this.Model.LogicalName);
                 }
             }
@@ -418,7 +421,7 @@ namespace Selsatia.Sollemex.Core.Ui.Project
                 this.updateWorkbenchProjectService.ModifyProject(project =>
                 {
                     project.LogicalName = logicalName;
-                }, Model, ChangeHistoryLoggerSubject.ChangeLogChangeProjectLogicalName);
+                }, Model, "ChangeLogChangeProjectLogicalName");
             }
             else
             {

@@ -14,11 +14,9 @@ using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Mvvm;
-using Selsatia.Sollemex.Universal.Security;
 using log4net;
 using Prism.Ioc;
 using System.Windows.Input;
-using Selsatia.Sollemex.Interactivity.Controls.BindingObjects;
 using System.Security.Policy;
 
 namespace Selsatia.Sollemex.Core.Ui.Project
@@ -246,7 +244,7 @@ namespace Selsatia.Sollemex.Core.Ui.Project
             // SingleOrDefault throws if the project has more than one Secure Device Access system.
             // If there is none, SdaConfiguration keeps its earlier value, which is null on the
             // first load.
-            if (currentProjectProvider.GetSystemsSettings().SingleOrDefault(system => system?.SystemType == SystemTypeEnum.SecureDeviceAccess) is ISdaConfigurationSettings sdaSystem)
+            if (currentProjectProvider.GetSystemsSettings().SingleOrDefault(system => system?.SystemType == SystemTypeEnum.Sda) is ISdaConfigurationSettings sdaSystem)
             {
                 SdaConfiguration = sdaSystem;
             }

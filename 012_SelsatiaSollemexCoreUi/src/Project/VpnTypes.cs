@@ -4,6 +4,7 @@ using Selsatia.Sollemex.Universal.Attributes;
 
 namespace Selsatia.Sollemex.Core.Ui.Project
 {
+    using Resources = Selsatia.Sollemex.Resources.Resources;
     /// <summary>
     /// Remote access modes offered for a project; each description is a resource key looked up for
     /// display.

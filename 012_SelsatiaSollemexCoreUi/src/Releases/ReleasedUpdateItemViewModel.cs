@@ -14,6 +14,7 @@ using Selsatia.Sollemex.Universal.Interfaces.Progress;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Mvvm;
 namespace Selsatia.Sollemex.Core.Ui.Releases {
+    using Exception = System.Exception;
     public class ReleasedUpdateItemViewModel : NotifyBindableBase, IReleasedUpdateItemViewModel{
         private static readonly log4net.ILog Log = EnUsLogManager.GetLogger(typeof(ReleasedUpdateItemViewModel));
         private readonly IProcess process;
@@ -68,7 +69,7 @@ namespace Selsatia.Sollemex.Core.Ui.Releases {
                 // A null file counts as failure: the user sees the same error message, but nothing
                 // is logged.
                 if (downloadedPackageFile != null){
-                    asyncResultNotifier.Notify(string.Format(Resources.Resources.ReleasedUpdatesRunDownloadSucceeded, PackageModel.Name, PackageModel.FirmwareVersion.ToThreeSegmentsVersionString()));
+                    asyncResultNotifier.Notify(string.Format(Resources.Resources.ReleasedUpdatesRunDownloadSucceeded, PackageModel.Name, PackageModel.FirmwareVersion.ToThreeSegmentsVersionString()), InfoMessageEventLevel.Success);
                     return;
                 }
 

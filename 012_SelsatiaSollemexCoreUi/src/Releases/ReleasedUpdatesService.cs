@@ -19,6 +19,7 @@ using System.Windows.Threading;
 
 namespace Selsatia.Sollemex.Core.Ui.Releases
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Keeps Updates in step with the online release list: at most one application entry plus the
     /// newest firmware per type and variation that is not already installed locally.

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.RemoteAccess.ViewModel;
 namespace Selsatia.Sollemex.Core.Ui.RemoteAccess {
     /// <summary>
     /// Interaction logic for RemoteAccessTile.xaml 

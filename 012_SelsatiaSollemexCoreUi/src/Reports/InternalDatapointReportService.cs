@@ -131,7 +131,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports
         {
             // The data is wrapped in Lazy, so the chapter number and the datapoint queries are
             // taken only when the data is first read.
-            yield return this.createReport(new InternalDatapointReport(), new Lazy<IReportData>(this.GetData), ReportType.UsedDataPoints);
+            yield return this.createReport(new InternalDatapointReport(), new Lazy<IReportData>(this.GetData), ReportType.InternalDataPoints);
         }
 
         /// <summary>

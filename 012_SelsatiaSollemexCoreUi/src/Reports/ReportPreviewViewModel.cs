@@ -135,23 +135,23 @@ namespace Selsatia.Sollemex.Core.Ui.Reports
 
                 // The order of these calls is the order of sub-reports in the combined document;
                 // the general overview always comes first and is not user-selectable.
-                AddModuleReports(true, reportInformations[ReportType.GeneralOverview], subReports);
+                AddModuleReports(true, reportInformations[ReportType.General], subReports);
 
-                AddModuleReports(ReportSettings.EnabledPrintBuildingsAndDevicesReport, reportInformations[ReportType.Building], subReports);
+                AddModuleReports(ReportSettings.EnabledPrintBuildingsAndDevicesReport, reportInformations[ReportType.BuildingsAndDevices], subReports);
                 AddModuleReports(ReportSettings.ShowPrintAlarmSystem && ReportSettings.EnabledPrintAlarmSystem, reportInformations[ReportType.AlarmSystem], subReports);
-                AddModuleReports(ReportSettings.ShowPrintDcs && ReportSettings.EnabledPrintDcs, reportInformations[ReportType.Dcs], subReports);
+                AddModuleReports(ReportSettings.ShowPrintDcs && ReportSettings.EnabledPrintDcs, reportInformations[ReportType.DoorCommunication], subReports);
                 AddModuleReports(ReportSettings.ShowPrintLogic && ReportSettings.EnabledPrintLogicDiagramReport, reportInformations[ReportType.LogicDiagram], subReports);
-                AddModuleReports(ReportSettings.ShowPrintTimer && ReportSettings.EnabledPrintTimers, reportInformations[ReportType.Timer], subReports);
-                AddModuleReports(ReportSettings.ShowPrintScenes && ReportSettings.EnabledPrintScenes, reportInformations[ReportType.Scene], subReports);
-                AddModuleReports(ReportSettings.ShowPrintUsers && ReportSettings.EnabledPrintUsers, reportInformations[ReportType.UserAdministration], subReports);
+                AddModuleReports(ReportSettings.ShowPrintTimer && ReportSettings.EnabledPrintTimers, reportInformations[ReportType.Timers], subReports);
+                AddModuleReports(ReportSettings.ShowPrintScenes && ReportSettings.EnabledPrintScenes, reportInformations[ReportType.Scenes], subReports);
+                AddModuleReports(ReportSettings.ShowPrintUsers && ReportSettings.EnabledPrintUsers, reportInformations[ReportType.Users], subReports);
                 // Datapoint sections need both the user's choice and availability found by
                 // CheckDatapointTypeAvailability, so a type with no matching channels is left out
                 // even when datapoints are enabled.
-                AddModuleReports(ReportSettings.EnabledPrintUsedDatapoints && ReportSettings.ShowPrintKnxDatapoints, reportInformations[ReportType.KnxDatapoints], subReports);
-                AddModuleReports(ReportSettings.EnabledPrintUsedDatapoints && ReportSettings.ShowPrintInternalDatapoints, reportInformations[ReportType.InternalDatapoints], subReports);
+                AddModuleReports(ReportSettings.EnabledPrintUsedDatapoints && ReportSettings.ShowPrintKnxDatapoints, reportInformations[ReportType.KnxDataPoints], subReports);
+                AddModuleReports(ReportSettings.EnabledPrintUsedDatapoints && ReportSettings.ShowPrintInternalDatapoints, reportInformations[ReportType.InternalDataPoints], subReports);
                 AddModuleReports(ReportSettings.EnabledPrintUsedDatapoints && ReportSettings.ShowPrintDeviceDatapoints,reportInformations[ReportType.DeviceDataPoints],subReports);
                 AddModuleReports(ReportSettings.ShowPrintRemoteAccess &&
-                                 ReportSettings.EnabledPrintRemoteAccess, reportInformations[ReportType.RemoteAcess],
+                                 ReportSettings.EnabledPrintRemoteAccess, reportInformations[ReportType.RemoteAccess],
                      subReports);
                 // The Xml report follows only ShowPrintLogic, not the logic diagram choice, so it
                 // is added whenever the logic editor setting is active.

@@ -19,13 +19,13 @@ namespace Selsatia.Sollemex.Core.Ui.Service
         /// </summary>
         private static readonly IDictionary<ApplicationType, string> ApplicationSettingIds = new[]
         {
-            new { SettingsId = "AlarmSystemSettings", ApplicationType = ApplicationType.AlarmSystem },
-            new { SettingsId = "DoorCommunicationSettings", ApplicationType = ApplicationType.DoorCommunication },
-            new { SettingsId = "LogicEditorSettings", ApplicationType = ApplicationType.LogicEditor },
-            new { SettingsId = "ScenesSettings", ApplicationType = ApplicationType.KnxSceneEditor },
-            new { SettingsId = "SecureDeviceAccessSettings", ApplicationType = ApplicationType.SecureDeviceAccess },
-            new { SettingsId = "TimerSettings", ApplicationType = ApplicationType.KnxTimerEditor },
-            new { SettingsId = "VisualizationSettings", ApplicationType = ApplicationType.VisualisationDesigner }
+            new { SettingsId = "AlarmSystemSettings", ApplicationType = ApplicationType.Alarm },
+            new { SettingsId = "DoorCommunicationSettings", ApplicationType = ApplicationType.DCS },
+            new { SettingsId = "LogicEditorSettings", ApplicationType = ApplicationType.Logic },
+            new { SettingsId = "ScenesSettings", ApplicationType = ApplicationType.Scenes },
+            new { SettingsId = "SecureDeviceAccessSettings", ApplicationType = ApplicationType.Sda },
+            new { SettingsId = "TimerSettings", ApplicationType = ApplicationType.Timer },
+            new { SettingsId = "VisualizationSettings", ApplicationType = ApplicationType.Visu }
         }.ToDictionary(entry => entry.ApplicationType, entry => entry.SettingsId);
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace Selsatia.Sollemex.Core.Ui.Service
         {
             // Remote access is kept both on the project model and as a system setting, so both are
             // updated.
-            if (system == SystemTypeEnum.RemoteAccess)
+            if (system == SystemTypeEnum.Sda)
             {
                 projectModel.IsRemoteAccessActive = true;
                 repository.Update(projectModel);

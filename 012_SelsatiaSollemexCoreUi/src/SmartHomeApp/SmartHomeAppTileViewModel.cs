@@ -19,7 +19,7 @@ namespace Selsatia.Sollemex.Core.Ui.SmartHomeApp
 
     using Prism.Mvvm;
 
-    internal class SmartHomeAppTileViewModel : BindableBase, ISmartHomeAppTileViewModel
+    internal class SmartHomeAppTileViewModel : BindableBase, ISmartHomeAppTileViewModel, IWeakEventListenerHost
     {
         private readonly ICurrentProjectProvider currentProjectProvider;
         private readonly System.Collections.Generic.IEnumerable<ISystemSettingsModel> moduleSettings;

@@ -202,7 +202,7 @@ namespace Selsatia.Sollemex.Core.Ui.UndoRedo
                     // buttons. Null models are kept so the predicate never dereferences null. The
                     // history list uses StartsWith, so a key that only begins with that text still
                     // shows here.
-                    var undoRedoModelsCollection = FilteredCollectionFactory.CreateStatic<IUndoRedoModel>(repository.GetChildCollection<IUndoRedoModel>(projectProvider.GetCurrentOpenedProject(), QualifiedName.UndoRedo), undoRedoModel => undoRedoModel == null || undoRedoModel.Key?.Equals("ChangeLogInvisibleCommissioning") != true);
+                    var undoRedoModelsCollection = FilteredCollectionFactory.CreateStatic<IUndoRedoModel>(repository.GetChildCollection<IUndoRedoModel>(projectProvider.GetCurrentOpenedProject(), QualifiedName.UndoStack), undoRedoModel => undoRedoModel == null || undoRedoModel.Key?.Equals("ChangeLogInvisibleCommissioning") != true);
 
                     // View models are matched to models by Id, so a model keeps its view model
                     // while the underlying collection changes.

@@ -10,7 +10,6 @@ using Selsatia.Sollemex.Core.Contracts.UndoRedo;
 using Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Collections.Extensions;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.Universal.Types;
@@ -34,7 +33,7 @@ namespace Selsatia.Sollemex.Core.Ui.UndoRedo
             {
                 // Every key starting with the hidden commissioning text is excluded from the
                 // history list.
-                undoRedoModelsCollection = FilteredCollectionFactory.CreateStatic<IUndoRedoModel>(repository.GetChildCollection<IUndoRedoModel>(projectProvider.GetCurrentOpenedProject(), QualifiedName.UndoRedo), undoRedoModel => undoRedoModel == null || undoRedoModel.Key?.StartsWith("ChangeLogInvisibleCommissioning") != true);
+                undoRedoModelsCollection = FilteredCollectionFactory.CreateStatic<IUndoRedoModel>(repository.GetChildCollection<IUndoRedoModel>(projectProvider.GetCurrentOpenedProject(), QualifiedName.UndoStack), undoRedoModel => undoRedoModel == null || undoRedoModel.Key?.StartsWith("ChangeLogInvisibleCommissioning") != true);
             }
 
             UndoList = SyncedViewModelCollection<IUndoRedoModel, IUndoRedoViewModel>.Create(undoRedoModelsCollection, undoRedoViewModelCreator, (undoRedoViewModel, undoRedoModel) => undoRedoModel.Id.Equals(undoRedoViewModel.Model.Id));

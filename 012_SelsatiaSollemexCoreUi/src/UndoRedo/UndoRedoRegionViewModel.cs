@@ -3,10 +3,10 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Collections.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Mvvm;
+using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
 
 namespace Selsatia.Sollemex.Core.Ui.UndoRedo
 {

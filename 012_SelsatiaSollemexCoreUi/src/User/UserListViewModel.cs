@@ -17,6 +17,7 @@ namespace Selsatia.Sollemex.Core.Ui.User
   using Selsatia.Sollemex.Universal.Interfaces;
   using Selsatia.Sollemex.Universal.Mvvm;
   using Sollemex.Core.Contracts;
+  using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
   public class UserListViewModel : NotifyBindableBase, IUserListViewModel
   {

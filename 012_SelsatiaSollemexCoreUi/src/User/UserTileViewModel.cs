@@ -19,7 +19,7 @@ using Selsatia.Sollemex.Universal.Collections;
 
 namespace Selsatia.Sollemex.Core.Ui.User
 {
-    public class UserTileViewModel : BindableBase, IUserTileViewModel
+    public class UserTileViewModel : BindableBase, IUserTileViewModel, IWeakEventListenerHost
     {
         private IEnumerable<IApplicationSettingsModel> moduleSettings;
         public UserTileViewModel(IProjectNavigation projectNavigation, IApplicationSettingsRepository<IApplicationSettingsModel> applicationSettingsRepository)

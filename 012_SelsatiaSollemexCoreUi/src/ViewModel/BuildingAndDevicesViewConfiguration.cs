@@ -90,11 +90,11 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             this.TagList = this.tagFactory.GetApplicationTagsFromProjectScopeConfiguration();
 
             this.ShowFunctionsTab = this.Applications.Contains(ApplicationType.Functions);
-            this.ShowSecurityAreas = this.Applications.Contains(ApplicationType.SecurityAreas);
+            this.ShowSecurityAreas = this.Applications.Contains(ApplicationType.Alarm);
             // The hardware id column follows the security areas application, not a separate
             // application type.
-            this.ShowHardwareId = this.Applications.Contains(ApplicationType.SecurityAreas);
-            this.ShowDcsLines = this.Applications.Contains(ApplicationType.DpsLines);
+            this.ShowHardwareId = this.Applications.Contains(ApplicationType.Alarm);
+            this.ShowDcsLines = this.Applications.Contains(ApplicationType.DCS);
         }
 
         /// <summary>

@@ -72,8 +72,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
                         model: viewModel.DataPointValueModel,
                         observableModelProperty: Prism.Mvvm.PropertySupport.ExtractPropertyName(() => viewModel.DataPointValueModel.Value),
                         isNullable: true,
-                        minValue: viewModel?.DataPointModel.Min ?? Byte.MinValue,
-                        maxValue: viewModel?.DataPointModel.Max ?? Byte.MaxValue,
+                        minValue: Convert.ToByte(viewModel?.DataPointModel.Min ?? Byte.MinValue),
+                        maxValue: Convert.ToByte(viewModel?.DataPointModel.Max ?? Byte.MaxValue),
                         resetButtonVisibility: Visibility.Collapsed,
                         representation: "integerTextBox")
                     {
@@ -91,8 +91,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
                         model: viewModel.DataPointValueModel,
                         observableModelProperty: Prism.Mvvm.PropertySupport.ExtractPropertyName(() => viewModel.DataPointValueModel.Value),
                         isNullable: true,
-                        minValue: viewModel?.DataPointModel.Min ?? Double.MinValue,
-                        maxValue: viewModel?.DataPointModel.Max ?? Double.MaxValue,
+                        minValue: Convert.ToDouble(viewModel?.DataPointModel.Min ?? Double.MinValue),
+                        maxValue: Convert.ToDouble(viewModel?.DataPointModel.Max ?? Double.MaxValue),
                         resetButtonVisibility: Visibility.Collapsed,
                         representation: "floatTextBox")
                     {
@@ -111,8 +111,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
                         observableModelProperty: Prism.Mvvm.PropertySupport.ExtractPropertyName(() => viewModel.DataPointValueModel.Value),
                         isNullable: true,
                         resetButtonVisibility: Visibility.Collapsed,
-                        minValue: viewModel?.DataPointModel.Min ?? Int32.MinValue,
-                        maxValue: viewModel?.DataPointModel.Max ?? Int32.MaxValue,
+                        minValue: Convert.ToInt32(viewModel?.DataPointModel.Min ?? Int32.MinValue),
+                        maxValue: Convert.ToInt32(viewModel?.DataPointModel.Max ?? Int32.MaxValue),
                         representation: "integerTextBox")
                     {
                         SaveCommand = viewModel.SaveCommand,
@@ -130,8 +130,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
                         observableModelProperty: Prism.Mvvm.PropertySupport.ExtractPropertyName(() => viewModel.DataPointValueModel.Value),
                         isNullable: true,
                         resetButtonVisibility: Visibility.Collapsed,
-                        minValue: viewModel?.DataPointModel.Min ?? Int64.MinValue,
-                        maxValue: viewModel?.DataPointModel.Max ?? Int64.MaxValue,
+                        minValue: Convert.ToInt64(viewModel?.DataPointModel.Min ?? Int64.MinValue),
+                        maxValue: Convert.ToInt64(viewModel?.DataPointModel.Max ?? Int64.MaxValue),
                         representation: "integerTextBox")
                     {
                         SaveCommand = viewModel.SaveCommand,
@@ -148,8 +148,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
                         model: viewModel.DataPointValueModel,
                         observableModelProperty: Prism.Mvvm.PropertySupport.ExtractPropertyName(() => viewModel.DataPointValueModel.Value),
                         isNullable: true,
-                        minValue: viewModel?.DataPointModel.Min ?? UInt16.MinValue,
-                        maxValue: viewModel?.DataPointModel.Max ?? UInt16.MaxValue,
+                        minValue: Convert.ToUInt16(viewModel?.DataPointModel.Min ?? UInt16.MinValue),
+                        maxValue: Convert.ToUInt16(viewModel?.DataPointModel.Max ?? UInt16.MaxValue),
                         resetButtonVisibility: Visibility.Collapsed,
                         representation: "integerTextBox")
                     {
@@ -167,8 +167,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
                         model: viewModel.DataPointValueModel,
                         observableModelProperty: Prism.Mvvm.PropertySupport.ExtractPropertyName(() => viewModel.DataPointValueModel.Value),
                         isNullable: true,
-                        minValue: viewModel?.DataPointModel.Min ?? UInt32.MinValue,
-                        maxValue: viewModel?.DataPointModel.Max ?? UInt32.MaxValue,
+                        minValue: Convert.ToUInt32(viewModel?.DataPointModel.Min ?? UInt32.MinValue),
+                        maxValue: Convert.ToUInt32(viewModel?.DataPointModel.Max ?? UInt32.MaxValue),
                         resetButtonVisibility: Visibility.Collapsed,
                         representation: "integerTextBox")
                     {
@@ -186,8 +186,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
                         model: viewModel.DataPointValueModel,
                         observableModelProperty: Prism.Mvvm.PropertySupport.ExtractPropertyName(() => viewModel.DataPointValueModel.Value),
                         isNullable: true,
-                        minValue: viewModel?.DataPointModel.Min ?? UInt64.MinValue,
-                        maxValue: viewModel?.DataPointModel.Max ?? UInt64.MaxValue,
+                        minValue: Convert.ToUInt64(viewModel?.DataPointModel.Min ?? UInt64.MinValue),
+                        maxValue: Convert.ToUInt64(viewModel?.DataPointModel.Max ?? UInt64.MaxValue),
                         resetButtonVisibility: Visibility.Collapsed,
                         representation: "integerTextBox")
                     {

@@ -2,7 +2,6 @@ using System.Windows.Threading;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Package;
-using Selsatia.Sollemex.Core.ViewService;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Extensions;

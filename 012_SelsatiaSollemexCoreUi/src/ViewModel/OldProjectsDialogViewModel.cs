@@ -7,7 +7,6 @@ using Autofac;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Dialogs;
-using Selsatia.Sollemex.Core.Contracts.Messages;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Logging;

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Dialogs;
-using Selsatia.Sollemex.Core.Contracts.Messages;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Projects.Operations;
@@ -14,7 +13,6 @@ using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Exceptions;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Localization;
-using Selsatia.Sollemex.Universal.Localization.Message;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Types;
 using ConfigurationServiceClient = Selsatia.Sollemex.ConfigurationServiceClient;
@@ -22,6 +20,8 @@ using ConfigurationServiceClient = Selsatia.Sollemex.ConfigurationServiceClient;
 namespace Selsatia.Sollemex.Core.Ui.ViewModel
 {
     using Resources = Selsatia.Sollemex.Resources.Resources;
+    using MissingDeviceCatalogItemException = Selsatia.Sollemex.Universal.Exceptions.MissingDeviceCatalogItemException;
+    using Exception = System.Exception;
 
     public class ProjectMustBeCopiedDialogViewModel : DialogViewModelBase<string>, IProjectMustBeCopiedDialogViewModel
     {
@@ -238,7 +238,7 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             string deviceConversionText = string.Empty;
 
             // Walks every physical device of every project part.
-            foreach (IPhysicalDeviceModel physDevice in entityHandler.GetModels(projectModel, QualifiedName.ProjectPart).SelectMany(pp => entityHandler.GetModels(pp, QualifiedName.PhysicalDevice).OfType<IPhysicalDeviceModel>()))
+            foreach (IPhysicalDeviceModel physDevice in entityHandler.GetModels(projectModel, QualifiedName.ProjectParts).SelectMany(pp => entityHandler.GetModels(pp, QualifiedName.Devices).OfType<IPhysicalDeviceModel>()))
             {
                 // A null package means the device needs no update and adds no line.
                 IPackageDeviceModel packageDeviceModel = deviceUpdateManager.RequiredUpdateDevicePackage(physDevice);

@@ -71,8 +71,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.Value),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? 0,
-            dataPointModel?.Max ?? byte.MaxValue,
+            Convert.ToByte(dataPointModel?.Min ?? 0),
+            Convert.ToByte(dataPointModel?.Max ?? byte.MaxValue),
             "integerTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // Without data point info the float editor accepts the whole double range, from
         // double.MinValue to double.MaxValue.
@@ -86,8 +86,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.Value),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? double.MinValue ,
-            dataPointModel?.Max ?? double.MaxValue,
+            Convert.ToDouble(dataPointModel?.Min ?? double.MinValue) ,
+            Convert.ToDouble(dataPointModel?.Max ?? double.MaxValue),
             "floatTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // Without data point info the bounds fall back to the full range of int.
         case "de.selsatia.schema.valuetypes.Integer":
@@ -100,8 +100,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.Value),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? int.MinValue,
-            dataPointModel?.Max ?? int.MaxValue,
+            Convert.ToInt32(dataPointModel?.Min ?? int.MinValue),
+            Convert.ToInt32(dataPointModel?.Max ?? int.MaxValue),
             "integerTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // The bounds fall back to the full range of long.
         case "de.selsatia.schema.valuetypes.Int64":
@@ -114,8 +114,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.Value),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? long.MinValue,
-            dataPointModel?.Max ?? long.MaxValue,
+            Convert.ToInt64(dataPointModel?.Min ?? long.MinValue),
+            Convert.ToInt64(dataPointModel?.Max ?? long.MaxValue),
             "integerTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // Word values are edited as ushort, 0..65535, unless the data point gives narrower bounds.
         case "de.selsatia.schema.valuetypes.Word":
@@ -128,8 +128,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.Value),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? ushort.MinValue,
-            dataPointModel?.Max ?? ushort.MaxValue,
+            Convert.ToUInt16(dataPointModel?.Min ?? ushort.MinValue),
+            Convert.ToUInt16(dataPointModel?.Max ?? ushort.MaxValue),
             "integerTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // DWord values are edited as uint, 0..4294967295, unless the data point gives bounds.
         case "de.selsatia.schema.valuetypes.DWord":
@@ -142,8 +142,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.Value),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? uint.MinValue,
-            dataPointModel?.Max ?? uint.MaxValue,
+            Convert.ToUInt32(dataPointModel?.Min ?? uint.MinValue),
+            Convert.ToUInt32(dataPointModel?.Max ?? uint.MaxValue),
             "integerTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // QWord values are edited as ulong, with a minimum of 0 unless the data point gives
         // bounds.
@@ -157,8 +157,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.Value),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? ulong.MinValue,
-            dataPointModel?.Max ?? ulong.MaxValue,
+            Convert.ToUInt64(dataPointModel?.Min ?? ulong.MinValue),
+            Convert.ToUInt64(dataPointModel?.Max ?? ulong.MaxValue),
             "integerTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // Date and DateTime share the same string-to-DateTime helpers and differ only in the
         // editor and its control key. The stored string format therefore comes from
@@ -296,8 +296,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.ExitValue),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? 0,
-            dataPointModel?.Max ?? byte.MaxValue,
+            Convert.ToByte(dataPointModel?.Min ?? 0),
+            Convert.ToByte(dataPointModel?.Max ?? byte.MaxValue),
             "integerTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // Without data point info, the exit value float editor accepts the full double range.
         case "de.selsatia.schema.valuetypes.Float":
@@ -310,8 +310,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.ExitValue),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? double.MinValue ,
-            dataPointModel?.Max ?? double.MaxValue,
+            Convert.ToDouble(dataPointModel?.Min ?? double.MinValue) ,
+            Convert.ToDouble(dataPointModel?.Max ?? double.MaxValue),
             "floatTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // The exit value bounds fall back to the full range of int.
         case "de.selsatia.schema.valuetypes.Integer":
@@ -324,8 +324,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.ExitValue),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? int.MinValue,
-            dataPointModel?.Max ?? int.MaxValue,
+            Convert.ToInt32(dataPointModel?.Min ?? int.MinValue),
+            Convert.ToInt32(dataPointModel?.Max ?? int.MaxValue),
             "integerTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // The exit value bounds fall back to the full range of long.
         case "de.selsatia.schema.valuetypes.Int64":
@@ -338,8 +338,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.ExitValue),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? long.MinValue,
-            dataPointModel?.Max ?? long.MaxValue,
+            Convert.ToInt64(dataPointModel?.Min ?? long.MinValue),
+            Convert.ToInt64(dataPointModel?.Max ?? long.MaxValue),
             "integerTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // The exit value bounds fall back to the ushort range 0..65535.
         case "de.selsatia.schema.valuetypes.Word":
@@ -352,8 +352,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.ExitValue),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? ushort.MinValue,
-            dataPointModel?.Max ?? ushort.MaxValue,
+            Convert.ToUInt16(dataPointModel?.Min ?? ushort.MinValue),
+            Convert.ToUInt16(dataPointModel?.Max ?? ushort.MaxValue),
             "integerTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // The exit value bounds fall back to the full range of uint.
         case "de.selsatia.schema.valuetypes.DWord":
@@ -366,8 +366,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.ExitValue),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? uint.MinValue,
-            dataPointModel?.Max ?? uint.MaxValue,
+            Convert.ToUInt32(dataPointModel?.Min ?? uint.MinValue),
+            Convert.ToUInt32(dataPointModel?.Max ?? uint.MaxValue),
             "integerTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // The exit value bounds fall back to the full range of ulong.
         case "de.selsatia.schema.valuetypes.QWord":
@@ -380,8 +380,8 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
             nameof(ISceneDataPointConfiguration.ExitValue),
             Visibility.Collapsed,
             true,
-            dataPointModel?.Min ?? ulong.MinValue,
-            dataPointModel?.Max ?? ulong.MaxValue,
+            Convert.ToUInt64(dataPointModel?.Min ?? ulong.MinValue),
+            Convert.ToUInt64(dataPointModel?.Max ?? ulong.MaxValue),
             "integerTextBox") { SaveCommand = saveCommand, ResetCommand = resetCommand };
         // The exit value date uses the same DateTime string helpers as the scene value date.
         case "de.selsatia.schema.valuetypes.Date":

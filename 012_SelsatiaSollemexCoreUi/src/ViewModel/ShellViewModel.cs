@@ -11,7 +11,6 @@ using System.Windows.Threading;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
-using Selsatia.Sollemex.Core.Contracts.Progress;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Ui.Project;
 using Selsatia.Sollemex.Universal;
@@ -27,7 +26,7 @@ using Selsatia.Sollemex.Universal.Types;
 using log4net;
 using Prism.Events;
 using JetBrains.Annotations;
-using AssemblyInfo = Selsatia.Sollemex.Universal.AssemblyInfo;
+using ClosingProjectEvent = Selsatia.Sollemex.Core.Contracts.Projects.ClosingProjectEvent;
 
 #endregion
 
@@ -120,7 +119,7 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
                 arg =>
                 {
                     this.CommonFunctionsActivationStatus.EnableAssistant =
-                        arg?.ProjectModel?.SyriTro ?? false;
+                        (arg?.ProjectModel as IProjectModel)?.SyriTro ?? false;
                 });
 
             eventAggregator.GetEvent<ClosedProjectEvent>()?.Subscribe(

@@ -8,6 +8,7 @@ using System.Linq;
 
 namespace Selsatia.Sollemex.Core.Ui.ViewModel
 {
+    using Selsatia.Sollemex.Core.Contracts;
     /// <summary>
     /// Builds a view-model collection for a fixed model and view-model type, using one creator for
     /// the initial fill and the observer.

@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using IServiceObjectReadOnlyCollection = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObjectReadOnlyCollection;
 
 namespace Selsatia.Sollemex.Core.Ui.ViewModel
 {

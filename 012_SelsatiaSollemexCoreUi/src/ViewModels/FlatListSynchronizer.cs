@@ -6,6 +6,7 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModels
     using global::Selsatia.Sollemex.Core;
     using Universal.Collections;
     using ConfigurationServiceClient.Contracts;
+    using Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints;
 
     /// <summary>
     /// An instance of this class is responsible for synchronizing a flat list of data points

@@ -3,7 +3,6 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Universal.Types;
-using IODeviceSlot = Selsatia.Sollemex.Core.Contracts.Device.IODeviceSlot;
 
 namespace Selsatia.Sollemex.Modules.Visualization.Models
 {

@@ -20,6 +20,8 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
     using Selsatia.Sollemex.Universal.Types;
 
     using log4net;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     /// <summary>
     /// Duplicates a function entity with its sort position, associations, channel assignment, group

@@ -137,7 +137,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             var package = availableDevicePackageCollection[physicalDevice.PackageId];
             // Blocks on the async feature check; a device whose package is unknown never supports
             // the feature.
-            return package != null && featureService.IsFeatureAvailable(package, FeatureEnum.ApplicationVisualizationFunctionsPerProject).Result;
+            return package != null && featureService.IsFeatureAvailable(package, FeatureEnum.LicensableFunctionsQuantitySupport).Result;
         }
 
         private static int ReceiveMaximumFunctionsCount(IAvailableDevicePackageCollection availableDevicePackageCollection, IPhysicalDeviceModel physicalDevice)
@@ -162,7 +162,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
                 return 0;
             }
 
-            var visu = package.SubDevices.FirstOrDefault(device => device.Applications?.ApplicationTypes.Contains(ApplicationType.Visualization) ?? false);
+            var visu = package.SubDevices.FirstOrDefault(device => device.Applications?.ApplicationTypes.Contains(ApplicationType.Visu) ?? false);
             if (visu == null)
             {
                 return 0;
@@ -253,18 +253,18 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
                 // Order matters: Maxed is tested before Exceeded and Reached, so a full license at
                 // the absolute max never shows as Exceeded. Example: count 100, CurrentMax 100,
                 // AbsoluteMax 100 gives Maxed.
-                CountStatus = IsMaxReached() ? DeviceFeatureQuantityStatus.Maxed
+                CountStatus = IsMaxReached() ? DeviceFeatureQuantityStatus.MaxReached
                     : IsExceeded() ? DeviceFeatureQuantityStatus.Exceeded
                     : IsReached() ? DeviceFeatureQuantityStatus.Reached
                     : IsAlmostReached() ? DeviceFeatureQuantityStatus.AlmostReached
-                    : DeviceFeatureQuantityStatus.Normal;
+                    : DeviceFeatureQuantityStatus.Ok;
             }
             else
             {
                 // Without the feature there is no license tier, so the only limit is the package
                 // maximum and the status is just Normal or Maxed.
                 CurrentMax = AbsoluteMax;
-                CountStatus = CurrentCount < CurrentMax ? DeviceFeatureQuantityStatus.Normal : DeviceFeatureQuantityStatus.Maxed;
+                CountStatus = CurrentCount < CurrentMax ? DeviceFeatureQuantityStatus.Ok : DeviceFeatureQuantityStatus.MaxReached;
             }
         }
 

@@ -35,6 +35,8 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
     using Selsatia.Sollemex.Universal.Logging;
     using Selsatia.Sollemex.Universal.Types;
     using log4net;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     public partial class FunctionService : IFunctionService, IFreeChannelService
     {

@@ -22,7 +22,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         public WeakEventListenerCollection WeakEventListenerCollection { get; } = new WeakEventListenerCollection();
 
         private readonly Predicate<ISubDeviceModel> isVisuableDevice = subDevice =>
-            subDevice.ApplicationTypes.Contains(ApplicationType.Visualization);
+            subDevice.ApplicationTypes.Contains(ApplicationType.Visu);
 
         public VisualizationDeviceService(IDevicesCollectionProvider devicesCollectionProvider, IPackageService packageService)
         {

@@ -9,8 +9,6 @@ using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Modules.Visualization.Contracts.Models;
 using Selsatia.Sollemex.Modules.Visualization.Contracts.Operations;
 using Selsatia.Sollemex.Modules.Visualization.Contracts.ViewModels;
-using Selsatia.Sollemex.Modules.Visualization.Model;
-using Selsatia.Sollemex.Resources.Translations;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Helper;
 using Prism.Events;
@@ -28,6 +26,8 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels
 
         private readonly IApplicationSettingsRepository<IVisualizationApplicationSettingsModel> settingsRepository;
 
+        private readonly IRepositoryFactory repositoryFactory;
+
         #endregion
 
         #region Constructor
@@ -35,9 +35,11 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels
         /// <inheritdoc />
         public VisualizationSettingsViewModel(IApplicationSettingsRepository<IVisualizationApplicationSettingsModel> settingsRepository,
             IProjectScopeRelationObserver projectScopeRelationObserver,
-            IEventAggregator eventAggregator) : base(projectScopeRelationObserver, ApplicationType.Visualization)
+            IEventAggregator eventAggregator,
+            IRepositoryFactory repositoryFactory) : base(projectScopeRelationObserver, ApplicationType.Visu)
         {
             this.settingsRepository = settingsRepository;
+            this.repositoryFactory = repositoryFactory;
 
             // Opening another project replaces the stored settings, so the tile reloads its model
             // rather than keeping the previous project's instance.
@@ -74,6 +76,18 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels
             // so an unsaved toggle never reaches the repository.
             this.ProjectSettingModel.IsActive = IsActive;
             repository.Update(ProjectSettingModel);
+        }
+
+        /// <summary>
+        /// Saves the toggled state at once with its own repository.
+        /// </summary>
+        public override void HandleIsActiveChanged()
+        {
+            using (var repository = this.repositoryFactory.CreateRepository())
+            {
+                SaveChanges(repository);
+                repository.SaveChanges("ChangeLogProjectScopeChanged");
+            }
         }
 
         /// <inheritdoc />

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.CopyPaste;
 using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Core.Ui.Interfaces.CopyPaste;
+using IRestrictionService = Selsatia.Sollemex.Core.Contracts.CopyPaste.IRestrictionService;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings.CopyPaste
 {
@@ -38,6 +40,24 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings.CopyPaste
         #endregion
 
         #region eMethods
+        /// <summary>
+        /// Every restriction service checks the sources against the target; the first refusal is
+        /// the result, else the sources may be placed there.
+        /// </summary>
+        public IRestrictionResult Evaluate(IEnumerable<ISerializedServiceObject> sources, IServiceObject target)
+        {
+            var sourceList = sources.ToList();
+            foreach (var restrictionService in restrictionServices)
+            {
+                var result = restrictionService.Validate(sourceList, target);
+                if (result != null && !result.RestrictionOk)
+                {
+                    return result;
+                }
+            }
+
+            return resultFactory.CreateValidRestrictionResult();
+        }
         #endregion
 
         #region iMethods

@@ -10,13 +10,13 @@ using Selsatia.Sollemex.Core.Contracts.CopyPaste;
 using Selsatia.Sollemex.Core.Contracts.DragDrop;
 using Selsatia.Sollemex.Core.Contracts.Operations;
 using Selsatia.Sollemex.Core.Contracts.Validation;
-using Selsatia.Sollemex.Core.Ui.Exceptions;
 using Selsatia.Sollemex.Core.Ui.Interfaces.CopyPaste;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Logging;
 using log4net;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings.CopyPaste
 {
@@ -136,7 +136,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings.CopyPaste
                     repo.NewItems.OfType<IComponentModel>().Concat<IServiceObject>(repo.NewItems.OfType<IChannelviewModel>()).ToArray().ForEach(serviceObject => repo.GetChildCollectionsRecursive(serviceObject.Id));
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // Any exception, including one from SaveChanges, becomes a failure result. Only
                 // the exception message is logged.

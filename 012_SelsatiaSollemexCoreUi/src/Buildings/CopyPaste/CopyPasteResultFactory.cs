@@ -29,7 +29,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings.CopyPaste
         /// <summary>
         /// The exception is not used. Every failure gets the same generic message.
         /// </summary>
-        public ICopyPasteResult CreateFailure(Exception exception = null)
+        public ICopyPasteResult CreateFailure(System.Exception exception = null)
         {
             return new CopyPasteResult
             {

@@ -4,6 +4,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings.Reordering
     using Selsatia.Sollemex.Core.Contracts.DragDrop;
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Types;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Moves a link to another target by deleting it and creating a new one with the new index.

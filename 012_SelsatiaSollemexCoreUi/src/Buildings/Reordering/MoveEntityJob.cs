@@ -4,6 +4,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings.Reordering
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Types;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Moves an entity into another collection; the repository call saves, so no unsaved change

@@ -4,6 +4,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings.Reordering
     using Selsatia.Sollemex.Core.Contracts.DragDrop;
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Types;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Changes only the position of an existing link; the target stays the same.

@@ -6,6 +6,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings.Reordering
     using Selsatia.Sollemex.Core.Contracts.Buildings;
     using Selsatia.Sollemex.Universal.Types;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Shared base for reposition jobs; subclasses only perform the repository change.

@@ -50,6 +50,27 @@ namespace Selsatia.Sollemex.Core.Ui.ComponentConnection.ViewModels
         bool IsChecked { get; set; }
     }
 
+    /// <summary>
+    /// A destination item standing for a component.
+    /// </summary>
+    public interface IConnectionDestinationComponentViewModel : IConnectionDestinationItemViewModel
+    {
+    }
+
+    /// <summary>
+    /// A destination item standing for a subcomponent.
+    /// </summary>
+    public interface IConnectionDestinationSubComponentViewModel : IConnectionDestinationItemViewModel
+    {
+    }
+
+    /// <summary>
+    /// A destination item standing for a channel.
+    /// </summary>
+    public interface IConnectionDestinationChannelViewModel : IConnectionDestinationItemViewModel
+    {
+    }
+
     public interface IConnectionDetailViewModel
     {
         IParameterHostBaseModel Model { get; }

@@ -4,7 +4,6 @@ using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Mvvm;
-using Selsatia.Sollemex.Universal.Mvvm.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

@@ -4,12 +4,11 @@ using Selsatia.Sollemex.Core.Contracts.ComponentConnection;
 using Selsatia.Sollemex.Core.Contracts.Icons;
 using Selsatia.Sollemex.Core.Contracts.Location;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Core.Contracts.Ui;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Prism.Events;
 using System;
-using Selsatia.Sollemex.ConfigurationServiceClient.Events;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Core.Ui.ComponentConnection.ViewModels
 {

@@ -9,6 +9,7 @@ using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Prism.Events;
 using System;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Core.Ui.ComponentConnection.ViewModels
 {

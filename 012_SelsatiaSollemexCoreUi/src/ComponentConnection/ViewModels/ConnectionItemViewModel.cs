@@ -21,6 +21,7 @@ using Selsatia.Sollemex.Universal.Items;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Prism.Events;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Core.Ui.ComponentConnection.ViewModels
 {

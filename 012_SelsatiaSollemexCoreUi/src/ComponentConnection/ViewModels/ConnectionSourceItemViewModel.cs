@@ -18,6 +18,7 @@ namespace Selsatia.Sollemex.Core.Ui.ComponentConnection.ViewModels
     using Selsatia.Sollemex.Universal.Interfaces;
     using Microsoft.Practices.ServiceLocation;
     using Prism.Events;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     /// <summary>
     /// Tree entry for a component, sub-component or channel; children are its sub-components and

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Function;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;

@@ -17,6 +17,13 @@ namespace Selsatia.Sollemex.Core.Ui.Components.Slots
     }
 
     /// <summary>
+    /// A list entry standing for a general channel of the slot host, listed among the slots.
+    /// </summary>
+    public interface IChannelListItemViewModel : ISlotListItemViewModel
+    {
+    }
+
+    /// <summary>
     /// Pairs a slot host with the slot to preselect; UpdateContext replaces both together.
     /// </summary>
     public interface ISlotParameterConfigurationContext

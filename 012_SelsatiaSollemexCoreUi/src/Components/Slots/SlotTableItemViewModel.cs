@@ -22,6 +22,7 @@ namespace Selsatia.Sollemex.Core.Ui.Components.Slots
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows.Input;
+    using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
 
     /// <summary>
     /// Row view model for one slot: selectable operations, connected consumers and an optional

@@ -19,14 +19,12 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
   using Selsatia.Sollemex.Core.Contracts.Device;
   using Selsatia.Sollemex.Core.Contracts.GdsApi;
   using Selsatia.Sollemex.Core.Contracts.GdsApi.Responses;
-  using Selsatia.Sollemex.Core.Ui.DataPoints.Wrapper;
   using Selsatia.Sollemex.Core.Ui.Interfaces;
   using Selsatia.Sollemex.Core.Ui.Interfaces.DataPoints;
   using Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel;
   using Selsatia.Sollemex.Interactivity.Behaviors;
   using Selsatia.Sollemex.Universal;
   using Selsatia.Sollemex.Universal.Collections;
-  using Selsatia.Sollemex.Universal.DragDrop;
   using Selsatia.Sollemex.Universal.Extensions;
   using Selsatia.Sollemex.Universal.Helper;
   using Selsatia.Sollemex.Universal.Infrastructure;
@@ -36,6 +34,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
   using Selsatia.Sollemex.Universal.Types;
 
   using Prism.Events;
+  using IDeviceDataPointViewModel = Selsatia.Sollemex.Core.Contracts.DataPoints.IDeviceDataPointViewModel;
+  using IDataPointProducer = Selsatia.Sollemex.Modules.KNXDataPoint.Contracts.IDataPointProducer;
 
   public abstract class BigDataPointListViewModelBase<T> : NotifyBindableBase, IBigDataPointListViewModelBase
     where T : IDataPointViewModel
@@ -52,7 +52,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
     private readonly IDialogBase noSourceObjectFoundDialog;
     private readonly IRepositoryFactory repositoryFactory;
     private readonly IAsyncResultNotifier resultNotifier;
-    private readonly ISelectionProvider<T> selectedDataPointProvider;
+    private readonly Contracts.ISelectionProvider<T> selectedDataPointProvider;
     private readonly IDataPointContext datapointContext;
     private readonly Lazy<IResolveDataPointInvalidityService> resolveDataPointInvalidityService;
 
@@ -68,7 +68,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
     protected BigDataPointListViewModelBase(
       IPhysicalDeviceModel physicalDeviceModel,
       Func<IDataPointCapabilityGuard> createDataPointCapabilityGuard,
-      ISelectionProvider<T> selectedDataPointProvider,
+      Contracts.ISelectionProvider<T> selectedDataPointProvider,
       IRepositoryFactory repositoryFactory,
       Func<IDialogBase> messageDialogCreator,
       IEventAggregator eventAggregator,
@@ -78,7 +78,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
       IDataPointOnlineMonitoringInformation onlineMonitoringInformation,
       IStatefulConnectionPool gdsDeviceConnectionPool,
       IAsyncResultNotifier resultNotifier,
-      ISelectionProvider<IDataPointModel> preSelectionProvider,
+      Contracts.ISelectionProvider<IDataPointModel> preSelectionProvider,
       IFocusSelectionBuffer selectionBuffer,
       IDataPointContext dataPointContext,
       Lazy<IResolveDataPointInvalidityService> resolveDataPointInvalidityService)
@@ -285,7 +285,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
 
     protected IEventAggregator EventAggregator { get; }
 
-    protected ISelectionProvider<IDataPointModel> PreSelectionProvider { get; }
+    protected Contracts.ISelectionProvider<IDataPointModel> PreSelectionProvider { get; }
 
     protected ICurrentProjectProvider ProjectProvider { get; }
 
@@ -434,13 +434,13 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
       }
     }
 
-    public void ExecuteDrop(IDragDropOperationArgs operation)
+    public System.Threading.Tasks.Task ExecuteDrop(IDragDropOperationArgs operation)
     {
       // Drops are ignored during monitoring, matching the create, paste and delete commands, which
       // are disabled then.
       if (this.IsMonitoring)
       {
-        return;
+        return System.Threading.Tasks.Task.CompletedTask;
       }
 
       var serializedServiceObjects = operation.GetDragItems<ISerializedEntity>().ToList();
@@ -448,6 +448,25 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
       using (var guard = this.CreateDataPointCapabilityGuard(serializedServiceObjects.Count))
       {
         guard.IfValidDo(() => this.CreateDataPoints(serializedServiceObjects));
+      }
+
+      return System.Threading.Tasks.Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Asks the device for the current values of the selected data points, one after the other; a
+    /// failed request is reported and the others still run.
+    /// </summary>
+    public async System.Threading.Tasks.Task GetCurrentDatapointsValue()
+    {
+      foreach (IDataPointViewModel selectedItem in this.SelectedItems.OfType<IDataPointViewModel>().ToList())
+      {
+        var result = await this.connectionPool.GetConnection(this.PhysicalDevice.DeviceId)
+          .GetValueAsEvent(selectedItem.Urn, Selsatia.Sollemex.Core.Contracts.GdsApi.Requests.GdsApiIdentificationType.Id).ConfigureAwait(false);
+        if (!result.Success)
+        {
+          this.resultNotifier.Notify(string.Format(CultureInfo.CurrentUICulture, Resources.Resources.DataPointGetValueError, selectedItem.Model.EntityName), InfoMessageEventLevel.Error);
+        }
       }
     }
 
@@ -480,7 +499,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
     public void PasteDataPointsCommandExecuted()
     {
       // paste from cliboard
-      var sourceObjectCopies = this.clipboard.GetData(this.ClipboardFormatString).GetSerializedData<ISerializedEntity>().ToList();
+      var sourceObjectCopies = ModelSerializer.GetSerializedData<ISerializedEntity>(this.clipboard.GetData(this.ClipboardFormatString)).ToList();
 
       // Only clipboard entries whose source object can still be found in the repository are kept;
       // each lookup opens its own repository.
@@ -543,7 +562,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
       // notifier, and the command does not wait for it.
       this.connectionPool.GetConnection(this.PhysicalDevice.DeviceId).SetDataPointValueAsync(dataPointViewModel.Urn, dataPointViewModel.Model.MonitorValues.NewValue).ContinueWith(task =>
       {
-        if (task.Result.HasError)
+        if (!task.Result.Success)
         {
           this.resultNotifier.Notify(Resources.Resources.UnableToSendDataPointValue, InfoMessageEventLevel.Warning);
         }
@@ -652,7 +671,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
       {
         // Selection runs synchronously on the dispatcher. A single point also stores its id in the
         // focus buffer.
-        Dispatch.Action(() => this.SelectManyViewModels(dataPointModels), DispatcherPriority.Normal, isSync: true);
+        Dispatch.Action(() => this.SelectManyViewModels(dataPointModels), DispatcherPriority.Normal, async: false);
       }
 
       if (dataPointModels.Length == 1)
@@ -731,7 +750,10 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
           this.ScrollIntoViewObject = main;
         }
 
-        this.SelectedItems.AddRange(all);
+        foreach (var item in all)
+        {
+          this.SelectedItems.Add(item);
+        }
 
         this.OnPropertyChanged(() => this.SelectedItems);
       }

@@ -54,7 +54,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
         /// </summary>
         public void Dispose()
         {
-            IDeviceFeatureLicenseService service = deviceFeatureLicenseServiceFactory[physicalDevice, DeviceFeatureLicenseContextType.DataPoint];
+            IDeviceFeatureLicenseService service = deviceFeatureLicenseServiceFactory[physicalDevice, DeviceFeatureLicenseContextType.Datapoints];
             // E.g. CurrentCount 95 plus 5 requested against AbsoluteMax 100 is allowed, while 6 is
             // not; no license service also counts as exceeded.
             if (service != null && service.CurrentCount + amountOfNewDataPoints <= service.AbsoluteMax)

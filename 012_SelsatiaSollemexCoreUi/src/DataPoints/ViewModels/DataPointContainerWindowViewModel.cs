@@ -49,9 +49,9 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
         public ICommand ConfirmDataPointSelectionCommand { get; private set; }
         public string ConfirmButtonText { get; private set; }
         /// <summary>
-        /// The button is hidden only in View mode; every other selection type shows it.
+        /// The button is hidden only when nothing is selected (NoSelection); every other selection type shows it.
         /// </summary>
-        public bool IsConfirmButtonVisible => !DataPointContext.SelectionType.Equals(DataPointSelectionType.View);
+        public bool IsConfirmButtonVisible => !DataPointContext.SelectionType.Equals(DataPointSelectionType.NoSelection);
 
         public bool IsConfirmButtonEnabled => DataPointContext.AnyDatapoints();
 
@@ -93,11 +93,11 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
         {
             switch (DataPointContext.SelectionType)
             {
-                case DataPointSelectionType.Set:
+                case DataPointSelectionType.SingleSet:
                     return GetOkButtonAdditionalText(Resources.Resources.BigDataPointHostOkButtonSingleSet);
-                case DataPointSelectionType.Update:
+                case DataPointSelectionType.SingleUpdate:
                     return GetOkButtonAdditionalText(Resources.Resources.BigDataPointHostOkButtonSingleUpdate);
-                case DataPointSelectionType.Multiple:
+                case DataPointSelectionType.MultipleSelection:
                     return GetOkButtonAdditionalText(Resources.Resources.BigDataPointHostOkButtonMultiple);
                 default:
                     return GetOkButtonAdditionalText(Resources.Resources.BigDataPointHostOkButtonSingleSet);

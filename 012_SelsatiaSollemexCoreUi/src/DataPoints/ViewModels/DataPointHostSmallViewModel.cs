@@ -18,11 +18,11 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
     using Contracts.Navigation;
     using Contracts.ProjectSettings;
 
-    using Core.DataPoints.Commands;
 
     using Selsatia.Sollemex.Universal;
     using Selsatia.Sollemex.Universal.Mvvm;
     using Universal.Extensions;
+    using Selsatia.Sollemex.Core.Contracts;
 
     /// <summary>
     /// Compact picker that hosts several data point lists, keeps one shared selection across them

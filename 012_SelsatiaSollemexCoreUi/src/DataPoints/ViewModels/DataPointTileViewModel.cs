@@ -9,10 +9,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
     using Selsatia.Sollemex.Core.Contracts.Navigation;
     using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
     using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
-    using Selsatia.Sollemex.Core.DataPoints.Commands;
-    using Selsatia.Sollemex.Core.DataPoints.Factories;
     using Selsatia.Sollemex.Core.Interfaces.DataPoints;
-    using Selsatia.Sollemex.Core.Messages;
     using Selsatia.Sollemex.Resources;
     using Selsatia.Sollemex.Universal;
     

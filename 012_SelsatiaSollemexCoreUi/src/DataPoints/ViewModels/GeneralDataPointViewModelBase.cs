@@ -152,12 +152,12 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
         {
             get
             {
-                return this.Get(() => this.DataPointName);
+                return this.Get<string>();
             }
 
             set
             {
-                this.Set(() => this.DataPointName, value);
+                this.Set(value);
                 // Validation follows every assignment, including ones that set the same value, so
                 // errors stay in step with the current name.
                 this.GetNameError(() => this.DataPointName);
@@ -168,12 +168,12 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
         {
             get
             {
-                return this.Get(() => this.LogicalName);
+                return this.Get<string>();
             }
 
             set
             {
-                this.Set(() => this.LogicalName, value);
+                this.Set(value);
             }
         }
 
@@ -194,12 +194,12 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
         {
             get
             {
-                return this.Get(() => this.DefaultValueEnabled);
+                return this.Get<bool>();
             }
 
             set
             {
-                this.Set(() => this.DefaultValueEnabled, value);
+                this.Set(value);
             }
         }
 
@@ -419,6 +419,14 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
         public abstract string InputOutputName { get; }
 
         public System.Windows.Input.ICommand SaveCommand { get; protected set; }
+
+        /// <summary>
+        /// No property of a core data point takes a dropped item; a derived view model that has
+        /// one handles the drop.
+        /// </summary>
+        public virtual void ExecutePropertyInfoDrop(Universal.Interfaces.DragDrop.ITransferObject transferObject, string propertyInfo)
+        {
+        }
 
         public IDragDropInfo SelectionProvider { get; set; }
 

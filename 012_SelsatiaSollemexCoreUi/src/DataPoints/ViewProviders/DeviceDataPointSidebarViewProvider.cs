@@ -7,6 +7,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewProviders
     using Modules.KNXDataPoint.Contracts;
     using ViewModels.DeviceDataPoints;
     using Views;
+    using IDeviceDataPointViewModel = Selsatia.Sollemex.Core.Contracts.DataPoints.IDeviceDataPointViewModel;
 
     /// <summary>
     /// Supplies the sidebar for device data points, excluding KNX data points, which use their own

@@ -26,6 +26,8 @@ using Selsatia.Sollemex.Universal.Interfaces.Core;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Prism.Events;
+using IViewModel = Selsatia.Sollemex.Core.Contracts.IViewModel;
+using Selsatia.Sollemex.Core.Ui.ViewModels.Events;
 
 namespace Selsatia.Sollemex.Core.Ui.DataPoints.Views
 {
@@ -42,7 +44,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.Views
           SelectItemViewModelIncarnatorDecorator<IDataPointContainerViewModel>> createSelectItemDecorator;
 
     private readonly Func<IViewModelIncarnator<IDataPointContainerViewModel>, Predicate<IPhysicalDeviceModel>,
-      NoDeviceAssignedDialogMetaData, MustHaveDevicesViewModelIncarnatorDecorator<IDataPointContainerViewModel>> createMustHaveDecorator;
+      NoDeviceAssignedDialogMetaData, Contracts.ViewModelIncarnation.MustHaveDevicesViewModelIncarnatorDecorator<IDataPointContainerViewModel>> createMustHaveDecorator;
 
     private readonly IList<NotifyBindableBase> allUserControlsDataContext = new List<NotifyBindableBase>();
     private readonly IApplication application;
@@ -50,7 +52,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.Views
     public DataPointContainerView(
          IDataPointContainerViewModelIncarnator<IDataPointContainerViewModel> viewModelIncarnator,
          Func<IViewModelIncarnator<IDataPointContainerViewModel>, Predicate<IPhysicalDeviceModel>,
-      NoDeviceAssignedDialogMetaData, MustHaveDevicesViewModelIncarnatorDecorator<IDataPointContainerViewModel>> createMustHaveDecorator,
+      NoDeviceAssignedDialogMetaData, Contracts.ViewModelIncarnation.MustHaveDevicesViewModelIncarnatorDecorator<IDataPointContainerViewModel>> createMustHaveDecorator,
          Func<IViewModelIncarnator<IDataPointContainerViewModel>, string, SelectItemViewModelIncarnatorDecorator<IDataPointContainerViewModel>> createSelectItemDecorator,
          IEventAggregator eventAggregator,
          IEnumerable<IDataPointSidebarViewProvider> datapointSidebarViewProviders,

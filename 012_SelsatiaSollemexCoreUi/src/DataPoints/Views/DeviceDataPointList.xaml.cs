@@ -14,6 +14,8 @@ using Prism.Events;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
+using IDeviceDataPointViewModel = Selsatia.Sollemex.Core.Contracts.DataPoints.IDeviceDataPointViewModel;
+using Selsatia.Sollemex.Core.Ui.ViewModels.Events;
 
 
 namespace Selsatia.Sollemex.Core.Ui.DataPoints.Views

@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using Autofac;
 using Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
-using Selsatia.Sollemex.Core.Contracts.Devices;
 using Selsatia.Sollemex.Core.Ui.Interfaces.DataPoints;
 using Selsatia.Sollemex.Interactivity;
 using Selsatia.Sollemex.Universal.Collections;

@@ -1,6 +1,7 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Core.Ui.Interfaces.Buildings
 {

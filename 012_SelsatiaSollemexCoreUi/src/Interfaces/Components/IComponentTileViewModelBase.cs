@@ -8,6 +8,7 @@ using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 
 using Prism.Interactivity.InteractionRequest;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Core.Ui.Interfaces.Components
 {

@@ -5,6 +5,7 @@ using Selsatia.Sollemex.Core.Contracts.Validation;
 
 namespace Selsatia.Sollemex.Core.Ui.Interfaces.CopyPaste
 {
+	using Exception = System.Exception;
 	/// <summary>
 	/// ICopyPasteResultFactory.
 	/// </summary>

@@ -4,6 +4,7 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 
 using Prism.Regions;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
 
 namespace Selsatia.Sollemex.Core.Ui.Interfaces.Project
 {

@@ -1,7 +1,5 @@
 using System.ComponentModel;
 using System.Windows;
-using Selsatia.Sollemex.Core.Contracts.ModificationVisual;
-using Selsatia.Sollemex.Core.Contracts.ModificationVisual.Serializable;
 using Selsatia.Sollemex.Core.Contracts.ValueEditors;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Annotations;

@@ -10,6 +10,7 @@ using Selsatia.Sollemex.Core.Project;
 
 namespace Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel
 {
+    using Selsatia.Sollemex.Core.Contracts;
     /// <summary>
     /// Builds channel view collections from channel models, either as the dedicated collection type
     /// or for any given view-model type.

@@ -472,7 +472,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                     ReferenceType = packageParameterChannelModel.ReferenceType
                 };
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Log.Error("The channel parameter is not valid (" + ex.Message + ").");
                 return null;
@@ -520,7 +520,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                     ReferenceType = packageParameterChannelRefModel.ReferenceType
                 };
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Log.Error("The channel parameter is not valid (" + ex.Message + ").");
                 return null;
@@ -567,7 +567,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                     ReferenceType = packageParameterDatapointviewModel.ReferenceType
                 };
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Log.Error(
                   "The datapointview parameter is not valid (" + ex.Message + ").");

@@ -57,9 +57,9 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         string dependencyConditions = parameterXml.Attribute( ParameterXmlNames.DependencyConditions )?.Value;
         string defaultValue = parameterXml.Attribute( ParameterXmlNames.DefaultValue )?.Value;
         // The converter gets null when the attribute is missing. The cast to a nullable type plus
-        // ?? lets a null result fall back to Default, but a converter that throws on null or an
+        // ?? lets a null result fall back to None, but a converter that throws on null or an
         // unknown name sends the element to the catch below, which returns null.
-        ObvobexHintEnum obvobexHint = (ObvobexHintEnum?)ObvobexHintConverter.ConvertFrom( parameterXml.Attribute( ParameterXmlNames.ObvobexHint )?.Value ) ?? ObvobexHintEnum.Default;
+        ObvobexHintEnum obvobexHint = (ObvobexHintEnum?)ObvobexHintConverter.ConvertFrom( parameterXml.Attribute( ParameterXmlNames.ObvobexHint )?.Value ) ?? ObvobexHintEnum.None;
         bool copyToChannel = ReceiveBoolValue( parameterXml.Attribute( ParameterXmlNames.CopyToChannel )?.Value, false );
         bool persist = ReceiveBoolValue( parameterXml.Attribute( ParameterXmlNames.Persist )?.Value, false );
         EncodingTypeEnum encoding = (EncodingTypeEnum?)EncodingTypeConverter.ConvertFrom( parameterXml.Attribute( ParameterXmlNames.Encoding )?.Value ) ?? default;
@@ -127,7 +127,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
             return CreateStringParameter( id, key, label, index, value, dependencyParameter, dependencyConditions, defaultValue, obvobexHint, parameterXml.Attribute( ParameterXmlNames.Validity )?.Value, encoding, byteLength, copyToChannel, persist, adoptable, groupId, parameterChangeAttributes, reference, referenceSet, referenceKey, referenceType );
         }
       }
-      catch( Exception )
+      catch( System.Exception )
       {
         Log.Error( $"unable to parse parameter xml: {parameterXml}" );
         return null;

@@ -50,7 +50,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         /// <typeparam name="T">Erwarteter Datentyp</typeparam>
         /// <param name="result">Ergebnis der Operation. <value>null</value> bei Misserfolg</param>
         /// <returns><c>true</c> bei Erfolg, ansonsten <c>false</c></returns>
-        public override bool TryGetValue<T>(out T? result)
+        public override bool TryGetValue<T>(out T result)
         {
             // Only string-compatible T succeeds. A null Value returns false.
             if (Value is T value)

@@ -30,27 +30,27 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
 		{
 			new
 			{
-				Type = ParameterDatapointviewFilterValue.Datapoint, 
+				Type = ParameterDatapointviewFilterValue.DatapointUrn, 
 				Expression = new Regex(@"^de\.selsatia\.schema\.datapoints(\.[A-Za-z0-9]+)+$")
 			},
 			new
 			{
-				Type = ParameterDatapointviewFilterValue.Channel, 
+				Type = ParameterDatapointviewFilterValue.ChannelUrn, 
 				Expression = new Regex(@"^de\.selsatia\.schema\.channels(\.[A-Za-z0-9]+)+$")
 			},
 			new
 			{
-				Type = ParameterDatapointviewFilterValue.Function, 
+				Type = ParameterDatapointviewFilterValue.FunctionUrn, 
 				Expression = new Regex(@"^de\.selsatia\.schema\.functions(\.[A-Za-z0-9]+)+$")
 			},
 			new
 			{
-				Type = ParameterDatapointviewFilterValue.DatapointType, 
+				Type = ParameterDatapointviewFilterValue.DatapointName, 
 				Expression = new Regex(@"^[A-Za-z0-9]+$")
 			},
 			new
 			{
-				Type = ParameterDatapointviewFilterValue.Range, 
+				Type = ParameterDatapointviewFilterValue.DatapointIndex, 
 				Expression = new Regex(@"^\d+")
 			}
 		}.ToDictionary(entry => entry.Type, entry => entry.Expression);

@@ -36,7 +36,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
             // kann aktuell einfach ignoriert werden
         }
 
-        public override bool TryGetValue<T>(out T? result)
+        public override bool TryGetValue<T>(out T result)
         {
             // kann aktuell einfach ignoriert werden
             result = default;

@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         /// <summary>
         /// Always fails and returns default, because a header holds no value.
         /// </summary>
-        public override bool TryGetValue<T>(out T? result)
+        public override bool TryGetValue<T>(out T result)
         {
             // kann aktuell einfach ignoriert werden
             result = default;

@@ -28,7 +28,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
             Value = TypeConversion.ConvertToString(value, CultureInfo.InvariantCulture);
         }
 
-        public override bool TryGetValue<T>(out T? result)
+        public override bool TryGetValue<T>(out T result)
         {
             if (Value is T value)
             {

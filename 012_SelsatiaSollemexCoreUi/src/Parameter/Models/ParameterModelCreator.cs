@@ -26,8 +26,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         /// not moved into the configuration namespace, unlike the value-bearing parameters.
         /// </summary>
         public IParameterHeaderModel CreateHeaderParameter(string key, string? id = null, bool separator = false, int index = 0, string? label = null,
-            IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.NoHint, bool persist = false, bool copyToChannel = false,
-            ParameterAdoptionType adoptable = ParameterAdoptionType.AdoptableTo, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
+            IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.Hide, bool persist = false, bool copyToChannel = false,
+            ParameterAdoptionType adoptable = ParameterAdoptionType.None, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
             IEnumerable<IParameterChangeAttributes>? changeAtributes = null, bool reference = false, string? referenceSet = null, string? referenceKey = null,
             ParameterReferenceType referenceType = ParameterReferenceType.None)
         {
@@ -58,8 +58,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         /// information is kept in its own namespace.
         /// </summary>
         public IParameterGroupModel CreateGroupParameter(string key, string? id = null, bool expanded = true,
-            int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.NoHint, bool persist = false, bool copyToChannel = false,
-            ParameterAdoptionType adoptable = ParameterAdoptionType.AdoptableTo, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
+            int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.Hide, bool persist = false, bool copyToChannel = false,
+            ParameterAdoptionType adoptable = ParameterAdoptionType.None, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
             IEnumerable<IParameterChangeAttributes>? changeAtributes = null, bool reference = false, string? referenceSet = null, string? referenceKey = null,
             ParameterReferenceType referenceType = ParameterReferenceType.None)
         {
@@ -86,8 +86,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         }
 
         public IParameterBoolModel CreateBoolParameter(string key, bool value, string? id = null, bool defaultValue = false, int index = 0, string? label = null,
-            IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.NoHint, bool persist = false, bool copyToChannel = false,
-            ParameterAdoptionType adoptable = ParameterAdoptionType.AdoptableTo, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
+            IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.Hide, bool persist = false, bool copyToChannel = false,
+            ParameterAdoptionType adoptable = ParameterAdoptionType.None, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
             IEnumerable<IParameterChangeAttributes>? changeAtributes = null, bool reference = false, string? referenceSet = null, string? referenceKey = null,
             ParameterReferenceType referenceType = ParameterReferenceType.None)
         {
@@ -118,8 +118,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
 
         public IParameterStringModel CreateStringParameter(string key, string value, string? id = null, string? defaultValue = null, int index = 0,
             string? validityExpression = null, EncodingTypeEnum encoding = EncodingTypeEnum.Utf8, int byteLength = 0, string? label = null,
-            IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.NoHint, bool persist = false, bool copyToChannel = false,
-            ParameterAdoptionType adoptable = ParameterAdoptionType.AdoptableTo, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
+            IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.Hide, bool persist = false, bool copyToChannel = false,
+            ParameterAdoptionType adoptable = ParameterAdoptionType.None, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
             IEnumerable<IParameterChangeAttributes>? changeAtributes = null, bool reference = false, string? referenceSet = null, string? referenceKey = null,
             ParameterReferenceType referenceType = ParameterReferenceType.None)
         {
@@ -155,7 +155,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         /// </summary>
         public IParameterEnumModel CreateEnumParameter(string key, string value, IEnumerable<string> values,
             string? id = null, string? defaultValue = null, int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null,
-            ObvobexHintEnum obvobexHint = ObvobexHintEnum.NoHint, bool persist = false, bool copyToChannel = false, ParameterAdoptionType adoptable = ParameterAdoptionType.AdoptableTo,
+            ObvobexHintEnum obvobexHint = ObvobexHintEnum.Hide, bool persist = false, bool copyToChannel = false, ParameterAdoptionType adoptable = ParameterAdoptionType.None,
             IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null, IEnumerable<IParameterChangeAttributes>? changeAtributes = null, bool reference = false,
             string? referenceSet = null, string? referenceKey = null, ParameterReferenceType referenceType = ParameterReferenceType.None)
         {
@@ -188,8 +188,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         /// that value and default lie within Min and Max, or that Min is at most Max.
         /// </summary>
         public IParameterIntModel CreateIntParameter(string key, int value, string? id = null, int defaultValue = 0, int minimum = int.MinValue, int maximum = int.MaxValue,
-            int resolution = 1, string? unit = null, int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.NoHint,
-            bool persist = false, bool copyToChannel = false, ParameterAdoptionType adoptable = ParameterAdoptionType.AdoptableTo, IEnumerable<XElement>? gdsMetaInformation = null,
+            int resolution = 1, string? unit = null, int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.Hide,
+            bool persist = false, bool copyToChannel = false, ParameterAdoptionType adoptable = ParameterAdoptionType.None, IEnumerable<XElement>? gdsMetaInformation = null,
             string? groupId = null, IEnumerable<IParameterChangeAttributes>? changeAtributes = null, bool reference = false, string? referenceSet = null, string? referenceKey = null,
             ParameterReferenceType referenceType = ParameterReferenceType.None)
         {
@@ -227,8 +227,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         /// uint.MaxValue.
         /// </summary>
         public IParameterUIntModel CreateUIntParameter(string key, uint value, string? id = null, uint defaultValue = 0, uint minimum = 0, uint maximum = uint.MaxValue,
-            uint resolution = 1, string? unit = null, int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.NoHint,
-            bool persist = false,  bool copyToChannel = false, ParameterAdoptionType adoptable = ParameterAdoptionType.AdoptableTo, IEnumerable<XElement>? gdsMetaInformation = null,
+            uint resolution = 1, string? unit = null, int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.Hide,
+            bool persist = false,  bool copyToChannel = false, ParameterAdoptionType adoptable = ParameterAdoptionType.None, IEnumerable<XElement>? gdsMetaInformation = null,
             string? groupId = null, IEnumerable<IParameterChangeAttributes>? changeAtributes = null, bool reference = false, string? referenceSet = null, string? referenceKey = null,
             ParameterReferenceType referenceType = ParameterReferenceType.None)
         {
@@ -266,7 +266,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         public IParameterFloatModel CreateFloatParameter(string key, double value,
             string? id = null, double defaultValue = 0, double minimum = double.MinValue, double maximum = double.MaxValue, double resolution = 0.1,
             int digits = 1, string? unit = null, int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null,
-            ObvobexHintEnum obvobexHint = ObvobexHintEnum.NoHint, bool persist = false, bool copyToChannel = false, ParameterAdoptionType adoptable = ParameterAdoptionType.AdoptableTo,
+            ObvobexHintEnum obvobexHint = ObvobexHintEnum.Hide, bool persist = false, bool copyToChannel = false, ParameterAdoptionType adoptable = ParameterAdoptionType.None,
             IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null, IEnumerable<IParameterChangeAttributes>? changeAtributes = null, bool reference = false,
             string? referenceSet = null, string? referenceKey = null, ParameterReferenceType referenceType = ParameterReferenceType.None)
         {
@@ -305,9 +305,9 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         /// once at creation.
         /// </summary>
         public IParameterChannelModel CreateChannelParameter(string key, string value, IEnumerable<string> values,
-            string? id = null, string? defaultValue = null, bool showDerived = false, ParameterChannelSelectionType restrictSelection = ParameterChannelSelectionType.None, int index = 0, string? label = null,
-            IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.NoHint, bool persist = false, bool copyToChannel = false,
-            ParameterAdoptionType adoptable = ParameterAdoptionType.AdoptableTo, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
+            string? id = null, string? defaultValue = null, bool showDerived = false, ParameterChannelSelectionType restrictSelection = ParameterChannelSelectionType.All, int index = 0, string? label = null,
+            IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.Hide, bool persist = false, bool copyToChannel = false,
+            ParameterAdoptionType adoptable = ParameterAdoptionType.None, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
             IEnumerable<IParameterChangeAttributes>? changeAtributes = null, bool reference = false, string? referenceSet = null,
             string? referenceKey = null, ParameterReferenceType referenceType = ParameterReferenceType.None)
         {
@@ -343,8 +343,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         /// </summary>
         public IParameterChannelRefModel CreateChannelRefParameter(string key, string value, IEnumerable<string> values,
             string? id = null, string? defaultValue = null, int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null,
-            ObvobexHintEnum obvobexHint = ObvobexHintEnum.NoHint, bool persist = false, bool copyToChannel = false,
-            ParameterAdoptionType adoptable = ParameterAdoptionType.AdoptableTo, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
+            ObvobexHintEnum obvobexHint = ObvobexHintEnum.Hide, bool persist = false, bool copyToChannel = false,
+            ParameterAdoptionType adoptable = ParameterAdoptionType.None, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
             IEnumerable<IParameterChangeAttributes>? changeAtributes = null, bool reference = false, string? referenceSet = null,
             string? referenceKey = null, ParameterReferenceType referenceType = ParameterReferenceType.None)
         {
@@ -377,8 +377,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         /// copied, but the dictionaries themselves are shared with the caller.
         /// </summary>
         public IParameterDatapointviewModel CreateDatapointviewParameter(string key, string value, IEnumerable<IDictionary<ParameterDatapointviewFilterValue, string>> values,
-            string? id = null, string? defaultValue = null, int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.NoHint,
-            bool persist = false, bool copyToChannel = false, ParameterAdoptionType adoptable = ParameterAdoptionType.AdoptableTo, IEnumerable<XElement>? gdsMetaInformation = null,
+            string? id = null, string? defaultValue = null, int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.Hide,
+            bool persist = false, bool copyToChannel = false, ParameterAdoptionType adoptable = ParameterAdoptionType.None, IEnumerable<XElement>? gdsMetaInformation = null,
             string? groupId = null, IEnumerable<IParameterChangeAttributes>? changeAtributes = null, bool reference = false, string? referenceSet = null,
             string? referenceKey = null, ParameterReferenceType referenceType = ParameterReferenceType.None)
         {
@@ -411,8 +411,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         /// array text.
         /// </summary>
         public IParameterJsonArrayModel CreateJsonArrayParameter(string key, string value,
-            string? id = null, string? defaultValue = null, int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.NoHint, bool persist = false,
-            bool copyToChannel = false, ParameterAdoptionType adoptable = ParameterAdoptionType.AdoptableTo, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
+            string? id = null, string? defaultValue = null, int index = 0, string? label = null, IEnumerable<IParameterDependency>? dependencies = null, ObvobexHintEnum obvobexHint = ObvobexHintEnum.Hide, bool persist = false,
+            bool copyToChannel = false, ParameterAdoptionType adoptable = ParameterAdoptionType.None, IEnumerable<XElement>? gdsMetaInformation = null, string? groupId = null,
             IEnumerable<IParameterChangeAttributes>? changeAtributes = null, bool reference = false, string? referenceSet = null, string? referenceKey = null,
             ParameterReferenceType referenceType = ParameterReferenceType.None)
         {

@@ -327,7 +327,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                     packageParameterChannelModel.ReferenceKey,
                     packageParameterChannelModel.ReferenceType);
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // Only the exception message is logged, not the stack trace, and the caller
                 // receives null in place of the model.
@@ -365,7 +365,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                     packageParameterChannelRefModel.ReferenceKey,
                     packageParameterChannelRefModel.ReferenceType);
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 Log.Error($"The channel parameter is not valid ({e.Message}).");
                 return null;
@@ -401,7 +401,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                     packageParameterDatapointviewModel.ReferenceKey,
                     packageParameterDatapointviewModel.ReferenceType);
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 Log.Error($"The datapointview parameter is not valid ({e.Message}).");
                 return null;
@@ -436,7 +436,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                     packageParameterJsonArrayModel.ReferenceKey,
                     packageParameterJsonArrayModel.ReferenceType);
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 Log.Error($"The json array parameter is not valid ({e.Message}).");
                 return null;

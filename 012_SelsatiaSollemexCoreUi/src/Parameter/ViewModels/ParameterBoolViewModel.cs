@@ -2,7 +2,6 @@ using System;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Core.Ui.Parameter.Base;
 using Selsatia.Sollemex.Core.Ui.Parameter.Models;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Helper;

@@ -10,8 +10,6 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.Package;
     using Selsatia.Sollemex.Core.Contracts.Parameter;
-    using Selsatia.Sollemex.Core.Ui.Isetup;
-    using Selsatia.Sollemex.Core.Ui.Resources;
     using Selsatia.Sollemex.Universal;
     using Selsatia.Sollemex.Universal.Collections;
     using Selsatia.Sollemex.Universal.Extensions;

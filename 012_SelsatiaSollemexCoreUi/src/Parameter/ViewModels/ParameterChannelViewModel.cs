@@ -4,7 +4,6 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Core.Ui.Parameter.Base;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Types;

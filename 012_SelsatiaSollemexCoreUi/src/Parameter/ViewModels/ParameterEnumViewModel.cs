@@ -4,7 +4,6 @@ using System.Linq;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Core.Ui.Parameter.Base;
 using Selsatia.Sollemex.Core.Ui.Parameter.Models;
 
 using Selsatia.Sollemex.Universal;

@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Core.Ui.Parameter.Types;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Helper;

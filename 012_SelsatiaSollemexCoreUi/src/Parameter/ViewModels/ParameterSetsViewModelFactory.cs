@@ -89,7 +89,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
                 {
                     foreach (IParameterModel parameterModel in parameterSetModel)
                     {
-                        if (parameterModel.ObvobexHint == ObvobexHintEnum.Yes)
+                        if (parameterModel.ObvobexHint == ObvobexHintEnum.Show)
                         {
                             // The localized host is wrapped in a new Lazy so it is only resolved
                             // if the view model reads it.

@@ -434,7 +434,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
         {
             // Only Hidden collapses the field and only ReadOnly locks it; any other hint makes it
             // visible and editable.
-            Visibility = parameterModel.ObvobexHint == ObvobexHintEnum.Hidden ? Visibility.Collapsed : Visibility.Visible;
+            Visibility = parameterModel.ObvobexHint == ObvobexHintEnum.Hide ? Visibility.Collapsed : Visibility.Visible;
             IsReadOnly = parameterModel.ObvobexHint == ObvobexHintEnum.ReadOnly;
         }
     }

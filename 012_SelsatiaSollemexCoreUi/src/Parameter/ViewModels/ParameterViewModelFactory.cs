@@ -7,7 +7,6 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
     using Autofac.Features.Metadata;
     using Selsatia.Sollemex.Core.Contracts.Package;
     using Selsatia.Sollemex.Core.Contracts.Parameter;
-    using Selsatia.Sollemex.Core.Ui.Parameter.ViewModels.Common;
     using Selsatia.Sollemex.Universal.Collections;
     using Selsatia.Sollemex.Universal.Extensions;
     using Selsatia.Sollemex.Universal.Helper;

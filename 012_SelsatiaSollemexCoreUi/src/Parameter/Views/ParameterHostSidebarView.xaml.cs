@@ -1,6 +1,7 @@
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using System.Windows.Controls;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
 
 namespace Selsatia.Sollemex.Core.Ui.Parameter.Views
 {

@@ -24,6 +24,9 @@ namespace Selsatia.Sollemex.Core.Ui.Project.Management
 
    using Microsoft.Practices.Prism.Mvvm;
    using Microsoft.Practices.Prism.Regions;
+   using Selsatia.Sollemex.Core.Contracts.Projects.Operations;
+   using IObvobexStartUpProject = Selsatia.Sollemex.Core.Project.StartUp.IObvobexStartUpProject;
+   using Resources = Selsatia.Sollemex.Resources.Resources;
 
    /// <summary>
    /// The user projects view model.

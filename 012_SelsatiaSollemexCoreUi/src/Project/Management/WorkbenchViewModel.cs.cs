@@ -28,6 +28,7 @@ using System.Windows.Threading;
 namespace Selsatia.Sollemex.Core.Ui.Project.Management
 {
     using Resources = Selsatia.Sollemex.Resources.Resources;
+    using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
 
     internal class WorkbenchViewModel : BindableBase, IWorkbenchViewModel, IWeakEventListener, IWeakEventListenerHost
     {

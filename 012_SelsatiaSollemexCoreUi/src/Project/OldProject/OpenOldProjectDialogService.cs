@@ -6,8 +6,6 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Infrastructure;
-using Selsatia.Sollemex.Universal.Interfaces.Infrastructure;
-using Selsatia.Sollemex.Universal.Tools;
 using Selsatia.Sollemex.Universal.Types;
 using Prism.Events;
 

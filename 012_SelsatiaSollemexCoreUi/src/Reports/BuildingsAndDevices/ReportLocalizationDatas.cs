@@ -1,6 +1,5 @@
-using Selsatia.Sollemex.Resources.Reports.Resources.Reports.BuildingsAndDevices;
 using Telerik.Reporting.Expressions;
-using ReportingResource = Selsatia.Sollemex.Resources.Reports.Resources.Reports.BuildingsAndDevices.ReportingResource;
+using ReportingResource = Selsatia.Sollemex.Core.Ui.Reports.ReportingResource;
 namespace Selsatia.Sollemex.Core.Ui.Reports.BuildingsAndDevices
 {
     /// <summary>

@@ -19,6 +19,7 @@ using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces.Core;
 using Selsatia.Sollemex.Universal.Properties;
 using Prism.Events;
+using GptShutdownRequestEvent = Selsatia.Sollemex.Core.Contracts.GptShutdownRequestEvent;
 
 namespace Selsatia.Sollemex
 {
@@ -183,7 +184,7 @@ namespace Selsatia.Sollemex
 
             // Screen width not equals to saved screen width or settings.Default.WindowState == Maximized
             // --> new monitor detected or window was last saved as 'Maximized' -> Open window maximized for consistant UI appearance
-            if ((int)Settings.Default.VirtualScreenWidth == 0 || (int)Settings.Default.VirtualScreenWidth != (int)SystemParameters.VirtualScreenWidth || Settings.Default.WindowState == WindowState.Maximized)
+            if ((int)Settings.Default.VirtualScreenWidth == 0 || (int)Settings.Default.VirtualScreenWidth != (int)SystemParameters.VirtualScreenWidth || Properties.Settings.Default.WindowState == WindowState.Maximized)
             {
                 Application.Current.MainWindow.WindowState = WindowState.Maximized;
             }
@@ -193,7 +194,7 @@ namespace Selsatia.Sollemex
                 Application.Current.MainWindow.Left = Settings.Default.WindowLeft;
                 Application.Current.MainWindow.Top = Settings.Default.WindowTop;
                 Application.Current.MainWindow.Width = Settings.Default.WindowWidth;
-                Application.Current.MainWindow.WindowState = Settings.Default.WindowState;
+                Application.Current.MainWindow.WindowState = Properties.Settings.Default.WindowState;
             }
         }
 
@@ -214,8 +215,9 @@ namespace Selsatia.Sollemex
                 Settings.Default.WindowLeft = Application.Current.MainWindow.Left;
                 Settings.Default.WindowTop = Application.Current.MainWindow.Top;
                 Settings.Default.WindowWidth = Application.Current.MainWindow.Width;
-                Settings.Default.WindowState = Application.Current.MainWindow.WindowState;
+                Properties.Settings.Default.WindowState = Application.Current.MainWindow.WindowState;
                 Settings.Default.Save();
+                Properties.Settings.Default.Save();
             }
         }
         #endregion

@@ -11,6 +11,7 @@ using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 namespace Selsatia.Sollemex.Core.Ui.User.Visualization {
     public class UserFunctionViewModel : NotifyBindableBase, IUserFunctionViewModel{
         private readonly IFunctionService functionService;

@@ -11,7 +11,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
     /// <summary>
     /// Entry of a channel list; either wraps a channel or is a plain labelled or separator row.
     /// </summary>
-    public class ChannelAssignmentViewModel : ViewModelBase, IChannelAssignmentViewModel
+    public class ChannelAssignmentViewModel : ViewModelBase, IChannelAssignmentViewModel, IChannelAssignmentNonModelViewModel
     {
         private readonly IChannelModel channelModel;
         private readonly ILocalizedDefaultChannelNameProvider<IChannelModel> channelNameProvider;

@@ -212,7 +212,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
       {
         ErrorsContainer.SetErrors(() => Name, new[]
         {
-          Resources.FunctionDatapointviewNotSet
+          Properties.Resources.FunctionDatapointviewNotSet
         });
       }
     }

@@ -1,5 +1,4 @@
 using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Core.Contracts.Utils;
 
 namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
 {

@@ -14,7 +14,7 @@ using MenuStringResources = Selsatia.Sollemex.Resources.Resources;
   
 namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Trades 
 {
-    public class TradeTileViewModel : BindableBase, ITradeTileViewModel, IQuickNavigationItemViewModel
+    public class TradeTileViewModel : BindableBase, ITradeTileViewModel, IQuickNavigationItemViewModel, IWeakEventListenerHost
     {
         private readonly INavigationRequestPerformer navigationRequestPerformer;
         private readonly ICurrentProjectProvider currentProjectProvider;
@@ -26,7 +26,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Trades
 
         /// <summary>Gets the index of the sort.</summary>
         /// <value>The index of the sort.</value>
-        public int SortIndex { get; } = TileviewDefinition.GetSortindex(name: "Trades");
+        public int SortIndex { get; } = TileviewDefinition.GetSortindex(tileType: "Trades");
 
         /// <summary>Initializes a new instance of the <see cref="TradeTileViewModel" /> class.</summary>
         /// <param name="navigationRequestPerformer">The navigation request performer.</param>

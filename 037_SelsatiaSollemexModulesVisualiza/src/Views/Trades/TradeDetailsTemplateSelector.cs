@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Selsatia.Sollemex.Modules.Visualization.Contracts.ViewModels;
+using Selsatia.Sollemex.Modules.Visualization.ViewModels;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Universal.Types;
 

@@ -87,6 +87,23 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
         public string TypeUrn { get; }
 
         /// <summary>
+        /// Gets a value indicating whether a device of the project already holds the component.
+        /// </summary>
+        public bool IsAssigned
+        {
+            get { return this.Get<bool>(); }
+            private set { this.Set(value); }
+        }
+
+        /// <summary>
+        /// Sets whether a device of the project already holds the component.
+        /// </summary>
+        public void SetAssigned(bool value)
+        {
+            this.IsAssigned = value;
+        }
+
+        /// <summary>
         /// Gets the type of the system urn.
         /// </summary>
         public SystemTypeEnum SystemType => SystemTypeEnum.TimeTrigger;

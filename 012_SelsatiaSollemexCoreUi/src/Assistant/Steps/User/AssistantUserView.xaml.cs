@@ -54,8 +54,8 @@ namespace Selsatia.Sollemex.Core.Ui.Assistant.Steps.User
             /// </summary>
             public event PropertyChangedEventHandler PropertyChanged
             {
-                add => this.dataContextViewModel.PropertyChanged += value;
-                remove => this.dataContextViewModel.PropertyChanged -= value;
+                add => ((INotifyPropertyChanged)this.dataContextViewModel).PropertyChanged += value;
+                remove => ((INotifyPropertyChanged)this.dataContextViewModel).PropertyChanged -= value;
             }
 
             /// <summary>

@@ -19,6 +19,9 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
     using Selsatia.Sollemex.Universal.Infrastructure;
 
     using Prism.Events;
+    using IDeviceDataPointViewModel = Selsatia.Sollemex.Core.Contracts.DataPoints.IDeviceDataPointViewModel;
+    using IDeviceDataPointFlatListViewModelProducer = Selsatia.Sollemex.Core.Contracts.DataPoints.IDeviceDataPointFlatListViewModelProducer;
+    using Selsatia.Sollemex.Core.Ui.ViewModels.Events;
 
     /// <summary>
     /// Flat list of one device's data points; the producer builds the items, and the list is
@@ -29,11 +32,11 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
         private readonly IDeviceDataPointFlatListViewModelProducer dataPointFlatListViewModelProducer;
         public DeviceDataPointFlatListViewModel(IPhysicalDeviceModel physicalDeviceModel,
             IDeviceDataPointFlatListViewModelProducer dataPointFlatListViewModelProducer,
-            ISelectionProvider<IDeviceDataPointViewModel> selectionProvider,
+            Contracts.ISelectionProvider<IDeviceDataPointViewModel> selectionProvider,
             IDataPointOnlineMonitoringInformation dataPointOnlineMonitoringInformation,
             IStatefulConnectionPool gdsDeviceConnectionPool,
             IAsyncResultNotifier resultNotifier,
-            IEventAggregator eventAggregator, ISelectionProvider<IDataPointModel> preSelectionProvider, ICurrentProjectProvider currentProjectProvider, IFocusSelectionBuffer selectionBuffer, IDataPointContext dataPointContext)
+            IEventAggregator eventAggregator, Contracts.ISelectionProvider<IDataPointModel> preSelectionProvider, ICurrentProjectProvider currentProjectProvider, IFocusSelectionBuffer selectionBuffer, IDataPointContext dataPointContext)
             : base(physicalDeviceModel, () => null, selectionProvider, null, null, eventAggregator, null, null, currentProjectProvider, dataPointOnlineMonitoringInformation, gdsDeviceConnectionPool, resultNotifier, preSelectionProvider, selectionBuffer, dataPointContext, null)
 
         {
@@ -44,12 +47,12 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
         {
             get
             {
-                return this.Get(() => this.ItemInView);
+                return this.Get<IDeviceDataPointViewModel>();
             }
 
             set
             {
-                this.Set(() => this.ItemInView, value);
+                this.Set(value);
             }
         }
 

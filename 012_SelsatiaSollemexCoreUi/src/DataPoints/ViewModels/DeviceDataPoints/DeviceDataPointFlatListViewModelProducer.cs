@@ -23,6 +23,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
   using Universal.Interfaces.Helper;
   using Universal.Logging;
   using Universal.Types;
+  using Selsatia.Sollemex.Core.Ui.ViewModels;
+  using Selsatia.Sollemex.Core.Ui.ViewModels.Events;
 
   /// <summary>
   /// the device data point flat list view model producer.
@@ -73,7 +75,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
     public WeakEventListenerCollection WeakEventListenerCollection { get; }
 
     /// <inheritdoc/>
-    public QualifiedName DataPointCollectionName => QualifiedName.de_selsatia_schema_children_DataPoints;
+    public QualifiedName DataPointCollectionName => QualifiedName.DeviceDataPoints;
     
     internal static string BracketWrapTogetherName(string subComponentName, string componentName)
     {
@@ -89,7 +91,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
 
       using (var repository = this.repositoryFactory.CreateRepository())
       {
-        var subDevices = repository.GetChildCollection<ISubDeviceModel>(deviceModel, QualifiedName.de_selsatia_schema_children_SubDevices);
+        var subDevices = repository.GetChildCollection<ISubDeviceModel>(deviceModel, QualifiedName.SubDevices);
         this.AddDataPointsFromSubDevices(subDevices, repository, resultCollection);
       }
 
@@ -124,8 +126,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
       {
         // Only the first sub-device is consulted, so channels of any further sub-devices are not
         // returned here.
-        var subDevice = repository.GetChildCollection<ISubDeviceModel>(deviceModel, QualifiedName.de_selsatia_schema_children_SubDevices).FirstOrDefault();
-        var channelCollection = repository.GetChildCollection<IChannelModel>(subDevice, QualifiedName.de_selsatia_schema_children_Channels);
+        var subDevice = repository.GetChildCollection<ISubDeviceModel>(deviceModel, QualifiedName.SubDevices).FirstOrDefault();
+        var channelCollection = repository.GetChildCollection<IChannelModel>(subDevice, QualifiedName.Channels);
 
         return channelCollection;
       }
@@ -144,20 +146,20 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
     {
       foreach (var subDevice in subDevices)
       {
-        var channelCollection = repository.GetChildCollection<IChannelModel>(subDevice, QualifiedName.de_selsatia_schema_children_Channels);
+        var channelCollection = repository.GetChildCollection<IChannelModel>(subDevice, QualifiedName.Channels);
         var parentName = subDevice.EntityName;
         this.AddDataPointsFromChannels(channelCollection, repository, viewModels, parentName);
         // Observing is registered after the initial points are added, so later adds and removals
         // on this collection keep the flat list in step.
         this.ObserveChannelCollection(repository, viewModels, channelCollection);
 
-        var componentCollection = repository.GetChildCollection<IAlarmComponentModel>(subDevice, QualifiedName.de_selsatia_schema_children_Components);
+        var componentCollection = repository.GetChildCollection<IAlarmComponentModel>(subDevice, QualifiedName.Components);
         this.AddDataPointsFromComponents(repository, viewModels, componentCollection);
         this.ObserveComponentCollection(repository, viewModels, componentCollection);
 
         // Components come from two child collections, and both are walked and observed in the same
         // way.
-        var componentCollection2 = repository.GetChildCollection<IComponentModel>(subDevice, QualifiedName.de_selsatia_schema_children_Components_V2);
+        var componentCollection2 = repository.GetChildCollection<IComponentModel>(subDevice, QualifiedName.GenericComponents);
         this.AddDataPointsFromComponents(repository, viewModels, componentCollection2);
         this.ObserveComponentCollection(repository, viewModels, componentCollection2);
       }
@@ -172,7 +174,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
       var componentModels = componentCollection?.ToArray() ?? new IServiceObject[0];
       foreach (var componentModel in componentModels)
       {
-        var channelCollection = repository.GetChildCollection<IChannelModel>(componentModel, QualifiedName.de_selsatia_schema_children_Channels);
+        var channelCollection = repository.GetChildCollection<IChannelModel>(componentModel, QualifiedName.Channels);
         var componentModelNamedEntity = componentModel as INamedEntity;
         if (observeParent)
         {
@@ -184,7 +186,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
         this.AddDataPointsFromChannels(channelCollection, repository, viewModels, componentModelNamedEntity?.EntityName);
         this.ObserveChannelCollection(repository, viewModels, channelCollection);
 
-        var subComponentCollection = repository.GetChildCollection<ISubComponentModel>(componentModel, QualifiedName.de_selsatia_schema_children_SubComponents);
+        var subComponentCollection = repository.GetChildCollection<ISubComponentModel>(componentModel, QualifiedName.GenericSubComponents);
         this.AddDataPointsFromSubComponents(repository, viewModels, componentModelNamedEntity, subComponentCollection);
         this.ObserveSubComponentCollection(repository, viewModels, subComponentCollection);
       }
@@ -201,7 +203,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
       var subComponentModels = subComponentCollection.OfType<ISubComponentModel>();
       foreach (var subComponentModel in subComponentModels)
       {
-        var channelCollection = repository.GetChildCollection<IChannelModel>(subComponentModel, QualifiedName.de_selsatia_schema_children_Channels);
+        var channelCollection = repository.GetChildCollection<IChannelModel>(subComponentModel, QualifiedName.Channels);
 
         var parentName = BracketWrapTogetherName(subComponentModel.EntityName, parentEntity?.EntityName);
         IIdObject[] parentIDs = null;
@@ -365,7 +367,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
       // and never null.
       if (!new[] { "de.selsatia.schema.channels.KnxGaChannel", "de.selsatia.schema.channels.VarChannel" }.Contains(channelModel.TypeUrn))
       {
-        var knxDataPoints = repository.GetChildCollection<IKnxDataPointModel>(channelModel, QualifiedName.de_selsatia_schema_children_KnxDataPoints)?.ToArray();
+        var knxDataPoints = repository.GetChildCollection<IKnxDataPointModel>(channelModel, QualifiedName.KnxDataPoints)?.ToArray();
         if (knxDataPoints != null)
         {
           return knxDataPoints;

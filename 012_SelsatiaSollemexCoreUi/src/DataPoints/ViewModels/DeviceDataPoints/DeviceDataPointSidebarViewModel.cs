@@ -16,6 +16,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
     using Universal.Interfaces.DragDrop;
     using Universal.Mvvm;
     using Universal.Types.DragDrop;
+    using IDeviceDataPointViewModel = Selsatia.Sollemex.Core.Contracts.DataPoints.IDeviceDataPointViewModel;
 
     /// <summary>
     /// Sidebar view model for a device data point that is neither a template-only drop target nor a

@@ -9,6 +9,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
     using Contracts;
     using Contracts.DataPoints;
     using Contracts.Device;
+    using Contracts.Projects;
     using Contracts.DragDrop;
     using ConfigurationServiceClient.Contracts;
     using Interfaces.DataPoints;
@@ -22,6 +23,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
     using Universal.Interfaces.DragDrop;
     using Universal.Mvvm;
     using Universal.Types.DragDrop;
+    using IDeviceDataPointViewModel = Selsatia.Sollemex.Core.Contracts.DataPoints.IDeviceDataPointViewModel;
 
     /// <summary>
     /// View model for one data point of a device, showing its localized name, the localized name of
@@ -37,7 +39,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
 
         public DeviceDataPointViewModel(
             IDeviceDataPointModel dataPointModel,
-            ISelectionProvider<IDeviceDataPointViewModel> selectionProvider,
+            Contracts.ISelectionProvider<IDeviceDataPointViewModel> selectionProvider,
             IEntityAddressingScheme dataPointUrnService,
             IEventAggregator eventAggregator,
             IAsyncResultNotifier resultNotifier,
@@ -75,6 +77,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
             this.LoadDisplayName(dataPointModel, this.ParentChannel);
             this.SetDefaultNames(this.ParentChannel);
             this.DataPointLocalization = dataPointLocalizationViewModelCreator(this.Model);
+            this.SortIndex = new SmartIndex(() => $"{this.ParentChannel?.UiSortIndex ?? 0}.{dataPointModel?.Index ?? 0}", _ => { });
         }
 
         public IEnumerable<IIdObject> ParentIDs { get; }
@@ -134,7 +137,29 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
         {
             get => this.Get<string>();
 
-            private set => this.Set(value);
+            set => this.Set(value);
+        }
+
+        public IKnxSystemSettingsModel SystemSettings { get; set; }
+
+        /// <summary>
+        /// Sorts by the channel's sort index, then the data point's index ("3.12"); 0 stands for
+        /// either when missing. Recomputed on each read.
+        /// </summary>
+        public Universal.Interfaces.ISmartIndex SortIndex { get; set; }
+
+        /// <summary>
+        /// A device data point of the core holds no group address, so none is shown.
+        /// </summary>
+        public string ReadGroupAddressStyledValue => null;
+
+        public string WriteGroupAddressStyledValue => null;
+
+        /// <summary>
+        /// No property of a core device data point takes a dropped item.
+        /// </summary>
+        public void ExecutePropertyInfoDrop(ITransferObject transferObject, string propertyInfo)
+        {
         }
 
         public string DisplayName
@@ -186,8 +211,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
         /// Selection providers of the data point type build a message from the entity names of the
         /// dragged items; any other provider supplies its own message.
         /// </summary>
-        public string DragDropMessage => this.SelectionProvider is ISelectionProvider<IDeviceDataPointViewModel> dataPointSelectionProvider ?
-                                             dataPointSelectionProvider.BuildDragDropMessage(this, m => ((IDeviceDataPointViewModel)m).DataPointModel.EntityName) :
+        public string DragDropMessage => this.SelectionProvider is Contracts.ISelectionProvider<IDeviceDataPointViewModel> dataPointSelectionProvider ?
+                                             dataPointSelectionProvider.BuildDragDropMessage(this, m => ((IDeviceDataPointViewModel)m).Model.EntityName) :
                                              this.SelectionProvider.DragDropMessage;
 
         public string AutomationId => this.Model.LogicalName;
@@ -275,7 +300,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
         {
             using (var repo = this.repositoryFactory.CreateRepository())
             {
-                var parent = repo.GetParent(child);
+                var parent = repo.GetParent<IServiceObject>(child);
                 while (parent != null && parent is IGdsObject)
                 {
                     // If several parents are channels, the last one reached, the one farthest up
@@ -286,7 +311,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
                     }
 
                     yield return parent.Id;
-                    parent = repo.GetParent(parent);
+                    parent = repo.GetParent<IServiceObject>(parent);
                 }
             }
         }

@@ -6,6 +6,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
     using Selsatia.Sollemex.Core.Interfaces;
     using Selsatia.Sollemex.Core.Ui.Interfaces.DataPoints;
     using Selsatia.Sollemex.Resources;
+    using Selsatia.Sollemex.Core.Contracts;
+    using Selsatia.Sollemex.Core.Contracts.DataPoints;
 
     /// <summary>
     /// Device data point list for the compact picker, with persisted Device, Channel, Name and Type

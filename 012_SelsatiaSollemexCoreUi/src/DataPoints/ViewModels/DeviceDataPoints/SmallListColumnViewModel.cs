@@ -5,6 +5,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
     using Selsatia.Sollemex.Core.Interfaces;
 
     using Microsoft.Practices.Prism.ViewModel;
+    using Selsatia.Sollemex.Core.Contracts;
 
     /// <summary>
     /// One grid column's width and display order, persisted in view settings under the prefix given

@@ -11,18 +11,18 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints
     using Contracts.GdsApi;
     using Contracts.Validation;
     using ConfigurationServiceClient.Contracts;
-    using ConfigurationServiceClient.Contracts.DataModels;
     using Interfaces;
     using Interfaces.DataPoints;
     using Interfaces.ViewModel;
     using Prism.Events;
     using Resources;
-    using Template;
     using Universal;
     using Universal.Interfaces.DragDrop;
     using Universal.Infrastructure;
     using Universal.Types;
     using Universal.Types.DragDrop;
+    using Selsatia.Sollemex.Core.Interfaces.DataPoints;
+    using Selsatia.Sollemex.Interactivity.Converter;
 
     /// <summary>
     /// List of a physical device's internal data points. It adds, pastes and filters them, with
@@ -38,7 +38,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints
 
         public InternalDataPointListViewModel(
             IPhysicalDeviceModel physicalDeviceModel,
-            ISelectionProvider<IInternalDataPointViewModel> selectedDataPointProvider,
+            Contracts.ISelectionProvider<IInternalDataPointViewModel> selectedDataPointProvider,
             IInternalDataPointViewModelCollectionFactory collectionFactory,
             IRepositoryFactory repositoryFactory,
             IDataPointModelFactory dataPointFactory,
@@ -52,7 +52,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints
             IDataPointOnlineMonitoringInformation dataPointOnlineMonitoringInformation,
             IStatefulConnectionPool gdsDeviceConnectionPool,
             IAsyncResultNotifier resultNotifier,
-            ISelectionProvider<IDataPointModel> preSelectionProvider,
+            Contracts.ISelectionProvider<IDataPointModel> preSelectionProvider,
             IFocusSelectionBuffer selectionBuffer,
             IDataPointContext datpointContext,
             Lazy<IResolveDataPointInvalidityService> resolveDataPointInvalidityService)

@@ -12,6 +12,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints
     using Universal;
     using Universal.Helper;
     using Universal.Interfaces.Helper;
+    using Selsatia.Sollemex.Core.Interfaces.DataPoints;
+    using Selsatia.Sollemex.Core.Contracts;
 
     /// <summary>
     /// Template used to enter a new internal data point. It starts as a readable, writable,

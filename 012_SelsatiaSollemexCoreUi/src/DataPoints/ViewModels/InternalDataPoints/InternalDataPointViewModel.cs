@@ -11,6 +11,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints
     using Universal.Helper;
     using Universal.Infrastructure;
     using Universal.Interfaces.Helper;
+    using Selsatia.Sollemex.Core.Interfaces.DataPoints;
+    using Selsatia.Sollemex.Core.Contracts;
 
     /// <summary>
     /// View model for an internal data point that already exists.

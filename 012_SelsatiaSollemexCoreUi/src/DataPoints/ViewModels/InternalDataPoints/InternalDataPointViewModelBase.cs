@@ -17,6 +17,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints
     using Universal.Interfaces.DragDrop;
     using Universal.Interfaces.Helper;
     using Universal.Mvvm;
+    using Selsatia.Sollemex.Core.Interfaces.DataPoints;
+    using Selsatia.Sollemex.Core.Contracts;
 
 
     /// <summary>

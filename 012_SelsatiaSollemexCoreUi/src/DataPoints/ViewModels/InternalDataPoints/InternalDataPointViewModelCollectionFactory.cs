@@ -7,11 +7,7 @@ using Selsatia.Sollemex.Core.Ui.Interfaces.DataPoints;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Autofac;
-using Selsatia.Sollemex.Core.Contracts.ProjectHealth;
-using Selsatia.Sollemex.Core.Ui.Interfaces.ProjectHealth;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
-using Selsatia.Sollemex.Core.Contracts.DataPoints.DataPointConstraints;
-using Selsatia.Sollemex.Core.Ui.Interfaces.HierarchyExplorer;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
@@ -50,7 +46,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints
                 return new SelsatiaObservableCollection<IInternalDataPointViewModel>();
             }
             var dataPointViewModelCollection =
-                new ViewModelCollection<IInternalDataPointModel, IInternalDataPointViewModel>(
+                new Contracts.ViewModelCollection<IInternalDataPointModel, IInternalDataPointViewModel>(
                     internalDataPointModelCollection,
                     internalDataPointViewModelCreator);
 

@@ -7,6 +7,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints
     using Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints;
     using Selsatia.Sollemex.Core.Ui.Interfaces.DataPoints;
     using Selsatia.Sollemex.Resources;
+    using Selsatia.Sollemex.Core.Contracts;
 
     /// <summary>
     /// Internal data point list for the compact picker, with persisted Name and Type columns.

@@ -30,7 +30,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories
             // The data is wrapped in Lazy, so the current project is only read when the report
             // data is first used, not when Create is called. The data has no named parameters
             // beyond the one source.
-            return createReport.Invoke(new GeneralReport(), new Lazy<IReportData>(() => new ReportData(new Dictionary<string, object>(), CreateGeneralReportSource())), ReportType.GeneralSetting);
+            return createReport.Invoke(new GeneralReport(), new Lazy<IReportData>(() => new ReportData(new Dictionary<string, object>(), CreateGeneralReportSource())), ReportType.General);
         }
 
         private static void SetValues(GeneralReportDataSource generalReportDataSource, Contracts.Projects.IProjectModel project, string timeZone)

@@ -41,7 +41,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories
                 new Lazy<IReportData>(() => new ReportData(
                     new System.Collections.Generic.Dictionary<string, object>(),
                     this.CreateMainReportDataSource())),
-                Contracts.Reports.ReportType.Main);
+                Contracts.Reports.ReportType.MainReport);
         }
 
         private IMainReportDataSource CreateMainReportDataSource()

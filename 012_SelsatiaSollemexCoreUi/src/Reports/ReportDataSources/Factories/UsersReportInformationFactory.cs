@@ -5,7 +5,6 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories
     using System.Linq;
     using System.Text;
     using ConfigurationServiceClient.Contracts;
-    using ConfigurationServiceClient.Contracts.Qualifications;
     using Core.Contracts;
     using Core.Contracts.Device;
     using Core.Contracts.ProjectSettings;

@@ -124,7 +124,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
         private IEnumerable<BuildingReportDataSource> GetChildReportInformation(IRepository repository, ILocationModel root)
         {
             foreach (var child in
-                repository.GetChildren<ILocationModel>(root, FileTypes.Location))
+                repository.GetChildren<ILocationModel>(root, QualifiedName.Location))
             {
                 var reportData = new BuildingReportDataSource
                 {

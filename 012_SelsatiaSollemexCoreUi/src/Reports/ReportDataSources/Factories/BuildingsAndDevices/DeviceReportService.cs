@@ -30,7 +30,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
         {
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                var devices = repository.GetAssociatedEntities<IPhysicalDeviceModel>(child, global::Selsatia.Sollemex.Universal.Types.FileTypes.PhysicalDevice);
+                var devices = repository.GetAssociatedEntities<IPhysicalDeviceModel>(child, global::Selsatia.Sollemex.Universal.Types.QualifiedName.Devices);
                 if (devices.Any())
                 {
                     var isZebraStriped = false;

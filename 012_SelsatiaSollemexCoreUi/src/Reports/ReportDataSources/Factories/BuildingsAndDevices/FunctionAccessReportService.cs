@@ -49,7 +49,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
             return this.userService.Users
                 .Where(user => user.IsVisible
                  && (usersWithAssociations.Contains(user)
-                 || this.userService.GetAssociatedGroups(user)?.FirstOrDefault()?.Role.Equals(UserRole.Admin) == true))
+                 || this.userService.GetAssociatedGroups(user)?.FirstOrDefault()?.Role.Equals(UserRole.Administrator) == true))
                 .Select(user => user.EntityName)
                 .Aggregate((text, user) => text + ", " + user);
         }

@@ -86,7 +86,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
             {
                 syriTroFunctionChannelReportService.Add(function, source.Right);
             }
-            else if (((IChannelviewModel)function).AssignmentSelection == DataAssignmentSelection.DataChannel)
+            else if (((IChannelviewModel)function).AssignmentSelection == DataAssignmentSelection.Channel)
             {
                 functionChannelReportService.Add(function, source.Right);
             }

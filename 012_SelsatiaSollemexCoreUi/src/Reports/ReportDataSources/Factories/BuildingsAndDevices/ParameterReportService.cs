@@ -8,7 +8,6 @@ using Selsatia.Sollemex.Core.Contracts.Reports;
 using Selsatia.Sollemex.Core.Ui.Properties;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources;
-using Selsatia.Sollemex.Modules.Devices.Contracts.Interface;
 using Selsatia.Sollemex.Universal.Extensions;
 using System;
 using System.Collections.Generic;
@@ -361,7 +360,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
         private bool IsParameterReportable(IParameterModel parameter, bool syriTroIsActive)
         {
             return !UnusedParameterTypes.Contains(parameter.Type) &&
-                   ((syriTroIsActive && parameter.ObvobexHint == ObvobexHintEnum.Shown) || (!syriTroIsActive && parameter.ObvobexHint != ObvobexHintEnum.Hidden));
+                   ((syriTroIsActive && parameter.ObvobexHint == ObvobexHintEnum.Show) || (!syriTroIsActive && parameter.ObvobexHint != ObvobexHintEnum.Hide));
         }
     }
 }

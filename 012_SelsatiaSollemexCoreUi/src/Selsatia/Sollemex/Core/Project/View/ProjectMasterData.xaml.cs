@@ -3,10 +3,7 @@ namespace Selsatia.Sollemex.Core.Project.View
    using System.Windows;
    using System.Windows.Controls;
 
-   using Selsatia.Sollemex.Core.Contracts.Helper;
    using Selsatia.Sollemex.Core.Contracts.Projects;
-   using Selsatia.Sollemex.Core.Contracts.Ui;
-   using Selsatia.Sollemex.Core.Project.Identification;
    using Selsatia.Sollemex.Resources;
    using Selsatia.Sollemex.Universal.Interfaces.Core;
 

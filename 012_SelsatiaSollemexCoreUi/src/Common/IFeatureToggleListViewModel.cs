@@ -1,0 +1,9 @@
+namespace Selsatia.Sollemex.Core.Ui.Common
+{
+    /// <summary>
+    /// The list of feature toggles.
+    /// </summary>
+    public interface IFeatureToggleListViewModel
+    {
+    }
+}

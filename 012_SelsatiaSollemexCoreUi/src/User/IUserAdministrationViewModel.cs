@@ -1,0 +1,9 @@
+namespace Selsatia.Sollemex.Core.Ui.User
+{
+    /// <summary>
+    /// The user administration page.
+    /// </summary>
+    public interface IUserAdministrationViewModel
+    {
+    }
+}
