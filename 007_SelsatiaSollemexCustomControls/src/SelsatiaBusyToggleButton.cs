@@ -35,6 +35,27 @@ namespace Selsatia.Sollemex.CustomControls
                 typeof(SelsatiaBusyToggleButton),
                 new PropertyMetadata(string.Empty));
 
+        /// <summary>
+        /// SelsatiaExecuteCommandHint Property
+        /// </summary>
+        public static readonly DependencyProperty SelsatiaExecuteCommandHintProperty =
+            DependencyProperty.Register("SelsatiaExecuteCommandHint", typeof(SelsatiaPopup), typeof(SelsatiaBusyToggleButton),
+                new PropertyMetadata(null, OnSelsatiaExecuteCommandHintChanged));
+
+        /// <summary> Hint popup shown at the button; it is a logical child, so it binds to the button's data context </summary>
+        public SelsatiaPopup SelsatiaExecuteCommandHint
+        {
+            get { return (SelsatiaPopup)GetValue(SelsatiaExecuteCommandHintProperty); }
+            set { SetValue(SelsatiaExecuteCommandHintProperty, value); }
+        }
+
+        private static void OnSelsatiaExecuteCommandHintChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var button = (SelsatiaBusyToggleButton)d;
+            if (e.OldValue != null) button.RemoveLogicalChild(e.OldValue);
+            if (e.NewValue != null) button.AddLogicalChild(e.NewValue);
+        }
+
         /// <summary> Is button checked </summary>
         public bool IsChecked
         {

@@ -147,6 +147,37 @@ namespace Selsatia.Sollemex.CustomControls
             set => SetValue(MessageTextProperty, value);
         }
 
+        /// <summary>
+        /// Content shown in the popup (the popup's child).
+        /// </summary>
+        public UIElement PopupContent
+        {
+            get => Child;
+            set
+            {
+                Child = value;
+                ApplyPopupMargin();
+            }
+        }
+
+        public static readonly DependencyProperty PopupMarginProperty =
+            DependencyProperty.Register("PopupMargin", typeof(Thickness), typeof(SelsatiaPopup),
+                new PropertyMetadata(new Thickness(), (d, e) => ((SelsatiaPopup)d).ApplyPopupMargin()));
+
+        /// <summary>
+        /// Margin around the popup's content.
+        /// </summary>
+        public Thickness PopupMargin
+        {
+            get => (Thickness)GetValue(PopupMarginProperty);
+            set => SetValue(PopupMarginProperty, value);
+        }
+
+        private void ApplyPopupMargin()
+        {
+            if (Child is FrameworkElement content) content.Margin = PopupMargin;
+        }
+
         public double ZoomCompensation
         {
             get => (double)GetValue(ZoomCompensationProperty);

@@ -40,6 +40,46 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
             /// <summary>The channel views (functions) that use a component channel.</summary>
             public const QualifiedName ContainsChannel = QualifiedName.ChannelViewsToChannels;
             public const QualifiedName ChannelviewToChannel = QualifiedName.ChannelViewsToChannels;
+
+            /// <summary>Associations named by the kinds of both ends.</summary>
+            public static class GenericPurpose
+            {
+                public static class ProfileModel_FunctionModel_ChannelView
+                {
+                    public const QualifiedName Type = QualifiedName.ProfilesAndChannelViewsAssociation;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Collections named by the kind of entity they hold.
+        /// </summary>
+        public static class Registry
+        {
+            public static class UserManagement
+            {
+                public static class ProfileModel
+                {
+                    public const QualifiedName Type = QualifiedName.Profiles;
+                }
+            }
+
+            public static class Gds
+            {
+                /// <summary>The channel an auto-wired function is associated with.</summary>
+                public static class FunctionDataPointView
+                {
+                    public const QualifiedName Type = QualifiedName.ChannelViewsToChannels;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The functions (channel views) of a location.
+        /// </summary>
+        public static class SchemaFunctions
+        {
+            public const QualifiedName Has = QualifiedName.LocationsAndChannelViewsAssociation;
         }
 
         /// <summary>

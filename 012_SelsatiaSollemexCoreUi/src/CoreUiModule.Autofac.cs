@@ -511,7 +511,7 @@ namespace Selsatia.Sollemex.Core.Ui
                 .As<IViewModelCreator<ILocationModel, ILocationViewModel>>();
             containerBuilder.RegisterType<TypedElementTemplateFactory>().As<Ui.Interfaces.Buildings.ITypedElementTemplateFactory>();
             containerBuilder.RegisterType<ProductRestrictionService>().As<IProductRestrictionService>();
-            containerBuilder.RegisterType<LocationViewModelBase>().As<ILocationViewModel>();
+            containerBuilder.RegisterType<LocationViewModel>().As<ILocationViewModel>();
             containerBuilder.RegisterType<ProductFactory>().As<IProductFactory>();
             containerBuilder.RegisterType<PackageDeviceModelService>().As<IPackageDeviceModelService>();
             containerBuilder.RegisterType<ComponentHandler>().As<IComponentHandler>();

@@ -6,20 +6,12 @@ using Selsatia.Sollemex.Core.Contracts.ChangeLog;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Licensing;
-using Selsatia.Sollemex.Core.Contracts.Logging;
-using Selsatia.Sollemex.Core.Contracts.MessageService;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
-using Selsatia.Sollemex.Core.Contracts.Project;
-using Selsatia.Sollemex.Core.Contracts.Project.Container;
 using Selsatia.Sollemex.Core.Contracts.Projects;
-using Selsatia.Sollemex.Core.Contracts.ProjectExplorer;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
 using Selsatia.Sollemex.Core.Contracts.Reports;
-using Selsatia.Sollemex.Core.Contracts.SQLiteCommunication.Container;
 using Selsatia.Sollemex.Core.Contracts.Validation;
-using Selsatia.Sollemex.Core.Contracts.ViewService;
-using Selsatia.Sollemex.Core.Contracts.WindowManager;
 using Selsatia.Sollemex.Universal.Interfaces.Core;
 using Selsatia.Sollemex.Universal.Types;
 using Sollemex.LogicModule.Editor.Contracts.Public;
@@ -31,7 +23,6 @@ using Sollemex.LogicModule.Editor.Factorys;
 using Sollemex.LogicModule.Editor.Licensing;
 using Sollemex.LogicModule.Editor.Models;
 using Sollemex.LogicModule.Editor.Reports;
-using Sollemex.LogicModule.Editor.Serializer;
 using Sollemex.LogicModule.Editor.Simulation;
 using Sollemex.LogicModule.Editor.UiElements.Validation;
 using Sollemex.LogicModule.Editor.Utility;
@@ -46,7 +37,6 @@ using Prism.Modularity;
 using System.Collections.ObjectModel;
 using System.Reflection;
 using System.Windows;
-using EndpointModel = Selsatia.Sollemex.Universal.Types.EndpointModel;
 // ReSharper disable UnusedType.Global
 // ReSharper disable UnusedMember.Global
 

@@ -9,13 +9,11 @@ namespace Sollemex.LogicModule.Editor
     using Selsatia.Sollemex.ConfigurationServiceClient.Cache;
     using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
     using Selsatia.Sollemex.Universal.Interfaces;
-    using Selsatia.Sollemex.Universal.Later;
     using Selsatia.Sollemex.Universal.Logging;
     using Selsatia.Sollemex.Universal.Model;
     using Selsatia.Sollemex.Universal.Types;
     using Sollemex.LogicModule.Editor.Engine;
     using Sollemex.LogicModule.Editor.Models;
-    using Sollemex.LogicModule.Editor.Models.LogicNodeParser;
 
     using global::LogicModule.ObjectModel.TypeSystem;
 

@@ -86,7 +86,7 @@ namespace Selsatia.Sollemex.Core
             // built rather than on first request. SingleInstance makes the startable instance and
             // the ISslEnvironment instance the same object.
             builder.RegisterType<SslEnvironment>().As<ISslEnvironment>().As<IStartable>().SingleInstance();
-            builder.RegisterType<ProcessWrapper>().As<IProcess>();
+            builder.RegisterType<ProcessWrapper>().As<IProcess>().As<Contracts.IProcess>();
             // Universal's notifier implements the interface (it publishes the texts for the views); Core's popup of the
             // same name does not.
             builder.RegisterType<Universal.Infrastructure.AsyncResultNotifier>().As<IAsyncResultNotifier>().SingleInstance();

@@ -6,7 +6,7 @@ namespace Selsatia.Sollemex.Core
     /// <summary>
     /// Wrapper for a process start (for testability)
     /// </summary>
-    public class ProcessWrapper : IProcess
+    public class ProcessWrapper : IProcess, Contracts.IProcess
     {
         /// <summary>
         /// Wraps Process.Start so tests can replace it. The Process instance that is started is not

@@ -13,14 +13,13 @@ namespace Selsatia.Sollemex.Fundament
     using Core.Ui;
     using CustomControls;
     using Universal.FeatureToggles;
-    using Universal.FeatureToggles.FeatureToggle;
+    using static Universal.FeatureToggles.FeatureToggle;
     using Selsatia.Sollemex.Universal.FileDialog;
     using Interactivity;
     using Interactivity.DialogHelper;
     using Interactivity.Help;
     using Universal.Logging;
     using Modules.AlarmSystem;
-    using Modules.Devices;
     using Modules.DoorCommunication;
     using Modules.GdsFunctionalChannels;
     using Modules.SelsatiaDevice;

@@ -1,5 +1,4 @@
 using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
-using Selsatia.Sollemex.Universal.Util;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem
 {
@@ -69,7 +68,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
         /// unique name string stays unchanged.
         /// </summary>
         [AlarmEvent("LOW_BATTERY_CONTROL_UNIT", "SelsatiaIconToDo", "AlarmSystemEventLowBatteryControlUnit")]
-        LowBattreyControlUnit = 15,
+        LowBatteryControlUnit = 15,
 
         [AlarmEvent("MAIN_POWER_FAILURE", "SelsatiaIconToDo", "AlarmSystemEventMainPowerFailure")]
         MainPowerFailure = 16,

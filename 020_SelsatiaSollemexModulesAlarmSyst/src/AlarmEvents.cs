@@ -4,6 +4,8 @@ using System.Reflection;
 using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 
 // ReSharper disable once CheckNamespace
+using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
+using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 namespace Selsatia.Sollemex.Modules.AlarmSystem
 {
     public class AlarmEvents : IAlarmEvents

@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
         {
             // A new model is always marked as an alarm system with VDS conformity off. The
             // predicate in EnsureRequiredEntitiesExist looks the settings up by this system type.
-            this.SystemType = SystemTypeEnum.AlarmSystem;
+            this.SystemType = SystemTypeEnum.Alarm;
             this.EntityName = "Alarm System Settings";
             this.VdsConformity = false;
         }

@@ -1,5 +1,8 @@
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem
 {
+    using IRightModel = Selsatia.Sollemex.Core.Contracts.Rights.IRightModel;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -63,9 +66,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
             this.modelCreator.GetOrCreate(
                 repository,
                 projectId,
-                QualifiedName.AlarmSystemSettings,
+                QualifiedName.ProjectSettings,
                 alwaysCreate,
-                (IAlarmSystemSettingsModel p) => p.SystemType.Equals(SystemTypeEnum.AlarmSystem));
+                (IAlarmSystemSettingsModel p) => p.SystemType.Equals(SystemTypeEnum.Alarm));
             // Needs the built-in administrator and installer in createdEntities. A missing key
             // throws KeyNotFoundException.
             this.AssociateAdministratorAndInstallerWithAllSecurityAreas(
@@ -93,14 +96,14 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
             // associated here.
             foreach (var locationModel in repository.GetChildCollection<ILocationModel>(
                 location,
-                QualifiedName.LocationLocation))
+                QualifiedName.Location))
             {
                 repository.CreateAssociation(
                     locationModel,
                     securityArea,
-                    QualifiedName.AlarmSystemSecurityAreaReferenceLocation,
-                    smartIndexFrom: null,
-                    smartIndexTo: null);
+                    QualifiedName.LocationHasZone,
+                    predecessor: null,
+                    sucessor: null);
 
                 // Associate recursively all child locations below.
                 AssociateChildrenWithSecurityArea(repository, locationModel, securityArea);
@@ -115,9 +118,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
         private ITypedElementModel GetZoneCollectionModel(IDictionary<object, IEntityModel> createdEntities)
         {
             // The indexer throws if no zone entry was created. A zone collection whose sub type is
-            // not building gives null, which callers must handle.
+            // not collection gives null, which callers must handle.
             if (createdEntities[TypedElementTypeEnum.Zone] is ITypedElementModel zoneCollectionModel
-                && zoneCollectionModel.SubType.Equals(TypedElementSubTypeEnum.Building))
+                && zoneCollectionModel.SubType.Equals(TypedElementSubTypeEnum.Collection))
             {
                 return zoneCollectionModel;
             }
@@ -137,13 +140,13 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
             // application name. Lookup and creation therefore always agree on one name.
             var nameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
             var applicationName =
-                (string)nameConverter.ConvertTo(QualifiedName.ApplicationAlarmApplication, typeof(string));
+                (string)nameConverter.ConvertTo(QualifiedName.Alarm, typeof(string));
 
             // Found by entity name alone. A new settings entry starts inactive.
             this.modelCreator.GetOrCreate<IApplicationSettingsModel>(
                 repository,
                 projectId,
-                QualifiedName.ApplicationSettingsModelApplicatinollectionApplicationSettingsModel,
+                QualifiedName.ApplicationSettings,
                 alwaysCreate,
                 s => s.EntityName.Equals("AlarmSystemSettings"),
                 s =>
@@ -156,21 +159,21 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
             var createdApplication = this.modelCreator.GetOrCreate<IApplicationModel>(
                 repository,
                 projectId,
-                QualifiedName.ApplicationApplicationCollectionApplication,
+                QualifiedName.Applications,
                 alwaysCreate,
-                a => a.EntityName.Equals(applicationName) && a.Type.Equals(ApplicationType.ApplicationAlarmSystem),
+                a => a.EntityName.Equals(applicationName) && a.Type.Equals(ApplicationType.Alarm),
                 a =>
                     {
                         a.EntityName = applicationName;
                         a.LogicalName = a.EntityName;
-                        a.Type = ApplicationType.ApplicationAlarmSystem;
+                        a.Type = ApplicationType.Alarm;
                     });
             // The alarm model is parented to the application, not the project. This is why the
             // application must be fetched or created first.
             this.modelCreator.GetOrCreate<IAlarmModel>(
                 repository,
                 createdApplication.Id,
-                QualifiedName.ApplicationAlarmApplication,
+                QualifiedName.Alarm,
                 alwaysCreate);
         }
 
@@ -192,7 +195,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
             // The guard group's logical name comes from the default mapping. If the mapping gives
             // null or empty, the role name is used instead.
             var securityGuardLogicalName = LogicalNameDefaultMapping.GetLogicalName(
-                EntityType.BuiltInUser,
+                EntityType.UserGroup,
                 UserRole.SecurityGuard.ToString());
 
             // Only one security guard group is kept per project, matched by role alone. An
@@ -200,7 +203,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
             this.modelCreator.GetOrCreate<IUserGroupModel>(
                 repository,
                 projectId,
-                QualifiedName.UserGroupUserGroupCollectionUserGroup,
+                QualifiedName.UserGroups,
                 alwaysCreate,
                 g => g.Role.Equals(UserRole.SecurityGuard),
                 g =>
@@ -221,7 +224,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
                 var createdRight = this.modelCreator.GetOrCreate<IRightModel>(
                     repository,
                     projectId,
-                    QualifiedName.RightRightCollectionRight,
+                    QualifiedName.Rights,
                     alwaysCreate,
                     r => r.EntityName.Equals(rightName),
                     r =>
@@ -238,23 +241,23 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
                 repository.CreateAssociation(
                     securityArea,
                     createdRight,
-                    QualifiedName.ZoneRightProtectedLocation,
-                    smartIndexFrom: null,
-                    smartIndexTo: null);
+                    QualifiedName.NeededSecurityClearance,
+                    predecessor: null,
+                    sucessor: null);
                 // The administrator and the installer are both given the right of every returned
                 // area.
                 repository.CreateAssociation(
-                    createdEntities[BuiltInUserTypes.Administrator],
+                    createdEntities[BuiltInUserTypes.Admin],
                     createdRight,
-                    QualifiedName.RightRightCollectionRight,
-                    smartIndexFrom: null,
-                    smartIndexTo: null);
+                    QualifiedName.FullAccessRight,
+                    predecessor: null,
+                    sucessor: null);
                 repository.CreateAssociation(
                     createdEntities[BuiltInUserTypes.Installer],
                     createdRight,
-                    QualifiedName.RightRightCollectionRight,
-                    smartIndexFrom: null,
-                    smartIndexTo: null);
+                    QualifiedName.FullAccessRight,
+                    predecessor: null,
+                    sucessor: null);
             }
         }
     }

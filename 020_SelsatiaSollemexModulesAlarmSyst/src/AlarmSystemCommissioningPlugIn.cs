@@ -48,7 +48,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 
             // Only alarm devices produce data; any other device gets an empty result and the table
             // of contents is neither created nor updated.
-            if (device.SystemType == SystemTypeEnum.AlarmSystemDevice)
+            if (device.SystemType == SystemTypeEnum.Alarm)
             {
                 result = GenerateDeviceSpecificData(device, toc, ds, repository);
 
@@ -74,7 +74,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
         public Boolean CanGenerateData(IPhysicalDeviceModel device)
         {
             return allDevicesCollectionProvider
-                .GetPhysicalDevicesBy(dm => dm.SystemType == SystemTypeEnum.AlarmSystemDevice).Any();
+                .GetPhysicalDevicesBy(dm => dm.SystemType == SystemTypeEnum.Alarm).Any();
         }
 
         private GenerationResult GenerateDeviceSpecificData(IPhysicalDeviceModel device, TableOfContent toc, IAlarmSystemDataService ds, ConfigurationServiceClient.Contracts.IRepository repository)

@@ -49,6 +49,7 @@ using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts;
 using Selsatia.Sollemex.Universal.Interfaces.Core;
 using Selsatia.Sollemex.Universal.Types;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Tiles;
 namespace Selsatia.Sollemex.Modules.AlarmSystem
 {
 	public class AlarmSystemModuleRegistry : Module
@@ -70,7 +71,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 		{
 			// Registered as a ready-made instance, so the same localizer, bound to this module's
 			// resources, is returned every time.
-			builder.RegisterInstance( new ChangeLogItemLocalizer( Resources.ResourceManager ) ).As<IChangeLogItemLocalizer>();
+			builder.RegisterInstance( new ChangeLogItemLocalizer( Properties.Resources.ResourceManager ) ).As<IChangeLogItemLocalizer>();
 
 			// The module object is a shared single instance.
 			builder.RegisterType<AlarmSystemModule>().SingleInstance();
@@ -88,7 +89,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<ApplicationSettingsEntityParser<IAlarmApplicationSettingsModel>>().WithParameter( SettingsId, "AlarmSystemSettings" ).As<IEntityParser>().
 				WithMetadata<ParserMetaData>( m =>
 				{
-					m.For( s => s.Category, EntityType.AlarmSystemSettings );
+					m.For( s => s.Category, EntityType.ApplicationSettings );
 				} ).
 				WithMetadata<ParserMetaData>( m =>
 				{
@@ -121,7 +122,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 
 			builder.RegisterType<AlarmProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 			{
-				m.For( s => s.Category, EntityType.AlarmSystemProjectPartModel );
+				m.For( s => s.Category, EntityType.ProjectPart );
 			} ).WithMetadata<ParserMetaData>( m =>
 			{
 				m.For( s => s.Model, typeof( AlarmProjectPartModel ) );
@@ -191,7 +192,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 
 			builder.RegisterType<SecurityAreaModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 			{
-				m.For( s => s.Category, EntityType.SecurityArea );
+				m.For( s => s.Category, EntityType.Zone );
 			} ).WithMetadata<ParserMetaData>( m =>
 			{
 				m.For( s => s.Model, typeof( SecurityAreaModel ) );
@@ -252,7 +253,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			// This is an open generic, so any closed IAlarmComponentViewModelBase<,> is built from
 			// the matching closed AlarmComponentViewModelBase<,>.
 			builder.RegisterGeneric( typeof( AlarmComponentViewModelBase<,> ) ).As( typeof( IAlarmComponentViewModelBase<,> ) );
-			builder.RegisterType<AlarmComponentTileViewModel>().As<IAlarmComponentTileViewModel>();
+			// AlarmComponentTileViewModel (IAlarmComponentTileViewModel) is not built: see the project file.
 			builder.RegisterType<AlarmComponentSidebarViewModelIncarnator>().As<IAlarmComponentSidebarViewModelIncarnator>();
 			builder.RegisterType<AlarmComponentProfileViewModel>().As<IAlarmComponentProfileViewModel>();
 			// The key is the component schema id, so sidebar view models are resolved by the
@@ -284,11 +285,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<IoConfigListViewIncarnator>().As<IViewModelIncarnator<IIoConfigListViewModel>>();
 			// Keyed by system type, so a sub-device model can be resolved by its SystemTypeEnum
 			// value.
-			builder.RegisterType<AlarmSystemSubDeviceModel>().As<IAlarmSystemSubDeviceModel>().Keyed<ISubDeviceModel>( SystemTypeEnum.AlarmSystem );
+			builder.RegisterType<AlarmSystemSubDeviceModel>().As<IAlarmSystemSubDeviceModel>().Keyed<ISubDeviceModel>( SystemTypeEnum.Alarm );
 
 			builder.RegisterType<AlarmSystemSubDeviceModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 			{
-				m.For( s => s.Category, EntityType.AlarmSystemSubDeviceModel );
+				m.For( s => s.Category, EntityType.Device );
 			} ).WithMetadata<ParserMetaData>( m =>
 			{
 				m.For( s => s.Model, typeof( AlarmSystemSubDeviceModel ) );
@@ -299,7 +300,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			// here.
 			builder.RegisterType<AlarmComponentChannelModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 			{
-				m.For( s => s.Category, EntityType.ComponentChannelModel );
+				m.For( s => s.Category, EntityType.Channel );
 			} ).WithMetadata<ParserMetaData>( m =>
 			{
 				m.For( s => s.Model, typeof( AlarmComponentChannelModel ) );
@@ -327,7 +328,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<WirelessTechnicalContactChannelModelParser>()
 				.As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 				{
-					m.For( s => s.Category, EntityType.ComponentChannelModel );
+					m.For( s => s.Category, EntityType.Channel );
 				} ).WithMetadata<ParserMetaData>( m =>
 				{
 					m.For( s => s.Model, typeof( WirelessTechnicalContactChannelModel ) );
@@ -338,7 +339,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<ExternalDetectorChannelModelParser>()
 				.As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 				{
-					m.For( s => s.Category, EntityType.ComponentChannelModel );
+					m.For( s => s.Category, EntityType.Channel );
 				} ).WithMetadata<ParserMetaData>( m =>
 				{
 					m.For( s => s.Model, typeof( ExternalDetectorChannelModel ) );
@@ -348,7 +349,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<InputChannelModel>().As<IInputChannelModel>().Keyed<IChannelModel>( "de.selsatia.schema.channels.Alarm.Input" );
 			builder.RegisterType<InputChannelModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 			{
-				m.For( s => s.Category, EntityType.ComponentChannelModel );
+				m.For( s => s.Category, EntityType.Channel );
 			} ).WithMetadata<ParserMetaData>( m =>
 			{
 				m.For( s => s.Model, typeof( InputChannelModel ) );
@@ -358,7 +359,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 
 			builder.RegisterType<OutputChannelModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 			{
-				m.For( s => s.Category, EntityType.ComponentChannelModel );
+				m.For( s => s.Category, EntityType.Channel );
 			} ).WithMetadata<ParserMetaData>( m =>
 			{
 				m.For( s => s.Model, typeof( OutputChannelModel ) );
@@ -367,7 +368,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<DoorWindowContactWirelessChannelModelParser>()
 				.As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 				{
-					m.For( s => s.Category, EntityType.ComponentChannelModel );
+					m.For( s => s.Category, EntityType.Channel );
 				} ).WithMetadata<ParserMetaData>( m =>
 				{
 					m.For( s => s.Model, typeof( DoorWindowContactWirelessChannelModel ) );
@@ -376,7 +377,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<MotionDetectorWirelessChannelModelParser>()
 				.As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 				{
-					m.For( s => s.Category, EntityType.ComponentChannelModel );
+					m.For( s => s.Category, EntityType.Channel );
 				} ).WithMetadata<ParserMetaData>( m =>
 				{
 					m.For( s => s.Model, typeof( MotionDetectorWirelessChannelModel ) );
@@ -385,7 +386,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<MotionDetectorCamWirelessChannelModelParser>()
 				.As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 				{
-					m.For( s => s.Category, EntityType.ComponentChannelModel );
+					m.For( s => s.Category, EntityType.Channel );
 				} ).WithMetadata<ParserMetaData>( m =>
 				{
 					m.For( s => s.Model, typeof( MotionDetectorCamWirelessChannelModel ) );
@@ -395,7 +396,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<GlassBreakDetectorWirelessChannelModelParser>()
 				.As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 				{
-					m.For( s => s.Category, EntityType.ComponentChannelModel );
+					m.For( s => s.Category, EntityType.Channel );
 				} ).WithMetadata<ParserMetaData>( m =>
 				{
 					m.For( s => s.Model, typeof( GlassBreakDetectorWirelessChannelModel ) );
@@ -404,7 +405,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<KeypadWirelessChannelModelParser>()
 				.As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 				{
-					m.For( s => s.Category, EntityType.ComponentChannelModel );
+					m.For( s => s.Category, EntityType.Channel );
 				} ).WithMetadata<ParserMetaData>( m =>
 				{
 					m.For( s => s.Model, typeof( KeypadWirelessChannelModel ) );
@@ -414,7 +415,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<SirenOutdoorWirelessChannelModelParser>()
 				.As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
 				{
-					m.For( s => s.Category, EntityType.ComponentChannelModel );
+					m.For( s => s.Category, EntityType.Channel );
 				} ).WithMetadata<ParserMetaData>( m =>
 				{
 					m.For( s => s.Model, typeof( SirenOutdoorWirelessChannelModel ) );
@@ -508,38 +509,38 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<RemoteAlarmListView>().Named<object>("RemoteAlarmListView");
 			builder.RegisterType<RemoteAlarmListViewModel>().As<IRemoteAlarmListViewModel>();
 			// A rule type with no keyed entry here cannot be resolved by key.
-			builder.RegisterType<RemoteAlarmCustomRuleViewModel>().Keyed<IRemoteAlarmRuleViewModelBase>(RemoteAlarmRuleTypeEnum.CustomRule);
-			builder.RegisterType<RemoteAlarmCmsRuleViewModel>().Keyed<IRemoteAlarmRuleViewModelBase>(RemoteAlarmRuleTypeEnum.CmsRule);
+			builder.RegisterType<RemoteAlarmCustomRuleViewModel>().Keyed<IRemoteAlarmRuleViewModelBase>(RemoteAlarmRuleTypeEnum.Custom);
+			builder.RegisterType<RemoteAlarmCmsRuleViewModel>().Keyed<IRemoteAlarmRuleViewModelBase>(RemoteAlarmRuleTypeEnum.Cms);
 			builder.RegisterType<RemoteAlarmRuleViewModelFactory>().As<IRemoteAlarmRuleViewModelFactory>();
 			// The CMS rule parser further down is registered with this same category. The two are
 			// told apart only by their Model metadata.
-			builder.RegisterType<RemoteAlarmCustomRuleModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.RemoteAlarmCustomRule))
+			builder.RegisterType<RemoteAlarmCustomRuleModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.AlarmSystemRule))
 				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmCustomRuleModel)));
-			builder.RegisterType<RemoteAlarmCmsRuleModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.RemoteAlarmCustomRule))
+			builder.RegisterType<RemoteAlarmCmsRuleModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.AlarmSystemRule))
 				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmCmsRuleModel)));
 			builder.RegisterType<RemoteAlarmRuleTargetSmsModel>().As<IRemoteAlarmRuleTargetSmsModel>();
 			// The target model and its keyed view model come in pairs. A new RemoteAlarmTargetType
 			// needs both lines plus a parser.
-			builder.RegisterType<RemoteAlarmRuleTargetSmsViewModel>().Keyed<IRemoteAlarmRuleTargetViewModel>(RemoteAlarmTargetType.Sms);
+			builder.RegisterType<RemoteAlarmRuleTargetSmsViewModel>().Keyed<IRemoteAlarmRuleTargetViewModel>(RemoteAlarmTargetType.GsmSms);
 			builder.RegisterType<RemoteAlarmRuleTargetVoiceModel>().As<IRemoteAlarmRuleTargetVoiceModel>();
-			builder.RegisterType<RemoteAlarmRuleTargetVoiceViewModel>().Keyed<IRemoteAlarmRuleTargetViewModel>(RemoteAlarmTargetType.Voice);
+			builder.RegisterType<RemoteAlarmRuleTargetVoiceViewModel>().Keyed<IRemoteAlarmRuleTargetViewModel>(RemoteAlarmTargetType.GsmVoice);
 			builder.RegisterType<RemoteAlarmRuleTargetIpModel>().As<IRemoteAlarmRuleTargetIpModel>();
-			builder.RegisterType<RemoteAlarmRuleTargetIpViewModel>().Keyed<IRemoteAlarmRuleTargetViewModel>(RemoteAlarmTargetType.CompareAppIp);
+			builder.RegisterType<RemoteAlarmRuleTargetIpViewModel>().Keyed<IRemoteAlarmRuleTargetViewModel>(RemoteAlarmTargetType.CmsIp);
 			builder.RegisterType<RemoteAlarmRuleTargetPstnModel>().As<IRemoteAlarmRuleTargetPstnModel>();
-			builder.RegisterType<RemoteAlarmRuleTargetPstnViewModel>().Keyed<IRemoteAlarmRuleTargetViewModel>(RemoteAlarmTargetType.CompareAppPstn);
+			builder.RegisterType<RemoteAlarmRuleTargetPstnViewModel>().Keyed<IRemoteAlarmRuleTargetViewModel>(RemoteAlarmTargetType.CmsPstn);
 			builder.RegisterType<RemoteAlarmRuleTargetGsmModel>().As<IRemoteAlarmRuleTargetGsmModel>();
-			builder.RegisterType<RemoteAlarmRuleTargetGsmViewModel>().Keyed<IRemoteAlarmRuleTargetViewModel>(RemoteAlarmTargetType.CompareAppGsm);
+			builder.RegisterType<RemoteAlarmRuleTargetGsmViewModel>().Keyed<IRemoteAlarmRuleTargetViewModel>(RemoteAlarmTargetType.CmsGsm);
 			builder.RegisterType<RemoteAlarmRuleTargetNoAlternativeModel>().As<IRemoteAlarmRuleTargetNoAlternativeModel>();
-			builder.RegisterType<RemoteAlarmRuleTargetNoAlternativeViewModel>().Keyed<IRemoteAlarmRuleTargetViewModel>(RemoteAlarmTargetType.NoAlternative);
+			builder.RegisterType<RemoteAlarmRuleTargetNoAlternativeViewModel>().Keyed<IRemoteAlarmRuleTargetViewModel>(RemoteAlarmTargetType.CmsNoAlternative);
 			builder.RegisterType<RemoteAlarmRuleTargetViewModelFactory>().As<IRemoteAlarmRuleTargetViewModelFactory>();
 			// All six target parsers carry the same Category value. Each is identified only by its
 			// Model type, so a new target type needs a parser with its own Model entry.
-			builder.RegisterType<RemoteAlarmRuleTargetSmsModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.RemoteAlarmTargetNoAlternative)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetSmsModel)));
-			builder.RegisterType<RemoteAlarmRuleTargetVoiceModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.RemoteAlarmTargetNoAlternative)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetVoiceModel)));
-			builder.RegisterType<RemoteAlarmRuleTargetIpModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.RemoteAlarmTargetNoAlternative)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetIpModel)));
-			builder.RegisterType<RemoteAlarmRuleTargetPstnModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.RemoteAlarmTargetNoAlternative)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetPstnModel)));
-			builder.RegisterType<RemoteAlarmRuleTargetGsmModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.RemoteAlarmTargetNoAlternative)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetGsmModel)));
-			builder.RegisterType<RemoteAlarmRuleTargetNoAlternativeModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.RemoteAlarmTargetNoAlternative)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetNoAlternativeModel)));
+			builder.RegisterType<RemoteAlarmRuleTargetSmsModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.AlarmSystemRuleTarget)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetSmsModel)));
+			builder.RegisterType<RemoteAlarmRuleTargetVoiceModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.AlarmSystemRuleTarget)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetVoiceModel)));
+			builder.RegisterType<RemoteAlarmRuleTargetIpModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.AlarmSystemRuleTarget)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetIpModel)));
+			builder.RegisterType<RemoteAlarmRuleTargetPstnModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.AlarmSystemRuleTarget)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetPstnModel)));
+			builder.RegisterType<RemoteAlarmRuleTargetGsmModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.AlarmSystemRuleTarget)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetGsmModel)));
+			builder.RegisterType<RemoteAlarmRuleTargetNoAlternativeModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.AlarmSystemRuleTarget)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetNoAlternativeModel)));
 		}
 
 		/// <summary>

@@ -76,7 +76,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
         {
             return
                 devicesCollectionProvider.GetAllPhysicalDevices()
-                    .Where(device => device.SystemType == SystemTypeEnum.AlarmSystemDevice)
+                    .Where(device => device.SystemType == SystemTypeEnum.Alarm)
                     .ToArray();
         }
     }

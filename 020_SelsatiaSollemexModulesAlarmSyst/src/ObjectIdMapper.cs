@@ -4,7 +4,6 @@ using System.Linq;
 namespace Selsatia.Sollemex.Modules.AlarmSystem
 {
     using Selsatia.Sollemex.Universal.Extensions;
-    using Selsatia.Sollemex.Universal.ModelExtensions;
 
     using System;
 

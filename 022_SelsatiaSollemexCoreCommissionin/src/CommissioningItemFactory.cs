@@ -103,7 +103,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
             {
                 var deviceCommissioningStates =
                     repository.GetChildCollection<IDeviceCommissioningState>(this.projectProvider.GetCurrentOpenedProject(),
-                                                                             WaceType.DeviceCommissioningStates);
+                                                                             QualifiedName.DeviceCommissioningStates);
 
                 // Devices with no saved state, or a missing state collection, get a null state
                 // passed to every component.

@@ -14,7 +14,7 @@ using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.AssociationComparison;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionScenes;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionTimer;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.Scenes;
-using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CommissioningHashService;
+using static Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CommissioningHashService;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.ConflictHandling;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.ContentComparison;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.DataMerge;
@@ -36,10 +36,10 @@ using Selsatia.Sollemex.Core.Commissioning.Models;
 using Selsatia.Sollemex.Core.Commissioning.Models.Backup;
 using Selsatia.Sollemex.Core.Commissioning.Models.CommissioningBackupHandling;
 using Selsatia.Sollemex.Core.Commissioning.Models.CommissioningOperation;
-using Selsatia.Sollemex.Core.Commissioning.Models.CommissioningOperation.ConfigurationResultFactory;
+using static Selsatia.Sollemex.Core.Commissioning.Models.CommissioningOperation.ConfigurationResultFactory;
 using Selsatia.Sollemex.Core.Commissioning.Models.ConfigurationChannel;
 using Selsatia.Sollemex.Core.Commissioning.Models.GdsResponseHandling;
-using Selsatia.Sollemex.Core.Commissioning.Models.StepFactory;
+using static Selsatia.Sollemex.Core.Commissioning.Models.StepFactory;
 using Selsatia.Sollemex.Core.Commissioning.Services;
 using Selsatia.Sollemex.Core.Commissioning.Services.CommissioningViewLock;
 using Selsatia.Sollemex.Core.Commissioning.ViewModels;
@@ -50,22 +50,18 @@ using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Projects;
-using Selsatia.Sollemex.Core.Contracts.Users;
 using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Core.Contracts.WorkInProgress;
-using Selsatia.Sollemex.Modules.Devices.Contracts;
-using Selsatia.Sollemex.Modules.Devices.Contracts.Response;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Configuration;
 using Selsatia.Sollemex.Universal.FeatureToggles;
 using Selsatia.Sollemex.Universal.FileDialog;
 using Selsatia.Sollemex.Universal.Http;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
-using Selsatia.Sollemex.Universal.NotTranslatedResources;
 using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Universal.Version;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Core.Commissioning
 {
@@ -300,17 +296,16 @@ namespace Selsatia.Sollemex.Core.Commissioning
                 .As<IUploadDeviceSettingsStepFactory>();
             builder.RegisterType<ExportProjectToDeviceOperationStepFactory>()
                 .As<IExportProjectToDeviceOperationStepFactory>();
-            builder.RegisterType<ExportProjectToDeviceOperation>().As<IExportProjectToDeviceOperation>();
+            builder.RegisterType<ExportProjectToDeviceOperation>().As<Contracts.Commissioning.IExportProjectToDeviceOperation>();
             builder.RegisterType<LocalizedResultFactory>().As<ILocalizedResultFactory>();
             builder.RegisterType<LocalizedConnectionStateFactory>().As<ILocalizedConnectionStateFactory>();
 
             // The feature flag is read once, when the module loads. Changing it later has no
             // effect on this container.
-            Feature mockDeviceCommissioning = FeatureToggle.Instance["MockDeviceCommissioning"];
+            bool mockDeviceCommissioning = FeatureToggle.Instance["MockDeviceCommissioning"];
 
-            Feature replaceUploadBySaveToDisk = FeatureToggle.Instance["ReplaceCommissioningUploadBySaveToDisk"];
-            // A Feature converts to bool here. When the toggle is off, this module registers no
-            // IDownloadOperation at all.
+            bool replaceUploadBySaveToDisk = FeatureToggle.Instance["ReplaceCommissioningUploadBySaveToDisk"];
+            // When the toggle is off, this module registers no IDownloadOperation at all.
             if (replaceUploadBySaveToDisk)
             {
                 // With the toggle on, downloads resolve to the fake. It reports success without
@@ -500,19 +495,19 @@ namespace Selsatia.Sollemex.Core.Commissioning
 
             RegisterDataMergerServices(builder);
 
-            // Persistence handlers are keyed by ActionType. Update and FullUpdate share
+            // Persistence handlers are keyed by ActionType. UpdateBin and Update share
             // UpdateEntityHandler, and ResolveKeyed with an action type not listed here finds no
             // handler.
+            builder.RegisterType<UpdateEntityHandler>().Keyed<IMergePersistenceHandler>(ActionType.UpdateBin);
             builder.RegisterType<UpdateEntityHandler>().Keyed<IMergePersistenceHandler>(ActionType.Update);
-            builder.RegisterType<UpdateEntityHandler>().Keyed<IMergePersistenceHandler>(ActionType.FullUpdate);
-            builder.RegisterType<AddEntityHandler>().Keyed<IMergePersistenceHandler>(ActionType.Add);
-            builder.RegisterType<DeleteEntityHandler>().Keyed<IMergePersistenceHandler>(ActionType.FullDelete);
+            builder.RegisterType<AddEntityHandler>().Keyed<IMergePersistenceHandler>(ActionType.AddEntity);
+            builder.RegisterType<DeleteEntityHandler>().Keyed<IMergePersistenceHandler>(ActionType.DeleteEntity);
             builder.RegisterType<AddAssocHandler>().Keyed<IMergePersistenceHandler>(ActionType.AddAssoc);
             builder.RegisterType<DeleteAssocHandler>().Keyed<IMergePersistenceHandler>(ActionType.DeleteAssoc);
 
             // ChannelView and ChannelNode associations share ChannelViewAssocQualifier. Unkeyed
             // resolves fall back to DefaultAssocQualifier.
-            builder.RegisterType<ChannelViewAssocQualifier>().Keyed<IAssocQualifier>(QualifiedName.ChannelView);
+            builder.RegisterType<ChannelViewAssocQualifier>().Keyed<IAssocQualifier>(QualifiedName.ChannelViews);
             builder.RegisterType<ChannelViewAssocQualifier>().Keyed<IAssocQualifier>(QualifiedName.ChannelNode);
             builder.RegisterType<DefaultAssocQualifier>().As<IAssocQualifier>();
 
@@ -583,7 +578,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
             builder.RegisterType<AssociationConflictHandler>().As<IAssociationConflictHandler>();
             // Violation checks are keyed by association kind. ChannelView maps to the location
             // check and ChannelNode to the trade check.
-            builder.RegisterType<AssociationLocationViolation>().Keyed<IAssociationViolation>(QualifiedName.ChannelView);
+            builder.RegisterType<AssociationLocationViolation>().Keyed<IAssociationViolation>(QualifiedName.ChannelViews);
             builder.RegisterType<AssociationTradeViolation>().Keyed<IAssociationViolation>(QualifiedName.ChannelNode);
             builder.RegisterType<KeepObvobexAssociationsHandler>().As<IKeepObvobexAssociationsHandler>();
             builder.RegisterType<KeepGdsAssociationsHandler>().As<IKeepGdsAssociationsHandler>();
@@ -608,12 +603,12 @@ namespace Selsatia.Sollemex.Core.Commissioning
             builder.RegisterType<MergeOperationFactory>().As<IMergeOperationFactory>();
             builder.RegisterType<MergeOperation>().As<IMergeOperation>();
             builder.RegisterType<MergeQualification>().As<IMergeQualification>();
-            // Merge qualifiers are keyed by ActionType. Unlike the persistence handlers, Update
-            // and FullUpdate use different qualifiers: the bin qualifier and the entity qualifier.
-            builder.RegisterType<AddEntityQualifier>().Keyed<IMergeQualifier>(ActionType.Add);
-            builder.RegisterType<UpdateEntityQualifier>().Keyed<IMergeQualifier>(ActionType.FullUpdate);
-            builder.RegisterType<UpdateBinQualifier>().Keyed<IMergeQualifier>(ActionType.Update);
-            builder.RegisterType<DeleteEntityQualifier>().Keyed<IMergeQualifier>(ActionType.FullDelete);
+            // Merge qualifiers are keyed by ActionType. Unlike the persistence handlers, UpdateBin
+            // and Update use different qualifiers: the bin qualifier and the entity qualifier.
+            builder.RegisterType<AddEntityQualifier>().Keyed<IMergeQualifier>(ActionType.AddEntity);
+            builder.RegisterType<UpdateEntityQualifier>().Keyed<IMergeQualifier>(ActionType.Update);
+            builder.RegisterType<UpdateBinQualifier>().Keyed<IMergeQualifier>(ActionType.UpdateBin);
+            builder.RegisterType<DeleteEntityQualifier>().Keyed<IMergeQualifier>(ActionType.DeleteEntity);
             builder.RegisterType<AddAssociationQualifier>().Keyed<IMergeQualifier>(ActionType.AddAssoc);
             builder.RegisterType<DeleteAssociationQualifier>().Keyed<IMergeQualifier>(ActionType.DeleteAssoc);
             builder.RegisterType<EntityCreationService>().As<IEntityCreationService>();
@@ -730,7 +725,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
             public IStep Create()
             {
                 // The 5000 ms delay imitates an export taking time, then always reports OK.
-                return new Step(() => Task.Delay(5000), () => new Result{ Status = ResultLevel.OK});
+                return new Step(() => Task.Delay(5000), () => new Result{ Status = ResultLevel.Success});
             }
         }
 
@@ -743,7 +738,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
             {
                 return new Step(
                     () => Task.CompletedTask,
-                    () => new Result{ Status = ResultLevel.OK}
+                    () => new Result{ Status = ResultLevel.Success}
                 );
             }
 
@@ -751,7 +746,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
             {
                 return new Step(
                     () => Task.CompletedTask,
-                    () => new Result{ Status = ResultLevel.OK}
+                    () => new Result{ Status = ResultLevel.Success}
                 );
             }
         }
@@ -761,7 +756,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
             public IStep Create()
             {
                 // Completes at once with OK and uploads nothing.
-                return new Step(() => Task.CompletedTask, () => new Result { Status = ResultLevel.OK });
+                return new Step(() => Task.CompletedTask, () => new Result { Status = ResultLevel.Success });
             }
         }
     }

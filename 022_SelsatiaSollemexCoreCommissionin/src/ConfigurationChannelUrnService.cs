@@ -32,7 +32,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
 
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                var children = repository.GetChildCollection<IDeviceDataPointModel>(this.configurationChannel, QualifiedName.DataPoints);
+                var children = repository.GetChildCollection<IDeviceDataPointModel>(this.configurationChannel, QualifiedName.DeviceDataPoints);
                 var dataPoint = children?.FirstOrDefault(dp => dp.LogicalName.Equals(datapointName));
 
                 if (dataPoint != null)

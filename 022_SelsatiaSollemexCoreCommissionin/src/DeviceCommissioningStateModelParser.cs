@@ -37,7 +37,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
             this.createComponentConfigurationState = createComponentConfigurationState;
         }
 
-        public override EntityType Category => EntityType.DeviceCommissionigingState;
+        public override EntityType Category => EntityType.DeviceCommissioningState;
 
         public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
         {

@@ -44,9 +44,9 @@ namespace Selsatia.Sollemex.Core.Commissioning
 
         private IDeviceCommissioningState GetDeviceCommissioningState(IIdObject deviceId, IRepository repository)
         {
-            var commissioningStateParentId = IdObject.CreateId(null, default(QualifiedName), deviceId.GetProjectId());
+            var commissioningStateParentId = IdObject.CreateNewIdWithGuid(string.Empty, default(QualifiedName), deviceId.GetProjectId());
             var deviceComponents = repository.GetChildCollection<IDeviceCommissioningState>(
-                commissioningStateParentId, QualifiedName.DeviceCommissioningState);
+                commissioningStateParentId, QualifiedName.DeviceCommissioningStates);
             // Returns null when the device has no commissioning state, and the Add call in
             // OnAddingComponent would then throw.
             return deviceComponents.FirstOrDefault(s => s.DeviceId.Equals(deviceId.Id));

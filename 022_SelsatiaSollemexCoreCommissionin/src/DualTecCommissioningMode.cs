@@ -35,7 +35,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
         {
             // KNX devices never use dual-technology mode, even when the project flag is set.
             // Throws if physicalDeviceModel is null.
-            return Task.FromResult(dualTecMode.Value && !physicalDeviceModel.SystemType.Equals(SystemTypeEnum.KNX));
+            return Task.FromResult(dualTecMode.Value && !physicalDeviceModel.SystemType.Equals(SystemTypeEnum.Knx));
         }
 
         private void Init()

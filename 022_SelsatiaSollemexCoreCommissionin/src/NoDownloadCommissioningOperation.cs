@@ -128,7 +128,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
             // The invisible save records its change log under its own key, so that save stays
             // apart from the user-visible saveChangesStep.
             var saveChangesInvisibleStep = this.createSaveChangesStepFactory?.Invoke(repository)?.Create(true, "ChangeLogInvisibleCommissioning");
-            var saveChangesStep = this.createSaveChangesStepFactory?.Invoke(repository)?.Create();
+            var saveChangesStep = this.createSaveChangesStepFactory?.Invoke(repository)?.Create(false);
             var openDeviceStep = this.createOpenDeviceStepFactory?.Invoke(connection).Create();
             var validationStep = this.validationStepFactory?.Create();
             var deviceSpecificValidationStep = this.deviceSpecificValidationStepFactory?.Invoke(device).Create();

@@ -43,14 +43,14 @@ public class SnapshotPersistenceService : ISnapshotPersistenceService
             var hashTableModel = modelCreator.UpdateOrCreate<ICommissioningSnapshotModel>(
                 repository,
                 projectModelId ?? currentProjectProvider.GetCurrentProjectId(),
-                Names.ClassCommissioningSnapshot,
+                QualifiedName.CommissioningSnapshots,
                 model => model.DeviceId == deviceId,
                 model => model.DeviceId = deviceId);
 
             // GetBuffer returns the whole underlying buffer, which can be longer than the written
             // data.
             var obvobexFileBuffer = binarayObvobexProjectZip.GetBuffer();
-            modelCreator.UpdateOrCreate<IFileModel>(repository, hashTableModel.Id, Names.ClassFile, null, file => file.Data = obvobexFileBuffer);
+            modelCreator.UpdateOrCreate<IFileModel>(repository, hashTableModel.Id, QualifiedName.Files, null, file => file.Data = obvobexFileBuffer);
         }
         finally
         {
@@ -69,7 +69,7 @@ public class SnapshotPersistenceService : ISnapshotPersistenceService
     /// </summary>
     public void UpdateSnapshotModel(string deviceId, string uploadGuid, string snapshotGuid, IRepository repository, IServiceObject projectModel)
     {
-        var hashTableModel = repository.GetChildren<ICommissioningSnapshotModel>(projectModel, Names.ClassCommissioningSnapshot)
+        var hashTableModel = repository.GetChildren<ICommissioningSnapshotModel>(projectModel, QualifiedName.CommissioningSnapshots)
             ?.FirstOrDefault(model => model.DeviceId == deviceId);
 
         if (hashTableModel == null)
@@ -80,7 +80,7 @@ public class SnapshotPersistenceService : ISnapshotPersistenceService
                 .Create<ICommissioningSnapshotModel>(
                     repository,
                     currentProjectProvider?.GetCurrentProjectId() ?? projectModel?.Id,
-                    Names.ClassCommissioningSnapshot);
+                    QualifiedName.CommissioningSnapshots);
 
             hashTableModel.DeviceId = deviceId;
         }
@@ -96,12 +96,12 @@ public class SnapshotPersistenceService : ISnapshotPersistenceService
     /// </summary>
     public Stream GetLastCommissioningProjectZip(string deviceId, IRepository repository, IIdObject projectModelId = null)
     {
-        using (new Stopwatch("HASHING: SnapshotPersistenceService: GetLastCommissioningProjectZip from configuration service", writeToLog: false))
+        using (new Stopwatch("HASHING: SnapshotPersistenceService: GetLastCommissioningProjectZip from configuration service", logInfo: false))
         {
             var hashTableModel = GetSnapshot(deviceId, repository, projectModelId ?? currentProjectProvider.GetCurrentProjectId());
             if (hashTableModel != null)
             {
-                var existingFile = modelCreator.GetExisting<IFileModel>(repository, hashTableModel.Id, Names.ClassFile);
+                var existingFile = modelCreator.GetExisting<IFileModel>(repository, hashTableModel.Id, QualifiedName.Files);
                 if (existingFile != null)
                 {
                     return repository.GetFileStream(existingFile.Id.UriString);
@@ -121,7 +121,7 @@ public class SnapshotPersistenceService : ISnapshotPersistenceService
         var hashTableModel = modelCreator.GetExisting<ICommissioningSnapshotModel>(
             repository,
             projectModelId ?? currentProjectProvider.GetCurrentProjectId(),
-            Names.ClassCommissioningSnapshot,
+            QualifiedName.CommissioningSnapshots,
             model => model.DeviceId == deviceId);
 
         if (hashTableModel != null)
@@ -147,7 +147,7 @@ public class SnapshotPersistenceService : ISnapshotPersistenceService
         return modelCreator.GetExisting<ICommissioningSnapshotModel>(
             repository,
             projectModelId,
-            Names.ClassCommissioningSnapshot,
+            QualifiedName.CommissioningSnapshots,
             model => model.DeviceId == deviceId);
     }
 }

@@ -123,7 +123,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
             {
                 // Only the validator factories registered under DeviceSpecificValidator are used;
                 // each factory builds a fresh validator for one device.
-                this.deviceSpecificValidators = createValidator[ValidatorBase.ValidatorTypeEnum.DeviceSpecificValidator];
+                this.deviceSpecificValidators = createValidator[ValidatorBase.ValidatorTypeEnum.DeviceSpecific];
                 this.devicesCollectionProvider = devices;
                 // A null list is replaced by a new one, so Messages is never null. An injected
                 // list is shared, and its contents change on every run.

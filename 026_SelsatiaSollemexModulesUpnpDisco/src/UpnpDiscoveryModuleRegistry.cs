@@ -27,8 +27,7 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery
             builder.RegisterType<NetworkInterfaceWrapper>().As<INetworkInterface>();
             builder.RegisterType<NetworkAdapterProvider>().As<INetworkAdapterProvider>();
             // One service instance so all callers share the same discovery clients.
-            // Out of the build until its IFirmwareUpdateService contract exists (see the csproj).
-            //builder.RegisterType<DeviceDiscoveryService>().As<IDeviceDiscoveryService>().SingleInstance();
+            builder.RegisterType<DeviceDiscoveryService>().As<IDeviceDiscoveryService>().SingleInstance();
             builder.RegisterType<SsdpTelegramHandler>().As<ISsdpTelegramHandler>().SingleInstance();
             builder.RegisterType<SsdpParser>().As<ISsdpParser>().SingleInstance();
             builder.RegisterType<SsdpTelegramFilter>().As<IFilter<ISsdpTelegram>>().SingleInstance();

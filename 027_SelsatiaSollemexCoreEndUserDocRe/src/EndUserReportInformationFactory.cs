@@ -2,7 +2,6 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Reports;
 using Selsatia.Sollemex.Resources;
-using Selsatia.Sollemex.Resources.Languages.Enums;
 using System;
 using System.Collections.Generic;
 using Selsatia.Sollemex.Core.Ui.Reports;

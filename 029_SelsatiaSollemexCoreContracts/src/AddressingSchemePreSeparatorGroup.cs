@@ -23,6 +23,7 @@ namespace Selsatia.Sollemex.Core.Contracts
         User,
         RemoteAlarmCustomRule,
         Function,
-        ChannelConnection
+        ChannelConnection,
+        Deep
     }
 }

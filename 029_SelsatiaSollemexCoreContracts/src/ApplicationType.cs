@@ -39,6 +39,9 @@ namespace Selsatia.Sollemex.Core.Contracts
         PTM,
         SceneModule,
         SingleFunctionActuator,
-        MultipleFunctionActuator
+        MultipleFunctionActuator,
+        StandardApplication,
+        Functions,
+        IO
     }
 }

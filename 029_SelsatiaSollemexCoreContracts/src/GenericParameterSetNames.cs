@@ -61,7 +61,7 @@ namespace Selsatia.Sollemex.Core.Contracts
         /// GetInterfaces returns them, and the first hit is taken. Returns null when nothing
         /// matches.
         /// </summary>
-        public static string GetParameterSetName(Type type)
+        public static string GetParameterSetName(this Type type)
         {
             var modelParameterName = type.Name;
 

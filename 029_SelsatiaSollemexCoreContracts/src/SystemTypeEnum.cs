@@ -44,6 +44,24 @@ namespace Selsatia.Sollemex.Core.Contracts
 		FromEnvironment,
 		LxControl,
 		LxMotion,
-		TempTaster
+		TempTaster,
+		Actuator,
+		Smart,
+		KnxSda,
+		Physical,
+		DeviceTpIntercom,
+		KNXIPRouter,
+		Dali,
+		SyriTro,
+		Unknown,
+		Common,
+		Visu,
+		Gls,
+		Con41,
+		Logic,
+		TimeTrigger,
+		Foundation,
+		Visual,
+		DualW
 	}
 }

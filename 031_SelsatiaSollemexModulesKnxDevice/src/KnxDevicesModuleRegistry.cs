@@ -16,7 +16,9 @@ using Selsatia.Sollemex.Modules.KnxDevices.Models;
 using Selsatia.Sollemex.Modules.KnxDevices.View;
 using Selsatia.Sollemex.Modules.KnxDevices.ViewModels;
 using Selsatia.Sollemex.Universal.Infrastructure;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
 using Selsatia.Sollemex.Universal.Types;
+using IViewController = Selsatia.Sollemex.Modules.KnxDevices.Interfaces.IViewController;
 
 namespace Selsatia.Sollemex.Modules.KnxDevices
 {

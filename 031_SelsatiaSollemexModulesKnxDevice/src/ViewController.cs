@@ -2,6 +2,8 @@ using Selsatia.Sollemex.Core.Interfaces;
 using Selsatia.Sollemex.Modules.KnxDevices.Interfaces;
 using Selsatia.Sollemex.Modules.KnxDevices.View;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IViewController = Selsatia.Sollemex.Modules.KnxDevices.Interfaces.IViewController;
+using IViewInjector = Selsatia.Sollemex.Core.Interfaces.IViewInjector;
 
 namespace Selsatia.Sollemex.Modules.KnxDevices
 {

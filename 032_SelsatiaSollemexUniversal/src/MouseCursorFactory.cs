@@ -9,7 +9,7 @@ namespace Selsatia.Sollemex.Universal
     /// </summary>
     public class MouseCursorFactory : IMouseCursorFactory
     {
-        public IDisposable Create(Cursor cursor)
+        public IDisposable Create(Cursor cursor = null)
         {
             return MouseCursor.Create(cursor);
         }

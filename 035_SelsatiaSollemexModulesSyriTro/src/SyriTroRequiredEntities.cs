@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.Entities;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.LocalizedStrings;
 
 namespace Selsatia.Sollemex.Modules.SyriTro
 {

@@ -32,9 +32,7 @@ using Selsatia.Sollemex.Modules.Visualization.ViewModels.Trades;
 using Selsatia.Sollemex.Modules.Visualization.ViewModels.VisuAccess;
 using Selsatia.Sollemex.Modules.Visualization.Validator;
 using Selsatia.Sollemex.Modules.Visualization.Views;
-#if CORE_UI // needs 012 Core.Ui (the function side bar and tile view models); define CORE_UI once 012 is in the build
 using Selsatia.Sollemex.Modules.Visualization.Views.Functions;
-#endif
 using Selsatia.Sollemex.Modules.Visualization.Views.Trades;
 using Selsatia.Sollemex.Universal.Types;
 using System;
@@ -64,9 +62,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
                 .As<IDatapointviewViewModel>();
             builder.RegisterType<FunctionsLibraryTab>();
             builder.RegisterType<FunctionsLibraryTabViewModel>().As<IFunctionsLibraryTabViewModel>();
-#if CORE_UI // needs 012 Core.Ui (the function side bar and tile view models); define CORE_UI once 012 is in the build
             builder.RegisterType<FunctionSidebarViewModel>().As<IFunctionSidebarViewModel>();
-#endif
             builder.RegisterType<FunctionModelFactory>().As<IFunctionModelFactory>();
             // One shared instance serves both interfaces, so a caller that resolves
             // IFreeChannelService sees the same state as a caller that resolves IFunctionService.
@@ -82,10 +78,8 @@ namespace Selsatia.Sollemex.Modules.Visualization
                 .SingleInstance();
             builder.RegisterType<VisuLibraryDeviceViewModel>()
                 .As<IVisuLibraryDeviceViewModel>();
-#if CORE_UI // needs 012 Core.Ui (the function side bar and tile view models); define CORE_UI once 012 is in the build
             builder.RegisterType<FunctionTileViewModel>().As<IFunctionTileViewModel>();
             builder.RegisterType<FunctionSideBarView>().Named<Object>("FunctionSideBarView");
-#endif
             // These three validators are all registered as IValidator. Resolving
             // IEnumerable<IValidator> returns all of them, while a single IValidator resolve
             // returns the one registered last.
@@ -193,14 +187,14 @@ namespace Selsatia.Sollemex.Modules.Visualization
             // This operation is only keyed by EntityAutoWired and is not exposed as a plain
             // IAssociationDuplicateOperation, so it is left out of the metadata-based set.
             builder.RegisterType<FunctionTimerDuplicationOperation.AutoWiredChannelDuplicationOperation>()
-                .Keyed<IAssociationDuplicateOperation>(DataAssignmentType.EntityAutoWired);
+                .Keyed<IAssociationDuplicateOperation>(DataAssignmentType.AutoWired);
 
             // Data-point views are duplicated as parent-child entities, not as associations, so
             // this registration uses a different service interface.
             builder.RegisterType<DatapointviewModelDuplicationOperation>()
                 .As<IParentChildDuplicateOperation>()
                 .WithMetadata<DuplicateMetaData>(m =>
-                    m.For(s => s.Category, EntityType.DataPointView))
+                    m.For(s => s.Category, EntityType.DatapointView))
                 .WithMetadata<DuplicateMetaData>(m =>
                     m.For(s => s.Model, typeof(IDatapointviewModel)));
         }
@@ -226,7 +220,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
 
             builder.RegisterType<DatapointviewModelParser>()
                 .As<IEntityParser>()
-                .WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.DataPointView))
+                .WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.DatapointView))
                 .WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(DatapointviewModel)));
 
             builder.RegisterType<ProfileModelParser>()

@@ -57,7 +57,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
         {
             // The settings entry starts inactive; a later run finds it by EntityName and leaves
             // its existing IsActive value alone.
-            modelCreator.GetOrCreate(repository, projectId, QualifiedName.IApplicationSettingsModel, alwaysCreate,
+            modelCreator.GetOrCreate(repository, projectId, QualifiedName.ProjectSettings, alwaysCreate,
                 s => s.EntityName.Equals("VisualizationSettings"), s =>
                 {
                     s.EntityName = "VisualizationSettings";
@@ -66,7 +66,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
 
             // Rights are matched by LogicalName, so renaming a constant creates a second right
             // beside the old one rather than updating it.
-            var readWriteRight = modelCreator.GetOrCreate(repository, projectId, QualifiedName.IRightModel, alwaysCreate, r => r.LogicalName.Equals(VisuReadWriteAccessRightName),
+            var readWriteRight = modelCreator.GetOrCreate(repository, projectId, QualifiedName.Rights, alwaysCreate, r => r.LogicalName.Equals(VisuReadWriteAccessRightName),
                 r =>
                 {
                     r.EntityName = VisuReadWriteAccessRightName;
@@ -77,7 +77,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
 
             // Full access adds Configure on top of Read and Write; administrators and technicians
             // get it, residents only read-write.
-            var fullAccessRight = modelCreator.GetOrCreate(repository, projectId, QualifiedName.IRightModel, alwaysCreate, r => r.LogicalName.Equals(VisuFullAccessRightName),
+            var fullAccessRight = modelCreator.GetOrCreate(repository, projectId, QualifiedName.Rights, alwaysCreate, r => r.LogicalName.Equals(VisuFullAccessRightName),
                 r =>
                 {
                     r.EntityName = VisuFullAccessRightName;
@@ -89,18 +89,18 @@ namespace Selsatia.Sollemex.Modules.Visualization
             // Each role entry must already be in createdEntities under its UserRole key; the
             // indexer throws KeyNotFoundException if a role is absent, so roles have to be created
             // before this runs.
-            modelCreator.GetOrCreateAssociation(createdEntities[UserRole.Administrator], fullAccessRight, QualifiedName.IRightModel, repository, alwaysCreate);
-            modelCreator.GetOrCreateAssociation(createdEntities[UserRole.Technician], fullAccessRight, QualifiedName.IRightModel, repository, alwaysCreate);
-            modelCreator.GetOrCreateAssociation(createdEntities[UserRole.Resident], readWriteRight, QualifiedName.IRightModel, repository, alwaysCreate);
+            modelCreator.GetOrCreateAssociation(createdEntities[UserRole.Administrator], fullAccessRight, QualifiedName.Rights, repository, alwaysCreate);
+            modelCreator.GetOrCreateAssociation(createdEntities[UserRole.Installer], fullAccessRight, QualifiedName.Rights, repository, alwaysCreate);
+            modelCreator.GetOrCreateAssociation(createdEntities[UserRole.User], readWriteRight, QualifiedName.Rights, repository, alwaysCreate);
 
             // The collection is the parent that every built-in user profile below is created
             // under.
             var profileCollection = GetOrCreateProfileCollection(repository, projectId, alwaysCreate);
 
-            GetOrCreateProfilesWithRights(BuiltInUserTypes.Administrator, repository, projectId, profileCollection, createdEntities, alwaysCreate);
-            GetOrCreateProfilesWithRights(BuiltInUserTypes.Resident, repository, projectId, profileCollection, createdEntities, alwaysCreate);
-            GetOrCreateProfilesWithRights(BuiltInUserTypes.Technician, repository, projectId, profileCollection, createdEntities, alwaysCreate);
-            GetOrCreateProfilesWithRights(BuiltInUserTypes.External, repository, projectId, profileCollection, createdEntities, alwaysCreate);
+            GetOrCreateProfilesWithRights(BuiltInUserTypes.Admin, repository, projectId, profileCollection, createdEntities, alwaysCreate);
+            GetOrCreateProfilesWithRights(BuiltInUserTypes.User, repository, projectId, profileCollection, createdEntities, alwaysCreate);
+            GetOrCreateProfilesWithRights(BuiltInUserTypes.Installer, repository, projectId, profileCollection, createdEntities, alwaysCreate);
+            GetOrCreateProfilesWithRights(BuiltInUserTypes.Everyone, repository, projectId, profileCollection, createdEntities, alwaysCreate);
 
             EnsureTrades(repository, projectId, alwaysCreate);
         }
@@ -109,14 +109,14 @@ namespace Selsatia.Sollemex.Modules.Visualization
         {
             // Matched by SubType and Type, not by name, so a localized EntityName from resources
             // never stops an existing collection being found.
-            return modelCreator.GetOrCreate(repository, projectId, QualifiedName.IProfileModel, alwaysCreate, p => p.SubType == MetaProfileTypes.ProfileCollection && p.Type == TypedElementTypeEnum.User,
+            return modelCreator.GetOrCreate(repository, projectId, QualifiedName.Profiles, alwaysCreate, p => p.SubType == TypedElementSubTypeEnum.Collection && p.Type == TypedElementTypeEnum.System,
                 p =>
                 {
                     p.EntityName = Resources.Resources.ProfileCollectionDefaultEntityName;
                     p.LogicalName = "ProfileCollection";
-                    p.SubType = MetaProfileTypes.ProfileCollection;
-                    p.Type = TypedElementTypeEnum.User;
-                    p.UiType = UiTypeEnum.Default;
+                    p.SubType = TypedElementSubTypeEnum.Collection;
+                    p.Type = TypedElementTypeEnum.System;
+                    p.UiType = UiTypeEnum.Profile;
                     p.SmartIndex = "1";
                     p.IconId = "107";
                 });
@@ -126,24 +126,24 @@ namespace Selsatia.Sollemex.Modules.Visualization
         {
             // Each trade is created beneath this collection's Id, so the collection has to exist
             // first.
-            var tradeCollectionModel = modelCreator.GetOrCreate(repository, projectId, QualifiedName.ITradeModel, alwaysCreate, z => z.Type.Equals(TypedElementTypeEnum.Room) && z.SubType.Equals(TradeEnum.Collection), z =>
+            var tradeCollectionModel = modelCreator.GetOrCreate(repository, projectId, QualifiedName.Trades, alwaysCreate, z => z.Type.Equals(TypedElementTypeEnum.Room) && z.SubType.Equals(TypedElementSubTypeEnum.TradeCollection), z =>
             {
-                z.UiType = UiTypeEnum.Default;
+                z.UiType = UiTypeEnum.NoSubType;
                 z.EntityName = Resources.Resources.TradeCollectionDefaultEntityName;
                 z.LogicalName = "TradeCollection";
                 z.Type = TypedElementTypeEnum.Room;
                 z.IconId = "295";
-                z.SubType = TradeEnum.Collection;
+                z.SubType = TypedElementSubTypeEnum.TradeCollection;
                 z.SmartIndex = "1";
             });
             // Each trade is matched by Room type plus its own SubType, so a rerun adds only the
             // trades missing from the converter's list.
             tradeSmartIndexConverter.Trades.ForEach(
-                trade => modelCreator.GetOrCreate(repository, tradeCollectionModel.Id, QualifiedName.ITradeModel, alwaysCreate,
+                trade => modelCreator.GetOrCreate(repository, tradeCollectionModel.Id, QualifiedName.Trades, alwaysCreate,
                     s => s.Type.Equals(TypedElementTypeEnum.Room) && s.SubType.Equals(trade),
                     s =>
                     {
-                        s.UiType = UiTypeEnum.Default;
+                        s.UiType = UiTypeEnum.NoSubType;
                         // Falls back to the enum name when the resource lookup returns null.
                         s.EntityName = Resources.Resources.ResourceManager.GetString(trade.ToString()) ?? trade.ToString();
                         // Falls back to the enum name when the mapping returns null.
@@ -163,24 +163,24 @@ namespace Selsatia.Sollemex.Modules.Visualization
         /// </summary>
         private void GetOrCreateProfilesWithRights(BuiltInUserTypes userType, IRepository repository, IIdObject projectId, IServiceObject parent, IDictionary<object, IEntityModel> createdEntities, bool alwaysCreate)
         {
-            var profileLogicalName = LogicalNameDefaultMapping.GetLogicalName(EntityType.Profile, userType.ToString()) ?? System.Enum.GetName(typeof(BuiltInUserTypes), userType);
+            var profileLogicalName = LogicalNameDefaultMapping.GetLogicalName(EntityType.VisuProfile, userType.ToString()) ?? System.Enum.GetName(typeof(BuiltInUserTypes), userType);
             // The entity name comes from the localized user entity, while the logical name below
             // comes from the mapping; lookup uses only the logical name, so a changed display name
             // does not duplicate the right.
             var rightEntityName = rightsService.CreateRightName(createdEntities[userType].EntityName);
             var rightLogicalName = rightsService.CreateRightName(profileLogicalName);
-            var profile = modelCreator.GetOrCreate(repository, parent.Id, QualifiedName.IProfileModel, alwaysCreate, r => r.LogicalName.Equals(profileLogicalName),
+            var profile = modelCreator.GetOrCreate(repository, parent.Id, QualifiedName.Profiles, alwaysCreate, r => r.LogicalName.Equals(profileLogicalName),
                 r =>
                 {
                     r.EntityName = createdEntities[userType].EntityName;
                     r.LogicalName = profileLogicalName;
-                    r.Type = TypedElementTypeEnum.User;
-                    r.SubType = UserDataCollectionProfileType.CollectionDefault;
-                    r.UiType = UiTypeEnum.Default;
+                    r.Type = TypedElementTypeEnum.System;
+                    r.SubType = TypedElementSubTypeEnum.UserProfile;
+                    r.UiType = UiTypeEnum.Profile;
                 }
             );
 
-            var fullAccessRight = modelCreator.GetOrCreate(repository, projectId, QualifiedName.IRightModel, alwaysCreate, r => r.LogicalName.Equals(rightLogicalName),
+            var fullAccessRight = modelCreator.GetOrCreate(repository, projectId, QualifiedName.Rights, alwaysCreate, r => r.LogicalName.Equals(rightLogicalName),
                 r =>
                 {
                     r.EntityName = rightEntityName;
@@ -189,10 +189,10 @@ namespace Selsatia.Sollemex.Modules.Visualization
                 }
             );
 
-            modelCreator.GetOrCreateAssociation(createdEntities[userType], fullAccessRight, QualifiedName.IRightModel, repository, alwaysCreate);
+            modelCreator.GetOrCreateAssociation(createdEntities[userType], fullAccessRight, QualifiedName.Rights, repository, alwaysCreate);
             // The profile link uses the collection-element association, unlike the direct right
             // association on the user entity above.
-            modelCreator.GetOrCreateAssociation(profile, fullAccessRight, QualifiedName.RightModelCollectionElement, repository, alwaysCreate);
+            modelCreator.GetOrCreateAssociation(profile, fullAccessRight, QualifiedName.Rights, repository, alwaysCreate);
         }
 
         #endregion Public Methods

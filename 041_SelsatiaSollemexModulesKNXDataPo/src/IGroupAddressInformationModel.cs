@@ -1,8 +1,9 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.Contracts
 {
-    public interface IGroupAddressInformationModel : IAddressInformationModel
+    public interface IGroupAddressInformationModel : IAddressInformationModel, INamedEntity, IObservableServiceObject
     {
         string DataPointTypeId { get; set; }
 

@@ -16,6 +16,7 @@ using Selsatia.Sollemex.Modules.KNXDataPoint.View;
 using Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels;
 using Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
+using Selsatia.Sollemex.Modules.KNXDataPoint.Channel;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Helper;
 using Selsatia.Sollemex.Modules.KNXDataPoint.KnxImport;
@@ -32,6 +33,7 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Core.Ui.ViewModel;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint
 {
@@ -63,7 +65,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint
 
             builder.RegisterType<GroupAddressInformationModelParser>().As<IEntityParser>()
                 .WithMetadata<ParserMetaData>(m => m
-                    .For(s => s.Category, EntityType.GroupAddressInformation)
+                    .For(s => s.Category, EntityType.KnxGroupAddressInformation)
                     .For(em => em.Model, typeof (GroupAddressInformationModel)));
 
             builder.RegisterType<KnxDataPointViewModelFactory>()
@@ -246,9 +248,9 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint
 
             builder.RegisterType<ReportedUsedKnxGaDataPoint>().As<IReportedUsedKnxGaDataPoint>();
 
-            // Keyed by DeviceFeatureLicenseContextType.Device so licensing services can be looked
+            // Keyed by DeviceFeatureLicenseContextType.Datapoints so licensing services can be looked
             // up per context type.
-            builder.RegisterType<DeviceDatapointsQuantityLicenseService>().As<IDeviceFeatureLicenseService>().Keyed<IDeviceFeatureLicenseService>(DeviceFeatureLicenseContextType.Device);
+            builder.RegisterType<DeviceDatapointsQuantityLicenseService>().As<IDeviceFeatureLicenseService>().Keyed<IDeviceFeatureLicenseService>(DeviceFeatureLicenseContextType.Datapoints);
 
             base.Load(builder);
         }

@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Modules.SecureDeviceAccess.Interface;
 using Selsatia.Sollemex.Modules.SecureDeviceAccess.Wizard;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
 
 namespace Selsatia.Sollemex.Modules.SecureDeviceAccess
 {

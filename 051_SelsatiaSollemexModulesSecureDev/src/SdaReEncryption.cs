@@ -31,7 +31,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess
             // password.
             var oldCryptographyHelper = cryptographyHelperCreator.Invoke(oldPassword.ToPlainText());
 
-            var systemsettings = repository.GetChildCollection<ISdaSystemSettingsModel>(project, QualifiedName.SdaSystemSetting)?.FirstOrDefault();
+            var systemsettings = repository.GetChildCollection<ISdaSystemSettingsModel>(project, QualifiedName.ProjectParts)?.FirstOrDefault();
 
             // A project without system settings, or with an empty key, is left untouched and
             // nothing is written.

@@ -3,6 +3,7 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
+using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Security;
 using Selsatia.Sollemex.Modules.SecureDeviceAccess.Contracts;
 using Selsatia.Sollemex.Modules.SecureDeviceAccess.Contracts.Models;
@@ -14,7 +15,6 @@ using Selsatia.Sollemex.Modules.SecureDeviceAccess.View;
 using Selsatia.Sollemex.Modules.SecureDeviceAccess.ViewModel;
 using Selsatia.Sollemex.Modules.SecureDeviceAccess.Wizard;
 using Selsatia.Sollemex.Modules.SecureDeviceAccess.Wrapper;
-using Selsatia.Sollemex.Modules.SecureDeviceAccess.Wrapper.SdaClient;
 using Selsatia.Sollemex.Universal.Interfaces.Logging;
 using Selsatia.Sollemex.Universal.Types;
 
@@ -99,7 +99,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess
                 .As<IEntityParser>()
                 .WithMetadata<ParserMetaData>(m =>
                 {
-                    m.For(s => s.Category, EntityType.SystemSetting);
+                    m.For(s => s.Category, EntityType.ProjectPart);
                     m.For(s => s.Model, typeof(SdaSystemSettingsModel));
                 });
 
@@ -125,7 +125,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess
                 .As<IEntityParser>()
                 .WithMetadata<ParserMetaData>(m =>
                 {
-                m.For(s => s.Category, EntityType.ApplicationSetting);
+                m.For(s => s.Category, EntityType.ProjectSetting);
                     m.For(s => s.Model, typeof(SdaApplicationSettingsModel));
                 });
 

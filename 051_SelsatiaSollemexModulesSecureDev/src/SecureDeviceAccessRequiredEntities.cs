@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess
         {
             // An existing entity counts as a match only by its entity name, so renaming it would
             // lead to a second one being created.
-            modelCreator.GetOrCreate(repository, projectId, QualifiedName.SdaApplicationSetting, alwaysCreate,
+            modelCreator.GetOrCreate(repository, projectId, QualifiedName.ProjectSettings, alwaysCreate,
                 (ISdaApplicationSettingsModel settingsModel) =>
                 {
                     return settingsModel.EntityName.Equals("SecureDeviceAccessSettings");
@@ -52,10 +52,10 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess
         {
             // Matched by system type; no initializer is passed, so the new model keeps its default
             // values.
-            modelCreator.GetOrCreate<ISdaSystemSettingsModel>(repository, projectId, QualifiedName.SdaSystemSetting,
+            modelCreator.GetOrCreate<ISdaSystemSettingsModel>(repository, projectId, QualifiedName.ProjectParts,
                 alwaysCreate, (ISdaSystemSettingsModel settingsModel) =>
                 {
-                    return settingsModel.SystemType.Equals(SystemTypeEnum.SecureDeviceAccess);
+                    return settingsModel.SystemType.Equals(SystemTypeEnum.Sda);
                 });
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Universal.Contracts.Mvvm;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Prism.Events;
 

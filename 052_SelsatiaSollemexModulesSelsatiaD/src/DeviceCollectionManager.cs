@@ -2,20 +2,20 @@ using System;
 using System.Collections.Specialized;
 using System.Linq;
 
-using Microsoft.Practices.Prism.Events;
+using Prism.Events;
 
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.Task;
 using Selsatia.Sollemex.Core.Interfaces.Modules.UpnpDiscoveryModule;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts;
 using Selsatia.Sollemex.Modules.Commissioning.Contracts;
-using Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel;
-using Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModels;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 using Selsatia.Sollemex.Universal;
+using ClosingProjectEvent = Selsatia.Sollemex.Core.Contracts.Projects.ClosingProjectEvent;
+using ClosingProjectEventArgs = Selsatia.Sollemex.Core.Contracts.Projects.ClosingProjectEventArgs;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice
 {
@@ -27,7 +27,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice
 		#region fields
 
 		private readonly IFilteredCollectionFactory filteredCollectionFactory;
-		private readonly IViewModelCollectionFactory<ICommissioningItemModel, ICommissioningItemViewModel> viewModelCollectionFactory;
+		private readonly Core.Contracts.IViewModelCollectionFactory<ICommissioningItemModel, ICommissioningItemViewModel> viewModelCollectionFactory;
 		private readonly IDiscoveredDeviceViewModelCollection discoveredDevices;
 		private readonly ICommissioningItemModelProvider commissioningItemModelProvider;
 
@@ -47,7 +47,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice
 			ICommissioningItemModelProvider commissioningItemModelProvider,
 			IFilteredCollectionFactory filteredCollectionFactory,
 			IEventAggregator eventAggregator,
-			IViewModelCollectionFactory<ICommissioningItemModel, ICommissioningItemViewModel> viewModelCollectionFactory)
+			Core.Contracts.IViewModelCollectionFactory<ICommissioningItemModel, ICommissioningItemViewModel> viewModelCollectionFactory)
 		{
 			this.discoveredDevices = discoveredDevices;
 			this.commissioningItemModelProvider = commissioningItemModelProvider;

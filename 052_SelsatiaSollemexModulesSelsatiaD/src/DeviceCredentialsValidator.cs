@@ -10,6 +10,7 @@ using Selsatia.Sollemex.Universal.Extensions;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice
 {
+    using Resources = Selsatia.Sollemex.Modules.SelsatiaDevice.Properties.Resources;
     /// <summary>
     /// Project check that reports missing, invalid, wrong-device and duplicate device certificates,
     /// with a navigation link to each device.
@@ -99,13 +100,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice
                             CreateValidationEntry(device.Id, message, ErrorLevel.Error);
                             break;
                         }
-                        case DeviceCredentialsResult.InValidCertificate:
+                        case DeviceCredentialsResult.Invalid:
                         {
                             string message = string.Format(Resources.DeviceCertificateIsNotValid, device.EntityName);
                             CreateValidationEntry(device.Id, message, ErrorLevel.Error);
                             break;
                         }
-                        case DeviceCredentialsResult.Valid:
+                        case DeviceCredentialsResult.Success:
                         {
                             //do nothing.
                         }

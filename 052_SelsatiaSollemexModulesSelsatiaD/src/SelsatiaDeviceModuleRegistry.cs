@@ -7,14 +7,12 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice {
   using Selsatia.Sollemex.Core.Contracts.Device;
   using Selsatia.Sollemex.Core.Contracts.Device.ViewModel;
   using Selsatia.Sollemex.Core.Contracts.DevicePackage;
-  using Selsatia.Sollemex.Core.Contracts.Instrumentation;
   using Selsatia.Sollemex.Core.Contracts.Package;
   using Selsatia.Sollemex.Core.Contracts.Projects;
   using Selsatia.Sollemex.Core.Contracts.Releases;
   using Selsatia.Sollemex.Core.Contracts.Reports;
   using Selsatia.Sollemex.Core.Contracts.Validation;
   using Selsatia.Sollemex.Core.Contracts.WorkInProgress;
-  using Selsatia.Sollemex.Core.DevicePackage.Models;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Channels;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Channels;
@@ -27,7 +25,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice {
   using Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.View;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceIntercom;
-  using Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceIntercom.AfterPairUnpairDeviceOperationDeviceIntercom;
+  using static Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceIntercom.AfterPairUnpairDeviceOperationDeviceIntercom;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Interfaces;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Models;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Services;
@@ -47,9 +45,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice {
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Package;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories.DefinitionsFactories;
-  using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Interfaces;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models;
-  using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models.PackageDefinitionsModel;
+  using static Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models.PackageDefinitionsModel;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models.RawModels;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Parser;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Parser.DefinitionsParser;
@@ -59,10 +56,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice {
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Validator;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel;
   using Selsatia.Sollemex.Modules.Visualization.Contracts;
+  using Selsatia.Sollemex.Universal.Interfaces.Core;
   using Selsatia.Sollemex.Universal.Interfaces.Progress;
   using System;
   using System.Threading.Tasks;
   using System.Windows.Controls;
+  using IXmlRpcFragmentedFirmwareMgmtService = Selsatia.Sollemex.Core.Contracts.Device.IXmlRpcFragmentedFirmwareMgmtService;
+  using IDevicePackage = Selsatia.Sollemex.Core.Contracts.Device.IDevicePackage;
 
   /// <summary>
   /// Autofac module that wires the device module: device catalog, package parsing and factories,
@@ -129,10 +129,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice {
       stepOperations.RegisterType<SelsatiaDeviceValidator>().As<IValidator>();
       stepOperations.RegisterType<DeviceIntercomKeyValidator>().As<IValidator>();
       stepOperations.RegisterType<PairedDevicesValidator>().As<IValidator>().SingleInstance();
-      // Keyed by ValidatorTypeEnum.Online, so it is only found through a keyed lookup for that
-      // value and never through a plain IValidatorAsync resolve.
+      // Keyed by ValidatorTypeEnum.DeviceSpecific, so it is only found through a keyed lookup for that
+      // value (the commissioning's device-specific validation) and never through a plain IValidatorAsync resolve.
       stepOperations.RegisterType<PairedDevicesValidator.DeviceSpecificValidator>()
-        .Keyed<IValidatorAsync>(ValidatorBase.ValidatorTypeEnum.Online);
+        .Keyed<IValidatorAsync>(ValidatorBase.ValidatorTypeEnum.DeviceSpecific);
       stepOperations.RegisterType<ChannelRefValidator>().As<IValidator>().SingleInstance();
       stepOperations.RegisterType<DeviceCredentialsValidator>().As<IValidator>().SingleInstance();
 
@@ -181,11 +181,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice {
 
       builder.RegisterType<DeviceDatapointReportService>().As<IModuleReportService>();
 
-      builder.RegisterType<ChannelService>().As<IChannelService>().SingleInstance();
+      builder.RegisterType<Channels.ChannelService>().As<IChannelService>().SingleInstance();
       builder.RegisterType<DataPointOperations>().As<IDataPointOperations>().SingleInstance();
       builder.RegisterType<DataPointService>().As<IDataPointService>();
       builder.RegisterType<ChannelViewModel>().As<IChannelViewModel>();
       builder.RegisterType<ObservableChannelCollectionByPredicate>().As<IObservableChannelCollectionByPredicate>();
+      // The merge controller runs every registered merger after reading a device's project back.
+      builder.RegisterType<ChannelMerger>().As<Core.Contracts.Projects.Merge.IProjectUserDataMerger>();
 
       // The metadata ties this operation to IPhysicalDeviceModel so consumers can pick it by model
       // type through ParserMetaData.
@@ -424,7 +426,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice {
 
     /// <summary>
     /// Simulated XML-RPC upload: it adds 10 to the progress every 500 ms until the value reaches
-    /// 100, then always reports Success. From 0 that takes 10 steps, about 5 s. If the progress
+    /// 100, then always reports ResetNotRequired (success). From 0 that takes 10 steps, about 5 s. If the progress
     /// already starts at 100 or more, it returns at once.
     /// </summary>
     internal class XmlRpcMockup : IXmlRpcFragmentedFirmwareMgmtService {
@@ -436,7 +438,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice {
           await Task.Delay(TimeSpan.FromMilliseconds(500));
         }
 
-        return FirmwareUpdateResult.Success;
+        return FirmwareUpdateResult.ResetNotRequired;
       }
     }
   }

@@ -21,6 +21,13 @@ namespace Mindscape.WpfDiagramming
 		Pan
 	}
 
+	/// <summary>Whether the mouse wheel zooms the surface.</summary>
+	public enum ZoomMode
+	{
+		Enabled,
+		Disabled
+	}
+
 	/// <summary>The control that shows a diagram.</summary>
 	public class DiagramSurface : Control
 	{

@@ -366,6 +366,8 @@ namespace Telerik.Reporting
 
 		public string DocumentName { get; set; }
 
+		public System.Globalization.CultureInfo Culture { get; set; }
+
 		public Unit Width { get; set; }
 
 		public PageSettings PageSettings { get; } = new PageSettings();

@@ -7,7 +7,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models
     /// <summary>
     /// Shared shape of custom and CMS rules; both carry alarm event groups.
     /// </summary>
-    public interface IRemoteAlarmRuleModelBase : IEntityModel, IAlarmEventGroupHostModel
+    public interface IRemoteAlarmRuleModelBase : IEntityModel, IGdsObject, IAlarmEventGroupHostModel
     {
         RemoteAlarmRuleTypeEnum RemoteAlarmRuleType { get; set; }
         /// <summary>

@@ -157,7 +157,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         /// <summary>
         /// Null models are skipped. The observer keeps the view models in step with later changes.
         /// </summary>
-        private void Observe<T>(IObservableCollection<T> models, IViewModelCollection<IViewModel> viewModels,
+        private void Observe<T>(IObservableCollection<T> models, Contracts.ViewModelCollection<IServiceObject, IViewModel> viewModels,
             IViewModelCreator<T, IViewModel> creator, Predicate<T> visibility = null) where T : class, IServiceObject
         {
             if (models != null)

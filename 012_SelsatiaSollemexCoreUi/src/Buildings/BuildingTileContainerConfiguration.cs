@@ -10,7 +10,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         /// Order here sets the order in which the templates are listed.
         /// </summary>
         private readonly TypedElementSubTypeEnum[] buildingTemplates = new[] { TypedElementSubTypeEnum.Building, TypedElementSubTypeEnum.ElectricityMeter, TypedElementSubTypeEnum.GasMeter, TypedElementSubTypeEnum.HeatMeter, TypedElementSubTypeEnum.WaterMeter, TypedElementSubTypeEnum.Outdoor };
-        private readonly UiTypeEnum[] roomTemplates = new[] { UiTypeEnum.OfficeRoom, UiTypeEnum.Bathroom, UiTypeEnum.Hallway, UiTypeEnum.Living, UiTypeEnum.MediaRoom, UiTypeEnum.MeetingRoom, UiTypeEnum.Restroom, UiTypeEnum.Sleeping, UiTypeEnum.Storage, UiTypeEnum.Workroom };
+        private readonly UiTypeEnum[] roomTemplates = new[] { UiTypeEnum.Office, UiTypeEnum.Bathroom, UiTypeEnum.Corridor, UiTypeEnum.LivingRoom, UiTypeEnum.MediaRoom, UiTypeEnum.ConferenceRoom, UiTypeEnum.VisitorsToilet, UiTypeEnum.Bedroom, UiTypeEnum.StoreRoom, UiTypeEnum.Workroom };
         private readonly UiTypeEnum[] commercialRoomTypes = new[] { UiTypeEnum.CommercialArea, UiTypeEnum.FastFoodRestaurant, UiTypeEnum.Pharmacy, UiTypeEnum.SelfServiceLaundry, UiTypeEnum.Group, UiTypeEnum.Post, UiTypeEnum.RestaurantPub };
 
         public IEnumerable<ITypedElementBase> BuildingTemplates
@@ -23,7 +23,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                     // rest become building templates.
                     if (subType.CanContainDevices())
                     {
-                        yield return new RoomTemplateViewModel(subType, UiTypeEnum.None);
+                        yield return new RoomTemplateViewModel(subType, UiTypeEnum.NoSubType);
                     }
                     else
                     {

@@ -105,18 +105,6 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             using (IRepository repository = this.repositoryFactory.CreateRepository())
             {
-                // The deleted device is mapped back to a selected device view model by comparing
-                // inner ids (Id.Id). A device found only through a selected location has no view
-                // model in items, so afterDeleteAction is not called for it.
-                this.deviceDeleteOperation.RegisterAfterDeleteAction((device) =>
-                {
-                    // Find the corresponding device view model
-                    IDeviceViewModel viewModel = items.OfType<IDeviceViewModel>().FirstOrDefault(d => d.Id.Id.Equals(device.Id.Id));
-                    if (viewModel != null)
-                    {
-                        afterDeleteAction(viewModel);
-                    }
-                });
                 // This order is required. Dependents go first: alarm components, then functions,
                 // channel refs, sub-components and components. Devices come after these, and
                 // building parts are deleted last.
@@ -125,31 +113,34 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 // associated device is also in the delete set. That device is matched by inner id
                 // against elements.Devices.
                 elements.Functions.ForEach(f => this.functionService.Delete(f, repository, elements.Devices.Any(d => d.Id.Id.Equals(this.functionService.GetAssociatedDevice(f).Id.Id))));
-                elements.ChannelRefs.ForEach(cr => this.channelRefService.Delete(cr, repository));
+                elements.ChannelRefs.ForEach(cr => this.channelRefService.RemoveReference(cr, repository));
                 // Sub-components are deleted before their components. With forDeletion, only
                 // sub-components whose component is not itself being deleted remain in this list.
                 elements.SubComponents.ForEach(c => this.componentService.Delete(c, repository));
                 elements.Components.ForEach(c => this.componentService.Delete(c, repository));
-                elements.Devices.ForEach(d => this.deviceDeleteOperation.Delete(d, ignoreErrors, repository));
-                elements.BuildingParts.ForEach(lm =>
+                IDeviceOperationResult deletingResult = await this.deviceDeleteOperation.Execute(elements.Devices, repository, ignoreErrors);
+                if (!deletingResult.Error)
                 {
-                    repository.Delete(lm);
-                    // Parent orientations are reset only for special building levels and for
-                    // building levels marked as main level. Other locations are deleted with no
-                    // reset.
-                    if (lm is ISpecialBuildingLevelModel || (lm is IBuildingLevelModel && ((IBuildingLevelModel)lm).IsMainLevel))
+                    // Each deleted device is mapped back to a selected device view model by
+                    // comparing inner ids (Id.Id). A device found only through a selected location
+                    // has no view model in items, so afterDeleteAction is not called for it.
+                    foreach (IPhysicalDeviceModel device in elements.Devices)
                     {
-                        // The cast to IPersistedLocationModel assumes every level that reaches
-                        // this branch also implements that interface.
-                        this.setCategoryAndTypeService.ResetParentOrientationsRecursive((IPersistedLocationModel)lm, repository);
+                        IDeviceViewModel viewModel = items.OfType<IDeviceViewModel>().FirstOrDefault(d => d.Id.Id.Equals(device.Id.Id));
+                        if (viewModel != null)
+                        {
+                            afterDeleteAction(viewModel);
+                        }
                     }
-                });
+                }
 
-                // The result is owned by the device delete operation and covers only device
-                // deletions, not those of functions, components or locations. Task.FromResult only
-                // wraps a value that is already there. All deletes above run synchronously before
-                // this line, and the repository is disposed once the method returns.
-                return await Task.FromResult(this.deviceDeleteOperation.DeletingResult);
+                // The location models hold no building levels or orientations to reset.
+                elements.BuildingParts.ForEach(lm => repository.Delete(lm));
+
+
+                // The result covers only device deletions, not those of functions, components or
+                // locations. The repository is disposed once the method returns.
+                return deletingResult;
 
             }
         }

@@ -231,7 +231,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 // either.
                 IDragDropOperationArgs itemsToPaste = new DragDropOperationArgs(
                     DragDropOperations.Copy | DragDropOperations.Move,
-                    items);
+                    items, null, null);
                 // Paste goes to the last creation target only. If it is not a drop target, the
                 // clipboard data is left unused and nothing happens.
                 if (GetCreationTargets(null).LastOrDefault() is not IDropTarget targetLocation)
@@ -288,7 +288,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 // When the current level is a location, every item must pass the check or the
                 // whole drop is rejected. Nothing is dropped in part. Any other level hands the
                 // drop straight to the drop target.
-                if (CurrentLevelViewModel is ILocationViewModel locationViewModel && !operation.DragItems.All(dragItem => IsDragItemValid(dragItem, locationViewModel)))
+                if (CurrentLevelViewModel is ILocationViewModel locationViewModel && !operation.DragItems.All(dragItem => IsDragItemValid(dragItem as ITransferObject, locationViewModel)))
                 {
                     eventAggregator.GetEvent<SetInfoMessageEvent>()?.Publish(new SetInfoMessageEventArgs(
                                                                                  Resources.Resources.PleaseAddBuildingFirst,
@@ -334,14 +334,17 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             if (!containers.Any())
             {
                 // GetType() returns a concrete type, never an interface, so the two typeof
-                // comparisons never match. Only the model-type checks admit children here.
+                // comparisons never match. Only buildings, apartments (building parts) and floors
+                // are admitted here.
                 containers = CurrentLevelViewModel.Children.OfType<IBuildingTileViewItemContainer>().Where(
                                      target => target.GetType() == typeof(IViewModel) ||
                                                target.GetType() == typeof(ILocationViewModel) &&
                                                ((ILocationViewModel) target).SubType ==
-                                               TypedElementSubTypeEnum.NoSubType || target is BuildingModel ||
-                                               target is ApartmentModel ||
-                                               target is FloorModel)
+                                               TypedElementSubTypeEnum.NoSubType ||
+                                               target is ILocationViewModel level &&
+                                               (level.SubType == TypedElementSubTypeEnum.Building ||
+                                                level.SubType == TypedElementSubTypeEnum.BuildingPart ||
+                                                level.SubType == TypedElementSubTypeEnum.Floor))
                              .ToList();
             }
 

@@ -35,7 +35,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         IPackageFunctionChannelModel GetFunctionChannel(string functionUrn, string channelTypeId);
     }
 
-    internal interface IProductFactory
+    public interface IProductFactory
     {
         /// <summary>
         /// The new object is placed between the predecessor and successor indexes; physicalDeviceId

@@ -180,7 +180,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             this.WeakEventListenerCollection.DisposeItemsAndClear();
 
             PropertyObserverFactory
-                .CreateStatic(this.ViewModel, () => this.ViewModel.Name, vm => { this.Name = vm.Name; }, useAccessor: false)
+                .CreateStatic(this.ViewModel, () => this.ViewModel.Name, vm => { this.Name = vm.Name; })
                 .Register(this);
             setCategoryAndTypeService.SetCategoryAndType(model, category => { Category = category; }, type => { Type = type; },
                 this);
@@ -194,7 +194,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             if (locationViewModel != null)
             {
                 PropertyObserverFactory
-                    .CreateStatic(locationViewModel.Model, () => locationViewModel.Model.UiType, this.SetType, useAccessor: false)
+                    .CreateStatic(locationViewModel.Model, () => locationViewModel.Model.UiType, this.SetType)
                     .Register(this);
 
                 this.SetLocationFromParent<ILocationModel>(locationViewModel.Model);
@@ -229,7 +229,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         private void ShowBuildingSidebar(ILocationViewModel locationViewModel, object regionName)
         {
             locationViewModel.ShowDetailsCommand.Execute(regionName);
-            buildingSideBarViewModel.RefreshSideBarValues(locationViewModel);
+            buildingSideBarViewModel.RefreshSideBarValues(new System.Collections.Generic.List<IViewModel> { locationViewModel });
         }
 
         private void NavigateToId(IIdObject id)
@@ -245,7 +245,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         {
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                var locations = repository.GetAssociatedEntities<ILocationModel>(entity, EntityTypes.Location);
+                var locations = repository.GetAssociatedEntities<ILocationModel>(entity, QualifiedNames.Associations.IsLocatedIn);
                 if (locations != null)
                 {
                     // Any non-remove change to the associated locations rebuilds the whole view
@@ -279,7 +279,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 {
                     this.Location = location.EntityName;
                     PropertyObserverFactory.CreateStatic(location, () => location.EntityName,
-                            a => { this.Location = location.EntityName; }, useAccessor: false)
+                            a => { this.Location = location.EntityName; })
                         .Register(this);
                 }
             }

@@ -223,7 +223,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 // Sub-devices of the Bis system type take their components from the alarm
                 // component service; all others use the component service, which also supplies
                 // sub-components and channels.
-                if (subDevice.SystemType.Equals(SystemTypeEnum.Bis))
+                if (subDevice.SystemType.Equals(SystemTypeEnum.Alarm))
                 {
                     foreach (var alarmComponentItem in this.GetAlarmComponents(subDevice))
                     {

@@ -41,10 +41,8 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                     ILocationModel entryPoint = this.buildingFactory.GetEntryPoint();
                     // Collects every location under the entry point, at any depth, so that the
                     // uniqueness check covers the whole building.
-                    this.usedLogicalNames =
-                        repository.GetChildrenRecursive(entryPoint).OfType<ILocationModel>().Select(c => c.LogicalName)
-                                  .
-                            ToList();
+                    this.usedLogicalNames = new HashSet<string>(
+                        repository.GetTypedElementsRecursive(entryPoint).OfType<ILocationModel>().Select(c => c.LogicalName));
                 }
             }
 
@@ -70,7 +68,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         private readonly Selsatia.Sollemex.Core.Contracts.Validation.IPropertyValidator propertyValidator;
         private readonly IRepositoryFactory repositoryFactory;
         private readonly IBuildingFactory buildingFactory;
-        private IList<string> usedLogicalNames;
+        private HashSet<string> usedLogicalNames;
 
         #endregion
     }

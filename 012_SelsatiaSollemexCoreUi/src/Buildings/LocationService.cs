@@ -16,29 +16,17 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
 
     // static properties -----------------------------------------------------
 
-    private static readonly TypeConverter QualifiedNameConverter;
+    private static readonly TypeConverter QualifiedNameConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
     /// <summary>
     /// This list is shared by GetOrderedModels and GetAssociatedItems. Adding a type here changes
     /// both the ordering and the listed items.
     /// </summary>
     private static readonly QualifiedName[] AssociationNames = {
-      (QualifiedName)EntityTypeEnum.ActuatorGroupModel,
-      (QualifiedName)EntityTypeEnum.ActuatorModel,
-      (QualifiedName)EntityTypeEnum.SyriTroVisualization3x3,
-      (QualifiedName)EntityTypeEnum.SyriTroVisualization4x4,
-      (QualifiedName)EntityTypeEnum.SyriTroVisualization6x4,
-      (QualifiedName)EntityTypeEnum.SyriTroVisualization11x8,
-      (QualifiedName)EntityTypeEnum.EffectiveKnxAddresses,
-      (QualifiedName)EntityTypeEnum.SceneTaskModel,
-      (QualifiedName)EntityTypeEnum.LogicGateTaskModel,
-      (QualifiedName)EntityTypeEnum.TimeSwitchTaskModel,
-      (QualifiedName)EntityTypeEnum.DimSequenceTaskModel,
-      (QualifiedName)EntityTypeEnum.ValueTaskModel,
-      (QualifiedName)EntityTypeEnum.DoorPhoneModel,
-      (QualifiedName)EntityTypeEnum.ValueSetTaskModel,
-      (QualifiedName)EntityTypeEnum.FilterTaskModel,
-      (QualifiedName)EntityTypeEnum.TimerTaskModel,
-      (QualifiedName)EntityTypeEnum.TriggerTaskModel,      
+      QualifiedName.ComponentsAndTypedElementAssociation,
+      QualifiedName.GenericComponentsAndTypedElementAssociation,
+      QualifiedName.GenericSubComponentsAndTypedElementAssociation,
+      QualifiedName.TypedElementsAndDevicesAssociation,
+      QualifiedName.LocationsAndChannelViewsAssociation,
     };
 
     //------------------------------------------------------------------------
@@ -64,7 +52,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
     public void CreateLocation(ILocationModel modelTemplate, ILocationModel parent, IRepository repository) {
       // The id is derived from the parent, so the new location belongs to that parent's collection
       // before it is named or stored.
-      modelTemplate.Id = IdObject.CreateNewId(parent, (QualifiedName)EntityTypeEnum.LocationModel);
+      modelTemplate.Id = IdObject.CreateNewId(parent, QualifiedName.Location);
       // The logical name is made unique before Create, so the new instance is not yet in the
       // repository and its own name is not counted as already used.
       modelTemplate.LogicalName = this.GetUniqueLogicalName(repository, parent, (IGdsObject)modelTemplate);
@@ -78,7 +66,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
     public string CreateEntityNameCopy(IServiceObject parent, ILocationModel newLocationModel, IRepository repository) {
 
       // get all child collections of parent
-      IEnumerable<ILocationModel> locationChildens = repository.GetChildren<ILocationModel>(parent, (QualifiedName)EntityTypeEnum.LocationModel);
+      IEnumerable<ILocationModel> locationChildens = repository.GetChildren<ILocationModel>(parent, QualifiedName.Location);
 
       // With no children to clash with, the current name is kept unchanged.
       if (locationChildens == null)
@@ -100,12 +88,12 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
       // First throws when the project has no location collection (the entry point). The first match is used
       // as the entry point.
       return repository
-        .GetChildCollection<ILocationModel>(projectModel, (QualifiedName)EntityTypeEnum.LocationModel)
+        .GetChildCollection<ILocationModel>(projectModel, QualifiedName.Location)
         .First(m => m.Type.Equals(TypedElementTypeEnum.Location) && m.SubType.Equals(TypedElementSubTypeEnum.Collection));
     }
 
     public IEnumerable<ILocationModel> GetChildren(IRepository repository, ILocationModel locationModel) {
-      return repository.GetChildCollection<ILocationModel>(locationModel, (QualifiedName)EntityTypeEnum.LocationModel);
+      return repository.GetChildCollection<ILocationModel>(locationModel, QualifiedName.Location);
     }
     public IEnumerable<ILocationModel> GetChildren(ILocationModel parent) {
         using (IRepository repository = this.repositoryFactory.CreateRepository()) {
@@ -142,7 +130,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
 
       using (IRepository repository = this.repositoryFactory.CreateRepository()) {
         // determine the location for all other entities - get the location of the first associated location model
-        IIdObject id = repository.GetAssociatedEntities<ILocationModel>(serviceObject, (QualifiedName)EntityTypeEnum.LocationModelAssociation)?.FirstOrDefault()?.Id;
+        IIdObject id = repository.GetAssociatedEntities<ILocationModel>(serviceObject, QualifiedNames.Associations.IsLocatedIn)?.FirstOrDefault()?.Id;
         // The associated location already counts as the first level, so the level is lowered once
         // before climbing. With the default of 1, the associated location itself is returned; with
         // 2, its parent location is returned.
@@ -179,7 +167,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
         IEnumerable<IServiceObject> associatedModels = GetAssociatedItems(repository, location, LocationService.AssociationNames);
 
         // determine all child collection items of the child collection
-        IEnumerable<IServiceObject> childModels = repository.GetChildCollection<IServiceObject>(location, (QualifiedName)EntityTypeEnum.LocationModel)?.ToArray() ?? Array.Empty<IServiceObject>();
+        IEnumerable<IServiceObject> childModels = repository.GetChildCollection<IServiceObject>(location, QualifiedName.Location)?.ToArray() ?? Array.Empty<IServiceObject>();
 
         // The results are materialised before the repository is disposed at the end of the using
         // block.
@@ -205,7 +193,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
     }
 
     private bool ParentIsLocation(IIdObject id) {
-      return ((QualifiedName)EntityTypeEnum.LocationModel).Equals(
+      return QualifiedName.Location.Equals(
         LocationService.QualifiedNameConverter.ConvertFromString(id?.GetParentIdObject()?.GetQualifiedNameOfParentCollection())
       );
     }
@@ -213,14 +201,14 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings {
     private IEnumerable<IOrderedModel> GetOrderedModels(IRepository repository, ILocationModel location) {
       IEnumerable<IOrderedModel> orderedModels =
         LocationService.AssociationNames.SelectMany(associationName => repository.GetAssociatedEntities<IOrderedModel>(location, associationName)).Concat(
-        repository.GetChildCollection<IOrderedModel>(location, (QualifiedName)EntityTypeEnum.LocationModel));
+        repository.GetChildCollection<IOrderedModel>(location, QualifiedName.Location));
       // Materialised here so that later enumeration does not query the repository again.
       return orderedModels.ToArray();
     }
 
     private string GetUniqueLogicalName(IRepository repository, ILocationModel parent, IGdsObject newInstance) {
       IProjectModel projectModel = repository.GetParent<IProjectModel>(parent);
-      ILocationModel entryPoint = repository.GetChildCollection<ILocationModel>(projectModel, (QualifiedName)EntityTypeEnum.LocationModel).First(m => m.Type.Equals(TypedElementTypeEnum.Location) && m.SubType.Equals(TypedElementSubTypeEnum.Collection));
+      ILocationModel entryPoint = repository.GetChildCollection<ILocationModel>(projectModel, QualifiedName.Location).First(m => m.Type.Equals(TypedElementTypeEnum.Location) && m.SubType.Equals(TypedElementSubTypeEnum.Collection));
       // Logical names are collected from the whole location tree under the entry point, so they
       // must be unique across the project. Entity names in CreateEntityNameCopy only need to be
       // unique among siblings.

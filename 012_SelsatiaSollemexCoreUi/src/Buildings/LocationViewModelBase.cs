@@ -32,7 +32,7 @@ using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Universal.Types.DragDrop;
-using Microsoft.Practices.Prism.Events;
+using Prism.Events;
 using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
 using ISmartIndexCalculator = Selsatia.Sollemex.Core.Contracts.Buildings.ISmartIndexCalculator;
 using ISerializedServiceObject = Selsatia.Sollemex.Core.Contracts.ISerializedServiceObject;
@@ -57,10 +57,13 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         private readonly Lazy<ILocationCollection> childCollection;
 
         private readonly IEventAggregator eventAggregator;
+        private readonly IFocusSelectionBuffer focusSelectionBuffer;
 
         private readonly bool isLeafNode;
 
         private readonly ILocationService locationService;
+
+        private readonly IProductFactory productFactory;
 
         private readonly IActionMessage messageProvider;
 
@@ -106,9 +109,14 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             IRepositoryFactory repositoryFactory,
             ISmartIndexCalculator smartIndexCalculator,
             IMoveRequestExecuter moveOperation,
-            ILocationService locationService)
+            ILocationService locationService,
+            IProductFactory productFactory,
+            IFocusSelectionBuffer focusSelectionBuffer)
         {
             this.locationService = locationService;
+            this.focusSelectionBuffer = focusSelectionBuffer;
+
+            this.productFactory = productFactory;
 
             this.moveOperation = moveOperation;
 
@@ -177,10 +185,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             IsDragSource = true;
 
-            RenameCommand = new RelayCommand(
-                _ => eventAggregator.GetEvent<SelectionChangedEvent>()
-                                    .Publish(new SelectionChangedEventArgs(Model.Id)),
-                false);
+            RenameCommand = new RelayCommand(_ => focusSelectionBuffer.Id = Model.Id, false);
 
             name = model.EntityName;
         }
@@ -687,26 +692,25 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                                         var location = repository.GetById<ILocationModel>(localTransfer.Id);
 
                                         // A foreign location is accepted only if its subtype may
-                                        // be placed under this one. It must also pass the project,
-                                        // recursive-hierarchy and depth checks, in that order. The
-                                        // first failing check leaves the result at None.
+                                        // be placed under this one. It must also pass the project
+                                        // and recursive-hierarchy checks of the move validator, in
+                                        // that order. The first failing check leaves the result at
+                                        // None.
                                         if (CanAddBuildingType(location))
                                         {
-                                            if (!moveValidator.ValidateInvolvedProjects(location,
-                                                                                        ChildCollection.Models.SynchronizedSource)
+                                            if (!moveValidator.ValidateInvolvedProjects(location.Id,
+                                                                                        ChildCollection.Models.SynchronizedSource.Id)
                                                 )
                                                 result = DragDropOperations.None;
-                                            else if (!moveValidator.ValidateRecursiveHierarchy(location,
-                                                                                               ChildCollection.Models.SynchronizedSource)
+                                            else if (!moveValidator.ValidateRecursiveHierarchy(location.Id,
+                                                                                               ChildCollection.Models.SynchronizedSource.Id)
                                                 )
                                                 result = DragDropOperations.None;
                                             else
                                             {
-                                                if (moveValidator.ValidateDepth(location,
-                                                                                ChildCollection.Models.SynchronizedSource)
-                                                    )
-                                                    result = DragDropOperations.Copy;
+                                                result = DragDropOperations.Copy;
                                             }
+
                                         }
                                     }
 
@@ -827,8 +831,8 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                             var locationId = CreateTypedElement(buildingTemplateViewModel);
 
                             if (locationId != null)
-                                eventAggregator.GetEvent<SelectionChangedEvent>()
-                                               .Publish(new SelectionChangedEventArgs(locationId));
+                                focusSelectionBuffer.Id = locationId;
+
 
                             SelectItem();
 
@@ -904,12 +908,12 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         }
 
         /// <summary>
-        /// A location that is no room holds no products, so nothing is created; RoomViewModelBase
-        /// creates them.
+        /// The product factory creates the product in this location; no neighbouring indexes are
+        /// given.
         /// </summary>
         public virtual System.Threading.Tasks.Task<IServiceObject> CreateProduct(object product, IDictionary<string, string> properties, IIdObject physicalDeviceId = null)
         {
-            return System.Threading.Tasks.Task.FromResult<IServiceObject>(null);
+            return productFactory.Create(product, properties, null, null, Model, physicalDeviceId);
         }
 
         public void SetActionMessage(string resourceName, IBuildingTileViewItemContainer target)

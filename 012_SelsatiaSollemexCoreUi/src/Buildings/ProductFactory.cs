@@ -32,7 +32,7 @@ using Prism.Events;
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {
     using Resources = Selsatia.Sollemex.Resources.Resources;
-    using MissingDeviceCatalogItemException = Selsatia.Sollemex.Core.Contracts.Device.MissingDeviceCatalogItemException;
+    using MissingDeviceCatalogItemException = Selsatia.Sollemex.Universal.Exceptions.MissingDeviceCatalogItemException;
     using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
     using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
     using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
@@ -371,7 +371,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                     return null;
                 }
 
-                var deviceFeatureLicenseService = this.deviceFeatureLicenseServiceFactory[device, DeviceFeatureLicenseContextType.General];
+                var deviceFeatureLicenseService = this.deviceFeatureLicenseServiceFactory[device, DeviceFeatureLicenseContextType.Functions];
 
                 // The status is captured before creation so the dialog can react to a status
                 // change that the new function causes.
@@ -408,7 +408,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 // earlier status to the new one worth showing.
                 if (DeviceFeatureQuantityStatusDialogHelper.IsShowDialogNeeded(prevCountStatus, interimFeatureLicenseStatus))
                 {
-                    this.dialogFactory.ShowDialog(device);
+                    this.dialogFactory.ShowDialog(device, DeviceFeatureLicenseContextType.Functions);
                 }
 
                 return createdFunction;

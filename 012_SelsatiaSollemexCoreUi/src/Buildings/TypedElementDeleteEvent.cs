@@ -1,12 +1,12 @@
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {
     using Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel;
-    using Microsoft.Practices.Prism.Events;
+    using Prism.Events;
 
     /// <summary>
     /// The typed element delete event.
     /// </summary>
-    public class TypedElementDeleteEvent : CompositePresentationEvent<TypedElementDeleteEventArg>
+    public class TypedElementDeleteEvent : PubSubEvent<TypedElementDeleteEventArg>
     {
     }
 

@@ -43,7 +43,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 // The index restarts at zero for each group of siblings, so positions count from
                 // one under each parent.
                 var index0 = 0;
-                var building = TypedElementTemplateFactory.CreateBuilding(GetBuildingTypeString(TypedElementSubTypeEnum.HouseOrBuilding), ++index0);
+                var building = TypedElementTemplateFactory.CreateBuilding(GetBuildingTypeString(TypedElementSubTypeEnum.Building), ++index0);
                 namesInFolder.Add(building.LogicalName);
                 Create(repository, building);
 
@@ -53,15 +53,15 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 index0 = 0;
                 // A floor must be created before anything placed under it, because children are
                 // linked through the parent's Id.
-                var secondFloor = TypedElementTemplateFactory.Create(TypedElementSubTypeEnum.Level, UiTypeEnum.Building, Resources.Resources.SecondFloor, building.Id, ++index0, namesInFolder.ToArray());
+                var secondFloor = TypedElementTemplateFactory.Create(TypedElementSubTypeEnum.Floor, UiTypeEnum.Building, Resources.Resources.SecondFloor, building.Id, ++index0, namesInFolder.ToArray());
                 namesInFolder.Add(secondFloor.LogicalName);
                 Create(repository, secondFloor);
 
-                var firstFloor = TypedElementTemplateFactory.Create(TypedElementSubTypeEnum.Level, UiTypeEnum.Building, Resources.Resources.FirstFloor, building.Id, ++index0, namesInFolder.ToArray());
+                var firstFloor = TypedElementTemplateFactory.Create(TypedElementSubTypeEnum.Floor, UiTypeEnum.Building, Resources.Resources.FirstFloor, building.Id, ++index0, namesInFolder.ToArray());
                 namesInFolder.Add(firstFloor.LogicalName);
                 Create(repository, firstFloor);
 
-                var basement = TypedElementTemplateFactory.Create(TypedElementSubTypeEnum.Level, UiTypeEnum.Building, Resources.Resources.Basement, building.Id, ++index0, namesInFolder.ToArray());
+                var basement = TypedElementTemplateFactory.Create(TypedElementSubTypeEnum.Floor, UiTypeEnum.Building, Resources.Resources.Basement, building.Id, ++index0, namesInFolder.ToArray());
                 namesInFolder.Add(basement.LogicalName);
                 Create(repository, basement);
 

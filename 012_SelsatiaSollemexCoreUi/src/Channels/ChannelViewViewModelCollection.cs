@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
     /// Keeps the id of the source service object collection alongside the view models built from
     /// its channel views.
     /// </summary>
-    public class ChannelViewViewModelCollection : ViewModelCollection<IChannelView, Interfaces.IChannelViewViewModel>, IChannelViewViewModelCollection
+    public class ChannelViewViewModelCollection : Contracts.ViewModelCollection<IChannelView, Interfaces.IChannelViewViewModel>, IChannelViewViewModelCollection
     {
         private readonly IIdObject id;
 

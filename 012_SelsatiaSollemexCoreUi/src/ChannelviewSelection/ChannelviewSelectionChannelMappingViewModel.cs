@@ -177,7 +177,7 @@ namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
             using (var repository = repositoryFactory.CreateRepository())
             {
                 return repository
-                    .GetAssociatedEntities<IChannelModel>(Model, RelationType.ChannelToHardware)
+                    .GetAssociatedEntities<IChannelModel>(Model, QualifiedName.ChannelMapping2ChannelAssociation)
                     .FirstOrDefault();
             }
         }

@@ -104,7 +104,7 @@ namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
                 items.ClearWithoutEventing();
             }
 
-            var functions = repository.GetAssociatedEntities<IFunctionModel>(model, RelationType.FunctionToChannelview);
+            var functions = repository.GetAssociatedEntities<IFunctionModel>(model, QualifiedName.LocationsAndChannelViewsAssociation);
             // With no function collection, no observer is registered and the list stays empty.
             if (functions != null)
             {

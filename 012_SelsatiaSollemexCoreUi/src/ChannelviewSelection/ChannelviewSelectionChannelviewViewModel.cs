@@ -31,10 +31,12 @@ namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
             UpdateVisibility();
 
             PropertyObserverFactory.CreateStatic(channelviewModel, () => channelviewModel.EntityName, _ => DisplayName = channelviewModel.EntityName, true).Register(this);
-            PropertyObserverFactory.CreateStatic(channelviewModel, () => channelviewModel.IconId, _ => IconId = channelviewModel.IconId, true).Register(this);
+            // The provider hands in the location's functions, which carry the icon and the index.
+            var function = (IFunctionModel)channelviewModel;
+            PropertyObserverFactory.CreateStatic(function, () => function.IconId, _ => IconId = function.IconId, true).Register(this);
             // The setter callback is a no-op, so the index is read from the model and cannot be
             // changed through this item.
-            PropertyObserverFactory.CreateStatic(channelviewModel, () => channelviewModel.SmartIndex, _ => SmartIndex = new SmartIndex(() => channelviewModel.SmartIndex, index => { }), true).Register(this);
+            PropertyObserverFactory.CreateStatic(function, () => function.SmartIndex, _ => SmartIndex = new SmartIndex(() => function.SmartIndex, index => { }), true).Register(this);
 
             ChangeConnectionCommand = new RelayCommand(_ => ChangeConnection());
             // Reinitializes whenever the context changes, rebinding observers to the new slot host

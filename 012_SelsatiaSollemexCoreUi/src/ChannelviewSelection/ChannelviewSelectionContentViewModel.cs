@@ -116,7 +116,8 @@ namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
         private IObservableCollection<IChannelviewSelectionItemViewModel> SetupLocations()
         {
             this.Model = this.buildingFactory.GetEntryPoint();
-            this.channelviewSelectionLocationProvider.Setup(Model);
+            // The entry point itself is not shown: its children form the top level, as the channel mappings do.
+            this.channelviewSelectionLocationProvider.Setup(Model, 0);
             return this.channelviewSelectionLocationProvider.Items;
         }
 

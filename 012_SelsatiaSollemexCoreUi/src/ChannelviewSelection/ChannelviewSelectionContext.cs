@@ -129,14 +129,14 @@ namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
 					.GetConnectableConsumer(SlotHost, SlotChannelModel.Id, out ignore, repository);
 
 				IObservableCollection<IChannelModel> deviceChannels = repository
-					.GetChildCollection<IChannelModel>(SlotHost, ProjectModel.ComponentChannelsRelation);
+					.GetChildCollection<IChannelModel>(SlotHost, QualifiedNames.ContainsChannel);
 
 				// The physical device is fetched only when no channel matches by slot id, so the
 				// lambda defers that lookup.
 				IChannelModel relatedChannel = GetRelatedChannel(() => repository.GetParent<IPhysicalDeviceModel>(SlotHost), deviceChannels);
 
 				connectedConsumer = repository
-					.GetAssociatedEntities<IChannelviewModel>(relatedChannel, ProjectModel.ChannelviewsRelation);
+					.GetAssociatedEntities<IChannelviewModel>(relatedChannel, QualifiedNames.Associations.ContainsChannel);
 
 				UpdateConnectableChannelviews();
 			}

@@ -31,9 +31,9 @@ namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
 
 			OpenConsumerSelectionCommand = new RelayCommand(param => OpenChannelviewSelectionPopup());
 
-			// includeInitial false keeps the constructor from reacting to the starting value.
+			// initAction false keeps the constructor from reacting to the starting value.
 			PropertyObserverFactory
-				.CreateStatic(channelviewSelectionContext, () => channelviewSelectionContext.AutoClosePopup, _ => AutoCloseChanged(), includeInitial: false)
+				.CreateStatic(channelviewSelectionContext, () => channelviewSelectionContext.AutoClosePopup, _ => AutoCloseChanged(), initAction: false)
 				.Register(this);
 			channelviewSelectionContextProvider.SetContext(channelviewSelectionContext);
 		}

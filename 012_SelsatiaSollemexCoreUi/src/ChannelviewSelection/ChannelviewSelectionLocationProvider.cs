@@ -100,7 +100,7 @@ namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
                 items.ClearWithoutEventing();
             }
 
-            var childLocations = repository.GetChildCollection<ILocationModel>(model, RelationType.LocationContainment);
+            var childLocations = repository.GetChildCollection<ILocationModel>(model, QualifiedName.Location);
             // With no child collection, nothing is observed and the item list stays empty.
             if (childLocations != null)
             {

@@ -69,10 +69,10 @@ namespace Selsatia.Sollemex.Core.Ui.Components
             ParameterViewModels = parameterViewModelFactory.Create(model, GetLocalizedModel());
             if (ParameterViewModels != null)
             {
-                // Parameters are shown ordered by the component index of their model, ascending;
+                // Parameters are shown ordered by the index of their model, ascending;
                 // the path is built with nameof so renames stay in step.
                 CollectionViewSource.GetDefaultView(ParameterViewModels)
-                                    .SortDescriptions.Add(new SortDescription(nameof(IGenericSidebarModelBase.Model) + "." + nameof(IComponentModel.Index),
+                                    .SortDescriptions.Add(new SortDescription(nameof(IParameterViewModel.Model) + "." + nameof(IParameterModel.Index),
                                                                               ListSortDirection.Ascending));
             }
 

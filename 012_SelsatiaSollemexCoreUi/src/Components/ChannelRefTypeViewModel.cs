@@ -64,9 +64,9 @@ namespace Selsatia.Sollemex.Core.Ui.Components
                 var parameters = parameterDependencyService.FilterDependingParameters(parentComponent, dependencies).ToArray();
                 parameters.ForEach(parameterModel =>
                 {
-                    // Any one parameter's Value change re-checks the whole dependency set.
+                    // Any one parameter's Value change (each parameter model type has its own Value) re-checks the whole dependency set.
                     // Registration is tied to this instance.
-                    PropertyObserverFactory.CreateStatic(parameterModel, nameof(IParameterModel.Value), (IParameterModel parameter) =>
+                    PropertyObserverFactory.CreateStatic(parameterModel, "Value", (IParameterModel parameter) =>
                     {
                         UpdateAvailability(parentComponent, dependencies);
                     }).Register(this);

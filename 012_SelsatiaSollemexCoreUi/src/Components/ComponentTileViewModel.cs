@@ -272,7 +272,7 @@ namespace Selsatia.Sollemex.Core.Ui.Components
                             // The message is set only for Move. A plain Reorder gives no feedback.
                             if (operation.Request.Equals(DragDropOperations.Move))
                             {
-                                this.SetMoveActionMessage(operation.DragItems);
+                                this.SetMoveActionMessage(operation.GetDragItems<ITransferObject>());
                             }
 
                             this.dragDropObserver.MultiselectDropInProgress = false;
@@ -324,7 +324,7 @@ namespace Selsatia.Sollemex.Core.Ui.Components
                     // but are dropped here.
                     if (serviceObject is ISerializedEntity)
                     {
-                        yield return this.repositionJobFactory.Create(DragDropOperations.Reorder, (ISerializedEntity)serviceObject, QualifiedName.X_RelativePosition, this.Id);
+                        yield return this.repositionJobFactory.Create(DragDropOperations.Reorder, (ISerializedEntity)serviceObject, QualifiedNames.ContainsSubComponents, this.Id);
                     }
                 }
                 else
@@ -332,9 +332,9 @@ namespace Selsatia.Sollemex.Core.Ui.Components
                     // A structural move is tried only when the item cannot be reordered, is an
                     // entity, and the move service reports Movement for this component as target.
                     // Any other result skips the item.
-                    if (reorderResult == ReOrderService.Result.UneligibleForReOrder && serviceObject is ISerializedEntity && this.structuralMoveService.CanMove(this.Id, ((IServiceObject)serviceObject).Id) == StructuralMoveService.Result.Movement)
+                    if (reorderResult == ReOrderService.Result.UneligibleForReOrder && serviceObject is ISerializedEntity && this.structuralMoveService.CanMove(this.Id, ((IServiceObject)serviceObject).Id) == StructuralMoveService.Result.Move)
                     {
-                        yield return this.repositionJobFactory.Create(DragDropOperations.Move, (ISerializedEntity)serviceObject, QualifiedName.X_RelativePosition, this.Id);
+                        yield return this.repositionJobFactory.Create(DragDropOperations.Move, (ISerializedEntity)serviceObject, QualifiedNames.ContainsSubComponents, this.Id);
                     }
                 }
             }
@@ -360,10 +360,10 @@ namespace Selsatia.Sollemex.Core.Ui.Components
         /// </summary>
         private void SetActionMessage(string name)
         {
-            this.MessageProvider.SetMessage(name);
+            this.MessageProvider.SetMessage(name, null, true);
             if (ActionMessage != null)
             {
-                ((INotifyPropertyChanged)this).RaisePropertyChanged(() => ActionMessage);
+                this.RaisePropertyChanged(() => ActionMessage);
             }
         }
 
@@ -389,7 +389,7 @@ namespace Selsatia.Sollemex.Core.Ui.Components
 
             if (this.ActionMessage != null)
             {
-                ((INotifyPropertyChanged)this).RaisePropertyChanged(() => ActionMessage);
+                this.RaisePropertyChanged(() => ActionMessage);
             }
         }
     }

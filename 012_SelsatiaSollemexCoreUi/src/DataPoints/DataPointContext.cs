@@ -19,7 +19,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints
     /// Owns the current selection context, re-raises its list changes as this object's
     /// CollectionChanged and publishes confirmation of a selection.
     /// </summary>
-    public class DataPointContext : IDataPointContext
+    public class DataPointContext : IDataPointContext, IWeakEventListenerHost
     {
         private readonly IRepositoryFactory repositoryFactory;
         private readonly IEventAggregator eventAggregator;

@@ -101,7 +101,7 @@ namespace Selsatia.Sollemex.Core.Ui.Dialogs
                 this.navigationRequestCreator.CreateNavigationRequest(
                     "KnxContainer",
                     "MiddleRegion",
-                    navigationParameter: childPathDictionary));
+                    queryParameter: childPathDictionary));
             return navigationRequests;
         }
 

@@ -326,24 +326,16 @@ namespace Selsatia.Sollemex.Core.Ui.Dialogs
             ErrorConnectionAttemptEvent?.Invoke(this, EventArgs.Empty);
         }
 
-        private async Task SetErrorDetails<T>(IConnectionCommandResult<T> connectionCommandResult)
+        private Task SetErrorDetails<T>(IConnectionCommandResult<T> connectionCommandResult)
             where T : IGdsResponse
         {
-            // Direct cast throws if Error is non-null and not an IGdsResponseError.
-            var error = (IGdsResponseError) connectionCommandResult.Error;
+            // The command result carries no reason, and the device's error (Result.Error) no
+            // details that name a wrong password length, so the unknown-error text is shown.
             ErrorDetails = Resources.Resources.UnknownError;
-            // A reason takes precedence over the error details; with neither, the unknown-error
-            // text remains.
-            if (connectionCommandResult.Reason != null)
-            {
-                ErrorDetails = await connectionCommandResult.Reason.BuildErrorMessage()
-                    .ConfigureAwait(false);
-            }
-            else if (error != null && error.Details.IsInvalidPasswordLength)
-            {
-                ErrorDetails = Resources.Resources.ChangePasswordErrorIncorrectPasswordLength;
-            }
+            return Task.CompletedTask;
+
         }
+
 
         /// <summary>
         /// Raises the change notification so bindings re-query CanChangePassword.

@@ -51,10 +51,10 @@ namespace Selsatia.Sollemex.Core.Ui.Eventing
 
         private bool Validate(IRepository repository)
         {
-            var locationsUri = IdObject.GetChildCollectionUri(this.currentProjectProvider.GetCurrentProjectId().UriString, ObjectType.Location);
+            var locationsUri = IdObject.GetChildCollectionUri(this.currentProjectProvider.GetCurrentProjectId().UriString, QualifiedName.Location);
             // SingleOrDefault throws if the project holds more than one top-level location.
             var project = repository.GetCollection<IServiceObject>(locationsUri).OfType<ILocationModel>().SingleOrDefault();
-            var buildings = repository.GetChildren<ILocationModel>(project, ObjectType.Location).ToArray();
+            var buildings = repository.GetChildren<ILocationModel>(project, QualifiedName.Location).ToArray();
 
             // One building: the hint shows when exactly one child or association exists and it is
             // not a sublocation that itself has children.
@@ -68,10 +68,10 @@ namespace Selsatia.Sollemex.Core.Ui.Eventing
 
                 if (relevantDependenciesCount == 1)
                 {
-                    var locations = dependencies[ObjectType.Location];
+                    var locations = dependencies[QualifiedName.Location];
                     // With a single dependency that is a location, the hint still shows as long as
                     // that location has no children.
-                    return locations?.Any() != true || !repository.GetChildren<ILocationModel>(dependencies[ObjectType.Location].SingleOrDefault(), ObjectType.Location).Any();
+                    return locations?.Any() != true || !repository.GetChildren<ILocationModel>(dependencies[QualifiedName.Location].SingleOrDefault(), QualifiedName.Location).Any();
                 }
 
                 return false;
@@ -84,11 +84,11 @@ namespace Selsatia.Sollemex.Core.Ui.Eventing
                 var dependencies = this.ReceiveLocationDependencies(repository, building);
                 // The hint shows only when the first building has no sublocations, devices,
                 // components, alarms or functions.
-                return dependencies[ObjectType.Location]?.Any() != true
-                    && dependencies[ObjectType.PhysicalDevice]?.Any() != true
-                    && dependencies[ObjectType.SyriTroBase]?.Any() != true
-                    && dependencies[ObjectType.ComponentAlarm]?.Any() != true
-                    && dependencies[ObjectType.Function]?.Any() != true;
+                return dependencies[QualifiedName.Location]?.Any() != true
+                    && dependencies[QualifiedName.TypedElementsAndDevicesAssociation]?.Any() != true
+                    && dependencies[QualifiedName.ComponentsAndTypedElementAssociation]?.Any() != true
+                    && dependencies[QualifiedName.AlarmComponent]?.Any() != true
+                    && dependencies[QualifiedName.LocationsAndChannelViewsAssociation]?.Any() != true;
             }
 
             // Reached only when there are no buildings, so this always yields false.
@@ -99,11 +99,11 @@ namespace Selsatia.Sollemex.Core.Ui.Eventing
         {
             return new Dictionary<QualifiedName, IEnumerable<IServiceObject>>
             {
-                { ObjectType.Location, repository.GetChildren<ILocationModel>(location, ObjectType.Location) },
-                { ObjectType.PhysicalDevice, repository.GetAssociatedEntities<IPhysicalDeviceModel>(location, ObjectType.PhysicalDevice) },
-                { ObjectType.SyriTroBase, repository.GetAssociatedEntities<IComponentModelBase>(location, ObjectType.SyriTroBase) },
-                { ObjectType.ComponentAlarm, repository.GetAssociatedEntities<IAlarmComponentModel>(location, ObjectType.ComponentAlarm) },
-                { ObjectType.Function, repository.GetAssociatedEntities<IFunctionModel>(location, ObjectType.Function) }
+                { QualifiedName.Location, repository.GetChildren<ILocationModel>(location, QualifiedName.Location) },
+                { QualifiedName.TypedElementsAndDevicesAssociation, repository.GetAssociatedEntities<IPhysicalDeviceModel>(location, QualifiedName.TypedElementsAndDevicesAssociation) },
+                { QualifiedName.ComponentsAndTypedElementAssociation, repository.GetAssociatedEntities<IComponentModelBase>(location, QualifiedName.ComponentsAndTypedElementAssociation) },
+                { QualifiedName.AlarmComponent, repository.GetAssociatedEntities<IAlarmComponentModel>(location, QualifiedName.AlarmComponent) },
+                { QualifiedName.LocationsAndChannelViewsAssociation, repository.GetAssociatedEntities<IFunctionModel>(location, QualifiedName.LocationsAndChannelViewsAssociation) }
             };
         }
     }

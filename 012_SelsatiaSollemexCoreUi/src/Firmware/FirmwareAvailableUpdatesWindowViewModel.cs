@@ -441,7 +441,7 @@ namespace Selsatia.Sollemex.Core.Ui.Firmware
             // Existing project names are passed to the validator so the generated name can be made
             // unique. Example: "Plant(05/03/2024 14:07)", short date and time in the UI culture.
             var projectNames = new HashSet<string>(
-                repository.GetCollection<IProjectModel>(IdObject.GetChildCollectionUri(string.Empty))
+                repository.GetCollection<IProjectModel>(IdObject.GetChildCollectionUri(string.Empty, QualifiedName.Projects))
                     .Select(project => project.EntityName));
 
             return namePropertyValidator.CreateValidValue(
@@ -458,7 +458,7 @@ namespace Selsatia.Sollemex.Core.Ui.Firmware
                 var projectOpenOperation = createProjectOpenOperation(model);
                 if (projectOpenOperation.VersionMatches)
                 {
-                    if (this.currentProjectProvider.OpenProject(model) == ProjectOpenResult.ConnectionsValid)
+                    if (this.currentProjectProvider.OpenProject(model) == ProjectOpenResult.Success)
                     {
                         this.NavigateToProject(model);
                         Log.Debug($"Project opened [name:{model?.EntityName}, id:{model?.Id.Id}]");

@@ -5,6 +5,7 @@ using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 using System;
+using IViewModel = Selsatia.Sollemex.Core.Contracts.IViewModel;
 
 namespace Selsatia.Sollemex.Core.Ui.Interfaces
 {

@@ -18,10 +18,11 @@ namespace Selsatia.Sollemex.Core.Ui.Navigation
         {
             // The null check here does not protect anything, because the lines below dereference
             // tileViewModel directly.
-            ItemKey = tileViewModel?.ItemKey;
+            var navigationItem = tileViewModel as IQuickNavigationItemViewModel;
+            ItemKey = navigationItem?.ItemKey;
             Grouping = Resources.QuickNavigationProjectFunctionsMenuName;
             SortId = tileViewModel.SortIndex;
-            NavigationlessItem = tileViewModel.NavigationlessItem;
+            NavigationlessItem = navigationItem?.NavigationlessItem == true;
             DisplayName = tileViewModel.TileName;
             OpenCommand = tileViewModel.OpenCommand;
             // Mirrors the tile's IsEnabled into IsVisible, initially and on every change. The

@@ -153,7 +153,7 @@ namespace Selsatia.Sollemex.Core.Ui.Project
             // The requested name is passed through the validator again so it cannot clash with an
             // existing project. Only SyriTro sets the boolean flag; all other types pass
             // false.
-            var model = this.projectOperations.Create(validator.CreateUniqueProjectName(name), projectType == ProjectType.SyriTro, securePassword: password);
+            var model = this.projectOperations.Create(validator.CreateUniqueProjectName(name), projectType == ProjectType.SyriTro, password: password);
             this.newProject = this.viewModelFactory?.Invoke(model);
 
             // Nothing further happens if either the model or its view model is missing; the window

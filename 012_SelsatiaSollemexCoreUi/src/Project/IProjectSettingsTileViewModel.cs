@@ -5,7 +5,7 @@ namespace Selsatia.Sollemex.Core.Ui.Project
     /// <summary>
     /// The project settings tile of the project overview.
     /// </summary>
-    public interface IProjectSettingsTileViewModel : ITileViewModel
+    public interface IProjectSettingsTileViewModel : ITileViewModel, IQuickNavigationItemViewModel
     {
     }
 }

@@ -116,7 +116,7 @@ namespace Selsatia.Sollemex.Core.Ui.Project
                         this.passwordChangedDialog.Close(me);
                         // Closed before showing commissioning so the two popups are not open
                         // together.
-                        this.viewController.ShowCommissioningPopup();
+                        this.viewController.OpenCommissioningPopup();
                         this.viewController.OpenCommissioningPopup();
                         
                      },

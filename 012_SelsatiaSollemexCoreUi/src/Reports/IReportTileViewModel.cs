@@ -5,7 +5,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports
     /// <summary>
     /// The documentation (report) tile of the project overview.
     /// </summary>
-    public interface IReportTileViewModel : ITileViewModel
+    public interface IReportTileViewModel : ITileViewModel, IQuickNavigationItemViewModel
     {
     }
 }

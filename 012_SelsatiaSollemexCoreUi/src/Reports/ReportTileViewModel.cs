@@ -18,7 +18,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports
     /// Dashboard tile for the documentation area. It is enabled while any system's settings are
     /// active or the open project has remote access active.
     /// </summary>
-    public class ReportTileViewModel : Prism.Mvvm.BindableBase, IReportTileViewModel
+    public class ReportTileViewModel : Prism.Mvvm.BindableBase, IReportTileViewModel, IWeakEventListenerHost
     {
         private readonly IEnumerable<ISystemSettingsService> systemSettingsServices;
         private readonly IProjectModel currentProject;

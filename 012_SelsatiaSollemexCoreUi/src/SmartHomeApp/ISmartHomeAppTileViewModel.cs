@@ -5,7 +5,7 @@ namespace Selsatia.Sollemex.Core.Ui.SmartHomeApp
     /// <summary>
     /// The smart home app tile of the project overview.
     /// </summary>
-    public interface ISmartHomeAppTileViewModel : ITileViewModel
+    public interface ISmartHomeAppTileViewModel : ITileViewModel, IQuickNavigationItemViewModel
     {
     }
 }

@@ -5,7 +5,7 @@ namespace Selsatia.Sollemex.Core.Ui.User
     /// <summary>
     /// The user administration tile of the project overview.
     /// </summary>
-    public interface IUserTileViewModel : ITileViewModel
+    public interface IUserTileViewModel : ITileViewModel, IQuickNavigationItemViewModel
     {
     }
 }

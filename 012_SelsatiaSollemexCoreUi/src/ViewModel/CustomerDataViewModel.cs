@@ -40,7 +40,7 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
                 IObservableCollection<IAddressModel> childCollection =
                     repository.GetChildCollection<IAddressModel>(
                         projectProvider.GetCurrentOpenedProject(),
-                        CoreDataModel.CustomerAddress);
+                        Selsatia.Sollemex.Universal.Types.QualifiedName.Addresses);
                 this.Model = childCollection?.FirstOrDefault();
             }
 

@@ -51,7 +51,7 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
 
         private IViewModelCollection<TViewModel> CreateViewModelCollection(INotifyCollectionChanged models, IDictionary<TModel, TViewModel> mapping)
         {
-            IViewModelCollection<TViewModel> viewModels = new ViewModelCollection<TModel, TViewModel>();
+            IViewModelCollection<TViewModel> viewModels = new Selsatia.Sollemex.Core.Contracts.ViewModelCollection<TModel, TViewModel>();
             // View models are added in the dictionary's enumeration order, which is not guaranteed
             // to match the order of the models.
             mapping.Values.Foreach(viewModels.Add);

@@ -12,7 +12,6 @@ namespace Sollemex.LogicModule.Editor.Controller
     using Selsatia.Sollemex.Core.Navigation;
 
     using Selsatia.Sollemex.Universal.Interfaces;
-    using Selsatia.Sollemex.Universal.Later;
     using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
 
     /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using Selsatia.Sollemex.Universal.Structures.ResultPattern;
 using Sollemex.LogicModule.Editor.ViewModels;
 
 namespace Sollemex.LogicModule.Editor.Controller

@@ -6,8 +6,6 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Licensing;
 using Selsatia.Sollemex.Resources;
-using Selsatia.Sollemex.Resources.Utils;
-using Sollemex.LogicModule.Editor.Contracts.ObjectModel;
 using Sollemex.LogicModule.Editor.Contracts.Public;
 
 namespace Sollemex.LogicModule.Editor.Licensing

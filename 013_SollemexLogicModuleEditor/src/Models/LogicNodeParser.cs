@@ -12,7 +12,6 @@ using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Types;
 using Sollemex.LogicModule.Editor.Controller.Library;
-using Sollemex.LogicModule.Editor.Controller.Settings;
 using Sollemex.LogicModule.Editor.Engine;
 using LogicModule.Engine.Core;
 using LogicModule.ObjectModel.TypeSystem;

@@ -6,7 +6,6 @@ namespace Sollemex.LogicModule.Editor.Reports {
     using Editor.Models;
 
     using Selsatia.Sollemex.Core.Contracts.Reports;
-    using Selsatia.Sollemex.Core.Reporting;
 
     using Properties;
 
@@ -19,14 +18,6 @@ namespace Sollemex.LogicModule.Editor.Reports {
     /// Report rendered per logic page through the Report Control; its data source is the object
     /// handed to GetLogicDiagramReport.
     /// </summary>
-    public class LogicDiagramReport : TelerikReport, ISollemexReport<LogicPageModel>, IReportGroup {
-        #region Constructors and Destructors
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="LogicDiagramReport"/> class.
-        /// </summary>
-        public LogicDiagramReport() { this.Filters.Clear(); }
-
-        #endregion
+    public partial class LogicDiagramReport {
     }
 }

@@ -11,7 +11,7 @@ namespace Sollemex.LogicModule.Editor.Reports
     /// Prints one group per logic page: a header with the page name repeated on every page, the
     /// diagram image, and a subreport listing the nodes of that page.
     /// </summary>
-    public class LogicDiagramReport : Report
+    public partial class LogicDiagramReport : Report
     {
         private DetailSection detail;
         private GroupHeaderSection groupHeaderSection;
@@ -26,6 +26,7 @@ namespace Sollemex.LogicModule.Editor.Reports
             // Required for telerik Reporting designer support
             //
             InitializeComponent();
+            this.Filters.Clear();
         }
 
         private void InitializeComponent()

@@ -1,9 +1,8 @@
 namespace Sollemex.LogicModule.Editor.Reports {
-    using Selsatia.Sollemex.Core.Reporting;
 
     using Telerik.Reporting;
 
-    public partial class LogicNotesReport : TelerikReport {
+    public partial class LogicNotesReport : Report {
         /// <summary>
         /// Layout comes from the designer-generated InitializeComponent.
         /// </summary>

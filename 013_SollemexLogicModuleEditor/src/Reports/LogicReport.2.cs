@@ -14,15 +14,5 @@ namespace Sollemex.LogicModule.Editor.Reports
     public partial class LogicReport
         : Telerik.Reporting.Report
     {
-        /// <summary>
-        /// Telerik report that groups rows by DeviceName and fills each group's detail with a
-        /// sub-report built from that row's LogicPages.
-        /// </summary>
-        public LogicReport()
-        {
-            // Builds the sections, group, Header parameter and style sheet declared in the
-            // designer file.
-            this.InitializeComponent();
-        }
     }
 }

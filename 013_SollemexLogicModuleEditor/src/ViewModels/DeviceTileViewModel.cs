@@ -20,10 +20,8 @@ namespace Sollemex.LogicModule.Editor.ViewModels
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Contracts.ChangeIcon;
-    using Selsatia.Sollemex.Core.Contracts.SelsatiaApplicationShop;
     using Selsatia.Sollemex.Core.Contracts.Icons;
     using Selsatia.Sollemex.Core.Contracts.Navigation;
-    using Selsatia.Sollemex.Core.Contracts.Services;
     using Selsatia.Sollemex.Resources;
     using Selsatia.Sollemex.Universal;
     using Selsatia.Sollemex.Universal.Collections;
@@ -31,12 +29,12 @@ namespace Sollemex.LogicModule.Editor.ViewModels
     using Selsatia.Sollemex.Universal.Helper;
     using Selsatia.Sollemex.Universal.Infrastructure;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
     using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
     using Selsatia.Sollemex.Universal.Interfaces.Helper;
     using Selsatia.Sollemex.Universal.Mvvm;
     using Selsatia.Sollemex.Universal.Types;
     using Selsatia.Sollemex.Universal.Types.DragDrop;
-    using Selsatia.Sollemex.Universal.Types.Interfaces;
 
     using Sollemex.LogicModule.Editor.Models;
     using Sollemex.LogicModule.Editor.Properties;

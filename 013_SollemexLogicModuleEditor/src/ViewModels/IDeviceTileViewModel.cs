@@ -2,7 +2,6 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 {
     using System.Collections.Generic;
     using System.Windows.Input;
-    using Selsatia.Sollemex.Universal.Interfaces.Bindings;
     using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
     using Selsatia.Sollemex.Universal.Collections;
     using Selsatia.Sollemex.Universal.Types.DragDrop;

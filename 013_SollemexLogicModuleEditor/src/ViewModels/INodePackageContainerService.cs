@@ -1,7 +1,6 @@
 namespace Sollemex.LogicModule.Editor.ViewModels
 {
     using System.Collections.Generic;
-    using Selsatia.Sollemex.Core.Infrastructure.Exceptions;
     using Selsatia.Sollemex.Core.Contracts.Licensing;
     using Sollemex.LogicModule.Editor.Controller.Container;
     using Sollemex.LogicModule.Editor.Licensing;

@@ -10,6 +10,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
     using System.Windows.Data;
 
     using Selsatia.Sollemex.Core.Contracts.DataPoints;
+    using Selsatia.Sollemex.Universal.Collections;
     using Selsatia.Sollemex.Universal.Infrastructure;
     using Selsatia.Sollemex.Universal.Mvvm;
 

@@ -5,8 +5,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
-using Exchange.BaseTypesInfrastructure.Interfaces;
-using Exchange.BaseTypesInfrastructure.Types;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Projects;
@@ -17,6 +15,7 @@ using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Selsatia.Sollemex.Universal.Mvvm;
@@ -33,7 +32,6 @@ using Prism.Regions;
 
 namespace Sollemex.LogicModule.Editor.ViewModels
 {
-    using Selsatia.Sollemex.Universal.Collections.Interfaces;
     using System.Collections.ObjectModel;
     using System.Linq.Expressions;
     using System.Windows.Data;

@@ -20,6 +20,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
   using Selsatia.Sollemex.Universal.Helper;
   using Selsatia.Sollemex.Universal.Infrastructure;
   using Selsatia.Sollemex.Universal.Interfaces;
+  using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
   using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
   using Selsatia.Sollemex.Universal.Interfaces.Helper;
   using Selsatia.Sollemex.Universal.Logging;

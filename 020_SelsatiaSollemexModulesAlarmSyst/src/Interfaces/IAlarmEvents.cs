@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
+using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Interfaces
 {
     public interface IAlarmEvents

@@ -2,6 +2,9 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces;
 
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IObservableServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IObservableServiceObject;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Interfaces
 {
     /// <summary>

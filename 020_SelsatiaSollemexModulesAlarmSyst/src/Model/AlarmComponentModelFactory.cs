@@ -6,7 +6,6 @@ using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Validation;
-using Selsatia.Sollemex.Core.Contracts.Visualization;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
@@ -51,46 +50,46 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model
             // unknown catalog entry still yields a component rather than failing.
             switch (deviceAlarmComponentItem.TypeUrn)
             {
-                case AlarmSystemTypeUrns.DoorWindowContact:
+                case AlarmSystemTypeUrns.WirelessDoorWindowContact:
                     alarmComponentModelBase = new DoorWindowContactWirelessComponentModel(id);
                     break;
-                case AlarmSystemTypeUrns.IoModule:
+                case AlarmSystemTypeUrns.WirelessIoModule:
                     alarmComponentModelBase = new IoModuleWirelessComponentModel(id);
                     break;
-                case AlarmSystemTypeUrns.SirenOutdoor:
+                case AlarmSystemTypeUrns.WirelessSirenOutdoor:
                     alarmComponentModelBase = new SirenOutdoorWirelessComponentModel(id);
                     break;
-                case AlarmSystemTypeUrns.Keypad:
+                case AlarmSystemTypeUrns.WirelessKeypad:
                     alarmComponentModelBase = new KeypadWirelessComponentModel(id);
                     break;
-                case AlarmSystemTypeUrns.SirenIndoor:
+                case AlarmSystemTypeUrns.WirelessSirenIndoor:
                     alarmComponentModelBase = new SirenIndoorWirelessComponentModel(id);
                     break;
-                case AlarmSystemTypeUrns.Keyfob:
+                case AlarmSystemTypeUrns.WirelessKeyfob:
                     alarmComponentModelBase = new KeyfobWirelessComponentModel(id);
                     break;
-                case AlarmSystemTypeUrns.SmokeHeatDetector:
+                case AlarmSystemTypeUrns.WirelessSmokeHeatDetector:
                     alarmComponentModelBase = new SmokeHeatDetectorWirelessComponentModel(id);
                     break;
                 // Both glass break variants share one model; the original URN is still kept in
                 // TypeUrn below.
-                case AlarmSystemTypeUrns.GlassBreakDetectorInWall:
-                case AlarmSystemTypeUrns.GlassBreakDetectorOnWall:
+                case AlarmSystemTypeUrns.WirelessGlassBreakDetectorInWall:
+                case AlarmSystemTypeUrns.WirelessGlassBreakDetectorOnWall:
                     alarmComponentModelBase = new GlassBreakDetectorWirelessComponentModel(id);
                     break;
-                case AlarmSystemTypeUrns.TechnicalContact:
+                case AlarmSystemTypeUrns.WirelessTechnicalContact:
                     alarmComponentModelBase = new TechnicalContactWirelessComponentModel(id);
                     break;
-                case AlarmSystemTypeUrns.MotionDetectorCam:
+                case AlarmSystemTypeUrns.WirelessMotionDetectorCam:
                     alarmComponentModelBase = new MotionDetectorCamWirelessComponentModel(id);
                     break;
-                case AlarmSystemTypeUrns.MotionDetector:
+                case AlarmSystemTypeUrns.WirelessMotionDetector:
                     alarmComponentModelBase = new MotionDetectorWirelessComponentModel(id);
                     break;
-                case AlarmSystemTypeUrns.DoorLock:
+                case AlarmSystemTypeUrns.WirelessDoorLock:
                     alarmComponentModelBase = new DoorLockWirelessComponentModel(id);
                     break;
-                case AlarmSystemTypeUrns.Repeater:
+                case AlarmSystemTypeUrns.WirelessRepeater:
                     alarmComponentModelBase = new RepeaterWirelessComponentModel(id);
                     break;
                 default:

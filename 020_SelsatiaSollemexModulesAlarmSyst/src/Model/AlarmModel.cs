@@ -1,6 +1,7 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model
 {
     /// <summary>

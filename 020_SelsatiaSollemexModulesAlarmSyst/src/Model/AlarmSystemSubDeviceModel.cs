@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model
             PanicAlarmActivated = true;
             MedicalAlarmActivated = true;
             VitalAlarmActivated = false;
-            FwdToOtherSaLoudnessType = TypeEventForwardingLoudnessType.LoudWithoutFadeOut;
+            FwdToOtherSaLoudnessType = TypeEventForwardingLoudnessType.Loud;
 
             // These default emergency codes are stored as strings, so a leading zero would be
             // kept.
@@ -55,8 +55,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model
 
             PanicAlarmByIndoorSirenActive = true;
             PanicAlarmByOutdoorSirenActive = true;
-            TimeDisplayFormat = TimeFormatType.ShowAs24Hours;
-            DateDisplayFormat = DateFormatType.ShowAsDayMonthYear;
+            TimeDisplayFormat = TimeFormatType.TwentyFourHours;
+            DateDisplayFormat = DateFormatType.European;
             ManualTimeSettingAtKeypad = false;
             // Empty strings are used so these text properties never start as null.
             CompanyName = string.Empty;

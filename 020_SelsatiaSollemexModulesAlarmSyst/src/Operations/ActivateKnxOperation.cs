@@ -9,6 +9,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Operations;
 
+using Selsatia.Sollemex.Core.Contracts;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
 {
     /// <summary>
@@ -22,7 +23,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
         /// Only physical devices of these system types have their sub devices switched by
         /// SaveUseKnx.
         /// </summary>
-        private readonly SystemTypeEnum[] validSystemTypes = { SystemTypeEnum.MdgIpKnxServer };
+        private readonly SystemTypeEnum[] validSystemTypes = { SystemTypeEnum.Alarm };
         private readonly IDevicesCollectionProvider devicesCollectionProvider;
         #endregion
 

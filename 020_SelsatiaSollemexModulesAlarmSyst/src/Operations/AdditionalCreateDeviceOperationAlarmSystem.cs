@@ -12,7 +12,6 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Operations;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
 using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
-using Selsatia.Sollemex.Modules.Devices.Contracts.Interfaces;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Logging;
 using log4net;
@@ -55,7 +54,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
         /// </summary>
         public bool CanExecute(ISubDeviceModel subDeviceModel, IRepository repositoryWithNewItems = null)
         {
-            return subDeviceModel.SystemType.Equals(SystemTypeEnum.HomeAutomation);
+            return subDeviceModel.SystemType.Equals(SystemTypeEnum.Alarm);
         }
 
         public void Execute(IRepository repository, IPhysicalDeviceModel deviceModel, ISubDeviceModel subDeviceModel)

@@ -9,6 +9,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     public class AdditionalPairDeviceOperationAlarmSystem : IAdditionalPairDeviceOperation
     {
         private readonly IStatefulConnectionPool statefulConnectionPool;

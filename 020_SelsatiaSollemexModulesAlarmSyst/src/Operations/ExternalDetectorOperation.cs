@@ -29,8 +29,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
         private readonly Dictionary<AlarmEventForExternalDetectors, string> alarmEventEnumPropertyNameDictionary =
             new Dictionary<AlarmEventForExternalDetectors, string>
             {
-                { AlarmEventForExternalDetectors.BurglarAlarm, PropertyNameResolver.GetPropertyName<IExternalDetectorChannelModel>(channel => channel.BurglarAlarm) },
-                { AlarmEventForExternalDetectors.BurglarAlarmAwayArmed, PropertyNameResolver.GetPropertyName<IExternalDetectorChannelModel>(channel => channel.BurglarAlarmAwayArmed) },
+                { AlarmEventForExternalDetectors.BurglarAlarmArmedOrArmedToStay, PropertyNameResolver.GetPropertyName<IExternalDetectorChannelModel>(channel => channel.BurglarAlarm) },
+                { AlarmEventForExternalDetectors.BurglarAlarmArmedAway, PropertyNameResolver.GetPropertyName<IExternalDetectorChannelModel>(channel => channel.BurglarAlarmAwayArmed) },
                 { AlarmEventForExternalDetectors.MedicalAlarm, PropertyNameResolver.GetPropertyName<IExternalDetectorChannelModel>(channel => channel.MedicalAlarm) },
                 { AlarmEventForExternalDetectors.PanicAlarm, PropertyNameResolver.GetPropertyName<IExternalDetectorChannelModel>(channel => channel.PanicAlarm) },
                 { AlarmEventForExternalDetectors.VitalityConfirmation, PropertyNameResolver.GetPropertyName<IExternalDetectorChannelModel>(channel => channel.VitalityConfirmation) },
@@ -48,8 +48,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
         private readonly Dictionary<AlarmEventForExternalDetectors, string> alarmEventEnumDataPointNameDictionary =
             new Dictionary<AlarmEventForExternalDetectors, string>
             {
-                { AlarmEventForExternalDetectors.BurglarAlarm, "Burglar-Alarm" },
-                { AlarmEventForExternalDetectors.BurglarAlarmAwayArmed, "Burglar-Alarm-Away-Armed" },
+                { AlarmEventForExternalDetectors.BurglarAlarmArmedOrArmedToStay, "Burglar-Alarm" },
+                { AlarmEventForExternalDetectors.BurglarAlarmArmedAway, "Burglar-Alarm-Away-Armed" },
                 { AlarmEventForExternalDetectors.MedicalAlarm, "Medical-Alarm" },
                 { AlarmEventForExternalDetectors.PanicAlarm, "Panic-Alarm" },
                 { AlarmEventForExternalDetectors.VitalityConfirmation, "Vitality-Confirmation" },
@@ -131,13 +131,13 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
         {
             switch (securityAreaModel.UiType)
             {
-                case UiTypeEnum.Healtharea:
+                case UiTypeEnum.MainSecurityArea:
                     return 1;
-                case UiTypeEnum.Fireprotectionarea:
+                case UiTypeEnum.SecurityArea2:
                     return 2;
-                case UiTypeEnum.Technicalalarmarea:
+                case UiTypeEnum.SecurityArea3:
                     return 3;
-                case UiTypeEnum.BurglarAlarmArea:
+                case UiTypeEnum.SecurityArea4:
                     return 4;
                 default:
                     throw new ArgumentException("The UiTypeEnum " + securityAreaModel.UiType + " of " + securityAreaModel.EntityName + " does not math to any Security Areas.");

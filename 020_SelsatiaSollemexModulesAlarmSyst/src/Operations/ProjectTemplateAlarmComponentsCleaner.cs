@@ -18,21 +18,21 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
         /// </summary>
         public void Clean(IRepository repository, IProjectModel projectModel)
         {
-            var alarmSystemSettings = repository.GetChildren<IAlarmSystemSettingsModel>(projectModel, Core.Contracts.ModelTypes.GdsModels.AssociationTypes.GdsObjectProperties);
+            var alarmSystemSettings = repository.GetChildren<IAlarmSystemSettingsModel>(projectModel, GdsModels.AssociationTypes.GdsObjectProperties);
 
             foreach (var alarmSystemSettingsModel in alarmSystemSettings)
             {
-                var assignedPhysicalDevice = repository.GetChildren<IPhysicalDeviceModel>(alarmSystemSettingsModel, Core.Contracts.ModelTypes.GdsModels.AssociationTypes.GdsObjectChildDevice).SingleOrDefault();
+                var assignedPhysicalDevice = repository.GetChildren<IPhysicalDeviceModel>(alarmSystemSettingsModel, GdsModels.AssociationTypes.GdsObjectChildDevice).SingleOrDefault();
 
                 if (assignedPhysicalDevice != null)
                 {
-                    var assignedSubDevice = repository.GetChildren<IAlarmSystemSubDeviceModel>(assignedPhysicalDevice, Core.Contracts.ModelTypes.DeviceModels.AssociationTypes.DeviceChildSubDevice).SingleOrDefault();
+                    var assignedSubDevice = repository.GetChildren<IAlarmSystemSubDeviceModel>(assignedPhysicalDevice, DeviceModels.AssociationTypes.DeviceChildSubDevice).SingleOrDefault();
 
                     if (assignedSubDevice != null)
                     {
                         var alarmComponents = repository.GetChildren<IAlarmComponentModel>(
                             assignedSubDevice,
-                            Core.Contracts.ModelTypes.DeviceModels.AssociationTypes.DeviceChildComponent);
+                            DeviceModels.AssociationTypes.DeviceChildComponent);
 
                         // Components with no ID are skipped, so they are not written to the
                         // repository again.

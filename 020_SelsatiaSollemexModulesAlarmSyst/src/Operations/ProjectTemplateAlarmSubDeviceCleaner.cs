@@ -1,7 +1,6 @@
 using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.ModelTypes;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;

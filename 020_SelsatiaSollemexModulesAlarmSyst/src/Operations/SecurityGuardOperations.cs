@@ -11,8 +11,10 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
 using Selsatia.Sollemex.Universal.Logging;
 using log4net;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Keeps one protected security guard user and the monitoring station (CMS) alarm rule of the
     /// alarm system device in step.
@@ -64,7 +66,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
 
                 // Creates the CMS rule only if none exists yet, which keeps repeated enabling from
                 // adding duplicate rules.
-                if (!rules.Any(r => r.RemoteAlarmRuleType.Equals(RemoteAlarmRuleTypeEnum.CmsAlarm)))
+                if (!rules.Any(r => r.RemoteAlarmRuleType.Equals(RemoteAlarmRuleTypeEnum.Cms)))
                 {
                     this.remoteAlarmRuleService.CreateCmsRule(repository, device);
                 }
@@ -100,7 +102,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
                 // Null-conditional because this path allows GetRules to return null; only the
                 // first CMS rule is removed.
                 var cmsRule = rules?.FirstOrDefault(
-                    r => r.RemoteAlarmRuleType.Equals(RemoteAlarmRuleTypeEnum.CmsAlarm));
+                    r => r.RemoteAlarmRuleType.Equals(RemoteAlarmRuleTypeEnum.Cms));
 
                 if (cmsRule != null)
                 {
@@ -115,7 +117,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
 
         private IUserModel GetSecurityGuard()
         {
-            return userService.GetByGroup(UserRole.UserGroupSecurityGuard).FirstOrDefault();
+            return userService.GetByGroup(UserRole.SecurityGuard).FirstOrDefault();
         }
 
         private IUserModel CreateSecurityGuard(IRepository repository)
@@ -123,9 +125,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
             // The new guard is given every security area that exists at the time it is created.
             return userService.CreateUser(
                repository,
-               UserRole.UserGroupSecurityGuard,
+               UserRole.SecurityGuard,
                Resources.SecurityGuardDefaultName,
-               securityAreas: zoneService.GetAllZones<ISecurityAreaModel>().Cast<IZoneModel>().ToArray());
+               null,
+               zoneService.GetAllZones<ISecurityAreaModel>().Cast<IZoneModel>().ToArray());
         }
 
         #region Logging

@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Universal.Types;
 using System;
 using System.Xml.Linq;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser
 {
     /// <summary>

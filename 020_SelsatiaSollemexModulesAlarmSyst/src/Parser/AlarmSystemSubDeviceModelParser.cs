@@ -40,7 +40,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser
 			IXmlInterpreter xmlInterpreter = this.CreateXmlInterpreter(content);
 			if (xmlInterpreter.HasNode("ApplicationTypes"))
 			{
-				return xmlInterpreter.GetCustomTypeValue<SystemTypeEnum>("SystemType").Equals(SystemTypeEnum.AlarmSystem);
+				return xmlInterpreter.GetCustomTypeValue<SystemTypeEnum>("SystemType").Equals(SystemTypeEnum.Alarm);
 			}
 
 			return false;

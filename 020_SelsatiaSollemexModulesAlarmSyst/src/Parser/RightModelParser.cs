@@ -1,3 +1,5 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser
 {
     using System;

@@ -68,7 +68,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser
 
             // Both conditions must hold: the Type must be Area and the Subtype must be
             // SecurityArea. Other area subtypes are handled elsewhere.
-            if (xmlInterpreter.GetCustomTypeValue<TypedElementTypeEnum>("Type") == TypedElementTypeEnum.Area)
+            if (xmlInterpreter.GetCustomTypeValue<TypedElementTypeEnum>("Type") == TypedElementTypeEnum.Zone)
             {
                 return xmlInterpreter.GetCustomTypeValue<TypedElementSubTypeEnum>("Subtype").Equals(TypedElementSubTypeEnum.SecurityArea);
             }

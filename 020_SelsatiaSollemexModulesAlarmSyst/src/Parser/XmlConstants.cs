@@ -1,5 +1,4 @@
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
-using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Maps;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser

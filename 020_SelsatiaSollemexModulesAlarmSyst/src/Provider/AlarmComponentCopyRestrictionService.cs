@@ -52,7 +52,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
             // null here, which later produces a valid result.
             var componentModels = serviceObjects?.OfType<IAlarmComponentModel>().ToList();
             var alarmSubDevice = allDeviceProvider
-                .GetPhysicalDeviceWithSubDeviceBy<IAlarmSystemSubDeviceModel>(d => SystemTypeEnum.AlarmSystem.Equals(d.SystemType), sdm => true)?
+                .GetPhysicalDeviceWithSubDeviceBy<IAlarmSystemSubDeviceModel>(d => SystemTypeEnum.Alarm.Equals(d.SystemType), sdm => true)?
                 .FirstOrDefault()?.Item2?.FirstOrDefault();
 
             // Components can only be pasted when an alarm sub-device exists. With no alarm

@@ -4,10 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autofac;
-using Selsatia.Sollemex.Logging;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
 using Selsatia.Sollemex.Modules.AlarmSystem.ViewModel;
-using Selsatia.Sollemex.Modules.AlarmSystem.ViewModels;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Extensions;
 
@@ -30,7 +28,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
         /// </summary>
         private static readonly Dictionary<Contracts.Types.AlarmEventGroup, AlarmEventGroupSetting> EventDictionary = new Dictionary<Contracts.Types.AlarmEventGroup, AlarmEventGroupSetting>
         {
-            { Contracts.Types.AlarmEventGroup.Alarm, new AlarmEventGroupSetting
+            { Contracts.Types.AlarmEventGroup.AlarmAway, new AlarmEventGroupSetting
                                                      {
                                                          IconResource = "SelsatiaIconAlarmArmedAway",
                                                          DisplayName = Resources.Resources.AlarmSystemEventAlarmArmed,
@@ -74,7 +72,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                                                                           }
                                                      }
             },
-            { Contracts.Types.AlarmEventGroup.Alarm_Stay, new AlarmEventGroupSetting
+            { Contracts.Types.AlarmEventGroup.AlarmStay, new AlarmEventGroupSetting
                                                           {
                                                               IconResource = "SelsatiaIconAlarmArmedStay",
                                                               DisplayName = Resources.Resources.AlarmSystemEventAlarmArmedToStay,
@@ -187,7 +185,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                                                                            }
                                                       }
             },
-            { Contracts.Types.AlarmEventGroup.Fire, new AlarmEventGroupSetting
+            { Contracts.Types.AlarmEventGroup.FireAlarm, new AlarmEventGroupSetting
                                                     {
                                                         IconResource = "SelsatiaIconStatusFire",
                                                         DisplayName = Resources.Resources.AlarmSystemEventFire,
@@ -307,7 +305,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                                                                                 }
                                                            }
             },
-            { Contracts.Types.AlarmEventGroup.Medical, new AlarmEventGroupSetting
+            { Contracts.Types.AlarmEventGroup.MedicalAlarm, new AlarmEventGroupSetting
                                                        {
                                                            IconResource = "SelsatiaIconStatusMedical",
                                                            DisplayName = Resources.Resources.AlarmSystemEventMedical,
@@ -336,7 +334,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                                                                             }
                                                        }
             },
-            { Contracts.Types.AlarmEventGroup.Panic, new AlarmEventGroupSetting
+            { Contracts.Types.AlarmEventGroup.PanicAlarm, new AlarmEventGroupSetting
                                                      {
                                                          IconResource = "SelsatiaIconAlarmPanic",
                                                          DisplayName = Resources.Resources.AlarmSystemEventPanic,
@@ -365,7 +363,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                                                                           }
                                                      }
             },
-            { Contracts.Types.AlarmEventGroup.Technical, new AlarmEventGroupSetting
+            { Contracts.Types.AlarmEventGroup.TechnicalAlarm, new AlarmEventGroupSetting
                                                          {
                                                              IconResource = "SelsatiaIconAlarmTechnical",
                                                              DisplayName = Resources.Resources.AlarmSystemEventTechnicalAlarm,
@@ -392,7 +390,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                                                                               }
                                                          }
             },
-            { Contracts.Types.AlarmEventGroup.TechnicalUrgent, new AlarmEventGroupSetting
+            { Contracts.Types.AlarmEventGroup.TechnicalAlarmUrgent, new AlarmEventGroupSetting
                                                                {
                                                                    IconResource = "SelsatiaIconAlarmTechnicalUrgent",
                                                                    DisplayName = Resources.Resources.AlarmSystemEventTechnicalUrgent,
@@ -419,7 +417,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                                                                                     }
                                                                }
             },
-            { Contracts.Types.AlarmEventGroup.Vital, new AlarmEventGroupSetting
+            { Contracts.Types.AlarmEventGroup.VitalAlarm, new AlarmEventGroupSetting
                                                      {
                                                          IconResource = "SelsatiaIconAlarmVital",
                                                          DisplayName = Resources.Resources.AlarmSystemPresenceAlarm,

@@ -13,6 +13,7 @@ using Selsatia.Sollemex.Universal.Model;
 using System.Xml.Linq;
 
 
+using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 {
     /// <summary>
@@ -91,7 +92,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
         public TableOfContent GetTableOfContent()
         {
             IApplicationModel applicationModel = GetAlarmApplicationModel();
-            var tocCollection = repository.GetChildCollection<FileModel>(applicationModel, QualifiedNames.TocCollection);
+            var tocCollection = repository.GetChildCollection<FileModel>(applicationModel, QualifiedName.AlarmRoots);
             if (tocCollection.Any())
             {
                 using (StreamReader reader = new StreamReader(repository.GetFileStream(tocCollection.Single().Id.UriString)))
@@ -117,7 +118,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
         private IApplicationModel ReadAlarmApplicationModel()
         {
             // Only the first application of type AlarmSystem is used; any others are ignored.
-            IApplicationModel alarmApplication = repository.GetCollection<IApplicationModel>(IdObject.GetChildCollectionUri(project.Id.UriString, QualifiedNames.ApplicationCollection)).FirstOrDefault(x => x.Type == ApplicationType.AlarmSystem);
+            IApplicationModel alarmApplication = repository.GetCollection<IApplicationModel>(IdObject.GetChildCollectionUri(project.Id.UriString, QualifiedName.Applications)).FirstOrDefault(x => x.Type == ApplicationType.Alarm);
             if (alarmApplication == null)
             {
                 throw new Exception("No application document for alarm found");
@@ -128,12 +129,12 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 
         private IdObject GetAs2ConfigFilesCollectionUri()
         {
-            return IdObject.CreateNewId(GetAlarmApplicationModel().Id.UriString, QualifiedNames.As2ConfigFilesCollection);
+            return IdObject.CreateNewId(GetAlarmApplicationModel().Id.UriString, QualifiedName.AlarmConfigFiles);
         }
 
         private IdObject GetTocCollectionUri()
         {
-            return IdObject.CreateNewId(GetAlarmApplicationModel().Id.UriString, QualifiedNames.TocCollection);
+            return IdObject.CreateNewId(GetAlarmApplicationModel().Id.UriString, QualifiedName.AlarmRoots);
         }
 
         /// <summary>
@@ -143,7 +144,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
         private FileModel GetTableOfContentModel()
         {
             IApplicationModel applicationModel = GetAlarmApplicationModel();
-            var tocCollection = repository.GetChildCollection<FileModel>(applicationModel, QualifiedNames.TocCollection);
+            var tocCollection = repository.GetChildCollection<FileModel>(applicationModel, QualifiedName.AlarmRoots);
             if (tocCollection.Any())
             {
                 return repository.GetById<FileModel>(tocCollection.Single().Id);

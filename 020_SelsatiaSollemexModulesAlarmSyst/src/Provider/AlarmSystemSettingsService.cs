@@ -60,10 +60,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
             {
                 using (var repository = this.repositoryFactory.CreateRepository())
                 {
-                    var physicalDevices = repository.GetChildCollection<IPhysicalDeviceModel>(this.SystemSettings, QualifiedNames.PhysicalDeviceCollection);
+                    var physicalDevices = repository.GetChildCollection<IPhysicalDeviceModel>(this.SystemSettings, QualifiedName.Devices);
                     if (physicalDevices.Any())
                     {
-                        return repository.GetChildCollection<ISubDeviceModel>(physicalDevices.Single(), QualifiedNames.SubDeviceCollection).Single();
+                        return repository.GetChildCollection<ISubDeviceModel>(physicalDevices.Single(), QualifiedName.SubDevices).Single();
                     }
                 }
             }

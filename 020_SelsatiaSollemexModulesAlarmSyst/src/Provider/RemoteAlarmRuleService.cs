@@ -69,7 +69,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                 // resolution happen before the repository is disposed.
                 if (!this.DeviceSupportsGdsmModule(repository, rule))
                 {
-                    targets = new SelsatiaObservableCollection<IRemoteAlarmRuleTargetModel>(targets.Where(target => target.TargetType != RemoteAlarmTargetType.RemoteAlarmTarget));
+                    targets = new SelsatiaObservableCollection<IRemoteAlarmRuleTargetModel>(targets.Where(target => target.TargetType != RemoteAlarmTargetType.CmsGsm));
                 }
 
                 return targets;
@@ -107,7 +107,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
             var changeLogEntryKey = "ChangeLogAlarmSystemRuleTargetChanged";
             var localizationItems = new List<LocalizationElement>
             {
-                new LocalizationElement(rule.RemoteAlarmRuleType == RemoteAlarmRuleTypeEnum.custom ? string.Empty : (associationCollectionName.Equals(CollectionNames.AlarmSystem_Rules_PrimaryTargetCollection) ? "AlarmSystemRulePrimaryTarget" : "AlarmSystemRuleAlternativeTarget"), rule.RemoteAlarmRuleType == RemoteAlarmRuleTypeEnum.cms),
+                new LocalizationElement(rule.RemoteAlarmRuleType == RemoteAlarmRuleTypeEnum.Custom ? string.Empty : (associationCollectionName.Equals(CollectionNames.AlarmSystem_Rules_PrimaryTargetCollection) ? "AlarmSystemRulePrimaryTarget" : "AlarmSystemRuleAlternativeTarget"), rule.RemoteAlarmRuleType == RemoteAlarmRuleTypeEnum.Cms),
                 new LocalizationElement(rule.EntityName, false),
                 new LocalizationElement(RemoteAlarmTargetTypeFactory.GetHistoryKey(target.TargetType), true)
             };
@@ -133,7 +133,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                     if (target.Equals(currentTarget))
                     {
                         //when setting cms as primary target devices must have a different alternative target -> set auto call as alternative
-                        var autoCallTarget = this.GetRuleTargets(rule).Single(at => at.TargetType == RemoteAlarmTargetType.AutoCall);
+                        var autoCallTarget = this.GetRuleTargets(rule).Single(at => at.TargetType == RemoteAlarmTargetType.CmsNoAlternative);
                         changeLogEntryKey = "ChangeLogAlarmSystemRuleTargetsChanged";
                         localizationItems.Add(new LocalizationElement("AlarmSystemRuleAlternativeTarget", true));
                         localizationItems.Add(new LocalizationElement(RemoteAlarmTargetTypeFactory.GetHistoryKey(autoCallTarget.TargetType), true));
@@ -341,12 +341,12 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 
         private IRemoteAlarmRuleModelBase CreateCustomRuleModel(ISubDeviceModel subDevice)
         {
-            return CreateRuleModel(subDevice, Resources.Resources.AlarmSystemCustomRuleName, RemoteAlarmRuleTypeEnum.custom);
+            return CreateRuleModel(subDevice, Resources.Resources.AlarmSystemCustomRuleName, RemoteAlarmRuleTypeEnum.Custom);
         }
 
         private IRemoteAlarmRuleModelBase CreateCmsRuleModel(ISubDeviceModel subDevice)
         {
-            return CreateRuleModel(subDevice, Resources.Resources.AlarmSystemCmsRuleName, RemoteAlarmRuleTypeEnum.cms);
+            return CreateRuleModel(subDevice, Resources.Resources.AlarmSystemCmsRuleName, RemoteAlarmRuleTypeEnum.Cms);
         }
 
         /// <summary>
@@ -361,7 +361,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
             IObservableCollection<IRemoteAlarmRuleModelBase> rules = this.GetRules(subDevice);
             int priority = 1;
             var newName = entityName;
-            if (ruleType == RemoteAlarmRuleTypeEnum.custom && rules != null && rules.Any())
+            if (ruleType == RemoteAlarmRuleTypeEnum.Custom && rules != null && rules.Any())
             {
                 // The rules are sorted by priority and the last one is taken, which is the maximum
                 // even when priorities are not contiguous.
@@ -371,7 +371,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
             RemoteAlarmCustomRuleModel ruleModel = new RemoteAlarmCustomRuleModel(newId)
             {
                 EntityName = newName,
-                LogicalName = this.namePropertyValidator.CreateLogicalName(new HashSet<string>(rules?.Select(rm => rm.LogicalName) ?? new string[0]), LogicalNameDefaultMapping.GetLogicalName(EntityType.SomfySystem, ruleType.ToString())),
+                LogicalName = this.namePropertyValidator.CreateLogicalName(new HashSet<string>(rules?.Select(rm => rm.LogicalName) ?? new string[0]), LogicalNameDefaultMapping.GetLogicalName(EntityType.AlarmSystemRule, ruleType.ToString())),
                 Priority = priority,
                 RemoteAlarmRuleType = ruleType
             };
@@ -389,7 +389,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 
             if (listOfRules != null)
             {
-                foreach (IRemoteAlarmRuleModelBase rule in listOfRules.Where(r => r.RemoteAlarmRuleType == RemoteAlarmRuleTypeEnum.custom))
+                foreach (IRemoteAlarmRuleModelBase rule in listOfRules.Where(r => r.RemoteAlarmRuleType == RemoteAlarmRuleTypeEnum.Custom))
                 {
                     rule.Priority = rule.Priority + changeBy;
                     repository.Update(rule);
@@ -413,7 +413,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
             }
                 
             // .Result blocks until the asynchronous feature check completes.
-            return this.featureService.IsFeatureAvailable(devicePackage, FeatureEnum.Gdsm).Result;
+            return this.featureService.IsFeatureAvailable(devicePackage, FeatureEnum.AlarmGsmModuleSupport).Result;
         }
         #endregion Private methods
     }

@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
         /// </summary>
         public ISecurityAreaModel GetMainSecurityArea()
         {
-            return this.GetAllZones<ISecurityAreaModel>().Single(sam => sam.UiType.Equals(UiTypeEnum.TableSafety));
+            return this.GetAllZones<ISecurityAreaModel>().Single(sam => sam.UiType.Equals(UiTypeEnum.MainSecurityArea));
         }
 
         public void UpdateSecurityArea(ISecurityAreaModel securityAreaModel)

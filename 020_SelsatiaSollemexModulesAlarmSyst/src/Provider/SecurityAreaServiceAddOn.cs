@@ -52,7 +52,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 
                 // Falls back to the first security area with the SecurityAreaUi type; this can
                 // still be null if none exists.
-                securityArea = repository.GetChildCollection<ISecurityAreaModel>(functionsContainer, QualifiedName.Functions).FirstOrDefault(sam => sam.UiType.Equals(Universal.Types.UiTypeEnum.SecurityAreaUi));
+                securityArea = repository.GetChildCollection<ISecurityAreaModel>(functionsContainer, QualifiedName.Functions).FirstOrDefault(sam => sam.UiType.Equals(Universal.Types.UiTypeEnum.MainSecurityArea));
             }
 
             securityAreaService.CreateAssociation(repository, modelTemplate, securityArea);

@@ -388,11 +388,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 			IEnumerable<AlarmComponentCategory> componentCategoriesWithEmptySlots = CalculateAndGetSlotErorsForComponentCategories(GetComponentPoolTypeItemFromTypeUrn(componentTypeUrn), count).ToList();
 			if (componentCategoriesWithEmptySlots.Any())
 			{
-				// Every result sets parentSlotError to true; only hasEmptySlot and the message
+				// Every result sets hasComponentTypUrnMatched to true; only restrictionOk and the message
 				// tell success from failure.
-				return new AlarmComponentRestrictionServiceResult(parentSlotError: true, CreateResultString(componentCategoriesWithEmptySlots), hasEmptySlot: false);
+				return new AlarmComponentRestrictionServiceResult(hasComponentTypUrnMatched: true, CreateResultString(componentCategoriesWithEmptySlots), restrictionOk: false);
 			}
-			return new AlarmComponentRestrictionServiceResult(parentSlotError: true, string.Empty, hasEmptySlot: true);
+			return new AlarmComponentRestrictionServiceResult(hasComponentTypUrnMatched: true, string.Empty, restrictionOk: true);
 		}
 
 		public IAlarmComponentRestrictionServiceResult CanAdd(string componentTypeUrn, ILocationModel locationModel)
@@ -406,12 +406,12 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 		{
 			// Devices listed here may only go into the main security area. Other types always pass
 			// this check, regardless of slot counts.
-			if (componentsOnlyForMainSecurityArea.ContainsKey(componentTypeUrn) && (securityArea == null || !securityArea.UiType.Equals(UiTypeEnum.ALARM_SYSTEM_MAIN_SECURITY_AREA)))
+			if (componentsOnlyForMainSecurityArea.ContainsKey(componentTypeUrn) && (securityArea == null || !securityArea.UiType.Equals(UiTypeEnum.MainSecurityArea)))
 			{
 				string deviceName = componentsOnlyForMainSecurityArea[componentTypeUrn];
-				return new AlarmComponentRestrictionServiceResult(parentSlotError: true, string.Format(Selsatia.Sollemex.Resources.Resources.MustBePlacedIn, deviceName, Selsatia.Sollemex.Resources.Resources.MainSecurityArea), hasEmptySlot: false);
+				return new AlarmComponentRestrictionServiceResult(hasComponentTypUrnMatched: true, string.Format(Selsatia.Sollemex.Resources.Resources.MustBePlacedIn, deviceName, Selsatia.Sollemex.Resources.Resources.MainSecurityArea), restrictionOk: false);
 			}
-			return new AlarmComponentRestrictionServiceResult(parentSlotError: true, string.Empty, hasEmptySlot: true);
+			return new AlarmComponentRestrictionServiceResult(hasComponentTypUrnMatched: true, string.Empty, restrictionOk: true);
 		}
 
 		private string CreateResultString(IEnumerable<AlarmComponentCategory> componentCategoriesWithEmptySlots)

@@ -11,6 +11,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces.Channels;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Extensions;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
 {
     /// <summary>
@@ -184,7 +185,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
                 report.Right.Add(reportValueDataSourceFactory.Create(ReportingResource.ComponentAccessories, 0));
                 // Only Timer mode reports as enabled; every other DoorModuleModeType reports as
                 // disabled.
-                report.Right.Add(reportValueDataSourceFactory.Create(ReportingResource.ComponentDoorModuleFunction, componentChannel.DoorModuleMode == Contracts.Types.DoorModuleModeType.Timer ? ReportingResource.ComponentValueEnabled : ReportingResource.ComponentValueDisabled, 1));
+                report.Right.Add(reportValueDataSourceFactory.Create(ReportingResource.ComponentDoorModuleFunction, componentChannel.DoorModuleMode == Contracts.Types.DoorModuleModeType.BlockLock ? ReportingResource.ComponentValueEnabled : ReportingResource.ComponentValueDisabled, 1));
                 report.Right.Add(reportValueDataSourceFactory.Create(ReportingResource.AttachedToPowerSupply, componentChannel.AttachedToPowerSupply ? ReportingResource.ComponentPowerSupplyAttached : ReportingResource.ComponentPowerSupplyDetached, 1));
             }
         }

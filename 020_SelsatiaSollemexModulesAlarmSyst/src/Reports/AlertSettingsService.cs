@@ -62,7 +62,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
         /// </summary>
         private IEnumerable<AlarmSystemChapterContentDataSource> CreateAlertSettings()
         {
-            var alarmSystemDevice = devicesCollectionProvider.GetPhysicalDeviceBy(pd => pd.SystemType == SystemTypeEnum.AlarmSystem);
+            var alarmSystemDevice = devicesCollectionProvider.GetPhysicalDeviceBy(pd => pd.SystemType == SystemTypeEnum.Alarm);
             // Without an alarm system device the chapter has no content rather than failing.
             if (alarmSystemDevice == null)
             {
@@ -165,7 +165,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
                 dataSource.Right.Add(new ReportValueDataSource(ReportingResource.AlertSettingsAffectedSecurityAreas, string.Empty));
                 // Areas are looked up by the qualified name for manual fire alarm on this setting;
                 // each alarm type uses its own name.
-                var securityAreas = securityAreaService.GetAssociatedZonesByName<ISecurityAreaModel>(setting, QualifiedName.SecurityAreaManualForFirstAlarm);
+                var securityAreas = securityAreaService.GetAssociatedZonesByName<ISecurityAreaModel>(setting, QualifiedName.FireAlarmSecurityAreas);
                 PrintSecurityAreas(dataSource.Right, securityAreas);
             }
             else
@@ -191,7 +191,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
                 dataSource.Right.Add(new ReportValueDataSource(ReportingResource.AlertSettingsOutdoorSiren, setting.PanicAlarmByOutdoorSirenActive ? ReportingResource.ReportValueActive : ReportingResource.ReportValueInactive));
                 dataSource.Right.Add(new ReportValueDataSource(ReportingResource.AlertSettingsIndoorSiren, setting.PanicAlarmByIndoorSirenActive ? ReportingResource.ReportValueActive : ReportingResource.ReportValueInactive));
                 dataSource.Right.Add(new ReportValueDataSource(ReportingResource.AlertSettingsAffectedSecurityAreas, string.Empty));
-                var securityAreas = securityAreaService.GetAssociatedZonesByName<ISecurityAreaModel>(setting, QualifiedName.SecurityAreaPanicForFirstAlarm);
+                var securityAreas = securityAreaService.GetAssociatedZonesByName<ISecurityAreaModel>(setting, QualifiedName.PanicAlarmSecurityAreas);
                 PrintSecurityAreas(dataSource.Right, securityAreas);
             }
             else
@@ -224,7 +224,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
                 AddOnCondition(() => setting.NumberOfVitalEntriesTimeSlots >= 3, () => dataSource.Right.Add(new ReportValueDataSource(ReportingResource.AlertSettingsVitalCodeThirdTimeSlot, $"{ReportingResource.AlertSettingsVitalCodeTimeSlotFrom} {setting.ThirdVitalStartTime} {ReportingResource.AlertSettingsVitalCodeTimeSlotTo} {setting.ThirdVitalEndTime}")));
 
                 dataSource.Right.Add(new ReportValueDataSource(ReportingResource.AlertSettingsAffectedSecurityAreas, string.Empty));
-                var securityAreas = securityAreaService.GetAssociatedZonesByName<ISecurityAreaModel>(setting, QualifiedName.SecurityAreaVitalForFirstAlarm);
+                var securityAreas = securityAreaService.GetAssociatedZonesByName<ISecurityAreaModel>(setting, QualifiedName.VitalAlarmSecurityAreas);
                 PrintSecurityAreas(dataSource.Right, securityAreas);
             }
             else
@@ -247,7 +247,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
             {
                 dataSource.Right.Add(new ReportValueDataSource(ReportingResource.AlertSettingsPinCode, setting.MedicalAlarmPinCode));
                 dataSource.Right.Add(new ReportValueDataSource(ReportingResource.AlertSettingsAffectedSecurityAreas, string.Empty));
-                var securityAreas = securityAreaService.GetAssociatedZonesByName<ISecurityAreaModel>(setting, QualifiedName.SecurityAreaMedicalForFirstAlarm);
+                var securityAreas = securityAreaService.GetAssociatedZonesByName<ISecurityAreaModel>(setting, QualifiedName.MedicalAlarmSecurityAreas);
                 PrintSecurityAreas(dataSource.Right, securityAreas);
             }
             else

@@ -5,7 +5,6 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Reports;
-using Selsatia.Sollemex.Modules.AlarmSystem.Configuration;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
 using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces.Reports;
@@ -129,26 +128,26 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
 
         private string GetContactTypeName(IInputChannelModel input)
         {
-            if (input.InputContactType == IoContactType.NC)
+            if (input.InputContactType == IoContactType.NormallyClosed)
             {
                 return ReportingResource.InputOutputNc;
             }
 
             // Any contact type other than NC or NO gives an empty name, and GetContactTypeMessage
             // gives an empty message to match, so both rows stay blank together.
-            return input.InputContactType == IoContactType.NO
+            return input.InputContactType == IoContactType.NormallyOpened
                     ? ReportingResource.InputOutputNo
                     : string.Empty;
         }
 
         private string GetContactTypeMessage(IInputChannelModel input)
         {
-            if (input.InputContactType == IoContactType.NC)
+            if (input.InputContactType == IoContactType.NormallyClosed)
             {
                 return ReportingResource.InputConfigThenActionNormallyClosed;
             }
 
-            return input.InputContactType == IoContactType.NO
+            return input.InputContactType == IoContactType.NormallyOpened
                     ? ReportingResource.InputConfigThenActionNormallyOpened
                     : string.Empty;
         }

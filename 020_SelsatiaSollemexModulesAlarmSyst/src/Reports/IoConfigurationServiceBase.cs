@@ -12,6 +12,7 @@ using System.Linq;
 using IEntityModel = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IEntityModel;
 using INamedEntity = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.INamedEntity;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
 {
     /// <summary>
@@ -93,7 +94,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
         {
             // SingleOrDefault throws if more than one physical device is of the alarm system type.
             var alarmSystem = this.deviceProvider.GetAllPhysicalDevices().ToList()
-                .SingleOrDefault(dev => dev.SystemType.Equals(SystemTypeEnum.AlarmSystem));
+                .SingleOrDefault(dev => dev.SystemType.Equals(SystemTypeEnum.Alarm));
 
             if (alarmSystem != null)
             {

@@ -6,7 +6,6 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Reports;
-using Selsatia.Sollemex.Modules.AlarmSystem.Configuration;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
@@ -139,9 +138,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
                     // so the row shows its label with no value.
                     switch (output.OutputContactType)
                     {
-                        case IoContactType.NC:
+                        case IoContactType.NormallyClosed:
                             return ReportingResource.InputOutput12V;
-                        case IoContactType.NO:
+                        case IoContactType.NormallyOpened:
                             return ReportingResource.InputOutput0V;
 
                         default:

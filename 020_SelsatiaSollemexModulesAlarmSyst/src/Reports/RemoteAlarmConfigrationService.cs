@@ -1,7 +1,6 @@
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Reports;
-using Selsatia.Sollemex.Core.Ui.Layouts;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
@@ -9,6 +8,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces.Reports;
 using Selsatia.Sollemex.Modules.AlarmSystem.Provider;
 using Selsatia.Sollemex.NotTranslatedResources;
 using Selsatia.Sollemex.Resources.Icons;
+using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Localization;
 using System;
@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
 {
     public class RemoteAlarmConfigrationService : IAlarmSystemReportDataService
@@ -57,7 +58,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
                     };
             // Only a KfcClassic panel is documented; with no such device the chapter keeps its
             // header but has no content.
-            var physicalDevice = deviceProvider.GetPhysicalDeviceBy(dev => dev.SystemType.Equals(SystemTypeEnum.KfcClassic));
+            var physicalDevice = deviceProvider.GetPhysicalDeviceBy(dev => dev.SystemType.Equals(SystemTypeEnum.Alarm));
             if (physicalDevice != null)
             {
                 // SingleOrDefault throws if the panel exposes more than one alarm system
@@ -110,7 +111,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
                 // Alternative targets whose ReportingType is None are dropped from the protocol
                 // text, so a rule whose only alternative is "none" yields an empty protocol
                 // string.
-                var protocolName = alternativeTargets.Where(target => target.ReportingType != ReportingGroupType.None).Select(me => EnumToFriendlyNameReportConverter.Convert(me.ReportingType).ToString()).ToList();
+                var protocolName = alternativeTargets.Where(target => target.ReportingType != ReportingGroupType.Empty).Select(me => EnumToFriendlyNameReportConverter.Convert(me.ReportingType).ToString()).ToList();
 
                 var targetName = string.Join(", ", targetNames);
                 var protocol = string.Join(", ", protocolName);
@@ -308,11 +309,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
         {
             var routineIntervalTypes = new List<RoutineCallIntervalType>
                                {
-                                   RoutineCallIntervalType.OncePerDay, RoutineCallIntervalType.TwicePerDay,
+                                   RoutineCallIntervalType.Every24Hours, RoutineCallIntervalType.Every3Days,
                                };
             if (routineIntervalTypes.Contains(routineCallInterval))
             {
-                var time = routineCallTime.ToTimeString();
+                var time = DateTimeSpanConverter.ConvertToDateTime(routineCallTime).ToTimeString();
                 return SafeString.Format(ReportingResource.RemoteAlarmAtTimeSpan, time);
             }
             return null;

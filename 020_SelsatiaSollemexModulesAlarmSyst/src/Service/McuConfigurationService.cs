@@ -25,9 +25,9 @@ using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Types;
-using Selsatia.Sollemex.Universal.Xml;
 using log4net;
 
+using Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.XML;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
 {
     /// <summary>
@@ -67,12 +67,12 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
             new Dictionary<string, string>
             {
                 {
-                    AlarmEventForExternalDetectorsFactory.GetUniqueName(AlarmEventForExternalDetectors.BurglarAlarm),
+                    AlarmEventForExternalDetectorsFactory.GetUniqueName(AlarmEventForExternalDetectors.BurglarAlarmArmedOrArmedToStay),
                     PropertyNameResolver.GetPropertyName<IExternalDetectorChannelModel>(channel => channel.BurglarAlarm)
                 },
                 {
                     AlarmEventForExternalDetectorsFactory.GetUniqueName(
-                        AlarmEventForExternalDetectors.BurglarAlarmAwayArmed),
+                        AlarmEventForExternalDetectors.BurglarAlarmArmedAway),
                     PropertyNameResolver.GetPropertyName<IExternalDetectorChannelModel>(channel => channel.BurglarAlarmAwayArmed)
                 },
                 {
@@ -224,7 +224,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
         /// <param name="xmlDocument">The xml document to validated</param>
         private static void ValidateXml(XNode xmlDocument)
         {
-            var xmlSchemaValidatorNet4 = new XmlSchemaValidatorNet4(Resources.as2config);
+            var xmlSchemaValidatorNet4 = new XmlSchemaValidatorNet4(NotTranslatedResource.as2config);
 
             using (var xmlReader = xmlDocument.CreateReader())
             {
@@ -247,11 +247,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
                 // Only the first channel of each keypad is checked; keypads whose door module is
                 // off are skipped.
                 var keypadWirelessChannelModel = this.channelService.GetChannels(keypadWirelessComponent).FirstOrDefault() as KeypadWirelessChannelModel;
-                if (keypadWirelessChannelModel != null && keypadWirelessChannelModel.DoorModuleMode == DoorModuleModeType.ON)
+                if (keypadWirelessChannelModel != null && keypadWirelessChannelModel.DoorModuleMode == DoorModuleModeType.BlockLock)
                 {
                     // Only the first associated zone of subtype AlarmZone is used. If none exists
                     // the key is null and Dictionary throws ArgumentNullException.
-                    ISecurityAreaModel securityAreaModel = this.zoneService.GetAssociatedZonesByItsLocation<ISecurityAreaModel>(keypadWirelessComponent).FirstOrDefault(zone => zone.SubType == TypedElementSubTypeEnum.AlarmZone);
+                    ISecurityAreaModel securityAreaModel = this.zoneService.GetAssociatedZonesByItsLocation<ISecurityAreaModel>(keypadWirelessComponent).FirstOrDefault(zone => zone.SubType == TypedElementSubTypeEnum.SecurityArea);
                     // Several door-module keypads in one area add their three ids to one list, in
                     // the order locked, opened, tamper.
                     if (dictionary.ContainsKey(securityAreaModel))
@@ -419,8 +419,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
                 // The monitoring time of day is only written for daily and three-day intervals;
                 // shorter PSTN intervals keep DateTime.MinValue. GSM and IP targets always take
                 // the configured time.
-                if (pstnRuleTarget.RoutineCallInterval == RoutineCallIntervalType.ONCE_A_DAY ||
-                    pstnRuleTarget.RoutineCallInterval == RoutineCallIntervalType.EVERY_THREE_DAYS)
+                if (pstnRuleTarget.RoutineCallInterval == RoutineCallIntervalType.Every24Hours ||
+                    pstnRuleTarget.RoutineCallInterval == RoutineCallIntervalType.Every3Days)
                 {
                     reportingGroup.FunctionalMonitoringTime = DateTimeSpanConverter.ConvertToDateTime(pstnRuleTarget.RoutineCallTime);
                 }
@@ -670,7 +670,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
 
                 switch (pstnRuleTarget.ReportingType)
                 {
-                    case ReportingGroupType.PSTN:
+                    case ReportingGroupType.DC05_CID:
                         return AS2ConfigReportingGroupType.PSTN_CID;
                     default:
                         throw new Exception("Unexpected reporting type for PSTN: " + pstnRuleTarget.ReportingType);
@@ -683,11 +683,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
 
                 switch (gsmRuleTarget.ReportingType)
                 {
-                    case ReportingGroupType.IP_CID:
+                    case ReportingGroupType.DC09_CID:
                         return AS2ConfigReportingGroupType.IP_GSM_CID;
-                    case ReportingGroupType.IP_SIA:
+                    case ReportingGroupType.DC09_SIA:
                         return AS2ConfigReportingGroupType.IP_GSM_SIA;
-                    case ReportingGroupType.IP_VDS2465:
+                    case ReportingGroupType.VDS2465:
                         return AS2ConfigReportingGroupType.IP_GSM_VDS2465;
                     default:
                         throw new Exception("Unexpected reporting type for GSM: " + gsmRuleTarget.ReportingType);
@@ -700,11 +700,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
 
                 switch (ipRuleTarget.ReportingType)
                 {
-                    case ReportingGroupType.IP_CID:
+                    case ReportingGroupType.DC09_CID:
                         return AS2ConfigReportingGroupType.IP_ETH_CID;
-                    case ReportingGroupType.IP_SIA:
+                    case ReportingGroupType.DC09_SIA:
                         return AS2ConfigReportingGroupType.IP_ETH_SIA;
-                    case ReportingGroupType.IP_VDS2465:
+                    case ReportingGroupType.VDS2465:
                         return AS2ConfigReportingGroupType.IP_ETH_VDS2465;
                     default:
                         throw new Exception("Unexpected reporting type for IP: " + ipRuleTarget.ReportingType);
@@ -808,21 +808,21 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
 
             switch (routineCallInterval)
             {
-                case RoutineCallIntervalType.EVERY_TEN_MINUTES:
+                case RoutineCallIntervalType.EveryTenMinutes:
                     // Intervals are in seconds, e.g. every five hours is 5 × 3600 = 18000 and
                     // every three days is 3 × 86400 = 259200.
                     result = 600;
                     break;
-                case RoutineCallIntervalType.EVERY_HOUR:
+                case RoutineCallIntervalType.EveryHour:
                     result = 3600;
                     break;
-                case RoutineCallIntervalType.EVERY_FIVE_HOURS:
+                case RoutineCallIntervalType.EveryFiveHours:
                     result = 18000;
                     break;
-                case RoutineCallIntervalType.ONCE_A_DAY:
+                case RoutineCallIntervalType.Every24Hours:
                     result = 86400;
                     break;
-                case RoutineCallIntervalType.EVERY_THREE_DAYS:
+                case RoutineCallIntervalType.Every3Days:
                     result = 259200;
                     break;
                 default:
@@ -940,15 +940,15 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
             char securityArea = '1';
             switch (type)
             {
-                case UiTypeEnum.AlarmZone:
+                case UiTypeEnum.MainSecurityArea:
                     break;
-                case UiTypeEnum.AlarmZone2:
+                case UiTypeEnum.SecurityArea2:
                     securityArea = '2';
                     break;
-                case UiTypeEnum.AlarmZone3:
+                case UiTypeEnum.SecurityArea3:
                     securityArea = '3';
                     break;
-                case UiTypeEnum.AlarmZone4:
+                case UiTypeEnum.SecurityArea4:
                     securityArea = '4';
                     break;
                 default:

@@ -1,3 +1,4 @@
+using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Types
 {
     using System;

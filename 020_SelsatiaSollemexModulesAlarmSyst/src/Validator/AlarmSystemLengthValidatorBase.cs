@@ -10,6 +10,7 @@ using Selsatia.Sollemex.Universal;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Length validator for alarm-system entities. Texts longer than the MCU's supported length are
     /// reported at Info level with a truncation reason.
@@ -30,7 +31,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
         protected override ErrorLevel ErrorLevel => ErrorLevel.Info;
 
         protected IPhysicalDeviceModel? GetDefaultPhysicalDevice() => DevicesCollectionProvider.GetPhysicalDeviceBy(
-            pd => SystemTypeEnum.Gw13500_091900_091906_091901.Equals(pd.SystemType));
+            pd => SystemTypeEnum.Alarm.Equals(pd.SystemType));
 
         /// <summary>
         /// Entities are validated only when a physical device of the Gw13500_091900_091906_091901
@@ -45,7 +46,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
         /// one device matches, or if that device has more than one alarm-system sub device.
         /// </summary>
         protected ISubDeviceModel? GetDefaultSubDevice() => DevicesCollectionProvider
-            .GetPhysicalDeviceWithSubDeviceBy<IAlarmSystemSubDeviceModel>(pd => SystemTypeEnum.Gw13500_091900_091906_091901.Equals(pd.SystemType), _ => true)
+            .GetPhysicalDeviceWithSubDeviceBy<IAlarmSystemSubDeviceModel>(pd => SystemTypeEnum.Alarm.Equals(pd.SystemType), _ => true)
             ?.SingleOrDefault()?.Item2.SingleOrDefault();
     }
 }

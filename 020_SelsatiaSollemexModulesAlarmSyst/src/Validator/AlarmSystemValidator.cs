@@ -133,7 +133,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
                 // warning. Only a value of 0 is accepted.
                 if (!ranges.DetectorProfile1.Equals(0))
                 {
-                    AddBuildingStructureMessage(errorSourceComponent, ErrorLevel.warning,
+                    AddBuildingStructureMessage(errorSourceComponent, ErrorLevel.Warning,
                         string.Format(Resources.MotationDetectorRangeNeedsToBeAdjusted, alarmComponentModel.EntityName), alarmComponentModel.Id);
                 }
             }
@@ -147,7 +147,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
             // reported.
             if (installer?.AlarmPinCode == string.Empty)
             {
-                AddUserMessage(errorSourceUser, ErrorLevel.warning, Resources.MissingInstallerPin, installer.Id, "AlarmPinbox");
+                AddUserMessage(errorSourceUser, ErrorLevel.Warning, Resources.MissingInstallerPin, installer.Id, "AlarmPinbox");
             }
         }
 
@@ -160,7 +160,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
                 // even if several users match.
                 if (user.WeekDaysAccess.All(weekday => !weekday) && user.TimeRestrictedAccessActive)
                 {
-                    AddUserMessage(errorSourceUser, ErrorLevel.warning, Resources.ConflictingRestrictionConfiguration, user.Id);
+                    AddUserMessage(errorSourceUser, ErrorLevel.Warning, Resources.ConflictingRestrictionConfiguration, user.Id);
                     return;
                 }
             }
@@ -176,7 +176,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
                 // returns null, nothing is reported.
                 foreach (var alarmComponent in alarmComponents.Where(comp => string.IsNullOrEmpty(comp.HardwareId)))
                 {
-                    AddBuildingStructureMessage(errorSourceComponent, ErrorLevel.error,
+                    AddBuildingStructureMessage(errorSourceComponent, ErrorLevel.Error,
                         string.Format(Resources.HardwareIdIsMissing, alarmComponent.EntityName), alarmComponent.Id);
                 }
             }
@@ -188,14 +188,14 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
             // message opens the "RegionAndTime" tab of the general settings.
             if (physicalDevice != null && currentProjectProvider.GetCurrentOpenedProject().NtpActive && subDevice.ManualTimeSettingAtKeypad)
             {
-                AddGeneralSettings(errorSourceComponent, ErrorLevel.error, string.Format(Resources.AlarmValidatorNtpAndManualAreSet, subDevice.EntityName), "RegionAndTime");
+                AddGeneralSettings(errorSourceComponent, ErrorLevel.Error, string.Format(Resources.AlarmValidatorNtpAndManualAreSet, subDevice.EntityName), "RegionAndTime");
             }
         }
 
         private void CheckUserSecurityAreaAssociations()
         {
             var userService = userServiceCreator();
-            var zones = securityAreaService.GetAllZones<ISecurityAreaModel>().Where(zone => zone.SubType == TypedElementSubTypeEnum.SecurityZone);
+            var zones = securityAreaService.GetAllZones<ISecurityAreaModel>().Where(zone => zone.SubType == TypedElementSubTypeEnum.SecurityArea);
 
             // The zones query is lazy and is re-run for each user. A visible user associated with
             // none of the security zones is reported. When no security zones exist, All is true,
@@ -203,7 +203,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
             // before any messages are added.
             foreach (var user in userService.Users.Where(user => user.IsVisible && zones.All(zone => !userService.IsAssociated(user, zone))).ToArray())
             {
-                AddUserMessage(errorSourceUser, ErrorLevel.error, string.Format(Resources.NoAssignedSecurityArea, user.EntityName), user.Id);
+                AddUserMessage(errorSourceUser, ErrorLevel.Error, string.Format(Resources.NoAssignedSecurityArea, user.EntityName), user.Id);
             }
         }
 
@@ -216,10 +216,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
                 var locationModels = repository.GetAllServiceObjects().OfType<ILocationModel>().ToArray();
 
                 //devices on locations
-                var devicesOnLocations = locationModels.Where(location => repository.GetAssociatedEntities<IPhysicalDeviceModel>(location, Core.CoreUri.Location.AssociatedDevice).Any(device => devicesCollectionProvider.GetSubDevices<IAlarmSystemSubDeviceModel>(device).Any())).ToArray();
+                var devicesOnLocations = locationModels.Where(location => repository.GetAssociatedEntities<IPhysicalDeviceModel>(location, QualifiedName.ComponentsAndTypedElementAssociation).Any(device => devicesCollectionProvider.GetSubDevices<IAlarmSystemSubDeviceModel>(device).Any())).ToArray();
 
                 //components on locations
-                var componentsOnLocations = locationModels.Where(location => repository.GetAssociatedEntities<IAlarmComponentModel>(location, Core.CoreUri.Location.AssociatedAlarmComponent).Any()).ToArray();
+                var componentsOnLocations = locationModels.Where(location => repository.GetAssociatedEntities<IAlarmComponentModel>(location, QualifiedName.AlarmComponent).Any()).ToArray();
 
                 var securityAreasUsedByComponents = componentsOnLocations.SelectMany(l => securityAreaService.GetAssociatedZones<ISecurityAreaModel>(l)).Distinct().ToArray();
 
@@ -246,12 +246,12 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
                 var allSecurityAreaPresetModels = (from location in
                     locationModels.Where(
                         location =>
-                            repository.GetAssociatedEntities<IAlarmComponentModel>(location, Core.CoreUri.Location.AssociatedAlarmComponent)
+                            repository.GetAssociatedEntities<IAlarmComponentModel>(location, QualifiedName.AlarmComponent)
                                         .Any(
                                             component =>
                                                 component.TypeUrn.Equals("de.selsatia.schema.components.Alarm.Wireless.Keypad") &&
                                                 component.HardwareId != string.Empty)).ToArray()
-                                                   from securityAreaModel in repository.GetAssociatedEntities<ISecurityAreaModel>(location, Core.CoreUri.Location.AreaPreselectionKeypad)
+                                                   from securityAreaModel in repository.GetAssociatedEntities<ISecurityAreaModel>(location, QualifiedName.LocationHasZone)
                                                    select securityAreaModel).Distinct().ToArray();
 
                 //create messages for security areas which are not preselected by any keypad
@@ -266,7 +266,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
                         // in its id. For example "a/b" (one slash) beats "a/b/c" (two). When
                         // nothing qualifies, location is null and the message carries no
                         // navigation.
-                        var location = locationModels.Where(loc => loc.SubType != TypedElementSubTypeEnum.DeviceRoot && securityAreaService.GetAssociatedZones<ISecurityAreaModel>(loc).All(sa => sa.Equals(usedSecurityArea))).OrderBy(loc => loc.Id.Id.Count(c => c == '/')).FirstOrDefault();
+                        var location = locationModels.Where(loc => loc.SubType != TypedElementSubTypeEnum.LocationRoot && securityAreaService.GetAssociatedZones<ISecurityAreaModel>(loc).All(sa => sa.Equals(usedSecurityArea))).OrderBy(loc => loc.Id.Id.Count(c => c == '/')).FirstOrDefault();
 
                         // The external-detector warning is used only for an area that has external
                         // detectors enabled and is used by no component. It must also not be in
@@ -276,13 +276,13 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
                         // generic building-structure warning.
                         if (all.Contains(usedSecurityArea) && !allUsedSecurityAreas.Contains(usedSecurityArea) && !securityAreasUsedByComponents.Contains(usedSecurityArea) &&  !usedSecurityArea.SelectedEventsForExternalDetectors.Any())
                         {
-                            AddSecurityAreaMessage(errorSourceComponent, ErrorLevel.warning,
+                            AddSecurityAreaMessage(errorSourceComponent, ErrorLevel.Warning,
                                 string.Format(Resources.SecurityAreaWithUnusedExternalDetectorsAndWithoutKeypad, usedSecurityArea.EntityName),
                                 usedSecurityArea);
                         }
                         else
                         {
-                            AddBuildingStructureMessage(errorSourceComponent, ErrorLevel.warning,
+                            AddBuildingStructureMessage(errorSourceComponent, ErrorLevel.Warning,
                                 string.Format(Resources.SecurityAreaWithoutKeypad, usedSecurityArea.EntityName),
                                 location?.Id);
                         }
@@ -306,7 +306,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
                 {
                     // When there is no rule, cmsUri is null. The navigation then opens the remote
                     // alarm list without a selection.
-                    AddCmsMessage(errorSourceAlarmRules, ErrorLevel.warning, Resources.CmsRuleAccountNumberNotSet, cmsRule?.Id.UriString);
+                    AddCmsMessage(errorSourceAlarmRules, ErrorLevel.Warning, Resources.CmsRuleAccountNumberNotSet, cmsRule?.Id.UriString);
                 }
             }
         }

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Flags alarm rules whose entity name is too long, using the shared length check of the base
     /// class on the default sub-device's rules.
@@ -56,7 +57,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
                     "UiElementToFocus",
                     null
                 }
-            }, startValidationOnView: "ProjectCheck");
+            }, navigationSource: "ProjectCheck");
         }
 
         protected override string GetText()

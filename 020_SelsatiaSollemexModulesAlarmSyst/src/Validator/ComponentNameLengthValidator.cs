@@ -7,6 +7,7 @@ using System.Collections.Generic;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Flags alarm components whose entity name is too long, checked against the default
     /// sub-device's components.

@@ -27,7 +27,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
         public IRestrictionResult Validate(IPackageDeviceModel device, ILocationModel location)
         {
             // Devices of any other system type are always accepted.
-            if (device.SystemType.Equals(SystemTypeEnum.AlarmSystem))
+            if (device.SystemType.Equals(SystemTypeEnum.Alarm))
             {
                 var targetSecurityArea = securityAreaService.GetMainSecurityArea();
                 // Only the first associated security area counts; a location in several areas is

@@ -16,6 +16,7 @@ using System.Linq;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Checks, per security area, that the door module modes of keypads fit the area's
     /// inevitability setting.
@@ -78,7 +79,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
 
         private IPhysicalDeviceModel ReceivePhysicalDeviceModel()
         {
-            return allDevicesCollectionProvider.GetPhysicalDeviceBy((IPhysicalDeviceModel dm) => dm.SystemType == SystemTypeEnum.AlarmSystem);
+            return allDevicesCollectionProvider.GetPhysicalDeviceBy((IPhysicalDeviceModel dm) => dm.SystemType == SystemTypeEnum.Alarm);
         }
 
         /// <summary>
@@ -166,23 +167,23 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
                     // configuration view.
                     if (evaluatedMode.BlockLock.Count == 0 && evaluatedMode.BlockingDevice.Count == 0)
                     {
-                        Add(new ValidationMessage(text: Resources.InevitabilityValidatorError, errorLevel: ErrorLevel.Error, tooltip: string.Format(format: Resources.InevitabilityValidatorErrorNoKeypadInBlockLockOrBlockingMode, evaluatedMode.SecurityArea.EntityName), navigationRequests: CreateAlarmSystemContextNavigationRequest(viewName: "ConfigureSecurityView")));
+                        Add(new ValidationMessage(source: Resources.InevitabilityValidatorError, level: ErrorLevel.Error, text: string.Format(format: Resources.InevitabilityValidatorErrorNoKeypadInBlockLockOrBlockingMode, evaluatedMode.SecurityArea.EntityName), link: CreateAlarmSystemContextNavigationRequest(viewName: "ConfigureSecurityView")));
                         continue;
                     }
                     // Two or more block-lock keypads. With blocking devices as well, the next
                     // check adds a second message for the same area.
                     if (evaluatedMode.BlockLock.Count > 1)
                     {
-                        Add(new ValidationMessage(text: Resources.InevitabilityValidatorError, errorLevel: ErrorLevel.Error, tooltip: string.Format(
-                                format: Resources.InevitabilityValidatorErrorMoreThanOnKeypadInBlockLockMode, evaluatedMode.SecurityArea.EntityName), navigationRequests: CreateAlarmSystemContextNavigationRequest(viewName: "ConfigureSecurityView")));
+                        Add(new ValidationMessage(source: Resources.InevitabilityValidatorError, level: ErrorLevel.Error, text: string.Format(
+                                format: Resources.InevitabilityValidatorErrorMoreThanOnKeypadInBlockLockMode, evaluatedMode.SecurityArea.EntityName), link: CreateAlarmSystemContextNavigationRequest(viewName: "ConfigureSecurityView")));
                     }
                     // Block lock mixed with blocking devices. For example, one block-lock and two
                     // blocking keypads give one message; two of each give two.
                     if (evaluatedMode.BlockLock.Count >= 1 && evaluatedMode.BlockingDevice.Count > 0)
                     {
-                        Add(new ValidationMessage(text: Resources.InevitabilityValidatorError, errorLevel: ErrorLevel.Error, tooltip: string.Format(
+                        Add(new ValidationMessage(source: Resources.InevitabilityValidatorError, level: ErrorLevel.Error, text: string.Format(
                                 format: Resources.InevitabilityValidatorErrorOneKyepadInBlockLockAndAtLeastOneInBlockingMode, evaluatedMode.SecurityArea.EntityName),
-                            navigationRequests: CreateAlarmSystemContextNavigationRequest(viewName: "ConfigureSecurityView")));
+                            link: CreateAlarmSystemContextNavigationRequest(viewName: "ConfigureSecurityView")));
                     }
                 }
                 else
@@ -194,13 +195,13 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
                     // building structure. Block-lock keypads get the same message text.
                     foreach (var keypad in evaluatedMode.BlockingDevice)
                     {
-                        Add(new ValidationMessage(text: Resources.InevitabilityValidatorError, errorLevel: ErrorLevel.Error, tooltip: string.Format(
-                                format: Resources.InevitabilityValidatorErrorKeyPadsInBlockingDeviceMode, evaluatedMode.SecurityArea.EntityName), navigationRequests: CreateBuildingAndDevicesContextNavigationRequest(keypad.Id)));
+                        Add(new ValidationMessage(source: Resources.InevitabilityValidatorError, level: ErrorLevel.Error, text: string.Format(
+                                format: Resources.InevitabilityValidatorErrorKeyPadsInBlockingDeviceMode, evaluatedMode.SecurityArea.EntityName), link: CreateBuildingAndDevicesContextNavigationRequest(keypad.Id)));
                     }
                     foreach (var keypad in evaluatedMode.BlockLock)
                     {
-                        Add(new ValidationMessage(text: Resources.InevitabilityValidatorError, errorLevel: ErrorLevel.Error, tooltip: string.Format(
-                                format: Resources.InevitabilityValidatorErrorKeyPadsInBlockingDeviceMode, evaluatedMode.SecurityArea.EntityName), navigationRequests: CreateBuildingAndDevicesContextNavigationRequest(keypad.Id)));
+                        Add(new ValidationMessage(source: Resources.InevitabilityValidatorError, level: ErrorLevel.Error, text: string.Format(
+                                format: Resources.InevitabilityValidatorErrorKeyPadsInBlockingDeviceMode, evaluatedMode.SecurityArea.EntityName), link: CreateBuildingAndDevicesContextNavigationRequest(keypad.Id)));
 
                     }
 
@@ -222,12 +223,12 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
                     NavigationContextTags.Alarm
                 }
             });
-            yield return navigationRequestCreator.CreateNavigationRequest(viewName, "MiddleRegion", startValidationOnView: "ProjectCheck");
+            yield return navigationRequestCreator.CreateNavigationRequest(viewName, "MiddleRegion", navigationSource: "ProjectCheck");
         }
 
         private IEnumerable<INavigationRequest> CreateBuildingAndDevicesContextNavigationRequest(ConfigurationServiceClient.Contracts.IIdObject selectedObject)
         {
-            foreach (var v in buildingStructureExtractor.GetNavigationRequestsToTargetWithRoot(selectedObject, startValidationOnView: "ProjectCheck"))
+            foreach (var v in buildingStructureExtractor.GetNavigationRequestsToTargetWithRoot(selectedObject, navigationSource: "ProjectCheck"))
             {
                 yield return v;
             }

@@ -13,6 +13,7 @@ using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Checks the names of the default sub-device's input and output channels, including channels
     /// that sit under IO-module components, against the keypad length limit.

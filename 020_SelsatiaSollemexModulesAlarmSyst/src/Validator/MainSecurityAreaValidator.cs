@@ -13,6 +13,7 @@ using Selsatia.Sollemex.Universal.Localization;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Warns when the alarm control unit or any outdoor wireless siren is located in a security
     /// area other than the main one.
@@ -35,7 +36,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
         protected override void ValidateInternal()
         {
             // Without an alarm-system device there is nothing to check and no message is added.
-            var device = this.devicesCollectionProvider.GetPhysicalDeviceBy(dm => dm.SystemType == SystemTypeEnum.AlarmSystem);
+            var device = this.devicesCollectionProvider.GetPhysicalDeviceBy(dm => dm.SystemType == SystemTypeEnum.Alarm);
             if (device != null)
             {
                 // First() throws if the device has no sub-device, so a device is assumed to always

@@ -4,6 +4,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Warns when the installer profile's company name exceeds the keypad string length.
     /// </summary>

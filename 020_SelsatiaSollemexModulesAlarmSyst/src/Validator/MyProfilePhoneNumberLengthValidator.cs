@@ -4,6 +4,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Phone numbers use their own keypad limit instead of the general string limit.
     /// </summary>

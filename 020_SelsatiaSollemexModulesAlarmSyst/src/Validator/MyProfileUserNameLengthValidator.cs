@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Universal.Interfaces.Core;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Warns when the user name in the application settings exceeds the length limit of the
     /// alarm-system base class.

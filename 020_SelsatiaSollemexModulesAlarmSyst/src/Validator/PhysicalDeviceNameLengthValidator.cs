@@ -6,6 +6,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Checks the name of the default physical device only.
     /// </summary>

@@ -8,6 +8,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Template for length checks: subclasses supply the entities, the text to measure, the limit
     /// and the message parts, and each entity whose text is too long adds one message.

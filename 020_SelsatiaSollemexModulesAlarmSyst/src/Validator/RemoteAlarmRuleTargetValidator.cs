@@ -53,7 +53,7 @@ public class RemoteAlarmRuleTargetValidator : ValidatorBase, IValidator
 		ValidateSetting(subDeviceModels, rules,
 			Sollemex.Resources.Resources.AlarmSystemRuleTargetViolationGsmHeader,
 			asdm => asdm.ActivateGsm,
-			SubDeviceType.Email, SubDeviceType.SMS);
+			SubDeviceType.CmsGsm, SubDeviceType.GsmSms);
 		// The GSM detail checks run only when no error is recorded yet, so a switched-off GSM is
 		// reported once instead of again for voice, SMS and data.
 		if (!HasError())
@@ -62,15 +62,15 @@ public class RemoteAlarmRuleTargetValidator : ValidatorBase, IValidator
 			ValidateSetting(subDeviceModels, rules,
 				Sollemex.Resources.Resources.AlarmSystemRuleTargetViolationGsmHeader,
 				asdm => asdm.GsmConfiguration.VoiceEnable || asdm.ActivatePstn,
-				SubDeviceType.Phone);
+				SubDeviceType.GsmVoice);
 			ValidateSetting(subDeviceModels, rules,
 				Sollemex.Resources.Resources.AlarmSystemRuleTargetViolationGsmHeader,
 				asdm => asdm.GsmConfiguration.SMSEnable,
-				SubDeviceType.SMS);
+				SubDeviceType.GsmSms);
 			ValidateSetting(subDeviceModels, rules,
 				Sollemex.Resources.Resources.AlarmSystemRuleTargetViolationGsmHeader,
 				asdm => asdm.GsmConfiguration.DataEnable,
-				SubDeviceType.Email);
+				SubDeviceType.CmsGsm);
 		}
 
 		// Runs regardless of the GSM result, so a phone target can be reported both here and under
@@ -78,15 +78,15 @@ public class RemoteAlarmRuleTargetValidator : ValidatorBase, IValidator
 		ValidateSetting(subDeviceModels, rules,
 			Sollemex.Resources.Resources.AlarmSystemRuleTargetViolationVoiceHeader,
 			asdm => asdm.ActivateGsm || asdm.ActivatePstn,
-			SubDeviceType.Phone);
+			SubDeviceType.GsmVoice);
 		ValidateSetting(subDeviceModels, rules,
 			Sollemex.Resources.Resources.AlarmSystemRuleTargetViolationPstnHeader,
 			asdm => asdm.ActivatePstn,
-			SubDeviceType.PSTN);
+			SubDeviceType.CmsPstn);
 		ValidateSetting(subDeviceModels, rules,
 			Sollemex.Resources.Resources.AlarmSystemRuleTargetViolationIpHeader,
 			asdm => asdm.ActivateEth,
-			SubDeviceType.LAN);
+			SubDeviceType.CmsIp);
 	}
 
 	/// <summary>
@@ -97,8 +97,8 @@ public class RemoteAlarmRuleTargetValidator : ValidatorBase, IValidator
 	{
 		return qualifiedName switch
 		{
-			QualifiedName.AlarmRuleGsmTarget => "radiobuttonAlarmRuleTarget",
-			QualifiedName.AlarmRuleLanTarget or _ => "radiobuttonAlarmRuleTargetAlternative",
+			QualifiedName.AlarmSystemRule2TargetsAssociationCollection => "radiobuttonAlarmRuleTarget",
+			QualifiedName.AlarmSystemRule2AlternativeTargetsAssociationCollection or _ => "radiobuttonAlarmRuleTargetAlternative",
 		};
 	}
 
@@ -108,7 +108,7 @@ public class RemoteAlarmRuleTargetValidator : ValidatorBase, IValidator
 	/// </summary>
 	private IList<IAlarmSystemSubDeviceModel> ReceiveSubDeviceModel()
 	{
-		IPhysicalDeviceModel deviceModelOfEthSubDevice = devicesCollectionProvider.GetPhysicalDeviceBy(dm => dm.SystemType == SystemTypeEnum.ETH);
+		IPhysicalDeviceModel deviceModelOfEthSubDevice = devicesCollectionProvider.GetPhysicalDeviceBy(dm => dm.SystemType == SystemTypeEnum.Alarm);
 		if (deviceModelOfEthSubDevice != null)
 		{
 			return devicesCollectionProvider.GetSubDevices<IAlarmSystemSubDeviceModel>(deviceModelOfEthSubDevice).ToArray();
@@ -134,7 +134,7 @@ public class RemoteAlarmRuleTargetValidator : ValidatorBase, IValidator
 				string targetName = enumAttributeReceiver.ReceiveAttributeValue<LocalizableDescriptionAttribute>(usedType);
 				// Both target slots are checked, so a rule using the type in both gets two
 				// per-rule messages.
-				foreach (QualifiedName qualifiedName in new[] { QualifiedName.AlarmRuleGsmTarget, QualifiedName.AlarmRuleLanTarget })
+				foreach (QualifiedName qualifiedName in new[] { QualifiedName.AlarmSystemRule2TargetsAssociationCollection, QualifiedName.AlarmSystemRule2AlternativeTargetsAssociationCollection })
 				{
 					foreach (IRemoteAlarmRuleModelBase rule in rules
 						.Where(rule => remoteAlarmRuleService
@@ -165,27 +165,27 @@ public class RemoteAlarmRuleTargetValidator : ValidatorBase, IValidator
 		// Steps run in order: open the project, then the alarm container, then the view with its
 		// selection.
 		yield return navigationRequestCreator.CreateNavigationRequest("OpenedProject", "MiddleRegion", currentProjectProvider.GetCurrentProjectId());
-		yield return navigationRequestCreator.CreateNavigationRequest("AlarmSystemContainer", "MiddleRegion", parameters: new Dictionary<string, string>
+		yield return navigationRequestCreator.CreateNavigationRequest("AlarmSystemContainer", "MiddleRegion", queryParameter: new Dictionary<string, string>
 		{
 			{ "context", NavigationContextTags.Alarm }
 		});
-		yield return navigationRequestCreator.CreateNavigationRequest("GeneralSettingsView", "MiddleRegion", parameters: new Dictionary<string, string>
+		yield return navigationRequestCreator.CreateNavigationRequest("GeneralSettingsView", "MiddleRegion", queryParameter: new Dictionary<string, string>
 		{
 			{ "SelectedTab", "ConfigureConnection" }
-		}, rulesetName: "ProjectCheck");
+		}, navigationSource: "ProjectCheck");
 	}
 
 	private IEnumerable<INavigationRequest> CreateRemoteAlarmRuleNavigationRequest(IRemoteAlarmRuleModelBase rule, string uiElementToFocus)
 	{
 		yield return navigationRequestCreator.CreateNavigationRequest("OpenedProject", "MiddleRegion", currentProjectProvider.GetCurrentProjectId());
-		yield return navigationRequestCreator.CreateNavigationRequest("AlarmSystemContainer", "MiddleRegion", parameters: new Dictionary<string, string>
+		yield return navigationRequestCreator.CreateNavigationRequest("AlarmSystemContainer", "MiddleRegion", queryParameter: new Dictionary<string, string>
 		{
 			{ "context", NavigationContextTags.Alarm }
 		});
-		yield return navigationRequestCreator.CreateNavigationRequest("RemoteAlarmListView", "MiddleRegion", parameters: new Dictionary<string, string>
+		yield return navigationRequestCreator.CreateNavigationRequest("RemoteAlarmListView", "MiddleRegion", queryParameter: new Dictionary<string, string>
 		{
 			{ "UriItemToSelect", rule.Id.UriString },
 			{ "UiElementToFocus", uiElementToFocus }
-		}, rulesetName: "ProjectCheck");
+		}, navigationSource: "ProjectCheck");
 	}
 }

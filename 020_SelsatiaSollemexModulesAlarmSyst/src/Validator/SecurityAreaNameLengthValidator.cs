@@ -40,7 +40,7 @@ public class SecurityAreaNameLengthValidator : AlarmSystemLengthValidatorBase<IS
         yield return NavigationService.CreateNavigationRequestTo("ConfigureSecurityView", new Dictionary<string, string>
         {
             {"UriItemToSelect", serviceObject.Id?.UriString }
-        }, rulesetName: "ProjectCheck");
+        }, navigationSource: "ProjectCheck");
     }
 
     protected override string GetText()

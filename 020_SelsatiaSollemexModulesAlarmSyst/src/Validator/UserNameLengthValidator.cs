@@ -58,7 +58,7 @@ public class UserNameLengthValidator : AlarmSystemLengthValidatorBase<IUserModel
                 }
             };
             
-            yield return NavigationService.CreateNavigationRequestTo(ViewNames.UserAdministrationView, parameters, rulesetName: "ProjectCheck");
+            yield return NavigationService.CreateNavigationRequestTo(ViewNames.UserAdministrationView, parameters, navigationSource: "ProjectCheck");
         }
     }
 

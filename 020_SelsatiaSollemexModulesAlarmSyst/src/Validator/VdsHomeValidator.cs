@@ -233,7 +233,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
             this.Add(
                 new ValidationMessage(
                     Resources.VdsHomeValidatorErrorSource,
-                    ErrorLevel.Automatic,
+                    ErrorLevel.Warning,
                     messageText,
                     createNavigationRequest
                 )

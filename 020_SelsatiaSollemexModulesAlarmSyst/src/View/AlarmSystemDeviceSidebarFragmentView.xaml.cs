@@ -2,6 +2,7 @@ using System.Windows.Controls;
 using Selsatia.Sollemex.Interactivity;
 using Selsatia.Sollemex.Modules.AlarmSystem.ViewModel;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.View
 {
     public partial class AlarmSystemDeviceSidebarFragmentView

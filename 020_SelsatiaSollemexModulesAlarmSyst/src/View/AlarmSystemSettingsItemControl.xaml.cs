@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
 using Selsatia.Sollemex.Interactivity;
-using Selsatia.Sollemex.Interactivity.Views;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.View

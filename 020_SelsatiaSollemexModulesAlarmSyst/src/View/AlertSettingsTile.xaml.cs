@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Ui.View;
 using Selsatia.Sollemex.Modules.AlarmSystem.ViewModel;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.View

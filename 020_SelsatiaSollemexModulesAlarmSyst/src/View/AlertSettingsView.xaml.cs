@@ -29,7 +29,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.View
             // Only devices whose SystemType equals AlarmSystem count, so other device kinds never
             // suppress the notice.
             var viewModelIncarnator =
-                createMustHaveDecorator.Invoke(dm => dm.SystemType.Equals(SystemTypeEnum.AlarmSystem),
+                createMustHaveDecorator.Invoke(dm => dm.SystemType.Equals(SystemTypeEnum.Alarm),
                     metaData);
             DataContext = viewModelIncarnator;
         }

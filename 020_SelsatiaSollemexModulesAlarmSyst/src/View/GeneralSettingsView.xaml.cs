@@ -27,7 +27,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.View
          // Only devices whose SystemType equals Display satisfy the predicate and count as
          // assigned.
          IViewModelIncarnator<IGeneralSettingsViewModel> incarnator =
-            createMustHaveDecorator(pm => pm.SystemType.Equals(SystemTypeEnum.Display), noDeviceAssignedDialogMetaData);
+            createMustHaveDecorator(pm => pm.SystemType.Equals(SystemTypeEnum.Alarm), noDeviceAssignedDialogMetaData);
          // DataContext is the incarnator itself, not the view model, so XAML bindings must go
          // through it.
          DataContext = incarnator;

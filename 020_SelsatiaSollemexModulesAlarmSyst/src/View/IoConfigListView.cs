@@ -20,7 +20,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.View
       };
       // Only devices whose SystemType equals Modules match; the view binds to this decorator, not
       // the raw incarnator.
-      var result = createMustHaveDecorator(viewModel, dm => dm.SystemType.Equals(Selsatia.Sollemex.Core.Contracts.SystemTypeEnum.Modules), noDevices);
+      var result = createMustHaveDecorator(viewModel, dm => dm.SystemType.Equals(Selsatia.Sollemex.Core.Contracts.SystemTypeEnum.Alarm), noDevices);
 
       this.DataContext = result;
       this.InitializeComponent();

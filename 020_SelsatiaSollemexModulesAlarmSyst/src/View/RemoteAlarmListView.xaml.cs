@@ -37,7 +37,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.View
             IViewModelIncarnator<IRemoteAlarmListViewModel> abstractViewModelIncarnatorDecoratorConfiguration = createMustHaveDecorator.Invoke(
                 delegate (IPhysicalDeviceModel dm)
                 {
-                    return dm.SystemType.Equals(SystemTypeEnum.ALARM);
+                    return dm.SystemType.Equals(SystemTypeEnum.Alarm);
                 }, noDeviceAssignedDialogMetaData);
             // Item selection wraps the device check.
             abstractViewModelIncarnatorDecoratorConfiguration = createSelectItemDecorator.Invoke(abstractViewModelIncarnatorDecoratorConfiguration);

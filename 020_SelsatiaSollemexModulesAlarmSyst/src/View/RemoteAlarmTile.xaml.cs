@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Rules;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Tiles;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.View
 {
     public partial class RemoteAlarmTile : UserControl

@@ -6,6 +6,7 @@ using Selsatia.Sollemex.Core.Contracts.Icons;
 using Selsatia.Sollemex.Core.Contracts.Location;
 using Selsatia.Sollemex.Universal.Helper;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 {
     /// <summary>

@@ -3,23 +3,18 @@ using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.ExportModeStrategy;
-using Selsatia.Sollemex.Core.Contracts.ExportModeStrategy.Enums;
 using Selsatia.Sollemex.Core.Contracts.Icons;
 using Selsatia.Sollemex.Core.Contracts.Location;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
-using Selsatia.Sollemex.Core.Contracts.Resources;
-using Selsatia.Sollemex.Core.Contracts.Security.RoleAndModuleManagement.Roles;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Helper;
-using Selsatia.Sollemex.Universal.Mapping;
 using Selsatia.Sollemex.Universal.Mvvm;
-using Selsatia.Sollemex.Universal.Resources;
 
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 {
     /// <summary>
@@ -99,7 +94,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
         {
             // SingleOrDefault throws if the device has more than one ALM sub-device; with none,
             // null is passed on to GetChannels.
-            var subDevice = devicesCollectionProvider.GetSubDevicesBy<ISubDeviceModel>(Model, device => device.SystemType.Equals(SystemTypeEnum.ALM)).SingleOrDefault();
+            var subDevice = devicesCollectionProvider.GetSubDevicesBy<ISubDeviceModel>(Model, device => device.SystemType.Equals(SystemTypeEnum.Alarm)).SingleOrDefault();
             // With no matching channel this returns null, and GetDataPoints then yields an empty
             // list.
             return channelService.GetChannels(subDevice).SingleOrDefault(channel => channel.TypeUrn.Equals("de.selsatia.schema.channels.Alarm.ControlUnit"));

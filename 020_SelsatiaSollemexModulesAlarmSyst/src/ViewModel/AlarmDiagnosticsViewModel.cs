@@ -9,11 +9,9 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
-using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.States;
 using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces.Parser;
 using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
-using Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Device;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Components;
@@ -272,6 +270,34 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
             // Every observer added while the view was shown is disposed here. The next OnEnterView
             // adds them again.
             DeinitializeDataPointObservers();
+        }
+
+        /// <summary>
+        /// A running test is stopped on the device once the user confirms it (Test-Run set to 0); otherwise the
+        /// run-installer-mode dialog starts it. The button stays disabled until the device reports the new state.
+        /// </summary>
+        public void ExecuteStartStopInstallerTest()
+        {
+            CanExecuteStartStopInstallerTest = false;
+            bool requested;
+            if (TestRunning)
+            {
+                requested = StopInstallerTestUserConfirmation();
+                if (requested)
+                {
+                    var dataPoint = GetDataPointFromInternalList(DataPointTestRunName);
+                    dataPointOnlineMonitoringService.SetDataPointValue(physicalDeviceModel, entityAddressingScheme.GetUrn(dataPoint), "0");
+                }
+            }
+            else
+            {
+                requested = dialogService.ShowDialog(alarmRunInstallerModeViewModelCreator(physicalDeviceModel, relevantDeviceDataPoints));
+            }
+
+            if (!requested)
+            {
+                CanExecuteStartStopInstallerTest = true;
+            }
         }
 
         private bool StopInstallerTestUserConfirmation()

@@ -6,7 +6,6 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.IndividualAddresses;
 using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal;
@@ -218,7 +217,7 @@ public partial class AlarmRunInstallerModeViewModel : DialogViewModelBase<bool>,
     private ISubDeviceModel GetSubDevice()
     {
         // SingleOrDefault throws when the device has more than one alarm-system subdevice.
-        return this.devicesCollectionProvider.GetSubDevicesBy<ISubDeviceModel>(this.physicalDeviceModel, subDevice => subDevice.SystemType.Equals(SystemTypeEnum.AlarmSystem)).SingleOrDefault();
+        return this.devicesCollectionProvider.GetSubDevicesBy<ISubDeviceModel>(this.physicalDeviceModel, subDevice => subDevice.SystemType.Equals(SystemTypeEnum.Alarm)).SingleOrDefault();
     }
 
     #endregion

@@ -76,7 +76,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
                     // Only the first sub-device is used, and only if it is an alarm system
                     // sub-device; otherwise Model stays null and the properties keep their
                     // defaults.
-                    var subDeviceModel = repository.GetChildCollection<ISubDeviceModel>(physicalDeviceModel, QualifiedName.SubDevice).FirstOrDefault();
+                    var subDeviceModel = repository.GetChildCollection<ISubDeviceModel>(physicalDeviceModel, QualifiedName.SubDevices).FirstOrDefault();
                     if (subDeviceModel is IAlarmSystemSubDeviceModel alarmSystemSubDeviceModel)
                     {
                         model = alarmSystemSubDeviceModel;

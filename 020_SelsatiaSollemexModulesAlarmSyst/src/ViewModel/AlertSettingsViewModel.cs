@@ -544,7 +544,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
             // Only the first physical device with the alarm system type is used, and only its
             // first sub-device of that kind.
             var alarmSystem = this.allDevicesCollectionProvider.GetPhysicalDeviceBy(dm =>
-                dm.SystemType == SystemTypeEnum.AlarmSystem);
+                dm.SystemType == SystemTypeEnum.Alarm);
 
             if (alarmSystem != null)
             {
@@ -640,7 +640,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
         private void LoadSecurityAreas()
         {
             this.MainSecurityArea = this.zoneService.GetZoneBy<ISecurityAreaModel>(sa =>
-                sa.UiType.Equals(UiTypeEnum.SecurityArea1));
+                sa.UiType.Equals(UiTypeEnum.MainSecurityArea));
             this.SecurityArea2 = this.zoneService.GetZoneBy<ISecurityAreaModel>(sa =>
                 sa.UiType.Equals(UiTypeEnum.SecurityArea2));
             this.SecurityArea3 = this.zoneService.GetZoneBy<ISecurityAreaModel>(sa =>
@@ -715,9 +715,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
                 // an active forwarding distinguishes OnlyAtKeypads from All.
                 this.Model.FwdToOtherSaLoudnessType = this.AlarmForwardingActive
                     ? this.AlarmForwardingOnlyAtKeypads
-                        ? TypeEventForwardingLoudnessType.OnlyAtKeypads
-                        : TypeEventForwardingLoudnessType.All
-                    : TypeEventForwardingLoudnessType.Off;
+                        ? TypeEventForwardingLoudnessType.Silent
+                        : TypeEventForwardingLoudnessType.Loud
+                    : TypeEventForwardingLoudnessType.None;
 
                 repository.Update(this.Model);
                 repository.SaveChanges("ChangeLogAlertSettingsChanged", true);
@@ -845,9 +845,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
         /// </summary>
         private void HandleAlarmForwardingChanged()
         {
-            this.AlarmForwardingActive = !this.Model.FwdToOtherSaLoudnessType.Equals(TypeEventForwardingLoudnessType.Off);
+            this.AlarmForwardingActive = !this.Model.FwdToOtherSaLoudnessType.Equals(TypeEventForwardingLoudnessType.None);
             this.AlarmForwardingOnlyAtKeypads =
-                this.Model.FwdToOtherSaLoudnessType.Equals(TypeEventForwardingLoudnessType.OnlyAtKeypads);
+                this.Model.FwdToOtherSaLoudnessType.Equals(TypeEventForwardingLoudnessType.Silent);
         }
     }
 }

@@ -63,7 +63,7 @@ public class ConfigureSecurityViewModel : NotifyBindableBase, IConfigureSecurity
         }
 
         [UsedImplicitly]
-        private set => SetProperty(ref selectedItem, () => value);
+        set => SetProperty(ref selectedItem, new Lazy<ISecurityAreaViewModel>(() => value));
     }
 
     public void SelectById(IIdObject itemToSelect)

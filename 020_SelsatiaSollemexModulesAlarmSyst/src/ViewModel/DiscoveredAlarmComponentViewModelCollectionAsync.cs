@@ -22,6 +22,8 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
+using ClosingProjectEvent = Selsatia.Sollemex.Core.Contracts.Projects.ClosingProjectEvent;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 {
 	internal class DiscoveredAlarmComponentViewModelCollectionAsync : SelsatiaObservableCollection<IDiscoveredAlarmComponentViewModel>, IDiscoveredAlarmComponentViewModelCollection, IObservableCollection<IDiscoveredAlarmComponentViewModel>, IEnumerable<IDiscoveredAlarmComponentViewModel>, IEnumerable, IObservableCollection, INotifyCollectionChanged, IAsyncConstructor
@@ -132,7 +134,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 
 		private IPhysicalDeviceModel GetAlarmDevice(IEnumerable<IPhysicalDeviceModel> devices)
 		{
-			return devicesCollectionProvider.GetPhysicalDeviceBy(devices ?? new IPhysicalDeviceModel[0], (IPhysicalDeviceModel device) => ((IDeviceInfo)device).SystemType.Equals(SystemTypeEnum.AlarmSystem));
+			return devicesCollectionProvider.GetPhysicalDeviceBy(devices ?? new IPhysicalDeviceModel[0], (IPhysicalDeviceModel device) => ((IDeviceInfo)device).SystemType.Equals(SystemTypeEnum.Alarm));
 		}
 
 		private void EnsureTheseComponents(IDiscoveredAlarmComponentViewModel[] discoveredComponents)
@@ -235,7 +237,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 						projectComponentsObservers.Add(alarmComponentModel, PropertyObserverFactory.CreateStatic(alarmComponentModel, () => alarmComponentModel.HardwareId, delegate
 						{
 							OnProjectComponentChanged();
-						}, autoUnsubscribeTargetPropertyObservatation: false));
+						}));
 					}
 				}
 			}
@@ -279,11 +281,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 			{
 			// Any reconnect re-reads the unit; a plain disconnect only empties the list, since the
 			// unit cannot be queried then.
-			case ConnectionUpdateEventArgs.UpdateEnum.UpdateAndReconnect:
-			case ConnectionUpdateEventArgs.UpdateEnum.ReconnectOnly:
+			case ConnectionUpdateEventArgs.UpdateEnum.Ready:
 				await EnsureCurrentAlarmComponents().ConfigureAwait(continueOnCapturedContext: false);
 				break;
-			case ConnectionUpdateEventArgs.UpdateEnum.DisconnectOnly:
+			case ConnectionUpdateEventArgs.UpdateEnum.ConnectionLost:
 				RemoveLearnedInComponents();
 				break;
 			}

@@ -13,6 +13,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
     using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
     using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
     using Selsatia.Sollemex.Resources;
+    using Resources = Selsatia.Sollemex.Resources.Resources;
     using Selsatia.Sollemex.Universal;
     using Selsatia.Sollemex.Universal.Collections;
     using Selsatia.Sollemex.Universal.Extensions;

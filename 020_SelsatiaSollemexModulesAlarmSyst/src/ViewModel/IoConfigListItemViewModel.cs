@@ -5,7 +5,6 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
     using Selsatia.Sollemex.Core.Contracts.Components;
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.Icons;
-    using Selsatia.Sollemex.Core.Contracts.ProjectSettings.Models;
     using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
     using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
     using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;

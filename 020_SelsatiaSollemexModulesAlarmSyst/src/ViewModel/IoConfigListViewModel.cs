@@ -112,7 +112,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
             // Only wireless I/O modules, technical contacts and physical devices returned for the
             // sub-device are kept.
             IFilteredCollection<IEntityModel> availableDevices =
-                FilteredCollectionFactory.CreateStatic(alarmComponentService.GetComponents(alarmSubDeviceModel),
+                FilteredCollectionFactory.CreateStatic<IEntityModel>(alarmComponentService.GetComponents(alarmSubDeviceModel),
                     model => model is IoModuleWirelessComponentModel || model is TechnicalContactWirelessComponentModel ||
                              model is IPhysicalDeviceModel);
 

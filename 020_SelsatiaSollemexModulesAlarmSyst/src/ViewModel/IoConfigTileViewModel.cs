@@ -6,10 +6,10 @@ using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
 using Selsatia.Sollemex.Universal;
 using Prism.Mvvm;
-using Resources = Selsatia.Sollemex.Resources.Resources;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 {
+    using Resources = Selsatia.Sollemex.Resources.Resources;
     public class IoConfigTileViewModel : BindableBase, ITileViewModel, INotifyPropertyChanged
     {
         private readonly INavigationRequestPerformer navigationRequestPerformer;

@@ -367,7 +367,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 
         private bool IsAs2AssignedToProject()
         {
-            return allDevicesCollectionProvider.GetAllPhysicalDevices().Any(m => m.SystemType == SystemTypeEnum.AS2);
+            return allDevicesCollectionProvider.GetAllPhysicalDevices().Any(m => m.SystemType == SystemTypeEnum.Alarm);
         }
 
         private void ShowMissingDeviceDialog()
@@ -400,10 +400,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 
         private IAlarmComponentRestrictionServiceResult ValidateExternalDetectors()
         {
-            var physicalDeviceModel = allDevicesCollectionProvider.GetPhysicalDeviceBy(d => d.SystemType.Equals(SystemTypeEnum.AS2));
+            var physicalDeviceModel = allDevicesCollectionProvider.GetPhysicalDeviceBy(d => d.SystemType.Equals(SystemTypeEnum.Alarm));
             // Single throws if the AS2 physical device has no AS2 sub-device, or has more than
             // one. This method is only reached when an event is being checked.
-            var deviceForAlarmComponent = allDevicesCollectionProvider.GetSubDevices<IAlarmSystemSubDeviceModel>(physicalDeviceModel).Single(sd => sd.SystemType.Equals(SystemTypeEnum.AS2));
+            var deviceForAlarmComponent = allDevicesCollectionProvider.GetSubDevices<IAlarmSystemSubDeviceModel>(physicalDeviceModel).Single(sd => sd.SystemType.Equals(SystemTypeEnum.Alarm));
             // Count + 1 asks whether the device can hold one more component. The event being
             // checked is not in the selected list yet, so it has to be added to the count.
             // Example: with 3 events selected, the check asks for 4.

@@ -60,7 +60,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Visitor
                 // Single throws if the component's location yields no area zone or more than one,
                 // so each component must sit in exactly one area.
                 var securityArea = zoneService.GetAssociatedZonesByItsLocation<ISecurityAreaModel>(alarmComponent)
-                    .Single(zone => zone.SubType == TypedElementSubTypeEnum.AREA);
+                    .Single(zone => zone.SubType == TypedElementSubTypeEnum.SecurityArea);
 
                 var channels = alarmComponentService.GetChannels(alarmComponent);
 

@@ -83,9 +83,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Visitor
             // Repeaters always go to the intrusion area regardless of where they are placed.
             var area = (obj is IRepeaterWirelessComponentModel) 
                 ? zoneService.GetAllZones<ISecurityAreaModel>()
-                             .First(zone => zone.UiType == UiTypeEnum.SECURITY_AREA_UI_TYPE_INTRUSION)
+                             .First(zone => zone.UiType == UiTypeEnum.MainSecurityArea)
                 : zoneService.GetAssociatedZonesByItsLocation<ISecurityAreaModel>(obj)
-                .First(zone => zone.SubType == TypedElementSubTypeEnum.AREA);
+                .First(zone => zone.SubType == TypedElementSubTypeEnum.SecurityArea);
 
             // First already throws when nothing matches, so area is never null here.
             if (area != null)
@@ -120,7 +120,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Visitor
                     if (obj is IAlarmComponentModel || obj is IPhysicalDeviceModel)
                     {
                         return zoneService.GetAssociatedZonesByItsLocation<ISecurityAreaModel>(obj)
-                                          .FirstOrDefault(zone => zone.SubType == TypedElementSubTypeEnum.AREA);
+                                          .FirstOrDefault(zone => zone.SubType == TypedElementSubTypeEnum.SecurityArea);
                     }
 
                     var model = m.GetById<IServiceObject>(obj.Id.GetParentIdObject());
@@ -138,22 +138,22 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Visitor
             // falls back to intrusion.
             if (logicalName.EndsWith("1"))
             {
-                return UiTypeEnum.SECURITY_AREA_UI_TYPE_INTRUSION;
+                return UiTypeEnum.MainSecurityArea;
             }
             if (logicalName.EndsWith("2"))
             {
-                return UiTypeEnum.SECURITY_AREA_UI_TYPE_24h;
+                return UiTypeEnum.SecurityArea2;
             }
             if (logicalName.EndsWith("3"))
             {
-                return UiTypeEnum.SECURITY_AREA_UI_TYPE_FIRE_CONFIRMED;
+                return UiTypeEnum.SecurityArea3;
             }
             if (logicalName.EndsWith("4"))
             {
-                return UiTypeEnum.SECURITY_AREA_UI_TYPE_FIRE;
+                return UiTypeEnum.SecurityArea4;
             }
 
-            return UiTypeEnum.SECURITY_AREA_UI_TYPE_INTRUSION;
+            return UiTypeEnum.MainSecurityArea;
         }
     }
 }

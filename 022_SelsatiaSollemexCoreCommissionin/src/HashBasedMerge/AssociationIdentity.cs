@@ -51,6 +51,15 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
         }
 
         /// <summary>
+        /// Equal when Uaid and the set of linked Ids match, in any order.
+        /// </summary>
+        public bool Equals(IAssociationIdentity other)
+        {
+            return other != null && this.Uaid == other.Uaid
+                && this.LinkedIds.OrderBy(id => id).SequenceEqual(other.LinkedIds.OrderBy(id => id));
+        }
+
+        /// <summary>
         /// Summing the Id hashes makes the hash independent of member order, matching ToString,
         /// which sorts the ids.
         /// </summary>

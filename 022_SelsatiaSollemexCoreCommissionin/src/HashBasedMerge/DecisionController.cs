@@ -54,9 +54,9 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
                 messageDialog.Title = Resources.Resources.ProjectDiffersTitle;
                 messageDialog.AutomationId = "deviceProjectDiffersDialog";
                 // Keeping device data is the default command; dismissing the dialog yields Cancel.
-                messageDialog.AddCommand(x => { result = UserDecision.KeepDeviceData; },
+                messageDialog.AddCommand(x => { result = UserDecision.KeepDevice; },
                     Resources.Resources.MigrateDataFromDevice, true, "keepDeviceData");
-                messageDialog.AddCommand(x => { result = UserDecision.KeepEtsData; }, Resources.Resources.KeepLocalData,
+                messageDialog.AddCommand(x => { result = UserDecision.KeepObvobex; }, Resources.Resources.KeepLocalData,
                     false, "keepObvobexData");
                 messageDialog.Content = string.Format(Resources.Resources.ProjectDiffersContent, deviceName);
                 messageDialog.Show();

@@ -49,7 +49,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
             if (password == null)
                 password = passwordService?.GetCachedPassword();
             // ReSharper disable once PossibleNullReferenceException
-            var releventEntries = fromDevice.ImportEntries.OfType<IBinEntry>().Where(entry => entry.CollectionMatches(QualifiedName.DualTecArtifact)).ToList();
+            var releventEntries = fromDevice.ImportEntries.OfType<IBinEntry>().Where(entry => entry.CollectionMatches(QualifiedName.DualTecArtifacts)).ToList();
             // The matching entries are copied with ToList first, so the whole set is fixed before
             // any content is saved back.
             foreach (var importEntry in releventEntries)

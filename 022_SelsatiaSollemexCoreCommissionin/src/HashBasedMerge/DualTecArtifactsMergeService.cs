@@ -22,9 +22,9 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
             // Every DualTecArtifact binary entry from the device is recorded as an Add, even if
             // its content did not change. If there are no matching entries, nothing is added to
             // the merge actions.
-            var releventEntries = fromDevice.ImportEntries.OfType<IBinEntry>().Where(entry => entry.CollectionMatches(QualifiedName.DualTecArtifact)).ToList();
+            var releventEntries = fromDevice.ImportEntries.OfType<IBinEntry>().Where(entry => entry.CollectionMatches(QualifiedName.DualTecArtifacts)).ToList();
             // ReSharper disable once PossibleNullReferenceException
-            releventEntries.ForEach(entry => mergeActions.Add(entry.Key, ActionType.Add));
+            releventEntries.ForEach(entry => mergeActions.Add(entry.Key, ActionType.AddEntity));
         }
 
         #endregion

@@ -30,6 +30,7 @@ using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Selsatia.Sollemex.Universal.Logging;
 using log4net;
 using Microsoft.Practices.ServiceLocation;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 
 namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
 {
@@ -154,7 +155,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
                     // a merge.
                     try
                     {
-                        return ServiceLocator.Current.TryResolve<IRuntimeScope>()?.Resolve<IMergeActionReadonlyList>();
+                        return ServiceLocator.Current.GetInstance<IRuntimeScope>()?.Resolve<IMergeActionReadonlyList>();
                     }
                     catch { }
                 }
@@ -250,8 +251,8 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
                     // Runs before the entity retriever service is created and uses the same merge
                     // action list, so any change it makes to that list is visible to the later
                     // stages.
-                    dualTecArtifactsMergeService?.Execute(projectZipCollectionResult?.FromDevice, contentComparisonResult?.MergeActions);
-                    var entityRetrieverService        = createEntiyRetrieverService?.Invoke(projectZipCollectionResult?.FromDevice, contentComparisonResult?.MergeActions);
+                    dualTecArtifactsMergeService?.Execute(projectZipCollectionResult?.FromDevice, contentComparisonResult?.MergeActions as IMergeActionList);
+                    var entityRetrieverService        = createEntiyRetrieverService?.Invoke(projectZipCollectionResult?.FromDevice, contentComparisonResult?.MergeActions as IMergeActionList);
                     // Every instance the later stages resolve is registered in one scope.
                     // Disposing the scope ends their lifetime when the merge finishes or when the
                     // user cancels.

@@ -6,8 +6,7 @@ using Selsatia.Sollemex.Universal.Items;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.Node;
-using Selsatia.Sollemex.Core.Contracts.Session;
+using IResult = Selsatia.Sollemex.Core.Contracts.Commissioning.IResult;
 
 namespace Selsatia.Sollemex.Core.Commissioning.Interfaces
 {

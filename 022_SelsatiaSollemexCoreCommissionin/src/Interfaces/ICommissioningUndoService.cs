@@ -1,7 +1,6 @@
 using System;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.Node;
 
 namespace Selsatia.Sollemex.Core.Commissioning.Interfaces
 {

@@ -2,6 +2,7 @@ using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using System.ComponentModel;
+using IResult = Selsatia.Sollemex.Core.Contracts.Commissioning.IResult;
 
 namespace Selsatia.Sollemex.Core.Commissioning.Interfaces
 {

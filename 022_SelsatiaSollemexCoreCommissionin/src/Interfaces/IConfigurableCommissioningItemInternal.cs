@@ -6,6 +6,7 @@ using Selsatia.Sollemex.Core.Commissioning.ViewModels;
 using Selsatia.Sollemex.Core.Commissioning.ViewModels.ProgressGroups;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Device;
+using IResult = Selsatia.Sollemex.Core.Contracts.Commissioning.IResult;
 
 namespace Selsatia.Sollemex.Core.Commissioning.Interfaces
 {

@@ -17,6 +17,7 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Commissioning.Models.CommissioningOperation;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Logging;
+using IResult = Selsatia.Sollemex.Core.Contracts.Commissioning.IResult;
 
 namespace Selsatia.Sollemex.Core.Commissioning.Models
 {
@@ -208,7 +209,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     // Error and Cancel count as failure; every other level, including Warning,
                     // Error_NoRetry's mapped Error aside, and null, completes the connection
                     // operation as successful.
-                    var success = !ResultLevel.Error.Equals(status.Status) && !ResultLevel.Cancel.Equals(status.Status);
+                    var success = !ResultLevel.Error.Equals(status.Status) && !ResultLevel.Canceled.Equals(status.Status);
                     await statefulDeviceConnection.OperationCompletedAsync(success).ConfigureAwait(false);
                 }
             }
@@ -265,12 +266,12 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                         // with an identical one, and a later Error or Cancel overrides it.
                         break;
 
-                    case ResultLevel.Cancel:
+                    case ResultLevel.Canceled:
                         Log.Error($"quitting commissioning because of user cancel: {result}");
                         commissioningResult.SetStatus(new CommissioningOperation.Result()
                         {
                             SystemMessage = "a step finished with a cancel request",
-                            Status = ResultLevel.Cancel,
+                            Status = ResultLevel.Canceled,
                         });
                         return;
                 }                

@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
   /// <summary>
   /// Implements <see cref="ICommissioningUndoService"/> to undo changes after a project commissioning mode
   /// </summary>
-  internal class CommissioningUndoService : ICommissioningUndoService
+  internal class CommissioningUndoService : ICommissioningUndoService, IWeakEventListenerHost
   {
 	  #region Fields
 
@@ -54,7 +54,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
 		  new CollectionObserverFactory()
 			  .Observe(repositoryFactory
 				  ?.CreateRepository()
-				  ?.GetChildCollection<IUndoRedoModel>(currentProjectProvider?.GetCurrentOpenedProject(), ServiceObjectType.UndoRedoModel)
+				  ?.GetChildCollection<IUndoRedoModel>(currentProjectProvider?.GetCurrentOpenedProject(), QualifiedName.UndoStack)
 					  as INotifyCollectionChanged)
 			  .OnChangeDo(OnUndoEntriesChanged)
 			  .Register(this);

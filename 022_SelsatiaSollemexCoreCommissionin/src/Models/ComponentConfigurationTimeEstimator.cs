@@ -158,7 +158,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
 	  private IEnumerable<TimeSpan> CollectComponentChannelParameterTime(string devicePackageId, IComponentModel componentModel)
 		{
 			var componentChannels = componentService?.GetChannels(componentModel);
-			foreach (var componentChannel in componentChannels ?? Array.Empty<IChannelModel>())
+			foreach (var componentChannel in componentChannels ?? Enumerable.Empty<IChannelModel>())
 			{
 				foreach (var parameter in componentChannel.Parameters)
 				{
@@ -191,7 +191,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
 		{
 			// Each direct sub-component contributes its own estimate, its parameters and its
 			// referenced channels.
-			foreach (var subComponent in repo.GetChildren<ISubComponentModel>(componentModel, ServiceObjectType.SubComponentModel))
+			foreach (var subComponent in repo.GetChildren<ISubComponentModel>(componentModel, QualifiedName.GenericSubComponents))
 			{
 				yield return GetConfigurationTimeFromSubComponent(subComponent);
 				yield return GetConfigurationTimeFromSubComponentParameters(subComponent);
@@ -234,7 +234,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
 
 	  private IEnumerable<TimeSpan> CollectConfigurationTimesFromReferencedChannel(string packageId, IRepository repo, IComponentModelBase subComponent)
 		{
-			foreach (var channelRef in repo.GetChildren<IChannelRefModel>(subComponent, ServiceObjectType.ChannelRefModel))
+			foreach (var channelRef in repo.GetChildren<IChannelRefModel>(subComponent, QualifiedName.ChannelRefs))
 			{
 				// Each reference counts its own package estimate plus the estimates of every
 				// channel it resolves to.

@@ -20,7 +20,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
     /// long each component took. Start subscribes and returns this instance, so disposing the
     /// result ends tracking.
     /// </summary>
-    internal class ComponentsConfigurationStateLiveTracker : IWeakEventListenerHost, IComponentsConfigurationStateLiveTracker
+    internal class ComponentsConfigurationStateLiveTracker : IWeakEventListenerHost, IComponentsConfigurationStateLiveTracker, IDisposable
     {
         private static readonly ILog Log = EnUsLogManager.GetLogger(typeof(ComponentsConfigurationStateLiveTracker));
         private readonly ICurrentComponentHandler currentComponentParser;

@@ -56,7 +56,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
 
             // Counts everything not in Wait as finished for progress, which is broader than the
             // save condition below.
-            var amountOfFinishedConfigurations = gdsComponentStates.Count(c => !ComponentResultStates.Wait.Equals(c.StateEnum));
+            var amountOfFinishedConfigurations = gdsComponentStates.Count(c => !ComponentResultStates.Waiting.Equals(c.StateEnum));
             var amountOfInvolvedComponents = gdsComponentStates.Count();
 
             // Save results of the configuration if the configuration has been finished.
@@ -104,7 +104,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             {
                 case ComponentResultStates.Success:
                 case ComponentResultStates.Skipped:
-                case ComponentResultStates.Failed:
+                case ComponentResultStates.Error:
                     return true;
             }
 

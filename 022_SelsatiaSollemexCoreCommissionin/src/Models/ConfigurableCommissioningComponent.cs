@@ -1,7 +1,7 @@
 using Autofac.Features.Indexed;
 using Selsatia.Sollemex.Core.Commissioning.Interfaces;
 using Selsatia.Sollemex.Core.Commissioning.Models.CommissioningOperation;
-using Selsatia.Sollemex.Core.Commissioning.Models.CommissioningOperation.ConfigurationResultFactory;
+using static Selsatia.Sollemex.Core.Commissioning.Models.CommissioningOperation.ConfigurationResultFactory;
 using Selsatia.Sollemex.Core.Commissioning.Models.GdsResponseHandling;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Components;
@@ -16,6 +16,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using IResult = Selsatia.Sollemex.Core.Contracts.Commissioning.IResult;
 
 namespace Selsatia.Sollemex.Core.Commissioning.Models
 {
@@ -159,7 +160,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             sb.Append($"ConfigurableCommissioningComponent: {this.Details}, ");
             if (this.NeedsConfiguration == true)
             {
-                sb.Append(ResultLevel.Failed.Equals(this.Result?.Status) == false 
+                sb.Append(ResultLevel.Error.Equals(this.Result?.Status) == false 
                     ? $"NeedsConfiguration (Error), "
                     : $"ChangeId, ");
             }
@@ -185,7 +186,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     // holds its old value.
                     this.Result = await this.configurationResultFactory.From(changedConfiguration, this.PackageId).ConfigureAwait(false);
                     var level = ResultLevelFactory.Create(changedConfiguration?.StateEnum);
-                    this.Error = ResultLevel.Failed.Equals(level) == false;
+                    this.Error = ResultLevel.Error.Equals(level) == false;
                     return true;
                 };
                 AsyncProperty.Load(updateResult());

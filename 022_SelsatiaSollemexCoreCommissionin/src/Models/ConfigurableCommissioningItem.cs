@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using log4net;
 using Selsatia.Sollemex.Core.Commissioning.Interfaces;
 using Selsatia.Sollemex.Core.Commissioning.Models.CommissioningOperation;
-using Selsatia.Sollemex.Core.Commissioning.Models.CommissioningOperation.ConfigurationResultFactory;
+using static Selsatia.Sollemex.Core.Commissioning.Models.CommissioningOperation.ConfigurationResultFactory;
 using Selsatia.Sollemex.Core.Commissioning.Models.GdsResponseHandling;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
@@ -22,6 +22,7 @@ using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.Resources;
 using System;
 using System.Collections.Generic;
+using IResult = Selsatia.Sollemex.Core.Contracts.Commissioning.IResult;
 
 namespace Selsatia.Sollemex.Core.Commissioning.Models
 {
@@ -445,9 +446,9 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                 Log.Debug(result);
                 SetStatus(result);
                 configurableCommissioningComponentStateTracker.ApplyStateFromGds(
-                    state: gdsComponentState,
-                    configuringComponents: ConfigurableCommissioningComponents,
-                    uGroupId: Model?.PackageId);
+                    gdsComponentState: gdsComponentState,
+                    configurableCommissioningComponents: ConfigurableCommissioningComponents,
+                    devicePackageId: Model?.PackageId);
             }
         }
 

@@ -46,7 +46,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                         IResult resultFailed = new Result
                         {
                             ErrorDetail = ConfigurableCommissioningItem.GdsDeviceChannelConfigurationStateLocalizer.GetLocalizedConfiguringStatus(valueChangeEvent.New),
-                            Status = ResultLevel.Failed,
+                            Status = ResultLevel.Error,
                         };
                         configurableCommissioningItem.SetStatus(resultFailed);
                         configurableCommissioningItem.AddResultItem(resultFailed);

@@ -74,7 +74,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             {
                 switch (component?.GetConfigurationState()?.StateEnum)
                 {
-                    case ComponentResultStates.WAITING:
+                    case ComponentResultStates.Waiting:
                     case ComponentResultStates.SCHEDULED:
                         yield return component;
                         break;

@@ -15,7 +15,6 @@ using Selsatia.Sollemex.Core.Commissioning.Interfaces;
 using Selsatia.Sollemex.Core.Commissioning.Interfaces.Services;
 using Selsatia.Sollemex.Core.Commissioning.Models.Backup;
 using Selsatia.Sollemex.Core.Commissioning.Models.CommissioningBackupHandling;
-using Selsatia.Sollemex.Core.Commissioning.Models.CommissioningData;
 using Selsatia.Sollemex.Core.Commissioning.Models.CommissioningOperation;
 using Selsatia.Sollemex.Core.Commissioning.Services.CommissioningViewLock;
 using Selsatia.Sollemex.Core.Contracts;
@@ -34,6 +33,7 @@ using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.FirmwareUpdate;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.Interfaces;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Http;
@@ -44,11 +44,15 @@ using Selsatia.Sollemex.Universal.Types;
 using log4net;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Collections;
+using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
+using IResult = Selsatia.Sollemex.Core.Contracts.Commissioning.IResult;
 using ErrorLevel = Selsatia.Sollemex.Universal.Http.ErrorLevel;
 using IProgress = Selsatia.Sollemex.Universal.Interfaces.Progress.IProgress;
 
 namespace Selsatia.Sollemex.Core.Commissioning.Models
 {
+    using IExportProjectToDeviceOperation = Selsatia.Sollemex.Core.Contracts.Commissioning.IExportProjectToDeviceOperation;
+
     internal class StepFactory : IStepFactory
     {
         internal class ValidationStepFactory : IValidationStepFactory
@@ -87,7 +91,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
 
                         return new Result
                         {
-                            Status = result.HasErrors ? ResultLevel.Error : ResultLevel.Okay,
+                            Status = result.HasErrors ? ResultLevel.Error : ResultLevel.Success,
                             ErrorDetail = Resources.Resources.ValidationErrorDetail,
                             SystemMessage = result.Messages?.FirstOrDefault(m => m.Level == Core.Contracts.Validation.ErrorLevel.Error)?.ToString()
                                             ?? result.Messages?.FirstOrDefault(m => m.Level == Core.Contracts.Validation.ErrorLevel.Critical)?.ToString()
@@ -119,7 +123,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                 IStepFactory stepFactory = this.stepFactory;
                 Func<Task<bool>> getTask = async () =>
                 {
-                    Func<IPhysicalDeviceModel, IValidatorAsync> createValidator = this.createDeviceValidator[ValidatorBase.ValidatorTypeEnum.DeviceSpecifc];
+                    Func<IPhysicalDeviceModel, IValidatorAsync> createValidator = this.createDeviceValidator[ValidatorBase.ValidatorTypeEnum.DeviceSpecific];
                     IValidatorAsync deviceSpecificValidator = createValidator(this.physicalDeviceModel);
                     IEnumerable<ValidationMessage> validationMessages = await deviceSpecificValidator.ValidateAsync().ConfigureAwait(false);
                     // Device-specific messages are added to the messages already set by project
@@ -131,7 +135,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                 };
                 Func<bool, IResult> createResult = result => new Result
                 {
-                    Status = result ? ResultLevel.Error : ResultLevel.Okay,
+                    Status = result ? ResultLevel.Error : ResultLevel.Success,
                     ErrorDetail = Resources.Resources.ValidationErrorDetail
                 };
                 return stepFactory.Create(getTask, createResult, MethodBase.GetCurrentMethod().DeclaringType?.ToString());
@@ -171,7 +175,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                 // reports its default Result.
                 return Task.FromResult(new Result
                 {
-                    Status = ResultLevel.Okay
+                    Status = ResultLevel.Success
                 });
             }
         }
@@ -193,7 +197,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     () => this.deviceConnection.CommissioningStartedAsync(),
                     () => new Result
                     {
-                        Status = this.deviceConnection.IsPreCommissioning ? ResultLevel.Okay : ResultLevel.Error,
+                        Status = this.deviceConnection.IsPreCommissioning ? ResultLevel.Success : ResultLevel.Error,
                         ErrorDetail = Resources.Resources.DeviceCommissioningErrorDetail,
                         SystemMessage = $"Failed to enter precommissioning state. Device is in {this.deviceConnection.State}"
                     },
@@ -238,7 +242,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     // Nop means there was nothing to merge and is treated the same as a successful
                     // merge.
                     case HashBasedDataMergeResultType.Nop:
-                        result.Status = ResultLevel.Okay;
+                        result.Status = ResultLevel.Success;
                         break;
                     case HashBasedDataMergeResultType.Canceled:
                         result.Status = ResultLevel.Canceled;
@@ -279,14 +283,14 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                 // both report as canceled.
                 switch (mergeResult)
                 {
-                    case BackupIdentifierStepResultType.Canceled:
-                    case BackupIdentifierStepResultType.Aborted:
+                    case BackupIdentifierStepResultType.UserCancelled:
+                    case BackupIdentifierStepResultType.AbortCommissioning:
                         result.Status = ResultLevel.Canceled;
                         result.ErrorDetail = Resources.Resources.CommissioningBackupCanceled;
                         break;
 
                     case BackupIdentifierStepResultType.OverwriteDevice:
-                        result.Status = ResultLevel.Okay;
+                        result.Status = ResultLevel.Success;
                         break;
                 }
                 return Task.FromResult((IResult)result);
@@ -310,7 +314,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             {
                 return this.stepFactory.Create(
                     () => this.CreateAndPersistSnapshot(obvobexProjectStream.Result, repository),
-                    () => new Result { Status = ResultLevel.Okay },
+                    () => new Result { Status = ResultLevel.Success },
                     MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
 
@@ -346,7 +350,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     () => this.CreateAndAddObvobexProjectFile(obvobexProjectStream, repository),
                     () => new Result
                     {
-                        Status = ResultLevel.Okay
+                        Status = ResultLevel.Success
                     },
                     MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
@@ -382,7 +386,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     () => this.SaveCurrentCommissioningGuid(repository),
                     () => new Result
                     {
-                        Status = ResultLevel.Okay
+                        Status = ResultLevel.Success
                     },
                     MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
@@ -421,7 +425,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     () => this.CreateAndPersistUploadGuid(repository),
                     () => new Result
                     {
-                        Status = ResultLevel.Okay
+                        Status = ResultLevel.Success
                     },
                     MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
@@ -453,7 +457,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     () => ClearCommissioningUndoService(),
                     () => new Result
                     {
-                        Status = ResultLevel.Okay
+                        Status = ResultLevel.Success
                     },
                     MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
@@ -489,7 +493,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                 return this.stepFactory.Create(
                     this.SynchronizeDeviceAsync, () => new Result
                     {
-                        Status = ResultLevel.Okay
+                        Status = ResultLevel.Success
                     },
                     MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
@@ -525,7 +529,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     () => Task.FromResult(this.commissioningPlugInComposite.GenerateData(this.deviceModel, this.readonlyRepository)),
                     (result) => new Result
                     {
-                        Status = result.HasException ? ResultLevel.Error : ResultLevel.Okay,
+                        Status = result.HasException ? ResultLevel.Error : ResultLevel.Success,
                         ErrorDetail = Resources.Resources.CommissioningPluginCompositeErrorDetail,
                         SystemMessage = result.Exception?.Message
                     },
@@ -550,7 +554,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     () => this.SaveChangesAsync(undoable, historyKey, localizationParams),
                     () => new Result
                     {
-                        Status = ResultLevel.Okay
+                        Status = ResultLevel.Success
                     },
                     MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
@@ -600,7 +604,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     {
                         var stepResult = new Result()
                         {
-                            Status = commissioningCryptoResult?.Exception == null ? ResultLevel.Okay : ResultLevel.Error,
+                            Status = commissioningCryptoResult?.Exception == null ? ResultLevel.Success : ResultLevel.Error,
                             ExceptionMessage = commissioningCryptoResult?.Exception?.Message,
                             SystemMessage = commissioningCryptoResult?.Exception?.Message
                         };
@@ -641,7 +645,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     {
                         var stepResult = new Result()
                         {
-                            Status = commissioningCryptoResult.Exception == null ? ResultLevel.Okay : ResultLevel.Error,
+                            Status = commissioningCryptoResult.Exception == null ? ResultLevel.Success : ResultLevel.Error,
                             ExceptionMessage = commissioningCryptoResult.Exception?.Message,
                             SystemMessage = commissioningCryptoResult.Exception?.Message
                         };
@@ -676,7 +680,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                 // A null filtered stream is the only failure signal, and in that case the
                 // creator's error text is attached.
                 return this.stepFactory.Create(() => this.ModifyProjectStream(generatedData.Result, device),
-                (result) => new Result { Status = result == null ? ResultLevel.Error : ResultLevel.Okay, ErrorDetail = result == null ? Resources.Resources.CommissioningDataCreatorErrorDetail : string.Empty }, MethodBase.GetCurrentMethod().DeclaringType?.ToString());
+                (result) => new Result { Status = result == null ? ResultLevel.Error : ResultLevel.Success, ErrorDetail = result == null ? Resources.Resources.CommissioningDataCreatorErrorDetail : string.Empty }, MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
 
             private async Task<Stream> ModifyProjectStream(GenerationResult generatedProject, IPhysicalDeviceModel device)
@@ -708,7 +712,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             {
                 return this.stepFactory.Create(
                     () => GetProject(getNew),
-                    (result) => new Result { Status = ResultLevel.Okay },
+                    (result) => new Result { Status = ResultLevel.Success },
                     MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
 
@@ -747,7 +751,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     () => this.deviceConnection.GetDeviceConfigurationIpcAsync(false, true),
                     async (cr) => new Result()
                     {
-                        Status = cr.Success ? ResultLevel.Okay : ResultLevel.Error,
+                        Status = cr.Success ? ResultLevel.Success : ResultLevel.Error,
                         ErrorDetail = Resources.Resources.GetDeviceConfigErrorDetail,
                         SystemMessage = await this.localizedResultFactory.CreateLocalizedResponse(cr.Success, cr.Result?.Error, this.physicalDeviceModel?.PackageId).ConfigureAwait(false)
                     },
@@ -790,7 +794,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     },
                     async (cr) => new Result()
                     {
-                        Status = cr.Success ? ResultLevel.Okay : ResultLevel.Error,
+                        Status = cr.Success ? ResultLevel.Success : ResultLevel.Error,
                         ErrorDetail = Resources.Resources.DeviceError,
                         SystemMessage = await this.localizedResultFactory.CreateLocalizedResponse(cr.Success, cr.Result?.Error, this.model?.PackageId).ConfigureAwait(false)
                     }, MethodBase.GetCurrentMethod().DeclaringType?.ToString());
@@ -847,19 +851,19 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             {
                 switch (state)
                 {
-                    case ConnectionCommandResultState.FailedDueToInvalidConnectionstate:
+                    case ConnectionCommandResultState.CommunicationProhibited:
                         return Resources.Resources.DeviceCommandExecutionCurrentlyNotPossible;
 
-                    case ConnectionCommandResultState.FailedDueToBadRequest:
+                    case ConnectionCommandResultState.ResourceUnavailable:
                         return Resources.Resources.DeviceCommandFailedResourceUnavailable;
 
-                    case ConnectionCommandResultState.FailedDueToTransportLayerFailure:
+                    case ConnectionCommandResultState.TransportLayerFailure:
                         return Resources.Resources.DeviceCommandFailedDueToTransportLayerFailure;
 
-                    case ConnectionCommandResultState.FailedDueToCancellation:
+                    case ConnectionCommandResultState.UserCanceled:
                         return Resources.Resources.DeviceCommandCanceledByUser;
 
-                    case ConnectionCommandResultState.Succeded:
+                    case ConnectionCommandResultState.Succeeded:
                     default:
                         // Success and unknown states have no localized text and fall back to the
                         // enum name.
@@ -894,7 +898,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     () => this.SaveNtpToProject(getCurrentDeviceConfig?.Result.Result),
                     () => new Result
                     {
-                        Status = ResultLevel.Okay
+                        Status = ResultLevel.Success
                     },
                     MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
@@ -945,7 +949,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     this.SetLastDownloadToProject,
                     () => new Result
                     {
-                        Status = ResultLevel.Okay
+                        Status = ResultLevel.Success
                     },
                     MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
@@ -1010,7 +1014,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             {
                 IResult result = new Result()
                 {
-                    Status = ResultLevel.Okay
+                    Status = ResultLevel.Success
                 };
                 if (downloadAsyncResult != null)
                 {
@@ -1025,7 +1029,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
 
             private async Task<IResult> CreateResult(HttpClientResult result)
             {
-                ResultLevel status = ResultLevel.Okay;
+                ResultLevel status = ResultLevel.Success;
                 string errorDetail = string.Empty;
                 string systemMessage = string.Empty;
 
@@ -1118,7 +1122,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
 
             private async Task<IResult> CreateResult(CreateAndDownloadResult result)
             {
-                ResultLevel status = ResultLevel.Okay;
+                ResultLevel status = ResultLevel.Success;
                 string errorDetail = string.Empty;
                 string systemMessage = string.Empty;
 
@@ -1217,7 +1221,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             private async Task<IResult> CreateResult(IConnectionCommandResult<HttpClientResult> commandresult)
             {
                 HttpClientResult result = commandresult.Result;
-                ResultLevel commissioningStepStatusSeverity = ResultLevel.Okay;
+                ResultLevel commissioningStepStatusSeverity = ResultLevel.Success;
                 string errorDetail = string.Empty;
                 string systemMessage = string.Empty;
 
@@ -1298,13 +1302,13 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     if (cr.Result != null)
                         return new Result()
                         {
-                            Status = cr.Success ? ResultLevel.Okay : ResultLevel.Warning,
+                            Status = cr.Success ? ResultLevel.Success : ResultLevel.Warning,
                             ErrorDetail = Resources.Resources.ClearAppDataErrorDetail + Resources.Resources.DeviceError,
                             SystemMessage = await this.localizedResultFactory.CreateLocalizedResponse(cr.Success, cr.Result.Error, this.physicalDeviceModel?.PackageId).ConfigureAwait(false)
                         };
                     return new Result()
                     {
-                        Status = cr.Success ? ResultLevel.Okay : ResultLevel.Warning,
+                        Status = cr.Success ? ResultLevel.Success : ResultLevel.Warning,
                         ErrorDetail = Resources.Resources.ClearAppDataErrorDetail,
                         SystemMessage = this.localizedConnectionStateFactory.CreateLocalizedConnectionState(cr.State)
                     };
@@ -1333,7 +1337,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     this.HandlePasswordConfirmation,
                     () => new Result
                     {
-                        Status = this.statefulDeviceConnection.IsUnauthorized ? ResultLevel.Error : ResultLevel.Okay,
+                        Status = this.statefulDeviceConnection.IsUnauthorized ? ResultLevel.Error : ResultLevel.Success,
                         ErrorDetail = Resources.Resources.AskforPasswordErrorDetail
                     },
                     MethodBase.GetCurrentMethod().DeclaringType?.ToString());
@@ -1377,7 +1381,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             public IStep Create()
             {
                 return this.stepFactory.Create(this.OnDeviceHasAppliedNewPassword,
-                    () => new Result { Status = ResultLevel.Okay }, MethodBase.GetCurrentMethod().DeclaringType?.ToString());
+                    () => new Result { Status = ResultLevel.Success }, MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
 
             private Task OnDeviceHasAppliedNewPassword()
@@ -1397,9 +1401,9 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             {
                 // The association is deleted only when one exists, so running the step twice does
                 // nothing the second time.
-                if (repository.GetAssociatedEntities<IUserModel>(physicalDeviceModel, DeviceHasNewPasswordAssociation.QName).Any())
+                if (repository.GetAssociatedEntities<IUserModel>(physicalDeviceModel, QualifiedName.ApplyChangedPasswordAssociation).Any())
                 {
-                    userService.DeleteAssociations(physicalDeviceModel, DeviceHasNewPasswordAssociation.QName, repository);
+                    userService.DeleteAssociations(physicalDeviceModel, QualifiedName.ApplyChangedPasswordAssociation, repository);
                 }
             }
 
@@ -1410,7 +1414,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                 // removed.
                 foreach (var device in devicesCollectionProvider.GetPhysicalDevicesBy(pd => !pd.Id.Equals(physicalDeviceModel.Id)).ToList())
                 {
-                    if (repository.GetAssociatedEntities<IUserModel>(device, DeviceHasNewPasswordAssociation.QName).Any())
+                    if (repository.GetAssociatedEntities<IUserModel>(device, QualifiedName.ApplyChangedPasswordAssociation).Any())
                         return false;
                 }
                 return true;
@@ -1447,7 +1451,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             public IStep Create()
             {
                 return this.stepFactory.Create(this.ResetCommissioningState,
-                    () => new Result { Status = ResultLevel.Okay }, MethodBase.GetCurrentMethod().DeclaringType?.ToString());
+                    () => new Result { Status = ResultLevel.Success }, MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
 
             private Task ResetCommissioningState()
@@ -1481,7 +1485,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             {
                 this.stepFactory = stepFactory;
                 projectIntegrityServices = keyedIntegrityServices[IntegrityLevel.All];
-                gdsRuntimeCriticalIntegriyServices = keyedIntegrityServices[IntegrityLevel.RuntimeCritical];
+                gdsRuntimeCriticalIntegriyServices = keyedIntegrityServices[IntegrityLevel.GdsRuntimeCritical];
             }
 
             public IStep CreateRepairOnly()
@@ -1490,7 +1494,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                 // bool. Without it, the lambda could not be matched to an overload.
                 return this.stepFactory.Create(this.CreateRepair, (Func<bool, IResult>)(result => new Result()
                 {
-                    Status = result ? ResultLevel.Okay : ResultLevel.Warning,
+                    Status = result ? ResultLevel.Success : ResultLevel.Warning,
                     ErrorDetail = Resources.Resources.ProjectValidationAfterCommissioningFailedButCommissioningWentFine
                 }), MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
@@ -1499,7 +1503,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             {
                 return this.stepFactory.Create(this.CreateValidationAsync, (Func<bool, IResult>)(result => new Result()
                 {
-                    Status = result ? ResultLevel.Okay : ResultLevel.Warning,
+                    Status = result ? ResultLevel.Success : ResultLevel.Warning,
                     ErrorDetail = Resources.Resources.ProjectValidationAfterCommissioningFailedButCommissioningWentFine
                 }), MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
@@ -1508,7 +1512,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             {
                 return this.stepFactory.Create(this.CreateRuntimeCriticalIntegrityCheckAsync, (Func<bool, IResult>)(result => new Result()
                 {
-                    Status = result ? ResultLevel.Okay : ResultLevel.Error,
+                    Status = result ? ResultLevel.Success : ResultLevel.Error,
                     ErrorDetail = Resources.Resources.ProjectValidationDuringCommissioningFailed
                 }), MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
@@ -1570,7 +1574,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                         () => this.UpdateDevice(targetDevicePackage.Result, firmwareUploadProgress),
                         (uploadResult) => new Result
                         {
-                            Status = uploadResult.Success ? ResultLevel.Okay : ResultLevel.Error,
+                            Status = uploadResult.Success ? ResultLevel.Success : ResultLevel.Error,
                             ErrorDetail = uploadResult.LocalizedMessage
                         },
                         "FirmwareUpdateStepFactory");
@@ -1603,10 +1607,10 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                         // a failed update.
                         switch (updateResult)
                         {
-                            case FirmwareUpdateResult.DeviceRestartRequired:
+                            case FirmwareUpdateResult.ResetNeeded:
                                 result = await this.Reboot().ConfigureAwait(false);
                                 break;
-                            case FirmwareUpdateResult.Success:
+                            case FirmwareUpdateResult.ResetNotRequired:
                                 await statefulDeviceConnection.OperationCompletedAsync(true).ConfigureAwait(false);
                                 break;
                             default:
@@ -1679,7 +1683,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     () => Task.FromResult(this.firmwarePackages[this.physicalDeviceModel.PackageId]),
                     (package) => new Result
                     {
-                        Status = package != null ? ResultLevel.Okay : ResultLevel.Error,
+                        Status = package != null ? ResultLevel.Success : ResultLevel.Error,
                         ErrorDetail =
                             string.Format(Resources.Resources.FirmwarePackageMissing, this.physicalDeviceModel.FirmwareVersion.ToString(),
                                 this.physicalDeviceModel.ProductInformation?.ProductName)
@@ -1711,7 +1715,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                         () => this.WaitForMaintenance(targetDevicePackage.Result, progress),
                         (result) => new Result
                         {
-                            Status = result.Failure ? ResultLevel.Error : ResultLevel.Okay,
+                            Status = result.Failure ? ResultLevel.Error : ResultLevel.Success,
                             ErrorDetail = Resources.Resources.DeviceNotAvailable,
                             SystemMessage = result.LocalizedError
                         },
@@ -1760,7 +1764,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                 return this.stepFactory.Create(() => this.connectionPool.GetConnection(this.physicalDeviceModel?.DeviceId)?.OperationCompletedAsync(true),
                     () => new Result
                     {
-                        Status = ResultLevel.Okay
+                        Status = ResultLevel.Success
                     }, MethodBase.GetCurrentMethod().DeclaringType?.ToString());
             }
         }

@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Security;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 
 namespace Selsatia.Sollemex.Core.Commissioning.Services
 {

@@ -11,6 +11,8 @@ using Selsatia.Sollemex.Universal.Http;
 
 namespace Selsatia.Sollemex.Core.Commissioning.Services
 {
+    using IExportProjectToDeviceOperation = Selsatia.Sollemex.Core.Contracts.Commissioning.IExportProjectToDeviceOperation;
+
     /// <summary>
     /// Sends the currently opened project to a device through its pooled stateful connection.
     /// </summary>

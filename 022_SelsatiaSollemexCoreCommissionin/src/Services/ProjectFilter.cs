@@ -123,7 +123,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Services
                 ParseBuffer(subDeviceContent) is { } document)
             {
                 return document.Descendants(Namespace + "ApplicationTypes").FirstOrDefault() is { } applicationTypeInformation &&
-                       applicationTypeInformation.Value?.Contains(ApplicationTypeConverter.ConvertToString(Contracts.ApplicationType.Dualtec)) == true;
+                       applicationTypeInformation.Value?.Contains(ApplicationTypeConverter.ConvertToString(Contracts.ApplicationType.DualTec)) == true;
             }
 
             return true;
@@ -321,7 +321,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Services
             return content is { } &&
                    ParseBuffer(content) is { } document &&
                    document.Descendants(Namespace + "ApplicationType").FirstOrDefault() is { } applicationTypeInformation &&
-                   applicationTypeInformation.Value?.Contains(ApplicationTypeConverter.ConvertToString(Contracts.ApplicationType.Dualtec)) == true;
+                   applicationTypeInformation.Value?.Contains(ApplicationTypeConverter.ConvertToString(Contracts.ApplicationType.DualTec)) == true;
         }
 
         private static bool ValidateCollectionsMissing(params string[] entryPaths)

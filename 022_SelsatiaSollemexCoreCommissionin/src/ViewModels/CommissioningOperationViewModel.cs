@@ -11,7 +11,6 @@ using Selsatia.Sollemex.Core.Contracts.GdsApi;
 using Selsatia.Sollemex.Core.Contracts.Icons;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
-using Selsatia.Sollemex.Resources.GdsApi;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Items;
 using Selsatia.Sollemex.Universal.Mvvm;

@@ -32,6 +32,8 @@ using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
 using IResult = Selsatia.Sollemex.Core.Contracts.Commissioning.IResult;
 using Autofac.Features.Indexed;
 using System.Windows;
+using ClosingProjectEvent = Selsatia.Sollemex.Core.Contracts.Projects.ClosingProjectEvent;
+using ClosingProjectEventArgs = Selsatia.Sollemex.Core.Contracts.Projects.ClosingProjectEventArgs;
 
 namespace Selsatia.Sollemex.Core.Commissioning.ViewModels
 {
@@ -351,7 +353,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.ViewModels
                             InfoMessageEventLevel.Warning);
                         eventAggregator.GetEvent<CommissioningFinishedStatusEvent>().Publish(new CommissioningFinishedStatusEventArgs(CommissioningStatus.Warning));
                         break;
-                    case ResultLevel.Failure:
+                    case ResultLevel.Error:
                         resultNotifier.Notify(Resources.Resources.CommissioningExceptionErrorMessage,
                             InfoMessageEventLevel.Error);
                         eventAggregator.GetEvent<CommissioningFinishedStatusEvent>().Publish(new CommissioningFinishedStatusEventArgs(CommissioningStatus.Error));

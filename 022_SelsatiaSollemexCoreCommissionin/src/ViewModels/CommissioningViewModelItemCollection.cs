@@ -14,6 +14,9 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using log4net;
 using Microsoft.Practices.ServiceLocation;
 using Prism.Events;
+using ClosingProjectEvent = Selsatia.Sollemex.Core.Contracts.Projects.ClosingProjectEvent;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using ClosingProjectEventArgs = Selsatia.Sollemex.Core.Contracts.Projects.ClosingProjectEventArgs;
 
 #pragma warning disable 1591
 

@@ -16,7 +16,7 @@ using Selsatia.Sollemex.Core.Commissioning.Models;
 using Selsatia.Sollemex.Core.Commissioning.Models.Events;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
-using Selsatia.Sollemex.Core.Contracts.Components.ComponentChangedEvent;
+using static Selsatia.Sollemex.Core.Contracts.Components.ComponentChangedEvent;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
 using Selsatia.Sollemex.Core.Contracts.Package;
@@ -28,7 +28,7 @@ using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Logging;
-using Selsatia.Sollemex.Universal.Trackable;
+using IResult = Selsatia.Sollemex.Core.Contracts.Commissioning.IResult;
 
 namespace Selsatia.Sollemex.Core.Commissioning.ViewModels
 {

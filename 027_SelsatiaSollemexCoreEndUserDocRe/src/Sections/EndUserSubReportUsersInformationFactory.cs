@@ -50,7 +50,7 @@ namespace Selsatia.Sollemex.Core.EndUserDoc.Report.Sections
         private bool ShowUserInDocumentation(Contracts.User.Model.IUserModel user)
         {
             //Selsatia-One users should not be shown in documentation
-            var isRegularUser = user.Type.Equals(BuiltInUserTypes.Regular);
+            var isRegularUser = user.Type.Equals(BuiltInUserTypes.User);
 
             // A regular user that is not visible is left out, as is any visible user of another
             // type.

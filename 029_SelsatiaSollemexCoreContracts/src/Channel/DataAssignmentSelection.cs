@@ -11,6 +11,9 @@ namespace Selsatia.Sollemex.Core.Contracts.Channel
     public enum DataAssignmentSelection
     {
         Datapoint,
-        Channel
+        Channel,
+        Scene,
+        List,
+        Single
     }
 }

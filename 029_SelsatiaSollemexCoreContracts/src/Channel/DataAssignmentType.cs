@@ -17,6 +17,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Channel
         AutoGroup,
         Manual,
         AutoWired,
-        NotAssigned
+        NotAssigned,
+        ExclusivelyThisDevice,
+        Scene
     }
 }

@@ -13,6 +13,9 @@ namespace Selsatia.Sollemex.Core.Contracts.Channel
         Standard,
         SyriTro,
         Any,
-        None
+        None,
+        UserInterface,
+        ServiceManual,
+        ServiceManualSyriTro
     }
 }

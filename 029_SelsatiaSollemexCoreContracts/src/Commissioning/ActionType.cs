@@ -11,6 +11,11 @@ namespace Selsatia.Sollemex.Core.Contracts.Commissioning
         AddEntity,
         AddAssoc,
         Update,
-        UpdateBin
+        UpdateBin,
+        None,
+        UpdateMarkerNothing,
+        Noop,
+        Patch,
+        RetainDevice
     }
 }

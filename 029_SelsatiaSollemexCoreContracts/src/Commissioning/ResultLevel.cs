@@ -15,6 +15,15 @@ namespace Selsatia.Sollemex.Core.Contracts.Commissioning
         /// </summary>
         NotSet,
         ConnectionLost,
-        INFO
+        INFO,
+        Error_NoRetry,
+        Fatal,
+        Suspended,
+        Planned,
+        NoResult,
+        Done,
+        ConditionalSuccess,
+        ErrorCanNotBeRepaired,
+        ErrorCanNotBeRepairedAutomatically
     }
 }

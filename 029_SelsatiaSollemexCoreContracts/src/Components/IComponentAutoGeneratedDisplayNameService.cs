@@ -16,5 +16,10 @@ namespace Selsatia.Sollemex.Core.Contracts.Components
         /// The components whose names do not match the given component's name.
         /// </summary>
         IEnumerable<IComponentModelBase> ReceiveOpponentsForNotMatchingComponentName(IRepository repository, IComponentModel componentModel);
+
+        /// <summary>
+        /// Whether the name (the current one when none is given) fits the components connected to the given one.
+        /// </summary>
+        bool ValidateComponentName(IRepository repository, IComponentModel componentModel, string newName = null);
     }
 }

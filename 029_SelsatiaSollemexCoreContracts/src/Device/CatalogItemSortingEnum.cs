@@ -7,6 +7,11 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
    {
       Device,
       Standard,
-      Group
+      Group,
+      Default,
+      CatalogItem,
+      CatalogExpanderItem,
+      Value,
+      Alphabetical
    }
 }

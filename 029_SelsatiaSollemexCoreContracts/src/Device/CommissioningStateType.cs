@@ -26,6 +26,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
       /// Commissioning is required. Device still works.
       /// </summary>
       CommissioningRequired = 2,
-      CommunicationEstablished = 3
+      CommunicationEstablished = 3,
+      NonCommissioned = 4,
+      Tested = 5
    }
 }

@@ -9,6 +9,16 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
       Configure,
       Success,
       Error,
-      Canceled
+      Canceled,
+      SCHEDULED,
+      Skipped,
+      Undefined,
+      NotTouched,
+      ConfigurationInProgress,
+      ActionCompleted,
+      EfinInvalid,
+      Idle,
+      Used,
+      LoadSOK
    }
 }

@@ -7,6 +7,11 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
    {
       Default,
       SyriTroDeviceAndComponents,
-      SyriTroFunctions
+      SyriTroFunctions,
+      Library,
+      LibraryDefault,
+      Project,
+      ProjectFunction,
+      SyriTroDevices
    }
 }

@@ -9,6 +9,15 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
       Dcs,
       Alarm,
       Sda,
-      Display
+      Display,
+      Others,
+      Visu,
+      Gls,
+      Room,
+      KnxDevices,
+      KnxSyriTroDevices,
+      EldarDevices,
+      KnxFunctions,
+      KeysWithoutCentralFunctions
    }
 }

@@ -6,6 +6,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
    public enum DevicePairContext
    {
       General,
-      Commissioning
+      Commissioning,
+      Discovered
    }
 }

@@ -10,7 +10,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
         Unknown,
         Success,
         Failure,
-        UserCancelled
+        UserCancelled,
+        Abort
     }
 
     public interface IResult

@@ -10,6 +10,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
         MergeEntity,
         IgnoreEntity,
         DeleteAssoc,
-        DeleteEntity
+        DeleteEntity,
+        Move
     }
 }

@@ -28,6 +28,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Licensing
         /// <summary>
         /// The current feature count is at the maximum (error).
         /// </summary>
-        MaxReached
+        MaxReached,
+        Invalid
     }
 }

@@ -159,6 +159,27 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
         EhVisuMaster,
         ReportsVisuMasterCouplings,
         VisualisationMasterSoftware,
-        RandomizedTime
+        RandomizedTime,
+        AppDataUpload,
+        ApplyCommissioningPackage,
+        PrepareCommissioningPackage,
+        InternalProjectBackup,
+        AutomaticProjectBackup,
+        Backup,
+        CommissioningSnapshot,
+        DeleteAppFeature,
+        DeleteApplicationData,
+        DeviceSettings,
+        ProjectLessDownloadSupported,
+        TimeFormatting,
+        KnxFunctionBlocksWizard,
+        KnxSceneSlots,
+        DevicesIP,
+        CentralFunction,
+        IpConfigurationBySystemAccessPointModeStatic,
+        IpConfigurationBySystemAccessPointModeDynamic,
+        PowerOnValue,
+        TerminalAndChannelDescriptions,
+        IndividualAddressConfigurationByEts
     }
 }

@@ -3,7 +3,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
     /// <summary>
     /// Defines a package function model (root element).
     /// </summary>
-    public interface IPackageFunctionModel :  IPackageModelBase, IPackageParameterSetsHostModel, IPackageChannelHostModel
+    public interface IPackageFunctionModel :  IPackageModelBase, IPackageParameterSetsHostModel, IPackageChannelHostModel, IPackageParameterHostModel
     {
         /// <summary>
         /// Gets the default icon.

@@ -16,6 +16,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
     Simple,
     Complex,
     UserInterface,
+    Channel,
+    Error
   }
 
   /// <summary>

@@ -9,7 +9,10 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
   {
     ConfigurationData,
     Protocoll,
-    NotSet
+    NotSet,
+    Major,
+    Addin,
+    Firmware
   }
 
   /// <summary>

@@ -10,6 +10,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
   public enum ParameterChannelSelectionType
   {
     All,
-    Parent
+    Parent,
+    None,
+    Both
   }
 }

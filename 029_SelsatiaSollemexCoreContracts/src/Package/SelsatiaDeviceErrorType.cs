@@ -28,6 +28,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
         /// <summary>
         /// The dual tec components error.
         /// </summary>
-        DualTecComponents
+        DualTecComponents,
+        Configuration,
+        Reason
     }
 }

@@ -11,6 +11,7 @@ namespace Selsatia.Sollemex.Core.Contracts.ProjectIntegrity
         GdsRuntimeCritical = 0,
         ObvobexOnly,
         Collection,
-        Project
+        Project,
+        All
     }
 }

@@ -20,6 +20,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Reports
 		DoorCommunication,
 		Users,
 		RemoteAccess,
-		License
+		License,
+		Xml
 	}
 }

@@ -35,5 +35,11 @@ namespace Selsatia.Sollemex.Core.Contracts.UndoRedo
 		/// Contains an identifier to group changes together on an object basis (e.g. F2 and enter pressed for each selected visu function)
 		/// </summary>
 		string Key { get; set; }
+
+		/// <summary>
+		/// The user who made the change
+		/// </summary>
+		string Author { get; }
 	}
+
 }

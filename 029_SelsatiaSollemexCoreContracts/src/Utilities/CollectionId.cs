@@ -20,5 +20,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Utilities
 		public const QualifiedName ChannelView = QualifiedName.ChannelViews;
 		public const QualifiedName Users = QualifiedName.Users;
 		public const QualifiedName UserCredentials = QualifiedName.UserCredentials;
+
+		/// <summary>The device packages a project holds (its package files, a file collection of the project).</summary>
+		public const QualifiedName ProjectPackageCollection = QualifiedName.Files;
 	}
 }

@@ -7,6 +7,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Validation
     {
         Unspecified = 0,
         Warning = 1,
-        Error = 2
+        Error = 2,
+        Critical = 3,
+        Info = 4
     }
 }

@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
 
 namespace Selsatia.Sollemex.Modules.KnxDevices.View
 {

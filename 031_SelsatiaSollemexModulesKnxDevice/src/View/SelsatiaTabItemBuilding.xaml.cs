@@ -2,7 +2,6 @@ namespace Selsatia.Sollemex.Modules.KnxDevices.View
 {
   using System.Windows;
   using Autofac;
-  using Core.CustomControls;
   using Selsatia.Sollemex.Modules.KnxDevices.View;
   using Interfaces;
   using Sollemex.CustomControls;

@@ -5,7 +5,6 @@ namespace Selsatia.Sollemex.Modules.KnxDevices.View
   using System.Windows.Threading;
   using Autofac;
   using Core.Contracts.Device;
-  using Core.CustomControls;
   using Selsatia.Sollemex.Modules.KnxDevices.View;
   using Interfaces;
   using Sollemex.CustomControls;

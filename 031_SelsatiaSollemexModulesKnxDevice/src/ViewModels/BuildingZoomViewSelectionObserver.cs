@@ -2,13 +2,11 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Ui.Interfaces;
 using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
-using Selsatia.Sollemex.Modules.Devices.Contracts.Buildings;
 using Selsatia.Sollemex.Modules.KnxDevices.Interfaces;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Prism.Events;
-using Selsatia.Sollemex.Core.Contracts.FunctionalStructure;
 
 namespace Selsatia.Sollemex.Modules.KnxDevices.ViewModels
 {

@@ -4,10 +4,10 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel;
 using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
-using Selsatia.Sollemex.Modules.Devices.Contracts.Buildings;
 using Selsatia.Sollemex.Modules.KnxDevices.Interfaces;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using IViewController = Selsatia.Sollemex.Modules.KnxDevices.Interfaces.IViewController;
 
 namespace Selsatia.Sollemex.Modules.KnxDevices.ViewModels
 {

@@ -4,7 +4,6 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Modules.KnxDevices.Interfaces;
-using Selsatia.Sollemex.Modules.KnxDevices.Properties;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Infrastructure;
@@ -30,7 +29,7 @@ namespace Selsatia.Sollemex.Modules.KnxDevices.ViewModels
         /// <summary>
         /// Starts from the resource name and can be overwritten through Name.
         /// </summary>
-        private string name = Resources.KnxTileName;
+        private string name = Selsatia.Sollemex.Resources.Resources.KnxDevicesTileName;
 
         /// <summary>
         ///     Creates a new instance of type <see cref="KnxContainerViewModel" />.

@@ -8,7 +8,6 @@ using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
 using Selsatia.Sollemex.Modules.KnxDevices.Contracts.Services;
 using Selsatia.Sollemex.Modules.KnxDevices.Interfaces;
-using Selsatia.Sollemex.Modules.KnxDevices.Properties;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Infrastructure;
@@ -90,7 +89,7 @@ namespace Selsatia.Sollemex.Modules.KnxDevices.ViewModels
             SystemSettingsModel = (IKnxSystemSettingsModel)systemSettingsService.SystemSettings;
             IsActive = SystemSettingsModel.IsActive;
 
-            DisplayName = Properties.Resources.KnxDevicesSettingTitle;
+            DisplayName = Selsatia.Sollemex.Resources.Resources.KnxSettings;
             GroupingHeader = Selsatia.Sollemex.Resources.Resources.ProjectScopeSystemSettingsHeader;
             SortIndex = 1;
             GroupingIndex = 1;

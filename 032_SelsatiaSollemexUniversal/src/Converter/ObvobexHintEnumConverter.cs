@@ -36,7 +36,12 @@ namespace Selsatia.Sollemex.Universal.Converter
             {ObvobexHintEnum.Dynamic, "dynamic"},
             {ObvobexHintEnum.Hide, "hide"},
             {ObvobexHintEnum.Show, "show"},
-            {ObvobexHintEnum.ReadOnly, "read-only"}
+            {ObvobexHintEnum.ReadOnly, "read-only"},
+            {ObvobexHintEnum.HiddenDelete, "hiddenDelete"},
+            {ObvobexHintEnum.HiddenNonDelete, "hiddenNonDelete"},
+            {ObvobexHintEnum.notused, "notused"},
+            {ObvobexHintEnum.On, "on"},
+            {ObvobexHintEnum.Standard, "standard"}
         };
         #endregion
     }

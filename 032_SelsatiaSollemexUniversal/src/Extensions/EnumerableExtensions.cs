@@ -252,7 +252,16 @@ namespace Selsatia.Sollemex.Universal.Extensions
             return null;
         }
 
+        /// <summary>
+        /// The items that are not null, in source order.
+        /// </summary>
+        public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source) where T : class
+        {
+            return source.Where(item => item != null);
+        }
+
         private static IEnumerable<TClass> GetChunk<TClass>(IEnumerator<TClass> enumerator, int chunkSize)
+
         {
             do
             {
@@ -263,6 +272,14 @@ namespace Selsatia.Sollemex.Universal.Extensions
                 yield return enumerator.Current;
             }
             while (chunkSize > 0 && enumerator.MoveNext());
+        }
+
+        /// <summary>
+        /// The element with the greatest key (the first of them when several share it), or the default when the source is empty.
+        /// </summary>
+        public static T SingleOrDefaultMax<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
+        {
+            return source.OrderByDescending(keySelector).FirstOrDefault();
         }
     }
 }

@@ -15,11 +15,12 @@ namespace Selsatia.Sollemex.Universal.Helper
 
         /// <summary>
         /// By default the action is queued even when already on the UI thread. With async false it
-        /// runs right away on the UI thread and otherwise blocks until it completes.
+        /// runs right away on the UI thread and otherwise blocks until it completes. With shouldInvokeRecursive a call made
+        /// on the UI thread runs right away, also when async.
         /// </summary>
-        public static void Action(Action theAction, DispatcherPriority priority = DispatcherPriority.Normal, bool async = true)
+        public static void Action(Action theAction, DispatcherPriority priority = DispatcherPriority.Normal, bool async = true, bool shouldInvokeRecursive = false)
         {
-            if (ShouldExecuteInCurrentThread(async))
+            if (ShouldExecuteInCurrentThread(async) || (shouldInvokeRecursive && MainDispatcher.CheckAccess()))
             {
                 theAction();
                 return;

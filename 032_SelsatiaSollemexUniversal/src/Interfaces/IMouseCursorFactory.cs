@@ -8,6 +8,9 @@ namespace Selsatia.Sollemex.Universal.Interfaces
     /// </summary>
     public interface IMouseCursorFactory
     {
-        IDisposable Create(Cursor cursor);
+        /// <summary>
+        /// No cursor given means the wait cursor, as MouseCursor.Create.
+        /// </summary>
+        IDisposable Create(Cursor cursor = null);
     }
 }

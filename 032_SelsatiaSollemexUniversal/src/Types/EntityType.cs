@@ -75,6 +75,12 @@ namespace Selsatia.Sollemex.Universal.Types
         FunctionDatapoint,
         Role,
         Room,
-        Trade
+        Trade,
+        // Entity kinds of device project data that the commissioning's merge reads (Sollemex.Core.Commissioning)
+        Unknown, BusinessElement, FunctionalLocation, Settings, CollectiveScene, DevicesDataPoint, Functions, GdsDataPoint, GenericActuator, GenericDeviceActuator, GenericDeviceSensor, GenericSensor, Obvobex, SubScene, Users, CompositeDatapoint, SatelliteCompositeDatapoint, ConnectionConfiguration,
+        // Wireless alarm components (Sollemex.Modules.AlarmSystem parsers)
+        AlarmComponent,
+        // The system entity, root object of the project data on a device (Sollemex.Core.Commissioning hashing)
+        System
     }
 }

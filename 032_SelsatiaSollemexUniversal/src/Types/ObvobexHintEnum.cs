@@ -15,5 +15,10 @@ namespace Selsatia.Sollemex.Universal.Types
         ReadOnly,
         None,
         Affix,
+        HiddenDelete,
+        HiddenNonDelete,
+        notused,
+        On,
+        Standard
     }
 }

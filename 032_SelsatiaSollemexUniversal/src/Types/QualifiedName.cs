@@ -111,6 +111,16 @@ namespace Selsatia.Sollemex.Universal.Types
         /// </summary>
         ApplicationSettings, SystemSettings, UserCredentials, Version, ProjectLocationCollection, ASSOC_SECAREA_RIGHT_BGGRUENID, ASSOC_USER_SECAREADEFPERM_RIGHT_BGGRUENID, ButtonIncludesChannel, CFUNCTIONSENSORCHANNEL, CPHYSICALDEVICELOCATION, ChannelRelatedToDevice, ChannelSchutzFenster2Wind, ExtensionBuilding, ExtensionChannel, ExtensionFunction, ExtensionLocation, ExtensionRoom, FunctionViewsAssignToChannelGroup, FunctionViewsEventFunctionGroup, SystemIncludesChannelGuid, VisualizationUserFunction, Z2TeNotEnterprise,
         Actions, Indicators, DeviceActuatorAssociation, DpaAssignment, LockComponentIntoBuilding,
+        // Foreign urn kinds of the visualization's data point views and generic functions (Sollemex.Modules.Visualization models)
+        Datapoint, DataPointInterface, GdsExtension, GdsFunction,
+        // Collections and associations that the commissioning's merge and clean-up read (Sollemex.Core.Commissioning)
+        NamespaceDataPointCtcExtended, NamespaceDataPointCtcInput, NamespaceDataPointCtcOutput, ChannelNode, ChannelRelation, ElementRelation, FunctionLocationRelation, FunctionRelation, SettingRelation, ComProgrammingWizardDeviceBinaries, FunctionId, HasDataPoints, HasTransmittingFunction, UsesReceivingFunction, RootNoHash, Unknown, VdPeChanV,
+        // Default associations of a new alarm sub-device (and its two outputs) with a security area (Sollemex.Modules.AlarmSystem)
+        U3GControlSystem_AlarmDevice_AlarmDevice_AlarmDevice_SecurityArea_2_ContainedInSubAlarmDeviceInSecurityAreaModel,
+        U3GControlSystem_AlarmDevice_Output_1_Output_1_SecurityArea_2_TargetsInSubAlarmDeviceOutput_1InSecurityAreaModel,
+        U3GControlSystem_AlarmDevice_Output_2_Output_2_SecurityArea_2_TargetsInSubAlarmDeviceOutput_2InSecurityAreaModel,
+        // Association kind of logic gates in device packages (Sollemex.Modules.SelsatiaDevice PackageDefinitionProvider)
+        ASSOCIATION_TYPE_LOGIC_GATE,
         VisuEditor = ObsoleteVisuEditor
     };
 }

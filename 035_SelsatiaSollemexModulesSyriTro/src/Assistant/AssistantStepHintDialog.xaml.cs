@@ -1,5 +1,4 @@
 using System.Windows;
-using Selsatia.Sollemex.Core.Contracts.Util;
 using Selsatia.Sollemex.CustomControls;
 using Selsatia.Sollemex.Resources;
 

@@ -2,6 +2,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant
 {
     using System;
 
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Contracts.Assistant;
     using Selsatia.Sollemex.Core.Contracts.Device;

@@ -2,9 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Selsatia.Sollemex.Core.Contracts.Assistant;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumerConfiguration;
-using Selsatia.Sollemex.Universal.Infrastructure.CommandProcessing;
-using Selsatia.Sollemex.Universal.Infrastructure.General.ViewModels;
-using Selsatia.Sollemex.Universal.Interfaces.CommandProcessing;
 using Prism.Regions;
 using Prism.Regions.Behaviors;
 

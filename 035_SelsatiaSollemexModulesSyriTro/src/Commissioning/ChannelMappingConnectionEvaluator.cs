@@ -8,7 +8,6 @@ using Selsatia.Sollemex.Modules.SyriTro.Contracts.Commissioning;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
 using Selsatia.Sollemex.Universal.Logging;
-using Selsatia.Sollemex.Universal.Reflection.Names;
 using Selsatia.Sollemex.Universal.Types;
 using log4net;
 

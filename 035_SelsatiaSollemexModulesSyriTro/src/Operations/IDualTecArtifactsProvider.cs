@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Devices.Application;
 using Selsatia.Sollemex.Core.Contracts.Projects;
-using Selsatia.Sollemex.Modules.Devices.Contracts.Device.Application;
-using Selsatia.Sollemex.Modules.SyriTro.Extensions;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 {

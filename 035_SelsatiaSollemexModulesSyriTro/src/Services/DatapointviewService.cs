@@ -10,7 +10,6 @@ using Selsatia.Sollemex.Core.Contracts.Package.DeviceFeatures;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Channel;
-using Selsatia.Sollemex.Modules.SyriTro.Core;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Collections;

@@ -1,14 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Propertyset.Device;
 using Selsatia.Sollemex.Core.Contracts.Projects;
-using Selsatia.Sollemex.Core.Contracts.Propertyset;
-using Selsatia.Sollemex.Core.Contracts.Documentation;
-using Selsatia.Sollemex.Core.Contracts.Modules.Devices;
 using Selsatia.Sollemex.Core.Contracts.Security;
-using Selsatia.Sollemex.Core.Contracts.Size;
-using Selsatia.Sollemex.Core.Contracts.Solutions;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Modules.SyriTro.Operations;
 using Selsatia.Sollemex.Universal.Types;

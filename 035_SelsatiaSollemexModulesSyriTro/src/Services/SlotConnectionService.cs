@@ -13,7 +13,6 @@ using Selsatia.Sollemex.Core.Contracts.Collections;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.Device.DataElement;
 using Selsatia.Sollemex.Core.Contracts.Package.DeviceFeatures;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;

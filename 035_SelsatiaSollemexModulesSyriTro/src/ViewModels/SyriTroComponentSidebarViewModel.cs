@@ -17,7 +17,6 @@ using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Mvvm;
-using Selsatia.Sollemex.Universal.Mvvm.Notify;
 using Selsatia.Sollemex.NotTranslatedResources;
 using log4net;
 using System.Windows.Input;

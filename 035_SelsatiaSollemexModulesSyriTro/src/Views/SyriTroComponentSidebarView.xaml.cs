@@ -2,6 +2,7 @@ using Selsatia.Sollemex.Core.Contracts;
 using System.Windows.Controls;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Modules.SyriTro.ViewModels;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Views
 {

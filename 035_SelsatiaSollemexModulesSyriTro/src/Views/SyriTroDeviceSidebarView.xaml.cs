@@ -3,6 +3,8 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Interactivity;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Views
 {

@@ -14,7 +14,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models
         public ChannelviewModel(IIdObject id) : base(id)
         {
             // Only channel view qualified names are accepted as foreign URN associations.
-            ForeignUrnAssociationCollection = new[] { Selsatia.Sollemex.Universal.Types.QualifiedName.ChannelView };
+            ForeignUrnAssociationCollection = new[] { Selsatia.Sollemex.Universal.Types.QualifiedName.ChannelViews };
         }
 
         public string Urn { get; set; }

@@ -61,7 +61,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models
 
             // A fresh id is made in the given project for every call, even when a name is passed
             // in.
-            var functionModel = this.functionModelCreator(IdObject.CreateNewId(projectModel, QualifiedName.FunctionView));
+            var functionModel = this.functionModelCreator(IdObject.CreateNewId(projectModel, QualifiedName.ChannelViews));
 
             // The list is copied once so the name and logical name checks both read the same
             // snapshot.
@@ -133,10 +133,10 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models
             switch (assignmentType)
             {
                 case DataAssignmentType.Scene:
-                case DataAssignmentType.Mixed:
+                case DataAssignmentType.Both:
                     return DataAssignmentSelection.Scene;
                 default:
-                    return DataAssignmentSelection.Datapoints;
+                    return DataAssignmentSelection.Datapoint;
             }
         }
 

@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models
             : base(idObject)
         {
             // Fixes the element type to ProfileEdit for every instance, so callers never set it.
-            Type = Universal.Types.TypedElementTypeEnum.ProfileEdit;
+            Type = Universal.Types.TypedElementTypeEnum.System;
             Parameters = new GenericParameterModelBaseList();
         }
 

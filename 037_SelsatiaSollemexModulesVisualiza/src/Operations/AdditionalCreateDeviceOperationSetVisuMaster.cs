@@ -38,7 +38,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
             {
                 // Without the VisuMaster application type, the device lookup is skipped and the
                 // result is false.
-                if (subDeviceModel.ApplicationTypes.Contains(ApplicationType.VisuMaster))
+                if (subDeviceModel.ApplicationTypes.Contains(ApplicationType.VisuServer))
                 {
                     IPhysicalDeviceModel physicalDevice = devicesCollectionProvider.GetPhysicalDeviceBySubDevice(subDeviceModel, repositoryWithNewItemsDecorator);
                     if (physicalDevice != null)
@@ -52,7 +52,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
             }
 
             Log.Debug("There is no repository given or it's no repository with new items decorator.\nTherefore only the application type is checked.");
-            return subDeviceModel.ApplicationTypes.Contains(ApplicationType.VisuMaster);
+            return subDeviceModel.ApplicationTypes.Contains(ApplicationType.VisuServer);
         }
 
         public void Execute(IRepository repository, IPhysicalDeviceModel deviceModel, ISubDeviceModel subDeviceModel)

@@ -121,7 +121,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
 
             // The predecessor is wrapped in a new SmartIndex so the next duplicate in the same
             // batch sorts after this copy.
-            return new DuplicationResult(new SmartIndex(predecessor), new[] { entityCopy });
+            return new DuplicationResult(new SmartIndex(predecessor, null), new[] { entityCopy });
         }
 
         private static IServiceObject GetEntity(IServiceObject entityOrAssociationModel, IRepository repository)

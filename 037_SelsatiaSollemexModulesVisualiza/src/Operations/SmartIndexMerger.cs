@@ -59,16 +59,16 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
             // Only location-to-function links are handled, and duplicates with the same Id are
             // processed once so the same link is not updated twice.
             foreach (var associationLinkParser in associationLinkParsers
-                .Where(assoc => (assoc.Uaid.Equals(ConvertoString(QualifiedName.LocationFunctionAssociation))))
+                .Where(assoc => (assoc.Uaid.Equals(ConvertoString(QualifiedName.LocationsAndChannelViewsAssociation))))
                 .DistinctBy(associationLinkParser => associationLinkParser.Id))
             {
                 // Either member may be null when the link lacks an item of that category; the
                 // members are then dereferenced below without a check.
-                var locationMember = GetMemberWithType(associationLinkParser, EntityType.Location);
+                var locationMember = GetMemberWithType(associationLinkParser, EntityType.TypedElement);
                 var functionMember = GetMemberWithType(associationLinkParser, EntityType.Function);
 
                 UpdateAssociationSmartIndexInRepository<IFunctionModel>(locationMember, functionMember,
-                    QualifiedName.LocationFunctions, repository);
+                    QualifiedName.LocationsAndChannelViewsAssociation, repository);
             }
         }
 

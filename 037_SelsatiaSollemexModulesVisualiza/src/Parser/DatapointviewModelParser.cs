@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Parser
             this.createDatapointviewModel = createDatapointviewModel;
         }
 
-        public override EntityType Category => EntityType.Datapointview;
+        public override EntityType Category => EntityType.DatapointView;
 
         /// <summary>
         /// Writes the common entity data via BeginSerialize, then adds the type URN, datapoint URN

@@ -124,7 +124,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
                 resolveDataPointViewInvalidityService ?? new Lazy<IResolveDataPointviewInvalidityService>(() => null);
             // Only the factory registered under ParameterizableDatapointViewGroup is kept. With no
             // index injected, the field stays null.
-            this.createDeviceFeatureService = createDeviceFeatureService?[DeviceFeatureLicenseContextType.ParameterizableDatapointViewGroup];
+            this.createDeviceFeatureService = createDeviceFeatureService?[DeviceFeatureLicenseContextType.Datapoints];
             this.transferObjectFactory = transferObjectFactory;
             this.repositoryFactory = repoFactory;
             this.functionModelFactory = factory;
@@ -266,7 +266,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                return repository.GetAssociatedEntities<ILocationModel>(model, QualifiedName.FunctionHasLocation);
+                return repository.GetAssociatedEntities<ILocationModel>(model, QualifiedName.LocationsAndChannelViewsAssociation);
             }
         }
 
@@ -297,7 +297,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             // Only the first associated channel is used. A function with no channel is updated
             // unchanged.
-            var channel = repository.GetAssociatedEntities<IChannelModel>(function, QualifiedName.Channel)?.FirstOrDefault();
+            var channel = repository.GetAssociatedEntities<IChannelModel>(function, QualifiedName.ChannelViewsToChannels)?.FirstOrDefault();
             if (channel != null)
             {
                 this.functionAutoWireChannelService.SyncEntityName(function, channel, repository);
@@ -387,9 +387,9 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             {
                 var associations = new[]
                                        {
-                                           QualifiedName.DataPointView2DataPoint,
-                                           QualifiedName.DataPointView2ComFilterDataPoint,
-                                           QualifiedName.DataPointView2InternalDataPoint
+                                           QualifiedName.DeviceDataPointsAndDataPointViewsAssociation,
+                                           QualifiedName.KnxDataPointsAndDataPointViewsAssociation,
+                                           QualifiedName.InternalDataPointsAndDataPointViewsAssociation
                                        };
 
                 foreach (var association in associations)
@@ -412,7 +412,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                return repository.GetAssociatedEntities<IPhysicalDeviceModel>(model, QualifiedName.Management2Devices).FirstOrDefault();
+                return repository.GetAssociatedEntities<IPhysicalDeviceModel>(model, QualifiedName.ChannelViewsToPhysicalDevices).FirstOrDefault();
             }
         }
 
@@ -436,15 +436,15 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             // KNX nor internal is treated as a ComFilter data point.
             if (datapointModel is IKnxDataPointInfo)
             {
-                repository.DeleteAssociation(datapointviewModel, datapointModel, QualifiedName.DataPointView2DataPoint);
+                repository.DeleteAssociation(datapointviewModel, datapointModel, QualifiedName.DeviceDataPointsAndDataPointViewsAssociation);
             }
             else if (datapointModel is IInternalDataPointModel)
             {
-                repository.DeleteAssociation(datapointviewModel, datapointModel, QualifiedName.DataPointView2InternalDataPoint);
+                repository.DeleteAssociation(datapointviewModel, datapointModel, QualifiedName.InternalDataPointsAndDataPointViewsAssociation);
             }
             else
             {
-                repository.DeleteAssociation(datapointviewModel, datapointModel, QualifiedName.DataPointView2ComFilterDataPoint);
+                repository.DeleteAssociation(datapointviewModel, datapointModel, QualifiedName.KnxDataPointsAndDataPointViewsAssociation);
             }
 
             this.ResetFunctionTimer(repository, datapointviewModel);
@@ -454,7 +454,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                return repository.GetChildCollection<IDatapointviewModel>(functionModel, QualifiedName.Channelview2Datapointview);
+                return repository.GetChildCollection<IDatapointviewModel>(functionModel, QualifiedName.DatapointViews);
             }
         }
 
@@ -462,7 +462,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                return repository.GetAssociatedEntities<IDatapointviewModel>(dataPointModel, QualifiedName.Channelview2Datapointview);
+                return repository.GetAssociatedEntities<IDatapointviewModel>(dataPointModel, QualifiedName.DatapointViews);
             }
         }
 
@@ -470,7 +470,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                return repository.GetAssociatedEntities<IChannelModel>(channelviewModel, QualifiedName.Channel);
+                return repository.GetAssociatedEntities<IChannelModel>(channelviewModel, QualifiedName.ChannelViewsToChannels);
             }
         }
 
@@ -483,7 +483,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                return repository.GetAssociatedEntities<IFunctionModel>(serviceObject, QualifiedName.Project2Functions);
+                return repository.GetAssociatedEntities<IFunctionModel>(serviceObject, QualifiedName.Functions);
             }
         }
 
@@ -495,7 +495,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             if (function.SupportsTimer)
             {
-                this.AssociateWithChannel(function, deviceId, repository, QualifiedName.FunctionHasTimer, "de.selsatia.schema.channels.FunctionTimer");
+                this.AssociateWithChannel(function, deviceId, repository, QualifiedName.ChannelViewsToFunctionTimerChannels, "de.selsatia.schema.channels.FunctionTimer");
             }
             else
             {
@@ -545,7 +545,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
                 return null;
             }
 
-            var associatedEntities = repository.GetAssociatedEntities<IChannelModel>(functionModel, QualifiedName.FunctionHasTimer);
+            var associatedEntities = repository.GetAssociatedEntities<IChannelModel>(functionModel, QualifiedName.ChannelViewsToFunctionTimerChannels);
             return associatedEntities?.FirstOrDefault();
         }
 
@@ -627,7 +627,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             // Checked by user Id, so repeated calls never create duplicate associations.
             if (!this.FunctionUserAssociationExists(functionModel, user, repository))
             {
-                repository.CreateAssociation(functionModel, user, QualifiedName.Function2UserDefinedUsers);
+                repository.CreateAssociation(functionModel, user, QualifiedName.UserChannelViewAssociation);
             }
         }
 
@@ -636,7 +636,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             // The profile link is checked only when a user association was actually removed.
             if (this.FunctionUserAssociationExists(functionModel, user, repository))
             {
-                repository.DeleteAssociation(functionModel, user, QualifiedName.Function2UserDefinedUsers);
+                repository.DeleteAssociation(functionModel, user, QualifiedName.UserChannelViewAssociation);
                 this.RemoveProfileAssociationIfNecessary(functionModel, user, repository);
             }
         }
@@ -645,11 +645,11 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             // The users are copied to an array before the associations are deleted, so the profile
             // check below still knows which users were linked.
-            var associatedUsers = repository?.GetAssociatedEntities<IUserModel>(functionModel, QualifiedName.Function2UserDefinedUsers)?.ToArray();
+            var associatedUsers = repository?.GetAssociatedEntities<IUserModel>(functionModel, QualifiedName.UserChannelViewAssociation)?.ToArray();
 
             if (associatedUsers != null && associatedUsers.Any())
             {
-                repository.DeleteAssociations(functionModel, QualifiedName.Function2UserDefinedUsers);
+                repository.DeleteAssociations(functionModel, QualifiedName.UserChannelViewAssociation);
 
                 // Check for needed Delete Associations to Profile
                 foreach (IUserModel userModel in associatedUsers)
@@ -663,7 +663,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                return repository.GetAssociatedEntities<IUserModel>(functionModel, QualifiedName.Function2UserDefinedUsers);
+                return repository.GetAssociatedEntities<IUserModel>(functionModel, QualifiedName.UserChannelViewAssociation);
             }
         }
 
@@ -674,10 +674,10 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         public IEnumerable<IChannelModel> GetChannels(IIdObject deviceId, IRepository repository, string channelTypeUrn, bool enabled = false)
         {
             var physicalDevice = repository.GetById<IPhysicalDeviceModel>(deviceId);
-            var subDevice = repository.GetChildCollection<ISubDeviceModel>(physicalDevice, QualifiedName.PhysicalDevice2SubDevice).FirstOrDefault();
+            var subDevice = repository.GetChildCollection<ISubDeviceModel>(physicalDevice, QualifiedName.SubDevices).FirstOrDefault();
 
             return repository
-                .GetChildCollection<IChannelModel>(subDevice, QualifiedName.SubDevice2Channel)
+                .GetChildCollection<IChannelModel>(subDevice, QualifiedName.Channels)
                 .Where(potentiallyFreeChannelThatIsCheckedForTypeUrnAndEnabledFlag => channelTypeUrn.Equals(potentiallyFreeChannelThatIsCheckedForTypeUrnAndEnabledFlag?.TypeUrn) && potentiallyFreeChannelThatIsCheckedForTypeUrnAndEnabledFlag.Enabled == enabled);
         }
 
@@ -721,7 +721,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
                 }
 
                 IDatapointviewModel datapointviewModel =
-                    new DatapointviewModel(IdObject.CreateNewId(functionModel.Id.UriString, QualifiedName.Datapointview))
+                    new DatapointviewModel(IdObject.CreateNewId(functionModel.Id.UriString, QualifiedName.DatapointViews))
                         {
                             TypeUrn = packageDataPointModel.TypeUrn,
                             EntityName = packageDataPointModel.Name,
@@ -769,7 +769,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         /// </summary>
         public void ResetFunctionTimer(IRepository repository, IChannelviewModel channelviewModel)
         {
-            var associatedEntities = repository.GetAssociatedEntities<IFunctionTimerModel>(channelviewModel, QualifiedName.FunctionHasTimer);
+            var associatedEntities = repository.GetAssociatedEntities<IFunctionTimerModel>(channelviewModel, QualifiedName.ChannelViewsToFunctionTimerChannels);
             var functionTimer = associatedEntities?.FirstOrDefault();
 
             if (functionTimer != null && (functionTimer.TimerConfigurations.Any() || functionTimer.SceneDataPoints.Any()))
@@ -792,7 +792,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
 
         private static void EnableDeviceDataPointOf(IChannelModel freeChannel, IRepository repository)
         {
-            foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(freeChannel, QualifiedName.Channel2DataPoint))
+            foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(freeChannel, QualifiedName.DeviceDataPoints))
             {
                 EnableDataPoint(dataPointModel);
                 repository.Update(dataPointModel);
@@ -817,7 +817,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
 
         private static void DisableDataPointsOf(IChannelModel channel, IRepository repository)
         {
-            foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channel, QualifiedName.Channel2DataPoint))
+            foreach (var dataPointModel in repository.GetChildCollection<IDataPointModel>(channel, QualifiedName.DeviceDataPoints))
             {
                 DisableDataPoint(dataPointModel);
                 repository.Update(dataPointModel);
@@ -845,12 +845,12 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
                 if (parentProject != null)
                 {
                     var existingSettingsForGivenDevice = repository
-                        .GetChildCollection<ISystemSettingsModel>(parentProject, QualifiedName.Settings2Systems)
+                        .GetChildCollection<ISystemSettingsModel>(parentProject, QualifiedName.ProjectSettings)
                         .FirstOrDefault(part => part.SystemType.Equals(providedDevice.SystemType));
 
                     if (existingSettingsForGivenDevice != null)
                     {
-                        var alreadyExistingDevices = repository.GetChildCollection<IPhysicalDeviceModel>(existingSettingsForGivenDevice, QualifiedName.System2Device);
+                        var alreadyExistingDevices = repository.GetChildCollection<IPhysicalDeviceModel>(existingSettingsForGivenDevice, QualifiedName.Devices);
 
                         if (alreadyExistingDevices != null &&
                             this.featureDefinitionsService.TryGetSupportedFeature(featCh => featCh?.TypeUrn?.Equals(functionModel.ChannelTypeUrn) is true,
@@ -883,7 +883,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
 
             if (DataAssignmentType.AutoWired.Equals(functionModel.AssignmentType))
             {
-                foreach (IChannelModel channelModel in repository.GetAssociatedEntities<IChannelModel>(functionModel, QualifiedName.Channel)?.OfType<IChannelModel>() ??
+                foreach (IChannelModel channelModel in repository.GetAssociatedEntities<IChannelModel>(functionModel, QualifiedName.ChannelViewsToChannels)?.OfType<IChannelModel>() ??
                                                        Array.Empty<IChannelModel>())
                 {
                     if (this.IsAutowiredChannel(functionModel, channelModel, repository))
@@ -911,7 +911,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
 
         private bool FunctionUserAssociationExists(IFunctionModel functionModel, IUserModel userModel, IRepository repository)
         {
-            return repository.GetAssociatedEntities<IUserModel>(functionModel, QualifiedName.Function2UserDefinedUsers)
+            return repository.GetAssociatedEntities<IUserModel>(functionModel, QualifiedName.UserChannelViewAssociation)
                 .Any(userThatIsAssociatedWithTheGivenFunctionModel => userThatIsAssociatedWithTheGivenFunctionModel.Id.Equals(userModel.Id));
         }
 
@@ -942,19 +942,36 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
 
             if (trade != null)
             {
-                repository.CreateAssociation(functionModel, trade, QualifiedName.FunctionHasTrade);
+                repository.CreateAssociation(functionModel, trade, QualifiedName.TradesAndChannelViewsAssociation);
             }
         }
 
         private void AssociateWithDevice(IFunctionModel function, IIdObject deviceId, IRepository repository)
         {
             var device = repository.GetById<IPhysicalDeviceModel>(deviceId);
-            repository.CreateAssociation(function, device, QualifiedName.Management2Devices);
+            repository.CreateAssociation(function, device, QualifiedName.ChannelViewsToPhysicalDevices);
+        }
+
+        /// <summary>
+        /// Creates a function of the device library in a location, between the given neighbours,
+        /// with access for the users that have visualization access, and saves it as one change.
+        /// </summary>
+        public IFunctionModel Create(IPackageFunctionChannelModel model, ILocationModel locationModel, IIdObject deviceId, ISmartIndex predecessor, ISmartIndex successor, string name = null)
+        {
+            using (var repository = this.repositoryFactory.CreateRepository())
+            {
+                var users = this.userService.Users.Where(this.userService.IsVisuAccessConfigurable).ToArray();
+                var functionModel = this.CreateFunctionWithMainDependencies(model, deviceId, repository, this.projectProvider.GetCurrentOpenedProject(), Enumerable.Empty<IFunctionModel>(), users, name);
+                this.AssociateWithLocation(locationModel, repository, functionModel, predecessor, successor);
+                repository.SaveChanges("ChangeLogCreateFunction", new LocalizationElement(functionModel.EntityName, false));
+                return functionModel;
+            }
         }
 
         private void AssociateWithLocation(ILocationModel locationModel, IRepository repository, IFunctionModel functionModel, ISmartIndex predecessor, ISmartIndex successor)
+
         {
-            repository.CreateAssociation(locationModel, functionModel, QualifiedName.LocationHasFunctions, predecessor, successor);
+            repository.CreateAssociation(locationModel, functionModel, QualifiedName.LocationsAndChannelViewsAssociation, predecessor, successor);
         }
 
         private void ResetFunctionTimer(IRepository repository, IDatapointviewModel datapointviewModel)
@@ -978,12 +995,12 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             // All existing Channel associations are removed first, so at most one remains
             // afterwards.
-            repository.GetAssociatedEntities<IChannelModel>(model, QualifiedName.Channel)
-                .ForEach(channel => { repository.DeleteAssociation(model, channel, QualifiedName.Channel); });
+            repository.GetAssociatedEntities<IChannelModel>(model, QualifiedName.ChannelViewsToChannels)
+                .ForEach(channel => { repository.DeleteAssociation(model, channel, QualifiedName.ChannelViewsToChannels); });
 
             if (channelModel != null)
             {
-                repository.CreateAssociation(model, channelModel, QualifiedName.Channel);
+                repository.CreateAssociation(model, channelModel, QualifiedName.ChannelViewsToChannels);
             }
         }
 
@@ -991,13 +1008,13 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             // The associations are removed under the Channelview2Datapointview name.
             this.GetDatapointviews(channelviewModel)
-                .ForEach(datapointviewModel => { this.GetAssociatedDataPointModelCollection(datapointviewModel).ForEach(datapointModel => { repository.DeleteAssociation(datapointModel, datapointviewModel, QualifiedName.Channelview2Datapointview); }); });
+                .ForEach(datapointviewModel => { this.GetAssociatedDataPointModelCollection(datapointviewModel).ForEach(datapointModel => { repository.DeleteAssociation(datapointModel, datapointviewModel, QualifiedName.DatapointViews); }); });
         }
 
         private void DeleteChannelMapping(IFunctionModel functionModel, IRepository repository)
         {
             // Only the first mapping is deleted. A function without a mapping is left as is.
-            var existingChannelMapping = repository.GetAssociatedEntities<IChannelMappingModel>(functionModel, QualifiedName.FunctionHasChannelMapping)
+            var existingChannelMapping = repository.GetAssociatedEntities<IChannelMappingModel>(functionModel, QualifiedName.ChannelMapping2ChannelViewAssociation)
                 .FirstOrDefault();
             if (existingChannelMapping != null)
             {

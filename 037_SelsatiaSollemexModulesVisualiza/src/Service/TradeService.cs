@@ -59,7 +59,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
                 // The entry point is the first child of the open project whose type is
                 // Configuration and subtype is Visualization; null when none matches. The
                 // repository is disposed before the model is used.
-                return repository.GetChildCollection<ITradeModel>(this.currentProjectProvider.GetCurrentOpenedProject(), CrossCutting.ChannelRelated).FirstOrDefault(te => te.Type.Equals(TypedElementTypeEnum.Configuration) && te.SubType.Equals(TypedElementSubTypeEnum.Visualization));
+                return repository.GetChildCollection<ITradeModel>(this.currentProjectProvider.GetCurrentOpenedProject(), CrossCutting.ChannelRelated).FirstOrDefault(te => te.Type.Equals(TypedElementTypeEnum.Room) && te.SubType.Equals(TypedElementSubTypeEnum.TradeCollection));
             }
         }
 
@@ -255,7 +255,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             {
                 // This repeats the entry-point lookup, but uses the caller's repository and
                 // project instead of opening a new repository.
-                var configuration = repository.GetChildCollection<ITradeModel>(projectModel, CrossCutting.ChannelRelated).FirstOrDefault(te => te.Type.Equals(TypedElementTypeEnum.Configuration) && te.SubType.Equals(TypedElementSubTypeEnum.Visualization));
+                var configuration = repository.GetChildCollection<ITradeModel>(projectModel, CrossCutting.ChannelRelated).FirstOrDefault(te => te.Type.Equals(TypedElementTypeEnum.Room) && te.SubType.Equals(TypedElementSubTypeEnum.TradeCollection));
                 if (configuration != null)
                 {
                     // Matches on subtype alone; the first child with that subtype wins and its

@@ -193,7 +193,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             if (IsNoVisuHost(physicalDevice)) return false;
 
             // A missing package device or feature counts as "cannot host".
-            return packageService.GetDevice(physicalDevice.PackageId)?.Features[FeatureEnum.Visualization]?.Available ==
+            return packageService.GetDevice(physicalDevice.PackageId)?.Features[FeatureEnum.VisualisationMasterSoftware]?.Available ==
                    true;
         }
 

@@ -56,7 +56,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Validator
 					// functions.
 					var mandatoryDatapoints = repository.GetChildCollection<IDatapointviewModel>(function, ModelTypes.Datapointview).Where(dpv => this.IsDatapointMandatory(function, dpv)).ToArray();
 					// Channel mode and datapoint list mode are validated in FunctionChannelValidator
-					if ((function?.AssignmentType == DataAssignmentType.None) || // no assignment type
+					if ((function?.AssignmentType == DataAssignmentType.NotAssigned) || // no assignment type
 						(function?.AssignmentType == DataAssignmentType.Datapoint && function.AssignmentSelection == DataAssignmentSelection.Single)) // Datapoint and single mode
 					{
 						foreach (var mandatoryDatapoint in mandatoryDatapoints)

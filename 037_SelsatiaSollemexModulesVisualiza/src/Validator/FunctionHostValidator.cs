@@ -15,7 +15,7 @@ using Selsatia.Sollemex.Resources;
 namespace Selsatia.Sollemex.Modules.Visualization.Validator
 {
 	/// <summary>
-	/// Project check that warns once, at building-root level, based on the IsHost feature and
+	/// Project check that warns once, at building-root level, based on the NoVisuHost feature and
 	/// VISUHOST application types of the packages of all physical devices.
 	/// </summary>
 	public class FunctionHostValidator : ValidatorBase, IValidator
@@ -54,7 +54,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Validator
 				// yield repeated entries; the Any checks below are unaffected by duplicates.
 				var devicePackages = physicalDevices.Select(device => this.availableDevicePackageCollection[device.PackageId]).ToArray();
 
-				// Warns only when at least one package reports the IsHost feature and no package
+				// Warns only when at least one package reports the NoVisuHost feature and no package
 				// has a VISUHOST subdevice without that feature. An empty device list satisfies
 				// neither side and gives no warning.
 				if (this.IsAnyPackageNoVisuHost(devicePackages) && !this.IsAnyPackageVisuHost(devicePackages))
@@ -76,14 +76,14 @@ namespace Selsatia.Sollemex.Modules.Visualization.Validator
 		{
 			// Blocks on the feature query via Result; the query runs once per package until one
 			// matches.
-			return packages.Any(package => this.featureService.IsFeatureAvailable(package, FeatureEnum.IsHost).Result);
+			return packages.Any(package => this.featureService.IsFeatureAvailable(package, FeatureEnum.NoVisuHost).Result);
 		}
 
 		private bool IsAnyPackageVisuHost(params IPackageDeviceModel[] packages)
 		{
 			// A package counts here only if it has a VISUHOST subdevice and itself lacks the
-			// IsHost feature.
-			return packages.Any(package => package.SubDevices.Any(subDevice => subDevice.Applications.ApplicationTypes.Contains(ApplicationType.VISUHOST) && !this.featureService.IsFeatureAvailable(package, FeatureEnum.IsHost).Result));
+			// NoVisuHost feature.
+			return packages.Any(package => package.SubDevices.Any(subDevice => subDevice.Applications.ApplicationTypes.Contains(ApplicationType.VisuServer) && !this.featureService.IsFeatureAvailable(package, FeatureEnum.NoVisuHost).Result));
 		}
 	}
 }

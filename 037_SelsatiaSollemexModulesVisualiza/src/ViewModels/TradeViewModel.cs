@@ -124,7 +124,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels
 
                 // The change-log entry depends on the subtype, so collections and plain trades are
                 // logged separately.
-                var logTransactionId = this.Model.SubType.Equals(TradeType.Collection) ? "ChangeLogUpdatedTradeCollectionName" : "ChangeLogUpdatedTradeName";
+                var logTransactionId = this.Model.SubType.Equals(TypedElementSubTypeEnum.TradeCollection) ? "ChangeLogUpdatedTradeCollectionName" : "ChangeLogUpdatedTradeName";
 
                 this.tradeService.Update(this.Model, logTransactionId);
             }
@@ -138,7 +138,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels
             {
                 this.Model.IconId = idString;
 
-                var logTransactionId = this.Model.SubType.Equals(TradeType.Collection) ? "ChangeLogUpdatedTradeCollectionIcon" : "ChangeLogUpdatedTradeIcon";
+                var logTransactionId = this.Model.SubType.Equals(TypedElementSubTypeEnum.TradeCollection) ? "ChangeLogUpdatedTradeCollectionIcon" : "ChangeLogUpdatedTradeIcon";
 
                 this.tradeService.Update(this.Model, logTransactionId);
             }

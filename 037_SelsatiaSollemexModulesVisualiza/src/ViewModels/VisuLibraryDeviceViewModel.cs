@@ -238,7 +238,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels
 
 		private void InitFunctionUsage()
 		{
-			FeatureLicensingInfo=featureLicenseButtonViewModelCreator.Invoke(DeviceFeatureLicenseContextType.Visu, DeviceModel);
+			FeatureLicensingInfo=featureLicenseButtonViewModelCreator.Invoke(DeviceFeatureLicenseContextType.Functions, DeviceModel);
 		}
 	}
 }

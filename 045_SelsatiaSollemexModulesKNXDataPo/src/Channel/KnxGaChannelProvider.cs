@@ -32,9 +32,9 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Channel
 
         public override QualifiedName DataPointCollectionName
         {
-            // Data points of this channel live under the internal data point node, not a
-            // KNX-specific one.
-            get { return QualifiedName.InternalDataPointNode; }
+            // Data points of this channel live in the channel's KNX data point collection, where
+            // DataPointProducer creates them.
+            get { return QualifiedName.KnxDataPoints; }
         }
 
         #endregion Public Properties
@@ -46,7 +46,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Channel
         {
             // Only the first enabled channel with the KnxGa type URN counts; disabled ones are
             // ignored, and null is returned when none matches.
-            return repository.GetChildCollection<IChannelModel>(logicalDevice, QualifiedName.ChannelCollection)
+            return repository.GetChildCollection<IChannelModel>(logicalDevice, QualifiedName.Channels)
                 .FirstOrDefault(cm => cm.TypeUrn == ChannelTypeUrn && cm.Enabled);
         }
 

@@ -39,7 +39,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.DAL
         /// <value>
         ///     The category.
         /// </value>
-        public override EntityType Category => EntityType.GroupAddressInformation;
+        public override EntityType Category => EntityType.KnxGroupAddressInformation;
 
         /// <summary>
         ///     Create a new <see cref="IGroupAddressInformationModel"/> and parse basic properties
@@ -77,7 +77,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.DAL
             IGroupAddressInformationModel dataBlockModel = model as IGroupAddressInformationModel;
 
             IXmlInterpreter xml = this.BeginSerialize(model);
-            xml.SetNode(XmlConstants.EntityName, dataBlockModel?.EntityName);
+            xml.SetNode(ConfigurationServiceClient.Contracts.XmlConstants.EntityName, dataBlockModel?.EntityName);
             // Null falls back to 0 and is written with XmlConvert, so the text stays
             // culture-invariant and is read back as a ushort by InternalParse.
             xml.SetNode(XmlConstants.GaValue, XmlConvert.ToString(dataBlockModel?.Value ?? 0));
@@ -111,7 +111,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.DAL
 
             if (groupAddressInformationModel != null)
             {
-                groupAddressInformationModel.EntityName = xmlInterpreter.GetNodeValue(XmlConstants.EntityName);                
+                groupAddressInformationModel.EntityName = xmlInterpreter.GetNodeValue(ConfigurationServiceClient.Contracts.XmlConstants.EntityName);                
                 // The group address value is read as a ushort, so it must fit 0 to 65535, the
                 // range the serializer writes.
                 groupAddressInformationModel.Value = xmlInterpreter.GetCustomTypeValue<ushort>(XmlConstants.GaValue);

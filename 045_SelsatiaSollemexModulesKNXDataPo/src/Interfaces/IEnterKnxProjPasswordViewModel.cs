@@ -1,6 +1,7 @@
 using System;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
+using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.Interfaces
@@ -8,7 +9,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Interfaces
     /// <summary>
     ///     This ViewModel is shown, if the KNX project file needs a password
     /// </summary>
-    public interface IEnterKnxProjPasswordViewModel : IDialogBase
+    public interface IEnterKnxProjPasswordViewModel : IDialogBase, IDialogViewModel<MessageDialogCommand>
     {
         /// <summary>
         /// Occurs when the user presses "OK"

@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
-using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
+using Selsatia.Sollemex.Core.Contracts;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.Interfaces
 {

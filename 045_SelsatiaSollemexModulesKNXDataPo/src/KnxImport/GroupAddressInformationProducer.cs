@@ -4,7 +4,6 @@ using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Model;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Interfaces.KnxImport;
 using Selsatia.Sollemex.Modules.KnxDevices.Contracts.Services;
-using Selsatia.Sollemex.Modules.KnxDevices.Contracts.Types;
 using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.KnxImport
@@ -19,7 +18,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.KnxImport
 
 		public GroupAddressInformationProducer(IRepository repository, IKnxSystemSettingsService knxSystemSettingsService)
 		{
-			this.collectionUri = knxSystemSettingsService.SystemSettings.GetChildCollectionUri(KnxQualifier.GroupAddress);
+			this.collectionUri = IdObject.GetChildCollectionUri(knxSystemSettingsService.SystemSettings.Id.UriString, QualifiedName.KnxGroupAddressInformations);
 			this.repository = repository;
 		}
 

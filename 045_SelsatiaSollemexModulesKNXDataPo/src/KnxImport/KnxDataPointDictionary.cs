@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using log4net;
 
-using Selsatia.Sollemex.Core.Contracts.Catalog;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;

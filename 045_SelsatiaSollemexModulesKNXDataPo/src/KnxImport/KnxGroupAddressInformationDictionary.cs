@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Selsatia.Sollemex.Core.Contracts.CatalogFactory;
+using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Modules.KnxDevices.Contracts.Services;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Interfaces.KnxImport;
@@ -28,7 +28,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.KnxImport
             {
                 foreach (IGroupAddressInformationModel groupAddressInformation in repository.GetChildCollection<IGroupAddressInformationModel>(
                     knxSystemSettingsService.SystemSettings,
-                    CatalogFactoryIds.GroupAddressRangeDataPoint))
+                    QualifiedName.KnxGroupAddressInformations))
                 {
                     this.internalDictionary.Add(groupAddressInformation.Value, groupAddressInformation);
                 }

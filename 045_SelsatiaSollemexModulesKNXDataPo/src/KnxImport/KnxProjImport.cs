@@ -9,7 +9,6 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
-using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts.KnxImport;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Interfaces;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Interfaces.KnxImport;
 using Selsatia.Sollemex.Universal.Logging;
@@ -17,6 +16,8 @@ using Selsatia.Sollemex.Universal.Logging;
 using Prism.Events;
 
 using SharpCompress.Common;
+
+using GroupAddressStyleEnum = Selsatia.Sollemex.Core.Contracts.Projects.GroupAddressStyleEnum;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.KnxImport
 {

@@ -12,6 +12,7 @@ using log4net;
 using SharpCompress.Archives;
 using SharpCompress.Archives.Zip;
 using SharpCompress.Readers;
+using ReaderOptions = SharpCompress.Readers.ReaderOptions;
 
 using static System.Enum;
 using static System.Linq.Enumerable;

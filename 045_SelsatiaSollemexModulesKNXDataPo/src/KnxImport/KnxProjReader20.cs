@@ -14,6 +14,7 @@ using Selsatia.Sollemex.Universal.Logging;
 using SharpCompress.Archives;
 using SharpCompress.Archives.Zip;
 using SharpCompress.Readers;
+using ReaderOptions = SharpCompress.Readers.ReaderOptions;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.KnxImport
 {

@@ -64,7 +64,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
         {
             using (var repository = repositoryFactory.CreateRepository(givenRepository))
             {
-                return modelCreator.Create<IKnxDataPointModel>(repository, channelModel.Id, TypeRepresentations.DataPointKnxGa,
+                return modelCreator.Create<IKnxDataPointModel>(repository, channelModel.Id, QualifiedName.KnxDataPoints,
                     datapoint =>
                     {
                         datapoint.EventAlways = true;
@@ -83,7 +83,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
                 // throws when that collection is empty.
                 var urn = packageDefinitionProvider.GetDataPointCollection(varChannel).Select(dp => dp.Urn).First();
                 var definition = packageDefinitionProvider.GetDataPoint(urn, varChannel, repository);
-                return modelCreator.Create<IInternalDataPointModel>(repository, varChannel.Id, TypeRepresentations.DataPointVar,
+                return modelCreator.Create<IInternalDataPointModel>(repository, varChannel.Id, QualifiedName.InternalDataPoints,
                 datapoint =>
                 {
                     datapoint.EventAlways = true;
@@ -119,7 +119,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
                     if (varChannel != null)
                     {
                         var datapointModel = modelCreator.Create<IKnxDataPointModel>(repository, varChannel.Id,
-                            TypeRepresentations.DataPointKnxGa, (datapoint) =>
+                            QualifiedName.KnxDataPoints, (datapoint) =>
                             {
                                 datapoint.EntityName = nameValidator.CreateValidValue(existingEntityNames, addressInformation.EntityName);
                                 // A blank imported name falls back to the default logical name for
@@ -127,7 +127,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
                                 // still derived from the original value.
                                 datapoint.LogicalName = nameValidator.CreateLogicalName(existingLogicalNames,
                                     string.IsNullOrWhiteSpace(addressInformation.EntityName)
-                                        ? LogicalNameDefaultMapping.GetLogicalName(EntityType.DataPointKnxGa, "Import")
+                                        ? LogicalNameDefaultMapping.GetLogicalName(EntityType.KnxDataPoint, "Import")
                                         : addressInformation.EntityName);
                                 datapoint.OperationFlags = new OperationFlags(true, true, true);
                                 datapoint.EventAlways = true;
@@ -213,7 +213,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
                     var dataPoint = repository.GetById<IDataPointModel>(id);
                     if (dataPoint != null)
                     {
-                        var channel = repository.GetParent<IChannelModel>(dataPoint, (int)ParentType.Tree);
+                        var channel = repository.GetParent<IChannelModel>(dataPoint);
 
                         if (existingEntityNames == null)
                         {
@@ -228,7 +228,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
                         // The new id takes the KNX group-address type only when the parent channel
                         // is the KNX channel; any other channel produces an internal variable data
                         // point.
-                        var newIdObject = IdObject.CreateNewId(channel, channel.TypeUrn == KnxChannelUrn ? TypeRepresentations.DataPointKnxGa : TypeRepresentations.DataPointVar);
+                        var newIdObject = IdObject.CreateNewId(channel, channel.TypeUrn == KnxChannelUrn ? QualifiedName.KnxDataPoints : QualifiedName.InternalDataPoints);
 
                         var copiedElement =
                             modelDuplicator.Execute<IDataPointModel>(dataPoint, newIdObject);
@@ -324,14 +324,14 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
 
         private ISubDeviceModel GetSubDevice(IPhysicalDeviceModel device, IRepository repository)
         {
-            var subDevices = repository.GetChildCollection<ISubDeviceModel>(device, TypeRepresentations.SubDeviceDefault);
+            var subDevices = repository.GetChildCollection<ISubDeviceModel>(device, QualifiedName.SubDevices);
             // The null check covers only a null collection; an empty one makes First throw.
             return subDevices?.First();
         }
 
         private IChannelModel GetKnxDpChannel(IPhysicalDeviceModel device, IRepository repository)
         {
-            var channels = repository.GetChildCollection<IChannelModel>(GetSubDevice(device, repository), TypeRepresentations.ChannelDefault);
+            var channels = repository.GetChildCollection<IChannelModel>(GetSubDevice(device, repository), QualifiedName.Channels);
             // The KNX channel is found by its type URN, and the variable channel below it by its
             // logical name.
             return channels?.FirstOrDefault(cm => cm.TypeUrn == KnxChannelUrn);
@@ -339,18 +339,18 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
 
         private IChannelModel GetVarDpChannel(IPhysicalDeviceModel device, IRepository repository)
         {
-            var channels = repository.GetChildCollection<IChannelModel>(GetSubDevice(device, repository), TypeRepresentations.ChannelDefault);
+            var channels = repository.GetChildCollection<IChannelModel>(GetSubDevice(device, repository), QualifiedName.Channels);
             return channels?.FirstOrDefault(cm => cm.LogicalName == "VAR-Channel");
         }
 
         private IEnumerable<IDataPointModel> GetKnxDataPoints(IChannelModel channel, IRepository repository)
         {
-            return repository.GetChildCollection<IDataPointModel>(channel, TypeRepresentations.DataPointKnxGa);
+            return repository.GetChildCollection<IDataPointModel>(channel, QualifiedName.KnxDataPoints);
         }
 
         private IEnumerable<IDataPointModel> GetVarDataPoints(IChannelModel channel, IRepository repository)
         {
-            return repository.GetChildCollection<IDataPointModel>(channel, TypeRepresentations.DataPointVar);
+            return repository.GetChildCollection<IDataPointModel>(channel, QualifiedName.InternalDataPoints);
         }
     }
 }

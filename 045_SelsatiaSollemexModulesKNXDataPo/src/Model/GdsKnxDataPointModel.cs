@@ -1,8 +1,10 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using System.Collections.Generic;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.DataPoints;
 using Selsatia.Sollemex.ConfigurationServiceClient.Model;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
 {

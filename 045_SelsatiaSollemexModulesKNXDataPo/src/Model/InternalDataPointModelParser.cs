@@ -22,7 +22,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
 
         public override EntityType Category
         {
-            get { return EntityType.InternalDataPointModel; }
+            get { return EntityType.InternalDataPoint; }
         }
 
         protected override IDataPointModel CreateSpecific(

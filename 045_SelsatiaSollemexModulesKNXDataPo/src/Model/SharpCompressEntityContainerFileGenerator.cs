@@ -5,7 +5,7 @@ using System.Xml.Linq;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces;
 using SharpCompress.Common;
-using SharpCompress.Writer;
+using SharpCompress.Writers;
 using System.Collections.Generic;
 using Selsatia.Sollemex.Core.Contracts;
 
@@ -18,7 +18,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
     {
         public void CreateContainer<T>(IEnumerable<T> exportTemplateItems, Stream zipStream) where T : ISerializableExportTemplate
         {
-            using (IWriter writer = WriterFactory.Open(zipStream, ArchiveType.Zip, CompressionType.Deflate))
+            using (IWriter writer = WriterFactory.Open(zipStream, ArchiveType.Zip, new WriterOptions(CompressionType.Deflate)))
             {
                 foreach (var exportTemplateItem in exportTemplateItems)
                 {

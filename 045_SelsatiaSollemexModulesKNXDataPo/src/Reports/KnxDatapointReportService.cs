@@ -98,7 +98,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Reports
             yield return createReport(
                            new KnxDatapointReport(),
                            new Lazy<IReportData>(GetData),
-                           ReportType.ReportsPerConfiguration);
+                           ReportType.KnxDataPoints);
         }
 
         private IReportData GetData()

@@ -28,7 +28,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Service
         private const string FeatureItemId = "datapoints";
 
         /// <summary>
-        /// The distance below CurrentMax from which the status changes to ALMOST.
+        /// The distance below CurrentMax from which the status changes to AlmostReached.
         /// </summary>
         private const int Threshold = 20;
 
@@ -120,13 +120,13 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Service
 
         private static IEnumerable<IChannelModel> ReceiveRelatedChannels(IRepository repository, IPhysicalDeviceModel physicalDevice)
         {
-            var subDevices = repository.GetChildCollection<ISubDeviceModel>(physicalDevice, Qualifier.SubDevice);
+            var subDevices = repository.GetChildCollection<ISubDeviceModel>(physicalDevice, QualifiedName.SubDevices);
 
             if (subDevices != null)
             {
                 foreach (var subDevice in subDevices)
                 {
-                    var channels = repository.GetChildCollection<IChannelModel>(subDevice, Qualifier.Channel);
+                    var channels = repository.GetChildCollection<IChannelModel>(subDevice, QualifiedName.Channels);
 
                     if (channels != null)
                     {
@@ -143,12 +143,12 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Service
 
         private static IObservableCollection<IKnxDataPointModel> ReceiveKnxDatapoints(IRepository repository, params IChannelModel[] channels)
         {
-            return ReceiveDatapoints<IKnxDataPointModel>(repository, Qualifier.KnxDatapoint, KnxChannelIdentifier, channels);
+            return ReceiveDatapoints<IKnxDataPointModel>(repository, QualifiedName.KnxDataPoints, KnxChannelIdentifier, channels);
         }
 
         private static IObservableCollection<IInternalDataPointModel> ReceivVarDatapoints(IRepository repository, params IChannelModel[] channels)
         {
-            return ReceiveDatapoints<IInternalDataPointModel>(repository, Qualifier.VarDatapoint, VarChannelIdentifier, channels);
+            return ReceiveDatapoints<IInternalDataPointModel>(repository, QualifiedName.InternalDataPoints, VarChannelIdentifier, channels);
         }
 
         private static IObservableCollection<TDatapoint> ReceiveDatapoints<TDatapoint>(IRepository repository,
@@ -175,7 +175,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Service
             var packageModel = availableDevicePackageCollection[physicalDevice.PackageId];
             // Result blocks until the feature query completes. An unknown package means the
             // feature is treated as unsupported.
-            return packageModel != null && featureService.IsFeatureAvailable(packageModel, FeatureEnum.DataPointsPerDevice).Result;
+            return packageModel != null && featureService.IsFeatureAvailable(packageModel, FeatureEnum.LicensableDatapointsQuantitySupport).Result;
         }
 
         private static int ReceiveMaximumDatapointsCount(IAvailableDevicePackageCollection availableDevicePackageCollection, IPhysicalDeviceModel physicalDevice)
@@ -293,27 +293,27 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Service
             {
                 this.CurrentMax = this.CalculateCurrentMax();
 
-                // The order of these checks matters. INVALID is tested first so that reaching the
-                // absolute maximum wins over EXCEEDED and REACHED. ALMOST is only considered once
+                // The order of these checks matters. MaxReached is tested first so that reaching the
+                // absolute maximum wins over Exceeded and Reached. AlmostReached is only considered once
                 // the count is below CurrentMax.
                 this.CountStatus = this.IsMaxReached() ?
-                    DeviceFeatureQuantityStatus.INVALID :
+                    DeviceFeatureQuantityStatus.MaxReached :
                     this.IsExceeded() ?
-                        DeviceFeatureQuantityStatus.EXCEEDED :
+                        DeviceFeatureQuantityStatus.Exceeded :
                         this.IsReached() ?
-                            DeviceFeatureQuantityStatus.REACHED :
+                            DeviceFeatureQuantityStatus.Reached :
                             this.IsAlmostReached() ?
-                                DeviceFeatureQuantityStatus.ALMOST :
-                                DeviceFeatureQuantityStatus.INACTIVE;
+                                DeviceFeatureQuantityStatus.AlmostReached :
+                                DeviceFeatureQuantityStatus.Ok;
             }
             else
             {
                 // Without licence support there is no package logic. The absolute maximum is the
-                // only limit, and any count at or above it is INVALID.
+                // only limit, and any count at or above it is MaxReached.
                 this.CurrentMax = this.AbsoluteMax;
                 this.CountStatus = this.CurrentCount < this.CurrentMax ?
-                    DeviceFeatureQuantityStatus.INACTIVE :
-                    DeviceFeatureQuantityStatus.INVALID;
+                    DeviceFeatureQuantityStatus.Ok :
+                    DeviceFeatureQuantityStatus.MaxReached;
             }
         }
 
@@ -346,7 +346,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Service
         {
             // This is true only when the count has hit the absolute maximum and the licensed limit
             // is no lower than it. While a smaller licence limit applies, going past the maximum
-            // is reported as EXCEEDED instead.
+            // is reported as Exceeded instead.
             return this.CurrentCount >= this.AbsoluteMax && !(this.CurrentMax < this.AbsoluteMax);
         }
 

@@ -9,6 +9,7 @@ using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Properties;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Infrastructure;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.Validation
 {
@@ -49,11 +50,11 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Validation
             {
                 // First() throws when a device has no sub-device child; only the first
                 // sub-device's channels are inspected.
-                var dimensions = repo.GetChildren<ISubDeviceModel>(device, QualifiedName.GetSpecRef(SubDeviceModel.Buildingspec))
+                var dimensions = repo.GetChildren<ISubDeviceModel>(device, QualifiedName.SubDevices)
                                      .First();
 
-                foreach (var dataPoint in repo.GetChildren<IChannelModel>(dimensions, QualifiedName.GetSpecRef(ChannelModel.Buildingspec))
-                    .SelectMany(channel => repo.GetChildren<IDeviceDataPointModel>(channel, QualifiedName.GetSpecRef(DeviceDataPointModel.Buildingspec))))
+                foreach (var dataPoint in repo.GetChildren<IChannelModel>(dimensions, QualifiedName.Channels)
+                    .SelectMany(channel => repo.GetChildren<IDeviceDataPointModel>(channel, QualifiedName.DeviceDataPoints)))
                 {
                     // A point with neither a write nor a read address is not checked for a data
                     // type at all.
@@ -83,7 +84,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Validation
             {
                 // The context must be set before the view is shown so the view opens on this
                 // point.
-                dataPointContext.SetContext(_ => { }, DataPointSelectionType.FullDataPointData, dataPoint);
+                dataPointContext.SetContext(_ => { }, DataPointSelectionType.SingleSet, dataPoint);
                 viewController.ShowBigDatapointView();
                 eventAggregator.GetEvent<NavigationPerformedEvent>().Publish(new NavigationPerformedEventArgs("ProjectCheck"));
             };

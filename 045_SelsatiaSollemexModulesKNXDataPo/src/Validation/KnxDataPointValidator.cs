@@ -96,7 +96,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Validation
         {
             return () =>
             {
-                dataPointContext.SetContext(_ => { }, DataPointSelectionType.FullDataPointData, dataPoint);
+                dataPointContext.SetContext(_ => { }, DataPointSelectionType.SingleSet, dataPoint);
                 viewController.ShowBigDatapointView();
                 eventAggregator.GetEvent<NavigationPerformedEvent>().Publish(new NavigationPerformedEventArgs("ProjectCheck"));
             };

@@ -14,10 +14,10 @@ using Selsatia.Sollemex.Interactivity;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Prism.Events;
 using System.Windows.Threading;
+using Selsatia.Sollemex.Core.Ui.DataPoints.Views;
 using Selsatia.Sollemex.Core.Ui.Interfaces;
-using Selsatia.Sollemex.Universal.Helper.Logging;
+using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using GridViewRow = Telerik.Windows.Controls.GridView.GridViewRow;
-using Selsatia.Sollemex.Interactivity.AutomationIds;
 using System.Windows.Automation;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.View
@@ -182,7 +182,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.View
 		private void HandleBeginInsertAndAddNewDPRowIfValid(object sender, GridViewAddingNewEventArgs e)
 		{
 			// When the guard refuses, e.NewObject stays unset and no template row is added.
-			using (IDataPointCapabilityGuard guard = viewModel.CreateDataPointCapabilityGuard((int)WarnLevel.Info))
+			using (IDataPointCapabilityGuard guard = viewModel.CreateDataPointCapabilityGuard(1))
 			{
 				// Guard function will execute passed function on success.
 				guard.IfValidDo(

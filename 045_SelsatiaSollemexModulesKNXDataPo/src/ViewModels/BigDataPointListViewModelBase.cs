@@ -220,13 +220,13 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
         {
             if (DataPointViewModelCollection != null)
             {
-                DataPointViewModelCollection.ForEach(x => { ReferenceManager.RemoveAll(x); });
+                DataPointViewModelCollection.ForEach(x => x.Dispose());
                 DataPointViewModelCollection.Clear();
             }
 
             if (dataPointCollection != null)
             {
-                dataPointCollection.Foreach(x => { ReferenceManager.RemoveAll(x); });
+                dataPointCollection.Foreach(x => x.Dispose());
                 dataPointCollection.Clear();
             }
 
@@ -249,7 +249,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
             {
                 // Because of ConfigureAwait(false), the loop and the notifications after the first
                 // await may run off the UI thread.
-                IDataPointOnlineMonitoringResult result = await dataPointOnlineMonitoringService.GetSpecificDataPointValue(PhysicalDevice, selectedItem.Urn).ConfigureAwait(false);
+                var result = await dataPointOnlineMonitoringService.GetSpecificDataPointValue(PhysicalDevice, selectedItem.Urn).ConfigureAwait(false);
                 if (!result.Success)
                 {
                     resultNotifier.Notify(string.Format(Resources.Resources.DataPointGetValueError, selectedItem.Model.EntityName), InfoMessageEventLevel.Error);
@@ -260,10 +260,10 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
         protected virtual void AddLiveTimeFilterProperties()
         {
             AddLiveFilteringProperty($"{nameof(IDataPointViewModel.Model)}.{nameof(IEntityModel.EntityName)}");
-            AddLiveFilteringProperty($"{nameof(IDataPointViewModel.DataPointLocalization)}.{nameof(IDataPointLocalization.TypeName)}");
-            AddLiveFilteringProperty($"{nameof(IDataPointViewModel.Model)}.{nameof(IDataPointViewModel.Enabled)}");
-            AddLiveFilteringProperty($"{nameof(IDataPointViewModel.ReadGroupAddressStyledValue)}");
-            AddLiveFilteringProperty($"{nameof(IDataPointViewModel.WriteGroupAddressStyledValue)}");
+            AddLiveFilteringProperty($"{nameof(IDataPointViewModel.DataPointLocalization)}.{nameof(IDataPointLocalizationViewModel.TypeName)}");
+            AddLiveFilteringProperty($"{nameof(IDataPointViewModel.Model)}.{nameof(IDataPointModel.Enabled)}");
+            AddLiveFilteringProperty($"{nameof(GeneralDataPointViewModelBase<IDataPointModel>.ReadGroupAddressStyledValue)}");
+            AddLiveFilteringProperty($"{nameof(GeneralDataPointViewModelBase<IDataPointModel>.WriteGroupAddressStyledValue)}");
         }
 
         protected void AddLiveFilteringProperty(string propertyString)
@@ -352,7 +352,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
 
                 // SelectedItems is bound to the UI, so the add is posted to the dispatcher at
                 // DataBind priority instead of being done from the worker thread.
-                Dispatch.Action(() => { SelectedItems.AddRange(tempSelectedItems); }, DispatcherPriority.DataBind, false);
+                Dispatch.Action(() => { tempSelectedItems.ForEach(SelectedItems.Add); }, DispatcherPriority.DataBind, false);
 
                 this.RaisePropertyChanged(() => SelectedItems);
             }

@@ -10,6 +10,7 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
 using Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints;
 using Selsatia.Sollemex.Core.Ui.Interfaces.DataPoints;
+using Selsatia.Sollemex.Core.Ui.ViewModels.Events;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;

@@ -21,6 +21,7 @@ using Selsatia.Sollemex.Universal.Parser;
 using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Prism.Events;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 #endregion
 
@@ -356,7 +357,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
                 using (var repository = _repositoryFactory.CreateRepository())
                 {
                     return repository.GetChildCollection<IGroupAddressInformationModel>(
-                        SystemSettings, QualifiedName.SouthProjectGroupAddressInformations);
+                        SystemSettings, QualifiedName.KnxGroupAddressInformations);
                 }
             });
 

@@ -91,7 +91,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
         {
             // One license service per physical device, read before and after each add so a
             // quantity-status change can be detected.
-            this.deviceFeatureLicenseService = deviceFeatureLicenseServiceFactory[physicalDeviceModel, DeviceFeatureLicenseContextType.Sollemex];
+            this.deviceFeatureLicenseService = deviceFeatureLicenseServiceFactory[physicalDeviceModel, DeviceFeatureLicenseContextType.Datapoints];
             this.createDataPointCapabilityGuard = createDataPointCapabilityGuard;
             this.repositoryFactory = repositoryFactory;
             this.clipboard = clipboard;
@@ -141,6 +141,54 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
             this.BeginInsert?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Deletes the selected data points through the data point service; a selected template (no stored model) only raises
+        /// DeleteTemplate. When some of the data points are in use, they are deleted only if the user confirms.
+        /// </summary>
+        public async void DeleteDataPointsCommandExecuted()
+        {
+            try
+            {
+                using (var repository = this.repositoryFactory.CreateRepository())
+                {
+                    var dataPointsToDelete = new List<IDataPointModel>();
+                    foreach (var viewModel in this.SelectedItems.OfType<T>().ToList())
+                    {
+                        if (repository.GetById<IDataPointModel>(viewModel.Id) != null)
+                        {
+                            dataPointsToDelete.Add(viewModel.Model);
+                        }
+                        else
+                        {
+                            this.DeleteTemplate?.Invoke(this, EventArgs.Empty);
+                        }
+                    }
+
+                    using (var dataPointService = this.createDataPointService(repository, dataPointsToDelete))
+                    {
+                        var usedDataPoints = dataPointService.GetUsedDataPoints().ToList();
+                        if (usedDataPoints.Any())
+                        {
+                            this.deleteUsedDataPointDialog.Content = usedDataPoints.Aggregate(
+                                Resources.Resources.DataPointsAreUsedDialogContent,
+                                (current, navigationInformation) => current + Environment.NewLine + navigationInformation.Description);
+                            var command = await this.deleteUsedDataPointDialog.ShowDialogAsync();
+                            if (command?.Label != Resources.Resources.DeleteDataPoints)
+                            {
+                                return;
+                            }
+                        }
+
+                        dataPointService.Delete(this.ChangeLogDeleteKey);
+                    }
+                }
+            }
+            finally
+            {
+                this.RaiseDeletionCompleted();
+            }
+        }
+
         public bool CanCopyItems()
         {
             return SelectedItems.OfType<T>().Any();
@@ -181,14 +229,14 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
 
             // The out flag from the validity check is thrown away. Only the overall validity
             // decides whether an item is removed.
-            this.DataPointViewModelCollection.Where(m => !this.resolveDataPointInvalidityService.Value.IsValidViewModel(m, out bool _)).ToList().Foreach(item => this.DataPointViewModelCollection.Remove(item));
+            this.DataPointViewModelCollection.Where(m => !this.DoesStillExist(m.Id)).ToList().Foreach(item => this.DataPointViewModelCollection.Remove(item));
         }
 
         public void CopyDataPointsCommandExecuted()
         {
             // Every selected item must implement IDraggable, because the "as" cast is dereferenced
             // at once. The clipboard receives the same transfer objects that a drag would produce.
-            ISerializable[] serializableItems = this.SelectedItems.OfType<T>().Select(m => (m as IDraggable).GetDragTransferObject()).Cast<ISerializable>().ToArray();
+            var serializableItems = this.SelectedItems.OfType<T>().Select(m => m.CreateTransferObject()).ToArray();
 
             try
             {
@@ -211,7 +259,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
                 return Task.CompletedTask;
             }
 
-            IList<ISerializedEntity> serializedServiceObjects = operation.GetDragItems<ISerializedEntity>();
+            IList<ISerializedEntity> serializedServiceObjects = operation.GetDragItems<ISerializedEntity>().ToList();
 
             // The quantity status is taken before the guard runs, so the license dialog shows only
             // when adding actually changed the status.
@@ -227,7 +275,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
             var newAmount = deviceFeatureLicenseService.CountStatus;
             if (DeviceFeatureQuantityStatusDialogHelper.IsShowDialogNeeded(oldAmount, newAmount))
             {
-                dialogFactory.ShowDialog(PhysicalDevice, DeviceFeatureLicenseContextType.Sollemex);
+                dialogFactory.ShowDialog(PhysicalDevice, DeviceFeatureLicenseContextType.Datapoints);
             }
 
             return Task.CompletedTask;
@@ -235,8 +283,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
 
         public void PasteDataPointsCommandExecuted()
         {
-            IList<ISerializedServiceObject> clipboardItems = this.clipboard.GetData(this.ClipboardFormatString)
-                .GetSerializedData<ISerializedServiceObject>()
+            IList<ISerializedServiceObject> clipboardItems = ModelSerializer.GetSerializedData<ISerializedServiceObject>(this.clipboard.GetData(this.ClipboardFormatString))
                 .ToList();
 
             // Duplicate and constraint rules are checked against the target channel before
@@ -296,7 +343,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
             var newAmount = deviceFeatureLicenseService.CountStatus;
             if (DeviceFeatureQuantityStatusDialogHelper.IsShowDialogNeeded(oldAmount, newAmount))
             {
-                dialogFactory.ShowDialog(PhysicalDevice, DeviceFeatureLicenseContextType.Sollemex);
+                dialogFactory.ShowDialog(PhysicalDevice, DeviceFeatureLicenseContextType.Datapoints);
             }
         }
 

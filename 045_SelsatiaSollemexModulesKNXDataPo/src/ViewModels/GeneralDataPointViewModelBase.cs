@@ -116,7 +116,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
             // DataPointName, because a rename can cause or clear a duplicate.
             Observer.Add(PropertyObserverFactory.CreateStatic(model, () => Model.EntityName, delegate { GetNameError(() => DataPointName); }));
             Observer.Add(PropertyObserverFactory.CreateStatic(model, () => Model.LogicalName, delegate { RaisePropertyChanged(() => LogicalName); }));
-            Observer.Add(PropertyObserverFactory.CreateStatic(model, () => Model.DefaultValueInit, delegate { RaisePropertyChanged(() => DefaultValueInit); }, firstExecution: true));
+            Observer.Add(PropertyObserverFactory.CreateStatic(model, () => Model.DefaultValueInit, delegate { RaisePropertyChanged(() => DefaultValueInit); }, initAction: true));
             // This is set after the observers are registered, so the name is validated once during
             // construction.
             DataPointName = Model.EntityName;
@@ -212,28 +212,28 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
                 var name = string.Empty;
                 switch (Model.Urn)
                 {
-                    case DataPointUrnNames.DataPoints.Percentage:
-                    case DataPointUrnNames.DataPoints.Percent:
+                    case KnownTypeIds.DataPoints.Percentage:
+                    case KnownTypeIds.DataPoints.Percent:
                         name = "100.0";
                         break;
 
-                    case DataPointUrnNames.DataPoints.Degree:
+                    case KnownTypeIds.DataPoints.Degree:
                         name = "90.0";
                         break;
 
-                    case DataPointUrnNames.DataPoints.Temperature:
+                    case KnownTypeIds.DataPoints.Temperature:
                         name = "24.0";
                         break;
 
-                    case DataPointUrnNames.DataPoints.Float:
+                    case KnownTypeIds.DataPoints.Float:
                         name = "670760.96";
                         break;
 
                     default:
                         switch (Model.ValueTypeUrn)
                         {
-                            case ValueTypeUrnNames.ValueTypes.Date:
-                            case ValueTypeUrnNames.ValueTypes.DateTime:
+                            case KnownTypeIds.Valuetypes.Date:
+                            case KnownTypeIds.Valuetypes.DateTime:
                                 // Date and DateTime both show the full date and time, for example
                                 // "2024-03-05 14:07:09". The date part comes from Today and the
                                 // time part from Now.
@@ -242,28 +242,21 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
                                 name = $"{datenow.Year:D4}-{datenow.Month:D2}-{datenow.Day:D2} {timenow.Hour:D2}:{timenow.Minute:D2}:{timenow.Second:D2}";
                                 break;
 
-                            case ValueTypeUrnNames.ValueTypes.Time:
+                            case KnownTypeIds.Valuetypes.Time:
                                 var timeOfDay = DateTime.Now.TimeOfDay;
                                 name = $"{timeOfDay.Hours:D2}:{timeOfDay.Minutes:D2}:{timeOfDay.Seconds:D2}";
                                 break;
 
-                            case ValueTypeUrnNames.ValueTypes.TimeSpan:
+                            case KnownTypeIds.Valuetypes.TimeSpan:
                                 name = "3600";
                                 break;
 
-                            case ValueTypeUrnNames.ValueTypes.String:
+                            case KnownTypeIds.Valuetypes.String:
                                 // A string limited to one character shows an example character;
                                 // longer limits show example text.
                                 name = Model.MaxLen > 1 ? Resources.Resources.DefaultValueExampleText : Resources.Resources.DefaultValueExampleCharacter;
                                 break;
 
-                            case ValueTypeUrnNames.ValueTypes.Byte:
-                            case ValueTypeUrnNames.ValueTypes.Binary:
-                            case ValueTypeUrnNames.ValueTypes.Integer:
-                            case ValueTypeUrnNames.ValueTypes.Int64:
-                            case ValueTypeUrnNames.ValueTypes.Word:
-                            case ValueTypeUrnNames.ValueTypes.DWord:
-                            case ValueTypeUrnNames.ValueTypes.QWord:
                             // Integer-like types and any unknown value type use the formatted
                             // maximum as the example.
                             default:
@@ -343,18 +336,18 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
             get
             {
                 var localizedRange = string.Empty;
-                if (Model.ValueTypeUrn == ValueTypeUrnNames.ValueTypes.String)
+                if (Model.ValueTypeUrn == KnownTypeIds.Valuetypes.String)
                 {
                     var substringsCutString = Resources.Resources.MaxAmountOfCharacters;
                     switch (Model.Urn)
                     {
-                        case DataPointUrnNames.DataPoints.Iso88591:
-                            localizedRange = string.Format(substringsCutString, Model.MaxLen, nameof(DataPointUrnNames.DataPoints.Iso88591));
+                        case KnownTypeIds.DataPoints.Iso88591:
+                            localizedRange = string.Format(substringsCutString, Model.MaxLen, nameof(KnownTypeIds.DataPoints.Iso88591));
                             break;
-                        case DataPointUrnNames.DataPoints.Ascii:
-                            localizedRange = string.Format(substringsCutString, Model.MaxLen, nameof(DataPointUrnNames.DataPoints.Ascii));
+                        case KnownTypeIds.DataPoints.Ascii:
+                            localizedRange = string.Format(substringsCutString, Model.MaxLen, nameof(KnownTypeIds.DataPoints.Ascii));
                             break;
-                        case DataPointUrnNames.DataPoints.String:
+                        case KnownTypeIds.DataPoints.String:
                             if (Model.MaxLen != 0)
                             {
                                 localizedRange = string.Format(substringsCutString, Model.MaxLen, string.Empty);
@@ -523,7 +516,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
         {
             if (OperationFlags.Write == false)
             {
-                resultNotifier?.Notify(GetWriteFlagMissingMessage());
+                resultNotifier?.Notify(GetWriteFlagMissingMessage(), InfoMessageEventLevel.Warning);
                 return false;
             }
 

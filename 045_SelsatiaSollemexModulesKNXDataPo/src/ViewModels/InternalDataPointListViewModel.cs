@@ -95,7 +95,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
         // The licence service is bound to this device and to the field feature editor context
         // once, here. Every later count check compares against this same device.
         this.deviceFeatureLicenseService = deviceFeatureLicenseServiceFactory[physicalDeviceModel,
-                                                                              DeviceFeatureLicenseContextType.FieldFeatureEditor];
+                                                                              DeviceFeatureLicenseContextType.Datapoints];
       }
       /// <summary>
       /// Key of the change-log entry written when a selection of internal data points is deleted.
@@ -143,7 +143,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
                                                                        statusAfterAddingDataPoint))
         {
           this.dialogFactory.ShowDialog(this.PhysicalDevice,
-                                        DeviceFeatureLicenseContextType.FieldFeatureEditor);
+                                        DeviceFeatureLicenseContextType.Datapoints);
         }
       }
 

@@ -3,15 +3,12 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
   using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
   using Selsatia.Sollemex.Core.Contracts;
   using Selsatia.Sollemex.Core.Contracts.DataPoints;
-  using Selsatia.Sollemex.Core.Contracts.DataPoints.Types.Enumeration;
   using Selsatia.Sollemex.Core.Contracts.Device;
   using Selsatia.Sollemex.Core.Contracts.DevicePackage;
   using Selsatia.Sollemex.Core.Contracts.Exceptions;
   using Selsatia.Sollemex.Core.Ui.Interfaces.DataPoints;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
-  using Selsatia.Sollemex.Modules.SelsatiaDevice.Types.Package;
   using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
-  using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts.Package;
   using Selsatia.Sollemex.Modules.KNXDataPoint.Interfaces;
   using Selsatia.Sollemex.Universal;
   using Selsatia.Sollemex.Universal.Interfaces.Helper;

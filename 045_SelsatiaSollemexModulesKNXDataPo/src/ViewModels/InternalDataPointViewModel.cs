@@ -9,7 +9,6 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
   using Selsatia.Sollemex.Core.Ui.Interfaces.DataPoints;
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
   using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
-  using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts.Package;
   using Selsatia.Sollemex.Modules.KNXDataPoint.Interfaces;
   using Selsatia.Sollemex.Universal;
   using Selsatia.Sollemex.Universal.Infrastructure;

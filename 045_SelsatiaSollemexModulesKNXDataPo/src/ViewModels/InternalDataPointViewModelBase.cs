@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Threading.Tasks;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
@@ -56,8 +57,8 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
         private readonly Func<string, IDataPointModel, IDataPointTypeViewModel> dataPointTypeViewModelCreator;
 
         /// <summary>
-        /// Both this and datapointTypes are read by bound properties but are never assigned by the
-        /// code shown here, so they stay null until filled elsewhere.
+        /// Both this and datapointTypes are read by bound properties; LoadDataPointDefinitions fills
+        /// them, so they stay null until the definitions are loaded.
         /// </summary>
         private ICollection<IDataPointTypeViewModel> localizedDataPointTypeViewModels;
 
@@ -114,7 +115,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
             Observer.Add(propertyObserverFactory.Create(Model, () => Model.DefaultValue, obj => RaisePropertyChanged(() => DefaultValue)));
         }
 
-        protected override FeatureEnum DataPointsCanPersistValueFeatureKey { get; } = FeatureEnum.InternalDataPointsCanPersistValue;
+        protected override FeatureEnum DataPointsCanPersistValueFeatureKey { get; } = FeatureEnum.VarDataPointsCanPersistValue;
 
         public IEnumerable<IDataPointTypeViewModel> DataPointTypeViewModelCollection => localizedDataPointTypeViewModels;
 
@@ -182,7 +183,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
         /// A non-empty EntityName yields an empty error string; an empty or null name yields the
         /// localized empty-name message.
         /// </summary>
-        public string Error => !string.IsNullOrEmpty(Model.EntityName) ? string.Empty : Resources.EmptyDataPointName;
+        public string Error => !string.IsNullOrEmpty(Model.EntityName) ? string.Empty : Selsatia.Sollemex.Resources.Resources.EmptyDataPointName;
 
         public string Tooltip => string.Format(CultureInfo.InvariantCulture, "{0} | {1}", Model.EntityName, DataPointLocalization.TypeName);
 
@@ -191,6 +192,27 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
             // Filtering compares against the localized type name, ignoring case, so the match
             // follows the UI language rather than the URN.
             return SelectedDataPointType.LocalizedDatapointType.IndexOf(filterString, StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
+        /// <summary>
+        /// Loads the data point definitions of the device package, keeps the allowed internal types and
+        /// builds their type view models, sorted by localized name.
+        /// </summary>
+        private async Task<ICollection<IDataPointDefinition>> LoadDataPointDefinitions()
+        {
+            var definitions = await packageDefinitionProvider.GetDataPointCollectionAsync(Model);
+            var allowedDefinitions = definitions.Where(definition => AllowedInternalDataPointTypes.Contains(definition.Urn)).ToArray();
+
+            datapointTypes = allowedDefinitions.Select(definition => definition.Urn).ToList();
+            RaisePropertyChanged(() => DataPointTypes);
+
+            localizedDataPointTypeViewModels = datapointTypes.Select(CreateNewTypeViewModel)
+                                                             .OrderBy(viewModel => viewModel.LocalizedDatapointType)
+                                                             .ToArray();
+            RaisePropertyChanged(() => DataPointTypeViewModelCollection);
+            RaisePropertyChanged(() => SelectedDataPointtypeViewModel);
+
+            return allowedDefinitions;
         }
 
         /// <summary>

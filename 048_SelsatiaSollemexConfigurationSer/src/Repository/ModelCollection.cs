@@ -23,6 +23,12 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
 
         #region Public members ...
 
+        /// <summary>
+        /// The service collection set by SynchronizeWith; null before that, or when the source is
+        /// not a service collection.
+        /// </summary>
+        public IServiceObjectReadOnlyCollection SynchronizedSource => this.synchronizedSource as IServiceObjectReadOnlyCollection;
+
         public void Dispose()
         {
             this.Dispose(true);

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using Selsatia.Sollemex.Core.Contracts.Discovery;
-using Selsatia.Sollemex.Core.Contracts.Events;
 using Selsatia.Sollemex.Modules.SecureDeviceAccess.Service;
 using Selsatia.Sollemex.Modules.UpnpDiscovery.Contracts.Ssdp;
 

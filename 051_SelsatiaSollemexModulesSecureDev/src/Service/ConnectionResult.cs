@@ -1,4 +1,5 @@
 using Selsatia.Sollemex.Modules.SecureDeviceAccess.Contracts;
+using Selsatia.Sollemex.Modules.SecureDeviceAccess.Interface;
 
 namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
 {

@@ -22,6 +22,6 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
         /// </summary>
         public ISystemSettingsModel SystemSettings => projectProvider.GetSystemSettings<ISdaSystemSettingsModel>();
 
-        public SystemTypeEnum SystemType => SystemTypeEnum.RemoteAccess;
+        public SystemTypeEnum SystemType => SystemTypeEnum.Sda;
     }
 }

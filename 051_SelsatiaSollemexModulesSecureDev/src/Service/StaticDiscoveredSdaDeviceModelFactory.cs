@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
 
         public IDiscoveredDeviceModel Create(ISsdpEventArgs eventArgs)
         {
-            if (this.sdaClient.Value.Connected && eventArgs.EventType != SsdpEventType.ByeBye)
+            if (this.sdaClient.Value.Connected && eventArgs.EventType != SsdpEventType.Unregistered)
             {
                 Log.Debug($"Creating SDA patched DiscoveredDeviceModel from eventArgs: ({eventArgs}) ");
                 var gdsApiUri = this.createGdsApiUri(eventArgs.GdsApiUrl);

@@ -28,7 +28,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.ViewModel
         private IProjectModel model;
 
         public RemoteAccessProjectSettingsViewModel(ICurrentProjectProvider projectProvider, IEventAggregator eventAggregator, IApplicationSettingsRepository<ISdaApplicationSettingsModel> settingsRepository, IProjectScopeRelationObserver projectScopeRelationObserver, IRepositoryFactory repositoryFactory)
-            : base(projectScopeRelationObserver, SystemTypeEnum.RemoteAccess)
+            : base(projectScopeRelationObserver, SystemTypeEnum.Sda)
         {
             this.projectProvider = projectProvider;
             this.settingsRepository = settingsRepository;

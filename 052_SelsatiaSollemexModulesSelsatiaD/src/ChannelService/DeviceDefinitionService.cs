@@ -4,13 +4,11 @@ using System.Linq;
 using System.Xml;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.DataPoints.Definitions;
-using Selsatia.Sollemex.Core.Infrastructure;
+using static Selsatia.Sollemex.Core.DataPoints.Definitions;
 using Selsatia.Sollemex.Core.Interfaces.DataPoints;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService.Interface;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.DeviceDescription;
 using Selsatia.Sollemex.Universal.Extensions;
-using DeviceDescriptionReader = Selsatia.Sollemex.Core.DataPoints.DeviceDescriptionReader;
 using DefinitionDataPoint = Selsatia.Sollemex.Core.DataPoints.Definitions.DataPoint;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService

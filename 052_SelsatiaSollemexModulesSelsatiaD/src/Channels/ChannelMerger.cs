@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Channels;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Projects;
@@ -60,7 +59,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Channels {
 
       // Only data points already under the project channel are updated; device-only data points
       // are ignored.
-      var dataPointsFromProject = repository.GetChildren<IDeviceDataPointModel>(channelFromProject, XmlRepositoryRelation.DeviceDataPoint);
+      var dataPointsFromProject = repository.GetChildren<IDeviceDataPointModel>(channelFromProject, QualifiedName.DeviceDataPoints);
 
       foreach (var dataPointFromProject in dataPointsFromProject) {
         // Linear search per data point, so cost grows with project points times device points; the

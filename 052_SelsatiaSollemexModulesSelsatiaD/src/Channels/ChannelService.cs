@@ -16,6 +16,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Channels
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
   using Selsatia.Sollemex.Universal.Collections;
   using Selsatia.Sollemex.Universal.Types;
+  using IChannelModelFactory = Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.IChannelModelFactory;
 
   /// <summary>Handles channel and COC creation based on IPackageBase.</summary>
   public class ChannelService : IChannelService
@@ -57,7 +58,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Channels
       this.channelInformationCreator = channelInformationCreator;
     }
 
-    private static readonly string ChannelEntityString = QualifiedName.Channel.ToString().ToLowerInvariant();
+    private static readonly QualifiedName ChannelEntityString = QualifiedName.Channels;
 
     /// <summary>Filters out the channels that are marked as hidden.</summary>
     /// <param name="channels">Collection of the package channels to filter</param>
@@ -130,7 +131,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Channels
     {
       using (var repository = this.repositoryFactory.CreateRepository())
       {
-        return repository.GetChildCollection<IChannelModel>(parent, QualifiedName.Channel);
+        return repository.GetChildCollection<IChannelModel>(parent, QualifiedName.Channels);
       }
     }
 
@@ -143,12 +144,12 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Channels
         // Null child lists are treated as empty, so a device with no sub-devices or channels
         // yields nothing.
         foreach (var subDeviceModel in
-          localRepository.GetChildren<ISubDeviceModel>(device, QualifiedName.SubDevice)
+          localRepository.GetChildren<ISubDeviceModel>(device, QualifiedName.SubDevices)
           ?.ToArray()
           ?? Array.Empty<ISubDeviceModel>())
         {
           foreach (var channelModel in
-            localRepository.GetChildCollection<IChannelModel>(subDeviceModel, QualifiedName.Channel)
+            localRepository.GetChildCollection<IChannelModel>(subDeviceModel, QualifiedName.Channels)
             ?.ToArray()
             ?? Array.Empty<IChannelModel>())
           {

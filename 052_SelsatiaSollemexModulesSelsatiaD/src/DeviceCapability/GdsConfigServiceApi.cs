@@ -1,9 +1,8 @@
 using System;
 using System.IO;
 using System.IO.Compression;
-using Selsatia.Sollemex.Core.Interfaces.Discovery;
-using Selsatia.Sollemex.Core.Interfaces.Http;
-using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.DeviceCapability;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
+using Selsatia.Sollemex.Core.Contracts.Http;
 using Selsatia.Sollemex.Universal.Exceptions;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 

@@ -37,7 +37,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceIntercom
             var package = availableDevicePackageCollection[deviceModel.PackageId];
             // A device whose package is not available is skipped without querying the feature
             // service.
-            return package != null && await featureService.IsFeatureAvailable(package, FeatureEnum.DeviceIntercom).ConfigureAwait(false);
+            return package != null && await featureService.IsFeatureAvailable(package, FeatureEnum.DeviceIntercomIsSupported).ConfigureAwait(false);
         }
 
         /// <inheritdoc />

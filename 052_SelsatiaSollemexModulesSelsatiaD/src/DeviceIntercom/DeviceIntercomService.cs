@@ -129,8 +129,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceIntercom
                     {
                         IConnectionCommandResult<IGdsResponseForChangePassword> connectionCommandResult =
                             await connectionInfo.Connection
-                                .ChangePassword(IntercomUserName, null, intercomPassword, overwriteExisting: false,
-                                    forceChangeOnFailure: true)
+                                .ChangePassword(IntercomUserName, null, intercomPassword, showPasswordDialog: false,
+                                    returnGdsResponseOnUnauthorized: true)
                                 .ConfigureAwait(false);
 
                         // A null command result counts as a failure, and its error is passed on as
@@ -197,7 +197,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceIntercom
             // A package id with no package entry counts as having no intercom, and the feature
             // service is not asked.
             return package != null && await featureService
-                .IsFeatureAvailable(package, FeatureEnum.DeviceIntercom)
+                .IsFeatureAvailable(package, FeatureEnum.DeviceIntercomIsSupported)
                 .ConfigureAwait(false);
         }
 

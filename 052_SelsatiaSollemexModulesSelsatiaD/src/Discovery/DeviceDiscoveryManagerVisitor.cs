@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Core.Interfaces.Discovery.Device;
 using Selsatia.Sollemex.Universal.Interfaces.Promisses;
 using Selsatia.Sollemex.Universal.Promisses;
 using log4net;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Discovery
 {

@@ -1,5 +1,6 @@
 using System.Linq;
 using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Discovery
 {

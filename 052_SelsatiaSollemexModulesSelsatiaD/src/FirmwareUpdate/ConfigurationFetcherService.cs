@@ -100,7 +100,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 		}
 
 		/// <summary>
-		/// Lets one finish notification through per request. CreateNewProject and a Resetted status
+		/// Lets one finish notification through per request. CreateNewProject and an Idle (reset) status
 		/// arm it, and RaiseMessageNotifier clears it after the first message.
 		/// </summary>
 		bool raiseFinishEvent;
@@ -353,13 +353,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 		{
 			switch (observer.LatestStatus)
 			{
-			case ConfigurationRequestState.ConfigurationRequestFailed:
+			case ConfigurationRequestState.Aborted:
 				RaiseMessageNotifier(string.Format(Resources.Resources.ForeignBusScanMessageAborted, observer.Device.EntityName), InfoMessageEventLevel.Error);
 				break;
-			case ConfigurationRequestState.ConfigurationRequestSucceded:
+			case ConfigurationRequestState.Success:
 				RaiseMessageNotifier(string.Format(Resources.Resources.ForeignBusScanMessageSuccess, observer.Device.EntityName), InfoMessageEventLevel.Success);
 				break;
-			case ConfigurationRequestState.ConfigurationRequestResetted:
+			case ConfigurationRequestState.Idle:
 				raiseFinishEvent = true;
 				break;
 			}
@@ -384,7 +384,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 				Log.Warn("The firmware " + discoveredDevice.PackageId + " was not installed and could not be retrieved from device therefore the feature evaluation failed.");
 				return false;
 			}
-			return await featureService.IsFeatureAvailable(package, FeatureEnum.CurrentConfig);
+			return await featureService.IsFeatureAvailable(package, FeatureEnum.ReadForeignBusConfiguration);
 		}
 
 		void RemoveOldObserver(params IDiscoveredDeviceModel[] discoveredDevices)

@@ -4,6 +4,8 @@ using Selsatia.Sollemex.Modules.SelsatiaDevice.Properties;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 {
+    using Resources = Selsatia.Sollemex.Modules.SelsatiaDevice.Properties.Resources;
+
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.1")]
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]

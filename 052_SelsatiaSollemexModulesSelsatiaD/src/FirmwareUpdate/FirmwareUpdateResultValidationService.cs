@@ -11,6 +11,7 @@ using Selsatia.Sollemex.Universal.Interfaces.Progress;
 using Selsatia.Sollemex.Universal.Logging;
 
 using log4net;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.Interfaces;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 {
@@ -162,17 +163,15 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 
                 if (currentSystemProperties != null)
                 {
-                    // Setting ConnectionFailure only after properties were obtained suggests that
-                    // SetFlags toggles or clears flags rather than adding them. Its real semantics
-                    // are not visible here, so the order of these calls should be kept.
-                    result.SetFlags(FirmwareUpdateValidationResultErrorReasonEnum.ConnectionFailure);
+                    // The device answered: it is online; maintenance and version mismatch are added to it.
+                    result.SetFlags(FirmwareUpdateValidationResultErrorReasonEnum.Online);
                     if (!currentSystemProperties.HealthStates.IsDeviceHealthy())
                     {
-                        result.SetFlags(FirmwareUpdateValidationResultErrorReasonEnum.DeviceNotHealthy);
+                        result.SetFlags(FirmwareUpdateValidationResultErrorReasonEnum.Maintenance);
                     }
                     if (!this.IsFirmwareUpdated(model, currentSystemProperties))
                     {
-                        result.SetFlags(FirmwareUpdateValidationResultErrorReasonEnum.FirmwareNotUpdated);
+                        result.SetFlags(FirmwareUpdateValidationResultErrorReasonEnum.FirmwareMismatch);
                     }
                 }
             }

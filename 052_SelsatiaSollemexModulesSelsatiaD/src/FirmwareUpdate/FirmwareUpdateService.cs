@@ -67,7 +67,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
             this.downloadPackageService = downloadPackageService;
             // The feature toggle is read on each evaluation, so switching it affects devices added
             // later but not items already listed.
-            this.addCondition = (model) => FeatureToggle.Instance[nameof(FeatureToggles.ShowInvalidDevicesInUpdateCenter)] || createDeviceType(model.Type).IsValid;
+            this.addCondition = (model) => FeatureToggle.Instance[nameof(FeatureTogglesKeys.ShowInvalidDevicesInUpdateCenter)] || createDeviceType(model.Type).IsValid;
             this.Items = this.CreateFirmwareUpdateItems(discoveredDeviceCollection);
             // Subscribed after Items is built because the handler reads Items.
             deviceDiscoveryManager.StateEvent += this.DeviceDiscoveryManagerOnStateEvent;

@@ -10,6 +10,8 @@ using Selsatia.Sollemex.Universal.Extensions;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 {
+    using Resources = Selsatia.Sollemex.Modules.SelsatiaDevice.Properties.Resources;
+
     /// <summary>
     /// Immutable-ish status shown per device for firmware updates, project imports and
     /// configuration transfers; all text comes from localized resources, and the parameterless form
@@ -107,13 +109,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 
 
         /// <summary>
-        /// Only Successful produces a non-error status; any unlisted value, including future ones,
+        /// Only Success produces a non-error status; any unlisted value, including future ones,
         /// falls to the default texts.
         /// </summary>
         public FirmwareUpdateStatus(ImportedProjectStatus importStatus)
             : this()
         {
-            if (importStatus == ImportedProjectStatus.Successful)
+            if (importStatus == ImportedProjectStatus.Success)
             {
                 this.Message = Resources.ImportProjectCompletedMessage;
                 this.ShortMessage = Resources.ImportProjectCompletedMessage;
@@ -124,7 +126,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 
             switch (importStatus)
             {
-                case ImportedProjectStatus.CanNotConnectToDevice:
+                case ImportedProjectStatus.NotCapable:
                     {
                         this.Message = Resources.ImportProjectErrorMessage;
                         this.Hint = Resources.ImportProjectGenericHint;
@@ -133,7 +135,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
                         break;
                     }
 
-                case ImportedProjectStatus.ProjectDoesNotExist:
+                case ImportedProjectStatus.NotFound:
                     {
                         this.Message = Resources.ImportProjectErrorMessage;
                         this.Hint = Resources.ImportProjectGenericHint;
@@ -142,7 +144,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
                         break;
                     }
 
-                case ImportedProjectStatus.DeviceLocked:
+                case ImportedProjectStatus.Locked:
                     {
                         this.Message = Resources.ImportProjectErrorMessage;
                         this.Hint = Resources.ImportProjectGenericHint;
@@ -151,7 +153,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
                         break;
                     }
 
-                case ImportedProjectStatus.DeviceOffline:
+                case ImportedProjectStatus.ConnectionException:
                     {
                         this.Message = Resources.ImportProjectErrorMessage;
                         this.Hint = Resources.ImportProjectGenericHint;

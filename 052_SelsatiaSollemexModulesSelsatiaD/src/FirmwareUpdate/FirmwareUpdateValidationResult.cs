@@ -2,9 +2,12 @@ using System.Text;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.FirmwareUpdate;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Properties;
 using Selsatia.Sollemex.Universal.Extensions;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.Interfaces;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 {
+    using Resources = Selsatia.Sollemex.Modules.SelsatiaDevice.Properties.Resources;
+
     /// <summary>
     /// Accumulates reason flags for one firmware update check; a fresh instance starts with no
     /// flags set.
@@ -13,16 +16,16 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
     {
         public FirmwareUpdateValidationResult()
         {
-            SetFlags(FirmwareUpdateValidationResultErrorReasonEnum.None);
+            SetFlags(FirmwareUpdateValidationResultErrorReasonEnum.Offline);
         }
 
         public bool Failure
         {
             get
             {
-                // Success means exactly the IsFound flag and nothing else, so IsFound combined
+                // Success means exactly the Online flag and nothing else, so Online combined
                 // with any other flag still counts as a failure.
-                return !ResultFlags.Equals(FirmwareUpdateValidationResultErrorReasonEnum.IsFound);
+                return !ResultFlags.Equals(FirmwareUpdateValidationResultErrorReasonEnum.Online);
             }
         }
 
@@ -32,13 +35,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
             {
                 // Checked in priority order: maintenance wins over a version mismatch, and the
                 // hint applies only when no flag at all is set.
-                if (ItIs(FirmwareUpdateValidationResultErrorReasonEnum.IsInMaintenance))
+                if (ItIs(FirmwareUpdateValidationResultErrorReasonEnum.Maintenance))
                     return Resources.FirmwareUpdateStillRunning;
 
-                if (ItIs(FirmwareUpdateValidationResultErrorReasonEnum.FirmwareIsNotUpdated))
+                if (ItIs(FirmwareUpdateValidationResultErrorReasonEnum.FirmwareMismatch))
                     return Resources.FirmwareUpdateExecutedButUnexpectedFirmwareVersion;
 
-                if (ItIs(FirmwareUpdateValidationResultErrorReasonEnum.None))
+                if (ItIs(FirmwareUpdateValidationResultErrorReasonEnum.Offline))
                     return Resources.FirmwareUpdateConnectToDeviceDirectlyHint;
 
                 return string.Empty;
@@ -49,7 +52,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 
         public void SetIsFound()
         {
-            SetFlags(FirmwareUpdateValidationResultErrorReasonEnum.IsFound);
+            SetFlags(FirmwareUpdateValidationResultErrorReasonEnum.Online);
         }
 
         public override string ToString()
@@ -61,7 +64,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 
         public void SetIsInMaintenance()
         {
-            SetFlags(FirmwareUpdateValidationResultErrorReasonEnum.IsInMaintenance);
+            SetFlags(FirmwareUpdateValidationResultErrorReasonEnum.Maintenance);
         }
 
         /// <summary>
@@ -78,9 +81,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 
         public bool ItIs(FirmwareUpdateValidationResultErrorReasonEnum value)
         {
-            // None is zero, so a bitwise AND test would always be false; instead XOR checks that
+            // Offline is zero, so a bitwise AND test would always be false; instead XOR checks that
             // no flag is set at all.
-            if (value.Equals(FirmwareUpdateValidationResultErrorReasonEnum.None))
+            if (value.Equals(FirmwareUpdateValidationResultErrorReasonEnum.Offline))
                 return (ResultFlags ^ value) == default(FirmwareUpdateValidationResultErrorReasonEnum);
 
             return (ResultFlags & value) != default(FirmwareUpdateValidationResultErrorReasonEnum);

@@ -7,9 +7,12 @@ using Selsatia.Sollemex.Core.Contracts.WorkInProgress;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.FirmwareUpdate;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Properties;
 using Selsatia.Sollemex.Universal;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.Interfaces;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 {
+    using Resources = Selsatia.Sollemex.Modules.SelsatiaDevice.Properties.Resources;
+
     /// <summary>
     /// Reports a running firmware update so the host can warn the user, for example before the
     /// application closes.

@@ -5,7 +5,6 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
     using System.Security.Authentication;
     using System.Text;
     using System.Threading.Tasks;
-    using Gds.Enumerations;
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.Discovery;
     using Selsatia.Sollemex.Core.Contracts.GdsApi;
@@ -62,7 +61,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 
                 // A failed verification is reported as rejected credentials, not as a firmware
                 // error, so callers can ask for credentials again.
-                if (response.Equals(FirmwareUpdateResult.VerificationFailed))
+                if (response.Equals(FirmwareUpdateResult.Unauthorized))
                 {
                     throw new AuthenticationException("Authentication failed.");
                 }
@@ -73,7 +72,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
                     throw new FirmwareUploadException(TimeSpan.FromMinutes(5), "Device is currently busy.");
                 }
 
-                if (response.Equals(FirmwareUpdateResult.TemporarilyUnavailable))
+                if (response.Equals(FirmwareUpdateResult.Offline))
                 {
                     throw new FirmwareUploadException(TimeSpan.FromMinutes(5), "Device is currently unavailable.");
                 }
@@ -92,11 +91,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
                         await deviceConnection.OperationCompletedAsync(true).ConfigureAwait(false);
                     }
                 }
-                else if (response == FirmwareUpdateResult.RestartManually)
+                else if (response == FirmwareUpdateResult.ResetNeeded)
                 {
                     await this.RebootDevice(deviceConnection, deviceUrl, connectionInfo.Credentials).ConfigureAwait(false);
                 }
-                else if (response == FirmwareUpdateResult.Success)
+                else if (response == FirmwareUpdateResult.ResetNotRequired)
                 {
                     await deviceConnection.OperationCompletedAsync(true).ConfigureAwait(false);
                 }

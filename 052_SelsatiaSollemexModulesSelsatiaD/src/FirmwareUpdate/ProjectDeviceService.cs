@@ -39,7 +39,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
             {
                 IImportedProject loadResult = GetProject(getProjectFromConnection, model.DeviceId);
                 IProjectImportResult result = null;
-                if (loadResult.ImportStatus == ImportedProjectStatus.HasProject)
+                if (loadResult.ImportStatus == ImportedProjectStatus.Success)
                     result = await ImportProject(loadResult.ProjectZipStream, loadResult.NameSuffix, getActiveProject, deviceId).ConfigureAwait(false);
 
                 // An import exception takes precedence over the load status, and its innermost
@@ -54,7 +54,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
         public Task<IProjectImportResult> ImportProject(Func<IStatefulDeviceConnection, IImportedProject> getProjectFromConnection, bool getActiveProject = false, string deviceId = null)
         {
             IImportedProject result = GetProject(getProjectFromConnection, deviceId);
-            if (result.ImportStatus == ImportedProjectStatus.HasProject)
+            if (result.ImportStatus == ImportedProjectStatus.Success)
             {
                 return ImportProject(result.ProjectZipStream, result.NameSuffix, getActiveProject, deviceId);
             }
@@ -91,7 +91,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
                 // A connection error or thrown exception is logged at debug level only, then
                 // handled the same way as a missing project.
                 IImportedProject result = getProjectFromConnection.Invoke(connectionPool.GetConnection(deviceId));
-                ImportedProjectStatus expected = ImportedProjectStatus.HasProject;
+                ImportedProjectStatus expected = ImportedProjectStatus.Success;
                 ImportedProjectStatus? actual = result?.ImportStatus;
                 if (expected.Equals(actual))
                 {
@@ -105,8 +105,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
             }
 
             Log.Error("Project import failed [DeviceId=" + deviceId + "]");
-            // Every failure, whatever its cause, is reported to callers as MismatchingPassword.
-            return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.MismatchingPassword);
+            // Every failure, whatever its cause, is reported to callers as None.
+            return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.None);
         }
     }
 }

@@ -1,4 +1,3 @@
-using Selsatia.Sollemex.Universal.Commands;
 using System.Windows.Input;
 using Selsatia.Sollemex.Universal;
 

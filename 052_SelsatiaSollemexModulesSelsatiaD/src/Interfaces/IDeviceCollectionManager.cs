@@ -6,7 +6,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
-    using Selsatia.Sollemex.Core.Interfaces.Discovery.Device;
+    using Selsatia.Sollemex.Core.Contracts.Discovery;
     using Selsatia.Sollemex.Modules.Commissioning.Contracts;
 
     /// <summary>

@@ -62,6 +62,6 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces {
     string DeviceStatusLabel { get; }
     bool IsPaired { get; }
     bool ShowVisuMaster { get; set; }
-    bool IsVisuMaster { get; set; }
+    bool IsVisuMaster { get; }
   }
 }

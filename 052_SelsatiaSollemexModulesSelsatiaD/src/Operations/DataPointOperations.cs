@@ -43,7 +43,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
             defaultKnxDataPointTypeInfo = new Lazy<IKnxDataPointTypeInfo>(knx2GdsTypeMapper.GetDefaultDatapointType);
         }
 
-        private static readonly string DeviceDataPointsEntityString = QualifiedName.dataPoint.ToString().ToLowerInvariant();
+        private static readonly QualifiedName DeviceDataPointsEntityString = QualifiedName.DeviceDataPoints;
 
         public static void SetDataPointValues(IPackageDataPointModel dataPoint, IDeviceDataPointModel deviceDataPoint)
         {
@@ -118,7 +118,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
         {
             return string.IsNullOrEmpty(dataPoint.TypeUrn)
                 ? dataPoint.ObvobexHint != ObvobexHintEnum.notused
-                : (dataPoint.Subtype.Urn != null && dataPoint.ObvobexHint != ObvobexHintEnum.hidden);
+                : (dataPoint.Subtype.Urn != null && dataPoint.ObvobexHint != ObvobexHintEnum.Hide);
         }
 
         private void CreateDeviceDataPoints(IChannelModel channelModel, IPackageChannelModel channel, IRepository repository)

@@ -3,7 +3,7 @@ using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
 using Selsatia.Sollemex.Universal.Extensions;
-using static Selsatia.Sollemex.Core.Contracts.QualifiedNames;
+using static Selsatia.Sollemex.ConfigurationServiceClient.Contracts.QualifiedNames;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
 {
@@ -13,7 +13,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
         {
             // Deletes every channel view associated with the deleted device from the given
             // repository. Saving is left to the caller, since this method never calls SaveChanges.
-            repository.GetAssociatedEntities<IChannelviewModel>(deletedDevice, Container.ChannelView).ForEach(repository.Delete<IChannelviewModel>);
+            repository.GetAssociatedEntities<IChannelviewModel>(deletedDevice, Universal.Types.QualifiedName.ChannelViews).ForEach(repository.Delete<IChannelviewModel>);
             //delete all channel views of the device
         }
     }

@@ -6,6 +6,7 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
 {

@@ -12,11 +12,11 @@ using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Logging;
-using Selsatia.Sollemex.Universal.Utilities;
 using log4net;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
 {

@@ -20,6 +20,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
     using Selsatia.Sollemex.Universal.Extensions;
     using Sollemex.Universal.Interfaces;
     using Sollemex.Universal.Logging;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Creates a device from a discovered one, places it at a location, pairs it and saves both

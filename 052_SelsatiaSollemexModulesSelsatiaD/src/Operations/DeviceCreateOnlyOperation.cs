@@ -14,6 +14,7 @@ using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
 using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Logging;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
 {

@@ -22,6 +22,7 @@ using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Types;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
 {
@@ -117,7 +118,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
         repositoryWithNewItems.CreateAssociation(
           room,
           device.Item1,
-          QualifiedNames.GdsRelationshipLocationDevice,
+          QualifiedNames.Associations.LocationToDevice,
           predecessor,
           successor);
         // Users are linked only when the device is placed in a room; a device created without a
@@ -153,7 +154,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
       // sits under its parent. A system type with no registered factory makes the index lookup
       // throw.
       ISubDeviceModel subDeviceModel = createSubDeviceModelBySystemTypeCollection[physicalDeviceModel.SystemType]
-        .Invoke(IdObject.CreateNewId(physicalDeviceModel.Id.UriString, QualifiedNames.GdsDevice20Subdevice));
+        .Invoke(IdObject.CreateNewId(physicalDeviceModel.Id.UriString, QualifiedName.SubDevices));
 
       subDeviceModel.EntityName = subDeviceModel.LogicalName = logicalDevice.Name;
       subDeviceModel.SystemType = logicalDevice.SystemType;
@@ -311,14 +312,14 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
     {
       // A null repository yields an empty user list, so the loop below runs zero times instead of
       // throwing.
-      IEnumerable<IUserModel> users = repositoryWithNewItems?.GetChildren<IUserModel>(projectModel, QualifiedNames.Gds20RelationshipProjectUser) ??
+      IEnumerable<IUserModel> users = repositoryWithNewItems?.GetChildren<IUserModel>(projectModel, QualifiedName.Users) ??
         Array.Empty<IUserModel>();
 
       foreach (IUserModel user in users)
       {
         if(user.ResetPassword && repositoryWithNewItems != null)
         {
-          repositoryWithNewItems.CreateAssociation(physicalDeviceModel, user, QualifiedNames.Gds20RelationshipDeviceUser);
+          repositoryWithNewItems.CreateAssociation(physicalDeviceModel, user, QualifiedName.ApplyChangedPasswordAssociation);
         }
       }
     }
@@ -367,7 +368,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
       modelCreator?.Create<IDeviceCommissioningState>(
         repositoryWithNewItems,
         projectModel?.Id,
-        QualifiedNames.Gds20RelationshipProjectDevicecommissioningstate,
+        QualifiedName.DeviceCommissioningStates,
         commissioningState => commissioningState.DeviceId = physicalDeviceModel?.Id?.Id,
         commissioningState =>
           commissioningState.JsonVersion = devicePackage.GdsDeviceChannelComponentsStateVersion);
@@ -494,7 +495,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
       return modelCreator?.Create<IPhysicalDeviceModel>(
         repository,
         systemSettings?.Id,
-        QualifiedNames.GdsRelationshipProjectDevice,
+        QualifiedNames.AssociationSystemsettingsToDevice,
         device =>
         {
           // Logical and entity names are made unique against every physical device already in the
@@ -505,7 +506,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
             new HashSet<string>(deviceModels.Select(dev => dev.EntityName)), deviceName);
           // New devices start at the first smart index position; ordering within a room is set
           // separately through predecessor and successor.
-          device.SmartIndex = SmartIndex.FirstOrDefault().ToString();
+          device.SmartIndex = Universal.SmartIndex.CreateNewIndex((string)null);
           device.Type = devicePackage.Type;
           device.SystemType = devicePackage.SystemType;
           device.FirmwareVersion = devicePackage.FirmwareVersion;

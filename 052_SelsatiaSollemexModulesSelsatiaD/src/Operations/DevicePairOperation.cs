@@ -15,7 +15,6 @@ using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
 using Selsatia.Sollemex.Core.Contracts.Validation;
-using Selsatia.Sollemex.Modules.Devices.Contracts;
 using Selsatia.Sollemex.Universal.Logging;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
@@ -88,7 +87,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
 				// Only the first sub device is used; a device without one passes null on to
 				// PairDevices.
 				var subDeviceModel = repository
-					.GetChildCollection<ISubDeviceModel>(deviceModel, SubDeviceModel.SubDeviceRelatedTypeBySub)
+					.GetChildCollection<ISubDeviceModel>(deviceModel, Universal.Types.QualifiedName.SubDevices)
 					.FirstOrDefault();
 				var project = repository.GetParent<IProjectModel>(deviceModel);
 
@@ -157,7 +156,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
 		public void UnpairDeviceInProject(IPhysicalDeviceModel deviceModel, IRepository repository)
 		{
 			// Additional Unpair Device operations
-			var subDeviceModel = repository.GetChildCollection<ISubDeviceModel>(deviceModel, SubDeviceModel.SubDeviceRelatedTypeBySub)?.FirstOrDefault();
+			var subDeviceModel = repository.GetChildCollection<ISubDeviceModel>(deviceModel, Universal.Types.QualifiedName.SubDevices)?.FirstOrDefault();
 			// A missing sub device only skips the extension steps; the device itself is still
 			// reset and saved.
 			if (subDeviceModel == null)

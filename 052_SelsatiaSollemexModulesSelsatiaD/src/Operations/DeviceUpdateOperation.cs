@@ -95,7 +95,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
 
             // The list is materialised before the loop, so sub-devices created during the loop are
             // not looked up again.
-            var existingDevices = repository.GetChildCollection<ISubDeviceModel>(deviceToUpdate, Qnames.DblDeviceDevices).ToList();
+            var existingDevices = repository.GetChildCollection<ISubDeviceModel>(deviceToUpdate, Universal.Types.QualifiedName.SubDevices).ToList();
             ////Updating the subdevices.
             var newCreatedChannels = new List<IChannelModel>();
             var removedChannels = new List<IChannelModel>();
@@ -109,8 +109,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
 
                 // Hidden package channels are left out of the comparison, so an existing channel
                 // that matches only a hidden one ends up in RemovedItems and is deleted.
-                var channels = device.Channels.GetUnhiddenChannels().ToList();
-                var existingchannels = repository.GetChildren<IChannelModel>(existingDevice).ToList();
+                var channels = Channels.ChannelService.GetUnhiddenChannels(device.Channels).ToList();
+                var existingchannels = repository.GetChildren<IChannelModel>(existingDevice, Universal.Types.QualifiedName.Channels).ToList();
 
                 // A channel matches when its LogicalName equals the package template formatted
                 // with the channel index. For example, a template "Ch{0}" with Index 2 matches a
@@ -135,7 +135,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
                     UpdatePropertiesAccordingToDevicePackageInformation(remainingChannel, repository);
                     UpdateDataPointCollection(remainingChannel.Value, remainingChannel.Key.Id,
                                               repository.GetChildCollection<IDeviceDataPointModel>(remainingChannel.Key,
-                                                                                                   Qnames.GdsDataPoints), repository);
+                                                                                                   Universal.Types.QualifiedName.DeviceDataPoints), repository);
                 }
             }
 
@@ -159,7 +159,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
         {
             foreach (var channelModel in channelModels)
             {
-                var datapoints = repo.GetChildCollection<IDataPointModel>(channelModel, Qnames.GdsDataPoints);
+                var datapoints = repo.GetChildCollection<IDataPointModel>(channelModel, Universal.Types.QualifiedName.DeviceDataPoints);
                 // A channel with no data point collection contributes no entries.
                 if (!datapoints.IsNulll())
                 {
@@ -347,7 +347,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
                                                 IRepository repository)
         {
             // Data points are matched by the package Name against the existing EntityName.
-            var compareResult = new CompareResult<IPackageDataPointModel, IDeviceDataPointModel>(existingDataPoints, catalogChannel.ValidDataPointsOfChannel(), (o, n) => n.Name == o.EntityName);
+            var compareResult = new CompareResult<IPackageDataPointModel, IDeviceDataPointModel>(existingDataPoints, DataPointOperations.ValidDataPointsOfChannel(catalogChannel), (o, n) => n.Name == o.EntityName);
 
             ////Deleting data point references in controllers: functions, function entries and sequence items, and plugged links.
             foreach (var removedDataPoint in compareResult.RemovedItems)

@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
 
         public Task InitializeOriginAsync()
         {
-            return this.Packages.InitializeAsync();
+            return ((IAvailableDevicePackageCollection)this.Packages).InitializeAsync();
         }
     }
 }

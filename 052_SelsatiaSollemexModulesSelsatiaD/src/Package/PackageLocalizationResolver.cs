@@ -27,7 +27,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
 
         public Task InitializeOriginAsync()
         {
-            return this.Packages.InitializeAsync();
+            return ((ILocalizedDevicePackageCollection)this.Packages).InitializeAsync();
         }
 
         /// <summary>

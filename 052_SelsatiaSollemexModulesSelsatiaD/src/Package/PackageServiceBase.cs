@@ -3,7 +3,6 @@ using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.ConfigurationService.Contracts;
 using System.Linq;
-using Selsatia.Sollemex.Core.Contracts.Features.Manage;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
 {
@@ -30,7 +29,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
             // the repository still being open.
             using (IRepository repo = repositoryFactory.CreateRepository())
             {
-                return repo.GetAssociatedEntities<IPhysicalDeviceModel>(model, EntityModelTypeNames.Observer).FirstOrDefault();
+                return repo.GetAssociatedEntities<IPhysicalDeviceModel>(model, Universal.Types.QualifiedName.ASSOCIATION_TYPE_LOGIC_GATE).FirstOrDefault();
             }
         }
 

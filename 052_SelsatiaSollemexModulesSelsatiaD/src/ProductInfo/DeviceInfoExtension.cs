@@ -9,6 +9,8 @@ using Selsatia.Sollemex.Universal.Extensions;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ProductInfo
 {
+	using Resources = Selsatia.Sollemex.Modules.SelsatiaDevice.Properties.Resources;
+
 	#pragma warning disable 1591
 
 	internal static class DeviceInfoExtension

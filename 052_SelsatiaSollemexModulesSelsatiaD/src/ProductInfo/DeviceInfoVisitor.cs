@@ -7,6 +7,9 @@ using Selsatia.Sollemex.Modules.SelsatiaDevice.Properties;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ProductInfo
 {
+	using ProductInfo = Selsatia.Sollemex.Core.Contracts.Device.ProductInfo;
+	using Resources = Selsatia.Sollemex.Modules.SelsatiaDevice.Properties.Resources;
+
 	public class DeviceInfoVisitor : IDeviceInfoVisitor
 	{
 		/// <summary>

@@ -1,7 +1,10 @@
 using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ProductInfo
 {
+	using ProductInfo = Selsatia.Sollemex.Core.Contracts.Device.ProductInfo;
+
     /// <summary>
     /// Decorator that fills in product information from the discovered model name when the wrapped
     /// visitor finds no catalogue entry.

@@ -10,9 +10,12 @@ using Selsatia.Sollemex.Universal.Extensions;
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ProductInfo
 {
 	using ProductInfo = Selsatia.Sollemex.Core.Contracts.Device.ProductInfo;
+	using Resources = Selsatia.Sollemex.Modules.SelsatiaDevice.Properties.Resources;
 
 	public class ObvobexBuiltInProductInformationService : IProductInformationService
 	{
+		void IProductInformationService.FetchProductInformation( IDeviceInfo instance ) => this.FetchProductInformation( instance );
+
 		public bool FetchProductInformation( IDeviceInfo instance )
 		{
 			// The culture comes from the calling thread's UI culture string, for example "de-DE",

@@ -49,6 +49,12 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Properties {
             }
         }
         
+        public static string ProductInfoXml {
+            get {
+                return ResourceManager.GetString(nameof(ProductInfoXml), resourceCulture);
+            }
+        }
+        
         public static string _Delete {
             get {
                 return ResourceManager.GetString(nameof(_Delete), resourceCulture);

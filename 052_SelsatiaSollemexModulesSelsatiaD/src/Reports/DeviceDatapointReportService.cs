@@ -102,7 +102,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Reports
         {
             // The data is wrapped in a Lazy, so collecting datapoints and resolving names runs
             // only when the report data is first requested, not when the report is listed.
-            yield return this.createReport.Invoke(new DeviceDatapointReport(), new Lazy<IReportData>(this.GetData), ReportType.Datapoints);
+            yield return this.createReport.Invoke(new DeviceDatapointReport(), new Lazy<IReportData>(this.GetData), ReportType.DeviceDataPoints);
         }
 
         /// <summary>

@@ -14,10 +14,10 @@ using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Logging;
 using log4net;
-using Resources = Selsatia.Sollemex.Modules.SelsatiaDevice.Properties.Resources;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.SelsatiaDevice.Properties.Resources;
     /// <summary>
     /// Validator to check all paired devices
     /// </summary>

@@ -13,11 +13,11 @@ using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Properties;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Extensions;
-using Resources = Selsatia.Sollemex.Modules.SelsatiaDevice.Properties.Resources;
 
 // ReSharper disable once CheckNamespace
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Validator
 {
+    using Resources = Selsatia.Sollemex.Modules.SelsatiaDevice.Properties.Resources;
     public partial class PairedDevicesValidator
     {
         /// <summary>
@@ -126,7 +126,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Validator
                 };
 
                 navigationRequests.Add(this.navigationRequestCreator.CreateNavigationRequest("KnxContainer", "MiddleRegion",
-                    data: dataDictionary, viewName: "ProjectCheck"));
+                    queryParameter: dataDictionary, navigationSource: "ProjectCheck"));
 
                 buildingStructureExtractor.GetNavigationRequestsToTarget(selectedObject)
                     .Foreach(navigationRequests.Add);

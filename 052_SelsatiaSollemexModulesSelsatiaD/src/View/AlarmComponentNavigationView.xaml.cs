@@ -2,6 +2,7 @@ using System.Windows.Controls;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Components;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.View
 {

@@ -1,6 +1,7 @@
 using System.Windows.Controls;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.View
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Selsatia.Sollemex.CustomControls;
 using Application = System.Windows.Application;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel;
-using Selsatia.Sollemex.Universal.Utils;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.View
 {

@@ -10,6 +10,7 @@ using Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.View
 {

@@ -2,7 +2,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Autofac;
 using Selsatia.Sollemex.Core.Contracts.Projects;
-using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.ViewModel;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Properties;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Mvvm;

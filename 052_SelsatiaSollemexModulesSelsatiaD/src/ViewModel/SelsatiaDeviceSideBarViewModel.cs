@@ -43,6 +43,8 @@ using Selsatia.Sollemex.Modules.Visualization.Contracts.Models;
 using Prism.Interactivity.InteractionRequest;
 using ConnectionCommandResult = Selsatia.Sollemex.Core.Contracts.GdsApi.IConnectionCommandResult<Selsatia.Sollemex.Core.Contracts.GdsApi.Responses.IGdsResponseForGetDeviceConfiguration>;
 using IDeviceParameterViewModelFactory = Selsatia.Sollemex.Core.Contracts.Parameter.IDeviceParameterViewModelFactory;
+using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel {
     /// <summary>
@@ -311,9 +313,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel {
             get {
                 // Only offline and password-required states have a text; other states give null.
                 switch (DeviceConnection.State) {
-                    case ConnectionState.UnpairedOrOffline:
+                    case ConnectionState.Offline:
                         return Selsatia.Sollemex.Resources.Resources.DeviceIsOffline;
-                    case ConnectionState.PairedButPasswordIsRequired:
+                    case ConnectionState.UnAuthorized:
                         return Selsatia.Sollemex.Resources.Resources.DeviceIsPasswordProtected;
                     default:
                         return null;
@@ -412,7 +414,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel {
         /// <summary>
         ///     Prüft, ob gesucht wird.
         /// </summary>
-        public bool IsSearchingForDiscovery => DeviceConnection.State == ConnectionState.Discovering;
+        public bool IsSearchingForDiscovery => DeviceConnection.State == ConnectionState.Connecting;
 
         /// <summary>
         ///     Secondary Dns Validität.
@@ -487,13 +489,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel {
         public bool ShowDeviceStatusLabel {
             get {
                 ConnectionState c = DeviceConnection.State;
-                if (c.Equals(ConnectionState.Online)) {
+                if (c.Equals(ConnectionState.ConnectionEstablished)) {
                     // No status label is shown while online or searching; every other state shows
                     // one.
                     return false;
                 }
 
-                return !c.Equals(ConnectionState.Discovering);
+                return !c.Equals(ConnectionState.Connecting);
             }
         }
 
@@ -626,13 +628,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel {
 
         private async Task ConnectionStateChanged(IStatefulDeviceConnection statefulDeviceConnection) {
             switch (statefulDeviceConnection.State) {
-                case ConnectionState.Online: {
+                case ConnectionState.ConnectionEstablished: {
                         ErrorsContainer.ClearErrors("DeviceState");
                         return;
                     }
                 // An offline or unpaired device reloads the IP configuration; every other state
                 // except Online is left as it is.
-                case ConnectionState.UnpairedOrOffline: {
+                case ConnectionState.Offline: {
                         await TriggerUpdateConfiguration().ConfigureAwait(false);
                         return;
                     }
@@ -669,9 +671,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel {
                 }
                 // Stops silently unless the device confirms it is authorized and readable; a null
                 // authorization result counts as not readable.
-                if ((await DeviceConnection.CheckAuthorizationAsync(checkReadAccess: true).ConfigureAwait(false))?.AuthorizedAndReadable != true)
+                if ((await DeviceConnection.CheckAuthorizationAsync(true).ConfigureAwait(false))?.AuthorizedAndReadable != true)
                     return;
-                ConnectionCommandResult configuration = await DeviceConnection.GetDeviceConfigurationIpcAsync(retry: false).ConfigureAwait(false);
+                var configuration = await DeviceConnection.GetDeviceConfigurationIpcAsync().ConfigureAwait(false);
 
                 if (!configuration.Success) {
                     Log.Error("Cannot get configuration for device " + Model?.DeviceId);
@@ -702,7 +704,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel {
         private void LoadAssociatedLocationsProperty() {
             using (IRepository repository = repositoryFactory.CreateRepository()) {
                 IObservableCollection<ILocationModel> associatedLocations =
-                    repository?.GetAssociatedEntities<ILocationModel>(Model, CoreDeviceRelationTypes.LocationRelationship);
+                    repository?.GetAssociatedEntities<ILocationModel>(Model, QualifiedNames.Associations.IsLocatedIn);
 
                 if (associatedLocations == null) {
                     return;

@@ -11,10 +11,11 @@ using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Resources;
-using Localization = Selsatia.Sollemex.Resources.Resources;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings.CopyPaste
 {
+    using Localization = Selsatia.Sollemex.Resources.Resources;
+
     /// <summary>
     /// Restriction check for pasting components into a location: rejects the paste when a copied
     /// component would collide with one already there or with another component in the same paste.

@@ -8,10 +8,11 @@ using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Core.Ui.Interfaces.CopyPaste;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Helper;
-using Localization = Selsatia.Sollemex.Resources.Resources;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings.CopyPaste
 {
+    using Localization = Selsatia.Sollemex.Resources.Resources;
+
     /// <summary>
     /// Builds paste results and keeps a running count of duplicated items. Because of that state,
     /// each instance should serve a single paste.

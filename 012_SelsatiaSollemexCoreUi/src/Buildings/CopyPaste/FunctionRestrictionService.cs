@@ -10,10 +10,11 @@ using Selsatia.Sollemex.Core.Contracts.CopyPaste;
 using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Modules.Visualization.Contracts.Service;
 using Selsatia.Sollemex.Resources;
-using Localization = Selsatia.Sollemex.Resources.Resources;
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings.CopyPaste
 {
+    using Localization = Selsatia.Sollemex.Resources.Resources;
+
     /// <summary>
     /// Checks that pasting functions stays within each physical device's function limit and that
     /// enough channels are available for functions assigned by autowiring.
@@ -38,8 +39,9 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings.CopyPaste
             {
                 foreach (var function in sources.OfType<IFunctionModel>())
                 {
-                    // First() throws when a function has no associated physical device.
-                    var device = repository.GetAssociatedEntities<IPhysicalDeviceModel>(function).First();
+                    // A function with no associated physical device gives null here, and the
+                    // device.Id below throws.
+                    var device = functionService.GetAssociatedDevice(function);
                     // Functions are grouped by device id, so each device is checked once against
                     // the total number of functions pasted to it.
                     validationResults.GetOrAdd(device.Id, new DeviceFunctionValidator(device, functionService, repository)).AddFunction(function);
@@ -96,7 +98,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings.CopyPaste
             public void AddFunction(IFunctionModel functionModel)
             {
                 TotalFunctions++;
-                if (functionModel.AssignmentType == DataAssignmentType.Autowiring)
+                if (functionModel.AssignmentType == DataAssignmentType.AutoWired)
                 {
                     // Counts autowired functions per channel type. Two autowired functions of the
                     // same type need at least two matching channels on the device.

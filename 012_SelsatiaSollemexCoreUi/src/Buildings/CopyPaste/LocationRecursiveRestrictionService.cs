@@ -23,11 +23,9 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings.CopyPaste
         private readonly List<QualifiedName> assoQualifed =
             new List<QualifiedName>
             {
-                QualifiedName.AssociatedActivity,
-                QualifiedName.AssociatedRole,
-                QualifiedName.HasUser,
-                QualifiedName.AssociatedFunction_PLC,
-                QualifiedName.AssociatedLayout
+                QualifiedName.LocationsAndChannelViewsAssociation,
+                QualifiedName.ComponentsAndTypedElementAssociation,
+                QualifiedName.GenericSubComponentsAndTypedElementAssociation
             };
 
         private readonly IRepositoryFactory repositoryFactory;
@@ -100,7 +98,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings.CopyPaste
             {
                 functionModels.AddRange(this.GetAssociatedObjectsInLocation(location, qualifiedName));
                 IEnumerable<ILocationModel> childLocations =
-                    repo.GetChildren<ILocationModel>(location, QualifiedName.ContainsLocation);
+                    repo.GetChildren<ILocationModel>(location, QualifiedName.Location);
 
                 // A null children result is treated as a leaf.
                 if (childLocations == null)

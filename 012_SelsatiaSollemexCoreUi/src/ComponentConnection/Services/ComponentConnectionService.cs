@@ -208,7 +208,7 @@ namespace Selsatia.Sollemex.Core.Ui.ComponentConnection.Services
             var packageChannelRefModel = this.localizationService.GetPackageChannelRefModel(channelRef);
             // Returns true when the package ref has no dependencies or cannot be resolved. Only
             // declared dependencies can make it false.
-            return packageChannelRefModel?.Dependencies?.Any() != true || this.parameterDependencyService.CheckHostCondition(refModel, packageChannelRefModel.Dependencies.Cast<IParameterDependency>());
+            return packageChannelRefModel?.Dependencies?.Any() != true || this.parameterDependencyService.CheckHostCondition(refModel, packageChannelRefModel.Dependencies);
         }
 
         /// <summary>
@@ -330,7 +330,7 @@ namespace Selsatia.Sollemex.Core.Ui.ComponentConnection.Services
         {
             // Only the first physical device with the compatible system type is used. Any others
             // are ignored.
-            return this.devicesCollectionProvider.GetAllPhysicalDevices().FirstOrDefault(deviceModel => deviceModel.SystemType.Equals(SystemTypeEnum.SollemexCompatible));
+            return this.devicesCollectionProvider.GetAllPhysicalDevices().FirstOrDefault(deviceModel => deviceModel.SystemType.Equals(SystemTypeEnum.Generic));
         }
 
         private bool IsConnectable(IComponentModelBase componentModel, IChannelModel channelModel)

@@ -143,7 +143,7 @@ namespace Selsatia.Sollemex.Core.Ui.ComponentConnection.ViewModels
 
     public interface IConnectionSourceItemViewModel : IConnectionItemViewModel
     {
-        IObservableCollection<IConnectionSourceItemViewModel> ChildItems { get; }
+        SelsatiaObservableCollection<IConnectionSourceItemViewModel> ChildItems { get; }
 
         /// <summary>
         /// The number of connections this source item has.

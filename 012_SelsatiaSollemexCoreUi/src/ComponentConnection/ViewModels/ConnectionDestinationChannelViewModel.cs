@@ -17,13 +17,13 @@ namespace Selsatia.Sollemex.Core.Ui.ComponentConnection.ViewModels
         #region CTOR
 
         /// <summary>
-        /// Passes compareToEventName as null to the base, so this channel item uses none;
+        /// Passes the item factory as null to the base, so this channel item creates no child items;
         /// everything else is forwarded unchanged to ConnectionDestinationItemViewModel, which
         /// holds all behaviour, including tree level, icon resolution, repositories and focus
         /// handling.
         /// </summary>
         public ConnectionDestinationChannelViewModel(IChannelModel channelModel, IServiceObject selectedSourceModel, int treeLevel, IApplication applicationWrapper, IVisualizationIconResolver iconResolver, ISetCategoryAndTypeService setCategoryAndTypeService, IComponentConnectionService componentConnectionService, IEventAggregator eventAggregator, IChannelRefService channelRefService, IComponentService componentService, IRepositoryFactory repositoryFactory, Func<IRepository, IRepositoryWithNewItems> createRepositoryWithNewItem, IFocusSelectionBuffer focusSelectionBuffer, IParameterValueEvaluator parameterValueEvaluator, Func<IServiceObject, ILocationInfoHelper> locationInfoHelperCreator)
-            : base(channelModel, selectedSourceModel, treeLevel, applicationWrapper, iconResolver, setCategoryAndTypeService, componentConnectionService, compareToEventName: null, eventAggregator, channelRefService, componentService, repositoryFactory, createRepositoryWithNewItem, focusSelectionBuffer, parameterValueEvaluator, locationInfoHelperCreator)
+            : base(channelModel, selectedSourceModel, treeLevel, applicationWrapper, iconResolver, setCategoryAndTypeService, componentConnectionService, connectionItemViewModelFactory: null, eventAggregator, channelRefService, componentService, repositoryFactory, createRepositoryWithNewItem, focusSelectionBuffer, parameterValueEvaluator, locationInfoHelperCreator)
         {
 
         }

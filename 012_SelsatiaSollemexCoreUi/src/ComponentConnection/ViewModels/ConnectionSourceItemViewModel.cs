@@ -58,7 +58,7 @@ namespace Selsatia.Sollemex.Core.Ui.ComponentConnection.ViewModels
 
         public override bool IsSelectable { get; }
 
-        public IObservableCollection<IConnectionSourceItemViewModel> ChildItems { get; protected set; }
+        public SelsatiaObservableCollection<IConnectionSourceItemViewModel> ChildItems { get; protected set; }
 
         public int ConnectionCount
         {

@@ -8,6 +8,7 @@ using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
 using Selsatia.Sollemex.Core.Ui.Parameter.ViewModels;
 using Selsatia.Sollemex.Universal.Collections;
+using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Mvvm;
 

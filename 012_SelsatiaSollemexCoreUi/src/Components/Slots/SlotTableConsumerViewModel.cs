@@ -46,7 +46,7 @@ public class SlotTableConsumerViewModel : NotifyBindableBase, ISlotTableConsumer
     private IChannelModel GetConnectedChannel()
     {
         using var repository = repositoryFactory.CreateRepository();
-        return repository.GetAssociatedEntities<IChannelModel>(SlotConnectableChannel, QualifiedName.ChannelsAssociation).FirstOrDefault();
+        return repository.GetAssociatedEntities<IChannelModel>(SlotConnectableChannel, QualifiedNames.Associations.ConnectsChannel).FirstOrDefault();
     }
 
     private void Initialize()

@@ -526,7 +526,7 @@ namespace Selsatia.Sollemex.Core.Ui.Components.Slots
 
         private void UpdateParameterConfiguration()
         {
-            this.ShowParameterConfiguration.RaiseCanExecuteChanged();
+            ((RelayCommand)this.ShowParameterConfiguration).RaiseCanExecuteChanged();
             this.RaisePropertyChanged(nameof(this.ParameterConfigurationToolTipText));
         }
 

@@ -260,7 +260,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
 
         private void InitDataPointUsage()
         {
-            FeatureLicensingInfo = featureLicenseButtonViewModelCreator(DeviceFeatureLicenseContextType.Device, this.Model);
+            FeatureLicensingInfo = featureLicenseButtonViewModelCreator(DeviceFeatureLicenseContextType.Datapoints, this.Model);
         }
         
         public string IconResource => this.deviceIconReceiver.GetDeviceIconResource(this.Model.Type);

@@ -311,7 +311,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
                 {
                     var model = dataPointListViewModel.SelectedDatapoints.LastOrDefault();
                     SelectedDataPoint = model == null ? null : model.Model;
-                    OkCommand.RaiseCanExecuteChanged();
+                    ((Microsoft.Practices.Prism.Commands.DelegateCommand)OkCommand).RaiseCanExecuteChanged();
                 }
                 else 
                 {
@@ -403,7 +403,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
         {
             // Passes the selected items of all lists, although by the selection rule only one list
             // holds any.
-            DataPointSelected.Execute(
+            Selsatia.Sollemex.Core.DataPoints.Commands.DataPointSelected.Execute(
                 DataPointLists.OfType<IDataPointListViewModel>().SelectMany(x => x.SelectedDatapoints).ToArray(), null);
         }
 

@@ -9,11 +9,12 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Data;
 
 namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
 {
-    public abstract class DataPointListViewModelBase : ViewModelBase, IDataPointListViewModel
+    public abstract class DataPointListViewModelBase : ViewModelBase, IDataPointListViewModel, IDragDropInfo
     {
         private readonly IDevicesCollectionProvider allDevicesProvider;
         private readonly string isExpandedKey;
@@ -26,6 +27,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
         private IDataPointViewModel itemInView;
         private ObservableCollection<IDataPointViewModel> selectedDataPoints;
         private bool showBusyIndicator;
+        private string searchText;
 
         public abstract string Header { get; }
 
@@ -174,7 +176,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
             }
         }
 
-        public void InitializeDataPointCollection()
+        public Task InitializeDataPointCollection()
         {
             // Clears the backing field directly, keeping the same collection instance that the
             // view is bound to.
@@ -183,6 +185,38 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
             {
                 InitializeDataPoints( pd );
             }
+            // The points are created at once, so the task has already ended.
+            return Task.CompletedTask;
+        }
+
+        public void Filter( string search, bool acceptsReading, bool acceptsWriting, bool acceptsEventing, IDataPointInfo selectedDataPoint )
+        {
+            searchText = search;
+            this.acceptsEventing = acceptsEventing;
+            this.acceptsReading = acceptsReading;
+            this.acceptsWriting = acceptsWriting;
+            CollectionViewSource.GetDefaultView( DataPoints ).Filter = item => FilterFunction( (IDataPointViewModel)item );
+
+            // Non-persistent lists drop their selection on every refilter.
+            if ( !isSelectionPersistent )
+            {
+                SelectedDatapoints.Clear();
+            }
+            // A wanted point that this list lacks leaves the selection as it is; without one, the
+            // last selected point stays.
+            var selectedItem = selectedDataPoint == null
+                ? SelectedDatapoints.LastOrDefault()
+                : DataPoints.FirstOrDefault( item => item.Id.Id.Equals( selectedDataPoint.Id.Id ) );
+            if ( selectedItem != null && isSelectionPersistent && !SelectedDatapoints.Contains( selectedItem ) )
+            {
+                SelectedDatapoints.Add( selectedItem );
+            }
+        }
+
+        public void Initialize( string search, bool acceptsReading, bool acceptsWriting, bool acceptsEventing, IDataPointInfo selectedDataPoint )
+        {
+            SelectedDatapoints.Clear();
+            Filter( search, acceptsReading, acceptsWriting, acceptsEventing, selectedDataPoint );
         }
 
         public override void Dispose()
@@ -219,6 +253,24 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
                 }
             }
             ShowBusyIndicator = false;
+        }
+
+        /// <summary>
+        /// A point is shown when it matches the search and supports one of the accepted operations; a
+        /// point without a model only has to match the search.
+        /// </summary>
+        private bool FilterFunction( IDataPointViewModel dataPoint )
+        {
+            if ( dataPoint == null || !dataPoint.MatchesAdvanced( searchText ) )
+            {
+                return false;
+            }
+            if ( dataPoint.Model == null )
+            {
+                return true;
+            }
+            var flags = dataPoint.Model.OperationFlags;
+            return ( acceptsEventing && flags.Event ) || ( acceptsReading && flags.Read ) || ( acceptsWriting && flags.Write );
         }
 
         private void UpdateDataPointCollection( System.Collections.Specialized.NotifyCollectionChangedEventArgs obj )

@@ -72,7 +72,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.Views
 
             //Group by DisplayChannel
             var groupDescriptorTwo =
-                new GroupDescriptor<DeviceDataPointViewModel, string, int>
+                new GroupDescriptor<IDeviceDataPointViewModel, string, int>
                     {
                         GroupingExpression = dataPointViewModel => dataPointViewModel.DisplayChannelName,
                         GroupSortingExpression = grouping => grouping.FirstOrDefault().ParentChannel.ObjectId,
@@ -119,7 +119,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.Views
         {
             // Remembered so the Enable and Disable helpers can reach the row's model. It is null
             // for other row types.
-            this.currentDataPointViewModel = e.Row.DataContext as DeviceDataPointViewModel;
+            this.currentDataPointViewModel = e.Row.DataContext as IDeviceDataPointViewModel;
             // Pause value updates while the NewValue cell is edited, so incoming values cannot
             // overwrite the user's input; they are re-enabled when the edit ends.
             this.DisableGdsValueUpdates(e.Cell);
@@ -131,7 +131,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.Views
             // Runs for every edit action, commit or cancel, so updates paused in BeginningEdit are
             // always resumed.
             this.EnableGdsValueUpdates(e.Cell);
-            var dataPointViewModel = e.Cell.DataContext as DeviceDataPointViewModel;
+            var dataPointViewModel = e.Cell.DataContext as IDeviceDataPointViewModel;
 
             if (dataPointViewModel != null)
             {

@@ -3,6 +3,7 @@ using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Core.Ui.Interfaces.Buildings
 {

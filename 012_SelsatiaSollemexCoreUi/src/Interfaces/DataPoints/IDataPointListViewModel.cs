@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Threading.Tasks;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
@@ -32,8 +33,19 @@ namespace Selsatia.Sollemex.Core.Ui.Interfaces.DataPoints
         void ClearSelection();
 
         /// <summary>
-        /// Fills the datapoint collection.
+        /// Fills the datapoint collection; the task ends when it is filled.
         /// </summary>
-        void InitializeDataPointCollection();
+        Task InitializeDataPointCollection();
+
+        /// <summary>
+        /// Shows only the datapoints that match the search and support one of the accepted operations, and
+        /// selects the given datapoint when the list holds it.
+        /// </summary>
+        void Filter(string search, bool acceptsReading, bool acceptsWriting, bool acceptsEventing, IDataPointInfo selectedDataPoint);
+
+        /// <summary>
+        /// Clears the selection, then filters as <see cref="Filter"/> does.
+        /// </summary>
+        void Initialize(string searchText, bool acceptsReading, bool acceptsWriting, bool acceptsEventing, IDataPointInfo selectedDataPoint);
     }
 }

@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel
     /// <summary>
     /// Collection of channel view view models that carries an id.
     /// </summary>
-    public interface IChannelViewViewModelCollection : IViewModelCollection<IChannelViewViewModel>
+    public interface IChannelViewViewModelCollection : Contracts.IViewModelCollection<IChannelViewViewModel>
     {
         IIdObject Id { get; }
 

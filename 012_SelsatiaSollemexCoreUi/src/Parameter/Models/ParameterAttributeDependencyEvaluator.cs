@@ -117,7 +117,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         /// at the same position in the dependency list. For example, dependencyParameter "A;B" with
         /// dependencyCondition "^1$;^on$" tests A against ^1$ and B against ^on$.
         /// </summary>
-        private bool CanUpdateAttributes(IPackageParameterSetAttribute setAttribute,
+        private bool CanUpdateAttributes(IParameterSetAttribute setAttribute,
             IParameterChangeAttributes changeAttributes,
             params ParameterInformation[] allParameters)
         {

@@ -28,8 +28,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels {
         /// </summary>
         private static readonly IDictionary<string, FeatureEnum> FeatureRestrictedParameters =
             new[] {
-				new { ParameterId = "Profile.InnerTemperature", DeviceFeature = FeatureEnum.PreventTemperatureOdours },
-				new { ParameterId = "Profile.OuterTemperature", DeviceFeature = FeatureEnum.PreventTemperatureOdours }
+				new { ParameterId = "Profile.InnerTemperature", DeviceFeature = FeatureEnum.ProfileTemperatureSupport },
+				new { ParameterId = "Profile.OuterTemperature", DeviceFeature = FeatureEnum.ProfileTemperatureSupport }
             }.ToDictionary(entry => entry.ParameterId, entry => entry.DeviceFeature);
 
         private readonly IEnumerable<Meta<Func<IParameterHostBaseModel, IParameterModel, Lazy<IPackageParameterHostBaseModel>, IParameterViewModel>>> parameterViewModelFactories;
@@ -112,7 +112,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels {
                             .Register(parameterViewModel);
                         dependingParameters
                             .ForEach(dependingParameter =>
-                                PropertyObserverFactory.CreateStatic(dependingParameter, nameof(IParameterModel.Value), _ => this.OnConditionsUpdated(parameterHostModel, parameterViewModel, devices), false)
+                                PropertyObserverFactory.CreateStatic(dependingParameter, "Value", _ => this.OnConditionsUpdated(parameterHostModel, parameterViewModel, devices), false)
                                     .Register(parameterViewModel));
                         dependingGroups
                             .ForEach(dependingGroup =>
@@ -136,7 +136,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels {
 
             dependingParameters
                 .ForEach(dependingParameter =>
-                    PropertyObserverFactory.CreateStatic(dependingParameter, nameof(IParameterModel.Value), _ => this.OnConditionsUpdated(parameterHostModel, parameterViewModel), false)
+                    PropertyObserverFactory.CreateStatic(dependingParameter, "Value", _ => this.OnConditionsUpdated(parameterHostModel, parameterViewModel), false)
                         .Register(parameterViewModel));
             dependingGroups
                 .ForEach(dependingGroup =>

@@ -286,7 +286,22 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
             }
         }
 
+        /// <summary>
+        /// A user's profile offers only the functions its user has access to; any other host offers all.
+        /// </summary>
+        private bool CheckPossibleProfileAssociation(IParameterHostBaseModel parameterHost, IFunctionModel function, string datapointviewUrn)
+        {
+            if (!(parameterHost is IProfileModel profile))
+            {
+                return true;
+            }
+
+            var user = this.userService.GetUserBy(candidate => profile.Id.Equals(this.userService.GetAssociatedProfile(candidate)?.Id)).FirstOrDefault();
+            return user == null || this.userService.GetAssociatedFunctions(user).Any(associated => associated.Id.Equals(function.Id));
+        }
+
         private void OnUpdateRelatedLocations(NotifyCollectionChangedEventArgs args, IFunctionModel functionModel, string datapointviewUrn)
+
         {
             switch (args.Action)
             {

@@ -69,7 +69,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
             set => this.Set(value);
         }
 
-        public ISmartIndex SmartIndex { get; }
+        public ISmartIndex SmartIndex { get; private set; }
 
         public IEnumerable<IParameterViewModel> ParameterViewModels { get; }
 

@@ -32,8 +32,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
         /// </summary>
         private static readonly IDictionary<string, FeatureEnum> FeatureRestrictedParameters = new[]
         {
-            (parameterId : "Profile.InnerTemperature", deviceFeature : FeatureEnum.DeviceFeatureEnhancedTemperatureControl),
-            (parameterId : "Profile.OuterTemperature", deviceFeature : FeatureEnum.DeviceFeatureEnhancedTemperatureControl)
+            (parameterId : "Profile.InnerTemperature", deviceFeature : FeatureEnum.ProfileTemperatureSupport),
+            (parameterId : "Profile.OuterTemperature", deviceFeature : FeatureEnum.ProfileTemperatureSupport)
 
         }.ToDictionary(entry => entry.parameterId, entry => entry.deviceFeature);
 
@@ -153,7 +153,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
                                .Register(parameterViewModel);
 
                 parameterDependingOn.ForEach(dependingParameter => PropertyObserverFactory.CreateStatic(dependingParameter,
-                                                                                                        nameof(dependingParameter.Value),
+                                                                                                        "Value",
                                                                                                         _ => OnConditionsUpdated(parameterSetsHostModel, parameterViewModel, devices))
                                                                                           .Register(parameterViewModel));
 
@@ -175,7 +175,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
                 // Without a device collection the feature check is skipped entirely, so
                 // feature-restricted parameters depend only on dependencies and grouping.
                 parameterDependingOn.ForEach(dependingParameter => PropertyObserverFactory.CreateStatic(dependingParameter,
-                                                                                                        nameof(dependingParameter.Value),
+                                                                                                        "Value",
                                                                                                         _ => OnConditionsUpdated(parameterSetsHostModel, parameterViewModel))
                                                                                           .Register(parameterViewModel));
 

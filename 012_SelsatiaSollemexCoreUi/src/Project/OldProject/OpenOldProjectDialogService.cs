@@ -145,8 +145,8 @@ namespace Selsatia.Sollemex.Core.Ui.Project.OldProject
         {
             // Devices sit under the project's system settings, so all settings are flattened into
             // one device sequence.
-            var devices = repository?.GetChildren<ISystemSettingsModel>( projectModel, ProjectChildrenEnum.SystemSettings )
-                                    ?.SelectMany( part => repository.GetChildren<IPhysicalDeviceModel>( part, ProjectChildrenEnum.PhysicalDevice ) );
+            var devices = repository?.GetChildren<ISystemSettingsModel>( projectModel, QualifiedName.ProjectSettings )
+                                    ?.SelectMany( part => repository.GetChildren<IPhysicalDeviceModel>( part, QualifiedName.Devices ) );
 
             // A device counts as commissioned only with both a last download time and a non-empty
             // device id; a null sequence counts as none.
@@ -160,7 +160,7 @@ namespace Selsatia.Sollemex.Core.Ui.Project.OldProject
         private bool HashTableIsMissing( IRepository repository, IProjectModel projectModel ) =>
             !repository.GetChildCollection<ICommissioningSnapshotModel>(
                         projectModel,
-                        ProjectChildrenEnum.CommissioningSnapshot )
+                        QualifiedName.CommissioningSnapshots )
                        .Any();
 
         private bool ShowDialog() => dialogService.ShowDialog( dialogViewModel );

@@ -44,9 +44,10 @@ namespace Selsatia.Sollemex.Core.Ui.User.Visualization {
             // Keeps one view model per user in userService.Users, matching by Id, so items follow
             // additions and removals in the service.
             users = SyncedViewModelCollection<IUserModel, IUserFunctionViewModel>.Create(
-                collectionToSyncWith: userService.Users,
-                creator: CreateAndInitUserFunctionViewModel,
-                compareToModelMethod: delegate(IUserFunctionViewModel userViewModel, IUserModel userModel) { return userModel.Id.Equals(userViewModel.Id); });
+                models: userService.Users,
+                createViewModel: CreateAndInitUserFunctionViewModel,
+                belongsToModel: delegate
+(IUserFunctionViewModel userViewModel, IUserModel userModel) { return userModel.Id.Equals(userViewModel.Id); });
 
             // The default view is shared by every binding to the same collection, so the filter
             // and sort set below apply to all of them.

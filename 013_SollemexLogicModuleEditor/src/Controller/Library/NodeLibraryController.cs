@@ -20,7 +20,7 @@ namespace Sollemex.LogicModule.Editor.Controller.Library
 
 	using log4net;
 
-	using LogicModule.Engine.Core;
+	using global::LogicModule.Engine.Core;
 
 	using System.Collections;
 	using System.Collections.Concurrent;

@@ -2,7 +2,6 @@ using System.IO;
 using System.IO.Compression;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Selsatia.Sollemex.Universal.Logging;
-using Selsatia.Sollemex.Universal.Structures.ResultPattern;
 using Sollemex.LogicModule.Editor.Contracts.Public;
 using log4net;
 

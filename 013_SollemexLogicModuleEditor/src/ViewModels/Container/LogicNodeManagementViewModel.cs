@@ -7,7 +7,6 @@ using System.Windows.Threading;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Licensing;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
-using Selsatia.Sollemex.LogicModule.Editor.Contracts.Atw;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.FileDialog;

@@ -9,7 +9,6 @@ namespace Sollemex.LogicModule.Editor.ViewModels.ValueHolders
     using global::LogicModule.ObjectModel.TypeSystem;
     using Sollemex.LogicModule.Editor.Properties;
     using global::LogicModule.Engine.Core;
-    using global::Sollemex.LogicModule.Editor.Contracts.ViewModels.Container;
     using Selsatia.Sollemex.Universal.Logging;
     using Selsatia.Sollemex.Universal.Extensions;
 

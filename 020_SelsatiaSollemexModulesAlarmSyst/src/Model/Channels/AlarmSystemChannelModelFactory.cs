@@ -231,7 +231,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
                 // Only the first alarm sub-device is searched.
                 var alarmSubDevice = siren.SubDevices.FirstOrDefault(
                     subDevice =>
-                        subDevice.SystemType == SystemTypeEnum.AlarmSubDevice);
+                        subDevice.SystemType == SystemTypeEnum.Alarm);
                 if (alarmSubDevice != null)
                 {
                     var channels = alarmSubDevice.Channels.Where(

@@ -179,7 +179,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
             {
                 // External detector channels always use the WC pre-separator group, whatever the
                 // channel information says.
-                return AddressingSchemePreSeparatorGroup.WC;
+                return AddressingSchemePreSeparatorGroup.ComponentAndChannel;
             }
         }
     }

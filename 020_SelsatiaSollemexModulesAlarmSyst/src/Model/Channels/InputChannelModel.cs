@@ -8,7 +8,6 @@ using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
-using Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels.ChannelInformation;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
 {
@@ -25,10 +24,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
             // event. The collection holds event names, not event objects.
             SelectedEvents = new DeferredEventingObservableCollection<string>
             {
-                Provider.AlarmEventFactory.GetUniqueName(Provider.AlarmEvent.Burglar)
+                Provider.AlarmEventFactory.GetUniqueName(AlarmEvent.Burglar)
             };
             // Inputs default to normally open contacts, while outputs default to normally closed.
-            InputContactType = IoContactType.NormalyOpened;
+            InputContactType = IoContactType.NormallyOpened;
         }
 
         public IoContactType InputContactType { get => Get<IoContactType>(); set => Set(value); }

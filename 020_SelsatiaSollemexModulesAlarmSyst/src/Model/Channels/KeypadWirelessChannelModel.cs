@@ -1,6 +1,5 @@
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
-using Selsatia.Sollemex.Core.Contracts.Visualizations;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
@@ -19,7 +18,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
         {
             // A new keypad starts as a single detector loop door module fed from a power supply.
             // The three text properties get no value here.
-            DoorModuleMode = DoorModuleModeType.SingleDetectorLoop;
+            DoorModuleMode = DoorModuleModeType.None;
             AttachedToPowerSupply = true;
         }
 

@@ -5,6 +5,7 @@ using System;
 using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces.Channels;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
 {
     /// <summary>

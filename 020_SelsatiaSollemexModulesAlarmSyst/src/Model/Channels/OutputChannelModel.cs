@@ -8,7 +8,6 @@ using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
-using Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels.ChannelInformation;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
 {
@@ -21,7 +20,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
             : base(id, channelInformation, parameterSetsCreator)
         {
             // Defaults are a normally closed contact and a duration of 2.
-            OutputContactType = IoContactType.NormalyClosed;
+            OutputContactType = IoContactType.NormallyClosed;
             Duration = 2;
             // All four event lists start empty rather than null, so callers can add names straight
             // away without a null check.
@@ -49,6 +48,6 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
         /// Outputs report the OUTPUT group for the addressing scheme instead of the base class's
         /// group.
         /// </summary>
-        public override AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.OUTPUT;
+        public override AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.ComponentAndChannel;
     }
 }

@@ -1,3 +1,4 @@
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
 {
     using System;
@@ -23,7 +24,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
             // the enum value.
             SelectedEvents = new DeferredEventingObservableCollection<string> { AlarmEventFactory.GetUniqueName(AlarmEvent.TechnicalAlarm) };
             // A new technical contact starts with the normal contact type.
-            InputContactType = IoContactType.Normal;
+            InputContactType = IoContactType.NormallyOpened;
         }
     }
 }

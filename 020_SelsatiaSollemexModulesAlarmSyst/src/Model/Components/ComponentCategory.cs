@@ -1,9 +1,10 @@
 using System.ComponentModel;
 using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
-using Selsatia.Sollemex.Universal.EnumLocalization;
 
+using Selsatia.Sollemex.Universal.Attributes;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Components
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// The converter and the localized description attributes supply the display text. Each
     /// description key must exist in Resources, or the category shows no localized name.

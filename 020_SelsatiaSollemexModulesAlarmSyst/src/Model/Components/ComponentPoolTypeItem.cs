@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Components
 {
   /// <summary>

@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
 using Selsatia.Sollemex.Universal.Types;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules
 {
     /// <summary>
@@ -51,7 +52,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules
             }
         }
 
-        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup { get { return AddressingSchemePreSeparatorGroup.Prefix; } }
+        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup { get { return AddressingSchemePreSeparatorGroup.RemoteAlarmCustomRule; } }
 
         public IEnumerable<QualifiedName> ForeignUrnAssociationCollection { get; }
 

@@ -20,12 +20,12 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules
         public RemoteAlarmRuleTargetGsmModel(IIdObject idObject)
             : base(idObject)
         {
-            TargetType = RemoteAlarmTargetType.CrossLinkGSM;
+            TargetType = RemoteAlarmTargetType.CmsGsm;
             ReportingTypes = ReportingGroupTypeFactory.GetGroupTypesForTargetType(TargetType);
             ReportingType = ReportingTypes.First();
             // Defaults: quarterly routine call at 10:00, i.e. a TimeSpan of 10 hours from
             // midnight.
-            RoutineCallInterval = RoutineCallIntervalType.Quarterly;
+            RoutineCallInterval = RoutineCallIntervalType.Every3Days;
             RoutineCallTime = new TimeSpan(10, 0, 0);
         }
 

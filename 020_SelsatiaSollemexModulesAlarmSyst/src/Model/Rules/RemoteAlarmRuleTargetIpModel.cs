@@ -20,11 +20,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules
         public RemoteAlarmRuleTargetIpModel(IIdObject idObject)
             : base(idObject)
         {
-            TargetType = RemoteAlarmTargetType.CrossLinkIp;
+            TargetType = RemoteAlarmTargetType.CmsIp;
             ReportingTypes = ReportingGroupTypeFactory.GetGroupTypesForTargetType(TargetType);
             // First throws if the factory yields no reporting types for this target type.
             ReportingType = ReportingTypes.First();
-            RoutineCallInterval = RoutineCallIntervalType.Quarterly;
+            RoutineCallInterval = RoutineCallIntervalType.Every3Days;
             RoutineCallTime = new TimeSpan(10, 0, 0);
         }
 

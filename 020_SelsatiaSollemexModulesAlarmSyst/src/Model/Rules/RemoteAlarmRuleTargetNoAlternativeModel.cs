@@ -18,7 +18,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules
         public RemoteAlarmRuleTargetNoAlternativeModel(IIdObject idObject)
             : base(idObject)
         {
-            TargetType = RemoteAlarmTargetType.CrossLinkMultipleSend;
+            TargetType = RemoteAlarmTargetType.CmsNoAlternative;
             // First throws if the factory yields no reporting types for this target type.
             ReportingType = ReportingGroupTypeFactory.GetGroupTypesForTargetType(TargetType).First();
         }

@@ -20,10 +20,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules
         public RemoteAlarmRuleTargetPstnModel(IIdObject idObject)
             : base(idObject)
         {
-            TargetType = RemoteAlarmTargetType.CrossLinkPSTN;
+            TargetType = RemoteAlarmTargetType.CmsPstn;
             ReportingTypes = ReportingGroupTypeFactory.GetGroupTypesForTargetType(TargetType);
             ReportingType = ReportingTypes.First();
-            RoutineCallInterval = RoutineCallIntervalType.Quarterly;
+            RoutineCallInterval = RoutineCallIntervalType.Every3Days;
             RoutineCallTime = new TimeSpan(10, 0, 0);
         }
 

@@ -20,7 +20,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules
         {
             // The target type is set before the reporting type because the reporting group lookup
             // depends on it.
-            TargetType = RemoteAlarmTargetType.SMS;
+            TargetType = RemoteAlarmTargetType.GsmSms;
             // The first reporting group offered for SMS becomes the default, so the factory must
             // return at least one group for this target type or First throws.
             ReportingType = ReportingGroupTypeFactory.GetGroupTypesForTargetType(TargetType).First();

@@ -20,7 +20,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules
         {
             // The target type must be assigned first, since the default reporting group below is
             // looked up from it.
-            TargetType = RemoteAlarmTargetType.Telephon;
+            TargetType = RemoteAlarmTargetType.GsmVoice;
             // Takes the first reporting group offered for telephone targets as the default; an
             // empty result makes First throw.
             ReportingType = ReportingGroupTypeFactory.GetGroupTypesForTargetType(TargetType).First();

@@ -212,7 +212,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.As2Config
             globalSettings.Add(new XElement("VitalCode", subDevice.VitalAlarmPinCode));
 
             globalSettings.Add(new XElement("IsTimeDateSettingManual", subDevice.ManualTimeSettingAtKeypad));
-            globalSettings.Add(new XElement("IsTimeDisplayFormat24", subDevice.TimeDisplayFormat == TimeFormatType.Hour24Format));
+            globalSettings.Add(new XElement("IsTimeDisplayFormat24", subDevice.TimeDisplayFormat == TimeFormatType.TwentyFourHours));
             // The DateFormatType's TypeConverter decides the text written here, not the enum
             // member name.
             string dateFormat = (string)TypeDescriptor.GetConverter(typeof(DateFormatType)).ConvertTo(subDevice.DateDisplayFormat, typeof(string));
@@ -506,13 +506,13 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.As2Config
             // USER.
             switch (group.Role)
             {
-                case UserRole.SuperUser:
+                case UserRole.Administrator:
                     SerializeUserByGroup(user, xElement, "SUPERUSER");
                     break;
-                case UserRole.Channel:
+                case UserRole.Installer:
                     SerializeUserByGroup(user, xElement, "INSTALLER");
                     break;
-                case UserRole.Security:
+                case UserRole.SecurityGuard:
                     SerializeUserByGroup(user, xElement, "SECURITY");
                     break;
                 default:
@@ -534,7 +534,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.As2Config
             userXml.Add(new XAttribute("UserType", userType));
             // A UserCode is only written for users of the alarm-system built-in type. Other users
             // get no code attribute.
-            if (user.Type == Core.Contracts.User.Service.BuiltInUserTypes.AlarmSystem)
+            if (user.Type == Core.Contracts.User.Service.BuiltInUserTypes.User)
             {
                 userXml.Add(new XAttribute("UserCode", user.AlarmPinCode));
             }
@@ -659,7 +659,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.As2Config
             // throws.
             switch (securityArea.UiType)
             {
-                case Universal.Types.UiTypeEnum.SecurityArea1: return "1";
+                case Universal.Types.UiTypeEnum.MainSecurityArea: return "1";
                 case Universal.Types.UiTypeEnum.SecurityArea2: return "2";
                 case Universal.Types.UiTypeEnum.SecurityArea3: return "3";
                 case Universal.Types.UiTypeEnum.SecurityArea4: return "4";

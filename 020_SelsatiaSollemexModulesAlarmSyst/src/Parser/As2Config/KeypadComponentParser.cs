@@ -58,7 +58,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.As2Config
 
             // Loop mode takes its ids for the three inputs from the keypad channel; in every other
             // mode no door-module inputs are written.
-            if (keypad.DoorModuleMode == DoorModuleModeType.LoopMode)
+            if (keypad.DoorModuleMode == DoorModuleModeType.BlockLock)
             {
                 // The prefixed name is cut to the controller's maximum string length, so a long
                 // component name loses its end, and the same cut name is used in the translation.

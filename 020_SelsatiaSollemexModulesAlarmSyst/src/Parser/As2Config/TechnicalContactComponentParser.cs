@@ -38,7 +38,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.As2Config
 			XElement result = null;
 			if (channel != null)
 			{
-				var isNormalyClosed = channel.InputContactType == IoContactType.NormalyClosedContact;
+				var isNormalyClosed = channel.InputContactType == IoContactType.NormallyClosed;
 				// Only the first selected event is used; an empty selection throws here.
 				var assignedAlarmEvent = channel.SelectedEvents.First();
 							

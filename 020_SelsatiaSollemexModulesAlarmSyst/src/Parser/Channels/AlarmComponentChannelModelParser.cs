@@ -84,7 +84,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
             // Channel information starts as five empty strings. Parse then fills in the values
             // read from the XML.
             var alarmComponentChannelModel =
-                new AlarmComponentChannelModel(syndicationItem.Id, new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty), ParameterSetsCreator);
+                new AlarmComponentChannelModel(syndicationItem.Id, new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, false), ParameterSetsCreator);
 
             Parse(alarmComponentChannelModel, syndicationItem);
 

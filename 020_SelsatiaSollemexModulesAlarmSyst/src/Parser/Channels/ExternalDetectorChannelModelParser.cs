@@ -46,7 +46,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
             // read from the XML.
             var externalDetectorChannelModel =
                 new ExternalDetectorChannelModel(
-                    syndicationItem.Id, new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty), ParameterSetsCreator);
+                    syndicationItem.Id, new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, false), ParameterSetsCreator);
 
             Parse(externalDetectorChannelModel, syndicationItem);
 

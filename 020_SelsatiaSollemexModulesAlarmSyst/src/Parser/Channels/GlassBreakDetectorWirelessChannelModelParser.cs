@@ -82,7 +82,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
             // syndication item, and everything else is filled by Parse below.
             var channelModel = new GlassBreakDetectorWirelessChannelModel(
                                    syndicationItem.Id,
-                                   new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty), ParameterSetsCreator);
+                                   new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, false), ParameterSetsCreator);
 
             // Parse fills the model in place, so the returned object holds the parsed values and
             // not just the empty defaults.

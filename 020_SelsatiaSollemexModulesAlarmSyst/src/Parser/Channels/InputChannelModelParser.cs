@@ -19,7 +19,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
         /// <summary>
         ///     Stores the generic parameter set name for serializing all generic properties of the model.
         /// </summary>
-        private static readonly string GenericParameterSetName = GetParameterSetName(typeof(IInputChannelModel));
+        private static readonly string GenericParameterSetName = GenericParameterSetNames.GetParameterSetName(typeof(IInputChannelModel));
 
         /// <summary>
         ///     Initializes a new instance of the <see cref="InputChannelModelParser" /> class.
@@ -133,7 +133,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
             // read.
             base.InternalParse(xmlInterpreter, model);
 
-            model.InputContactType = xmlInterpreter.GetCustomTypeValue<Types.IoContactType>("InputContactType");
+            model.InputContactType = xmlInterpreter.GetCustomTypeValue<Contracts.Types.IoContactType>("InputContactType");
             model.EntryDoorDevice = xmlInterpreter.GetCustomTypeValue<bool>("EntryDoorDevice");
             model.IsChimed = xmlInterpreter.GetCustomTypeValue<bool>("IsChimed");
             model.StayArmed = xmlInterpreter.GetCustomTypeValue<bool>("StayArmed");

@@ -84,7 +84,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
             // strings are placeholders until Parse fills the model.
             var channelModel = new KeypadWirelessChannelModel(
                                    syndicationItem.Id,
-                                   new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty), ParameterSetsCreator);
+                                   new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, false), ParameterSetsCreator);
 
             Parse(channelModel, syndicationItem);
 

@@ -8,6 +8,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces.Channels;
 using Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels;
 using Selsatia.Sollemex.NotTranslatedResources;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
 {
     /// <summary>
@@ -84,7 +85,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
             // strings stay in place until Parse fills the model.
             var channelModel = new MotionDetectorCamWirelessChannelModel(
                                    syndicationItem.Id,
-                                   new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty), ParameterSetsCreator);
+                                   new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, false), ParameterSetsCreator);
 
             Parse(channelModel, syndicationItem);
 

@@ -23,7 +23,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
         /// <summary>
         ///     Stores the generic parameter set name for serializing all generic properties of the model.
         /// </summary>
-        private static readonly string GenericParameterSetName = GetParameterSetName(typeof(IOutputChannelModel));
+        private static readonly string GenericParameterSetName = GenericParameterSetNames.GetParameterSetName(typeof(IOutputChannelModel));
 
         /// <summary>
         ///     Initializes a new instance of the <see cref="OutputChannelModelParser" /> class.
@@ -139,7 +139,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
             // The base class parses the shared channel data before the output-specific nodes are
             // read.
             base.InternalParse(xmlInterpreter, model);
-            model.OutputContactType = xmlInterpreter.GetCustomTypeValue<Types.IoContactType>("OutputContactType");
+            model.OutputContactType = xmlInterpreter.GetCustomTypeValue<Contracts.Types.IoContactType>("OutputContactType");
             // The derived event lists are read as stored; they are only rebuilt from
             // SelectedEvents on serialize.
             model.SelectedEvents.Update(xmlInterpreter.GetListFromNode("SelectedEvents", ' '));
@@ -159,7 +159,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
         {
             // A group counts as selected only when its enum name appears exactly in
             // SelectedEvents; names of other event kinds are ignored.
-            var selectedGroups = System.Enum.GetValues(typeof(Types.AlarmEventGroup)).Cast<Types.AlarmEventGroup>()
+            var selectedGroups = System.Enum.GetValues(typeof(Contracts.Types.AlarmEventGroup)).Cast<Contracts.Types.AlarmEventGroup>()
                 .Where(groupEvent => model.SelectedEvents.Contains(groupEvent.ToString()))
                 .ToList();
 

@@ -44,7 +44,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
             // read from the XML.
             var sirenOutdoorChannelModel =
                 new SirenOutdoorWirelessChannelModel(
-                    syndicationItem.Id, new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty), ParameterSetsCreator);
+                    syndicationItem.Id, new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, false), ParameterSetsCreator);
 
             Parse(sirenOutdoorChannelModel, syndicationItem);
 

@@ -79,7 +79,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels
             // are placeholders until Parse runs.
             var channelModel = new WirelessTechnicalContactChannelModel(
                                    syndicationItem.Id,
-                                   new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty), ParameterSetsCreator);
+                                   new ChannelInformation(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, false), ParameterSetsCreator);
 
             // Parse fills the model in place; serialization and template handling are inherited
             // unchanged from InputChannelModelParser.

@@ -30,7 +30,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Rules
 
         public override EntityType Category
         {
-            get { return EntityType.RemoteAlarmCmsRule; }
+            get { return EntityType.AlarmSystemRule; }
         }
 
         /// <see cref="ParserBase.CanExecute"/>

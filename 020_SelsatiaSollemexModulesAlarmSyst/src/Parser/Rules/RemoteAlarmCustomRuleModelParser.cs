@@ -49,7 +49,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Rules
 			// Only rules whose RuleType is User are claimed here; other rule types are left to the
 			// other parsers that derive from RemoteAlarmRuleModelParserBase.
 			var xmlInterpreter = this.CreateXmlInterpreter(content);
-			return xmlInterpreter.GetCustomTypeValue<RemoteAlarmRuleTypeEnum>("RuleType") == RemoteAlarmRuleTypeEnum.User;
+			return xmlInterpreter.GetCustomTypeValue<RemoteAlarmRuleTypeEnum>("RuleType") == RemoteAlarmRuleTypeEnum.Custom;
 		}
 
 		/// <summary>

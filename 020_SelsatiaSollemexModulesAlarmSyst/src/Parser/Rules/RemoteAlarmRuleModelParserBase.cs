@@ -40,7 +40,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Rules
         /// <summary>
         ///     Gets the category.
         /// </summary>
-        public override EntityType Category => EntityType.RemoteAlarmRule;
+        public override EntityType Category => EntityType.AlarmSystemRule;
 
         #endregion
 

@@ -43,7 +43,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Rules
         ///     The <see cref="bool" />.
         /// </returns>
         public override bool CanExecute(XElement content) =>
-            this.CreateXmlInterpreter(content).GetCustomTypeValue<RemoteAlarmTargetType>("TargetType") == RemoteAlarmTargetType.Gsm;
+            this.CreateXmlInterpreter(content).GetCustomTypeValue<RemoteAlarmTargetType>("TargetType") == RemoteAlarmTargetType.CmsGsm;
 
         /// <summary>
         ///     Serializes.

@@ -37,7 +37,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Rules
 		/// Gets the category, the <c>EntityParserBase</c> is responsible for.
 		/// </summary>
 		/// <value>The category.</value>
-		public override EntityType Category => EntityType.RemoteAlarmRuleTarget;
+		public override EntityType Category => EntityType.AlarmSystemRuleTarget;
 
 		#endregion Public Properties
 

@@ -44,7 +44,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Rules
         /// </returns>
         public override bool CanExecute(XElement content) =>
             this.CreateXmlInterpreter(content).GetCustomTypeValue<RemoteAlarmTargetType>("TargetType")
-            == RemoteAlarmTargetType.Pstn;
+            == RemoteAlarmTargetType.CmsPstn;
 
         /// <summary>
         ///     Serializes.

@@ -54,7 +54,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Rules
 			// This parser handles only targets whose TargetType is Sms; Gsm targets go to the
 			// voice parser.
 			var xmlInterpreter = this.CreateXmlInterpreter(content);
-			return xmlInterpreter.GetCustomTypeValue<RemoteAlarmTargetType>("TargetType") == RemoteAlarmTargetType.Sms;
+			return xmlInterpreter.GetCustomTypeValue<RemoteAlarmTargetType>("TargetType") == RemoteAlarmTargetType.GsmSms;
 		}
 
 		/// <summary>

@@ -53,7 +53,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Rules
 		{
 			// A Gsm TargetType maps to the voice model; Sms targets go to the SMS parser.
 			var xmlInterpreter = this.CreateXmlInterpreter(content);
-			return xmlInterpreter.GetCustomTypeValue<RemoteAlarmTargetType>("TargetType") == RemoteAlarmTargetType.Gsm;
+			return xmlInterpreter.GetCustomTypeValue<RemoteAlarmTargetType>("TargetType") == RemoteAlarmTargetType.GsmVoice;
 		}
 
 		/// <summary>

@@ -22,12 +22,12 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider.Types
         private static readonly Dictionary<RemoteAlarmTargetType, RemoteAlarmTargetTypeMetaData> TargetDictionary =
             new Dictionary<RemoteAlarmTargetType, RemoteAlarmTargetTypeMetaData>
             {
-                { RemoteAlarmTargetType.VoiceDialer, new RemoteAlarmTargetTypeMetaData { SortOrder = 0, HistoryKey = "AlarmSystemRuleTargetVoiceName" } },
-                { RemoteAlarmTargetType.Sms, new RemoteAlarmTargetTypeMetaData { SortOrder = 1, HistoryKey = "AlarmSystemRuleTargetSmsName" } },
-                { RemoteAlarmTargetType.Ip, new RemoteAlarmTargetTypeMetaData { SortOrder = 3, HistoryKey = "AlarmSystemRuleTargetIpName" } },
-                { RemoteAlarmTargetType.Pstn, new RemoteAlarmTargetTypeMetaData { SortOrder = 4, HistoryKey = "AlarmSystemRuleTargetPstnName" } },
-                { RemoteAlarmTargetType.Gsm, new RemoteAlarmTargetTypeMetaData { SortOrder = 5, HistoryKey = "AlarmSystemRuleTargetGsmName" } },
-                { RemoteAlarmTargetType.NoEntry, new RemoteAlarmTargetTypeMetaData { SortOrder = 2, HistoryKey = "AlarmSystemRuleTargetNoAlternativeName" } }
+                { RemoteAlarmTargetType.GsmVoice, new RemoteAlarmTargetTypeMetaData { SortOrder = 0, HistoryKey = "AlarmSystemRuleTargetVoiceName" } },
+                { RemoteAlarmTargetType.GsmSms, new RemoteAlarmTargetTypeMetaData { SortOrder = 1, HistoryKey = "AlarmSystemRuleTargetSmsName" } },
+                { RemoteAlarmTargetType.CmsIp, new RemoteAlarmTargetTypeMetaData { SortOrder = 3, HistoryKey = "AlarmSystemRuleTargetIpName" } },
+                { RemoteAlarmTargetType.CmsPstn, new RemoteAlarmTargetTypeMetaData { SortOrder = 4, HistoryKey = "AlarmSystemRuleTargetPstnName" } },
+                { RemoteAlarmTargetType.CmsGsm, new RemoteAlarmTargetTypeMetaData { SortOrder = 5, HistoryKey = "AlarmSystemRuleTargetGsmName" } },
+                { RemoteAlarmTargetType.CmsNoAlternative, new RemoteAlarmTargetTypeMetaData { SortOrder = 2, HistoryKey = "AlarmSystemRuleTargetNoAlternativeName" } }
             };
 
         public static int GetSortOrder(RemoteAlarmTargetType remoteAlarmTargetType)

@@ -24,59 +24,59 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider.Types
         private static readonly Dictionary<ReportingGroupType, ReportingGroupTypeMetaData> EventDictionary =
             new Dictionary<ReportingGroupType, ReportingGroupTypeMetaData>
             {
-                { ReportingGroupType.None, new ReportingGroupTypeMetaData
+                { ReportingGroupType.Empty, new ReportingGroupTypeMetaData
                     {
-                        RemoteAlarmTargetTypes = new[] { RemoteAlarmTargetType.NoEntry }
+                        RemoteAlarmTargetTypes = new[] { RemoteAlarmTargetType.CmsNoAlternative }
                     }
                 },
-                { ReportingGroupType.AlarmCancelationVoice, new ReportingGroupTypeMetaData
+                { ReportingGroupType.VOICE, new ReportingGroupTypeMetaData
                     {
-                        RemoteAlarmTargetTypes = new []{ RemoteAlarmTargetType.VoiceDialer }
+                        RemoteAlarmTargetTypes = new []{ RemoteAlarmTargetType.GsmVoice }
                     }
                 },
-                { ReportingGroupType.AlarmCancelationSms, new ReportingGroupTypeMetaData
+                { ReportingGroupType.GSM_SMS, new ReportingGroupTypeMetaData
                     {
-                        RemoteAlarmTargetTypes = new[] { RemoteAlarmTargetType.Sms}
+                        RemoteAlarmTargetTypes = new[] { RemoteAlarmTargetType.GsmSms}
                     }
                 },
-                { ReportingGroupType.System, new ReportingGroupTypeMetaData
+                { ReportingGroupType.DC03_CID, new ReportingGroupTypeMetaData
                     {
                         RemoteAlarmTargetTypes = Enumerable.Empty<RemoteAlarmTargetType>()
                     }
                 },
-                { ReportingGroupType.AlarmCancelationCheque, new ReportingGroupTypeMetaData
+                { ReportingGroupType.DC05_CID, new ReportingGroupTypeMetaData
                     {
-                        RemoteAlarmTargetTypes = new[] { RemoteAlarmTargetType.Pstn}
+                        RemoteAlarmTargetTypes = new[] { RemoteAlarmTargetType.CmsPstn}
                     }
                 },
-                { ReportingGroupType.AlarmCancelationGsm, new ReportingGroupTypeMetaData
+                { ReportingGroupType.DC05_SIA, new ReportingGroupTypeMetaData
                     {
                         RemoteAlarmTargetTypes = Enumerable.Empty<RemoteAlarmTargetType>()
                     }
                 },
-                { ReportingGroupType.AlarmCancelationEmail, new ReportingGroupTypeMetaData
+                { ReportingGroupType.DC07_CID, new ReportingGroupTypeMetaData
                     {
                         RemoteAlarmTargetTypes = Enumerable.Empty<RemoteAlarmTargetType>()
                     }
                 },
-                {  ReportingGroupType.AlarmReportingSms, new ReportingGroupTypeMetaData
+                {  ReportingGroupType.DC07_SIA, new ReportingGroupTypeMetaData
                     {
                         RemoteAlarmTargetTypes = Enumerable.Empty<RemoteAlarmTargetType>()
                     }
                 },
-                {  ReportingGroupType.AlarmReportingGsm, new ReportingGroupTypeMetaData
+                {  ReportingGroupType.DC09_CID, new ReportingGroupTypeMetaData
                     {
-                        RemoteAlarmTargetTypes = new[] { RemoteAlarmTargetType.Gsm, RemoteAlarmTargetType.Ip }
+                        RemoteAlarmTargetTypes = new[] { RemoteAlarmTargetType.CmsGsm, RemoteAlarmTargetType.CmsIp }
                     }
                 },
-                { ReportingGroupType.AlarmReportingLan, new ReportingGroupTypeMetaData
+                { ReportingGroupType.DC09_SIA, new ReportingGroupTypeMetaData
                     {
-                        RemoteAlarmTargetTypes = new[] { RemoteAlarmTargetType.Gsm, RemoteAlarmTargetType.Ip }
+                        RemoteAlarmTargetTypes = new[] { RemoteAlarmTargetType.CmsGsm, RemoteAlarmTargetType.CmsIp }
                     }
                 },
-                { ReportingGroupType.AlarmCancelationTelegram, new ReportingGroupTypeMetaData
+                { ReportingGroupType.VDS2465, new ReportingGroupTypeMetaData
                     {
-                        RemoteAlarmTargetTypes = new[] { RemoteAlarmTargetType.Gsm, RemoteAlarmTargetType.Ip }
+                        RemoteAlarmTargetTypes = new[] { RemoteAlarmTargetType.CmsGsm, RemoteAlarmTargetType.CmsIp }
                     }
                 }
             };
@@ -102,7 +102,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider.Types
 
             // With the toggle off, Telegram cancelation is hidden, so Gsm and Ip map only to GSM
             // and LAN reporting.
-            return EventDictionary.Keys.Where(reportingGroupType => GetRemoteAlarmTargetTypes(reportingGroupType).Contains(remoteAlarmTargetType) && reportingGroupType != ReportingGroupType.AlarmCancelationTelegram);
+            return EventDictionary.Keys.Where(reportingGroupType => GetRemoteAlarmTargetTypes(reportingGroupType).Contains(remoteAlarmTargetType) && reportingGroupType != ReportingGroupType.VDS2465);
         }
     }
 }

@@ -71,7 +71,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports.StandardSettingsReport
         /// </summary>
         IAlarmSystemSubDeviceModel GetAlarmSubDeviceModel()
         {
-            Tuple<IPhysicalDeviceModel, IEnumerable<IAlarmSystemSubDeviceModel>> tuple = devicesCollectionProvider.GetPhysicalDeviceWithSubDeviceBy<IAlarmSystemSubDeviceModel>(d => SystemTypeEnum.AlarmSystem.Equals(d.SystemType), sdm => true).FirstOrDefault();
+            Tuple<IPhysicalDeviceModel, IEnumerable<IAlarmSystemSubDeviceModel>> tuple = devicesCollectionProvider.GetPhysicalDeviceWithSubDeviceBy<IAlarmSystemSubDeviceModel>(d => SystemTypeEnum.Alarm.Equals(d.SystemType), sdm => true).FirstOrDefault();
 
             if (tuple == null)
             {

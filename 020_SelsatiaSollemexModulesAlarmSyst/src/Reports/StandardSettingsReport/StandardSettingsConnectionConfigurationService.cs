@@ -188,7 +188,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports.StandardSettingsReport
         private IAlarmSystemSubDeviceModel GetSubDeviceModel(IDevicesCollectionProvider devicesCollectionProvider)
         {
             return devicesCollectionProvider
-                .GetPhysicalDeviceWithSubDeviceBy<IAlarmSystemSubDeviceModel>(pdm => SystemTypeEnum.AlarmSystem.Equals(pdm.SystemType), sdm => true)
+                .GetPhysicalDeviceWithSubDeviceBy<IAlarmSystemSubDeviceModel>(pdm => SystemTypeEnum.Alarm.Equals(pdm.SystemType), sdm => true)
                 .FirstOrDefault()?
                 .Item2?.FirstOrDefault();
         }

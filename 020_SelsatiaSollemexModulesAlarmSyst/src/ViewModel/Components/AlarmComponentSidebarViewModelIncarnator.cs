@@ -10,6 +10,7 @@ using log4net;
 using System;
 using IRepositoryFactory = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IRepositoryFactory;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
 {
     /// <summary>
@@ -105,7 +106,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
         {
             switch (alarmComponentModel.TypeUrn)
             {
-                case Constants.AlarmComponentTypeIds.Wireless.DoorWindowContact:
+                case AlarmSystemTypeUrns.WirelessDoorWindowContact:
                     {
                         // Factories that take a specific channel interface get a direct cast. If
                         // the store channel of this type is not that interface, an
@@ -116,13 +117,13 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
                                        alarmComponentModel, (IDoorWindowContactWirelessChannelModel)channelModel);
                     }
 
-                case Constants.AlarmComponentTypeIds.Wireless.SirenOutdoor:
+                case AlarmSystemTypeUrns.WirelessSirenOutdoor:
                     {
                         return componentContext.Resolve<Func<IAlarmComponentModel, IChannelModel, Interfaces.ISirenOutdoorWirelessComponentSidebarViewModel>>()(
                                        alarmComponentModel, channelModel);
                     }
 
-                case Constants.AlarmComponentTypeIds.Wireless.Keypad:
+                case AlarmSystemTypeUrns.WirelessKeypad:
                     {
                         return componentContext.Resolve<Func<IAlarmComponentModel,
                                                              IKeypadWirelessChannelModel,
@@ -130,32 +131,32 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
                                        alarmComponentModel, (IKeypadWirelessChannelModel)channelModel);
                     }
 
-                case Constants.AlarmComponentTypeIds.Wireless.SirenIndoor:
+                case AlarmSystemTypeUrns.WirelessSirenIndoor:
                     {
                         return componentContext.Resolve<Func<IAlarmComponentModel, IChannelModel, Interfaces.ISirenIndoorWirelessComponentSidebarViewModel>>()(
                                        alarmComponentModel, channelModel);
                     }
 
-                case Constants.AlarmComponentTypeIds.Wireless.MotionDetector:
+                case AlarmSystemTypeUrns.WirelessMotionDetector:
                     {
                         return componentContext.Resolve<Func<IAlarmComponentModel,
-                                                             Interfaces.Channels.IMotionDetectorWirelessChannelModel,
+                                                             Interfaces.IMotionDetectorWirelessChannelModel,
                                                              Interfaces.IMotionDetectorWirelessComponentSidebarViewModel>>()(
-                                       alarmComponentModel, (Interfaces.Channels.IMotionDetectorWirelessChannelModel)channelModel);
+                                       alarmComponentModel, (Interfaces.IMotionDetectorWirelessChannelModel)channelModel);
                     }
 
-                case Constants.AlarmComponentTypeIds.Wireless.MotionDetectorCam:
+                case AlarmSystemTypeUrns.WirelessMotionDetectorCam:
                     {
                         return componentContext.Resolve<Func<IAlarmComponentModel,
-                                                             Interfaces.Channels.IMotionDetectorCamWirelessChannelModel,
+                                                             Interfaces.IMotionDetectorCamWirelessChannelModel,
                                                              Interfaces.IMotionDetectorCamWirelessComponentSidebarViewModel>>()(
-                                       alarmComponentModel, (Interfaces.Channels.IMotionDetectorCamWirelessChannelModel)channelModel);
+                                       alarmComponentModel, (Interfaces.IMotionDetectorCamWirelessChannelModel)channelModel);
                     }
 
                 // The in-wall and on-wall glass break detectors share one view model and channel
                 // interface.
-                case Constants.AlarmComponentTypeIds.Wireless.GlassBreakDetectorInWall:
-                case Constants.AlarmComponentTypeIds.Wireless.GlassBreakDetectorOnWall:
+                case AlarmSystemTypeUrns.WirelessGlassBreakDetectorInWall:
+                case AlarmSystemTypeUrns.WirelessGlassBreakDetectorOnWall:
                     {
                         return componentContext.Resolve<Func<IAlarmComponentModel,
                                                              IGlassBreakDetectorWirelessChannelModel,
@@ -163,31 +164,31 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
                                        alarmComponentModel, (IGlassBreakDetectorWirelessChannelModel)channelModel);
                     }
 
-                case Constants.AlarmComponentTypeIds.Wireless.SmokeHeatDetector:
+                case AlarmSystemTypeUrns.WirelessSmokeHeatDetector:
                     {
                         return componentContext.Resolve<Func<IAlarmComponentModel, IChannelModel, Interfaces.ISmokeDetectorWirelessComponentSidebarViewModel>>()(
                                        alarmComponentModel, channelModel);
                     }
 
-                case Constants.AlarmComponentTypeIds.Wireless.TechnicalContact:
+                case AlarmSystemTypeUrns.WirelessTechnicalContact:
                     {
                         return componentContext.Resolve<Func<IAlarmComponentModel, IChannelModel, ITechnicalContactWirelessComponentSidebarViewModel>>()(
                                        alarmComponentModel, channelModel);
                     }
 
-                case Constants.AlarmComponentTypeIds.Wireless.DoorLock:
+                case AlarmSystemTypeUrns.WirelessDoorLock:
                     {
                         return componentContext.Resolve<Func<IAlarmComponentModel, IChannelModel, Interfaces.IDoorLockCylinderWirelessComponentSidebarViewModel>>()(
                                 alarmComponentModel, channelModel);
                     }
 
-                case Constants.AlarmComponentTypeIds.Wireless.Keyfob:
+                case AlarmSystemTypeUrns.WirelessKeyfob:
                     {
                         return componentContext.Resolve<Func<IAlarmComponentModel, IChannelModel, Interfaces.IKeyFobComponentSidebarViewModel>>()(
                                 alarmComponentModel, channelModel);               
                     }
 
-                case Constants.AlarmComponentTypeIds.Wireless.Repeater:
+                case AlarmSystemTypeUrns.WirelessRepeater:
                     {
                         return componentContext.Resolve<Func<IAlarmComponentModel, IChannelModel, Interfaces.IRepeaterWirelessComponentSidebarViewModel>>()(
                                 alarmComponentModel, channelModel);

@@ -16,10 +16,10 @@ using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Prism.Interactivity.InteractionRequest;
-using Resources = Selsatia.Sollemex.Resources.Resources;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
 {
+	using Resources = Selsatia.Sollemex.Resources.Resources;
 	/// <summary>
 	/// Sidebar for a wireless keypad that lets the door module be switched between Disabled and
 	/// EntryPlanningMode and saved.
@@ -48,20 +48,20 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
 		{
 			IObservableCollection<ISecurityAreaModel> observableCollection = ZoneService.GetAssociatedZonesByItsLocation<ISecurityAreaModel>(Model);
 			bool inevitability = observableCollection?.FirstOrDefault()?.Inevitability ?? false;
-			return ChannelModel.DoorModuleMode == DoorModuleModeType.EntryPlanningMode || inevitability;
+			return ChannelModel.DoorModuleMode == DoorModuleModeType.BlockLock || inevitability;
 		}
 
 		private void ExecuteSaveDoorModuleModeCommand(object obj)
 		{
 			// The command acts as a toggle: when the module reads enabled it is set to Disabled,
 			// otherwise to EntryPlanningMode.
-			ChannelModel.DoorModuleMode = (DoorModuleEnabled ? DoorModuleModeType.Disabled : DoorModuleModeType.EntryPlanningMode);
+			ChannelModel.DoorModuleMode = (DoorModuleEnabled ? DoorModuleModeType.None : DoorModuleModeType.BlockLock);
 			ChannelService.UpdateAndSaveChannel(ChannelModel, "ChangeLogUpdateDoorModuleMode", new LocalizationElement(ChannelModel.EntityName), new LocalizationElement(ChannelModel.DoorModuleMode.ToString()));
 		}
 
 		private void UpdateDoorModuleEnabled()
 		{
-			DoorModuleEnabled = ChannelModel.DoorModuleMode == DoorModuleModeType.EntryPlanningMode;
+			DoorModuleEnabled = ChannelModel.DoorModuleMode == DoorModuleModeType.BlockLock;
 		}
 
 		public KeypadWirelessComponentSidebarViewModel(IAlarmComponentModel model, IKeypadWirelessChannelModel channelModel, IAlarmComponentService alarmComponentService, IChannelService channelService, IZoneService zoneService, InteractionRequest<DialogConfirmation> dialogConfirmationInteractionRequest, IPropertyValidator nameValidator, ISetCategoryAndTypeService setCategoryAndTypeService, IAlarmComponentDefinitionMapper componentDefinitionMapper, IMultiBindingHistoryKeyHandler historyKeyHandler, Func<ICommand, Func<string>, Action, ICommandMessageDecorator> createCommandMessageDecorator)

@@ -21,6 +21,7 @@ using Prism.Interactivity.InteractionRequest;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
 {
+	using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
 	/// <summary>
 	/// Sidebar for a wireless motion detector camera that maps two detector profile values to
 	/// selectable list entries and saves the choice.

@@ -21,6 +21,7 @@ using Prism.Interactivity.InteractionRequest;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
 {
+    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
     /// <summary>
     /// Sidebar for a wireless motion detector; adds sensitivity profile, stay-armed and two-trigger
     /// saving on top of the shared component sidebar, each command writing straight to the channel.

@@ -1,5 +1,4 @@
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.ComponentLibrary;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Validation;
@@ -39,6 +38,6 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
         /// service gives them, not a user selection. It is null when the project has none, and the
         /// zone list is fetched again on every read.
         /// </summary>
-        public IZoneModel SelectedSecurityArea => ZoneService.GetAllZones<IZoneModel>().FirstOrDefault(zone => zone.UiType.Equals(UiTypeEnum.SecurityArea));
+        public IZoneModel SelectedSecurityArea => ZoneService.GetAllZones<IZoneModel>().FirstOrDefault(zone => zone.UiType.Equals(UiTypeEnum.MainSecurityArea));
     }
 }

@@ -19,7 +19,6 @@ using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Resources;
-using ErrorsChangedEventArgs = Selsatia.Sollemex.Universal.Mvvm.Validation.ErrorsChangedEventArgs;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Rules
 {

@@ -159,8 +159,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Rules
         }
 
         /// <inheritdoc />
-        public bool RoutineCallTimeVisible => this.RoutineCallInterval.Equals(RoutineCallIntervalType.Daily) ||
-                                              this.RoutineCallInterval.Equals(RoutineCallIntervalType.Test);
+        public bool RoutineCallTimeVisible => this.RoutineCallInterval.Equals(RoutineCallIntervalType.Every24Hours) ||
+                                              this.RoutineCallInterval.Equals(RoutineCallIntervalType.Every3Days);
 
         /// <inheritdoc />
         public override bool ValidateUpdatable()
@@ -187,7 +187,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Rules
                             {
                                 // Comparison goes through the TimeSpan form, so only the part kept
                                 // by ConvertToTimeSpan counts as a change.
-                                return this.RoutineCallTime.ConvertToTimeSpan() != model.RoutineCallTime;
+                                return DateTimeSpanConverter.ConvertToTimeSpan(this.RoutineCallTime) != model.RoutineCallTime;
                             }
                         }
                     }
@@ -251,9 +251,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Rules
                 changed = true;
             }
 
-            if (this.RoutineCallTime.ConvertToTimeSpan() != model.RoutineCallTime)
+            if (DateTimeSpanConverter.ConvertToTimeSpan(this.RoutineCallTime) != model.RoutineCallTime)
             {
-                model.RoutineCallTime = this.RoutineCallTime.ConvertToTimeSpan();
+                model.RoutineCallTime = DateTimeSpanConverter.ConvertToTimeSpan(this.RoutineCallTime);
                 changed = true;
             }
 

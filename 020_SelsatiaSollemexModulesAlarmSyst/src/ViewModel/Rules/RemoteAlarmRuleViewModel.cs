@@ -18,6 +18,7 @@ using Selsatia.Sollemex.Resources;
 using Microsoft.Practices.Prism.Events;
 using Selsatia.Sollemex.Universal.Infrastructure;
 
+using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Rules
 {
     /// <summary>

@@ -16,8 +16,8 @@ namespace Selsatia.Sollemex.Core.Commissioning.DualTec.Services
         /// <summary>
         /// Unknown means "no result yet"; the Done properties depend on this default.
         /// </summary>
-        private ResultLevel CommissioningResult { get; set; } = ResultLevel.Unknown;
-        private ResultLevel ConfigurationResult { get; set; } = ResultLevel.Unknown;
+        private ResultLevel CommissioningResult { get; set; } = ResultLevel.NotSet;
+        private ResultLevel ConfigurationResult { get; set; } = ResultLevel.NotSet;
 
         public DualTecCommissioningNotificationHandler(ICommissioningResultNotifier commissioningResultNotifier)
         {
@@ -32,8 +32,8 @@ namespace Selsatia.Sollemex.Core.Commissioning.DualTec.Services
 
         private bool CommissioningWasInitialized { get; set; }
         private bool ConfigurationWasDetected { get; set; }
-        private bool CommissioningDone => !CommissioningResult.Equals(ResultLevel.Unknown);
-        private bool ConfigurationDone => !ConfigurationResult.Equals(ResultLevel.Unknown);
+        private bool CommissioningDone => !CommissioningResult.Equals(ResultLevel.NotSet);
+        private bool ConfigurationDone => !ConfigurationResult.Equals(ResultLevel.NotSet);
 
         /// <summary>
         /// Marks commissioning as started so a configuration result alone is not reported while
@@ -74,7 +74,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.DualTec.Services
                 case ConfigurationStatesEnum.ConfigurationSuccessfullyFinished:
                     if (ConfigurationWasDetected)
                     {
-                        ConfigurationResult = ResultLevel.Ok;
+                        ConfigurationResult = ResultLevel.Success;
                         TryShowConfiguringResult();
                     }
                     break;
@@ -134,13 +134,13 @@ namespace Selsatia.Sollemex.Core.Commissioning.DualTec.Services
             {
                 ShowResultNotifier(ResultLevel.Error);
             }
-            else if (CommissioningResult.Equals(ResultLevel.Warn) || ConfigurationResult.Equals(ResultLevel.Warn))
+            else if (CommissioningResult.Equals(ResultLevel.Warning) || ConfigurationResult.Equals(ResultLevel.Warning))
             {
-                ShowResultNotifier(ResultLevel.Warn);
+                ShowResultNotifier(ResultLevel.Warning);
             }
             else
             {
-                ShowResultNotifier(ResultLevel.Ok);
+                ShowResultNotifier(ResultLevel.Success);
             }
         }
 
@@ -152,10 +152,10 @@ namespace Selsatia.Sollemex.Core.Commissioning.DualTec.Services
         {
             CommissioningWasInitialized = false;
             ConfigurationWasDetected = false;
-            CommissioningResult = ResultLevel.Unknown;
-            ConfigurationResult = ResultLevel.Unknown;
+            CommissioningResult = ResultLevel.NotSet;
+            ConfigurationResult = ResultLevel.NotSet;
             commissioningResultNotifier.Notify(new Result { Status = result });
-            CommissioningSuccessful = ResultLevel.Ok.Equals(result);
+            CommissioningSuccessful = ResultLevel.Success.Equals(result);
         }
     }
 }

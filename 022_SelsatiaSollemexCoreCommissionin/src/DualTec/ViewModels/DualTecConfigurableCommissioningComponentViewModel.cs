@@ -13,8 +13,8 @@ namespace Selsatia.Sollemex.Core.Commissioning.DualTec.ViewModels
     using Selsatia.Sollemex.Core.Contracts.Commissioning;
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.Icons;
-    using Selsatia.Sollemex.Resources.Translations;
     using Selsatia.Sollemex.Universal;
+    using Selsatia.Sollemex.Universal.Collections;
     using Selsatia.Sollemex.Universal.Helper;
     using Selsatia.Sollemex.Universal.Items;
     using Selsatia.Sollemex.Universal.Mvvm;
@@ -199,7 +199,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.DualTec.ViewModels
             // still observed afterwards.
             using (var repository = this.repositoryFactory?.CreateRepository())
             {
-                var components = repository?.GetAssociatedEntities<ILocationModel>(this.Model.Details, AssociationType.ComponentLocation);
+                var components = repository?.GetAssociatedEntities<ILocationModel>(this.Model.Details, QualifiedName.ComponentsAndTypedElementAssociation);
 
                 // Observing the associated rooms keeps the shown room name current when the device
                 // is assigned to a room later.

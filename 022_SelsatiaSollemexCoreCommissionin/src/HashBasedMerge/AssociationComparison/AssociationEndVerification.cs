@@ -6,6 +6,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.AssociationCompari
     using Selsatia.Sollemex.Core.Contracts.Commissioning;
     using Selsatia.Sollemex.Core.Contracts.Import;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     /// <summary>
     /// Checks whether an end of an association is gone after the merge.
@@ -43,7 +44,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.AssociationCompari
 
         private bool EndWillBeAdded(IKey channelviewKey)
         {
-            var assoc = ActionType.EntityAdded;
+            var assoc = ActionType.AddEntity;
 
             // Equals on a boxed null gives false, so a missing action list or action means the end
             // is not added.

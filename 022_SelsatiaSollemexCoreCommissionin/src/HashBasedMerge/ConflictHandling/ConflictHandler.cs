@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.ConflictHandling
             }
             else
             {
-                return new ConflictHandlerResult(UserDecision.OverwriteDevice);
+                return new ConflictHandlerResult(UserDecision.KeepObvobex);
             }
         }
     }

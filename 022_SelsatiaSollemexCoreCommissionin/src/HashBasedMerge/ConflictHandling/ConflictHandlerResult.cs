@@ -8,10 +8,10 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.ConflictHandling
         /// When no decision is passed, the default is to overwrite the device, which is the outcome
         /// used when there are no conflicts.
         /// </summary>
-        public ConflictHandlerResult(UserDecision userDecision = UserDecision.OverwriteDevice)
+        public ConflictHandlerResult(UserDecision userDecision = UserDecision.KeepObvobex)
         {
-            OverwriteDevice = userDecision == UserDecision.OverwriteDevice;
-            CancelCommissioning = userDecision == UserDecision.CancelCommissioning;
+            OverwriteDevice = userDecision == UserDecision.KeepObvobex;
+            CancelCommissioning = userDecision == UserDecision.Cancel;
         }
 
         public bool OverwriteDevice { get; }

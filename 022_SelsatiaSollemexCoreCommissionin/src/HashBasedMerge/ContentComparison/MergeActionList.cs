@@ -100,7 +100,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.ContentComparison
         {
             // The ToArray calls take snapshots first, because removing from the list while the
             // query still reads it would throw.
-            actions.Where(action => ActionType.DeleteAssociation.Equals(action.ActionType))
+            actions.Where(action => ActionType.DeleteAssoc.Equals(action.ActionType))
                 .ToArray()
                 .GroupBy(action => action.Key.Id)
                 .Where(group => group.Count() >= 2)
@@ -187,7 +187,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.ContentComparison
         {
             return new MergeAction(entityPath,
                 entityPath.FileType == "assoc"
-                    ? ActionType.DeleteAssociation
+                    ? ActionType.DeleteAssoc
                     : ActionType.DeleteEntity,
                 (ignore, archive) => { }, false, false);
         }
@@ -204,7 +204,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.ContentComparison
         {
             return new MergeAction(entityPath,
                 entityPath.FileType == "assoc"
-                    ? ActionType.AddAssociation
+                    ? ActionType.AddAssoc
                     : ActionType.AddEntity, (ignore, archive) => { }, false, false);
         }
     

@@ -8,6 +8,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.DataMerge
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Interfaces.Helper;
     using Selsatia.Sollemex.Universal.Types;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     /// <summary>
     /// Allows a link to a channel view that is already cached or that this merge will create.
@@ -56,7 +57,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.DataMerge
         {
             // A null action list or no entry for the key yields false, so the association is
             // rejected.
-            var result = ActionType.Create.Equals(this.mergeActions?[channelviewKey]?.ActionType);
+            var result = ActionType.AddEntity.Equals(this.mergeActions?[channelviewKey]?.ActionType);
             return result;
         }
     }

@@ -8,6 +8,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.DataMerge
     using Selsatia.Sollemex.Core.Contracts.Commissioning;
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     /// <summary>
     /// Allows an association only when every target either exists in the cached model or is about

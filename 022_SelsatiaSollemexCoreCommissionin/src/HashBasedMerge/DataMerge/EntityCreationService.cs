@@ -19,7 +19,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.DataMerge
         /// </summary>
         public bool EntityIsGoingToBeCreated(IKey key)
         {
-            return ActionType.Create.Equals(this.mergeActions?[key]?.ActionType);
+            return ActionType.AddEntity.Equals(this.mergeActions?[key]?.ActionType);
         }
     }
 }

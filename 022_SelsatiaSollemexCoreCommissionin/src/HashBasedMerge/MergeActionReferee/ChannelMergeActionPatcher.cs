@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Types;
 using log4net;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 #pragma warning disable 1591
 

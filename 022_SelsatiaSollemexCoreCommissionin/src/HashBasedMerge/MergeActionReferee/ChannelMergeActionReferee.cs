@@ -103,7 +103,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.MergeActionReferee
         {
             // A device function counts as new when an Import action exists for its id. Iterating a
             // snapshot array keeps the check apart from later edits to the list.
-            return mergeActions.ToArray().Any(mergeAction => mergeAction.Key.IdObject.Equals(deviceFunction.Id) && mergeAction.ActionType.Equals(ActionType.Import));
+            return mergeActions.ToArray().Any(mergeAction => mergeAction.Key.IdObject.Equals(deviceFunction.Id) && mergeAction.ActionType.Equals(ActionType.AddEntity));
         }
 
         private bool IsServiceFunctionNew(IChannelviewModel serviceFunction)
@@ -113,7 +113,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.MergeActionReferee
             return this.entityLifetimeService.EntityIsNew(serviceFunction) &&
                    !mergeActions.Any(
                        mergeAction =>
-                       mergeAction.Key.IdObject.Equals(serviceFunction.Id) && mergeAction.ActionType.Equals(ActionType.Delete));
+                       mergeAction.Key.IdObject.Equals(serviceFunction.Id) && mergeAction.ActionType.Equals(ActionType.DeleteEntity));
         }
     }
 }

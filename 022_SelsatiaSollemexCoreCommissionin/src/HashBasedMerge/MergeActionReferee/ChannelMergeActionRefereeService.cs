@@ -29,7 +29,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.MergeActionReferee
         {
             // Each channel key is turned into metadata, holding the channel and its associated
             // functions, before the referee decides.
-            deviceEntities.GetEntities(key => QualifiedName.Channel.Equals(key.QualifiedNameEnum))
+            deviceEntities.GetEntities(key => QualifiedName.Channels.Equals(key.QualifiedNameEnum))
                           .Select(channelEntry => channelEntry.Key)
                           .Select(key => this.channelMetaDataService.GetChannelWhichBelongsToFunctions(key))
                           .ForEach(channel => this.channelMergeActionReferee.Execute(channel));

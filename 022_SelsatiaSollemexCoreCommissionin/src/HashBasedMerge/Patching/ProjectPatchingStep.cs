@@ -90,19 +90,20 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.Patching
             {
                 switch (changedEntity.Modification)
                 {
-                    case ModificationType.Create:
-                        resultChangedEntities.Add(changedEntity.Key, ActionType.Create);
+                    case ModificationType.AddAssoc:
+                        resultChangedEntities.Add(changedEntity.Key, ActionType.AddAssoc);
                         break;
-                    case ModificationType.Delete:
+                    case ModificationType.DeleteEntity:
+                    case ModificationType.DeleteAssoc:
                         Remove(changedEntity);
                         break;
-                    case ModificationType.Update:
+                    case ModificationType.UpdateEntity:
                         resultChangedEntities.ReplaceUpdateByUpdateAction(changedEntity.Key);
                         break;
-                    case ModificationType.Merge:
+                    case ModificationType.MergeEntity:
                         resultChangedEntities.ReplaceUpdateByMergeAction(changedEntity.Key);
                         break;
-                    case ModificationType.UpdateMarker:
+                    case ModificationType.IgnoreEntity:
                         resultChangedEntities.Add(changedEntity.Key, ActionType.UpdateMarkerNothing);
                         break;
                     case ModificationType.Move:

@@ -26,7 +26,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData
             // then the conflict is also cleared; otherwise the conflict stays.
             if (changes.UserDataConflict)
             {
-                if (decisionController.GetUserDecision() == UserDecision.UseDevice)
+                if (decisionController.GetUserDecision() == UserDecision.KeepDevice)
                 {
                     result ^= PrioritizedDataPatcher.ActionEnum.ReplaceUserData;
                     result ^= PrioritizedDataPatcher.ActionEnum.RemoveConflict;

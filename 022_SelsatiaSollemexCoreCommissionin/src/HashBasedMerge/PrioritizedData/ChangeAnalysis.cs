@@ -10,6 +10,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Logging;
     using log4net;
+    using IResult = Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData.PrioritizedDataPatcher.IResult;
 
     /// <summary>
     /// Analyzes entry changes on each side

@@ -1,4 +1,4 @@
-using PrioritizedDataPatcher;
+using static Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData.PrioritizedDataPatcher;
 
 namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData
 {

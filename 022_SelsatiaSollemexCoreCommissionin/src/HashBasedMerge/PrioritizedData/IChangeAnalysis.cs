@@ -1,4 +1,4 @@
-using PrioritizedDataPatcher;
+using IResult = Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData.PrioritizedDataPatcher.IResult;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 
 namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData

@@ -1,9 +1,9 @@
-using PrioritizedDataPatcher;
+using IResult = Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData.PrioritizationHandler.IResult;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 
 namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData
 {
-    public interface IPrioritizationHandler
+    internal interface IPrioritizationHandler
     {
         /// <summary>
         /// Resolves one conflicting entity by its prioritized data.

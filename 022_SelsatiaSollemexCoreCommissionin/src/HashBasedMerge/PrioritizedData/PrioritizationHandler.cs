@@ -48,6 +48,17 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData
             return new Result();
         }
 
+        /// <summary>
+        /// Result of a prioritization
+        /// </summary>
+        internal interface IResult
+        {
+            /// <summary>
+            /// Gets a value indicating whether prioritized data was patched
+            /// </summary>
+            bool Patched { get; }
+        }
+
         private class Result : IResult
         {
             public bool Patched { get; set; }

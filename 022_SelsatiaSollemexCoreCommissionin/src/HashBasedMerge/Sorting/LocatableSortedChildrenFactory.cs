@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Types;
+using IEntry = Selsatia.Sollemex.Core.Contracts.Import.IEntry;
 
 namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.Sorting
 {
@@ -40,7 +41,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.Sorting
         {
             var result = new LocationChildren();
 
-            var locations = entityRetriever.GetTypedElements(TypedElementTypeEnum.Locations);
+            var locations = entityRetriever.GetTypedElements(TypedElementTypeEnum.Location);
             foreach (var location in locations)
             {
                 // Adding to LocationChildren throws if two locations share an entity id.

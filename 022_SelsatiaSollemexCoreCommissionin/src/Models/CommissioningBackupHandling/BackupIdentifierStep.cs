@@ -82,7 +82,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models.CommissioningBackupHandlin
                 var messageDialog = this.messageDialogCreator();
                 messageDialog.Title = Resources.Resources.NotMergableBackupDetected;
                 messageDialog.AutomationId = "deviceProjectMismatch";
-                messageDialog.AddCommand(x => { result = UserDecision.KeepEtsData; },
+                messageDialog.AddCommand(x => { result = UserDecision.KeepObvobex; },
                     Resources.Resources.OverwriteProjectOnDevice, false, "overwriteDeviceProject");
                 messageDialog.AddCommand(x => { result = UserDecision.Cancel; }, Resources.Resources.Cancel,
                     true, "abortBackupCommissioning");

@@ -7,6 +7,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models.CommissioningOperation
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.Package;
     using Selsatia.Sollemex.Core.Commissioning.Interfaces;
+    using IResult = Selsatia.Sollemex.Core.Contracts.Commissioning.IResult;
 
     /// <summary>
     /// Turns component configuration states into results, preferring the package's own localized

@@ -11,7 +11,6 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models.ConfigurationChannel
     using Universal;
     using System.Collections.Generic;
     using System;
-using ConfigurationServiceClient.Contracts.CommandResults.ResultObjects;
 using Core.Contracts.Components;
 using ConfigurationServiceClient.Contracts.DeferredEventing;
 

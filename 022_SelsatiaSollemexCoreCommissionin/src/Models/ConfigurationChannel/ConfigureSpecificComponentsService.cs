@@ -70,7 +70,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models.ConfigurationChannel
                 // components will be configured.
                 return new CommissioningOperation.Result()
                 {
-                    Status = ResultLevel.Info,
+                    Status = ResultLevel.INFO,
                     SystemMessage = "Unable to create JSON for gven components. All components will be configured instead."
                 };
             }

@@ -27,10 +27,10 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models.GdsResponseHandling
                     // Idle and Used are not final outcomes, so they map to Unknown, as do null and
                     // unlisted states.
                     case ComponentResultStates.Used:
-                        return ResultLevel.Unknown;
+                        return ResultLevel.NotSet;
                 }
             }
-            return ResultLevel.Unknown;
+            return ResultLevel.NotSet;
         }
     }
 }

@@ -4,7 +4,6 @@ namespace Selsatia.Sollemex.Core.Commissioning.Services.CommissioningViewLock
     using System.Collections.Generic;
     using System.Linq;
     using Contracts.Commissioning;
-    using Enforcements;
     using Prism.Events;
     using log4net;
     using Universal.Infrastructure;

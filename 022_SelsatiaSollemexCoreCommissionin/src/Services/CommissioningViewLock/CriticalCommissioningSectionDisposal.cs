@@ -1,6 +1,5 @@
 namespace Selsatia.Sollemex.Core.Commissioning.Services.CommissioningViewLock
 {
-    using Enforcements;
 
     internal class CriticalCommissioningSectionDisposal : ICriticalCommissioningSectionDisposal
     {

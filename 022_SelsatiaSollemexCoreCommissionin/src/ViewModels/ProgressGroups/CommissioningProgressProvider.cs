@@ -173,7 +173,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.ViewModels.ProgressGroups
             {
                 // Every group's Progress change recomputes the overall state through
                 // OnProgressChanged.
-                group.CreateStatic<IProgressGroup>(nameof(IProgressGroup.Progress), OnProgressChanged).Register(this);
+                group.CreateStatic<IProgressGroup>(() => group.Progress, OnProgressChanged).Register(this);
             }
             SetInitialPropertyValues();
         }

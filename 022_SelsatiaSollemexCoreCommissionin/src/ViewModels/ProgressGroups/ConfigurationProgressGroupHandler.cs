@@ -1,3 +1,4 @@
+using Selsatia.Sollemex.Core.Commissioning.Interfaces;
 using Selsatia.Sollemex.Universal.Logging;
 using log4net;
 using System;

@@ -17,6 +17,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Device.Credentials
         /// </summary>
         Success,
         Invalid,
-        UnknownDeviceType
+        UnknownDeviceType,
+        NoCertificate
     }
 }

@@ -60,7 +60,8 @@ namespace Selsatia.Sollemex.Core.Contracts.GdsApi.Requests
   public enum GdsApiIdentificationType
   {
     Id,
-    Urn
+    Urn,
+    Alias
   }
 
   public enum GdsApiMessageFormat

@@ -24,6 +24,13 @@ namespace Selsatia.Sollemex.Core.Contracts.Projects.Merge
         /// <summary>
         /// The merge operation has been canceled
         /// </summary>
-        Canceled
+        Canceled,
+        Success,
+        Merged,
+        Nop,
+        ObvobexOutdated,
+        RunningProjectIsNewer,
+        UserCanceledMerge,
+        FeatureToggleRuntimeViewSkipMerge
     }
 }

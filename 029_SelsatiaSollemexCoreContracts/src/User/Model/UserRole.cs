@@ -16,6 +16,7 @@ namespace Selsatia.Sollemex.Core.Contracts.User.Model
 		Installer,
 		SecurityGuard,
 		None,
-		ZoneManager
+		ZoneManager,
+		Intercom
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.ChannelViews;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;

@@ -14,12 +14,12 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models.Functions
         {
             // Four qualified names are accepted as foreign URN associations, the same in both
             // constructors.
-            ForeignUrnAssociationCollection = new[] { Selsatia.Sollemex.Universal.Types.QualifiedName.DataPointView, Selsatia.Sollemex.Universal.Types.QualifiedName.Datapoint, Selsatia.Sollemex.Universal.Types.QualifiedName.DataPointInterface, Selsatia.Sollemex.Universal.Types.QualifiedName.GdsExtension };
+            ForeignUrnAssociationCollection = new[] { Selsatia.Sollemex.Universal.Types.QualifiedName.DatapointViews, Selsatia.Sollemex.Universal.Types.QualifiedName.Datapoint, Selsatia.Sollemex.Universal.Types.QualifiedName.DataPointInterface, Selsatia.Sollemex.Universal.Types.QualifiedName.GdsExtension };
         }
 
         public DatapointviewModel(IIdObject idObject, int index) : base(idObject)
         {
-            ForeignUrnAssociationCollection = new[] { Selsatia.Sollemex.Universal.Types.QualifiedName.DataPointView, Selsatia.Sollemex.Universal.Types.QualifiedName.Datapoint, Selsatia.Sollemex.Universal.Types.QualifiedName.DataPointInterface, Selsatia.Sollemex.Universal.Types.QualifiedName.GdsExtension };
+            ForeignUrnAssociationCollection = new[] { Selsatia.Sollemex.Universal.Types.QualifiedName.DatapointViews, Selsatia.Sollemex.Universal.Types.QualifiedName.Datapoint, Selsatia.Sollemex.Universal.Types.QualifiedName.DataPointInterface, Selsatia.Sollemex.Universal.Types.QualifiedName.GdsExtension };
             // The index is only set here; the other constructor leaves it at zero.
             this.Index = index;
         }

@@ -20,7 +20,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models.Functions
         {
             // Every function is linked to the single VisuChannelView qualified name; the
             // collection is fixed at construction.
-            ForeignUrnAssociationCollection = new Universal.Types.QualifiedName[] { Universal.Types.QualifiedName.VisuChannelView };
+            ForeignUrnAssociationCollection = new Universal.Types.QualifiedName[] { Universal.Types.QualifiedName.ChannelViews };
             // Created with a null argument, and the property has no setter, so this list stays for
             // the life of the object.
             Parameters = new GenericParameterModelBaseList(null);

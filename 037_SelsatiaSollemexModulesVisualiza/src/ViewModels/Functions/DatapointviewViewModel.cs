@@ -283,7 +283,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
       // Selection mode is mono only when something is already chosen.
       dataPointContext.SetContext(
         newDataPoints => functionService.ChangeAssociatedDataPoint(Model, newDataPoints.LastOrDefault(), string.Empty),
-        IsDataPointSelected ? DataPointSelectionType.MonoSelection : DataPointSelectionType.None,
+        IsDataPointSelected ? DataPointSelectionType.SingleUpdate : DataPointSelectionType.NoSelection,
         new[] { associatedDatapoint });
 
       viewController.ShowBigDatapointView();

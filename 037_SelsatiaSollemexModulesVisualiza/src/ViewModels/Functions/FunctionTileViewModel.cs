@@ -13,8 +13,10 @@ using Selsatia.Sollemex.Core.Contracts.Security;
 using Selsatia.Sollemex.Core.Ui.ChangeIcon;
 using Selsatia.Sollemex.Modules.Visualization.Contracts.Service;
 using Selsatia.Sollemex.Universal;
+using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
 {

@@ -1,3 +1,4 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using System.Collections.Generic;
 using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
 using Selsatia.Sollemex.Modules.KNXDataPoint.KnxImport;

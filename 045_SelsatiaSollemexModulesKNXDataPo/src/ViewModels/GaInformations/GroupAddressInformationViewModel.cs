@@ -40,8 +40,8 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.GaInformations
             // together on every change, including Clear.
             correspondingDataPoints.CollectionChanged += (_, e) =>
                 {
-                    OnNotifyPropertyChanged(nameof(ShowUsedBy));
-                    OnNotifyPropertyChanged(nameof(CorrespondingDataPoints));
+                    RaisePropertyChanged(nameof(ShowUsedBy));
+                    RaisePropertyChanged(nameof(CorrespondingDataPoints));
                 };
         }
 

@@ -6,6 +6,7 @@ using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
 using Selsatia.Sollemex.Modules.KNXDataPoint.Interfaces;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.GaInformations
 {
@@ -13,7 +14,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.GaInformations
     /// Group address view models, with lookups by address value and by the data point that uses
     /// them.
     /// </summary>
-    public class GroupAddressInformationViewModelCollection : ViewModelCollection<IGroupAddressInformationModel, IGroupAddressInformationViewModel>, IGroupAddressInformationViewModelCollection
+    public class GroupAddressInformationViewModelCollection : Core.Contracts.ViewModelCollection<IGroupAddressInformationModel, IGroupAddressInformationViewModel>, IGroupAddressInformationViewModelCollection
     {
         public GroupAddressInformationViewModelCollection(IEnumerable<IGroupAddressInformationModel> models,
             IViewModelCreator<IGroupAddressInformationModel, IGroupAddressInformationViewModel> viewModelCreator) : base(models, viewModelCreator)

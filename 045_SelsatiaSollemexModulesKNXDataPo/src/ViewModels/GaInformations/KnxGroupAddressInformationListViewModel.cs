@@ -25,6 +25,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.GaInformations
     using Universal.Interfaces;
     using Universal.Logging;
     using Universal.Mvvm;
+    using Universal.Types;
     using View;
 
     /// <summary>
@@ -192,12 +193,12 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.GaInformations
             {
                 var sourceCollection = repository.GetChildCollection<IGroupAddressInformationModel>(
                     knxSystemSettingsService.SystemSettings,
-                    ProjectConfigurationElement.KNXGroupAddresses);
+                    QualifiedName.KnxGroupAddressInformations);
 
-                ViewModelCollection<IGroupAddressInformationModel, IGroupAddressInformationViewModel> viewModels = new GroupAddressInformationViewModelCollection(sourceCollection, viewModelCreator);
+                Core.Contracts.ViewModelCollection<IGroupAddressInformationModel, IGroupAddressInformationViewModel> viewModels = new GroupAddressInformationViewModelCollection(sourceCollection, viewModelCreator);
 
-                CollectionObserver<IGroupAddressInformationModel, IGroupAddressInformationViewModel> collectionObserver =
-                    new CollectionObserver<IGroupAddressInformationModel, IGroupAddressInformationViewModel>(sourceCollection, viewModels, viewModelCreator, new WeakCollectionChangeEventManagerProvider());
+                Core.Contracts.CollectionObserver<IGroupAddressInformationModel, IGroupAddressInformationViewModel> collectionObserver =
+                    new Core.Contracts.CollectionObserver<IGroupAddressInformationModel, IGroupAddressInformationViewModel>(sourceCollection, viewModels, viewModelCreator, new WeakCollectionChangeEventManagerProvider());
 
                 // The observer keeps the view models in step with later additions and removals in
                 // the source collection.

@@ -38,7 +38,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
 
     public class KnxDataPointListViewModel :
             EditableDataPointListViewModelBase<IKnxDataPointViewModel>,
-            IKnxDataPointListViewModel
+            IKnxDataPointListViewModel, IWeakEventListener
     {
         private readonly IDataPointProducer dataPointProducer;
         private readonly IKnxDataPointViewModelCollectionFactory knxDataPointViewModelFactory;
@@ -120,7 +120,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
             this.noDataPointTypeDialog = messageDialogCreator();
 
             this.deviceFeatureLicenseService =
-                deviceFeatureLicenseServiceFactory[physicalDeviceModel, DeviceFeatureLicenseContextType.Device];
+                deviceFeatureLicenseServiceFactory[physicalDeviceModel, DeviceFeatureLicenseContextType.Datapoints];
 
             if (this.noDataPointTypeDialog != null)
             {
@@ -183,7 +183,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
 
         public DragDropOperations CanDrop(IDragDropOperationArgs operationRequest)
         {
-            IList<ISerializedEntity> dragItems = operationRequest.GetDragItems<ISerializedEntity>();
+            IList<ISerializedEntity> dragItems = operationRequest.GetDragItems<ISerializedEntity>().ToList();
 
             // An empty drag yields None before CanDropTransferObjects runs, because that method
             // calls First.
@@ -326,7 +326,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
 
             if (DeviceFeatureQuantityStatusDialogHelper.IsShowDialogNeeded(statusBefore, statusAfter))
             {
-                this.dialogFactory.ShowDialog(this.PhysicalDevice, DeviceFeatureLicenseContextType.Device);
+                this.dialogFactory.ShowDialog(this.PhysicalDevice, DeviceFeatureLicenseContextType.Datapoints);
             }
         }
 

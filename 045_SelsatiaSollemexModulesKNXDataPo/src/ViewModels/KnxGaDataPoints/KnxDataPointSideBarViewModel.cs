@@ -80,7 +80,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
 
 
         /// <inheritdoc />
-        public bool HasErrors => CurrentDataPointViewModel != null && CurrentDataPointViewModel.HasErrors;
+        public bool HasErrors => CurrentDataPointViewModel is INotifyDataErrorInfo errorInfo && errorInfo.HasErrors;
 
         /// <inheritdoc />
         public event EventHandler<DataErrorsChangedEventArgs> ErrorsChanged;
@@ -88,7 +88,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
         /// <inheritdoc />
         public IEnumerable GetErrors(string propertyName)
         {
-            return CurrentDataPointViewModel.GetErrors(propertyName);
+            return ((INotifyDataErrorInfo)CurrentDataPointViewModel).GetErrors(propertyName);
         }
 
 

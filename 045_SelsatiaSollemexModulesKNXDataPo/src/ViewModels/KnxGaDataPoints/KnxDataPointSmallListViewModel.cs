@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Data;
+using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Interfaces;
 using Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels;
@@ -18,7 +19,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
         /// The base receives the same repository before the null check runs, so the check only
         /// guards the column setup below.
         /// </summary>
-        public KnxDataPointSmallListViewModel(IKnxDataPointViewModelCollectionFactory knxDataPointViewModelFactory, IViewSettingsRepository viewSettingsRepository, IAllDevicesCollectionProvider allDevicesProvider1, bool isSelectionPersistent = true, string context = ""): base(viewSettingsRepository, allDevicesProvider1, isSelectionPersistent, context)
+        public KnxDataPointSmallListViewModel(IKnxDataPointViewModelCollectionFactory knxDataPointViewModelFactory, IViewSettingsRepository viewSettingsRepository, IDevicesCollectionProvider allDevicesProvider1, bool isSelectionPersistent = true, string context = ""): base(viewSettingsRepository, allDevicesProvider1, isSelectionPersistent, context)
         {
             if (viewSettingsRepository == null)
                 throw new ArgumentNullException("viewSettingsRepository");
@@ -43,7 +44,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
         {
             get
             {
-                return Resources.SmallKnxDataPointListHeader;
+                return Properties.Resources.SmallKnxDataPointListHeader;
             }
         }
 

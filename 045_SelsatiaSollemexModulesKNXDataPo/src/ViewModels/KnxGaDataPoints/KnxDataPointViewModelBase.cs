@@ -23,6 +23,8 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Prism.Events;
 using Prism.Mvvm;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using GroupAddress = Selsatia.Sollemex.Core.Contracts.DataPoints.GroupAddress;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
 {
@@ -173,7 +175,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
             set { Set(value); }
         }
 
-        protected override FeatureEnum DataPointsCanPersistValueFeatureKey { get; } = FeatureEnum.KnxCoreDataPointsCanPersistValue;
+        protected override FeatureEnum DataPointsCanPersistValueFeatureKey { get; } = FeatureEnum.KnxDataPointsCanPersistValue;
 
         public IChannelModel ParentChannel { get; private set; }
         public string ParentName { get; set; }
@@ -237,12 +239,12 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
             Tooltip =
                 string.Format(
                     CultureInfo.InvariantCulture,
-                    Resources.DPTooltip,
+                    Properties.Resources.DPTooltip,
                     Model.EntityName,
                     DataPointLocalization?.TypeName,
                     WriteGroupAddressStyledValue,
                     ReadGroupAddressStyledValue) +
-                (string.IsNullOrEmpty(listenerGaAppendix) ? null : Resources.DPToolTipListenerAppendix + listenerGaAppendix);
+                (string.IsNullOrEmpty(listenerGaAppendix) ? null : Properties.Resources.DPToolTipListenerAppendix + listenerGaAppendix);
         }
 
         private void AddListenerGroupAddressTemplate(object obj)

@@ -49,17 +49,17 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
         }
 
 
-        ViewModelCollection<IKnxDataPointModel, IKnxDataPointViewModel> CreateDataPointViewModelCollection(
+        Core.Contracts.ViewModelCollection<IKnxDataPointModel, IKnxDataPointViewModel> CreateDataPointViewModelCollection(
             IObservableCollection<IKnxDataPointModel> dataPointModels,
             IPhysicalDeviceModel deviceModel)
         {
-            ViewModelCollection<IKnxDataPointModel, IKnxDataPointViewModel> resultCollection;
+            Core.Contracts.ViewModelCollection<IKnxDataPointModel, IKnxDataPointViewModel> resultCollection;
             // The initial view models are created while a registration buffer is held, and the
             // buffer is disposed once the collection is built.
             using (serviceObjectRegistrationBufferingCreator())
             {
                 resultCollection =
-                    new ViewModelCollection<IKnxDataPointModel, IKnxDataPointViewModel>(dataPointModels.OfType<IKnxDataPointModel>(), knxDataPointViewModelCreator);
+                    new Core.Contracts.ViewModelCollection<IKnxDataPointModel, IKnxDataPointViewModel>(dataPointModels.OfType<IKnxDataPointModel>(), knxDataPointViewModelCreator);
             }
 
             // The observer is created after the initial fill, so it only forwards later Add,

@@ -3,7 +3,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService.Interface
     using System.Collections.Generic;
 
     using Selsatia.Sollemex.Core.Contracts;
-    using Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService.DeviceDefinitionService;
+    using static Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService.DeviceDefinitionService;
 
     using Channel = Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService.DeviceDefinitionService.Channel;
 

@@ -2,6 +2,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.Interfaces
 {
   using Selsatia.Sollemex.Core.Contracts.Device;
   using Selsatia.Sollemex.Core.Contracts.DevicePackage;
+  using Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Interfaces;
   using Selsatia.Sollemex.Universal;
 
   using Prism.Interactivity.InteractionRequest;

@@ -212,7 +212,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
             {
                 // Sorted by SmartIndex first, with the full name breaking ties.
                 collectionView.SortDescriptions.Add(new SortDescription("SmartIndex", ListSortDirection.Ascending));
-                collectionView.SortDescriptions.Add(new SortDescription(nameof(FullName), ListSortDirection.Ascending));
+                collectionView.SortDescriptions.Add(new SortDescription(nameof(IDeviceFunctionViewModel.FullName), ListSortDirection.Ascending));
                 collectionView.IsLiveFiltering = true;
             }
         }

@@ -7,7 +7,6 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
     using Selsatia.Sollemex.Core.Contracts.DevicePackage;
     using Selsatia.Sollemex.Core.Contracts.Package;
     using Selsatia.Sollemex.Core.Contracts.Projects;
-    using Selsatia.Sollemex.CustomControls.Extensions;
     using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
     using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts;
     using Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Models;
@@ -245,7 +244,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
                 }
             }
 
-            if (system == SystemTypeEnum.AlarmSystem)
+            if (system == SystemTypeEnum.Alarm)
             {
                 // Discovered alarm components are merged into the Alarm grouping after the package
                 // devices of the alarm system.
@@ -544,7 +543,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
                 }
             }
 
-            if (systemType == SystemTypeEnum.AlarmSystem)
+            if (systemType == SystemTypeEnum.Alarm)
             {
                 this.SyncDiscoveredAlarmDeviceChildren(this.groupedCatalogItems[DeviceCatalogGrouping.Alarm]);
             }

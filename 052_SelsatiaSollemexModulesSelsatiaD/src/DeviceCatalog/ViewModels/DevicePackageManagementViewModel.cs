@@ -9,9 +9,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
     using System.Windows.Data;
     using Selsatia.Sollemex.Core.Contracts.Device;
     using Selsatia.Sollemex.Core.Contracts.DevicePackage;
+    using Selsatia.Sollemex.Core.Contracts.Package;
     using Selsatia.Sollemex.Interactivity.DialogHelper;
     using Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.Interfaces;
     using Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.Models;
+    using Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Interfaces;
     using Selsatia.Sollemex.Modules.SelsatiaDevice.Properties;
     using Selsatia.Sollemex.Universal;
     using Selsatia.Sollemex.Universal.Extensions;

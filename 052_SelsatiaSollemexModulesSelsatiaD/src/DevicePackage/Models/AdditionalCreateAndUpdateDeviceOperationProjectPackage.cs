@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
+using IProjectDevicePackageService = Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package.IProjectDevicePackageService;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using log4net;
 using System;

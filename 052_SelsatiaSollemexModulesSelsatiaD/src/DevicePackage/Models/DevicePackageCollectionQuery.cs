@@ -18,9 +18,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Models
     {
         private readonly IEnumerable<T> packageModels;
 
-        internal DevicePackageCollectionQuery(IEnumerable<T> devicePackageModels)
+        internal DevicePackageCollectionQuery(IEnumerable<T> devicePackageModels = null)
         {
-            this.packageModels = devicePackageModels;
+            this.packageModels = devicePackageModels ?? Enumerable.Empty<T>();
         }
 
         public IDevicePackageCollectionQuery<T> GetDevicesByIndex(int hardwareIndex)

@@ -1,6 +1,5 @@
 using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Core.Contracts.Package;
-using Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Models.ObvobexDevicePackage;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
 using Selsatia.Sollemex.Universal.Http;
 using Selsatia.Sollemex.Universal.Logging;

@@ -15,7 +15,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Models
     /// Device package collection containing local and downloadable package information used for firmware updates.
     /// </summary>
     public class FirmwareUpdatePackageCollection : DevicePackageCollectionBase<IPackageInformation>,
-        IFirmwareUpdatePackageCollection
+        IFirmwareUpdatePackageCollection, IWeakEventListenerHost
     {
         #region Fields
 
@@ -110,7 +110,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Models
             var minMajorVersion = this.firmwareVersionRangeCalculator.CalculateMinimum(version);
             var maxMajorVersion = this.firmwareVersionRangeCalculator.CalculateMaximum(version);
             
-            var matchingTypeCodeOrByPackageId = this.GetDevicesByTypeCode(typeCode);
+            IEnumerable<IPackageInformation> matchingTypeCodeOrByPackageId = this.GetDevicesByTypeCode(typeCode);
 
             // filter minMajorVersion and maxMajorVersion
             if (minMajorVersion >= 0 && maxMajorVersion >= 0)

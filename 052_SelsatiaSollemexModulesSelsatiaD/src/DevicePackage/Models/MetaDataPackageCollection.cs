@@ -15,7 +15,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Models
     /// Object holding all <see cref="IMetaDataFile"/>s 
     /// </summary>
     public class MetaDataPackageCollection
-        : LocalDevicePackageCollectionBase, IMetaDataPackageCollection
+        : LocalDevicePackageCollectionBase, IMetaDataPackageCollection, ILocalizedDevicePackageCollection, IWeakEventListenerHost
     {
         private readonly IMetaDataDevicePackageReferenceQueue metaDataDevicePackageReferenceQueue;
         private readonly Func<IFileAccess, IPackageDeviceModel> addPackageFromFileAccess;

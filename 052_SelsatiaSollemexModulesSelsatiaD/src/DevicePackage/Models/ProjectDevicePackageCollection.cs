@@ -17,7 +17,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Models
     /// <seealso cref="IProjectDevicePackageCollection" />
     /// <seealso cref="INotifyPropertyChanged" />
     public class ProjectDevicePackageCollection : DevicePackageCollectionBase<IPackageDeviceModel>,
-        IProjectDevicePackageCollection
+        IProjectDevicePackageCollection, IWeakEventListenerHost
     {
         #region Fields
 

@@ -8,6 +8,7 @@ using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
+using IProjectDevicePackageService = Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package.IProjectDevicePackageService;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Types;
@@ -64,7 +65,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Models
         /// </summary>
         private IEnumerable<IPhysicalDeviceModel> GetDevices(IProjectModel projectModel, IRepository repository)
         {
-            var systems = repository.GetChildren<ISystemSettingsModel>(projectModel, QualifiedName.Systems);
+            var systems = repository.GetChildren<ISystemSettingsModel>(projectModel, QualifiedName.ProjectSettings);
             foreach (var system in systems)
             {
                 foreach (var device in repository.GetChildCollection<IPhysicalDeviceModel>(system, QualifiedName.Devices))

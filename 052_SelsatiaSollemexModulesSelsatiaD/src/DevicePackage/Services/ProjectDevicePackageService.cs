@@ -8,7 +8,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Services
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Contracts.Package;
     using Selsatia.Sollemex.Core.Contracts.Projects;
+    using Selsatia.Sollemex.Core.Contracts.Utilities;
     using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
+    using IProjectDevicePackageService = Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package.IProjectDevicePackageService;
     using Selsatia.Sollemex.Universal.Collections;
     using Selsatia.Sollemex.Universal.Helper;
     using Selsatia.Sollemex.Universal.Infrastructure;

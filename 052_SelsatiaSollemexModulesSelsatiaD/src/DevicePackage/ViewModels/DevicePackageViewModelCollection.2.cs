@@ -82,7 +82,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.ViewModels
                         {
                             // Skips a package whose Id is already shown, so a repeated Add does
                             // not create a duplicate row.
-                            if (this.Items.All(item => item.Model.Id != devicePackageModel.Id))
+                            if (this.Items.All(item => item.Model.PackageId != devicePackageModel.PackageId))
                             {
                                 Items.Add(deviceCatalogItemListViewModelCreator(devicePackageModel));
 

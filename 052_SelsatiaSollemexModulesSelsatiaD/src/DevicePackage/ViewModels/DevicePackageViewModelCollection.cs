@@ -8,12 +8,9 @@ using System.Windows.Threading;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Package;
-using Selsatia.Sollemex.Patterns.Widgets.Contracts.Localization;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.ExtensionMethodLike;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
-using Selsatia.Sollemex.Universal.Helper.Xaml;
 using Selsatia.Sollemex.Universal.Mvvm;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.ViewModels

@@ -2,6 +2,7 @@ using System;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Package;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Interfaces;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.ViewModels
 {

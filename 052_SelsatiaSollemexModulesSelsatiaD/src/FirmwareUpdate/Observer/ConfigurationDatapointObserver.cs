@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Selsatia.Sollemex.Universal.ExtensionMethodLike;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.Universal.Extensions;
@@ -155,7 +154,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.Observer
 
         private async Task<IGdsResponseForGetValue> GetAndObserveDatapoint(int datapointId)
         {
-            var datapointResult = await connection.GetValueAsEvent($"{datapointId}", GdsApiIdentificationType.ObjectId, true, false);
+            var datapointResult = await connection.GetValueAsEvent($"{datapointId}", GdsApiIdentificationType.Id, true, false);
             if (!datapointResult.Success)
             {
                 Log.Warn($"Unable to receive data from {datapointId}@{Device.Uid}.");

@@ -70,8 +70,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.TransportLayer
                 });
 
                 return devicePackage.CatalogItem.ResetRequired
-                    ? FirmwareUpdateResult.UploadedSuccessfullyWithResetRequired
-                    : FirmwareUpdateResult.UploadedSuccessfully;
+                    ? FirmwareUpdateResult.ResetNeeded
+                    : FirmwareUpdateResult.ResetNotRequired;
             }
             catch (Exception ex)
             {

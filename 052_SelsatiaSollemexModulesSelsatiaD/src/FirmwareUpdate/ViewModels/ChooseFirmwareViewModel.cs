@@ -30,11 +30,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.ViewModels
             // With no catalog items, or no target yet, nothing is preselected.
             if (packageCatalogListViewModel.CatalogItems != null)
             {
-                if (firmwareUpdateItemViewModel.Model.TargetCatalogItem != null)
+                if (firmwareUpdateItemViewModel.Model.TargetPackage != null)
                 {
                     // SingleOrDefault throws if the catalog holds the current target more than
                     // once.
-                    SelectedFirmware = packageCatalogListViewModel.CatalogItems.OfType<IDeviceCatalogItemViewModel>().SingleOrDefault(ci => ci.Model.Equals(firmwareUpdateItemViewModel.Model.TargetCatalogItem));
+                    SelectedFirmware = packageCatalogListViewModel.CatalogItems.OfType<IDeviceCatalogItemViewModel>().SingleOrDefault(ci => ci.Model.Equals(firmwareUpdateItemViewModel.Model.TargetPackage));
                 }
             }
         }
@@ -72,7 +72,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.ViewModels
                 {
                     // Throws if CatalogItems is null, unlike the constructor, which checks for
                     // null.
-                    return allDevicePackages.Where(item => new Version(item.Model.FirmwareVersion) > new Version(FirmwareUpdateItem.Model.FirmwareVersion));
+                    return allDevicePackages.Where(item => new Version(item.Model.FirmwareVersion.ToString()) > new Version(FirmwareUpdateItem.Model.FirmwareVersion.ToString()));
                 }
 
                 return allDevicePackages;
@@ -87,7 +87,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.ViewModels
 
         private void ChooseFirmware()
         {
-            FirmwareUpdateItem.SelectedCatalogItem = SelectedFirmware;
+            FirmwareUpdateItem.SelectedCatalogItem = SelectedFirmware.Model;
             CloseView();
         }
     }

@@ -14,16 +14,15 @@ using Selsatia.Sollemex.Interactivity.DialogHelper;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Events;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Infrastructure;
-using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.Universal.Types;
 using Prism.Events;
 using Prism.Interactivity.InteractionRequest;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.Interfaces;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.ViewModels
 {
@@ -163,7 +162,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.ViewModels
                 .DistinctBy(firmware => firmware.Model.Type)
                 .Select(firmware => firmware.Model.TargetPackage.PackageId).ToArray())
             {
-                var hintMessage = packageDeviceInteractionHintService.GetHint(packageId, DeviceHintEnum.FirmwareUpdate);
+                var hintMessage = packageDeviceInteractionHintService.GetHint(packageId, DeviceHintEnum.FirmwareUpdateAdvice);
 
                 if (hintMessage != null)
                 {

@@ -14,10 +14,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package
         /// <summary>
         /// Removes project packages that none of the kept devices use.
         /// </summary>
-        void RemoveUnnecessaryProjectPackages(IRepository repository, IPhysicalDeviceModel[] keptDevices);
+        void RemoveUnnecessaryProjectPackages(IRepository repository, params IPhysicalDeviceModel[] keptDevices);
         /// <summary>
         /// Overload keeping packages given directly rather than derived from devices.
         /// </summary>
-        void RemoveUnnecessaryProjectPackages(IRepository repository, IPackageDeviceModel[] keptPackages);
+        void RemoveUnnecessaryProjectPackages(IRepository repository, params IPackageDeviceModel[] keptPackages);
     }
 }

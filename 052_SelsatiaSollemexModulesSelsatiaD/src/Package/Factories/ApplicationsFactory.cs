@@ -78,7 +78,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
         {
             if (application != null)
             {
-                applicationTypes.Add(ApplicationType.DoorCommunicationSystem);
+                applicationTypes.Add(ApplicationType.DCS);
             }
         }
 
@@ -161,7 +161,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     FunctionsPerProject = application.FunctionsPerProject ?? DefaultFunctionsPerProject,
                     UnlicensedMaxFunctionCount = application.UnlicensedMaxFunctionCount ?? DefaultFunctionsPerProject,
                 };
-                applicationTypes.Add(ApplicationType.Visualization);
+                applicationTypes.Add(ApplicationType.Visu);
                 // Returning here keeps the empty fallback below from replacing the filled
                 // settings.
                 return;

@@ -1,7 +1,7 @@
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package;
-using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models.PackageComponentModel;
+using static Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models.PackageComponentModel;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models.RawModels;
 using Selsatia.Sollemex.Universal.Types;
 using System;
@@ -40,8 +40,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
             if (parameterModel is RawParameterBoolModel parameterBoolModel)
             {
                 return new ParameterBoolModel(
-                    fn: parameterModel.Id,
-                    id: parameterModel.Key,
+                    id: parameterModel.Id,
+                    key: parameterModel.Key,
                     label: parameterModel.Label,
                     index: parameterModel.Index ?? "0",
                     count: parameterModel.Count ?? 1,
@@ -52,7 +52,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     configOnlyWhenChanged: ((RawDefinitionsModel.ComponentParameterBoolModel) parameterModel).ConfigOnlyWhenChanged ?? false,
                     copyToChannel: parameterModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? true,
                     persist: parameterModel.Persist ?? parameterSet?.Persist ?? false,
-                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.NotAdoptable,
+                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None,
                     usedInConfiguration: parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false,
                     gdsMetaInformation: parameterModel.GdsMetaInformation ?? Array.Empty<XElement>(),
                     groupId: parameterModel.GroupId,
@@ -61,14 +61,14 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     reference: parameterModel.Reference ?? false,
                     referenceSet: parameterModel.ReferenceSet,
                     referenceKey: parameterModel.ReferenceKey,
-                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.NoReference);
+                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.None);
             }
 
             if (parameterModel is RawParameterStringModel parameterStringModel)
             {
                 return new ParameterStringModel(
-                    fn: parameterModel.Id,
-                    id: parameterModel.Key,
+                    id: parameterModel.Id,
+                    key: parameterModel.Key,
                     label: parameterModel.Label,
                     index: parameterModel.Index ?? "0",
                     count: parameterModel.Count ?? 1,
@@ -82,7 +82,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     configOnlyWhenChanged: ((RawDefinitionsModel.ComponentParameterStringModel) parameterModel).ConfigOnlyWhenChanged ?? false,
                     copyToChannel: parameterModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? true,
                     persist: parameterModel.Persist ?? parameterSet?.Persist ?? false,
-                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.NotAdoptable,
+                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None,
                     usedInConfiguration: parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false,
                     gdsMetaInformation: parameterModel.GdsMetaInformation ?? Array.Empty<XElement>(),
                     groupId: parameterModel.GroupId,
@@ -91,14 +91,14 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     reference: parameterModel.Reference ?? false,
                     referenceSet: parameterModel.ReferenceSet,
                     referenceKey: parameterModel.ReferenceKey,
-                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.NoReference);
+                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.None);
             }
 
             if (parameterModel is RawParameterEnumModel parameterEnumModel)
             {
                 return new ParameterEnumModel(
-                    fn: parameterModel.Id,
-                    id: parameterModel.Key,
+                    id: parameterModel.Id,
+                    key: parameterModel.Key,
                     label: parameterModel.Label,
                     index: parameterModel.Index ?? "0",
                     count: parameterModel.Count ?? 1,
@@ -110,7 +110,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     configOnlyWhenChanged: ((RawDefinitionsModel.ComponentParameterEnumModel) parameterModel).ConfigOnlyWhenChanged ?? false,
                     copyToChannel: parameterModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? true,
                     persist: parameterModel.Persist ?? parameterSet?.Persist ?? false,
-                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.NotAdoptable,
+                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None,
                     usedInConfiguration: parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false,
                     gdsMetaInformation: parameterModel.GdsMetaInformation ?? Array.Empty<XElement>(),
                     groupId: parameterModel.GroupId,
@@ -119,14 +119,14 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     reference: parameterModel.Reference ?? false,
                     referenceSet: parameterModel.ReferenceSet,
                     referenceKey: parameterModel.ReferenceKey,
-                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.NoReference);
+                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.None);
             }
 
             if (parameterModel is RawParameterIntegerModel parameterIntegerModel)
             {
                 return new ParameterIntegerModel(
-                    fn: parameterModel.Id,
-                    id: parameterModel.Key,
+                    id: parameterModel.Id,
+                    key: parameterModel.Key,
                     label: parameterModel.Label,
                     index: parameterModel.Index ?? "0",
                     count: parameterModel.Count ?? 1,
@@ -142,7 +142,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     configOnlyWhenChanged: ((RawDefinitionsModel.ComponentParameterIntegerModel) parameterModel).ConfigOnlyWhenChanged ?? false,
                     copyToChannel: parameterModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? true,
                     persist: parameterModel.Persist ?? parameterSet?.Persist ?? false,
-                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.NotAdoptable,
+                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None,
                     usedInConfiguration: parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false,
                     gdsMetaInformation: parameterModel.GdsMetaInformation ?? Array.Empty<XElement>(),
                     groupId: parameterModel.GroupId,
@@ -151,14 +151,14 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     reference: parameterModel.Reference ?? false,
                     referenceSet: parameterModel.ReferenceSet,
                     referenceKey: parameterModel.ReferenceKey,
-                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.NoReference);
+                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.None);
             }
 
             if (parameterModel is RawParameterUIntegerModel parameterUIntegerModel)
             {
                 return new ParameterUIntegerModel(
-                    fn: parameterModel.Id,
-                    id: parameterModel.Key,
+                    id: parameterModel.Id,
+                    key: parameterModel.Key,
                     label: parameterModel.Label,
                     index: parameterModel.Index ?? "0",
                     count: parameterModel.Count ?? 1,
@@ -174,7 +174,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     configOnlyWhenChanged: ((RawDefinitionsModel.ComponentParameterUIntegerModel) parameterModel).ConfigOnlyWhenChanged ?? false,
                     copyToChannel: parameterModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? true,
                     persist: parameterModel.Persist ?? parameterSet?.Persist ?? false,
-                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.NotAdoptable,
+                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None,
                     usedInConfiguration: parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false,
                     gdsMetaInformation: parameterModel.GdsMetaInformation ?? Array.Empty<XElement>(),
                     groupId: parameterModel.GroupId,
@@ -183,14 +183,14 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     reference: parameterModel.Reference ?? false,
                     referenceSet: parameterModel.ReferenceSet,
                     referenceKey: parameterModel.ReferenceKey,
-                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.NoReference);
+                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.None);
             }
 
             if (parameterModel is RawParameterFloatModel parameterFloatModel)
             {
                 return new ParameterFloatModel(
-                    fn: parameterModel.Id,
-                    id: parameterModel.Key,
+                    id: parameterModel.Id,
+                    key: parameterModel.Key,
                     label: parameterModel.Label,
                     index: parameterModel.Index ?? "0",
                     count: parameterModel.Count ?? 1,
@@ -207,7 +207,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     configOnlyWhenChanged: ((RawDefinitionsModel.ComponentParameterFloatModel) parameterModel).ConfigOnlyWhenChanged ?? false,
                     copyToChannel: parameterModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? true,
                     persist: parameterModel.Persist ?? parameterSet?.Persist ?? false,
-                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.NotAdoptable,
+                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None,
                     usedInConfiguration: parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false,
                     gdsMetaInformation: parameterModel.GdsMetaInformation ?? Array.Empty<XElement>(),
                     groupId: parameterModel.GroupId,
@@ -216,27 +216,27 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     reference: parameterModel.Reference ?? false,
                     referenceSet: parameterModel.ReferenceSet,
                     referenceKey: parameterModel.ReferenceKey,
-                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.NoReference);
+                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.None);
             }
 
             if (parameterModel is RawParameterChannelModel parameterChannelModel)
             {
                 return new ParameterChannelModel(
-                    fn: parameterModel.Id,
-                    id: parameterModel.Key,
+                    id: parameterModel.Id,
+                    key: parameterModel.Key,
                     label: parameterModel.Label,
                     index: parameterModel.Index ?? "0",
                     count: parameterModel.Count ?? 1,
                     dependencies: ParameterDependenciesFactory.Create(parameterModel.DependencyParameter, parameterModel.DependencyConditions),
                     values: parameterChannelModel.Values,
                     showDerived: parameterChannelModel.ShowDerived ?? false,
-                    restrictSelection: parameterChannelModel.RestrictSelection ?? ParameterChannelSelectionType.Both,
+                    parameterChannelSelectionType: parameterChannelModel.RestrictSelection ?? ParameterChannelSelectionType.Both,
                     obvobexHint: parameterModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.Standard,
                     configurationEstimate: TimeSpan.FromMilliseconds(((RawDefinitionsModel.ComponentParameterChannelModel) parameterModel).ConfEstMilliSec ?? 0),
                     configOnlyWhenChanged: ((RawDefinitionsModel.ComponentParameterChannelModel) parameterModel).ConfigOnlyWhenChanged ?? false,
                     copyToChannel: parameterModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? true,
                     persist: parameterModel.Persist ?? parameterSet?.Persist ?? false,
-                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.NotAdoptable,
+                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None,
                     usedInConfiguration: parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false,
                     gdsMetaInformation: parameterModel.GdsMetaInformation ?? Array.Empty<XElement>(),
                     groupId: parameterModel.GroupId,
@@ -245,14 +245,14 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     reference: parameterModel.Reference ?? false,
                     referenceSet: parameterModel.ReferenceSet,
                     referenceKey: parameterModel.ReferenceKey,
-                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.NoReference);
+                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.None);
             }
 
             if (parameterModel is RawParameterChannelRefModel parameterChannelRefModel)
             {
                 return new ParameterChannelRefModel(
-                    fn: parameterModel.Id,
-                    id: parameterModel.Key,
+                    id: parameterModel.Id,
+                    key: parameterModel.Key,
                     label: parameterModel.Label,
                     index: parameterModel.Index ?? "0",
                     count: parameterModel.Count ?? 1,
@@ -263,7 +263,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     configOnlyWhenChanged: ((RawDefinitionsModel.ComponentParameterChannelRefModel) parameterModel).ConfigOnlyWhenChanged ?? false,
                     copyToChannel: parameterModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? true,
                     persist: parameterModel.Persist ?? parameterSet?.Persist ?? false,
-                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.NotAdoptable,
+                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None,
                     usedInConfiguration: parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false,
                     gdsMetaInformation: parameterModel.GdsMetaInformation ?? Array.Empty<XElement>(),
                     groupId: parameterModel.GroupId,
@@ -272,25 +272,25 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     reference: parameterModel.Reference ?? false,
                     referenceSet: parameterModel.ReferenceSet,
                     referenceKey: parameterModel.ReferenceKey,
-                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.NoReference);
+                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.None);
             }
 
             if (parameterModel is RawDefinitionsModel.ComponentParameterDatapointviewModel parameterDatapointviewModel)
             {
                 return new ParameterDatapointviewModel(
-                    fn: parameterModel.Id,
-                    id: parameterModel.Key,
+                    id: parameterModel.Id,
+                    key: parameterModel.Key,
                     label: parameterModel.Label,
                     index: parameterModel.Index ?? "0",
                     count: parameterModel.Count ?? 1,
                     dependencies: ParameterDependenciesFactory.Create(parameterModel.DependencyParameter, parameterModel.DependencyConditions),
-                    filters: ParameterDatapointviewFilterFactory.Parse(parameterDatapointviewModel.Values?.ToArray() ?? new string[0]),
+                    values: ParameterDatapointviewFilterFactory.Parse(parameterDatapointviewModel.Values?.ToArray() ?? new string[0]),
                     obvobexHint: parameterModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.Standard,
                     configurationEstimate: TimeSpan.FromMilliseconds(((RawDefinitionsModel.ComponentParameterDatapointviewModel) parameterModel).ConfEstMilliSec ?? 0),
                     configOnlyWhenChanged: ((RawDefinitionsModel.ComponentParameterDatapointviewModel) parameterModel).ConfigOnlyWhenChanged ?? false,
                     copyToChannel: parameterModel.CopyToChannel ?? false,
                     persist: parameterModel.Persist ?? parameterSet?.Persist ?? false,
-                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.NotAdoptable,
+                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None,
                     usedInConfiguration: parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false,
                     gdsMetaInformation: parameterModel.GdsMetaInformation ?? Array.Empty<XElement>(),
                     groupId: parameterModel.GroupId,
@@ -299,25 +299,25 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     reference: parameterModel.Reference ?? false,
                     referenceSet: parameterModel.ReferenceSet,
                     referenceKey: parameterModel.ReferenceKey,
-                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.NoReference);
+                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.None);
             }
 
             if (parameterModel is RawDefinitionsModel.ComponentParameterHeaderModel parameterHeaderModel)
             {
                 return new ParameterHeaderModel(
-                    fn: parameterModel.Id,
-                    id: parameterModel.Key,
+                    id: parameterModel.Id,
+                    key: parameterModel.Key,
                     label: parameterModel.Label,
                     index: parameterModel.Index ?? "0",
                     count: parameterModel.Count ?? 1,
                     dependencies: ParameterDependenciesFactory.Create(parameterModel.DependencyParameter, parameterModel.DependencyConditions),
                     separator: parameterHeaderModel.Separator ?? false,
                     obvobexHint: parameterModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.Standard,
-                    expirationTime: TimeSpan.Zero,
-                    showConfigurationEstimate: false,
+                    configurationEstimate: TimeSpan.Zero,
+                    configOnlyWhenChanged: false,
                     copyToChannel: parameterModel.CopyToChannel ?? false,
                     persist: parameterModel.Persist ?? false,
-                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.NotAdoptable,
+                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None,
                     usedInConfiguration: parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false,
                     gdsMetaInformation: parameterModel.GdsMetaInformation ?? Array.Empty<XElement>(),
                     groupId: parameterModel.GroupId,
@@ -326,25 +326,25 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     reference: parameterModel.Reference ?? false,
                     referenceSet: parameterModel.ReferenceSet,
                     referenceKey: parameterModel.ReferenceKey,
-                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.NoReference);
+                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.None);
             }
 
             if (parameterModel is RawDefinitionsModel.ComponentParameterGroupModel parameterGroupModel)
             {
                 return new ParameterGroupModel(
-                    fn: parameterModel.Id,
-                    id: parameterModel.Key,
+                    id: parameterModel.Id,
+                    key: parameterModel.Key,
                     label: parameterModel.Label,
                     index: parameterModel.Index ?? "0",
                     count: parameterModel.Count ?? 1,
                     dependencies: ParameterDependenciesFactory.Create(parameterModel.DependencyParameter, parameterModel.DependencyConditions),
                     expanded: parameterGroupModel.Expanded ?? false,
                     obvobexHint: parameterModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.Standard,
-                    expirationTime: TimeSpan.Zero,
-                    showConfigurationEstimate: false,
+                    configurationEstimate: TimeSpan.Zero,
+                    configOnlyWhenChanged: false,
                     copyToChannel: parameterModel.CopyToChannel ?? false,
                     persist: parameterModel.Persist ?? false,
-                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.NotAdoptable,
+                    adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None,
                     usedInConfiguration: parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false,
                     gdsMetaInformation: parameterModel.GdsMetaInformation ?? Array.Empty<XElement>(),
                     groupId: parameterModel.GroupId,
@@ -353,7 +353,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                     reference: parameterModel.Reference ?? false,
                     referenceSet: parameterModel.ReferenceSet,
                     referenceKey: parameterModel.ReferenceKey,
-                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.NoReference);
+                    referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.None);
             }
 
             // Fallback for every raw type not matched above. It keeps only the shared settings and
@@ -361,8 +361,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
             // The casts below require the raw model to be a ComponentParameterDefaultModel; any
             // other unmatched type throws InvalidCastException here and not in a type test.
             return new ParameterStringModel(
-                fn: parameterModel.Id,
-                id: parameterModel.Key,
+                id: parameterModel.Id,
+                key: parameterModel.Key,
                 label: parameterModel.Label,
                 index: parameterModel.Index ?? "0",
                 count: parameterModel.Count ?? 1,
@@ -376,7 +376,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                 configOnlyWhenChanged: ((RawDefinitionsModel.ComponentParameterDefaultModel) parameterModel).ConfigOnlyWhenChanged ?? false,
                 copyToChannel: parameterModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? true,
                 persist: parameterModel.Persist ?? parameterSet?.Persist ?? false,
-                adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.NotAdoptable,
+                adoptable: parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None,
                 usedInConfiguration: parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false,
                 gdsMetaInformation: parameterModel.GdsMetaInformation ?? Array.Empty<XElement>(),
                 groupId: parameterModel.GroupId,
@@ -385,7 +385,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                 reference: parameterModel.Reference ?? false,
                 referenceSet: parameterModel.ReferenceSet,
                 referenceKey: parameterModel.ReferenceKey,
-                referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.NoReference);
+                referenceType: parameterModel.ReferenceType ?? ParameterReferenceType.None);
         }
 
         /// <summary>

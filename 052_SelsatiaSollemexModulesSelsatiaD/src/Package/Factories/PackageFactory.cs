@@ -117,7 +117,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
             new
             {
                 DeviceType = "GIALRMKXIP",
-                SystemType = SystemTypeEnum.AlarmSystem
+                SystemType = SystemTypeEnum.Alarm
             },
             new
             {
@@ -1146,13 +1146,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
         private IDictionary<FeatureEnum, IPackageFeatureModel> ResolveFeatures(RawObvobexDeviceDefinitionModel deviceDefinition) => 
             new Dictionary<FeatureEnum, IPackageFeatureModel>
             {
-                { FeatureEnum.ProjectInformationEditable, ConvertFeature(deviceDefinition?.ProjectDataHost) },
-                { FeatureEnum.ProjectInformationResetable, ConvertFeature(deviceDefinition?.ProjectDataReset) },
-                { FeatureEnum.ProjectInformationLockable, ConvertFeature(deviceDefinition?.ProjectSafe) },
-                { FeatureEnum.ConfigurationResetSupported, ConvertFeature(deviceDefinition?.ConfigurationReset) },
-                { FeatureEnum.FactoryResetSupported, ConvertFeature(deviceDefinition?.FactoryReset) },
-                { FeatureEnum.GlobalKnxDataPointsClearBeforeProgramming, ConvertFeature(deviceDefinition?.KnxDataPointsCanPersistValue) },
-                { FeatureEnum.GlobalVarDataPointsClearBeforeProgramming, ConvertFeature(deviceDefinition?.VarDataPointsCanPersistValue) },
+                { FeatureEnum.ProjectDataHost, ConvertFeature(deviceDefinition?.ProjectDataHost) },
+                { FeatureEnum.ProjectDataReset, ConvertFeature(deviceDefinition?.ProjectDataReset) },
+                { FeatureEnum.ProjectSafe, ConvertFeature(deviceDefinition?.ProjectSafe) },
+                { FeatureEnum.ConfigurationReset, ConvertFeature(deviceDefinition?.ConfigurationReset) },
+                { FeatureEnum.FactoryReset, ConvertFeature(deviceDefinition?.FactoryReset) },
+                { FeatureEnum.KnxDataPointsCanPersistValue, ConvertFeature(deviceDefinition?.KnxDataPointsCanPersistValue) },
+                { FeatureEnum.VarDataPointsCanPersistValue, ConvertFeature(deviceDefinition?.VarDataPointsCanPersistValue) },
                 { FeatureEnum.DeviceIntercomIsSupported, ConvertFeature(deviceDefinition?.DeviceIntercomIsSupported) },
                 { FeatureEnum.ReadForeignBusConfiguration, ConvertFeature(deviceDefinition?.ReadForeignBusConfiguration) },
                 { FeatureEnum.VisuForAll, ConvertFeature(deviceDefinition?.VisuForAll) },

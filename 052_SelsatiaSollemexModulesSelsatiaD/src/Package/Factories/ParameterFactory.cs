@@ -69,7 +69,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var gpahint = rawParameterHeaderModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var copyToChannel = rawParameterHeaderModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = rawParameterHeaderModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = rawParameterHeaderModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = rawParameterHeaderModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = rawParameterHeaderModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				// A missing meta-information list becomes an empty array, so consumers always
 				// receive a non-null sequence.
@@ -86,7 +86,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				// Reference settings never fall back to the parameter set. Only Reference and
 				// ReferenceType receive fixed defaults; ReferenceSet and ReferenceKey may stay
 				// null.
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				return new PackageParameterHeaderModel(id, key, label, index, dims, dependencies,
 					separator, gpahint, copyToChannel, persist, adoptable, usedInConfiguration, metaInformation, groupId, helpText, changeAttributes,
 					packageReference, referenceSet, referenceKey, referenceType);
@@ -102,7 +102,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var gpahint = rawParameterGroupModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var copyToChannel = rawParameterGroupModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = rawParameterGroupModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = rawParameterGroupModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = rawParameterGroupModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = rawParameterGroupModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				var metaInformation = rawParameterGroupModel.GdsMetaInformation ?? Array.Empty<System.Xml.Linq.XElement>();
 				var groupId = rawParameterGroupModel.GroupId ?? rawParameterGroupModel.GroupId;
@@ -112,7 +112,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var packageReference = parameterModel.Reference ?? false;
 				var referenceSet = parameterModel.ReferenceSet;
 				var referenceKey = parameterModel.ReferenceKey;
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				return new PackageParameterGroupModel(id, key, label, index, dims, dependencies,
 					expanded, gpahint, copyToChannel, persist, adoptable, usedInConfiguration, metaInformation, groupId, helpText, changeAttributes,
 					packageReference, referenceSet, referenceKey, referenceType);
@@ -129,7 +129,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var gpahint = rawParameterBoolModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var copyToChannel = rawParameterBoolModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = rawParameterBoolModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = rawParameterBoolModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = rawParameterBoolModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = rawParameterBoolModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				var metaInformation = rawParameterBoolModel.GdsMetaInformation ?? Array.Empty<System.Xml.Linq.XElement>();
 				var groupId = rawParameterBoolModel.GroupId ?? rawParameterBoolModel.GroupId;
@@ -139,7 +139,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var packageReference = parameterModel.Reference ?? false;
 				var referenceSet = parameterModel.ReferenceSet;
 				var referenceKey = parameterModel.ReferenceKey;
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				return new PackageParameterBoolModel(id, key, label, index, dims, dependencies,
 					defaultValue, gpahint, copyToChannel, persist, adoptable, usedInConfiguration, metaInformation, groupId, helpText, changeAttributes,
 					packageReference, referenceSet, referenceKey, referenceType);
@@ -154,13 +154,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var defaultValue = rawParameterStringModel.DefaultValue ?? string.Empty;
 				var gpahint = rawParameterStringModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var validityExpression = rawParameterStringModel.ValidityExpression ?? string.Empty;
-				var encoding = rawParameterStringModel.Encoding ?? EncodingTypeEnum.NotSet;
+				var encoding = rawParameterStringModel.Encoding ?? EncodingTypeEnum.None;
 				// A byte length of 0 together with NotSet encoding is the value used when none is
 				// given.
 				var byteLength = rawParameterStringModel.ByteLength ?? 0;
 				var copyToChannel = rawParameterStringModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = rawParameterStringModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = rawParameterStringModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = rawParameterStringModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = rawParameterStringModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				var metaInformation = rawParameterStringModel.GdsMetaInformation ?? Array.Empty<System.Xml.Linq.XElement>();
 				var groupId = rawParameterStringModel.GroupId ?? rawParameterStringModel.GroupId;
@@ -170,7 +170,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var packageReference = parameterModel.Reference ?? false;
 				var referenceSet = parameterModel.ReferenceSet;
 				var referenceKey = parameterModel.ReferenceKey;
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				return new PackageParameterStringModel(id, key, label, index, dims, dependencies,
 					defaultValue, gpahint, validityExpression, encoding, byteLength, copyToChannel, persist, adoptable, usedInConfiguration, metaInformation, groupId, helpText, changeAttributes,
 					packageReference, referenceSet, referenceKey, referenceType);
@@ -189,7 +189,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var gpahint = rawParameterEnumModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var copyToChannel = rawParameterEnumModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = rawParameterEnumModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = rawParameterEnumModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = rawParameterEnumModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = rawParameterEnumModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				var metaInformation = rawParameterEnumModel.GdsMetaInformation ?? Array.Empty<System.Xml.Linq.XElement>();
 				var groupId = rawParameterEnumModel.GroupId ?? rawParameterEnumModel.GroupId;
@@ -199,7 +199,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var packageReference = parameterModel.Reference ?? false;
 				var referenceSet = parameterModel.ReferenceSet;
 				var referenceKey = parameterModel.ReferenceKey;
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				return new PackageParameterEnumModel(id, key, label, index, dims, dependencies,
 					values, defaultValue, gpahint, copyToChannel, persist, adoptable, usedInConfiguration, metaInformation, groupId, helpText, changeAttributes,
 					packageReference, referenceSet, referenceKey, referenceType);
@@ -222,7 +222,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var gpahint = rawParameterIntegerModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var copyToChannel = rawParameterIntegerModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = rawParameterIntegerModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = rawParameterIntegerModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = rawParameterIntegerModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = rawParameterIntegerModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				var metaInformation = rawParameterIntegerModel.GdsMetaInformation ?? Array.Empty<System.Xml.Linq.XElement>();
 				var groupId = rawParameterIntegerModel.GroupId ?? rawParameterIntegerModel.GroupId;
@@ -232,7 +232,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var packageReference = parameterModel.Reference ?? false;
 				var referenceSet = parameterModel.ReferenceSet;
 				var referenceKey = parameterModel.ReferenceKey;
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				return new PackageParameterIntegerModel(id, key, label, index, dims, dependencies,
 					defaultValue, minimum, maximum, ranges, resolution, unit, gpahint, copyToChannel, persist, adoptable, usedInConfiguration, metaInformation, groupId, helpText, changeAttributes,
 					packageReference, referenceSet, referenceKey, referenceType);
@@ -257,7 +257,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var gpahint = rawParameterUIntegerModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var copyToChannel = rawParameterUIntegerModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = rawParameterUIntegerModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = rawParameterUIntegerModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = rawParameterUIntegerModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = rawParameterUIntegerModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				var metaInformation = rawParameterUIntegerModel.GdsMetaInformation ?? Array.Empty<System.Xml.Linq.XElement>();
 				var groupId = rawParameterUIntegerModel.GroupId ?? rawParameterUIntegerModel.GroupId;
@@ -267,7 +267,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var packageReference = parameterModel.Reference ?? false;
 				var referenceSet = parameterModel.ReferenceSet;
 				var referenceKey = parameterModel.ReferenceKey;
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				// The maximum and resolution were held as int? only so the ?? fallbacks could be
 				// written. Here they are turned back into uint: -1 becomes 4294967295, and a
 				// resolution of 1 stays 1.
@@ -294,7 +294,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var gpahint = rawParameterFloatModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var copyToChannel = rawParameterFloatModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = rawParameterFloatModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = rawParameterFloatModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = rawParameterFloatModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = rawParameterFloatModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				var metaInformation = rawParameterFloatModel.GdsMetaInformation ?? Array.Empty<System.Xml.Linq.XElement>();
 				var groupId = rawParameterFloatModel.GroupId ?? rawParameterFloatModel.GroupId;
@@ -304,7 +304,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var packageReference = parameterModel.Reference ?? false;
 				var referenceSet = parameterModel.ReferenceSet;
 				var referenceKey = parameterModel.ReferenceKey;
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				return new PackageParameterFloatModel(id, key, label, index, dims, dependencies,
 					defaultValue, minimum, maximum, ranges, resolution, unit, digits, gpahint, copyToChannel, persist, adoptable, usedInConfiguration, metaInformation, groupId, helpText, changeAttributes,
 					packageReference, referenceSet, referenceKey, referenceType);
@@ -324,7 +324,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var gpahint = rawParameterChannelModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var copyToChannel = rawParameterChannelModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = rawParameterChannelModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = rawParameterChannelModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = rawParameterChannelModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = rawParameterChannelModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				var metaInformation = rawParameterChannelModel.GdsMetaInformation ?? Array.Empty<System.Xml.Linq.XElement>();
 				var groupId = rawParameterChannelModel.GroupId ?? rawParameterChannelModel.GroupId;
@@ -334,7 +334,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var packageReference = parameterModel.Reference ?? false;
 				var referenceSet = parameterModel.ReferenceSet;
 				var referenceKey = parameterModel.ReferenceKey;
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				return new PackageParameterChannelModel(id, key, label, index, dims, dependencies,
 					values, showDerived, restrictSelection, gpahint, copyToChannel, persist, adoptable, usedInConfiguration, metaInformation, groupId, helpText, changeAttributes,
 					packageReference, referenceSet, referenceKey, referenceType);
@@ -350,7 +350,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var gpahint = rawParameterChannelRefModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var copyToChannel = rawParameterChannelRefModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = rawParameterChannelRefModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = rawParameterChannelRefModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = rawParameterChannelRefModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = rawParameterChannelRefModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				var metaInformation = rawParameterChannelRefModel.GdsMetaInformation ?? Array.Empty<System.Xml.Linq.XElement>();
 				var groupId = rawParameterChannelRefModel.GroupId ?? rawParameterChannelRefModel.GroupId;
@@ -360,7 +360,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var packageReference = parameterModel.Reference ?? false;
 				var referenceSet = parameterModel.ReferenceSet;
 				var referenceKey = parameterModel.ReferenceKey;
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				return new PackageParameterChannelRefModel(id, key, label, index, dims, dependencies,
 					values, gpahint, copyToChannel, persist, adoptable, usedInConfiguration, metaInformation, groupId, helpText, changeAttributes,
 					packageReference, referenceSet, referenceKey, referenceType);
@@ -378,7 +378,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var gpahint = rawParameterDatapointViewModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var copyToChannel = rawParameterDatapointViewModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = rawParameterDatapointViewModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = rawParameterDatapointViewModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = rawParameterDatapointViewModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = rawParameterDatapointViewModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				var metaInformation = rawParameterDatapointViewModel.GdsMetaInformation ?? Array.Empty<System.Xml.Linq.XElement>();
 				var groupId = rawParameterDatapointViewModel.GroupId ?? rawParameterDatapointViewModel.GroupId;
@@ -388,7 +388,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var packageReference = parameterModel.Reference ?? false;
 				var referenceSet = parameterModel.ReferenceSet;
 				var referenceKey = parameterModel.ReferenceKey;
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				return new PackageParameterDatapointviewModel(id, key, label, index, dims, dependencies,
 					values, gpahint, copyToChannel, persist, adoptable, usedInConfiguration, metaInformation, groupId, helpText, changeAttributes,
 					packageReference, referenceSet, referenceKey, referenceType);
@@ -407,7 +407,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var gpahint = rawParameterJsonArrayModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var copyToChannel = rawParameterJsonArrayModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = rawParameterJsonArrayModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = rawParameterJsonArrayModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = rawParameterJsonArrayModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = rawParameterJsonArrayModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				var metaInformation = rawParameterJsonArrayModel.GdsMetaInformation ?? Array.Empty<System.Xml.Linq.XElement>();
 				var groupId = rawParameterJsonArrayModel.GroupId ?? rawParameterJsonArrayModel.GroupId;
@@ -417,7 +417,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var packageReference = parameterModel.Reference ?? false;
 				var referenceSet = parameterModel.ReferenceSet;
 				var referenceKey = parameterModel.ReferenceKey;
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				return new PackageParameterJsonArrayModel(id, key, label, index, dims, dependencies,
 					defaultValue, gpahint, copyToChannel, persist, adoptable, usedInConfiguration, metaInformation, groupId, helpText, changeAttributes,
 					packageReference, referenceSet, referenceKey, referenceType);
@@ -436,11 +436,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var defaultValue = string.Empty;
 				var gpahint = parameterModel.ObvobexHint ?? parameterSet?.ObvobexHint ?? ObvobexHintEnum.On;
 				var validityExpression = string.Empty;
-				var encoding = EncodingTypeEnum.NotSet;
+				var encoding = EncodingTypeEnum.None;
 				var byteLength = 0;
 				var copyToChannel = parameterModel.CopyToChannel ?? parameterSet?.CopyToChannel ?? false;
 				var persist = parameterModel.Persist ?? parameterSet?.Persist ?? false;
-				var adoptable = parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.No;
+				var adoptable = parameterModel.Adoptable ?? parameterSet?.Adoptable ?? ParameterAdoptionType.None;
 				var usedInConfiguration = parameterModel.UsedInConfiguration ?? parameterSet?.UsedInConfiguration ?? false;
 				var metaInformation = parameterModel.GdsMetaInformation ?? Array.Empty<System.Xml.Linq.XElement>();
 				var groupId = parameterModel.GroupId ?? parameterModel.GroupId;
@@ -450,7 +450,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories {
 				var packageReference = parameterModel.Reference ?? false;
 				var referenceSet = parameterModel.ReferenceSet;
 				var referenceKey = parameterModel.ReferenceKey;
-				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.NotSet;
+				var referenceType = parameterModel.ReferenceType ?? ParameterReferenceType.None;
 				return new PackageParameterStringModel(id, key, label, index, dims, dependencies,
 					defaultValue, gpahint, validityExpression, encoding, byteLength, copyToChannel, persist, adoptable, usedInConfiguration, metaInformation, groupId,
 					helpText, changeAttributes,

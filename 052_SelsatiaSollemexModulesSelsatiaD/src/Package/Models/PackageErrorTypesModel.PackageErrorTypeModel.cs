@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Selsatia.Sollemex.Core.Contracts.Package;
-using Selsatia.Sollemex.Core.Contracts.Package.IIdBased;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models
 {

@@ -1,5 +1,4 @@
 using Selsatia.Sollemex.Core.Contracts.Package;
-using Selsatia.Sollemex.Core.Contracts.Package.Extensions;
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using Selsatia.Sollemex.Core.Contracts.Package;
-using Selsatia.Sollemex.Core.Contracts.Package.Extensions;
 using System;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models

@@ -20,16 +20,16 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Parser
         private static readonly IDictionary<string, SelsatiaDeviceErrorType> RootElementNames = new Dictionary<string, SelsatiaDeviceErrorType>
                                                                                             {
                                                                                                 {
-                                                                                                    "errors", SelsatiaDeviceErrorType.SelsatiaDeviceError
+                                                                                                    "errors", SelsatiaDeviceErrorType.Gds
                                                                                                 },
                                                                                                 {
-                                                                                                    "gds-api-errors", SelsatiaDeviceErrorType.GdsApiError
+                                                                                                    "gds-api-errors", SelsatiaDeviceErrorType.GdsApi
                                                                                                 },
                                                                                                 {
-                                                                                                    "xml-rpc-errors", SelsatiaDeviceErrorType.XmlRpcError
+                                                                                                    "xml-rpc-errors", SelsatiaDeviceErrorType.XmlRpc
                                                                                                 },
                                                                                                 {
-                                                                                                    "dt-component-errors", SelsatiaDeviceErrorType.DtComponentError
+                                                                                                    "dt-component-errors", SelsatiaDeviceErrorType.DualTecComponents
                                                                                                 }
                                                                                             };
 

@@ -151,7 +151,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
             this.knxIntegrationFeature = new Lazy<bool>(() =>
             {
                 task = new NotifyTaskCompletion<bool>(
-                    featureService.IsFeatureAvailable(device, FeatureEnum.KnxUsbIntegration), false,
+                    featureService.IsFeatureAvailable(device, FeatureEnum.DeviceDataPointKnxIntegration), false,
                     value =>
                     {
                         knxIntegrationFeature = new Lazy<bool>(() => value);

@@ -17,7 +17,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
     {
         private int prio;
         
-        public SmallDeviceDataPointListViewModel(IDeviceDataPointFlatListViewModelProducer dataPointFlatListViewModelProducer, IViewSettingsRepository viewSettingsRepository, IAllDevicesCollectionProvider allDevicesProvider1, bool isSelectionPersistent = true, string context = "")
+        public SmallDeviceDataPointListViewModel(IDeviceDataPointFlatListViewModelProducer dataPointFlatListViewModelProducer, IViewSettingsRepository viewSettingsRepository, IDevicesCollectionProvider allDevicesProvider1, bool isSelectionPersistent = true, string context = "")
             : base(viewSettingsRepository, allDevicesProvider1, isSelectionPersistent, context)
         {
             // Column keys are Prefix plus column name plus a dot, so SmallListColumnViewModel
@@ -30,7 +30,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
             // Prio 30 places this list after the internal list (20) in the host's sorted view.
             this.prio = 30;
 
-            this.DataPointViewModelCreator = deviceModel => dataPointFlatListViewModelProducer.Create(deviceModel, this);
+            // The base makes this list the selection provider of each created point.
+            this.DataPointViewModelCreator = deviceModel => dataPointFlatListViewModelProducer.Create(deviceModel);
         }
 
         public SmallListColumnViewModel TypeColumn { get; set; }

@@ -27,7 +27,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints
             IPropertyObserverFactory propertyObserverFactory, 
             IDataPointOnlineMonitoringInformation dataPointMonitoringIsRunningService, 
             IInternalDataPointViewModel datapointViewModel)
-            : base(dataPointMonitoringIsRunningService, viewSettingsRepository)
+            : base(dataPointMonitoringIsRunningService, viewSettingsRepository, false)
         {
             this.propertyObserverFactory = propertyObserverFactory;
             // Going through the setter also registers the data point name observer.

@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints
     {
         private int prio;
 
-        public SmallInternalDataPointListViewModel(IInternalDataPointViewModelCollectionFactory collectionFactory, IViewSettingsRepository viewSettingsRepository, IAllDevicesCollectionProvider allDevicesProvider1, bool isSelectionPersistent = true, string context = "") 
+        public SmallInternalDataPointListViewModel(IInternalDataPointViewModelCollectionFactory collectionFactory, IViewSettingsRepository viewSettingsRepository, IDevicesCollectionProvider allDevicesProvider1, bool isSelectionPersistent = true, string context = "") 
             : base(viewSettingsRepository, allDevicesProvider1, isSelectionPersistent, context)
         {
             this.NameColumn = new SmallListColumnViewModel(this.Prefix + "Name.", this.ViewSettingsRepository);

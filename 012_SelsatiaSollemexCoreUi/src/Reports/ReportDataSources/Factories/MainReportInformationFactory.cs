@@ -55,7 +55,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories
                 // empty one leaves the customer address null.
                 var addressModel = repository.GetChildCollection<IAddressModel>(
                     currentProject,
-                    (QualifiedName)QualifiedName.SollemexObjectNameGdsAddress)?.FirstOrDefault();
+                    QualifiedName.Addresses)?.FirstOrDefault();
                 return new MainReportDataSource
                 {
                     ProjectName = currentProject.EntityName,

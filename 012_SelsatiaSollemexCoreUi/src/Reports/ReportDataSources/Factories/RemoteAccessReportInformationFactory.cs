@@ -97,7 +97,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories
             // SingleOrDefault throws if more than one Communication system is present. A
             // Communication system that does not implement ISdaConfigurationSettings is treated as
             // missing.
-            var sda = currentProjectProvider.GetSystemsSettings().SingleOrDefault(system => system.SystemType == SystemTypeEnum.Communication) as ISdaConfigurationSettings;
+            var sda = currentProjectProvider.GetSystemsSettings().SingleOrDefault(system => system.SystemType == SystemTypeEnum.Sda) as ISdaConfigurationSettings;
             // Without SDA settings, SetValues is skipped entirely, so portal and VPN status are
             // left empty as well, not just the SDA fields. The report is still produced, with
             // labels only, and the gap is logged.

@@ -149,7 +149,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories
             // Only alarm-system zones count as security areas, ordered by SmartIndex. The heading
             // row is added even when the user has no such zone.
             var securityAreaZones = this.zoneService.GetAssociatedZones(userModel)
-                .Where(zone => zone.SubType == Universal.Types.TypedElementSubTypeEnum.AlarmSystem)
+                .Where(zone => zone.SubType == Universal.Types.TypedElementSubTypeEnum.SecurityArea)
                 .OrderBy(zone => zone.SmartIndex).ToArray();
             source.Right.Add(new ReportValueDataSource(ReportingResource.UsersSecurityAreas, string.Empty));
             foreach (var zoneModel in securityAreaZones)

@@ -45,7 +45,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionSc
                     
                    // Only channels with an EntityModified action are touched; a write happens only
                    // when a reference was actually removed.
-                   if (mergeAction?.ActionType == ActionType.EntityModified &&
+                   if (mergeAction?.ActionType == ActionType.Update &&
                         this.datapointRefCleanupService.Execute(channel))
                     {
                         this.deviceRepository.Update(channel.Key, channel.Content);

@@ -7,6 +7,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionSc
     using Selsatia.Sollemex.Core.Contracts.Commissioning;
     using Selsatia.Sollemex.Core.Contracts.Import;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     /// <summary>
     /// Removes scene datapoint references that will exist neither in the current model nor as
@@ -29,9 +30,9 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionSc
         {
             bool anyDatapointsRemoved = false;
             // Copied to an array so removing nodes does not disturb the enumeration.
-            foreach (var datapointRef in xmlEntry.GetNodes(XmlNodes.SceneDataPoint).ToArray())
+            foreach (var datapointRef in xmlEntry.GetNodes(XmlConstants.SceneDataPoint).ToArray())
             {
-                if (this.DatapointRefAvailableAfterMerge(datapointRef.Attribute(GdsXml.Entries.EntityIdAttribute)?.Value) == false)
+                if (this.DatapointRefAvailableAfterMerge(datapointRef.Attribute(XmlConstants.EntityId)?.Value) == false)
                 {
                     datapointRef.Remove();
                     anyDatapointsRemoved = true;
@@ -70,7 +71,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionSc
                 return false;
             }
 
-            return mergeAction.ActionType == ActionType.EntityAdded;
+            return mergeAction.ActionType == ActionType.AddEntity;
         }
     }
 }

@@ -3,6 +3,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionTi
     using System.Collections.Generic;
     using System.Linq;
     using log4net;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using Selsatia.Sollemex.Core.Commissioning;
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Contracts.Commissioning;
@@ -35,18 +36,18 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionTi
                     channel =>
                     {
                         IMergeAction mergeAction = this.mergeActions[channel.Key];
-                        return mergeAction != null && mergeAction.ActionType == ActionType.EntityModified;
+                        return mergeAction != null && mergeAction.ActionType == ActionType.Update;
                     });
 
             // Timers that have timer entries but no scene datapoints are only logged, not
             // returned, so they are never cleaned.
             foreach (var timerChannelWithoutDataPoints in
-                timers.Where(channel => channel.GetNodes(XmlNodes.SceneDataPoint).Any() == false && channel.GetNodes(XmlNodes.Timer).Any()))
+                timers.Where(channel => channel.GetNodes(XmlConstants.SceneDataPoint).Any() == false && channel.GetNodes(XmlConstants.Timer).Any()))
             {
                 Log.Info("Timer with ID: " + timerChannelWithoutDataPoints.GetEntityId() + " has timer configured but no datapoints referenced.");
             }
 
-            return timers.Where(channel => channel.GetNodes(XmlNodes.SceneDataPoint).Any());
+            return timers.Where(channel => channel.GetNodes(XmlConstants.SceneDataPoint).Any());
         }
     }
 }

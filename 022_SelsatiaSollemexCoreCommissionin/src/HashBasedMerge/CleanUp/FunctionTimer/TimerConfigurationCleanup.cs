@@ -102,8 +102,8 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionTi
         /// </summary>
         private void Clear(IXmlEntry functionTimer)
         {
-            functionTimer.GetNode(XmlNodes.SceneDataPoints).Value = string.Empty;
-            functionTimer.GetNode(XmlNodes.Timers).Value = string.Empty;
+            functionTimer.GetNode(XmlConstants.SceneDataPoints).Value = string.Empty;
+            functionTimer.GetNode(XmlConstants.Timers).Value = string.Empty;
             this.deviceRepository.Update(functionTimer.Key, functionTimer.Content);
         }
 
@@ -147,7 +147,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionTi
 
         private IXmlEntry GetGdsDatapoint(IXmlEntry datapointView)
         {
-            IEnumerable<IXmlEntry> datapoint = this.lastCommissioningRetriever.GetAssociatedEntries(datapointView, EntityType.Datapoint);
+            IEnumerable<IXmlEntry> datapoint = this.lastCommissioningRetriever.GetAssociatedEntries(datapointView, EntityType.DataPoint);
             IEnumerable<IXmlEntry> satelliteCompositeDatapoint = this.lastCommissioningRetriever.GetAssociatedEntries(datapointView, EntityType.SatelliteCompositeDatapoint);
             IXmlEntry compositeDatapoint = this.lastCommissioningRetriever.GetAssociatedEntries(datapointView, EntityType.CompositeDatapoint).FirstOrDefault();
             
@@ -157,7 +157,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionTi
         
         private IEnumerable<IXmlEntry> GetDatapointViews(IXmlEntry function)
         {
-            return this.lastCommissioningRetriever.GetChildren<IXmlEntry>(function, QualifiedName.DatapointPlaceholder);
+            return this.lastCommissioningRetriever.GetChildren<IXmlEntry>(function, QualifiedName.DatapointViews);
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionTi
         private bool ObvobexAssociatedChannelChanged(IXmlEntry function, IXmlEntry gdsAssociatedChannel)
         {
             var channel = this.repository.GetCachedModelById<IChannelModel>(gdsAssociatedChannel.GetEntityId());
-            IFunctionModel lastCommissioningParentFunction = this.repository.GetAssociatedEntities<IFunctionModel>(channel, QualifiedName.Associations.ChannelFunction).FirstOrDefault();
+            IFunctionModel lastCommissioningParentFunction = this.repository.GetAssociatedEntities<IFunctionModel>(channel, QualifiedName.ChannelViewsToChannels).FirstOrDefault();
             return !function.GetEntityId().Equals(lastCommissioningParentFunction?.Id?.Id);
         }
 
@@ -211,10 +211,10 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.FunctionTi
         /// </summary>
         private bool TimerContainsDatapoint(IXmlEntry timer, IXmlEntry datapoint)
         {
-            return timer.GetNodes(XmlNodes.SceneDataPoint)
+            return timer.GetNodes(XmlConstants.SceneDataPoint)
                         .Any(
                             sceneDp => datapoint.GetEntityId()
-                                                .Equals(sceneDp.Attribute(GdsXml.Entries.EntityIdAttribute)?.Value));
+                                                .Equals(sceneDp.Attribute(XmlConstants.EntityId)?.Value));
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.Scenes
         /// </summary>
         public bool ParentFunctionDeleted(XElement datapointElement)
         {
-            var datapointId = datapointElement.Attribute(GdsXml.Entries.EntityIdAttribute)?.Value;
+            var datapointId = datapointElement.Attribute(XmlConstants.EntityId)?.Value;
             var datapoint = this.repository.GetCachedModelById<IDeviceDataPointModel>(datapointId);
 
             if (datapoint == null)
@@ -49,7 +49,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.Scenes
                 return false;
             }
 
-            var parentFunctionModel = this.repository.GetAssociatedEntities<IFunctionModel>(channel, QualifiedName.Associations.ChannelFunction).FirstOrDefault();
+            var parentFunctionModel = this.repository.GetAssociatedEntities<IFunctionModel>(channel, QualifiedNames.Associations.ChannelviewToChannel).FirstOrDefault();
 
             if (parentFunctionModel == null)
             {
@@ -67,7 +67,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.Scenes
                 return false;
             }
 
-            return entityMergeAction.ActionType == ActionType.EntityDeleted;
+            return entityMergeAction.ActionType == ActionType.DeleteEntity;
         }
     }
 }

@@ -3,6 +3,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.Scenes
     using System.Collections.Generic;
     using System.Linq;
     using System.Xml.Linq;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using Selsatia.Sollemex.Core.Contracts;
 
     /// <summary>
@@ -43,12 +44,12 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.CleanUp.Scenes
 
         private static IEnumerable<XElement> GetInputAndOutputDataPoints(IXmlEntry channel)
         {
-            return channel.GetNodes(XmlNodes.DataPoint);
+            return channel.GetNodes(XmlConstants.DataPoint);
         }
 
         private static IEnumerable<XElement> GetSceneDataPoints(IXmlEntry channel)
         {
-            return channel.GetNodes(XmlNodes.SceneDataPoint);
+            return channel.GetNodes(XmlConstants.SceneDataPoint);
         }
     }
 }

@@ -4,7 +4,6 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Assistant;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
-using Selsatia.Sollemex.Modules.SyriTro.Util;
 using Selsatia.Sollemex.Resources;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumerConfiguration

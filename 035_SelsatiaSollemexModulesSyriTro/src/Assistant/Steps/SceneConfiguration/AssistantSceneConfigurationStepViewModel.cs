@@ -7,7 +7,6 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
-using Selsatia.Sollemex.Core.Contracts.ViewModeling;
 using Selsatia.Sollemex.Modules.Visualization.Contracts.Service;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal;

@@ -1,10 +1,7 @@
 using System.Runtime.CompilerServices;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Assistant;
-using Selsatia.Sollemex.Core.Contracts.Common;
 using Selsatia.Sollemex.Core.Contracts.Components;
-using Selsatia.Sollemex.Core.Contracts.Scenes;
-using Selsatia.Sollemex.Core.Contracts.Scenes.Single;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumerConfiguration;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentsAndConsumer;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.General;

@@ -5,7 +5,6 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.General;
-using Selsatia.Sollemex.Modules.SyriTro.Services.Functions;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.SceneConfiguration
 {

@@ -27,6 +27,8 @@ namespace Selsatia.Sollemex.NotTranslatedResources
 
         public static string TerminalMapping => Read("TerminalMapping.xml");
 
+        public static string DeviceSettings => Read("DeviceSettings.xml");
+
         public static string BusScanReportAsText => Read("BusScanReportAsText.txt");
 
         public static string BusScanRowTemplateAsText => Read("BusScanRowTemplateAsText.txt");

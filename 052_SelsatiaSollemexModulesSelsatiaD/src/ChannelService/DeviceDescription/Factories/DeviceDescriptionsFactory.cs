@@ -93,7 +93,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService.DeviceDescript
         }
         private abstract class DeviceDescriptionZipBase : DeviceDescriptionsBase
         {
-            protected DeviceDescriptionZipBase(IZipFile zipFile)
+            protected DeviceDescriptionZipBase(IFileAccess zipFile)
             {
                 Zip = zipFile;
             }
@@ -101,9 +101,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService.DeviceDescript
             {
                 // Entries are read when enumerated, not when this property is read, so disposing
                 // the instance before enumerating the result breaks the load.
-                get { return GetMatchingZipEntries(Zip, Filter).Select(zipEntry => zipEntry.LoadXml()); }
+                get { return GetMatchingZipEntries(Zip, Filter).Select(LoadXml); }
             }
-            protected IZipFile Zip { get; set; }
+            protected IFileAccess Zip { get; set; }
             protected abstract Predicate<string> Filter { get; }
             protected override void Dispose(bool isDisposing)
             {
@@ -116,14 +116,21 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService.DeviceDescript
                 }
                 base.Dispose(isDisposing);
             }
-            private IEnumerable<IZipEntry> GetMatchingZipEntries(IZipFile zip, Predicate<string> filter)
+            private static XDocument LoadXml(IFileAccessItem zipEntry)
+            {
+                using (var stream = zipEntry.Open())
+                {
+                    return XDocument.Load(stream);
+                }
+            }
+            private IEnumerable<IFileAccessItem> GetMatchingZipEntries(IFileAccess zip, Predicate<string> filter)
             {
                 var entries = zip.GetEntries(filter);
                 // Materializes the entries once so the emptiness check does not enumerate the
                 // source a second time.
-                var materializedKids = entries as IList<IZipEntry> ?? entries.ToList();
+                var materializedKids = entries as IList<IFileAccessItem> ?? entries.ToList();
 
-                if (!materializedKids.Any()) return new List<IZipEntry>();
+                if (!materializedKids.Any()) return new List<IFileAccessItem>();
 
                 return materializedKids;
             }

@@ -1,5 +1,5 @@
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package;
-using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models.RawModels.RawDefinitionsModel;
+using static Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models.RawModels.RawDefinitionsModel;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;

@@ -1,6 +1,6 @@
 using Autofac.Features.Indexed;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package;
-using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models.RawModels.RawDefinitionsModel;
+using static Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models.RawModels.RawDefinitionsModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

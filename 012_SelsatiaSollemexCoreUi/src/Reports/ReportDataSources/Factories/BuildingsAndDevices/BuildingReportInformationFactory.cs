@@ -182,8 +182,8 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
         {
             var associatedZones = this.GetZonesFromLocation(model).ToArray();
 
-            var alarmZone = this.GetZoneByType(associatedZones, TypedElementSubTypeEnum.ALARM);
-            var dcsZone = this.GetZoneByType(associatedZones, TypedElementSubTypeEnum.DOORCOM);
+            var alarmZone = this.GetZoneByType(associatedZones, TypedElementSubTypeEnum.SecurityArea);
+            var dcsZone = this.GetZoneByType(associatedZones, TypedElementSubTypeEnum.DcsLine);
 
             if (useAlarm && useDcs && alarmZone != null && dcsZone != null)
             {

@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
             // callback; because the callback is used rather than a return value, the value is read
             // just after Create returns.
             var functionType = function.FullName;
-            this.entityLocalizerFactory.Create(function, type => functionType = type);
+            this.entityLocalizerFactory.Create(function, type => functionType = type, null);
             reportValueDataSources.Add(new ReportValueDataSource(functionType, 0));
         }
     }

@@ -6,6 +6,7 @@ using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.Reports;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.BuildingsAndDevices
 {
@@ -51,7 +52,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
             // runs inside the using block.
             using (var repository = repositoryFactory.CreateRepository())
             {
-                var functions = repository.GetAssociatedEntities<IFunctionModel>(child, (int)IBuildingModelHierarchyIdentifiers.FUNCTION);
+                var functions = repository.GetAssociatedEntities<IFunctionModel>(child, QualifiedName.LocationsAndChannelViewsAssociation);
                 if (functions.Any())
                 {
                     bool toggled = false;

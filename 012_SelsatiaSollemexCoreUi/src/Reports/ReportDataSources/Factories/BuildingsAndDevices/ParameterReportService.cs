@@ -238,7 +238,7 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
                 }
             }
 
-            return addableParameters.Where(possibleParameter => parameterDependencyService.CheckHostCondition(parameterHost, possibleParameter.Dependencies)).Distinct();
+            return addableParameters.Where(possibleParameter => parameterDependencyService.CheckHostCondition(parameterHost, possibleParameter.Dependencies.Cast<IPackageParameterDependency>())).Distinct();
         }
 
         /// <summary>

@@ -28,5 +28,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package
         IPackageSubComponentModel GetParentSubComponent(IRepository repo, IChannelModel channelOfSubComponent);
 
         IPackageFunctionChannelModel GetFunctionChannel(string packageId, string functionUrn, string channelUrn);
+
+        TChannelType GetSubComponentChannel<TChannelType>(IPackageSubComponentModel packageComponentModel, string channelTypeUrn) where TChannelType : class;
     }
 }

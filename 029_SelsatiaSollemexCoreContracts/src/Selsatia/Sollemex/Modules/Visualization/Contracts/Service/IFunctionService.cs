@@ -34,6 +34,19 @@ namespace Selsatia.Sollemex.Modules.Visualization.Contracts.Service
 
         IPhysicalDeviceModel GetAssociatedDevice(IFunctionModel model);
 
+        IFunctionModel GetHostingFunction(IDatapointviewModel datapointviewModel);
+
+        /// <summary>
+        /// Creates the function in the location, between the two neighbours, and saves it.
+        /// </summary>
+        IFunctionModel Create(IPackageFunctionChannelModel model, Core.Contracts.Buildings.ILocationModel locationModel, IIdObject deviceId, Universal.Interfaces.ISmartIndex predecessor, Universal.Interfaces.ISmartIndex successor, string name = null);
+
+
+        IObservableCollection<Core.Contracts.Buildings.ILocationModel> GetAssociatedLocations(IFunctionModel model);
+
+        bool IsAccessConfigurable(IFunctionModel function);
+
+
         void AssociateWithFunctionTimer(IFunctionModel function, IIdObject deviceId, IRepository repository);
 
         IFunctionModel CreateFunctionWithMainDependencies(IPackageFunctionChannelModel model, IIdObject deviceId, IRepository repository, IProjectModel projectModel, IEnumerable<IFunctionModel> createdFunctions, IUserModel[] users, string name = null, int? iconId = null);
@@ -65,5 +78,20 @@ namespace Selsatia.Sollemex.Modules.Visualization.Contracts.Service
         IObservableCollection<IUserModel> GetAssociatedUsers(IFunctionModel functionModel);
 
         void CreateChannelMappingIfFeaturesMatch(IFunctionModel functionModel, IChannelModel deviceChannel, IIdObject deviceId, IRepository repository);
+
+        /// <summary>
+        /// Deletes the function and its dependent links in the given repository, without saving.
+        /// </summary>
+        void Delete(IFunctionModel functionModel, IRepository repository, bool ignoreFunctionalChannels = false);
+
+        /// <summary>
+        /// Whether the device can take the requested number of further functions.
+        /// </summary>
+        bool CanAddFunctions(IPhysicalDeviceModel device, int requestedAmountOfFunctions = 0);
+
+        /// <summary>
+        /// The channels of the given type on the device; by default the free, disabled ones.
+        /// </summary>
+        IEnumerable<IChannelModel> GetChannels(IIdObject deviceId, IRepository repository, string channelTypeUrn, bool enabled = false);
     }
 }

@@ -1,4 +1,4 @@
-namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.Interfaces
+namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.FirmwareUpdate
 {
     using System.Threading.Tasks;
 

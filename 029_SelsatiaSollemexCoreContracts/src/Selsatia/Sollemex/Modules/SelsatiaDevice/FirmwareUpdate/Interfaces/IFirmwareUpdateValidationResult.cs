@@ -7,6 +7,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.Interfaces
         /// </summary>
         bool Failure { get; }
 
+        /// <summary>
+        /// The text that tells the user why the check failed.
+        /// </summary>
+        string LocalizedError { get; }
+
         void SetFlags(params FirmwareUpdateValidationResultErrorReasonEnum[] flags);
         /// <summary>
         /// Tests whether the given reason flag is present.

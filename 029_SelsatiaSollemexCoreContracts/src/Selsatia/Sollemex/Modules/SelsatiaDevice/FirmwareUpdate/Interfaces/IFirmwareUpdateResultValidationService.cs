@@ -20,6 +20,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.Interfaces
             IProgress discoveryProgress,
             int deviceHealthyTimeout,
             string deviceDescriptionUrl,
-            string deviceId);
+            string deviceId,
+            Task deviceIsEnteringConfigurationDelay = null);
     }
 }

@@ -1,0 +1,41 @@
+#region Using Directives
+
+using System.Collections.Generic;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+
+#endregion
+
+namespace Sollemex.LogicModule.Editor.Models
+{
+    /// <summary>
+    /// Entity model of a logic page: its name, the device it runs on, whether it is active, and its tags.
+    /// </summary>
+    public class LogicPageModel : EntityModelBase
+    {
+        private readonly List<string> tags = new List<string>();
+
+        public LogicPageModel(IIdObject idObject) : base(idObject)
+        {
+        }
+
+        public string Name { get; set; }
+
+        public string SmartIndex { get; set; }
+
+        public string DeviceId { get; set; }
+
+        public bool IsActive { get; set; }
+
+        public IList<string> Tags => this.tags;
+
+        /// <summary>
+        /// Sets the page's tags to the given ones and tells the observers of <see cref="Tags"/>.
+        /// </summary>
+        public void ReplaceTags(IEnumerable<string> newTags)
+        {
+            this.tags.Clear();
+            this.tags.AddRange(newTags);
+            this.RaisePropertyChanged(nameof(this.Tags));
+        }
+    }
+}

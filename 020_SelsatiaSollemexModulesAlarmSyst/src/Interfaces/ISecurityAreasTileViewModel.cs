@@ -1,0 +1,11 @@
+namespace Selsatia.Sollemex.Modules.AlarmSystem.Interfaces
+{
+    using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
+
+    /// <summary>
+    /// The security areas tile of the alarm system tiles region.
+    /// </summary>
+    public interface ISecurityAreasTileViewModel : ITileViewModel
+    {
+    }
+}

@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("Sollemex.Core.Commissioning.Tests")]
+[assembly: InternalsVisibleTo("DynamicProxyGenAssembly2")]

@@ -1,0 +1,10 @@
+namespace Selsatia.Sollemex.Core.EndUserDoc.Report.Sections
+{
+    //Must not be internal for Telerik report access
+    /// <summary>
+    /// Data of the Sonos section; no factory of this program fills it.
+    /// </summary>
+    public class EndUserSubReportSonosDataSource : EndUserSubReportDataSourceBase
+    {
+    }
+}

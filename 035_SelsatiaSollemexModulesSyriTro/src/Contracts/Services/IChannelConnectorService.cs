@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using System.Linq;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
+using Selsatia.Sollemex.Modules.SyriTro.Contracts.Models;
+using Selsatia.Sollemex.Modules.SyriTro.Contracts.Operations;
+using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
+using Selsatia.Sollemex.Universal.Logging;
+using log4net;
+
+namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
+{
+    /// <summary>
+    /// Hands a link between sensor and actuator channels to the first operation that matches the
+    /// mapping.
+    /// </summary>
+    public interface IChannelConnectorService
+    {
+        IChannelConnector Connect(IChannelModel sensor, IPackageDualTecMapping mapping, IRepository repository, params IChannelConnectorConnectable[] actuators);
+        void Disconnect(IChannelModel sensor, IPackageDualTecMapping mapping, IRepository repository, params IChannelConnectorConnectable[] actuators);
+    }
+}

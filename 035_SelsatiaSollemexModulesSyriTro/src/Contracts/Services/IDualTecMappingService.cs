@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Selsatia.Sollemex.Core.Contracts.Package;
+using Selsatia.Sollemex.Core.Contracts.Parameter;
+using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
+using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
+using Selsatia.Sollemex.Core.Contracts.DevicePackage;
+
+namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
+{
+    /// <summary>
+    /// Looks up dual-technology mappings in the device package named by a package id and filters them
+    /// by sensor or actuator channel and style.
+    /// </summary>
+    public interface IDualTecMappingService
+    {
+        IEnumerable<IPackageDualTecMapping> GetConnectionFunctions(string packageId, string sensorChannelUrn, string sensorStyleUrn, string actuatorChannelUrn, string actuatorStyleUrn);
+        IEnumerable<IPackageDualTecMapping> GetChannelFunctions(string packageId, string channelUrn, string styleUrn);
+        IEnumerable<IPackageDualTecMapping> GetSensorMappings(string packageId, string channelUrn, string styleUrn);
+        IEnumerable<IPackageDualTecMapping> GetActuatorMappings(string packageId, string channelUrn, string styleUrn);
+        bool IsSensor(string channelUrn, string styleUrn, IPackageDualTecMapping mapping);
+        bool IsActuator(string channelUrn, string styleUrn, IPackageDualTecMapping mapping);
+    }
+}

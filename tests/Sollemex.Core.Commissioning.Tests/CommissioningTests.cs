@@ -1,0 +1,360 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Security;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Autofac;
+using Autofac.Builder;
+using Moq;
+using Prism.Events;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Commissioning.DualTec.ViewModels;
+using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge;
+using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.HashComparison;
+using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.HashTableCollection;
+using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData;
+using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.ProjectCollector;
+using Selsatia.Sollemex.Core.Commissioning.Interfaces;
+using Selsatia.Sollemex.Core.Commissioning.Services;
+using Selsatia.Sollemex.Core.Commissioning.Services.CommissioningViewLock;
+using Selsatia.Sollemex.Core.Commissioning.ViewModels;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Commissioning;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
+using Selsatia.Sollemex.Core.Contracts.GdsApi;
+using Selsatia.Sollemex.Core.Contracts.Projects;
+using Selsatia.Sollemex.Core.Contracts.Projects.Export;
+using Selsatia.Sollemex.Core.Contracts.Security;
+using Selsatia.Sollemex.Universal.Helper;
+using Selsatia.Sollemex.Universal.Http;
+using Selsatia.Sollemex.Universal.Infrastructure;
+using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using Xunit;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IViewSettingsRepository = Selsatia.Sollemex.Core.Contracts.IViewSettingsRepository;
+using ICommissioningItemViewModel = Selsatia.Sollemex.Core.Commissioning.Interfaces.ICommissioningItemViewModel;
+
+// Core's registry swaps the process-wide Basic authentication module while it loads, so the containers are built one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Selsatia.Sollemex.Core.Commissioning.Tests
+{
+	/// <summary>
+	/// The commissioning jobs (issue 16) through the services as Core's and the commissioning module's registries wire
+	/// them; what the shell and the other modules hand in is registered by the test.
+	/// </summary>
+	public class CommissioningTests
+	{
+		private const string BinaryEntry = "projects/$P/comprogrammingwizarddevicebinaries/$B.bin";
+
+		private static IContainer Build(Action<ContainerBuilder> host = null)
+		{
+			var builder = new ContainerBuilder();
+			builder.RegisterModule<CoreModuleRegistry>();
+			// CommissioningModuleRegistry.Load registers the WPF commissioning popup, whose type Mono can't load: its merge
+			// services are registered by the registry's own method, the Load lines the jobs need are replayed.
+			typeof(CommissioningModuleRegistry).GetMethod("RegisterHashBasedMergeServices", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { builder });
+			builder.RegisterType<EntryEncryptionService>().As<IEntryEncryptionService>();
+			builder.RegisterType<CommissioningCryptoService>().As(CryptoService);
+			builder.RegisterType<CommissioningViewModel.DiscoverDeviceHandler>().As<IDiscoverDeviceHandler>();
+			builder.RegisterType<QueueHandler>().As<IQueueHandler>();
+			builder.RegisterDecorator<QueueHandlerMultiDeviceCommissioningViewLockDecorator, IQueueHandler>();
+			builder.RegisterType<MultiDeviceCommissioningViewLock>().As<IMultiDeviceCommissioningViewLock>().As<ICommissioningViewLock>().SingleInstance();
+			// As the shell's bootstrapper (019 BootstrapperBase) registers them.
+			builder.RegisterType<DotNet45Zip>().As<IZipFile>().UsingConstructor();
+			builder.RegisterInstance(new EventAggregator()).As<IEventAggregator>();
+			// The password of the opened project; the jobs here hand theirs in.
+			builder.RegisterInstance(Mock.Of<IProjectPasswordService>());
+			host?.Invoke(builder);
+			return builder.Build(ContainerBuildOptions.IgnoreStartableComponents);
+		}
+
+		/// <summary>
+		/// The project crypto service's interface is internal to Core's contracts.
+		/// </summary>
+		private static readonly Type CryptoService = typeof(IBinaryFileCryptographyService).Assembly.GetType("Selsatia.Sollemex.Core.Contracts.Commissioning.ICommissioningCryptoService");
+
+		private static SecureString Password(string text)
+		{
+			var password = new SecureString();
+			text.ToList().ForEach(password.AppendChar);
+			return password;
+		}
+
+		private static MemoryStream Archive(string entryName, byte[] content)
+		{
+			var stream = new MemoryStream();
+			using (var archive = new ZipArchive(stream, ZipArchiveMode.Create, true))
+			using (var entryStream = archive.CreateEntry(entryName).Open())
+			{
+				entryStream.Write(content, 0, content.Length);
+			}
+
+			return stream;
+		}
+
+		private static byte[] ReadEntry(Stream stream, string entryName)
+		{
+			stream.Position = 0;
+			using (var archive = new ZipArchive(stream, ZipArchiveMode.Read, true))
+			using (var entryStream = archive.GetEntry(entryName).Open())
+			using (var content = new MemoryStream())
+			{
+				entryStream.CopyTo(content);
+				return content.ToArray();
+			}
+		}
+
+		/// <summary>
+		/// Calls the crypto service through its interface by reflection.
+		/// </summary>
+		private static (Exception Exception, Func<MemoryStream> GetResultStream) Crypt(IContainer container, string method, MemoryStream project, string password)
+		{
+			var result = CryptoService.GetMethod(method, new[] { typeof(MemoryStream), typeof(SecureString) }).Invoke(container.Resolve(CryptoService), new object[] { project, Password(password) });
+			var resultType = CryptoService.Assembly.GetType("Selsatia.Sollemex.Core.Contracts.Commissioning.ICommissioningCryptoResult");
+			return ((Exception)resultType.GetProperty("Exception").GetValue(result),
+				() => (MemoryStream)resultType.GetMethod("GetResultStream").Invoke(result, null));
+		}
+
+		/// <summary>
+		/// Job 2: the project sent to a device has its device binaries encrypted with the project password; decrypting
+		/// with that password restores them.
+		/// </summary>
+		[Fact]
+		public void Crypto_EncryptedProject_DecryptsWithItsPasswordToTheOriginalBinaries()
+		{
+			using (var container = Build())
+			{
+				var binary = Encoding.UTF8.GetBytes("parameters of the device");
+
+				var encrypted = Crypt(container, "Encrypt", Archive(BinaryEntry, binary), "secret").GetResultStream();
+				var encryptedBinary = ReadEntry(encrypted, BinaryEntry);
+				var decrypted = Crypt(container, "Decrypt", encrypted, "secret").GetResultStream();
+
+				Assert.NotEqual(binary, encryptedBinary);
+				Assert.Equal(binary, ReadEntry(decrypted, BinaryEntry));
+			}
+		}
+
+		/// <summary>
+		/// Job 2, error path: a wrong password is refused; the result carries the failure and hands out no project.
+		/// </summary>
+		[Fact]
+		public void Crypto_WrongPassword_IsRefused()
+		{
+			using (var container = Build())
+			{
+				var encrypted = Crypt(container, "Encrypt", Archive(BinaryEntry, Encoding.UTF8.GetBytes("parameters of the device")), "secret").GetResultStream();
+
+				var result = Crypt(container, "Decrypt", encrypted, "wrong");
+
+				Assert.NotNull(result.Exception);
+				Assert.ThrowsAny<Exception>(() => result.GetResultStream());
+			}
+		}
+
+		/// <summary>
+		/// Job 2: exporting the opened project to a device hands the device the project with its binaries decrypted by
+		/// the project password.
+		/// </summary>
+		[Fact]
+		public async Task Export_HandsTheDeviceTheProjectDecrypted()
+		{
+			var binary = Encoding.UTF8.GetBytes("parameters of the device");
+			var project = Mock.Of<IProjectModel>();
+			var device = Mock.Of<IPhysicalDeviceModel>(model => model.DeviceId == "d1");
+			var export = new Mock<IProjectExportService>();
+			var connection = new Mock<IStatefulDeviceConnection>();
+			byte[] sent = null;
+			connection.Setup(c => c.SaveProject(device, It.IsAny<Stream>(), It.IsAny<CancellationToken>()))
+				.Callback<IPhysicalDeviceModel, Stream, CancellationToken>((model, content, token) => sent = ReadEntry(content, BinaryEntry))
+				.ReturnsAsync(Mock.Of<IConnectionCommandResult<HttpClientResult>>());
+			using (var container = Build(host =>
+			{
+				host.RegisterType<ExportProjectToDeviceOperation>().As<Contracts.Commissioning.IExportProjectToDeviceOperation>();
+				host.RegisterInstance(export.Object);
+				host.RegisterInstance(Mock.Of<ICurrentProjectProvider>(provider => provider.GetCurrentOpenedProject() == project));
+				host.RegisterInstance(Mock.Of<IStatefulConnectionPool>(pool => pool.GetConnection("d1") == connection.Object));
+				host.RegisterInstance(Mock.Of<IProjectPasswordService>(passwords => passwords.GetCachedPassword() == Password("secret")));
+			}))
+			{
+				var encrypted = Crypt(container, "Encrypt", Archive(BinaryEntry, binary), "secret").GetResultStream();
+				export.Setup(e => e.ExportStreamAsync(project)).ReturnsAsync(Mock.Of<IStream>(stream => stream.ToMemoryStream() == encrypted));
+
+				await container.Resolve<Contracts.Commissioning.IExportProjectToDeviceOperation>().SaveProject(device, CancellationToken.None);
+
+				Assert.Equal(binary, sent);
+			}
+		}
+
+		private static IHashTable Hashes(params (string Path, string Hash)[] entries)
+		{
+			var table = new HashTable();
+			entries.ToList().ForEach(entry => table.Add(KeyFactory.Create(entry.Path), entry.Hash));
+			return table;
+		}
+
+		/// <summary>
+		/// Job 3: the device's project is compared with the project and the last commissioning by hashes: a change made
+		/// on the device alone is the device's, a change on both sides a conflict, an entity only the device has is
+		/// added by it, one it no longer has and the project left unchanged is deleted by it.
+		/// </summary>
+		[Fact]
+		public void HashMerge_ThreeWayComparison_TellsDeviceChangesFromConflicts()
+		{
+			using (var container = Build())
+			{
+				var projects = new Mock<IProjectZipCollectorResult>();
+				projects.Setup(p => p.HasProject).Returns(true);
+				var hashes = new Mock<IHashTableCollectorResult>();
+				hashes.Setup(h => h.GetLastCommissioningHash).Returns(Hashes(("projects/$P/devices/$changed.xml", "1"), ("projects/$P/devices/$both.xml", "1"), ("projects/$P/devices/$gone.xml", "1"), ("projects/$P/devices/$same.xml", "1")));
+				hashes.Setup(h => h.GetRunningDeviceProjectHash).Returns(Hashes(("projects/$P/devices/$changed.xml", "2"), ("projects/$P/devices/$both.xml", "2"), ("projects/$P/devices/$same.xml", "1"), ("projects/$P/devices/$new.xml", "1")));
+				hashes.Setup(h => h.GetCurrentObvobexProjectHash).Returns(Hashes(("projects/$P/devices/$changed.xml", "1"), ("projects/$P/devices/$both.xml", "3"), ("projects/$P/devices/$gone.xml", "1"), ("projects/$P/devices/$same.xml", "4")));
+
+				var modifications = container.Resolve<ICommissioningHashComparer>().CompareHashTables(projects.Object, hashes.Object).EntityModifications
+					.ToDictionary(pair => pair.Key.Id, pair => pair.Value);
+
+				Assert.Equal(EntityModification.ChangedByGds, modifications["changed"]);
+				Assert.Equal(EntityModification.ChangeConflict, modifications["both"]);
+				Assert.Equal(EntityModification.DeletedByGds, modifications["gone"]);
+				Assert.Equal(EntityModification.NoGdsModification, modifications["same"]);
+				Assert.Equal(EntityModification.AddedByGds, modifications["new"]);
+			}
+		}
+
+		private static PrioritizedDataPatcher.IResult Changes(bool userDataConflict = false, bool obvobexUserData = false, bool gdsPrioritizedOnObvobex = false, bool gdsPrioritizedOnGds = false)
+		{
+			return Mock.Of<PrioritizedDataPatcher.IResult>(changes => changes.UserDataConflict == userDataConflict && changes.ObvobexUserDataChange == obvobexUserData
+				&& changes.GdsPrioritizedDataChangeOnObvobexSide == gdsPrioritizedOnObvobex && changes.GdsPrioritizedDataChangeOnGdsSide == gdsPrioritizedOnGds);
+		}
+
+		/// <summary>
+		/// Job 3, priority rules: system data always comes from the project; user data of a conflict only when the
+		/// user keeps the device's data (the conflict then goes); the project's GDS-prioritized data only when the device
+		/// did not change it too.
+		/// </summary>
+		[Fact]
+		public void HashMerge_PriorityRules_DecideWhichDataTheMergeTakes()
+		{
+			var decision = UserDecision.KeepObvobex;
+			var decisionController = new Mock<IDecisionController>();
+			decisionController.Setup(d => d.GetUserDecision()).Returns(() => decision);
+			using (var container = Build(host => host.RegisterInstance(decisionController.Object)))
+			{
+				var actions = container.Resolve<IActionFactory>();
+
+				var conflictKeptByProject = actions.Create(Changes(userDataConflict: true));
+				decision = UserDecision.KeepDevice;
+				var conflictKeptByDevice = actions.Create(Changes(userDataConflict: true));
+				var projectChange = actions.Create(Changes(obvobexUserData: true, gdsPrioritizedOnObvobex: true));
+				var changedOnBothSides = actions.Create(Changes(gdsPrioritizedOnObvobex: true, gdsPrioritizedOnGds: true));
+
+				Assert.Equal(PrioritizedDataPatcher.ActionEnum.ReplaceObvobexSystemData, conflictKeptByProject);
+				Assert.Equal(PrioritizedDataPatcher.ActionEnum.ReplaceObvobexSystemData | PrioritizedDataPatcher.ActionEnum.ReplaceUserData | PrioritizedDataPatcher.ActionEnum.RemoveConflict, conflictKeptByDevice);
+				Assert.Equal(PrioritizedDataPatcher.ActionEnum.ReplaceObvobexSystemData | PrioritizedDataPatcher.ActionEnum.ReplaceUserData | PrioritizedDataPatcher.ActionEnum.RemoveConflict | PrioritizedDataPatcher.ActionEnum.ReplaceGdsPrioritizedData, projectChange);
+				Assert.Equal(PrioritizedDataPatcher.ActionEnum.ReplaceObvobexSystemData | PrioritizedDataPatcher.ActionEnum.RemoveConflict, changedOnBothSides);
+			}
+		}
+
+		private static Mock<ICommissioningItemViewModel> QueuedDevice(string id, string deviceId)
+		{
+			var device = Mock.Of<IPhysicalDeviceModel>(model => model.Id == new IdObject($"projects/$P/devices/${id}") && model.DeviceId == deviceId && model.EntityName == id);
+			var item = new Mock<ICommissioningItemViewModel>();
+			item.Setup(i => i.GetModel<IPhysicalDeviceModel>()).Returns(device);
+			item.Setup(i => i.StartCommissioning()).ReturnsAsync(ResultLevel.Success);
+			return item;
+		}
+
+		/// <summary>
+		/// Job 1: the popup's queue transfers to one device after another; a device deleted since it was queued is
+		/// skipped with a message, and the queue reports itself empty at the end.
+		/// </summary>
+		[Fact]
+		public async Task Popup_Queue_SkipsADeletedDeviceAndCommissionsTheNext()
+		{
+			var repository = new Mock<IRepository>();
+			repository.Setup(r => r.GetById<IServiceObject>(It.Is<IIdObject>(id => id.Id == "kept"))).Returns(Mock.Of<IServiceObject>());
+			var repositories = Mock.Of<IRepositoryFactory>(factory => factory.CreateRepository() == repository.Object);
+			var connections = Mock.Of<IStatefulConnectionPool>(pool => pool.GetConnection(It.IsAny<string>()) == Mock.Of<IStatefulDeviceConnection>());
+			var messages = new List<string>();
+			var emptied = 0;
+			using (var container = Build(host =>
+			{
+				host.RegisterInstance(repositories);
+				host.RegisterInstance(connections);
+			}))
+			{
+				var events = container.Resolve<IEventAggregator>();
+				events.GetEvent<SetInfoMessageEvent>().Subscribe(message => messages.Add(message.InfoMessage));
+				events.GetEvent<CommissioningQueueEmptyEvent>().Subscribe(() => emptied++);
+				var deleted = QueuedDevice("deleted", "d1");
+				var kept = QueuedDevice("kept", "d2");
+				var queue = container.Resolve<IQueueHandler>();
+
+				queue.QueueItems.Enqueue(deleted.Object);
+				await queue.Enqueue(kept.Object);
+
+				deleted.Verify(i => i.StartCommissioning(), Times.Never);
+				kept.Verify(i => i.StartCommissioning(), Times.Once);
+				repository.Verify(r => r.SaveChanges(), Times.Once);
+				Assert.Contains(messages, message => message.Contains("deleted"));
+				Assert.True(emptied > 0);
+				Assert.Null(queue.CurrentItem);
+			}
+		}
+
+		/// <summary>
+		/// Job 1: searching a device of the popup asks the discovery for the device's address and spins until the timer
+		/// ticks.
+		/// </summary>
+		[Fact]
+		public void Popup_SearchDevice_DiscoversTheDevicesAddressAndSpinsUntilTheTimerTicks()
+		{
+			var discovery = new Mock<IDeviceDiscoveryService>();
+			var timer = new Mock<IDispatcherTimerWrapper>();
+			using (var container = Build(host =>
+			{
+				host.RegisterInstance(discovery.Object);
+				host.RegisterInstance(timer.Object);
+			}))
+			{
+				var device = Mock.Of<IPhysicalDeviceModel>(model => model.IpConfiguration.IpAddress == "192.0.2.7");
+				var search = container.Resolve<Func<IPhysicalDeviceModel, IDiscoverDeviceHandler>>()(device);
+
+				search.SearchForDeviceCommand.Execute(null);
+				var spinning = search.Spinning;
+				timer.Raise(t => t.Tick += null, EventArgs.Empty);
+
+				discovery.Verify(d => d.Discover(IPAddress.Parse("192.0.2.7")));
+				Assert.True(spinning);
+				Assert.False(search.Spinning);
+			}
+		}
+
+		/// <summary>
+		/// Job 4: the DualTec detach dialog is not shown again once the user ticked "do not show again". (Showing it
+		/// goes through the shell's WPF dialog service, which Mono can't load.)
+		/// </summary>
+		[Fact]
+		public async Task DualTecDetachDialog_TickedDoNotShowAgain_ShowsNoDialog()
+		{
+			var settings = new Mock<IViewSettingsRepository>();
+			settings.Setup(s => s.GetWithPersistence<bool>(DualTecDetachDialogViewModel.DoNotShowDualTecDetachDialogSetting)).Returns(true);
+			var dialog = new DualTecDetachDialogViewModel(null, settings.Object);
+
+			await dialog.ShowIfNecessary();
+
+			Assert.True(dialog.DoNotShowAgain);
+			settings.Verify(s => s.SetWithPersistence(It.IsAny<string>(), It.IsAny<bool>()), Times.Never);
+		}
+	}
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Threading;
+using Autofac;
+using LibSdaClient;
+using Prism.Events;
+using SdaClientProtocolProxies;
+using SdaClientProtocolProxies.Settings;
+using Selsatia.Sollemex.Modules.SecureDeviceAccess.Interface;
+using Selsatia.Sollemex.Modules.SecureDeviceAccess.Service;
+using Selsatia.Sollemex.Modules.SecureDeviceAccess.Wrapper;
+using Selsatia.Sollemex.Modules.UpnpDiscovery;
+using Selsatia.Sollemex.Universal;
+using Xunit;
+
+namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Tests
+{
+	/// <summary>
+	/// The remote access connection as SecureDeviceAccessModuleRegistry wires it (its non-WPF registrations replayed), against
+	/// the relay client stand-in, whose connector LOCALCONNECTOR1 is listed in the module's SdaClient.conf.
+	/// </summary>
+	public class SecureDeviceAccessTests
+	{
+		private const string Connector = "LOCALCONNECTOR1";
+
+		private static IContainer CreateContainer()
+		{
+			// KNX/IP discovery, started on connect, goes to this machine.
+			GlobalSettings.KnxIpMulticastAddress = "127.0.0.1";
+			var builder = new ContainerBuilder();
+			builder.RegisterModule<UpnpDiscoveryModuleRegistry>();
+			builder.RegisterType<EventAggregator>().As<IEventAggregator>().SingleInstance();
+			builder.RegisterInstance(new Settings()).As<IApplicationSettings>();
+			builder.RegisterType<TcpProxyWrapper>().As<ITcpProxy>();
+			builder.RegisterType<SdaClientWrapper>().As<ISdaClient>();
+			builder.RegisterType<UdpServerWrapper>().As<IUdpServer>();
+			builder.RegisterType<TcpClientWrapper>().As<ITcpClient>();
+			builder.RegisterType<SslStreamWrapper>().As<ISslStream>();
+			builder.RegisterType<SdaDeviceDiscoveryClient>().As<ISdaDeviceDiscoveryClient>().SingleInstance();
+			builder.RegisterType<SdaApiClient>().As<ISdaApiClient>().As<Contracts.ISdaApiConnection>().SingleInstance();
+			builder.RegisterType<ConnectionResultFactory>().As<IConnectionResultFactory>();
+			builder.RegisterType<SdaSsdpClient>().As<ISdaSsdpClient>();
+			builder.RegisterType<StaticDiscoveredSdaDeviceModelFactory>().As<IDiscoveredSdaDeviceModelFactory>();
+			builder.RegisterType<DiscoveringEventArgsFactory>().As<IDiscoveringEventArgsFactory>();
+			builder.RegisterType<SdaHttpClient>().As<ISdaHttpClient>();
+			// Core's (CoreModuleRegistry) discovery and GDS API address registrations that the discovery client needs.
+			builder.RegisterType<Core.Discovery.DiscoveredDeviceModelFactory>().As<Core.Contracts.Discovery.IDiscoveredDeviceModelFactory>().SingleInstance();
+			builder.RegisterType<Core.GdsApi.GdsApiUri>().As<Core.Contracts.Device.IGdsApiUri>();
+			builder.RegisterType<Core.Project.CurrentProjectProvider>().As<Core.Contracts.ICurrentProjectProvider>();
+			builder.RegisterType<Core.Discovery.DeviceDiscoveryEventArgs>().As<Core.Contracts.Discovery.IDeviceDiscoveryEventArgs>();
+			return builder.Build();
+		}
+
+		[Fact]
+		public async System.Threading.Tasks.Task Connect_WithTheConnectorsAccessKey_OpensTheSession_AndAWrongKeyIsRefused()
+		{
+			using (var container = CreateContainer())
+			{
+				new SdaClient("<SdaClient/>").CreateAKey(Connector, "user", "password", "test key", 1000, out var accessKey);
+				var connection = container.Resolve<Contracts.ISdaApiConnection>();
+				var client = container.Resolve<ISdaApiClient>();
+
+				var refused = await connection.ConnectAsync(Connector, "not-the-key", new CancellationTokenSource());
+				Assert.False(refused.Success);
+				Assert.Equal(Resources.Resources.SdaAuthenticationFailed, refused.Reason);
+				Assert.False(client.Connected);
+
+				var result = await connection.ConnectAsync(Connector, accessKey.Key, new CancellationTokenSource());
+				Assert.True(result.Success, result.Reason);
+				Assert.True(client.Connected);
+				Assert.Equal("Local connector (" + Connector + ")", client.GetDeviceName(Connector, accessKey.Key));
+
+				client.Disconnect();
+				Assert.False(client.Connected);
+			}
+		}
+
+		private class Settings : IApplicationSettings
+		{
+			public string DevicePackagesReleaseNotesUrl => null;
+			public string ObvobexReleaseNotesUrl => null;
+			public Uri ReleaseInformationUri => null;
+			public uint SdaTimeout => 2;
+			public bool IgnoreProxyForDeviceCommunication => true;
+		}
+	}
+}
