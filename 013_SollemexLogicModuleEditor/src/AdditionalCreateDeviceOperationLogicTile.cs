@@ -1,4 +1,5 @@
 using System;
+using Sollemex.LogicModule.Editor.Models;
 using System.Globalization;
 using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
@@ -33,7 +34,7 @@ namespace Sollemex.LogicModule.Editor
         {
             // Only sub-devices that carry the logic application type get a tile; all others are
             // skipped by the caller.
-            return subDeviceModel.ApplicationTypes.Contains(ApplicationType.Src);
+            return subDeviceModel.ApplicationTypes.Contains(ApplicationType.Logic);
         }
 
         /// <inheritdoc />
@@ -47,19 +48,19 @@ namespace Sollemex.LogicModule.Editor
         /// <inheritdoc />
         public void Execute(IRepository repository, IPhysicalDeviceModel deviceModel, ISubDeviceModel subDeviceModel, IProjectModel projectModel)
         {
-            var applications = repository.GetChildCollection<IApplicationModel>(projectModel, CoreQualifiedTypes.Applications);
+            var applications = repository.GetChildCollection<IApplicationModel>(projectModel, QualifiedName.Applications);
             // The first application of type Src is taken; if there are several, the others never
             // receive tiles.
-            var logicApplication = applications?.FirstOrDefault(x => x.Type == ApplicationType.Src);
+            var logicApplication = applications?.FirstOrDefault(x => x.Type == ApplicationType.Logic);
 
             // Without a logic application or logic model the method returns silently and no tile
             // is created.
             if (logicApplication != null)
             {
-                var logic = repository.GetChildCollection<ILogicModel>(logicApplication, LogicQualifiedTypes.Logic).FirstOrDefault();
+                var logic = repository.GetChildCollection<ILogicModel>(logicApplication, QualifiedName.Logic).FirstOrDefault();
                 if (logic != null)
                 {
-                    var counter = repository.GetChildCollection<IDeviceTileModel>(logic, LogicQualifiedTypes.Tiles);
+                    var counter = repository.GetChildCollection<IDeviceTileModel>(logic, QualifiedName.DeviceTiles);
 
                     if (counter != null)
                     {
@@ -70,7 +71,7 @@ namespace Sollemex.LogicModule.Editor
 
                         // The new id is scoped under the logic model's Tiles collection so the
                         // tile lands next to the ones counted above.
-                        var tile = createDeviceTile(IdObject.CreateNewId(logic, LogicQualifiedTypes.Tiles));
+                        var tile = createDeviceTile(IdObject.CreateNewId(logic, QualifiedName.DeviceTiles));
 
                         tile.Name = deviceModel.EntityName;
                         tile.LogicalName = deviceModel.LogicalName;

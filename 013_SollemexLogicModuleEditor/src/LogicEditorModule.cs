@@ -1,4 +1,5 @@
 using System.Linq;
+using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
 using Autofac;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
@@ -6,6 +7,7 @@ using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 using Selsatia.Sollemex.Universal.Types;
 using Sollemex.LogicModule.Editor.Controller;
 using Sollemex.LogicModule.Editor.Controller.Library;
@@ -86,7 +88,7 @@ namespace Sollemex.LogicModule.Editor
                 // name. The query is copied to an array before deleting, so the collection is not
                 // changed while it is being read.
                 repository
-                    .GetChildCollection<ConnectionModel>(page, SchemaConstants.Classes.LogicPage.ConnectionsCollectionProperty.TypeQualifiedName)
+                    .GetChildCollection<ConnectionModel>(page, QualifiedName.LogicConnections)
                     .Where(connection =>
                         connection.To == node.Id.Id &&
                         ports.All(port => port.Name != connection.ToName) ||
@@ -137,13 +139,13 @@ namespace Sollemex.LogicModule.Editor
                     (IServiceObject x) => x is IPhysicalDeviceModel,
                     (IServiceObject model, IRepository repository) =>
                     {
-                        string logicModelUri = IdObject.GetChildCollectionUri(IdObject.CreateUriForCollectionEntry("projects", model.Id.GetProjectId()), SchemaConstants.Classes.ApplicationModel.TypeQualifiedName);
+                        string logicModelUri = IdObject.GetChildCollectionUri(IdObject.CreateUriForCollectionEntry("projects", model.Id.GetProjectId()), QualifiedName.Applications);
 
-                        var applicationModel = repository.GetCollection<IApplicationModel>(logicModelUri).FirstOrDefault(app => app.Type == ApplicationType.LogicModule);
+                        var applicationModel = repository.GetCollection<IApplicationModel>(logicModelUri).FirstOrDefault(app => app.Type == ApplicationType.Logic);
                         if (applicationModel != null)
                         {
-                            var logicModel = repository.GetChildren<LogicModel>(applicationModel, SchemaConstants.Classes.LogicModel.TypeQualifiedName).First();
-                            var deviceTileModel = repository.GetChildCollection<DeviceTileModel>(logicModel, SchemaConstants.Classes.LogicModel.DeviceTileCollectionProperty.TypeQualifiedName).FirstOrDefault(dev => dev.DeviceId == model.Id.Id);
+                            var logicModel = repository.GetChildren<LogicModel>(applicationModel, QualifiedName.Logic).First();
+                            var deviceTileModel = repository.GetChildCollection<DeviceTileModel>(logicModel, QualifiedName.DeviceTiles).FirstOrDefault(dev => dev.DeviceId == model.Id.Id);
                             var name = ((IPhysicalDeviceModel)model).EntityName;
                             var logicalName = ((IPhysicalDeviceModel)model).LogicalName;
                             if (deviceTileModel != null)
@@ -164,7 +166,7 @@ namespace Sollemex.LogicModule.Editor
                     @object => @object is INodeModel,
                     (IServiceObject model, IRepository repository) =>
                     {
-                        this.container.Resolve<IFileContainerController>().DeleteFileContainer(repository, model);
+                        this.container.Resolve<IFileContainerController>().DeleteFileContainer(repository, new[] { model });
                     });
 
                 this.repositoryFactory.RegisterCreateAction<INodeModel>(
@@ -200,14 +202,14 @@ namespace Sollemex.LogicModule.Editor
                     x => x is LogicPageModel,
                     (IServiceObject model, IRepository repository) =>
                     {
-                        var connectionUri = IdObject.GetChildCollectionUri(model.Id.UriString, SchemaConstants.Classes.LogicPage.ConnectionsCollectionProperty.TypeQualifiedName);
+                        var connectionUri = IdObject.GetChildCollectionUri(model.Id.UriString, QualifiedName.LogicConnections);
                         var connections = repository.GetCollection<ConnectionModel>(connectionUri);
                         foreach (var connectionModel in connections)
                         {
                             repository.Delete(connectionModel);
                         }
 
-                        var nodesUri = IdObject.GetChildCollectionUri(model.Id.UriString, SchemaConstants.Classes.LogicPage.NodesCollectionProperty.TypeQualifiedName);
+                        var nodesUri = IdObject.GetChildCollectionUri(model.Id.UriString, QualifiedName.LogicNodes);
                         var nodes = repository.GetCollection<INodeModel>(nodesUri);
                         foreach (var nodeModel in nodes)
                         {
@@ -222,12 +224,12 @@ namespace Sollemex.LogicModule.Editor
                         // before FileUri is set, so the stored uri points at an existing entry.
                         if (model.FileUri == null)
                         {
-                            var file = new FileModel(IdObject.CreateNewId(model.Id.UriString, SchemaConstants.Classes.FileContainer.PropertyFile.TypeQualifiedName));
+                            var file = new FileModel(IdObject.CreateNewId(model.Id.UriString, QualifiedName.Files));
                             string folder = NodeLibraryController.LogicNodeFolder;
                             string path = model.CreateFullPath(folder);
                             file.Encode(path);
                             repository.Create(file);
-                            model.FileUri = file.Id.UriString.FromAbsoluteUri().RelativeUri;
+                            model.FileUri = EntityLink.FromAbsoluteUri(file.Id.UriString, string.Empty, QualifiedName.Projects).RelativeUri;
                         }
                     });
             }

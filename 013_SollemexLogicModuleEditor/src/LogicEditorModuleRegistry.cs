@@ -32,6 +32,8 @@ using Sollemex.LogicModule.Editor.Views;
 using LogicModule.Engine.Core;
 using LogicModule.ObjectModel;
 using LogicModule.ObjectModel.TypeSystem;
+using LogicModule.ObjectModel.TypeSystem.Registration;
+using IDataPointService = LogicModule.ObjectModel.IDataPointService;
 using Microsoft.Practices.ServiceLocation;
 using Prism.Modularity;
 using System.Collections.ObjectModel;
@@ -89,13 +91,13 @@ namespace Sollemex.LogicModule.Editor
             // settings entity the repository stores. Each IEntityParser carries Category and Model
             // metadata, and all of them are collected as one set of parsers.
             builder.RegisterType<ApplicationSettingsEntityParser<IApplicationSettingsModel>>().WithParameter("settingsId", typeId).As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ApplicationSettings)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ProjectSettingModel)));
-            builder.RegisterType<LogicPageParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Logic)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(LogicPageModel)));
+            builder.RegisterType<LogicPageParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.LogicPage)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(LogicPageModel)));
             builder.RegisterType<DeviceTileParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.DeviceTile)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(DeviceTileModel)));
 
             builder.RegisterType<LogicConnectionParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.LogicConnection)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ConnectionModel)));
             builder.RegisterType<LogicNodeParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.LogicNode)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(NodeModel)));
-            builder.RegisterType<LogicModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.LogicModel)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(LogicModel)));
-            builder.RegisterType<FileContainerParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.LogicFile)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(FileContainerModel)));
+            builder.RegisterType<LogicModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Logic)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(LogicModel)));
+            builder.RegisterType<FileContainerParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.FileContainer)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(FileContainerModel)));
 
             builder.RegisterType<LogicModel>().As<ILogicModel>().As<IServiceObject>();
             builder.RegisterType<LogicEditorRequiredEntities>().As<IModuleRequiredEntities>();

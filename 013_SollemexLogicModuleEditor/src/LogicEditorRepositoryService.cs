@@ -1,4 +1,5 @@
 using System;
+using Selsatia.Sollemex.Universal.Types;
 using System.Collections.Generic;
 using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
@@ -39,7 +40,7 @@ namespace Sollemex.LogicModule.Editor
                 var projectModel = this.currentProjectProvider.GetCurrentOpenedProject();
 
                 var applicationModel = this.repository
-                    .GetChildren<IApplicationModel>(projectModel, SchemaConstants.Classes.ApplicationModel.TypeQualifiedName)
+                    .GetChildren<IApplicationModel>(projectModel, QualifiedName.Applications)
                     .First(x => x.Type == applicationType);
                 return applicationModel;
             }
@@ -52,7 +53,7 @@ namespace Sollemex.LogicModule.Editor
         /// </summary>
         public LogicModel RetrieveLogicModel()
         {
-            return this.repository.GetChildren<LogicModel>(this.RetrieveApplicationModel(ApplicationType.LogicModule), SchemaConstants.Classes.LogicModel.TypeQualifiedName).First();
+            return this.repository.GetChildren<LogicModel>(this.RetrieveApplicationModel(ApplicationType.Logic), QualifiedName.Logic).First();
         }
 
         /// <summary>
@@ -61,7 +62,7 @@ namespace Sollemex.LogicModule.Editor
         /// </summary>
         public IObservableCollection<DeviceTileModel> RetrieveDeviceTileModels()
         {
-            return this.repository.GetChildCollection<DeviceTileModel>(this.RetrieveLogicModel(), SchemaConstants.Classes.LogicModel.DeviceTileCollectionProperty.TypeQualifiedName);
+            return this.repository.GetChildCollection<DeviceTileModel>(this.RetrieveLogicModel(), QualifiedName.DeviceTiles);
         }
 
         /// <summary>
@@ -75,17 +76,17 @@ namespace Sollemex.LogicModule.Editor
 
         public IIdObject CreateDeviceTileModelId()
         {
-            return IdObject.CreateNewId(this.RetrieveLogicModel(), SchemaConstants.Classes.LogicModel.DeviceTileCollectionProperty.TypeQualifiedName);
+            return IdObject.CreateNewId(this.RetrieveLogicModel(), QualifiedName.DeviceTiles);
         }
 
         public IObservableCollection<LogicPageModel> RetrieveLogicPageModels()
         {
-            return this.repository.GetChildCollection<LogicPageModel>(this.RetrieveLogicModel(), SchemaConstants.Classes.LogicModel.LogicPageCollectionProperty.TypeQualifiedName);
+            return this.repository.GetChildCollection<LogicPageModel>(this.RetrieveLogicModel(), QualifiedName.LogicPages);
         }
 
         public IIdObject CreateNewLogicPageModelId()
         {
-            return IdObject.CreateNewId(this.RetrieveLogicModel(), SchemaConstants.Classes.LogicModel.LogicPageCollectionProperty.TypeQualifiedName);
+            return IdObject.CreateNewId(this.RetrieveLogicModel(), QualifiedName.LogicPages);
         }
 
         /// <summary>
@@ -100,17 +101,17 @@ namespace Sollemex.LogicModule.Editor
 
         public IEnumerable<INodeModel> RetrieveLogicNodeModels(LogicPageModel logicPageModel)
         {
-            return this.repository.GetChildren<INodeModel>(logicPageModel, SchemaConstants.Classes.LogicPage.NodesCollectionProperty.TypeQualifiedName);
+            return this.repository.GetChildren<INodeModel>(logicPageModel, QualifiedName.LogicNodes);
         }
 
         public IObservableCollection<INodeModel> RetrieveObservableLogicNodeModels(LogicPageModel logicPageModel)
         {
-            return this.repository.GetChildCollection<INodeModel>(logicPageModel, SchemaConstants.Classes.LogicPage.NodesCollectionProperty.TypeQualifiedName);
+            return this.repository.GetChildCollection<INodeModel>(logicPageModel, QualifiedName.LogicNodes);
         }
 
         public IObservableCollection<ConnectionModel> RetrieveLogicConnectionModels(LogicPageModel logicPageModel)
         {
-            return this.repository.GetChildCollection<ConnectionModel>(logicPageModel, SchemaConstants.Classes.LogicPage.ConnectionsCollectionProperty.TypeQualifiedName);
+            return this.repository.GetChildCollection<ConnectionModel>(logicPageModel, QualifiedName.LogicConnections);
         }
 
         public T RetrieveById<T>(IIdObject id) where T : class
@@ -133,8 +134,8 @@ namespace Sollemex.LogicModule.Editor
         /// </summary>
         public IObservableCollection<FileContainerModel> RetrieveFileContainerModels()
         {
-            var applicationModel = this.RetrieveApplicationModel(ApplicationType.LogicModule);
-            return this.repository.GetChildCollection<FileContainerModel>(applicationModel, SchemaConstants.Classes.LogicModel.FileContainerCollectionProperty.TypeQualifiedName);
+            var applicationModel = this.RetrieveApplicationModel(ApplicationType.Logic);
+            return this.repository.GetChildCollection<FileContainerModel>(applicationModel, QualifiedName.FileContainers);
         }
 
         #endregion Methods

@@ -1,4 +1,6 @@
 using System.ComponentModel;
+using Sollemex.LogicModule.Editor.Contracts.Public;
+using Sollemex.LogicModule.Editor.Models;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
@@ -31,13 +33,13 @@ namespace Sollemex.LogicModule.Editor
             var typeConverter = TypeDescriptor.GetConverter(typeof(QualifiedName));
 
             // assign to variable to avoid delegate allocation 
-            var logicApplicationName = (string)typeConverter.ConvertTo(LogicQualifiedTypes.Logic, typeof(string));
+            var logicApplicationName = (string)typeConverter.ConvertTo(QualifiedName.Logic, typeof(string));
 
             // Create the logic editor settings.
             this.modelCreator.GetOrCreate<IApplicationSettingsModel>(
                 repository,
                 projectId,
-                CoreQualifiedTypes.Settings,
+                QualifiedName.ApplicationSettings,
                 alwaysCreate,
                 s => s.EntityName.Equals("LogicEditorSettings"),
                 s =>
@@ -51,21 +53,21 @@ namespace Sollemex.LogicModule.Editor
             var logicalApplication = this.modelCreator.GetOrCreate<IApplicationModel>(
                 repository,
                 projectId,
-                CoreQualifiedTypes.Applications,
+                QualifiedName.Applications,
                 alwaysCreate,
-                s => s.EntityName.Equals(logicApplicationName) && s.Type.Equals(ApplicationType.Src),
+                s => s.EntityName.Equals(logicApplicationName) && s.Type.Equals(ApplicationType.Logic),
                 s =>
                 {
                     s.EntityName = logicApplicationName;
                     s.LogicalName = s.EntityName;
-                    s.Type = ApplicationType.Src;
+                    s.Type = ApplicationType.Logic;
                 });
 
             // now create logic module which is required by the civil checker
             var logic = this.modelCreator.GetOrCreate<ILogicModel>(
                 repository,
                 logicalApplication.Id,
-                LogicQualifiedTypes.Logic,
+                QualifiedName.Logic,
                 alwaysCreate);
 
             // Logic Controller requires that for each connections page there is a corresponding SmartObject
@@ -73,7 +75,7 @@ namespace Sollemex.LogicModule.Editor
             this.modelCreator.GetOrCreate<IDeviceTileModel>(
                 repository,
                 logic.Id,
-                LogicQualifiedTypes.Tiles,
+                QualifiedName.DeviceTiles,
                 alwaysCreate,
                 d => d.DeviceId.Equals(System.Guid.Empty.ToString()),
                 d =>

@@ -1,6 +1,7 @@
 namespace Sollemex.LogicModule.Editor
 {
   using System;
+  using Selsatia.Sollemex.Universal.Types;
   using System.Collections.Generic;
   using System.Collections.ObjectModel;
   using System.IO;
@@ -8,6 +9,7 @@ namespace Sollemex.LogicModule.Editor
   using System.Web.Script.Serialization;
 
   using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+  using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
   using Selsatia.Sollemex.Core.Contracts;
   using Selsatia.Sollemex.Core.Contracts.Commissioning;
   using Selsatia.Sollemex.Core.Contracts.Device;
@@ -57,30 +59,30 @@ namespace Sollemex.LogicModule.Editor
             var application = repository.GetCollection<IApplicationModel>(
                     IdObject.GetChildCollectionUri(
                         this.currentProjectProvider.GetCurrentProjectId().UriString,
-                        CollectionNames.Applications))
-                .First(x => x.Type == ApplicationType.User);
+                        QualifiedName.Applications))
+                .First(x => x.Type == ApplicationType.Logic);
 
-            var logicDevice = repository.GetChildren<ILogicModel>(application, CollectionNames.LogicModules).First();
+            var logicDevice = repository.GetChildren<ILogicModel>(application, QualifiedName.Logic).First();
 
-            var deviceTiles = repository.GetChildren<DeviceTileModel>(logicDevice, CollectionNames.DeviceTiles).ToList();
+            var deviceTiles = repository.GetChildren<DeviceTileModel>(logicDevice, QualifiedName.DeviceTiles).ToList();
             var deviceTile = deviceTiles.FirstOrDefault(tile => tile.DeviceId == device.Id.Id);
             if (deviceTile == null)
             {
                 return new GenerationResult(new List<Tuple<string, bool>>());
             }
 
-            var rootFiles = repository.GetChildren<FileModel>(application, CollectionNames.RootFiles).ToList();
+            var rootFiles = repository.GetChildren<FileModel>(application, QualifiedName.Roots).ToList();
             this.TidyUpRootFiles(repository, deviceTiles, rootFiles);
             // This must run after TidyUpRootFiles. A tile whose table-of-contents file is gone
             // gets an empty id, so a fresh root file is created further down instead of updating a
             // missing one.
             RemoveLinkToMissingRootFile(deviceTile, rootFiles);
 
-            var rootsUri = IdObject.GetChildCollectionUri(application.Id.UriString, CollectionNames.RootFiles);
+            var rootsUri = IdObject.GetChildCollectionUri(application.Id.UriString, QualifiedName.Roots);
 
             // All pages are kept for the repair step, because node models may be looked up on any
             // page. Only the pages of this device go into the graph.
-            var logicPages = repository.GetChildren<LogicPageModel>(logicDevice, CollectionNames.LogicPageModels).ToArray();
+            var logicPages = repository.GetChildren<LogicPageModel>(logicDevice, QualifiedName.LogicPages).ToArray();
             var graph = this.graphController.CreateGraphsForCommissioning(
                 repository,
                 logicPages.Where(p => p.DeviceId == device.Id.Id));
@@ -120,7 +122,7 @@ namespace Sollemex.LogicModule.Editor
 
         public bool CanGenerateData(IPhysicalDeviceModel device)
         {
-            return device.SystemType == SystemTypeEnum.Commissioning;
+            return device.SystemType == SystemTypeEnum.Logic;
         }
 
         /// <summary>
@@ -207,7 +209,7 @@ namespace Sollemex.LogicModule.Editor
         {
             // The leading slash is trimmed so that CombineUris can later join the parts with
             // exactly one separator.
-            return new Uri(EntityLink.FromAbsoluteUri(uri.ToString(), applicationId: null, CollectionNames.Applications).RelativeUri.TrimStart('/'), UriKind.Relative);
+            return new Uri(EntityLink.FromAbsoluteUri(uri.ToString(), type: null, QualifiedName.Applications).RelativeUri.TrimStart('/'), UriKind.Relative);
         }
 
         /// <summary>
@@ -217,7 +219,7 @@ namespace Sollemex.LogicModule.Editor
         private static Dictionary<string, AssemblyZipMetadata> CreateKnownAssemblyZipDictionary(IApplicationModel application, IRepository repository)
         {
             var knownAssemblyZips = new Dictionary<string, AssemblyZipMetadata>();
-            foreach (var fileContainerModel in repository.GetChildren<FileContainerModel>(application, CollectionNames.FileContainers))
+            foreach (var fileContainerModel in repository.GetChildren<FileContainerModel>(application, QualifiedName.FileContainers))
             {
                 var newUri = fileContainerModel.FileName + "-" + fileContainerModel.FileVersion;
                 AssemblyZipMetadata metadata = new AssemblyZipMetadata
@@ -244,7 +246,7 @@ namespace Sollemex.LogicModule.Editor
             try
             {
                 // get the table of contents
-                oldToc = repository.GetFileStream(IdObject.CreateUriForCollectionEntry(rootsUri, tableOfContentsId));
+                oldToc = repository.GetFileStream(IdObject.CreateUriForCollectionEntry(rootsUri, tableOfContentsId.ToString()));
                 using (var sr = new StreamReader(oldToc))
                 {
                     // StreamReader now owns the stream. Clearing the local stops the finally block
@@ -274,7 +276,7 @@ namespace Sollemex.LogicModule.Editor
             // overwritten. Otherwise a new id is created.
             if (deviceTile.TableOfContentsId != Guid.Empty)
             {
-                rootFile = new FileModel(new IdObject(IdObject.CreateUriForCollectionEntry(rootsUri, deviceTile.TableOfContentsId), deviceTile.TableOfContentsId.ToString()));
+                rootFile = new FileModel(new IdObject(IdObject.CreateUriForCollectionEntry(rootsUri, deviceTile.TableOfContentsId.ToString()), deviceTile.TableOfContentsId.ToString()));
             }
             else
             {

@@ -7,6 +7,9 @@ namespace Sollemex.LogicModule.Editor
 
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.ConfigurationServiceClient.Cache;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+    using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
     using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Logging;
@@ -135,7 +138,7 @@ namespace Sollemex.LogicModule.Editor
                     }
 
                     // The link's Id is built relative to this node's own URI.
-                    var obj = repository.GetById<IServiceObject>(entityLink.GetIdObject(node.Id.Uri.ToString()));
+                    var obj = repository.GetById<IServiceObject>(entityLink.GetIdObject(node.Id.Uri.ToString(), QualifiedName.Projects));
                     if (obj != null)
                     {
                         values[key] = this.dataPointFactory.Create(obj, entityLink.EntityType);
@@ -333,7 +336,7 @@ namespace Sollemex.LogicModule.Editor
             if (node.NodeRuntime != null)
             {
                 // Set data points on port models.
-                SetDataPointsOnPortModels(repository, node.NodeRuntime.Inputs, inputValues);
+                SetDataPointsOnPortModels(repository, node.NodeRuntime.Inputs.OfType<PortModel>(), inputValues);
 
                 // Set metadata (e.g. visibility).
                 this.SetInputMetadata(node);

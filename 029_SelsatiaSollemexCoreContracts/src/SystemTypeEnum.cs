@@ -62,6 +62,7 @@ namespace Selsatia.Sollemex.Core.Contracts
 		TimeTrigger,
 		Foundation,
 		Visual,
-		DualW
+		DualW,
+		Live
 	}
 }

@@ -37,6 +37,7 @@ namespace Selsatia.Sollemex.Core.Contracts
 				{ SystemTypeEnum.Foundation, "Foundation" },
 				{ SystemTypeEnum.Visual, "Visual" },
 				{ SystemTypeEnum.DualW, "DualW" },
+				{ SystemTypeEnum.Live, "Live" },
 				{ SystemTypeEnum.Undefined, "Undefined" }
 			};
 

@@ -238,7 +238,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro
             .WithMetadata<ParserMetaData>(
                metaInfo =>
                   {
-                     metaInfo.For(data => data.Category, EntityType.PersistedAssistant);
+                     metaInfo.For(data => data.Category, EntityType.AssistantState);
                      metaInfo.For(data => data.Model, typeof(AssistantStateModel));
                   });
 
@@ -326,7 +326,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro
             .WithMetadata<ParserMetaData>(
                metaInfo =>
                   {
-                     metaInfo.For(data => data.Category, EntityType.StandaloneChannelConnector);
+                     metaInfo.For(data => data.Category, EntityType.ChannelConnector);
                      metaInfo.For(data => data.Model, typeof(ChannelConnector));
                   });
 
@@ -337,7 +337,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro
             .WithMetadata<ParserMetaData>(
                metaInfo =>
                   {
-                     metaInfo.For(data => data.Category, EntityType.StandaloneChannelMapping);
+                     metaInfo.For(data => data.Category, EntityType.ChannelMapping);
                      metaInfo.For(data => data.Model, typeof(ChannelMappingModel));
                   });
 

@@ -8,6 +8,7 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Licensing;
 using Selsatia.Sollemex.Core.Contracts.Operations;
 using Selsatia.Sollemex.Core.Contracts.Package;
+using Selsatia.Sollemex.Core.Contracts.Projects.Merge;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
 using Selsatia.Sollemex.Core.Contracts.User.Model;
@@ -23,6 +24,7 @@ using Selsatia.Sollemex.Modules.Visualization.Converter;
 using Selsatia.Sollemex.Modules.Visualization.Models;
 using Selsatia.Sollemex.Modules.Visualization.Models.Functions;
 using Selsatia.Sollemex.Modules.Visualization.Operations;
+using Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function;
 using Selsatia.Sollemex.Modules.Visualization.Parser;
 using Selsatia.Sollemex.Modules.Visualization.Parser.Functions;
 using Selsatia.Sollemex.Modules.Visualization.Service;
@@ -164,6 +166,24 @@ namespace Selsatia.Sollemex.Modules.Visualization
             RegisterProjectScope(builder);
             RegisterTiles(builder);
             RegisterDuplicationOperations(builder);
+            RegisterMergers(builder);
+        }
+
+        private void RegisterMergers(ContainerBuilder builder)
+        {
+            // The project user-data merge controller runs every IProjectUserDataMerger; these
+            // run when the device is the visualization master.
+            builder.RegisterType<FunctionMerger>().As<IProjectUserDataMerger>();
+            builder.RegisterType<SmartIndexMerger>().As<IProjectUserDataMerger>();
+            builder.RegisterType<VisuAccessMerger>().As<IProjectUserDataMerger>();
+            builder.RegisterType<VisualizationElementMerger>().As<IProjectUserDataMerger>();
+
+            builder.RegisterType<FunctionRetriever>().As<IFunctionRetriever>();
+            builder.RegisterType<IdPatcher>().As<IIdPatcher>();
+            builder.RegisterType<AssociationRetriever>().As<IAssociationRetriever>();
+            builder.RegisterType<AssociationLinkPatcher>().As<IAssociationLinkPatcher>();
+            builder.RegisterType<DatapointViewRetriever>().As<IDatapointViewRetriever>();
+            builder.RegisterType<ExistingFunctionsRemover>().As<IExistingFunctionsRemover>();
         }
 
         private void RegisterDuplicationOperations(ContainerBuilder builder)

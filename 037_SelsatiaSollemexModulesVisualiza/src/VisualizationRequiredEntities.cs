@@ -57,7 +57,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
         {
             // The settings entry starts inactive; a later run finds it by EntityName and leaves
             // its existing IsActive value alone.
-            modelCreator.GetOrCreate(repository, projectId, QualifiedName.ProjectSettings, alwaysCreate,
+            modelCreator.GetOrCreate<IApplicationSettingsModel>(repository, projectId, QualifiedName.ProjectSettings, alwaysCreate,
                 s => s.EntityName.Equals("VisualizationSettings"), s =>
                 {
                     s.EntityName = "VisualizationSettings";
@@ -66,7 +66,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
 
             // Rights are matched by LogicalName, so renaming a constant creates a second right
             // beside the old one rather than updating it.
-            var readWriteRight = modelCreator.GetOrCreate(repository, projectId, QualifiedName.Rights, alwaysCreate, r => r.LogicalName.Equals(VisuReadWriteAccessRightName),
+            var readWriteRight = modelCreator.GetOrCreate<IRightModel>(repository, projectId, QualifiedName.Rights, alwaysCreate, r => r.LogicalName.Equals(VisuReadWriteAccessRightName),
                 r =>
                 {
                     r.EntityName = VisuReadWriteAccessRightName;
@@ -77,7 +77,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
 
             // Full access adds Configure on top of Read and Write; administrators and technicians
             // get it, residents only read-write.
-            var fullAccessRight = modelCreator.GetOrCreate(repository, projectId, QualifiedName.Rights, alwaysCreate, r => r.LogicalName.Equals(VisuFullAccessRightName),
+            var fullAccessRight = modelCreator.GetOrCreate<IRightModel>(repository, projectId, QualifiedName.Rights, alwaysCreate, r => r.LogicalName.Equals(VisuFullAccessRightName),
                 r =>
                 {
                     r.EntityName = VisuFullAccessRightName;
@@ -98,7 +98,9 @@ namespace Selsatia.Sollemex.Modules.Visualization
             var profileCollection = GetOrCreateProfileCollection(repository, projectId, alwaysCreate);
 
             GetOrCreateProfilesWithRights(BuiltInUserTypes.Admin, repository, projectId, profileCollection, createdEntities, alwaysCreate);
-            GetOrCreateProfilesWithRights(BuiltInUserTypes.User, repository, projectId, profileCollection, createdEntities, alwaysCreate);
+            // No profile for the resident here: the core creates no built-in resident user (createdEntities
+            // holds none, and the lookup would throw); a regular user gets his profile when he is created
+            // (UserService.CreateUserProfile).
             GetOrCreateProfilesWithRights(BuiltInUserTypes.Installer, repository, projectId, profileCollection, createdEntities, alwaysCreate);
             GetOrCreateProfilesWithRights(BuiltInUserTypes.Everyone, repository, projectId, profileCollection, createdEntities, alwaysCreate);
 
@@ -109,7 +111,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
         {
             // Matched by SubType and Type, not by name, so a localized EntityName from resources
             // never stops an existing collection being found.
-            return modelCreator.GetOrCreate(repository, projectId, QualifiedName.Profiles, alwaysCreate, p => p.SubType == TypedElementSubTypeEnum.Collection && p.Type == TypedElementTypeEnum.System,
+            return modelCreator.GetOrCreate<IProfileModel>(repository, projectId, QualifiedName.Profiles, alwaysCreate, p => p.SubType == TypedElementSubTypeEnum.Collection && p.Type == TypedElementTypeEnum.System,
                 p =>
                 {
                     p.EntityName = Resources.Resources.ProfileCollectionDefaultEntityName;
@@ -126,7 +128,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
         {
             // Each trade is created beneath this collection's Id, so the collection has to exist
             // first.
-            var tradeCollectionModel = modelCreator.GetOrCreate(repository, projectId, QualifiedName.Trades, alwaysCreate, z => z.Type.Equals(TypedElementTypeEnum.Room) && z.SubType.Equals(TypedElementSubTypeEnum.TradeCollection), z =>
+            var tradeCollectionModel = modelCreator.GetOrCreate<ITradeModel>(repository, projectId, QualifiedName.Trades, alwaysCreate, z => z.Type.Equals(TypedElementTypeEnum.Room) && z.SubType.Equals(TypedElementSubTypeEnum.TradeCollection), z =>
             {
                 z.UiType = UiTypeEnum.NoSubType;
                 z.EntityName = Resources.Resources.TradeCollectionDefaultEntityName;
@@ -139,7 +141,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
             // Each trade is matched by Room type plus its own SubType, so a rerun adds only the
             // trades missing from the converter's list.
             tradeSmartIndexConverter.Trades.ForEach(
-                trade => modelCreator.GetOrCreate(repository, tradeCollectionModel.Id, QualifiedName.Trades, alwaysCreate,
+                trade => modelCreator.GetOrCreate<ITradeModel>(repository, tradeCollectionModel.Id, QualifiedName.Trades, alwaysCreate,
                     s => s.Type.Equals(TypedElementTypeEnum.Room) && s.SubType.Equals(trade),
                     s =>
                     {
@@ -169,7 +171,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
             // does not duplicate the right.
             var rightEntityName = rightsService.CreateRightName(createdEntities[userType].EntityName);
             var rightLogicalName = rightsService.CreateRightName(profileLogicalName);
-            var profile = modelCreator.GetOrCreate(repository, parent.Id, QualifiedName.Profiles, alwaysCreate, r => r.LogicalName.Equals(profileLogicalName),
+            var profile = modelCreator.GetOrCreate<IProfileModel>(repository, parent.Id, QualifiedName.Profiles, alwaysCreate, r => r.LogicalName.Equals(profileLogicalName),
                 r =>
                 {
                     r.EntityName = createdEntities[userType].EntityName;
@@ -180,7 +182,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
                 }
             );
 
-            var fullAccessRight = modelCreator.GetOrCreate(repository, projectId, QualifiedName.Rights, alwaysCreate, r => r.LogicalName.Equals(rightLogicalName),
+            var fullAccessRight = modelCreator.GetOrCreate<IRightModel>(repository, projectId, QualifiedName.Rights, alwaysCreate, r => r.LogicalName.Equals(rightLogicalName),
                 r =>
                 {
                     r.EntityName = rightEntityName;

@@ -95,7 +95,9 @@ namespace LogicModule.Engine.Core
 	{
 		Input,
 		Output,
-		Both
+		Both,
+		Any,
+		Buffer
 	}
 
 	/// <summary>

@@ -1,4 +1,6 @@
-// Stand-in for a device (not rebuilt): starts the GDS API of GdsDevice on this machine until a line is read.
+// Stand-in for a device (not rebuilt): starts the GDS API of GdsDevice and the SSDP answers, descriptions and firmware
+// XML-RPC of HttpDevice (HTTP on port 8080, the port the code names for a device's descriptions) on this machine
+// until a line is read.
 // Usage: SollemexDeviceStandIn.exe [port] [id=urn=value ...]
 using System;
 
@@ -8,7 +10,9 @@ namespace SollemexDeviceStandIn
 	{
 		public static void Main(string[] args)
 		{
-			using (var device = new GdsDevice(args.Length > 0 ? int.Parse(args[0]) : 8182))
+			var port = args.Length > 0 ? int.Parse(args[0]) : 8182;
+			using (var device = new GdsDevice(port))
+			using (var http = new HttpDevice(8080) { GdsApiUri = device.GdsApiUri.ToString() })
 			{
 				for (var i = 1; i < args.Length; i++)
 				{
@@ -17,7 +21,9 @@ namespace SollemexDeviceStandIn
 				}
 
 				device.Start();
-				Console.WriteLine("GDS API on " + device.GdsApiUri + "; press Enter to stop.");
+				http.Start();
+				http.StartSsdp();
+				Console.WriteLine("GDS API on " + device.GdsApiUri + ", descriptions and firmware XML-RPC on " + http.XmlRpcUri + "; press Enter to stop.");
 				Console.ReadLine();
 			}
 		}

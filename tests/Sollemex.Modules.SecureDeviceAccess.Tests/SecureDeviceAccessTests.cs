@@ -1,4 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.Security;
+using Moq;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Projects;
+using Selsatia.Sollemex.Modules.SecureDeviceAccess.Contracts.Models;
+using Selsatia.Sollemex.Universal.Collections;
+using Selsatia.Sollemex.Universal.Helper;
+using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.Universal.Types;
 using System.Threading;
 using Autofac;
 using LibSdaClient;
@@ -72,6 +82,34 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Tests
 				client.Disconnect();
 				Assert.False(client.Connected);
 			}
+		}
+
+		[Fact]
+		public void ProjectPasswordChange_ReEncryptsTheStoredAccessKey_AndAWrongOldPasswordLeavesItAsItWas()
+		{
+			var settings = new Mock<ISdaSystemSettingsModel>();
+			settings.SetupProperty(s => s.SdaAuthorizationKey, new CryptographyHelper("old").EncryptString("the access key"));
+			var collection = new Mock<IObservableCollection<ISdaSystemSettingsModel>>();
+			collection.Setup(c => c.GetEnumerator()).Returns(() => new List<ISdaSystemSettingsModel> { settings.Object }.GetEnumerator());
+			var project = new Mock<IProjectModel>();
+			var repository = new Mock<IRepository>();
+			repository.Setup(r => r.GetChildCollection<ISdaSystemSettingsModel>(project.Object, QualifiedName.ProjectParts)).Returns(collection.Object);
+			Core.Contracts.IReEncryptionService reEncryption = new SdaReEncryption(password => new CryptographyHelper(password));
+
+			var stored = settings.Object.SdaAuthorizationKey;
+			Assert.ThrowsAny<Exception>(() => reEncryption.Execute(Secure("wrong"), Secure("new"), project.Object, repository.Object));
+			Assert.Equal(stored, settings.Object.SdaAuthorizationKey);
+
+			reEncryption.Execute(Secure("old"), Secure("new"), project.Object, repository.Object);
+			Assert.Equal("the access key", new CryptographyHelper("new").DecryptString(settings.Object.SdaAuthorizationKey));
+			repository.Verify(r => r.Update(settings.Object), Times.Once);
+		}
+
+		private static SecureString Secure(string text)
+		{
+			var secure = new SecureString();
+			foreach (var c in text) secure.AppendChar(c);
+			return secure;
 		}
 
 		private class Settings : IApplicationSettings

@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using Autofac;
 using Autofac.Features.Indexed;
@@ -21,7 +19,9 @@ using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Services;
+using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Universal.Collections;
+using Selsatia.Sollemex.Universal.Types;
 using Xunit;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
@@ -29,7 +29,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 	/// <summary>
 	/// The device module's project check and device rules (area C) through the classes SelsatiaDeviceModuleRegistry
 	/// registers, with Core's services mocked. The navigation, side bar, intercom list and import-from-bus view models and
-	/// services watch their models with WPF's weak event managers, which Mono does not implement: they are not run here.
+	/// services watch their models with WPF's weak event managers, which Mono does not implement (NotImplementedException):
+	/// they are not run here.
 	/// </summary>
 	public class DeviceModuleTests
 	{
@@ -44,24 +45,58 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 		public DeviceModuleTests()
 		{
 			var builder = new ContainerBuilder();
-			RegisterModuleWithoutViews(builder, new SelsatiaDeviceModuleRegistry());
+			RegisterAsTheRegistryDoes(builder);
 			var extractor = new Mock<IBuildingStructureExtractor>();
 			extractor.Setup(e => e.GetNavigationRequestsToTargetWithRoot(It.IsAny<IIdObject>(), "ProjectCheck")).Returns(new INavigationRequest[0]);
 			builder.RegisterInstance(extractor.Object);
-			builder.RegisterInstance(new Prism.Events.EventAggregator()).As<Prism.Events.IEventAggregator>();
 			foreach (var mock in new Mock[] { devices, connections, project, packages, credentials, new Mock<INavigationRequestCreator>(), new Mock<IDeviceCredentialsMacPasswordAndTypeProvider>(),
-				new Mock<IComponentService>(), new Mock<IChannelRefService>(), new Mock<Universal.IDialogService>() })
+				new Mock<IComponentService>(), new Mock<IChannelRefService>() })
 			{
 				builder.RegisterInstance(mock.Object).As(mock.GetType().GetGenericArguments()[0]);
 			}
 
-			container = builder.Build(Autofac.Builder.ContainerBuildOptions.IgnoreStartableComponents);
+			container = builder.Build();
+		}
+
+		/// <summary>
+		/// SelsatiaDeviceModuleRegistry's Load can't run under Mono (its one method names WPF views and windows, whose
+		/// PresentationFramework Mono lacks): its registrations of the project check, the commissioning's device check and the
+		/// device services are made here as it makes them.
+		/// </summary>
+		private static void RegisterAsTheRegistryDoes(ContainerBuilder builder)
+		{
+			var module = typeof(SelsatiaDeviceModuleRegistry).Assembly;
+			builder.RegisterType<SelsatiaDeviceValidator>().As<IValidator>();
+			builder.RegisterType<Validator.PairedDevicesValidator>().As<IValidator>().SingleInstance();
+			builder.RegisterType(module.GetType("Selsatia.Sollemex.Modules.SelsatiaDevice.Validator.PairedDevicesValidator+DeviceSpecificValidator", true))
+				.Keyed<IValidatorAsync>(ValidatorBase.ValidatorTypeEnum.DeviceSpecific);
+			builder.RegisterType<Validator.ChannelRefValidator>().As<IValidator>().SingleInstance();
+			builder.RegisterType<DeviceCredentialsValidator>().As<IValidator>().SingleInstance();
+			builder.RegisterType<Services.FeatureMasterDeviceService>().As<IFeatureMasterDeviceService>();
+			builder.RegisterType(module.GetType("Selsatia.Sollemex.Modules.SelsatiaDevice.Services.MustHaveDeviceCertificateProvider", true)).As<IMustHaveDeviceCertificateProvider>();
+		}
+
+		/// <summary>
+		/// A validator's messages are posted through WPF's dispatcher, which Mono lacks: the validator gets a list that
+		/// posts nothing.
+		/// </summary>
+		private static T Undispatched<T>(T validator) where T : ValidatorBase
+		{
+			typeof(ValidatorBase).GetField("messages", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(validator, new UndispatchedMessages());
+			return validator;
+		}
+
+		private sealed class UndispatchedMessages : SelsatiaObservableViewModelCollection<ValidationMessage>
+		{
+			protected override void OnCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e) { }
+
+			protected override void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e) { }
 		}
 
 		private static IPhysicalDeviceModel Device(string name, string type = "GIADEVKX01", string certificate = null, string packageId = null)
 		{
 			return Mock.Of<IPhysicalDeviceModel>(d => d.EntityName == name && d.DeviceId == name && d.Type == type && d.DeviceCredentialsContent == certificate
-				&& d.PackageId == packageId && d.Id == new IdObject("http://localhost/devices/" + name));
+				&& d.PackageId == packageId && d.Id == new IdObject("devices/" + name, name));
 		}
 
 		private void ProjectHolds(params IPhysicalDeviceModel[] physicalDevices)
@@ -78,7 +113,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			credentials.Setup(c => c.CreateCredentials(It.IsAny<IPhysicalDeviceModel>())).Returns(Mock.Of<IDeviceCredentials>(r => r.Result == DeviceCredentialsResult.Success));
 			devices.Setup(d => d.GetAllPairedDevices()).Returns(new SelsatiaObservableCollection<IPhysicalDeviceModel>());
 
-			var messages = container.Resolve<IEnumerable<IValidator>>().OfType<ValidatorBase>()
+			var messages = container.Resolve<IEnumerable<IValidator>>().OfType<ValidatorBase>().Select(Undispatched)
 				.SelectMany(validator => { validator.Validate(); return validator.Messages; }).ToList();
 
 			Assert.Equal(2, messages.Count(m => m.Level == ErrorLevel.Info && m.Text.Contains("Lamp")));
@@ -95,7 +130,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			devices.Setup(d => d.GetAllPairedDevices()).Returns(new SelsatiaObservableCollection<IPhysicalDeviceModel>(new[] { offline, locked, Device("Online") }));
 			connections.Setup(p => p.GetConnection(It.IsAny<string>())).Returns<string>(id => Mock.Of<IStatefulDeviceConnection>(c => c.IsOffline == (id == "Offline") && c.IsUnauthorized == (id == "Locked")));
 
-			var validator = container.Resolve<IEnumerable<IValidator>>().OfType<Validator.PairedDevicesValidator>().Single();
+			var validator = Undispatched(container.Resolve<IEnumerable<IValidator>>().OfType<Validator.PairedDevicesValidator>().Single());
 			validator.Validate();
 
 			Assert.Equal(new[] { string.Format(Properties.Resources.ValidationDeviceNotAvailable, "Offline"), string.Format(Properties.Resources.ValidationDeviceNotAuthorized, "Locked") },
@@ -133,7 +168,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			devices.Setup(d => d.GetSubDevices<ISubDeviceModel>(remaining, null)).Returns(new[] { first.Object, Mock.Of<ISubDeviceModel>() });
 			devices.Setup(d => d.GetSubDevices<ISubDeviceModel>(unsupported, null)).Returns(new[] { Mock.Of<ISubDeviceModel>() });
 			packages.Setup(p => p.GetDevice("pkg")).Returns(Mock.Of<IPackageDeviceModel>(m => m.Features == new Dictionary<FeatureEnum, IPackageFeatureModel> { { FeatureEnum.FeatureMaster, Mock.Of<IPackageFeatureModel>(f => f.Available) } }));
-			packages.Setup(p => p.GetDevice("old")).Returns(Mock.Of<IPackageDeviceModel>(m => m.Features == new Dictionary<FeatureEnum, IPackageFeatureModel>()));
+			packages.Setup(p => p.GetDevice("old")).Returns(Mock.Of<IPackageDeviceModel>(m => m.Features == new Dictionary<FeatureEnum, IPackageFeatureModel> { { FeatureEnum.FeatureMaster, Mock.Of<IPackageFeatureModel>(f => !f.Available) } }));
 			var service = container.Resolve<IFeatureMasterDeviceService>();
 
 			Assert.False(service.MustBeNewFeatureMaster(remaining));
@@ -144,32 +179,46 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			repository.Verify(r => r.Update(first.Object), Times.Once);
 		}
 
-		/// <summary>
-		/// Runs the registry's Load as Autofac does, leaving out the registrations Mono can't make: those of the
-		/// WPF views (their types need PresentationFramework).
-		/// </summary>
-		private static void RegisterModuleWithoutViews(ContainerBuilder builder, Module module)
+		[Fact]
+		public void DeviceChannels_LeaveOutHiddenChannels_AndGiveACountedChannelOneModelEachWithItsDataPoints()
 		{
-			var inner = new ContainerBuilder();
-			for (var attempt = 1; ; attempt++)
+			var builder = new ContainerBuilder();
+			builder.RegisterType<Channels.ChannelService>().As<IChannelService>().SingleInstance();
+			builder.RegisterType<Operations.DataPointOperations>().As<Interfaces.IDataPointOperations>().SingleInstance();
+			var information = new Mock<IChannelInformationCreator>();
+			builder.RegisterInstance(information.Object);
+			builder.RegisterInstance<Func<IIdObject, IChannelInformation, IChannelModel>>((id, info) => new Mock<IChannelModel> { DefaultValue = DefaultValue.Mock }.Object);
+			builder.RegisterInstance<Func<IIdObject, IDeviceDataPointModel>>(id => new Mock<IDeviceDataPointModel> { DefaultValue = DefaultValue.Mock }.Object);
+			foreach (var type in new[] { typeof(Channels.ChannelService), typeof(Operations.DataPointOperations) }.SelectMany(t => t.GetConstructors().Single().GetParameters()).Select(p => p.ParameterType)
+				.Where(t => t.IsInterface && !t.IsGenericType && t != typeof(IChannelInformationCreator)))
 			{
-				try
-				{
-					typeof(Module).GetMethod("Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(module, new object[] { inner });
-					break;
-				}
-				catch (Exception e) when ((e.InnerException ?? e) is System.IO.FileNotFoundException && attempt < 10)
-				{
-					// Mono fails a compile of a method that names a view type once per such type; a later one goes through.
-					inner = new ContainerBuilder();
-				}
+				builder.RegisterInstance(((Mock)Activator.CreateInstance(typeof(Mock<>).MakeGenericType(type))).Object).As(type);
 			}
 
-			foreach (var deferred in (IEnumerable)typeof(ContainerBuilder).GetField("_configurationCallbacks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inner))
-			{
-				var callback = (Action<Autofac.Core.IComponentRegistry>)deferred.GetType().GetProperty("Callback").GetValue(deferred);
-				builder.RegisterCallback(registry => { try { callback(registry); } catch (TypeLoadException) { } });
-			}
+			var counted = PackageChannel("Input {0}", ObvobexHintEnum.Show, 2, PackageDataPoint("Switch", null), PackageDataPoint("Spare", ObvobexHintEnum.notused));
+			var hidden = PackageChannel("Service", ObvobexHintEnum.HiddenDelete, 1, PackageDataPoint("Reset", null));
+			var subDevice = Mock.Of<ISubDeviceModel>(d => d.Id == new IdObject("devices/d/subdevices/s", "s"));
+
+			builder.Build().Resolve<IChannelService>().CreateDeviceChannels(repository.Object, Mock.Of<IPackageSubDeviceModel>(p => p.Channels == new[] { hidden, counted }), subDevice);
+
+			information.Verify(i => i.Create(counted, It.IsAny<HashSet<string>>(), 4, 1, "1"));
+			information.Verify(i => i.Create(counted, It.IsAny<HashSet<string>>(), 5, 2, "2"));
+			information.Verify(i => i.Create(hidden, It.IsAny<HashSet<string>>(), It.IsAny<int>(), It.IsAny<int>(), It.IsAny<string>()), Times.Never);
+			repository.Verify(r => r.Create(It.IsAny<IChannelModel>()), Times.Exactly(2));
+			repository.Verify(r => r.Create(It.IsAny<IDeviceDataPointModel>()), Times.Exactly(2));
+		}
+
+		private static IPackageChannelModel PackageChannel(string name, ObvobexHintEnum hint, int count, params IPackageDataPointModel[] dataPoints)
+		{
+			return Mock.Of<IPackageChannelModel>(c => c.LogicalNameTemplate == name && c.ObvobexHint == hint && c.Count == count && c.Index == 4 && c.DataPoints == dataPoints);
+		}
+
+		private static IPackageDataPointModel PackageDataPoint(string name, ObvobexHintEnum? hint)
+		{
+			var dataPoint = new Mock<IPackageDataPointModel> { DefaultValue = DefaultValue.Mock };
+			dataPoint.Setup(d => d.Name).Returns(name);
+			dataPoint.Setup(d => d.ObvobexHint).Returns(hint);
+			return dataPoint.Object;
 		}
 	}
 }

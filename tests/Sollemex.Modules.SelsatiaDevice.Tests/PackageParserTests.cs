@@ -17,8 +17,9 @@ using Xunit;
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 {
 	/// <summary>
-	/// Job 1, device packages: a package is read through the parsers and factories SelsatiaDeviceModuleRegistry registers
-	/// (its two package groups are run; Core's services the factories take are mocked).
+	/// Job 1, device packages (area A): packages are read through the parsers and factories SelsatiaDeviceModuleRegistry
+	/// registers (its two package groups are run; Core's services the factories take are mocked) and imported into the
+	/// catalog; job 5's product information of discovered devices.
 	/// </summary>
 	public class PackageParserTests : IDisposable
 	{
@@ -137,7 +138,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 				("OBVOBEX/versions.xml", "<components><component name='obvobex.devicedefinition' version='1.0' /></components>"));
 
 			var refused = Assert.Throws<DeviceCatalogNotValidException>(() => Factory.CreateDevice(unsigned));
-			Assert.Contains("Signature", refused.InnerException.Message);
+			Assert.StartsWith("Signature is missing or invalid.", refused.InnerException.Message);
 			Assert.Equal(unsigned, refused.Path);
 
 			var special = Factory.CreateDevice(File("special.zip", ("DevicePlugInDescription.xml", PlugInDescription("0.9.1"))));

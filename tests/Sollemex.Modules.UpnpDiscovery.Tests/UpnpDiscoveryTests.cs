@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -27,11 +28,11 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Tests
 
         private readonly Mock<IHttpClient> http = new Mock<IHttpClient>();
         private readonly Mock<IDiscoveredDeviceModelFactory> models = new Mock<IDiscoveredDeviceModelFactory>();
+        private readonly Mock<ISelsatiaDeviceDescriptionParser> vendorParser = new Mock<ISelsatiaDeviceDescriptionParser>();
         private readonly IContainer container;
 
         public UpnpDiscoveryTests()
         {
-            var vendorParser = new Mock<ISelsatiaDeviceDescriptionParser>();
             vendorParser.Setup(p => p.Parse("<vendor/>")).Returns(Mock.Of<ISelsatiaDeviceDescription>(d => d.MacAddress == "00:0A:B3:01:02:03" && d.FirmwareVersion == "2.1.0"));
             this.models.Setup(f => f.Create(It.IsAny<ISsdpEventArgs>())).Returns((ISsdpEventArgs a) => Mock.Of<IDiscoveredDeviceModel>(m => m.Uid == a.DeviceId && m.Address == a.Address));
 
@@ -45,23 +46,38 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Tests
             this.container = builder.Build();
         }
 
+        /// <summary>
+        /// Core's discovery (issue 11, job 3) as CoreModuleRegistry wires it: the device discovery manager over this module's
+        /// client, with Core's device model factory, discovered device collection and event args.
+        /// </summary>
         [Fact]
-        public async Task SearchTurnsTheAnswerIntoADiscoveredDevice()
+        public async Task SearchTurnsTheAnswerIntoADiscoveredDevice_WhichCoresDiscoveryManagerKeeps()
         {
             this.http.Setup(h => h.Get(new Uri("http://127.0.0.1:8080/upnp.xml"), It.IsAny<int>())).Returns(
                 "<root xmlns=\"urn:schemas-upnp-org:device-1-0\"><device><deviceType>" + DeviceUrn + "</deviceType><friendlyName>Hall sensor</friendlyName>" +
                 "<modelName>GDS 1</modelName><modelURL>http://127.0.0.1:8080/vendor.xml</modelURL><UDN>uuid:526940-0202-9042</UDN></device></root>");
             this.http.Setup(h => h.Get(new Uri("http://127.0.0.1:8080/vendor.xml"), It.IsAny<int>())).Returns("<vendor/>");
+            var builder = new ContainerBuilder();
+            builder.RegisterModule<UpnpDiscoveryModuleRegistry>();
+            builder.RegisterInstance(this.http.Object);
+            builder.RegisterInstance(this.vendorParser.Object);
+            builder.RegisterType<TimerWrapper>().As<ITimer>();
+            builder.RegisterType<Core.Discovery.DiscoveredDeviceModelFactory>().As<IDiscoveredDeviceModelFactory>().UsingConstructor();
+            builder.RegisterType<Core.Discovery.DiscoveredDeviceCollection>().As<IDiscoveredDeviceCollection>().As<IDictionary<string, IDiscoveredDeviceModel>>().SingleInstance();
+            builder.RegisterType<Core.Discovery.DeviceDiscoveryEventArgs>().As<IDeviceDiscoveryEventArgs>();
+            builder.RegisterType<Prism.Events.EventAggregator>().As<Prism.Events.IEventAggregator>().SingleInstance();
+            builder.RegisterType<Core.Discovery.DeviceDiscoveryManager>().As<IDeviceDiscoveryManager>().SingleInstance();
 
-            var found = new TaskCompletionSource<IDeviceDiscoveryEventArgs>();
+            using (var core = builder.Build())
             using (var responder = new UdpClient())
             {
                 responder.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
                 responder.Client.Bind(new IPEndPoint(IPAddress.Loopback, 1900));
-                var client = this.container.Resolve<IDeviceDiscoveryClient>();
-                client.DiscoveryNotificationEvent += (sender, e) => found.TrySetResult(e);
-                client.Start();
-                client.SendSearch();
+                var found = new TaskCompletionSource<IDiscoveredDeviceModel>();
+                var manager = core.Resolve<IDeviceDiscoveryManager>();
+                manager.StateEvent += (sender, e) => found.TrySetResult(e.Device);
+                manager.Start();
+                core.Resolve<IDeviceDiscoveryClient>().SendSearch();
 
                 var receive = responder.ReceiveAsync();
                 Assert.Same(receive, await Task.WhenAny(receive, Task.Delay(10000)));
@@ -71,14 +87,15 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Tests
                 responder.Send(answer, answer.Length, receive.Result.RemoteEndPoint);
 
                 Assert.Same(found.Task, await Task.WhenAny(found.Task, Task.Delay(10000)));
-                client.Dispose();
+                manager.Stop();
+                var device = core.Resolve<IDiscoveredDeviceCollection>()["526940-0202-9042"];
+                Assert.Same(found.Task.Result, device);
+                Assert.Equal("Hall sensor", device.EntityName);
+                Assert.Equal("00:0A:B3:01:02:03", device.MacAddress);
+                Assert.Equal(new Version(2, 1, 0), device.FirmwareVersion);
+                Assert.Equal("wss://127.0.0.1:4432/gds/api", device.GdsApiUrl);
+                Assert.Equal(IPAddress.Loopback, device.Address);
             }
-
-            Assert.Equal(EventType.Discovered, found.Task.Result.EventType);
-            Assert.Equal("526940-0202-9042", found.Task.Result.Device.Uid);
-            this.models.Verify(f => f.Create(It.Is<ISsdpEventArgs>(a => a.EventType == SsdpEventType.RequestResponse && a.DeviceId == "526940-0202-9042"
-                && a.FriendlyName == "Hall sensor" && a.MacAddress == "00:0A:B3:01:02:03" && a.FirmwareVersion == "2.1.0"
-                && a.GdsApiUrl == "wss://127.0.0.1:4432/gds/api" && a.Address.Equals(IPAddress.Loopback))));
         }
 
         [Theory]

@@ -11,7 +11,9 @@ namespace Sollemex.LogicModule.Editor.Controller
         Skipped,
         Exception,
         AlreadyExists,
-        NothingSerious
+        NothingSerious,
+        Added,
+        Overwritten
     }
 
     public interface IExtractZipFileResult

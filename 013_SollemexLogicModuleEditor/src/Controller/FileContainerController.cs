@@ -118,7 +118,7 @@ namespace Sollemex.LogicModule.Editor.Controller
                 // in the same batch do not each create a container for the same package.
                 repository.HasChange(item =>
                 {
-                    if (item.OperationType == OperationType.Create && item.Model is FileContainerModel)
+                    if (item.OperationType == OperationType.CreateEntity && item.Model is FileContainerModel)
                     {
                         FileContainerModel container = item.Model as FileContainerModel;
                         if (container.FileName == nodeMetadata.NodePackage.Name && container.FileVersion == nodeMetadata.NodePackage.Version)
@@ -134,7 +134,7 @@ namespace Sollemex.LogicModule.Editor.Controller
 
             if (fileContainer == null)
             {
-                var fileContainerUri = IdObject.GetChildCollectionUri(this.repositoryService.RetrieveApplicationModel(ApplicationType.Logic), QualifiedName.FileContainerCollection);
+                var fileContainerUri = IdObject.GetChildCollectionUri(this.repositoryService.RetrieveLogicModel().Id.UriString, QualifiedName.FileContainers);
                 fileContainer = CreateNewFileContainer(fileContainerUri, nodeMetadata.NodePackage);
                 repository.Create(fileContainer);
             }
@@ -226,7 +226,7 @@ namespace Sollemex.LogicModule.Editor.Controller
             {
                 // The deleted node itself is excluded by id, so the check finds only other users
                 // of the same container. The search stops at the first page that still uses it.
-                isFileContainerUsed = repository.GetCollection<INodeModel>(IdObject.GetChildCollectionUri(page.Id.UriString, QualifiedName.NodeCollection)).Any(model => model.Id.Id != deletedNode.Id.Id && model.FileContainerId == deletedNode.FileContainerId);
+                isFileContainerUsed = repository.GetCollection<INodeModel>(IdObject.GetChildCollectionUri(page.Id.UriString, QualifiedName.LogicNodes)).Any(model => model.Id.Id != deletedNode.Id.Id && model.FileContainerId == deletedNode.FileContainerId);
                 if (isFileContainerUsed)
                 {
                     break;
@@ -247,7 +247,7 @@ namespace Sollemex.LogicModule.Editor.Controller
 
             foreach (var dp in deletedPage)
             {
-                IObservableCollection<INodeModel> dpNodes = repository.GetCollection<INodeModel>(IdObject.GetChildCollectionUri(dp.Id.UriString, QualifiedName.NodeCollection));
+                IObservableCollection<INodeModel> dpNodes = repository.GetCollection<INodeModel>(IdObject.GetChildCollectionUri(dp.Id.UriString, QualifiedName.LogicNodes));
                 // Gathers the container ids of all nodes on the deleted pages; an id can appear
                 // once per deleted page.
                 result.AddRange(dpNodes.Select(n => n.FileContainerId).Distinct());
@@ -255,7 +255,7 @@ namespace Sollemex.LogicModule.Editor.Controller
 
             foreach (var p in this.repositoryService.RetrieveLogicPageModels().Where(p => !deletedPage.Contains(p)))
             {
-                INodeModel model = repository.GetCollection<INodeModel>(IdObject.GetChildCollectionUri(p.Id.UriString, QualifiedName.NodeCollection)).FirstOrDefault(m => result.Contains(m.FileContainerId));
+                INodeModel model = repository.GetCollection<INodeModel>(IdObject.GetChildCollectionUri(p.Id.UriString, QualifiedName.LogicNodes)).FirstOrDefault(m => result.Contains(m.FileContainerId));
                 if (model != null)
                 {
                     // Remove drops only one occurrence of the id, and each remaining page removes

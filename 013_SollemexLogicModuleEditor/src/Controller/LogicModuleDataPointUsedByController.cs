@@ -2,6 +2,7 @@ namespace Sollemex.LogicModule.Editor.Controller
 {
     using Contracts;
 
+    using Selsatia.Sollemex.Universal.Types;
     using Engine;
 
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
@@ -149,7 +150,7 @@ namespace Sollemex.LogicModule.Editor.Controller
         private static void RemoveObsoleteConnections(IRepository repository, INodeModel node, IPortModel[] ports)
         {
             var logicPage = repository.GetById<LogicPageModel>(node.Id.GetParentIdObject());
-            repository.GetChildCollection<ConnectionModel>(logicPage, Constants.ConnectionModelQualifiedName)
+            repository.GetChildCollection<ConnectionModel>(logicPage, QualifiedName.LogicConnections)
                 .Where(connection => (connection.To == node.Id.Id && ports.All(port => port.Name != connection.ToName))
                                      || (connection.From == node.Id.Id && ports.All(port => port.Name != connection.FromName))).ToArray()
                 .ForEach(repository.Delete);
@@ -163,12 +164,12 @@ namespace Sollemex.LogicModule.Editor.Controller
         {
             using (var repository = this.repositoryFactory.CreateRepository(repo))
             {
-                var topUri = IdObject.GetChildCollectionUri(IdObject.CreateUriForCollectionEntry("projects", selectedObject.Id.GetProjectId()), Constants.LogicApplicationModelQualifiedName);
+                var topUri = IdObject.GetChildCollectionUri(IdObject.CreateUriForCollectionEntry("projects", selectedObject.Id.GetProjectId()), QualifiedName.Applications);
                 return repository.GetCollection<IApplicationModel>(topUri)
                     .Where(application => application?.Type == ApplicationType.Logic)
-                    .SelectMany(logicApplicationModel => repository.GetChildren<LogicModel>(logicApplicationModel, Constants.LogicModelQualifiedName))
-                    .SelectMany(logicModel => repository.GetChildren<LogicPageModel>(logicModel, Constants.LogicPageModelQualifiedName))
-                    .SelectMany(logicPage => repository.GetChildren<INodeModel>(logicPage, Constants.NodeModelQualifiedName)).ToArray();
+                    .SelectMany(logicApplicationModel => repository.GetChildren<LogicModel>(logicApplicationModel, QualifiedName.Logic))
+                    .SelectMany(logicModel => repository.GetChildren<LogicPageModel>(logicModel, QualifiedName.LogicPages))
+                    .SelectMany(logicPage => repository.GetChildren<INodeModel>(logicPage, QualifiedName.LogicNodes)).ToArray();
             }
         }
 

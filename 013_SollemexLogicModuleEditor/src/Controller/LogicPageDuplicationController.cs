@@ -53,7 +53,7 @@ namespace Sollemex.LogicModule.Editor.Controller
             foreach (var connectionModel in connections)
             {
                 // Each copy gets a new id in the connection collection under the target uri.
-                var duplicatedConnection = new ConnectionModel(IdObject.CreateNewId(duplicatedUri, QualifiedName.ConnectionCollection));
+                var duplicatedConnection = new ConnectionModel(IdObject.CreateNewId(duplicatedUri, QualifiedName.LogicConnections));
                 connectionModel.Copy(duplicatedConnection);
                 // The indexer throws KeyNotFoundException unless DuplicateNodes has already run
                 // for the same page and mapped both ends.
@@ -88,7 +88,7 @@ namespace Sollemex.LogicModule.Editor.Controller
 
             foreach (var nodeModel in nodes)
             {
-                INodeModel copiedNode = new NodeModel(IdObject.CreateNewId(duplicatedUri, QualifiedName.NodeCollection));
+                INodeModel copiedNode = new NodeModel(IdObject.CreateNewId(duplicatedUri, QualifiedName.LogicNodes));
                 nodeModel.Copy(copiedNode, this.nodeRuntimeFactory, preserveDatapoints);
                 // The copy starts with no container, so a later AddFileContainerIfNeeded links it
                 // to a matching container or creates one.
@@ -139,7 +139,7 @@ namespace Sollemex.LogicModule.Editor.Controller
             }
 
             var pages = this.logicEditorRepositoryService.RetrieveLogicPageModels();
-            var duplicatedPage = new LogicPageModel(IdObject.CreateNewId(this.logicEditorRepositoryService.RetrieveLogicModel(), QualifiedName.LogicPageCollection));
+            var duplicatedPage = new LogicPageModel(IdObject.CreateNewId(this.logicEditorRepositoryService.RetrieveLogicModel(), QualifiedName.LogicPages));
             model.Copy(duplicatedPage);
             // The name must differ from every existing page name on every device; the validator
             // derives one from the source name.

@@ -1,4 +1,5 @@
 using System;
+using Selsatia.Sollemex.Universal.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -7,6 +8,7 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using Selsatia.Sollemex.Universal.Types;
 using Sollemex.LogicModule.Editor.Models;
 using Sollemex.LogicModule.Editor.Properties;
@@ -100,6 +102,46 @@ namespace Sollemex.LogicModule.Editor.Controller
                 // Memory is recalculated only after SaveChanges, so the deleted pages are no
                 // longer counted.
                 this.deviceConstraintsController.CalculateAndSaveMemoryFootprintForDevices(allDeviceIds);
+            }
+        }
+
+        public void Duplicate(IEnumerable<IIdObject> sourcePageIds, bool preserveDatapoints, string targetDevice, string singlePageHistoryKey, string multiplePagesHistoryKey, string notAllPagesDuplicatedMessage)
+        {
+            var sourcePages = sourcePageIds.Select(id => this.logicEditorRepositoryService.RetrieveById<LogicPageModel>(id)).ToArray();
+            var foundPages = sourcePages.Where(page => page != null).ToArray();
+            if (foundPages.Length < sourcePages.Length)
+            {
+                this.asyncResultNotifier.Notify(notAllPagesDuplicatedMessage, InfoMessageEventLevel.Warning);
+            }
+
+            if (!foundPages.Any())
+            {
+                return;
+            }
+
+            using (var repository = this.repositoryFactory.CreateRepository())
+            {
+                var duplicatedPages = new List<LogicPageModel>();
+                foreach (var page in foundPages)
+                {
+                    var duplicatedPage = this.logicPageDuplicationController.DuplicatePage(page, targetDevice);
+                    repository.Create(duplicatedPage);
+                    // Nodes first: the connections name the duplicated nodes through the mapping that DuplicateNodes fills.
+                    this.logicPageDuplicationController.DuplicateNodes(page, duplicatedPage.Id.UriString, preserveDatapoints).ForEach(repository.Create);
+                    this.logicPageDuplicationController.DuplicateConnections(page, duplicatedPage.Id.UriString).ForEach(repository.Create);
+                    duplicatedPages.Add(duplicatedPage);
+                }
+
+                this.deviceConstraintsController.CalculateAndUpdateMemoryFootprintForDevice(targetDevice, repository);
+
+                if (duplicatedPages.Count == 1)
+                {
+                    repository.SaveChanges(singlePageHistoryKey, new LocalizationElement(duplicatedPages[0].Name));
+                }
+                else
+                {
+                    repository.SaveChanges(multiplePagesHistoryKey, new LocalizationElement(duplicatedPages.Count.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+                }
             }
         }
 
@@ -297,8 +339,8 @@ namespace Sollemex.LogicModule.Editor.Controller
             // Whitespace-only names are rejected; the resource text falls back to the error code
             // name when no localized text exists.
             return string.IsNullOrWhiteSpace(name)
-                       ? Resources.ResourceManager.GetString(ErrorCodes.NamingArgumentEmpty.ToString())
-                             ?? ErrorCodes.NamingArgumentEmpty.ToString()
+                       ? Resources.ResourceManager.GetString(ErrorCodes.NotEmpty.ToString())
+                             ?? ErrorCodes.NotEmpty.ToString()
                        : null;
         }
     }

@@ -44,7 +44,7 @@ namespace Sollemex.LogicModule.Editor.Controller
         {
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                foreach (var node in repository.GetChildCollection<INodeModel>(page, ApplicationObjectType.Node))
+                foreach (var node in repository.GetChildCollection<INodeModel>(page, QualifiedName.LogicNodes))
                 {
                     if (nodeLibraryController.Value.IsUpdateAvailable(node.FullTypeName, node.Version))
                     {
@@ -91,7 +91,7 @@ namespace Sollemex.LogicModule.Editor.Controller
                 return;
             }
 
-            foreach (var node in repository.GetChildCollection<INodeModel>(page, ApplicationObjectType.Node))
+            foreach (var node in repository.GetChildCollection<INodeModel>(page, QualifiedName.LogicNodes))
             {
                 // A type that is already recorded skips the library lookup. This also keeps the
                 // Add in UpdateLogicNode from meeting a duplicate key when both methods share the
@@ -124,7 +124,7 @@ namespace Sollemex.LogicModule.Editor.Controller
                 node.Version = metadataModel.NodePackage.Version;
                 repository.Update(node);
 
-                var settingsBaseUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(this.repositoryService.RetrieveApplicationModel(ApplicationType.Full), Selsatia.Sollemex.Universal.Types.ApplicationObjectType.Setting);
+                var settingsBaseUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(this.repositoryService.RetrieveLogicModel().Id.UriString, QualifiedName.FileContainers);
                 var fileContainerModel = FileContainerController.UpdateFileContainer(repository, this.repositoryService.RetrieveFileContainer(node.FileContainerId), metadataModel, settingsBaseUri);
 
                 // Without a dictionary or a new file container the type is not recorded, so other

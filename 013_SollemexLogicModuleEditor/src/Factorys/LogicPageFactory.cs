@@ -2,6 +2,7 @@ namespace Sollemex.LogicModule.Editor.Factorys
 {
     using System.Collections.Generic;
 
+    using Selsatia.Sollemex.Universal.Types;
     using Contracts.Public;
 
     using Exceptions;
@@ -37,7 +38,7 @@ namespace Sollemex.LogicModule.Editor.Factorys
             // among them; an empty list yields the plain default literal or whatever the validator
             // returns for it.
             var validName = this.nameValidator.CreateValidValue(new HashSet<string>(otherLogicPageNames), Resources.NewLogicPageNameLiteral);
-            var uriObj = IdObject.CreateNewId(this.repositoryService.RetrieveLogicModel(), Constants.LogicPageModelQualifiedName);
+            var uriObj = IdObject.CreateNewId(this.repositoryService.RetrieveLogicModel(), QualifiedName.LogicPages);
             var newModel = new LogicPageModel(uriObj) { Name = validName, DeviceId = selectedDeviceId, IsActive = true };
 
             // Without a previous page the new page starts the ordering at "1"; otherwise
@@ -49,7 +50,7 @@ namespace Sollemex.LogicModule.Editor.Factorys
             else
             {
                 var smartIndex = new SmartIndex(() => newModel.SmartIndex, newValue => newModel.SmartIndex = newValue);
-                smartIndex.SetNewIndex(lastPage);
+                smartIndex.SetNewIndex(lastPage, null);
             }
 
             // The page is created and saved in its own repository, so it is persisted before the

@@ -102,6 +102,22 @@ namespace Sollemex.LogicModule.Editor.Licensing
             ObserveLogicPageChanges();
         }
 
+        /// <summary>
+        /// The overview's items: per device the logic licences whose MAC address is the device's, then the logic
+        /// licences that match no device. The devices are watched for a changed MAC address.
+        /// </summary>
+        private IEnumerable<ILicenseItemViewModel> GetLogicLicenseItems()
+        {
+            var devices = devicesCollectionProvider.GetAllPhysicalDevices().ToArray();
+            RegisterForDeviceChanges(devices);
+            var nodeMetadataModels = nodeLibraryController.LogicNodes.ToArray();
+            var licenses = licenseModelService.Licenses.Where(IsDomainMatching).ToArray();
+
+            var items = devices.SelectMany(device => HandleDevice(device, licenses.Where(license => CheckMacAddressesMatching(device, license)).ToArray(), nodeMetadataModels)).ToList();
+            items.AddRange(GetLicensesWithoutMatchingDevice(licenses, devices).Select(deviceLess => CreateItemFromLicenseWithoutDevice(deviceLess, nodeMetadataModels)));
+            return items;
+        }
+
         private void RegisterForDeviceChanges(IPhysicalDeviceModel[] physicalDeviceModels)
         {
             foreach (var device in physicalDeviceModels)

@@ -134,7 +134,7 @@ namespace Sollemex.LogicModule.Editor.Licensing {
             }
             else {
                 LicenseInformationResult =
-                    new LicenseInformationResult(LicensingValidityType.Unknown, LicensingStatusType.Unknown, null);
+                    new LicenseInformationResult(LicensingValidityType.Undefined, LicensingStatusType.Undefined, null);
             }
         }
 

@@ -41,7 +41,7 @@ namespace Sollemex.LogicModule.Editor.Models
         {
             if (string.IsNullOrEmpty(member))
             {
-                throw new ArgumentException(Resources.Validation.Validation_ValueOutOfRange, nameof(member));
+                throw new ArgumentException(Selsatia.Sollemex.Resources.Resources.ValidationFailedOutOfRange, nameof(member));
             }
 
             // Rejects callers that are not public properties, such as methods or private

@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System;
+using Selsatia.Sollemex.Universal.Extensions;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
@@ -140,7 +141,7 @@ namespace Sollemex.LogicModule.Editor.Models
             }
 
             this.segmentList.Clear();
-            this.segmentList.AddRange(pointList);
+            pointList.ForEach(this.segmentList.Add);
         }
         
 

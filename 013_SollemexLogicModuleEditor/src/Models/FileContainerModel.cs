@@ -3,6 +3,7 @@
 using System.IO;
 using System.IO.Compression;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
 
 #endregion
 
@@ -54,7 +55,7 @@ namespace Sollemex.LogicModule.Editor.Models
             }
 
             var entityLink = EntityLink.FromRelativeUri(FileUri, string.Empty);
-            var fileUri = entityLink.GetIdObject(Id.UriString, Selsatia.Sollemex.Universal.Types.QualifiedName.LogicModuleZip).UriString;
+            var fileUri = entityLink.GetIdObject(Id.UriString, Selsatia.Sollemex.Universal.Types.QualifiedName.Projects).UriString;
 
             using (var imageStream = repository.GetFileStream(fileUri))
             {

@@ -21,7 +21,7 @@ namespace Sollemex.LogicModule.Editor.Models
         {
         }
 
-        public override EntityType Category => EntityType.LogicModuleZip;
+        public override EntityType Category => EntityType.FileContainer;
 
         public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
         {

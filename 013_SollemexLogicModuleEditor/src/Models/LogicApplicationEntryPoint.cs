@@ -46,12 +46,12 @@ namespace Sollemex.LogicModule.Editor.Models
             ProjectId = currentProject.GetCurrentProjectId();
             using (var repository = repositoryFactory.CreateRepository())
             {
-                const ApplicationType applicationType = ApplicationType.LogicModule;
+                const ApplicationType applicationType = ApplicationType.Logic;
 
                 // First throws InvalidOperationException if the project has no logic module
                 // application or it has no model.
                 LogicApplication = repository.GetCollection<IApplicationModel>(IdObject.GetChildCollectionUri(ProjectId.UriString, QualifiedName.Applications)).First(p => p.Type == applicationType);
-                Logic = repository.GetChildCollection<ILogicModel>(LogicApplication, QualifiedName.Model).First();
+                Logic = repository.GetChildCollection<ILogicModel>(LogicApplication, QualifiedName.Logic).First();
             }
         }
 
@@ -89,7 +89,7 @@ namespace Sollemex.LogicModule.Editor.Models
 
                 using (var repository = RepositoryFactory.CreateRepository())
                 {
-                    this.logicPages = repository.GetChildCollection<LogicPageModel>(Logic, QualifiedName.Page);
+                    this.logicPages = repository.GetChildCollection<LogicPageModel>(Logic, QualifiedName.LogicPages);
                 }
 
                 PageTagController.LoadTagCloud(logicPages);

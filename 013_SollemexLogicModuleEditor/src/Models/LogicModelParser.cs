@@ -23,7 +23,7 @@ namespace Sollemex.LogicModule.Editor.Models
         /// <value>
         ///     The category.
         /// </value>
-        public override EntityType Category => EntityType.LogicModule;
+        public override EntityType Category => EntityType.Logic;
 
         /// <summary>
         ///     Creates an entity model based on the <see cref="SimpleSyndicationItem" />.

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows;
 using System.Xml.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Infrastructure;
@@ -77,7 +78,7 @@ namespace Sollemex.LogicModule.Editor.Models
             this.dataPointFactory = dataPointFactory;
             this.editorTypeManager = editorTypeManager;
 
-            this.baseDir = NodeLibraryController.BuildFolder(Settings.Default.LogicNodeFolder);
+            this.baseDir = NodeLibraryController.BuildFolder(Controller.Settings.Default.LogicNodeFolder);
             // A trailing backslash is ensured so that file names can be appended to the base
             // directory directly.
             if (!this.baseDir.EndsWith("\\", StringComparison.Ordinal))
@@ -92,7 +93,7 @@ namespace Sollemex.LogicModule.Editor.Models
         /// <value>The type of entity.</value>
         public override EntityType Category
         {
-            get { return EntityType.FunctionBlock; }
+            get { return EntityType.LogicNode; }
         }
 
         /// <summary>
@@ -480,7 +481,7 @@ namespace Sollemex.LogicModule.Editor.Models
                 {
                     // The link is stored relative, so it matches what ParseEntityLinkParameter
                     // reads back.
-                    dataPointSerialized.Add(new XAttribute("EntityId", EntityLink.FromAbsoluteUri(port.SourceEntity.Id.UriString, "datapoint").RelativeUri));
+                    dataPointSerialized.Add(new XAttribute("EntityId", EntityLink.FromAbsoluteUri(port.SourceEntity.Id.UriString, "datapoint", QualifiedName.Projects).RelativeUri));
                 }
                 else
                 {
@@ -599,7 +600,7 @@ namespace Sollemex.LogicModule.Editor.Models
                     {
                         // The link is resolved relative to the node's own URI, so saved links stay
                         // relative to the block that holds them.
-                        var entity = repository.GetById<IServiceObject>(entityLink.GetIdObject(node.Id.UriString));
+                        var entity = repository.GetById<IServiceObject>(entityLink.GetIdObject(node.Id.UriString, QualifiedName.Projects));
                         if (entity != null)
                         {
                             var dataPoint = this.dataPointFactory.Value.Create(entity, entityLink.EntityType);

@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System.Collections.Generic;
+using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 #endregion
@@ -29,12 +30,25 @@ namespace Sollemex.LogicModule.Editor.Models
         public IList<string> Tags => this.tags;
 
         /// <summary>
+        /// Copies name, smart index, device, active state and tags into the given page.
+        /// </summary>
+        public void Copy(LogicPageModel duplicatedPage)
+        {
+            duplicatedPage.Name = this.Name;
+            duplicatedPage.SmartIndex = this.SmartIndex;
+            duplicatedPage.DeviceId = this.DeviceId;
+            duplicatedPage.IsActive = this.IsActive;
+            duplicatedPage.ReplaceTags(this.Tags);
+        }
+
+        /// <summary>
         /// Sets the page's tags to the given ones and tells the observers of <see cref="Tags"/>.
         /// </summary>
         public void ReplaceTags(IEnumerable<string> newTags)
         {
+            var newTagList = newTags.ToList();
             this.tags.Clear();
-            this.tags.AddRange(newTags);
+            this.tags.AddRange(newTagList);
             this.RaisePropertyChanged(nameof(this.Tags));
         }
     }

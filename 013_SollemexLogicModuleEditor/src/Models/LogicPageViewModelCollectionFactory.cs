@@ -3,6 +3,8 @@ using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Sollemex.LogicModule.Editor.ViewModels;
+using CollectionObserver = Selsatia.Sollemex.Core.Contracts.CollectionObserver<Sollemex.LogicModule.Editor.Models.LogicPageModel, Sollemex.LogicModule.Editor.ViewModels.ILogicPageViewModel>;
+using ViewModelCollection = Selsatia.Sollemex.Core.Contracts.ViewModelCollection<Sollemex.LogicModule.Editor.Models.LogicPageModel, Sollemex.LogicModule.Editor.ViewModels.ILogicPageViewModel>;
 
 namespace Sollemex.LogicModule.Editor.Models
 {
@@ -32,11 +34,11 @@ namespace Sollemex.LogicModule.Editor.Models
         {
             // The collection is first filled from the current models through the creator, then
             // given an observer that keeps it in step with later changes.
-            var viewModels = new ViewModelCollection<LogicPageModel, ILogicPageViewModel>(models, this.creator);
+            var viewModels = new ViewModelCollection(models, this.creator);
 
             // The observer subscribes through weak collection-change events, so the model
             // collection does not by itself keep the view-model list alive.
-            viewModels.SetObserver(new CollectionObserver<LogicPageModel, ILogicPageViewModel>(models, viewModels, this.creator, this.weakCollectionChangeEventManagerProvider));
+            viewModels.SetObserver(new CollectionObserver(models, viewModels, this.creator, this.weakCollectionChangeEventManagerProvider));
 
             return viewModels;
         }

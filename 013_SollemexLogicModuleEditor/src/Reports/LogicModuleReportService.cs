@@ -93,7 +93,7 @@ namespace Sollemex.LogicModule.Editor.Reports {
             yield return this.createReport(
                 new LogicReport(), 
                 new Lazy<IReportData>(() => this.GetData()), 
-                ReportType.Analysis);
+                ReportType.LogicDiagram);
         }
 
         #endregion
@@ -170,8 +170,8 @@ namespace Sollemex.LogicModule.Editor.Reports {
         private IEnumerable<NodeModelReportSource> CreateLogicNodesGenericReportSourceFromLogicPage(LogicPageModel logicPageModel) {
             bool isGrey = false;
             using (IRepository repository = this.repositoryFactory.CreateRepository()) {
-                var connectionModels = repository.GetCollection<IConnectionModel>(IdObject.GetChildCollectionUri(logicPageModel.Id.UriString, QualifiedName.Connections));
-                var allNodes = repository.GetCollection<INodeModel>(IdObject.GetChildCollectionUri(logicPageModel.Id.UriString, QualifiedName.Nodes)).ToList();
+                var connectionModels = repository.GetCollection<IConnectionModel>(IdObject.GetChildCollectionUri(logicPageModel.Id.UriString, QualifiedName.LogicConnections));
+                var allNodes = repository.GetCollection<INodeModel>(IdObject.GetChildCollectionUri(logicPageModel.Id.UriString, QualifiedName.LogicNodes)).ToList();
                
                 // The repository stays open only while this iterator is enumerated, which ToArray
                 // in the caller does at once.

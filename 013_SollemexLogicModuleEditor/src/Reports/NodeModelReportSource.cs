@@ -34,7 +34,7 @@ namespace Sollemex.LogicModule.Editor.Reports
             this.Left.Add(this.reportValueDataSourceFactory.Create(value, 0));
         }
 
-        public void AddRightNodeModelReportValueDataSource(string value, bool isInput, bool isVisible)
+        public void AddRightNodeModelReportValueDataSource(string value, bool isInput = false, bool isVisible = true)
         {
             this.Right.Add(new NodeModelReportValueDataSource(value, isInput, isVisible, this.reportValueDataSourceFactory));
         }
@@ -42,7 +42,7 @@ namespace Sollemex.LogicModule.Editor.Reports
         /// <summary>
         /// Extra overload taking a second value and a group level, both passed on to the factory.
         /// </summary>
-        public void AddRightNodeModelReportValueDataSource(string value, string value2, bool isInput, bool isVisible, int i)
+        public void AddRightNodeModelReportValueDataSource(string value, string value2, bool isInput, bool isVisible, int i = 0)
         {
             this.Right.Add(new NodeModelReportValueDataSource(value, value2, isInput, isVisible, this.reportValueDataSourceFactory, groupLevel: i));
         }

@@ -212,7 +212,7 @@ namespace Sollemex.LogicModule.Editor.Simulation
 			{
 				this.scheduler
 			});
-			nodeContextFactory.RegisterServiceCreator(typeof(IPersistenceService), typeof(PersistenceService), new object[]
+			nodeContextFactory.RegisterServiceCreator(typeof(IPersistenceService), typeof(global::LogicModule.Engine.Core.Proxies.PersistenceService), new object[]
 			{
 				new SimulationGdsAdapterPersistence()
 			});

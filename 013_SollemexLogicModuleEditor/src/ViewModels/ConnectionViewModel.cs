@@ -63,14 +63,30 @@ namespace Sollemex.LogicModule.Editor.ViewModels
         public bool IsDirty
         {
             get => this.isDirty;
-            private set => this.isDirty = value;
+            set => this.isDirty = value;
         }
 
         public override IPathfinder Pathfinder => this.pathfinder;
 
-        public ElementState State => this.state;
+        public ElementState State
+        {
+            get => this.state;
+            set
+            {
+                this.state = value;
+                this.OnPropertyChanged(nameof(this.State));
+            }
+        }
 
-        public bool IsSelected => this.isSelected;
+        public bool IsSelected
+        {
+            get => this.isSelected;
+            set
+            {
+                this.isSelected = value;
+                this.OnPropertyChanged(nameof(this.IsSelected));
+            }
+        }
 
         internal bool IsValid { get; set; }
 

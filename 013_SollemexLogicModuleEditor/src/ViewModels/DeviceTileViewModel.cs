@@ -30,6 +30,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
     using Selsatia.Sollemex.Universal.Infrastructure;
     using Selsatia.Sollemex.Universal.Interfaces;
     using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+    using Resources = Sollemex.LogicModule.Editor.Properties.Resources;
     using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
     using Selsatia.Sollemex.Universal.Interfaces.Helper;
     using Selsatia.Sollemex.Universal.Mvvm;

@@ -76,6 +76,8 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 
         void UpdateSize(LogicPortViewModel port);
 
+        void UpdateSize();
+
         void UpdateVisibility(LogicPortViewModel logicPortViewModel);
     }
 }

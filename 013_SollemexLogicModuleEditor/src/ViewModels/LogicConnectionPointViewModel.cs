@@ -37,9 +37,29 @@ namespace Sollemex.LogicModule.Editor.ViewModels
         /// <summary>
         /// False when no port view model is stored in Data.
         /// </summary>
-        public bool IsMouseOver => this.PortViewModel?.IsMouseOver == true;
+        public bool IsMouseOver
+        {
+            get => this.PortViewModel?.IsMouseOver == true;
+            set
+            {
+                if (this.PortViewModel != null)
+                {
+                    this.PortViewModel.IsMouseOver = value;
+                }
+            }
+        }
 
-        public bool IsDragOver => this.PortViewModel?.IsDragOver == true;
+        public bool IsDragOver
+        {
+            get => this.PortViewModel?.IsDragOver == true;
+            set
+            {
+                if (this.PortViewModel != null)
+                {
+                    this.PortViewModel.IsDragOver = value;
+                }
+            }
+        }
 
         public LogicPortViewModel PortViewModel
         {

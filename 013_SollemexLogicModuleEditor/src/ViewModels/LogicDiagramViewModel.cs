@@ -1950,9 +1950,9 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 
         private void AddAvailableDevice(IPhysicalDeviceModel device)
         {
-            // Only devices with a sub device of application type Ets can be chosen to run the
+            // Only devices with a sub device of application type Logic can be chosen to run the
             // page.
-            if (this.allDevicesCollectionProvider.GetSubDevices<ISubDeviceModel>(device).Any(sd => sd.ApplicationTypes.Contains(ApplicationType.Ets)))
+            if (this.allDevicesCollectionProvider.GetSubDevices<ISubDeviceModel>(device).Any(sd => sd.ApplicationTypes.Contains(ApplicationType.Logic)))
             {
                 this.AvailableDevices.Add(new DeviceListEntry(device));
             }
@@ -2458,8 +2458,8 @@ namespace Sollemex.LogicModule.Editor.ViewModels
         private void OnLoad()
         {
             // Collection URIs are set before LoadRepository, which reads both.
-            this.logicApplicationEntryPoint.NodesCollectionUri = IdObject.GetChildCollectionUri(this.Id.UriString, QualifiedName.Nodes);
-            this.logicApplicationEntryPoint.ConnectionCollectionUri = IdObject.GetChildCollectionUri(this.Id.UriString, QualifiedName.Connections);
+            this.logicApplicationEntryPoint.NodesCollectionUri = IdObject.GetChildCollectionUri(this.Id.UriString, QualifiedName.LogicNodes);
+            this.logicApplicationEntryPoint.ConnectionCollectionUri = IdObject.GetChildCollectionUri(this.Id.UriString, QualifiedName.LogicConnections);
 
             this.AddDisposable(this.model.AddPropertyChangeHandler(this.HandleModelChanges));
 

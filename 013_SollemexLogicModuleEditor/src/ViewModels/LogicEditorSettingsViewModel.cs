@@ -43,6 +43,10 @@ namespace Sollemex.LogicModule.Editor.ViewModels
         public IApplicationSettingsModel ApplicationSettingModel { get; private set; }
         public override            T     GetModel<T>()       => this.ApplicationSettingModel as T;
 
+        public override void HandleIsActiveChanged()
+        {
+        }
+
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1",
             Justification = "Class is derived from base class where method is virtual")]
         public          override void SaveChanges(IRepository repository)

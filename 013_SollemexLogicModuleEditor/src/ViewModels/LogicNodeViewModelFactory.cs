@@ -10,7 +10,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 {
     public static class LogicNodeViewModelFactory
     {
-        public static LogicNodeViewModel Create(Point location, INodeMetadataModel metadataModel, ILogicApplicationEntryPoint logicApplicationEntryPoint, INodeModel model)
+        public static LogicNodeViewModel Create(Point location, INodeMetadataModel metadataModel, ILogicApplicationEntryPoint logicApplicationEntryPoint, INodeModel model = null)
         {
             if (logicApplicationEntryPoint == null)
             {

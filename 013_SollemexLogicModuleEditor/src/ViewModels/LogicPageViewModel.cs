@@ -447,7 +447,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
       {
         editingTags = true;
         Tags.Clear();
-        Tags.AddRange(pageModel.Tags);
+        pageModel.Tags.ForEach(Tags.Add);
         editingTags = false;
       }
 
@@ -543,7 +543,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
       // resources and falls back to the error code name.
       if (string.IsNullOrWhiteSpace(name))
       {
-        this.Error = Properties.Resources.ResourceManager.GetString(ErrorCodes.NameExpected.ToString()) ?? ErrorCodes.NameExpected.ToString();
+        this.Error = Properties.Resources.ResourceManager.GetString(ErrorCodes.NotEmpty.ToString()) ?? ErrorCodes.NotEmpty.ToString();
       }
       else
       {

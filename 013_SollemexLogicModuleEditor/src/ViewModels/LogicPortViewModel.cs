@@ -424,7 +424,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
                 model.IsInput = value;
 
                 node.IsDirty = true;
-                Node.Diagram.SaveChanges(value ? DiagramAction.ParameterInputEnabled : DiagramAction.ParameterInputDisabled, new LocalizationElement(Caption));
+                Node.Diagram.SaveChanges(value ? DiagramAction.PortParameterToInput : DiagramAction.PortInputToParameter, new LocalizationElement(Caption));
             }
         }
 
@@ -486,7 +486,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
                 }
 
                 node.IsDirty = true;
-                Node.Diagram.SaveChanges(value ? DiagramAction.ParameterVisibilityChanged : DiagramAction.ParameterInvisible, new LocalizationElement(Caption));
+                Node.Diagram.SaveChanges(value ? DiagramAction.PortVisible : DiagramAction.PortInvisible, new LocalizationElement(Caption));
             }
         }
 

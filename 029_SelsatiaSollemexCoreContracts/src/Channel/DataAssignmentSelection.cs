@@ -14,6 +14,10 @@ namespace Selsatia.Sollemex.Core.Contracts.Channel
         Channel,
         Scene,
         List,
-        Single
+        Single,
+        Custom,
+        Automatic,
+        FirstConnection,
+        SelectiveMultiple
     }
 }

@@ -19,6 +19,9 @@ namespace Selsatia.Sollemex.Core.Contracts.Channel
         AutoWired,
         NotAssigned,
         ExclusivelyThisDevice,
-        Scene
+        Scene,
+        KnxUserProgram,
+        Multiple,
+        Feature
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels;
 
 namespace Selsatia.Sollemex.Core.Contracts.Device
 {
@@ -15,7 +14,10 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
         Task<Version> GetDataModelVersion();
         Task<Version> GetApplicationVersion();
         Task<IEnumerable<T>> GetEntities<T>() where T : IServiceObject;
-        Task<IEnumerable<IAssociationLinkParser>> GetAssociations();
+        /// <summary>
+        /// The stored associations, each parsed into its link (as IAssociationLinkParser.Parse gives it).
+        /// </summary>
+        Task<IEnumerable<IAssociationLink>> GetAssociations();
         Task<bool> ContainsKey(IIdObject id);
         Task<IEnumerable<IServiceObject>> GetChildrenEntities(string uri);
         /// <summary>

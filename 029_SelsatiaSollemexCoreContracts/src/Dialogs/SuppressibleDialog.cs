@@ -8,6 +8,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Dialogs
     AssistantSkipDeviceCertificateCheck,
     AssistantSkipStepIntroduction,
     OpenSoftwareConfigurationReaderDialog,
-    AssistantHelpChapterDialog
+    AssistantHelpChapterDialog,
+    HelpVideos
   }
 }

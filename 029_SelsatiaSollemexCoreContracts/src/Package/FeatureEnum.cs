@@ -180,6 +180,10 @@ namespace Selsatia.Sollemex.Core.Contracts.Package
         IpConfigurationBySystemAccessPointModeDynamic,
         PowerOnValue,
         TerminalAndChannelDescriptions,
-        IndividualAddressConfigurationByEts
+        IndividualAddressConfigurationByEts,
+        Light,
+        BlindRollerShutter,
+        NumericalInput,
+        CallReceiver
     }
 }

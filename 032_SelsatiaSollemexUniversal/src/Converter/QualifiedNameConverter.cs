@@ -190,6 +190,7 @@ namespace Selsatia.Sollemex.Universal.Converter
             {QualifiedName.U3GControlSystem_AlarmDevice_Output_1_Output_1_SecurityArea_2_TargetsInSubAlarmDeviceOutput_1InSecurityAreaModel, "u3gcontrolsystem_alarmdevice_output_1_output_1_securityarea_2_targetsinsubalarmdeviceoutput_1insecurityareamodel"},
             {QualifiedName.U3GControlSystem_AlarmDevice_Output_2_Output_2_SecurityArea_2_TargetsInSubAlarmDeviceOutput_2InSecurityAreaModel, "u3gcontrolsystem_alarmdevice_output_2_output_2_securityarea_2_targetsinsubalarmdeviceoutput_2insecurityareamodel"},
             {QualifiedName.ASSOCIATION_TYPE_LOGIC_GATE, "association_type_logic_gate"},
+            {QualifiedName.FeatureTypes, "featuretypes"},
             {QualifiedName.Obsolete, string.Empty },
             {QualifiedName.ObsoleteSecurity, "security" },
             {QualifiedName.ObsoleteCompany, "company" },

@@ -8,6 +8,11 @@ namespace Selsatia.Sollemex.Universal.FeatureToggles
         /// <summary>
         /// Shows the raw device connection state instead of its localized text.
         /// </summary>
-        ShowAllDeviceStates
+        ShowAllDeviceStates,
+
+        /// <summary>
+        /// Lists devices of invalid types in the firmware update center too.
+        /// </summary>
+        ShowInvalidDevicesInUpdateCenter
     }
 }

@@ -121,6 +121,8 @@ namespace Selsatia.Sollemex.Universal.Types
         U3GControlSystem_AlarmDevice_Output_2_Output_2_SecurityArea_2_TargetsInSubAlarmDeviceOutput_2InSecurityAreaModel,
         // Association kind of logic gates in device packages (Sollemex.Modules.SelsatiaDevice PackageDefinitionProvider)
         ASSOCIATION_TYPE_LOGIC_GATE,
+        // Foreign urn kind of a channel mapping's feature types (Sollemex.Modules.SyriTro ChannelMappingModel)
+        FeatureTypes,
         VisuEditor = ObsoleteVisuEditor
     };
 }

@@ -116,7 +116,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant
     {
       // Unlike the checks that use SingleOrNull, SingleOrDefault here may throw when several items
       // are selected.
-      return (this.selectedItemsProvider.SingleOrDefault()?.Id.IsChildOf(Class.Function)??false) &&
+      return (this.selectedItemsProvider.SingleOrDefault()?.Id.IsChildOf(QualifiedName.ChannelViews)??false) &&
              this.IsSceneFunctionSelected();
     }
 
@@ -130,7 +130,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant
 
     private bool IsSingleDeviceSelected()
     {
-      return this.selectedItemsProvider.SingleOrNull()?.Id.IsChildOf(Class.Device)??false;
+      return this.selectedItemsProvider.SingleOrNull()?.Id.IsChildOf(QualifiedName.Devices)??false;
     }
   }
 }

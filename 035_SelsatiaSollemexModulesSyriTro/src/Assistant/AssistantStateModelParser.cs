@@ -14,7 +14,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant
     {
         private readonly Func<IIdObject, IAssistantState> createAssistantState;
 
-        public override EntityType Category { get; } = EntityType.ObvobexAssistantState;
+        public override EntityType Category { get; } = EntityType.AssistantState;
 
         /// <summary>
         /// The factory is given each item's id, so a parsed state keeps the identity of the stored

@@ -27,7 +27,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant
         /// </summary>
         public IAssistantState GetAssistantStateProperties()
         {
-            return this.modelCreator.GetExisting<IAssistantState>(this.GetParent(), QualifiedName.ObvobexAssistantState);
+            return this.modelCreator.GetExisting<IAssistantState>(this.GetParent(), QualifiedName.AssistantStates);
         }
 
         #region Private Methods

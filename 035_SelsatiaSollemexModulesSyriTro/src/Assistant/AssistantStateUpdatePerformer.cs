@@ -34,7 +34,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant
         {
             // Creates the state under the current project on first save and updates it afterwards,
             // so each project keeps a single state.
-            this.modelCreator.UpdateOrCreate(this.GetParent(), QualifiedName.ObvobexAssistantState, setProperties);
+            this.modelCreator.UpdateOrCreate(this.GetParent(), QualifiedName.AssistantStates, setProperties);
         }
 
         private IIdObject GetParent()

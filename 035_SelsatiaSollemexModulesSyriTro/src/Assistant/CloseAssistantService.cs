@@ -28,7 +28,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant
       this.projectNavigation.ToProject();
       // A missing state model compares as null and so leads to the building zoom branch.
       if (this.assistantStateModelProvider.GetAssistantStateProperties()?.ActiveStep ==
-          StepName.UserTileConfiguration.ToString())
+          StepName.User.ToString())
       {
         this.projectNavigation.ToUserTileView();
       }

@@ -1,14 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Assistant;
-using Selsatia.Sollemex.Core.Contracts.Navigation;
-using Selsatia.Sollemex.Core.Contracts.Projects;
-using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumerConfiguration;
-using Selsatia.Sollemex.Universal;
-using Selsatia.Sollemex.Universal.Extensions;
-using Prism.Events;
 using Prism.Regions;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Assistant

@@ -36,7 +36,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant
 
     private void Show(string path, string title, string details, bool dispatchAsync, bool showDialogExplicit = false)
     {
-      if (showDialogExplicit || !this.suppressDialogService.IsSuppressed(SuppressibleDialog.StepIntroductionDialog))
+      if (showDialogExplicit || !this.suppressDialogService.IsSuppressed(SuppressibleDialog.AssistantSkipStepIntroduction))
         this.introductionDialog.ShowDialog(path, title, details, dispatchAsync);
     }
   }

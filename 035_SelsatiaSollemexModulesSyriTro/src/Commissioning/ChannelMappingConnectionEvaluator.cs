@@ -60,7 +60,7 @@ public class ChannelMappingConnectionEvaluator : IConnectionEvaluator
             return null;
         }
 
-        return repository.GetChildCollection<IChannelMappingModel>(currentProject, ProjectModel.ChannelMappings);
+        return repository.GetChildCollection<IChannelMappingModel>(currentProject, QualifiedName.ChannelMappings);
     }
 
     /// <summary>
@@ -91,7 +91,7 @@ public class ChannelMappingConnectionEvaluator : IConnectionEvaluator
         var mappingActuatorInfo = dualTecInformationService.GetActuatorInformation(featureActuator);
         var mappingSensorInfo = dualTecInformationService.GetSensorInformation(featureActuator);
         // A missing association is treated as no connected channels rather than an error.
-        var connectedChannels = repository.GetAssociatedEntities<IChannelModel>(featureActuator, ChannelMappingModel.Channels)?.ToArray() ?? [];
+        var connectedChannels = repository.GetAssociatedEntities<IChannelModel>(featureActuator, QualifiedName.ChannelMapping2ChannelAssociation)?.ToArray() ?? [];
 
         // Both lists are materialised because each is enumerated more than once, and the channel
         // filter calls the information service for every channel.

@@ -81,7 +81,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
                 ? null
                 : repository.GetChildCollection<IChannelviewModel>(
                     currentProject,
-                    IChannelviewModel.ParentContainmentRole);
+                    NamingConvention.Association.ProjectToChannelviewAssociationType);
         }
 
         /// <summary>
@@ -147,12 +147,12 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
                 (repository
                      .GetAssociatedEntities<IChannelModel>(
                          consumer,
-                         IChannelModel.ChildContainmentRole)
+                         NamingConvention.Association.SlotConnectableChannelToChannelAssociationType)
                      ?.ToArray()
                  ?? Array.Empty<IChannelModel>());
             var mappingChannels =
                 (repository
-                     .GetAssociatedEntities<IChannelMappingModel>(consumer, IChannelMappingModel.LogicChannelAssociationIdUrn)
+                     .GetAssociatedEntities<IChannelMappingModel>(consumer, NamingConvention.Association.SlotConnectableChannelToChannelMappingAssociationType)
                      ?.ToArray()
                  ?? Array.Empty<IChannelMappingModel>());
             // Cast lets the channel models share one sequence with the mapping models under their
@@ -351,7 +351,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
                 repository
                     .GetChildCollection<IChannelModel>(
                         sensorComponent,
-                        IChannelModel.ChildContainmentRole)
+                        NamingConvention.Association.SlotConnectableChannelToChannelAssociationType)
                     ?.ToArray();
             return childChannels
                 ?.FirstOrDefault(channel =>
@@ -365,7 +365,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
             // associate this sensor channel.
             return repository.GetAssociatedEntities<IChannelviewModel>(
                 singletonSensorChannel,
-                IChannelviewModel.ParentContainmentRole);
+                NamingConvention.Association.ProjectToChannelviewAssociationType);
         }
 
         private IEnumerable<IDualTecChannelInformation> FindConnectedActuators(

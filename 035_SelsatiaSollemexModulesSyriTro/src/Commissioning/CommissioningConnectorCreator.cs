@@ -116,7 +116,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
             IProjectModel project = this.currentProjectProvider.GetCurrentOpenedProject();
             if (project != null)
             {
-                var connectors = repository.GetChildCollection<Contracts.Models.IChannelConnector>(project, Ict.ChannelConnector)?.ToArray();
+                var connectors = repository.GetChildCollection<Contracts.Models.IChannelConnector>(project, Ict.ChannelConnectors)?.ToArray();
                 if (connectors != null)
                 {
                     foreach (var connector in connectors)
@@ -136,8 +136,8 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
             {
                 foreach (var sensorOrActuator in sensorsAndActuators)
                 {
-                    repository.GetAssociatedEntities<IServiceObject>(sensorOrActuator, Ict.ChannelConnector);
-                    repository.DeleteAssociations(sensorOrActuator, Ict.ChannelConnector);
+                    repository.GetAssociatedEntities<IServiceObject>(sensorOrActuator, Ict.ChannelConnectors);
+                    repository.DeleteAssociations(sensorOrActuator, Ict.ChannelConnectors);
                 }
 
                 repository.SaveChanges(false);

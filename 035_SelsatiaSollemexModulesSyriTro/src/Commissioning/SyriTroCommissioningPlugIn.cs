@@ -66,7 +66,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
       var package = availableDevicePackageCollection[device.PackageId];
       // Blocks on the asynchronous feature check; a package missing from the collection means not
       // a master device.
-      return package != null && featureService.IsFeatureAvailable(package, Package.FeatureEnum.SyriTroMaster).Result;
+      return package != null && featureService.IsFeatureAvailable(package, Package.FeatureEnum.FeatureMaster).Result;
     }
 
     #endregion

@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Models
 
         public string AddressingSchemePrefix => EntityAddressingSchemeConstants.UndefinedPrefix;
 
-        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.Generic;
+        public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.ChannelConnection;
 
         public IEnumerable<QualifiedName> ForeignUrnAssociationCollection { get; }
 

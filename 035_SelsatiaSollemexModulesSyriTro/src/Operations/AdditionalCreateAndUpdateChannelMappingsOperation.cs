@@ -126,6 +126,14 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 		}
 
 		/// <summary>
+		/// Creates the channel mappings of an updated SyriTro device, of all SyriTro devices when it holds the feature master.
+		/// </summary>
+		public void Execute(IPhysicalDeviceModel deviceToUpdate, IPackageDeviceModel devicePackageModel, IRepository repository, IEnumerable<IChannelModel> newCreatedChannels, IEnumerable<IChannelModel> removedChannels)
+		{
+			this.Execute(repository, deviceToUpdate, devicesCollectionProvider.GetSubDevices<ISubDeviceModel>(deviceToUpdate, repository).FirstOrDefault(subDevice => subDevice.IsFeatureMaster));
+		}
+
+		/// <summary>
 		/// Creates channel mappings for each channel in a SyriTro device.
 		/// </summary>
 		/// <param name="physicalDevice">

@@ -1,4 +1,7 @@
+using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Device;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Operations
@@ -25,6 +28,18 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
             // Neither argument is checked for null here.
             this.deviceCollectionProvider = deviceCollectionProvider;
             this.channelService = channelService;
+        }
+
+        /// <summary>
+        /// Deletes the channel mappings associated with the channels of the devices' sub devices.
+        /// </summary>
+        public void Execute(IRepository repository, params IPhysicalDeviceModel[] devices)
+        {
+            var channels = devices.SelectMany(device => deviceCollectionProvider.GetSubDevices<ISubDeviceModel>(device, repository)).SelectMany(subDevice => channelService.GetChannels(subDevice));
+            foreach (var channelMapping in channels.SelectMany(channel => repository.GetAssociatedEntities<IChannelMappingModel>(channel, RelationConstants.ChannelMappingToChannel) ?? Enumerable.Empty<IChannelMappingModel>()).Distinct().ToArray())
+            {
+                repository.Delete(channelMapping);
+            }
         }
     }
 }

@@ -45,7 +45,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Parser
         /// The category is DpaChannelMappingType. Registration by category depends on it, despite
         /// the class name.
         /// </summary>
-        public override EntityType Category { get; } = EntityType.DpaChannelMappingType;
+        public override EntityType Category { get; } = EntityType.ChannelMapping;
 
         public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
         {

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Services
 {
@@ -37,7 +38,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
         {
             if (connectable is IChannelModel channelModel)
             {
-                var channelMappings = repository.GetAssociatedEntities<IChannelMappingModel>(channelModel, QualifiedNames.UsesChannelMapping)
+                var channelMappings = repository.GetAssociatedEntities<IChannelMappingModel>(channelModel, QualifiedName.ChannelMappings)
                     ?.ToArray();
 
                 if (channelMappings != null)
@@ -141,7 +142,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
 
         private IEnumerable<IChannelModel> GetChannelMappingAssociatedChannels(IRepository repository, IChannelMappingModel channelMapping)
         {
-            var channels = repository.GetAssociatedEntities<IChannelModel>(channelMapping, QualifiedNames.Channel);
+            var channels = repository.GetAssociatedEntities<IChannelModel>(channelMapping, QualifiedName.Channels);
 
             // An absent association is treated as no channels so that SelectMany never sees null.
             return channels ?? Enumerable.Empty<IChannelModel>();

@@ -2,6 +2,7 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Modules.Visualization.Contracts.Service;
 using System.Linq;
 using Selsatia.Sollemex.Core.Contracts.Device;
@@ -53,7 +54,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
         private static IFunctionModel[] GetFunctions(IProjectModel projectModel, IRepository repository)
         {
             // A missing child collection is read as an empty one, so the loops simply do nothing.
-            return repository.GetChildCollection<IFunctionModel>(projectModel, QualifiedNames.DefinesFunction)
+            return repository.GetChildCollection<IFunctionModel>(projectModel, QualifiedName.ChannelViews)
                 ?.ToArray() ?? new IFunctionModel[0];
         }
 
@@ -61,12 +62,12 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
         {
             // Only the first associated channel is used. This call has no null guard, unlike the
             // device lookup below.
-            return repository.GetAssociatedEntities<IChannelModel>(function, QualifiedNames.Channel).FirstOrDefault();
+            return repository.GetAssociatedEntities<IChannelModel>(function, QualifiedName.Channels).FirstOrDefault();
         }
 
         private static IIdObject GetAssociatedDeviceId(IFunctionModel function, IRepository repository)
         {
-            var physicalDeviceModels = repository.GetAssociatedEntities<IPhysicalDeviceModel>(function, QualifiedNames.ConnectedToBidirectional);
+            var physicalDeviceModels = repository.GetAssociatedEntities<IPhysicalDeviceModel>(function, QualifiedName.ChannelViewsToPhysicalDevices);
             if (physicalDeviceModels == null)
             {
                 return null;
@@ -78,7 +79,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
 
         private static IChannelMappingModel[] GetChannelMappings(IProjectModel projectModel, IRepository repository)
         {
-            return repository.GetChildCollection<IChannelMappingModel>(projectModel, QualifiedNames.UsesChannelMapping)
+            return repository.GetChildCollection<IChannelMappingModel>(projectModel, QualifiedName.ChannelMappings)
                 ?.ToArray() ?? new IChannelMappingModel[0];
         }
     }

@@ -275,7 +275,7 @@ public class DatapointviewService : IDatapointviewService
         // Device datapoints take priority. Plain datapoints are read only when the channel has no
         // device datapoints, so the two kinds are never mixed. If there are neither, the array is
         // empty and nothing gets associated.
-        IDataPointModel[] allDataPointModels = repository.GetChildren<IDataPointModel>(selectedChannel, ModelNamespace.Devicedatapoint)?.ToArray()
+        IDataPointModel[] allDataPointModels = repository.GetChildren<IDataPointModel>(selectedChannel, QualifiedName.DeviceDataPoints)?.ToArray()
                                                is { } devicePortCompositeDataPointGenModels && devicePortCompositeDataPointGenModels.Any() ? devicePortCompositeDataPointGenModels.ToArray()
                                                : repository.GetChildren<IDataPointModel>(selectedChannel, ModelNamespace.Datapoint)?.ToArray() is { } dataPointGenModels && dataPointGenModels.Any() ? dataPointGenModels.ToArray()
                                                : Array.Empty<IDataPointModel>();

@@ -289,7 +289,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             if (functionModel == null || this.IsSensorRepresentation(functionModel))
             {
                 return consumer is IChannelMappingModel connectableCm
-                    && this.obvobexChannelMappingParameterReadOnlyInvestigator.GetConnectionType(connectableCm) != ObvobexConnectionType.None;
+                    && this.obvobexChannelMappingParameterReadOnlyInvestigator.GetConnectionType(connectableCm) != ChannelMappingConnectionType.None;
             }
 
             return true;

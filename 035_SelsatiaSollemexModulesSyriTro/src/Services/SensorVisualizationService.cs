@@ -138,7 +138,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
                 () => successorModel.SmartIndex,
                 _ => { }
             );
-            var functionModel = functionService.Create(packageFunctionChannelModel, location, physicalDeviceModel.Id, predecessor, successor, repo);
+            var functionModel = functionService.Create(packageFunctionChannelModel, location, physicalDeviceModel.Id, predecessor, successor);
             // The new function is always linked to the sensor channel, so GetSensorVisualizations
             // and DeleteSensorVisualization can find it.
             repo.CreateAssociation(functionModel, sensorChannel, TypeReferences.ProxiedBySENSOR);

@@ -356,13 +356,13 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
                 var selectedChannel = GetChannelOfSelectedId(slotHostModel, selectedOperationId, localRepository);
                 if (selectedChannel != null)
                 {
-                    var channelviews = localRepository.GetAssociatedEntities<IChannelviewModel>(selectedChannel, QualifiedName.Channelviews)?.ToArray();
+                    var channelviews = localRepository.GetAssociatedEntities<IChannelviewModel>(selectedChannel, QualifiedName.ChannelViews)?.ToArray();
                     if (channelviews != null)
                     {
                         var channelMappings = localRepository.GetAssociatedEntities<IChannelMappingModel>(selectedChannel, QualifiedName.ChannelMappings)?.ToArray();
                         if (channelMappings != null)
                         {
-                            var sensorVisualizations = localRepository.GetAssociatedEntities<IChannelviewModel>(selectedChannel, QualifiedName.SensorVisualizations)?.ToArray();
+                            var sensorVisualizations = localRepository.GetAssociatedEntities<IChannelviewModel>(selectedChannel, QualifiedName.ComponentChannelToSensorVisualizationAssociation)?.ToArray();
                             // All three association lookups must return a collection before
                             // anything is disconnected; if any of them returns null, nothing is
                             // disconnected and only the debug line is written, even though the
@@ -902,7 +902,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             IPhysicalDeviceModel foundProvidingDevice;
 
             if (TryEvaluate(
-                    () => repository.GetAssociatedEntities<IPhysicalDeviceModel>(channelMappingModel, QualifiedName.PhysicalDevices).SingleOrDefault(),
+                    () => repository.GetAssociatedEntities<IPhysicalDeviceModel>(channelMappingModel, QualifiedName.Devices).SingleOrDefault(),
                     out supportingDevice,
                     () => "No associated devices found.")
                 && TryEvaluate(

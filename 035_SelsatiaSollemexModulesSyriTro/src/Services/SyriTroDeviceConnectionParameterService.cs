@@ -45,7 +45,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
                 if (channel != null)
                 {
                     // The out delegate, when given, marks consumers that must not count as linked.
-                    var connectables = dualTecConnectionService.GetConnectedConsumers(channel, repository, out var ignore);
+                    System.Collections.Generic.IEnumerable<ISlotConnectableChannel> connectables = dualTecConnectionService.GetConnectedConsumers(channel, repository, out var ignore);
                     if (connectables != null)
                     {
                         if (ignore != null)

@@ -1,10 +1,6 @@
-using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.EndUserDoc.Report;
-using Selsatia.Sollemex.Universal;
 using System.ComponentModel;
 using System.Windows.Input;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
-using Selsatia.Sollemex.Resources;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.ViewModels
 {
@@ -12,9 +8,8 @@ namespace Selsatia.Sollemex.Modules.SyriTro.ViewModels
     /// Tile for the project-settings page that starts end-user documentation generation; it is
     /// shown only while the opened project has SyriTro set.
     /// </summary>
-    public interface IEndUserDocumentationTileViewModel
+    public interface IEndUserDocumentationTileViewModel : IQuickNavigationItemViewModel, INotifyPropertyChanged
     {
-        event PropertyChangedEventHandler PropertyChanged;
         string MenuOpenString { get; }
         string Loading { get; }
         bool IsEnabled { get; }
@@ -24,7 +19,5 @@ namespace Selsatia.Sollemex.Modules.SyriTro.ViewModels
         string TileDescription { get; }
         int SortIndex { get; }
         string IconResourceKey { get; }
-        string ItemKey { get; }
-        bool NavigationlessItem { get; }
     }
 }

@@ -141,7 +141,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.ViewModels
 
         public bool ShowWatermark => string.IsNullOrEmpty(installerNotes);
 
-        public string CertificateInfoHyperlinkTarget => NotTranslatedResources.Resources.SyriTroComponentCertificateLabelHyperlink;
+        public string CertificateInfoHyperlinkTarget => NotTranslatedResources.Resources.DeviceCredentialsLabelHyperlink;
 
         public bool IsNavigationTarget(NavigationContext navigationContext)
         {

@@ -39,7 +39,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models
         public string AddressingSchemePrefix => "urn:gds:chv";
 
         public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup =>
-            AddressingSchemePreSeparatorGroup.ParameterGroup;
+            AddressingSchemePreSeparatorGroup.ChannelView;
 
         /// <summary>
         /// <see cref="ISlotConnectableChannel.ForeignUrnAssociationCollection"/>

@@ -168,7 +168,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models
             foreach (var parameter in parametersToCreate)
             {
                 yield return this.genericParameterModelFactory.CreateParameterModel(localizedFunctionChannelModel, parameter,
-                    defaultIndex: 1, defaultDisplayOrderGroupIndex: 1, defaultDisplayOrderIndex: 0);
+                    counter: 1, parentNumber: 1, lastIndex: 0);
             }
         }
     }

@@ -21,7 +21,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models
         }
 
         public override string AddressingSchemePrefix => "urn:gds:pfe";
-        public override AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.SpecialGroup;
+        public override AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.Profile;
 
         public IGenericParameterModelBaseList Parameters { get; }
     }

@@ -53,7 +53,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
             }
         }
 
-        private void UpdateFunctionAssociationSmartIndex(IEnumerable<IAssociationLinkParser> associationLinkParsers,
+        private void UpdateFunctionAssociationSmartIndex(IEnumerable<IAssociationLink> associationLinkParsers,
             IRepository repository)
         {
             // Only location-to-function links are handled, and duplicates with the same Id are
@@ -111,14 +111,14 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
         /// <summary>
         ///     Gets the association member of specific entity type
         /// </summary>
-        /// <param name="associationLinkParser">the association link member item's parser</param>
+        /// <param name="associationLinkParser">the parsed association link</param>
         /// <param name="entityType">the entity type</param>
         /// <returns>matching member</returns>
         private IBidirectionalAssociationMember GetMemberWithType(
-            IAssociationLinkParser associationLinkParser, EntityType entityType)
+            IAssociationLink associationLinkParser, EntityType entityType)
         {
             // Returns the first item of the given category, or null when none exists.
-            return associationLinkParser.LinkItems.FirstOrDefault(linkItem => linkItem.Category.Equals(entityType));
+            return associationLinkParser.AssociationMembers.FirstOrDefault(linkItem => linkItem.Category.Equals(entityType));
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
         {
             // Materialized once so the association list is not re-queried for every function in
             // the loop below.
-            IEnumerable<IAssociationLinkParser> userDataAssociations = (await userDataRepository.GetAssociations()).ToList();
+            IEnumerable<IAssociationLink> userDataAssociations = (await userDataRepository.GetAssociations()).ToList();
             var functionModels = functionService.GetFunctions().ToArray();
             var allProjectFunctionModels = (await userDataRepository.GetEntities<IFunctionModel>()).ToList();
 
@@ -84,7 +84,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
             userService.ChangeFunctionAssociation(user, functionModel, repository, false);
         }
 
-        private IAssociationLinkParser GetCorrespondingUserDataFunctionAssociation(IEnumerable<IAssociationLinkParser> userDataUserChannelviewAssociations, string userId)
+        private IAssociationLink GetCorrespondingUserDataFunctionAssociation(IEnumerable<IAssociationLink> userDataUserChannelviewAssociations, string userId)
         {
             return UserDataMergerHelper.GetMatchingUserDataAssociation(userDataUserChannelviewAssociations, userId, EntityType.User, EntityType.Function);
         }

@@ -122,9 +122,9 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             // Value and skip the reference cleanup through the null-conditional.
             this.resolveDataPointViewInvalidityService =
                 resolveDataPointViewInvalidityService ?? new Lazy<IResolveDataPointviewInvalidityService>(() => null);
-            // Only the factory registered under ParameterizableDatapointViewGroup is kept. With no
+            // Only the factory registered under Functions (the function quantity licence) is kept. With no
             // index injected, the field stays null.
-            this.createDeviceFeatureService = createDeviceFeatureService?[DeviceFeatureLicenseContextType.Datapoints];
+            this.createDeviceFeatureService = createDeviceFeatureService?[DeviceFeatureLicenseContextType.Functions];
             this.transferObjectFactory = transferObjectFactory;
             this.repositoryFactory = repoFactory;
             this.functionModelFactory = factory;
@@ -931,7 +931,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             var functionModel = this.functionModelFactory.Create(projectModel, model, funcColl, name, iconId);
             // The smart index is computed before the entity is created, so it is stored with the
             // first write.
-            functionModel.SmartIndex = this.smartIndexCalculator.Execute(functionModel);
+            functionModel.SmartIndex = this.smartIndexCalculator.Execute(functionModel, (ISmartIndex)null, null);
             repository.Create(functionModel);
             return functionModel;
         }

@@ -16,7 +16,6 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Channels
   using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
   using Selsatia.Sollemex.Universal.Collections;
   using Selsatia.Sollemex.Universal.Types;
-  using IChannelModelFactory = Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.IChannelModelFactory;
 
   /// <summary>Handles channel and COC creation based on IPackageBase.</summary>
   public class ChannelService : IChannelService

@@ -6,7 +6,6 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
 using Selsatia.Sollemex.Core.Channels;
 using Selsatia.Sollemex.Core.Channels.Interfaces;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces;

@@ -99,6 +99,29 @@ namespace LogicModule.ObjectModel.TypeSystem
 		public string PortType { get; private set; }
 
 		public DataPointAccess AccessType { get; private set; }
+
+		/// <summary>What else the editor knows of the data point (range, unit, format ...), by name.</summary>
+		public IDictionary<string, string> Metadata { get; } = new Dictionary<string, string>();
+	}
+
+	/// <summary>A value that can't be converted to a port's type.</summary>
+	[Serializable]
+	public class ValueObjectConversionException : Exception
+	{
+		public ValueObjectConversionException(string message)
+			: base(message)
+		{
+		}
+	}
+
+	/// <summary>A value outside a port's range.</summary>
+	[Serializable]
+	public class ValueObjectOutOfRangeException : Exception
+	{
+		public ValueObjectOutOfRangeException(string message)
+			: base(message)
+		{
+		}
 	}
 
 	[Serializable]

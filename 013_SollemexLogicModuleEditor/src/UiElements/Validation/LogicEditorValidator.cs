@@ -119,12 +119,12 @@ namespace Sollemex.LogicModule.Editor.UiElements.Validation
         {
             using (var repository = repositoryFactory.CreateRepository())
             {
-                var uri = IdObject.GetChildCollectionUri(currentProjectProvider.GetCurrentProjectId().UriString, ProjectSchema.ApplicationModel);
+                var uri = IdObject.GetChildCollectionUri(currentProjectProvider.GetCurrentProjectId().UriString, QualifiedName.Applications);
                 // First throws if the project has no standalone application or that application
                 // has no logic model.
-                var application = repository.GetCollection<IApplicationModel>(uri).First(x => x.Type == ApplicationType.StandaloneApplication);
-                var logicModel = repository.GetChildren<LogicModel>(application, LogicSchema.LogicModel).First();
-                foreach (var logicPageModel in repository.GetChildren<LogicPageModel>(logicModel, LogicSchema.LogicPageModel).Where(logicPageModel => logicPageModel.DeviceId != Guid.Empty.ToString()))
+                var application = repository.GetCollection<IApplicationModel>(uri).First(x => x.Type == ApplicationType.Logic);
+                var logicModel = repository.GetChildren<LogicModel>(application, QualifiedName.Logic).First();
+                foreach (var logicPageModel in repository.GetChildren<LogicPageModel>(logicModel, QualifiedName.LogicPages).Where(logicPageModel => logicPageModel.DeviceId != Guid.Empty.ToString()))
                 {
                     if (ValidatePage(logicPageModel).ErrorCount > 0)
                     {
@@ -259,9 +259,9 @@ namespace Sollemex.LogicModule.Editor.UiElements.Validation
             var source = GetSourceStringFromLogicPage(page);
             var sourceId = page.Id.Id;
 
-            var connections = repository.GetChildren<ConnectionModel>(page, Sollemex.LogicModule.Editor.Models.LogicSchema.Connection).ToList();
+            var connections = repository.GetChildren<ConnectionModel>(page, QualifiedName.LogicConnections).ToList();
 
-            var nodes = repository.GetChildren<INodeModel>(page, Sollemex.LogicModule.Editor.Models.LogicSchema.Node).ToList();
+            var nodes = repository.GetChildren<INodeModel>(page, QualifiedName.LogicNodes).ToList();
             var nodesById = nodes.ToDictionary(x => x.Id.Id, x => x);
 
             var converterNodes = nodes.Where(x => x.IsConverter);
@@ -401,7 +401,7 @@ namespace Sollemex.LogicModule.Editor.UiElements.Validation
             var errorCount = 0;
             var source = GetSourceStringFromLogicPage(page);
             var sourceId = page.Id.Id;
-            var nodes = repository.GetChildCollection<INodeModel>(page, Sollemex.LogicModule.Editor.Models.LogicSchema.Node);
+            var nodes = repository.GetChildCollection<INodeModel>(page, QualifiedName.LogicNodes);
             // Same converter key as in ValidateConnections. Duplicate keys throw here as well.
             var converters = nodes.Where(x => x.IsConverter)
                 .ToDictionary(x => new Tuple<string, string>(x.PreviousNode, x.PortName), x => x);

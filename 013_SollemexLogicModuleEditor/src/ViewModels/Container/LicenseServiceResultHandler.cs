@@ -38,7 +38,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels.Container
                     return;
                 }
 
-                StringBuilderHelper.Append(stringBuilder, Resources.LicensesFailedToAdd.TryComposeParameter(addLicenseResult.Messages.Count()));
+                StringBuilderHelper.Append(stringBuilder, Resources.LicensesFailedToAdd.Replace(LicenseCountIdentifier, addLicenseResult.Messages.Count().ToString()));
                 // Aggregate without a seed throws on an empty message list, so a failed result
                 // must carry at least one message.
                 var messages = addLicenseResult.Messages.Aggregate((message, line) => message + "\n" + line);
@@ -56,9 +56,9 @@ namespace Sollemex.LogicModule.Editor.ViewModels.Container
         {
             switch (licenseAddResult)
             {
-                case LicenseAddResultEnum.PartlySuccessful:
+                case LicenseAddResultEnum.Partial:
                     return InfoMessageEventLevel.Warning;
-                case LicenseAddResultEnum.Fail:
+                case LicenseAddResultEnum.Failed:
                     return InfoMessageEventLevel.Error;
                 case LicenseAddResultEnum.Success:
                     return InfoMessageEventLevel.Information;

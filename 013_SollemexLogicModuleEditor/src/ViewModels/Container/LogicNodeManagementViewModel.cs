@@ -11,6 +11,7 @@ using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.FileDialog;
 using Selsatia.Sollemex.Universal.Infrastructure;
+using GptShutdownRequestEvent = Selsatia.Sollemex.Core.Contracts.GptShutdownRequestEvent;
 using Sollemex.LogicModule.Editor.Controller;
 using Sollemex.LogicModule.Editor.Licensing;
 using Sollemex.LogicModule.Editor.Properties;
@@ -94,7 +95,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels.Container
                 dialog.Title = Resources.BundleImportResultHeader;
                 // When no licence was found and there is no licence content, the licence section
                 // is dropped from the bundle report.
-                if (nodePackageContainerResult.AddLicenseResult.Status == LicenseAddResultEnum.LicenseCouldNotBeFound && !nodePackageContainerResult.AddLicenseResult.Content.Any())
+                if (nodePackageContainerResult.AddLicenseResult.Status == LicenseAddResultEnum.NotAvailable && !nodePackageContainerResult.AddLicenseResult.Content.Any())
                 {
                     dialog.Content = ConcatMessage(nodeLibraryControllerMessage);
                 }
@@ -116,7 +117,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels.Container
                 }
                 else
                 {
-                    var licenseWithError = nodePackageContainerResult?.AddLicenseResult.Status == LicenseAddResultEnum.LicenseDataCouldNotBeSaved;
+                    var licenseWithError = nodePackageContainerResult?.AddLicenseResult.Status == LicenseAddResultEnum.Failed;
                     // A missing container result is treated the same as an extraction exception,
                     // so the notification level becomes Error.
                     var packagesWithExceptions = nodeLibraryControllerMessage?.ErrorLevel == InfoMessageEventLevel.Error || nodePackageContainerResult == null || nodePackageContainerResult.NodeExtractionResult.FailedPackages.Any(package => !package.Succeed && package.Reason == ExtractZipFileResultReasonEnum.Exception);
@@ -143,7 +144,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels.Container
             return
                 !nodePackageContainerResult.AddLicenseResult.Content.Any() && 
                 !nodePackageContainerResult.AddLicenseResult.Messages.Any() &&
-                nodePackageContainerResult.AddLicenseResult.Status == LicenseAddResultEnum.LicenseCouldNotBeFound &&
+                nodePackageContainerResult.AddLicenseResult.Status == LicenseAddResultEnum.NotAvailable &&
                 !nodePackageContainerResult.NodeExtractionResult.AnythingExtracted &&
                 !nodePackageContainerResult.NodeExtractionResult.SucceededPackages.Any() &&
                 !nodePackageContainerResult.NodeExtractionResult.FailedPackages.Any();
@@ -267,7 +268,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels.Container
                 // SystemIdle priority defers the shutdown until the dispatcher has handled its
                 // pending work. The new window is opened on the line above, before this shutdown
                 // is published.
-                Helper.Dispatch.Action(() => eventAggregator?.GetEvent<GptShutdownRequestEvent>()?.Publish(new ShutdownEventArgs()), DispatcherPriority.SystemIdle);
+                Selsatia.Sollemex.Universal.Helper.Dispatch.Action(() => eventAggregator?.GetEvent<GptShutdownRequestEvent>()?.Publish(new ShutdownEventArgs()), DispatcherPriority.SystemIdle);
             }
             foreach (var failedPackage in succeededAndFailedPackages.FailedPackages)
             {

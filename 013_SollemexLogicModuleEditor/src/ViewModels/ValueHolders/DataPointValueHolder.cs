@@ -377,7 +377,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels.ValueHolders
                                 IDataPointModel newDataPoint = newDataPoints.LastOrDefault();
                                 this.StoreDataPoint(newDataPoint);
                             },
-                            this.selectedDataPoint != null ? DataPointSelectionType.Single : DataPointSelectionType.NoSelection,
+                            this.selectedDataPoint != null ? DataPointSelectionType.SingleSet : DataPointSelectionType.NoSelection,
                             this.DataPointModel);
 
                         scope.Resolve<IViewController>().ShowBigDatapointView();

@@ -1,4 +1,5 @@
 using System;
+using LogicModule.ObjectModel.TypeSystem;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;

@@ -280,7 +280,7 @@ namespace Selsatia.Sollemex.Core.Project.Merge
                 return (await this.GetEntityDictionary().ConfigureAwait(false)).Values.OfType<T>();
             }
 
-            public Task<IEnumerable<Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels.IAssociationLinkParser>> GetAssociations()
+            public Task<IEnumerable<Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IAssociationLink>> GetAssociations()
             {
                 return this.decoratedInstance.GetAssociations();
             }

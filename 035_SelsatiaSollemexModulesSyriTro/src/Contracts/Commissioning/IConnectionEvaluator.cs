@@ -1,20 +1,10 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Channel;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Commissioning;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
-using Selsatia.Sollemex.Universal.Logging;
-using Selsatia.Sollemex.Universal.Types;
-using log4net;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Commissioning
 {
     /// <summary>
-    /// Contract of ChannelMappingConnectionEvaluator.
+    /// Works out the sensor-actuator connections that a project's consumers or channel mappings make, for commissioning.
     /// </summary>
     public interface IConnectionEvaluator
     {

@@ -1,9 +1,10 @@
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Commissioning;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Commissioning
 {
-    /// <inheritdoc />
+    /// <summary>
+    /// A connection of a sensor and an actuator channel through a function mapping, as commissioning creates it.
+    /// </summary>
     public interface IConnectionInformation
     {
         IDualTecChannelInformation Actuator { get; }

@@ -1,14 +1,7 @@
-using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Models;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Operations;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
-using log4net;
-using System;
-using System.Collections.Generic;
-using Selsatia.Sollemex.Universal.Logging;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Operations
 {
@@ -17,7 +10,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Operations
     /// an already existing <see cref="IChannelConnector"/> is reused where possible.
     /// </summary>
     /// <seealso cref="IConnectChannelsOperation" />
-    internal interface IConnectChannelsOperation
+    public interface IConnectChannelsOperation
     {
         bool Matches(IPackageDualTecMapping mapping);
         IChannelConnector Connect(IRepository repository, IPackageDualTecMapping mapping, IChannelConnectorConnectable commandSensor, params IChannelConnectorConnectable[] actuators);

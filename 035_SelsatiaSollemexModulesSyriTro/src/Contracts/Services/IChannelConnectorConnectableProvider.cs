@@ -1,14 +1,6 @@
-using Autofac;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Channel;
-using Selsatia.Sollemex.Core.Contracts.DevicePackage;
-using Selsatia.Sollemex.Core.Contracts.Package;
-using Selsatia.Sollemex.Core.Contracts.Package.DeviceFeatures;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
-using System;
 using System.Collections.Generic;
-using System.Linq;
-using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services

@@ -1,25 +1,13 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Channel;
-using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Core.Contracts.Projects;
-using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Models;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
-using Selsatia.Sollemex.Universal.Extensions;
-using Selsatia.Sollemex.Universal.Logging;
-using Selsatia.Sollemex.Universal.Types;
-using log4net;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
 {
     /// <summary>
-    /// Contract of ChannelConnectorOperationsService.
+    /// Creates, finds and removes channel connectors and their associations with sensor and actuator channels.
     /// </summary>
     public interface IChannelConnectorOperationsService
     {

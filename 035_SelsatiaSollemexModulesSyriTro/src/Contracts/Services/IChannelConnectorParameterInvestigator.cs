@@ -1,10 +1,9 @@
 using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
 {
     /// <summary>
-    /// Contract of ChannelConnectorParameterInvestigator.
+    /// Reads the parameters of a channel connector.
     /// </summary>
     public interface IChannelConnectorParameterInvestigator
     {

@@ -1,13 +1,7 @@
-using System.Collections.Generic;
-using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Models;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Operations;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
-using Selsatia.Sollemex.Universal.Logging;
-using log4net;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
 {

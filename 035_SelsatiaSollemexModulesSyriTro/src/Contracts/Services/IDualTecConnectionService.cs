@@ -1,18 +1,10 @@
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
 {
     using System;
-    using System.Collections.Generic;
-    using System.Linq;
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Contracts.Channel;
-    using Selsatia.Sollemex.Core.Contracts.Parameter;
-    using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
-    using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
     using Selsatia.Sollemex.Universal.Collections;
-    using Selsatia.Sollemex.Universal.Extensions;
-    using Selsatia.Sollemex.Universal.Logging;
-    using Selsatia.Sollemex.Universal.Types;
 
     /// <summary>
     /// Represents a service for connecting consumers with DualTec actuator and sensor channel connectors.

@@ -1,5 +1,4 @@
 using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
 {

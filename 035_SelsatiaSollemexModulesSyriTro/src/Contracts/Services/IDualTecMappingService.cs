@@ -1,11 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
-using Selsatia.Sollemex.Core.Contracts.Package;
-using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
-using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
 {

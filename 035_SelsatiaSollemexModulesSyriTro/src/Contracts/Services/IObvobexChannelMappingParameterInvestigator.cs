@@ -1,7 +1,4 @@
-using System;
-using System.ComponentModel;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
 {

@@ -1,13 +1,9 @@
-using Selsatia.Sollemex.Core.Contracts.Parameter;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
-
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
 {
     /// <summary>
-    /// Same lookup as its base but with filters that name only the set and key, without the boolean
-    /// type.
+    /// Reads the isSensorRepresentation parameter of a host without requiring its boolean model type.
     /// </summary>
-    public interface IObvobexSensorVisualizationParameterReadOnlyInvestigator
+    public interface IObvobexSensorVisualizationParameterReadOnlyInvestigator : IObvobexSensorVisualizationParameterInvestigator
     {
 
     }

@@ -2,17 +2,11 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
-using Selsatia.Sollemex.Universal.Logging;
-using Selsatia.Sollemex.Universal.Types;
-using log4net;
-using System;
-using System.Linq;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
 {
     /// <summary>
-    /// Contract of SensorGroupingService.
+    /// Groups sensor channels for their visualization.
     /// </summary>
     public interface ISensorGroupingService
     {

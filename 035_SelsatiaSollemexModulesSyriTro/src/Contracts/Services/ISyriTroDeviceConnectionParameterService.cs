@@ -1,10 +1,5 @@
-using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.Package;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
 {

@@ -1,16 +1,8 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Components;
-using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.Package.DeviceFeatures;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
-using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
 {

@@ -1,11 +1,9 @@
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.SlotDefinitions;
-
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.SlotDefinitions
 {
     /// <summary>
-    /// Adds the operation id to the deactivation data.
+    /// Info object of a slot's activation: its deactivation data and the active operation id.
     /// </summary>
-    public interface ISlotActivation
+    public interface ISlotActivation : ISlotDeactivation
     {
         string ActiveOperationId { get; }
     }

@@ -1,18 +1,12 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.SlotDefinitions;
-using Selsatia.Sollemex.Universal.Extensions;
-using Selsatia.Sollemex.Universal.Logging;
-using log4net;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.SlotDefinitions
 {
     /// <summary>
-    /// Contract of SlotActivationEvaluator.
+    /// Works out which slots of a slot host become active or inactive when an operation is selected or cleared.
     /// </summary>
     public interface ISlotActivationEvaluator
     {

@@ -1,4 +1,3 @@
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.SlotDefinitions;
 using System.Collections.Generic;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.SlotDefinitions

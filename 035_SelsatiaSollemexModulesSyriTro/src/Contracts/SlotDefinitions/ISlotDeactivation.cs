@@ -1,5 +1,4 @@
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.SlotDefinitions;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.SlotDefinitions
 {

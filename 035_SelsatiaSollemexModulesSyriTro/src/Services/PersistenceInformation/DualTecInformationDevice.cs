@@ -7,7 +7,6 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Persistence;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services.PersistenceInformation;
 using Selsatia.Sollemex.Universal.Collections;
 using log4net;

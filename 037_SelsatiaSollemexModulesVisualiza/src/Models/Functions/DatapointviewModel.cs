@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models.Functions
         public string AddressingSchemePrefix => "urn:gds:dpv";
 
         public AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup =>
-            AddressingSchemePreSeparatorGroup.GroupColumnIndex;
+            AddressingSchemePreSeparatorGroup.DataPointView;
 
         public IEnumerable<QualifiedName> ForeignUrnAssociationCollection { get; }
         public int Index { get; set; }

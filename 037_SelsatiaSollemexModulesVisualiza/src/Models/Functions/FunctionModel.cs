@@ -18,7 +18,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models.Functions
             Func<IParameterSetsModel> parameterSetsCreator)
             : base(idObject)
         {
-            // Every function is linked to the single VisuChannelView qualified name; the
+            // Every function is linked to the single ChannelViews qualified name; the
             // collection is fixed at construction.
             ForeignUrnAssociationCollection = new Universal.Types.QualifiedName[] { Universal.Types.QualifiedName.ChannelViews };
             // Created with a null argument, and the property has no setter, so this list stays for
@@ -71,7 +71,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models.Functions
         {
             get
             {
-                return AddressingSchemePreSeparatorGroup.VisuChannelView;
+                return AddressingSchemePreSeparatorGroup.ChannelView;
             }
         }
 

@@ -153,17 +153,17 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
 
         /// <summary>
         /// True when the function has no assignment type at all. It is also true for a Channel
-        /// assignment whose selection is Manually. Every other case returns false, including
-        /// DataPoint.
+        /// assignment whose selection is Datapoint (the manual entry). Every other case returns false, including
+        /// Datapoint.
         /// </summary>
         public bool IsDataPointAssignment
         {
             get
             {
-                if (!Model.AssignmentType.Equals(DataAssignmentType.None))
+                if (!Model.AssignmentType.Equals(DataAssignmentType.NotAssigned))
                 {
                     if (Model.AssignmentType.Equals(DataAssignmentType.Channel))
-                        return Model.AssignmentSelection.Equals(DataAssignmentSelection.Manually);
+                        return Model.AssignmentSelection.Equals(DataAssignmentSelection.Datapoint);
                     return false;
                 }
                 return true;
@@ -171,7 +171,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
         }
 
         /// <summary>
-        /// True for both Channel and DataPoint assignments. These are the two cases in which
+        /// True for both Channel and Datapoint assignments. These are the two cases in which
         /// LoadDataAssignment builds the channel list.
         /// </summary>
         public bool IsChannelAssignment
@@ -179,7 +179,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
             get
             {
                 if (!Model.AssignmentType.Equals(DataAssignmentType.Channel))
-                    return Model.AssignmentType.Equals(DataAssignmentType.DataPoint);
+                    return Model.AssignmentType.Equals(DataAssignmentType.Datapoint);
                 return true;
             }
         }
@@ -417,8 +417,8 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
         private void UpdateCurrentAssignmentSelectionOnModel()
         {
             // The manual and empty entries have no channel model, so either one counts as
-            // Manually.
-            Model.AssignmentSelection = SelectedChannel?.GetModel<IChannelModel>() != null ? DataAssignmentSelection.Channel : DataAssignmentSelection.Manually;
+            // Datapoint.
+            Model.AssignmentSelection = SelectedChannel?.GetModel<IChannelModel>() != null ? DataAssignmentSelection.Channel : DataAssignmentSelection.Datapoint;
         }
 
         private void ValidateEntityName(string newName)
@@ -460,7 +460,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
 
         private void LoadDataAssignment()
         {
-            if (Model.AssignmentType.Equals(DataAssignmentType.Channel) || Model.AssignmentType.Equals(DataAssignmentType.DataPoint))
+            if (Model.AssignmentType.Equals(DataAssignmentType.Channel) || Model.AssignmentType.Equals(DataAssignmentType.Datapoint))
             {
                 Channels = GetChannelAssignmentEntries();
                 // The first sort is by SortIndex, so the two extra entries, with indexes 2 and 3,
@@ -590,7 +590,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
 
             var projectId = currentProjectProvider.GetCurrentProjectId();
             navigationRequestPerformer.PerformNavigation("OpenedProject", "MiddleRegion", projectId);
-            navigationRequestPerformer.PerformNavigation(ViewNames.UserAdministrationView, "MiddleRegion");
+            navigationRequestPerformer.PerformNavigation(Core.Contracts.ViewNames.UserAdministrationView, "MiddleRegion");
         }
 
         private void SetSidebarHelp(Func<IFunctionModel, IFunctionSidebarHelpProvider> functionSidebarHelpProviderCreator)

@@ -10,12 +10,15 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Icons;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Contracts.Security;
+using Selsatia.Sollemex.Core.Contracts.ViewModel;
 using Selsatia.Sollemex.Core.Ui.ChangeIcon;
 using Selsatia.Sollemex.Modules.Visualization.Contracts.Service;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
+using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using Selsatia.Sollemex.Universal.Mvvm;
 using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
@@ -34,6 +37,38 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
     private readonly IFunctionService functionService;
     private readonly IVisualizationIconResolver visualizationIconResolver;
     private SmartIndex smartIndex;
+
+    /// <summary>
+    /// Tile of the given function: its device is the one the function represents, the icon follows
+    /// the model's IconId and the side bar opens in the region that the command passes.
+    /// </summary>
+    public FunctionTileViewModel(
+      IFunctionModel model,
+      IActionMessage messageProvider,
+      INavigationRequestPerformer navigator,
+      IBuildingZoomViewLeafNavigator openLeafView,
+      IChangeIconControlFactory changeIconControlFactory,
+      IFunctionService functionService,
+      IVisualizationIconResolver visualizationIconResolver,
+      Func<ErrorsContainer<string>, IEntityModel, string, Action<IRepository>, IGenericRenameEntityHandler> genericRenameEntityHandlerCreator)
+      : base(model, genericRenameEntityHandlerCreator)
+    {
+      this.model = model;
+      this.messageProvider = messageProvider;
+      this.navigator = navigator;
+      this.openLeafView = openLeafView;
+      this.changeIconControlFactory = changeIconControlFactory;
+      this.functionService = functionService;
+      this.visualizationIconResolver = visualizationIconResolver;
+      IsDragSource = true;
+      ParentDevice = functionService.GetAssociatedDevice(model);
+      ChangeIconCommand = new RelayCommand(_ => OpenIconPopup(), true);
+      CreateCommand = new RelayCommand(_ => { }, _ => false, false);
+      ShowDetailsCommand = new RelayCommand(regionName => ShowSidebar(regionName as string), _ => true, false);
+      OpenCommand = new RelayCommand(_ => ShowLeafContent(), openLeafView.CanShowLeafContent, true);
+      AssignUiType();
+      PropertyObserverFactory.CreateStatic(Model, () => Model.IconId, _ => AssignUiType()).Register(this);
+    }
 
     public ICommand ChangeIconCommand { get; }
 

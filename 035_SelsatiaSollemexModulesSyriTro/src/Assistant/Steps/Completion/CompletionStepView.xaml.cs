@@ -17,6 +17,16 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.Completion
         }
 
         /// <summary>
+        /// View model of the final assistant step.
+        /// </summary>
+        public interface ICompletionStepViewModel
+        {
+            ICommand ShowCommissioningViewCommand { get; }
+
+            ICommand ShowStartPageCommand { get; }
+        }
+
+        /// <summary>
         /// Backs the final assistant step, which offers to open commissioning.
         /// </summary>
         internal class CompletionStepViewModel : CompletionStepView.ICompletionStepViewModel

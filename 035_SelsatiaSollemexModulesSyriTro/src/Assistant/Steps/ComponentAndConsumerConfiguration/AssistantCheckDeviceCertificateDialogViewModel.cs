@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumer
             this.suppressDialogService = suppressDialogService;
 
             this.ViewName = "AssistantCheckDeviceCertificateDialog";
-            this.CloseCommand = new RelayCommand(this.Close);
+            this.CloseCommand = new RelayCommand(obj => this.Close(obj));
             this.ContinueCommand = new RelayCommand(this.Continue);
             // Starts the checkbox from the stored suppression so it reflects the earlier choice.
             skipCheck = CurrentSuppressionState();
@@ -81,17 +81,17 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumer
         {
             if (skipCheck)
             {
-                suppressDialogService.DontShowAgainDialog(SuppressibleDialog.CommissioningAssistant);
+                suppressDialogService.DontShowAgainDialog(SuppressibleDialog.AssistantSkipDeviceCertificateCheck);
             }
             else
             {
-                suppressDialogService.ShowAgainDialog(SuppressibleDialog.CommissioningAssistant);
+                suppressDialogService.ShowAgainDialog(SuppressibleDialog.AssistantSkipDeviceCertificateCheck);
             }
         }
 
         private bool CurrentSuppressionState()
         {
-            var suppressed = suppressDialogService.IsSuppressed(SuppressibleDialog.CommissioningAssistant);
+            var suppressed = suppressDialogService.IsSuppressed(SuppressibleDialog.AssistantSkipDeviceCertificateCheck);
             return suppressed;
         }
 

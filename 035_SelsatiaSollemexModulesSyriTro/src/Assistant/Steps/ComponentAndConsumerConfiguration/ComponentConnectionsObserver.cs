@@ -58,7 +58,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumer
 
         private void CreateComponentChannelEnabledObserver(IComponentModelBase component, Action onChanged, IRepository repository)
         {
-            repository.GetChildCollection<IChannelModel>(component, QualifiedName.channel)
+            repository.GetChildCollection<IChannelModel>(component, QualifiedName.Channels)
                       .ForEach(channel => { EvaluateListener(onChanged, repository, channel); });
         }
 

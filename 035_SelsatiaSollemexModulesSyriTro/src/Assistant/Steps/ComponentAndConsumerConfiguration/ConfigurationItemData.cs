@@ -13,7 +13,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumer
     /// <summary>
     /// A service that provides determining the configuration state of a ServiceObject.
     /// </summary>
-    internal class ConfigurationItemData : IConfigurationItemData
+    internal class ConfigurationItemData : IConfigurationItemData, IMinimalConfiguration
     {
         private const string DualTecController = "DTController";
         private const string DeviceCertificate = "component.DeviceCertificate";

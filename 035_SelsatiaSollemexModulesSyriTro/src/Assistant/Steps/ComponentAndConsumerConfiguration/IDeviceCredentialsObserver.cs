@@ -1,16 +1,11 @@
-using System;
-using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Helper;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumerConfiguration
 {
     /// <summary>
-    /// Contract of DeviceCredentialsObserver.
+    /// Watches a device's credentials for the assistant's configuration step.
     /// </summary>
-    internal interface IDeviceCredentialsObserver
+    internal interface IDeviceCredentialsObserver : IConfigurationItemObserver, IWeakEventListenerHost
     {
-        WeakEventListenerCollection WeakEventListenerCollection { get; }
-        void Dispose();
     }
 }

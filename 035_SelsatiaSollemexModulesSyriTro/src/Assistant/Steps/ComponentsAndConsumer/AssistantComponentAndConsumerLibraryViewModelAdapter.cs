@@ -112,7 +112,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentsAndConsume
             {
                 if (catalogItem.IsVisible)
                 {
-                    if (catalogItem.CatalogItemSorting == CatalogItemSortingEnum.Item &&
+                    if (catalogItem.CatalogItemSorting == CatalogItemSortingEnum.CatalogItem &&
                         obj is IDeviceCatalogItemViewModel deviceCatalogItem &&
                         deviceCatalogItem.SystemType == SystemTypeEnum.Live && 
                         (deviceCatalogItem.Model.Features[FeatureEnum.CallReceiver]?.Available ?? false))

@@ -1,16 +1,10 @@
 namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentsAndConsumer
 {
-    using Sollemex.Core.Contracts;
     using Sollemex.Core.Contracts.Buildings;
-    using Sollemex.Universal.Infrastructure;
-    using RelayCommand = Sollemex.Universal.RelayCommand;
-
     /// <summary>
-    /// The base view model supplies the library behaviour; this class only routes the construction
-    /// dependencies to it.
+    /// The device library of the assistant's components and consumer step.
     /// </summary>
-    internal interface IAssistantComponentAndConsumerLibraryViewModel
+    public interface IAssistantComponentAndConsumerLibraryViewModel : IDeviceLibraryBaseViewModel
     {
-
     }
 }

@@ -1,13 +1,5 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Windows.Data;
 using System.Windows.Input;
-using Autofac.Features.Indexed;
-using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.Package;
-using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts;
 using Selsatia.Sollemex.Universal.Collections;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentsAndConsumer
@@ -16,7 +8,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentsAndConsume
     /// Exposes the catalog for this step, with grouping, sorting and a filter that hides some
     /// central devices; the commands are forwarded from the lazily built library view model.
     /// </summary>
-    internal interface IAssistantComponentAndConsumerLibraryViewModelAdapter
+    public interface IAssistantComponentAndConsumerLibraryViewModelAdapter
     {
         IAssistantComponentAndConsumerLibraryViewModel DeviceItemsViewModel { get; }
         ICommand CreateDeviceWithEnterOrDoubleClickCommand { get; }

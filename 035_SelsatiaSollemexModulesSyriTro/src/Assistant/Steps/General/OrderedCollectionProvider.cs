@@ -9,6 +9,7 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Types;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.General
 {
@@ -52,12 +53,12 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.General
         /// <summary>
         /// Physical devices and components are stepped through among these collections only.
         /// </summary>
-        private static readonly QualifiedName[] ConfigurableItemCollections = { FunctionModel.CollectionName, PhysicalDeviceModel.CollectionName };
+        private static readonly QualifiedName[] ConfigurableItemCollections = { QualifiedName.ChannelViews, QualifiedName.Devices };
 
         /// <summary>
         /// Functions are stepped through among connected items only.
         /// </summary>
-        private static readonly QualifiedName[] ConnectedItemCollections = { FunctionModel.ConnectedItemsCollectionName };
+        private static readonly QualifiedName[] ConnectedItemCollections = { QualifiedName.ChannelViews };
 
         private static readonly QualifiedName[] AvailabeleItemCollections = ConfigurableItemCollections.Concat(ConnectedItemCollections).ToArray();
 

@@ -1,9 +1,4 @@
-using System;
-using System.Windows;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Buildings;
-using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
-using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.General;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.SceneConfiguration
 {
@@ -13,6 +8,6 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.SceneConfiguration
     /// </summary>
     internal interface INextSceneProvider
     {
-
+        IServiceObject GetNext(IIdObject currentLocation, IIdObject selectedItemId);
     }
 }

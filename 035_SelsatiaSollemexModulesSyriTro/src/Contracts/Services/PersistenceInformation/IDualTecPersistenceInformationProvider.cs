@@ -1,21 +1,7 @@
-using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
-using System.Linq;
-using log4net;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Channel;
-using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.DevicePackage;
-using Selsatia.Sollemex.Core.Contracts.Package;
-using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services.PersistenceInformation;
 using Selsatia.Sollemex.Universal.Collections;
-using Selsatia.Sollemex.Universal.Helper;
-using Selsatia.Sollemex.Universal.Logging;
-using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services.PersistenceInformation
 {

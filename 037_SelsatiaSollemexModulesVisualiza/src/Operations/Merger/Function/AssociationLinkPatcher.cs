@@ -1,7 +1,7 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationLink;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels;
 using Selsatia.Sollemex.Universal.Types;
+using System.Collections.Generic;
 
 namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
 {
@@ -18,13 +18,13 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
         /// Builds a copy of the association whose own id and both targets are moved to the current
         /// project, with oldEntityId swapped for newEntityId. Expects at least two link items.
         /// </summary>
-        public IAssociationLink Execute(IAssociationLinkParser parser, string oldEntityId, string newEntityId)
+        public IAssociationLink Execute(IAssociationLink parser, string oldEntityId, string newEntityId)
         {
             return new PatchedAssociation(parser)
             {
                 Id = PatchSelfUri(parser.Id, oldEntityId, newEntityId),
-                TargetId1 = PatchIds(parser.LinkItems[0].IdObject, oldEntityId, newEntityId),
-                TargetId2 = PatchIds(parser.LinkItems[1].IdObject, oldEntityId, newEntityId)
+                TargetId1 = PatchIds(parser.AssociationMembers[0].IdObject, oldEntityId, newEntityId),
+                TargetId2 = PatchIds(parser.AssociationMembers[1].IdObject, oldEntityId, newEntityId)
             };
         }
 
@@ -60,9 +60,9 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
         /// </summary>
         class PatchedAssociation : IAssociationLink
         {
-            private readonly IAssociationLinkParser parser;
+            private readonly IAssociationLink parser;
 
-            public PatchedAssociation(IAssociationLinkParser parser)
+            public PatchedAssociation(IAssociationLink parser)
             {
                 this.parser = parser;
             }
@@ -77,15 +77,24 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
 
             public string Uaid => parser.Uaid;
 
-            public string Uid => parser.Uid;
+            public string Uid => parser.Id?.Id;
 
             /// <summary>
             /// Categories come from the parser's first and second link items, in the same order as
             /// TargetId1 and TargetId2.
             /// </summary>
-            public EntityType Category1 => parser.LinkItems[0].Category;
+            public EntityType Category1 => parser.AssociationMembers[0].Category;
 
-            public EntityType Category2 => parser.LinkItems[1].Category;
+            public EntityType Category2 => parser.AssociationMembers[1].Category;
+
+            /// <summary>
+            /// The two ends with the patched ids; category and sort index stay those of the old link.
+            /// </summary>
+            public IList<IBidirectionalAssociationMember> AssociationMembers => new IBidirectionalAssociationMember[]
+            {
+                new PatchedMember(TargetId1, parser.AssociationMembers[0]),
+                new PatchedMember(TargetId2, parser.AssociationMembers[1])
+            };
 
             public override string ToString()
             {
@@ -108,7 +117,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
                 throw new System.NotImplementedException();
             }
 
-            public bool IsAssociatedWith(IIdObject sourceId)
+            public bool IsAssociatedWith(string sourceId)
             {
                 throw new System.NotImplementedException();
             }
@@ -126,11 +135,11 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
             {
                 if (sourceId.Id.Equals(TargetId1.Id))
                 {
-                    return this.parser.LinkItems[0].SortIndex;
+                    return this.parser.AssociationMembers[0].SortIndex;
                 }
                 if (sourceId.Id.Equals(TargetId2.Id))
                 {
-                    return this.parser.LinkItems[1].SortIndex;
+                    return this.parser.AssociationMembers[1].SortIndex;
                 }
                 return null;
             }
@@ -148,6 +157,32 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
             public IAssociationLink Copy()
             {
                 throw new System.NotImplementedException();
+            }
+        }
+
+        /// <summary>
+        /// One end of a patched link: the new id with the old end's category and sort index.
+        /// </summary>
+        class PatchedMember : IBidirectionalAssociationMember
+        {
+            private string sortIndex;
+
+            public PatchedMember(IIdObject idObject, IBidirectionalAssociationMember oldMember)
+            {
+                IdObject = idObject;
+                Category = oldMember.Category;
+                sortIndex = oldMember.SortIndex;
+            }
+
+            public IIdObject IdObject { get; set; }
+
+            public EntityType Category { get; }
+
+            public string SortIndex => sortIndex;
+
+            public void UpdateSortIndex(string newIndex)
+            {
+                sortIndex = newIndex;
             }
         }
     }

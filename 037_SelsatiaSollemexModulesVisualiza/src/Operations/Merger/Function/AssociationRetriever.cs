@@ -8,9 +8,9 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
 {
     class AssociationRetriever : IAssociationRetriever
     {
-        private readonly IEnumerable<IAssociationLinkParser> associations;
+        private readonly IEnumerable<IAssociationLink> associations;
 
-        public AssociationRetriever(IEnumerable<IAssociationLinkParser> associations)
+        public AssociationRetriever(IEnumerable<IAssociationLink> associations)
         {
             this.associations = associations;
         }
@@ -19,11 +19,11 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
         /// Lazy: the stored sequence is scanned again on each enumeration of the result. A link
         /// item with a null IdObject never matches.
         /// </summary>
-        public IEnumerable<IAssociationLinkParser> GetAssociations(IFunctionModel functionModel)
+        public IEnumerable<IAssociationLink> GetAssociations(IFunctionModel functionModel)
         {
             foreach (var association in associations)
             {
-                if (association.LinkItems.Any(linkedItem =>
+                if (association.AssociationMembers.Any(linkedItem =>
                 {
                     // Compares whole id objects, not just the inner id strings.
                     return linkedItem.IdObject?.Equals(functionModel.Id) == true;

@@ -6,7 +6,6 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Projects.Merge;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.Helpers;
 using System;
 
 namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
@@ -20,12 +19,12 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
         private readonly IFunctionRetriever functionRetriever;
         private readonly IIdPatcher idpatcher;
         private readonly IModelDuplicator modelDuplicator;
-        private readonly Func<IEnumerable<IAssociationLinkParser>, IAssociationRetriever> createAssociationRetriever;
+        private readonly Func<IEnumerable<IAssociationLink>, IAssociationRetriever> createAssociationRetriever;
         private readonly IAssociationLinkPatcher associationLinkPatcher;
         private readonly Func<IEnumerable<IDatapointviewModel>, IDatapointViewRetriever> createDatapointViewRetriever;
         private readonly IExistingFunctionsRemover existingFunctionsRemover;
 
-        public FunctionMerger(IFunctionRetriever functionRetriever, IIdPatcher idpatcher, IModelDuplicator modelDuplicator, Func<IEnumerable<IAssociationLinkParser>, IAssociationRetriever> createAssociationRetriever, IAssociationLinkPatcher associationLinkPatcher, Func<IEnumerable<IDatapointviewModel>, IDatapointViewRetriever> createDatapointViewRetriever, IExistingFunctionsRemover existingFunctionsRemover)
+        public FunctionMerger(IFunctionRetriever functionRetriever, IIdPatcher idpatcher, IModelDuplicator modelDuplicator, Func<IEnumerable<IAssociationLink>, IAssociationRetriever> createAssociationRetriever, IAssociationLinkPatcher associationLinkPatcher, Func<IEnumerable<IDatapointviewModel>, IDatapointViewRetriever> createDatapointViewRetriever, IExistingFunctionsRemover existingFunctionsRemover)
         {
             this.functionRetriever = functionRetriever;
             this.idpatcher = idpatcher;
@@ -55,7 +54,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
                 // Each old association is re-pointed from the source function ID to the copy's ID
                 // and created, and only then handed to the remover. Reordering this would remove
                 // the link before its replacement exists.
-                foreach (var oldAssociation in associationRetriever?.GetAssociations(newFunction) ?? new IAssociationLinkParser[]{})
+                foreach (var oldAssociation in associationRetriever?.GetAssociations(newFunction) ?? new IAssociationLink[]{})
                 {
                     IAssociationLink newAssociation = associationLinkPatcher.Execute(oldAssociation, newFunction.Id?.Id, newFunctionCopy?.Id?.Id);
                     repository.CreateAssociation(newAssociation);

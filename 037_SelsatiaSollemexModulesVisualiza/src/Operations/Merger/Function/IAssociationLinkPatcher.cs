@@ -8,6 +8,6 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
     /// </summary>
     internal interface IAssociationLinkPatcher
     {
-        IAssociationLink Execute(IAssociationLinkParser associationLink, string oldEntityId, string newEntityId);
+        IAssociationLink Execute(IAssociationLink associationLink, string oldEntityId, string newEntityId);
     }
 }

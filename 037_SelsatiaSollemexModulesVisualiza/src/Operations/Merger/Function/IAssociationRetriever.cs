@@ -1,4 +1,4 @@
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using System.Collections.Generic;
 namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
@@ -8,6 +8,6 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
     /// </summary>
     internal interface IAssociationRetriever
     {
-        IEnumerable<IAssociationLinkParser> GetAssociations(IFunctionModel functionModel);
+        IEnumerable<IAssociationLink> GetAssociations(IFunctionModel functionModel);
     }
 }

@@ -9,6 +9,6 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
     /// </summary>
     internal interface IExistingFunctionsRemover
     {
-        void Remove(IAssociationLinkParser channelAssociation, IRepository repository);
+        void Remove(IAssociationLink channelAssociation, IRepository repository);
     }
 }

@@ -43,8 +43,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.TransportLayer
                     // hash input matches the bytes a little-endian host would produce.
                     if (!BitConverter.IsLittleEndian)
                     {
-                        bytes = bytes.Reverse().ToArray();
-                        length = BitConverter.ToUInt32(BitConverter.GetBytes(length).Reverse().ToArray(), 0);
+                        bytes = Enumerable.Reverse(bytes).ToArray();
+                        length = BitConverter.ToUInt32(Enumerable.Reverse(BitConverter.GetBytes(length)).ToArray(), 0);
                     }
 
                     // The four-byte length is hashed before the data. For example, a length of 3

@@ -93,5 +93,24 @@ namespace Selsatia.Sollemex.Modules.Visualization.Contracts.Service
         /// The channels of the given type on the device; by default the free, disabled ones.
         /// </summary>
         IEnumerable<IChannelModel> GetChannels(IIdObject deviceId, IRepository repository, string channelTypeUrn, bool enabled = false);
+
+        void UpdateChannelAssignment(IChannelviewModel model, IChannelModel channelModel);
+
+        ISerializedServiceObject CreateTransferObject(IFunctionModel model);
+
+        /// <summary>
+        /// The functions associated with the entity (a device's functions).
+        /// </summary>
+        IObservableCollection<IFunctionModel> GetAssociatedFunctions(IServiceObject serviceObject);
+
+        /// <summary>
+        /// Creates the channel mapping of a function and a device channel when their features match and no connection exists.
+        /// </summary>
+        void CreateChannelMappingIfFeaturesMatchesAndConnnectionDoesNotExist(IFunctionModel functionModel, IChannelModel deviceChannel, IIdObject deviceId, IRepository repository);
+
+        /// <summary>
+        /// Resets the function timers of the function.
+        /// </summary>
+        void ResetFunctionTimer(IRepository repository, IChannelviewModel channelviewModel);
     }
 }

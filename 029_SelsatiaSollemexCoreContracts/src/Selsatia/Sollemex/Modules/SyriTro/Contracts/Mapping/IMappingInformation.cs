@@ -1,16 +1,14 @@
-using System;
-using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
-
 namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping
 {
     /// <summary>
-    /// Internal representation of a function mapping when commissioning.
+    /// A function mapping as commissioning compares it: its function and the classifications of its two channels.
     /// </summary>
     public interface IMappingInformation
     {
         string FunctionUrn { get; }
+
         DualTecChannelClassification ActuatorChannelClassification { get; }
+
         DualTecChannelClassification SensorChannelClassification { get; }
-        int GetHashCode();
     }
 }
