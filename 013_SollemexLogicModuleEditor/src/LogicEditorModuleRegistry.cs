@@ -117,6 +117,9 @@ namespace Sollemex.LogicModule.Editor
             builder.RegisterType<LogicDiagramViewModel>().WithParameter(((parameter, context) => parameter.ParameterType == typeof(IApplicationSettingsRepository<IApplicationSettingsModel>)), (parameter, context) => context.ResolveNamed<IApplicationSettingsRepository<IApplicationSettingsModel>>(LogicEditorSettingsRepository)).As<ILogicDiagramViewModel>();
 
             builder.RegisterType<LogicSimulationViewModel>().As<ILogicSimulationViewModel>();
+            // The logic application's entry of the project scope settings, on the logic editor's settings.
+            builder.RegisterType<LogicEditorSettingsViewModel>().WithParameter(((parameter, context) => parameter.ParameterType == typeof(IApplicationSettingsRepository<IApplicationSettingsModel>)), (parameter, context) => context.ResolveNamed<IApplicationSettingsRepository<IApplicationSettingsModel>>(LogicEditorSettingsRepository)).As<ILogicEditorSettingsViewModel>().As<IProjectScopeApplicationSettingViewModel>().As<IProjectScopeItemViewModel>().SingleInstance();
+            builder.RegisterType<LogicEditorSettingsItemControl>().As<IProjectScopeSettingView>();
             builder.RegisterType<LogicPageLibraryBarViewModel>().As<ILogicPageLibraryBarViewModel>();
 
             builder.RegisterType<LogicPageManagementViewModelIncarnator<ILogicPageManagementViewModel>>().As<IViewModelIncarnator<ILogicPageManagementViewModel>>().As<ILogicPageManagementViewModelIncarnator<ILogicPageManagementViewModel>>();

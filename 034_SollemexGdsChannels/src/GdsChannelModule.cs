@@ -16,6 +16,8 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using Autofac;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Sollemex.GdsChannels
 {
@@ -234,7 +236,7 @@ namespace Sollemex.GdsChannels
 		{
 			var localSceneSetChannels = this.gdsChannelRepositoryService.GetSceneSetChannels(deviceModel).ToList();
 			var globalSceneSets = this.gdsChannelRepositoryService.RetrieveSceneSets();
-			var deviceSceneSets = globalSceneSets.Where(s => s.DeviceId == deviceModel.Id.Id);
+			var deviceSceneSets = globalSceneSets.Where(s => s.DeviceId == ((IServiceObject)deviceModel).Id.Id);
 			foreach (var deviceSceneSet in deviceSceneSets)
 			{
 				// A scene set whose ChannelIdentifier matches none of the device's current
@@ -251,7 +253,7 @@ namespace Sollemex.GdsChannels
 		{
 			var localTimerChannels = this.gdsChannelRepositoryService.GetTimerChannels(deviceModel).ToList();
 			var globalTimers = this.gdsChannelRepositoryService.RetrieveTimers();
-			var deviceTimers = globalTimers.Where(s => s.DeviceId == deviceModel.Id.Id);
+			var deviceTimers = globalTimers.Where(s => s.DeviceId == ((IServiceObject)deviceModel).Id.Id);
 			foreach (var deviceTimer in deviceTimers)
 			{
 				// Timers pointing at a channel the device no longer has are detached the same way.

@@ -2,11 +2,10 @@ namespace Sollemex.GdsChannels
 {
   using Autofac;
   using Common;
-  using Selsatia.Sollemex.Core.ChangeLog;
+  using Selsatia.Sollemex.Core;
+  using Selsatia.Sollemex.Core.Contracts;
   using Selsatia.Sollemex.Core.Contracts.ChangeLog;
   using Selsatia.Sollemex.Core.Contracts.Reports;
-  using Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel;
-  using Selsatia.Sollemex.Core.Ui.ViewModel;
   using Properties;
   using Timer;
   using Scenes;

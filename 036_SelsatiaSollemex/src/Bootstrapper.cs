@@ -19,6 +19,7 @@ using Prism.Regions;
 using System.Windows;
 using Selsatia.Sollemex.Core.Interfaces;
 using Selsatia.Sollemex.Interactivity.Help;
+using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
 
 namespace Selsatia.Sollemex
 {

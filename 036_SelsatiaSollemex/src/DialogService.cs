@@ -17,6 +17,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using log4net;
+using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
 
 namespace Selsatia.Sollemex
 {
@@ -170,7 +171,7 @@ namespace Selsatia.Sollemex
             // ReSharper disable once AccessToModifiedClosure
             viewModel.CloseRequested += handler;
 
-            Dispatch.Action(() => ShowView(view), dispatchAsync: dispatchAsync);
+            Dispatch.Action(() => ShowView(view), async: dispatchAsync);
 
             return dialogResult;
         }
@@ -224,7 +225,7 @@ namespace Selsatia.Sollemex
             {
                 // Closing is dispatched asynchronously so the finally block does not wait on the
                 // dispatcher.
-                Dispatch.Action(() => view.Close(), priority: DispatcherPriority.Normal, dispatchAsync: true);
+                Dispatch.Action(() => view.Close(), priority: DispatcherPriority.Normal, async: true);
 
                 if (mainWindowWasEnabled)
                 {

@@ -10,6 +10,7 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Interactivity;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Core;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex
 {

@@ -4,6 +4,7 @@ namespace Selsatia.Sollemex
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Interfaces;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IViewInjector = Selsatia.Sollemex.Core.Interfaces.IViewInjector;
 
     /// <summary>
     /// Provides possible insertion regions for the view.

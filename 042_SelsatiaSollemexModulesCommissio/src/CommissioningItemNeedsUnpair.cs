@@ -17,10 +17,11 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
 
       private readonly ICommissioningItemModelProvider commissioningItemModelProvider;
 
-      private readonly IViewController viewController;
+      private readonly Selsatia.Sollemex.Core.Contracts.IViewController viewController;
+      private System.Action closeDialog;
 
       public CommissioningItemNeedsUnpair( ICommissioningItemModelProvider commissioningItemModelProvider, 
-                                           IViewController viewController ) {
+                                           Selsatia.Sollemex.Core.Contracts.IViewController viewController ) {
          this.commissioningItemModelProvider = commissioningItemModelProvider;
          this.viewController = viewController;
       }
@@ -28,7 +29,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
 
       public string Title {
          get {
-            string FunctionResult = Resources.CommissioningItemNeedsUnpairMessageTitle;
+            string FunctionResult = Properties.Resources.CommissioningItemNeedsUnpairMessageTitle;
             return FunctionResult;
          }
       }
@@ -48,7 +49,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
 
       public string NavigateButtonContent {
          get {
-            string FunctionResult = Resources.CommissioningItemNeedsUnpairButton;
+            string FunctionResult = Properties.Resources.CommissioningItemNeedsUnpairButton;
             return FunctionResult;
          }
       }
@@ -56,7 +57,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
 
       public string Description {
          get {
-            string FunctionResult = Resources.CommissioningItemNeedsUnpairMessageDescription;
+            string FunctionResult = Properties.Resources.CommissioningItemNeedsUnpairMessageDescription;
             return FunctionResult;
          }
       }
@@ -78,6 +79,20 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
       /// True when at least one entry is marked Unpair or ErrorDuringUnpair, so a failed unpair
       /// keeps the warning up. A null list counts as nothing outstanding.
       /// </summary>
+      // No opinion on closing the project or the program or on opening a new window.
+      public bool? CanCloseProject => null;
+
+      public bool? CanCloseObvobex => null;
+
+      public bool? CanOpenNewWindow => null;
+
+      /// <summary>
+      /// Navigate closes the work-in-progress dialog through this action.
+      /// </summary>
+      public void SetCloseDialogAction(System.Action action) {
+         closeDialog = action;
+      }
+
       public bool GetState() {
          if ( commissioningItemModelProvider.CommissioningItems != null ) {
             bool FunctionResult = commissioningItemModelProvider.CommissioningItems.Any(me => me.CommissioningAction == CommissioningActionType.Unpair || me.CommissioningAction == CommissioningActionType.ErrorDuringUnpair);
@@ -97,8 +112,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
       /// the two are not left up together.
       /// </summary>
       private void Navigate( object obj ) {
-         viewController.CloseWorkInProgressDialog();
-         viewController.ShowCommissioningPopup();
+         closeDialog?.Invoke();
          viewController.OpenCommissioningPopup();
       }
    }

@@ -6,6 +6,8 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Modules.Commissioning.Contracts;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Microsoft.Practices.Prism.Modularity;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 namespace Selsatia.Sollemex.Modules.Commissioning {
 
    /// <summary>
@@ -36,7 +38,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
 		/// own device copy, then saves the entry through the repository passed in. Anything that is
 		/// not a device, or has no matching entry, is ignored.
 		/// </summary>
-		private void OnUpdate(IServiceObject serviceObject, ConfigurationServiceClient.Repository.IRepository repository) {
+		private void OnUpdate(IServiceObject serviceObject, IRepository repository) {
 			IDeviceModel device = serviceObject as IDeviceModel;
 			if (device == null) {
 				return;
@@ -46,7 +48,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
 				return;
 			}
 			commissioningItemModel.Device.LogicalName = device.LogicalName;
-			commissioningItemModel.Device.EntityName = device.EntityName;
+			((IDeviceBase)commissioningItemModel.Device).EntityName = ((IDeviceBase)device).EntityName;
 			commissioningItemModel.Device.FirmwareVersion = device.FirmwareVersion;
 			commissioningItemModel.Device.IpConfigWasSet = device.IpConfigWasSet;
 			commissioningItemModel.Device.IpConfiguration = device.IpConfiguration;

@@ -3,7 +3,8 @@ using Autofac;
 using Autofac.Features.Indexed;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Model;
 using Selsatia.Sollemex.ConfigurationServiceClient.Model;
-using Selsatia.Sollemex.Core.ChangeLog;
+using Selsatia.Sollemex.Core;
+using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.ChangeLog;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Device.Capability;
@@ -12,17 +13,13 @@ using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Core.Contracts.WorkInProgress;
 using Selsatia.Sollemex.Core.Device;
 using Selsatia.Sollemex.Core.Progress;
-using Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel;
-using Selsatia.Sollemex.Core.Ui.Navigation;
+using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Ui.ViewModel;
 using Selsatia.Sollemex.Modules.Commissioning.Contracts;
 using Selsatia.Sollemex.Modules.Commissioning.DAL;
-using Selsatia.Sollemex.Modules.Commissioning.Enum;
 using Selsatia.Sollemex.Modules.Commissioning.Interfaces;
 using Selsatia.Sollemex.Modules.Commissioning.Models;
 using Selsatia.Sollemex.Modules.Commissioning.Models.Controller;
-using Selsatia.Sollemex.Modules.Commissioning.Models.ResultEvaluator;
-using Selsatia.Sollemex.Modules.Commissioning.Models.ResultEvaluator.TransactionResultEvaluator;
 using Selsatia.Sollemex.Modules.Commissioning.ViewModels;
 using Selsatia.Sollemex.Modules.Commissioning.Validation;
 using Selsatia.Sollemex.Universal.Http;
@@ -30,6 +27,7 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Progress;
 using ICredentials = System.Net.ICredentials;
 using Properties = Selsatia.Sollemex.Modules.Commissioning.Properties;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Modules.Commissioning {
    /// <summary>
@@ -70,7 +68,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
          // handles, so callers can pick it by either.
          builder.RegisterType<CommissioningItemModelParser>().As<IEntityParser>()
              .WithMetadata<ParserMetaData>(m=>m.For(em=>em.Model, typeof(CommissioningItemModel)))
-             .WithMetadata<ParserMetaData>(meta => meta.For(p => p.Category, Universal.Types.EntityType.CommissioningPortEntry));
+             .WithMetadata<ParserMetaData>(meta => meta.For(p => p.Category, Universal.Types.EntityType.CommissioningItem));
 
          builder.RegisterType<CommissioningItemModel>().As<ICommissioningItemModel>();
          builder.RegisterType<CommissioningItemViewModelCreator>().As<IViewModelCreator<ICommissioningItemModel, ICommissioningItemViewModel>>();
@@ -89,9 +87,9 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
          builder.RegisterType<CommissioningValidator>().As<IValidator>().SingleInstance();
 
 
-         // Validator built from a capability name, a number and a flag, created anew on each
-         // resolve.
-         builder.Register(ctx => new ComponentDeviceCapabilityValidator("configurationservice", 1, true)).As<IDeviceCapabilityValidator>();
+         // Mandatory check of the device's configuration service component against version 1.0,
+         // created anew on each resolve.
+         builder.Register(ctx => new ComponentDeviceCapabilityValidator(pvm => pvm.ConfigurationService.Version, new System.Version(1, 0), true)).As<IDeviceCapabilityValidator>();
          // One shared localizer reads change log texts from this feature's resources.
          builder.RegisterInstance(new ChangeLogItemLocalizer(Properties.Resources.ResourceManager)).As<IChangeLogItemLocalizer>();
 			

@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning
         {
             // The name is always the same static resource text whatever the URI, since the module
             // has only this one view.
-            return new StaticBreadCrumbName(Resources.CommissioningName);
+            return new StaticBreadCrumbName(Properties.Resources.CommissioningName);
         }
     }
 }

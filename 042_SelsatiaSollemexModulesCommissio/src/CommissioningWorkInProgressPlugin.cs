@@ -17,9 +17,10 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
    public class CommissioningWorkInProgressPlugin : IWorkInProgressPlugin {
 
       private readonly ICommissioningService commissioningService;
-      private readonly IViewController viewController;
+      private readonly Selsatia.Sollemex.Core.Contracts.IViewController viewController;
+      private System.Action closeDialog;
 
-      public CommissioningWorkInProgressPlugin( ICommissioningService commissioningService, IViewController viewController ) {
+      public CommissioningWorkInProgressPlugin( ICommissioningService commissioningService, Selsatia.Sollemex.Core.Contracts.IViewController viewController ) {
          this.commissioningService = commissioningService;
          this.viewController = viewController;
       }
@@ -27,7 +28,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
 
       public string Description {
          get {
-            string FunctionResult = Resources.CommissioningWorkInProgressMessageDescription;
+            string FunctionResult = Properties.Resources.CommissioningWorkInProgressMessageDescription;
             return FunctionResult;
          }
       }
@@ -43,7 +44,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
 
       public string NavigateButtonContent {
          get {
-            string FunctionResult = Resources.CommissioningWorkInProgressButton;
+            string FunctionResult = Properties.Resources.CommissioningWorkInProgressButton;
             return FunctionResult;
          }
       }
@@ -51,7 +52,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
 
       public string Title {
          get {
-            string FunctionResult = Resources.CommissioningWorkInProgressMessageTitle;
+            string FunctionResult = Properties.Resources.CommissioningWorkInProgressMessageTitle;
             return FunctionResult;
          }
       }
@@ -72,6 +73,20 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
       /// True when any process known to the shared setup service reports Progress.IsRunning. No
       /// processes gives false.
       /// </summary>
+      // A running download keeps the project and the program open; a new window may open.
+      public bool? CanCloseProject => false;
+
+      public bool? CanCloseObvobex => false;
+
+      public bool? CanOpenNewWindow => true;
+
+      /// <summary>
+      /// Navigate closes the work-in-progress dialog through this action.
+      /// </summary>
+      public void SetCloseDialogAction(Action action) {
+         closeDialog = action;
+      }
+
       public bool GetState() {
          bool FunctionResult = commissioningService.GetProcesses().Any(me => me.Value.Progress.IsRunning == true);
          return FunctionResult;
@@ -83,8 +98,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
       /// and opened.
       /// </summary>
       private void Navigate( object obj ) {
-         viewController.CloseWorkInProgressDialog();
-         viewController.ShowCommissioningPopup();
+         closeDialog?.Invoke();
          viewController.OpenCommissioningPopup();
       }
    }

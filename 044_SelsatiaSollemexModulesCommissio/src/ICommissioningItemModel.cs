@@ -1,5 +1,6 @@
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IObservableServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IObservableServiceObject;
 using Selsatia.Sollemex.Universal.Interfaces.Progress;
 using System;
 using System.Collections.Generic;

@@ -2,6 +2,7 @@ using Selsatia.Sollemex.Universal.Interfaces.Progress;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 using System.ComponentModel;
 using System.Windows.Input;
+using IViewModel = Selsatia.Sollemex.Core.Contracts.IViewModel;
 
 namespace Selsatia.Sollemex.Modules.Commissioning.Contracts
 {

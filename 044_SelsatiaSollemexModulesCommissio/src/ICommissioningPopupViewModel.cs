@@ -15,7 +15,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Contracts
     /// </summary>
     bool IsCommissioningWindowOpen { get; set; }
 
-    IViewModelCollection<ICommissioningItemViewModel> CommissiongList { get; }
+    Selsatia.Sollemex.Core.Contracts.IViewModelCollection<ICommissioningItemViewModel> CommissiongList { get; }
     bool IsDownloading { get; }
     ICommand StartCommissioningCommand { get; }
     ICommand AbortCommissioningCommand { get; }

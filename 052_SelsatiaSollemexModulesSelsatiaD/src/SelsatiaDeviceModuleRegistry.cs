@@ -87,6 +87,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice {
       stepOperations.RegisterType<DeviceAddOrUpdateDefaultPackageOperation>().As<IDeviceAddOrUpdateDefaultPackageOperation>();
       stepOperations.RegisterType<FirmwareUpdateView>().Named<System.Windows.Window>("FirmwareUpdateView");
       stepOperations.RegisterType<FirmwareUpdateItemViewModel>().As<IFirmwareUpdateItemViewModel>();
+      stepOperations.RegisterType<FirmwareUpdateItemViewModelCreator>().As<Universal.Interfaces.IViewModelCreator<IFirmwareUpdateItemModel, IFirmwareUpdateItemViewModel>>();
       stepOperations.RegisterType<FirmwareUpdateCatalogViewModel>().As<IFirmwareUpdateCatalogViewModel>();
       stepOperations.RegisterType<ProjectDeviceService>().As<IProjectDeviceService>();
       stepOperations.RegisterType<FirmwareUpdateItemModel>().As<IFirmwareUpdateItemModel>();

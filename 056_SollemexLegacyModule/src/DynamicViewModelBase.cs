@@ -1,24 +1,15 @@
-using Selsatia.Sollemex.ConfigurationServiceClient.BaseTypes;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.BaseTypes;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.DynamicModel;
-using Selsatia.Sollemex.Core.DragDropTransferObjects;
-using Selsatia.Sollemex.Interactivity.Interface;
-using Sollemex.LegacyModule.Contracts.Properties;
-using Selsatia.Sollemex.Modules.Devices.Factory;
-using Selsatia.Sollemex.Models.Types.Interface;
+using Selsatia.Sollemex.Core.Contracts.DragDrop;
+using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal;
-using Selsatia.Sollemex.Universal.BaseTypes;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
-using Selsatia.Sollemex.Universal.Interfaces.BaseTypes;
 using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
-using Selsatia.Sollemex.Universal.Interfaces.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
-using Selsatia.Sollemex.Universal.ModelHelpers;
 using Selsatia.Sollemex.Universal.Types;
-using Selsatia.Sollemex.Universal.ViewModelHelpers;
 using System;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Dynamic;
@@ -114,7 +105,7 @@ namespace Sollemex.LegacyModule
         /// Creates the drag transfer object.
         /// </summary>
         /// <returns>The drag transfer object.</returns>
-        public ISerializable CreateTransferObject()
+        public ITransferObject CreateTransferObject()
         {
             // GetType returns the runtime derived type, so the transfer object carries the
             // concrete class name along with the model Id.
@@ -382,6 +373,8 @@ namespace Sollemex.LegacyModule
                 return this.Model.Id;
             }
         }
+
+        Selsatia.Sollemex.Universal.Interfaces.IIdObject IViewModel.Id => new Selsatia.Sollemex.Universal.Model.IdObject(this.Model.Id.UriString);
 
         /// <summary>
         /// Gets or sets the model of this view model.

@@ -11,6 +11,8 @@ using System.Windows.Input;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.DynamicModel;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 #endregion
 

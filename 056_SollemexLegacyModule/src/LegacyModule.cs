@@ -1,7 +1,7 @@
 namespace Sollemex.LegacyModule
 {
     using Selsatia.Sollemex.Universal.FeatureToggles;
-    using Sollemex.LegacyModule.ChangeLog.View;
+    using Selsatia.Sollemex.Core.Ui.ChangeLog;
     using Sollemex.LegacyModule.Project.View;
     using Microsoft.Practices.Prism.Modularity;
     using Microsoft.Practices.Prism.Regions;
@@ -28,12 +28,13 @@ namespace Sollemex.LegacyModule
 
             if (FeatureToggle.Instance["users"])
             {
-                this.regionManager.RegisterViewWithRegion("ProjectTilesRegion", typeof(User.View.UserTile));
+                this.regionManager.RegisterViewWithRegion("ProjectTilesRegion", typeof(Selsatia.Sollemex.Core.Ui.User.UserTile));
             }
 
             // History and password views are registered whatever the toggles say.
             this.regionManager.RegisterViewWithRegion("HistoryRegion", typeof(ChangeLogView));
-            this.regionManager.RegisterViewWithRegion("ProjectPasswordRegion", typeof(ProjectPasswordView));
+            // ProjectPasswordView is declared nowhere in the sources (see README).
+            // this.regionManager.RegisterViewWithRegion("ProjectPasswordRegion", typeof(ProjectPasswordView));
         }
     }
 }

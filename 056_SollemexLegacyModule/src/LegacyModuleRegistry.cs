@@ -3,12 +3,36 @@ namespace Sollemex.LegacyModule
     using System.Resources;
     using System.Windows;
     using Autofac;
+    using Selsatia.Sollemex.Core;
+    using Selsatia.Sollemex.Core.Buildings;
+    using Selsatia.Sollemex.Core.ChangeLog;
+    using Selsatia.Sollemex.Core.Common;
     using Selsatia.Sollemex.Core.Contracts;
+    using Selsatia.Sollemex.Core.Contracts.Buildings;
+    using Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel;
+    using Selsatia.Sollemex.Core.Contracts.ChangeLog;
+    using Selsatia.Sollemex.Core.Contracts.ChangeLog.Model;
     using Selsatia.Sollemex.Core.Contracts.Navigation;
-    using Selsatia.Sollemex.Core.Dialogs;
+    using Selsatia.Sollemex.Core.Contracts.Projects;
+    using Selsatia.Sollemex.Core.Contracts.Projects.Operations;
+    using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
     using Selsatia.Sollemex.Core.Import;
     using Selsatia.Sollemex.Core.Interfaces.Import;
     using Selsatia.Sollemex.Core.Interfaces.ViewModel;
+    using Selsatia.Sollemex.Core.Project;
+    using Selsatia.Sollemex.Core.Project.Operations;
+    using Selsatia.Sollemex.Core.Ui;
+    using Selsatia.Sollemex.Core.Ui.Buildings;
+    using Selsatia.Sollemex.Core.Ui.ChangeLog;
+    using Selsatia.Sollemex.Core.Ui.Common;
+    using Selsatia.Sollemex.Core.Ui.Dialogs;
+    using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
+    using Selsatia.Sollemex.Core.Ui.Interfaces.ChangeLog;
+    using Selsatia.Sollemex.Core.Ui.Interfaces.Common;
+    using Selsatia.Sollemex.Core.Ui.Interfaces.Project;
+    using Selsatia.Sollemex.Core.Ui.Project;
+    using Selsatia.Sollemex.Core.Ui.Project.Operations;
+    using Selsatia.Sollemex.Core.Ui.User;
     using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.DynamicModel;
     using Selsatia.Sollemex.Universal.Helper;
     using Selsatia.Sollemex.Universal.Interfaces;
@@ -19,23 +43,16 @@ namespace Sollemex.LegacyModule
     using Sollemex.LegacyModule.Building.View;
     using Sollemex.LegacyModule.Building.ViewModel;
     using Sollemex.LegacyModule.Building.ViewModel.BuildingWizard;
-    using Sollemex.LegacyModule.ChangeLog.Model;
-    using Sollemex.LegacyModule.ChangeLog.View;
-    using Sollemex.LegacyModule.ChangeLog.ViewModel;
-    using Sollemex.LegacyModule.Common;
-    using Sollemex.LegacyModule.Common.View;
-    using Sollemex.LegacyModule.Common.ViewModel;
-    using Sollemex.LegacyModule.Contracts.Building;
-    using Sollemex.LegacyModule.Contracts.ChangeLog;
-    using Sollemex.LegacyModule.Contracts.Project;
-    using Sollemex.LegacyModule.Contracts.Properties;
-    using Sollemex.LegacyModule.Project;
     using Sollemex.LegacyModule.Project.Operations;
     using Sollemex.LegacyModule.Project.View;
     using Sollemex.LegacyModule.Project.ViewModel;
     using Sollemex.LegacyModule.User;
-    using Sollemex.LegacyModule.User.View;
     using Sollemex.LegacyModule.User.ViewModel;
+    using ActionMessage = Selsatia.Sollemex.Core.ActionMessage;
+    using IAboutBoxViewModel = Selsatia.Sollemex.Core.Ui.IAboutBoxViewModel;
+    using IChangeLogItemViewModel = Selsatia.Sollemex.Core.Contracts.ChangeLog.IChangeLogItemViewModel;
+    using IChangeLogViewModel = Selsatia.Sollemex.Core.Contracts.ChangeLog.IChangeLogViewModel;
+    using IViewModel = Selsatia.Sollemex.Core.Contracts.IViewModel;
 
     public class LegacyModuleRegistry : Module
     {
@@ -74,14 +91,15 @@ namespace Sollemex.LegacyModule
             containerBuilder.RegisterType<AboutBoxViewModel>().As<IAboutBoxViewModel>();
             containerBuilder.RegisterType<AboutBox>();
             containerBuilder.RegisterType<DeleteDatabaseOperation>().As<IDeleteDatabaseOperation>();
-            containerBuilder.RegisterType<ServiceViewModel>().As<Contracts.IServiceViewModel>();
+            containerBuilder.RegisterType<ServiceViewModel>().As<IServiceViewModel>();
             // One shared collection, so every consumer sees the same set of service view models.
-            containerBuilder.RegisterType<ServiceViewModelCollection>().As<Contracts.IServiceViewModelCollection>().SingleInstance();
-            containerBuilder.RegisterType<ProjectOpenOperation>().As<Project.IProjectOpenOperation>();
+            containerBuilder.RegisterType<ServiceViewModelCollection>().As<IServiceViewModelCollection>().SingleInstance();
+            containerBuilder.RegisterType<ProjectOpenOperation>().As<IProjectOpenOperation>();
             containerBuilder.RegisterType<ProjectVersionUpdater>().As<IProjectVersionUpdater>();
             containerBuilder.RegisterType<ProjectMustBeCopiedDialog>(); 
             containerBuilder.RegisterType<InstallObvobexVersionDialog>(); 
-            containerBuilder.RegisterType<ConvertProjectDialog>(); 
+            // ConvertProjectDialog is declared nowhere in the sources (see README).
+            // containerBuilder.RegisterType<ConvertProjectDialog>(); 
         }
 
         private static void LoadChangeLogStuff(ContainerBuilder containerBuilder)
@@ -106,7 +124,7 @@ namespace Sollemex.LegacyModule
             containerBuilder.RegisterType<UndoRedoChangeLogItemViewModel>().As<IChangeLogItemViewModel>();
             // The localizer receives this assembly's ResourceManager as a typed parameter, so
             // change log texts are looked up in this module's resources.
-            containerBuilder.RegisterType<ChangeLogItemLocalizer>().WithParameter(new TypedParameter(typeof(ResourceManager), Resources.ResourceManager)).As<IChangeLogItemLocalizer>();
+            containerBuilder.RegisterType<ChangeLogItemLocalizer>().WithParameter(new TypedParameter(typeof(ResourceManager), Selsatia.Sollemex.Resources.Resources.ResourceManager)).As<IChangeLogItemLocalizer>();
         }
 
         private static void LoadBuildingStuff(ContainerBuilder containerBuilder)
@@ -125,7 +143,7 @@ namespace Sollemex.LegacyModule
             containerBuilder.RegisterType<BuildingTileContainerViewModel>().As<IBuildingTileContainerViewModel>().SingleInstance();
             containerBuilder.RegisterType<BuildingTileContainerConfiguration>().As<IBuildingTileContainerConfiguration>().SingleInstance();
             // BuildingSideBarView is registered twice: here as its concrete type, and below under
-            // a name and as IBuildingSideBarView.
+            // a name (IBuildingSideBarView is declared nowhere).
             containerBuilder.RegisterType<BuildingSideBarView>();
             containerBuilder.RegisterType<BuildingFactory>().SingleInstance().As<IBuildingFactory>();
             containerBuilder.RegisterType<BuildingSideBarViewModel>().As<IBuildingSideBarViewModel>();
@@ -134,14 +152,15 @@ namespace Sollemex.LegacyModule
             // Resolvable both through IBuildingZoomView and by the name "BuildingZoomView"; each
             // resolve creates a new view.
             containerBuilder.RegisterType<BuildingZoomView>().As<IBuildingZoomView>().Named<object>("BuildingZoomView");
-            containerBuilder.RegisterType<BuildingSideBarView>().Named<object>("BuildingSideBarView").As<IBuildingSideBarView>();
-            containerBuilder.RegisterType<RoomViewModel>().As<IRoomViewModel>();
-            containerBuilder.RegisterType<BuildingViewModel>().As<IBuildingViewModel>();
-            containerBuilder.RegisterType<BuildingPartViewModel>().As<IBuildingPartViewModel>();
-            containerBuilder.RegisterType<FloorViewModel>().As<IFloorViewModel>();
-            containerBuilder.RegisterType<CorridorViewModel>().As<ICorridorViewModel>();
-            containerBuilder.RegisterType<StairViewModel>().As<IStairViewModel>();
-            containerBuilder.RegisterType<ControlCabinetViewModel>().As<IControlCabinetViewModel>();
+            containerBuilder.RegisterType<BuildingSideBarView>().Named<object>("BuildingSideBarView");
+            // The older typed element view models are left out: their current form is Core.Ui's LocationViewModel (see README).
+            // containerBuilder.RegisterType<RoomViewModel>().As<IRoomViewModel>();
+            // containerBuilder.RegisterType<BuildingViewModel>().As<IBuildingViewModel>();
+            // containerBuilder.RegisterType<BuildingPartViewModel>().As<IBuildingPartViewModel>();
+            // containerBuilder.RegisterType<FloorViewModel>().As<IFloorViewModel>();
+            // containerBuilder.RegisterType<CorridorViewModel>().As<ICorridorViewModel>();
+            // containerBuilder.RegisterType<StairViewModel>().As<IStairViewModel>();
+            // containerBuilder.RegisterType<ControlCabinetViewModel>().As<IControlCabinetViewModel>();
             containerBuilder.RegisterType<SmartIndexCalculator>().As<ISmartIndexCalculator>();
             containerBuilder.RegisterType<LocationCollection>().As<ILocationCollection>();
             containerBuilder.RegisterType<TypedElementTemplateFactory>().As<ITypedElementTemplateFactory>();
@@ -149,15 +168,17 @@ namespace Sollemex.LegacyModule
             containerBuilder.RegisterType<BuildingWizardViewModel>().As<IBuildingWizardViewModel>();
             // Both wizard templates are registered as IBuildingWizardTemplate; a consumer taking
             // an enumerable receives both, in this order.
-            containerBuilder.RegisterType<WizardTemplateSingleFamilyHouse>().As<IBuildingWizardTemplate>();
-            containerBuilder.RegisterType<WizardTemplateControlCabinet>().As<IBuildingWizardTemplate>();
+            // The wizard templates are left out: they need the old dynamic template (see README).
+            // containerBuilder.RegisterType<WizardTemplateSingleFamilyHouse>().As<IBuildingWizardTemplate>();
+            // containerBuilder.RegisterType<WizardTemplateControlCabinet>().As<IBuildingWizardTemplate>();
             containerBuilder.RegisterType<DeviceStructureDialog>();
             containerBuilder.RegisterType<DeviceStructureWizardViewModel>().As<IDeviceStructuredViewModel>();
             // ChangeLogView also has a registration under the name "ChangeLogView" in
             // LoadChangeLogStuff; this one serves resolves of the concrete type.
             containerBuilder.RegisterType<ChangeLogView>();
 
-            containerBuilder.RegisterType<ProjectPasswordView>();
+            // ProjectPasswordView is declared nowhere in the sources (see README).
+            // containerBuilder.RegisterType<ProjectPasswordView>();
             containerBuilder.RegisterType<ProjectPasswordViewModel>().As<IProjectPasswordViewModel>();
         }
 
@@ -174,11 +195,13 @@ namespace Sollemex.LegacyModule
             containerBuilder.RegisterType<CreateNewProject>();
             containerBuilder.RegisterType<Settings>();
             containerBuilder.RegisterType<SettingsViewModel>().As<ISettingsViewModel>();
-            containerBuilder.RegisterType<ExportProjectDialog>();
-            containerBuilder.RegisterType<ExportProjectViewModel>();
-            containerBuilder.RegisterType<ProjectExportOperation>().As<IProjectExportOperation>();
+            // The export dialog and its view model are left out; ProjectExportOperation is left out of Core (see README).
+            // containerBuilder.RegisterType<ExportProjectDialog>();
+            // containerBuilder.RegisterType<ExportProjectViewModel>();
+            // containerBuilder.RegisterType<ProjectExportOperation>().As<IProjectExportOperation>();
             containerBuilder.RegisterType<ProjectImportOperation>().As<IProjectImportOperation>();
-            containerBuilder.RegisterType<ProjectCopyService>().As<IProjectCopyService>();
+            // ProjectCopyService is declared nowhere in the sources (see README).
+            // containerBuilder.RegisterType<ProjectCopyService>().As<IProjectCopyService>();
             containerBuilder.RegisterType<ProjectViewModel>().As<IProjectViewModel>();
             containerBuilder.RegisterType<ProjectSettingViewModel>();
             containerBuilder.RegisterType<OpenedProjectViewModel>().As<IOpenedProjectViewModel>();
@@ -191,28 +214,31 @@ namespace Sollemex.LegacyModule
             containerBuilder.RegisterType<ProjectScopeTileViewModel>();
             containerBuilder.RegisterType<LastChangedProjectViewModel>().As<ILastChangedProjectViewModel>();
             containerBuilder.RegisterType<LastChangedProjectModel>().As<ILastChangedProjectModel>();
-            containerBuilder.RegisterType<ProjectViewModelCreator>().As<IProjectViewModelCreator>().SingleInstance();
+            // The older project list generation is left out (see README).
+            // containerBuilder.RegisterType<ProjectViewModelCreator>().As<IProjectViewModelCreator>().SingleInstance();
             // The current project provider and the close manager are singletons, so all consumers
             // share a single notion of the open project.
             containerBuilder.RegisterType<CurrentProjectProvider>().As<ICurrentProjectProvider>().SingleInstance();
-            containerBuilder.RegisterType<CloseProjectManager>().As<ICloseProjectManager>().SingleInstance();
-            containerBuilder.RegisterType<OnlineProjectCollectionViewModel>().As<IOnlineProjectCollectionViewModel>().SingleInstance();
+            containerBuilder.RegisterType<CloseProjectOperation>().As<ICloseProjectOperation>().SingleInstance();
+            // The older project list generation is left out (see README).
+            // containerBuilder.RegisterType<OnlineProjectCollectionViewModel>().As<IOnlineProjectCollectionViewModel>().SingleInstance();
         }
 
         private static void LoadUserStuff(ContainerBuilder containerBuilder)
         {
             containerBuilder.RegisterType<UserListViewModel>().As<IUserListViewModel>();
             containerBuilder.RegisterType<UserListView>();
-            containerBuilder.RegisterType<UserDetailsView>();
-            containerBuilder.RegisterType<UserDetailsViewModel>().As<IUserDetailsViewModel>();
-            containerBuilder.RegisterType<UserViewManager>().As<IUserViewManager>();
-            containerBuilder.RegisterType<UserViewModelCollection>().As<IUserViewModelCollection>();
-            containerBuilder.RegisterType<GroupDetailsView>();
+            // The older user management is left out, and its detail views are declared nowhere: its current form is Core.Ui's UserAdministrationView (see README).
+            // containerBuilder.RegisterType<UserDetailsView>();
+            // containerBuilder.RegisterType<UserDetailsViewModel>().As<IUserDetailsViewModel>();
+            // containerBuilder.RegisterType<UserViewManager>().As<IUserViewManager>();
+            // containerBuilder.RegisterType<UserViewModelCollection>().As<IUserViewModelCollection>();
+            // containerBuilder.RegisterType<GroupDetailsView>();
             containerBuilder.RegisterType<GroupDetailsViewModel>().As<IGroupDetailsViewModel>();
             containerBuilder.RegisterType<UserProjects>().Named<object>("UserProjects");
             containerBuilder.RegisterType<DummyControl>().Named<object>("DummyControl");
-            containerBuilder.RegisterType<UserManagementView>().Named<object>("UserManagementView");
-            containerBuilder.RegisterType<UserManagementViewModel>().As<IUserManagementViewModel>();
+            // containerBuilder.RegisterType<UserManagementView>().Named<object>("UserManagementView");
+            // containerBuilder.RegisterType<UserManagementViewModel>().As<IUserManagementViewModel>();
             containerBuilder.RegisterType<UserTile>();
             // Exposed both as its concrete type and as ITileViewModel; each resolve still creates
             // a new instance, since no lifetime is set.
@@ -221,10 +247,10 @@ namespace Sollemex.LegacyModule
             // concrete type, and below as a singleton behind IGroupViewModelCreator. The two
             // lookups give different objects.
             containerBuilder.RegisterType<GroupViewModelCreator>();
-            containerBuilder.RegisterType<GroupViewModel>().As<IGroupViewModel>();
-            containerBuilder.RegisterType<GroupViewModelCollection>().As<IGroupViewModelCollection>();
+            // containerBuilder.RegisterType<GroupViewModel>().As<IGroupViewModel>();
+            // containerBuilder.RegisterType<GroupViewModelCollection>().As<IGroupViewModelCollection>();
             containerBuilder.RegisterType<GroupViewModelCreator>().As<IGroupViewModelCreator>().SingleInstance();
-            containerBuilder.RegisterType<UserManagementViewModelIncarnator>().As<IUserManagementViewModelIncarnator>().SingleInstance();
+            // containerBuilder.RegisterType<UserManagementViewModelIncarnator>().As<IUserManagementViewModelIncarnator>().SingleInstance();
         }
     }
 }

@@ -34,6 +34,12 @@ namespace Mindscape.WpfDiagramming
 
 		public ICollection<IDiagramConnection> Connections { get; } = new ConnectionCollection();
 
+		/// <summary>Builds the connection a user draws between two points.</summary>
+		public IDiagramConnectionBuilder DefaultConnectionBuilder { get; set; }
+
+		/// <summary>Decides whether a connection's end may be moved to another point.</summary>
+		public DefaultDiagramConnectionRelocator ConnectionRelocator { get; set; }
+
 		/// <summary>Registers a connection with its points before the change is announced, and unregisters it before a removal is announced.</summary>
 		private sealed class ConnectionCollection : ObservableCollection<IDiagramConnection>
 		{

@@ -3,7 +3,8 @@
 // by SetValue and read by GetValue (each change is also sent as a Value event to every client), the configuration
 // of the device object and its data points (GetConfiguration), the device configuration SetDeviceConfig stores, the
 // registered applications, the message format, and the count of each command it handled, which GetUsageStatistics
-// delivers as an application event. The device holds no licences: GetLicenses answers an empty list.
+// delivers as an application event: an upload message for the host and path the request names, the counts as its
+// JSON body. The device holds no licences: GetLicenses answers an empty list.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -224,7 +225,8 @@ namespace SollemexDeviceStandIn
 		}
 
 		/// <summary>
-		/// Answers at once with the id of the application event that follows; the event carries the command counts.
+		/// Answers at once with the id of the application event that follows; the event carries the upload message
+		/// for the requested host and path, with the command counts as its body.
 		/// </summary>
 		private void SendUsageStatistics(WebSocketServer.Connection connection, XElement request)
 		{
@@ -233,7 +235,9 @@ namespace SollemexDeviceStandIn
 			XElement statistics;
 			lock (this.stateLock)
 			{
-				statistics = new XElement("response", new XElement("commands", this.commandCounts.OrderBy(pair => pair.Key).Select(pair => new XElement("command", new XAttribute("name", pair.Key), new XAttribute("count", pair.Value)))));
+				var body = "{" + string.Join(",", this.commandCounts.OrderBy(pair => pair.Key).Select(pair => $"\"{pair.Key}\":{pair.Value}")) + "}";
+				statistics = new XElement("response", new XElement("Host", (string)request.Element("host")), new XElement("requestTarget", (string)request.Element("path")),
+					new XElement("header", new XElement("Content-Type", "application/json")), new XElement("Body", body));
 			}
 
 			// The client subscribes to the event once it has the answer, so the event follows a moment later.

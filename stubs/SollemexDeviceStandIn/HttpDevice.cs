@@ -1,5 +1,5 @@
 // Stand-in for a device (not rebuilt): its discovery and HTTP side on this machine. StartSsdp answers SSDP searches
-// (M-SEARCH to UDP port 1900, also through the multicast group) with the location of its UPnP description; its HTTP
+// (M-SEARCH to 127.0.0.1, UDP port 1900) with the location of its UPnP description; its HTTP
 // (http://127.0.0.1:port/) answers GET /discovery/ssdp
 // answers the UPnP device description (friendly name, model, UDN, the URL of the device description) and GET
 // /discovery/device.xml the device description (MAC address, firmware and hardware version, health states), which
@@ -99,20 +99,13 @@ namespace SollemexDeviceStandIn
 			Task.Run(this.Serve);
 		}
 
-		/// <summary>Answers searches on port 1900 of this machine; the socket is shared with other listeners of the port.</summary>
+		/// <summary>Answers searches sent to 127.0.0.1:1900 (the address the settings point SSDP at); the port is shared with other
+		/// listeners, and the socket bound to the loopback address itself is the one that gets those searches.</summary>
 		public void StartSsdp()
 		{
 			this.ssdp = new UdpClient();
 			this.ssdp.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-			this.ssdp.Client.Bind(new IPEndPoint(IPAddress.Any, SsdpPort));
-			try
-			{
-				this.ssdp.JoinMulticastGroup(IPAddress.Parse("239.255.255.250"), IPAddress.Loopback);
-			}
-			catch (SocketException)
-			{
-				// Without multicast on this machine only searches sent to 127.0.0.1 are answered.
-			}
+			this.ssdp.Client.Bind(new IPEndPoint(IPAddress.Loopback, SsdpPort));
 
 			Task.Run(this.AnswerSearches);
 		}

@@ -27,17 +27,16 @@ using Xunit;
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 {
 	/// <summary>
-	/// Connecting a device directly (area B, job 2): the address the connect dialog (ConnectDeviceDirectlyViewModel) hands
-	/// to IDeviceDiscoveryService, through the discovery module and Core's discovery classes as their registries join them,
-	/// to the device stand-in's HTTP descriptions. No SSDP answer comes, so the direct connection reads the descriptions
-	/// from port 8080, the port the code names for it.
+	/// Device search and connecting a device directly (area B, job 2): the search button's and the connect dialog's
+	/// (ConnectDeviceDirectlyViewModel) calls of IDeviceDiscoveryService, through the discovery module and Core's discovery
+	/// classes as their registries join them, to the device stand-in. App.config points the SSDP search at this machine.
 	/// </summary>
-	public class ConnectDeviceDirectlyTests
+	public class DeviceSearchTests
 	{
-		[Fact]
-		public async Task TheDeviceAtTheEnteredAddressIsReportedWithItsDescription()
+		private readonly ContainerBuilder builder = new ContainerBuilder();
+
+		public DeviceSearchTests()
 		{
-			var builder = new ContainerBuilder();
 			builder.RegisterModule<UpnpDiscoveryModuleRegistry>();
 			// As Core's registry registers them.
 			builder.RegisterType<Core.Http.HttpClient>().As<Core.Contracts.Http.IHttpClient>();
@@ -45,29 +44,61 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			builder.RegisterType<Core.Discovery.DiscoveredDeviceModelFactory>().As<IDiscoveredDeviceModelFactory>().SingleInstance();
 			builder.RegisterType<Core.Discovery.DeviceDiscoveryEventArgs>().As<IDeviceDiscoveryEventArgs>();
 			builder.RegisterType<TimerWrapper>().As<ITimer>();
-			builder.RegisterInstance(Mock.Of<IFirmwareUpdateService>());
-			builder.RegisterInstance(Mock.Of<IDevicesCollectionProvider>());
+			builder.RegisterInstance(Mock.Of<IFirmwareUpdateService>(s => s.Items == new Universal.Collections.SelsatiaObservableCollection<IFirmwareUpdateItemModel>()));
+			var devices = new Mock<IDevicesCollectionProvider>();
+			devices.Setup(d => d.GetPhysicalDevicesBy(It.IsAny<Predicate<IPhysicalDeviceModel>>())).Returns(new Universal.Collections.SelsatiaObservableCollection<IPhysicalDeviceModel>());
+			builder.RegisterInstance(devices.Object);
 			builder.RegisterInstance(Mock.Of<IStatefulConnectionPool>());
-			var found = new TaskCompletionSource<IDiscoveredDeviceModel>();
+		}
 
-			using (var device = new HttpDevice(8080) { DeviceId = "526940-0202-9042", FriendlyName = "Hall sensor", FirmwareVersion = "2.1.0" })
-			using (var container = builder.Build())
+		[Fact]
+		public async Task SearchFindsTheDeviceThatAnswers()
+		{
+			using (var device = new HttpDevice { GdsApiUri = "ws://127.0.0.1:8182/gds/api" })
 			{
 				device.Start();
+				device.StartSsdp();
+
+				var found = await Discover(service => service.Discover());
+
+				Assert.Equal(device.DeviceId, found.Uid);
+				Assert.Equal("ws://127.0.0.1:8182/gds/api", found.GdsApiUrl);
+			}
+		}
+
+		/// <summary>No SSDP answer comes, so the direct connection reads the descriptions from port 8080, the port the code names for it.</summary>
+		[Fact]
+		public async Task TheDeviceAtTheEnteredAddressIsReportedWithItsDescription()
+		{
+			using (var device = new HttpDevice(8080) { DeviceId = "526940-0202-9042", FriendlyName = "Hall sensor", FirmwareVersion = "2.1.0" })
+			{
+				device.Start();
+
+				var found = await Discover(service => service.Discover(IPAddress.Loopback));
+
+				Assert.Equal("526940-0202-9042", found.Uid);
+				Assert.Equal(IPAddress.Loopback, found.Address);
+				Assert.Equal("00:0A:B3:01:02:03", found.MacAddress);
+				Assert.Equal(new Version(2, 1, 0), found.FirmwareVersion);
+			}
+		}
+
+		private async Task<IDiscoveredDeviceModel> Discover(Action<IDeviceDiscoveryService> discover)
+		{
+			var found = new TaskCompletionSource<IDiscoveredDeviceModel>();
+			using (var container = builder.Build())
+			{
 				var client = container.Resolve<IDeviceDiscoveryClient>();
 				client.DiscoveryNotificationEvent += (sender, e) => found.TrySetResult(e.Device);
 				client.Start();
 
-				container.Resolve<IDeviceDiscoveryService>().Discover(IPAddress.Loopback);
+				discover(container.Resolve<IDeviceDiscoveryService>());
 
 				Assert.Same(found.Task, await Task.WhenAny(found.Task, Task.Delay(20000)));
 				client.Stop();
 			}
 
-			Assert.Equal("526940-0202-9042", found.Task.Result.Uid);
-			Assert.Equal(IPAddress.Loopback, found.Task.Result.Address);
-			Assert.Equal("00:0A:B3:01:02:03", found.Task.Result.MacAddress);
-			Assert.Equal(new Version(2, 1, 0), found.Task.Result.FirmwareVersion);
+			return found.Task.Result;
 		}
 	}
 

@@ -8,7 +8,9 @@ using Moq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
+using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Components;
+using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Device.Credentials;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
@@ -19,7 +21,6 @@ using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Services;
-using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Types;
 using Xunit;
@@ -27,8 +28,8 @@ using Xunit;
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 {
 	/// <summary>
-	/// The device module's project check and device rules (area C) through the classes SelsatiaDeviceModuleRegistry
-	/// registers, with Core's services mocked. The navigation, side bar, intercom list and import-from-bus view models and
+	/// The device module's project check, device rules and a device's channels (area C) through the classes
+	/// SelsatiaDeviceModuleRegistry registers, with Core's services mocked. The navigation, side bar, intercom list and import-from-bus view models and
 	/// services watch their models with WPF's weak event managers, which Mono does not implement (NotImplementedException):
 	/// they are not run here.
 	/// </summary>
@@ -187,10 +188,15 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			builder.RegisterType<Operations.DataPointOperations>().As<Interfaces.IDataPointOperations>().SingleInstance();
 			var information = new Mock<IChannelInformationCreator>();
 			builder.RegisterInstance(information.Object);
-			builder.RegisterInstance<Func<IIdObject, IChannelInformation, IChannelModel>>((id, info) => new Mock<IChannelModel> { DefaultValue = DefaultValue.Mock }.Object);
+			builder.RegisterInstance<Func<IIdObject, IChannelInformation, IChannelModel>>((id, info) =>
+			{
+				var channel = new Mock<IChannelModel> { DefaultValue = DefaultValue.Mock };
+				channel.Setup(c => c.Id).Returns(id);
+				return channel.Object;
+			});
 			builder.RegisterInstance<Func<IIdObject, IDeviceDataPointModel>>(id => new Mock<IDeviceDataPointModel> { DefaultValue = DefaultValue.Mock }.Object);
 			foreach (var type in new[] { typeof(Channels.ChannelService), typeof(Operations.DataPointOperations) }.SelectMany(t => t.GetConstructors().Single().GetParameters()).Select(p => p.ParameterType)
-				.Where(t => t.IsInterface && !t.IsGenericType && t != typeof(IChannelInformationCreator)))
+				.Where(t => t.IsInterface && !t.IsGenericType && t != typeof(IChannelInformationCreator) && t != typeof(Interfaces.IDataPointOperations)))
 			{
 				builder.RegisterInstance(((Mock)Activator.CreateInstance(typeof(Mock<>).MakeGenericType(type))).Object).As(type);
 			}

@@ -29,6 +29,12 @@ namespace Sollemex.LogicModule.Editor.Models
 
         public IList<string> Tags => this.tags;
 
+        /// <summary>Set when the page is deleted, so its views stop writing it.</summary>
+        public bool IsDeleted { get; set; }
+
+        /// <summary>The node library tab last shown beside the page.</summary>
+        public int SelectedTabIndex { get; set; }
+
         /// <summary>
         /// Copies name, smart index, device, active state and tags into the given page.
         /// </summary>

@@ -2054,7 +2054,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
                     this.AttachNodeEventListeners(diagramNode);
                     this.repository.Create(diagramNode.Model);
 
-                    if (FeatureToggle.Instance["ShowDataPointPopupOnDragAndDrop"] && diagramNode.TitleParameterTogglePopupCommand.CanExecute(null))
+                    if (FeatureToggle.Instance["ShowDataPointPopupOnDragAndDrop"] && diagramNode.TitleParameterTogglePopupCommand.CanExecute())
                     {
                         diagramNode.TitleParameterTogglePopupCommand.Execute();
                     }
@@ -2634,7 +2634,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
                 this.SaveChanges("DiagramElementsChanged");
             }
 
-            this.viewSettingsRepository.Set("CurrentLogicPage", null);
+            this.viewSettingsRepository.Set<string>("CurrentLogicPage", null);
         }
 
         private void UnloadDiagram()
@@ -2774,7 +2774,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 
         private void SaveRunsOn(object obj)
         {
-            this.pageManagementController.RunsOn(new[] { this.Model }, (string) obj);
+            this.pageManagementController.RunsOn(new[] { this.Model }, (string) obj, null);
         }
     }
 }

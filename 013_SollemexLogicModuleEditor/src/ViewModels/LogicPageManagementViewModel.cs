@@ -557,7 +557,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
                 {
                     foreach (var item in this.currentSelectedItems)
                     {
-                        this.Error = item[nameof(ILogicPageViewModel.Name)];
+                        this.Error = (item as LogicPageViewModel)?[nameof(ILogicPageViewModel.Name)];
                         if (!string.IsNullOrEmpty(this.Error))
                         {
                             break;
@@ -1012,11 +1012,19 @@ namespace Sollemex.LogicModule.Editor.ViewModels
                         : DragDropOperations.L2Controller;
         }
 
+        /// <summary>
+        /// Updates the nodes of the project's pages to the newest versions in the library.
+        /// </summary>
+        private void OnUpdateLogicNodes()
+        {
+            this.updateController.UpdateProject();
+        }
+
         private void ObserveNodesVersion()
         {
             // Watches the Version of every node on every page, so the update command's CanExecute
             // follows node changes.
-            foreach (var node in this.logicPagesView.Select(vm => vm.Model).ToList().SelectMany(page => this.repositoryFactory.CreateRepository().GetChildCollection<INodeModel>(page, LogicEditorSchemaHelper.HasOwnershipOrderOfNodeModel.From()) ?? new List<INodeModel>()).ToList())
+            foreach (var node in this.logicPagesView.Select(vm => vm.Model).ToList().SelectMany(page => this.repositoryFactory.CreateRepository().GetChildCollection<INodeModel>(page, Selsatia.Sollemex.Universal.Types.QualifiedName.LogicNodes) ?? Enumerable.Empty<INodeModel>()).ToList())
             {
                 PropertyObserverFactory.CreateStatic(node, () => node.Version, _ => this.UpdateLogicNodes.RaiseCanExecuteChanged(), false).Register(this);
             }
@@ -1066,7 +1074,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
                     newModel.Name,
                     true);
 
-                selectedDevice.OnNotification(new NotifyActionPerformedEventArgs(NotifyActionPerformedEventArgs.ActionNameEnum.addedDevice));
+                selectedDevice.OnNotification(new Selsatia.Sollemex.Universal.Types.NotifyActionPerformedEventArgs(Selsatia.Sollemex.Universal.Types.NotifyActionPerformedEventArgs.ActionNameEnum.addedDevice));
                 return;
             }
 

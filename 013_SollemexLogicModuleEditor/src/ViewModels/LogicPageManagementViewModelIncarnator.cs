@@ -40,7 +40,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
             // Only the first log4net listener on the data binding trace source gets the message.
             foreach (object traceListener in PresentationTraceSources.DataBindingSource.Listeners)
             {
-                var log4NetTraceListener = traceListener as Log4NetTraceListener;
+                var log4NetTraceListener = traceListener as Selsatia.Sollemex.Core.BindingErrorListener;
                 if (log4NetTraceListener != null)
                 {
                     log4NetTraceListener.WriteLine(Resources.LogicModuleEditorLeaved);
@@ -68,7 +68,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 
             foreach (object traceListener in PresentationTraceSources.DataBindingSource.Listeners)
             {
-                var log4NetTraceListener = traceListener as Log4NetTraceListener;
+                var log4NetTraceListener = traceListener as Selsatia.Sollemex.Core.BindingErrorListener;
                 if (log4NetTraceListener != null)
                 {
                     log4NetTraceListener.WriteLine(Resources.LogicModuleEditorEntered);

@@ -70,7 +70,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
             }
 
             base.OnNavigatedTo(navigationContext);
-            var objectUri = new IdObject((string)navigationContext.Parameters[nameof(IIdObject.ServiceObjectUri)], null);
+            var objectUri = new IdObject((string)navigationContext.Parameters["ServiceObjectUri"], null);
             var entityScopeName = $"LogicEditor{objectUri.GetProjectId()}";
             // The editor scope must already be registered by this name for the page's project;
             // ResolveNamed throws otherwise.
@@ -81,7 +81,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
             // The new page scope is registered by name into the root container, so later lookups
             // by the page URI can find it.
             cb.RegisterInstance(this.pageScope).Named<ILifetimeScope>(pageScopeName);
-            var root = this.rootScope.ResolveNamed<IContainer>("root");
+            var root = this.rootScope.ResolveNamed<Autofac.IContainer>("root");
             cb.Update(root);
             LogicPageModel objectModel;
             using (var repository = this.repositoryFactory.CreateRepository())

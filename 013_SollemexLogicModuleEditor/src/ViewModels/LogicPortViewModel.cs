@@ -1,4 +1,5 @@
 using System;
+using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -124,7 +125,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
                     { typeof(DoublePortType), (type, portViewModel) => new NumericValueHolder(portViewModel, typeof(double)) { AllowDecimals = true, DecimalLimit = 16 } },
                     { typeof(StringPortType), (type, portViewModel) => new StringValueHolder(portViewModel, typeof(string)) },
                     { typeof(StructPortType), (type, portViewModel) => new StructValueHolder(type, portViewModel, typeof(IDictionary<string, object>)) },
-                    { typeof(DataPointPortType), (type, portViewModel) => new DataPointValueHolder(portViewModel, typeof(DataPoint)) },
+                    { typeof(DataPointPortType), (type, portViewModel) => new DataPointValueHolder(portViewModel, portViewModel.LifetimeScope.Resolve<IDataPointDisplayNameResolverFactory>()) },
                     { typeof(AnyPortType), (type, portViewModel) => new StringValueHolder(portViewModel, typeof(object)) }
                 },
                 NamedDictionary = new Dictionary<string, Func<IPortType, LogicPortViewModel, IValueHolder>>

@@ -11,6 +11,7 @@ using Sollemex.LogicModule.Editor.Controller;
 using Sollemex.LogicModule.Editor.Engine;
 using Sollemex.LogicModule.Editor.Models;
 using Sollemex.LogicModule.Editor.Simulation;
+using Sollemex.LogicModule.Editor.Utility;
 using LogicModule.Engine.Core;
 using LogicModule.Engine.Core.Debug;
 using LogicModule.Engine.Core.Interfaces;

@@ -18,7 +18,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
     /// Start tile for the logic editor: it is enabled while the LogicEditorSettings application
     /// setting is active, and finished once a logic page has a device.
     /// </summary>
-    public class LogicTileViewModel : BindableBase, ILogicTileViewModel
+    public class LogicTileViewModel : BindableBase, ILogicTileViewModel, IWeakEventListenerHost
     {
         private readonly ICurrentProjectProvider currentProjectProvider;
         private readonly ILogicEditorRepositoryService logicEditorRepositoryService;

@@ -44,6 +44,26 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
                     return CommissioningActionType.FactoryReset;
                 case "unpair":
                     return CommissioningActionType.Unpair;
+                case "connect":
+                    return CommissioningActionType.Connect;
+                case "reset":
+                    return CommissioningActionType.Reset;
+                case "deepReset":
+                    return CommissioningActionType.DeepReset;
+                case "errorDuringUnpair":
+                    return CommissioningActionType.ErrorDuringUnpair;
+                case "unpairUpdate":
+                    return CommissioningActionType.UnpairUpdate;
+                case "update":
+                    return CommissioningActionType.Update;
+                case "commission":
+                    return CommissioningActionType.Commission;
+                case "importItem":
+                    return CommissioningActionType.ImportItem;
+                case "exportItem":
+                    return CommissioningActionType.ExportItem;
+                case "notSet":
+                    return CommissioningActionType.NotSet;
             }
 
             return null;
@@ -63,9 +83,29 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
                     return "factoryReset";
                 case CommissioningActionType.Unpair:
                     return "unpair";
+                case CommissioningActionType.Connect:
+                    return "connect";
+                case CommissioningActionType.Reset:
+                    return "reset";
+                case CommissioningActionType.DeepReset:
+                    return "deepReset";
+                case CommissioningActionType.ErrorDuringUnpair:
+                    return "errorDuringUnpair";
+                case CommissioningActionType.UnpairUpdate:
+                    return "unpairUpdate";
+                case CommissioningActionType.Update:
+                    return "update";
+                case CommissioningActionType.Commission:
+                    return "commission";
+                case CommissioningActionType.ImportItem:
+                    return "importItem";
+                case CommissioningActionType.ExportItem:
+                    return "exportItem";
+                case CommissioningActionType.NotSet:
+                    return "notSet";
             }
 
-            // Only reached for a numeric value outside the three named members.
+            // Only reached for a numeric value outside the named members.
             return null;
         }
     }

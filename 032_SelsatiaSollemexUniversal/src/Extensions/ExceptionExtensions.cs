@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Selsatia.Sollemex.Universal.Logging;
 
 namespace Selsatia.Sollemex.Universal.Extensions
@@ -51,6 +52,14 @@ namespace Selsatia.Sollemex.Universal.Extensions
             return exception is TException || exception == null
                 ? exception as TException
                 : exception?.InnerException.GetInnerException<TException>();
+        }
+
+        /// <summary>
+        /// A new aggregate of the inner exceptions that are not a TException, e.g. without the cancellations.
+        /// </summary>
+        public static AggregateException Remove<TException>(this AggregateException exception) where TException : Exception
+        {
+            return new AggregateException(exception.InnerExceptions.Where(e => !(e is TException)));
         }
     }
 }

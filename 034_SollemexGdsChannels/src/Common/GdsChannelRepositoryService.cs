@@ -11,6 +11,9 @@ using Selsatia.Sollemex.Universal.Model;
 using Selsatia.Sollemex.Universal.Types;
 using Sollemex.GdsChannels.Scenes.Models;
 using Sollemex.GdsChannels.Timer.Models;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
 
 namespace Sollemex.GdsChannels.Common
 {
@@ -43,29 +46,30 @@ namespace Sollemex.GdsChannels.Common
 
         public IServiceObject RetrieveProjectParts()
         {
-            return currentProjectProvider.GetProjectPart<IKnxProjectPartModel>();
+            // The opened project holds the collections that its KNX project part held before.
+            return currentProjectProvider.GetCurrentOpenedProject();
         }
 
         public IdObject CreateIdObject(QualifiedName qualifiedName)
         {
             // The new id is rooted at the current KNX project part's URI, so ids created here
             // belong to whichever project is open at call time.
-            return Selsatia.Sollemex.ConfigurationServiceClient.Repository.Repository.CreateNewId(RetrieveProjectParts().Id.Uri, qualifiedName);
+            return IdObject.CreateNewId(RetrieveProjectParts(), qualifiedName);
         }
 
         public ModelCollection<SceneSetModel> RetrieveSceneSets()
         {
-            return Repository.GetChildCollection<SceneSetModel>(RetrieveProjectParts(), QualifiedName.SceneSet);
+            return (ModelCollection<SceneSetModel>)Repository.GetChildCollection<SceneSetModel>(RetrieveProjectParts(), QualifiedName.SceneSets);
         }
 
         public ModelCollection<TimerModel> RetrieveTimers()
         {
-            return Repository.GetChildCollection<TimerModel>(RetrieveProjectParts(), QualifiedName.Timer);
+            return (ModelCollection<TimerModel>)Repository.GetChildCollection<TimerModel>(RetrieveProjectParts(), QualifiedName.Timer);
         }
 
         public ModelCollection<IDeviceModel> RetrieveDeviceModels()
         {
-            return Repository.GetChildCollection<IDeviceModel>(RetrieveProjectParts(), QualifiedName.Device);
+            return (ModelCollection<IDeviceModel>)Repository.GetChildCollection<IDeviceModel>(RetrieveProjectParts(), QualifiedName.Device);
         }
 
         public IEnumerable<IChannelModel> GetSceneSetChannels(IDeviceModel deviceModel)
@@ -147,11 +151,11 @@ namespace Sollemex.GdsChannels.Common
 
             // Both collections are disposed on leaving, so the matching channels are copied into a
             // list before returning instead of being yielded lazily.
-            using (var devices = Repository.GetChildCollection<IDeviceModel>(deviceModel, QualifiedName.DataModelDevice))
+            using (var devices = (ModelCollection<IDeviceModel>)Repository.GetChildCollection<IDeviceModel>(deviceModel, QualifiedName.Devices))
             {
                 foreach (var device in devices)
                 {
-                    using (var channelCollection = Repository.GetChildCollection<IChannelModel>(device, QualifiedName.Channel))
+                    using (var channelCollection = (ModelCollection<IChannelModel>)Repository.GetChildCollection<IChannelModel>(device, QualifiedName.Channels))
                     {
                         channels.AddRange(
                             channelCollection.Where(

@@ -12,7 +12,7 @@ namespace Sollemex.GdsChannels.Common
     /// <summary>
     ///     Base class for GdsChannel module validators
     /// </summary>
-    public abstract class GdsChannelValidatorBase : IValidator
+    public abstract class GdsChannelValidatorBase : ValidatorBase, IValidator
     {
         private readonly IGdsChannelRepositoryService gdsChannelRepositoryService;
 
@@ -35,16 +35,9 @@ namespace Sollemex.GdsChannels.Common
             this.navigationRequestCreator = navigationRequestCreator;
             this.currentProjectProvider = currentProjectProvider;
 
-            Messages = new ObservableCollection<ValidationMessage>();
             this.viewName = viewName;
             this.sourceIdentifier = sourceIdentifier;
         }
-
-        /// <summary>
-        ///     Gets the messages.
-        /// </summary>
-        /// <value>The messages.</value>
-        public ObservableCollection<ValidationMessage> Messages { get; private set; }
 
         /// <summary>
         ///     Gets the gds channel repository service.
@@ -60,19 +53,13 @@ namespace Sollemex.GdsChannels.Common
         /// <summary>
         ///     Validates this instance.
         /// </summary>
-        /// <returns><c>True</c> if successfull, otherwise <c>false</c>.</returns>
-        public bool Validate()
+        protected override void ValidateInternal()
         {
             // Reset before each run so errors from an earlier run do not fail this one.
             IsValid = true;
 
-            // Messages is bound to the UI, so clearing and adding go through Dispatch to run on
-            // the dispatcher thread.
-            Dispatch.Action(() => Messages.Clear());
-
+            // ValidatorBase.Validate has cleared Messages before this call.
             InternalValidate();
-
-            return IsValid;
         }
 
         /// <summary>
@@ -101,7 +88,8 @@ namespace Sollemex.GdsChannels.Common
                 ? new ValidationMessage(validationId, id, ErrorLevel.Error, text, CreateNavigationRequest(new Dictionary<string, string> {{ sourceIdentifier, id }}))
                 : new ValidationMessage(validationId, name, ErrorLevel.Error, text, CreateNavigationRequest());
 
-            Dispatch.Action(() => Messages.Add(msg));
+            // Messages is bound to the UI, so adding goes through Dispatch to run on the dispatcher thread.
+            Dispatch.Action(() => Add(msg));
         }
 
         /// <summary>

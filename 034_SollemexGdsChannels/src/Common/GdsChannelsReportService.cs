@@ -1,5 +1,6 @@
 namespace Sollemex.GdsChannels.Common
 {
+    using System;
     using System.Collections.Generic;
     using Selsatia.Sollemex.Core.Contracts.Reports;
     using Selsatia.Sollemex.Core.Ui.Reports;
@@ -13,19 +14,19 @@ namespace Sollemex.GdsChannels.Common
         /// Each report is offered only when its data source has at least one item; with no scenes
         /// and no timers nothing is yielded.
         /// </summary>
-        public IEnumerable<IReportInformation> GetModuleReportInformations()
+        public IEnumerable<IReportInformation> GetModuleReportInformation()
         {
             var sceneReportDataSource = new ScenesReportDataSource();
 
             if (sceneReportDataSource.SceneInformation.Any())
             {
-                yield return new ReportInformation<ScenesReport>(sceneReportDataSource, ReportType.ScenesReport);
+                yield return new ReportInformation(new ScenesReport(), new Lazy<IReportData>(() => new ReportData(null, sceneReportDataSource)), ReportType.Scenes);
             }
 
             var timerReportDataSource = new TimersReportDataSource();
             if (timerReportDataSource.TimerInformation.Any())
             {
-                yield return new ReportInformation<TimersReport>(timerReportDataSource, ReportType.TimersReport);
+                yield return new ReportInformation(new TimersReport(), new Lazy<IReportData>(() => new ReportData(null, timerReportDataSource)), ReportType.Timers);
             }
         }
     }

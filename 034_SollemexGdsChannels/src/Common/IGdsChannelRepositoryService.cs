@@ -8,6 +8,9 @@ using System.Collections.Generic;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Model;
 using Selsatia.Sollemex.Universal.Types;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
 
 namespace Sollemex.GdsChannels.Common
 {

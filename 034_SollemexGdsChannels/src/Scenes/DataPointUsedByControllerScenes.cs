@@ -7,6 +7,8 @@ namespace Sollemex.GdsChannels.Scenes
     using Selsatia.Sollemex.Core.Contracts.Navigation;
     using Selsatia.Sollemex.Core.Navigation;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     /// <summary>
     /// Finds the scene sets that use a data point, either as their trigger or as one of their
@@ -40,7 +42,7 @@ namespace Sollemex.GdsChannels.Scenes
             return new DataPointNavigationInformation(false, "");
         }
 
-        public IEnumerable<IServiceObject> GetUsingObjects(IDataPointModel selectedObject)
+        public IEnumerable<IServiceObject> GetUsingObjects(IDataPointModel selectedObject, IRepository repository = null)
         {
             var sceneSets = this.gdsChannelRepositoryService.RetrieveSceneSets();
             // A null repository result gives an empty sequence here. The navigation method above
@@ -55,6 +57,12 @@ namespace Sollemex.GdsChannels.Scenes
                 sceneSetModel => (sceneSetModel.TriggerDataPoint.Object != null &&
                                   sceneSetModel.TriggerDataPoint.Object.Id.Equals(selectedObject.Id)) ||
                                   sceneSetModel.DataPoints.Any(d => d.Object.Id.Equals(selectedObject.Id)));
+        }
+
+        public IEnumerable<IDataPointModel> GetUsedObjects(IEnumerable<IDataPointModel> selectedObjects)
+        {
+            // Keeps the data points that at least one scene set uses.
+            return selectedObjects.Where(d => this.GetUsingObjects(d).Any());
         }
     }
 }

@@ -12,6 +12,7 @@ using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Sollemex.GdsChannels.Common;
 using Sollemex.GdsChannels.Scenes.Models;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Sollemex.GdsChannels.Scenes
 {
@@ -117,7 +118,7 @@ namespace Sollemex.GdsChannels.Scenes
                             // channel ends up with no input data points.
                             if (sceneSet.TriggerDataPoint.Object != null)
                             {
-                                channel.InputDataPoints.Add(new DataPointValue { Id = this.dataPointUrnService.GetUrn(sceneSet.TriggerDataPoint.Object) });
+                                channel.InputDataPoints.Add(new DataPointReferenceWithValue { Urn = this.dataPointUrnService.GetUrn(sceneSet.TriggerDataPoint.Object) });
                             }
                             channel.Configuration = this.CreateConfiguration(sceneSet);
                             channel.Enabled = sceneSet.Enabled;

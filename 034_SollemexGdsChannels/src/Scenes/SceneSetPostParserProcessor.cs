@@ -6,8 +6,12 @@ using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.FeatureToggles;
 using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.Universal.Types;
 using Sollemex.GdsChannels.Common;
 using Sollemex.GdsChannels.Scenes.Models;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Sollemex.GdsChannels.Scenes
 {
@@ -43,7 +47,7 @@ namespace Sollemex.GdsChannels.Scenes
 			// against the current project's URI and looked up as a data point.
 			if (!string.IsNullOrEmpty(entityReference.Reference.RelativeUri))
 			{
-				var id = entityReference.Reference.GetIdObject(projectId.Uri.ToString());
+				var id = entityReference.Reference.GetIdObject(projectId.Uri.ToString(), QualifiedName.Projects);
 				entityReference.Object = (T)(object)repository.GetById<IDataPointModel>(id);
 
 			}

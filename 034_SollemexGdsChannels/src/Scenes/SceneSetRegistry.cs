@@ -13,7 +13,7 @@ namespace Sollemex.GdsChannels.Scenes
     using Selsatia.Sollemex.Core.Contracts.Validation;
     using Selsatia.Sollemex.Core.Ui;
     using Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel;
-    using Selsatia.Sollemex.Core.Ui.Tile;
+    using Selsatia.Sollemex.Core.Ui;
     using Selsatia.Sollemex.Modules.Commissioning.Contracts;
 
     using Sollemex.GdsChannels.Common.ViewModels;
@@ -21,6 +21,7 @@ namespace Sollemex.GdsChannels.Scenes
     using Sollemex.GdsChannels.Scenes.Models;
     using Sollemex.GdsChannels.Scenes.ViewModels;
     using Sollemex.GdsChannels.Scenes.Views;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
     #endregion
 
@@ -51,7 +52,7 @@ namespace Sollemex.GdsChannels.Scenes
                 .As<IEntityParser>()
                 .WithMetadata<ParserMetaData>(m =>
                                               m.For(s => s.Category,
-                                                 Selsatia.Sollemex.Universal.Types.EntityType.CommunicationGroupAddress))
+                                                 Selsatia.Sollemex.Universal.Types.EntityType.GroupAddress))
                 .WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(SceneSetModel)));
 
             // The tile view model is built by hand because its properties, including the

@@ -2,11 +2,15 @@ namespace Sollemex.GdsChannels.Timer
 {
   using System.Collections.Generic;
   using System.Linq;
+  using Common;
   using Selsatia.Sollemex.Core.Contracts;
   using Selsatia.Sollemex.Core.Contracts.DataPoints;
   using Selsatia.Sollemex.Core.Contracts.Navigation;
   using Selsatia.Sollemex.Core.Navigation;
+  using DataPointNavigationInformation = Selsatia.Sollemex.Core.Contracts.DataPointNavigationInformation;
   using Selsatia.Sollemex.Universal.Interfaces;
+  using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+  using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
   public class DataPointUsedByControllerTimer : IDataPointUsedByControllerTimer
   {
@@ -28,7 +32,7 @@ namespace Sollemex.GdsChannels.Timer
       return new DataPointNavigationInformation(false, string.Empty);
     }
 
-    public IEnumerable<IServiceObject> GetUsingObjects(IDataPointModel selectedObject)
+    public IEnumerable<IServiceObject> GetUsingObjects(IDataPointModel selectedObject, IRepository repository = null)
     {
       var timerModels = this.gdsChannelRepositoryService.RetrieveTimers();
       // A null timer listing yields an empty sequence instead of throwing.
@@ -39,6 +43,12 @@ namespace Sollemex.GdsChannels.Timer
       }
 
       return Enumerable.Empty<IServiceObject>();
+    }
+
+    public IEnumerable<IDataPointModel> GetUsedObjects(IEnumerable<IDataPointModel> selectedObjects)
+    {
+      // Keeps the data points that at least one timer uses.
+      return selectedObjects.Where(d => this.GetUsingObjects(d).Any());
     }
   }
 }

@@ -14,6 +14,7 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Sollemex.GdsChannels.Common;
 using Sollemex.GdsChannels.Timer.Models;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Sollemex.GdsChannels.Timer
 {
@@ -331,9 +332,9 @@ namespace Sollemex.GdsChannels.Timer
                                     value);
 
                                 channel.OutputDataPoints.Add(
-                                    new DataPointValue
+                                    new DataPointReferenceWithValue
                                     {
-                                        Id = dataPointUrnService.GetUrn(dataPointValueModel.DataPoint.Object),
+                                        Urn = dataPointUrnService.GetUrn(dataPointValueModel.DataPoint.Object),
                                         Value = serializedValue,
                                     });
                             }

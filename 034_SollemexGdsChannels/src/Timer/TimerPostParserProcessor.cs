@@ -6,7 +6,12 @@ namespace Sollemex.GdsChannels.Timer
   using Selsatia.Sollemex.Core.Contracts;
   using Selsatia.Sollemex.Core.Contracts.DataPoints;
   using Selsatia.Sollemex.Universal.Interfaces;
+  using Selsatia.Sollemex.Universal.Types;
+  using Sollemex.GdsChannels.Common;
   using Sollemex.GdsChannels.Timer.Models;
+  using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+  using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+  using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
   /// <summary>
   /// Resolves the data point links of a timer after it has been parsed.
@@ -49,7 +54,7 @@ namespace Sollemex.GdsChannels.Timer
     {
       if (!string.IsNullOrEmpty(entityReference.Reference.RelativeUri))
       {
-        IIdObject objectId = entityReference.Reference.GetIdObject(projectId.Uri.ToString());
+        IIdObject objectId = entityReference.Reference.GetIdObject(projectId.Uri.ToString(), QualifiedName.Projects);
         entityReference.Object = (T)repository.GetById<IDataPointModel>(objectId);
       }
       else

@@ -17,7 +17,7 @@ namespace Sollemex.GdsChannels.Timer
 	using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
 	using Selsatia.Sollemex.Core.Contracts.Validation;
 	using Selsatia.Sollemex.Core.Ui;
-	using Selsatia.Sollemex.Core.Ui.Tile;
+	using Selsatia.Sollemex.Core.Ui;
 	using Sollemex.GdsChannels.Common;
 	using Sollemex.GdsChannels.Common.ViewModels;
 	using Sollemex.GdsChannels.Properties;
@@ -26,6 +26,7 @@ namespace Sollemex.GdsChannels.Timer
 	using Selsatia.Sollemex.Modules.Commissioning.Contracts;
 	using Selsatia.Sollemex.Universal.Extensions;
 	using Selsatia.Sollemex.Universal.Types;
+	using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 	#endregion
 

@@ -12,6 +12,5 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant
         void OnNavigatedTo(NavigationContext navigationContext);
         bool IsNavigationTarget(NavigationContext navigationContext);
         void OnNavigatedFrom(NavigationContext navigationContext);
-        void ResetAssistant();
     }
 }

@@ -15,6 +15,7 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Core;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Prism.Events;
+using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
 
 namespace Selsatia.Sollemex.ViewModel
 {
@@ -390,6 +391,17 @@ namespace Selsatia.Sollemex.ViewModel
                     this.newWindowManager.OpenNewWindow();
                 }
             });
+        }
+
+        /// <summary>
+        /// Binds the application-wide commands to this menu: New opens the project creation, and the
+        /// browse commands of the navigation buttons walk the navigation history.
+        /// </summary>
+        private void AddApplicationsCommand(IApplicationCommandService commandService)
+        {
+            commandService.AddApplicationCommandBinding(ApplicationCommands.New, ShowCreateNewProject, CanCreateNewProject);
+            commandService.AddApplicationCommandBinding(NavigationCommands.BrowseBack, navigationHistory.GoBack, CanNavigateBack);
+            commandService.AddApplicationCommandBinding(NavigationCommands.BrowseForward, navigationHistory.GoForward, CanNavigateForward);
         }
 
         private bool CanNavigateBack()

@@ -16,8 +16,10 @@ using Selsatia.Sollemex.Universal.Types;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.ServiceModel.Syndication;
 using System.Xml.Linq;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
 
 namespace Selsatia.Sollemex.Modules.Commissioning.DAL
 {
@@ -28,12 +30,11 @@ namespace Selsatia.Sollemex.Modules.Commissioning.DAL
   public class CommissioningItemModelParser : EntityParserBase, IEntityParser
   {
     private readonly IParserRegistration entityParserCollection;
-    private EntityTypeConverter entityTypeConverter = new EntityTypeConverter();
 
-    public CommissioningItemModelParser(XmlInterpreterFallbackDecorator xmlInterpreter,
+    public CommissioningItemModelParser(Func<XElement, IXmlInterpreter> xmlInterpreterCreator,
     IParserRegistration entityParserCollection,
     ITemplateFetcher templateFetcher)
-    : base(xmlInterpreter, templateFetcher)
+    : base(xmlInterpreterCreator, templateFetcher)
     {
       this.entityParserCollection = entityParserCollection;
     }
@@ -41,7 +42,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.DAL
     /// <summary>
     /// Returns the category of the commissioning item.
     /// </summary>
-    protected override EntityType Category
+    public override EntityType Category
     {
       get { return EntityType.CommissioningItem; }
     }
@@ -50,14 +51,13 @@ namespace Selsatia.Sollemex.Modules.Commissioning.DAL
     /// Wraps the "Device" node into a standalone syndication item so the registered device parser
     /// can read it. Returns null when the entry has no "Device" node.
     /// </summary>
-    public static SyndicationItem CreateSyndicationItemFromDeviceNode(IXmlInterpreter xmlInterpreter)
+    public static SimpleSyndicationItem CreateSyndicationItemFromDeviceNode(IXmlInterpreter xmlInterpreter)
     {
       if (xmlInterpreter.HasNode("Device"))
       {
-        var deviceContentNode = new XElement("deviceContent", xmlInterpreter.GetNode("Device"));
-        var device = new SyndicationItem
+        var device = new SimpleSyndicationItem
         {
-          Content = new XmlSyndicationContent(deviceContentNode.CreateReader())
+          Content = xmlInterpreter.GetNode("Device")
         };
 
         // The entry id of the wrapped item is the device's EntityId, with an empty relative URI as
@@ -65,8 +65,8 @@ namespace Selsatia.Sollemex.Modules.Commissioning.DAL
         var id = xmlInterpreter.GetAggregatedNode("Device", "EntityId").Value;
         var idObject = new IdObject(new Uri(string.Empty, UriKind.Relative), id);
 
-        device.SetIdObject(idObject);
-        device.SetCategory(EntityType.Device);
+        device.Id = idObject;
+        device.Category = EntityType.Device;
 
         return device;
       }
@@ -81,20 +81,20 @@ namespace Selsatia.Sollemex.Modules.Commissioning.DAL
     /// </summary>
     /// <param name="syndicationItem">Syndication item which contains the escaped xml.</param>
     /// <returns>The commissioning item model parsed from the syndication item.</returns>
-    public override IServiceObject Create(System.ServiceModel.Syndication.SyndicationItem syndicationItem)
+    public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
     {
       // Must run first: the device node is read from the interpreter this call loads.
-      InitXmlInterpreter(syndicationItem);
+      var xmlInterpreter = CreateXmlInterpreter(syndicationItem.Content);
 
-      var deviceSyndicationItem = CreateSyndicationItemFromDeviceNode(XmlInterpreter);
+      var deviceSyndicationItem = CreateSyndicationItemFromDeviceNode(xmlInterpreter);
       // No null check here, so an entry without a "Device" node gives a null item to the registry
       // lookup.
-      var parser = entityParserCollection.GetParserBySyndicationItem(deviceSyndicationItem);
+      var parser = entityParserCollection.GetSuitableParser(deviceSyndicationItem.Category, deviceSyndicationItem.Content);
       var device = (IDeviceModel)parser.Create(deviceSyndicationItem);
 
     // The action starts as NotSet and is overwritten by Parse from the stored
     // "CommissioningAction" value.
-    var commissioningItemModel = new CommissioningItemModel(syndicationItem.CreateIdObject(), device, CommissioningActionType.NotSet);
+    var commissioningItemModel = new CommissioningItemModel(syndicationItem.Id, device, CommissioningActionType.NotSet);
 
       Parse(commissioningItemModel, syndicationItem);
 
@@ -106,44 +106,44 @@ namespace Selsatia.Sollemex.Modules.Commissioning.DAL
     /// </summary>
     /// <param name="model">The model which should be serialized.</param>
     /// <returns>The xml element that is serialized.</returns>
-    public override XElement Serialize(IServiceObject model)
+    public override XNode Serialize(IServiceObject model)
     {
       var commissioningItemModel = (ICommissioningItemModel)model;
 
       // Serialize shared data
-      base.Serialize(model);
+      var xmlInterpreter = BeginSerialize(model);
       // Has to follow base.Serialize, which sets up the interpreter that the rest of this method
       // writes into.
-      base.XmlInterpreter.SetNode("EntityName", "commissioningItem");
+      xmlInterpreter.SetNode("EntityName", "commissioningItem");
 
       var operandModel = entityParserCollection.GetParserByModel(commissioningItemModel.Device);
       // Takes only the configuration "Device" element from inside the device's atom content, so
       // the stored entry holds the bare device markup and not a nested feed entry.
-      var operand = operandModel.Serialize(commissioningItemModel.Device).Element(XmlNamespace.Atom + "content").Element(XmlNamespace.Configuration + "Device");
+      var operand = operandModel.SerializeToAtom(commissioningItemModel.Device).Element(XmlNamespace.Atom + "content").Element(XmlNamespace.Configuration + "Device");
 
-      base.XmlInterpreter.GetNode("Device").ReplaceWith(operand);
+      xmlInterpreter.GetNode("Device").ReplaceWith(operand);
 
-      base.XmlInterpreter.SetNodeAsDateTime("LastDownload", commissioningItemModel.LastDownload);
-      base.XmlInterpreter.SetCustomTypeNode("CommissioningAction", commissioningItemModel.CommissioningAction);
+      xmlInterpreter.SetNodeAsDateTime("LastDownload", commissioningItemModel.LastDownload);
+      xmlInterpreter.SetCustomTypeNode("CommissioningAction", commissioningItemModel.CommissioningAction);
 
       // Parameters are appended to the existing "Parameters" node, so it must already be present
       // in the template.
-      SerializeCommissioningParameters(commissioningItemModel.Parameters);
+      SerializeCommissioningParameters(xmlInterpreter, commissioningItemModel.Parameters);
 
-      return base.XmlInterpreter.XmlFile;
+      return xmlInterpreter.XmlFile;
     }
 
     /// <summary>
     /// Reads the data of the xml file into the commissioning item.
     /// </summary>
     /// <param name="serviceObject">The commissioning item to fill.</param>
-    protected override void InternalParse(IServiceObject serviceObject)
+    protected override void InternalParse(IXmlInterpreter xmlInterpreter, IServiceObject serviceObject)
     {
       var commissioningItemModel = (ICommissioningItemModel)serviceObject;
 
       var defaultDate = default(DateTime);
 
-      var lastDownloadDate = base.XmlInterpreter.GetCustomTypeValue<DateTime>("LastDownload");
+      var lastDownloadDate = xmlInterpreter.GetCustomTypeValue<DateTime>("LastDownload");
 
       // A missing or empty "LastDownload" reads as default(DateTime); in that case the model keeps
       // its current value instead of getting year 1.
@@ -152,21 +152,22 @@ namespace Selsatia.Sollemex.Modules.Commissioning.DAL
         commissioningItemModel.LastDownload = lastDownloadDate.ToUniversalTime();
       }
 
-      var deviceSyndicationItem = CreateSyndicationItemFromDeviceNode(this.XmlInterpreter);
+      var deviceSyndicationItem = CreateSyndicationItemFromDeviceNode(xmlInterpreter);
 
       if (deviceSyndicationItem != null)
       {
         // The parser is chosen from the device already on the model, and that device is updated in
         // place, not replaced.
         var entityParser = entityParserCollection.GetParserByModel(commissioningItemModel.Device);
-        entityParser.Update(commissioningItemModel.Device, deviceSyndicationItem);
+        entityParser.UpdateWithoutNotifcation(commissioningItemModel.Device, deviceSyndicationItem);
+        entityParser.NotifyProperties(commissioningItemModel.Device);
       }
 
-      commissioningItemModel.CommissioningAction = base.XmlInterpreter.GetCustomTypeValue<CommissioningActionType>("CommissioningAction");
+      commissioningItemModel.CommissioningAction = xmlInterpreter.GetCustomTypeValue<CommissioningActionType>("CommissioningAction");
 
       // Every "Parameters" node is merged into one dictionary. A key that shows up twice, in one
       // node or across nodes, makes Dictionary.Add throw.
-      List<XElement> parameterElementList = this.XmlInterpreter.GetNodes("Parameters").ToList();
+      List<XElement> parameterElementList = xmlInterpreter.GetNodes("Parameters").ToList();
       Dictionary<string, string> commissioningParameters = new Dictionary<string, string>();
 
       if (parameterElementList.Any())
@@ -228,9 +229,9 @@ namespace Selsatia.Sollemex.Modules.Commissioning.DAL
       }
     }
 
-    private void SerializeCommissioningParameters(Dictionary<string, string> commissioningParameters)
+    private static void SerializeCommissioningParameters(IXmlInterpreter xmlInterpreter, Dictionary<string, string> commissioningParameters)
     {
-      var parametersNode = base.XmlInterpreter.GetNode("Parameters");
+      var parametersNode = xmlInterpreter.GetNode("Parameters");
 
       foreach (var parameterKey in commissioningParameters.Keys)
       {

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Selsatia.Sollemex.Core.Interfaces.Device;
 using Selsatia.Sollemex.Modules.Commissioning.Models.Controller;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 
@@ -13,7 +12,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Interfaces
     /// </summary>
     public interface ICommissioningListViewModel : INotifyPropertyChanged
     {
-        IViewModelCollection<Contracts.ICommissioningItemViewModel> CommissiongList { get; }
+        Selsatia.Sollemex.Core.Contracts.IViewModelCollection<Contracts.ICommissioningItemViewModel> CommissiongList { get; }
         bool IsDownloading { get; }
         ICommand StartCommissioningCommand { get; }
         ICommand AbortCommissioningCommand { get; }

@@ -6,6 +6,8 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
   using Selsatia.Sollemex.Core.Contracts.Device;
   using Selsatia.Sollemex.Modules.Commissioning.Contracts;
   using Selsatia.Sollemex.Universal.Interfaces;
+  using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+  using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
   public class CommissioningItemModel : ModelBase, ICommissioningItemModel
   {

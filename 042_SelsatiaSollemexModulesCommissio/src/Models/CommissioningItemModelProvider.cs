@@ -11,7 +11,9 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
   using Selsatia.Sollemex.Universal.Infrastructure;
   using Selsatia.Sollemex.Universal.Interfaces;
   using Selsatia.Sollemex.Universal.Interfaces.Helper;
-  using Microsoft.Practices.Prism.Events;
+  using Prism.Events;
+  using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+  using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
   public class CommissioningItemModelProvider : ICommissioningItemModelProvider
   {
@@ -73,7 +75,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
       var allDevices = this.allDevicesCollectionProvider.GetAllDevices();
       // Matched on the inner Id; when no physical device matches, the item's own planned device is
       // returned, so the result is never null for an item with a device.
-      var device = allDevices.SingleOrDefault(dm => dm.Id.Id == model.Device.Id.Id);
+      var device = allDevices.SingleOrDefault(dm => ((IServiceObject)dm).Id.Id == ((IServiceObject)model.Device).Id.Id);
       return device ?? model.Device;
     }
   }

@@ -11,6 +11,7 @@ using Selsatia.Sollemex.Modules.Commissioning.Interfaces;
 using Selsatia.Sollemex.Universal.Http;
 using Selsatia.Sollemex.Universal.Logging;
 using log4net;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Modules.Commissioning.Models
 {

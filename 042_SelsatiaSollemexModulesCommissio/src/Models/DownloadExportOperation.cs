@@ -1,6 +1,6 @@
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Interfaces.Export;
+using Selsatia.Sollemex.Core.Contracts.Projects.Export;
 using Selsatia.Sollemex.Core.Progress;
 using Selsatia.Sollemex.Modules.Commissioning.Interfaces;
 using System;

@@ -3,7 +3,7 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
 using Selsatia.Sollemex.Core.Exceptions;
-using Selsatia.Sollemex.Core.Interfaces.Discovery;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Core.Progress;
 using Selsatia.Sollemex.Modules.Commissioning.Contracts;
 using Selsatia.Sollemex.Modules.Commissioning.Interfaces;
@@ -18,6 +18,8 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using ErrorLevel = Selsatia.Sollemex.Universal.Http.ErrorLevel;
 
 namespace Selsatia.Sollemex.Modules.Commissioning.Models
 {

@@ -9,10 +9,11 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
 {
   public class DummyWorkInProgressPlugin : IWorkInProgressPlugin, INavigationInformation
   {
-    private readonly IViewController viewController;
+    private readonly Selsatia.Sollemex.Core.Contracts.IViewController viewController;
+    private System.Action closeDialog;
     private readonly bool projectIndependent;
 
-    public DummyWorkInProgressPlugin(IViewController viewController, bool projectIndependent)
+    public DummyWorkInProgressPlugin(Selsatia.Sollemex.Core.Contracts.IViewController viewController, bool projectIndependent)
     {
       this.viewController = viewController;
       this.projectIndependent = projectIndependent;
@@ -45,6 +46,21 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
       get { return "To Dummy"; }
     }
 
+    // No opinion on closing the project or the program or on opening a new window.
+    public bool? CanCloseProject => null;
+
+    public bool? CanCloseObvobex => null;
+
+    public bool? CanOpenNewWindow => null;
+
+    /// <summary>
+    /// Navigate closes the work-in-progress dialog through this action.
+    /// </summary>
+    public void SetCloseDialogAction(System.Action action)
+    {
+      closeDialog = action;
+    }
+
     public bool GetState()
     {
       return true;
@@ -55,7 +71,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
     /// </summary>
     private void Navigate(object obj)
     {
-      viewController.CloseWorkInProgressDialog();
+      closeDialog?.Invoke();
       viewController.ShowFirmwareUpdate();
     }
   }

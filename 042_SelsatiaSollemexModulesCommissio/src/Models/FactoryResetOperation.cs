@@ -8,6 +8,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
     using log4net;
     using Universal.Http;
     using Universal.Logging;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
     public class FactoryResetOperation : Core.Progress.Progress, Interfaces.IFactoryResetOperation
     {

@@ -9,9 +9,11 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Contracts.Validation;
-using Selsatia.Sollemex.Core.Interfaces.Discovery;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Modules.Commissioning.Validation
 {
@@ -19,7 +21,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Validation
     /// Checks paired devices before programming and reports each one whose recorded firmware
     /// differs from the detected firmware as an error that navigates to that device.
     /// </summary>
-    public class CommissioningValidator : IValidator
+    public class CommissioningValidator : ValidatorBase, IValidator
     {
         private readonly IStatefulConnectionPool statefulConnectionPool;
         private readonly IBuildingStructureExtractor buildingStructureExtractor;
@@ -38,17 +40,13 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Validation
             this.allDevicesCollectionProvider = allDevicesCollectionProvider;
             this.currentProjectProvider = currentProjectProvider;
             this.navigationRequestCreator = navigationRequestCreator;
-            this.Messages = new ObservableCollection<ValidationMessage>();
         }
 
-        public ObservableCollection<ValidationMessage> Messages { get; private set; }
-
-        public bool Validate()
+        protected override void ValidateInternal()
         {
             var valid = true;
-            // Messages is bound to the UI, so it is cleared and filled through the dispatcher;
-            // earlier results are dropped before each run.
-            Universal.Helper.Dispatch.Action(() => Messages.Clear(), DispatcherPriority.Normal, true);
+            // ValidatorBase.Validate has dropped the earlier results; Messages is bound to the UI, so
+            // it is filled through the dispatcher.
             var pairedDevices = allDevicesCollectionProvider.GetAllPhysicalDevices().Where(d => d.IsPaired);
             foreach (var deviceModel in pairedDevices)
             {
@@ -64,14 +62,13 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Validation
                     {
                         // One error message per mismatching device, carrying the navigation path
                         // that leads to that device.
-                        Universal.Helper.Dispatch.Action(() => { Messages.Add(new ValidationMessage(deviceModel.EntityName, ErrorLevel.Error, Properties.Resources.DeviceVersionProjectDeviceVersionMismatch, CreateNavigationRequest(deviceModel.Id))); }, DispatcherPriority.Normal, true);
+                        Universal.Helper.Dispatch.Action(() => { Add(new ValidationMessage(deviceModel.EntityName, ErrorLevel.Error, Properties.Resources.DeviceVersionProjectDeviceVersionMismatch, CreateNavigationRequest(deviceModel.Id))); }, DispatcherPriority.Normal, true);
                         // Validation keeps going after a mismatch so that every affected device
                         // gets its own message.
                         valid = false;
                     }
                 }
             }
-            return valid;
         }
 
         /// <summary>

@@ -1,8 +1,7 @@
 using Microsoft.Practices.Prism.ViewModel;
-using Selsatia.Sollemex.Core.Interfaces.Commissioning;
+using Selsatia.Sollemex.Modules.Commissioning.Interfaces;
 using Selsatia.Sollemex.Modules.Commissioning.Properties;
 using System;
-using Selsatia.Sollemex.Universal.Navigation;
 
 namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
 {
@@ -18,7 +17,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         /// </summary>
         public CommissioningContainerViewModel()
         {
-            Name = Resources.CommissioningName;
+            Name = Properties.Resources.CommissioningName;
             NavigationStepId = Guid.NewGuid().ToString();
         }
 

@@ -11,8 +11,7 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
 using Selsatia.Sollemex.Core.Exceptions;
-using Selsatia.Sollemex.Core.Interfaces.Discovery;
-using Selsatia.Sollemex.Core.Interfaces.Http;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Modules.Commissioning.Contracts;
 using Selsatia.Sollemex.Modules.Commissioning.Properties;
 using Selsatia.Sollemex.Universal;
@@ -35,6 +34,9 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
 {
     using Resources = Selsatia.Sollemex.Modules.Commissioning.Properties.Resources;
     using MainResources = Selsatia.Sollemex.Resources.Resources;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+    using ErrorLevel = Selsatia.Sollemex.Universal.Http.ErrorLevel;
 
     /// <summary>
     /// View model for one row of the commissioning list. Most values are computed on read, so
@@ -133,6 +135,16 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         public IIdObject Id
         {
             get { return model.Id; }
+        }
+
+        public WeakEventListenerCollection WeakEventListenerCollection => SymbiontCollection;
+
+        /// <summary>
+        /// The commissioning item model of this row, cast to T.
+        /// </summary>
+        public T GetModel<T>() where T : class
+        {
+            return model as T;
         }
 
         public bool? AppDataReset

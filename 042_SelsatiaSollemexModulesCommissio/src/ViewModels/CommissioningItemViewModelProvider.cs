@@ -1,4 +1,4 @@
-using Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel;
+using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Modules.Commissioning.Contracts;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
@@ -26,7 +26,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         /// Builds a new collection on every read, so each access wraps the current commissioning
         /// items again.
         /// </summary>
-        public IViewModelCollection<ICommissioningItemViewModel> CommissiongList
+        public Selsatia.Sollemex.Core.Contracts.IViewModelCollection<ICommissioningItemViewModel> CommissiongList
         {
             get
             {

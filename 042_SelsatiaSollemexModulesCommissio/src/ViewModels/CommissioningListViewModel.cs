@@ -31,7 +31,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         private ISynchronizedObservedPropertyCollection<ICommissioningItemViewModel> isDownLoadRunningObserver;
         private Task cancelTask;
         private readonly Func<IEnumerable<ICommissioningItemViewModel>, ICommissioningNotificationBuilder> createMessageBuilder;
-        private IViewModelCollection<ICommissioningItemViewModel> commissioningItems;
+        private Selsatia.Sollemex.Core.Contracts.IViewModelCollection<ICommissioningItemViewModel> commissioningItems;
 
         /// <summary>
         /// The item collection comes from the provider, so this view model shares it rather than
@@ -68,7 +68,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         /// <summary>
         /// Gets all running and possible/waiting commissiong items
         /// </summary>
-        public IViewModelCollection<ICommissioningItemViewModel> CommissiongList
+        public Selsatia.Sollemex.Core.Contracts.IViewModelCollection<ICommissioningItemViewModel> CommissiongList
         {
             get
             {

@@ -11,24 +11,20 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
     using Core.Contracts;
     using Core.Contracts.Device;
     using Core.Contracts.GdsApi;
-    using Core.Contracts.Services.Adapters;
     using ConfigurationServiceClient.Repository;
     using Contracts;
 
     using Interfaces;
-    using Interfaces.Collections;
-    using Interfaces.ViewModels;
     using Universal;
     using Universal.Collections;
     using Universal.Extensions;
-    using Universal.Interfaces.Commands;
     using Universal.Infrastructure;
     using Universal.Mvvm;
     using Models.Controller;
     using Properties;
     using Universal.Interfaces.ViewModels;
-    using Universal.Helpers;
     using Universal.Exceptions;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     #endregion
 
     /// <summary>
@@ -57,7 +53,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
 
         private readonly IRepositoryFactory repositoryFactory;
 
-        private readonly IViewModelCollection<ICommissioningItemViewModel> commissioningItems;
+        private readonly Selsatia.Sollemex.Core.Contracts.IViewModelCollection<ICommissioningItemViewModel> commissioningItems;
         
         private Task cancelTask;
 
@@ -129,7 +125,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
 
         public string NavigationStepId { get; set; }
 
-        public IViewModelCollection<ICommissioningItemViewModel> CommissiongList
+        public Selsatia.Sollemex.Core.Contracts.IViewModelCollection<ICommissioningItemViewModel> CommissiongList
         {
             get { return commissioningItems; }
         }

@@ -14,6 +14,6 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         /// <summary>
         /// The name is misspelled; keep it as is, since callers bind to this exact name.
         /// </summary>
-        IViewModelCollection<ICommissioningItemViewModel> CommissiongList { get; }
+        Selsatia.Sollemex.Core.Contracts.IViewModelCollection<ICommissioningItemViewModel> CommissiongList { get; }
     }
 }

@@ -1,7 +1,6 @@
 using System.Windows.Controls;
-using Selsatia.Sollemex.Core.Interfaces.Commissioning;
+using Selsatia.Sollemex.Modules.Commissioning.Interfaces;
 using Selsatia.Sollemex.Core.Navigation;
-using Selsatia.Sollemex.Core.Navigation.Wrapper;
 
 namespace Selsatia.Sollemex.Modules.Commissioning.Views
 {

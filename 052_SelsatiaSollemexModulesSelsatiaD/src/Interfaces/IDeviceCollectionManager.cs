@@ -20,6 +20,6 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces
         /// </summary>
         IFilteredCollection<IDiscoveredDeviceViewModel> NewDevices { get; }
 
-        IViewModelCollection<ICommissioningItemViewModel> AssignedDevices { get; }
+        Core.Contracts.IViewModelCollection<ICommissioningItemViewModel> AssignedDevices { get; }
     }
 }

@@ -4,7 +4,8 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Windows;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
-using Sollemex.LegacyModule.Contracts.Building;
+using Selsatia.Sollemex.Universal.Collections;
+using Selsatia.Sollemex.Core.Buildings;
 
 namespace Sollemex.LegacyModule.Building
 {

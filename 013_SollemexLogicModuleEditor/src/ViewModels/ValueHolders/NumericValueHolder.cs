@@ -17,6 +17,15 @@ namespace Sollemex.LogicModule.Editor.ViewModels.ValueHolders
     /// </summary>
     public class NumericValueHolder : NumericValueEditorBase, IValueHolder
     {
+        /// <summary>
+        /// The unit shown beside the value is the port's "Unit" metadata.
+        /// </summary>
+        public NumericValueHolder(ILogicPortViewModel portViewModel, Type dotNetType)
+            : base(dotNetType, () => portViewModel.Model.Value, portViewModel.SetValue, () => portViewModel.Model.Metadata.TryGetValue("Unit", out var unit) ? unit?.ToString() : string.Empty)
+        {
+            this.PortViewModel = portViewModel;
+        }
+
         /// <inheritdoc/>
         public string Name => this.PortViewModel.Name;
 

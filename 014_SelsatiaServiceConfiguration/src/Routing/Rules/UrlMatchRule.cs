@@ -4,7 +4,8 @@ using Selsatia.Service.Configuration.Handler.Request;
 namespace Selsatia.Service.Configuration.Routing.Rules
 {
     /// <summary>
-    /// Takes a request whose path is the address, case and a trailing slash aside.
+    /// Takes a request whose path is the address, case, a trailing slash and doubled slashes aside (the clients join a
+    /// path that starts with a slash to a base address that ends with one).
     /// </summary>
     public class UrlMatchRule : IAddressRule
     {
@@ -25,7 +26,7 @@ namespace Selsatia.Service.Configuration.Routing.Rules
         protected static string Path(IHttpRequest httpRequest)
         {
             var path = httpRequest.Url.IsAbsoluteUri ? Uri.UnescapeDataString(httpRequest.Url.AbsolutePath) : httpRequest.Url.OriginalString.Split('?')[0];
-            return "/" + path.Trim('/');
+            return "/" + string.Join("/", path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
         }
     }
 }

@@ -2,6 +2,8 @@ using System;
 using Selsatia.Sollemex.ConfigurationServiceClient.Model;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Sollemex.GdsChannels.Common.Model
 {

@@ -63,7 +63,7 @@ namespace Sollemex.GdsChannels.Common.ViewModels
             {
                 // A change of data point type or value type needs a different editor, so both
                 // trigger a rebuild.
-                dataPointTypeUrnToken = model.AddPropertyChangeHandler(OnObjectChanged, () => model.DataPointTypeUrn);
+                dataPointTypeUrnToken = model.AddPropertyChangeHandler(OnObjectChanged, () => model.Urn);
                 valueTypeUrnToken = model.AddPropertyChangeHandler(OnObjectChanged, () => model.ValueTypeUrn);
             }
 
@@ -111,7 +111,7 @@ namespace Sollemex.GdsChannels.Common.ViewModels
         {
             get
             {
-                return Model != null ? definitionsUrnTransformer.GetLocalizedValue(Model.DataPointTypeUrn) : "---";
+                return Model != null ? definitionsUrnTransformer.GetLocalizedValue(Model.Urn) : "---";
             }
         }
 
@@ -177,7 +177,7 @@ namespace Sollemex.GdsChannels.Common.ViewModels
                     }
                     if (model != null)
                     {
-                        dataPointTypeUrnToken = model.AddPropertyChangeHandler(OnObjectChanged, () => model.DataPointTypeUrn);
+                        dataPointTypeUrnToken = model.AddPropertyChangeHandler(OnObjectChanged, () => model.Urn);
                         valueTypeUrnToken = model.AddPropertyChangeHandler(OnObjectChanged, () => model.ValueTypeUrn);
                     }
 
@@ -227,7 +227,12 @@ namespace Sollemex.GdsChannels.Common.ViewModels
             }
         }
 
-        protected override void Dispose(bool disposing)
+        public override void Dispose()
+        {
+            this.Dispose(true);
+        }
+
+        protected virtual void Dispose(bool disposing)
         {
             // The token from RegisterToken is not disposed here; only the two model tokens are.
             if (disposing)
@@ -241,7 +246,10 @@ namespace Sollemex.GdsChannels.Common.ViewModels
                     valueTypeUrnToken.Dispose();
                 }
             }
-            base.Dispose(disposing);
+            if (disposing)
+            {
+                base.Dispose();
+            }
         }
 
         private void OnObjectChanged(object sender, PropertyChangedEventArgs e)

@@ -7,8 +7,9 @@ namespace Sollemex.GdsChannels.Common.ViewModels
     using System.Windows.Data;
 
     using Selsatia.Sollemex.Core.Contracts.Device;
-    using Selsatia.Sollemex.Core.Dto;
     using Selsatia.Sollemex.Universal.Mvvm;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+    using INamedEntity = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.INamedEntity;
 
     /// <summary>Represents one device in the device tree view.</summary>
     public class DeviceViewModel : ViewModelBase, ITreeViewItem
@@ -122,7 +123,7 @@ namespace Sollemex.GdsChannels.Common.ViewModels
         {
             get
             {
-                return model.EntityName;
+                return ((INamedEntity)model).EntityName;
             }
         }
 
@@ -134,7 +135,7 @@ namespace Sollemex.GdsChannels.Common.ViewModels
         {
             get
             {
-                return model.Id.Id;
+                return ((IServiceObject)model).Id.Id;
             }
         }
 
@@ -179,7 +180,7 @@ namespace Sollemex.GdsChannels.Common.ViewModels
         {
             // The handler re-raises Name whenever the model's EntityName changes, because Name is
             // read from the model and has no backing field of its own.
-            RegisterToken(model.AddPropertyChangeHandler<string>((sender, args) => this.RaisePropertyChanged(() => this.Name), () => model.EntityName));                                
+            RegisterToken(model.AddPropertyChangeHandler<string>((sender, args) => this.RaisePropertyChanged(() => this.Name), () => ((INamedEntity)model).EntityName));                                
         }
 
         #endregion

@@ -27,6 +27,9 @@ using Sollemex.GdsChannels.Common.Model;
 using Sollemex.GdsChannels.Properties;
 using log4net;
 using Microsoft.Practices.Prism.Commands;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IObservableServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IObservableServiceObject;
+using INamedEntity = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.INamedEntity;
 
 namespace Sollemex.GdsChannels.Common.ViewModels
 {
@@ -185,7 +188,7 @@ namespace Sollemex.GdsChannels.Common.ViewModels
         if(DeviceModel == null)
           return "---";
 
-        return DeviceModel.EntityName;
+        return ((INamedEntity)DeviceModel).EntityName;
       }
     }
 
@@ -467,14 +470,19 @@ namespace Sollemex.GdsChannels.Common.ViewModels
       DeleteAllDataPointsCommand.RaiseCanExecuteChanged();
     }
 
-    protected override void Dispose(bool disposing)
+    public override void Dispose()
     {
-      base.Dispose(disposing);
+      this.Dispose(true);
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
       // Only an explicit Dispose clears the selection. A finalizer call (disposing == false)
       // touches no managed state.
       if (disposing == false)
         return;
 
+      base.Dispose();
       if (SelectedDataPoints != null)
         SelectedDataPoints.Clear();
     }
@@ -489,6 +497,15 @@ namespace Sollemex.GdsChannels.Common.ViewModels
       CanExecuteChanged();
     }
     
+    /// <summary>Registers several tokens at once, each under a key of its own.</summary>
+    protected void RegisterToken(params IDisposable[] tokens)
+    {
+      foreach (var token in tokens)
+      {
+        base.RegisterToken(token);
+      }
+    }
+
     /// <summary>Registers the weak event handlers for tracking changes.</summary>
     protected virtual void RegisterWeakEvents()
     {
@@ -527,7 +544,7 @@ namespace Sollemex.GdsChannels.Common.ViewModels
               {
                 RaisePropertyChanged(() => AssociatedDevice);
               },
-              () => DeviceModel.EntityName)
+              () => ((INamedEntity)DeviceModel).EntityName)
 
       );
     }

@@ -11,7 +11,7 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
-using Selsatia.Sollemex.Core.Ui.Dialogs;
+using Selsatia.Sollemex.Core.Contracts.Dialogs;
 using Selsatia.Sollemex.Core.Ui.Interfaces.Dialogs;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal;
@@ -24,6 +24,9 @@ using Sollemex.GdsChannels.Common.Views;
 using log4net;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IObservableServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IObservableServiceObject;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Sollemex.GdsChannels.Common.ViewModels
 {
@@ -72,6 +75,22 @@ namespace Sollemex.GdsChannels.Common.ViewModels
             // Rename is only possible while a channel item, not a device node, is selected;
             // UpdateCommands re-queries this after each selection change.
             RenameCommand = new RelayCommand(_ => Rename(), _ => this.SelectedItem as GdsChannelViewModelBase<T> != null, false);
+        }
+
+        /// <summary>
+        /// Disposes through <see cref="Dispose(bool)"/>, which the management view models override.
+        /// </summary>
+        public override void Dispose()
+        {
+            this.Dispose(true);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                base.Dispose();
+            }
         }
 
         #region Implementation of INavigationAware
@@ -149,7 +168,7 @@ namespace Sollemex.GdsChannels.Common.ViewModels
                 var timerDeviceViewModel = SelectedItem as DeviceViewModel;
                 return timerDeviceViewModel != null
                     ? timerDeviceViewModel.DeviceModel
-                    : deviceModels.FirstOrDefault(x => SelectedItem != null && x.Id.Id == SelectedItem.DeviceId);
+                    : deviceModels.FirstOrDefault(x => SelectedItem != null && ((IServiceObject)x).Id.Id == SelectedItem.DeviceId);
             }
         }
 
@@ -332,27 +351,9 @@ namespace Sollemex.GdsChannels.Common.ViewModels
             // show dialog if no knx device was found
             if (!deviceModels.Any())
             {
-                // Request that leads to device setup in the middle region; passed to the dialog so
-                // the user can go there from it.
-                var navigationRequest = navigationRequestCreator.CreateNavigationRequest("KnxContainer", "MiddleRegion",
-                                                                                         null,
-                                                                                         new Dictionary<string, string>
-                                                                                             {
-                                                                                                 {
-                                                                                                     "context",
-                                                                                                     "logic"
-                                                                                                 },
-                                                                                                 {
-                                                                                                     "breadcrumbname",
-                                                                                                     Resources
-                                                                                                     .KnxDevicesTileName
-                                                                                                 }
-                                                                                             }, false);
-
-                var noDeviceAssignedDialogMetaData = new NoDeviceAssignedDialogMetaData
-                                                         {
-                                                             NavigationRequest = navigationRequest
-                                                         };
+                // The dialog metadata of Core.Contracts carries no navigation request: the dialog itself
+                // leads to buildings and devices.
+                var noDeviceAssignedDialogMetaData = new NoDeviceAssignedDialogMetaData();
 
                 // The dialog is shown without waiting for its result.
                 dialogService.ShowDialogAsync(

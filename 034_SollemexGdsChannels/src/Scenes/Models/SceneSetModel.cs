@@ -5,10 +5,11 @@ namespace Sollemex.GdsChannels.Scenes.Models
   using System.Globalization;
   using System.Linq;
   using Selsatia.Sollemex.Core.Contracts.DataPoints;
-  using Selsatia.Sollemex.Core.Contracts.RootObjects;
   using Selsatia.Sollemex.Universal.Interfaces;
   using Sollemex.GdsChannels.Common;
   using Sollemex.GdsChannels.Common.Model;
+  using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+  using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
   /// <summary>
   /// Configuration object that describes a set of scenes and a dedicated trigger datapoint.

@@ -3,7 +3,6 @@ namespace Sollemex.GdsChannels.Scenes.Models
     using System;
     using System.Globalization;
     using System.Linq;
-    using System.ServiceModel.Syndication;
     using System.Xml.Linq;
     using Selsatia.Sollemex.ConfigurationServiceClient;
     using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
@@ -11,12 +10,16 @@ namespace Sollemex.GdsChannels.Scenes.Models
     using Selsatia.Sollemex.ConfigurationServiceClient.Model;
     using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
 
+    using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Contracts.DataPoints;
 
     using GdsChannels.Common;
 
     using Selsatia.Sollemex.Universal.Infrastructure;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using Selsatia.Sollemex.Universal.Types;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     /// <summary>
     /// The scene set model parser.
@@ -28,16 +31,23 @@ namespace Sollemex.GdsChannels.Scenes.Models
         /// </summary>
         protected static readonly XNamespace C = XmlNamespace.Configuration;
 
+        private readonly Func<XElement, IXmlInterpreter> xmlInterpreterCreator;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="SceneSetModelParser"/> class.
         /// </summary>
-        /// <param name="xmlInterpreter">
-        /// The XML interpreter.
+        /// <param name="xmlInterpreterCreator">
+        /// Creates the XML interpreter of an entry's content.
         /// </param>
-        public SceneSetModelParser(IXmlInterpreter xmlInterpreter)
-            : base(xmlInterpreter)
+        public SceneSetModelParser(Func<XElement, IXmlInterpreter> xmlInterpreterCreator)
         {
+            this.xmlInterpreterCreator = xmlInterpreterCreator;
         }
+
+        /// <summary>
+        /// The category the registry names for scene set entries.
+        /// </summary>
+        public EntityType Category => EntityType.GroupAddress;
 
         /// <summary>
         /// The create.
@@ -48,9 +58,9 @@ namespace Sollemex.GdsChannels.Scenes.Models
         /// <returns>
         /// The <see cref="IServiceObject"/>.
         /// </returns>
-        public override IServiceObject Create(SyndicationItem syndicationItem)
+        public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
         {
-            IServiceObject model = new SceneSetModel(syndicationItem.CreateIdObject());
+            IServiceObject model = new SceneSetModel(syndicationItem.Id);
             this.Parse(model, syndicationItem);
             return model;
         }
@@ -67,7 +77,7 @@ namespace Sollemex.GdsChannels.Scenes.Models
         /// <exception cref="ArgumentNullException">
         /// Throws if model is null or if model is not a <see cref="SceneSetModel"/>
         /// </exception>
-        public override XElement Serialize(IServiceObject model)
+        public XNode Serialize(IServiceObject model)
         {
             if (!(model is SceneSetModel))
             {
@@ -78,7 +88,7 @@ namespace Sollemex.GdsChannels.Scenes.Models
             // Writes the trigger reference back onto the model before building the XML, so the
             // TriggerDataPoint element below reads it. A set with no trigger object gets a link
             // built from a null relative URI.
-            sceneSet.TriggerDataPoint.Reference = sceneSet.TriggerDataPoint.Object != null ? EntityLink.FromAbsoluteUri(sceneSet.TriggerDataPoint.Object.Id.Uri.ToString(), "datapoint") : EntityLink.FromRelativeUri(null, "datapoint");
+            sceneSet.TriggerDataPoint.Reference = sceneSet.TriggerDataPoint.Object != null ? EntityLink.FromAbsoluteUri(sceneSet.TriggerDataPoint.Object.Id.Uri.ToString(), "datapoint", QualifiedName.Projects) : EntityLink.FromRelativeUri(null, "datapoint");
 
             // Created, LastModified, Enabled, scene numbers and delays are written with the
             // invariant culture, so the text stays the same whatever culture the tool runs under.
@@ -93,7 +103,7 @@ namespace Sollemex.GdsChannels.Scenes.Models
                                       new XElement(
                                           C + "Datapoints", 
                                           from dpRef in (sceneSet.DataPoints)
-                                          select new XElement(C + "Id", EntityLink.FromAbsoluteUri(dpRef.Object == null ? string.Empty : dpRef.Object.Id.Uri.ToString(), "datapoint").RelativeUri)), 
+                                          select new XElement(C + "Id", EntityLink.FromAbsoluteUri(dpRef.Object == null ? string.Empty : dpRef.Object.Id.Uri.ToString(), "datapoint", QualifiedName.Projects).RelativeUri)), 
                                       new XElement(C + "DeviceId", sceneSet.DeviceId), 
                                       new XElement(C + "ChannelIdentifier", sceneSet.ChannelIdentifier), 
                                       new XElement(
@@ -120,6 +130,19 @@ namespace Sollemex.GdsChannels.Scenes.Models
             var xmlDocument = new XDocument(new XElement(XmlNamespace.Atom + "entry", new XAttribute(XNamespace.Xmlns + "atom", XmlNamespace.Atom.NamespaceName), new XAttribute(XNamespace.Xmlns + "conf", C.NamespaceName), new XElement(XmlNamespace.Atom + "content", posElement)));
 
             return xmlDocument.Root;
+        }
+
+        /// <summary>
+        /// The atom entry of the scene set, which <see cref="Serialize"/> builds.
+        /// </summary>
+        public XElement SerializeToAtom(IServiceObject model)
+        {
+            return (XElement)this.Serialize(model);
+        }
+
+        protected override IXmlInterpreter CreateXmlInterpreter(XElement element)
+        {
+            return this.xmlInterpreterCreator(element);
         }
 
         /// <summary>
@@ -154,7 +177,7 @@ namespace Sollemex.GdsChannels.Scenes.Models
         /// <exception cref="InvalidOperationException">
         /// Throws if the cast of the model gives null. That means the model is NOT a scene set model.
         /// </exception>
-        protected override void InternalParse(IServiceObject model)
+        protected override void InternalParse(IXmlInterpreter xmlInterpreter, IServiceObject model)
         {
             var sceneSet = model as SceneSetModel;
             if (sceneSet == null)
@@ -164,38 +187,38 @@ namespace Sollemex.GdsChannels.Scenes.Models
 
             // Each scalar field is taken only when its node exists, so a partial entry leaves the
             // current values of the model in place.
-            if (this.XmlInterpreter.GetAggregatedNode("Name") != null)
+            if (xmlInterpreter.GetAggregatedNode("Name") != null)
             {
-                sceneSet.Name = this.XmlInterpreter.GetAggregatedNode("Name").Value;
+                sceneSet.Name = xmlInterpreter.GetAggregatedNode("Name").Value;
             }
 
-            if (this.XmlInterpreter.GetAggregatedNode("DeviceId") != null)
+            if (xmlInterpreter.GetAggregatedNode("DeviceId") != null)
             {
-                sceneSet.DeviceId = this.XmlInterpreter.GetAggregatedNode("DeviceId").Value;
+                sceneSet.DeviceId = xmlInterpreter.GetAggregatedNode("DeviceId").Value;
             }
 
-            if (this.XmlInterpreter.GetAggregatedNode("ChannelIdentifier") != null)
+            if (xmlInterpreter.GetAggregatedNode("ChannelIdentifier") != null)
             {
-                sceneSet.ChannelIdentifier = this.XmlInterpreter.GetAggregatedNode("ChannelIdentifier").Value;
+                sceneSet.ChannelIdentifier = xmlInterpreter.GetAggregatedNode("ChannelIdentifier").Value;
             }
 
-            if (this.XmlInterpreter.GetAggregatedNode("TriggerDataPoint") != null)
+            if (xmlInterpreter.GetAggregatedNode("TriggerDataPoint") != null)
             {
-                var approvementLink = EntityLink.FromRelativeUri(this.XmlInterpreter.GetAggregatedNode("TriggerDataPoint").Value, "datapoint");
+                var approvementLink = EntityLink.FromRelativeUri(xmlInterpreter.GetAggregatedNode("TriggerDataPoint").Value, "datapoint");
                 sceneSet.TriggerDataPoint.Reference = approvementLink;
             }
 
-            if (this.XmlInterpreter.GetAggregatedNode("Enabled") != null)
+            if (xmlInterpreter.GetAggregatedNode("Enabled") != null)
             {
                 // An empty Enabled node keeps the current value, while any text other than a
                 // boolean makes bool.Parse throw.
-                if (!string.IsNullOrEmpty(this.XmlInterpreter.GetAggregatedNode("Enabled").Value))
+                if (!string.IsNullOrEmpty(xmlInterpreter.GetAggregatedNode("Enabled").Value))
                 {
-                    sceneSet.Enabled = bool.Parse(this.XmlInterpreter.GetAggregatedNode("Enabled").Value);
+                    sceneSet.Enabled = bool.Parse(xmlInterpreter.GetAggregatedNode("Enabled").Value);
                 }
             }
 
-            var nodes = this.XmlInterpreter.GetNodes("Datapoints").ToList();
+            var nodes = xmlInterpreter.GetNodes("Datapoints").ToList();
             // Datapoints are replaced only when the node is present. A missing node keeps the
             // existing list, while an empty Datapoints node still clears it.
             if (nodes.Any())
@@ -209,7 +232,7 @@ namespace Sollemex.GdsChannels.Scenes.Models
                 }
             }
            
-            var sceneNodes = this.XmlInterpreter.GetNodes("Scene").ToList();
+            var sceneNodes = xmlInterpreter.GetNodes("Scene").ToList();
             // Scenes are replaced as a whole only when at least one Scene node is found, so zero
             // Scene nodes leave the existing scenes untouched.
             if (sceneNodes.Any())

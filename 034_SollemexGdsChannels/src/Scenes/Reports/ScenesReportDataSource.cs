@@ -15,6 +15,8 @@ namespace Sollemex.GdsChannels.Scenes.Reports
     using log4net;
     using Microsoft.Practices.ServiceLocation;
     using Common;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+    using INamedEntity = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.INamedEntity;
     
     /// <summary>
     /// Scenes report data source.
@@ -138,7 +140,7 @@ namespace Sollemex.GdsChannels.Scenes.Reports
                     {
                         // Device models are fetched again for every scene set; SingleOrDefault
                         // throws if two devices share the same id.
-                        var device = repository.RetrieveDeviceModels().SingleOrDefault(d => d.Id.Id.Equals(sceneSetModel.DeviceId));
+                        var device = repository.RetrieveDeviceModels().SingleOrDefault(d => ((IServiceObject)d).Id.Id.Equals(sceneSetModel.DeviceId));
                         if (device == null)
                         {
                             // A scene set whose device no longer exists is logged and left out of
@@ -171,7 +173,7 @@ namespace Sollemex.GdsChannels.Scenes.Reports
                         // The first row carries the scene set, device, channel and trigger
                         // together with the first data point name; with no data points the name is
                         // null but the row is still emitted.
-                        var headerRow = new SceneReportRow(dataPointNamesList.FirstOrDefault(), sceneSetModel.Name, device.EntityName, channel.EntityName, triggerName);
+                        var headerRow = new SceneReportRow(dataPointNamesList.FirstOrDefault(), sceneSetModel.Name, ((INamedEntity)device).EntityName, channel.EntityName, triggerName);
                         yield return headerRow;
 
                         // Each further data point gets its own row with only the name set, so the

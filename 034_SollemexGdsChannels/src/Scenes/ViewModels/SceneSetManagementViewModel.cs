@@ -8,7 +8,7 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Interfaces;
-using Selsatia.Sollemex.Core.Ui.Dialogs;
+using Selsatia.Sollemex.Core.Contracts.Dialogs;
 using Selsatia.Sollemex.Core.Ui.Interfaces.Dialogs;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
@@ -16,12 +16,16 @@ using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Logging;
+using Selsatia.Sollemex.Universal.Types;
 using Sollemex.GdsChannels.Common;
 using Sollemex.GdsChannels.Common.ViewModels;
 using Sollemex.GdsChannels.Properties;
 using Sollemex.GdsChannels.Scenes.Models;
 using log4net;
 using Microsoft.Practices.Prism.Regions;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Sollemex.GdsChannels.Scenes.ViewModels
 {
@@ -113,7 +117,7 @@ namespace Sollemex.GdsChannels.Scenes.ViewModels
             return;
          }
 
-         string selectedSceneSet = navigationContext.Parameters["SceneSet"];
+         string selectedSceneSet = navigationContext.Parameters["SceneSet"] as string;
 
          // A "SceneSet" navigation parameter overrides the restored selection. If no scene set has
          // that id, the previous selection stays selected.
@@ -158,16 +162,16 @@ namespace Sollemex.GdsChannels.Scenes.ViewModels
             return;
          }
 
-         IIdObject newIdObject = GdsChannelRepositoryService.CreateIdObject(GdsTypes.SceneSet);
+         IIdObject newIdObject = GdsChannelRepositoryService.CreateIdObject(QualifiedName.SceneSets);
          // The generated name only has to be unique among this device's scene sets, so names on
          // other devices may repeat.
-         var uniqueNameHelper = sceneSetModels.Where(x => x.DeviceId == device.Id.Id).Select(x => x.Name).ToList();
+         var uniqueNameHelper = sceneSetModels.Where(x => x.DeviceId == ((IServiceObject)device).Id.Id).Select(x => x.Name).ToList();
 
          var newSceneSet = new SceneSetModel(newIdObject)
          {
             Enabled = true,
             Name = UniqueNameGenerator.CreateUniqueName(uniqueNameHelper, Properties.Resources.UniqueNameBaseScenes),
-            DeviceId = device.Id.Id,
+            DeviceId = ((IServiceObject)device).Id.Id,
             ChannelIdentifier = availableChannel.Id.Id
          };
 
@@ -208,7 +212,7 @@ namespace Sollemex.GdsChannels.Scenes.ViewModels
          }
 
          // The scene sets are fetched again here instead of using the cached sceneSetModels.
-         return GdsChannelRepositoryService.GetSceneSetChannels(device).Count() > GdsChannelRepositoryService.RetrieveSceneSets().Count(s => s.DeviceId == device.Id.Id);
+         return GdsChannelRepositoryService.GetSceneSetChannels(device).Count() > GdsChannelRepositoryService.RetrieveSceneSets().Count(s => s.DeviceId == ((IServiceObject)device).Id.Id);
       }
 
       protected override void Dispose(bool disposing)
@@ -256,7 +260,7 @@ namespace Sollemex.GdsChannels.Scenes.ViewModels
       /// </summary>
       private SceneSetViewModel CreateSceneSetViewModel(SceneSetModel model)
       {
-         return sceneSetViewModelFactory(model, DeviceModels.First(x => x.Id.Id == model.DeviceId));
+         return sceneSetViewModelFactory(model, DeviceModels.First(x => ((IServiceObject)x).Id.Id == model.DeviceId));
       }
 
       private void CreateSceneSetViewModels()

@@ -22,6 +22,7 @@ namespace Sollemex.GdsChannels.Scenes.ViewModels
     using Sollemex.GdsChannels.Common;
     using Sollemex.GdsChannels.Common.ViewModels;
     using Sollemex.GdsChannels.Scenes.Models;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
     /// <summary>
     /// Scene set view model

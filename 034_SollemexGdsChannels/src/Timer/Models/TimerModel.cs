@@ -9,16 +9,15 @@ namespace Sollemex.GdsChannels.Timer.Models
 
     using Selsatia.Sollemex.ConfigurationServiceClient.Cache;
     using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
-    using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Core;
     using Selsatia.Sollemex.ConfigurationServiceClient.Model;
     using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Core.Contracts.DataPoints;
-    using Selsatia.Sollemex.Core.Infrastructure.Extensions;
 
     using Sollemex.GdsChannels.Common;
     using Sollemex.GdsChannels.Common.Model;
     using Sollemex.GdsChannels.Properties;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
     #endregion
 
@@ -27,7 +26,7 @@ namespace Sollemex.GdsChannels.Timer.Models
     /// </summary>
     public class TimerModel : GdsChannelModelBase
     {
-        public TimerModel(Selsatia.Sollemex.Universal.Interfaces.IIdObject idObject)
+        public TimerModel(IIdObject idObject)
             : base(idObject)
         {
             // Both constructors create the collection, so DataPoints is never null. The setter is

@@ -6,7 +6,6 @@ namespace Sollemex.GdsChannels.Timer.Models
     using System.Globalization;
     using System.Linq;
     using System.Linq.Expressions;
-    using System.ServiceModel.Syndication;
     using System.Text;
     using System.Xml.Linq;
 
@@ -14,10 +13,13 @@ namespace Sollemex.GdsChannels.Timer.Models
     using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Model;
     using Selsatia.Sollemex.ConfigurationServiceClient.Model;
     using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
+    using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Universal;
     using Selsatia.Sollemex.Universal.Infrastructure;
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Types;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     public class TimerModelParser : ParserBase, IEntityParser
     {
@@ -364,21 +366,28 @@ namespace Sollemex.GdsChannels.Timer.Models
                                                   },
                                               };
 
-        public TimerModelParser(IXmlInterpreter xmlInterpreter)
-            : base(xmlInterpreter)
+        private readonly Func<XElement, IXmlInterpreter> xmlInterpreterCreator;
+
+        public TimerModelParser(Func<XElement, IXmlInterpreter> xmlInterpreterCreator)
         {
+            this.xmlInterpreterCreator = xmlInterpreterCreator;
         }
 
-        public override IServiceObject Create(SyndicationItem syndicationItem)
+        /// <summary>
+        /// The category the registry names for timer entries.
+        /// </summary>
+        public EntityType Category => EntityType.Timer;
+
+        public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
         {
             // The timer takes its identity from the feed item; every other property starts at its
             // default and is filled by Parse.
-            var timer = new TimerModel(syndicationItem.CreateIdObject());
+            var timer = new TimerModel(syndicationItem.Id);
             Parse(timer, syndicationItem);
             return timer;
         }
 
-        public override XElement Serialize(IServiceObject model)
+        public XNode Serialize(IServiceObject model)
         {
             // Any model that is not a TimerModel, including null, ends in the same exception.
             var timer = model as TimerModel;
@@ -447,9 +456,22 @@ namespace Sollemex.GdsChannels.Timer.Models
             return dom.Root;
         }
 
+        /// <summary>
+        /// The atom entry of the timer, which <see cref="Serialize"/> builds.
+        /// </summary>
+        public XElement SerializeToAtom(IServiceObject model)
+        {
+            return (XElement)this.Serialize(model);
+        }
+
+        protected override IXmlInterpreter CreateXmlInterpreter(XElement element)
+        {
+            return this.xmlInterpreterCreator(element);
+        }
+
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity",
             Justification = "Complexity is only used for maximum allowed length of a method, not for complexity a method.")]
-        protected override void InternalParse(IServiceObject model)
+        protected override void InternalParse(IXmlInterpreter xmlInterpreter, IServiceObject model)
         {
             var timer = model as TimerModel;
             if (timer == null)
@@ -461,30 +483,30 @@ namespace Sollemex.GdsChannels.Timer.Models
 
             // Each scalar node is read only when present. A missing Name, DeviceId or
             // ChannelIdentifier leaves the timer's current value unchanged.
-            if (this.XmlInterpreter.GetAggregatedNode(new[] { Tags.Name }) != null)
+            if (xmlInterpreter.GetAggregatedNode(new[] { Tags.Name }) != null)
             {
-                timer.Name = this.XmlInterpreter.GetAggregatedNode(new[] { Tags.Name }).Value;
+                timer.Name = xmlInterpreter.GetAggregatedNode(new[] { Tags.Name }).Value;
             }
 
-            if (this.XmlInterpreter.GetAggregatedNode(new[] { Tags.DeviceId }) != null)
+            if (xmlInterpreter.GetAggregatedNode(new[] { Tags.DeviceId }) != null)
             {
-                timer.DeviceId = this.XmlInterpreter.GetAggregatedNode(new[] { Tags.DeviceId }).Value;
+                timer.DeviceId = xmlInterpreter.GetAggregatedNode(new[] { Tags.DeviceId }).Value;
             }
 
-            if (this.XmlInterpreter.GetAggregatedNode(new[] { Tags.ChannelIdentifier }) != null)
+            if (xmlInterpreter.GetAggregatedNode(new[] { Tags.ChannelIdentifier }) != null)
             {
-                timer.ChannelIdentifier = this.XmlInterpreter.GetAggregatedNode(new[] { Tags.ChannelIdentifier }).Value;
+                timer.ChannelIdentifier = xmlInterpreter.GetAggregatedNode(new[] { Tags.ChannelIdentifier }).Value;
             }
 
             // An empty Enabled node is skipped rather than handed to bool.Parse, which would throw
             // on an empty string. bool.Parse ignores case, so "true" and "True" both work; any
             // other text throws FormatException.
-            if (this.XmlInterpreter.GetAggregatedNode(new[] { Tags.Enabled }) != null && !string.IsNullOrEmpty(this.XmlInterpreter.GetAggregatedNode(new[] { Tags.Enabled }).Value))
+            if (xmlInterpreter.GetAggregatedNode(new[] { Tags.Enabled }) != null && !string.IsNullOrEmpty(xmlInterpreter.GetAggregatedNode(new[] { Tags.Enabled }).Value))
             {
-                timer.Enabled = bool.Parse(this.XmlInterpreter.GetAggregatedNode(new[] { Tags.Enabled }).Value);
+                timer.Enabled = bool.Parse(xmlInterpreter.GetAggregatedNode(new[] { Tags.Enabled }).Value);
             }
 
-            XElement timerType = this.XmlInterpreter.GetAggregatedNode(new[] { Tags.TimerType });
+            XElement timerType = xmlInterpreter.GetAggregatedNode(new[] { Tags.TimerType });
             if (timerType != null)
             {
                 // A Type child is required. If it is missing, typeValue is null and TryGetValue
@@ -500,7 +522,7 @@ namespace Sollemex.GdsChannels.Timer.Models
 
             // Unlike TimerType, a missing Recurrence node clears the property. An unknown Type
             // value inside a present node still leaves the old value in place.
-            XElement intervalType = this.XmlInterpreter.GetAggregatedNode(new[] { Tags.Recurrence });
+            XElement intervalType = xmlInterpreter.GetAggregatedNode(new[] { Tags.Recurrence });
             if (intervalType != null)
             {
                 var typeValue = (string)intervalType.Element(C + Tags.Type);
@@ -517,7 +539,7 @@ namespace Sollemex.GdsChannels.Timer.Models
 
             // Same rule as Recurrence: a missing node sets Validity to null, while an unknown Type
             // value keeps the previous value.
-            XElement validityTypeWithNextTrigger = this.XmlInterpreter.GetAggregatedNode(new[] { Tags.ValidityNextTriggerTime });
+            XElement validityTypeWithNextTrigger = xmlInterpreter.GetAggregatedNode(new[] { Tags.ValidityNextTriggerTime });
             if (validityTypeWithNextTrigger != null)
             {
                 var typeValue = (string)validityTypeWithNextTrigger.Element(C + Tags.Type);
@@ -535,7 +557,7 @@ namespace Sollemex.GdsChannels.Timer.Models
             // The DataPoints list is replaced only when a DataPoints node exists. If there is no
             // node, the existing entries stay; if the node is present but empty, the list is
             // cleared.
-            var configDataPointValues = this.XmlInterpreter.GetNodes("DataPoints").ToList();
+            var configDataPointValues = xmlInterpreter.GetNodes("DataPoints").ToList();
             if (configDataPointValues.Any())
             {
                 timer.DataPoints.Clear();
@@ -544,7 +566,7 @@ namespace Sollemex.GdsChannels.Timer.Models
                 {
                     var item = new DataPointValueModel
                     {
-                        Value = node.Attribute("Value") != null ? node.Attribute("Value").Value.ConvertToString(CultureInfo.InvariantCulture) : null,
+                        Value = node.Attribute("Value") != null ? TypeConversion.ConvertToString(node.Attribute("Value").Value, CultureInfo.InvariantCulture) : null,
                         DataPoint = { Reference = EntityLink.FromRelativeUri((string)node.Attribute("Id"), "datapoint") }
                     };
 
@@ -578,7 +600,7 @@ namespace Sollemex.GdsChannels.Timer.Models
             // This first replaces the data point's Reference with one built from its object's URI.
             // With no object, the reference is built from an empty string. The Id attribute is
             // taken from that rebuilt reference, so serializing changes the model.
-            datapointValue.DataPoint.Reference = EntityLink.FromAbsoluteUri(datapointValue.DataPoint.Object == null ? string.Empty : datapointValue.DataPoint.Object.Id.Uri.ToString(), "datapoint");
+            datapointValue.DataPoint.Reference = EntityLink.FromAbsoluteUri(datapointValue.DataPoint.Object == null ? string.Empty : datapointValue.DataPoint.Object.Id.Uri.ToString(), "datapoint", QualifiedName.Projects);
             var element = new XElement(
                 C + "DataPoint",
                 new XAttribute("Id", datapointValue.DataPoint.Reference.RelativeUri));

@@ -8,7 +8,6 @@ using Selsatia.Sollemex.ConfigurationServiceClient;
 using Selsatia.Sollemex.ConfigurationServiceClient.Model;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Reports;
-using Selsatia.Sollemex.Core.Contracts.ServiceProxies.Modelling.Applications;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Logging;
 using Sollemex.GdsChannels.Common;
@@ -16,6 +15,8 @@ using Sollemex.GdsChannels.Timer.Models;
 using Sollemex.GdsChannels.Timer.Reports;
 using log4net;
 using Microsoft.Practices.ServiceLocation;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using INamedEntity = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.INamedEntity;
 
 // ReSharper disable once CheckNamespace
 namespace Sollemex.GdsChannels.Timer.Reports
@@ -124,7 +125,7 @@ namespace Sollemex.GdsChannels.Timer.Reports
                         // The device list is fetched again for every timer. SingleOrDefault throws
                         // if two devices share the id, and a timer whose device is missing is
                         // logged and left out of the report.
-                        var device = gdsChannelRepositoryService.RetrieveDeviceModels().SingleOrDefault(d => d.Id.Id.Equals(model.DeviceId));
+                        var device = gdsChannelRepositoryService.RetrieveDeviceModels().SingleOrDefault(d => ((IServiceObject)d).Id.Id.Equals(model.DeviceId));
                         if (device == null)
                         {
                             Log.Warn($"Reporting: Illegal device '{model.DeviceId}' in timer '{model.Id}'");
@@ -145,7 +146,7 @@ namespace Sollemex.GdsChannels.Timer.Reports
                         // With no data points, FirstOrDefault gives null and the name and value
                         // columns stay null while the timer row is still produced.
                         yield return new TimerReportRow(model.Name,
-                            device.EntityName,
+                            ((INamedEntity)device).EntityName,
                             channel.EntityName,
                             ReceiveStartTime(model),
                             ReceiveRecurrence(model.Recurrence),
@@ -190,7 +191,7 @@ namespace Sollemex.GdsChannels.Timer.Reports
 
         private static string ReceiveFixedStartTime(FixedTimeOfDay timerType)
         {
-            return timerType.Time.ToTimeString();
+            return timerType.Time.ToTimeString(CultureInfo.CurrentUICulture);
         }
 
         private static string ReceiveAllStartTime(AllTimeOfDay timerType)
@@ -200,7 +201,7 @@ namespace Sollemex.GdsChannels.Timer.Reports
 
         private static string ReceiveBoundedStartTime(BoundedTimeOfDay timerType)
         {
-            return timerType.StartTime.ToTimeString();
+            return timerType.StartTime.ToTimeString(CultureInfo.CurrentUICulture);
         }
 
         private static string ReceiveDawnStartTime(DawnTillDuskTimeOfDay timerType)

@@ -5,7 +5,7 @@ using System.Windows.Data;
 using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Interfaces;
-using Selsatia.Sollemex.Core.Ui.Dialogs;
+using Selsatia.Sollemex.Core.Contracts.Dialogs;
 using Selsatia.Sollemex.Core.Ui.Interfaces.Dialogs;
 using Sollemex.GdsChannels.Common;
 using Sollemex.GdsChannels.Common.ViewModels;
@@ -20,6 +20,7 @@ using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Contracts;
 using Microsoft.Practices.Prism.Regions;
 using Sollemex.GdsChannels.Properties;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Sollemex.GdsChannels.Timer.ViewModels
 {
@@ -112,7 +113,7 @@ namespace Sollemex.GdsChannels.Timer.ViewModels
 
             #region Set selected TimerModel if TimerModel.Id is in NavigationContext query-parameter
 
-            string selectedTimerId = navigationContext.Parameters["Timer"];
+            string selectedTimerId = navigationContext.Parameters["Timer"] as string;
             if (!string.IsNullOrEmpty(selectedTimerId))
             {
                 // A timer passed in navigation overrides the restored selection; if no timer has
@@ -143,7 +144,7 @@ namespace Sollemex.GdsChannels.Timer.ViewModels
 
             var idObject = GdsChannelRepositoryService.CreateIdObject(QualifiedName.Timer);
             // Names only have to be unique among the timers of this device.
-            var takenNames = timerModels.Where(x => x.DeviceId == device.Id.Id).Select(x => x.Name).ToList();
+            var takenNames = timerModels.Where(x => x.DeviceId == ((IServiceObject)device).Id.Id).Select(x => x.Name).ToList();
             var nowTime = DateTime.Now;
 
             // The new timer fires once, today at the current time of day, and its validity starts
@@ -163,7 +164,7 @@ namespace Sollemex.GdsChannels.Timer.ViewModels
                     BeginDate = nowTime.Date
                 },
                 Name = UniqueNameGenerator.CreateUniqueName(takenNames, Resources.UniqueNameBaseTimer),
-                DeviceId = device.Id.Id,
+                DeviceId = ((IServiceObject)device).Id.Id,
                 ChannelIdentifier = timerChannelModel.Id.Id,
             };
 
@@ -191,7 +192,7 @@ namespace Sollemex.GdsChannels.Timer.ViewModels
             // A timer can be added while the device has more timer channels than timers, e.g. 4
             // channels and 3 timers gives true, 4 and 4 gives false. Timers are fetched again here
             // rather than taken from timerModels.
-            return GdsChannelRepositoryService.GetTimerChannels(device).Count() > GdsChannelRepositoryService.RetrieveTimers().Count(s => s.DeviceId == device.Id.Id);
+            return GdsChannelRepositoryService.GetTimerChannels(device).Count() > GdsChannelRepositoryService.RetrieveTimers().Count(s => s.DeviceId == ((IServiceObject)device).Id.Id);
         }
 
         protected override void Dispose(bool disposing)
@@ -225,7 +226,7 @@ namespace Sollemex.GdsChannels.Timer.ViewModels
         {
             // First throws if a timer's DeviceId matches no loaded device, so every timer must
             // belong to a device in DeviceModels.
-            return timerViewModelFactory(model, DeviceModels.First(x => x.Id.Id == model.DeviceId));
+            return timerViewModelFactory(model, DeviceModels.First(x => ((IServiceObject)x).Id.Id == model.DeviceId));
         }
 
         #endregion Private Methods

@@ -27,6 +27,7 @@ namespace Sollemex.GdsChannels.Timer.ViewModels
     using Sollemex.GdsChannels.Common.ViewModels;
     using Sollemex.GdsChannels.Timer.Models;
     using Sollemex.GdsChannels.Properties;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
     /// <summary>
     /// The timer view model.
@@ -103,7 +104,7 @@ namespace Sollemex.GdsChannels.Timer.ViewModels
             IRepositoryFactory repositoryFactory,
             IAsyncResultNotifier asyncResultNotifier,
             Func<EntityReference<IDataPointModel>, IBasicDataPointViewModel> dataPointViewModelFactory)
-            : base(repositoryFactory, channelRepositoryService, deviceModel, asyncResultNotifier, RetrieveAllChannels, model, scope, false, inputDataPoint: false, outputDataPoint: true) 
+            : base(repositoryFactory, channelRepositoryService, deviceModel, asyncResultNotifier, RetrieveAllChannels, model, scope, false, acceptsReading: false, acceptsWriting: true) 
         {
             if (model == null)
             {
@@ -631,7 +632,7 @@ namespace Sollemex.GdsChannels.Timer.ViewModels
             {
                 // The value is stored in invariant culture, so it reads back the same under any UI
                 // culture.
-                model.Value = viewModel.EditValue.ConvertToString(CultureInfo.InvariantCulture);
+                model.Value = TypeConversion.ConvertToString(viewModel.EditValue, CultureInfo.InvariantCulture);
                 this.SaveTimer();
             }
         }
@@ -763,7 +764,7 @@ namespace Sollemex.GdsChannels.Timer.ViewModels
                     };
                 // The recalculation is dispatched because this method is also called from the
                 // thread-pool timer callback, while DateTime is bound to the view.
-                Dispatch.Action(action, notDelayed: true);
+                Dispatch.Action(action, async: false);
             }
         }
 

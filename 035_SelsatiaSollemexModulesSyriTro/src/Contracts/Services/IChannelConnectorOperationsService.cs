@@ -14,15 +14,10 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
         IChannelConnector Create(IRepository repository, IMappingInformation mapping, params IChannelConnectorConnectable[] channels);
         void Connect(IRepository repository, IChannelConnector existingConnector, params IChannelConnectorConnectable[] connectives);
         void Disconnect(IRepository repository, IChannelConnector existingConnector, params IChannelConnectorConnectable[] connectives);
-        IEnumerable<IChannelConnector> GetAllChannelConnectors(IRepository repository);
         IEnumerable<IChannelConnector> GetChannelConnectors(IRepository repository, params IChannelConnectorConnectable[] connectives);
         IChannelConnector GetConnectorWithMatchingActuators(IRepository repository, IMappingInformation mapping, params IChannelConnectorConnectable[] neededActuators);
         IChannelConnector GetConnectorWithMatchingSensors(IRepository repository, IMappingInformation mapping, params IChannelConnectorConnectable[] neededSensors);
         IEnumerable<IChannelConnectorConnectable> GetActuatorChannels(IRepository repository, IChannelConnector channelConnector);
         IEnumerable<IChannelConnectorConnectable> GetSensorChannels(IRepository repository, IChannelConnector channelConnector);
-        DualTecChannelClassification GetSensorClassification(IChannelConnector connector);
-        DualTecChannelClassification GetActuatorClassification(IChannelConnector connector);
-        DualTecChannelClassification GetSensorClassification(IRepository repository, IChannelConnectorConnectable sensor);
-        DualTecChannelClassification GetActuatorClassification(IRepository repository, IChannelConnectorConnectable sensor);
     }
 }

@@ -9,8 +9,6 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
     /// </summary>
     public interface IDualTecMappingService
     {
-        IEnumerable<IPackageDualTecMapping> GetConnectionFunctions(string packageId, string sensorChannelUrn, string sensorStyleUrn, string actuatorChannelUrn, string actuatorStyleUrn);
-        IEnumerable<IPackageDualTecMapping> GetChannelFunctions(string packageId, string channelUrn, string styleUrn);
         IEnumerable<IPackageDualTecMapping> GetSensorMappings(string packageId, string channelUrn, string styleUrn);
         IEnumerable<IPackageDualTecMapping> GetActuatorMappings(string packageId, string channelUrn, string styleUrn);
         bool IsSensor(string channelUrn, string styleUrn, IPackageDualTecMapping mapping);

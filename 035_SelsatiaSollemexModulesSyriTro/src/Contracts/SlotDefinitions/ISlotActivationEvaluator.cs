@@ -11,7 +11,6 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.SlotDefinitions
     public interface ISlotActivationEvaluator
     {
         ISlotActivationResult UpdateActivation<TSlotHost>(TSlotHost slotHostModel, ISlotModelBase sourceSlotModel, string selectedOperationId) where TSlotHost : ISlotHostModel, IParameterSetsHostModel, IServiceObject;
-        ISlotActivationResult ClearActivation<TSlotHost>(TSlotHost slotHostModel, ISlotModelBase sourceSlotModel) where TSlotHost : ISlotHostModel, IParameterSetsHostModel, IServiceObject;
         IEnumerable<ISlotModelBase> GetRelatedSlots<TSlotHost>(TSlotHost slotHostModel, ISlotModelBase slotModelBase) where TSlotHost : ISlotHostModel, IParameterSetsHostModel, IServiceObject;
     }
 }

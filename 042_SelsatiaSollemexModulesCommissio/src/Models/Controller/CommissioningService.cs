@@ -6,15 +6,14 @@ using System.Threading;
 using System.Threading.Tasks;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
-using Selsatia.Sollemex.Core.Contracts.Device.Conventions;
-using Selsatia.Sollemex.Core.Https;
-using Selsatia.Sollemex.Core.Interfaces.Validation;
+using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Modules.Commissioning.Contracts;
 using Selsatia.Sollemex.Modules.Commissioning.Interfaces;
 using Selsatia.Sollemex.Modules.Commissioning.PlugIn;
 using Selsatia.Sollemex.Universal.Http;
 using Selsatia.Sollemex.Universal.Interfaces.Progress;
 using Selsatia.Sollemex.Universal.Logging;
+using ErrorLevel = Selsatia.Sollemex.Universal.Http.ErrorLevel;
 
 namespace Selsatia.Sollemex.Modules.Commissioning.Models.Controller
 {

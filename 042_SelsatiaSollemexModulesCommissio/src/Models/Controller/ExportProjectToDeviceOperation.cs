@@ -5,10 +5,11 @@ using System.Threading.Tasks;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
 using Selsatia.Sollemex.Core.Export;
-using Selsatia.Sollemex.Core.Interfaces.Export;
+using Selsatia.Sollemex.Core.Contracts.Projects.Export;
 using Selsatia.Sollemex.Core.Progress;
 using Selsatia.Sollemex.Modules.Commissioning.Contracts;
 using Selsatia.Sollemex.Universal.Http;
+using ErrorLevel = Selsatia.Sollemex.Universal.Http.ErrorLevel;
 
 namespace Selsatia.Sollemex.Modules.Commissioning.Models.Controller
 {

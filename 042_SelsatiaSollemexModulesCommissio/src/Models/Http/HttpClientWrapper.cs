@@ -3,7 +3,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Selsatia.Sollemex.Modules.Commissioning.Interfaces;
-using Selsatia.Sollemex.Core.Interfaces.Http;
+using Selsatia.Sollemex.Universal.Http;
 
 namespace Selsatia.Sollemex.Modules.Commissioning.Models.Http
 {

@@ -1,6 +1,6 @@
 using System.Windows;
 
-using Sollemex.LegacyModule.Building.ViewModel;
+using Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel;
 
 namespace Sollemex.LegacyModule.Building.View
 {

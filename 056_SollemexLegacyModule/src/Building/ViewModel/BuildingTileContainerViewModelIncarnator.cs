@@ -1,9 +1,9 @@
 namespace Sollemex.LegacyModule.Building.ViewModel
 {
-    using Selsatia.Sollemex.Universal.Model;
-    using Sollemex.LegacyModule.Contracts.Building;
+    using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
+    using Selsatia.Sollemex.Core.Contracts;
+    using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
     using Selsatia.Sollemex.Core.Contracts.Navigation;
-    using Selsatia.Sollemex.Core.Navigation;
 
 
     /// <summary>
@@ -34,7 +34,7 @@ namespace Sollemex.LegacyModule.Building.ViewModel
             this.buildingZoomViewModel.Reset();
         }
 
-        public override void OnNavigatedTo(Microsoft.Practices.Prism.Regions.NavigationContext navigationContext)
+        public override void OnNavigatedTo(Prism.Regions.NavigationContext navigationContext)
         {
             // For a device navigation URI, the zoom view is not navigated into the inner region.
             // Only the tips-and-tricks navigation below still runs.
@@ -43,15 +43,15 @@ namespace Sollemex.LegacyModule.Building.ViewModel
                 this.buildingZoomViewModel.ContainingRegionName = InnerRegionName;
                 // Navigation uses the zoom view's current level id and restores the previous view
                 // when it ends.
-                this.navigationRequestPerformer.PerformNavigation(RegionView.BuildingZoom, InnerRegionName, buildingZoomViewModel.CurrentLevel.Id, restoreViewOnEnd: true);
+                this.navigationRequestPerformer.PerformNavigation(RegionView.BuildingZoom, InnerRegionName, buildingZoomViewModel.CurrentLevel.Id, true);
             }
 
-            this.navigationRequestPerformer.PerformNavigation(RegionView.TipsAndTricks, TipsAndTricksRegionName, new IdObject(HostingContainerName.ToString()), restoreViewOnEnd: true);
+            this.navigationRequestPerformer.PerformNavigation(RegionView.TipsAndTricks, TipsAndTricksRegionName, new IdObject(HostingContainerName.ToString()), true);
 
             base.OnNavigatedTo(navigationContext);
         }
 
-        public override bool IsNavigationTarget(Microsoft.Practices.Prism.Regions.NavigationContext navigationContext)
+        public override bool IsNavigationTarget(Prism.Regions.NavigationContext navigationContext)
         {
             if (base.IsNavigationTarget(navigationContext))
             {

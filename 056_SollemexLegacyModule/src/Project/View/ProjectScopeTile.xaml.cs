@@ -34,7 +34,7 @@ namespace Sollemex.LegacyModule.Project.View
         /// Init routine with datacontext
         /// </summary>
         /// <param name="viewModel">The data source.</param>
-        public ProjectScopeTile(ViewModel.ProjectScopeTileViewModel viewModel) : this()
+        public ProjectScopeTile(Selsatia.Sollemex.Core.Ui.Project.ProjectScopeTileViewModel viewModel) : this()
         {
             // Unlike the other views, the tile takes a concrete view model instead of an
             // incarnator.

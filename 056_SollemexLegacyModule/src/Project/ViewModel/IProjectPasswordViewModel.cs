@@ -1,6 +1,7 @@
 namespace Sollemex.LegacyModule.Project.ViewModel
 {
     using Selsatia.Sollemex.Universal;
+    using Selsatia.BaseSystem.Helper;
 
     /// <summary>
     /// The ProjectPasswordViewModel interface.

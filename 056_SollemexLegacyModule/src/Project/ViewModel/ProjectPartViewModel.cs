@@ -2,7 +2,7 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.DynamicModel;
 using Selsatia.Sollemex.Models;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Types;
-using Sollemex.LegacyModule.Contracts.Properties;
+using Selsatia.Sollemex.Resources;
 
 namespace Sollemex.LegacyModule.Project.ViewModel
 {

@@ -1,6 +1,8 @@
 using System;
 using System.Linq.Expressions;
 using Selsatia.Sollemex.Universal;
+using Selsatia.BaseSystem.Helper;
+using Selsatia.Sollemex.CustomControls;
 using Microsoft.Practices.Prism.ViewModel;
 
 namespace Sollemex.LegacyModule.Project.ViewModel
@@ -33,7 +35,7 @@ namespace Sollemex.LegacyModule.Project.ViewModel
         public int PasswordStrength
         {
             // The advisor's result is cast to int for binding; it is recomputed on each read.
-            get { return (int)PasswordAdvisor.CheckStrength(this.Password); }
+            get { return (int)PasswordSecurity.GetPasswordSecurityLevel(this.Password); }
         }
 
         public string RepetitionPassword

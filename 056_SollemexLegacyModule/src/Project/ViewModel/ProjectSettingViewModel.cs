@@ -18,7 +18,10 @@ namespace Sollemex.LegacyModule.Project.ViewModel
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Interfaces.Core;
     using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
-    using Sollemex.LegacyModule.Contracts.Properties;
+    using Selsatia.Sollemex.Resources;
+    using Selsatia.Sollemex.Core.Project.Managment;
+    using Selsatia.Sollemex.Core.Ui.Project;
+    using Selsatia.Sollemex.Core.Project.Validation;
 
     public class ProjectSettingViewModel : DynamicViewModelBase, IProjectSettingViewModel
     {
@@ -143,7 +146,7 @@ namespace Sollemex.LegacyModule.Project.ViewModel
         {
             var emailAddress = (EmailAddressViewModel)sender;
             //// case welcome layer => EmailAddressCollection does not containts a Sollemex creator address
-            if (this.EmailAddresses.Count == 1 && !EmailAddressViewModel.IsEmail(emailAddress.EmailAddress))
+            if (this.EmailAddresses.Count == 1 && !EmailValidation.IsEmail(emailAddress.EmailAddress))
             {
                 // Returning here keeps the single placeholder address, so the welcome layer's list
                 // is never emptied by a delete.
@@ -189,7 +192,7 @@ namespace Sollemex.LegacyModule.Project.ViewModel
                 }
                 
                 //// welcome page has a prototype address without userdaten
-                if (this.EmailAddresses.Count == 1 && !EmailAddressViewModel.IsEmail(this.EmailAddresses[0].EmailAddress))
+                if (this.EmailAddresses.Count == 1 && !EmailValidation.IsEmail(this.EmailAddresses[0].EmailAddress))
                 {
                     // EmailHint is left unchanged here, so the previous hint stays visible.
                     return false;
@@ -222,7 +225,7 @@ namespace Sollemex.LegacyModule.Project.ViewModel
                 File.Delete(invitationFile);
             }
             
-            GptStartUpProject startup = this.createStartUpProject(this.BaseUri, this.Id, ((dynamic)this).EntityName);
+            GptStartUpProject startup = this.createStartUpProject(this.BaseUri, ((IViewModel)this).Id, ((dynamic)this).EntityName);
             // The invitation records the current user name and the local time of creation.
             GptProjectInvitation gptProjectInvitation = new GptProjectInvitation(this.settinsModel.UserName, DateTime.Now, startup);
 

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using Selsatia.Sollemex.Universal.Exceptions;
 using Selsatia.Sollemex.Universal.Interfaces;
-using Sollemex.LegacyModule.Contracts;
+using Selsatia.Sollemex.Core.Contracts;
 
 namespace Sollemex.LegacyModule.User.Exceptions
 {

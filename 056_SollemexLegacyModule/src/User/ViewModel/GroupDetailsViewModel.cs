@@ -3,6 +3,7 @@ using Selsatia.Sollemex.Core.Interfaces.ViewModel;
 using Selsatia.Sollemex.Core.ViewModel;
 using Microsoft.Practices.Prism.ViewModel;
 using Selsatia.Sollemex.Universal.Interfaces;
+using IViewSettingsRepository = Selsatia.Sollemex.Core.Contracts.IViewSettingsRepository;
 
 namespace Sollemex.LegacyModule.User.ViewModel
 {

@@ -39,7 +39,5 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Contracts.Services
         bool IsActuator(IDualTecChannelInformation channelInformation);
 
         bool IsSensor(IDualTecChannelInformation channelInformation);
-
-        IEnumerable<IPackageDualTecMapping> GetChannelsMappings(params IDualTecChannelInformation[] channelsInformation);
     }
 }

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Autofac;
+using Autofac.Core;
+using LogicModule.Engine.Core;
+using LogicModule.Engine.Core.Interfaces;
+using LogicModule.ObjectModel;
+using LogicModule.Engine.Core.LogicPageModel;
+using Moq;
+using Prism.Events;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Validation;
+using Selsatia.Sollemex.Universal.Infrastructure;
+using Sollemex.LogicModule.Editor.Controller;
+using Sollemex.LogicModule.Editor.Engine;
+using Sollemex.LogicModule.Editor.Models;
+using Sollemex.LogicModule.Editor.Simulation;
+using Xunit;
+
+namespace Sollemex.LogicModule.Editor.Tests
+{
+	/// <summary>
+	/// The logic editor (013) as LogicEditorModuleRegistry registers it, with the services Core hands in replaced by mocks;
+	/// the simulation and the import run the real nodes of the node library (LogicModule.Nodes).
+	/// </summary>
+	public class LogicEditorTests : IDisposable
+	{
+		private const string AndGate = "LogicModule.Nodes.AndGate";
+		private const string NotGate = "LogicModule.Nodes.NotGate";
+		private static readonly string NodeAssembly = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LogicModule.Nodes.dll");
+
+		private readonly Mock<IRepository> repository = new Mock<IRepository> { DefaultValue = DefaultValue.Mock };
+		private readonly Mock<IAsyncResultNotifier> notifier = new Mock<IAsyncResultNotifier>();
+		private readonly Mock<ILogicEditorRepositoryService> pages = new Mock<ILogicEditorRepositoryService>();
+		private readonly Mock<IDeviceConstraintsController> constraints = new Mock<IDeviceConstraintsController>();
+		private readonly Mock<IPropertyValidator> nameValidator = new Mock<IPropertyValidator>();
+		private readonly IContainer container;
+
+		public LogicEditorTests()
+		{
+			// The registry's Load names WPF types (its views, Window) that Mono can't load: the registrations the jobs
+			// need are replayed from it.
+			var builder = new ContainerBuilder();
+			var typeManager = new EditorTypeManager(new GdsTypeService());
+			builder.RegisterInstance(typeManager).As<EditorTypeManager>();
+			builder.RegisterType<NodeMetadataCache>().As<INodeMetadataCache>().SingleInstance();
+			builder.RegisterType<Debugger>().As<IDebugger>();
+			builder.RegisterType<SimulationSchedulerService>().SingleInstance();
+			builder.RegisterType<TimeEmitter>().As<ITimeEmitter>().SingleInstance();
+			builder.RegisterType<LogicPageManagementController>().As<ILogicPageManagementController>().SingleInstance();
+			builder.RegisterType<LogicPageDuplicationController>().As<ILogicPageDuplicationController>();
+			builder.RegisterType<GraphController>().As<IGraphController>().SingleInstance();
+			var editorNodeService = new EditorForNodeService();
+			builder.RegisterInstance(editorNodeService);
+			var nodeContextFactory = new NodeContextFactory();
+			nodeContextFactory.RegisterServiceCreator(typeof(ITypeService), typeof(EditorTypeService), typeManager);
+			nodeContextFactory.RegisterServiceCreator(typeof(IDataPointService), typeof(SimulationGdsService));
+			nodeContextFactory.RegisterServiceCreator(typeof(ISchedulerService), typeof(NullSchedulerService));
+			nodeContextFactory.RegisterServiceCreator(typeof(IPersistenceService), typeof(global::LogicModule.Engine.Core.Proxies.PersistenceService), new NullGdsAdapterPersistence());
+			nodeContextFactory.RegisterServiceCreator(typeof(IEditorService), typeof(EditorForNodeServiceProxy), editorNodeService);
+			builder.RegisterType<EditorNodeRuntimeFactory>().As<IEditorNodeRuntimeFactory>().WithParameter(new PositionalParameter(0, nodeContextFactory)).WithParameter(new PositionalParameter(1, typeManager)).SingleInstance();
+			var repositoryFactory = new Mock<IRepositoryFactory>();
+			repositoryFactory.Setup(f => f.CreateRepository()).Returns(repository.Object);
+			builder.RegisterInstance(repositoryFactory.Object);
+			builder.RegisterInstance(new EventAggregator()).As<IEventAggregator>();
+			builder.RegisterInstance(new Selsatia.Sollemex.Universal.Helper.DotNet45Zip()).As<Selsatia.Sollemex.Universal.Interfaces.Helper.IZipFile>();
+			foreach (var mock in new Mock[] { notifier, pages, constraints, nameValidator })
+			{
+				builder.RegisterInstance(mock.Object).As(mock.GetType().GetGenericArguments()[0]);
+			}
+
+			container = builder.Build();
+		}
+
+		public void Dispose() => container.Dispose();
+
+		private static KeyValuePair<string, global::LogicModule.Engine.Core.NodeMetadata> Metadata(string type) =>
+			new KeyValuePair<string, global::LogicModule.Engine.Core.NodeMetadata>(global::LogicModule.Engine.Core.NodeMetadata.BuildStreamId(type, "1.0"),
+				new global::LogicModule.Engine.Core.NodeMetadata { Name = type, Version = "1.0", AssemblyPath = NodeAssembly });
+
+		private NodeFacade Facade(global::LogicModule.Engine.Core.LogicRuntime runtime, string nodeId) =>
+			new NodeFacade(runtime.GetNodeRuntime(nodeId), container.Resolve<EditorTypeManager>().GetPortType, new EditorForNodeService(), Guid.NewGuid(), new EventAggregator());
+
+		[Fact]
+		public void SimulationHaltsAtABreakpointAndGoesOnWhenContinued()
+		{
+			container.Resolve<INodeMetadataCache>().Update(new[] { Metadata(AndGate), Metadata(NotGate) });
+			var graph = new LogicGraph { PageId = "page", AppDomainId = 1 };
+			graph.Add("and", new NodeDescription("and", null) { Type = AndGate, Version = "1.0" });
+			graph.Add("not", new NodeDescription("not", null) { Type = NotGate, Version = "1.0" });
+			graph.Add(new NodePort("and", "Output"), new NodePort("not", "Input"));
+
+			using (var debugger = container.Resolve<IDebugger>())
+			{
+				var paused = new ManualResetEventSlim();
+				debugger.PageStateChanged += (s, e) => paused.Set();
+				debugger.LogicRuntime.AddLogicGraphs(new[] { graph });
+				var and = Facade(debugger.LogicRuntime, "and");
+				var not = Facade(debugger.LogicRuntime, "not");
+				and.Inputs.Single(p => p.Name == "Input1").Value = true;
+				Assert.Equal(true, not.Outputs.Single().Value);
+
+				// The not gate is held at its breakpoint: its output keeps the old value until the simulation goes on.
+				debugger.SetBreakpoint("not");
+				and.Inputs.Single(p => p.Name == "Input2").Value = true;
+				Assert.True(paused.Wait(5000));
+				Assert.Equal(StepMode.StepMode, debugger.Mode);
+				Assert.Equal(true, not.Outputs.Single().Value);
+
+				debugger.DeleteBreakpoint("not");
+				debugger.ContinueSimulation();
+				Assert.Equal(StepMode.Running, debugger.Mode);
+				Assert.Equal(false, not.Outputs.Single().Value);
+			}
+		}
+
+		private static Mock<INodeModel> Node(string id, string fileId = "zip")
+		{
+			var node = new Mock<INodeModel>();
+			node.Setup(n => n.Id).Returns(new IdObject(Logic + "/logicpages/$p1/logicnodes/$" + id));
+			node.Setup(n => n.CreateNodeDescriptionForCommissioning()).Returns(new NodeDescription(id, null) { Type = AndGate, Version = "1.0", FileId = fileId });
+			return node;
+		}
+
+		private const string Logic = "projects/$p/applications/$a/logic/$l";
+
+		[Fact]
+		public void DuplicatedPagesGetTheirOwnNodesAndConnectionsOnTheTargetDevice()
+		{
+			var page = new LogicPageModel(new IdObject(Logic + "/logicpages/$p1")) { Name = "Heating", DeviceId = "dev1", IsActive = true };
+			page.ReplaceTags(new[] { "floor" });
+			var node1 = Node("n1");
+			var node2 = Node("n2");
+			pages.Setup(r => r.RetrieveById<LogicPageModel>(It.Is<IIdObject>(id => id.UriString == page.Id.UriString))).Returns(page);
+			pages.Setup(r => r.RetrieveLogicPageModels()).Returns(new Selsatia.Sollemex.Universal.Collections.SelsatiaObservableCollection<LogicPageModel>(new[] { page }));
+			pages.Setup(r => r.RetrieveLogicModel()).Returns(new LogicModel(new IdObject(Logic)));
+			pages.Setup(r => r.RetrieveLogicNodeModels(page)).Returns(new[] { node1.Object, node2.Object });
+			pages.Setup(r => r.RetrieveLogicConnectionModels(page)).Returns(new Selsatia.Sollemex.Universal.Collections.SelsatiaObservableCollection<ConnectionModel>(new[]
+				{ new ConnectionModel(new IdObject(Logic + "/logicpages/$p1/logicconnections/$c1")) { From = "n1", FromName = "Output", To = "n2", ToName = "Input1" } }));
+			nameValidator.Setup(v => v.CreateValidValue(It.IsAny<HashSet<string>>(), "Heating")).Returns("Heating (2)");
+			var created = new List<IServiceObject>();
+			repository.Setup(r => r.Create(It.IsAny<IServiceObject>())).Callback<IServiceObject>(created.Add);
+
+			container.Resolve<ILogicPageManagementController>().Duplicate(new IIdObject[] { page.Id, new IdObject(Logic + "/logicpages/$gone") }, false, "dev2", "LogicPageDuplicated", "LogicPagesDuplicated", "not all");
+
+			var copy = Assert.IsType<LogicPageModel>(created[0]);
+			Assert.Equal(new object[] { "Heating (2)", "dev2", true, "floor" }, new object[] { copy.Name, copy.DeviceId, copy.IsActive, copy.Tags.Single() });
+			var nodes = created.OfType<NodeModel>().ToArray();
+			Assert.Equal(2, nodes.Length);
+			Assert.All(nodes, n => Assert.StartsWith(copy.Id.UriString, n.Id.UriString));
+			var connection = Assert.Single(created.OfType<ConnectionModel>());
+			Assert.Equal(new[] { nodes[0].Id.Id, nodes[1].Id.Id }, new[] { connection.From, connection.To });
+			notifier.Verify(n => n.Notify("not all", InfoMessageEventLevel.Warning));
+			constraints.Verify(c => c.CalculateAndUpdateMemoryFootprintForDevice("dev2", repository.Object));
+			repository.Verify(r => r.SaveChanges("LogicPageDuplicated", It.Is<LocalizationElement[]>(names => names.Single().ToString() == "Heating (2)")));
+		}
+
+		[Fact]
+		public void CommissioningStoresChangedGraphsAndKeepsTheFilesOfUnchangedOnes()
+		{
+			var page = new LogicPageModel(new IdObject(Logic + "/logicpages/$p1")) { Name = "Heating", IsActive = true };
+			repository.Setup(r => r.GetChildren<INodeModel>(page, Selsatia.Sollemex.Universal.Types.QualifiedName.LogicNodes)).Returns(new[] { Node("n1").Object, Node("n2").Object, Node("n3", "other").Object });
+			repository.Setup(r => r.GetChildren<ConnectionModel>(page, Selsatia.Sollemex.Universal.Types.QualifiedName.LogicConnections)).Returns(new[] { new ConnectionModel(new IdObject(Logic + "/logicconnections/$c")) { From = "n1", FromName = "Output", To = "n2", ToName = "Input1" } });
+			var controller = container.Resolve<IGraphController>();
+
+			var graphs = controller.CreateGraphsForCommissioning(repository.Object, new[] { page });
+			Assert.Equal(2, graphs.Count);
+			Assert.Equal(new[] { "n1", "n2" }, graphs.Select(g => g.Value.NodeDescriptions.Keys.OrderBy(k => k).ToArray()).Single(ids => ids.Length == 2));
+
+			var used = new System.Collections.ObjectModel.Collection<string>();
+			var zips = new Dictionary<string, AssemblyZipMetadata> { { "zip", new AssemblyZipMetadata() }, { "other", new AssemblyZipMetadata() } };
+			var serialized = controller.SplitGraphs(graphs, used, zips);
+			Assert.Equal(new[] { "other", "zip" }, used.Distinct().OrderBy(u => u));
+			Assert.Equal(new[] { 1 }, zips["zip"].AppDomains);
+
+			// A graph already on the device keeps its file; the file of a graph no longer there is deleted.
+			var unchanged = new GraphMetadata { Hash = serialized[0].Key.Hash, Uri = new Uri(Logic + "/files/$old1", UriKind.Relative) };
+			var stale = new GraphMetadata { Hash = "gone", Uri = new Uri(Logic + "/files/$old2", UriKind.Relative) };
+			var staleFile = new FileModel(new IdObject(stale.Uri.OriginalString));
+			repository.Setup(r => r.GetById<FileModel>(It.Is<IIdObject>(id => id.UriString == stale.Uri.OriginalString))).Returns(staleFile);
+			controller.UpdateRepository(new[] { unchanged, stale }, serialized, repository.Object, Logic);
+
+			Assert.Equal(unchanged.Uri, serialized[0].Key.Uri);
+			repository.Verify(r => r.Create(It.Is<FileModel>(f => f.Data == serialized[1].Value)));
+			repository.Verify(r => r.Create(It.IsAny<IServiceObject>()), Times.Once);
+			repository.Verify(r => r.Delete(staleFile));
+		}
+	}
+}
