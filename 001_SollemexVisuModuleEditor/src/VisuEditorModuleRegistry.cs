@@ -28,6 +28,8 @@ using Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel;
 using Sollemex.VisuModule.Editor.Contracts.Public;
 using Sollemex.VisuModule.Editor.Models;
 using MenuElementItem = Sollemex.VisuModule.Editor.Models.MenuElementItem;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Sollemex.VisuModule.Editor
 {

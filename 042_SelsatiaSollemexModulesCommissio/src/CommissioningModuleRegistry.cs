@@ -51,10 +51,8 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
          // supplies, so HTTP calls from this feature authenticate with those credentials.
          builder.Register(c => new WebRequestHandler { Credentials = c.Resolve<ICredentials>() }).As<HttpMessageHandler>();
          builder.RegisterType<HttpClientAsyncWrapper>().As<IHttpClientAsync>();
-         builder.RegisterType<DownloadOperation>().As<IDownloadOperation>();
          builder.RegisterType<ChangeDevicePasswordOperation>().As<IChangeDevicePasswordOperation>();
          builder.RegisterType<DownloadExportContainer>().As<IDownloadExportContainer>();
-         builder.RegisterType<ExportProjectToDeviceOperation>().As<IExportProjectToDeviceOperation>();
          builder.RegisterType<ProgressAggregator>().As<IProgressAggregator>();
          builder.RegisterType<ProgressFactory>().As<IProgressFactory>();
          // The setup service is shared so that every consumer, including the work-in-progress
@@ -63,7 +61,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
          builder.RegisterType<CommissioningProcess>().As<ICommissioningProcess>();
          builder.RegisterType<CommissioningNotificationMessageBuilder>().As<ICommissioningNotificationBuilder>();
          builder.RegisterType<FactoryResetOperation>().As<IFactoryResetOperation>();
-         builder.RegisterType<DeviceUnpairOperation>().As<IDeviceUnpairOperation>();
+         // DownloadOperation, DeviceUnpairOperation and ExportProjectToDeviceOperation stay out of the build (README).
          // The parser is tagged with metadata giving the model type and entity category it
          // handles, so callers can pick it by either.
          builder.RegisterType<CommissioningItemModelParser>().As<IEntityParser>()

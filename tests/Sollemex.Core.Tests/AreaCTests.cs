@@ -219,7 +219,7 @@ namespace Selsatia.Sollemex.Core.Tests
 		/// An interface whose calls are answered by a function of the member name and arguments;
 		/// value-type results default when the function gives null.
 		/// </summary>
-		private sealed class Fake<T> : RealProxy where T : class
+		internal sealed class Fake<T> : RealProxy where T : class
 		{
 			private readonly Func<string, object[], object> answer;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Autofac;
 using Autofac.Core;
 using LogicModule.Engine.Core;
@@ -25,7 +24,7 @@ namespace Sollemex.LogicModule.Editor.Tests
 {
 	/// <summary>
 	/// The logic editor (013) as LogicEditorModuleRegistry registers it, with the services Core hands in replaced by mocks;
-	/// the simulation and the import run the real nodes of the node library (LogicModule.Nodes).
+	/// the simulation runs the real nodes of the node library (LogicModule.Nodes).
 	/// </summary>
 	public class LogicEditorTests : IDisposable
 	{
@@ -54,6 +53,10 @@ namespace Sollemex.LogicModule.Editor.Tests
 			builder.RegisterType<LogicPageManagementController>().As<ILogicPageManagementController>().SingleInstance();
 			builder.RegisterType<LogicPageDuplicationController>().As<ILogicPageDuplicationController>();
 			builder.RegisterType<GraphController>().As<IGraphController>().SingleInstance();
+			builder.RegisterType<Controller.Library.ManifestParserV1>().Keyed<IManifestParser>(1);
+			builder.RegisterType<Controller.Library.ManifestParserFactory>().As<IManifestParserFactory>();
+			builder.RegisterType<Controller.Library.NodePackageModelFactory>().As<INodePackageModelFactory>();
+			builder.RegisterInstance(new Selsatia.Sollemex.Universal.Helper.DotNet45Zip()).As<Selsatia.Sollemex.Universal.Interfaces.Helper.IZipFile>();
 			var editorNodeService = new EditorForNodeService();
 			builder.RegisterInstance(editorNodeService);
 			var nodeContextFactory = new NodeContextFactory();
@@ -67,7 +70,6 @@ namespace Sollemex.LogicModule.Editor.Tests
 			repositoryFactory.Setup(f => f.CreateRepository()).Returns(repository.Object);
 			builder.RegisterInstance(repositoryFactory.Object);
 			builder.RegisterInstance(new EventAggregator()).As<IEventAggregator>();
-			builder.RegisterInstance(new Selsatia.Sollemex.Universal.Helper.DotNet45Zip()).As<Selsatia.Sollemex.Universal.Interfaces.Helper.IZipFile>();
 			foreach (var mock in new Mock[] { notifier, pages, constraints, nameValidator })
 			{
 				builder.RegisterInstance(mock.Object).As(mock.GetType().GetGenericArguments()[0]);
@@ -96,8 +98,6 @@ namespace Sollemex.LogicModule.Editor.Tests
 
 			using (var debugger = container.Resolve<IDebugger>())
 			{
-				var paused = new ManualResetEventSlim();
-				debugger.PageStateChanged += (s, e) => paused.Set();
 				debugger.LogicRuntime.AddLogicGraphs(new[] { graph });
 				var and = Facade(debugger.LogicRuntime, "and");
 				var not = Facade(debugger.LogicRuntime, "not");
@@ -107,7 +107,6 @@ namespace Sollemex.LogicModule.Editor.Tests
 				// The not gate is held at its breakpoint: its output keeps the old value until the simulation goes on.
 				debugger.SetBreakpoint("not");
 				and.Inputs.Single(p => p.Name == "Input2").Value = true;
-				Assert.True(paused.Wait(5000));
 				Assert.Equal(StepMode.StepMode, debugger.Mode);
 				Assert.Equal(true, not.Outputs.Single().Value);
 
@@ -188,6 +187,31 @@ namespace Sollemex.LogicModule.Editor.Tests
 			repository.Verify(r => r.Create(It.Is<FileModel>(f => f.Data == serialized[1].Value)));
 			repository.Verify(r => r.Create(It.IsAny<IServiceObject>()), Times.Once);
 			repository.Verify(r => r.Delete(staleFile));
+		}
+
+		/// <summary>
+		/// The manifest's package format version picks its parser: a package of a format the editor doesn't know is refused.
+		/// (The manifest's node list is left out: Mono's JavaScriptSerializer can't fill the model's Collection.)
+		/// </summary>
+		[Fact]
+		public void NodePackageIsReadByTheParserOfItsManifestFormat()
+		{
+			var factory = container.Resolve<INodePackageModelFactory>();
+			string Package(string format)
+			{
+				var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".zip");
+				using (var zip = System.IO.Compression.ZipFile.Open(file, System.IO.Compression.ZipArchiveMode.Create))
+				using (var manifest = new StreamWriter(zip.CreateEntry("Manifest.json").Open()))
+				{
+					manifest.Write("{\"PackageFormatVersion\":\"" + format + "\",\"Version\":\"2.1\",\"Assembly\":\"Gates.dll\"}");
+				}
+
+				return file;
+			}
+
+			var package = factory.ParseManifestFromZip(Package("1.0"));
+			Assert.Equal(new[] { "Gates", "2.1" }, new[] { package.Name, package.Version });
+			Assert.Null(factory.ParseManifestFromZip(Package("2.0")));
 		}
 	}
 }

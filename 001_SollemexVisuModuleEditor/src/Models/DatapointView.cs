@@ -5,6 +5,8 @@ using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Types;
 using Sollemex.VisuModule.Editor.Contracts.Public;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Sollemex.VisuModule.Editor.Models
 {

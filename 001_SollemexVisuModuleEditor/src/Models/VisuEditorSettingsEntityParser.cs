@@ -13,6 +13,8 @@ namespace Sollemex.VisuModule.Editor.Models
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Universal.Types;
     using Selsatia.Sollemex.Universal.Interfaces;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     #endregion
 

@@ -2,6 +2,8 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Model;
 using Selsatia.Sollemex.Core.Contracts.ModuleSettings;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Sollemex.VisuModule.Editor.Contracts.Public;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Sollemex.VisuModule.Editor.Models
 {

@@ -9,6 +9,7 @@ namespace Sollemex.VisuModule.Editor.Models
     using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
     using Selsatia.Sollemex.Core.Contracts;
     using Selsatia.Sollemex.Universal.Types;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
     #endregion
 

@@ -2,6 +2,8 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Model;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Types;
 using Sollemex.VisuModule.Editor.Contracts.Public;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 
 namespace Sollemex.VisuModule.Editor.Models

@@ -8,6 +8,7 @@ using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Universal.Model;
 using Selsatia.Sollemex.Universal.Types;
 using Sollemex.VisuModule.Editor.Models;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Sollemex.VisuModule.Editor.Operations
 {

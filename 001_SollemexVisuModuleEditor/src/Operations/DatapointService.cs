@@ -13,6 +13,9 @@ using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Types;
 using Sollemex.VisuModule.Editor.Models;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Sollemex.VisuModule.Editor.Operations
 {

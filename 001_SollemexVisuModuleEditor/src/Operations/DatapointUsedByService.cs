@@ -5,6 +5,8 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Navigation;
 using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Sollemex.VisuModule.Editor.Operations
 {

@@ -17,6 +17,9 @@ using Sollemex.VisuModule.Editor.Models;
 using Sollemex.VisuModule.Editor.Preview;
 using Sollemex.VisuModule.Editor.Types;
 using Sollemex.VisuModule.Editor.Utility;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Sollemex.VisuModule.Editor.Operations
 {

@@ -10,6 +10,8 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using Sollemex.VisuModule.Editor.Contracts.Public;
 using Sollemex.VisuModule.Editor.Models;
 using Sollemex.VisuModule.Editor.Preview;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Sollemex.VisuModule.Editor.Operations
 {

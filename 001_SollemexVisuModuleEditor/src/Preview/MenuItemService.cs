@@ -11,6 +11,8 @@ namespace Sollemex.VisuModule.Editor.Preview
     using Selsatia.Sollemex.Universal.Contracts;
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Types;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
     using global::Sollemex.VisuModule.Editor.Contracts.Public;
     using global::Sollemex.VisuModule.Editor.Models;

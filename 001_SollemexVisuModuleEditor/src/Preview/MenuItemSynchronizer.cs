@@ -6,6 +6,8 @@ using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Sollemex.VisuModule.Editor.Contracts.Public;
 using Sollemex.VisuModule.Editor.Operations;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Sollemex.VisuModule.Editor.Preview
 {

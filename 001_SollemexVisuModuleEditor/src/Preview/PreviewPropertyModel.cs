@@ -10,6 +10,8 @@ using Sollemex.VisuModule.Editor.Properties;
 namespace Sollemex.VisuModule.Editor.Preview
 {
     using System.Windows.Input;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Detail model for the selected menu entry; copies its name and follows later renames of that

@@ -14,6 +14,9 @@ using Selsatia.Sollemex.Universal.Model;
 using System.Xml;
 using System.Reflection;
 using Sollemex.VisuModule.Editor.Contracts.Public;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Sollemex.VisuModule.Editor.Utility
 {

@@ -3,6 +3,8 @@ namespace Sollemex.VisuModule.Editor.Utility
     using Selsatia.Sollemex.Core.Contracts.Navigation;
     using Selsatia.Sollemex.Universal.Interfaces;
     using System.Collections.Generic;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     /// <summary>
     /// Represent an entity that provides means to navigate in visualization module.

@@ -2,6 +2,8 @@ using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Universal.Interfaces;
 using System.Collections.Generic;
 using System.Linq;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Sollemex.VisuModule.Editor.Utility
 {

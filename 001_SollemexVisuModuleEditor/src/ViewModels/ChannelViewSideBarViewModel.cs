@@ -10,6 +10,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Linq;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
     /// <summary>
     /// Side bar for one channel. It edits a pending name, saves it through a short-lived

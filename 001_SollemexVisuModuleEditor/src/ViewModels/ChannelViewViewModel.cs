@@ -33,6 +33,8 @@ namespace Sollemex.VisuModule.Editor.ViewModels
     using System.Windows;
     using System.Windows.Input;
     using System.Windows.Media;
+    using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+    using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
     public class ChannelViewViewModel : NotificationObject, IChannelViewViewModel
     {

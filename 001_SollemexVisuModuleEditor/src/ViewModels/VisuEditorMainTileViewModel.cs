@@ -21,6 +21,8 @@ using Sollemex.VisuModule.Editor.Models;
 using Sollemex.VisuModule.Editor.Properties;
 
 using Microsoft.Practices.Prism.ViewModel;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Sollemex.VisuModule.Editor.ViewModels
 {

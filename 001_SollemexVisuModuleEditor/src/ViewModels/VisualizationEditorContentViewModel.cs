@@ -23,6 +23,7 @@ using global::Microsoft.Practices.Prism.Events;
 using global::Microsoft.Practices.Prism.Interactivity.InteractionRequest;
 using global::Microsoft.Practices.Prism.Regions;
 using Resources = Selsatia.Sollemex.Resources.Resources;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Sollemex.VisuModule.Editor.ViewModels
 {

@@ -54,9 +54,9 @@ namespace Selsatia.Sollemex.Core.ProjectMetadata
          // Projects load from the service on first access, not in the constructor, so building
          // this service makes no service calls.
          this.projects = new Lazy<ConcurrentSelsatiaObservableCollection<string, IProjectModel>>(this.CreateAndLoadProjects);
-         // Single throws unless exactly one project parser is registered; this surfaces on first
-         // use, not during construction.
-         this.projectParser = new Lazy<IEntityParser>(() => parsers?.GetParsersByCategory(Selsatia.Sollemex.Universal.Types.EntityType.Project)?.Single());
+         // The modules' project part parsers (KNX) share the project category and are left aside.
+         // Resolved on first use, not during construction.
+         this.projectParser = new Lazy<IEntityParser>(() => parsers?.GetParsersByCategory(Selsatia.Sollemex.Universal.Types.EntityType.Project)?.Single(parser => !(parser is Contracts.ProjectPartModelParser)));
 
          // The handlers touch projects.Value, so the first event raised also triggers the initial
          // load.

@@ -12,11 +12,13 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
     {
         private bool disposed;
         private string tempDirectory;
+        private readonly IFileService fileService;
 
-        public DownloadExportContainer()
+        public DownloadExportContainer(IFileService fileService)
         {
-            tempDirectory = FileService.CreateTempDirectory();
-            FilePath = FileService.CreateTempFilePath(tempDirectory);
+            this.fileService = fileService;
+            tempDirectory = fileService.CreateTempDirectory();
+            FilePath = fileService.CreateTempFilePath(tempDirectory);
             // Makes sure the file's parent directory exists before any of the Open methods are
             // used.
             CheckDirectoryExisting();
@@ -60,7 +62,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
 
         private void DeleteContainerFile()
         {
-            FileService.DeleteDirectory(tempDirectory, true);
+            fileService.DeleteDirectory(tempDirectory, true);
         }
 
         private void CheckDirectoryExisting()

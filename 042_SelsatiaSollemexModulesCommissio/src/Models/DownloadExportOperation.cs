@@ -66,9 +66,9 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
             Task<Stream> executeTask = null;
             try
             {
-                // Only the first service view model is used. First throws if the collection is
-                // empty.
-                executeTask = service.Export(serviceViewModelCollection.First().Uri, urls);
+                // The export service addresses the configuration service itself; the export URLs are
+                // handed on as text.
+                executeTask = service.ExportAsync(urls.Select(url => Tuple.Create(url.Item1.ToString(), url.Item2)));
                 executeTask.Wait();
             }
             finally

@@ -89,7 +89,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
 				using (var repository = this.repositoryFactory.CreateRepository())
 				{
 					repository.Update(model);
-					repository.SaveChanges("DeviceDownloaded", false, new LocalizationElement(model.Device.EntityName, false));
+					repository.SaveChanges("DeviceDownloaded", false, new LocalizationElement(((IDeviceBase)model.Device).EntityName, false));
 				}
 				Value = 66;
 				// This is the last cancellation check before sending. After this point

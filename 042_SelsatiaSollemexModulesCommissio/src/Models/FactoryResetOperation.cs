@@ -62,7 +62,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
                     repository.Delete(model);
                     repository.SaveChanges("ChangeLogFactoryReset",
                         false,
-                        new LocalizationElement(model.Device.EntityName, false));
+                        new LocalizationElement(((Selsatia.Sollemex.Core.Contracts.Device.IDeviceBase)model.Device).EntityName, false));
                 }
 
                 Log.DebugFormat("Factory reset executed [{0}]", model.Device.DeviceId);

@@ -52,9 +52,10 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Validation
             {
                 var connection = statefulConnectionPool.GetConnection(deviceModel.DeviceId);
 
-                // Only these three connection states count as reachable; a device in any other
-                // state is skipped and cannot make validation fail.
-                if (connection.State == ConnectionState.Connected || connection.State == ConnectionState.Connecting || connection.State == ConnectionState.Disconnected)
+                // Only these three connection states count as reachable (connected, connecting, or
+                // discovered without a session); a device in any other state is skipped and cannot
+                // make validation fail.
+                if (connection.State == ConnectionState.ConnectionEstablished || connection.State == ConnectionState.Connecting || connection.State == ConnectionState.Discovered)
                 {
                     // The project's recorded firmware is compared with the firmware reported by
                     // discovery for the same device id; any inequality counts as a mismatch.
@@ -62,7 +63,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Validation
                     {
                         // One error message per mismatching device, carrying the navigation path
                         // that leads to that device.
-                        Universal.Helper.Dispatch.Action(() => { Add(new ValidationMessage(deviceModel.EntityName, ErrorLevel.Error, Properties.Resources.DeviceVersionProjectDeviceVersionMismatch, CreateNavigationRequest(deviceModel.Id))); }, DispatcherPriority.Normal, true);
+                        Universal.Helper.Dispatch.Action(() => { Add(new ValidationMessage(((IDeviceBase)deviceModel).EntityName, ErrorLevel.Error, Properties.Resources.DeviceVersionProjectDeviceVersionMismatch, CreateNavigationRequest(((Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject)deviceModel).Id))); }, DispatcherPriority.Normal, true);
                         // Validation keeps going after a mismatch so that every affected device
                         // gets its own message.
                         valid = false;
@@ -88,7 +89,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Validation
                     navigationRequests.Add(navigationRequestCreator.CreateNavigationRequest(
                         "KnxContainer",
                         "MiddleRegion",
-                        context: new Dictionary<string, string>
+                        queryParameter: new Dictionary<string, string>
                         {
                             {
                                 "context", "logic"
@@ -101,7 +102,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Validation
                     // With no target, the path stops at the device container.
                     if (selectedTarget != null)
                         navigationRequests.AddRange(
-                            buildingStructureExtractor.GetNavigationRequestsForSelectedItem(
+                            buildingStructureExtractor.GetNavigationRequestsToTarget(
                                 selectedTarget, null));
 
             return navigationRequests;

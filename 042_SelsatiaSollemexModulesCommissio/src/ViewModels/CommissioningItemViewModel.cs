@@ -37,6 +37,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
     using ErrorLevel = Selsatia.Sollemex.Universal.Http.ErrorLevel;
+    using DeviceResolverException = Selsatia.Sollemex.Universal.Exceptions.DeviceResolverException;
 
     /// <summary>
     /// View model for one row of the commissioning list. Most values are computed on read, so
@@ -520,11 +521,11 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
 
                     // If the versions differ, the text shows both: the physical firmware first,
                     // then the project firmware. Both are shortened by ReduceVersionString.
-                    if (!Model.Device.FirmwareVersion.Equals(physicalDeviceFirmware))
+                    if (Model.Device.FirmwareVersion?.ToString() != physicalDeviceFirmware)
                         return string.Format(MainResources.FirmwareUpdateRequiredVersion,
-                                             Version.ReduceVersionString(physicalDeviceFirmware, true), Version.ReduceVersionString(Model.Device.FirmwareVersion, true));
+                                             Version.ReduceVersionString(physicalDeviceFirmware, true), Version.ReduceVersionString(Model.Device.FirmwareVersion?.ToString(), true));
                 }
-                return Version.ReduceVersionString(Model.Device.FirmwareVersion, true);
+                return Version.ReduceVersionString(Model.Device.FirmwareVersion?.ToString(), true);
             }
         }
 
@@ -653,12 +654,13 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         {
             // Unlocking asks the current pooled connection to check authorization again. The
             // resulting state change arrives through the connection observers.
-            connectionPool.GetConnection(DeviceId).CheckAuthorization();
+            _ = connectionPool.GetConnection(DeviceId).CheckAuthorizationAsync();
         }
 
         private bool CanUnlockDevice(object obj)
         {
-            return ConnectionState == ConnectionState.Locked;
+            // A locked device is one whose connection is not authorized.
+            return ConnectionState == ConnectionState.UnAuthorized;
         }
 
         private string GetPhysicalDeviceFirmware()
@@ -667,7 +669,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
             IDiscoveredDeviceModel physicalDevice = GetPhysicalDevice();
 
             if (physicalDevice != null)
-                physicalDeviceFirmware = physicalDevice.FirmwareVersion;
+                physicalDeviceFirmware = physicalDevice.FirmwareVersion?.ToString();
 
             return physicalDeviceFirmware;
         }
@@ -677,9 +679,10 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
             if (Model.Device.IsPaired)
             {
                 var connection = connectionPool.GetConnection(Model.Device.DeviceId);
-                if (connection.State == ConnectionState.Connected ||
-                    connection.State == ConnectionState.Locked ||
-                    connection.State == ConnectionState.Online)
+                // Connected, locked (not authorized) or only discovered on the network.
+                if (connection.State == ConnectionState.ConnectionEstablished ||
+                    connection.State == ConnectionState.UnAuthorized ||
+                    connection.State == ConnectionState.Discovered)
                 {
                     return deviceResolver.GetDiscoveredDeviceById(Model.Device.DeviceId);
                 }

@@ -204,7 +204,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
 
         private void NotifyOnAggregatorTaskException()
         {
-            this.asyncResultNotifier.Notify(Resources.CommissioningExceptionErrorMessage, InfoMessageEventLevel.Error);
+            this.asyncResultNotifier.Notify(Properties.Resources.CommissioningExceptionErrorMessage, InfoMessageEventLevel.Error);
         }
         
         /// <summary>
@@ -253,7 +253,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         {
             // Offline devices are skipped even when marked, so a list with only offline marks
             // leaves the start command disabled.
-            return CommissiongList.Where(item => item.IsMarkedForDownload && !item.Model.Device.IsOffline);
+            return CommissiongList.Where(item => item.IsMarkedForDownload && !item.IsOffline);
         }
 
         private bool CanStartCommissioning()

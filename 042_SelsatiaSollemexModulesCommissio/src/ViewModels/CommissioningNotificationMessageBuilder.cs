@@ -48,19 +48,19 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
             {
                 // DevicesNumber and the message are joined into one format string, whose {0} takes
                 // the count.
-                builder.Append(string.Format(Resources.DevicesNumber + Resources.DownloadSucceededMessage, numberOfSucceededDownloads));
+                builder.Append(string.Format(Properties.Resources.DevicesNumber + Properties.Resources.DownloadSucceededMessage, numberOfSucceededDownloads));
                 builder.AppendLine();
             }
 
             if (numberOfFailedDownloads != 0)
             {
-                builder.Append(string.Format(Resources.DevicesNumber + Resources.DownloadFailedMessage, numberOfFailedDownloads));
+                builder.Append(string.Format(Properties.Resources.DevicesNumber + Properties.Resources.DownloadFailedMessage, numberOfFailedDownloads));
                 builder.AppendLine();
             }
 
             if (numberOfCanceledDownloads != 0)
             {
-                builder.Append(string.Format(Resources.DevicesNumber + Resources.DownloadCanceledMessage, numberOfCanceledDownloads));
+                builder.Append(string.Format(Properties.Resources.DevicesNumber + Properties.Resources.DownloadCanceledMessage, numberOfCanceledDownloads));
                 builder.AppendLine();
             }
 
@@ -68,12 +68,12 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
             // With no items, the result is empty.
             if (numberOfFailedCopyProjectToDevice != 0)
             {
-                builder.Append(Resources.DownloadProjectFailed);
+                builder.Append(Properties.Resources.DownloadProjectFailed);
                 builder.AppendLine();
             }
             else if (numberOfSucceededCopyProjectToDevice != 0)
             {
-                builder.Append(Resources.DownloadProjectSucceeded);
+                builder.Append(Properties.Resources.DownloadProjectSucceeded);
                 builder.AppendLine();
             }
 

@@ -284,8 +284,9 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         /// </summary>
         private bool AuthentificationValid(ICommissioningItemViewModel device)
         {
-            IConfigurationServiceAdapter connection = connectionPool.GetConnection(device.DeviceId);
-            return connection.CheckAuthorization();
+            IStatefulDeviceConnection connection = connectionPool.GetConnection(device.DeviceId);
+            // Run off the calling thread, so the check's continuation needs no dispatcher.
+            return Task.Run(() => connection.CheckAuthorizationAsync()).GetAwaiter().GetResult().AuthorizedAndReadable;
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
 {
     public partial class OpenedProjectCommissioningButtonViewModel : BindableBase
     {
-        private readonly IViewController viewController;
+        private readonly Selsatia.Sollemex.Core.Contracts.IViewController viewController;
         private readonly ICommissioningPopupViewModel commissioningPopupViewModel;
         private PropertyObserver<ICommissioningPopupViewModel> propertyObserver;
         private PropertyObserver<ICommissioningPopupViewModel> boolObserver;
@@ -22,7 +22,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         /// <param name="viewController">The view controller.</param>
         /// <param name="commissioningPopupViewModel">The commissioning popup view model.</param>
         /// <param name="propertyObserverFactory">The property observer factory.</param>
-        public OpenedProjectCommissioningButtonViewModel(IViewController viewController, ICommissioningPopupViewModel commissioningPopupViewModel, IPropertyObserverFactory propertyObserverFactory)
+        public OpenedProjectCommissioningButtonViewModel(Selsatia.Sollemex.Core.Contracts.IViewController viewController, ICommissioningPopupViewModel commissioningPopupViewModel, IPropertyObserverFactory propertyObserverFactory)
         {
             this.viewController = viewController;
             this.commissioningPopupViewModel = commissioningPopupViewModel;
@@ -77,6 +77,17 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         {
             // Each read of this property builds a new command instance.
             get { return new RelayCommand(param => ShowCommissioningPopup(), false); }
+        }
+
+        /// <summary>
+        /// Opens the commissioning popup unless it is open already.
+        /// </summary>
+        private void ShowCommissioningPopup()
+        {
+            if (!viewController.IsCommissioningWindowOpen)
+            {
+                viewController.OpenCommissioningPopup();
+            }
         }
 
         private void UpdateUi(ICommissioningPopupViewModel item)

@@ -55,7 +55,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models.Controller
 		{
 			// Blocks the caller until validation finishes; nothing is started for any item when
 			// validation fails.
-			var isValid = this.validationService.ValidateAsync().GetAwaiter().GetResult();
+			var isValid = !this.validationService.ValidateAsync().GetAwaiter().GetResult().HasErrors;
 			if (!isValid)
 			{
 				Log.Error("Project validation failed");
@@ -195,7 +195,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models.Controller
 			return new CommissioningProcess(deviceUnpairOperation.DeviceUnpair(), deviceUnpairOperation);
 		}
 
-		private ICommissioningPlugIn GetPlugIn()
+		private CommissioningPlugInProgressDecorator GetPlugIn()
 		{
 			var composite = new CommissioningPlugInComposite(plugIns);
 			var decorator = new CommissioningPlugInProgressDecorator(composite);
