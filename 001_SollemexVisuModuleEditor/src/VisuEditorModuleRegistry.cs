@@ -89,8 +89,7 @@ namespace Sollemex.VisuModule.Editor
             // Each IEntityParser carries two metadata values: the model type it builds and the
             // entity category it handles. Consumers pick a parser by that pair, so each category
             // should map to exactly one model among these registrations.
-            builder.RegisterType<ModuleSettingsEntityParser<IVisuEditorSettingsModel>>()
-                .WithParameter(new NamedParameter("settingsId", ProjectSettingsId))
+            builder.RegisterType<VisuEditorSettingsEntityParser>()
                 .As<IEntityParser>()
                 .WithMetadata<ParserMetaData>(
                 s => s.For(t => t.Model, typeof(VisuEditorSettingsModel)))

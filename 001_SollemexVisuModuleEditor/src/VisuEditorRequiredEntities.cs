@@ -30,6 +30,14 @@ namespace Sollemex.VisuModule.Editor
             this.modelCreator = modelCreator;
         }
 
+        /// <summary>
+        /// Without a shared buffer of entities other managers created.
+        /// </summary>
+        public void EnsureRequiredEntitiesExist(IRepository repository, IIdObject projectId, bool alwaysCreate = false)
+        {
+            EnsureRequiredEntitiesExist(repository, projectId, null, alwaysCreate);
+        }
+
         public void EnsureRequiredEntitiesExist(IRepository repository, IIdObject projectId, IRequiredEntitiesCreationBuffer buffer, bool alwaysCreate = false)
         {
             creationBuffer = buffer;

@@ -7,7 +7,8 @@
 // serviceId, data), where sendFirmwareDescription takes the description of the files to come, sendFirmwareFileFragment
 // writes each fragment into its file at its offset until the declared length is reached, and executeOperation with a
 // ResetDevice request counts a reset; any other service is answered with a fault. With a password, XML-RPC requests
-// must carry these Basic credentials.
+// must carry these Basic credentials. PUT /service/projectsafe/<file> stores a file of the project backup the program
+// sends to the device (its info.xml and the project), which GetStoredFile hands back.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,6 +38,7 @@ namespace SollemexDeviceStandIn
 		private readonly string password;
 		private Dictionary<string, MemoryStream> files = new Dictionary<string, MemoryStream>();
 		private Dictionary<string, long> declaredLengths = new Dictionary<string, long>();
+		private readonly Dictionary<string, byte[]> storedFiles = new Dictionary<string, byte[]>();
 
 		/// <param name="port">The port on 127.0.0.1 (0 picks a free one).</param>
 		/// <param name="user">With a password, the Basic user name clients must send.</param>
@@ -55,6 +57,9 @@ namespace SollemexDeviceStandIn
 		public int Port { get; }
 
 		public Uri XmlRpcUri => new Uri($"http://127.0.0.1:{this.Port}/xmlrpc");
+
+		/// <summary>The base of the device's services (its project backup lies under projectsafe/).</summary>
+		public Uri ServiceUri => new Uri($"http://127.0.0.1:{this.Port}/service");
 
 		/// <summary>The device id its UPnP description names (UDN uuid:DeviceId).</summary>
 		public string DeviceId { get; set; } = "526940-0202-9042";
@@ -90,6 +95,15 @@ namespace SollemexDeviceStandIn
 			lock (this.stateLock)
 			{
 				return this.files.TryGetValue(remoteFilePath, out var file) ? file.ToArray() : null;
+			}
+		}
+
+		/// <summary>The file of the project backup last stored under this name, or null.</summary>
+		public byte[] GetStoredFile(string fileName)
+		{
+			lock (this.stateLock)
+			{
+				return this.storedFiles.TryGetValue(fileName, out var file) ? file : null;
 			}
 		}
 
@@ -193,6 +207,17 @@ namespace SollemexDeviceStandIn
 					case "POST /xmlrpc":
 						answer = this.Invoke(XDocument.Parse(ReadBody(context.Request)).Root);
 						break;
+					case string put when put.StartsWith("PUT /service/projectsafe/"):
+						using (var content = new MemoryStream())
+						{
+							context.Request.InputStream.CopyTo(content);
+							lock (this.stateLock)
+							{
+								this.storedFiles[context.Request.Url.AbsolutePath.Substring("/service/projectsafe/".Length)] = content.ToArray();
+							}
+						}
+
+						return;
 					default:
 						response.StatusCode = 404;
 						return;

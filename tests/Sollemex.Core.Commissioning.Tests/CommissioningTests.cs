@@ -32,11 +32,15 @@ using Selsatia.Sollemex.Core.Contracts.GdsApi;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Projects.Export;
 using Selsatia.Sollemex.Core.Contracts.Security;
+using Selsatia.Sollemex.Core.GdsApi;
+using Selsatia.Sollemex.Core.Discovery;
+using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Http;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using SollemexDeviceStandIn;
 using Xunit;
 using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
@@ -163,36 +167,46 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 		}
 
 		/// <summary>
-		/// Job 2: exporting the opened project to a device hands the device the project with its binaries decrypted by
-		/// the project password.
+		/// Job 2: exporting the opened project to a device stores it, with its binaries decrypted by the project password,
+		/// in the backup of the device the discovery found. Core's device connection (StatefulDeviceConnection) observes
+		/// its state through WPF's PropertyChangedEventManager, which Mono leaves unimplemented: in its place the pool hands
+		/// out a connection that saves the project as it does, through Core's device data storage.
 		/// </summary>
 		[Fact]
-		public async Task Export_HandsTheDeviceTheProjectDecrypted()
+		public async Task Export_StoresTheProjectDecryptedOnTheDevice()
 		{
 			var binary = Encoding.UTF8.GetBytes("parameters of the device");
 			var project = Mock.Of<IProjectModel>();
 			var device = Mock.Of<IPhysicalDeviceModel>(model => model.DeviceId == "d1");
 			var export = new Mock<IProjectExportService>();
-			var connection = new Mock<IStatefulDeviceConnection>();
-			byte[] sent = null;
-			connection.Setup(c => c.SaveProject(device, It.IsAny<Stream>(), It.IsAny<CancellationToken>()))
-				.Callback<IPhysicalDeviceModel, Stream, CancellationToken>((model, content, token) => sent = ReadEntry(content, BinaryEntry))
-				.ReturnsAsync(Mock.Of<IConnectionCommandResult<HttpClientResult>>());
+			using (var http = new HttpDevice())
 			using (var container = Build(host =>
 			{
 				host.RegisterType<ExportProjectToDeviceOperation>().As<Contracts.Commissioning.IExportProjectToDeviceOperation>();
 				host.RegisterInstance(export.Object);
 				host.RegisterInstance(Mock.Of<ICurrentProjectProvider>(provider => provider.GetCurrentOpenedProject() == project));
-				host.RegisterInstance(Mock.Of<IStatefulConnectionPool>(pool => pool.GetConnection("d1") == connection.Object));
 				host.RegisterInstance(Mock.Of<IProjectPasswordService>(passwords => passwords.GetCachedPassword() == Password("secret")));
+				host.RegisterInstance(Mock.Of<IApplicationSettings>(settings => settings.IgnoreProxyForDeviceCommunication));
+				host.Register(context =>
+				{
+					var storage = context.Resolve<Core.Interfaces.DeviceDataStorage.IDeviceDataStorageService>();
+					var connection = new Mock<IStatefulDeviceConnection>();
+					connection.Setup(c => c.SaveProject(It.IsAny<IPhysicalDeviceModel>(), It.IsAny<Stream>(), It.IsAny<CancellationToken>()))
+						.Returns(async (IPhysicalDeviceModel model, Stream content, CancellationToken token) => new ConnectionCommandResult<HttpClientResult>(await storage.SaveProject(model, content, token)));
+					return connection.Object;
+				});
 			}))
 			{
+				http.Start();
+				container.Resolve<IDictionary<string, IDiscoveredDeviceModel>>().Add("d1", new DiscoveredDeviceModel("d1", "device", null, IPAddress.Loopback, "Device",
+					new Version(2, 0), http.ServiceUri.ToString(), null, "model", "1", new HealthStates(), null, null, null));
 				var encrypted = Crypt(container, "Encrypt", Archive(BinaryEntry, binary), "secret").GetResultStream();
 				export.Setup(e => e.ExportStreamAsync(project)).ReturnsAsync(Mock.Of<IStream>(stream => stream.ToMemoryStream() == encrypted));
 
-				await container.Resolve<Contracts.Commissioning.IExportProjectToDeviceOperation>().SaveProject(device, CancellationToken.None);
+				var result = await container.Resolve<Contracts.Commissioning.IExportProjectToDeviceOperation>().SaveProject(device, CancellationToken.None);
 
-				Assert.Equal(binary, sent);
+				Assert.Equal(ErrorLevel.Information, result.Result.Level);
+				Assert.Equal(binary, ReadEntry(new MemoryStream(http.GetStoredFile("project1.obvobex")), BinaryEntry));
 			}
 		}
 

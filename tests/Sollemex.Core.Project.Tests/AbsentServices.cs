@@ -28,6 +28,15 @@ namespace Selsatia.Sollemex.Core.Project.Tests
 			}
 		}
 
+		/// <summary>Supplies the given services in place of any registered before.</summary>
+		public static void Replace(ContainerBuilder builder, params Type[] services)
+		{
+			foreach (var service in services)
+			{
+				builder.Register(context => new Absent(service).GetTransparentProxy()).As(service);
+			}
+		}
+
 		private class Absent : RealProxy
 		{
 			public Absent(Type type) : base(type)

@@ -137,6 +137,7 @@ namespace Selsatia.Sollemex.Tests
 		{
 			var start = new ProgramStart();
 			var loaded = new List<Assembly>();
+			// Core's startable services need services of the registries that name WPF views: they are not started.
 			var container = ProgramRegistrations(start, loaded).Build(ContainerBuildOptions.IgnoreStartableComponents);
 			ServiceLocator.SetLocatorProvider(() => container.Resolve<IServiceLocator>());
 

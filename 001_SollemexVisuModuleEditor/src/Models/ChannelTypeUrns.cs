@@ -1,16 +1,12 @@
 using Sollemex.VisuModule.Editor.Contracts.Public;
-using Sollemex.VisuModule.Editor.Entities;
 using Sollemex.VisuModule.Editor.Types;
 using Selsatia.Sollemex.Universal.Model;
 using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
 using Selsatia.Sollemex.Core.CoreObjects;
-using Selsatia.Sollemex.Core.CoreObjects.DataPoints;
-using Selsatia.Sollemex.Core.CoreObjects.Filters;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Model;
 using Sollemex.VisuModule.Editor.Contracts;
 using Sollemex.VisuModule.Editor.Contracts.Public;
-using Sollemex.VisuModule.Editor.Entities.EntityTypeParser;
 using Sollemex.VisuModule.Editor.Types;
 
 namespace Sollemex.VisuModule.Editor.Models

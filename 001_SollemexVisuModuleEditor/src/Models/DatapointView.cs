@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Universal.Types;
 using Sollemex.VisuModule.Editor.Contracts.Public;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IServiceObjectReadOnlyCollection = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObjectReadOnlyCollection;
 
 namespace Sollemex.VisuModule.Editor.Models
 {

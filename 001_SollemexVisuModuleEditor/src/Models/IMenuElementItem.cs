@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Sollemex.VisuModule.Editor.Contracts.Public;
-using Sollemex.VisuModule.Editor.Entities;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Model;

@@ -2,7 +2,7 @@ namespace Sollemex.VisuModule.Editor.Models
 {
     #region
 
-    using System.ServiceModel.Syndication;
+    using System;
     using System.Xml;
     using System.Xml.Linq;
 
@@ -22,24 +22,28 @@ namespace Sollemex.VisuModule.Editor.Models
     /// Converts between the XML of a "VisuEditorSettings" entity and a VisuEditorSettingsModel.
     /// Only the Enabled flag is carried as model data.
     /// </summary>
-    public class VisuEditorSettingsEntityParser : EntityParser, IEntityParser
+    public class VisuEditorSettingsEntityParser : EntityParserBase, IEntityParser
     {
         private readonly IEntityXmlGenerator xmlGenerator;
 
-        public VisuEditorSettingsEntityParser(IXmlInterpreter xmlInterpreter, IEntityXmlGenerator xmlGenerator)
-            : base(xmlInterpreter)
+        public VisuEditorSettingsEntityParser(Func<XElement, IXmlInterpreter> xmlInterpreterCreator, ITemplateFetcher templateFetcher, IEntityXmlGenerator xmlGenerator)
+            : base(xmlInterpreterCreator, templateFetcher)
         {
             this.xmlGenerator = xmlGenerator;
         }
 
+        public override EntityType Category
+        {
+            get { return EntityType.ApplicationSettings; }
+        }
+
         public override bool CanExecute(XElement xml)
         {
-            // The shared interpreter is pointed at the given XML first, so this call replaces
-            // whatever document it held before.
-            this.XmlInterpreter.XmlFile = xml;
-            if (this.XmlInterpreter.HasNode("EntityName"))
+            // An interpreter is made for the given XML.
+            var xmlInterpreter = this.CreateXmlInterpreter(xml);
+            if (xmlInterpreter.HasNode("EntityName"))
             {
-                var entityName = this.XmlInterpreter.GetNodeValue("EntityName");
+                var entityName = xmlInterpreter.GetNodeValue("EntityName");
                 // Only an exact, case-sensitive match is accepted. A missing EntityName node also
                 // yields false.
                 if (entityName == "VisuEditorSettings")
@@ -50,35 +54,35 @@ namespace Sollemex.VisuModule.Editor.Models
             return false;
         }
 
-        public IServiceObject Create(SyndicationItem syndicationItem)
+        public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
         {
             // The model is created with the id taken from the syndication item, and its remaining
             // values are filled from the same item.
-            var model = new VisuEditorSettingsModel(syndicationItem.CreateIdObject());
+            var model = new VisuEditorSettingsModel(syndicationItem.Id);
             this.Parse(model, syndicationItem);
             return model;
         }
 
-        public XElement Serialize(IServiceObject model)
+        public override XNode Serialize(IServiceObject model)
         {
             var logicEditorSettingsModel = model as IVisuEditorSettingsModel;
             var xmlFile = this.xmlGenerator.Create();
-            this.XmlInterpreter.XmlFile = xmlFile;
+            var xmlInterpreter = this.CreateXmlInterpreter(xmlFile);
 
             // XmlConvert writes lowercase "true" or "false" as XML expects, rather than the "True"
             // or "False" that bool.ToString gives.
-            this.XmlInterpreter.SetNode("Enabled", XmlConvert.ToString(logicEditorSettingsModel.IsActive));
+            xmlInterpreter.SetNode("Enabled", XmlConvert.ToString(logicEditorSettingsModel.IsActive));
             // CanExecute later matches this value against "VisuEditorSettings".
-            this.XmlInterpreter.SetNode("EntityName", logicEditorSettingsModel.SettingsId);
-            this.XmlInterpreter.SetNode("EntityId", logicEditorSettingsModel.Id.Id);
-            return this.XmlInterpreter.XmlFile;
+            xmlInterpreter.SetNode("EntityName", logicEditorSettingsModel.SettingsId);
+            xmlInterpreter.SetNode("EntityId", logicEditorSettingsModel.Id.Id);
+            return xmlInterpreter.XmlFile;
         }
 
-        protected override void InternalParse(IServiceObject model)
+        protected override void InternalParse(IXmlInterpreter xmlInterpreter, IServiceObject model)
         {
             var logicEditorSettingsModel = model as VisuEditorSettingsModel;
             // Reads the same Enabled element that Serialize writes.
-            logicEditorSettingsModel.IsActive = this.XmlInterpreter.GetElementValueAs<bool>("Enabled");
+            logicEditorSettingsModel.IsActive = xmlInterpreter.GetCustomTypeValue<bool>("Enabled");
         }
 
         protected override void UpdateProperties(IServiceObject model)

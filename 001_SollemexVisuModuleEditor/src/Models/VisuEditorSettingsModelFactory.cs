@@ -1,5 +1,6 @@
 using Selsatia.Sollemex.ConfigurationServiceClient.Model;
 using Selsatia.Sollemex.Core.Contracts.ModuleSettings;
+using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Sollemex.VisuModule.Editor.Contracts.Public;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;

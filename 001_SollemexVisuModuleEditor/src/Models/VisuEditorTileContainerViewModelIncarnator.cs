@@ -1,6 +1,6 @@
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Ui.Common;
-using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
+using IBuildingZoomViewModel = Selsatia.Sollemex.Core.Contracts.IBuildingZoomViewModel;
 using Sollemex.VisuModule.Editor.ViewModels;
 
 namespace Sollemex.VisuModule.Editor.Models
@@ -26,7 +26,15 @@ namespace Sollemex.VisuModule.Editor.Models
          }
       }
 
-      protected override string TipsAndTricksRegionName
+      protected override string InnerHeaderRegionName
+      {
+         get
+         {
+            return "VisuEditorContentHeaderRegion";
+         }
+      }
+
+      protected string TipsAndTricksRegionName
       {
          get
          {

@@ -81,9 +81,9 @@ namespace Sollemex.VisuModule.Editor.Models
             {
                 // First throws when the project has no application of type VisuModuleGenerator, so
                 // the required records must already exist.
-                var application = repository.GetCollection<ApplicationModel>(Repository.GetChildCollectionUri(this.currentProjectProvider.GetCurrentProjectId().Uri, QualifiedName.VisuModule_ClientSettings)).First(x => x.Type == ApplicationType.VisuModuleGenerator);
-                var devicesCollectionUri = Repository.GetChildCollectionUri(application.Id.Uri, QualifiedName.VisuModule_ClientSettings_Devices);
-                var filesCollectionUri = Repository.GetChildCollectionUri(application.Id.Uri, QualifiedName.VisuModule_Files);
+                var application = repository.GetCollection<ApplicationModel>(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(this.currentProjectProvider.GetCurrentProjectId().Uri, QualifiedName.VisuModule_ClientSettings)).First(x => x.Type == ApplicationType.VisuModuleGenerator);
+                var devicesCollectionUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(application.Id.Uri, QualifiedName.VisuModule_ClientSettings_Devices);
+                var filesCollectionUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(application.Id.Uri, QualifiedName.VisuModule_Files);
 
                 var clientProjectXml = this.GetClientProjectXml();
 
@@ -143,7 +143,7 @@ namespace Sollemex.VisuModule.Editor.Models
 
         private VisuFileContainer CreateFileContainer(Uri parentUri, string fileName)
         {
-            return new VisuFileContainer(Repository.CreateNewId(parentUri))
+            return new VisuFileContainer(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(parentUri))
                 {
                     FileName = fileName,
                     FileVersion = this.GetApplicationVersion().ToString()
@@ -170,7 +170,7 @@ namespace Sollemex.VisuModule.Editor.Models
 
         private IIdObject CreateCommissioningFileModel(IRepository repository, Uri rootsUri, string data)
         {
-            var result = new FileModel(Repository.CreateNewId(rootsUri));
+            var result = new FileModel(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(rootsUri));
             result.Data = Encoding.UTF8.GetBytes(data);
             repository.Create(result);
 
@@ -187,7 +187,7 @@ namespace Sollemex.VisuModule.Editor.Models
             // An existing container keeps its id and file URI, so updating overwrites the same
             // file model; only a new container gets its FileUri from the freshly created file.
             var refContainer = parentContainer ?? this.CreateFileContainer(rootsUri, StaticContentFileName);
-            var rootFileContentUri = Repository.GetChildCollectionUri(refContainer.Id.Uri, QualifiedName.VisuModule_StaticContent);
+            var rootFileContentUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(refContainer.Id.Uri, QualifiedName.VisuModule_StaticContent);
             var data = this.GenerateStaticContentFileModel(rootFileContentUri, refContainer.FileUri);
             // The version is set on the container but, on the update path, only the file model is
             // passed to Update.
@@ -212,7 +212,7 @@ namespace Sollemex.VisuModule.Editor.Models
             var refContainer = parentContainer ?? this.CreateFileContainer(rootsUri, ClientProjectXmlFileName);
             // This client project file is placed under the VisuModule_StaticContent child
             // collection, the same kind used for the zip.
-            var rootFileContentUri = Repository.GetChildCollectionUri(refContainer.Id.Uri, QualifiedName.VisuModule_StaticContent);
+            var rootFileContentUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(refContainer.Id.Uri, QualifiedName.VisuModule_StaticContent);
             var fileModel = this.GenerateFileModel(rootFileContentUri, data, refContainer.FileUri);
             refContainer.FileVersion = this.GetApplicationVersion().ToString();
 
@@ -258,7 +258,7 @@ namespace Sollemex.VisuModule.Editor.Models
             // An empty or null fileContentId gives a new id under rootsUri; otherwise the existing
             // file id is reused so the model replaces that file.
             result = string.IsNullOrEmpty(fileContentId) ? 
-                      new FileModel(Repository.CreateNewId(rootsUri)) : 
+                      new FileModel(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(rootsUri)) : 
                       new FileModel(new IdObject(fileContentId));
             result.Data = Encoding.UTF8.GetBytes(serializedData);
 
@@ -269,7 +269,7 @@ namespace Sollemex.VisuModule.Editor.Models
         private FileModel GenerateStaticContentFileModel(Uri rootsUri, string fileContentId = null)
         {
             FileModel result = string.IsNullOrEmpty(fileContentId) ? 
-                               new FileModel(Repository.CreateNewId(rootsUri)) : 
+                               new FileModel(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(rootsUri)) : 
                                new FileModel(new IdObject(fileContentId));
 
             // The zip is embedded in this assembly under this manifest name; a renamed resource

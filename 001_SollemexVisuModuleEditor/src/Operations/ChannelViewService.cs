@@ -91,7 +91,7 @@ namespace Sollemex.VisuModule.Editor.Operations
             var model = (ChannelViewTemplateModel)channelViewModel;
             foreach (var dp in model.Datapoints)
             {
-                var datapointId = Repository.CreateNewId(channelViewUri, QualifiedName.DatapointView);
+                var datapointId = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(channelViewUri, QualifiedName.DatapointView);
                 var datapoint = new DatapointView(datapointId)
                 {
                     DataPointName = dp.DatapointName,
@@ -107,7 +107,7 @@ namespace Sollemex.VisuModule.Editor.Operations
 
         private ChannelView AddChannels(IChannelViewTemplateModel channelViewInfo, IRepository repository)
         {
-            var newId = Repository.CreateNewId(projectProvider.GetCurrentProjectId().Uri, QualifiedName.ChannelView);
+            var newId = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(projectProvider.GetCurrentProjectId().Uri, QualifiedName.ChannelView);
             var existingChannelViews = GetChannelViews(repository).ToList();
             
             var uniqueName = FindUniqueName(existingChannelViews, channelViewInfo.Name);

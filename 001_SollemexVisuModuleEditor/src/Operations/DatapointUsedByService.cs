@@ -35,9 +35,17 @@ namespace Sollemex.VisuModule.Editor.Operations
         /// <summary>
         /// Listing the using objects is not offered; callers must rely on GetNavigationInformation.
         /// </summary>
-        public IEnumerable<IServiceObject> GetUsingObjects(IDataPointModel selectedObject)
+        public IEnumerable<IServiceObject> GetUsingObjects(IDataPointModel selectedObject, IRepository repository = null)
         {
             throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// The selected data points that a data point view of the visualization is linked to.
+        /// </summary>
+        public IEnumerable<IDataPointModel> GetUsedObjects(IEnumerable<IDataPointModel> selectedObjects)
+        {
+            return selectedObjects.Where(dataPoint => datapointService.GetAllDatapointViewsAssociatedWith(dataPoint).Any()).ToList();
         }
     }
 }

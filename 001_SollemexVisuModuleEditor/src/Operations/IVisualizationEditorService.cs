@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Universal.Types;
 using Sollemex.VisuModule.Editor.Preview;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using ITypedElementModel = Selsatia.Sollemex.Core.Contracts.ITypedElementModel;
 
 namespace Sollemex.VisuModule.Editor.Operations
 {

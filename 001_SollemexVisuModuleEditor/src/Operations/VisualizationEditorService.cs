@@ -70,6 +70,11 @@ namespace Sollemex.VisuModule.Editor.Operations
             return GetAssociatedModel<IChannelView>(menuElementItem, QualifiedNames.ChannelView);
         }
 
+        public ITypedElementModel GetAssociatedBuildingStructure(IMenuElementItem menuElementItem)
+        {
+            return GetAssociatedModel<ITypedElementModel>(menuElementItem, QualifiedNames.LocationBuilding);
+        }
+
         public void Associate(IMenuElementItem menuElementItem, ILocationModel buildingModel)
         {
             Associate(menuElementItem, buildingModel, QualifiedNames.LocationBuilding);
@@ -355,8 +360,8 @@ namespace Sollemex.VisuModule.Editor.Operations
         /// </summary>
         private VisuProfile CreateVisuProfileModel(VisuEditorModel parentModel, string profileName)
         {
-            var uri = Repository.GetChildCollectionUri(parentModel.Id.Uri, QualifiedNames.Profile);
-            return new VisuProfile(Repository.CreateNewId(uri)) { Name = profileName };
+            var uri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(parentModel.Id.Uri, QualifiedNames.Profile);
+            return new VisuProfile(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(uri)) { Name = profileName };
         }
 
         /// <summary>
@@ -437,8 +442,8 @@ namespace Sollemex.VisuModule.Editor.Operations
         /// </summary>
         private IIdObject CreateId(IIdObject parentObjectId)
         {
-            var uri = Repository.GetChildCollectionUri(parentObjectId.Uri, QualifiedNames.ItemList);
-            return Repository.CreateNewId(uri);
+            var uri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(parentObjectId.Uri, QualifiedNames.ItemList);
+            return Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(uri);
         }
 
         private IMenuElementItem CreateMenuElementItemModelForInsert(IServiceObject parent, MenuItem menuItem)

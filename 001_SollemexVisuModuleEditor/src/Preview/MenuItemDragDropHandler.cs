@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Threading.Tasks;
 
 using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 using Selsatia.Sollemex.Universal.Interfaces.DragDropTransferMechanism;
@@ -97,7 +98,7 @@ namespace Sollemex.VisuModule.Editor.Preview
         /// <summary>
         /// Only Move is handled; other requested operations do nothing.
         /// </summary>
-        public void ExecuteDrop(IDragDropOperationArgs operation)
+        public Task ExecuteDrop(IDragDropOperationArgs operation)
         {
             switch (operation.Request)
             {
@@ -114,6 +115,8 @@ namespace Sollemex.VisuModule.Editor.Preview
 
                     break;
             }
+
+            return Task.CompletedTask;
         }
 
         void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
@@ -125,7 +128,7 @@ namespace Sollemex.VisuModule.Editor.Preview
         /// The handler itself is the transfer object, so the drop side gets back the dragged
         /// MenuItem through it.
         /// </summary>
-        ISerializable IDragSource.CreateTransferObject()
+        ITransferObject IDragSource.CreateTransferObject()
         {
             return this;
         }

@@ -5,10 +5,7 @@ namespace Sollemex.VisuModule.Editor.Preview
     using System.ComponentModel;
     using System.Linq;
 
-    using Selsatia.CityWide.Universal.Types;
     using Selsatia.Sollemex.Core.Contracts.Projects;
-    using Selsatia.Sollemex.Core.Contracts.ProjectStore;
-    using Selsatia.Sollemex.Universal.Contracts;
     using Selsatia.Sollemex.Universal.Interfaces;
     using Selsatia.Sollemex.Universal.Types;
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;

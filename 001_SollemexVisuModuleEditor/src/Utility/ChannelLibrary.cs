@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Selsatia.Sollemex.Core.Channels;
-using Selsatia.Sollemex.Core.DataPoints.Definitions;
+using static Selsatia.Sollemex.Core.DataPoints.Definitions;
 using Selsatia.Sollemex.Core.Interfaces.DataPoints;
-using Selsatia.Sollemex.Core.Utility;
 using Selsatia.Sollemex.Universal.Logging;
 using Sollemex.VisuModule.Editor.Models;
 using log4net;

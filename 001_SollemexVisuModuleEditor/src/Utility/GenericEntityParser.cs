@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.ServiceModel.Syndication;
 using System.Xml.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
@@ -17,6 +16,8 @@ using Sollemex.VisuModule.Editor.Contracts.Public;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Sollemex.VisuModule.Editor.Utility
 {
@@ -24,35 +25,48 @@ namespace Sollemex.VisuModule.Editor.Utility
   /// Maps each public property of TModel, except Author, Created and LastModified, to the template
   /// node with the same name, in both directions.
   /// </summary>
-  public class GenericEntityParser<TModel> : ParserBase, IEntityParser
+  public class GenericEntityParser<TModel> : EntityParserBase, IEntityParser
     where TModel : EntityModelBase, IEntityParserEnabled
   {
-    private readonly ITemplateFetcher templateFetcher;
-
     List<PropertyInfo> modelProperties;
     private List<string> excludedProperties;
+    private EntityType? category;
 
 
-    public GenericEntityParser(IXmlInterpreter xmlInterpreter, ITemplateFetcher templateFetcher)
-      : base(xmlInterpreter)
+    public GenericEntityParser(Func<XElement, IXmlInterpreter> xmlInterpreterCreator, ITemplateFetcher templateFetcher)
+      : base(xmlInterpreterCreator, templateFetcher)
     {
-      this.templateFetcher = templateFetcher;
-
       // The property list is built once per parser instance, so properties added to TModel later
       // are picked up only by new instances.
       InitializeParser();
     }
 
-    public override IServiceObject Create(SyndicationItem syndicationItem)
+    /// <summary>
+    /// The entity type TModel reports; read once from a model built without an id.
+    /// </summary>
+    public override EntityType Category
+    {
+      get
+      {
+        if (category == null)
+        {
+          category = ((TModel)Activator.CreateInstance(typeof(TModel), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { null }, null)).EntityType;
+        }
+
+        return category.Value;
+      }
+    }
+
+    public override IServiceObject Create(SimpleSyndicationItem syndicationItem)
     {
       // TModel must have a public constructor taking the id object from the feed entry, or
       // Activator throws MissingMethodException.
-      var model = (TModel)Activator.CreateInstance(typeof(TModel), syndicationItem.CreateIdObject());
+      var model = (TModel)Activator.CreateInstance(typeof(TModel), syndicationItem.Id);
       Parse(model, syndicationItem);
       return model;
     }
 
-    public override XElement Serialize(IServiceObject model)
+    public override XNode Serialize(IServiceObject model)
     {
       var entityModel = model as TModel;
 
@@ -60,41 +74,41 @@ namespace Sollemex.VisuModule.Editor.Utility
       // either.
       Guard.IsNull(entityModel);
 
-      var template = templateFetcher.GetTemplate(entityModel.EntityType, TemplateRepresentation.Client);
+      var template = TemplateFetcher.GetTemplate(entityModel.EntityType);
 
       Guard.IsNull(template);
-      // The fetched client template becomes the interpreter's working document, so every node set
+      // The fetched template becomes the interpreter's working document, so every node set
       // below is written into it and it is returned.
-      XmlInterpreter.XmlFile = template;
+      var xmlInterpreter = CreateXmlInterpreter(template);
 
       modelProperties.ForEach(m =>
       {
-        var node = XmlInterpreter.GetAggregatedNode(m.Name);
+        var node = xmlInterpreter.GetAggregatedNode(m.Name);
         // Properties without a matching node in the template are skipped silently.
         if (node != null)
         {
           if(IsNilable(m))
           {
-            XmlInterpreter.SetNilableNode(m.Name, GetString(m.GetValue(entityModel, null)));
+            xmlInterpreter.SetNilableNode(m.Name, GetString(m.GetValue(entityModel, null)));
           }
           else
           {
-            XmlInterpreter.SetNode(m.Name, GetString(m.GetValue(entityModel, null)));
+            xmlInterpreter.SetNode(m.Name, GetString(m.GetValue(entityModel, null)));
           }
         }
       });
 
-     return XmlInterpreter.XmlFile;
+     return xmlInterpreter.XmlFile;
     }
 
-    protected override void InternalParse(IServiceObject model)
+    protected override void InternalParse(IXmlInterpreter xmlInterpreter, IServiceObject model)
     {
       var entityModel = model as TModel;
       Guard.IsNull(entityModel, "The visu model is null. Can't run the internal parse");
 
       modelProperties.ForEach(m =>
       {
-        var node = XmlInterpreter.GetAggregatedNode(m.Name);
+        var node = xmlInterpreter.GetAggregatedNode(m.Name);
         if (node != null)
         {
           // Conversion runs per property, so one unparsable node value stops the loop with the

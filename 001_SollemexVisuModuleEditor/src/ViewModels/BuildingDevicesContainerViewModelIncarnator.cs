@@ -13,8 +13,6 @@ namespace Sollemex.VisuModule.Editor.ViewModels
     using Selsatia.Sollemex.Modules.KnxDevices.Interfaces;
     using Selsatia.Sollemex.Modules.KnxDevices.View;
     using Selsatia.Sollemex.Modules.KnxDevices.ViewModels;
-    using Sollemex.LegacyModule.Contracts;
-    using Sollemex.LegacyModule.Contracts.Building;
     using Selsatia.Sollemex.Universal.Extensions;
     using Selsatia.Sollemex.Universal.Interfaces;
 

@@ -4,7 +4,6 @@ namespace Sollemex.VisuModule.Editor.ViewModels
     using Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel;
     using Selsatia.Sollemex.Core.Contracts.Channel;
     using Selsatia.Sollemex.Core.DragDropTransferObjects;
-    using Selsatia.Sollemex.Core.Infrastructure;
     using Selsatia.Sollemex.Core.Ui.Interfaces;
     using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
     using Selsatia.Sollemex.Core.Ui.Interfaces.ViewModel;
@@ -23,6 +22,9 @@ namespace Sollemex.VisuModule.Editor.ViewModels
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows.Input;
+    using IViewModel = Selsatia.Sollemex.Core.Contracts.IViewModel;
+    using ISelectedTreeItemViewModelCollectionProvider = Selsatia.Sollemex.Core.Contracts.ISelectedTreeItemViewModelCollectionProvider;
+    using IChannelViewTemplateModel = Selsatia.Sollemex.Core.Contracts.Channel.IChannelViewTemplateModel;
 
     /// <summary>
     /// Offers channel templates from the library and creates channels in the selected rooms, or on

@@ -4,6 +4,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
     using Selsatia.Sollemex.Core.DragDropTransferObjects;
     using Selsatia.Sollemex.Core.Ui.Interfaces;
     using System.Runtime.Serialization;
+    using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 
     /// <summary>
     /// Wraps one library template for display and drag and drop. It is always visible.
@@ -57,7 +58,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
         /// <summary>
         /// A drag creates a transfer object that carries the template model, not this view model.
         /// </summary>
-        public ISerializable CreateTransferObject()
+        public ITransferObject CreateTransferObject()
         {
             return new ChannelInfoTransferObject(this.Model);
         }

@@ -7,8 +7,6 @@ namespace Sollemex.VisuModule.Editor.ViewModels
     using Selsatia.Sollemex.Core.Contracts.Navigation;
     using Selsatia.Sollemex.Core.DragDropTransferObjects;
     using Selsatia.Sollemex.Core.Ui.Interfaces;
-    using Selsatia.Sollemex.CustomControls.Extensions;
-    using Selsatia.Sollemex.CustomControls.Helper;
     using Selsatia.Sollemex.Interactivity.DialogHelper;
     using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
     using Resources = Selsatia.Sollemex.Resources.Resources;
@@ -35,6 +33,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
     using System.Windows.Media;
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+    using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 
     public class ChannelViewViewModel : NotificationObject, IChannelViewViewModel
     {
@@ -129,13 +128,13 @@ namespace Sollemex.VisuModule.Editor.ViewModels
         }
 
         /// <summary>
-        /// Returns a new empty list on each get; a channel tile has no child items.
+        /// A channel tile has no child items.
         /// </summary>
-        public IList Children
+        public IGhostPreviewCollection Children
         {
             get
             {
-                return new List<IStructureItem>();
+                return null;
             }
         }
 
@@ -331,12 +330,86 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             }
         }
 
-        public Brush Icon
+        public string Icon
         {
             get
             {
                 return null;
             }
+        }
+
+        public string BigIcon
+        {
+            get
+            {
+                return null;
+            }
+        }
+
+        public int ColorCode
+        {
+            get
+            {
+                return 0;
+            }
+        }
+
+        public ICommand CreateCommand
+        {
+            get
+            {
+                return null;
+            }
+        }
+
+        public bool IsDeletable
+        {
+            get
+            {
+                return this.CanDeleteChannel();
+            }
+        }
+
+        public bool IsHighlighted { get; set; }
+
+        public bool ShowTileMarker
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public bool ShowTileUnavailableMarker
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public string TileMarkerToolTipText
+        {
+            get
+            {
+                return null;
+            }
+        }
+
+        public DrawingBrush WarningIcon
+        {
+            get
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Returns null when the model does not implement T.
+        /// </summary>
+        public T GetModel<T>() where T : class
+        {
+            return this.model as T;
         }
 
         public ICommand DeleteCommand { get; set; }
@@ -421,7 +494,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
         /// The transfer object carries the Id and the runtime type name, so a drop target can tell
         /// a channel tile apart from other tile types by that name.
         /// </summary>
-        public ISerializable CreateTransferObject()
+        public ITransferObject CreateTransferObject()
         {
             return new SerializedServiceObject(this.Id, this.GetType().Name);
         }

@@ -17,6 +17,7 @@ using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 using Selsatia.Sollemex.Universal.Mvvm;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.ServiceLocation;
+using IViewSettingsRepository = Selsatia.Sollemex.Core.Contracts.IViewSettingsRepository;
 
 namespace Sollemex.VisuModule.Editor.ViewModels
 {

@@ -1,9 +1,7 @@
 using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Messaging;
 using Selsatia.Sollemex.Core.Contracts.ModuleSettings;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
-using Selsatia.Sollemex.Core.Contracts.ProjectSettings.Enums;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal;

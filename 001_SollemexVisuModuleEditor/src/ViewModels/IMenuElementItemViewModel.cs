@@ -1,7 +1,6 @@
 namespace Sollemex.VisuModule.Editor.ViewModels
 {
     using System.ComponentModel;
-    using Sollemex.CustomControls.TreeView;
     using Sollemex.VisuModule.Editor.Models;
     using Sollemex.VisuModule.Editor.Types;
     using Microsoft.Practices.Prism.Commands;

@@ -9,14 +9,12 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.ModuleSettings;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.CoreObjects;
-using Selsatia.Sollemex.Core.Ui.Tile;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
 using Selsatia.Sollemex.Universal.Types;
 
 using Sollemex.VisuModule.Editor.Contracts.Public;
-using Sollemex.VisuModule.Editor.Extensions;
 using Sollemex.VisuModule.Editor.Models;
 using Sollemex.VisuModule.Editor.Properties;
 
@@ -180,7 +178,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             {
                 // The model must be created and saved in the data store
                 // Retrieve the model collection and get or create the model of the current project
-                var apps = repository.GetCollection<ApplicationModel>(Repository.GetChildCollectionUri(this.ProjectId.Uri, QualifiedName.Selsatia_Sollemex_Core_Contracts_ProjectApplicationRootModel));
+                var apps = repository.GetCollection<ApplicationModel>(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(this.ProjectId.Uri, QualifiedName.Selsatia_Sollemex_Core_Contracts_ProjectApplicationRootModel));
                 // First throws InvalidOperationException if the project has no VISU application.
                 this.Application = apps.First(m => m.Type == ApplicationType.VISU);
                 var visuEditorModels = repository.GetChildCollection<VisuEditorModel>(this.Application, QualifiedName.Selsatia_Sollemex_VisuModule_Editor_Contracts_Public_VisuEditorApplicationContainer);
@@ -201,8 +199,8 @@ namespace Sollemex.VisuModule.Editor.ViewModels
         {
             // This depends on Application being set, since the new id is created in that
             // application's child collection.
-            var collectionUri = Repository.GetChildCollectionUri(this.Application.Id.Uri, QualifiedName.Selsatia_Sollemex_VisuModule_Editor_Contracts_Public_VisuEditorApplicationContainer);
-            var visuEditorApplicationContainerModel = new VisuEditorModel(Repository.CreateNewId(collectionUri));
+            var collectionUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(this.Application.Id.Uri, QualifiedName.Selsatia_Sollemex_VisuModule_Editor_Contracts_Public_VisuEditorApplicationContainer);
+            var visuEditorApplicationContainerModel = new VisuEditorModel(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(collectionUri));
 
             // The container is saved immediately, so later tiles find it and do not create another
             // one.

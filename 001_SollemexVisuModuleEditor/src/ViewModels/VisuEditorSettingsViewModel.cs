@@ -2,8 +2,10 @@ using System;
 using System.Windows.Input;
 
 using Selsatia.Sollemex.Core.Contracts.ModuleSettings;
-using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
 using Selsatia.Sollemex.Universal;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using IProjectScopeTabViewModel = Selsatia.Sollemex.Core.Contracts.ProjectSettings.IProjectScopeTabViewModel;
 
 using Sollemex.VisuModule.Editor.Contracts.Public;
 
@@ -80,6 +82,37 @@ namespace Sollemex.VisuModule.Editor.ViewModels
         public string HeaderIconResourceName
         {
             get { return this.headerIcon; }
+        }
+
+        /// <summary>
+        /// This tab is never the one selected by default.
+        /// </summary>
+        public bool IsSelectedDefault
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// This tab watches no application.
+        /// </summary>
+        public IObvobexApplicationObserver ApplicationObserver
+        {
+            get { return null; }
+        }
+
+        public int SortIndex
+        {
+            get { return 3; }
+        }
+
+        public int Index { get; set; }
+
+        /// <summary>
+        /// Writes the model back as SaveCommand does.
+        /// </summary>
+        public void SaveChanges(IRepository repository)
+        {
+            this.settingsRepository.Update(this.Model);
         }
 
         #endregion ITileViewModel

@@ -24,6 +24,7 @@ using global::Microsoft.Practices.Prism.Interactivity.InteractionRequest;
 using global::Microsoft.Practices.Prism.Regions;
 using Resources = Selsatia.Sollemex.Resources.Resources;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Sollemex.VisuModule.Editor.ViewModels
 {

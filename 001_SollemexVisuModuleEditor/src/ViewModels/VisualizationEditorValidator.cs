@@ -1,10 +1,11 @@
 using System.Collections.ObjectModel;
+using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Universal.Helper;
 using Sollemex.VisuModule.Editor.Operations;
-using Sollemex.VisuModule.Editor.Operations.DatapointService;
+using static Sollemex.VisuModule.Editor.Operations.DatapointService;
 using Sollemex.VisuModule.Editor.Properties;
 using Sollemex.VisuModule.Editor.Utility;
 using Microsoft.Practices.Prism;
@@ -30,11 +31,34 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             this.currentProjectProvider = currentProjectProvider;
             this.datapointService = datapointService;
             this.visuNavigator = visuNavigator;
-            Messages = new ObservableCollection<ValidationMessage>();
+            Messages = new SelsatiaObservableCollection<ValidationMessage>();
             this.visualizationEditorService = visualizationEditorService;
         }
 
-        public ObservableCollection<ValidationMessage> Messages { get; private set; }
+        public SelsatiaObservableCollection<ValidationMessage> Messages { get; private set; }
+
+        IObservableCollection<ValidationMessage> IValidator.Messages
+        {
+            get { return Messages; }
+        }
+
+        void IValidator.Validate()
+        {
+            Validate();
+        }
+
+        /// <summary>
+        /// The visualization checks do not depend on the hardware.
+        /// </summary>
+        public bool CanValidate(bool isSyriTro)
+        {
+            return true;
+        }
+
+        public bool HasError()
+        {
+            return Messages.Any(m => ErrorLevel.Error.Equals(m.Level));
+        }
 
         /// <summary>
         /// With no opened project nothing is checked and the result is true. The mapping check runs

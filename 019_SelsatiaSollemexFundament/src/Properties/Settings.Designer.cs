@@ -2,7 +2,7 @@ namespace Selsatia.Sollemex.Fundament.Properties
 {
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "16.7.0.0")]
-    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase
+    public sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase
     {
 
         private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
@@ -13,7 +13,7 @@ namespace Selsatia.Sollemex.Fundament.Properties
         }
     }
 
-    internal sealed partial class Settings
+    public sealed partial class Settings
     {
 
         public Settings()

@@ -1,6 +1,7 @@
 namespace Selsatia.Sollemex.Core.Contracts.Channel
 {
     using Selsatia.Sollemex.Universal.Interfaces;
+    using IObservableServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IObservableServiceObject;
     using Selsatia.Sollemex.Universal.Types;
     using System.Linq;
 

@@ -357,7 +357,9 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
 
         private void CreateAssociation(IServiceObject associatedModel, string associationCollectionUri, bool removable, string sortIndex)
         {
-            this.changes.Enqueue(new AssociationBatchItem(removable) { Model = associatedModel, BatchUri = associationCollectionUri, SortIndex = sortIndex });
+            // The batch addresses the association itself: its collection and the associated entity's key.
+            var batchUri = associationCollectionUri.TrimEnd('/') + "/" + associatedModel.Id.UriString.TrimEnd('/').Split('/').Last();
+            this.changes.Enqueue(new AssociationBatchItem(removable) { Model = associatedModel, BatchUri = batchUri, SortIndex = sortIndex });
             this.RunActions(removable ? OperationType.CreateAssociation : OperationType.CreateFixedAssociation, associatedModel);
         }
 

@@ -1,0 +1,9 @@
+namespace Sollemex.VisuModule.Editor.ViewModels
+{
+    /// <summary>
+    /// A tile that shows the visualization menu.
+    /// </summary>
+    public interface IMenuTileViewModel
+    {
+    }
+}
