@@ -59,8 +59,7 @@ namespace Sollemex.VisuModule.Editor
             builder.RegisterType<ChannelViewSideBarViewModel>().As<IChannelViewSideBarViewModel>();
             builder.RegisterType<ChannelView>().As<IChannelView>();
             builder.RegisterType<ChannelViewViewModel>().As<IChannelViewViewModel>();
-            builder.RegisterType<ChannelItemsViewModel>().As<IChannelItemsViewModel>();
-            builder.RegisterType<ChannelLibrary>().SingleInstance();
+            // ChannelItemsViewModel and ChannelLibrary are left out of the build (see the project file).
 
             #endregion
 
@@ -84,7 +83,7 @@ namespace Sollemex.VisuModule.Editor
             // value, ProjectSettingsId. If the two differ, the stored settings entity and the
             // parsed one no longer match up.
             builder.RegisterType<ModuleSettingsRepository<IVisuEditorSettingsModel>>().WithParameter(new NamedParameter("settingsId", ProjectSettingsId)).As<IModuleSettingsRepository<IVisuEditorSettingsModel>>();
-            builder.RegisterType<VisuEditorSettingsModelFactory>().As<IModuleSettingsModelFactory<IVisuEditorSettingsModel>>();
+            builder.RegisterType<VisuEditorSettingsModelFactory>().As<Selsatia.Sollemex.Core.Contracts.ProjectSettings.IModuleSettingsModelFactory<IVisuEditorSettingsModel>>();
 
             // Each IEntityParser carries two metadata values: the model type it builds and the
             // entity category it handles. Consumers pick a parser by that pair, so each category
@@ -94,7 +93,7 @@ namespace Sollemex.VisuModule.Editor
                 .WithMetadata<ParserMetaData>(
                 s => s.For(t => t.Model, typeof(VisuEditorSettingsModel)))
                 .WithMetadata<ParserMetaData>(
-                s => s.For(t => t.Category, EntityType.EntityCategoryProjectSettings));
+                s => s.For(t => t.Category, EntityType.ApplicationSettings));
             
             // Tiles
             builder.RegisterType<VisuEditorTileContainerViewModelIncarnator>();
@@ -115,32 +114,32 @@ namespace Sollemex.VisuModule.Editor
             builder.RegisterType<GenericEntityParser<VisuEditorModel>>()
                    .As<IEntityParser>()
                    .WithMetadata<ParserMetaData>(s=>s.For(t=>t.Model,typeof(VisuEditorModel)))
-                   .WithMetadata<ParserMetaData>(s=>s.For(t=>t.Category,EntityType.EntityCategoryVisuProjectSettings));
+                   .WithMetadata<ParserMetaData>(s=>s.For(t=>t.Category,EntityType.Visu));
 
             builder.RegisterType<GenericEntityParser<ChannelView>>()
                  .As<IEntityParser>()
                  .WithMetadata<ParserMetaData>(s => s.For(t => t.Model, typeof(ChannelView)))
-                 .WithMetadata<ParserMetaData>(s => s.For(t => t.Category, EntityType.EntityCategoryConfigurationValues));
+                 .WithMetadata<ParserMetaData>(s => s.For(t => t.Category, EntityType.ChannelView));
 
             builder.RegisterType<GenericEntityParser<DatapointView>>()
                  .As<IEntityParser>()
                  .WithMetadata<ParserMetaData>(s => s.For(t => t.Model, typeof(DatapointView)))
-                 .WithMetadata<ParserMetaData>(s => s.For(t => t.Category, EntityType.EntityCategoryVisuRequirements));
+                 .WithMetadata<ParserMetaData>(s => s.For(t => t.Category, EntityType.DatapointView));
 
             builder.RegisterType<GenericEntityParser<VisuFileContainer>>()
                    .As<IEntityParser>()
                    .WithMetadata<ParserMetaData>(s => s.For(t => t.Model, typeof(VisuFileContainer)))
-                   .WithMetadata<ParserMetaData>(s => s.For(t => t.Category, EntityType.EntityCategoryVisuPreviewItems));
+                   .WithMetadata<ParserMetaData>(s => s.For(t => t.Category, EntityType.VisuFileContainer));
             
             builder.RegisterType<GenericEntityParser<MenuElementItem>>()
                  .As<IEntityParser>()
                  .WithMetadata<ParserMetaData>(s => s.For(t => t.Model, typeof(MenuElementItem)))
-                 .WithMetadata<ParserMetaData>(s => s.For(t => t.Category, EntityType.EntityCategoryVisuPreviewDefinition));
+                 .WithMetadata<ParserMetaData>(s => s.For(t => t.Category, EntityType.MenuItemView));
 
             builder.RegisterType<GenericEntityParser<VisuProfile>>()
                  .As<IEntityParser>()
                  .WithMetadata<ParserMetaData>(s => s.For(t => t.Model, typeof(VisuProfile)))
-                 .WithMetadata<ParserMetaData>(s => s.For(t => t.Category, EntityType.EntityCategoryVisuProfiles));
+                 .WithMetadata<ParserMetaData>(s => s.For(t => t.Category, EntityType.VisuProfile));
 
             builder.RegisterType<MenuElementItemViewModel>().As<IMenuElementItemViewModel>();
             builder.RegisterType<DataPointSmallVievModel>();

@@ -50,7 +50,7 @@ namespace Sollemex.VisuModule.Editor
             modelCreator.GetOrCreate<IModuleSettingsModel>(
                 repository,
                 projectId,
-                QualifiedName.ProjectModel_ModuleSettings,
+                QualifiedName.ProjectSettings,
                 alwaysCreate,
                 s => s.EntityName.Equals(SettingsEntityName),
                 s =>

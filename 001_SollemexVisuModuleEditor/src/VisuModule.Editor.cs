@@ -19,7 +19,7 @@ using Sollemex.VisuModule.Editor.Models;
 using Sollemex.VisuModule.Editor.Operations;
 using Sollemex.VisuModule.Editor.Types;
 using Sollemex.VisuModule.Editor.Views;
-using Microsoft.Practices.Prism.Events;
+using Prism.Events;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 

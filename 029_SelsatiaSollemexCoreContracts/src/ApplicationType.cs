@@ -42,6 +42,9 @@ namespace Selsatia.Sollemex.Core.Contracts
         MultipleFunctionActuator,
         StandardApplication,
         Functions,
-        IO
+        IO,
+        // The older visualization editor's applications (Sollemex.VisuModule.Editor): the visu generator whose files go to the devices, and the project's meta info root
+        VisuModuleGenerator,
+        MetaInfo
     }
 }

@@ -39,10 +39,10 @@ namespace Sollemex.VisuModule.Editor.Models
       public bool CanAssociate(IDataPointModel dataPointModel)
       {
          // Either a matching data point type or a matching value type is enough to allow the link.
-         return (dataPointModel.DataPointTypeUrn == DataPointTypeUrn) || (dataPointModel.ValueTypeUrn == ValueTypeUrn);
+         return (dataPointModel.Urn == DataPointTypeUrn) || (dataPointModel.ValueTypeUrn == ValueTypeUrn);
       }
 
-      public void AttachDatapointChanged(IServiceObjectReadOnlyCollection links)
+      public void AttachDatapointChanged(INotifyCollectionChanged links)
       {
          // Removing first keeps repeated calls on the same collection from adding the handler
          // twice.

@@ -73,7 +73,7 @@ namespace Sollemex.VisuModule.Editor.Models
             // or "False" that bool.ToString gives.
             xmlInterpreter.SetNode("Enabled", XmlConvert.ToString(logicEditorSettingsModel.IsActive));
             // CanExecute later matches this value against "VisuEditorSettings".
-            xmlInterpreter.SetNode("EntityName", logicEditorSettingsModel.SettingsId);
+            xmlInterpreter.SetNode("EntityName", logicEditorSettingsModel.EntityName);
             xmlInterpreter.SetNode("EntityId", logicEditorSettingsModel.Id.Id);
             return xmlInterpreter.XmlFile;
         }

@@ -35,7 +35,7 @@ namespace Sollemex.VisuModule.Editor.Models
             using (var repo = this.repositoryFactory.CreateRepository())
             {
                 var visuEditorSettingsModelCollection =
-                    repo.GetCollection<IVisuEditorSettingsModel>(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(currentOpenedProject.Id.Uri, QualifiedName.VisuEditorSettings));
+                    repo.GetCollection<IVisuEditorSettingsModel>(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(currentOpenedProject.Id.UriString, QualifiedName.ProjectSettings));
                 // Returns null when the project has no settings entity, and only the first entry
                 // is used if several exist. The entry is read before the using block disposes the
                 // repository.

@@ -21,6 +21,7 @@ using Selsatia.Sollemex.Universal.Types;
 using Sollemex.VisuModule.Editor.Operations;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
 
 namespace Sollemex.VisuModule.Editor.Models
 {
@@ -81,9 +82,9 @@ namespace Sollemex.VisuModule.Editor.Models
             {
                 // First throws when the project has no application of type VisuModuleGenerator, so
                 // the required records must already exist.
-                var application = repository.GetCollection<ApplicationModel>(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(this.currentProjectProvider.GetCurrentProjectId().Uri, QualifiedName.VisuModule_ClientSettings)).First(x => x.Type == ApplicationType.VisuModuleGenerator);
-                var devicesCollectionUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(application.Id.Uri, QualifiedName.VisuModule_ClientSettings_Devices);
-                var filesCollectionUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(application.Id.Uri, QualifiedName.VisuModule_Files);
+                var application = repository.GetCollection<ApplicationModel>(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(this.currentProjectProvider.GetCurrentProjectId().UriString, QualifiedName.VisuModule_ClientSettings)).First(x => x.Type == ApplicationType.VisuModuleGenerator);
+                var devicesCollectionUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(application.Id.UriString, QualifiedName.VisuModule_ClientSettings_Devices);
+                var filesCollectionUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(application.Id.UriString, QualifiedName.VisuModule_Files);
 
                 var clientProjectXml = this.GetClientProjectXml();
 
@@ -124,7 +125,7 @@ namespace Sollemex.VisuModule.Editor.Models
         /// Reuses the existing static content container when one with the fixed file name exists,
         /// otherwise a new one is created.
         /// </summary>
-        private IIdObject ProcessStaticContent(IRepository repository, IEnumerable<VisuFileContainer> files, Uri rootFileContentUri)
+        private IIdObject ProcessStaticContent(IRepository repository, IEnumerable<VisuFileContainer> files, string rootFileContentUri)
         {
             IIdObject staticContentFile = null;
 
@@ -134,14 +135,14 @@ namespace Sollemex.VisuModule.Editor.Models
             return staticContentFile;
         }
 
-        private IIdObject ProcessClientProjectXmlContent(IRepository repository, IEnumerable<VisuFileContainer> files, Uri rootFileContentUri, string data)
+        private IIdObject ProcessClientProjectXmlContent(IRepository repository, IEnumerable<VisuFileContainer> files, string rootFileContentUri, string data)
         {
             VisuFileContainer clientProjectContainer = files.FirstOrDefault(f => f.FileName == ClientProjectXmlFileName);
 
             return CreateClientProjectContent(repository, rootFileContentUri, data, clientProjectContainer);
         }
 
-        private VisuFileContainer CreateFileContainer(Uri parentUri, string fileName)
+        private VisuFileContainer CreateFileContainer(string parentUri, string fileName)
         {
             return new VisuFileContainer(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(parentUri))
                 {
@@ -168,7 +169,7 @@ namespace Sollemex.VisuModule.Editor.Models
             return sb.ToString();
         }
 
-        private IIdObject CreateCommissioningFileModel(IRepository repository, Uri rootsUri, string data)
+        private IIdObject CreateCommissioningFileModel(IRepository repository, string rootsUri, string data)
         {
             var result = new FileModel(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(rootsUri));
             result.Data = Encoding.UTF8.GetBytes(data);
@@ -182,12 +183,12 @@ namespace Sollemex.VisuModule.Editor.Models
             return Assembly.GetExecutingAssembly().GetName().Version;
         }
 
-        private IIdObject SaveStaticContent(IRepository repository, Uri rootsUri, VisuFileContainer parentContainer)
+        private IIdObject SaveStaticContent(IRepository repository, string rootsUri, VisuFileContainer parentContainer)
         {
             // An existing container keeps its id and file URI, so updating overwrites the same
             // file model; only a new container gets its FileUri from the freshly created file.
             var refContainer = parentContainer ?? this.CreateFileContainer(rootsUri, StaticContentFileName);
-            var rootFileContentUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(refContainer.Id.Uri, QualifiedName.VisuModule_StaticContent);
+            var rootFileContentUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(refContainer.Id.UriString, QualifiedName.VisuModule_StaticContent);
             var data = this.GenerateStaticContentFileModel(rootFileContentUri, refContainer.FileUri);
             // The version is set on the container but, on the update path, only the file model is
             // passed to Update.
@@ -207,12 +208,12 @@ namespace Sollemex.VisuModule.Editor.Models
             return data.Id;
         }
 
-        private IIdObject CreateClientProjectContent(IRepository repository, Uri rootsUri, string data, VisuFileContainer parentContainer)
+        private IIdObject CreateClientProjectContent(IRepository repository, string rootsUri, string data, VisuFileContainer parentContainer)
         {
             var refContainer = parentContainer ?? this.CreateFileContainer(rootsUri, ClientProjectXmlFileName);
             // This client project file is placed under the VisuModule_StaticContent child
             // collection, the same kind used for the zip.
-            var rootFileContentUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(refContainer.Id.Uri, QualifiedName.VisuModule_StaticContent);
+            var rootFileContentUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(refContainer.Id.UriString, QualifiedName.VisuModule_StaticContent);
             var fileModel = this.GenerateFileModel(rootFileContentUri, data, refContainer.FileUri);
             refContainer.FileVersion = this.GetApplicationVersion().ToString();
 
@@ -252,7 +253,7 @@ namespace Sollemex.VisuModule.Editor.Models
         }
 
         [SuppressMessage("Microsoft.Usage", "CA2202:Do not dispose objects multiple times", Justification = "Done after resource accessing code so implicit dispose must be allowed.")]
-        private FileModel GenerateFileModel(Uri rootsUri, string serializedData, string fileContentId = null)
+        private FileModel GenerateFileModel(string rootsUri, string serializedData, string fileContentId = null)
         {
             FileModel result = null;
             // An empty or null fileContentId gives a new id under rootsUri; otherwise the existing
@@ -266,7 +267,7 @@ namespace Sollemex.VisuModule.Editor.Models
         }
 
         [SuppressMessage("Microsoft.Usage", "CA2202:Do not dispose objects multiple times", Justification = "Done after resource accessing code so implicit dispose must be allowed.")]
-        private FileModel GenerateStaticContentFileModel(Uri rootsUri, string fileContentId = null)
+        private FileModel GenerateStaticContentFileModel(string rootsUri, string fileContentId = null)
         {
             FileModel result = string.IsNullOrEmpty(fileContentId) ? 
                                new FileModel(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(rootsUri)) : 

@@ -72,10 +72,10 @@ namespace Sollemex.VisuModule.Editor.Operations
             using (var repository = repositoryFactory.CreateRepository())
             {
                 channelView = AddChannels(channelViewModel, repository);
-                repository.CreateAssociation(building, channelView, QualifiedName.ChannelView);
+                repository.CreateAssociation(building, channelView, QualifiedName.ChannelViews);
                 // Data point ids are derived from the channel view's URI, so the channel view must
                 // be created first.
-                CreateDatapoints(channelViewModel, channelView.Id.Uri, repository);
+                CreateDatapoints(channelViewModel, channelView.Id.UriString, repository);
                 repository.SaveChanges(ChangeLogKey, new LocalizationElement(channelView.ChannelName), new LocalizationElement(building.EntityName));
                 createdChannelView = repository.GetById<IChannelView>(channelView.Id);
             }
@@ -86,12 +86,12 @@ namespace Sollemex.VisuModule.Editor.Operations
         /// Requires the concrete ChannelViewTemplateModel; any other implementation throws on the
         /// cast. An empty Datapoints list creates no data points.
         /// </summary>
-        private static void CreateDatapoints(IChannelViewTemplateModel channelViewModel, Uri channelViewUri, IRepository repository)
+        private static void CreateDatapoints(IChannelViewTemplateModel channelViewModel, string channelViewUri, IRepository repository)
         {
             var model = (ChannelViewTemplateModel)channelViewModel;
             foreach (var dp in model.Datapoints)
             {
-                var datapointId = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(channelViewUri, QualifiedName.DatapointView);
+                var datapointId = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(channelViewUri, QualifiedName.DatapointViews);
                 var datapoint = new DatapointView(datapointId)
                 {
                     DataPointName = dp.DatapointName,
@@ -107,7 +107,7 @@ namespace Sollemex.VisuModule.Editor.Operations
 
         private ChannelView AddChannels(IChannelViewTemplateModel channelViewInfo, IRepository repository)
         {
-            var newId = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(projectProvider.GetCurrentProjectId().Uri, QualifiedName.ChannelView);
+            var newId = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(projectProvider.GetCurrentProjectId().UriString, QualifiedName.ChannelViews);
             var existingChannelViews = GetChannelViews(repository).ToList();
             
             var uniqueName = FindUniqueName(existingChannelViews, channelViewInfo.Name);
@@ -172,7 +172,7 @@ namespace Sollemex.VisuModule.Editor.Operations
         private IEnumerable<ChannelView> GetChannelViews(IRepository repository)
         {
             var channelViews = repository
-                .GetChildCollection<ChannelView>(projectProvider.GetCurrentOpenedProject(), QualifiedName.ChannelView)
+                .GetChildCollection<ChannelView>(projectProvider.GetCurrentOpenedProject(), QualifiedName.ChannelViews)
                 .ToList();
 
             return channelViews;

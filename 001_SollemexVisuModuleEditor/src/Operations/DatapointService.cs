@@ -16,6 +16,7 @@ using Sollemex.VisuModule.Editor.Models;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using IServiceObjectReadOnlyCollection = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObjectReadOnlyCollection;
 
 namespace Sollemex.VisuModule.Editor.Operations
 {
@@ -46,17 +47,17 @@ namespace Sollemex.VisuModule.Editor.Operations
       {
          using (IRepository repository = repositoryFactory.CreateRepository())
          {
-            List<DatapointView> datapointViews = repository.GetChildCollection<DatapointView>(channelView, QualifiedNameFor.DatapointView).ToList();
+            List<DatapointView> datapointViews = repository.GetChildCollection<DatapointView>(channelView, QualifiedName.DatapointViews).ToList();
             foreach (DatapointView datapointView in datapointViews)
             {
                // Every slot watches all three kinds of link, since any one of them may hold its
                // data point.
-               foreach (QualifiedName qualifiedName in new[] { QualifiedNameFor.AssociatedKnxDataPoint, QualifiedNameFor.AssociatedDataPoint, QualifiedNameFor.AssociatedDeviceDataPoint })
+               foreach (QualifiedName qualifiedName in new[] { QualifiedName.KnxDataPoints, QualifiedName.InternalDataPoints, QualifiedName.DeviceDataPoints })
                {
                   var dataModel = GetAssociation(datapointView, qualifiedName);
                   // Changes to these cached link collections raise AttachedDatapointChanged on the
                   // slot.
-                  IServiceObjectReadOnlyCollection links = objectCacheFacade.GetAssociationCollection(dataModel, datapointView.Id);
+                  var links = objectCacheFacade.GetAssociationCollection<IServiceObject>(datapointView, qualifiedName);
                   datapointView.AttachDatapointChanged(links);
                }
             }
@@ -69,7 +70,7 @@ namespace Sollemex.VisuModule.Editor.Operations
          // Rejects pairs that share neither data point type nor value type.
          if (!datapointView.CanAssociate(dataPointModel))
          {
-            throw new ArgumentException(string.Format("cannot associate the datapoint view {0} with the datapoint model {1}", datapointView.DataPointTypeUrn, dataPointModel.DataPointTypeUrn));
+            throw new ArgumentException(string.Format("cannot associate the datapoint view {0} with the datapoint model {1}", datapointView.DataPointTypeUrn, dataPointModel.Urn));
          }
 
          using (IRepository repository = repositoryFactory.CreateRepository())
@@ -79,7 +80,7 @@ namespace Sollemex.VisuModule.Editor.Operations
             DeleteAssociation(datapointView, repository);
             // Built from the slot URI plus the lower-cased qualified name, for example slot URI
             // "x" and name "Foo" give "x/foo".
-            var association = new Uri(datapointView.Id.Uri + "/" + QualifiedNameForDatapoint(dataPointModel).ToString().ToLower(), UriKind.RelativeOrAbsolute);
+            var association = new Selsatia.Sollemex.Universal.Model.RestUri(datapointView.Id.Uri + "/" + QualifiedNameForDatapoint(dataPointModel).ToString().ToLower(), UriKind.RelativeOrAbsolute);
             repository.CreateAssociation(dataPointModel, association);
             // Delete and create are saved together as one logged change.
             repository.SaveChanges("ChangeLogChannelViewAssociateDatapoints",
@@ -111,7 +112,7 @@ namespace Sollemex.VisuModule.Editor.Operations
          }
 
          // The linked data point is the second target of the link.
-         IIdObject associatedDatapointId = link.TargetId2;
+         IIdObject associatedDatapointId = link.GetOtherAssociationId(datapointView.Id);
          using (IRepository repository = repositoryFactory.CreateRepository())
          {
             return repository.GetById<IDataPointModel>(associatedDatapointId);
@@ -149,8 +150,8 @@ namespace Sollemex.VisuModule.Editor.Operations
       public IEnumerable<DatapointView> GetAllDatapointViewsAssociatedWith(IDataPointModel dataPoint)
       {
          // Follows the link from the data point back to the slots that use it.
-         var dataModel = dataModelHierarchy.GetAssociation(dataPoint.Id, QualifiedNameFor.DatapointView);
-         IServiceObjectReadOnlyCollection links = objectCacheFacade.GetAssociationCollection(dataModel, dataPoint.Id);
+         var dataModel = dataModelHierarchy.GetAssociation(dataPoint.Id, QualifiedName.DatapointViews);
+         var links = objectCacheFacade.GetAssociationCollection<IServiceObject>(dataPoint, QualifiedName.DatapointViews);
          return links.OfType<DatapointView>().ToList();
       }
 
@@ -168,15 +169,15 @@ namespace Sollemex.VisuModule.Editor.Operations
          // interface.
          if (dataPointModel is IKnxDataPointModel)
          {
-            return QualifiedNameFor.AssociatedKnxDataPoint;
+            return QualifiedName.KnxDataPoints;
          }
          if (dataPointModel is IInternalDataPointModel)
          {
-            return QualifiedNameFor.AssociatedDataPoint;
+            return QualifiedName.InternalDataPoints;
          }
          if (dataPointModel is IDeviceDataPointModel)
          {
-            return QualifiedNameFor.AssociatedDeviceDataPoint;
+            return QualifiedName.DeviceDataPoints;
          }
 
          // Also reached for null, which is reported as "null".
@@ -188,7 +189,7 @@ namespace Sollemex.VisuModule.Editor.Operations
          IAssociationLink link = GetAssociationLink(datapointView);
          if (link != null)
          {
-            repository.DeleteAssociation(link.AssociationId.Uri);
+            repository.DeleteAssociation(link.Id);
          }
       }
 
@@ -196,9 +197,9 @@ namespace Sollemex.VisuModule.Editor.Operations
       {
          // KNX links are searched first, then internal, then device links; the first one found is
          // used.
-         return GetAssociationLink(datapointView, QualifiedNameFor.AssociatedKnxDataPoint)
-                ?? GetAssociationLink(datapointView, QualifiedNameFor.AssociatedDataPoint)
-                ?? GetAssociationLink(datapointView, QualifiedNameFor.AssociatedDeviceDataPoint);
+         return GetAssociationLink(datapointView, QualifiedName.KnxDataPoints)
+                ?? GetAssociationLink(datapointView, QualifiedName.InternalDataPoints)
+                ?? GetAssociationLink(datapointView, QualifiedName.DeviceDataPoints);
       }
 
       private IAssociationLink GetAssociationLink(IServiceObject datapointView, QualifiedName qualifiedName)
@@ -211,7 +212,7 @@ namespace Sollemex.VisuModule.Editor.Operations
 
          // The returned collection is ignored; the call only fills the cache before the matching
          // links are read.
-         objectCacheFacade.GetAssociationCollection(association, datapointView.Id);
+         objectCacheFacade.GetAssociationCollection<IServiceObject>(datapointView, qualifiedName);
          List<IAssociationLink> links = objectCacheFacade.GetMatchingAssociationLinks(association, datapointView.Id).ToList();
          // If several links exist, only the first is returned.
          return links.FirstOrDefault();
@@ -230,15 +231,15 @@ namespace Sollemex.VisuModule.Editor.Operations
       {
          using (IRepository repository = repositoryFactory.CreateRepository())
          {
-            ModelCollection<ChannelView> channelViews = repository.GetChildCollection<ChannelView>(project, QualifiedNameFor.ChannelView);
+            var channelViews = repository.GetChildCollection<ChannelView>(project, QualifiedName.ChannelViews);
             foreach (ChannelView channelView in channelViews)
             {
                // Assumes each channel view has a room link; without one, reading TargetId1 throws.
-               IAssociationLink roomAssociation = GetAssociationLink(channelView, QualifiedNameFor.ChannelViewRoom);
-               ModelCollection<DatapointView> datapointViews = repository.GetChildCollection<DatapointView>(channelView, QualifiedNameFor.DatapointView);
+               IAssociationLink roomAssociation = GetAssociationLink(channelView, QualifiedName.LocationsAndChannelViewsAssociation);
+               var datapointViews = repository.GetChildCollection<DatapointView>(channelView, QualifiedName.DatapointViews);
                foreach (var datapointView in datapointViews)
                {
-                  yield return new DatapointViewLocation(datapointView, channelView, roomAssociation.TargetId1);
+                  yield return new DatapointViewLocation(datapointView, channelView, roomAssociation.GetOtherAssociationId(channelView.Id));
                }
             }
          }

@@ -7,6 +7,7 @@ using Selsatia.Sollemex.Core.Navigation;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
+using DataPointNavigationInformation = Selsatia.Sollemex.Core.Contracts.DataPointNavigationInformation;
 
 namespace Sollemex.VisuModule.Editor.Operations
 {

@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Repository;
+using Selsatia.Sollemex.Universal.Collections;
 using Sollemex.VisuModule.Editor.Models;
 using Sollemex.VisuModule.Editor.Preview;
 
@@ -22,12 +23,12 @@ namespace Sollemex.VisuModule.Editor.Operations
 		/// The weak event managers do not keep the collection alive, so this field holds a strong
 		/// reference while the notifier exists.
 		/// </summary>
-		private ModelCollection<IMenuElementItem> keepReferenceToChildCollection;
+		private IObservableCollection<IMenuElementItem> keepReferenceToChildCollection;
 
 		public MenuItemNotifier(
 			IMenuElementItem menuElementItem,
 			MenuItem menuItem,
-			ModelCollection<IMenuElementItem> childCollection,
+			IObservableCollection<IMenuElementItem> childCollection,
 			IVisualizationEditorService visualizationEditorService)
 		{
 			this.menuElementItem = menuElementItem;

@@ -62,22 +62,22 @@ namespace Sollemex.VisuModule.Editor.Operations
 
         public void Associate(IMenuElementItem menuElementItem, IChannelView channelView)
         {
-            Associate(menuElementItem, channelView, QualifiedNames.ChannelView);
+            Associate(menuElementItem, channelView, QualifiedName.ChannelViews);
         }
 
         public IChannelView GetAssociatedChannelView(IMenuElementItem menuElementItem)
         {
-            return GetAssociatedModel<IChannelView>(menuElementItem, QualifiedNames.ChannelView);
+            return GetAssociatedModel<IChannelView>(menuElementItem, QualifiedName.ChannelViews);
         }
 
         public ITypedElementModel GetAssociatedBuildingStructure(IMenuElementItem menuElementItem)
         {
-            return GetAssociatedModel<ITypedElementModel>(menuElementItem, QualifiedNames.LocationBuilding);
+            return GetAssociatedModel<ITypedElementModel>(menuElementItem, QualifiedName.TypedElementAndVisuMenuItemsAssociation);
         }
 
         public void Associate(IMenuElementItem menuElementItem, ILocationModel buildingModel)
         {
-            Associate(menuElementItem, buildingModel, QualifiedNames.LocationBuilding);
+            Associate(menuElementItem, buildingModel, QualifiedName.TypedElementAndVisuMenuItemsAssociation);
         }
 
         public void DeleteAssociation(IMenuElementItem menuElementItem)
@@ -87,16 +87,16 @@ namespace Sollemex.VisuModule.Editor.Operations
                 // A menu entry is linked either to a channel view or to a building location. The
                 // channel-view link is tried first and the location link only when none exists, so
                 // at most one link is removed per call.
-                var qualifiedName = QualifiedNames.ChannelView;
+                var qualifiedName = QualifiedName.ChannelViews;
                 var associationLink = GetAssociationLink(menuElementItem, qualifiedName);
                 if (associationLink == null)
                 {
-                    qualifiedName = QualifiedNames.LocationBuilding;
+                    qualifiedName = QualifiedName.TypedElementAndVisuMenuItemsAssociation;
                     associationLink = GetAssociationLink(menuElementItem, qualifiedName);
                 }
                 if (associationLink != null)
                 {
-                    repository.DeleteAssociation(associationLink.AssociationId.Uri);
+                    repository.DeleteAssociation(associationLink.Id);
                     // The change-log key is built from the qualified name that actually matched,
                     // so the history shows which kind of link was removed. Nothing is saved when
                     // no link exists.
@@ -224,13 +224,13 @@ namespace Sollemex.VisuModule.Editor.Operations
         {
             using (IRepository repository = repositoryFactory.CreateRepository())
             {
-                var collection = repository.GetChildCollection<IMenuElementItem>(parentProfile, QualifiedNames.ItemList);
+                var collection = repository.GetChildCollection<IMenuElementItem>(parentProfile, QualifiedName.ItemList);
 
                 if (!collection.Any())
                     return null;
 
                 IMenuElementItem child = collection.First();
-                return CreateMenuItem(repository, child, repository.GetChildCollection<IMenuElementItem>(child, QualifiedNames.ItemList));
+                return CreateMenuItem(repository, child, repository.GetChildCollection<IMenuElementItem>(child, QualifiedName.ItemList));
             }
         }
    
@@ -240,7 +240,7 @@ namespace Sollemex.VisuModule.Editor.Operations
             {
                 VisuEditorModel rootModel = GetVisualizationRootModel(repository);
 
-                return repository.GetChildCollection<VisuProfile>(rootModel, QualifiedNames.Profile);
+                return repository.GetChildCollection<VisuProfile>(rootModel, QualifiedName.Profiles);
             }
         }
 
@@ -314,7 +314,7 @@ namespace Sollemex.VisuModule.Editor.Operations
 
         private void AttachNotifier(MenuItem menuItem, IRepository repository, IMenuElementItem elementItem)
         {
-            var notifierContext = repository.GetChildCollection<IMenuElementItem>(elementItem, QualifiedNames.ItemList);
+            var notifierContext = repository.GetChildCollection<IMenuElementItem>(elementItem, QualifiedName.ItemList);
             menuItem.Notifier = new MenuItemNotifier(elementItem, menuItem, notifierContext, this);
         }
         
@@ -324,7 +324,7 @@ namespace Sollemex.VisuModule.Editor.Operations
 
             if (associationLink != null)
             {
-                repository.DeleteAssociation(associationLink.AssociationId.Uri);
+                repository.DeleteAssociation(associationLink.Id);
             }
         }
 
@@ -340,7 +340,7 @@ namespace Sollemex.VisuModule.Editor.Operations
             // The returned collection is not used. The call appears to prime the object cache so
             // that the matching-links lookup below can find the element's links. Keep it before
             // GetMatchingAssociationLinks.
-            objectCacheFacade.GetAssociationCollection(association, menuElementItem.Id);
+            objectCacheFacade.GetAssociationCollection<IServiceObject>(menuElementItem, qualifiedName);
 
             var matchingAssociationLinks = objectCacheFacade.GetMatchingAssociationLinks(association, menuElementItem.Id).ToList();
 
@@ -360,7 +360,7 @@ namespace Sollemex.VisuModule.Editor.Operations
         /// </summary>
         private VisuProfile CreateVisuProfileModel(VisuEditorModel parentModel, string profileName)
         {
-            var uri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(parentModel.Id.Uri, QualifiedNames.Profile);
+            var uri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(parentModel.Id.UriString, QualifiedName.Profiles);
             return new VisuProfile(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(uri)) { Name = profileName };
         }
 
@@ -371,9 +371,9 @@ namespace Sollemex.VisuModule.Editor.Operations
         private VisuEditorModel GetVisualizationRootModel(IRepository repository)
         {
             var opendProject = currentProjectProvider.GetCurrentOpenedProject();
-            var applicationRoots = repository.GetChildCollection<ApplicationModel>(opendProject, QualifiedNames.ApplicationRoot);
+            var applicationRoots = repository.GetChildCollection<ApplicationModel>(opendProject, QualifiedName.Applications);
             var metaInfoRoot = applicationRoots.FirstOrDefault(a => a.Type == ApplicationType.MetaInfo);
-            var rootModel = repository.GetChildCollection<VisuEditorModel>(metaInfoRoot, QualifiedNames.VisuEditor).FirstOrDefault();
+            var rootModel = repository.GetChildCollection<VisuEditorModel>(metaInfoRoot, QualifiedName.VisuEditor).FirstOrDefault();
             return rootModel;
         }
 
@@ -442,7 +442,7 @@ namespace Sollemex.VisuModule.Editor.Operations
         /// </summary>
         private IIdObject CreateId(IIdObject parentObjectId)
         {
-            var uri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(parentObjectId.Uri, QualifiedNames.ItemList);
+            var uri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(parentObjectId.UriString, QualifiedName.ItemList);
             return Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(uri);
         }
 
@@ -491,16 +491,16 @@ namespace Sollemex.VisuModule.Editor.Operations
         {
             List<MenuItem> result = new List<MenuItem>();
 
-            var elementItemCollection =repository.GetChildCollection<IMenuElementItem>(parent, QualifiedNames.ItemList);
+            var elementItemCollection =repository.GetChildCollection<IMenuElementItem>(parent, QualifiedName.ItemList);
             result.AddRange(elementItemCollection.Select(child => new
             {
                 child,
                 index = child.Index
-            }).OrderBy(a => a.index).Select(a => CreateMenuItem(repository, a.child,repository.GetChildCollection<IMenuElementItem>(a.child,QualifiedNames.ItemList))));
+            }).OrderBy(a => a.index).Select(a => CreateMenuItem(repository, a.child,repository.GetChildCollection<IMenuElementItem>(a.child,QualifiedName.ItemList))));
             return result;
         }
 
-        private MenuItem CreateMenuItem(IRepository repository, IMenuElementItem child, ModelCollection<IMenuElementItem> childCollection)
+        private MenuItem CreateMenuItem(IRepository repository, IMenuElementItem child, Selsatia.Sollemex.Universal.Collections.IObservableCollection<IMenuElementItem> childCollection)
         {
             MenuItem menuItem = new MenuItem(child.Id, GetAssociationTargetId(repository, child), child.Name, CreateMenuItemChildren(repository, child), child.SubType, child.Path)
             {
@@ -589,7 +589,7 @@ namespace Sollemex.VisuModule.Editor.Operations
 
         private IEnumerable<IMenuElementItem> GetMenuElementItems(IRepository repository, VisuProfile profile)
         {
-            ModelCollection<IMenuElementItem> collection = repository.GetChildCollection<IMenuElementItem>(profile, QualifiedNames.ItemList);
+            var collection = repository.GetChildCollection<IMenuElementItem>(profile, QualifiedName.ItemList);
 
             return collection;
         }
@@ -612,10 +612,10 @@ namespace Sollemex.VisuModule.Editor.Operations
                 switch (item.Type)
                 {
                     case MenuElementItemType.BuildingStructure:
-                        Associate(repository, item, withModel, QualifiedNames.LocationBuilding);
+                        Associate(repository, item, withModel, QualifiedName.TypedElementAndVisuMenuItemsAssociation);
                         break;
                     case MenuElementItemType.ChannelView:
-                        Associate(repository, item, withModel, QualifiedNames.ChannelView);
+                        Associate(repository, item, withModel, QualifiedName.ChannelViews);
                         break;
                     default:
                         break;
@@ -637,7 +637,7 @@ namespace Sollemex.VisuModule.Editor.Operations
             // The association endpoint is the element's id uri followed by the lower-cased
             // qualified name. For example, for the channel-view link, ".../itemlist/x" becomes
             // ".../itemlist/x/" plus the lower-cased name.
-            var elementId = new Uri($"{menuElementItem.Id.Uri}/{qualifiedName.ToString().ToLower()}", UriKind.RelativeOrAbsolute);
+            var elementId = new Selsatia.Sollemex.Universal.Model.RestUri($"{menuElementItem.Id.Uri}/{qualifiedName.ToString().ToLower()}", UriKind.RelativeOrAbsolute);
             repository.CreateAssociation(withModel, elementId);
         }
 
@@ -650,7 +650,7 @@ namespace Sollemex.VisuModule.Editor.Operations
                 return null;
             }
 
-            IIdObject id = associationLink.TargetId2;
+            IIdObject id = associationLink.GetOtherAssociationId(menuElementItem.Id);
 
             return repository.GetById<T>(id);
         }
@@ -678,10 +678,10 @@ namespace Sollemex.VisuModule.Editor.Operations
             switch (item.Type)
             {
                 case MenuElementItemType.BuildingStructure:
-                    associatedModel = GetAssociatedModel<IServiceObject>(repository, item, QualifiedNames.LocationBuilding);
+                    associatedModel = GetAssociatedModel<IServiceObject>(repository, item, QualifiedName.TypedElementAndVisuMenuItemsAssociation);
                     break;
                 case MenuElementItemType.ChannelView:
-                    associatedModel = GetAssociatedModel<IServiceObject>(repository, item, QualifiedNames.ChannelView);
+                    associatedModel = GetAssociatedModel<IServiceObject>(repository, item, QualifiedName.ChannelViews);
                     break;
             }
 

@@ -31,7 +31,7 @@ namespace Sollemex.VisuModule.Editor.Preview
 
         private MenuItemNotifier notifier;
 
-        public MenuItem(string name, IEnumerable<MenuItem> children, MenuItemTypes type, string path)
+        public MenuItem(string name, IEnumerable<MenuItem> children, MenuItemTypes type, string path = null)
         {
             this.name = name;
 
@@ -52,7 +52,7 @@ namespace Sollemex.VisuModule.Editor.Preview
             Path = path;
         }
 
-        public MenuItem(IIdObject associationTargetId, string name, IEnumerable<MenuItem> children, MenuItemTypes type, string path)
+        public MenuItem(IIdObject associationTargetId, string name, IEnumerable<MenuItem> children, MenuItemTypes type, string path = null)
             : this(name, children, type, path)
         {
             AssociationTargetId = associationTargetId;
@@ -169,7 +169,7 @@ namespace Sollemex.VisuModule.Editor.Preview
                     // Trade groups are listed here only to show they are not channels.
                     case MenuItemTypes.DimmingTradeWithDurationAndState:
                     case MenuItemTypes.DimmingTradeWithDuration:
-                    case MenuItemTypes.Root:
+                    case MenuItemTypes.RootMenu:
                     default:
                         return false;
                 }
@@ -209,7 +209,7 @@ namespace Sollemex.VisuModule.Editor.Preview
 
         public bool IsRoot
         {
-            get { return MenuItemType == MenuItemTypes.Root; }
+            get { return MenuItemType == MenuItemTypes.RootMenu; }
         }
 
         /// <summary>

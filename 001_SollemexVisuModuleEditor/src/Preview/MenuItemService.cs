@@ -13,6 +13,7 @@ namespace Sollemex.VisuModule.Editor.Preview
 
     using global::Sollemex.VisuModule.Editor.Contracts.Public;
     using global::Sollemex.VisuModule.Editor.Models;
+    using IServiceObjectReadOnlyCollection = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObjectReadOnlyCollection;
 
     /// <summary>
     /// Creates the menu structure for displaying the visualization in the touch gui.
@@ -28,7 +29,7 @@ namespace Sollemex.VisuModule.Editor.Preview
 
         private static readonly MenuItemTypes[] BlindAndShutterTradeTypes = new[] { MenuItemTypes.Blind, MenuItemTypes.Shutter };
 
-        private static readonly MenuItemTypes[] TemperatureTradeTypes = new[] { MenuItemTypes.RoomTemperature };
+        private static readonly MenuItemTypes[] TemperatureTradeTypes = new[] { MenuItemTypes.Temperature };
 
         /// <summary>
         /// Each trade lists the channel types it collects. A type that is in no list never appears
@@ -37,16 +38,16 @@ namespace Sollemex.VisuModule.Editor.Preview
         private static readonly IDictionary<MenuItemTypes, IEnumerable<MenuItemTypes>> TradeToChannelTypes = new Dictionary<MenuItemTypes, IEnumerable<MenuItemTypes>>
                                                                                                                  {
                                                                                                                      {
-                                                                                                                         MenuItemTypes.LightTrade,
+                                                                                                                         MenuItemTypes.TradeLight,
                                                                                                                          LightTradeTypes
                                                                                                                          },
                                                                                                                      {
-                                                                                                                         MenuItemTypes.BlindShutter,
+                                                                                                                         MenuItemTypes.TradeBlindShutter,
                                                                                                                          BlindAndShutterTradeTypes
                                                                                                                          },
                                                                                                                      {
                                                                                                                          MenuItemTypes
-                                                                                                                         .TemperatureTrade,
+                                                                                                                         .TradeTemperature,
                                                                                                                          TemperatureTradeTypes
                                                                                                                          },
                                                                                                                      };
@@ -60,19 +61,19 @@ namespace Sollemex.VisuModule.Editor.Preview
                                                                                                {
                                                                                                    {
                                                                                                        MenuItemTypes
-                                                                                                       .LightTrade,
+                                                                                                       .TradeLight,
                                                                                                        TradeNames.Light
                                                                                                        },
                                                                                                    {
                                                                                                        MenuItemTypes
-                                                                                                       .BlindShutter,
+                                                                                                       .TradeBlindShutter,
                                                                                                        TradeNames
                                                                                                        .BlindAndShutters
                                                                                                        },
 
                                                                                                    {
                                                                                                        MenuItemTypes
-                                                                                                       .TemperatureTrade,
+                                                                                                       .TradeTemperature,
                                                                                                        TradeNames
                                                                                                        .RoomTemperature
                                                                                                        }
@@ -86,7 +87,7 @@ namespace Sollemex.VisuModule.Editor.Preview
         public static MenuItem AddFolder(MenuItem rootMenuItem)
         {
             // Custom folders are allowed only directly below the root. Any other item type throws.
-            if (rootMenuItem.MenuItemType == MenuItemTypes.Root)
+            if (rootMenuItem.MenuItemType == MenuItemTypes.RootMenu)
             {
                 // The folder is only created here. The caller has to append it to the root.
                 return new MenuItem(CreateFolderName(rootMenuItem), new List<MenuItem>(), MenuItemTypes.Folder);
@@ -210,7 +211,7 @@ namespace Sollemex.VisuModule.Editor.Preview
                     return MenuItemTypes.Shutter;
 
                 case "de.selsatia.schema.channels.RoomTemperature":
-                    return MenuItemTypes.RoomTemperature;
+                    return MenuItemTypes.Temperature;
 
                 case "de.selsatia.schema.channels.Presence":
                     return MenuItemTypes.Presence;
@@ -253,7 +254,7 @@ namespace Sollemex.VisuModule.Editor.Preview
 
             // The root is created even when there are no buildings. It then has no children and no
             // trades.
-            var root = new MenuItem(string.Empty, menuStructure, MenuItemTypes.Root);
+            var root = new MenuItem(string.Empty, menuStructure, MenuItemTypes.RootMenu);
             return root;
         }
 

@@ -6,6 +6,7 @@ using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Model;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
 
 namespace Sollemex.VisuModule.Editor.Utility
 {

@@ -18,6 +18,8 @@ using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObje
 using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Universal.Types;
+using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
+using EntityModelBase = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.EntityModelBase;
 
 namespace Sollemex.VisuModule.Editor.Utility
 {

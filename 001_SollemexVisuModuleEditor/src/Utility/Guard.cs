@@ -1,5 +1,5 @@
 using Selsatia.Sollemex.Interactivity.DialogHelper;
-using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
+using Prism.Interactivity.InteractionRequest;
 using System;
 
 namespace Sollemex.VisuModule.Editor.Utility

@@ -16,7 +16,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
     using Selsatia.Sollemex.Universal.Types;
     using Sollemex.VisuModule.Editor.Models;
     using Sollemex.VisuModule.Editor.Utility;
-    using Microsoft.Practices.Prism.Events;
+    using Prism.Events;
     using Microsoft.Practices.Prism.ViewModel;
     using System;
     using System.Collections.Generic;

@@ -20,7 +20,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
     using Sollemex.VisuModule.Editor.Models;
     using Sollemex.VisuModule.Editor.Properties;
     using Microsoft.Practices.Prism.Events;
-    using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
+    using Prism.Interactivity.InteractionRequest;
     using Microsoft.Practices.Prism.ViewModel;
     using System;
     using System.Collections;
@@ -34,6 +34,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
     using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
+    using SerializedServiceObject = Selsatia.Sollemex.Core.Contracts.DragDrop.SerializedServiceObject;
 
     public class ChannelViewViewModel : NotificationObject, IChannelViewViewModel
     {
@@ -83,7 +84,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             // Renaming is started by publishing a selection change carrying this channel's Id, so
             // whichever view handles SelectionChangedEvent for that Id does the actual rename.
             this.RenameCommand = new RelayCommand(
-                ignore => eventAggregator.GetEvent<Selsatia.Sollemex.Universal.Infrastructure.SelectionChangedEvent>().Publish(new SelectionChangedEventArgs(this.Id)),
+                ignore => eventAggregator.GetEvent<Selsatia.Sollemex.Universal.Infrastructure.SelectionChangedEvent>().Publish(new SelectionChangedEventArgs(new Selsatia.Sollemex.Universal.Model.IdObject(this.Id.UriString))),
                 false);
             this.DeleteBuildingPartConfirmationRequest = interactionRequest;
         }

@@ -18,6 +18,8 @@ using Selsatia.Sollemex.Universal.Mvvm;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.ServiceLocation;
 using IViewSettingsRepository = Selsatia.Sollemex.Core.Contracts.IViewSettingsRepository;
+using DeviceDataPointViewModel = Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.DeviceDataPointViewModel;
+using InternalDataPointViewModel = Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.InternalDataPointViewModel;
 
 namespace Sollemex.VisuModule.Editor.ViewModels
 {
@@ -403,12 +405,12 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             Filter(searchText, acceptsReading, acceptsWriting, acceptsEventing, selectedDataPointViewModel);
         }
 
-        public void AddDataPointsToCollection(ICollectionView dataPoints, Func<IDataPointViewModel, SmallDataPointListRow> createRow)
+        public void AddDataPointsToCollection(IEnumerable dataPoints, Func<IDataPointViewModel, SmallDataPointListRow> createRow)
         {
             // With no CanShowDataPoint set, no row is added. The query is lazy and runs when
             // AddRange enumerates it.
             var temp = dataPoints.OfType<IDataPointViewModel>().Where(dataPoint => CanShowDataPoint != null && this.CanShowDataPoint(dataPoint)).Select(dataPoint => createRow(dataPoint));
-            this.allDatapoints.AddRange(temp);
+            temp.ToList().ForEach(this.allDatapoints.Add);
             this.dataPointList.Refresh();
         }
 
@@ -610,7 +612,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             SmallDataPointListRow row = new SmallDataPointListRow()
                                             {
                                                 Name = knxViewModel != null ? knxViewModel.Model.EntityName : string.Empty,
-                                                Type = knxViewModel != null ? this.definitionsUrnTransformer.GetLocalizedValue(knxViewModel.Model.DataPointTypeUrn) : string.Empty,
+                                                Type = knxViewModel != null ? this.definitionsUrnTransformer.GetLocalizedValue(knxViewModel.Model.Urn) : string.Empty,
                                                 GroupType = this.knxDataPointListViewModel.Header,
                                                 DataPointViewModel = dataPointViewModel,
                                                 SortPriority = this.knxDataPointListViewModel.Prio
@@ -623,8 +625,8 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             var deviceModel = dataPointViewModel as DeviceDataPointViewModel;
             SmallDataPointListRow row = new SmallDataPointListRow()
                                             {
-                                                Name = deviceModel != null ? deviceModel.ChannelModel.EntityName + " (" + deviceModel.DataPointModel.EntityName + ") " : string.Empty,
-                                                Type = deviceModel != null ? deviceModel.DataPointType : string.Empty,
+                                                Name = deviceModel != null ? deviceModel.ParentChannel.EntityName + " (" + deviceModel.DataPointModel.EntityName + ") " : string.Empty,
+                                                Type = deviceModel != null ? this.definitionsUrnTransformer.GetLocalizedValue(deviceModel.DataPointTypeUrn) : string.Empty,
                                                 GroupType = this.smallDeviceDataPointList.Header,
                                                 DataPointViewModel = dataPointViewModel,
                                                 SortPriority = this.smallDeviceDataPointList.Prio
@@ -638,7 +640,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             SmallDataPointListRow row = new SmallDataPointListRow()
                                             {
                                                 Name = internalViewModel != null ? internalViewModel.Model.EntityName : string.Empty,
-                                                Type = internalViewModel != null ? internalViewModel.LocalizedValueSubType : string.Empty,
+                                                Type = internalViewModel != null ? this.definitionsUrnTransformer.GetLocalizedValue(internalViewModel.Model.ValueSubtypeUrn) : string.Empty,
                                                 GroupType = this.internalDataPointListViewModel.Header,
                                                 DataPointViewModel = dataPointViewModel,
                                                 SortPriority = this.internalDataPointListViewModel.Prio

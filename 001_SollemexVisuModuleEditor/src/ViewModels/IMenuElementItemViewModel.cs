@@ -4,7 +4,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
     using Sollemex.VisuModule.Editor.Models;
     using Sollemex.VisuModule.Editor.Types;
     using Microsoft.Practices.Prism.Commands;
-    using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
+    using Prism.Interactivity.InteractionRequest;
 
     /// <summary>
     /// Menu element item view model.

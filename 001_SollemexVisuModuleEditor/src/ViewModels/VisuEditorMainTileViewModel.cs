@@ -178,9 +178,9 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             {
                 // The model must be created and saved in the data store
                 // Retrieve the model collection and get or create the model of the current project
-                var apps = repository.GetCollection<ApplicationModel>(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(this.ProjectId.Uri, QualifiedName.Selsatia_Sollemex_Core_Contracts_ProjectApplicationRootModel));
+                var apps = repository.GetCollection<ApplicationModel>(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(this.ProjectId.UriString, QualifiedName.Applications));
                 // First throws InvalidOperationException if the project has no VISU application.
-                this.Application = apps.First(m => m.Type == ApplicationType.VISU);
+                this.Application = apps.First(m => m.Type == ApplicationType.Visu);
                 var visuEditorModels = repository.GetChildCollection<VisuEditorModel>(this.Application, QualifiedName.Selsatia_Sollemex_VisuModule_Editor_Contracts_Public_VisuEditorApplicationContainer);
                 if (visuEditorModels != null && visuEditorModels.Any())
                 {
@@ -199,7 +199,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
         {
             // This depends on Application being set, since the new id is created in that
             // application's child collection.
-            var collectionUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(this.Application.Id.Uri, QualifiedName.Selsatia_Sollemex_VisuModule_Editor_Contracts_Public_VisuEditorApplicationContainer);
+            var collectionUri = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.GetChildCollectionUri(this.Application.Id.UriString, QualifiedName.Selsatia_Sollemex_VisuModule_Editor_Contracts_Public_VisuEditorApplicationContainer);
             var visuEditorApplicationContainerModel = new VisuEditorModel(Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject.CreateNewId(collectionUri));
 
             // The container is saved immediately, so later tiles find it and do not create another

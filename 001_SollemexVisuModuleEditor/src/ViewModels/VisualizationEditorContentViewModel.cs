@@ -19,8 +19,8 @@ using global::Sollemex.VisuModule.Editor.Operations;
 using global::Sollemex.VisuModule.Editor.Preview;
 using global::Sollemex.VisuModule.Editor.Properties;
 using global::Sollemex.VisuModule.Editor.Utility;
-using global::Microsoft.Practices.Prism.Events;
-using global::Microsoft.Practices.Prism.Interactivity.InteractionRequest;
+using global::Prism.Events;
+using global::Prism.Interactivity.InteractionRequest;
 using global::Microsoft.Practices.Prism.Regions;
 using Resources = Selsatia.Sollemex.Resources.Resources;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
@@ -311,7 +311,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             {
                 // A clipboard failure is shown to the user as an error message and the copy is
                 // dropped.
-                this.eventAggregator.ShowInfoMessage(Resources.ClipboardAccessError, InfoMessageEventLevel.Error);
+                Selsatia.Sollemex.Core.Contracts.EventAggregatorExtensions.ShowInfoMessage(this.eventAggregator, Resources.ClipboardAccessError, InfoMessageEventLevel.Error);
             }
         }
 
@@ -384,7 +384,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             {
                 // After a clipboard failure copiedMenuItem stays null and the next check ends the
                 // paste.
-                this.eventAggregator.ShowInfoMessage(Resources.ClipboardAccessError, InfoMessageEventLevel.Error);
+                Selsatia.Sollemex.Core.Contracts.EventAggregatorExtensions.ShowInfoMessage(this.eventAggregator, Resources.ClipboardAccessError, InfoMessageEventLevel.Error);
             }
 
             if (copiedMenuItem == null || copiedMenuItem.MenuItemId == null)
@@ -401,7 +401,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             }
             catch (InvalidOperationException)
             {
-                this.eventAggregator.ShowInfoMessage(Resources.ClipboardAccessError, InfoMessageEventLevel.Error);
+                Selsatia.Sollemex.Core.Contracts.EventAggregatorExtensions.ShowInfoMessage(this.eventAggregator, Resources.ClipboardAccessError, InfoMessageEventLevel.Error);
             }
             
             var isInCurrentProject = this.IsInCurrentProject(copiedProjectId);

@@ -81,6 +81,8 @@ namespace Selsatia.Sollemex.Universal.Types
         // Wireless alarm components (Sollemex.Modules.AlarmSystem parsers)
         AlarmComponent,
         // The system entity, root object of the project data on a device (Sollemex.Core.Commissioning hashing)
-        System
+        System,
+        // The older visualization editor's menu entries and root model (Sollemex.VisuModule.Editor)
+        MenuItemView, Visu
     }
 }

@@ -123,6 +123,8 @@ namespace Selsatia.Sollemex.Universal.Types
         ASSOCIATION_TYPE_LOGIC_GATE,
         // Foreign urn kind of a channel mapping's feature types (Sollemex.Modules.SyriTro ChannelMappingModel)
         FeatureTypes,
+        // Collections of the older visualization editor (Sollemex.VisuModule.Editor): a menu item's child items, the visu generator application's client settings, devices, files and static content, the editor's application container
+        ItemList, VisuModule_ClientSettings, VisuModule_ClientSettings_Devices, VisuModule_Files, VisuModule_StaticContent, Selsatia_Sollemex_VisuModule_Editor_Contracts_Public_VisuEditorApplicationContainer,
         VisuEditor = ObsoleteVisuEditor
     };
 }

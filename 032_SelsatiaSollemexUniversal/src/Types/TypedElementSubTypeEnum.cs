@@ -140,5 +140,7 @@ namespace Selsatia.Sollemex.Universal.Types
         Floors = 119,
         Communication = 120,
         Media = 121,
+        // A staircase location; the older visualization editor shows it as a floor (Sollemex.VisuModule.Editor)
+        Staircase = 122,
     }
 }

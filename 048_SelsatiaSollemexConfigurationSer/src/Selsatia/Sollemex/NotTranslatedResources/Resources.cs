@@ -29,6 +29,10 @@ namespace Selsatia.Sollemex.NotTranslatedResources
 
         public static string DeviceSettings => Read("DeviceSettings.xml");
 
+        public static string AlarmSystemComponentsPool => Read("AlarmSystemComponentsPool.xml");
+
+        public static string AlarmSystemComponentsPoolAlternative => Read("AlarmSystemComponentsPoolAlternative.xml");
+
         public static string BusScanReportAsText => Read("BusScanReportAsText.txt");
 
         public static string BusScanRowTemplateAsText => Read("BusScanRowTemplateAsText.txt");
