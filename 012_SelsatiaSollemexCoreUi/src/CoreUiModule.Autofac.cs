@@ -510,6 +510,11 @@ namespace Selsatia.Sollemex.Core.Ui
             containerBuilder.RegisterType<BuildingFactory>().SingleInstance().As<IBuildingFactory>()
                 .As<IViewModelCreator<ILocationModel, ILocationViewModel>>();
             containerBuilder.RegisterType<TypedElementTemplateFactory>().As<Ui.Interfaces.Buildings.ITypedElementTemplateFactory>();
+            containerBuilder.RegisterType<BuildingWizardViewModel>().As<IBuildingWizardViewModel>();
+            // Both wizard templates are registered as IBuildingWizardTemplate; a consumer taking
+            // an enumerable receives both, in this order.
+            containerBuilder.RegisterType<WizardTemplateSingleFamilyHouse>().As<IBuildingWizardTemplate>();
+            containerBuilder.RegisterType<WizardTemplateControlCabinet>().As<IBuildingWizardTemplate>();
             containerBuilder.RegisterType<ProductRestrictionService>().As<IProductRestrictionService>();
             containerBuilder.RegisterType<LocationViewModel>().As<ILocationViewModel>();
             containerBuilder.RegisterType<ProductFactory>().As<IProductFactory>();

@@ -100,6 +100,7 @@ namespace Selsatia.Sollemex.Core.Ui
         private Common.Settings settingsWindow;
         private ScanCertificateView scanCertificateWindow;
         private DefaultCancelDialog defaultCancelDialog;
+        private Window buildingWizardDialog;
 
         private FeatureToggleList featureToggleList;
 
@@ -331,6 +332,15 @@ namespace Selsatia.Sollemex.Core.Ui
             {
                 settingsWindow.Close();
                 settingsWindow = null;
+            }
+        }
+
+        public void CloseBuildingWizard()
+        {
+            if (buildingWizardDialog != null)
+            {
+                buildingWizardDialog.Close();
+                buildingWizardDialog = null;
             }
         }
 

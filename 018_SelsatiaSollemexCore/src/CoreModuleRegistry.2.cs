@@ -331,6 +331,7 @@ namespace Selsatia.Sollemex.Core
             // The project list of the service, registered once as a single collection.
             containerBuilder.RegisterType<Project.Managment.ProjectService>().As<IProjectService>().SingleInstance();
             containerBuilder.RegisterType<Project.Merge.ProjectUserDataEntityMerger>().As<Contracts.Projects.Merge.IProjectUserDataEntityMerger>();
+            containerBuilder.RegisterType<Device.UserDataRepository>().As<Contracts.Device.IUserDataRepository>();
             
             containerBuilder.RegisterType<InternalModelIoCRepository>().As<IInternalModelIoCRepository>().SingleInstance(); 
 

@@ -125,6 +125,11 @@ namespace Selsatia.Sollemex.Core.Contracts
 		void ShowLogFiles();
 
 		/// <summary>
+		/// Closes the building wizard, if opened.
+		/// </summary>
+		void CloseBuildingWizard();
+
+		/// <summary>
 		/// Closes the settings view if opened.
 		/// </summary>
 		void CloseSettings();

@@ -39,6 +39,18 @@ namespace Selsatia.Sollemex.Resources {
             }
         }
         
+        public static string ControlCabinetWizardTemplateDescription {
+            get {
+                return ResourceManager.GetString("ControlCabinetWizardTemplateDescription", resourceCulture);
+            }
+        }
+        
+        public static string ControlCabinetWizardTemplateTitle {
+            get {
+                return ResourceManager.GetString("ControlCabinetWizardTemplateTitle", resourceCulture);
+            }
+        }
+        
         public static string DeviceFeatureLicensingDialogActive {
             get {
                 return ResourceManager.GetString("DeviceFeatureLicensingDialogActive", resourceCulture);

@@ -42,7 +42,6 @@ namespace Sollemex.LegacyModule
     using Sollemex.LegacyModule.Building;
     using Sollemex.LegacyModule.Building.View;
     using Sollemex.LegacyModule.Building.ViewModel;
-    using Sollemex.LegacyModule.Building.ViewModel.BuildingWizard;
     using Sollemex.LegacyModule.Project.Operations;
     using Sollemex.LegacyModule.Project.View;
     using Sollemex.LegacyModule.Project.ViewModel;
@@ -168,7 +167,7 @@ namespace Sollemex.LegacyModule
             containerBuilder.RegisterType<BuildingWizardViewModel>().As<IBuildingWizardViewModel>();
             // Both wizard templates are registered as IBuildingWizardTemplate; a consumer taking
             // an enumerable receives both, in this order.
-            // The wizard templates are left out: they need the old dynamic template (see README).
+            // Core.Ui's registry registers the wizard templates (Core.Ui's copies, the ones built).
             // containerBuilder.RegisterType<WizardTemplateSingleFamilyHouse>().As<IBuildingWizardTemplate>();
             // containerBuilder.RegisterType<WizardTemplateControlCabinet>().As<IBuildingWizardTemplate>();
             containerBuilder.RegisterType<DeviceStructureDialog>();

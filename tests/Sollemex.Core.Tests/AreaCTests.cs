@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using Autofac;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Discovery;
@@ -22,6 +23,13 @@ using Selsatia.Sollemex.Core.Contracts.WorkInProgress;
 using Selsatia.Sollemex.Core.ProjectIntegrity;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Http;
+using System.IO.Compression;
+using Selsatia.Sollemex.ConfigurationServiceClient.Associations;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels;
+using Selsatia.Sollemex.Core.Contracts.Import;
+using Selsatia.Sollemex.Core.Interfaces.Import;
+using Selsatia.Sollemex.Universal.Infrastructure;
+using Selsatia.Sollemex.Universal.Types;
 using Xunit;
 using IDownloadOperation = Selsatia.Sollemex.Core.Contracts.Commissioning.IDownloadOperation;
 using IHttpClient = Selsatia.Sollemex.Core.Contracts.Http.IHttpClient;
@@ -151,6 +159,51 @@ namespace Selsatia.Sollemex.Core.Tests
 			Assert.Equal(string.Empty, messages[1]);
 			Assert.Contains("TypeUrn from ", messages[0]);
 			Assert.EndsWith("'Lamp' must not be empty. You may have to remove it and create it anew.", messages[0]);
+		}
+
+		/// <summary>
+		/// The merge reads the device's active project: an association file in a known layout becomes
+		/// one parsed link; one in another layout is skipped.
+		/// </summary>
+		[Fact]
+		public void UserDataRepository_ParsesTheAssociationsOfKnownLayoutsFromTheDeviceProject()
+		{
+			string Id(int n) => "00000000-0000-0000-0000-00000000000" + n;
+			var zip = new MemoryStream();
+			using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+			{
+				foreach (var path in new[] { $"projects/${Id(1)}/channelviews/${Id(2)}/channels/${Id(3)}", $"projects/${Id(1)}/unknown/${Id(4)}" })
+				{
+					using (var writer = new StreamWriter(archive.CreateEntry(path + ".assoc").Open()))
+					{
+						writer.Write($"<Association xmlns='{XmlNamespace.Configuration}' removable='false' uaid='channels' uid='{Id(3)}' selfurl='{path}'><End href='projects/${Id(1)}/channels/${Id(5)}' uid='{Id(5)}' cat='channel' sortindex='1'/></Association>");
+					}
+				}
+			}
+
+			zip.Position = 0;
+			var project = Fake<IImportedProject>.Create((name, args) => name == "get_ProjectZipStream" ? zip : null);
+			var read = Fake<IConnectionCommandResult<IImportedProject>>.Create((name, args) => name == "get_Success" ? (object)true : name == "get_Result" ? project : null);
+			var device = Fake<IStatefulDeviceConnection>.Create((name, args) => name == "GetActiveProject" ? Task.FromResult(read) : null);
+			using (var container = Build(host =>
+			{
+				host.RegisterType<AssociationLinkParser>().As<IAssociationLinkParser>();
+				host.RegisterType<AssociationLinkSorted>().As<IAssociationLink>();
+				host.RegisterType<BidirectionalAssociationMember>().As<IBidirectionalAssociationMember>();
+				host.RegisterInstance(Fake<IParserRegistration>.Create((name, args) => new IEntityParser[0])).As<IParserRegistration>();
+				host.RegisterInstance(Fake<IMajorChangeService>.Create()).As<IMajorChangeService>();
+				host.RegisterInstance(Fake<IKeyFactory>.Create()).As<IKeyFactory>();
+				host.RegisterInstance(Fake<IProjectDataCompleterService>.Create()).As<IProjectDataCompleterService>();
+			}))
+			using (var userData = container.Resolve<Func<string, IStatefulDeviceConnection, IUserDataRepository>>()(Id(1), device))
+			{
+				var link = Assert.Single(userData.GetAssociations().Result);
+				Assert.Equal($"projects/${Id(1)}/channelviews/${Id(2)}/channels/${Id(3)}", link.Id.UriString);
+				Assert.False(link.Deletable);
+				var end = Assert.Single(link.AssociationMembers);
+				Assert.Equal(Id(5), end.IdObject.Id);
+				Assert.Equal(EntityType.Channel, end.Category);
+			}
 		}
 
 		private static string[] Checked(List<IServiceObject> checkedObjects, object objects)

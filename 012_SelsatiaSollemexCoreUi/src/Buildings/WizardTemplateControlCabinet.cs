@@ -20,8 +20,8 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
         public WizardTemplateControlCabinet(IRepositoryFactory repositoryFactory,
                                             ITypedElementTemplateFactory typedElementTemplateFactory,
-                                            IEnumerable<IZoneService> zoneServiceCollection) :
-            base(repositoryFactory, typedElementTemplateFactory, zoneServiceCollection)
+                                            IEnumerable<IZoneServiceAddOn> zoneServiceAddOns) :
+            base(repositoryFactory, typedElementTemplateFactory, zoneServiceAddOns)
         {
         }
 

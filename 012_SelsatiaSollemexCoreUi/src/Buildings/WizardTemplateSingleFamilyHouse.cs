@@ -20,8 +20,8 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
         public WizardTemplateSingleFamilyHouse(IRepositoryFactory repositoryFactory,
             ITypedElementTemplateFactory typedElementTemplateFactory,
-            IEnumerable<IZoneService> zoneServiceCollection)
-            : base(repositoryFactory, typedElementTemplateFactory, zoneServiceCollection)
+            IEnumerable<IZoneServiceAddOn> zoneServiceAddOns)
+            : base(repositoryFactory, typedElementTemplateFactory, zoneServiceAddOns)
         { }
 
         public override string Title => Resources.Resources.SingleFamilyHouseWizardTemplateTitle;

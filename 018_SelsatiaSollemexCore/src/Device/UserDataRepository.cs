@@ -2,6 +2,7 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Exceptions;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
+using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels;
@@ -24,6 +25,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using IdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IdObject;
 
 namespace Selsatia.Sollemex.Core.Device
 {
@@ -74,7 +76,7 @@ namespace Selsatia.Sollemex.Core.Device
             // DataPointView Entity: .../projects/$xxx/channelviews/$xxx/datapointviews/$xxx.xml
             (entries, parserRegistration) => GetServiceObjects(
                 new Regex(@"^projects/" + GuidFileExpression + @"/channelviews/" + GuidFileExpression + @"/datapointviews/" + GuidFileExpression + FileExtensionEntity),
-                EntityType.DataPointView, entries, parserRegistration),
+                EntityType.DatapointView, entries, parserRegistration),
             // Generic Component Entity: .../projects/$xxx/projectparts/$xxx/devices/$xxx/subdevices/$xxx/genericcomponents/$xxx.xml
             (entries, parserRegistration) => GetServiceObjects(
                 new Regex(@"^projects/" + GuidFileExpression + @"/projectparts/" + GuidFileExpression + @"/devices/" + GuidFileExpression +
@@ -121,7 +123,7 @@ namespace Selsatia.Sollemex.Core.Device
         /// parser for each file. Association files are kept only as parsed link lists, not keyed,
         /// so overlapping patterns would yield duplicate links rather than an exception.
         /// </summary>
-        private static readonly Func<IList<IEntry>, Func<IAssociationLinkParser>, IEnumerable<IAssociationLinkParser>>[] ReceiveAssociationMethods = {
+        private static readonly Func<IList<IEntry>, Func<IAssociationLinkParser>, IEnumerable<IAssociationLink>>[] ReceiveAssociationMethods = {
             // TypedElementChannel Association: .../projects/$xxx/typedelements/$xxx/typedelements/$xxx/locationchannelviews/$xxx.assoc
             (entries, associationLinkParserCreator) => GetAssociations(
                 new Regex(@"^projects/" + GuidFileExpression + @"(/typedelements/" + GuidFileExpression + @"){2,}/locationchannelviews/" + GuidFileExpression + FileExtensionAssociation),
@@ -180,6 +182,7 @@ namespace Selsatia.Sollemex.Core.Device
         private readonly IComponentVersions componentVersions;
         private readonly Func<XElement, IXmlInterpreter> xmlInterpreterCreator;
         private readonly IProjectDataCompleterService projectDataCompleterService;
+        private readonly IImportEntryFactory importEntryFactory;
 
         /// <summary>
         /// A null field means "not loaded yet" to ReadContent. Leaving a field null after a failed
@@ -187,7 +190,7 @@ namespace Selsatia.Sollemex.Core.Device
         /// </summary>
         private DateTime? lastModified;
         private IDictionary<IIdObject, IServiceObject> entities;
-        private IEnumerable<IAssociationLinkParser> associations;
+        private IEnumerable<IAssociationLink> associations;
         /// <summary>
         /// Created once and reused, so repeated loads after a failure await the same finished
         /// device request instead of asking the device again.
@@ -203,7 +206,8 @@ namespace Selsatia.Sollemex.Core.Device
                                   IMajorChangeService majorChangeService,
                                   IComponentVersions componentVersions,
                                   Func<XElement, IXmlInterpreter> xmlInterpreterCreator,
-                                  IProjectDataCompleterService projectDataCompleterService)
+                                  IProjectDataCompleterService projectDataCompleterService,
+                                  IImportEntryFactory importEntryFactory)
         {
             this.projectId = projectId;
             this.statefulDeviceConnection = statefulDeviceConnection;
@@ -213,6 +217,7 @@ namespace Selsatia.Sollemex.Core.Device
             this.componentVersions = componentVersions;
             this.xmlInterpreterCreator = xmlInterpreterCreator;
             this.projectDataCompleterService = projectDataCompleterService;
+            this.importEntryFactory = importEntryFactory;
         }
 
         /// <inheritdoc />
@@ -243,7 +248,7 @@ namespace Selsatia.Sollemex.Core.Device
         public async Task<bool> ContainsKey(IIdObject id) => await ReadContent(me => me.entities, entries => entries.ContainsKey(id)).ConfigureAwait(false);
 
         /// <inheritdoc />
-        public async Task<IEnumerable<IAssociationLinkParser>> GetAssociations() => await ReadContent(me => me.associations, assocs => assocs).ConfigureAwait(false);
+        public async Task<IEnumerable<IAssociationLink>> GetAssociations() => await ReadContent(me => me.associations, assocs => assocs).ConfigureAwait(false);
 
         public void Dispose()
         {
@@ -338,22 +343,18 @@ namespace Selsatia.Sollemex.Core.Device
             return serviceObjects;
         }
 
-        private static IEnumerable<IAssociationLinkParser> GetAssociations(Regex fileExpression,
+        private static IEnumerable<IAssociationLink> GetAssociations(Regex fileExpression,
                                                                                  IList<IEntry> entries,
                                                                                  Func<IAssociationLinkParser> associationLinkParserCreator)
         {
-            IList<IAssociationLinkParser> associationLinks = new List<IAssociationLinkParser>();
+            IList<IAssociationLink> associationLinks = new List<IAssociationLink>();
 
             var fileDocuments = GetDocuments(entries.Where(entry => fileExpression.IsMatch(entry.FileName)).ToArray());
 
             foreach (var fileDocument in fileDocuments.Keys)
             {
                 var serviceObjectDocument = fileDocuments[fileDocument];
-                // A new parser per file, because each parser keeps the links of the one document
-                // it executed.
-                var associationParser = associationLinkParserCreator();
-                associationParser.Execute(serviceObjectDocument);
-                associationLinks.Add(associationParser);
+                associationLinks.Add(associationLinkParserCreator().Parse(serviceObjectDocument));
             }
 
             return associationLinks;
@@ -417,7 +418,7 @@ namespace Selsatia.Sollemex.Core.Device
                     if(RunMajorChangeHandling(deviceEntries))
                     {
                         // Completion is skipped when no completer service was supplied.
-                        projectDataCompleterService?.ExecuteOnMerge(deviceEntries);
+                        projectDataCompleterService?.ExecuteOnImport(deviceEntries);
                         entities = GetEntitiesFromZip(deviceEntries);
                         associations = GetAssociationsFromZip(deviceEntries);
                     }
@@ -473,7 +474,7 @@ namespace Selsatia.Sollemex.Core.Device
                     Log.Error($"Collection name not found for {binaryFile.FileName} using fallback {FallbackBinaryCollection}.");
                 }
                 file.CopyTo(stream);
-                var binEntry = new BinEntry(binaryFile.FileName, stream.ToArray(), collectionName ?? FallbackBinaryCollection);
+                var binEntry = importEntryFactory.CreateBinEntry(binaryFile.FileName, new MemoryStream(stream.ToArray()), collectionName ?? FallbackBinaryCollection);
 
                 file.Close();
                 stream.Close();
@@ -491,7 +492,7 @@ namespace Selsatia.Sollemex.Core.Device
             IXmlInterpreter documentInterpreter = xmlInterpreterCreator(XDocument.Load(entityFile.Open()).Root);
             // The interpreted XML is copied into a new XElement, so the entry does not share nodes
             // with the interpreter's tree.
-            return new XmlEntry(entityFile.FileName, new XElement(documentInterpreter.XmlFile), collection);
+            return importEntryFactory.CreateXmlEntry(entityFile.FileName, new XElement(documentInterpreter.XmlFile), collection);
         }
 
         private IAssocEntry GetAssociationEntry(IFileAccessItem associationFile)
@@ -528,7 +529,7 @@ namespace Selsatia.Sollemex.Core.Device
             string collection = documentInterpreter?.XmlFile?.Attribute(AssociationCollection)?.Value;
 
             // Returns null when the interpreter yields no XML.
-            return documentInterpreter?.XmlFile != null ? new AssocEntry(associationFile.FileName, collection, new XElement(documentInterpreter.XmlFile)) : null;
+            return documentInterpreter?.XmlFile != null ? importEntryFactory.CreateAssocEntry(associationFile.FileName, collection, new XElement(documentInterpreter.XmlFile)) : null;
         }
 
         /// <summary>
@@ -572,9 +573,9 @@ namespace Selsatia.Sollemex.Core.Device
         /// <summary>
         /// Collects the links for every layout in ReceiveAssociationMethods, in array order.
         /// </summary>
-        private IList<IAssociationLinkParser> GetAssociationsFromZip(IList<IEntry> entries)
+        private IList<IAssociationLink> GetAssociationsFromZip(IList<IEntry> entries)
         {
-            IList<IAssociationLinkParser> associationList = new List<IAssociationLinkParser>();
+            IList<IAssociationLink> associationList = new List<IAssociationLink>();
 
             ReceiveAssociationMethods.ForEach(method =>
             {

@@ -5,7 +5,7 @@ using Selsatia.Sollemex.Universal;
 
 using Microsoft.Practices.Prism;
 
-using Sollemex.LegacyModule.Building.ViewModel.BuildingWizard;
+using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
 
 namespace Sollemex.LegacyModule.Building.View
 {

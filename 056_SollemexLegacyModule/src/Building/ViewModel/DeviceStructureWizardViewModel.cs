@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Input;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Interfaces.Navigation;
-using Sollemex.LegacyModule.Building.ViewModel.BuildingWizard;
+using Selsatia.Sollemex.Core.Ui.Interfaces.Buildings;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Core.Contracts.Buildings.ViewModel;
 using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
