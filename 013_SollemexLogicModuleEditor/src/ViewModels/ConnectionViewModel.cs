@@ -56,7 +56,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
                 }
 
                 this.Data = value;
-                Utility.WeakEventExtensions.AddPropertyChangeHandler(this.Model, this.SyncWithModel, string.Empty);
+                WeakEventExtensions.AddPropertyChangeHandler(this.Model, this.SyncWithModel, string.Empty);
             }
         }
 

@@ -14,6 +14,39 @@ namespace Selsatia.Sollemex.Universal.Mvvm
     public static class WeakEventExtensions
     {
         /// <summary>
+        /// Adds a PropertyChanged WeakEvent Handler for a Property Lambda Expression; disposing the returned token removes it.
+        /// </summary>
+        public static WeakEventPropertyToken AddPropertyChangeHandler<T>(this INotifyPropertyChanged source, EventHandler<PropertyChangedEventArgs> handler, Expression<Func<T>> propertyExpression)
+        {
+            if (propertyExpression == null)
+            {
+                throw new ArgumentNullException("propertyExpression");
+            }
+
+            return AddPropertyChangeHandler(source, handler, PropertySupport.ExtractPropertyName(propertyExpression));
+        }
+
+        /// <summary>
+        /// Adds a PropertyChanged WeakEvent Handler for a named Property, or for every property when the name is null.
+        /// </summary>
+        public static WeakEventPropertyToken AddPropertyChangeHandler(this INotifyPropertyChanged source, EventHandler<PropertyChangedEventArgs> handler, string propertyName = null)
+        {
+            if (source == null)
+            {
+                throw new ArgumentNullException("source");
+            }
+
+            if (handler == null)
+            {
+                throw new ArgumentNullException("handler");
+            }
+
+            var propertyToken = new WeakEventPropertyToken(source, handler, propertyName);
+            PropertyChangedEventManager.AddHandler(source, handler, propertyName ?? string.Empty);
+            return propertyToken;
+        }
+
+        /// <summary>
         /// Removes a PropertyChanged WeakEvent Handler for a Property Lambda Expression
         /// </summary>
         /// <typeparam name="T">The Property type</typeparam>
