@@ -14,10 +14,12 @@ using Selsatia.Sollemex.Core.Contracts.Assistant;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Components;
+using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Dialogs;
 using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
+using Selsatia.Sollemex.Core.Contracts.Package.DeviceFeatures;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
@@ -28,13 +30,16 @@ using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumerConf
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.General;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.SceneConfiguration;
+using Selsatia.Sollemex.Modules.SyriTro.Contracts.Models;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.ViewModels;
+using Selsatia.Sollemex.Modules.SyriTro.Operations;
 using Selsatia.Sollemex.Modules.SyriTro.Services;
 using Selsatia.Sollemex.Modules.SyriTro.ViewModels;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
+using Selsatia.Sollemex.Universal.Types;
 using Xunit;
 using IResult = Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumerConfiguration.IResult;
 
@@ -224,6 +229,42 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 
 			Assert.Same(dinner, ((NextBuildingZoomTileProviderBase)scenes).GetNext(kitchen, light));
 			Assert.Same(evening, ((NextBuildingZoomTileProviderBase)scenes).GetNext(kitchen, dinner));
+		}
+
+		[Fact]
+		public void ChannelMappingGetsItsChannelsKnxDatapointsOnTheDatapointViewsItHolds()
+		{
+			// SyriTroModuleRegistry: DatapointviewService; ChannelMappingService creates a mapping's views under ChannelMappingDatapointviews.
+			builder.RegisterType<DatapointviewService>().As<IDatapointviewService>().SingleInstance();
+			var (mapping, channel) = (Mock.Of<IChannelMappingModel>(), Mock.Of<IChannelModel>());
+			var view = Mock.Of<IDatapointviewModel>(v => v.LogicalName == "Switch");
+			var datapoint = Mock.Of<IDataPointModel>(d => d.LogicalName == "Switch");
+			var feature = Mock.Of<ICrossDeviceFeatureResult>(r => r.Channel.Datapoints == new IPackageFeaturedChannelDatapoint[0] && r.SupportedFeature.Datapoints == new IPackageFeaturedChannelDatapoint[0]);
+			var repository = new Mock<IRepository>();
+			repository.Setup(r => r.GetChildren<IDatapointviewModel>(mapping, QualifiedName.ChannelMappingDatapointviews)).Returns(new[] { view });
+			repository.Setup(r => r.GetChildren<IDataPointModel>(channel, QualifiedName.KnxDataPoints)).Returns(new[] { datapoint });
+
+			Container.Resolve<IDatapointviewService>().AssociateDatapoints(mapping, channel, null, feature, repository.Object);
+
+			repository.Verify(r => r.CreateAssociation(view, datapoint, QualifiedName.KnxDataPointsAndDataPointViewsAssociation, null, null));
+		}
+
+		[Fact]
+		public void ConsumerAndComponentWhoseChannelAConnectorLinksCanBeDisconnected()
+		{
+			// SyriTroModuleRegistry: the two additional disconnect operations; a channel's connectors as ChannelConnectorOperationsService reads them.
+			builder.RegisterType<AdditionalDisconnectConsumerOperation>().As<IAdditionalDisconnectConnectionOperation>();
+			builder.RegisterType<AdditionalDisconnectComponentOperation>().As<IAdditionalDisconnectConnectionOperation>();
+			var (function, component, channel) = (Mock.Of<IChannelviewModel>(), Mock.Of<IComponentModelBase>(), Mock.Of<IChannelModel>());
+			var repository = new Mock<IRepository>();
+			repository.Setup(r => r.GetAssociatedEntities<IChannelModel>(function, QualifiedName.Channels)).Returns(new SelsatiaObservableCollection<IChannelModel>(new[] { channel }));
+			repository.Setup(r => r.GetChildCollection<IChannelModel>(component, QualifiedName.Channels)).Returns(new SelsatiaObservableCollection<IChannelModel>(new[] { channel }));
+			repository.Setup(r => r.GetAssociatedEntities<IChannelConnector>(channel, QualifiedName.ChannelConnectors)).Returns(new SelsatiaObservableCollection<IChannelConnector>(new[] { Mock.Of<IChannelConnector>() }));
+			var operations = Container.Resolve<IEnumerable<IAdditionalDisconnectConnectionOperation>>().ToArray();
+
+			Assert.Equal(new[] { true, true }, new IServiceObject[] { function, component }.Select((source, i) => operations[i].CanExecute(source, null, repository.Object)));
+			operations[0].Execute(function, null, repository.Object);
+			MockOf<Contracts.Services.IDualTecConnectionService>().Verify(s => s.Disconnect(function, channel, repository.Object));
 		}
 
 		/// <summary>

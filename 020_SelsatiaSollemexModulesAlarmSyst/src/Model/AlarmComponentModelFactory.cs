@@ -9,6 +9,7 @@ using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model
 {
@@ -40,7 +41,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model
         public IAlarmComponentModel Create(IPackageAlarmComponentModel deviceAlarmComponentItem, ISubDeviceModel subDeviceModel, IEnumerable<IAlarmComponentModel> existingComponentModels)
         {
             var alarmSystemSettings = currentProjectProvider.GetSystemSettings<IAlarmSystemSettingsModel>();
-            return alarmSystemSettings != null ? GetComponentInformation(IdObject.CreateNewId(subDeviceModel, AlarmSystemObjectRootNames.AlarmComponents), deviceAlarmComponentItem, subDeviceModel, existingComponentModels.ToList()) : null;
+            return alarmSystemSettings != null ? GetComponentInformation(IdObject.CreateNewId(subDeviceModel, QualifiedName.Components), deviceAlarmComponentItem, subDeviceModel, existingComponentModels.ToList()) : null;
         }
 
         private IAlarmComponentModel GetComponentInformation(IIdObject id, IPackageAlarmComponentModel deviceAlarmComponentItem, ISubDeviceModel subDeviceModel, IList<IAlarmComponentModel> existingComponentModels)

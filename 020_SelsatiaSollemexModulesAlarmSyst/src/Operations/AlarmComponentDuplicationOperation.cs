@@ -6,6 +6,7 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Operations;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Interfaces;
+using Selsatia.Sollemex.Universal.Types;
 
 using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
@@ -42,7 +43,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
             // The model is reloaded from the repository by Id, so a passed association model is
             // resolved to its entity before duplication.
             var entity = GetEntity(copyMe, repository);
-            var newEntity = duplicator.Execute<IAlarmComponentModel>(entity, IdObject.CreateNewId(alarmSubDevice, DeviceModels.AssociationTypes.DeviceChildComponent));
+            var newEntity = duplicator.Execute<IAlarmComponentModel>(entity, IdObject.CreateNewId(alarmSubDevice, QualifiedName.Components));
 
             // Name fixes run before Create so the stored copy already carries a unique logical
             // name and copied display name.
@@ -54,10 +55,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
 
             // Associations are copied only after the entity exists in the repository. The
             // predecessor decides where the copy sorts among its siblings.
-            associationHandler.CopySortAssociation(newEntity, copyTarget, copyMe, DeviceModels.AssociationTypes.DeviceChildComponent, repository, predecessor);
+            associationHandler.CopySortAssociation(newEntity, copyTarget, copyMe, QualifiedName.Components, repository, predecessor);
             associationHandler.Execute(copyMe, newEntity, repository);
 
-            parentChildHandler.Execute(copyMe, newEntity, repository, DeviceModels.AssociationTypes.AlarmSubDeviceChildComponent);
+            parentChildHandler.Execute(copyMe, newEntity, repository, QualifiedName.Components);
 
             return new DuplicationResult(new SmartIndex(predecessor, null), newEntity);
         }

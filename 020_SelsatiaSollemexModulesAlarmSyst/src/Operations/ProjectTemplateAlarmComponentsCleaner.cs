@@ -18,21 +18,21 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
         /// </summary>
         public void Clean(IRepository repository, IProjectModel projectModel)
         {
-            var alarmSystemSettings = repository.GetChildren<IAlarmSystemSettingsModel>(projectModel, GdsModels.AssociationTypes.GdsObjectProperties);
+            var alarmSystemSettings = repository.GetChildren<IAlarmSystemSettingsModel>(projectModel, QualifiedName.ProjectSettings);
 
             foreach (var alarmSystemSettingsModel in alarmSystemSettings)
             {
-                var assignedPhysicalDevice = repository.GetChildren<IPhysicalDeviceModel>(alarmSystemSettingsModel, GdsModels.AssociationTypes.GdsObjectChildDevice).SingleOrDefault();
+                var assignedPhysicalDevice = repository.GetChildren<IPhysicalDeviceModel>(alarmSystemSettingsModel, QualifiedName.Devices).SingleOrDefault();
 
                 if (assignedPhysicalDevice != null)
                 {
-                    var assignedSubDevice = repository.GetChildren<IAlarmSystemSubDeviceModel>(assignedPhysicalDevice, DeviceModels.AssociationTypes.DeviceChildSubDevice).SingleOrDefault();
+                    var assignedSubDevice = repository.GetChildren<IAlarmSystemSubDeviceModel>(assignedPhysicalDevice, QualifiedName.SubDevices).SingleOrDefault();
 
                     if (assignedSubDevice != null)
                     {
                         var alarmComponents = repository.GetChildren<IAlarmComponentModel>(
                             assignedSubDevice,
-                            DeviceModels.AssociationTypes.DeviceChildComponent);
+                            QualifiedName.Components);
 
                         // Components with no ID are skipped, so they are not written to the
                         // repository again.

@@ -16,17 +16,17 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Operations
         /// </summary>
         public void Clean(IRepository repository, IProjectModel projectModel)
         {
-            var alarmSystemSettings = repository.GetChildren<IAlarmSystemSettingsModel>(projectModel, GdsModels.AssociationTypes.GdsObjectProperties);
+            var alarmSystemSettings = repository.GetChildren<IAlarmSystemSettingsModel>(projectModel, QualifiedName.ProjectSettings);
 
             foreach (var alarmSystemSettingsModel in alarmSystemSettings)
             {
-                var assignedPhysicalDevice = repository.GetChildren<IPhysicalDeviceModel>(alarmSystemSettingsModel, GdsModels.AssociationTypes.GdsObjectChildDevice).SingleOrDefault();
+                var assignedPhysicalDevice = repository.GetChildren<IPhysicalDeviceModel>(alarmSystemSettingsModel, QualifiedName.Devices).SingleOrDefault();
 
                 if (assignedPhysicalDevice != null)
                 {
                     // This uses GetChildCollection, whereas the components cleaner uses
                     // GetChildren, for the same sub-device lookup.
-                    var assignedSubDevice = repository.GetChildCollection<IAlarmSystemSubDeviceModel>(assignedPhysicalDevice, DeviceModels.AssociationTypes.DeviceChildSubDevice).SingleOrDefault();
+                    var assignedSubDevice = repository.GetChildCollection<IAlarmSystemSubDeviceModel>(assignedPhysicalDevice, QualifiedName.SubDevices).SingleOrDefault();
 
                     if (assignedSubDevice != null)
                     {

@@ -9,6 +9,7 @@ using Selsatia.Sollemex.Core.Contracts.Validation;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Collections;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 {
@@ -75,7 +76,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                 IList<string> urns;
                 using (var repository = repositoryFactory.CreateRepository())
                 {
-                    var components = repository.GetChildCollection<IAlarmComponentModel>(alarmSubDevice, DeviceConnectionEnum.AlarmComponentModel);
+                    var components = repository.GetChildCollection<IAlarmComponentModel>(alarmSubDevice, QualifiedName.Components);
                     // Type URNs of the components already attached to the sub-device. These form
                     // the running count that the limit services check each new component against.
                     urns = components?.Select(c => c.TypeUrn).ToList();

@@ -63,7 +63,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
         {
             using (IRepository repository = this.repositoryFactory.CreateRepository())
             {
-                IObservableCollection<IRemoteAlarmRuleTargetModel> targets = repository.GetChildCollection<IRemoteAlarmRuleTargetModel>(rule, CollectionNames.AlarmSystem_Rules_RuleTargetCollection);
+                IObservableCollection<IRemoteAlarmRuleTargetModel> targets = repository.GetChildCollection<IRemoteAlarmRuleTargetModel>(rule, QualifiedName.AlarmSystemRuleTargets);
                 
                 // The feature check uses the same repository, so the parent lookup and package
                 // resolution happen before the repository is disposed.
@@ -107,7 +107,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
             var changeLogEntryKey = "ChangeLogAlarmSystemRuleTargetChanged";
             var localizationItems = new List<LocalizationElement>
             {
-                new LocalizationElement(rule.RemoteAlarmRuleType == RemoteAlarmRuleTypeEnum.Custom ? string.Empty : (associationCollectionName.Equals(CollectionNames.AlarmSystem_Rules_PrimaryTargetCollection) ? "AlarmSystemRulePrimaryTarget" : "AlarmSystemRuleAlternativeTarget"), rule.RemoteAlarmRuleType == RemoteAlarmRuleTypeEnum.Cms),
+                new LocalizationElement(rule.RemoteAlarmRuleType == RemoteAlarmRuleTypeEnum.Custom ? string.Empty : (associationCollectionName.Equals(QualifiedName.AlarmSystemRule2TargetsAssociationCollection) ? "AlarmSystemRulePrimaryTarget" : "AlarmSystemRuleAlternativeTarget"), rule.RemoteAlarmRuleType == RemoteAlarmRuleTypeEnum.Cms),
                 new LocalizationElement(rule.EntityName, false),
                 new LocalizationElement(RemoteAlarmTargetTypeFactory.GetHistoryKey(target.TargetType), true)
             };
@@ -188,8 +188,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
         {
             IRemoteAlarmRuleModelBase ruleModel = this.CreateCustomRuleModel(subDevice);
             // Target ids come from the rule id, so the rule model must exist before its targets.
-            IRemoteAlarmRuleTargetVoiceModel voiceModel = new RemoteAlarmRuleTargetVoiceModel(IdObject.CreateNewId(ruleModel, CollectionNames.AlarmSystem_Rules_RuleTargetCollection));
-            IRemoteAlarmRuleTargetSmsModel smsModel = new RemoteAlarmRuleTargetSmsModel(IdObject.CreateNewId(ruleModel, CollectionNames.AlarmSystem_Rules_RuleTargetCollection));
+            IRemoteAlarmRuleTargetVoiceModel voiceModel = new RemoteAlarmRuleTargetVoiceModel(IdObject.CreateNewId(ruleModel, QualifiedName.AlarmSystemRuleTargets));
+            IRemoteAlarmRuleTargetSmsModel smsModel = new RemoteAlarmRuleTargetSmsModel(IdObject.CreateNewId(ruleModel, QualifiedName.AlarmSystemRuleTargets));
 
             using (IRepository repository = this.repositoryFactory.CreateRepository())
             {
@@ -197,7 +197,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                 repository.Create(voiceModel);
                 repository.Create(smsModel);
 
-                repository.CreateAssociation(ruleModel, voiceModel, CollectionNames.AlarmSystem_Rules_PrimaryTargetCollection);
+                repository.CreateAssociation(ruleModel, voiceModel, QualifiedName.AlarmSystemRule2TargetsAssociationCollection);
 
                 repository.SaveChanges("ChangeLogAlarmSystemRuleModel", new LocalizationElement(ruleModel.EntityName, false));
 
@@ -216,9 +216,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
             // GetRules reads through a separate repository. The updates are made on the passed
             // repository, which the caller saves.
             ChangeCustomRulePriorities(repository, subDevice, 1);
-            IRemoteAlarmRuleTargetIpModel ipModel = new RemoteAlarmRuleTargetIpModel(IdObject.CreateNewId(ruleModel, CollectionNames.AlarmSystem_Rules_RuleTargetCollection));
-            IRemoteAlarmRuleTargetGsmModel gsmModel = new RemoteAlarmRuleTargetGsmModel(IdObject.CreateNewId(ruleModel, CollectionNames.AlarmSystem_Rules_RuleTargetCollection));
-            IRemoteAlarmRuleTargetNoAlternativeModel noAlternativeModel = new RemoteAlarmRuleTargetNoAlternativeModel(IdObject.CreateNewId(ruleModel, CollectionNames.AlarmSystem_Rules_RuleTargetCollection));
+            IRemoteAlarmRuleTargetIpModel ipModel = new RemoteAlarmRuleTargetIpModel(IdObject.CreateNewId(ruleModel, QualifiedName.AlarmSystemRuleTargets));
+            IRemoteAlarmRuleTargetGsmModel gsmModel = new RemoteAlarmRuleTargetGsmModel(IdObject.CreateNewId(ruleModel, QualifiedName.AlarmSystemRuleTargets));
+            IRemoteAlarmRuleTargetNoAlternativeModel noAlternativeModel = new RemoteAlarmRuleTargetNoAlternativeModel(IdObject.CreateNewId(ruleModel, QualifiedName.AlarmSystemRuleTargets));
 
             repository.Create(ruleModel);
             repository.Create(ipModel);
@@ -229,20 +229,20 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
             // associated, so it is only an option to choose.
             if(FeatureToggle.Instance["ShowAs2SecondReleaseFeatures"])
             {
-                IRemoteAlarmRuleTargetPstnModel pstnModel = new RemoteAlarmRuleTargetPstnModel(IdObject.CreateNewId(ruleModel, CollectionNames.AlarmSystem_Rules_RuleTargetCollection));
+                IRemoteAlarmRuleTargetPstnModel pstnModel = new RemoteAlarmRuleTargetPstnModel(IdObject.CreateNewId(ruleModel, QualifiedName.AlarmSystemRuleTargets));
                 repository.Create(pstnModel);
             }
 
             // By default IP is primary and "no alternative" is the fallback.
-            repository.CreateAssociation(ruleModel, ipModel, CollectionNames.AlarmSystem_Rules_PrimaryTargetCollection);
-            repository.CreateAssociation(ruleModel, noAlternativeModel, CollectionNames.AlarmSystem_Rules_AlternativeTargetCollection);
+            repository.CreateAssociation(ruleModel, ipModel, QualifiedName.AlarmSystemRule2TargetsAssociationCollection);
+            repository.CreateAssociation(ruleModel, noAlternativeModel, QualifiedName.AlarmSystemRule2AlternativeTargetsAssociationCollection);
         }
 
         public IObservableCollection<IRemoteAlarmRuleModelBase> GetRules(ISubDeviceModel subDevice)
         {
             using (IRepository repository = this.repositoryFactory.CreateRepository())
             {
-                return repository.GetChildCollection<IRemoteAlarmRuleModelBase>(subDevice, CollectionNames.AlarmSystem_RuleCollection);
+                return repository.GetChildCollection<IRemoteAlarmRuleModelBase>(subDevice, QualifiedName.AlarmSystemRules);
             }
         }
 
@@ -357,7 +357,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
         /// </summary>
         private IRemoteAlarmRuleModelBase CreateRuleModel(ISubDeviceModel subDevice, string entityName, RemoteAlarmRuleTypeEnum ruleType)
         {
-            IdObject newId = IdObject.CreateNewId(subDevice, CollectionNames.AlarmSystem_RuleCollection);
+            IdObject newId = IdObject.CreateNewId(subDevice, QualifiedName.AlarmSystemRules);
             IObservableCollection<IRemoteAlarmRuleModelBase> rules = this.GetRules(subDevice);
             int priority = 1;
             var newName = entityName;

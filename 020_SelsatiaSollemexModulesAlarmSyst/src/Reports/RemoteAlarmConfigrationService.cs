@@ -11,6 +11,7 @@ using Selsatia.Sollemex.Resources.Icons;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Localization;
+using Selsatia.Sollemex.Universal.Types;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -104,8 +105,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
             {
                 // Both target lists are materialized once, since they are enumerated several times
                 // below.
-                var targets = remoteAlarmRuleService.GetAssociatedTargets(rule, RuleType.RemoteAlarm).ToList();
-                var alternativeTargets = remoteAlarmRuleService.GetAssociatedTargets(rule, RuleType.RemoteAlarmAlternative).ToList();
+                var targets = remoteAlarmRuleService.GetAssociatedTargets(rule, QualifiedName.AlarmSystemRule2TargetsAssociationCollection).ToList();
+                var alternativeTargets = remoteAlarmRuleService.GetAssociatedTargets(rule, QualifiedName.AlarmSystemRule2AlternativeTargetsAssociationCollection).ToList();
 
                 var targetNames = targets.Select(me => EnumToFriendlyNameReportConverter.Convert(me.ReportingType));
                 // Alternative targets whose ReportingType is None are dropped from the protocol

@@ -194,10 +194,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
             securityAreaAssignedComponents.ForEach(kvp =>
                 as2ConfigParser.SerializeSecurityArea(kvp.Key, this.GetIds(secArea2UserIdDictionary, kvp.Key),
                     this.GetAssignedComponents(device, kvp, componentIdGenerationVisitior.Result),
-                    this.IsAlarmCodeEnabledFor(kvp.Key, AssociationsRegistry.VITAL_ALARM),
-                    this.IsAlarmCodeEnabledFor(kvp.Key, AssociationsRegistry.FIRE_ALARM),
-                    this.IsAlarmCodeEnabledFor(kvp.Key, AssociationsRegistry.PANIC_ALARM),
-                    this.IsAlarmCodeEnabledFor(kvp.Key, AssociationsRegistry.MEDICAL_ALARM),
+                    this.IsAlarmCodeEnabledFor(kvp.Key, QualifiedName.VitalAlarmSecurityAreas),
+                    this.IsAlarmCodeEnabledFor(kvp.Key, QualifiedName.FireAlarmSecurityAreas),
+                    this.IsAlarmCodeEnabledFor(kvp.Key, QualifiedName.PanicAlarmSecurityAreas),
+                    this.IsAlarmCodeEnabledFor(kvp.Key, QualifiedName.MedicalAlarmSecurityAreas),
                     this.GetChimeComponents(kvp.Value, componentIdGenerationVisitior.Result),
                     this.GetEntranceProcessDeviceComponents(kvp.Value, componentIdGenerationVisitior.Result),
                     this.GetTwoTriggerComponents(kvp.Value, componentIdGenerationVisitior.Result)));
@@ -742,8 +742,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
                 // Each CMS rule needs at least one primary and one secondary target association;
                 // First throws when either is missing. A secondary of type
                 // RemoteAlarmRuleTargetNoAlternativeModel means only the primary group is written.
-                var targetPrimary = (RemoteAlarmRuleTargetModel)this.remoteAlarmRuleService.GetAssociatedTargets(rule, AssociationsRegistry.PRIMARY_EAP).First();
-                var targetSecondary = (RemoteAlarmRuleTargetModel)this.remoteAlarmRuleService.GetAssociatedTargets(rule, AssociationsRegistry.SECONDARY_EAP).First();
+                var targetPrimary = (RemoteAlarmRuleTargetModel)this.remoteAlarmRuleService.GetAssociatedTargets(rule, QualifiedName.AlarmSystemRule2TargetsAssociationCollection).First();
+                var targetSecondary = (RemoteAlarmRuleTargetModel)this.remoteAlarmRuleService.GetAssociatedTargets(rule, QualifiedName.AlarmSystemRule2AlternativeTargetsAssociationCollection).First();
 
                 if (targetSecondary.GetType() == typeof(RemoteAlarmRuleTargetNoAlternativeModel))
                 {
@@ -775,7 +775,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
                                              FunctionalMonitoringPeriod = 0
                                          };
 
-                var target = (RemoteAlarmRuleTargetModel)this.remoteAlarmRuleService.GetAssociatedTargets(rule, AssociationsRegistry.PRIMARY_EAP).First();
+                var target = (RemoteAlarmRuleTargetModel)this.remoteAlarmRuleService.GetAssociatedTargets(rule, QualifiedName.AlarmSystemRule2TargetsAssociationCollection).First();
 
                 if (target.GetType() == typeof(RemoteAlarmRuleTargetSmsModel))
                 {
@@ -884,13 +884,13 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
                 // The matching flag is only checked when the association equals the one asked for,
                 // so each call tests a single alarm type.
                 return repository.GetAssociatedEntities<IAlarmSystemSubDeviceModel>(securityArea, association).Any(
-                    s => ((IAlarmSystemDeviceSetting)s).VitalAlarmActivated && association == AssociationsRegistry.VITAL_ALARM
+                    s => ((IAlarmSystemDeviceSetting)s).VitalAlarmActivated && association == QualifiedName.VitalAlarmSecurityAreas
                          || ((IAlarmSystemDeviceSetting)s).PanicAlarmActivated
-                         && association == AssociationsRegistry.PANIC_ALARM
+                         && association == QualifiedName.PanicAlarmSecurityAreas
                          || ((IAlarmSystemDeviceSetting)s).MedicalAlarmActivated
-                         && association == AssociationsRegistry.MEDICAL_ALARM
+                         && association == QualifiedName.MedicalAlarmSecurityAreas
                          || ((IAlarmSystemDeviceSetting)s).FireAlarmActivated
-                         && association == AssociationsRegistry.FIRE_ALARM);
+                         && association == QualifiedName.FireAlarmSecurityAreas);
             }
         }
 

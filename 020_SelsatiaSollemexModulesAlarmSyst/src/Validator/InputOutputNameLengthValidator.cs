@@ -105,11 +105,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
         private IEnumerable<TChannel> GetChannels<TChannel>(ISubDeviceModel subDeviceModel, IRepository repository)
             where TChannel : class, IChannelModel
         {
-            var result = repository.GetChildCollection<TChannel>(subDeviceModel, QualifiedNamesForSyriTro.Any).ToList();
-            var wirelessGroups = repository.GetChildCollection<IAlarmComponentModel>(subDeviceModel, QualifiedNamesForSyriTro.Component).Where(component => component.TypeUrn.Equals("de.selsatia.schema.components.Alarm.Wireless.IOModule") || component.TypeUrn.Equals("de.selsatia.schema.components.Alarm.IOModule"));
+            var result = repository.GetChildCollection<TChannel>(subDeviceModel, QualifiedName.Channels).ToList();
+            var wirelessGroups = repository.GetChildCollection<IAlarmComponentModel>(subDeviceModel, QualifiedName.Components).Where(component => component.TypeUrn.Equals("de.selsatia.schema.components.Alarm.Wireless.IOModule") || component.TypeUrn.Equals("de.selsatia.schema.components.Alarm.IOModule"));
             foreach (var component in wirelessGroups)
             {
-                repository.GetChildCollection<TChannel>(component, QualifiedNamesForSyriTro.Any).ForEach(result.Add);
+                repository.GetChildCollection<TChannel>(component, QualifiedName.Channels).ForEach(result.Add);
             }
 
             return result;

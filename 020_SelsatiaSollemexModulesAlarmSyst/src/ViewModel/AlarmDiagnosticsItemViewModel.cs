@@ -155,7 +155,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
                 // The query is deferred, so it runs on each enumeration of DataPoints, after the
                 // repository has been disposed.
                 return repository
-                    .GetChildCollection<IDeviceDataPointModel>(channelModel, SystemTypeUrn.DevDPA)
+                    .GetChildCollection<IDeviceDataPointModel>(channelModel, QualifiedName.DeviceDataPoints)
                     .Where(dataPoint => DataPointFilter.Contains(dataPoint.LogicalName));
             }
         }
@@ -172,7 +172,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
         {
             using (var repository = repositoryFactory.CreateRepository())
             {
-                associatedLocations = repository.GetAssociatedEntities<ILocationModel>(serviceObject, RelationEdgeTypeUrn.DeviceLocated);
+                associatedLocations = repository.GetAssociatedEntities<ILocationModel>(serviceObject, QualifiedName.AlarmComponent);
                 new CollectionObserverFactory()
                     .Observe(associatedLocations)
                     .OnChangeDo(OnLocationsChanged)

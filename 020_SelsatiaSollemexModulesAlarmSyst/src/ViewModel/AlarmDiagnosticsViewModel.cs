@@ -880,7 +880,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
         {
             using var myRepository = repositoryFactory.CreateRepository();
 
-            return myRepository.GetChildCollection<IDeviceDataPointModel>(channelModel, GdsqlNodeTypeUrn.DEVICE_DATAPOINT)
+            return myRepository.GetChildCollection<IDeviceDataPointModel>(channelModel, QualifiedName.DeviceDataPoints)
                                .SingleOrDefault(dataPoint => dataPoint.LogicalName.Equals(logicalName));
         }
 

@@ -34,10 +34,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
         /// </summary>
         private static readonly IEnumerable<QualifiedName> AlarmTypes = new[]
         {
-            Functions.McManualFire,
-            Functions.McManualPanic,
-            Functions.McManualVital,
-            Functions.McManualMedical
+            QualifiedName.FireAlarmSecurityAreas,
+            QualifiedName.PanicAlarmSecurityAreas,
+            QualifiedName.VitalAlarmSecurityAreas,
+            QualifiedName.MedicalAlarmSecurityAreas
         };
 
         private readonly IDevicesCollectionProvider allDevicesCollectionProvider;
@@ -87,22 +87,22 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 
             ChangeSecurityAreaFireAlarmCommand = new RelayCommand(securityAreaModel =>
             {
-                this.ChangeSecurityArea((ISecurityAreaModel)securityAreaModel, Functions.McManualFire);
+                this.ChangeSecurityArea((ISecurityAreaModel)securityAreaModel, QualifiedName.FireAlarmSecurityAreas);
             });
 
             ChangeSecurityAreaPanicAlarmCommand = new RelayCommand(securityAreaModel =>
             {
-                this.ChangeSecurityArea((ISecurityAreaModel)securityAreaModel, Functions.McManualPanic);
+                this.ChangeSecurityArea((ISecurityAreaModel)securityAreaModel, QualifiedName.PanicAlarmSecurityAreas);
             });
 
             ChangeSecurityAreaVitalAlarmCommand = new RelayCommand(securityAreaModel =>
             {
-                this.ChangeSecurityArea((ISecurityAreaModel)securityAreaModel, Functions.McManualVital);
+                this.ChangeSecurityArea((ISecurityAreaModel)securityAreaModel, QualifiedName.VitalAlarmSecurityAreas);
             });
 
             ChangeSecurityAreaMedicalAlarmCommand = new RelayCommand(securityAreaModel =>
             {
-                this.ChangeSecurityArea((ISecurityAreaModel)securityAreaModel, Functions.McManualMedical);
+                this.ChangeSecurityArea((ISecurityAreaModel)securityAreaModel, QualifiedName.MedicalAlarmSecurityAreas);
             });
 
             this.SecurityAreaSelectionEnabled = true;
@@ -517,22 +517,22 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
         /// </summary>
         private void SetAssociationProperty(QualifiedName qname, int index, bool value)
         {
-            if (qname == Functions.McManualFire)
+            if (qname == QualifiedName.FireAlarmSecurityAreas)
             {
                 this.SecurityAreaFireAlarm[index] = value;
                 this.RaisePropertyChanged(() => this.SecurityAreaFireAlarm, this.RaisePropertyChanged);
             }
-            else if (qname == Functions.McManualPanic)
+            else if (qname == QualifiedName.PanicAlarmSecurityAreas)
             {
                 this.SecurityAreaPanicAlarm[index] = value;
                 this.RaisePropertyChanged(() => this.SecurityAreaPanicAlarm, this.RaisePropertyChanged);
             }
-            else if (qname == Functions.McManualVital)
+            else if (qname == QualifiedName.VitalAlarmSecurityAreas)
             {
                 this.SecurityAreaVitalAlarm[index] = value;
                 this.RaisePropertyChanged(() => this.SecurityAreaVitalAlarm, this.RaisePropertyChanged);
             }
-            else if (qname == Functions.McManualMedical)
+            else if (qname == QualifiedName.MedicalAlarmSecurityAreas)
             {
                 this.SecurityAreaMedicalAlarm[index] = value;
                 this.RaisePropertyChanged(() => this.SecurityAreaMedicalAlarm, this.RaisePropertyChanged);

@@ -379,7 +379,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
         private void UpdateArmingOrderEnabled()
         {
             // Any arming order other than None counts as enabled.
-            this.ArmingOrderEnabled = this.securityAreaService.GetMainSecurityArea().ArmingOrder != ArmingOrders.None;
+            this.ArmingOrderEnabled = this.securityAreaService.GetMainSecurityArea().ArmingOrder != 0;
         }
 
         private void ExecuteEnableArmingOrder(object obj)

@@ -12,6 +12,7 @@ using Selsatia.Sollemex.Modules.SyriTro.Contracts.Commissioning;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
 using Selsatia.Sollemex.Universal.Logging;
+using Selsatia.Sollemex.Universal.Types;
 using log4net;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
@@ -81,7 +82,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
                 ? null
                 : repository.GetChildCollection<IChannelviewModel>(
                     currentProject,
-                    NamingConvention.Association.ProjectToChannelviewAssociationType);
+                    QualifiedName.ChannelViews);
         }
 
         /// <summary>
@@ -147,12 +148,12 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
                 (repository
                      .GetAssociatedEntities<IChannelModel>(
                          consumer,
-                         NamingConvention.Association.SlotConnectableChannelToChannelAssociationType)
+                         QualifiedName.Channels)
                      ?.ToArray()
                  ?? Array.Empty<IChannelModel>());
             var mappingChannels =
                 (repository
-                     .GetAssociatedEntities<IChannelMappingModel>(consumer, NamingConvention.Association.SlotConnectableChannelToChannelMappingAssociationType)
+                     .GetAssociatedEntities<IChannelMappingModel>(consumer, QualifiedName.ChannelMappings)
                      ?.ToArray()
                  ?? Array.Empty<IChannelMappingModel>());
             // Cast lets the channel models share one sequence with the mapping models under their
@@ -351,7 +352,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
                 repository
                     .GetChildCollection<IChannelModel>(
                         sensorComponent,
-                        NamingConvention.Association.SlotConnectableChannelToChannelAssociationType)
+                        QualifiedName.Channels)
                     ?.ToArray();
             return childChannels
                 ?.FirstOrDefault(channel =>
@@ -365,7 +366,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
             // associate this sensor channel.
             return repository.GetAssociatedEntities<IChannelviewModel>(
                 singletonSensorChannel,
-                NamingConvention.Association.ProjectToChannelviewAssociationType);
+                QualifiedName.ChannelViews);
         }
 
         private IEnumerable<IDualTecChannelInformation> FindConnectedActuators(

@@ -11,6 +11,7 @@ using Selsatia.Sollemex.Core.Contracts.Package.DeviceFeatures;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
 using Selsatia.Sollemex.Universal.Logging;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 {
@@ -268,7 +269,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 			{
 				return repository.GetAssociatedEntities<IChannelMappingModel>(
 					featureMasterDevice,
-					ServicesModuleServiceNames.ChannelMappingAssociation).ToArray();
+					QualifiedName.ChannelMapping2DeviceAssociation).ToArray();
 			}
 
 			return Array.Empty<IChannelMappingModel>();

@@ -57,7 +57,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
             // creates.
             if (createDualTecArtifactsProvider?.GetApplicationModels(repository, projectModel).Any() == true) return;
             
-            var applicationModelId = IdObject.CreateNewId(projectModel, ParameterSetId.ApplicationParameterSetId);
+            var applicationModelId = IdObject.CreateNewId(projectModel, QualifiedName.Applications);
             var applicationModel = createApplicationModel(applicationModelId);
             applicationModel.Type = ApplicationType.DualTec;
             // The name comes from the enum member, lower-cased, and is used both as logical and
@@ -69,7 +69,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
             // derived from the application model.
             repository.Create(applicationModel);
                 
-            var fileModelId = IdObject.CreateNewId(applicationModel, ParameterSetId.DefaultFileParameterSetId);
+            var fileModelId = IdObject.CreateNewId(applicationModel, QualifiedName.Files);
             var fileModel = createFileModel(fileModelId);
             // The file gets non-null default data instead of being left empty; the template
             // cleaner resets files to this same value.

@@ -3,6 +3,7 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 {
@@ -36,7 +37,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
         public void Execute(IRepository repository, params IPhysicalDeviceModel[] devices)
         {
             var channels = devices.SelectMany(device => deviceCollectionProvider.GetSubDevices<ISubDeviceModel>(device, repository)).SelectMany(subDevice => channelService.GetChannels(subDevice));
-            foreach (var channelMapping in channels.SelectMany(channel => repository.GetAssociatedEntities<IChannelMappingModel>(channel, RelationConstants.ChannelMappingToChannel) ?? Enumerable.Empty<IChannelMappingModel>()).Distinct().ToArray())
+            foreach (var channelMapping in channels.SelectMany(channel => repository.GetAssociatedEntities<IChannelMappingModel>(channel, QualifiedName.ChannelMapping2ChannelAssociation) ?? Enumerable.Empty<IChannelMappingModel>()).Distinct().ToArray())
             {
                 repository.Delete(channelMapping);
             }

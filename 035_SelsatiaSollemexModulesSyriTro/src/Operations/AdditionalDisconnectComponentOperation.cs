@@ -6,6 +6,7 @@ using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Models;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 {
@@ -50,12 +51,12 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 			{
 				// The channels are child items of the component, so they are read through the
 				// child collection rather than through associations.
-				var allChannels = repository.GetChildCollection<IChannelModel>(slotConnectable, ServicesModuleServiceNames.Channel)?.ToArray();
+				var allChannels = repository.GetChildCollection<IChannelModel>(slotConnectable, QualifiedName.Channels)?.ToArray();
 				if (allChannels != null)
 				{
 					foreach (var channel in allChannels)
 					{
-						var allChannelConnectors = repository.GetAssociatedEntities<IChannelConnector>(channel, OneModuleServiceNames.ChannelToChannelConnector);
+						var allChannelConnectors = repository.GetAssociatedEntities<IChannelConnector>(channel, QualifiedName.ChannelConnectors);
 						// The first channel with any connector is enough to allow the disconnect;
 						// the remaining channels are not examined.
 						if (allChannelConnectors.Any())
@@ -90,7 +91,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 			{
 				// Materialized before the loop because disconnecting changes the repository that
 				// the enumeration reads from.
-				var allChannels = repository.GetChildCollection<IChannelModel>(slotConnectable, ServicesModuleServiceNames.Channel)?.ToArray();
+				var allChannels = repository.GetChildCollection<IChannelModel>(slotConnectable, QualifiedName.Channels)?.ToArray();
 
 				if (allChannels != null)
 				{
@@ -98,7 +99,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 					{
 						// The connectors are copied to an array first so that Disconnect can
 						// remove associations without changing the sequence being iterated.
-						var allChannelConnectors = repository.GetAssociatedEntities<IChannelConnector>(channel, OneModuleServiceNames.ChannelToChannelConnector)?.ToArray();
+						var allChannelConnectors = repository.GetAssociatedEntities<IChannelConnector>(channel, QualifiedName.ChannelConnectors)?.ToArray();
 						if (allChannelConnectors != null)
 						{
 							foreach (var channelConnector in allChannelConnectors)

@@ -6,6 +6,7 @@ using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Models;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 {
@@ -50,12 +51,12 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 			{
 				// The channels are reached through associations of the channel view, not as child
 				// items as they are for components.
-				var allChannels = repository.GetAssociatedEntities<IChannelModel>(channelview, ServicesModuleServiceNames.Channel)?.ToArray();
+				var allChannels = repository.GetAssociatedEntities<IChannelModel>(channelview, QualifiedName.Channels)?.ToArray();
 				if (allChannels != null)
 				{
 					foreach (var channel in allChannels)
 					{
-						var allChannelConnectors = repository.GetAssociatedEntities<IChannelConnector>(channel, OneModuleServiceNames.ChannelToChannelConnector);
+						var allChannelConnectors = repository.GetAssociatedEntities<IChannelConnector>(channel, QualifiedName.ChannelConnectors);
 						if (allChannelConnectors.Any())
 						{
 							return true;
@@ -86,7 +87,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 		{
 			if (sourceModel is IChannelviewModel channelview)
 			{
-				var allChannels = repository.GetAssociatedEntities<IChannelModel>(channelview, ServicesModuleServiceNames.Channel)?.ToArray();
+				var allChannels = repository.GetAssociatedEntities<IChannelModel>(channelview, QualifiedName.Channels)?.ToArray();
 
 				if (allChannels != null)
 				{
@@ -94,7 +95,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 					{
 						// Here the connectors only decide whether a channel is disconnected; the
 						// connection service is called once per channel, not once per connector.
-						var allChannelConnectors = repository.GetAssociatedEntities<IChannelConnector>(channel, OneModuleServiceNames.ChannelToChannelConnector);
+						var allChannelConnectors = repository.GetAssociatedEntities<IChannelConnector>(channel, QualifiedName.ChannelConnectors);
 						if (allChannelConnectors.Any())
 						{
 							this.dualTecConnectionService.Disconnect(channelview, channel, repository);

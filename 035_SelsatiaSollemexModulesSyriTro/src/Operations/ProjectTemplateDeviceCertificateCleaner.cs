@@ -18,12 +18,12 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
             // Walks project settings, then physical devices, subdevices and components; only
             // components that own the DTController parameter set are touched.
             var physicalDevices = repository
-                .GetChildren<ISystemSettingsModel>(projectModel, ParameterSetId.ProjectSettingsSetId)
-                .SelectMany(projectPart => repository.GetChildren<IPhysicalDeviceModel>(projectPart, ParameterSetId.DeviceParameterSetId));
+                .GetChildren<ISystemSettingsModel>(projectModel, QualifiedName.ProjectSettings)
+                .SelectMany(projectPart => repository.GetChildren<IPhysicalDeviceModel>(projectPart, QualifiedName.Devices));
 
             foreach (var component in physicalDevices
-                .SelectMany(device => repository.GetChildren<ISubDeviceModel>(device, ParameterSetId.SubDeviceId))
-                .SelectMany(subDevice => repository.GetChildren<IComponentModel>(subDevice, ParameterSetId.ComponentId)))
+                .SelectMany(device => repository.GetChildren<ISubDeviceModel>(device, QualifiedName.SubDevices))
+                .SelectMany(subDevice => repository.GetChildren<IComponentModel>(subDevice, QualifiedName.Components)))
             {
                 // A null parameter set dictionary counts as not containing the set.
                 if (!(component.ParameterSetsModel?.ContainsKey(DualTecParameterSet) ?? false)) continue;

@@ -83,8 +83,8 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Reports
         {
             // Direct channels come before referenced ones. A channel linked both ways would appear
             // twice.
-            return repository.GetAssociatedEntities<IChannelModel>(function, ParentQualifiedNames.FunctionModel.Channels).Concat(
-                repository.GetAssociatedEntities<IChannelModel>(function, ParentQualifiedNames.FunctionModel.ReferencedChannels));
+            return repository.GetAssociatedEntities<IChannelModel>(function, QualifiedName.ChannelViewsToChannels).Concat(
+                repository.GetAssociatedEntities<IChannelModel>(function, QualifiedName.ChannelViewsToFunctionTimerChannels));
         }
     }
 }

@@ -6,6 +6,7 @@ using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Package;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Reports
 {
@@ -35,7 +36,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Reports
                 // method synchronous.
                 var localizedComponent = GetLocalizedComponent(component).Result;
                 var localizedSlot = GetLocalizedSlot(channel, localizedComponent);
-                var location = repository.GetAssociatedEntities<ILocationModel>(component, ParentQualifiedNames.ComponentModel.PlacedWithinBuildingObject)?.FirstOrDefault();
+                var location = repository.GetAssociatedEntities<ILocationModel>(component, QualifiedName.ComponentsAndTypedElementAssociation)?.FirstOrDefault();
                 var device = repository.GetParent<IPhysicalDeviceModel>(component);
 
                 // The device, location and slot may each be null and then leave an empty part. For

@@ -54,7 +54,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             var currentProject = currentProjectProvider.GetCurrentOpenedProject();
             if (currentProject != null)
             {
-                var newConnector = channelConnectorCreator(IdObject.CreateNewId(currentProject, Classifications.Class_ChannelConnector));
+                var newConnector = channelConnectorCreator(IdObject.CreateNewId(currentProject, QualifiedName.ChannelConnectors));
                 // Names are made unique against every connector already present in the open
                 // project, for example "ChannelConnector" becoming a numbered variant when that
                 // name is taken.
@@ -125,11 +125,11 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
                 // but disconnected through the channel association.
                 if (connectable is IChannelModel channel)
                 {
-                    repository.DeleteAssociation(existingConnector, channel, Classifications.Association_ChannelConnector);
+                    repository.DeleteAssociation(existingConnector, channel, QualifiedName.ChannelConnectorToChannelAssociation);
                 }
                 else if (connectable is IChannelMappingModel channelMapping)
                 {
-                    repository.DeleteAssociation(existingConnector, channelMapping, Classifications.Association_ChannelConnectorToVirtualChannel);
+                    repository.DeleteAssociation(existingConnector, channelMapping, QualifiedName.ChannelConnectorToChannelMappingAssociation);
                 }
                 else
                 {
@@ -159,7 +159,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             {
                 // Returns null rather than an empty sequence when no project is open. Callers here
                 // guard with "?.".
-                return repository.GetChildCollection<IChannelConnector>(currentProject, Classifications.Class_ChannelConnector);
+                return repository.GetChildCollection<IChannelConnector>(currentProject, QualifiedName.ChannelConnectors);
             }
 
             Log.Debug("Failed to get opened project.");
@@ -173,7 +173,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             {
                 // The same connector is added once for each channel it links, so the result can
                 // hold duplicates.
-                var channelConnectors = repository.GetAssociatedEntities<IChannelConnector>(connectable, Classifications.Class_ChannelConnector);
+                var channelConnectors = repository.GetAssociatedEntities<IChannelConnector>(connectable, QualifiedName.ChannelConnectors);
                 if (channelConnectors != null)
                 {
                     connectors.AddRange(channelConnectors);
@@ -249,10 +249,10 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
         {
             // Both association kinds are materialized before filtering, so the predicate runs on a
             // snapshot and later repository changes during enumeration do not affect it.
-            var connectedSensorAndActuatorChannels = GetAssociatedConnectables<IChannelModel>(repository, Classifications.Association_ChannelConnector, channelConnector)
+            var connectedSensorAndActuatorChannels = GetAssociatedConnectables<IChannelModel>(repository, QualifiedName.ChannelConnectorToChannelAssociation, channelConnector)
                 .ToArray()
                 .Cast<IChannelConnectorConnectable>()
-                .Concat(GetAssociatedConnectables<IChannelMappingModel>(repository, Classifications.Association_ChannelConnectorToVirtualChannel, channelConnector).ToArray())
+                .Concat(GetAssociatedConnectables<IChannelMappingModel>(repository, QualifiedName.ChannelConnectorToChannelMappingAssociation, channelConnector).ToArray())
                 .ToArray();
 
             foreach (var channel in connectedSensorAndActuatorChannels)
@@ -376,11 +376,11 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             // always linked through the virtual channel association.
             if (channelConnectorConnectable is IChannelMappingModel channelMapping)
             {
-                repository.CreateAssociation(connector, channelMapping, Classifications.Association_ChannelConnectorToVirtualChannel);
+                repository.CreateAssociation(connector, channelMapping, QualifiedName.ChannelConnectorToChannelMappingAssociation);
             }
             else if (channelConnectorConnectable is IChannelModel channelModel)
             {
-                repository.CreateAssociation(connector, channelModel, Classifications.Association_ChannelConnector);
+                repository.CreateAssociation(connector, channelModel, QualifiedName.ChannelConnectorToChannelAssociation);
             }
             else
             {

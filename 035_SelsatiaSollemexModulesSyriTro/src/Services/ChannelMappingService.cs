@@ -15,6 +15,7 @@ using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Logging;
+using Selsatia.Sollemex.Universal.Types;
 using log4net;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Services
@@ -100,20 +101,20 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
                     {
                         case IChannelviewModel _:
                         case IChannelModel _:
-                            return lifetimeRepository.GetAssociatedEntities<IChannelMappingModel>(channelOrChannelview, RelationConstants.ChannelMapping);
+                            return lifetimeRepository.GetAssociatedEntities<IChannelMappingModel>(channelOrChannelview, QualifiedName.ChannelMappings);
                         default:
                             Log.Debug($"Can't get channel mappings for '{channelOrChannelview.GetType().Name}");
                             return null;
                     }
                 var projectModel = currentProjectProvider.GetCurrentOpenedProject();
-                return projectModel == null ? null : lifetimeRepository.GetChildCollection<IChannelMappingModel>(projectModel, RelationConstants.ChannelMapping);
+                return projectModel == null ? null : lifetimeRepository.GetChildCollection<IChannelMappingModel>(projectModel, QualifiedName.ChannelMappings);
             }
         }
 
         public IObservableCollection<IChannelModel> GetAssociatedChannels(IChannelMappingModel channelMapping)
         {
             using (var repository = repositoryFactory.CreateRepository())
-                return repository.GetAssociatedEntities<IChannelModel>(channelMapping, RelationConstants.ChannelMappingToChannel);
+                return repository.GetAssociatedEntities<IChannelModel>(channelMapping, QualifiedName.ChannelMapping2ChannelAssociation);
         }
 
         /// <summary>
@@ -135,17 +136,17 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
                 return null;
             }
             repository.Create(channelMapping);
-            repository.CreateAssociation(channelMapping, supportedFeatureResult.HostingDevice, RelationConstants.ChannelMappingToDevice, null, null);
+            repository.CreateAssociation(channelMapping, supportedFeatureResult.HostingDevice, QualifiedName.ChannelMapping2DeviceAssociation, null, null);
 
             // Determine associations to create
             if (channelview != null)
                 // case button to channel to device feature
-                repository.CreateAssociation(channelMapping, channelview, RelationConstants.ChannelMappingToChannelview, null, null);
+                repository.CreateAssociation(channelMapping, channelview, QualifiedName.ChannelMapping2ChannelViewAssociation, null, null);
             else
             {
                 // case device feature to device channel
                 obvobexChannelMappingParameterInvestigator.SetConnectionType(channelMapping, ChannelMappingConnectionType.SlotToChannel);
-                repository.CreateAssociation(channelMapping, deviceChannel, RelationConstants.ChannelMappingToChannel, null, null);
+                repository.CreateAssociation(channelMapping, deviceChannel, QualifiedName.ChannelMapping2ChannelAssociation, null, null);
             }
 
             // Blocks on the async package lookup with Result, so this method must run where a
@@ -182,7 +183,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
 
             // The new id is derived from the project, so the mapping is created as a child of that
             // project under the channel mapping relation.
-            var channelMapping = mappingCreator(IdObject.CreateNewId(project, RelationConstants.ChannelMapping));
+            var channelMapping = mappingCreator(IdObject.CreateNewId(project, QualifiedName.ChannelMappings));
             channelMapping.LogicalName = logicalName;
             channelMapping.EntityName = entityName;
             channelMapping.ChannelTypeUrn = supportedFeatureResult.SupportedFeature.ChannelTypeUrn;
@@ -199,7 +200,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
         /// Never returns null: a missing child collection yields an empty array, so callers can
         /// enumerate without checks.
         /// </summary>
-        private IChannelMappingModel[] GetExistingMappings(IRepository repository, IProjectModel project) => repository.GetChildCollection<IChannelMappingModel>(project, RelationConstants.ChannelMapping)?.ToArray() ?? Array.Empty<IChannelMappingModel>();
+        private IChannelMappingModel[] GetExistingMappings(IRepository repository, IProjectModel project) => repository.GetChildCollection<IChannelMappingModel>(project, QualifiedName.ChannelMappings)?.ToArray() ?? Array.Empty<IChannelMappingModel>();
 
         private void GetExistingNames(IRepository repository, IProjectModel project, out HashSet<string> existingEntityNames, out HashSet<string> existingLogicalNames)
         {
@@ -234,7 +235,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
                 yield break;
             foreach (var dataPointDefinition in datapointDefinitions)
             {
-                var datapointViewId = IdObject.CreateNewId(channelMappingUri, RelationConstants.ChannelMappingToDatapointview);
+                var datapointViewId = IdObject.CreateNewId(channelMappingUri, QualifiedName.ChannelMappingDatapointviews);
                 if(datapointViewId == null)
                     continue;
                 // Each datapointview keeps the index of its definition and uses the definition's
@@ -250,13 +251,13 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
 
         private bool HasAssociatedChannels(IChannelMappingModel channelMapping, IRepository repository)
         {
-            var associatedChannels = repository.GetAssociatedEntities<IChannelModel>(channelMapping, RelationConstants.ChannelMappingToChannel);
+            var associatedChannels = repository.GetAssociatedEntities<IChannelModel>(channelMapping, QualifiedName.ChannelMapping2ChannelAssociation);
             return associatedChannels?.Any() == true;
         }
 
         private bool HasAssociatedChannelviews(IChannelMappingModel channelMapping, IRepository repository)
         {
-            var associatedChannelviews = repository.GetAssociatedEntities<IChannelviewModel>(channelMapping, RelationConstants.ChannelMappingToChannelview);
+            var associatedChannelviews = repository.GetAssociatedEntities<IChannelviewModel>(channelMapping, QualifiedName.ChannelMapping2ChannelViewAssociation);
             return associatedChannelviews?.Any() == true;
         }
 

@@ -49,9 +49,9 @@ public class DatapointviewService : IDatapointviewService
     {
         // Not supported association types need to be deleted
         QualifiedName[] notSupportedAssociationTypes = {
-            ModelNamespace.Datapoint,
-            ModelNamespace.Devicedatapoint,
-            ModelNamespace.Internaldatapoint
+            QualifiedName.KnxDataPointsAndDataPointViewsAssociation,
+            QualifiedName.DeviceDataPointsAndDataPointViewsAssociation,
+            QualifiedName.InternalDataPointsAndDataPointViewsAssociation
         };
         // All three association kinds are removed before one is created. This keeps a view linked
         // to a single datapoint of a single kind, and skipping it would leave stale links beside
@@ -70,17 +70,17 @@ public class DatapointviewService : IDatapointviewService
         if (dataPointToAssociate is IDeviceDataPointModel)
         {
             // Create device datapoint association
-            repository.CreateAssociation(datapointviewModel, dataPointToAssociate, ModelNamespace.Devicedatapoint);
+            repository.CreateAssociation(datapointviewModel, dataPointToAssociate, QualifiedName.DeviceDataPointsAndDataPointViewsAssociation);
         }
         else if (dataPointToAssociate is IInternalDataPointModel)
         {
             // Create internal datapoint association
-            repository.CreateAssociation(datapointviewModel, dataPointToAssociate, ModelNamespace.Internaldatapoint);
+            repository.CreateAssociation(datapointviewModel, dataPointToAssociate, QualifiedName.InternalDataPointsAndDataPointViewsAssociation);
         }
         else
         {
             Log.Debug($"Assume that '{dataPointToAssociate.EntityName}' is a 'KNX datapoint' because of it's not a 'device datapoint' nor 'internal datapoint'.");
-            repository.CreateAssociation(datapointviewModel, dataPointToAssociate, ModelNamespace.Datapoint);
+            repository.CreateAssociation(datapointviewModel, dataPointToAssociate, QualifiedName.KnxDataPointsAndDataPointViewsAssociation);
         }
     }
     
@@ -132,7 +132,7 @@ public class DatapointviewService : IDatapointviewService
                 {
                     foreach (IDataPointModel dataPointModel in dataPointGenModels)
                     {
-                        repository.DeleteAssociation(datapointviewModel, dataPointModel, ModelNamespace.Datapoint);
+                        repository.DeleteAssociation(datapointviewModel, dataPointModel, QualifiedName.KnxDataPointsAndDataPointViewsAssociation);
                     }
                 }
             }
@@ -193,7 +193,7 @@ public class DatapointviewService : IDatapointviewService
 
     private IPhysicalDeviceModel? GetPhysicalDevice(IRepository repository, IChannelviewModel channelviewModel)
     {
-        IObservableCollection<IPhysicalDeviceModel>? parentEntities = repository.GetAssociatedEntities<IPhysicalDeviceModel>(channelviewModel, ModelNamespace.Devices);
+        IObservableCollection<IPhysicalDeviceModel>? parentEntities = repository.GetAssociatedEntities<IPhysicalDeviceModel>(channelviewModel, QualifiedName.ChannelViewsToPhysicalDevices);
         // If several physical devices are associated, the first is used. A null collection gives
         // null.
         return parentEntities?.FirstOrDefault();
@@ -229,12 +229,12 @@ public class DatapointviewService : IDatapointviewService
     
     private IObservableCollection<IDatapointviewModel>? GetDatapointviewModels(IChannelviewModel channelviewModel, IRepository repository)
     {
-        return repository.GetChildCollection<IDatapointviewModel>(channelviewModel, ModelNamespace.DataPointViews);
+        return repository.GetChildCollection<IDatapointviewModel>(channelviewModel, QualifiedName.DatapointViews);
     }
     
     private IObservableCollection<IDataPointModel>? GetKnxDatapointModels(IDatapointviewModel datapointviewModel, IRepository repository)
     {
-        return repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, ModelNamespace.Datapoint);
+        return repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, QualifiedName.KnxDataPointsAndDataPointViewsAssociation);
     }
     
     /// <summary>
@@ -277,13 +277,13 @@ public class DatapointviewService : IDatapointviewService
         // empty and nothing gets associated.
         IDataPointModel[] allDataPointModels = repository.GetChildren<IDataPointModel>(selectedChannel, QualifiedName.DeviceDataPoints)?.ToArray()
                                                is { } devicePortCompositeDataPointGenModels && devicePortCompositeDataPointGenModels.Any() ? devicePortCompositeDataPointGenModels.ToArray()
-                                               : repository.GetChildren<IDataPointModel>(selectedChannel, ModelNamespace.Datapoint)?.ToArray() is { } dataPointGenModels && dataPointGenModels.Any() ? dataPointGenModels.ToArray()
+                                               : repository.GetChildren<IDataPointModel>(selectedChannel, QualifiedName.KnxDataPoints)?.ToArray() is { } dataPointGenModels && dataPointGenModels.Any() ? dataPointGenModels.ToArray()
                                                : Array.Empty<IDataPointModel>();
 
         // A caller-supplied collection wins even when it is empty. Only a null argument falls back
         // to the views stored under the mapping or view.
         IDatapointviewModel[] allExistingDatapointviewModels = existingDatapointviewModels?.ToArray()
-                                                               ?? repository.GetChildren<IDatapointviewModel>(channelMappingOrView, ModelNamespace.DataPointViews)?.ToArray()
+                                                               ?? repository.GetChildren<IDatapointviewModel>(channelMappingOrView, channelMappingOrView is IChannelMappingModel ? QualifiedName.ChannelMappingDatapointviews : QualifiedName.DatapointViews)?.ToArray()
                                                                ?? Array.Empty<IDatapointviewModel>();
         
         DatapointAllocation[]? allDatapointAllocations = datapointAllocations?.ToArray();

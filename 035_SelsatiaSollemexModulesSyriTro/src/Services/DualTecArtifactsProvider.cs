@@ -15,7 +15,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
         {
             // Files are only gathered from applications of type DualTecL, and the query runs
             // lazily each time the result is enumerated.
-            return GetApplicationModels(repository, project).SelectMany(dualTecApplicationModel => repository.GetChildCollection<IFileModel>(dualTecApplicationModel, SchemaIds.App.File));
+            return GetApplicationModels(repository, project).SelectMany(dualTecApplicationModel => repository.GetChildCollection<IFileModel>(dualTecApplicationModel, QualifiedName.Files));
         }
 
         public IEnumerable<IApplicationModel> GetApplicationModels(IRepository repository, IProjectModel project)
@@ -23,7 +23,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             // Returns an empty list when the project has no linked-application collection, so
             // callers can enumerate without a null check. A null entry in the collection is
             // skipped rather than throwing, because its type compares as not equal to DualTecL.
-            return repository.GetChildCollection<IApplicationModel>(project, SchemaIds.Link.HasApp)?.Where(applicationModel => Core.Contracts.ApplicationType.DualTec.Equals(applicationModel?.Type)) ?? new List<IApplicationModel>();
+            return repository.GetChildCollection<IApplicationModel>(project, QualifiedName.Applications)?.Where(applicationModel => Core.Contracts.ApplicationType.DualTec.Equals(applicationModel?.Type)) ?? new List<IApplicationModel>();
         }
     }
 }

@@ -66,11 +66,11 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             // mapping. Any other connectable type is silently ignored.
             if (connectable is IChannelModel channel)
             {
-                repository.CreateAssociation(consumer, channel, NamingConvention.Association.SlotConnectableChannelToChannelAssociationType);
+                repository.CreateAssociation(consumer, channel, QualifiedName.Channels);
             }
             else if (connectable is IChannelMappingModel channelMapping)
             {
-                repository.CreateAssociation(consumer, channelMapping, NamingConvention.Association.SlotConnectableChannelToChannelMappingAssociationType);
+                repository.CreateAssociation(consumer, channelMapping, QualifiedName.ChannelMappings);
             }
         }
 
@@ -86,7 +86,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
                 // so deleting it is skipped.
                 if (consumerAsMapping == null || this.channelConnectorConnectableProvider.GetRelatedChannelMapping(channel, repository)?.Equals(consumerAsMapping) != true)
                 {
-                    repository.DeleteAssociation<IChannelModel>(consumer, channel, NamingConvention.Association.SlotConnectableChannelToChannelAssociationType);
+                    repository.DeleteAssociation<IChannelModel>(consumer, channel, QualifiedName.Channels);
                 }
             }
 
@@ -94,7 +94,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             // channel mapping loses both kinds of association.
             if (connectable is IChannelMappingModel channelMapping)
             {
-                repository.DeleteAssociation<IChannelMappingModel>(consumer, channelMapping, NamingConvention.Association.SlotConnectableChannelToChannelMappingAssociationType);
+                repository.DeleteAssociation<IChannelMappingModel>(consumer, channelMapping, QualifiedName.ChannelMappings);
             }
         }
 
@@ -103,7 +103,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
         {
             // Channel mappings already linked to the connectable. The connectable's own related
             // mapping is hidden through ignore, not removed from the returned collection.
-            var connectedCmWithSameId = repository.GetAssociatedEntities<ISlotConnectableChannel>(connectable, NamingConvention.Association.SlotConnectableChannelToChannelMappingAssociationType);
+            var connectedCmWithSameId = repository.GetAssociatedEntities<ISlotConnectableChannel>(connectable, QualifiedName.ChannelMappings);
 
             // By default nothing is ignored, and this stays so when the connectable has no linked
             // mappings or its related mapping has no id.
@@ -126,7 +126,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             }
 
             return this.CreateAggregatedItemsCollection(
-                repository.GetAssociatedEntities<ISlotConnectableChannel>(connectable, NamingConvention.Association.ProjectToChannelviewAssociationType),
+                repository.GetAssociatedEntities<ISlotConnectableChannel>(connectable, QualifiedName.ChannelViews),
                 connectedCmWithSameId);
         }
 
@@ -140,8 +140,8 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             var currentProject = this.currentProjectProvider.GetCurrentOpenedProject();
             if (currentProject != null)
             {
-                var channelviews = repository.GetChildCollection<ISlotConnectableChannel>(currentProject, NamingConvention.Association.ProjectToChannelviewAssociationType);
-                var channelMappings = repository.GetChildCollection<ISlotConnectableChannel>(currentProject, NamingConvention.Association.SlotConnectableChannelToChannelMappingAssociationType);
+                var channelviews = repository.GetChildCollection<ISlotConnectableChannel>(currentProject, QualifiedName.ChannelViews);
+                var channelMappings = repository.GetChildCollection<ISlotConnectableChannel>(currentProject, QualifiedName.ChannelMappings);
 
                 // The ignore predicates call EvaluateToCanConnect without a repository, so each
                 // check runs against a repository the factory makes on its own. Existing links are
@@ -379,19 +379,19 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
 
         private IEnumerable<ISlotConnectableChannel> GetConnectedChannelviews(IRepository repository, IChannelConnectorConnectable connectable)
         {
-            return repository.GetAssociatedEntities<IChannelviewModel>(connectable, NamingConvention.Association.ProjectToChannelviewAssociationType)?.ToArray()
+            return repository.GetAssociatedEntities<IChannelviewModel>(connectable, QualifiedName.ChannelViews)?.ToArray()
                 ?? Array.Empty<IChannelviewModel>();
         }
 
         private IEnumerable<ISlotConnectableChannel> GetConnectedChannelMappings(IRepository repository, IChannelConnectorConnectable connectable)
         {
-            return repository.GetAssociatedEntities<IChannelMappingModel>(connectable, NamingConvention.Association.SlotConnectableChannelToChannelMappingAssociationType)?.ToArray()
+            return repository.GetAssociatedEntities<IChannelMappingModel>(connectable, QualifiedName.ChannelMappings)?.ToArray()
                 ?? Array.Empty<IChannelMappingModel>();
         }
 
         private IEnumerable<IChannelModel> GetConnectedChannels(IRepository repository, ISlotConnectableChannel consumer)
         {
-            return repository.GetAssociatedEntities<IChannelModel>(consumer, NamingConvention.Association.SlotConnectableChannelToChannelAssociationType)?.ToArray()
+            return repository.GetAssociatedEntities<IChannelModel>(consumer, QualifiedName.Channels)?.ToArray()
                 ?? Array.Empty<IChannelModel>();
         }
 

@@ -12,6 +12,7 @@ using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services.PersistenceInformation;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Logging;
+using Selsatia.Sollemex.Universal.Types;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Services
 {
@@ -166,7 +167,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
 
                     // Only the first associated actuator mapping is used, even if the channel has
                     // several.
-                    IChannelMappingModel[] channels = repository.GetAssociatedEntities<IChannelMappingModel>(channel, TypeConstants.DualTec.Actuator)?.ToArray();
+                    IChannelMappingModel[] channels = repository.GetAssociatedEntities<IChannelMappingModel>(channel, QualifiedName.ChannelMapping2ChannelAssociation)?.ToArray();
 
                     if (channels == null)
                     {
@@ -268,7 +269,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             IChannelMappingModel rootModel = channelConnectorConnectableProvider.GetRelatedChannelMapping(connectable, repository);
             if (rootModel != null && IsSensor(rootModel))
             {
-                IPhysicalDeviceModel[] physicalDevices = repository.GetAssociatedEntities<IPhysicalDeviceModel>(rootModel, TypeConstants.PhysicalDevice)?.ToArray();
+                IPhysicalDeviceModel[] physicalDevices = repository.GetAssociatedEntities<IPhysicalDeviceModel>(rootModel, QualifiedName.ChannelMapping2DeviceAssociation)?.ToArray();
 
                 // Only the first associated physical device gives the package id. If there is
                 // none, the result is null.

@@ -17,6 +17,7 @@ using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Collections;
+using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Modules.Visualization.Contracts.Service;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Services
@@ -61,7 +62,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
         public IObservableCollection<IChannelviewModel> GetSensorVisualizations(IChannelModel sensorChannel, IRepository repository = null)
         {
             using var repo = repositoryFactory.CreateRepository(repository);
-            return repo.GetAssociatedEntities<IChannelviewModel>(sensorChannel, TypeReferences.ChannelProxyOfFUNCTION);
+            return repo.GetAssociatedEntities<IChannelviewModel>(sensorChannel, QualifiedName.ComponentChannelToSensorVisualizationAssociation);
         }
 
         public IChannelviewModel CreateSensorVisualization(IChannelModel sensorChannel, ISlotModelBase slotModel, IRepository repository = null)
@@ -141,11 +142,11 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             var functionModel = functionService.Create(packageFunctionChannelModel, location, physicalDeviceModel.Id, predecessor, successor);
             // The new function is always linked to the sensor channel, so GetSensorVisualizations
             // and DeleteSensorVisualization can find it.
-            repo.CreateAssociation(functionModel, sensorChannel, TypeReferences.ProxiedBySENSOR);
+            repo.CreateAssociation(functionModel, sensorChannel, QualifiedName.SensorVisualizationToComponentChannelAssociation);
             if (isVirtualVisualization)
             {
                 // Virtual visualizations are also parented under the grouping channel.
-                repo.CreateAssociation(functionModel, representationChannel, TypeReferences.ParentENUB); //in groupchannel
+                repo.CreateAssociation(functionModel, representationChannel, QualifiedName.Channels2SensorVisualizations); //in groupchannel
             }
 
             // create is true here, so the writable investigator is used and the flag parameter may
@@ -205,7 +206,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             var names = new List<string>();
             // Associations are copied to an array before the loop because deleting a function
             // changes the set being enumerated. A null result is treated as no visualizations.
-            foreach (var sensorVisualization in repo.GetAssociatedEntities<IChannelviewModel>(sensorChannel, TypeReferences.ChannelProxyOfFUNCTION)?.ToArray() ?? new IChannelviewModel[] {})
+            foreach (var sensorVisualization in repo.GetAssociatedEntities<IChannelviewModel>(sensorChannel, QualifiedName.ComponentChannelToSensorVisualizationAssociation)?.ToArray() ?? new IChannelviewModel[] {})
             {
                 names.Add(sensorVisualization.EntityName);
                 if (sensorVisualization is IFunctionModel function)
@@ -357,7 +358,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
         private ILocationModel GetLocation(IRepository repository, IOrderedModel channelHost)
         {
             // Only the first location hosting the channel host is used.
-            return this.GetObject(() => repository.GetAssociatedEntities<ILocationModel>(channelHost, TypeReferences.HostsDEVICE)?.FirstOrDefault(),
+            return this.GetObject(() => repository.GetAssociatedEntities<ILocationModel>(channelHost, QualifiedName.TypedElementsAndDevicesAssociation)?.FirstOrDefault(),
                 () => $"Unable to find location model for '{channelHost.EntityName}'.");
         }
 

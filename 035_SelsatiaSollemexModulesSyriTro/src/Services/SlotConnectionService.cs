@@ -902,7 +902,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             IPhysicalDeviceModel foundProvidingDevice;
 
             if (TryEvaluate(
-                    () => repository.GetAssociatedEntities<IPhysicalDeviceModel>(channelMappingModel, QualifiedName.Devices).SingleOrDefault(),
+                    () => repository.GetAssociatedEntities<IPhysicalDeviceModel>(channelMappingModel, QualifiedName.ChannelMapping2DeviceAssociation).SingleOrDefault(),
                     out supportingDevice,
                     () => "No associated devices found.")
                 && TryEvaluate(

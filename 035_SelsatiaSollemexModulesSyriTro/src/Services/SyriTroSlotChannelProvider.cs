@@ -34,7 +34,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             // The scoped repository wraps the given one, or a new one when none is passed, and is
             // disposed on return.
             using var scopedRepository = this.repositoryFactory.CreateRepository(repository);
-            var channels = scopedRepository.GetChildCollection<IChannelModel>(slotHostModel, GdsRef.Channel)?.ToArray();
+            var channels = scopedRepository.GetChildCollection<IChannelModel>(slotHostModel, QualifiedName.Channels)?.ToArray();
             if (channels != null)
             {
                 // Channel on component instance is only defined via Slot-Id.

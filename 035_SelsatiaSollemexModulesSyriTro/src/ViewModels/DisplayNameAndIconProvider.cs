@@ -13,6 +13,7 @@ using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Mvvm;
+using Selsatia.Sollemex.Universal.Types;
 using log4net;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.ViewModels;
 using Selsatia.Sollemex.Resources;
@@ -227,7 +228,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.ViewModels
                     // channel. None at all means no observer and the default name.
                     var functionModel = repository
                         .GetAssociatedEntities<IFunctionModel>(viewModel.channelModel,
-                            FunctionIds.FunctionToModel)
+                            QualifiedName.ChannelViewsToChannels)
                         ?.SingleOrDefault();
                     if (functionModel != null)
                         PropertyObserverFactory.CreateStatic(functionModel, nameof(IFunctionModel.EntityName),
@@ -236,7 +237,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.ViewModels
                 Update = (viewModel, repository) =>
                 {
                     var functionModel = repository.GetAssociatedEntities<IFunctionModel>(viewModel.channelModel,
-                        FunctionIds.FunctionToModel)?.SingleOrDefault();
+                        QualifiedName.ChannelViewsToChannels)?.SingleOrDefault();
                     return functionModel == null ? GetDefaultDisplayName(viewModel.channelModel) : functionModel.EntityName;
                 }
             }
@@ -280,7 +281,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.ViewModels
                 {
                     var functionModel = repository
                         .GetAssociatedEntities<IFunctionModel>(viewModel.channelModel,
-                            FunctionIds.FunctionToModel)
+                            QualifiedName.ChannelViewsToChannels)
                         ?.SingleOrDefault();
                     if (functionModel != null)
                         PropertyObserverFactory.CreateStatic(functionModel, nameof(IFunctionModel.IconId),
@@ -289,7 +290,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.ViewModels
                 Update = (viewModel, repository) =>
                 {
                     var functionModel = repository.GetAssociatedEntities<IFunctionModel>(viewModel.channelModel,
-                        FunctionIds.FunctionToModel)?.SingleOrDefault();
+                        QualifiedName.ChannelViewsToChannels)?.SingleOrDefault();
                     return functionModel == null ? GetDefaultIconId(viewModel.channelModel) : functionModel.IconId;
                 }
             }

@@ -82,7 +82,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
             // gets a fresh function id in the currently opened project.
             var entityCopy = this.duplicator.Execute<IFunctionModel>(
                 GetEntity(copyMe, repository),
-                IdObject.CreateNewId(this.projectProvider.GetCurrentOpenedProject(), TypedElements.Function));
+                IdObject.CreateNewId(this.projectProvider.GetCurrentOpenedProject(), QualifiedName.ChannelViews));
 
             // Names are made unique before Create so the stored entity never collides with the
             // source's logical or display name.
@@ -92,13 +92,13 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
 
             // Sort association comes first and uses the predecessor so consecutive duplicates keep
             // their relative order under the target.
-            this.associationHandler.CopySortAssociation(entityCopy, copyTarget, copyMe, Associations.InSortCollection, repository, predecessor);
-            this.associationHandler.CopyAssociations(entityCopy, copyMe, Associations.IsPublishedWith, repository);
-            this.associationHandler.CopyAssociations(entityCopy, copyMe, Associations.AppliedIn, repository);
+            this.associationHandler.CopySortAssociation(entityCopy, copyTarget, copyMe, QualifiedName.LocationsAndChannelViewsAssociation, repository, predecessor);
+            this.associationHandler.CopyAssociations(entityCopy, copyMe, QualifiedName.ProfilesAndChannelViewsAssociation, repository);
+            this.associationHandler.CopyAssociations(entityCopy, copyMe, QualifiedName.TradesAndChannelViewsAssociation, repository);
             // RepresentsDevice must be copied before the auto-wired branch, because
             // CreateChannelMapping looks up the device through this association on the copy.
-            this.associationHandler.CopyAssociations(entityCopy, copyMe, Associations.RepresentsDevice, repository);
-            this.associationHandler.CopyAssociations(entityCopy, copyMe, Associations.RepresentsAdapter, repository);
+            this.associationHandler.CopyAssociations(entityCopy, copyMe, QualifiedName.ChannelViewsToPhysicalDevices, repository);
+            this.associationHandler.CopyAssociations(entityCopy, copyMe, QualifiedName.ChannelMapping2ChannelViewAssociation, repository);
 
             // Auto-wired copies get a matching activated channel; other copies either share the
             // source's channel or, in SyriTro projects, fall back to default assignment types.
@@ -109,15 +109,15 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
             }
             else if (!projectProvider.GetCurrentOpenedProject().SyriTro)
             {
-                this.associationHandler.CopyAssociations(entityCopy, copyMe, Associations.RepresentsChannel, repository);
+                this.associationHandler.CopyAssociations(entityCopy, copyMe, QualifiedName.ChannelViewsToChannels, repository);
             }
             else
             {
                 datapointviewService.RestoreAssignmentTypeDefaults(entityCopy, repository);
             }
 
-            this.associationHandler.Execute(copyMe, entityCopy, repository, QualifiedNamings.IsGroupAddressedWith);
-            this.parentChildHandler.Execute(copyMe, entityCopy, repository, QualifiedNamings.IsChildOf);
+            this.associationHandler.Execute(copyMe, entityCopy, repository, QualifiedName.GroupAddresses);
+            this.parentChildHandler.Execute(copyMe, entityCopy, repository, QualifiedName.DatapointViews);
 
             // The predecessor is wrapped in a new SmartIndex so the next duplicate in the same
             // batch sorts after this copy.
@@ -146,7 +146,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
 
         private IIdObject GetAssociatedDevice(IFunctionModel entityCopy, IRepository repository)
         {
-            var associatedDevices = repository.GetAssociatedEntities<IPhysicalDeviceModel>(entityCopy, Associations.RepresentsDevice);
+            var associatedDevices = repository.GetAssociatedEntities<IPhysicalDeviceModel>(entityCopy, QualifiedName.ChannelViewsToPhysicalDevices);
             // Takes the first associated device only; null if the repository returns null or an
             // empty set.
             return associatedDevices?.FirstOrDefault()?.Id;
@@ -162,13 +162,13 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
             var autoWiredOperation = this.autoWiredAssociationDuplication[DataAssignmentType.AutoWired];
             // May be null when the source has no channel; the auto-wired operation and the
             // datapoint lookup then receive null.
-            var originChannel = repository.GetAssociatedEntities<IChannelModel>(copyMe, Associations.RepresentsChannel).FirstOrDefault();
+            var originChannel = repository.GetAssociatedEntities<IChannelModel>(copyMe, QualifiedName.ChannelViewsToChannels).FirstOrDefault();
             autoWiredOperation.Execute(entityCopy, originChannel, repository);
 
-            var originDatapoints = repository.GetChildCollection<IDeviceDataPointModel>(originChannel, Associations.Exposes)?.ToArray();
+            var originDatapoints = repository.GetChildCollection<IDeviceDataPointModel>(originChannel, QualifiedName.DeviceDataPoints)?.ToArray();
             if (originDatapoints is not null)
             {
-                var activatedChannel = repository.GetAssociatedEntities<IChannelModel>(entityCopy, Associations.RepresentsChannel)
+                var activatedChannel = repository.GetAssociatedEntities<IChannelModel>(entityCopy, QualifiedName.ChannelViewsToChannels)
                     .FirstOrDefault(activatedChannel => ChannelsAreEquivalent(originChannel, originDatapoints, activatedChannel, repository));
                 return activatedChannel ?? originChannel;
             }
@@ -203,7 +203,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations
             if (originChannel.Enabled && originChannel.Index != activatedChannel.Index &&
                 originChannel.TypeUrn?.Equals(activatedChannel.TypeUrn) == true)
             {
-                if (repository.GetChildCollection<IDeviceDataPointModel>(activatedChannel, Associations.Exposes)?.ToArray() is { } activatedDatapoints)
+                if (repository.GetChildCollection<IDeviceDataPointModel>(activatedChannel, QualifiedName.DeviceDataPoints)?.ToArray() is { } activatedDatapoints)
                 {
                     return ChannelDatapointsAreEquivalent(originDatapoints, activatedDatapoints);
                 }

@@ -59,7 +59,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
                 // The entry point is the first child of the open project whose type is
                 // Configuration and subtype is Visualization; null when none matches. The
                 // repository is disposed before the model is used.
-                return repository.GetChildCollection<ITradeModel>(this.currentProjectProvider.GetCurrentOpenedProject(), CrossCutting.ChannelRelated).FirstOrDefault(te => te.Type.Equals(TypedElementTypeEnum.Room) && te.SubType.Equals(TypedElementSubTypeEnum.TradeCollection));
+                return repository.GetChildCollection<ITradeModel>(this.currentProjectProvider.GetCurrentOpenedProject(), QualifiedName.Trades).FirstOrDefault(te => te.Type.Equals(TypedElementTypeEnum.Room) && te.SubType.Equals(TypedElementSubTypeEnum.TradeCollection));
             }
         }
 
@@ -98,7 +98,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
                 var tradeEntryPoint = this.GetTradeEntryPoint();
                 if (tradeEntryPoint != null)
                 {
-                    return repository.GetChildCollection<ITradeModel>(tradeEntryPoint, CrossCutting.ChannelRelated);
+                    return repository.GetChildCollection<ITradeModel>(tradeEntryPoint, QualifiedName.Trades);
                 }
             }
 
@@ -145,7 +145,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                return repository.GetAssociatedEntities<ITradeModel>(target, CrossCutting.ModuleConfigurations);
+                return repository.GetAssociatedEntities<ITradeModel>(target, QualifiedName.TradesAndChannelViewsAssociation);
             }
         }
 
@@ -190,14 +190,14 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
                 {
                     // Only the one trade found above is detached; a target with several trades
                     // keeps the rest.
-                    repository.DeleteAssociation(target, oldTrade, CrossCutting.ModuleConfigurations);
+                    repository.DeleteAssociation(target, oldTrade, QualifiedName.TradesAndChannelViewsAssociation);
                 }
 
                 // A null new trade means the target is left with no trade after the old one is
                 // removed.
                 if (newTrade != null)
                 {
-                    repository.CreateAssociation(target, newTrade, CrossCutting.ModuleConfigurations);
+                    repository.CreateAssociation(target, newTrade, QualifiedName.TradesAndChannelViewsAssociation);
                 }
 
                 // get object name
@@ -255,12 +255,12 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             {
                 // This repeats the entry-point lookup, but uses the caller's repository and
                 // project instead of opening a new repository.
-                var configuration = repository.GetChildCollection<ITradeModel>(projectModel, CrossCutting.ChannelRelated).FirstOrDefault(te => te.Type.Equals(TypedElementTypeEnum.Room) && te.SubType.Equals(TypedElementSubTypeEnum.TradeCollection));
+                var configuration = repository.GetChildCollection<ITradeModel>(projectModel, QualifiedName.Trades).FirstOrDefault(te => te.Type.Equals(TypedElementTypeEnum.Room) && te.SubType.Equals(TypedElementSubTypeEnum.TradeCollection));
                 if (configuration != null)
                 {
                     // Matches on subtype alone; the first child with that subtype wins and its
                     // type is not checked.
-                    return repository.GetChildCollection<ITradeModel>(configuration, CrossCutting.ChannelRelated).FirstOrDefault(t => t.SubType.Equals(tradeType));
+                    return repository.GetChildCollection<ITradeModel>(configuration, QualifiedName.Trades).FirstOrDefault(t => t.SubType.Equals(tradeType));
                 }
             }
 

@@ -60,7 +60,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Validator
 					else if (function.AssignmentType == DataAssignmentType.Datapoint && function.AssignmentSelection == DataAssignmentSelection.List && this.ReceiveAssociatedChannel(repository, function) == null) // Datapoint Mode Single is validated in FunctionDatapointValidator
 					{
 						// Check if any datapoint point is assigned
-						var gdsDatapoints = repository.GetChildCollection<IDatapointviewModel>(function, ModelTypes.Datapointview).Where(dpv => this.IsDatapointMandatory(function, dpv)).ToArray();
+						var gdsDatapoints = repository.GetChildCollection<IDatapointviewModel>(function, QualifiedName.DatapointViews).Where(dpv => this.IsDatapointMandatory(function, dpv)).ToArray();
 						// Starts true when there are no mandatory datapoints, so a function
 						// without any mandatory entries never warns. Otherwise one assigned
 						// mandatory datapoint is enough, e.g. one of three mandatory entries
@@ -91,11 +91,11 @@ namespace Selsatia.Sollemex.Modules.Visualization.Validator
 		private IDataPointModel ReceiveAssociatedDatapoint(IRepository repository, IDatapointviewModel datapointviewModel)
 		{
 			// Gruppenobjekt is the highest prio
-			return repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, ModelTypes.DatapointView2OverwrittenGroupObj)?.FirstOrDefault()
+			return repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, QualifiedName.KnxDataPointsAndDataPointViewsAssociation)?.FirstOrDefault()
 			       // Datapoint as second prio
-			       ?? repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, ModelTypes.DatapointView2Datapoint)?.FirstOrDefault()
+			       ?? repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, QualifiedName.DeviceDataPointsAndDataPointViewsAssociation)?.FirstOrDefault()
 			       // Physical Port
-			       ?? repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, ModelTypes.DatapointView2SelsatiaPhysicalPort)?.FirstOrDefault();
+			       ?? repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, QualifiedName.InternalDataPointsAndDataPointViewsAssociation)?.FirstOrDefault();
 		}
 
 		/// <summary>
@@ -106,7 +106,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Validator
 		private IChannelModel ReceiveAssociatedChannel(IRepository repository, IFunctionModel channelviewModel)
 		{
 			// A null association collection is treated like an empty one and yields null.
-			return repository.GetAssociatedEntities<IChannelModel>(channelviewModel, ModelTypes.FunctionChannel)?.FirstOrDefault();
+			return repository.GetAssociatedEntities<IChannelModel>(channelviewModel, QualifiedName.ChannelViewsToChannels)?.FirstOrDefault();
 		}
 		#region Functions
 

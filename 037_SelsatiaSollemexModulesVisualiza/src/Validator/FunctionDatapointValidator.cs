@@ -54,7 +54,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Validator
 					// Mandatory datapoints are resolved for every function, even those whose
 					// assignment type is skipped below, so definition lookups run for all
 					// functions.
-					var mandatoryDatapoints = repository.GetChildCollection<IDatapointviewModel>(function, ModelTypes.Datapointview).Where(dpv => this.IsDatapointMandatory(function, dpv)).ToArray();
+					var mandatoryDatapoints = repository.GetChildCollection<IDatapointviewModel>(function, QualifiedName.DatapointViews).Where(dpv => this.IsDatapointMandatory(function, dpv)).ToArray();
 					// Channel mode and datapoint list mode are validated in FunctionChannelValidator
 					if ((function?.AssignmentType == DataAssignmentType.NotAssigned) || // no assignment type
 						(function?.AssignmentType == DataAssignmentType.Datapoint && function.AssignmentSelection == DataAssignmentSelection.Single)) // Datapoint and single mode
@@ -85,11 +85,11 @@ namespace Selsatia.Sollemex.Modules.Visualization.Validator
 		private IDataPointModel ReceiveAssociatedDatapoint(IRepository repository, IDatapointviewModel datapointviewModel)
 		{
 			// Gruppenobjekt is the highest prio
-			return repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, ModelTypes.DatapointView2OverwrittenGroupObj)?.FirstOrDefault()
+			return repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, QualifiedName.KnxDataPointsAndDataPointViewsAssociation)?.FirstOrDefault()
 			       // Datapoint as second prio
-			       ?? repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, ModelTypes.DatapointView2Datapoint)?.FirstOrDefault()
+			       ?? repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, QualifiedName.DeviceDataPointsAndDataPointViewsAssociation)?.FirstOrDefault()
 			       // Physical Port
-			       ?? repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, ModelTypes.DatapointView2SelsatiaPhysicalPort)?.FirstOrDefault();
+			       ?? repository.GetAssociatedEntities<IDataPointModel>(datapointviewModel, QualifiedName.InternalDataPointsAndDataPointViewsAssociation)?.FirstOrDefault();
 		}
 
 		/// <summary>
@@ -99,7 +99,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Validator
 		/// <param name="channelviewModel">The dpv view model.</param>
 		private IChannelModel ReceiveAssociatedChannel(IRepository repository, IFunctionModel channelviewModel)
 		{
-			return repository.GetAssociatedEntities<IChannelModel>(channelviewModel, ModelTypes.FunctionChannel)?.FirstOrDefault();
+			return repository.GetAssociatedEntities<IChannelModel>(channelviewModel, QualifiedName.ChannelViewsToChannels)?.FirstOrDefault();
 		}
 		#region Functions
 

@@ -14,6 +14,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts;
 using Selsatia.Sollemex.Universal.Logging;
+using Selsatia.Sollemex.Universal.Types;
 using log4net;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
@@ -122,7 +123,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
 
             // The creator is chosen by type URN; CanCreate should have been checked first, because
             // an unknown URN has no registered creator.
-            var model = this.createIndexedChannelModel[channel.TypeUrn].Invoke(IdObject.CreateNewId(parentUri, QualifiedNameInterpreter.PropertyAddressing), channelInfo);
+            var model = this.createIndexedChannelModel[channel.TypeUrn].Invoke(IdObject.CreateNewId(parentUri, QualifiedName.Channels), channelInfo);
 
             // Default settings come only from the first alarm component among the dependencies;
             // without one the model keeps its own defaults.

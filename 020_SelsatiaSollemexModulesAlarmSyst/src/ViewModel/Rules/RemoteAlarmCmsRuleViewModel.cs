@@ -12,6 +12,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Provider;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using Selsatia.Sollemex.Universal.Types;
 using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Rules
@@ -38,8 +39,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Rules
             UpdateTargetCommand = new RelayCommand(obj => (obj as IRemoteAlarmRuleTargetViewModel)?.UpdateModel(), obj => (obj as IRemoteAlarmRuleTargetViewModel)?.ValidateUpdatable() == true);
             ChangeEventCommand = new RelayCommand(ExecuteChangeEventCommand);
             RenameCommand = new RelayCommand(_ => { }, _ => false);
-            targets = new Lazy<ObservableCollection<IRemoteAlarmRuleTargetViewModel>>(() => CreateTargets(ruleTargetViewModelFactory, propertyObserverFactory, AssociationsRegistry.PRIMARY_EAP, target => SelectedTarget = target));
-            alternativeTargets = new Lazy<ObservableCollection<IRemoteAlarmRuleTargetViewModel>>(() => CreateTargets(ruleTargetViewModelFactory, propertyObserverFactory, AssociationsRegistry.SECONDARY_EAP, target => SelectedAlternativeTarget = target));
+            targets = new Lazy<ObservableCollection<IRemoteAlarmRuleTargetViewModel>>(() => CreateTargets(ruleTargetViewModelFactory, propertyObserverFactory, QualifiedName.AlarmSystemRule2TargetsAssociationCollection, target => SelectedTarget = target));
+            alternativeTargets = new Lazy<ObservableCollection<IRemoteAlarmRuleTargetViewModel>>(() => CreateTargets(ruleTargetViewModelFactory, propertyObserverFactory, QualifiedName.AlarmSystemRule2AlternativeTargetsAssociationCollection, target => SelectedAlternativeTarget = target));
             PropertyObserverFactory.CreateStatic(Model, () => Model.SelectedEvents, _ => OnSelectedEventsChanged(), false).Register(this);
         }
 

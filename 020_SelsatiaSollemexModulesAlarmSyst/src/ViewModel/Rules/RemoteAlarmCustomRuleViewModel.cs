@@ -61,7 +61,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Rules
                 var viewModels = new ObservableCollection<IRemoteAlarmRuleTargetViewModel>();
                 foreach (var ruleTarget in RemoteAlarmRuleService.GetRuleTargets(Model))
                 {
-                    var ruleTargetViewModel = ruleTargetViewModelFactory.CreateViewModel(ruleTarget, model, AlarmSystemDeviceHardwareTypes.Internal);
+                    var ruleTargetViewModel = ruleTargetViewModelFactory.CreateViewModel(ruleTarget, model, new[] { QualifiedName.AlarmSystemRule2TargetsAssociationCollection, QualifiedName.AlarmSystemRule2AlternativeTargetsAssociationCollection });
                     viewModels.Add(ruleTargetViewModel);
                     // Each target's IsChecked is observed so that checking a target makes it the
                     // selected one.

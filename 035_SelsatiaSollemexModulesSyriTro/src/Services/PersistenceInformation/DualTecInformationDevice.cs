@@ -9,6 +9,7 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Mapping;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services.PersistenceInformation;
 using Selsatia.Sollemex.Universal.Collections;
+using Selsatia.Sollemex.Universal.Types;
 using log4net;
 
 namespace Selsatia.Sollemex.Modules.SyriTro.Services.PersistenceInformation
@@ -42,7 +43,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services.PersistenceInformation
             using (var repository = this.repositoryFactory.CreateRepository())
             {
                 var collection = repository.GetChildCollection<IComponentModel>(subDeviceModel,
-                    ParentQualifiedNames.SubDevice.Components);
+                    QualifiedName.Components);
 
                 if (collection != null)
                 {
@@ -125,7 +126,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services.PersistenceInformation
             // whose channel collection is null or whose factory returns null.
             if (component.SlotDefinitions?.HasSlots() ?? false)
             {
-                var channels = repository.GetChildCollection<IChannelModel>(component, ParentQualifiedNames.ComponentModel.Channels);
+                var channels = repository.GetChildCollection<IChannelModel>(component, QualifiedName.Channels);
                 if (channels != null)
                 {
                     var dualTecInformationComponent = createComponent(component, mappings, channels);

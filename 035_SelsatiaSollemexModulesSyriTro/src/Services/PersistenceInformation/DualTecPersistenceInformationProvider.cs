@@ -230,7 +230,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services.PersistenceInformation {
             // sub-device, and a master whose lookup returns null, gets an empty collection, so the
             // creator never receives null.
             if (subDevice.IsFeatureMaster) {
-                var channelMappings = repository.GetChildCollection<IChannelMappingModel>(project, DomainType.ChannelMapping);
+                var channelMappings = repository.GetChildCollection<IChannelMappingModel>(project, QualifiedName.ChannelMappings);
                 if (channelMappings != null) {
                     return channelMappings;
                 }

@@ -10,6 +10,7 @@ using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Logging;
 using Selsatia.Sollemex.Universal.Mvvm;
+using Selsatia.Sollemex.Universal.Types;
 using log4net;
 
 namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.VisuAccess 
@@ -113,7 +114,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.VisuAccess
             // view reacts to.
             this.items.ClearWithoutEventing();
 
-            var locations = repository.GetChildCollection<ILocationModel>(location, ChildCategory.Locations);
+            var locations = repository.GetChildCollection<ILocationModel>(location, QualifiedName.Location);
 
             // With no child collection the list stays empty and no observer is registered.
             if (locations == null)
