@@ -105,6 +105,8 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
             using (IRepository repository = this.repositoryFactory.CreateRepository())
             {
+                // The history entry names the selected items, so it is made before they are deleted.
+                Tuple<string, LocalizationElement[]> historyKey = this.CreateHistoryKey(items.Select(item => item.Id), repository);
                 // This order is required. Dependents go first: alarm components, then functions,
                 // channel refs, sub-components and components. Devices come after these, and
                 // building parts are deleted last.
@@ -137,9 +139,15 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 // The location models hold no building levels or orientations to reset.
                 elements.BuildingParts.ForEach(lm => repository.Delete(lm));
 
+                // Nothing is saved when a device could not be deleted; the caller may then retry
+                // the whole delete with errors ignored.
+                if (!deletingResult.Error)
+                {
+                    repository.SaveChanges(historyKey.Item1, historyKey.Item2);
+                }
 
                 // The result covers only device deletions, not those of functions, components or
-                // locations. The repository is disposed once the method returns.
+                // locations.
                 return deletingResult;
 
             }

@@ -59,7 +59,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         private static IdObject CreateIdObjectFromParentUri(IIdObject parentId)
         {
             // A fresh id in the parent's location collection; a null parent id throws here.
-            return IdObject.CreateNewId(parentId.UriString, QualifiedName.Locations);
+            return IdObject.CreateNewId(parentId.UriString, QualifiedName.Location);
         }
 
         private void SetValuesOnTemplate(TypedElementSubTypeEnum subType, UiTypeEnum roomSubType, string entityName, ILocationModel location, IdObject entityId, int smartIndex, params string[] existingLogicalNames)

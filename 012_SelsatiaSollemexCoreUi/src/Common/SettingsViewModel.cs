@@ -26,7 +26,7 @@ namespace Selsatia.Sollemex.Core.Ui.Common
         {
             this.settingsModel = settingsModel;
             this.viewController = viewController;
-            ServiceUris = new ObservableCollection<string>(settingsModel.ServiceUris);
+            ServiceUris = new ObservableCollection<string>(settingsModel.ServiceUris ?? Enumerable.Empty<string>());
             var baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
             Languages = new ObservableCollection<string>(Directory.GetDirectories(baseDirectory)
                 .Where(directory => File.Exists(Path.Combine(directory, ResourcesSatellite)))

@@ -185,11 +185,11 @@ namespace Selsatia.Sollemex.Core.Ui.Dialogs
                     break;
 
                 case PasswordDialogConfiguration.ChangePassword:
+                case PasswordDialogConfiguration.ChangePasswordSet:
                     this.StartState = ChangePasswordState;
                     break;
 
-                // Every configuration other than SetPassword and ChangePassword opens in the plain
-                // enter state.
+                // Every other configuration opens in the plain enter state.
                 default:
                     this.StartState = EnterProjectPasswordState;
                     break;

@@ -11,9 +11,7 @@ namespace Sollemex.LogicModule.Editor.Controller
         Skipped,
         Exception,
         AlreadyExists,
-        NothingSerious,
-        Added,
-        Overwritten
+        NothingSerious
     }
 
     public interface IExtractZipFileResult

@@ -281,6 +281,18 @@ namespace Selsatia.Sollemex.Universal.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool DoNotShowOldProjectsDialog {
+            get {
+                return ((bool)(this["DoNotShowOldProjectsDialog"]));
+            }
+            set {
+                this["DoNotShowOldProjectsDialog"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("0")]
         public int UserProjectsSortId {
             get {

@@ -664,7 +664,7 @@ namespace Sollemex.LogicModule.Editor.Controller.Library
 			return new ExtractZipFileResult<INodeContainerItem>(nodeContainerItem)
 			{
 				Succeed = true,
-				Reason = targetFolderExists ? ExtractZipFileResultReasonEnum.Overwritten : ExtractZipFileResultReasonEnum.Added
+				Reason = targetFolderExists ? ExtractZipFileResultReasonEnum.AlreadyExists : ExtractZipFileResultReasonEnum.NothingSerious
 
 
 			};

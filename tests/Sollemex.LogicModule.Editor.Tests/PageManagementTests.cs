@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Xml.Linq;
+using Autofac;
+using Moq;
+using Selsatia.Service.HostManager;
+using Selsatia.Sollemex.ConfigurationServiceClient;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.ProjectMetadata;
+using Selsatia.Sollemex.Core;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Projects;
+using Selsatia.Sollemex.Universal.Infrastructure;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
+using Selsatia.Sollemex.Universal.Types;
+using Sollemex.LogicModule.Editor.Contracts.Public;
+using Sollemex.LogicModule.Editor.Controller;
+using Sollemex.LogicModule.Editor.Engine;
+using Sollemex.LogicModule.Editor.Factorys;
+using Sollemex.LogicModule.Editor.Models;
+using Xunit;
+
+namespace Sollemex.LogicModule.Editor.Tests
+{
+	/// <summary>
+	/// Page management (job 1) on the configuration service that the host manager starts on this machine, through the real
+	/// client, Core's repository factory and the editor's classes as LogicEditorModuleRegistry registers them.
+	/// </summary>
+	public class PageManagementTests
+	{
+		[Fact]
+		public void CreatedPageIsRenamedAndTaggedOnTheService()
+		{
+			var root = Path.Combine(Path.GetTempPath(), "logicpages-" + Guid.NewGuid());
+			var manager = new ServiceManagerConfiguration
+			{
+				DatabaseRootPath = Directory.CreateDirectory(Path.Combine(root, "Databases")).FullName,
+				MetadataRootPath = Directory.CreateDirectory(Path.Combine(root, "Metadata")).FullName,
+				ManagerPort = FreePort(), NotificationPort = FreePort(), DefaultConfigurationServicePort = FreePort(),
+				BaseUrl = "/service/configuration", SyncMode = "Full", JournalMode = "Delete"
+			};
+			ServiceHostManager.RegisterTypes(manager);
+			// The host manager's web socket notifier is an endless async void loop: started under xunit's context, it keeps a
+			// passing test from ever ending.
+			System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+			ServiceHostManager.Run();
+			Selsatia.Sollemex.Universal.Properties.Settings.Default["HostManagerServiceUri"] = $"http://127.0.0.1:{manager.ManagerPort}/service/configuration/";
+			var settings = new Mock<ISettingsModel>().SetupAllProperties();
+			settings.Object.UserName = "test";
+			// The factory gets the logic model read through the client's cache: the editor's own lookup (RetrieveLogicModel) fills
+			// the repository's typed collections, whose SelsatiaObservableCollection.OnCollectionChanged names WPF's ListCollectionView.
+			var logicModelOnly = new Mock<ILogicEditorRepositoryService>();
+			var container = Build(settings.Object, logicModelOnly.Object);
+			var projectId = Guid.NewGuid().ToString();
+			container.Resolve<IMetadataConfigurationServiceManager>().CreateProject(new XElement(XmlNamespace.Configuration + "Project",
+				new XElement(XmlNamespace.Configuration + "EntityId", projectId), new XElement(XmlNamespace.Configuration + "Name", "Villa")));
+			settings.Object.ServiceUri = $"http://127.0.0.1:{container.Resolve<IMetadataConfigurationServiceManager>().GetPort(projectId)}/service/configuration/";
+			using (var repository = container.Resolve<IRepositoryFactory>().CreateRepository())
+			{
+				container.Resolve<IModelCreator>().CreateWithGuid<IProjectModel>(repository, new IdObject(string.Empty), QualifiedName.Projects, projectId, p => p.EntityName = "Villa",
+					p => p.Version = p.DataModelVersion = Selsatia.Sollemex.Universal.Version.ComponentVersions.DataModel, p => p.CurrentProjectBackground = new[] { "255", "0", "0", "0" },
+					p => p.RestDataModel = container.Resolve<IDataModel>().CurrentDataModelXml);
+				container.Resolve<IModuleRequiredEntities>().EnsureRequiredEntitiesExist(repository, new IdObject("projects/$" + projectId, projectId), new Dictionary<object, IEntityModel>(), true);
+				repository.CreateProject();
+			}
+
+			var cache = container.Resolve<IObjectCacheFacade>();
+			var application = cache.GetModelCollection($"projects/${projectId}/applications").OfType<IApplicationModel>().Single(a => a.Type == ApplicationType.Logic);
+			var logic = cache.GetModelCollection(IdObject.GetChildCollectionUri(application.Id.UriString, QualifiedName.Logic)).OfType<LogicModel>().Single();
+			logicModelOnly.Setup(r => r.RetrieveLogicModel()).Returns(logic);
+
+			var page = container.Resolve<ILogicPageFactory>().Create(Guid.Empty.ToString(), new List<string>());
+			container.Resolve<ILogicPageManagementController>().Rename(new Collection<LogicPageModel> { page }, "Heating");
+			container.Resolve<ILogicPageTagController>().AddTags(new[] { page }, new[] { "floor" });
+
+			var client = new HttpClient { DefaultRequestHeaders = { Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.ASCII.GetBytes("test:test"))) } };
+			var stored = XElement.Parse(client.GetStringAsync(settings.Object.ServiceUri + page.Id.UriString).Result).Descendants().ToLookup(e => e.Name.LocalName, e => e.Value);
+			Assert.StartsWith(logic.Id.UriString + "/logicpages/$", page.Id.UriString);
+			Assert.Equal(new[] { "Heating", Guid.Empty.ToString(), "floor" }, new[] { stored["LogicPageName"].Single(), stored["DeviceId"].Single(), stored["Tags"].Single() });
+		}
+
+		/// <summary>
+		/// The client and Core as the program registers them, and what the registry registers for page management; the
+		/// services the shell and the other modules hand in that this path doesn't use are mocks.
+		/// </summary>
+		private static IContainer Build(ISettingsModel settings, ILogicEditorRepositoryService logicModelOnly)
+		{
+			var builder = new ContainerBuilder();
+			builder.RegisterModule<ConfigurationServiceClientModuleRegistry>();
+			builder.RegisterModule<CoreModuleRegistry>();
+			builder.RegisterType<Prism.Events.EventAggregator>().As<Prism.Events.IEventAggregator>().SingleInstance();
+			builder.RegisterInstance(settings);
+			builder.RegisterInstance(Mock.Of<Selsatia.Sollemex.Universal.IApplicationSettings>());
+			foreach (var absent in new Mock[] { new Mock<ICurrentProjectProvider>(), new Mock<IDeviceConstraintsController>(), new Mock<IAsyncResultNotifier>(), new Mock<IEditorNodeRuntimeFactory>() })
+			{
+				builder.RegisterInstance(absent.Object).As(absent.GetType().GetGenericArguments()[0]);
+			}
+
+			// From LogicEditorModuleRegistry.Load (which names WPF views and does not load under Mono).
+			builder.RegisterType<LogicPageParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.LogicPage)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(LogicPageModel)));
+			builder.RegisterType<DeviceTileParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.DeviceTile)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(DeviceTileModel)));
+			builder.RegisterType<LogicModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Logic)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(LogicModel)));
+			builder.RegisterType<Selsatia.Sollemex.Core.Contracts.ProjectSettings.ApplicationSettingsEntityParser<IApplicationSettingsModel>>().WithParameter("settingsId", "LogicEditorSettings").As<IEntityParser>()
+				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ApplicationSettings)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ProjectSettingModel)));
+			builder.RegisterType<DeviceTileModel>().As<IDeviceTileModel>().As<IServiceObject>();
+			builder.RegisterType<LogicModel>().As<ILogicModel>().As<IServiceObject>();
+			builder.RegisterType<LogicEditorRequiredEntities>().As<IModuleRequiredEntities>();
+			builder.RegisterType<LogicPageFactory>().As<ILogicPageFactory>().WithParameter(TypedParameter.From(logicModelOnly));
+			builder.RegisterType<LogicPageDuplicationController>().As<ILogicPageDuplicationController>();
+			builder.RegisterType<LogicEditorRepositoryService>().As<ILogicEditorRepositoryService>();
+			builder.RegisterType<LogicPageManagementController>().As<ILogicPageManagementController>().SingleInstance();
+			builder.RegisterType<LogicPageTagController>().As<ILogicPageTagController>().SingleInstance();
+			return builder.Build(Autofac.Builder.ContainerBuildOptions.IgnoreStartableComponents);
+		}
+
+		private static int FreePort()
+		{
+			var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			listener.Start();
+			var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+	}
+}
