@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
         {
             // The lookup matches on EntityName, so renaming a record would cause a second one to
             // be created.
-            modelCreator.GetOrCreate<IApplicationSettingsModel>(repository, projectId, QualifiedName.ApplicationSettings, alwaysCreate, s => s.EntityName.Equals("TimerSettings"),
+            modelCreator.GetOrCreate<IApplicationSettingsModel>(repository, projectId, QualifiedName.ProjectSettings, alwaysCreate, s => s.EntityName.Equals("TimerSettings"),
                 s =>
                 {
                     s.EntityName = "TimerSettings";
@@ -34,7 +34,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels
                 });
 
             // Handled the same way as the timer settings, under its own entity name.
-            modelCreator.GetOrCreate<IApplicationSettingsModel>(repository, projectId, QualifiedName.ApplicationSettings, alwaysCreate, s => s.EntityName.Equals("ScenesSettings"),
+            modelCreator.GetOrCreate<IApplicationSettingsModel>(repository, projectId, QualifiedName.ProjectSettings, alwaysCreate, s => s.EntityName.Equals("ScenesSettings"),
                 s =>
                 {
                     s.EntityName = "ScenesSettings";

@@ -39,7 +39,7 @@ namespace Sollemex.LogicModule.Editor
             this.modelCreator.GetOrCreate<IApplicationSettingsModel>(
                 repository,
                 projectId,
-                QualifiedName.ApplicationSettings,
+                QualifiedName.ProjectSettings,
                 alwaysCreate,
                 s => s.EntityName.Equals("LogicEditorSettings"),
                 s =>

@@ -32,17 +32,17 @@ namespace Selsatia.Sollemex.Core
 			// from IEnumerable<Meta<IEntityParser, ParserMetaData>> by the Model type.
 			containerBuilder.RegisterType<AssociationChangeLogItemParser>().As<ConfigurationServiceClient.Contracts.IEntityParser>().WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
-				m.For(s => s.Category, Universal.Types.EntityType.Association);
+				m.For(s => s.Category, Universal.Types.EntityType.ChangeLog);
 			}).WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
 				m.For(s => s.Model, typeof(AssociationChangeLogItemModel));
 			});
 
-			// Category is Association for this parser as for all the others in this method, so
+			// Category is ChangeLog for this parser as for all the others in this method, so
 			// only Model tells them apart when matching by metadata.
 			containerBuilder.RegisterType<EntityChangeLogItemParser>().As<ConfigurationServiceClient.Contracts.IEntityParser>().WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
-				m.For(s => s.Category, Universal.Types.EntityType.Association);
+				m.For(s => s.Category, Universal.Types.EntityType.ChangeLog);
 			}).WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
 				m.For(s => s.Model, typeof(EntityChangeLogItemModel));
@@ -50,7 +50,7 @@ namespace Selsatia.Sollemex.Core
 
 			containerBuilder.RegisterType<EntityCopyChangeLogItemParser>().As<ConfigurationServiceClient.Contracts.IEntityParser>().WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
-				m.For(s => s.Category, Universal.Types.EntityType.Association);
+				m.For(s => s.Category, Universal.Types.EntityType.ChangeLog);
 			}).WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
 				m.For(s => s.Model, typeof(EntityCopyChangeLogItemModel));
@@ -58,7 +58,7 @@ namespace Selsatia.Sollemex.Core
 
 			containerBuilder.RegisterType<ImportKnxGroupAddressChangeLogItemParser>().As<ConfigurationServiceClient.Contracts.IEntityParser>().WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
-				m.For(s => s.Category, Universal.Types.EntityType.Association);
+				m.For(s => s.Category, Universal.Types.EntityType.ChangeLog);
 			}).WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
 				m.For(s => s.Model, typeof(ImportKnxGroupAddressesChangeLogItemModel));
@@ -66,7 +66,7 @@ namespace Selsatia.Sollemex.Core
 
 			containerBuilder.RegisterType<KeyedChangeLogItemParser>().As<ConfigurationServiceClient.Contracts.IEntityParser>().WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
-				m.For(s => s.Category, Universal.Types.EntityType.Association);
+				m.For(s => s.Category, Universal.Types.EntityType.ChangeLog);
 			}).WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
 				m.For(s => s.Model, typeof(KeyedChangeLogItemModel));
@@ -74,7 +74,7 @@ namespace Selsatia.Sollemex.Core
 
 			containerBuilder.RegisterType<MoveChangeLogItemParser>().As<ConfigurationServiceClient.Contracts.IEntityParser>().WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
-				m.For(s => s.Category, Universal.Types.EntityType.Association);
+				m.For(s => s.Category, Universal.Types.EntityType.ChangeLog);
 			}).WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
 				m.For(s => s.Model, typeof(MoveChangeLogItemModel));
@@ -85,7 +85,7 @@ namespace Selsatia.Sollemex.Core
 			// some other way.
 			containerBuilder.RegisterType<UndoChangeLogItemParser>().As<ConfigurationServiceClient.Contracts.IEntityParser>().WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
-				m.For(s => s.Category, Universal.Types.EntityType.Association);
+				m.For(s => s.Category, Universal.Types.EntityType.ChangeLog);
 			}).WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
 				m.For(s => s.Model, typeof(UndoRedoChangeLogItemModel));
@@ -93,7 +93,7 @@ namespace Selsatia.Sollemex.Core
 
 			containerBuilder.RegisterType<RedoChangeLogItemParser>().As<ConfigurationServiceClient.Contracts.IEntityParser>().WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
-				m.For(s => s.Category, Universal.Types.EntityType.Association);
+				m.For(s => s.Category, Universal.Types.EntityType.ChangeLog);
 			}).WithMetadata<ConfigurationServiceClient.Contracts.ParserMetaData>(m =>
 			{
 				m.For(s => s.Model, typeof(UndoRedoChangeLogItemModel));

@@ -146,7 +146,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
             this.modelCreator.GetOrCreate<IApplicationSettingsModel>(
                 repository,
                 projectId,
-                QualifiedName.ApplicationSettings,
+                QualifiedName.ProjectSettings,
                 alwaysCreate,
                 s => s.EntityName.Equals("AlarmSystemSettings"),
                 s =>

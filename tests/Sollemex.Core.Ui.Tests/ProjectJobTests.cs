@@ -12,6 +12,8 @@ using Selsatia.Service.HostManager;
 using Selsatia.Sollemex.ConfigurationServiceClient;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.ChangeLog;
+using Selsatia.Sollemex.Core.Contracts.ChangeLog.Model;
 using Selsatia.Sollemex.Core.Contracts.Dialogs;
 using Selsatia.Sollemex.Core.Contracts.ProjectMetadata;
 using Selsatia.Sollemex.Core.Contracts.Projects;
@@ -45,7 +47,7 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 	/// its Load names WPF views). The view controller, the dialog service and the project tile name WPF types in their
 	/// members, which neither Mono nor a proxy of them can load: they are handed in as null.
 	/// </summary>
-	public partial class ProjectJobTests
+	public class ProjectJobTests
 	{
 		private static readonly Lazy<ServiceManagerConfiguration> HostManager = new Lazy<ServiceManagerConfiguration>(StartHostManager);
 
@@ -102,6 +104,24 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 				Assert.Equal(new[] { "47.3769", "-8.5417" }, new[] { stored.Latitude, stored.Longitude });
 				Assert.Equal(settings.SelectedTimeZone.TimeZoneId, stored.TimeZoneId);
 			}
+		}
+
+		/// <summary>
+		/// The change log page lists what the settings pages saved: the service's keyed entry, read back by Core's change log
+		/// parsers and worded by its creator. ChangeLogModelCollectionProvider's repository collection would raise its change
+		/// through SelsatiaObservableCollection, which names ListCollectionView: the entries are read from the client's cache.
+		/// </summary>
+		[Fact]
+		public void ChangeLogListsTheSavedSettingsInWords()
+		{
+			var container = Build();
+			var project = container.Resolve<IProjectOperations>().Create("Dock");
+			var settings = container.Resolve<IGeneralProjectSettingsViewModel>(TypedParameter.From(Mock.Of<ICurrentProjectProvider>(p => p.GetCurrentOpenedProject() == project)));
+			settings.DecimalDegrees = "47.3769, 8.5417";
+			settings.SaveDecimalDegreesCommand.Execute(null);
+
+			var entry = container.Resolve<IObjectCacheFacade>().GetModelCollection<IChangeLogItemModel>(IdObject.GetChildCollectionUri(project.Id.UriString, QualifiedNames.Associations.HasChanges)).Single();
+			Assert.Equal(Resources.Resources.ChangedGeographicInformation, container.Resolve<Universal.Interfaces.IViewModelCreator<IChangeLogItemModel, IChangeLogItemViewModel>>().Create(entry).Message);
 		}
 
 		/// <summary>
