@@ -139,7 +139,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
                 () => successorModel.SmartIndex,
                 _ => { }
             );
-            var functionModel = functionService.Create(packageFunctionChannelModel, location, physicalDeviceModel.Id, predecessor, successor);
+            var functionModel = functionService.Create(packageFunctionChannelModel, location, physicalDeviceModel.Id, predecessor, successor, repo);
             // The new function is always linked to the sensor channel, so GetSensorVisualizations
             // and DeleteSensorVisualization can find it.
             repo.CreateAssociation(functionModel, sensorChannel, QualifiedName.SensorVisualizationToComponentChannelAssociation);

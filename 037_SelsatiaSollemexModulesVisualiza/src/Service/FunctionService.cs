@@ -954,22 +954,26 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
 
         /// <summary>
         /// Creates a function of the device library in a location, between the given neighbours,
-        /// with access for the users that have visualization access, and saves it as one change.
+        /// with access for the users that have visualization access. A repository created here is saved as one change;
+        /// a caller's repository is left for the caller to save.
         /// </summary>
-        public IFunctionModel Create(IPackageFunctionChannelModel model, ILocationModel locationModel, IIdObject deviceId, ISmartIndex predecessor, ISmartIndex successor, string name = null)
+        public IFunctionModel Create(IPackageFunctionChannelModel model, ILocationModel locationModel, IIdObject deviceId, ISmartIndex predecessor, ISmartIndex successor, IRepository repository = null)
         {
-            using (var repository = this.repositoryFactory.CreateRepository())
+            using (var repo = this.repositoryFactory.CreateRepository(repository))
             {
                 var users = this.userService.Users.Where(this.userService.IsVisuAccessConfigurable).ToArray();
-                var functionModel = this.CreateFunctionWithMainDependencies(model, deviceId, repository, this.projectProvider.GetCurrentOpenedProject(), Enumerable.Empty<IFunctionModel>(), users, name);
-                this.AssociateWithLocation(locationModel, repository, functionModel, predecessor, successor);
-                repository.SaveChanges("ChangeLogCreateFunction", new LocalizationElement(functionModel.EntityName, false));
+                var functionModel = this.CreateFunctionWithMainDependencies(model, deviceId, repo, this.projectProvider.GetCurrentOpenedProject(), Enumerable.Empty<IFunctionModel>(), users);
+                this.AssociateWithLocation(locationModel, repo, functionModel, predecessor, successor);
+                if (repository == null)
+                {
+                    repo.SaveChanges("ChangeLogCreateFunction", new LocalizationElement(functionModel.EntityName, false));
+                }
+
                 return functionModel;
             }
         }
 
         private void AssociateWithLocation(ILocationModel locationModel, IRepository repository, IFunctionModel functionModel, ISmartIndex predecessor, ISmartIndex successor)
-
         {
             repository.CreateAssociation(locationModel, functionModel, QualifiedName.LocationsAndChannelViewsAssociation, predecessor, successor);
         }

@@ -37,9 +37,10 @@ namespace Selsatia.Sollemex.Modules.Visualization.Contracts.Service
         IFunctionModel GetHostingFunction(IDatapointviewModel datapointviewModel);
 
         /// <summary>
-        /// Creates the function in the location, between the two neighbours, and saves it.
+        /// Creates the function in the location, between the two neighbours, in the given repository, or in its own one,
+        /// which it saves.
         /// </summary>
-        IFunctionModel Create(IPackageFunctionChannelModel model, Core.Contracts.Buildings.ILocationModel locationModel, IIdObject deviceId, Universal.Interfaces.ISmartIndex predecessor, Universal.Interfaces.ISmartIndex successor, string name = null);
+        IFunctionModel Create(IPackageFunctionChannelModel model, Core.Contracts.Buildings.ILocationModel locationModel, IIdObject deviceId, Universal.Interfaces.ISmartIndex predecessor, Universal.Interfaces.ISmartIndex successor, IRepository repository = null);
 
 
         IObservableCollection<Core.Contracts.Buildings.ILocationModel> GetAssociatedLocations(IFunctionModel model);
