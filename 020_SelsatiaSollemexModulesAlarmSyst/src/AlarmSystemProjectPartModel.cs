@@ -14,7 +14,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
         public AlarmSystemProjectPartModel(IIdObject idObject)
             : base(idObject)
         {
-            SystemType = SystemTypeEnum.Alarm;
+            SystemType = SystemTypeEnum.AlarmSystem;
             EntityName = "Alarm System Project Part";
             // Set explicitly so a new alarm project part starts without VdsConformity, whatever
             // the base constructor does.

@@ -75,10 +75,6 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
       }
 
 
-      /// <summary>
-      /// True when at least one entry is marked Unpair or ErrorDuringUnpair, so a failed unpair
-      /// keeps the warning up. A null list counts as nothing outstanding.
-      /// </summary>
       // No opinion on closing the project or the program or on opening a new window.
       public bool? CanCloseProject => null;
 
@@ -93,6 +89,10 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
          closeDialog = action;
       }
 
+      /// <summary>
+      /// True when at least one entry is marked Unpair or ErrorDuringUnpair, so a failed unpair
+      /// keeps the warning up. A null list counts as nothing outstanding.
+      /// </summary>
       public bool GetState() {
          if ( commissioningItemModelProvider.CommissioningItems != null ) {
             bool FunctionResult = commissioningItemModelProvider.CommissioningItems.Any(me => me.CommissioningAction == CommissioningActionType.Unpair || me.CommissioningAction == CommissioningActionType.ErrorDuringUnpair);

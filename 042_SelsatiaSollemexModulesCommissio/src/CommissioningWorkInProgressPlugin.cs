@@ -69,10 +69,6 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
       }
 
 
-      /// <summary>
-      /// True when any process known to the shared setup service reports Progress.IsRunning. No
-      /// processes gives false.
-      /// </summary>
       // A running download keeps the project and the program open; a new window may open.
       public bool? CanCloseProject => false;
 
@@ -87,6 +83,10 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
          closeDialog = action;
       }
 
+      /// <summary>
+      /// True when any process known to the shared setup service reports Progress.IsRunning. No
+      /// processes gives false.
+      /// </summary>
       public bool GetState() {
          bool FunctionResult = commissioningService.GetProcesses().Any(me => me.Value.Progress.IsRunning == true);
          return FunctionResult;

@@ -23,28 +23,14 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 	/// name validator and the location model; the zoom view model, whose constructor sorts through CollectionViewSource, and
 	/// the module services are mocked.
 	/// </summary>
-	public class BuildingJobTests
+	public class BuildingJobTests : ReplayedRegistrations
 	{
-		private readonly Mock<IRepository> repository = new Mock<IRepository>();
-		private readonly ContainerBuilder builder = new ContainerBuilder();
-
 		public BuildingJobTests()
 		{
-			builder.RegisterInstance(Mock.Of<IRepositoryFactory>(f => f.CreateRepository() == repository.Object));
 			builder.RegisterType<NamePropertyValidator>().As<IPropertyValidator>();
 			builder.RegisterType<LocationModel>().As<ILocationModel>();
 			builder.RegisterGeneric(typeof(OrderingCalculator<>)).As(typeof(IOrderingCalculator<>));
 			builder.RegisterType<LocationService>().As<ILocationService>();
-		}
-
-		private IContainer Build(params Mock[] mocks)
-		{
-			foreach (var mock in mocks)
-			{
-				builder.RegisterInstance(mock.Object).As(mock.GetType().GetGenericArguments()[0]);
-			}
-
-			return builder.Build();
 		}
 
 		[Fact]
@@ -86,7 +72,7 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 			var level = Mock.Of<IServiceObject>();
 			var events = new Prism.Events.EventAggregator();
 			builder.RegisterInstance(events).As<Prism.Events.IEventAggregator>();
-			builder.RegisterType(typeof(CoreUiModule).Assembly.GetType("Selsatia.Sollemex.Core.Ui.Buildings.BuildingZoomStateProvider", true)).As<IBuildingZoomStateProvider>();
+			builder.RegisterType(Internal("Buildings.BuildingZoomStateProvider")).As<IBuildingZoomStateProvider>();
 			var selection = Mock.Of<ISelectedTreeItemViewModelCollectionProvider>(p => p.GetLast() == Mock.Of<Contracts.IViewModel>(v => v.Id == new IdObject("projects/$p/location/$r", "r")));
 			var state = Build(Mock.Get(Mock.Of<IBuildingZoomViewCurrentLevelProvider>(p => p.CurrentLevel == level)), Mock.Get(selection)).Resolve<IBuildingZoomStateProvider>();
 

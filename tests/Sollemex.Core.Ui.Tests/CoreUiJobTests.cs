@@ -22,36 +22,18 @@ using Xunit;
 namespace Selsatia.Sollemex.Core.Ui.Tests
 {
 	/// <summary>
-	/// The jobs of issue 13 through the classes CoreUiModuleRegistry registers, with Core's services mocked. Each Load
-	/// group of the registry also registers WPF views, whose types need PresentationFramework, which Mono lacks: the
-	/// registrations of the classes a test runs are replayed as the registry makes them.
+	/// The jobs of issue 13 through the classes CoreUiModuleRegistry registers (their registrations replayed), with Core's
+	/// services mocked.
 	/// </summary>
-	public class CoreUiJobTests
+	public class CoreUiJobTests : ReplayedRegistrations
 	{
-		private readonly Mock<IRepository> repository = new Mock<IRepository>();
 		private readonly Mock<INavigationRequestPerformer> navigation = new Mock<INavigationRequestPerformer>();
 		private readonly Mock<ICurrentProjectProvider> projectProvider = new Mock<ICurrentProjectProvider>();
-		private readonly ContainerBuilder builder = new ContainerBuilder();
 
 		public CoreUiJobTests()
 		{
-			builder.RegisterInstance(Mock.Of<IRepositoryFactory>(f => f.CreateRepository() == repository.Object));
 			builder.RegisterInstance(navigation.Object);
 			builder.RegisterInstance(projectProvider.Object);
-		}
-
-		/// <summary>
-		/// Builds the container from the registrations the test replayed and the mocks, which take the place of the
-		/// services of Core and the modules.
-		/// </summary>
-		private IContainer Build(params Mock[] mocks)
-		{
-			foreach (var mock in mocks)
-			{
-				builder.RegisterInstance(mock.Object).As(mock.GetType().GetGenericArguments()[0]);
-			}
-
-			return builder.Build();
 		}
 
 		[Fact]
@@ -136,8 +118,6 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 			Mock.Get(reports.Resolve<IFunctionDatapointReportService>()).Verify(s => s.Add(blind, sources[0].Right));
 			Mock.Get(reports.Resolve<IFunctionChannelReportService>()).Verify(s => s.Add(light, sources[1].Right));
 		}
-
-		private static Type Internal(string name) => typeof(CoreUiModule).Assembly.GetType("Selsatia.Sollemex.Core.Ui." + name, true);
 
 		private static IFunctionModel Function(string name, DataAssignmentSelection assignment)
 		{

@@ -33,26 +33,8 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 	/// released-updates list service, the device-feature licensing dialog view model and the assistant user step,
 	/// which watch their models with WPF's weak event managers or name ListCollectionView (Mono lacks both).
 	/// </summary>
-	public class DialogJobTests
+	public class DialogJobTests : ReplayedRegistrations
 	{
-		private readonly Mock<IRepository> repository = new Mock<IRepository>();
-		private readonly ContainerBuilder builder = new ContainerBuilder();
-
-		public DialogJobTests()
-		{
-			builder.RegisterInstance(Mock.Of<IRepositoryFactory>(f => f.CreateRepository() == repository.Object));
-		}
-
-		private IContainer Build(params Mock[] mocks)
-		{
-			foreach (var mock in mocks)
-			{
-				builder.RegisterInstance(mock.Object).As(mock.GetType().GetGenericArguments()[0]);
-			}
-
-			return builder.Build();
-		}
-
 		[Theory]
 		[InlineData("Inputs", "Slots", "Input 1", "7", true, "Inputs", "Input 1", "7")]
 		[InlineData(" ", "Slots", null, "", false, "Slots", "Slot", "Slot")]
@@ -176,7 +158,7 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 			pairService.Setup(p => p.Execute(device, DevicePairContext.General)).ReturnsAsync(Mock.Of<IResult>(r => r.Result == pairing));
 			var licenses = new Mock<ILicenseService>();
 			// The class is internal to Core.Ui.
-			builder.RegisterType(typeof(CoreUiModule).Assembly.GetType("Selsatia.Sollemex.Core.Ui.Licensing.PairingAndLicensingService", true)).As<IPairingAndLicensingService>();
+			builder.RegisterType(Internal("Licensing.PairingAndLicensingService")).As<IPairingAndLicensingService>();
 
 			await Build(devices, pairService, licenses).Resolve<IPairingAndLicensingService>().PairDeviceAndRetrieveLicenses(device);
 

@@ -2,9 +2,6 @@ using System;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
 using Moq;
@@ -49,14 +46,7 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 	/// </summary>
 	public class ProjectJobTests
 	{
-		private static readonly Lazy<ServiceManagerConfiguration> HostManager = new Lazy<ServiceManagerConfiguration>(StartHostManager);
-
-		public ProjectJobTests()
-		{
-			// The host manager's notification server (ClientNotifier.Start, async void) accepts for the life of the process:
-			// started under xunit's context, the test would wait for it.
-			SynchronizationContext.SetSynchronizationContext(null);
-		}
+		private static readonly Lazy<ServiceManagerConfiguration> HostManager = new Lazy<ServiceManagerConfiguration>(() => HostManagerOnThisMachine.Start("coreui"));
 
 		[Fact]
 		public void NewProjectIsCreatedOnTheServiceWithItsPasswordAndListedForTheUser()
@@ -255,31 +245,6 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 				typeof(Contracts.Device.IDevicesCollectionProvider), typeof(ICloseProjectOperation));
 			services?.Invoke(builder);
 			return builder.Build(Autofac.Builder.ContainerBuildOptions.IgnoreStartableComponents);
-		}
-
-		private static ServiceManagerConfiguration StartHostManager()
-		{
-			var root = Path.Combine(Path.GetTempPath(), "coreui-" + Guid.NewGuid());
-			var manager = new ServiceManagerConfiguration
-			{
-				DatabaseRootPath = Directory.CreateDirectory(Path.Combine(root, "Databases")).FullName,
-				MetadataRootPath = Directory.CreateDirectory(Path.Combine(root, "Metadata")).FullName,
-				ManagerPort = FreePort(), NotificationPort = FreePort(), DefaultConfigurationServicePort = FreePort(),
-				BaseUrl = "/service/configuration", SyncMode = "Full", JournalMode = "Delete"
-			};
-			ServiceHostManager.RegisterTypes(manager);
-			ServiceHostManager.Run();
-			Universal.Properties.Settings.Default["HostManagerServiceUri"] = $"http://127.0.0.1:{manager.ManagerPort}/service/configuration/";
-			return manager;
-		}
-
-		private static int FreePort()
-		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
 		}
 	}
 }

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Autofac;
-using Autofac.Core;
 using LogicModule.Engine.Core;
 using LogicModule.Engine.Core.Debug;
-using LogicModule.Engine.Core.Interfaces;
 using LogicModule.Engine.Core.LogicPageModel;
-using LogicModule.ObjectModel;
 using Moq;
 using Prism.Events;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
@@ -32,39 +28,26 @@ namespace Sollemex.LogicModule.Editor.Tests
 	/// </summary>
 	public class LogicEditorDebugAndReportTests : IDisposable
 	{
-		private const string AndGate = "LogicModule.Nodes.AndGate";
-		private const string NotGate = "LogicModule.Nodes.NotGate";
-		private const string Delay = "LogicModule.Nodes.Delay";
-		private static readonly string NodeAssembly = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LogicModule.Nodes.dll");
+		private const string AndGate = NodeEngine.AndGate;
+		private const string NotGate = NodeEngine.NotGate;
+		private const string Delay = NodeEngine.Delay;
 
 		private readonly IContainer container;
 
 		public LogicEditorDebugAndReportTests()
 		{
 			var builder = new ContainerBuilder();
-			var typeManager = new EditorTypeManager(new GdsTypeService());
-			builder.RegisterInstance(typeManager).As<EditorTypeManager>();
-			builder.RegisterType<NodeMetadataCache>().As<INodeMetadataCache>().SingleInstance();
+			NodeEngine.Register(builder);
 			builder.RegisterType<Debugger>().As<IDebugger>();
 			builder.RegisterType<SimulationSchedulerService>().SingleInstance();
 			builder.RegisterType<TimeEmitter>().As<ITimeEmitter>().SingleInstance();
-			var nodeContextFactory = new NodeContextFactory();
-			nodeContextFactory.RegisterServiceCreator(typeof(ITypeService), typeof(EditorTypeService), typeManager);
-			nodeContextFactory.RegisterServiceCreator(typeof(global::LogicModule.ObjectModel.IDataPointService), typeof(SimulationGdsService));
-			nodeContextFactory.RegisterServiceCreator(typeof(ISchedulerService), typeof(NullSchedulerService));
-			nodeContextFactory.RegisterServiceCreator(typeof(IPersistenceService), typeof(global::LogicModule.Engine.Core.Proxies.PersistenceService), new NullGdsAdapterPersistence());
-			var editorNodeService = new EditorForNodeService();
-			builder.RegisterInstance(editorNodeService);
-			nodeContextFactory.RegisterServiceCreator(typeof(IEditorService), typeof(EditorForNodeServiceProxy), editorNodeService);
-			builder.RegisterType<EditorNodeRuntimeFactory>().As<IEditorNodeRuntimeFactory>().WithParameter(new PositionalParameter(0, nodeContextFactory)).WithParameter(new PositionalParameter(1, typeManager)).SingleInstance();
 			builder.RegisterType<LogicGenericReportSourceFactory>().As<ILogicGenericReportSourceFactory>().SingleInstance();
 			builder.RegisterType<Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.ReportValueDataSourceFactory>().As<IReportValueDataSourceFactory>();
 			builder.RegisterInstance(new EventAggregator()).As<IEventAggregator>();
 			builder.RegisterInstance(Mock.Of<Selsatia.Sollemex.Core.Contracts.DataPoints.IFullQualifiedNameFactory>());
 
 			container = builder.Build();
-			container.Resolve<INodeMetadataCache>().Update(new[] { AndGate, NotGate, Delay }.Select(type => new KeyValuePair<string, NodeMetadata>(NodeMetadata.BuildStreamId(type, "1.0"),
-				new NodeMetadata { Name = type, Version = "1.0", AssemblyPath = NodeAssembly })).ToArray());
+			container.Resolve<INodeMetadataCache>().Update(new[] { AndGate, NotGate, Delay }.Select(NodeEngine.Metadata).ToArray());
 		}
 
 		public void Dispose() => container.Dispose();
@@ -78,8 +61,7 @@ namespace Sollemex.LogicModule.Editor.Tests
 			return graph;
 		}
 
-		private NodeFacade Facade(IDebugger debugger, string nodeId) =>
-			new NodeFacade(debugger.LogicRuntime.GetNodeRuntime(nodeId), container.Resolve<EditorTypeManager>().GetPortType, new EditorForNodeService(), Guid.NewGuid(), new EventAggregator());
+		private NodeFacade Facade(IDebugger debugger, string nodeId) => NodeEngine.Facade(container, debugger.LogicRuntime, nodeId);
 
 		/// <summary>
 		/// Step mode halts before every node and runs one node a step; event mode runs whole events and steps the paused

@@ -4,9 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using Autofac;
-using Autofac.Core;
 using LogicModule.Engine.Core;
-using LogicModule.ObjectModel;
 using Moq;
 using Prism.Events;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
@@ -37,9 +35,8 @@ namespace Sollemex.LogicModule.Editor.Tests
 	/// </summary>
 	public class LogicEditorEditingTests : IDisposable
 	{
-		private const string AndGate = "LogicModule.Nodes.AndGate";
-		private const string Delay = "LogicModule.Nodes.Delay";
-		private static readonly string NodeAssembly = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LogicModule.Nodes.dll");
+		private const string AndGate = NodeEngine.AndGate;
+		private const string Delay = NodeEngine.Delay;
 
 		private readonly Mock<IRepository> repository = new Mock<IRepository> { DefaultValue = DefaultValue.Mock };
 		private readonly Mock<ILogicEditorRepositoryService> pages = new Mock<ILogicEditorRepositoryService>();
@@ -53,9 +50,7 @@ namespace Sollemex.LogicModule.Editor.Tests
 		{
 			// The registry's Load names WPF types that Mono can't load: the registrations the jobs need are replayed from it.
 			var builder = new ContainerBuilder();
-			var typeManager = new EditorTypeManager(new GdsTypeService());
-			builder.RegisterInstance(typeManager).As<EditorTypeManager>();
-			builder.RegisterType<NodeMetadataCache>().As<INodeMetadataCache>().SingleInstance();
+			NodeEngine.Register(builder);
 			builder.RegisterType<ManifestParserV1>().Keyed<IManifestParser>(1);
 			builder.RegisterType<ManifestParserFactory>().As<IManifestParserFactory>();
 			builder.RegisterType<NodeLibraryController>().As<INodeLibraryController>().SingleInstance();
@@ -68,15 +63,6 @@ namespace Sollemex.LogicModule.Editor.Tests
 			builder.RegisterType<Licensing.NodeLicenseInformation>().As<ILicenseInformation>();
 			builder.RegisterType<Licensing.LogicNodeLicenseItemViewModel>().As<ILogicNodeLicenseItemViewModel>();
 			builder.RegisterInstance(new Selsatia.Sollemex.Universal.Helper.DotNet45Zip()).As<Selsatia.Sollemex.Universal.Interfaces.Helper.IZipFile>();
-			var editorNodeService = new EditorForNodeService();
-			builder.RegisterInstance(editorNodeService);
-			var nodeContextFactory = new NodeContextFactory();
-			nodeContextFactory.RegisterServiceCreator(typeof(ITypeService), typeof(EditorTypeService), typeManager);
-			nodeContextFactory.RegisterServiceCreator(typeof(global::LogicModule.ObjectModel.IDataPointService), typeof(SimulationGdsService));
-			nodeContextFactory.RegisterServiceCreator(typeof(ISchedulerService), typeof(NullSchedulerService));
-			nodeContextFactory.RegisterServiceCreator(typeof(IPersistenceService), typeof(global::LogicModule.Engine.Core.Proxies.PersistenceService), new NullGdsAdapterPersistence());
-			nodeContextFactory.RegisterServiceCreator(typeof(IEditorService), typeof(EditorForNodeServiceProxy), editorNodeService);
-			builder.RegisterType<EditorNodeRuntimeFactory>().As<IEditorNodeRuntimeFactory>().WithParameter(new PositionalParameter(0, nodeContextFactory)).WithParameter(new PositionalParameter(1, typeManager)).SingleInstance();
 			// The node library's screen: its view (LogicNodeManagementView) takes this view model.
 			builder.RegisterType<LogicNodeManagementViewModel>();
 			// Core's registrations the licence rules use.
@@ -86,11 +72,8 @@ namespace Sollemex.LogicModule.Editor.Tests
 			repositoryFactory.Setup(f => f.CreateRepository()).Returns(repository.Object);
 			builder.RegisterInstance(repositoryFactory.Object);
 			builder.RegisterInstance(new EventAggregator()).As<IEventAggregator>();
-			foreach (var mock in new Mock[] { pages, licences, notifier, fileDialog, new Mock<ICurrentProjectProvider>(), new Mock<INewWindowManager>(), new Mock<IDialogBase>(),
-				new Mock<Selsatia.Sollemex.Core.Contracts.Device.IDevicesCollectionProvider>() })
-			{
-				builder.RegisterInstance(mock.Object).As(mock.GetType().GetGenericArguments()[0]);
-			}
+			NodeEngine.Register(builder, pages, licences, notifier, fileDialog, new Mock<ICurrentProjectProvider>(), new Mock<INewWindowManager>(), new Mock<IDialogBase>(),
+				new Mock<Selsatia.Sollemex.Core.Contracts.Device.IDevicesCollectionProvider>());
 
 			container = builder.Build();
 			container.Resolve<INodeLibraryController>().Initialize(Path.Combine(folder, "download"), Path.Combine(folder, "nodes"));
@@ -188,7 +171,7 @@ namespace Sollemex.LogicModule.Editor.Tests
 		private INodeFacade Runtime(string type)
 		{
 			var factory = container.Resolve<IEditorNodeRuntimeFactory>();
-			factory.Update(new[] { new KeyValuePair<string, NodeMetadata>(NodeMetadata.BuildStreamId(type, "1.0"), new NodeMetadata { Name = type, Version = "1.0", AssemblyPath = NodeAssembly }) });
+			factory.Update(new[] { NodeEngine.Metadata(type) });
 			return NodeModel.CreateNodeRuntime(type, "1.0", null, factory);
 		}
 

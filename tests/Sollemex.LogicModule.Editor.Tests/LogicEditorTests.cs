@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Autofac;
-using Autofac.Core;
 using LogicModule.Engine.Core;
-using LogicModule.Engine.Core.Interfaces;
-using LogicModule.ObjectModel;
 using LogicModule.Engine.Core.LogicPageModel;
 using Moq;
 using Prism.Events;
@@ -28,9 +25,8 @@ namespace Sollemex.LogicModule.Editor.Tests
 	/// </summary>
 	public class LogicEditorTests : IDisposable
 	{
-		private const string AndGate = "LogicModule.Nodes.AndGate";
-		private const string NotGate = "LogicModule.Nodes.NotGate";
-		private static readonly string NodeAssembly = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LogicModule.Nodes.dll");
+		private const string AndGate = NodeEngine.AndGate;
+		private const string NotGate = NodeEngine.NotGate;
 
 		private readonly Mock<IRepository> repository = new Mock<IRepository> { DefaultValue = DefaultValue.Mock };
 		private readonly Mock<IAsyncResultNotifier> notifier = new Mock<IAsyncResultNotifier>();
@@ -44,9 +40,7 @@ namespace Sollemex.LogicModule.Editor.Tests
 			// The registry's Load names WPF types (its views, Window) that Mono can't load: the registrations the jobs
 			// need are replayed from it.
 			var builder = new ContainerBuilder();
-			var typeManager = new EditorTypeManager(new GdsTypeService());
-			builder.RegisterInstance(typeManager).As<EditorTypeManager>();
-			builder.RegisterType<NodeMetadataCache>().As<INodeMetadataCache>().SingleInstance();
+			NodeEngine.Register(builder);
 			builder.RegisterType<Debugger>().As<IDebugger>();
 			builder.RegisterType<SimulationSchedulerService>().SingleInstance();
 			builder.RegisterType<TimeEmitter>().As<ITimeEmitter>().SingleInstance();
@@ -57,40 +51,21 @@ namespace Sollemex.LogicModule.Editor.Tests
 			builder.RegisterType<Controller.Library.ManifestParserFactory>().As<IManifestParserFactory>();
 			builder.RegisterType<Controller.Library.NodePackageModelFactory>().As<INodePackageModelFactory>();
 			builder.RegisterInstance(new Selsatia.Sollemex.Universal.Helper.DotNet45Zip()).As<Selsatia.Sollemex.Universal.Interfaces.Helper.IZipFile>();
-			var editorNodeService = new EditorForNodeService();
-			builder.RegisterInstance(editorNodeService);
-			var nodeContextFactory = new NodeContextFactory();
-			nodeContextFactory.RegisterServiceCreator(typeof(ITypeService), typeof(EditorTypeService), typeManager);
-			nodeContextFactory.RegisterServiceCreator(typeof(IDataPointService), typeof(SimulationGdsService));
-			nodeContextFactory.RegisterServiceCreator(typeof(ISchedulerService), typeof(NullSchedulerService));
-			nodeContextFactory.RegisterServiceCreator(typeof(IPersistenceService), typeof(global::LogicModule.Engine.Core.Proxies.PersistenceService), new NullGdsAdapterPersistence());
-			nodeContextFactory.RegisterServiceCreator(typeof(IEditorService), typeof(EditorForNodeServiceProxy), editorNodeService);
-			builder.RegisterType<EditorNodeRuntimeFactory>().As<IEditorNodeRuntimeFactory>().WithParameter(new PositionalParameter(0, nodeContextFactory)).WithParameter(new PositionalParameter(1, typeManager)).SingleInstance();
 			var repositoryFactory = new Mock<IRepositoryFactory>();
 			repositoryFactory.Setup(f => f.CreateRepository()).Returns(repository.Object);
 			builder.RegisterInstance(repositoryFactory.Object);
 			builder.RegisterInstance(new EventAggregator()).As<IEventAggregator>();
-			foreach (var mock in new Mock[] { notifier, pages, constraints, nameValidator })
-			{
-				builder.RegisterInstance(mock.Object).As(mock.GetType().GetGenericArguments()[0]);
-			}
+			NodeEngine.Register(builder, notifier, pages, constraints, nameValidator);
 
 			container = builder.Build();
 		}
 
 		public void Dispose() => container.Dispose();
 
-		private static KeyValuePair<string, global::LogicModule.Engine.Core.NodeMetadata> Metadata(string type) =>
-			new KeyValuePair<string, global::LogicModule.Engine.Core.NodeMetadata>(global::LogicModule.Engine.Core.NodeMetadata.BuildStreamId(type, "1.0"),
-				new global::LogicModule.Engine.Core.NodeMetadata { Name = type, Version = "1.0", AssemblyPath = NodeAssembly });
-
-		private NodeFacade Facade(global::LogicModule.Engine.Core.LogicRuntime runtime, string nodeId) =>
-			new NodeFacade(runtime.GetNodeRuntime(nodeId), container.Resolve<EditorTypeManager>().GetPortType, new EditorForNodeService(), Guid.NewGuid(), new EventAggregator());
-
 		[Fact]
 		public void SimulationHaltsAtABreakpointAndGoesOnWhenContinued()
 		{
-			container.Resolve<INodeMetadataCache>().Update(new[] { Metadata(AndGate), Metadata(NotGate) });
+			container.Resolve<INodeMetadataCache>().Update(new[] { NodeEngine.Metadata(AndGate), NodeEngine.Metadata(NotGate) });
 			var graph = new LogicGraph { PageId = "page", AppDomainId = 1 };
 			graph.Add("and", new NodeDescription("and", null) { Type = AndGate, Version = "1.0" });
 			graph.Add("not", new NodeDescription("not", null) { Type = NotGate, Version = "1.0" });
@@ -99,8 +74,8 @@ namespace Sollemex.LogicModule.Editor.Tests
 			using (var debugger = container.Resolve<IDebugger>())
 			{
 				debugger.LogicRuntime.AddLogicGraphs(new[] { graph });
-				var and = Facade(debugger.LogicRuntime, "and");
-				var not = Facade(debugger.LogicRuntime, "not");
+				var and = NodeEngine.Facade(container, debugger.LogicRuntime, "and");
+				var not = NodeEngine.Facade(container, debugger.LogicRuntime, "not");
 				and.Inputs.Single(p => p.Name == "Input1").Value = true;
 				Assert.Equal(true, not.Outputs.Single().Value);
 

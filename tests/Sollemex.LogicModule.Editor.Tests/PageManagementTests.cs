@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -9,7 +8,6 @@ using System.Text;
 using System.Xml.Linq;
 using Autofac;
 using Moq;
-using Selsatia.Service.HostManager;
 using Selsatia.Sollemex.ConfigurationServiceClient;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.ProjectMetadata;
@@ -37,20 +35,7 @@ namespace Sollemex.LogicModule.Editor.Tests
 		[Fact]
 		public void CreatedPageIsRenamedAndTaggedOnTheService()
 		{
-			var root = Path.Combine(Path.GetTempPath(), "logicpages-" + Guid.NewGuid());
-			var manager = new ServiceManagerConfiguration
-			{
-				DatabaseRootPath = Directory.CreateDirectory(Path.Combine(root, "Databases")).FullName,
-				MetadataRootPath = Directory.CreateDirectory(Path.Combine(root, "Metadata")).FullName,
-				ManagerPort = FreePort(), NotificationPort = FreePort(), DefaultConfigurationServicePort = FreePort(),
-				BaseUrl = "/service/configuration", SyncMode = "Full", JournalMode = "Delete"
-			};
-			ServiceHostManager.RegisterTypes(manager);
-			// The host manager's web socket notifier is an endless async void loop: started under xunit's context, it keeps a
-			// passing test from ever ending.
-			System.Threading.SynchronizationContext.SetSynchronizationContext(null);
-			ServiceHostManager.Run();
-			Selsatia.Sollemex.Universal.Properties.Settings.Default["HostManagerServiceUri"] = $"http://127.0.0.1:{manager.ManagerPort}/service/configuration/";
+			Selsatia.Sollemex.Core.Ui.Tests.HostManagerOnThisMachine.Start("logicpages");
 			var settings = new Mock<ISettingsModel>().SetupAllProperties();
 			settings.Object.UserName = "test";
 			// The factory gets the logic model read through the client's cache: the editor's own lookup (RetrieveLogicModel) fills
@@ -117,15 +102,6 @@ namespace Sollemex.LogicModule.Editor.Tests
 			builder.RegisterType<LogicPageManagementController>().As<ILogicPageManagementController>().SingleInstance();
 			builder.RegisterType<LogicPageTagController>().As<ILogicPageTagController>().SingleInstance();
 			return builder.Build(Autofac.Builder.ContainerBuildOptions.IgnoreStartableComponents);
-		}
-
-		private static int FreePort()
-		{
-			var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-			listener.Start();
-			var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
 		}
 	}
 }

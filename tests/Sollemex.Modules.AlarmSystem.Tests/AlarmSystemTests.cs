@@ -32,6 +32,7 @@ using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Xunit;
+using static Sollemex.Tests.Shared.UndispatchedValidator;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 {
@@ -209,22 +210,6 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 		{
 			var registration = container.ComponentRegistry.Registrations.Single(r => typeName == null ? r.Activator.LimitType == typeof(T) : r.Activator.LimitType.Name == typeName);
 			return (T)container.ResolveComponent(registration, Enumerable.Empty<Parameter>());
-		}
-
-		/// <summary>
-		/// A validator whose messages are not handed to WPF's dispatcher, which Mono lacks.
-		/// </summary>
-		private static ValidatorBase Undispatched(ValidatorBase validator)
-		{
-			typeof(ValidatorBase).GetField("messages", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(validator, new UndispatchedMessages());
-			return validator;
-		}
-
-		private sealed class UndispatchedMessages : SelsatiaObservableViewModelCollection<ValidationMessage>
-		{
-			protected override void OnCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e) { }
-
-			protected override void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e) { }
 		}
 
 		/// <summary>

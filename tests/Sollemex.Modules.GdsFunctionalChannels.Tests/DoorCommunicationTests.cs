@@ -30,6 +30,7 @@ using Selsatia.Sollemex.Modules.DoorCommunication.Validator;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Types;
 using Xunit;
+using static Sollemex.Tests.Shared.UndispatchedValidator;
 using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 
 namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Tests
@@ -148,19 +149,6 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Tests
 		/// Universal's view model collection hands them to the WPF dispatcher, which Mono lacks.
 		/// </summary>
 		private T Validator<T>() => Undispatched(container.Resolve<IEnumerable<IValidator>>().OfType<T>().Single());
-
-		internal static T Undispatched<T>(T validator)
-		{
-			typeof(ValidatorBase).GetField("messages", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(validator, new UndispatchedMessages());
-			return validator;
-		}
-
-		private sealed class UndispatchedMessages : SelsatiaObservableViewModelCollection<ValidationMessage>
-		{
-			protected override void OnCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e) { }
-
-			protected override void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e) { }
-		}
 
 		[Fact]
 		public void SettingsTileReadsTheDoorCommunicationSystemAndApplicationSettings()

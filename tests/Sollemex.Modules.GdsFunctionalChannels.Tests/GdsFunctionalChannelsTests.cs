@@ -18,6 +18,7 @@ using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Interfaces.Reports;
 using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Models;
 using Selsatia.Sollemex.Universal.Collections;
 using Xunit;
+using static Sollemex.Tests.Shared.UndispatchedValidator;
 
 namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Tests
 {
@@ -155,7 +156,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Tests
 			var channels = new ISceneSetModel[] { empty, complete, unvalued, Channel((i, c, p) => new SceneSetModel(i, c, p)) };
 			channelServiceFactory.Setup(f => f.Create(It.IsAny<string>(), It.IsAny<string[]>())).Returns(Mock.Of<IFunctionalChannelService>(s => s.GetChannels<ISceneSetModel>(device) == new SelsatiaObservableCollection<ISceneSetModel>(channels)));
 
-			var validator = DoorCommunicationTests.Undispatched(container.Resolve<IEnumerable<IValidator>>().OfType<Validators.SceneSetValidator>().Single());
+			var validator = Undispatched(container.Resolve<IEnumerable<IValidator>>().OfType<Validators.SceneSetValidator>().Single());
 			validator.Validate();
 
 			Assert.Equal(3, validator.Messages.Count());

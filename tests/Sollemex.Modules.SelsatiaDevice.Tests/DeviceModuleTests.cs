@@ -24,6 +24,7 @@ using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Services;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Types;
 using Xunit;
+using static Sollemex.Tests.Shared.UndispatchedValidator;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 {
@@ -75,23 +76,6 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			builder.RegisterType<DeviceCredentialsValidator>().As<IValidator>().SingleInstance();
 			builder.RegisterType<Services.FeatureMasterDeviceService>().As<IFeatureMasterDeviceService>();
 			builder.RegisterType(module.GetType("Selsatia.Sollemex.Modules.SelsatiaDevice.Services.MustHaveDeviceCertificateProvider", true)).As<IMustHaveDeviceCertificateProvider>();
-		}
-
-		/// <summary>
-		/// A validator's messages are posted through WPF's dispatcher, which Mono lacks: the validator gets a list that
-		/// posts nothing.
-		/// </summary>
-		private static T Undispatched<T>(T validator) where T : ValidatorBase
-		{
-			typeof(ValidatorBase).GetField("messages", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(validator, new UndispatchedMessages());
-			return validator;
-		}
-
-		private sealed class UndispatchedMessages : SelsatiaObservableViewModelCollection<ValidationMessage>
-		{
-			protected override void OnCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e) { }
-
-			protected override void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e) { }
 		}
 
 		private static IPhysicalDeviceModel Device(string name, string type = "GIADEVKX01", string certificate = null, string packageId = null)

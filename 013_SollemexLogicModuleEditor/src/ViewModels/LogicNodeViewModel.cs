@@ -44,7 +44,6 @@ namespace Sollemex.LogicModule.Editor.ViewModels
         private string availableUpdateVersion;
         private INodeFacade simulationNodeFacade;
         private ElementState state;
-        private CancellationToken dragToken;
 
         public LogicNodeViewModel(
             NodeMetadataModel nodeMetadataModel,
@@ -214,7 +213,6 @@ namespace Sollemex.LogicModule.Editor.ViewModels
         /// </summary>
         public void StartDragConnection(LogicPortViewModel startPort, CancellationToken ct)
         {
-            this.dragToken = ct;
             foreach (var port in this.inputs.Concat(this.outputs))
             {
                 if (ct.IsCancellationRequested)

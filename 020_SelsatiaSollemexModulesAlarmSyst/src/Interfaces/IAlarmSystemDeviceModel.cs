@@ -2,7 +2,6 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Universal.Interfaces;
 
-using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Interfaces
 {
     /// <summary>

@@ -2,11 +2,6 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces;
 using Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules;
 using Selsatia.Sollemex.Universal.Interfaces;
 
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
-using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
-using IObservableServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IObservableServiceObject;
-using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Interfaces
 {
     /// <summary>

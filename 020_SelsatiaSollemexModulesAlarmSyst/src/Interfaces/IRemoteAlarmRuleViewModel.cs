@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Selsatia.Sollemex.Universal.Interfaces.ViewModels;
 
-using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Interfaces
 {
     /// <summary>

@@ -5,7 +5,6 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 using Selsatia.Sollemex.Core.Contracts;
 
 
-using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model
 {
   /// <summary>

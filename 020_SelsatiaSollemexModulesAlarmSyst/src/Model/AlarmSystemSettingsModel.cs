@@ -1,5 +1,3 @@
-using Selsatia.Sollemex.Core.ModuleSettings.Model;
-using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model
 {
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;

@@ -11,8 +11,6 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Model;
 using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
 using Selsatia.Sollemex.Universal.Interfaces;
 
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser
 {
     public class AlarmSystemDeviceModelParser : DeviceModelParser, IEntityParser

@@ -1,5 +1,3 @@
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Core.Contracts;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser
 {
     using System;

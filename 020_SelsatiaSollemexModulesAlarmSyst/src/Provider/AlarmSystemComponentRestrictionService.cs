@@ -10,7 +10,6 @@ using System.Linq;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 {
-    using Resources = Selsatia.Sollemex.Modules.AlarmSystem.Properties.Resources;
   public class AlarmSystemComponentRestrictionService : IComponentRestrictionService
    {
      private IAlarmSystemComponentPoolParser alarmSystemComponentPoolParser;

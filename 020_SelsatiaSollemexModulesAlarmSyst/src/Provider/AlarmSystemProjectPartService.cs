@@ -55,13 +55,13 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
             {
                 using (var repository = repositoryFactory.CreateRepository())
                 {
-                    var cpu = repository.GetChildCollection<IPhysicalDeviceModel>(ProjectPart, QualifiedName.Devices);
+                    var cpu = repository.GetChildCollection<IPhysicalDeviceModel>(ProjectPart, QualifiedName.PhysicalDevice);
 
                     if (cpu.Any())
                     {
                         // Throws when there is more than one physical device, or when the device
                         // does not have exactly one sub device.
-                        return repository.GetChildCollection<ISubDeviceModel>(cpu.Single(), QualifiedName.SubDevices).Single();
+                        return repository.GetChildCollection<ISubDeviceModel>(cpu.Single(), QualifiedName.SubDevice).Single();
                     }
                 }
             }

@@ -261,7 +261,6 @@ namespace Selsatia.Sollemex.Universal.Extensions
         }
 
         private static IEnumerable<TClass> GetChunk<TClass>(IEnumerator<TClass> enumerator, int chunkSize)
-
         {
             do
             {

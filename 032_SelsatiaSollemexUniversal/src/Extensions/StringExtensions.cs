@@ -40,8 +40,6 @@ namespace Selsatia.Sollemex.Universal.Extensions
         /// Reads a device value as a flag: "1" and "true" (any case) give true, anything else, null included, false.
         /// </summary>
         public static bool ToBool(this string value)
-
-
         {
             string trimmed = value?.Trim();
             return trimmed == "1" || string.Equals(trimmed, bool.TrueString, StringComparison.OrdinalIgnoreCase);

@@ -21,12 +21,22 @@ namespace Selsatia.Sollemex.Universal.Mvvm
 
         #region Methods
 
-        /// <summary>
-        /// Registered disposables are disposed first. base.Dispose then releases weak listeners and
-        /// stored IDisposable values.
-        /// </summary>
         public override void Dispose()
         {
+            this.Dispose(true);
+        }
+
+        /// <summary>
+        /// Registered disposables are disposed first. base.Dispose then releases weak listeners and
+        /// stored IDisposable values. Subclasses override this to release their own state.
+        /// </summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!disposing)
+            {
+                return;
+            }
+
             this.Disposables.ForEach(me =>
             {
                 me.Dispose();

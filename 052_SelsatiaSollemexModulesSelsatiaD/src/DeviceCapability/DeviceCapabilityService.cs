@@ -4,10 +4,10 @@ using System.Linq;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Device.Capability;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.DeviceCapability;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.Interfaces;
 using Selsatia.Sollemex.Universal.Exceptions;
 using Selsatia.Sollemex.Universal.Logging;
-using Selsatia.Sollemex.Core.Contracts.Discovery;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCapability
 {

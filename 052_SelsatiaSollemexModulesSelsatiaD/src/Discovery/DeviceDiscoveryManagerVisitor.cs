@@ -7,7 +7,6 @@ using Selsatia.Sollemex.Core.Interfaces.Discovery.Device;
 using Selsatia.Sollemex.Universal.Interfaces.Promisses;
 using Selsatia.Sollemex.Universal.Promisses;
 using log4net;
-using Selsatia.Sollemex.Core.Contracts.Discovery;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Discovery
 {

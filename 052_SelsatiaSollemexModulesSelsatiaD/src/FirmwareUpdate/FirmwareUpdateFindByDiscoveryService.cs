@@ -15,8 +15,6 @@ using Selsatia.Sollemex.Universal.Interfaces.Progress;
 using Selsatia.Sollemex.Universal.Logging;
 using log4net;
 using Version = Selsatia.Sollemex.Universal.Version.Version;
-using Selsatia.Sollemex.Core.Contracts.Discovery;
-using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.FirmwareUpdate;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 {

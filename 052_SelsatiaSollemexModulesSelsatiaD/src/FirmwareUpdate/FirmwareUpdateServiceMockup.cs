@@ -14,7 +14,6 @@ using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Mvvm;
 using XmlRpc = CookComputing.XmlRpc;
-using Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.Interfaces;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 {

@@ -1,7 +1,7 @@
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces
 {
     using System.Xml.Linq;
-    using static Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.DevicePackageParser;
+    using Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.DevicePackageParser;
 
     public interface IDevicePackageDescriptionParser
     {

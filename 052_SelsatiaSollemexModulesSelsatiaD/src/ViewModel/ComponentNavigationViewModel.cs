@@ -10,8 +10,8 @@ using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using Selsatia.Sollemex.Universal.Models;
 using Microsoft.Practices.Prism.Mvvm;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel
 {

@@ -1,17 +1,15 @@
 using System.Linq;
 using Selsatia.Sollemex.Core.Extensions;
 using Selsatia.Sollemex.Core.Interfaces;
+using Selsatia.Sollemex.Core.Ui.Navigation;
+using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Cache;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.View;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using IViewInjector = Selsatia.Sollemex.Core.Interfaces.IViewInjector;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Core.Contracts;
-using Selsatia.Sollemex.Core.Contracts.Navigation;
-using Selsatia.Sollemex.Core.Contracts.ViewModelIncarnation;
+using Selsatia.Sollemex.Core.Ui.ViewModel.Navigation;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel
 {

@@ -6,10 +6,11 @@ using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Extensions;
 using Selsatia.Sollemex.Core.Interfaces;
+using Selsatia.Sollemex.Core.Ui.Navigation;
+using Selsatia.Sollemex.Core.Ui.ViewModel.Navigation;
+using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Cache;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.View;
 using Selsatia.Sollemex.Universal.Interfaces;
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Core.Contracts.ViewModelIncarnation;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel
 {

@@ -37,7 +37,6 @@ using Selsatia.Sollemex.Universal.Types.DragDrop;
 using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
 using Microsoft.Practices.Prism.Mvvm;
 using Application = System.Windows.Application;
-using IViewController = Selsatia.Sollemex.Core.Contracts.IViewController;
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel
 {
     public class SelsatiaDeviceViewModel : BindableBase, ISelsatiaDeviceViewModel, IDeviceViewModel, IViewModel, IStructureItem, IPositionable, INotifyPropertyChanged, INotifyActionPerformed, IDropTarget, IDragDropInfo, IDragSource, IWeakEventListenerHost, IWeakEventListener

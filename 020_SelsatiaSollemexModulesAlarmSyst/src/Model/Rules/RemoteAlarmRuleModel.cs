@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using Selsatia.Sollemex.ConfigurationServiceClient.Model;
 using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules
 {
     /// <summary>

@@ -9,9 +9,6 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Types;
 
-using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
-using Selsatia.Sollemex.Core.Contracts;
-using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Rules
 {
     /// <summary>

@@ -18,7 +18,6 @@ using Selsatia.Sollemex.Resources;
 using Microsoft.Practices.Prism.Events;
 using Selsatia.Sollemex.Universal.Infrastructure;
 
-using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Rules
 {
     /// <summary>

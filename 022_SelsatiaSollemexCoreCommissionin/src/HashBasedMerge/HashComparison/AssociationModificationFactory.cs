@@ -18,10 +18,10 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.HashComparison
             var last = new HashSet<IAssociationIdentity>(lastCommissioningSnapshot ?? Enumerable.Empty<IAssociationIdentity>());
             var modifications = new Dictionary<IAssociationIdentity, AssociationModification>();
 
-            foreach (var association in gds.Concat(obvobex).Concat(last))
+            foreach (var association in gds.Union(obvobex).Union(last))
             {
                 var modification = GetModification(last.Contains(association), gds.Contains(association), obvobex.Contains(association));
-                if (modification.HasValue && !modifications.ContainsKey(association))
+                if (modification.HasValue)
                 {
                     modifications.Add(association, modification.Value);
                 }

@@ -227,12 +227,7 @@ namespace Sollemex.GdsChannels.Common.ViewModels
             }
         }
 
-        public override void Dispose()
-        {
-            this.Dispose(true);
-        }
-
-        protected virtual void Dispose(bool disposing)
+        protected override void Dispose(bool disposing)
         {
             // The token from RegisterToken is not disposed here; only the two model tokens are.
             if (disposing)
@@ -246,10 +241,7 @@ namespace Sollemex.GdsChannels.Common.ViewModels
                     valueTypeUrnToken.Dispose();
                 }
             }
-            if (disposing)
-            {
-                base.Dispose();
-            }
+            base.Dispose(disposing);
         }
 
         private void OnObjectChanged(object sender, PropertyChangedEventArgs e)

@@ -470,19 +470,14 @@ namespace Sollemex.GdsChannels.Common.ViewModels
       DeleteAllDataPointsCommand.RaiseCanExecuteChanged();
     }
 
-    public override void Dispose()
+    protected override void Dispose(bool disposing)
     {
-      this.Dispose(true);
-    }
-
-    protected virtual void Dispose(bool disposing)
-    {
+      base.Dispose(disposing);
       // Only an explicit Dispose clears the selection. A finalizer call (disposing == false)
       // touches no managed state.
       if (disposing == false)
         return;
 
-      base.Dispose();
       if (SelectedDataPoints != null)
         SelectedDataPoints.Clear();
     }

@@ -77,22 +77,6 @@ namespace Sollemex.GdsChannels.Common.ViewModels
             RenameCommand = new RelayCommand(_ => Rename(), _ => this.SelectedItem as GdsChannelViewModelBase<T> != null, false);
         }
 
-        /// <summary>
-        /// Disposes through <see cref="Dispose(bool)"/>, which the management view models override.
-        /// </summary>
-        public override void Dispose()
-        {
-            this.Dispose(true);
-        }
-
-        protected virtual void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                base.Dispose();
-            }
-        }
-
         #region Implementation of INavigationAware
 
         /// <summary>

@@ -1,7 +1,7 @@
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.Interfaces
 {
     using Selsatia.Sollemex.Core.Contracts.Device;
-    using static Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.DevicePackageParser;
+    using Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.DevicePackageParser;
 
     /// <summary>
     /// Parses one device package into a catalog item and, separately, into its plug-in description.

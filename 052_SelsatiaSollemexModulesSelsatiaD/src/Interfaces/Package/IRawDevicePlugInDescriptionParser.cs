@@ -1,15 +1,8 @@
-using System.Xml.Linq;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models.RawModels;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package
 {
-    public interface IRawDevicePlugInDescriptionParser
+    public interface IRawDevicePlugInDescriptionParser : IRawParserBase<RawDevicePlugInDescriptionModel>
     {
-        /// <summary>
-        /// Check the document with CanParse before calling Parse.
-        /// </summary>
-        bool CanParse(XDocument document);
-
-        RawDevicePlugInDescriptionModel Parse(XDocument document);
     }
 }

@@ -1,15 +1,8 @@
-using System.Xml.Linq;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models.RawModels;
 
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package
 {
-    public interface IRawObvobexDeviceDefinitionParser
+    public interface IRawObvobexDeviceDefinitionParser : IRawParserBase<RawObvobexDeviceDefinitionModel>
     {
-        /// <summary>
-        /// Check the document with CanParse before calling Parse.
-        /// </summary>
-        bool CanParse(XDocument document);
-
-        RawObvobexDeviceDefinitionModel Parse(XDocument document);
     }
 }

@@ -1,3 +1,4 @@
+using Selsatia.Sollemex.ConfigurationServiceClient.Associations;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels;
 using Selsatia.Sollemex.Universal.Types;
@@ -92,8 +93,8 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
             /// </summary>
             public IList<IBidirectionalAssociationMember> AssociationMembers => new IBidirectionalAssociationMember[]
             {
-                new PatchedMember(TargetId1, parser.AssociationMembers[0]),
-                new PatchedMember(TargetId2, parser.AssociationMembers[1])
+                new BidirectionalAssociationMember(TargetId1, parser.AssociationMembers[0].SortIndex, parser.AssociationMembers[0].Category),
+                new BidirectionalAssociationMember(TargetId2, parser.AssociationMembers[1].SortIndex, parser.AssociationMembers[1].Category)
             };
 
             public override string ToString()
@@ -157,32 +158,6 @@ namespace Selsatia.Sollemex.Modules.Visualization.Operations.Merger.Function
             public IAssociationLink Copy()
             {
                 throw new System.NotImplementedException();
-            }
-        }
-
-        /// <summary>
-        /// One end of a patched link: the new id with the old end's category and sort index.
-        /// </summary>
-        class PatchedMember : IBidirectionalAssociationMember
-        {
-            private string sortIndex;
-
-            public PatchedMember(IIdObject idObject, IBidirectionalAssociationMember oldMember)
-            {
-                IdObject = idObject;
-                Category = oldMember.Category;
-                sortIndex = oldMember.SortIndex;
-            }
-
-            public IIdObject IdObject { get; set; }
-
-            public EntityType Category { get; }
-
-            public string SortIndex => sortIndex;
-
-            public void UpdateSortIndex(string newIndex)
-            {
-                sortIndex = newIndex;
             }
         }
     }

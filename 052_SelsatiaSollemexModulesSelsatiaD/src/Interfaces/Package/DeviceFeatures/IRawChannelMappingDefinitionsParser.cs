@@ -1,14 +1,6 @@
-using System.Xml.Linq;
-
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package.DeviceFeatures
 {
-    public interface IRawChannelMappingDefinitionsParser
+    public interface IRawChannelMappingDefinitionsParser : IRawParserBase<IRawChannelMappingDefinitions>
     {
-        /// <summary>
-        /// Check the document with CanParse before calling Parse.
-        /// </summary>
-        bool CanParse(XDocument document);
-
-        IRawChannelMappingDefinitions Parse(XDocument document);
     }
 }

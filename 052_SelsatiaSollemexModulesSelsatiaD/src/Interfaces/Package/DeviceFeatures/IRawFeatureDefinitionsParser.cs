@@ -1,14 +1,6 @@
-using System.Xml.Linq;
-
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package.DeviceFeatures
 {
-    public interface IRawFeatureDefinitionsParser
+    public interface IRawFeatureDefinitionsParser : IRawParserBase<IRawFeatureDefinitions>
     {
-        /// <summary>
-        /// Check the document with CanParse before calling Parse.
-        /// </summary>
-        bool CanParse(XDocument document);
-
-        IRawFeatureDefinitions Parse(XDocument document);
     }
 }
