@@ -222,7 +222,7 @@ namespace LogicModule.Nodes
             UnschedulePwm();
 
             //Calculate next state for PwmModOutput
-            bool newPwmModOutput = SchedulerService.Now.Ticks % PulseWidth.Value.Ticks / PulseWidth.Value.Ticks < outputValue;
+            bool newPwmModOutput = 100.0 * (SchedulerService.Now.Ticks % PulseWidth.Value.Ticks) / PulseWidth.Value.Ticks < outputValue;
 
             //Set modulated output
             if (!PulseWidthModulation.HasValue || (newPwmModOutput != PulseWidthModulation.Value))

@@ -163,6 +163,8 @@ namespace LogicModule.Engine.Core
 				try
 				{
 					next.Item2.Value = configuration[next.Item1.Name];
+					// A configured value is where the node starts, not a change its first run would see.
+					(next.Item2 as ValueObject)?.ResetWasSet();
 				}
 				catch (Exception ex) when (ex is ArgumentException || ex is FormatException || ex is InvalidCastException || ex is OverflowException)
 				{

@@ -8,6 +8,9 @@ using System.Linq;
 using System.Reflection;
 using LogicModule.ObjectModel.TypeSystem;
 
+// The engine's core clears the set marks of a page's configuration.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LogicModule.Engine.Core")]
+
 namespace LogicModule.ObjectModel
 {
 	/// <summary>

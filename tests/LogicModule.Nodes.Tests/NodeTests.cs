@@ -130,6 +130,22 @@ namespace LogicModule.Nodes.Tests
 		}
 
 		[Fact]
+		public void HeaterCoolerPulseIsOnForItsOutputShareOfEachPulseWidth()
+		{
+			var controller = new HeaterCoolerController(context);
+			controller.Startup();
+			// A third into the 15 minute pulse width an output of 25 % has its pulse off until the next pulse width starts.
+			scheduler.Advance(TimeSpan.FromMinutes(5));
+			Run(controller, () => { controller.SetPoint.Value = 21; controller.Input.Value = 20; });
+			Assert.Equal(25, controller.Output.Value, 9);
+			Assert.False(controller.PulseWidthModulation.Value);
+			scheduler.Advance(TimeSpan.FromMinutes(10));
+			Assert.True(controller.PulseWidthModulation.Value);
+			scheduler.Advance(TimeSpan.FromMinutes(3.75));
+			Assert.False(controller.PulseWidthModulation.Value);
+		}
+
+		[Fact]
 		public void DelayAndWatchdogActWhenTheSchedulerReachesTheirTime()
 		{
 			var delay = new Delay(context);

@@ -107,5 +107,27 @@ namespace Sollemex.LogicModule.Editor.Engine.Tests
 				Assert.Equal(false, not.Outputs.Single().Value);
 			}
 		}
+
+		[Fact]
+		public void SimulatedPageStartsWithItsConfigurationNotMarkedAsChanged()
+		{
+			const string Recognizer = "LogicModule.Nodes.ShortLongPressRecognizer";
+			var typeManager = new EditorTypeManager(new GdsTypeService());
+			var metadata = new NodeMetadataCache();
+			metadata.Update(new[] { Metadata(Recognizer) });
+			var graph = new LogicGraph { PageId = "page", AppDomainId = 1 };
+			graph.Add("press", Description("press", Recognizer, new Dictionary<string, object> { { "TimeLimit", TimeSpan.FromSeconds(3) } }));
+
+			using (var runtime = new LogicRuntime(CreateContextFactory(typeManager, null), null, metadata, null))
+			{
+				runtime.AddLogicGraphs(new[] { graph });
+				var press = new NodeFacade(runtime.GetNodeRuntime("press"), typeManager.GetPortType, new EditorForNodeService(), Guid.NewGuid(), new EventAggregator());
+
+				// The first press on the page counts: the configured time limit is not taken for a change that drops it.
+				press.Inputs.Single(p => p.Name == "Input").Value = true;
+				press.Inputs.Single(p => p.Name == "Input").Value = false;
+				Assert.Equal(true, press.Outputs.Single(p => p.Name == "WasShortPress").Value);
+			}
+		}
 	}
 }
