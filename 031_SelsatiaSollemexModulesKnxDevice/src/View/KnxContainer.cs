@@ -1,5 +1,5 @@
 // Plain view written for the build: no XAML of the KNX container came with this part. It hosts the regions the container's
-// incarnator and the module fill: header, content, library and side bar.
+// incarnator and the modules fill: header, content, library, side bar and bottom.
 namespace Selsatia.Sollemex.Modules.KnxDevices.View
 {
     using System.Windows.Controls;
@@ -21,6 +21,7 @@ namespace Selsatia.Sollemex.Modules.KnxDevices.View
             panel.Children.Add(CreateRegionHost(RegionNames.KnxContentHeaderRegion, Dock.Top));
             panel.Children.Add(CreateRegionHost(RegionNames.KnxLibraryRegion, Dock.Left));
             panel.Children.Add(CreateRegionHost(RegionNames.KnxContainerSideBarRegion, Dock.Right));
+            panel.Children.Add(CreateRegionHost("KnxBottomRegion", Dock.Bottom));
             panel.Children.Add(CreateRegionHost("KnxContentRegion", Dock.Left));
             this.Content = panel;
         }

@@ -1,5 +1,5 @@
 // Plain view written for the build: no XAML of the KNX library came with this part. It hosts the library tab region that the
-// module fills with the Building and Devices tabs.
+// module fills with the Building and Devices tabs; in a SyriTro project (GONE mode) the tabs of the GONE mode region.
 namespace Selsatia.Sollemex.Modules.KnxDevices.View
 {
     using System.Windows.Controls;
@@ -8,7 +8,8 @@ namespace Selsatia.Sollemex.Modules.KnxDevices.View
     using Prism.Regions;
 
     /// <summary>
-    /// The KNX library (region "KnxLibraryRegion") with its tabs (region "LibraryTabControlRegion").
+    /// The KNX library (region "KnxLibraryRegion") with its tabs (region "LibraryTabControlRegion", or
+    /// "LibraryTabControlRegionGONEMode" while a SyriTro project is open).
     /// </summary>
     public class KnxLibrary : UserControl
     {
@@ -16,7 +17,7 @@ namespace Selsatia.Sollemex.Modules.KnxDevices.View
         {
             this.DataContext = viewModel;
             var tabs = new TabControl();
-            RegionManager.SetRegionName(tabs, "LibraryTabControlRegion");
+            RegionManager.SetRegionName(tabs, currentProjectProvider.GetCurrentOpenedProject()?.SyriTro == true ? "LibraryTabControlRegionGONEMode" : "LibraryTabControlRegion");
             this.Content = tabs;
         }
     }
