@@ -29,6 +29,8 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 
         bool IsSimulationRunning { get; }
 
+        bool IsGridLinesEnabled { get; set; }
+
         ICommand RenameLogicPagesCommand { get; }
 
         ILogicSimulationViewModel SimulationViewModel { get; }

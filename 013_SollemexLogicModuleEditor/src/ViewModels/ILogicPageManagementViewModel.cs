@@ -71,6 +71,8 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 
         ICommand ToggleIsActiveCommand { get; }
 
+        ICommand UpdateLogicNodes { get; }
+
         ICommand ZoomInCommand { get; }
 
         /// <summary>
