@@ -4,6 +4,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Interfaces
     using System.Windows.Input;
     using Contracts;
     using Contracts.Models;
+    using Core.Contracts;
     using Prism.Regions;
 
     /// <summary>
@@ -28,6 +29,12 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Interfaces
         /// Prefix for external calls.
         /// </summary>
         string ExternalCallPrefix { get; set; }
+
+        IEnumerable<TimeFormatType> TimeDisplayFormatList { get; }
+
+        IEnumerable<DateFormatType> DateDisplayFormatList { get; }
+
+        int TwoTriggerTime { get; set; }
 
         IEnumerable<string> LanguageList { get; }
 

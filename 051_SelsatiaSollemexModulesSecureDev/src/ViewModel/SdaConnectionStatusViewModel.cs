@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -58,6 +59,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.ViewModel
                 awaiter = task;
                 await task.ConfigureAwait(false);
             }, CanConnect);
+            CancelCommand = new RelayCommand(_ => ShowInfoPopup = false);
 
             sdaPersistenceService.CreateStatic(() => sdaPersistenceService.IsConfigured, _ => HandleConfiguration()).Register(this);
             sdaPersistenceService.CreateStatic(() => sdaPersistenceService.IsSdaActive, _ => HandleConfiguration()).Register(this);
@@ -110,6 +112,34 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.ViewModel
         }
 
         /// <summary>
+        /// Opens the popup with the additional SDA information at the toggle; ShowHint sets it and
+        /// CancelCommand closes it.
+        /// </summary>
+        public bool ShowInfoPopup
+        {
+            get => Get<bool>();
+            set => Set(value);
+        }
+
+        public ICommand CancelCommand { get; }
+
+        /// <summary>
+        /// Opens the hint popup at the toggle that shows HintMessages, the message of a failed
+        /// connect.
+        /// </summary>
+        public bool ShowConnectStatus
+        {
+            get => Get<bool>();
+            set => Set(value);
+        }
+
+        public IEnumerable<HintMessage> HintMessages
+        {
+            get => Get<IEnumerable<HintMessage>>();
+            private set => Set(value);
+        }
+
+        /// <summary>
         /// Before the first command execution awaiter is null, so awaiting then throws.
         /// </summary>
         public TaskAwaiter GetAwaiter()
@@ -119,6 +149,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.ViewModel
 
         public void ShowHint()
         {
+            ShowInfoPopup = true;
             Dispatch.Action(() => HintNotification?.Invoke(this, new NotifyActionPerformedEventArgs(NotifyActionPerformedEventArgs.ActionNameEnum.ShowAssignedAdditionalDevices)), shouldInvokeRecursive: true);
             HandleConfiguration();
         }
@@ -157,6 +188,8 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.ViewModel
                 if (!result.Success && projectProvider.IsProjectOpen())
                 {
                     ActionMessage = string.Format(Sollemex.Resources.Resources.SdaConnectionFailed, result.Reason);
+                    HintMessages = new[] { new HintMessage(ActionMessage, new RelayCommand(_ => ShowConnectStatus = false)) };
+                    ShowConnectStatus = true;
                     Dispatch.Action(() => Notification?.Invoke(this, new NotifyActionPerformedEventArgs(NotifyActionPerformedEventArgs.ActionNameEnum.ShowAssignedAdditionalDevices)), shouldInvokeRecursive: true);
                 }
                 HandleConfiguration();
@@ -202,6 +235,22 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.ViewModel
             {
                 Log.Error($"Could not find SDA project part (system settings) for project '{projectProvider?.GetCurrentOpenedProject()?.EntityName}'.");
             }
+        }
+
+        /// <summary>
+        /// One message of the hint popup, closed by its acknowledge button.
+        /// </summary>
+        public class HintMessage
+        {
+            public HintMessage(string text, ICommand acknowledgeCommand)
+            {
+                Text = text;
+                AcknowledgeCommand = acknowledgeCommand;
+            }
+
+            public string Text { get; }
+
+            public ICommand AcknowledgeCommand { get; }
         }
     }
 }

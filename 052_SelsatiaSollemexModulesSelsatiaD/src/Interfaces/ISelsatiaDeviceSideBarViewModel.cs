@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
@@ -63,5 +64,18 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces {
     bool IsPaired { get; }
     bool ShowVisuMaster { get; set; }
     bool IsVisuMaster { get; }
+    string LogicalName { get; set; }
+    bool LogicalNameReadOnly { get; }
+    string Category { get; }
+    string ProjectId { get; }
+    string ProductName { get; }
+    string OrderNumber { get; }
+    string OrderInformationSingleString { get; }
+    string DeviceCredentials { get; set; }
+    Func<string, string> DeviceCredentialsValidation { get; }
+    ICommand SaveDeviceCredentialsCommand { get; }
+    ICommand OpenScanViewCommand { get; }
+    string InstallerNotes { get; set; }
+    ICommand SaveInstallerNodesCommand { get; }
   }
 }

@@ -53,6 +53,8 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
         /// </summary>
         ICommand SaveVisualizationTypeCommand { get; }
 
+        ICommand SaveTradeCommand { get; }
+
         /// <summary>
         /// Gets the command to switch to the user management module.
         /// </summary>
