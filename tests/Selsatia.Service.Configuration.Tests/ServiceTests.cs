@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -57,11 +58,15 @@ namespace Selsatia.Service.Configuration.Tests
         }
 
         [Fact]
-        public void FilesAreStoredAndRead()
+        public void FilesAreStoredListedAndRead()
         {
-            var file = Send("POST", CreateProject() + "/files", "file content", "application/octet-stream");
-            Assert.Equal(HttpStatusCode.Created, file.StatusCode);
-            Assert.Equal("file content", Read(Relative(file.Headers.Location)));
+            var files = CreateProject() + "/files";
+            var posted = new[] { "first", "second" }.Select(c => Send("POST", files, c, "application/octet-stream")).ToList();
+            Assert.All(posted, p => Assert.Equal(HttpStatusCode.Created, p.StatusCode));
+            var stored = posted.Select(p => Relative(p.Headers.Location)).OrderBy(u => u).ToList();
+            var entries = XElement.Parse(Read(files)).Elements(ServiceFixture.Atom + "entry").ToList();
+            Assert.Equal(stored, entries.Select(e => Relative(new Uri((string)e.Elements(ServiceFixture.Atom + "link").Single(l => (string)l.Attribute("rel") == "edit").Attribute("href")))).OrderBy(u => u));
+            Assert.Equal(new[] { "first", "second" }, entries.Select(e => Read((string)e.Element(ServiceFixture.Atom + "content").Attribute("src"))).OrderBy(c => c));
         }
 
         [Fact]
@@ -102,7 +107,10 @@ namespace Selsatia.Service.Configuration.Tests
             var logEntry = Regex.Match(Read(project + "/undostack"), "logentryurl=([^<]*)").Groups[1].Value;
             Assert.Equal(HttpStatusCode.OK, Send("POST", "operations/undostack/undo?logentryurl=" + logEntry).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, service.Send("GET", device).StatusCode);
-            Assert.Equal(HttpStatusCode.OK, Send("POST", "operations/undostack/redo?logentryurl=" + logEntry).StatusCode);
+            var redo = Send("POST", "operations/undostack/redo?logentryurl=" + logEntry);
+            Assert.Equal(HttpStatusCode.OK, redo.StatusCode);
+            var redone = XElement.Parse(redo.Content.ReadAsStringAsync().Result).Elements(ServiceFixture.Ns + "ChangeEventItem").Single(i => device.EndsWith((string)i.Element(ServiceFixture.Ns + "EntityId")));
+            Assert.Matches("^[0-9]+$", (string)redone.Element(ServiceFixture.Ns + "Etag"));
             Assert.Contains("D1", Read(device));
             Assert.Equal(HttpStatusCode.OK, Send("POST", "operations/clearundostack?projectid=" + project.Substring(project.IndexOf('$') + 1)).StatusCode);
             Assert.DoesNotContain("logentryurl", Read(project + "/undostack"));

@@ -877,7 +877,7 @@ namespace Selsatia.Service.Configuration.Data.Undo
                 case EntityCategory.File:
                     // The entity row must exist here; a null result throws when Url is read.
                     var entityMainData = ReadMainDataByEntityId(undoStep.EntityId);
-                    return new InsertDeleteEntityChangeInfo(new EntityKeyString(undoStep.EntityId), action, undoStep.Type, new RestUri(entityMainData.Url, UriKind.Relative), RowVersion.Create(entityMainData.LastModified).ToString());
+                    return new InsertDeleteEntityChangeInfo(new EntityKeyString(undoStep.EntityId), action, undoStep.Type, new RestUri(entityMainData.Url, UriKind.Relative), RowVersion.Create(entityMainData.LastModified).Value);
                 case EntityCategory.Assoc:
                     return new AssociationChangeInfo(new EntityKeyString(undoStep.EntityId), action, undoStep.Type, associationRepository.GetById(new EntityKeyString(undoStep.EntityId)));
                 default:

@@ -78,12 +78,15 @@ namespace Selsatia.Service.Configuration.Handler.Data
         {
             var url = httpRequest.Url.TrimmedBaseUri();
             var dataContext = dataContextPool.Get(httpRequest.Method, url);
+            var handedOn = false;
             try
             {
                 var persistence = dataContext.CreateFilePersistence();
                 if (url.Type == RestUriParser.ResourceType.Collection)
                 {
-                    return new DataHandlerResult(dtoFactory.Create(persistence.GetCollection(url), httpRequest.Url, dataContext), HandlerResult.StatusOk);
+                    var files = persistence.GetCollection(url);
+                    handedOn = true; // the deferred feed disposes the context after writing
+                    return new DataHandlerResult(dtoFactory.Create(files, httpRequest.Url, dataContext), HandlerResult.StatusOk);
                 }
 
                 return persistence.Exists(url)
@@ -92,7 +95,10 @@ namespace Selsatia.Service.Configuration.Handler.Data
             }
             finally
             {
-                dataContextPool.DisposeContext(dataContext);
+                if (!handedOn)
+                {
+                    dataContextPool.DisposeContext(dataContext);
+                }
             }
         }
 
