@@ -90,7 +90,7 @@ namespace Sollemex.LogicModule.Editor
             // This uses the same typeId as the repository above, so the parser handles the same
             // settings entity the repository stores. Each IEntityParser carries Category and Model
             // metadata, and all of them are collected as one set of parsers.
-            builder.RegisterType<ApplicationSettingsEntityParser<IApplicationSettingsModel>>().WithParameter("settingsId", typeId).As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ApplicationSettings)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ProjectSettingModel)));
+            builder.RegisterType<ApplicationSettingsEntityParser<IApplicationSettingsModel>>().WithParameter("settingsId", typeId).As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ProjectSettingModel)));
             builder.RegisterType<LogicPageParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.LogicPage)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(LogicPageModel)));
             builder.RegisterType<DeviceTileParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.DeviceTile)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(DeviceTileModel)));
 

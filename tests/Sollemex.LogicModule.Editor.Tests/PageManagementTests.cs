@@ -22,6 +22,8 @@ using Sollemex.LogicModule.Editor.Controller;
 using Sollemex.LogicModule.Editor.Engine;
 using Sollemex.LogicModule.Editor.Factorys;
 using Sollemex.LogicModule.Editor.Models;
+using Sollemex.LogicModule.Editor.ViewModels;
+using Sollemex.Tests.Shared;
 using Xunit;
 
 namespace Sollemex.LogicModule.Editor.Tests
@@ -32,28 +34,20 @@ namespace Sollemex.LogicModule.Editor.Tests
 	/// </summary>
 	public class PageManagementTests
 	{
+		private static readonly Lazy<Selsatia.Service.HostManager.ServiceManagerConfiguration> HostManager =
+			new Lazy<Selsatia.Service.HostManager.ServiceManagerConfiguration>(() => Selsatia.Sollemex.Core.Ui.Tests.HostManagerOnThisMachine.Start("logicpages"));
+
 		[Fact]
 		public void CreatedPageIsRenamedAndTaggedOnTheService()
 		{
-			Selsatia.Sollemex.Core.Ui.Tests.HostManagerOnThisMachine.Start("logicpages");
+			HostManager.Value.ToString();
 			var settings = new Mock<ISettingsModel>().SetupAllProperties();
 			settings.Object.UserName = "test";
 			// The factory gets the logic model read through the client's cache: the editor's own lookup (RetrieveLogicModel) fills
 			// the repository's typed collections, whose SelsatiaObservableCollection.OnCollectionChanged names WPF's ListCollectionView.
 			var logicModelOnly = new Mock<ILogicEditorRepositoryService>();
 			var container = Build(settings.Object, logicModelOnly.Object);
-			var projectId = Guid.NewGuid().ToString();
-			container.Resolve<IMetadataConfigurationServiceManager>().CreateProject(new XElement(XmlNamespace.Configuration + "Project",
-				new XElement(XmlNamespace.Configuration + "EntityId", projectId), new XElement(XmlNamespace.Configuration + "Name", "Villa")));
-			settings.Object.ServiceUri = $"http://127.0.0.1:{container.Resolve<IMetadataConfigurationServiceManager>().GetPort(projectId)}/service/configuration/";
-			using (var repository = container.Resolve<IRepositoryFactory>().CreateRepository())
-			{
-				container.Resolve<IModelCreator>().CreateWithGuid<IProjectModel>(repository, new IdObject(string.Empty), QualifiedName.Projects, projectId, p => p.EntityName = "Villa",
-					p => p.Version = p.DataModelVersion = Selsatia.Sollemex.Universal.Version.ComponentVersions.DataModel, p => p.CurrentProjectBackground = new[] { "255", "0", "0", "0" },
-					p => p.RestDataModel = container.Resolve<IDataModel>().CurrentDataModelXml);
-				container.Resolve<IModuleRequiredEntities>().EnsureRequiredEntitiesExist(repository, new IdObject("projects/$" + projectId, projectId), new Dictionary<object, IEntityModel>(), true);
-				repository.CreateProject();
-			}
+			var projectId = ProjectOnTheService.Create(container, settings.Object);
 
 			var cache = container.Resolve<IObjectCacheFacade>();
 			var application = cache.GetModelCollection($"projects/${projectId}/applications").OfType<IApplicationModel>().Single(a => a.Type == ApplicationType.Logic);
@@ -68,6 +62,27 @@ namespace Sollemex.LogicModule.Editor.Tests
 			var stored = XElement.Parse(client.GetStringAsync(settings.Object.ServiceUri + page.Id.UriString).Result).Descendants().ToLookup(e => e.Name.LocalName, e => e.Value);
 			Assert.StartsWith(logic.Id.UriString + "/logicpages/$", page.Id.UriString);
 			Assert.Equal(new[] { "Heating", Guid.Empty.ToString(), "floor" }, new[] { stored["LogicPageName"].Single(), stored["DeviceId"].Single(), stored["Tags"].Single() });
+		}
+
+		/// <summary>
+		/// The logic application's entry of the project scope page saves its switch when the check box runs its command:
+		/// the project's settings, read again from the service, hold it.
+		/// </summary>
+		[Fact]
+		public void LogicEntrySwitchedOnIsSavedIntoTheProjectSettings()
+		{
+			HostManager.Value.ToString();
+			var settings = new Mock<ISettingsModel>().SetupAllProperties();
+			settings.Object.UserName = "test";
+			var container = Build(settings.Object, Mock.Of<ILogicEditorRepositoryService>());
+			var projectId = ProjectOnTheService.Create(container, settings.Object);
+			var entry = ProjectOnTheService.Entry<LogicEditorSettingsViewModel>(container.Resolve<IRepositoryFactory>(), ProjectOnTheService.Setting(container, projectId, "LogicEditorSettings"));
+			Assert.False(entry.IsActive);
+
+			entry.IsActive = true;
+			entry.SaveIsActiveCommand.Execute(null);
+
+			Assert.True(ProjectOnTheService.Setting(Build(settings.Object, Mock.Of<ILogicEditorRepositoryService>()), projectId, "LogicEditorSettings").IsActive);
 		}
 
 		/// <summary>
@@ -92,7 +107,7 @@ namespace Sollemex.LogicModule.Editor.Tests
 			builder.RegisterType<DeviceTileParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.DeviceTile)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(DeviceTileModel)));
 			builder.RegisterType<LogicModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Logic)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(LogicModel)));
 			builder.RegisterType<Selsatia.Sollemex.Core.Contracts.ProjectSettings.ApplicationSettingsEntityParser<IApplicationSettingsModel>>().WithParameter("settingsId", "LogicEditorSettings").As<IEntityParser>()
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ApplicationSettings)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ProjectSettingModel)));
+				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ProjectSettingModel)));
 			builder.RegisterType<DeviceTileModel>().As<IDeviceTileModel>().As<IServiceObject>();
 			builder.RegisterType<LogicModel>().As<ILogicModel>().As<IServiceObject>();
 			builder.RegisterType<LogicEditorRequiredEntities>().As<IModuleRequiredEntities>();

@@ -18,15 +18,17 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
 	public class TimerApplicationSettingsViewModel : ProjectScopeApplicationViewModelBase, ITimerApplicationSettingsViewModel
 	{
 		private readonly IApplicationSettingsRepository<ITimerApplicationSettingsModel> settingsRepository;
+		private readonly IRepositoryFactory repositoryFactory;
 
 		/// <summary>
 		/// Every opened project reloads the settings model, so the entry never shows values from
 		/// the project that was open before.
 		/// </summary>
-		public TimerApplicationSettingsViewModel(IApplicationSettingsRepository<ITimerApplicationSettingsModel> settingsRepository, IProjectScopeRelationObserver projectScopeRelationObserver, IEventAggregator eventAggregator)
+		public TimerApplicationSettingsViewModel(IApplicationSettingsRepository<ITimerApplicationSettingsModel> settingsRepository, IProjectScopeRelationObserver projectScopeRelationObserver, IEventAggregator eventAggregator, IRepositoryFactory repositoryFactory)
 			: base(projectScopeRelationObserver, ApplicationType.Timer)
 		{
 			this.settingsRepository = settingsRepository;
+			this.repositoryFactory = repositoryFactory;
 			eventAggregator.GetEvent<OpenedProjectEvent>().Subscribe(openMessage =>
 				{
 					((IProjectScopeApplicationSettingViewModel)this).RefreshViewModelData();
@@ -44,10 +46,15 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
 			return this.ApplicationSettingModel as T;
 		}
 		/// <summary>
-		/// The entry is saved through SaveChanges by the project scope that observes it (it holds no repository).
+		/// Saves the toggled state at once with its own repository.
 		/// </summary>
 		public override void HandleIsActiveChanged()
 		{
+			using (var repository = this.repositoryFactory.CreateRepository())
+			{
+				this.SaveChanges(repository);
+				repository.SaveChanges("ChangeLogProjectScopeChanged");
+			}
 		}
 
 		public override void SaveChanges(IRepository repository)

@@ -16,16 +16,19 @@ namespace Sollemex.LogicModule.Editor.ViewModels
     public class LogicEditorSettingsViewModel : ProjectScopeApplicationViewModelBase, ILogicEditorSettingsViewModel
     {
         private readonly IApplicationSettingsRepository<IApplicationSettingsModel> settingsRepository;
+        private readonly IRepositoryFactory repositoryFactory;
 
         public LogicEditorSettingsViewModel(
             IApplicationSettingsRepository<IApplicationSettingsModel> settingsRepository,
             IProjectScopeRelationObserver projectScopeRelationObserver,
-            IEventAggregator                                          eventAggregator)
+            IEventAggregator                                          eventAggregator,
+            IRepositoryFactory                                        repositoryFactory)
         : base(projectScopeRelationObserver, ApplicationType.Logic)
         {
             // The field is assigned before the null check, so a null repository still throws
             // before any event subscription or refresh happens.
             this.settingsRepository = settingsRepository;
+            this.repositoryFactory = repositoryFactory;
 
             if (settingsRepository == null)
                 throw new ArgumentNullException(nameof(settingsRepository), @"The settingsRepository is null. Failed to created LogicEditorSettingsViewModel");
@@ -45,6 +48,11 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 
         public override void HandleIsActiveChanged()
         {
+            using (var repository = this.repositoryFactory.CreateRepository())
+            {
+                this.SaveChanges(repository);
+                repository.SaveChanges("ChangeLogProjectScopeChanged");
+            }
         }
 
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1",

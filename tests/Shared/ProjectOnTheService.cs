@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Xml.Linq;
+using Autofac;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.ProjectMetadata;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Projects;
+using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
+using Selsatia.Sollemex.Universal.Infrastructure;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
+using Selsatia.Sollemex.Universal.Types;
+
+namespace Sollemex.Tests.Shared
+{
+	/// <summary>
+	/// A project on the configuration service of the host manager on this machine, made as the program makes one, and its
+	/// project scope entries.
+	/// </summary>
+	internal static class ProjectOnTheService
+	{
+		/// <summary>
+		/// Creates the project on the service, points the settings at the project's service and creates the project
+		/// entity with what the module registered last requires. Returns the project's id.
+		/// </summary>
+		internal static string Create(IContainer container, ISettingsModel settings)
+		{
+			var projectId = Guid.NewGuid().ToString();
+			container.Resolve<IMetadataConfigurationServiceManager>().CreateProject(new XElement(XmlNamespace.Configuration + "Project",
+				new XElement(XmlNamespace.Configuration + "EntityId", projectId), new XElement(XmlNamespace.Configuration + "Name", "Villa")));
+			settings.ServiceUri = $"http://127.0.0.1:{container.Resolve<IMetadataConfigurationServiceManager>().GetPort(projectId)}/service/configuration/";
+			using (var repository = container.Resolve<IRepositoryFactory>().CreateRepository())
+			{
+				container.Resolve<IModelCreator>().CreateWithGuid<IProjectModel>(repository, new IdObject(string.Empty), QualifiedName.Projects, projectId, p => p.EntityName = "Villa",
+					p => p.Version = p.DataModelVersion = Selsatia.Sollemex.Universal.Version.ComponentVersions.DataModel, p => p.CurrentProjectBackground = new[] { "255", "0", "0", "0" },
+					p => p.RestDataModel = container.Resolve<IDataModel>().CurrentDataModelXml);
+				container.Resolve<IModuleRequiredEntities>().EnsureRequiredEntitiesExist(repository, new IdObject("projects/$" + projectId, projectId), new Dictionary<object, IEntityModel>(), true);
+				repository.CreateProject();
+			}
+
+			return projectId;
+		}
+
+		/// <summary>
+		/// The project's application setting of that name as the service holds it, read through the client's cache:
+		/// ApplicationSettingsRepository reads the repository's typed collection, which names WPF's ListCollectionView.
+		/// </summary>
+		internal static IApplicationSettingsModel Setting(IContainer container, string projectId, string name) =>
+			container.Resolve<IObjectCacheFacade>().GetModelCollection($"projects/${projectId}/projectsettings").OfType<IApplicationSettingsModel>().Single(s => s.EntityName == name);
+
+		/// <summary>
+		/// A project scope entry showing the setting. Its constructors observe through WPF's PropertyChangedEventManager,
+		/// which Mono's WindowsBase leaves unimplemented: the entry is made with the item base's constructor alone (which
+		/// makes SaveIsActiveCommand) and given the repository factory and the model its refresh reads.
+		/// </summary>
+		internal static T Entry<T>(IRepositoryFactory repositoryFactory, IApplicationSettingsModel setting) where T : ProjectScopeItemViewModelBase
+		{
+			var entry = (T)FormatterServices.GetUninitializedObject(typeof(T));
+			typeof(ProjectScopeItemViewModelBase).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(entry, null);
+			typeof(T).GetField("repositoryFactory", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(entry, repositoryFactory);
+			typeof(T).GetProperty("ApplicationSettingModel").SetValue(entry, setting);
+			entry.IsActive = setting.IsActive;
+			return entry;
+		}
+	}
+}
