@@ -1,5 +1,6 @@
 // Stand-in for a device (not rebuilt): its discovery and HTTP side on this machine. StartSsdp answers SSDP searches
-// (M-SEARCH to 127.0.0.1, UDP port 1900) with the location of its UPnP description; its HTTP
+// (M-SEARCH to 127.0.0.1, UDP port 1900) with the location of its UPnP description and the base of its services
+// (http://127.0.0.1:port/service); its HTTP
 // (http://127.0.0.1:port/) answers GET /discovery/ssdp
 // answers the UPnP device description (friendly name, model, UDN, the URL of the device description) and GET
 // /discovery/device.xml the device description (MAC address, firmware and hardware version, health states), which
@@ -8,7 +9,7 @@
 // writes each fragment into its file at its offset until the declared length is reached, and executeOperation with a
 // ResetDevice request counts a reset; any other service is answered with a fault. With a password, XML-RPC requests
 // must carry these Basic credentials. PUT /service/projectsafe/<file> stores a file of the project backup the program
-// sends to the device (its info.xml and the project), which GetStoredFile hands back.
+// sends to the device (its info.xml and the project), which GET of the same address and GetStoredFile hand back.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -155,7 +156,7 @@ namespace SollemexDeviceStandIn
 
 				var answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nCACHE-CONTROL: max-age=1800\r\nEXT:\r\n" +
 					$"ST: {(searchTarget == "ssdp:all" ? this.DeviceType : searchTarget)}\r\nUSN: uuid:{this.DeviceId}::{this.DeviceType}\r\n" +
-					$"LOCATION: http://127.0.0.1:{this.Port}/discovery/ssdp\r\n" +
+					$"LOCATION: http://127.0.0.1:{this.Port}/discovery/ssdp\r\nCONFIGURATIONSERVICEURI.GDS.SELSATIA.DE: {this.ServiceUri}\r\n" +
 					(this.GdsApiUri == null ? string.Empty : $"GDSAPIURI.GDS.SELSATIA.DE: {this.GdsApiUri}\r\n") + "\r\n");
 				await this.ssdp.SendAsync(answer, answer.Length, received.RemoteEndPoint).ConfigureAwait(false);
 			}
@@ -217,6 +218,11 @@ namespace SollemexDeviceStandIn
 							}
 						}
 
+						return;
+					case string get when get.StartsWith("GET /service/projectsafe/") &&
+						this.GetStoredFile(context.Request.Url.AbsolutePath.Substring("/service/projectsafe/".Length)) is byte[] stored:
+						response.ContentLength64 = stored.Length;
+						response.OutputStream.Write(stored, 0, stored.Length);
 						return;
 					default:
 						response.StatusCode = 404;

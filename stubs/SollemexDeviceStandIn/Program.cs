@@ -1,4 +1,4 @@
-// Stand-in for a device (not rebuilt): starts the GDS API of GdsDevice and the SSDP answers, descriptions and firmware
+// Stand-in for a device (not rebuilt): starts the GDS API of GdsDevice and the SSDP answers, descriptions, project backup and firmware
 // XML-RPC of HttpDevice (HTTP on port 8080, the port the code names for a device's descriptions) on this machine
 // until a line is read.
 // Usage: SollemexDeviceStandIn.exe [port] [id=urn=value ...]

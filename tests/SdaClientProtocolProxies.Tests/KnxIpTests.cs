@@ -96,6 +96,28 @@ namespace SdaClientProtocolProxies.Tests
 			Assert.Equal(error, (byte[])response);
 		}
 
+		/// <summary>Hands each message the proxies log to an action, on the logging thread.</summary>
+		private sealed class OnLog : log4net.Appender.IAppender
+		{
+			private readonly Action<string> action;
+
+			public OnLog(Action<string> action)
+			{
+				this.action = action;
+			}
+
+			public string Name { get; set; }
+
+			public void Close()
+			{
+			}
+
+			public void DoAppend(log4net.Core.LoggingEvent loggingEvent)
+			{
+				action(loggingEvent.RenderedMessage);
+			}
+		}
+
 		/// <summary>Runs the remote discovery against a device that answers on 127.0.0.1:3671.</summary>
 		private static KnxIpDevice Discover(KnxIpDeviceList list, IPEndPoint deviceControl)
 		{
@@ -168,6 +190,27 @@ namespace SdaClientProtocolProxies.Tests
 				Assert.Equal(connector.ToString(), forwarded.ControlEndPoint.ToString());
 				Assert.Equal(connector.ToString(), forwarded.DataEndPoint.ToString());
 
+				// a client that answers at once: its tunnelling request on channel 7 (group write 0/0/1) comes in while the
+				// proxy sends it the connect response, and reaches the device unchanged
+				var tunnel = new byte[] { 0x06, 0x10, 0x04, 0x20, 0x00, 0x15, 0x04, 0x07, 0x00, 0x00, 0x11, 0x00, 0xBC, 0xE0, 0x00, 0x00, 0x00, 0x01, 0x01, 0x00, 0x81 };
+				byte[] tunnelAtDevice = null;
+				log4net.Config.BasicConfigurator.Configure(new OnLog(message =>
+				{
+					if (tunnelAtDevice == null && message == $"sending 20 bytes local from {proxy.Port} to {clientEndPoint}")
+					{
+						tunnelAtDevice = new byte[0];
+						client.Send(tunnel, tunnel.Length, proxy);
+						var from = new IPEndPoint(IPAddress.Any, 0);
+						try
+						{
+							tunnelAtDevice = device.Receive(ref from);
+						}
+						catch (SocketException)
+						{
+						}
+					}
+				}));
+
 				// channel 7, data endpoint of the device, tunnel CRD with individual address 1.1.255
 				var response = new byte[] { 0x06, 0x10, 0x02, 0x06, 0x00, 0x14, 0x07, 0x00, 0x08, 0x01, 127, 0, 0, 1,
 					(byte)(deviceEndPoint.Port >> 8), (byte)deviceEndPoint.Port, 0x04, 0x04, 0x11, 0xFF };
@@ -180,11 +223,9 @@ namespace SdaClientProtocolProxies.Tests
 				Assert.Equal(proxy.ToString(), relayed.DataEndPoint.ToString());
 				Assert.Equal("1.1.255", ((CRDTunnel)relayed.Crd).KnxAddress.ToString());
 
-				// a tunnelling request on channel 7 (group write 0/0/1) reaches the device unchanged
-				var tunnel = new byte[] { 0x06, 0x10, 0x04, 0x20, 0x00, 0x15, 0x04, 0x07, 0x00, 0x00, 0x11, 0x00, 0xBC, 0xE0, 0x00, 0x00, 0x00, 0x01, 0x01, 0x00, 0x81 };
-				client.Send(tunnel, tunnel.Length, proxy);
-				Assert.Equal(tunnel, device.Receive(ref connector));
-				Assert.Single(notifications.Opened);
+				Assert.Equal(tunnel, tunnelAtDevice);
+				// the proxy tells of the opened connection once the response is out
+				Assert.True(SpinWait.SpinUntil(() => notifications.Opened.Count == 1, 5000));
 
 				knxDevice.IsPublished = false;
 				Assert.Null(knxDevice.ProxyIpPort);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -63,6 +64,41 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 
 				Assert.Equal(device.DeviceId, found.Uid);
 				Assert.Equal("ws://127.0.0.1:8182/gds/api", found.GdsApiUrl);
+			}
+		}
+
+		/// <summary>
+		/// Commissioning's project backup on the device the search found, through Core's device data storage as Core's registry
+		/// wires it: info.xml and the project go to the service address the device announces, are counted as done (Success, what
+		/// StatefulDeviceConnection.SaveProject reads) and come back as the device module's project restore reads them.
+		/// </summary>
+		[Fact]
+		public async Task BackupStoredOnTheFoundDeviceIsReadBack()
+		{
+			using (var device = new HttpDevice())
+			{
+				device.Start();
+				device.StartSsdp();
+				var found = await Discover(service => service.Discover());
+				var core = new ContainerBuilder();
+				core.RegisterModule<Core.CoreModuleRegistry>();
+				core.RegisterInstance(Mock.Of<IApplicationSettings>(s => s.IgnoreProxyForDeviceCommunication));
+				// As the shell's bootstrapper registers it.
+				core.RegisterType<Prism.Events.EventAggregator>().As<Prism.Events.IEventAggregator>().SingleInstance();
+				// The password of the opened project (none: the device is asked without credentials).
+				core.RegisterInstance(Mock.Of<Core.Contracts.Security.IProjectPasswordService>());
+				using (var container = core.Build(Autofac.Builder.ContainerBuildOptions.IgnoreStartableComponents))
+				{
+					container.Resolve<IDictionary<string, IDiscoveredDeviceModel>>().Add(found.Uid, found);
+					var storage = container.Resolve<Core.Interfaces.DeviceDataStorage.IDeviceDataStorageService>();
+
+					var saved = await storage.SaveProject(Mock.Of<IPhysicalDeviceModel>(d => d.DeviceId == found.Uid), new MemoryStream(Encoding.UTF8.GetBytes("the project")), CancellationToken.None);
+					var read = await storage.GetProject(found.Uid, CancellationToken.None);
+
+					Assert.Equal(Universal.Http.ErrorLevel.Success, saved.Level);
+					Assert.Equal(ImportedProjectStatus.Success, read.ImportStatus);
+					Assert.Equal("the project", new StreamReader(read.ProjectZipStream).ReadToEnd());
+				}
 			}
 		}
 

@@ -5,11 +5,12 @@ namespace Selsatia.Sollemex.Universal.Http
     /// </summary>
     public enum ErrorLevel
     {
-        Success,
+        // One level: DeviceDataStorageService reports a file the device stored as Information, its readers count Success as done.
+        Information,
+        Success = Information,
         OK,
         Okay,
         NoError,
-        Information,
         Warning,
         Unauthorized,
         Error,

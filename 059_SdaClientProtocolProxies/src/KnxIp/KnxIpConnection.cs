@@ -251,13 +251,17 @@ namespace SdaClientProtocolProxies.KnxIp
 					{
 						SetLocalEndPoint(response.DataEndPoint);
 					}
+					// the channel is recorded before the client learns it: it may send on it at once
+					if (response.StatusCode == ErrorCodes.NoError)
+					{
+						connection.Channel = response.Channel;
+					}
 					connection.SendToLocalClient((byte[])response, _localSocket, true);
 					if (response.StatusCode != ErrorCodes.NoError)
 					{
 						Close(connection);
 						return;
 					}
-					connection.Channel = response.Channel;
 					_connectionNotifications?.AddOpenedConnection(connection.Id, "KNX",
 						$"{connection.ClientControlEndPoint} to {_device.Name} ({connection.RemoteDeviceEndPoint})");
 					break;
