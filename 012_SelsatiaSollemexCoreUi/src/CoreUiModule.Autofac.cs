@@ -277,10 +277,10 @@ namespace Selsatia.Sollemex.Core.Ui
             // resolving ShellViewModel share one object.
             containerBuilder.RegisterType<ShellViewModel>().As<ShellViewModel>().SingleInstance();
             containerBuilder.RegisterType<Shell>();
-            // One ViewController instance serves both IViewController and
-            // ICommissioningPopUpState. The activation handler runs once, when that single
-            // instance is first created.
-            containerBuilder.RegisterType<ViewController>().As<IViewController>().As<Selsatia.Sollemex.Core.Ui.CommissioningPopup.ICommissioningPopUpState>().SingleInstance()
+            // One ViewController instance serves IViewController, ICommissioningPopUpState and
+            // its class (the deactivation handler takes it). The activation handler runs once, when
+            // that single instance is first created.
+            containerBuilder.RegisterType<ViewController>().AsSelf().As<IViewController>().As<Selsatia.Sollemex.Core.Ui.CommissioningPopup.ICommissioningPopUpState>().SingleInstance()
                 .OnActivated(ResolveCommissioningPopupHandler);
             containerBuilder.RegisterType<FocusSelectionBuffer>().As<IFocusSelectionBuffer>().SingleInstance();
             containerBuilder.RegisterType<AboutBoxModel>().As<IAboutBoxModel>();

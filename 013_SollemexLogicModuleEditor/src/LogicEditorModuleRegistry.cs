@@ -78,7 +78,10 @@ namespace Sollemex.LogicModule.Editor
             builder.RegisterType<LogicModuleAdditionalOpenProjectOperation>().As<IAdditionalOpenProjectOperation>();
             builder.RegisterType<LogicEditorModule>();
 
-            builder.RegisterType<LogicNodeViewModel>().As<ILogicNodeViewModel>();
+            // LogicNodeViewModelFactory asks the locator for Func<NodeMetadataModel, ILogicApplicationEntryPoint, INodeModel,
+            // LogicNodeViewModel>: the node gets its diagram and its simulation facade later, as in the factory's fallback.
+            builder.RegisterType<LogicNodeViewModel>().AsSelf().As<ILogicNodeViewModel>()
+                .WithParameter(new TypedParameter(typeof(ILogicDiagramViewModel), null)).WithParameter(new TypedParameter(typeof(INodeFacade), null));
             builder.RegisterType<LogicPageModel>();
             builder.RegisterType<DeviceTileModel>().As<IDeviceTileModel>().As<IServiceObject>();
 

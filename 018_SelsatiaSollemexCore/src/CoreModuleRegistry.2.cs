@@ -230,6 +230,8 @@ namespace Selsatia.Sollemex.Core
             containerBuilder.RegisterType<LogicalNamePatcher>()
                 .As<ILogicalNamePatcher>();
 
+            containerBuilder.RegisterType<MoveRequestExecuter>().As<Interfaces.Model.IMoveRequestExecuter>();
+
             containerBuilder.RegisterType<ZoneModel>()
                             .As<IZoneModel>();
 

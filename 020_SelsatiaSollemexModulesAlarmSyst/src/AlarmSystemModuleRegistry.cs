@@ -253,7 +253,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			// This is an open generic, so any closed IAlarmComponentViewModelBase<,> is built from
 			// the matching closed AlarmComponentViewModelBase<,>.
 			builder.RegisterGeneric( typeof( AlarmComponentViewModelBase<,> ) ).As( typeof( IAlarmComponentViewModelBase<,> ) );
-			// AlarmComponentTileViewModel (IAlarmComponentTileViewModel) is not built: see the project file.
+			builder.RegisterType<AlarmComponentTileViewModel>().As<IAlarmComponentTileViewModel>();
 			builder.RegisterType<AlarmComponentSidebarViewModelIncarnator>().As<IAlarmComponentSidebarViewModelIncarnator>();
 			builder.RegisterType<AlarmComponentProfileViewModel>().As<IAlarmComponentProfileViewModel>();
 			// The key is the component schema id, so sidebar view models are resolved by the

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Autofac;
+using Autofac.Features.ResolveAnything;
 using Microsoft.Practices.ServiceLocation;
 #if OLD_PRISM
 using Microsoft.Practices.Prism;
@@ -26,7 +27,7 @@ namespace Prism.AutofacExtension
 namespace Prism.Autofac
 #endif
 {
-	/// <summary>Answers the service locator from the Autofac container; concrete types not registered are built from it too.</summary>
+	/// <summary>Answers the service locator from the Autofac container.</summary>
 	public class AutofacServiceLocatorAdapter : ServiceLocatorImplBase
 	{
 		private readonly IComponentContext container;
@@ -38,11 +39,7 @@ namespace Prism.Autofac
 
 		protected override object DoGetInstance(Type serviceType, string key)
 		{
-			if (key != null) return container.ResolveNamed(key, serviceType);
-			if (container.IsRegistered(serviceType) || !serviceType.IsClass || serviceType.IsAbstract) return container.Resolve(serviceType);
-			// A view or module type nobody registered: built in a child scope that knows it, with its dependencies from the container.
-			var scope = ((ILifetimeScope)container.Resolve<ILifetimeScope>()).BeginLifetimeScope(b => b.RegisterType(serviceType));
-			return scope.Resolve(serviceType);
+			return key != null ? container.ResolveNamed(key, serviceType) : container.Resolve(serviceType);
 		}
 
 		protected override IEnumerable<object> DoGetAllInstances(Type serviceType)
@@ -99,7 +96,8 @@ namespace Prism.Autofac
 
 		protected virtual ContainerBuilder CreateContainerBuilder() => new ContainerBuilder();
 
-		/// <summary>Registers the logger, the module catalog and, by default, Prism's services.</summary>
+		/// <summary>Registers the logger, the module catalog and, by default, Prism's services and Autofac's source of any
+		/// concrete class not registered (views, view models and decorators the program resolves by their class).</summary>
 #if OLD_PRISM
 		protected virtual void ConfigureContainer(ContainerBuilder builder)
 #else
@@ -109,6 +107,7 @@ namespace Prism.Autofac
 			builder.RegisterInstance(Logger).As<ILoggerFacade>();
 			builder.RegisterInstance(ModuleCatalog).As<IModuleCatalog>();
 			if (!useDefaultConfiguration) return;
+			builder.RegisterSource(new AnyConcreteTypeNotAlreadyRegisteredSource());
 			builder.RegisterType<AutofacServiceLocatorAdapter>().As<IServiceLocator>().SingleInstance();
 			builder.RegisterType<ModuleInitializer>().As<IModuleInitializer>().SingleInstance();
 			builder.RegisterType<ModuleManager>().As<IModuleManager>().SingleInstance();

@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Net.Http;
+using System.Xml;
 using System.Xml.Linq;
 using Autofac;
 using Autofac.Builder;
 using Moq;
+using Selsatia.Sollemex.ConfigurationServiceClient.Cache;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Assistant;
 using Selsatia.Sollemex.Core.Contracts.Http;
@@ -46,6 +51,25 @@ namespace Selsatia.Sollemex.Tests
 			var project = container.Resolve<Func<XElement, IObvobexStartUpProject>>()(XDocument.Parse(args).Element(nameof(IObvobexStartUpProject)));
 			Assert.Equal("House", project.ProjectName);
 			Assert.Equal("http://127.0.0.1:8882/service/configuration/", project.ServiceUrl);
+		}
+
+		/// <summary>
+		/// The configuration service's entry document (the root entry it writes with the category servicedocument) is read
+		/// into the service entry point by the parser Core registers for that category, as the client's cache reads entries.
+		/// </summary>
+		[Fact]
+		public void ServiceEntryDocumentIsReadIntoTheServiceEntryPoint()
+		{
+			var container = StartTests.ProgramRegistrations(new StartTests.ProgramStart(), new List<System.Reflection.Assembly>()).Build(ContainerBuildOptions.IgnoreStartableComponents);
+			const string Root = "http://127.0.0.1:8882/service/configuration/projects/7/";
+			var feed = SyndicationHandler.CreateSyndicationFeed(XmlReader.Create(new StringReader("<feed xmlns='http://www.w3.org/2005/Atom'><id>configuration</id>"
+				+ $"<link rel='self' href='{Root}'/><entry><id>{Root}</id><link rel='self' href='{Root}'/><category term='servicedocument'/>"
+				+ "<content type='application/xml'><conf>dummy data</conf></content></entry></feed>")));
+			var entry = feed.Entries.Single();
+
+			var model = container.Resolve<IParserRegistration>().GetSuitableParser(entry.Category, entry.Content).Create(entry);
+			Assert.IsAssignableFrom<IServiceEntryPoint>(model);
+			Assert.Equal(Root, model.Id.Id);
 		}
 
 		[Fact]

@@ -98,6 +98,7 @@ namespace Selsatia.Sollemex.Tests
 			var builder = new ContainerBuilder();
 			builder.RegisterInstance(start.Catalog).As<IModuleCatalog>();
 			builder.RegisterInstance(new Prism.Logging.TextLogger(System.IO.TextWriter.Null)).As<Prism.Logging.ILoggerFacade>();
+			builder.RegisterSource(new Autofac.Features.ResolveAnything.AnyConcreteTypeNotAlreadyRegisteredSource());
 			builder.RegisterType<Prism.Autofac.AutofacServiceLocatorAdapter>().As<IServiceLocator>().SingleInstance();
 			builder.RegisterType<ModuleInitializer>().As<IModuleInitializer>().SingleInstance();
 			builder.RegisterType<RegionViewRegistry>().As<IRegionViewRegistry>().SingleInstance();
@@ -146,6 +147,8 @@ namespace Selsatia.Sollemex.Tests
 			Assert.True(container.IsRegistered<Core.Contracts.ICurrentProjectObserver>());
 			Assert.True(container.IsRegistered<Core.Contracts.Validation.IProjectValidationTriggerService>());
 			Assert.True(container.IsRegistered<IStartUpArgsHandler>());
+			// What the building view's locations take to move a dropped building part (LocationViewModel).
+			Assert.NotNull(container.Resolve<Core.Interfaces.Model.IMoveRequestExecuter>());
 
 			var initialized = new List<string>();
 			foreach (var module in start.Catalog.Modules.Where(m => loaded.Contains(Type.GetType(m.ModuleType).Assembly)))

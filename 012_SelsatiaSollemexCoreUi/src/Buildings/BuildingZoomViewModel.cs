@@ -48,7 +48,7 @@ using IBuildingFactory = Selsatia.Sollemex.Core.Contracts.Buildings.IBuildingFac
 
 namespace Selsatia.Sollemex.Core.Ui.Buildings
 {
-    public class BuildingZoomViewModel : NotifyBindableBase, IBuildingZoomViewModel
+    public class BuildingZoomViewModel : NotifyBindableBase, IBuildingZoomViewModel, IBuildingZoomViewCurrentLevelProvider
     {
         private readonly bool applySorting;
         private readonly IBuildingFactory buildingFactory;

@@ -1,3 +1,4 @@
+using System;
 using System.Xml.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
@@ -7,12 +8,12 @@ using Selsatia.Sollemex.Universal.Types;
 namespace Selsatia.Sollemex.Core.Common
 {
     /// <summary>
-    /// Only Create is implemented here; Serialize, SerializeToAtom and the template are left to
-    /// subclasses, and parsing reads nothing.
+    /// Entry points are read-only: only Create is implemented, Serialize and SerializeToAtom throw
+    /// NotSupportedException, there is no template and parsing reads nothing.
     /// </summary>
-    public abstract class ServiceEntryPointModelParser : ParserBase, IEntityParser
+    public class ServiceEntryPointModelParser : ParserBase, IEntityParser
     {
-        protected ServiceEntryPointModelParser()
+        public ServiceEntryPointModelParser()
         {
         }
 
@@ -23,13 +24,15 @@ namespace Selsatia.Sollemex.Core.Common
             return new ServiceEntryPointModel(syndicationItem.Id);
         }
 
-        public abstract XNode Serialize(IServiceObject model);
+        public XNode Serialize(IServiceObject model) => throw new NotSupportedException();
 
-        public abstract XElement GetXmlTemplate();
-
-        public abstract XElement SerializeToAtom(IServiceObject model);
+        public XElement SerializeToAtom(IServiceObject model) => throw new NotSupportedException();
 
         protected override void InternalParse(IXmlInterpreter xmlInterpreter, IServiceObject model)
+        {
+        }
+
+        protected override void UpdateProperties(IServiceObject model)
         {
         }
     }

@@ -270,6 +270,15 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Comonent Hardware Id Needed Tool Tip Text.
+        /// </summary>
+        public static string ComonentHardwareIdNeededToolTipText {
+            get {
+                return ResourceManager.GetString("ComonentHardwareIdNeededToolTipText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Company Name Of Profile Truncation Validator Message.
         /// </summary>
         public static string CompanyNameOfProfileTruncationValidatorMessage {

@@ -11,7 +11,7 @@ namespace Selsatia.Sollemex.Modules.KnxDevices.ViewModels
     /// <summary>
     /// Opens either the assistant or the KNX buildings view from the tile.
     /// </summary>
-    internal class KnxTileNavigator : IKnxTileNavigator
+    internal class KnxTileNavigator : IKnxTileNavigator, IAssistantNavigator
     {
         private readonly INavigationRequestPerformer navigationRequestPerformer;
         private readonly IObvobexMode obvobexMode;

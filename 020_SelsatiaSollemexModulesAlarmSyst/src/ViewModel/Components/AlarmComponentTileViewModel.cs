@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
@@ -5,30 +6,31 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using Autofac;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Icons;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
-using Selsatia.Sollemex.Core.Models.Device.Building;
-using Selsatia.Sollemex.Core.Ui.Contracts;
-using Selsatia.Sollemex.CustomControls.Interactivity;
-using Selsatia.Sollemex.Modules.AlarmSystem.Constants;
+using Selsatia.Sollemex.Core.Contracts.ViewModel;
 using Selsatia.Sollemex.Modules.AlarmSystem.Properties;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.DragDrop;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
+using Selsatia.Sollemex.Universal.Mvvm;
 using Selsatia.Sollemex.Universal.Types;
 using Selsatia.Sollemex.Universal.Types.DragDrop;
 using Prism.Events;
 using Prism.Interactivity.InteractionRequest;
+using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
 using CommandHandler = Prism.Commands.DelegateCommand<object>;
-using DropConstants = Selsatia.Sollemex.Universal.Constants.DropConstants;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components;
 
-public class AlarmComponentTileViewModel : AlarmComponentViewModelBase<IAlarmComponentModel, IChannelModel>, IAlarmComponentTileViewModel
+public class AlarmComponentTileViewModel : GenericRenamableStructureItemBase, IAlarmComponentTileViewModel
 {
     private readonly IActionMessage messageProvider;
     private readonly INavigationRequestPerformer navigationRequestPerformer;
@@ -36,22 +38,21 @@ public class AlarmComponentTileViewModel : AlarmComponentViewModelBase<IAlarmCom
     private readonly ITransferObjectFactory transferObjectFactory;
     private SmartIndex? smartIndex;
 
-    public AlarmComponentTileViewModel(ViewModelCommonProperties viewModelCommonProperties) : base(viewModelCommonProperties.ResolverName, viewModelCommonProperties.Service, viewModelCommonProperties.DeviceStructureTagHelper, viewModelCommonProperties.PropertyObserverFactory, viewModelCommonProperties.DialogController, viewModelCommonProperties.OpenComponentStrategy, viewModelCommonProperties.ComponentCollection, viewModelCommonProperties.RoomViewModel, viewModelCommonProperties.ComponentContext)
+    public AlarmComponentTileViewModel(IAlarmComponentModel model, IAlarmComponentService alarmComponentService, IComponentContext componentContext, Func<ErrorsContainer<string>, IEntityModel, string, Action<IRepository>, IGenericRenameEntityHandler> genericRenameEntityHandlerCreator) : base(model, genericRenameEntityHandlerCreator)
     {
+        this.Model = model;
+        this.AlarmComponentService = alarmComponentService;
+        this.ComponentContext = componentContext;
         var selectionBuffer = this.ComponentContext.Resolve<IFocusSelectionBuffer>();
         // The command only records the model id in the shared focus selection buffer, and it can
         // always execute.
         this.CreateCommand = new CommandHandler((execute) => selectionBuffer.Id = this.Model.Id, (canExecute) => true);
 
-        this.Icon = IconPathProvider.GetGenericIcon(IconPath.Alarm);
-        this.BigIcon = IconPathProvider.GetGenericIcon(IconPath.Alarm);
+        this.Icon = this.ComponentContext.Resolve<IVisualizationIconResolver>().GetIconResourceKey(model.IconId);
+        this.BigIcon = this.Icon;
         this.messageProvider = this.ComponentContext.Resolve<IActionMessage>();
-        // Any change in the action message provider is forwarded as a change of ActionMessage, so
-        // bindings re-read Message.
-        this.messageProvider.AnonymousObserve((o) => this.RaisePropertyChanged(() => this.ActionMessage), this);
 
         this.DeleteBuildingPartConfirmationRequest = new InteractionRequest<Confirmation>();
-        this.WarningIcon = (DrawingBrush)Application.Current.FindResource("AlarmVoltageWarning");
 
         this.navigationRequestPerformer = this.ComponentContext.Resolve<INavigationRequestPerformer>();
         this.openLeafView = this.ComponentContext.Resolve<IBuildingZoomViewLeafNavigator>();
@@ -61,6 +62,14 @@ public class AlarmComponentTileViewModel : AlarmComponentViewModelBase<IAlarmCom
     }
 
     public ICommand CreateCommand { get; }
+
+    public IAlarmComponentModel Model { get; }
+
+    public IIdObject Id => this.Model.Id;
+
+    private IAlarmComponentService AlarmComponentService { get; }
+
+    private IComponentContext ComponentContext { get; }
 
     public string Icon { get; }
 
@@ -89,7 +98,7 @@ public class AlarmComponentTileViewModel : AlarmComponentViewModelBase<IAlarmCom
     /// </summary>
     public bool ShowTileMarker => string.IsNullOrWhiteSpace(this.Model.HardwareId);
 
-    public string TileMarkerToolTipText => string.IsNullOrWhiteSpace(this.Model.HardwareId) ? Resources.ComonentHardwareIdNeededToolTipText : string.Empty;
+    public string TileMarkerToolTipText => string.IsNullOrWhiteSpace(this.Model.HardwareId) ? Properties.Resources.ComonentHardwareIdNeededToolTipText : string.Empty;
 
     public Visibility ShowSecurity
     {
@@ -155,6 +164,8 @@ public class AlarmComponentTileViewModel : AlarmComponentViewModelBase<IAlarmCom
 
         return base.ExecuteDrop(operation);
     }
+
+    public T GetModel<T>() where T : class => this.Model as T;
 
     public ITransferObject CreateTransferObject()
     {
