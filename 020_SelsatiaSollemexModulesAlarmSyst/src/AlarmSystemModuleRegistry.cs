@@ -89,7 +89,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<ApplicationSettingsEntityParser<IAlarmApplicationSettingsModel>>().WithParameter( SettingsId, "AlarmSystemSettings" ).As<IEntityParser>().
 				WithMetadata<ParserMetaData>( m =>
 				{
-					m.For( s => s.Category, EntityType.ApplicationSettings );
+					m.For( s => s.Category, EntityType.ProjectSetting );
 				} ).
 				WithMetadata<ParserMetaData>( m =>
 				{

@@ -262,13 +262,13 @@ namespace Selsatia.Sollemex.Modules.Visualization
             builder.RegisterType<VisualizationSettingsModelFactory>()
                 .As<IApplicationSettingsModelFactory<IVisualizationApplicationSettingsModel>>();
 
-            // The parser is registered under the ApplicationSettings category, while its Model
-            // metadata names VisualizationProjectSettingModel.
+            // The parser is registered under the ProjectSetting category of the projectsettings
+            // entries it reads, while its Model metadata names VisualizationProjectSettingModel.
             builder.RegisterType<ApplicationSettingsEntityParser<IVisualizationApplicationSettingsModel>>()
                 .WithParameter(new NamedParameter(SettingsId, "VisualizationSettings"))
                 .As<IEntityParser>()
                 .WithMetadata<ParserMetaData>(
-                    m => m.For(s => s.Category, EntityType.ApplicationSettings))
+                    m => m.For(s => s.Category, EntityType.ProjectSetting))
                 .WithMetadata<ParserMetaData>(
                     m => m.For(s => s.Model, typeof(VisualizationProjectSettingModel)));
         }

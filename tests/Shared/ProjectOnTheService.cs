@@ -24,9 +24,11 @@ namespace Sollemex.Tests.Shared
 	{
 		/// <summary>
 		/// Creates the project on the service, points the settings at the project's service and creates the project
-		/// entity with what the module registered last requires. Returns the project's id.
+		/// entity with what the module registered last requires. Where the module's required entities make what this service
+		/// holds no collection or template for (rights, the alarm model), the project gets only the module's settings entry of
+		/// that name, as they make it (inactive). Returns the project's id.
 		/// </summary>
-		internal static string Create(IContainer container, ISettingsModel settings)
+		internal static string Create(IContainer container, ISettingsModel settings, string settingOnly = null)
 		{
 			var projectId = Guid.NewGuid().ToString();
 			container.Resolve<IMetadataConfigurationServiceManager>().CreateProject(new XElement(XmlNamespace.Configuration + "Project",
@@ -37,7 +39,12 @@ namespace Sollemex.Tests.Shared
 				container.Resolve<IModelCreator>().CreateWithGuid<IProjectModel>(repository, new IdObject(string.Empty), QualifiedName.Projects, projectId, p => p.EntityName = "Villa",
 					p => p.Version = p.DataModelVersion = Selsatia.Sollemex.Universal.Version.ComponentVersions.DataModel, p => p.CurrentProjectBackground = new[] { "255", "0", "0", "0" },
 					p => p.RestDataModel = container.Resolve<IDataModel>().CurrentDataModelXml);
-				container.Resolve<IModuleRequiredEntities>().EnsureRequiredEntitiesExist(repository, new IdObject("projects/$" + projectId, projectId), new Dictionary<object, IEntityModel>(), true);
+				var project = new IdObject("projects/$" + projectId, projectId);
+				if (settingOnly == null)
+					container.Resolve<IModuleRequiredEntities>().EnsureRequiredEntitiesExist(repository, project, new Dictionary<object, IEntityModel>(), true);
+				else
+					container.Resolve<IModelCreator>().GetOrCreate<IApplicationSettingsModel>(repository, project, QualifiedName.ProjectSettings, true, s => s.EntityName.Equals(settingOnly),
+						s => { s.EntityName = settingOnly; s.IsActive = false; });
 				repository.CreateProject();
 			}
 
@@ -56,12 +63,12 @@ namespace Sollemex.Tests.Shared
 		/// which Mono's WindowsBase leaves unimplemented: the entry is made with the item base's constructor alone (which
 		/// makes SaveIsActiveCommand) and given the repository factory and the model its refresh reads.
 		/// </summary>
-		internal static T Entry<T>(IRepositoryFactory repositoryFactory, IApplicationSettingsModel setting) where T : ProjectScopeItemViewModelBase
+		internal static T Entry<T>(IRepositoryFactory repositoryFactory, IApplicationSettingsModel setting, string settingProperty = "ApplicationSettingModel") where T : ProjectScopeItemViewModelBase
 		{
 			var entry = (T)FormatterServices.GetUninitializedObject(typeof(T));
 			typeof(ProjectScopeItemViewModelBase).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(entry, null);
 			typeof(T).GetField("repositoryFactory", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(entry, repositoryFactory);
-			typeof(T).GetProperty("ApplicationSettingModel").SetValue(entry, setting);
+			typeof(T).GetProperty(settingProperty).SetValue(entry, setting);
 			entry.IsActive = setting.IsActive;
 			return entry;
 		}

@@ -19,6 +19,7 @@ using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Models;
 using Selsatia.Sollemex.Universal.Collections;
 using Xunit;
 using static Sollemex.Tests.Shared.UndispatchedValidator;
+using static Sollemex.Tests.Shared.RegistryWithoutViews;
 
 namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Tests
 {
@@ -40,7 +41,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Tests
 			var builder = new ContainerBuilder();
 			// Load itself makes the tiles' registrations at once (their types need PresentationFramework): its three
 			// groups are run, which hold the service, the models' settings and the reports.
-			DoorCommunicationTests.RegisterModuleWithoutViews(builder, new GdsFunctionalChannelsRegistry(), "RegisterCommonClasses", "RegisterProjectScope", "RegisterValidators");
+			RegisterModuleWithoutViews(builder, new GdsFunctionalChannelsRegistry(), "RegisterCommonClasses", "RegisterProjectScope", "RegisterValidators");
 			builder.RegisterInstance(Mock.Of<IRepositoryFactory>(f => f.CreateRepository() == repository.Object));
 			builder.Register(c => Mock.Of<ILocalizedDefaultChannelNameProvider<ISceneSetModel>>());
 			builder.Register(c => Mock.Of<ILocalizedDefaultChannelNameProvider<ISwitchTimeSetModel>>());

@@ -52,7 +52,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Tests
 			builder.RegisterInstance(Mock.Of<Universal.IApplicationSettings>());
 			builder.RegisterInstance(Mock.Of<ICurrentProjectProvider>());
 			builder.RegisterInstance(Mock.Of<IAsyncResultNotifier>());
-			DoorCommunicationTests.RegisterModuleWithoutViews(builder, new GdsFunctionalChannelsRegistry(), "RegisterProjectScope");
+			RegistryWithoutViews.RegisterModuleWithoutViews(builder, new GdsFunctionalChannelsRegistry(), "RegisterProjectScope");
 			builder.RegisterType<GdsFunctionalChannelRequiredEntities>().As<IModuleRequiredEntities>();
 			// The parser of Core's settings model (which the required entities create), as the logic editor's registry registers it.
 			builder.RegisterType<ApplicationSettingsEntityParser<IApplicationSettingsModel>>().WithParameter("settingsId", "LogicEditorSettings").As<IEntityParser>()
