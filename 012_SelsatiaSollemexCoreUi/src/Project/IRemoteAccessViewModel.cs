@@ -51,6 +51,8 @@ namespace Selsatia.Sollemex.Core.Ui.Project
 
         VpnTypes SelectedVpnType { get; set; }        
 
+        Array VpnTypesFromEnum { get; }
+
         IProjectModel Model { get; set; }
 
         ICommand ChangeSelectedRemoteAccessCommand { get; }

@@ -627,6 +627,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel {
         }
 
         private async Task ConnectionStateChanged(IStatefulDeviceConnection statefulDeviceConnection) {
+            // The status text and the search indicator are read from the connection's state.
+            RaisePropertyChanged(nameof(DeviceStatusLabel));
+            RaisePropertyChanged(nameof(IsSearchingForDiscovery));
             switch (statefulDeviceConnection.State) {
                 case ConnectionState.ConnectionEstablished: {
                         ErrorsContainer.ClearErrors("DeviceState");
