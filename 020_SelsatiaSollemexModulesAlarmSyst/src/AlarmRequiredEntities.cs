@@ -66,7 +66,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
             this.modelCreator.GetOrCreate(
                 repository,
                 projectId,
-                QualifiedName.ProjectSettings,
+                QualifiedName.ProjectParts,
                 alwaysCreate,
                 (IAlarmSystemSettingsModel p) => p.SystemType.Equals(SystemTypeEnum.Alarm));
             // Needs the built-in administrator and installer in createdEntities. A missing key

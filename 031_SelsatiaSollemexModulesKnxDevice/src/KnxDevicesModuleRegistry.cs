@@ -76,9 +76,9 @@ namespace Selsatia.Sollemex.Modules.KnxDevices
 
             builder.RegisterType<KnxProjectPartModel>().As<IKnxSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
             builder.RegisterType<KnxSystemSettingsService>().As<IKnxSystemSettingsService>().As<ISystemSettingsService>();
-            // The two metadata entries route project-category entities to this parser and tie it
-            // to the KnxProjectPartModel type.
-            builder.RegisterType<KnxProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Project))
+            // The two metadata entries route the project's projectparts entries (category projectpart, as the door
+            // communication, alarm and secure device access parts are read) to this parser and tie it to the KnxProjectPartModel type.
+            builder.RegisterType<KnxProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectPart))
                 .WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(KnxProjectPartModel)));
             
             base.Load(builder);

@@ -24,11 +24,12 @@ namespace Sollemex.Tests.Shared
 	{
 		/// <summary>
 		/// Creates the project on the service, points the settings at the project's service and creates the project
-		/// entity with what the module registered last requires. Where the module's required entities make what this service
-		/// holds no collection or template for (rights, the alarm model), the project gets only the module's settings entry of
-		/// that name, as they make it (inactive). Returns the project's id.
+		/// entity with what the module registered last requires. With withCore, Core's required entities manager makes them, as
+		/// the program does: Core's own (project part, users, groups, zones) first, handed to every module registered. With
+		/// settingOnly, the project gets only the module's settings entry of that name, as they make it (inactive). Returns the
+		/// project's id.
 		/// </summary>
-		internal static string Create(IContainer container, ISettingsModel settings, string settingOnly = null)
+		internal static string Create(IContainer container, ISettingsModel settings, string settingOnly = null, bool withCore = false)
 		{
 			var projectId = Guid.NewGuid().ToString();
 			container.Resolve<IMetadataConfigurationServiceManager>().CreateProject(new XElement(XmlNamespace.Configuration + "Project",
@@ -40,7 +41,9 @@ namespace Sollemex.Tests.Shared
 					p => p.Version = p.DataModelVersion = Selsatia.Sollemex.Universal.Version.ComponentVersions.DataModel, p => p.CurrentProjectBackground = new[] { "255", "0", "0", "0" },
 					p => p.RestDataModel = container.Resolve<IDataModel>().CurrentDataModelXml);
 				var project = new IdObject("projects/$" + projectId, projectId);
-				if (settingOnly == null)
+				if (withCore)
+					container.Resolve<IRequiredEntitiesManager>().EnsureRequiredEntitiesExist(repository, project, true);
+				else if (settingOnly == null)
 					container.Resolve<IModuleRequiredEntities>().EnsureRequiredEntitiesExist(repository, project, new Dictionary<object, IEntityModel>(), true);
 				else
 					container.Resolve<IModelCreator>().GetOrCreate<IApplicationSettingsModel>(repository, project, QualifiedName.ProjectSettings, true, s => s.EntityName.Equals(settingOnly),

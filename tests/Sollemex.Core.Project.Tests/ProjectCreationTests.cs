@@ -104,7 +104,7 @@ namespace Selsatia.Sollemex.Core.Project.Tests
 			builder.RegisterType<ProjectConverter.Template.Parser.ConfigurationParserV1>().As<ProjectConverter.Template.Parser.IConfigurationParser>();
 			// The KNX project part that Core's required entities create, as KnxDevicesModuleRegistry (031) registers it.
 			builder.RegisterType<KnxProjectPartModel>().As<IKnxSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
-			builder.RegisterType<KnxProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Project))
+			builder.RegisterType<KnxProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectPart))
 				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(KnxProjectPartModel)));
 			builder.RegisterType<Prism.Events.EventAggregator>().As<Prism.Events.IEventAggregator>().SingleInstance();
 			builder.RegisterInstance(new HostSettings()).As<ISettingsModel>();

@@ -236,7 +236,7 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 			// The KNX project part that Core's required entities create, as KnxDevicesModuleRegistry (031) registers it.
 			builder.RegisterType<KnxProjectPartModel>().As<IKnxSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
 			builder.RegisterType<KnxProjectPartModelParser>().As<IEntityParser>()
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, Universal.Types.EntityType.Project).For(s => s.Model, typeof(KnxProjectPartModel)));
+				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, Universal.Types.EntityType.ProjectPart).For(s => s.Model, typeof(KnxProjectPartModel)));
 
 			// What the commissioning module (044) registers, and what needs WPF: Core's device list and closing a project,
 			// which resets the views. No device is in these projects and none is open.

@@ -1,12 +1,18 @@
+using System.Linq;
+using System.Reflection;
 using Autofac;
 using Moq;
 using Selsatia.Sollemex.ConfigurationServiceClient;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Model;
+using Selsatia.Sollemex.Modules.AlarmSystem.Parser;
+using Selsatia.Sollemex.Modules.AlarmSystem.ViewModel;
+using Selsatia.Sollemex.Modules.KnxDevices.Models;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces.Core;
 using Selsatia.Sollemex.Universal.Types;
@@ -16,41 +22,46 @@ using Xunit;
 namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 {
 	/// <summary>
-	/// The alarm application's setting of the project scope page on the configuration service that the host manager starts on
-	/// this machine, through the real client, Core's registry and the settings registrations of AlarmSystemModuleRegistry
-	/// (its Load names WPF views in the same method, which Mono can't compile: they are replayed).
+	/// The alarm entry of the project scope page on the configuration service that the host manager starts on this machine,
+	/// through the real client, Core's registry and the registrations of AlarmSystemModuleRegistry (its Load names WPF views
+	/// in the same method, which Mono can't compile: they are replayed).
 	/// </summary>
 	public class ProjectScopeTests
 	{
 		/// <summary>
-		/// The setting switched on and saved as the alarm entry's SaveChanges saves it, and the project opened again reads it
-		/// back. (The entry's HandleIsActiveChanged saves the alarm system settings in the same batch, which can't be written
-		/// here: their template, AlarmSystemProjectPartTemplate.xml, is not in the sources.)
+		/// The entry's switch saves the alarm system settings and the alarm application setting, and the project opened again
+		/// reads both back.
 		/// </summary>
 		[Fact]
-		public void AlarmSettingSwitchedOnIsReadBackFromTheProjectSettings()
+		public void AlarmEntrySwitchedOnSavesTheAlarmSystemAndItsApplicationSetting()
 		{
 			Core.Ui.Tests.HostManagerOnThisMachine.Start("alarmscope");
 			var settings = new Mock<ISettingsModel>().SetupAllProperties();
 			settings.Object.UserName = "test";
-			var projectId = ProjectOnTheService.Create(Build(settings.Object), settings.Object, "AlarmSystemSettings");
+			var projectId = ProjectOnTheService.Create(Build(settings.Object), settings.Object, withCore: true);
 			var opened = Build(settings.Object);
-			var setting = (IAlarmApplicationSettingsModel)ProjectOnTheService.Setting(opened, projectId, "AlarmSystemSettings");
-			Assert.False(setting.IsActive);
+			var entry = ProjectOnTheService.Entry<AlarmSystemSettingsViewModel>(opened.Resolve<IRepositoryFactory>(), ProjectOnTheService.Setting(opened, projectId, "AlarmSystemSettings"), "ProjectSettingModel");
+			// As RefreshViewModelData sets it from the alarm system settings service (its observer needs WPF's weak events); the
+			// applications it switches on with the system are Core.Ui's.
+			typeof(AlarmSystemSettingsViewModel).GetProperty("SystemSettingsModel").SetValue(entry, SystemSettings(opened, projectId));
+			typeof(AlarmSystemSettingsViewModel).GetField("applicationActivationService", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(entry, Mock.Of<IApplicationActivationService>());
+			Assert.False(entry.IsActive);
 
-			setting.IsActive = true;
-			using (var repository = opened.Resolve<IRepositoryFactory>().CreateRepository())
-			{
-				repository.Update(setting);
-				repository.SaveChanges("ChangeLogProjectScopeChanged");
-			}
+			entry.IsActive = true;
+			entry.SaveIsActiveCommand.Execute(null);
 
-			Assert.True(ProjectOnTheService.Setting(Build(settings.Object), projectId, "AlarmSystemSettings").IsActive);
+			var reopened = Build(settings.Object);
+			Assert.True(SystemSettings(reopened, projectId).IsActive);
+			Assert.True(ProjectOnTheService.Setting(reopened, projectId, "AlarmSystemSettings").IsActive);
 		}
 
+		private static IAlarmSystemSettingsModel SystemSettings(IContainer container, string projectId) =>
+			container.Resolve<IObjectCacheFacade>().GetModelCollection($"projects/${projectId}/projectparts").OfType<IAlarmSystemSettingsModel>().Single();
+
 		/// <summary>
-		/// The client and Core as the program registers them and the registry's settings model factory and parser; the
-		/// services the shell and the other modules hand in that this path doesn't use are mocks.
+		/// The client and Core as the program registers them, the registry's settings and project part registrations, what
+		/// its required entities make and the KNX project part Core's required entities make (as KnxDevicesModuleRegistry
+		/// registers it); the services the shell and the other modules hand in that this path doesn't use are mocks.
 		/// </summary>
 		private static IContainer Build(ISettingsModel settings)
 		{
@@ -65,6 +76,18 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 			builder.RegisterType<AlarmApplicationSettingsModelFactory>().As<IApplicationSettingsModelFactory<IAlarmApplicationSettingsModel>>();
 			builder.RegisterType<ApplicationSettingsEntityParser<IAlarmApplicationSettingsModel>>().WithParameter("settingsId", "AlarmSystemSettings").As<IEntityParser>()
 				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(AlarmProjectSettingModel)));
+			builder.RegisterType<AlarmProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectPart))
+				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(AlarmProjectPartModel)));
+			builder.RegisterType<AlarmProjectPartModel>().As<IAlarmSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
+			builder.RegisterType<AlarmModel>().As<Interfaces.IAlarmModel>().As<IServiceObject>();
+			builder.RegisterType<AlarmRequiredEntities>().As<IModuleRequiredEntities>();
+			builder.RegisterType<AlarmModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Alarm)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(AlarmModel)));
+			builder.RegisterType<SecurityAreaModel>().As<ISecurityAreaModel>().As<IServiceObject>();
+			builder.RegisterType<SecurityAreaModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Zone))
+				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(SecurityAreaModel)));
+			builder.RegisterType<KnxProjectPartModel>().As<IKnxSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
+			builder.RegisterType<KnxProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectPart))
+				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(KnxProjectPartModel)));
 			// The parser of Core's settings model (which the project's creation makes), as the logic editor's registry registers it.
 			builder.RegisterType<ApplicationSettingsEntityParser<IApplicationSettingsModel>>().WithParameter("settingsId", "LogicEditorSettings").As<IEntityParser>()
 				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ProjectSettingModel)));

@@ -30,7 +30,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Tests
 		{
 			builder.RegisterType<KnxProjectPartModel>().As<IKnxSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
 			builder.RegisterType<KnxSystemSettingsService>().As<IKnxSystemSettingsService>().As<ISystemSettingsService>();
-			builder.RegisterType<KnxProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Project))
+			builder.RegisterType<KnxProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectPart))
 				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(KnxProjectPartModel)));
 		}
 

@@ -357,8 +357,9 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
 
         private void CreateAssociation(IServiceObject associatedModel, string associationCollectionUri, bool removable, string sortIndex)
         {
-            // The batch addresses the association itself: its collection and the associated entity's key.
-            var batchUri = associationCollectionUri.TrimEnd('/') + "/" + associatedModel.Id.UriString.TrimEnd('/').Split('/').Last();
+            // The batch addresses the association itself, under a key of its own: the service keys each association by it, so
+            // two associations of one entity (the rights two user groups share) need two keys.
+            var batchUri = IdObject.CreateUriForCollectionEntry(associationCollectionUri, Guid.NewGuid().ToString());
             this.changes.Enqueue(new AssociationBatchItem(removable) { Model = associatedModel, BatchUri = batchUri, SortIndex = sortIndex });
             this.RunActions(removable ? OperationType.CreateAssociation : OperationType.CreateFixedAssociation, associatedModel);
         }
