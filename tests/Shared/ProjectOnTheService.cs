@@ -5,8 +5,11 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Xml.Linq;
 using Autofac;
+using Moq;
+using Selsatia.Sollemex.ConfigurationServiceClient;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.ProjectMetadata;
+using Selsatia.Sollemex.Core;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
@@ -22,6 +25,26 @@ namespace Sollemex.Tests.Shared
 	/// </summary>
 	internal static class ProjectOnTheService
 	{
+		/// <summary>
+		/// The client and Core as the program registers them, and the parser of Core's settings model (which the project's
+		/// creation makes) as the logic editor's registry registers it; the services the shell and the other modules hand in that
+		/// these paths don't use are mocks.
+		/// </summary>
+		internal static ContainerBuilder ClientAndCore(ISettingsModel settings)
+		{
+			var builder = new ContainerBuilder();
+			builder.RegisterModule<ConfigurationServiceClientModuleRegistry>();
+			builder.RegisterModule<CoreModuleRegistry>();
+			builder.RegisterType<Prism.Events.EventAggregator>().As<Prism.Events.IEventAggregator>().SingleInstance();
+			builder.RegisterInstance(settings);
+			builder.RegisterInstance(Mock.Of<Selsatia.Sollemex.Universal.IApplicationSettings>());
+			builder.RegisterInstance(Mock.Of<ICurrentProjectProvider>());
+			builder.RegisterInstance(Mock.Of<IAsyncResultNotifier>());
+			builder.RegisterType<ApplicationSettingsEntityParser<IApplicationSettingsModel>>().WithParameter("settingsId", "LogicEditorSettings").As<IEntityParser>()
+				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ProjectSettingModel)));
+			return builder;
+		}
+
 		/// <summary>
 		/// Creates the project on the service, points the settings at the project's service and creates the project
 		/// entity with what the module registered last requires. With withCore, Core's required entities manager makes them, as

@@ -91,13 +91,8 @@ namespace Sollemex.LogicModule.Editor.Tests
 		/// </summary>
 		private static IContainer Build(ISettingsModel settings, ILogicEditorRepositoryService logicModelOnly)
 		{
-			var builder = new ContainerBuilder();
-			builder.RegisterModule<ConfigurationServiceClientModuleRegistry>();
-			builder.RegisterModule<CoreModuleRegistry>();
-			builder.RegisterType<Prism.Events.EventAggregator>().As<Prism.Events.IEventAggregator>().SingleInstance();
-			builder.RegisterInstance(settings);
-			builder.RegisterInstance(Mock.Of<Selsatia.Sollemex.Universal.IApplicationSettings>());
-			foreach (var absent in new Mock[] { new Mock<ICurrentProjectProvider>(), new Mock<IDeviceConstraintsController>(), new Mock<IAsyncResultNotifier>(), new Mock<IEditorNodeRuntimeFactory>() })
+			var builder = ProjectOnTheService.ClientAndCore(settings);
+			foreach (var absent in new Mock[] { new Mock<IDeviceConstraintsController>(), new Mock<IEditorNodeRuntimeFactory>() })
 			{
 				builder.RegisterInstance(absent.Object).As(absent.GetType().GetGenericArguments()[0]);
 			}
@@ -106,8 +101,6 @@ namespace Sollemex.LogicModule.Editor.Tests
 			builder.RegisterType<LogicPageParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.LogicPage)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(LogicPageModel)));
 			builder.RegisterType<DeviceTileParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.DeviceTile)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(DeviceTileModel)));
 			builder.RegisterType<LogicModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Logic)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(LogicModel)));
-			builder.RegisterType<Selsatia.Sollemex.Core.Contracts.ProjectSettings.ApplicationSettingsEntityParser<IApplicationSettingsModel>>().WithParameter("settingsId", "LogicEditorSettings").As<IEntityParser>()
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ProjectSettingModel)));
 			builder.RegisterType<DeviceTileModel>().As<IDeviceTileModel>().As<IServiceObject>();
 			builder.RegisterType<LogicModel>().As<ILogicModel>().As<IServiceObject>();
 			builder.RegisterType<LogicEditorRequiredEntities>().As<IModuleRequiredEntities>();

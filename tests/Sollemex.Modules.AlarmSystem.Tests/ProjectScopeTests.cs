@@ -65,14 +65,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 		/// </summary>
 		private static IContainer Build(ISettingsModel settings)
 		{
-			var builder = new ContainerBuilder();
-			builder.RegisterModule<ConfigurationServiceClientModuleRegistry>();
-			builder.RegisterModule<CoreModuleRegistry>();
-			builder.RegisterType<Prism.Events.EventAggregator>().As<Prism.Events.IEventAggregator>().SingleInstance();
-			builder.RegisterInstance(settings);
-			builder.RegisterInstance(Mock.Of<Universal.IApplicationSettings>());
-			builder.RegisterInstance(Mock.Of<ICurrentProjectProvider>());
-			builder.RegisterInstance(Mock.Of<IAsyncResultNotifier>());
+			var builder = ProjectOnTheService.ClientAndCore(settings);
 			builder.RegisterType<AlarmApplicationSettingsModelFactory>().As<IApplicationSettingsModelFactory<IAlarmApplicationSettingsModel>>();
 			builder.RegisterType<ApplicationSettingsEntityParser<IAlarmApplicationSettingsModel>>().WithParameter("settingsId", "AlarmSystemSettings").As<IEntityParser>()
 				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(AlarmProjectSettingModel)));
@@ -88,9 +81,6 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 			builder.RegisterType<KnxProjectPartModel>().As<IKnxSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
 			builder.RegisterType<KnxProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectPart))
 				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(KnxProjectPartModel)));
-			// The parser of Core's settings model (which the project's creation makes), as the logic editor's registry registers it.
-			builder.RegisterType<ApplicationSettingsEntityParser<IApplicationSettingsModel>>().WithParameter("settingsId", "LogicEditorSettings").As<IEntityParser>()
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ProjectSettingModel)));
 			return builder.Build(Autofac.Builder.ContainerBuildOptions.IgnoreStartableComponents);
 		}
 	}

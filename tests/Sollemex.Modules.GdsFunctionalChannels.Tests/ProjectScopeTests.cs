@@ -44,19 +44,9 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Tests
 		/// </summary>
 		private static IContainer Build(ISettingsModel settings)
 		{
-			var builder = new ContainerBuilder();
-			builder.RegisterModule<ConfigurationServiceClientModuleRegistry>();
-			builder.RegisterModule<CoreModuleRegistry>();
-			builder.RegisterType<Prism.Events.EventAggregator>().As<Prism.Events.IEventAggregator>().SingleInstance();
-			builder.RegisterInstance(settings);
-			builder.RegisterInstance(Mock.Of<Universal.IApplicationSettings>());
-			builder.RegisterInstance(Mock.Of<ICurrentProjectProvider>());
-			builder.RegisterInstance(Mock.Of<IAsyncResultNotifier>());
+			var builder = ProjectOnTheService.ClientAndCore(settings);
 			RegistryWithoutViews.RegisterModuleWithoutViews(builder, new GdsFunctionalChannelsRegistry(), "RegisterProjectScope");
 			builder.RegisterType<GdsFunctionalChannelRequiredEntities>().As<IModuleRequiredEntities>();
-			// The parser of Core's settings model (which the required entities create), as the logic editor's registry registers it.
-			builder.RegisterType<ApplicationSettingsEntityParser<IApplicationSettingsModel>>().WithParameter("settingsId", "LogicEditorSettings").As<IEntityParser>()
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ProjectSettingModel)));
 			return builder.Build(Autofac.Builder.ContainerBuildOptions.IgnoreStartableComponents);
 		}
 	}
