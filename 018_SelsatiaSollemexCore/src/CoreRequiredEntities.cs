@@ -191,8 +191,8 @@ namespace Selsatia.Sollemex.Core
 
         private KeyValuePair<object, IEntityModel> GetOrCreateZoneCollectionEntryPoint(IRepository repository, IIdObject projectId, bool alwaysCreate)
         {
-            // QualifedNameMapping: 4 --> IZoneItemModel
-            return new KeyValuePair<object, IEntityModel>(TypedElementTypeEnum.Zone, modelCreator.GetOrCreate<IZoneModel>(repository, projectId, (QualifiedName)4, alwaysCreate, zoneModel => zoneModel.Type.Equals(TypedElementTypeEnum.Zone)
+            // In the project's zone collection (node), where ZoneService finds the root zone.
+            return new KeyValuePair<object, IEntityModel>(TypedElementTypeEnum.Zone, modelCreator.GetOrCreate<IZoneModel>(repository, projectId, QualifiedName.Node, alwaysCreate, zoneModel => zoneModel.Type.Equals(TypedElementTypeEnum.Zone)
                                 && zoneModel.SubType.Equals(TypedElementSubTypeEnum.Collection),
                     zoneModel =>
                     {

@@ -81,7 +81,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
             // An existing door communication line under the zone collection skips creating all
             // default lines, so a project with only some lines is never topped up. A null zone
             // collection model makes the Id access throw.
-            if (!alwaysCreate && this.modelCreator.GetExisting<IDcsLineModel>(repository, zoneCollectionModel.Id, QualifiedName.TypedElements, s => s.UiType.Equals(UiTypeEnum.DcsLine)) != null)
+            if (!alwaysCreate && this.modelCreator.GetExisting<IDcsLineModel>(repository, zoneCollectionModel.Id, QualifiedName.Node, s => s.UiType.Equals(UiTypeEnum.DcsLine)) != null)
             {
                 return;
             }
@@ -142,7 +142,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
             // The match checks only type, sub type and UI type, not the line number, so without
             // alwaysCreate every call may return the same first existing line instead of creating
             // line N.
-            this.modelCreator.GetOrCreate<IDcsLineModel>(repository, zonesCollectionId, QualifiedName.TypedElements, alwaysCreate, lineModel => (lineModel.Type.Equals(TypedElementTypeEnum.Zone)) && (lineModel.SubType.Equals(TypedElementSubTypeEnum.DcsLine)) && (lineModel.UiType.Equals(UiTypeEnum.DcsLine)), lineModel =>
+            this.modelCreator.GetOrCreate<IDcsLineModel>(repository, zonesCollectionId, QualifiedName.Node, alwaysCreate, lineModel => (lineModel.Type.Equals(TypedElementTypeEnum.Zone)) && (lineModel.SubType.Equals(TypedElementSubTypeEnum.DcsLine)) && (lineModel.UiType.Equals(UiTypeEnum.DcsLine)), lineModel =>
             {
                 lineModel.UiType = UiTypeEnum.DcsLine;
                 lineModel.EntityName = entityName;

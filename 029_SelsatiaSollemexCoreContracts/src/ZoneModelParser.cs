@@ -56,9 +56,9 @@ namespace Selsatia.Sollemex.Core.Contracts
             }
 
             bool givenTypeIsZone = xmlInterpreter.GetCustomTypeValue<TypedElementTypeEnum>("Type").Equals(TypedElementTypeEnum.Zone);
-            bool isCompatible = xmlInterpreter.GetCustomTypeValue<TypedElementSubTypeEnum>("Subtype").Equals(TypedElementSubTypeEnum.Compatible);
-            // Both conditions must hold; a zone with any other subtype is left to another parser.
-            return givenTypeIsZone && isCompatible;
+            bool isCollection = xmlInterpreter.GetCustomTypeValue<TypedElementSubTypeEnum>("Subtype").Equals(TypedElementSubTypeEnum.Collection);
+            // Both conditions must hold (the project's zone collection); a zone with any other subtype is left to another parser.
+            return givenTypeIsZone && isCollection;
         }
 
         protected virtual IZoneModel CreateModel(SimpleSyndicationItem syndicationItem)

@@ -113,12 +113,12 @@ namespace Selsatia.Sollemex.Core.Contracts
         {
             // Each zone must have exactly one security-clearance right; Single throws otherwise.
             IRightModel right = repository.GetAssociatedEntities<IRightModel>(zone, QualifiedName.NeededSecurityClearance).Single();
-            repository.CreateAssociation(userModel, right, QualifiedName.FullAccessRight, null);
+            repository.CreateAssociation(userModel, right, QualifiedName.FullAccessRight);
         }
 
         public void CreateAssociation(IRepository repository, ILocationModel location, IZoneModel zone)
         {
-            repository.CreateAssociation(location, zone, QualifiedName.LocationHasZone, null);
+            repository.CreateAssociation(location, zone, QualifiedName.LocationHasZone);
         }
 
         public void DeleteAssociation(IRepository repository, IUserModel userModel, IZoneModel zoneModel)

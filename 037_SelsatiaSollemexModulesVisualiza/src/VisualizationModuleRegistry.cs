@@ -245,7 +245,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
 
             builder.RegisterType<ProfileModelParser>()
                 .As<IEntityParser>()
-                .WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.User))
+                .WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.TypedElement))
                 .WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(ProfileModel)));
         }
 

@@ -111,13 +111,13 @@ namespace Selsatia.Sollemex.Modules.Visualization
         {
             // Matched by SubType and Type, not by name, so a localized EntityName from resources
             // never stops an existing collection being found.
-            return modelCreator.GetOrCreate<IProfileModel>(repository, projectId, QualifiedName.Profiles, alwaysCreate, p => p.SubType == TypedElementSubTypeEnum.Collection && p.Type == TypedElementTypeEnum.System,
+            return modelCreator.GetOrCreate<IProfileModel>(repository, projectId, QualifiedName.Profiles, alwaysCreate, p => p.SubType == TypedElementSubTypeEnum.Collection && p.Type == TypedElementTypeEnum.Profile,
                 p =>
                 {
                     p.EntityName = Resources.Resources.ProfileCollectionDefaultEntityName;
                     p.LogicalName = "ProfileCollection";
                     p.SubType = TypedElementSubTypeEnum.Collection;
-                    p.Type = TypedElementTypeEnum.System;
+                    p.Type = TypedElementTypeEnum.Profile;
                     p.UiType = UiTypeEnum.Profile;
                     p.SmartIndex = "1";
                     p.IconId = "107";
@@ -128,21 +128,21 @@ namespace Selsatia.Sollemex.Modules.Visualization
         {
             // Each trade is created beneath this collection's Id, so the collection has to exist
             // first.
-            var tradeCollectionModel = modelCreator.GetOrCreate<ITradeModel>(repository, projectId, QualifiedName.Trades, alwaysCreate, z => z.Type.Equals(TypedElementTypeEnum.Room) && z.SubType.Equals(TypedElementSubTypeEnum.TradeCollection), z =>
+            var tradeCollectionModel = modelCreator.GetOrCreate<ITradeModel>(repository, projectId, QualifiedName.Trades, alwaysCreate, z => z.Type.Equals(TypedElementTypeEnum.Trade) && z.SubType.Equals(TypedElementSubTypeEnum.TradeCollection), z =>
             {
                 z.UiType = UiTypeEnum.NoSubType;
                 z.EntityName = Resources.Resources.TradeCollectionDefaultEntityName;
                 z.LogicalName = "TradeCollection";
-                z.Type = TypedElementTypeEnum.Room;
+                z.Type = TypedElementTypeEnum.Trade;
                 z.IconId = "295";
                 z.SubType = TypedElementSubTypeEnum.TradeCollection;
                 z.SmartIndex = "1";
             });
-            // Each trade is matched by Room type plus its own SubType, so a rerun adds only the
+            // Each trade is matched by Trade type plus its own SubType, so a rerun adds only the
             // trades missing from the converter's list.
             tradeSmartIndexConverter.Trades.ForEach(
                 trade => modelCreator.GetOrCreate<ITradeModel>(repository, tradeCollectionModel.Id, QualifiedName.Trades, alwaysCreate,
-                    s => s.Type.Equals(TypedElementTypeEnum.Room) && s.SubType.Equals(trade),
+                    s => s.Type.Equals(TypedElementTypeEnum.Trade) && s.SubType.Equals(trade),
                     s =>
                     {
                         s.UiType = UiTypeEnum.NoSubType;
@@ -150,7 +150,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
                         s.EntityName = Resources.Resources.ResourceManager.GetString(trade.ToString()) ?? trade.ToString();
                         // Falls back to the enum name when the mapping returns null.
                         s.LogicalName = LogicalNameDefaultMapping.GetLogicalName(EntityType.Room, trade.ToString()) ?? System.Enum.GetName(typeof(TypedElementSubTypeEnum), trade);
-                        s.Type = TypedElementTypeEnum.Room;
+                        s.Type = TypedElementTypeEnum.Trade;
                         s.IconId = iconIdConverter.ConvertToString(trade);
                         s.SubType = trade;
                         // Reads SubType back after it is set, so this line must stay below the
@@ -176,7 +176,7 @@ namespace Selsatia.Sollemex.Modules.Visualization
                 {
                     r.EntityName = createdEntities[userType].EntityName;
                     r.LogicalName = profileLogicalName;
-                    r.Type = TypedElementTypeEnum.System;
+                    r.Type = TypedElementTypeEnum.Profile;
                     r.SubType = TypedElementSubTypeEnum.UserProfile;
                     r.UiType = UiTypeEnum.Profile;
                 }

@@ -25,7 +25,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Tests
 		public void ZoneParserReadsAndWritesZoneEntries()
 		{
 			var parser = new ZoneModelParser(x => new XmlInterpreter(x), new Templates());
-			var xml = Entry("Zone", "Compatible");
+			var xml = Entry("Zone", "Collection");
 
 			Assert.True(parser.CanExecute(xml));
 			Assert.False(parser.CanExecute(Entry("Zone", "Floor")));
@@ -34,7 +34,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Tests
 			var zone = (ZoneModel)parser.Create(new SimpleSyndicationItem { Id = new IdObject("http://localhost/zones", "z1"), Content = xml, Etag = "e1" });
 			Assert.Equal("Alarm zone", zone.EntityName);
 			Assert.Equal("zone1", zone.LogicalName);
-			Assert.Equal(TypedElementSubTypeEnum.Compatible, zone.SubType);
+			Assert.Equal(TypedElementSubTypeEnum.Collection, zone.SubType);
 			Assert.Equal("7", zone.SmartIndex);
 			Assert.True(zone.IsVisible);
 			Assert.Equal("e1", zone.Etag);
@@ -42,7 +42,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Tests
 			var written = new XmlInterpreter((XElement)parser.Serialize(zone));
 			Assert.Equal("Alarm zone", written.GetNodeValue("EntityName"));
 			Assert.Equal("zone1", written.GetNodeValue("LogicalName"));
-			Assert.Equal(TypedElementSubTypeEnum.Compatible, written.GetCustomTypeValue<TypedElementSubTypeEnum>("Subtype"));
+			Assert.Equal(TypedElementSubTypeEnum.Collection, written.GetCustomTypeValue<TypedElementSubTypeEnum>("Subtype"));
 			Assert.Throws<ArgumentNullException>(() => parser.Serialize(null));
 		}
 

@@ -169,7 +169,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Tests
 		public void FunctionChangesToAnotherTradeOfTheTradeCollection()
 		{
 			var function = Entity<IFunctionModel>("channelviews/f1", f => f.SetupGet(m => m.EntityName).Returns("Ceiling"));
-			var collection = Entity<ITradeModel>("trades/collection", t => { t.SetupGet(m => m.Type).Returns(TypedElementTypeEnum.Room); t.SetupGet(m => m.SubType).Returns(TypedElementSubTypeEnum.TradeCollection); });
+			var collection = Entity<ITradeModel>("trades/collection", t => { t.SetupGet(m => m.Type).Returns(TypedElementTypeEnum.Trade); t.SetupGet(m => m.SubType).Returns(TypedElementSubTypeEnum.TradeCollection); });
 			var lighting = Entity<ITradeModel>("trades/lighting");
 			var shading = Entity<ITradeModel>("trades/shading");
 			repository.Setup(r => r.GetChildCollection<ITradeModel>(project, QualifiedName.Trades)).Returns(Collection(Entity<ITradeModel>("trades/other"), collection));

@@ -38,7 +38,8 @@ namespace Selsatia.Sollemex.Tests
 	{
 		/// <summary>
 		/// The project is made with what Core and every module require (rights, profiles, trades, security areas, system and
-		/// application settings); a program started afterwards reads its rights and its alarm system back from the service.
+		/// application settings); a program started afterwards reads its rights, its system settings (as the new-project dialog's
+		/// scope step finds them), zones, trades and profiles back from the service, and a location's security area is saved.
 		/// </summary>
 		[Fact]
 		public void NewProjectHoldsWhatEveryModuleRequires()
@@ -63,7 +64,29 @@ namespace Selsatia.Sollemex.Tests
 			Assert.Equal(1, Associated(mainArea, QualifiedName.HasAccessTo));
 			var users = cache.GetModelCollection<Core.Contracts.User.Model.IUserModel>(project.Id.UriString + "/users");
 			Assert.Equal(4, Associated(users.Single(u => u.Type == Core.Contracts.User.Service.BuiltInUserTypes.Admin), QualifiedName.FullAccessRight));
-			Assert.Contains(cache.GetModelCollection<ISystemSettingsModel>(project.Id.UriString + "/projectparts"), s => s.SystemType == SystemTypeEnum.Alarm);
+
+			// ProjectScopeService.EnableProjectScopes finds each system's settings through the current project provider's read.
+			var container = Build(settings.Object);
+			using (var repository = container.Resolve<IRepositoryFactory>().CreateRepository())
+				Assert.Contains(repository.GetChildCollection<ISystemSettingsModel>(project), s => s.SystemType == SystemTypeEnum.Alarm);
+			// Zones and trades as the program's services read them from the open project (which Mono cannot open), and profiles.
+			var open = Mock.Of<ICurrentProjectProvider>(p => p.IsProjectOpen() && p.GetCurrentOpenedProject() == project);
+			var zones = container.Resolve<IZoneService>(TypedParameter.From(open));
+			Assert.Equal(4, zones.GetAllZones<ISecurityAreaModel>().Count());
+			Assert.Equal(container.Resolve<Core.Contracts.Buildings.ITradeToSmartIndexConverter>().Trades.Count(),
+				new Modules.Visualization.Service.TradeService(container.Resolve<IRepositoryFactory>(), open).GetAllTrades().Count());
+			var profiles = cache.GetModelCollection<Core.Contracts.User.Model.IProfileModel>(project.Id.UriString + "/profiles").Single();
+			Assert.Equal(3, cache.GetModelCollection<Core.Contracts.User.Model.IProfileModel>(profiles.Id.UriString + "/profiles").Count());
+			// The project's location (its building collection) given a security area as the building view's side bar saves it (the
+			// side bar's lookup of the location's present zones reads association collections, which observe through WPF's weak events).
+			var location = cache.GetModelCollection<Core.Contracts.Buildings.ILocationModel>(project.Id.UriString + "/typedelements").Single();
+			using (var repository = container.Resolve<IRepositoryFactory>().CreateRepository())
+			{
+				zones.CreateAssociation(repository, location, zones.GetAllZones<ISecurityAreaModel>().First());
+				repository.SaveChanges("ChangeLogChangedAssociatedSecurityArea");
+			}
+
+			Assert.Equal(1, Associated(location, QualifiedName.LocationHasZone));
 		}
 
 		/// <summary>

@@ -43,16 +43,16 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 
             if (securityArea == null)
             {
-                // First() throws if the project has no Functions container. This path also runs
+                // First() throws if the project has no zone collection. This path also runs
                 // when parent is null, so GetParent must accept null.
                 var functionsContainer =
                     repository.GetChildCollection<IZoneModel>(repository.GetParent<IProjectModel>(parent),
-                                QualifiedName.Functions)
+                                QualifiedName.Node)
                         .First();
 
                 // Falls back to the first security area with the SecurityAreaUi type; this can
                 // still be null if none exists.
-                securityArea = repository.GetChildCollection<ISecurityAreaModel>(functionsContainer, QualifiedName.Functions).FirstOrDefault(sam => sam.UiType.Equals(Universal.Types.UiTypeEnum.MainSecurityArea));
+                securityArea = repository.GetChildCollection<ISecurityAreaModel>(functionsContainer, QualifiedName.Node).FirstOrDefault(sam => sam.UiType.Equals(Universal.Types.UiTypeEnum.MainSecurityArea));
             }
 
             securityAreaService.CreateAssociation(repository, modelTemplate, securityArea);

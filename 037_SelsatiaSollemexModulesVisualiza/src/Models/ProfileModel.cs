@@ -15,8 +15,8 @@ namespace Selsatia.Sollemex.Modules.Visualization.Models
         public ProfileModel(IIdObject idObject)
             : base(idObject)
         {
-            // Fixes the element type to ProfileEdit for every instance, so callers never set it.
-            Type = Universal.Types.TypedElementTypeEnum.System;
+            // Fixes the element type to Profile for every instance, so callers never set it.
+            Type = Universal.Types.TypedElementTypeEnum.Profile;
             Parameters = new GenericParameterModelBaseList();
         }
 

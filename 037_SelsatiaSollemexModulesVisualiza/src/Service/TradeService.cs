@@ -57,9 +57,9 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             using (var repository = this.repositoryFactory.CreateRepository())
             {
                 // The entry point is the first child of the open project whose type is
-                // Configuration and subtype is Visualization; null when none matches. The
+                // Trade and subtype is TradeCollection; null when none matches. The
                 // repository is disposed before the model is used.
-                return repository.GetChildCollection<ITradeModel>(this.currentProjectProvider.GetCurrentOpenedProject(), QualifiedName.Trades).FirstOrDefault(te => te.Type.Equals(TypedElementTypeEnum.Room) && te.SubType.Equals(TypedElementSubTypeEnum.TradeCollection));
+                return repository.GetChildCollection<ITradeModel>(this.currentProjectProvider.GetCurrentOpenedProject(), QualifiedName.Trades).FirstOrDefault(te => te.Type.Equals(TypedElementTypeEnum.Trade) && te.SubType.Equals(TypedElementSubTypeEnum.TradeCollection));
             }
         }
 
@@ -255,7 +255,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             {
                 // This repeats the entry-point lookup, but uses the caller's repository and
                 // project instead of opening a new repository.
-                var configuration = repository.GetChildCollection<ITradeModel>(projectModel, QualifiedName.Trades).FirstOrDefault(te => te.Type.Equals(TypedElementTypeEnum.Room) && te.SubType.Equals(TypedElementSubTypeEnum.TradeCollection));
+                var configuration = repository.GetChildCollection<ITradeModel>(projectModel, QualifiedName.Trades).FirstOrDefault(te => te.Type.Equals(TypedElementTypeEnum.Trade) && te.SubType.Equals(TypedElementSubTypeEnum.TradeCollection));
                 if (configuration != null)
                 {
                     // Matches on subtype alone; the first child with that subtype wins and its

@@ -218,11 +218,11 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
             where TZone : class, IZoneModel
         {
             // Beware that there can only be one zonecollection per project
-            var zonecollection = repository.GetChildCollection<IZoneModel>(projectModel, QualifiedName.Zones).FirstOrDefault();
+            var zonecollection = repository.GetChildCollection<IZoneModel>(projectModel, QualifiedName.Node).FirstOrDefault();
 
             // ToDictionary throws if two project zones share a logical name. If there is no zone
             // collection, zonecollection is null and is passed straight to the lookup.
-            Dictionary<string, TZone> projectZones = repository.GetChildCollection<TZone>(zonecollection, QualifiedName.Zones)
+            Dictionary<string, TZone> projectZones = repository.GetChildCollection<TZone>(zonecollection, QualifiedName.Node)
                 .ToDictionary(zone => zone.LogicalName, zone => zone);
 
             // Matching uses case-sensitive ordinal string equality on LogicalName. An imported

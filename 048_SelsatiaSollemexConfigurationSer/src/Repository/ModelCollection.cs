@@ -38,13 +38,15 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
         /// <summary>
         /// Copies the items present now, then subscribes; an item added between the copy and the
         /// subscription is not mirrored. Calling this twice leaves the first source subscribed.
+        /// The copy raises no change events (as ObservableCollection's copying constructor), so
+        /// reading a collection runs no WPF collection view code.
         /// </summary>
         public void SynchronizeWith(IObservableCollection source)
         {            
             synchronizedSource = source;
             foreach(var item in synchronizedSource.OfType<T>())
             {
-                this.Add(item);
+                this.Items.Add(item);
             }
             // Subscribed directly (the weak CollectionChangedEventManager does not run under Mono),
             // so the source holds this collection until Dispose unsubscribes it.

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using System.Xml.Linq;
+using Autofac.Features.Metadata;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.AssociationsModels;
 using Selsatia.Sollemex.ConfigurationServiceClient.Interfaces.Cache;
@@ -38,7 +39,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
         private readonly IBatchFactory batchFactory;
         private readonly IDataModelHierarchy dataModelHierarchy;
         private readonly IAssociationLinkBatchItemFactory associationLinkBatchItemFactory;
-        private readonly IParserRegistration parserRegistration;
+        private readonly IEnumerable<Meta<Lazy<IEntityParser>, ParserMetaData>> parsers;
         private readonly IDataModel dataModel;
         private readonly BatchItemQueue changes = new BatchItemQueue();
 
@@ -49,7 +50,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
                           IBatchFactory batchFactory,
                           IDataModelHierarchy dataModelHierarchy,
                           IAssociationLinkBatchItemFactory associationLinkBatchItemFactory,
-                          IParserRegistration parserRegistration,
+                          IEnumerable<Meta<Lazy<IEntityParser>, ParserMetaData>> parsers,
                           IDataModel dataModel)
         {
             this.additionalActions = additionalActions;
@@ -59,7 +60,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
             this.batchFactory = batchFactory;
             this.dataModelHierarchy = dataModelHierarchy;
             this.associationLinkBatchItemFactory = associationLinkBatchItemFactory;
-            this.parserRegistration = parserRegistration;
+            this.parsers = parsers;
             this.dataModel = dataModel;
         }
 
@@ -261,14 +262,14 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
 
         /// <summary>
         /// The child collection of the parent whose entity type, in the data model, is the category
-        /// of the parser registered for T; empty when there is none.
+        /// of a parser registered for a model of T; empty when there is none.
         /// </summary>
         public IObservableCollection<T> GetChildCollection<T>(IServiceObject serviceObject) where T : class
         {
-            var category = this.parserRegistration.GetParserByInterface(default(T))?.Category;
-            var entityType = category == null ? null : TypeDescriptor.GetConverter(typeof(EntityType)).ConvertToInvariantString(category.Value);
+            var entityTypes = this.parsers.Where(parser => parser.Metadata.Model != null && typeof(T).IsAssignableFrom(parser.Metadata.Model))
+                .Select(parser => TypeDescriptor.GetConverter(typeof(EntityType)).ConvertToInvariantString(parser.Metadata.Category)).ToList();
             var collection = this.GetDataModelChildCollections(serviceObject.Id)
-                .FirstOrDefault(child => string.Equals((string)child.Attribute(DataModelConstants.EntityTypeAttributeName), entityType, StringComparison.OrdinalIgnoreCase));
+                .FirstOrDefault(child => entityTypes.Contains((string)child.Attribute(DataModelConstants.EntityTypeAttributeName), StringComparer.OrdinalIgnoreCase));
             return collection == null
                 ? new ModelCollection<T>()
                 : this.GetCollection<T>(IdObject.GetChildCollectionUri(serviceObject.Id.UriString, (string)collection.Attribute(DataModelConstants.UriPartAttributeName)));

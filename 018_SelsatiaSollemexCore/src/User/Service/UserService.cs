@@ -587,7 +587,7 @@ namespace Selsatia.Sollemex.Core.User.Service
                 QualifiedNames.Ets.IdProfileCollection,
                 prfl => prfl.EntityName = user.LogicalName,
                 prfl => prfl.LogicalName = user.LogicalName,
-                prfl => prfl.Type = TypedElementTypeEnum.System,
+                prfl => prfl.Type = TypedElementTypeEnum.Profile,
                 prfl => prfl.SubType = TypedElementSubTypeEnum.UserProfile,
                 prfl => prfl.UiType = UiTypeEnum.Profile);
 
