@@ -2,7 +2,6 @@ using Selsatia.Sollemex.Core.Contracts.Buildings;
 namespace Selsatia.Sollemex.Modules.AlarmSystem
 {
     using System.Collections.Generic;
-    using System.Linq;
 
     using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
     using Selsatia.Sollemex.Core.Contracts;
@@ -22,7 +21,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 
         /// <summary>
         /// Creates the security areas the zone collection lacks (all of them when alwaysCreate is set) and returns only
-        /// those created; the main area takes in every location of the building collection.
+        /// those created; the main area takes in every location of the building collection. An existing area is looked up
+        /// as the other required entities are (IModelCreator.GetExisting) and only without alwaysCreate: a new project
+        /// reads no collection here.
         /// </summary>
         private IList<IZoneModel> AddDefaultSecurityAreas(IRepository repository, IIdObject projectId, IDictionary<object, IEntityModel> createdEntities, bool alwaysCreate)
         {
@@ -33,11 +34,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
                 return created;
             }
 
-            var existing = repository.GetChildCollection<ISecurityAreaModel>(zoneCollection, QualifiedName.Node).Select(area => area.UiType).ToList();
             for (var index = 0; index < DefaultSecurityAreaUiTypes.Length; index++)
             {
                 var uiType = DefaultSecurityAreaUiTypes[index];
-                if (!alwaysCreate && existing.Contains(uiType))
+                if (!alwaysCreate && this.modelCreator.GetExisting<ISecurityAreaModel>(repository, zoneCollection.Id, QualifiedName.Node, area => area.UiType.Equals(uiType)) != null)
                 {
                     continue;
                 }
