@@ -131,6 +131,8 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
                 // Stored children are appended after new ones; an entity present in both lists
                 // appears twice.
                 objects.Foreach((newServiceObjects.Add));
+                // The copy is returned: the stored collection, which follows the cache, is let go.
+                (objects as IDisposable)?.Dispose();
             }
             
             return new NonSynchedCollection<T>(newServiceObjects);
@@ -142,13 +144,17 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
         public IObservableCollection<T> GetChildCollection<T>(IServiceObject serviceObject) where T : class
         {
             IList<T> newServiceObjects = NewItemsWhere<T>(i => IsChildOf(i.Id, serviceObject.Id)).ToList();
-            repository.GetChildCollection<T>(serviceObject)?.Foreach(newServiceObjects.Add);
+            var objects = repository.GetChildCollection<T>(serviceObject);
+            objects?.Foreach(newServiceObjects.Add);
+            (objects as IDisposable)?.Dispose();
             return new NonSynchedCollection<T>(newServiceObjects);
         }
 
         public IObservableCollection<T> GetCollection<T>(string uri) where T : class
         {
-            NonSynchedCollection<T> collection = new NonSynchedCollection<T>(repository.GetCollection<T>(uri));
+            var objects = repository.GetCollection<T>(uri);
+            NonSynchedCollection<T> collection = new NonSynchedCollection<T>(objects);
+            (objects as IDisposable)?.Dispose();
 
             // Matches on substring of the uri, so new items under any deeper path containing uri
             // are included too.
