@@ -66,21 +66,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 		private static IContainer Build(ISettingsModel settings)
 		{
 			var builder = ProjectOnTheService.ClientAndCore(settings);
-			builder.RegisterType<AlarmApplicationSettingsModelFactory>().As<IApplicationSettingsModelFactory<IAlarmApplicationSettingsModel>>();
-			builder.RegisterType<ApplicationSettingsEntityParser<IAlarmApplicationSettingsModel>>().WithParameter("settingsId", "AlarmSystemSettings").As<IEntityParser>()
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(AlarmProjectSettingModel)));
-			builder.RegisterType<AlarmProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectPart))
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(AlarmProjectPartModel)));
-			builder.RegisterType<AlarmProjectPartModel>().As<IAlarmSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
-			builder.RegisterType<AlarmModel>().As<Interfaces.IAlarmModel>().As<IServiceObject>();
-			builder.RegisterType<AlarmRequiredEntities>().As<IModuleRequiredEntities>();
-			builder.RegisterType<AlarmModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Alarm)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(AlarmModel)));
-			builder.RegisterType<SecurityAreaModel>().As<ISecurityAreaModel>().As<IServiceObject>();
-			builder.RegisterType<SecurityAreaModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Zone))
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(SecurityAreaModel)));
-			builder.RegisterType<KnxProjectPartModel>().As<IKnxSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
-			builder.RegisterType<KnxProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectPart))
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(KnxProjectPartModel)));
+			ReplayedRegistrations.AlarmSystemAndKnxProjectPart(builder);
 			return builder.Build(Autofac.Builder.ContainerBuildOptions.IgnoreStartableComponents);
 		}
 	}

@@ -115,23 +115,7 @@ namespace Selsatia.Sollemex.Tests
 			builder.RegisterType(typeof(LogicModel).Assembly.GetType("Sollemex.LogicModule.Editor.Models.LogicModelParser", true)).As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Logic)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(LogicModel)));
 			builder.RegisterType<LogicModel>().As<ILogicModel>().As<IServiceObject>();
 			builder.RegisterType<LogicEditorRequiredEntities>().As<IModuleRequiredEntities>();
-			// AlarmSystemModuleRegistry
-			builder.RegisterType<AlarmApplicationSettingsModelFactory>().As<IApplicationSettingsModelFactory<IAlarmApplicationSettingsModel>>();
-			builder.RegisterType<ApplicationSettingsEntityParser<IAlarmApplicationSettingsModel>>().WithParameter("settingsId", "AlarmSystemSettings").As<IEntityParser>()
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectSetting)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(AlarmProjectSettingModel)));
-			builder.RegisterType<AlarmProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectPart))
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(AlarmProjectPartModel)));
-			builder.RegisterType<AlarmProjectPartModel>().As<IAlarmSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
-			builder.RegisterType<AlarmModel>().As<Modules.AlarmSystem.Interfaces.IAlarmModel>().As<IServiceObject>();
-			builder.RegisterType<AlarmRequiredEntities>().As<IModuleRequiredEntities>();
-			builder.RegisterType<AlarmModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Alarm)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(AlarmModel)));
-			builder.RegisterType<SecurityAreaModel>().As<ISecurityAreaModel>().As<IServiceObject>();
-			builder.RegisterType<SecurityAreaModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Zone))
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(SecurityAreaModel)));
-			// KnxDevicesModuleRegistry
-			builder.RegisterType<KnxProjectPartModel>().As<IKnxSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
-			builder.RegisterType<KnxProjectPartModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.ProjectPart))
-				.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(KnxProjectPartModel)));
+			ReplayedRegistrations.AlarmSystemAndKnxProjectPart(builder);
 			// SecureDeviceAccessModuleRegistry
 			builder.RegisterType<SecureDeviceAccessRequiredEntities>().As<IModuleRequiredEntities>();
 			builder.RegisterType<SdaSystemSettingsModel>().As<ISdaSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
