@@ -5,7 +5,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
     /// <summary>
     /// The qualified names of the child and association collections that the repository reads, under the names
     /// their callers give them. Each is the name of the collection that holds the entities asked for, as the
-    /// service's data model names it (RestDataModel.xml): a device's typed elements are "typedelements", a
+    /// service's data model names it (RestDataModel.xml): a device's locations are "te2d", a
     /// group's users "users", a project's changes "changes".
     /// </summary>
     public static class QualifiedNames
@@ -23,8 +23,8 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
 
         public static class Associations
         {
-            /// <summary>The typed elements (locations) an entity is placed in.</summary>
-            public const QualifiedName IsLocatedIn = QualifiedName.TypedElements;
+            /// <summary>The locations a device is placed in (the location-device association, te2d).</summary>
+            public const QualifiedName IsLocatedIn = QualifiedName.TypedElementsAndDevicesAssociation;
 
             /// <summary>The change log entries of a project.</summary>
             public const QualifiedName HasChanges = QualifiedName.Changes;

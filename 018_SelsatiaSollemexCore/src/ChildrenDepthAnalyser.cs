@@ -29,7 +29,7 @@ namespace Selsatia.Sollemex.Core
             {
                 var childrenCollection = repository.GetChildCollection<ILocationModel>(
                     model,
-                    QualifiedName.TypedElements);
+                    QualifiedName.Location);
 
                 if (childrenCollection != null)
                 {

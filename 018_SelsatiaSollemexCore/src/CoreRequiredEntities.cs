@@ -174,8 +174,8 @@ namespace Selsatia.Sollemex.Core
 
         private void GetOrCreateBuildingCollectionEntryPoint(IRepository repository, IIdObject projectId, bool alwaysCreate)
         {
-            // QualifedNameMapping: 4 --> ILocationItemModel
-            modelCreator.GetOrCreate<ILocationModel>(repository, projectId, (QualifiedName)4, alwaysCreate, locationModel =>
+            // In the project's location collection, where BuildingFactory and LocationService find the entry point.
+            modelCreator.GetOrCreate<ILocationModel>(repository, projectId, QualifiedName.Location, alwaysCreate, locationModel =>
                     locationModel.Type.Equals(TypedElementTypeEnum.Location) && locationModel.SubType.Equals(TypedElementSubTypeEnum.Collection),
                     locationModel =>
                     {

@@ -254,7 +254,7 @@ namespace Selsatia.Sollemex.Core.Contracts
         {
             ChangeAssociatedZoneBySubType(repository, zone, locationModel);
             // Depth-first: the location is changed before its children.
-            repository.GetChildCollection<ILocationModel>(locationModel, QualifiedName.Node)
+            repository.GetChildCollection<ILocationModel>(locationModel, QualifiedName.Location)
                 .ForEach(child => ChangeAssociatedZoneRecursiveInternal(repository, zone, child));
         }
 

@@ -48,13 +48,13 @@ namespace Selsatia.Service.Configuration.Tests
         {
             var project = CreateProject();
             var device = Create(project + "/devices", Device("D1"));
-            var element = Create(project + "/typedelements", Doc("TypedElement", "T1", "<Subtype /><UiType /><SmartIndex>1</SmartIndex>"));
-            var link = Send("POST", device + "/typedelements", $"<Association xmlns=\"{Ns}\" removable=\"true\"><End href=\"{element}\" sortindex=\"1\" /></Association>", "application/xml;type=associations");
+            var element = Create(project + "/location", Doc("TypedElement", "T1", "<Subtype /><UiType /><SmartIndex>1</SmartIndex>"));
+            var link = Send("POST", device + "/te2d", $"<Association xmlns=\"{Ns}\" removable=\"true\"><End href=\"{element}\" sortindex=\"1\" /></Association>", "application/xml;type=associations");
             Assert.Equal(HttpStatusCode.Created, link.StatusCode);
-            Assert.Contains(element, Read(device + "/typedelements"));
-            Assert.Contains(device, Read(element + "/devices"));
+            Assert.Contains(element, Read(device + "/te2d"));
+            Assert.Contains(device, Read(element + "/te2d"));
             Assert.Equal(HttpStatusCode.OK, service.Send("DELETE", Relative(link.Headers.Location)).StatusCode);
-            Assert.DoesNotContain(element, Read(device + "/typedelements"));
+            Assert.DoesNotContain(element, Read(device + "/te2d"));
         }
 
         [Fact]
@@ -91,9 +91,9 @@ namespace Selsatia.Service.Configuration.Tests
         public void MoveTakesTheEntityToTheTargetCollection()
         {
             var project = CreateProject();
-            var parent = Create(project + "/typedelements", Doc("TypedElement", "Parent", "<Subtype /><UiType /><SmartIndex>1</SmartIndex>"));
-            var child = Create(project + "/typedelements", Doc("TypedElement", "Child", "<Subtype /><UiType /><SmartIndex>1</SmartIndex>"));
-            var moved = Send("POST", $"operations/move?srcurl={child}&target={parent}/typedelements&smartindex=7");
+            var parent = Create(project + "/location", Doc("TypedElement", "Parent", "<Subtype /><UiType /><SmartIndex>1</SmartIndex>"));
+            var child = Create(project + "/location", Doc("TypedElement", "Child", "<Subtype /><UiType /><SmartIndex>1</SmartIndex>"));
+            var moved = Send("POST", $"operations/move?srcurl={child}&target={parent}/location&smartindex=7");
             Assert.Equal(HttpStatusCode.Created, moved.StatusCode);
             Assert.Contains("<SmartIndex>7</SmartIndex>", Read(Relative(moved.Headers.Location) + ".xml"));
             Assert.Equal(HttpStatusCode.NotFound, service.Send("GET", child).StatusCode);

@@ -6,6 +6,7 @@ using Autofac.Builder;
 using Moq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Projects.Operations;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
@@ -79,7 +80,7 @@ namespace Selsatia.Sollemex.Tests
 			Assert.Equal(3, cache.GetModelCollection<Core.Contracts.User.Model.IProfileModel>(profiles.Id.UriString + "/profiles").Count());
 			// The project's location (its building collection) given a security area as the building view's side bar saves it (the
 			// side bar's lookup of the location's present zones reads association collections, which observe through WPF's weak events).
-			var location = cache.GetModelCollection<Core.Contracts.Buildings.ILocationModel>(project.Id.UriString + "/typedelements").Single();
+			var location = cache.GetModelCollection<Core.Contracts.Buildings.ILocationModel>(project.Id.UriString + "/location").Single();
 			using (var repository = container.Resolve<IRepositoryFactory>().CreateRepository())
 			{
 				zones.CreateAssociation(repository, location, zones.GetAllZones<ISecurityAreaModel>().First());
@@ -87,6 +88,97 @@ namespace Selsatia.Sollemex.Tests
 			}
 
 			Assert.Equal(1, Associated(location, QualifiedName.LocationHasZone));
+		}
+
+		/// <summary>
+		/// A new project's location tree as the building view makes it: the entry point where BuildingFactory finds it, a building,
+		/// building part, floor and room added by LocationService (read back with their parents from a fresh container), a device
+		/// placed in the room (te2d, as the project import places it) found from both ends, and a security area given to the
+		/// building with its children (ZoneService.ChangeAssociatedZoneRecursive) that reaches the room. Mono cannot build the client's
+		/// association collections (they observe through WPF's weak events): associations are read from the service, the zone
+		/// add-ons (which read the parent's zones) are left out, and the zone service's repositories find no zones on the new tree.
+		/// </summary>
+		[Fact]
+		public void LocationTreeOfANewProjectHoldsItsDevicesAndSecurityAreas()
+		{
+			Core.Ui.Tests.HostManagerOnThisMachine.Start("locations");
+			var settings = new Mock<Universal.Interfaces.Core.ISettingsModel>().SetupAllProperties();
+			settings.Setup(s => s.ServiceUris).Returns(new Universal.Collections.SelsatiaObservableCollection<string>());
+			settings.Object.UserName = "test";
+			var project = Build(settings.Object).Resolve<IProjectOperations>().Create("Villa");
+			var open = Mock.Of<ICurrentProjectProvider>(p => p.IsProjectOpen() && p.GetCurrentOpenedProject() == project);
+			ILifetimeScope Buildings() => Build(settings.Object).BeginLifetimeScope(b =>
+			{
+				// CoreUiModuleRegistry.LoadBuildingTypes; the factory's view model creators are not used by GetEntryPoint.
+				b.Register(c => new Core.Ui.Buildings.BuildingFactory(null, null, open, c.Resolve<IRepositoryFactory>(), null, null, null, null, null, null, null, null)).As<Core.Contracts.Buildings.IBuildingFactory>();
+				b.RegisterType<Core.Ui.Buildings.LocationService>().As<Core.Contracts.Buildings.ILocationService>().WithParameter(TypedParameter.From(Enumerable.Empty<IZoneServiceAddOn>()));
+				b.RegisterType<Core.Ui.Buildings.TypedElementTemplateFactory>().As<Core.Ui.Interfaces.Buildings.ITypedElementTemplateFactory>();
+			});
+
+			var scope = Buildings();
+			var templates = scope.Resolve<Core.Ui.Interfaces.Buildings.ITypedElementTemplateFactory>();
+			var locations = scope.Resolve<Core.Contracts.Buildings.ILocationService>();
+			ILocationModel building, room;
+			Core.Contracts.Device.IPhysicalDeviceModel device;
+			using (var repository = scope.Resolve<IRepositoryFactory>().CreateRepository())
+			{
+				// Each location saved and read back before its children are added, as the project import adds them.
+				ILocationModel Add(ILocationModel template, ILocationModel parent)
+				{
+					locations.CreateLocation(template, parent, repository);
+					repository.SaveChanges();
+					return repository.GetById<ILocationModel>(template.Id);
+				}
+
+				building = Add(templates.CreateBuilding("House", 1), scope.Resolve<Core.Contracts.Buildings.IBuildingFactory>().GetEntryPoint());
+				var part = Add(templates.Create(TypedElementSubTypeEnum.BuildingPart, UiTypeEnum.BuildingPart, "Apartment", building.Id, 1), building);
+				var floor = Add(templates.Create(TypedElementSubTypeEnum.Floor, UiTypeEnum.Floor, "Ground floor", part.Id, 1), part);
+				room = Add(templates.Create(TypedElementSubTypeEnum.Room, UiTypeEnum.Bedroom, "Kitchen", floor.Id, 1), floor);
+				device = scope.Resolve<IModelCreator>().Create<Core.Contracts.Device.IPhysicalDeviceModel>(repository, project.Id, QualifiedName.Devices, d => d.EntityName = "Actuator", d => d.FirmwareVersion = new System.Version(1, 0));
+				repository.SaveChanges("ChangeLogBuildingWizardSingleFamilyCreated");
+				new Core.Project.ProjectCreation.CreateAssociationOperations.CreateDeviceToLocationAssociationOperation().Associate(repository, room, device);
+			}
+
+			scope = Buildings();
+			locations = scope.Resolve<Core.Contracts.Buildings.ILocationService>();
+			var tree = new List<ILocationModel> { scope.Resolve<Core.Contracts.Buildings.IBuildingFactory>().GetEntryPoint() };
+			for (var level = 0; level < 4; level++)
+				tree.Add(locations.GetChildren(tree.Last()).Single());
+			Assert.Equal(new[] { "House", "Apartment", "Ground floor", "Kitchen" }, tree.Skip(1).Select(l => l.EntityName));
+			Assert.Equal(tree.Take(4).Select(l => l.Id), tree.Skip(1).Select(l => locations.GetLocation(l).Id));
+			var service = scope.Resolve<ICurrentSelectedServiceProvider>();
+			IEnumerable<string> Associated(IServiceObject end, QualifiedName association) =>
+				service.Read(IdObject.GetChildCollectionUri(end.Id.UriString, association)).DataResponse.Elements().Select(e => e.ToString());
+			Assert.Contains(Associated(tree[4], QualifiedName.TypedElementsAndDevicesAssociation), e => e.Contains(device.Id.Id));
+			Assert.Contains(Associated(device, QualifiedNames.Associations.IsLocatedIn), e => e.Contains(room.Id.Id));
+			Assert.Contains(Associated(device, QualifiedName.LocationOfDevice), e => e.Contains(room.Id.Id));
+
+			var zones = scope.Resolve<IZoneService>(TypedParameter.From(open), TypedParameter.From((IRepositoryFactory)NoAssociationReads.Proxy(scope.Resolve<IRepositoryFactory>())));
+			var area = zones.GetAllZones<ISecurityAreaModel>().Last();
+			zones.ChangeAssociatedZoneRecursive("ChangeLogChangedAssociatedSecurityArea", area, tree[1]);
+			Assert.Contains(Associated(tree[4], QualifiedName.LocationHasZone), e => e.Contains(area.Id.Id));
+		}
+
+		/// <summary>
+		/// Answers a repository's association reads with an empty collection and hands out repositories that do the same.
+		/// </summary>
+		private class NoAssociationReads : Castle.DynamicProxy.IInterceptor
+		{
+			internal static object Proxy<T>(T target) where T : class =>
+				new Castle.DynamicProxy.ProxyGenerator().CreateInterfaceProxyWithTarget(typeof(T), target, new NoAssociationReads());
+
+			public void Intercept(Castle.DynamicProxy.IInvocation invocation)
+			{
+				if (invocation.Method.Name == nameof(IRepository.GetAssociatedEntities))
+				{
+					invocation.ReturnValue = System.Activator.CreateInstance(typeof(Universal.Collections.SelsatiaObservableCollection<>).MakeGenericType(invocation.Method.GetGenericArguments()));
+					return;
+				}
+
+				invocation.Proceed();
+				if (invocation.ReturnValue is IRepository repository)
+					invocation.ReturnValue = Proxy(repository);
+			}
 		}
 
 		/// <summary>
@@ -116,6 +208,8 @@ namespace Selsatia.Sollemex.Tests
 			builder.RegisterType<LogicModel>().As<ILogicModel>().As<IServiceObject>();
 			builder.RegisterType<LogicEditorRequiredEntities>().As<IModuleRequiredEntities>();
 			ReplayedRegistrations.AlarmSystemAndKnxProjectPart(builder);
+			// The product information Core's device parser takes (SelsatiaDeviceModuleRegistry's needs its package services).
+			builder.RegisterInstance(Mock.Of<Core.Contracts.Device.IProductInformationService>());
 			// SecureDeviceAccessModuleRegistry
 			builder.RegisterType<SecureDeviceAccessRequiredEntities>().As<IModuleRequiredEntities>();
 			builder.RegisterType<SdaSystemSettingsModel>().As<ISdaSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
