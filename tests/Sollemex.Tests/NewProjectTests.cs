@@ -94,7 +94,8 @@ namespace Selsatia.Sollemex.Tests
 		/// A new project's location tree as the building view makes it: the entry point where BuildingFactory finds it, a building,
 		/// building part, floor and room added by LocationService (read back with their parents from a fresh container), a device
 		/// placed in the room (te2d, as the project import places it) found from both ends, and a security area given to the
-		/// building with its children (ZoneService.ChangeAssociatedZoneRecursive) that reaches the room. Mono cannot build the client's
+		/// building with its children (ZoneService.ChangeAssociatedZoneRecursive) that reaches the room; copy-paste's depth check
+		/// measures against the data model's location tree. Mono cannot build the client's
 		/// association collections (they observe through WPF's weak events): associations are read from the service, the zone
 		/// add-ons (which read the parent's zones) are left out, and the zone service's repositories find no zones on the new tree.
 		/// </summary>
@@ -113,6 +114,7 @@ namespace Selsatia.Sollemex.Tests
 				b.Register(c => new Core.Ui.Buildings.BuildingFactory(null, null, open, c.Resolve<IRepositoryFactory>(), null, null, null, null, null, null, null, null)).As<Core.Contracts.Buildings.IBuildingFactory>();
 				b.RegisterType<Core.Ui.Buildings.LocationService>().As<Core.Contracts.Buildings.ILocationService>().WithParameter(TypedParameter.From(Enumerable.Empty<IZoneServiceAddOn>()));
 				b.RegisterType<Core.Ui.Buildings.TypedElementTemplateFactory>().As<Core.Ui.Interfaces.Buildings.ITypedElementTemplateFactory>();
+				b.RegisterType<Core.Ui.Buildings.CopyPaste.LocationDepthRestrictionService>();
 			});
 
 			var scope = Buildings();
@@ -152,6 +154,11 @@ namespace Selsatia.Sollemex.Tests
 			Assert.Contains(Associated(tree[4], QualifiedName.TypedElementsAndDevicesAssociation), e => e.Contains(device.Id.Id));
 			Assert.Contains(Associated(device, QualifiedNames.Associations.IsLocatedIn), e => e.Contains(room.Id.Id));
 			Assert.Contains(Associated(device, QualifiedName.LocationOfDevice), e => e.Contains(room.Id.Id));
+			// Copy-paste's depth check: the whole building may be duplicated, not pasted into the floor (its rooms would lie too deep).
+			var depth = scope.Resolve<Core.Ui.Buildings.CopyPaste.LocationDepthRestrictionService>();
+			Core.Contracts.ISerializedServiceObject Copied(IServiceObject location) => Mock.Of<Core.Contracts.ISerializedServiceObject>(c => c.Id == location.Id);
+			Assert.True(depth.Validate(new[] { Copied(tree[1]) }, tree[0]).RestrictionOk);
+			Assert.Equal(Resources.Resources.MaxDepthExceeded, depth.Validate(new[] { Copied(tree[1]) }, tree[3]).RestrictionErrorMessage);
 
 			var zones = scope.Resolve<IZoneService>(TypedParameter.From(open), TypedParameter.From((IRepositoryFactory)NoAssociationReads.Proxy(scope.Resolve<IRepositoryFactory>())));
 			var area = zones.GetAllZones<ISecurityAreaModel>().Last();
