@@ -22,12 +22,19 @@ namespace Selsatia.Sollemex.Modules.Visualization.Tests
 	public class ProjectScopeTests
 	{
 		/// <summary>
+		/// The host manager on this machine, started once for the tests of this assembly that use it (it registers its types
+		/// once per process).
+		/// </summary>
+		internal static readonly System.Lazy<Selsatia.Service.HostManager.ServiceManagerConfiguration> HostManager =
+			new System.Lazy<Selsatia.Service.HostManager.ServiceManagerConfiguration>(() => Core.Ui.Tests.HostManagerOnThisMachine.Start("visu"));
+
+		/// <summary>
 		/// The entry saves its switch into the project's settings, and the project opened again reads it back.
 		/// </summary>
 		[Fact]
 		public void VisualizationEntrySwitchedOnIsSavedIntoTheProjectSettings()
 		{
-			Core.Ui.Tests.HostManagerOnThisMachine.Start("visuscope");
+			HostManager.Value.ToString();
 			var settings = new Mock<ISettingsModel>().SetupAllProperties();
 			settings.Object.UserName = "test";
 			var projectId = ProjectOnTheService.Create(Build(settings.Object), settings.Object, "VisualizationSettings");

@@ -351,7 +351,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Tests
 		/// <summary>
 		/// Supplies a mock for every interface the registrations above leave open (Core's services).
 		/// </summary>
-		private class MockSource : IRegistrationSource
+		internal class MockSource : IRegistrationSource
 		{
 			public bool IsAdapterForIndividualComponents => false;
 

@@ -252,7 +252,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                return repository.GetChildCollection<IFunctionModel>(projectModel, QualifiedName.Function);
+                return repository.GetChildCollection<IFunctionModel>(projectModel, QualifiedName.ChannelViews);
             }
         }
 
@@ -911,8 +911,9 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
 
         private bool FunctionUserAssociationExists(IFunctionModel functionModel, IUserModel userModel, IRepository repository)
         {
+            // A function not yet stored has no association collection (null): it has no users yet.
             return repository.GetAssociatedEntities<IUserModel>(functionModel, QualifiedName.UserChannelViewAssociation)
-                .Any(userThatIsAssociatedWithTheGivenFunctionModel => userThatIsAssociatedWithTheGivenFunctionModel.Id.Equals(userModel.Id));
+                ?.Any(userThatIsAssociatedWithTheGivenFunctionModel => userThatIsAssociatedWithTheGivenFunctionModel.Id.Equals(userModel.Id)) == true;
         }
 
         private void CreateDatapointviews(IPackageFunctionChannelModel model, IFunctionModel functionModel, IRepository repository)
@@ -992,7 +993,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         {
             // A null child list becomes empty, so the name and uniqueness checks work on a project
             // without functions.
-            return repo.GetChildren<IFunctionModel>(projectModel, QualifiedName.Function) ?? [];
+            return repo.GetChildren<IFunctionModel>(projectModel, QualifiedName.ChannelViews) ?? [];
         }
 
         private void EnsureOneAssociationChannelview2Channel(IRepository repository, IChannelviewModel model, IChannelModel channelModel)
