@@ -86,7 +86,7 @@ namespace Selsatia.Sollemex.Core
                 .As<IEntityParser>()
                 .WithMetadata<ParserMetaData>(m =>
                 {
-                    m.For(s => s.Category, EntityType.DataPoint);
+                    m.For(s => s.Category, EntityType.DeviceDataPoint);
                 })
                 .WithMetadata<ParserMetaData>(
                         m =>

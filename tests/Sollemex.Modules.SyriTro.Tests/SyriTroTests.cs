@@ -298,13 +298,13 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 		/// <summary>
 		/// Supplies one loose mock for every interface the registrations leave open; its Mock is resolvable too.
 		/// </summary>
-		private class MockSource : IRegistrationSource
+		internal class MockSource : IRegistrationSource
 		{
 			private readonly Dictionary<Type, Mock> mocks = new Dictionary<Type, Mock>();
 
 			public bool IsAdapterForIndividualComponents => false;
 
-			public IEnumerable<IComponentRegistration> RegistrationsFor(Service service, Func<Service, IEnumerable<IComponentRegistration>> registrationAccessor)
+			public IEnumerable<IComponentRegistration> RegistrationsFor(Autofac.Core.Service service, Func<Autofac.Core.Service, IEnumerable<IComponentRegistration>> registrationAccessor)
 			{
 				if (!(service is TypedService typed) || registrationAccessor(service).Any())
 				{
