@@ -15,7 +15,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
         public const QualifiedName AssociationProjectToFAC = QualifiedName.FileContainers;
         public const QualifiedName FunctionTimerToChannelview = QualifiedName.ChannelViews;
         public const QualifiedName ChannelviewToFunctionTimer = QualifiedName.Timer;
-        public const QualifiedName AssociationFunctionTimerToFunction = QualifiedName.Functions;
+        public const QualifiedName AssociationFunctionTimerToFunction = QualifiedName.ChannelViewsToFunctionTimerChannels;
         public const QualifiedName AssociationChannelToDatapoint = QualifiedName.DeviceDataPoints;
         public const QualifiedName ContainsChannel = QualifiedName.Channels;
         public const QualifiedName ContainsComponent = QualifiedName.Components;

@@ -99,6 +99,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Tests
 				Assert.Contains(function.Id.Id, Associated(deviceId, QualifiedName.Functions).Single());
 				Assert.Contains(deviceId.Id, Associated(function.Id, QualifiedName.ChannelViewsToPhysicalDevices).Single());
 				Assert.Contains(channels["Timer"].Id, Associated(function.Id, QualifiedName.ChannelViewsToFunctionTimerChannels).Single());
+				Assert.Contains(function.Id.Id, Associated(channels["Timer"], QualifiedNames.AssociationFunctionTimerToFunction).Single());
 				Assert.Contains(channels["Light"].Id, Associated(function.Id, QualifiedName.ChannelViewsToChannels).Single());
 				Assert.Contains(function.Id.Id, Associated(channels["Light"], QualifiedName.Functions).Single());
 				var lighting = opened.Resolve<ITradeService>().GetTradeModel(repository, project, TypedElementSubTypeEnum.Trade_Lighting);

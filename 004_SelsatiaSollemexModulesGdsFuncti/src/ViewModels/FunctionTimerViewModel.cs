@@ -168,7 +168,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
 			{
 				// Takes the first associated function only; with none, Type, location and name
 				// observers stay unset and the name shows only the location.
-				this.FunctionModel = ((repository != null) ? repository.GetAssociatedEntities<IFunctionModel>(this.Model, Universal.Types.QualifiedName.Functions).FirstOrDefault<IFunctionModel>() : null);
+				this.FunctionModel = ((repository != null) ? repository.GetAssociatedEntities<IFunctionModel>(this.Model, Universal.Types.QualifiedName.ChannelViewsToFunctionTimerChannels).FirstOrDefault<IFunctionModel>() : null);
 				if (this.FunctionModel != null)
 				{
 					this.locationInfoHelper = this.locationInfoHelperCreator(this.FunctionModel);
