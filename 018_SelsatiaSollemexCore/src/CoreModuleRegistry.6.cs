@@ -112,8 +112,8 @@ namespace Selsatia.Sollemex.Core
             // register component parsers
             builder.RegisterAssociationCapableParser<ComponentModelParser>(Universal.Types.EntityType.Component, typeof(ComponentModel), typeof(ComponentAssociationModel));
             // This goes through the same association-capable helper as components, with the
-            // Component category and both the model and association model types.
-            builder.RegisterAssociationCapableParser<SubComponentModelParser>(Universal.Types.EntityType.Component, typeof(SubComponentModel), typeof(SubComponentAssociationModel));
+            // sub components' own category (their collection's entity type) and both the model and association model types.
+            builder.RegisterAssociationCapableParser<SubComponentModelParser>(Universal.Types.EntityType.GenericSubComponent, typeof(SubComponentModel), typeof(SubComponentAssociationModel));
 
             // ChannelRef parsers are registered as IEntityParser with Category and Model metadata
             // in the same way as zone parsers, but without an association model.

@@ -28,7 +28,7 @@ public class SubComponentModelParser : ComponentModelParserBase
     {
     }
 
-    public override EntityType Category => EntityType.Component;
+    public override EntityType Category => EntityType.GenericSubComponent;
 
     /// <summary>
     /// Creates the specified syndication item.

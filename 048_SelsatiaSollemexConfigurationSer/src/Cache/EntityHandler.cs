@@ -169,7 +169,18 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Cache
 
         private SimpleSyndicationItem ReadEntry(string uri)
         {
-            var response = this.serviceProvider.Read(uri);
+            IServiceResponse response;
+            try
+            {
+                response = this.serviceProvider.Read(uri);
+            }
+            catch (System.Xml.XmlException)
+            {
+                // A file's address answers with the file's content, which is no entry (the cache holds
+                // the files its collections list).
+                return null;
+            }
+
             if (!response.IsValid || response.DataResponse == null)
             {
                 return null;
