@@ -26,36 +26,22 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 {
 	/// <summary>
 	/// A door communication device added to a project of the configuration service that the host manager starts on this machine,
-	/// as the device module adds it, its components made by Core's component service and a channel reference connected by Core's
-	/// channel reference service; a program started afterwards reads them back.
+	/// as the device module adds it, with components made by Core's component service and a channel reference linked to a channel
+	/// as Core's channel reference service links them; a program started afterwards reads them back.
 	/// </summary>
 	public class DeviceOnTheServiceTests
 	{
+		/// <summary>
+		/// The device, its sub device, its commissioning state, the components with their channel, sub component and channel
+		/// reference, and the reference's link to the channel are found again by a program started afterwards.
+		/// </summary>
 		[Fact]
 		public void DcsDeviceItsComponentsAndAConnectedChannelReference_AreStoredAndReadBack()
 		{
-			Core.Ui.Tests.HostManagerOnThisMachine.Start("dcsdevice");
-			var settings = new Mock<ISettingsModel>().SetupAllProperties();
-			settings.Object.UserName = "test";
-			var container = Build(settings.Object);
-			var projectId = ProjectOnTheService.Create(container, settings.Object, "DoorCommunicationSettings");
-			var projectUri = "projects/$" + projectId;
-			IProjectModel project;
-			using (var repository = container.Resolve<IRepositoryFactory>().CreateRepository())
-			{
-				project = repository.GetById<IProjectModel>(new IdObject(projectUri, projectId));
-				// The door communication system, as the module's required entities make it.
-				container.Resolve<IModelCreator>().GetOrCreate<IDoorCommunicationSystemSettingsModel>(repository, project.Id, QualifiedName.ProjectParts, true, p => p.SystemType.Equals(SystemTypeEnum.Dcs));
-				repository.SaveChanges(false);
-			}
-
-			var device = container.Resolve<IDeviceCreateOnlyOperation>().Execute(project, null, Package());
-			// A repository with the created items, as the device module makes its own: the typed collections it hands out are
-			// copies (one that followed the cache would hand the saved changes to WPF's ListCollectionView, which Mono lacks).
-			Func<IRepository> repositoryWithNewItems = () => container.Resolve<Func<IRepository, bool, IRepositoryWithNewItems>>()(container.Resolve<IRepositoryFactory>().CreateRepository(), false);
+			var device = NewDcsDevice("dcsdevice", out var settings, out var container, out var projectUri);
 			IChannelModel camera;
 			IChannelRefModel cameraOfTheDisplay;
-			using (var repository = repositoryWithNewItems())
+			using (var repository = RepositoryWithNewItems(container))
 			{
 				// The door station with its camera and the indoor station whose display holds the camera's reference, as Core's
 				// component service makes components from the device's package.
@@ -71,13 +57,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			// The display's reference connected to the camera as Core's channel reference service (CreateReference) links them; the
 			// service itself first reads the reference's present links, as association collections, which observe through WPF's weak
 			// events.
-			using (var repository = repositoryWithNewItems())
+			using (var repository = RepositoryWithNewItems(container))
 			{
 				repository.CreateAssociation(cameraOfTheDisplay, camera, QualifiedName.ChannelRefAndChannelAssociation);
 				repository.SaveChanges("ChangeLogCreatedReference");
 			}
 
-			var cache = Build(settings.Object).Resolve<IObjectCacheFacade>();
+			var cache = Build(settings).Resolve<IObjectCacheFacade>();
 			var stored = cache.GetModelCollection<IPhysicalDeviceModel>(cache.GetModelCollection<ISystemSettingsModel>(projectUri + "/projectparts").Single().Id.UriString + "/devices").Single();
 			Assert.Equal(stored.Id.Id, cache.GetModelCollection<IDeviceCommissioningState>(projectUri + "/devicecommissioningstates").Single().DeviceId);
 			var storedSubDevice = cache.GetModelCollection<ISubDeviceModel>(stored.Id.UriString + "/subdevices").Single();
@@ -87,10 +73,68 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			var reference = cache.GetModelCollection<IChannelRefModel>(display.Id.UriString + "/channelrefs").Single();
 			var storedCamera = cache.GetModelCollection<IChannelModel>(storedComponents.Single(c => c.EntityName == "DoorStation").Id.UriString + "/channels").Single();
 			// The connection from both ends, read as the client loads associations.
-			var service = Build(settings.Object).Resolve<ICurrentSelectedServiceProvider>();
+			var service = Build(settings).Resolve<ICurrentSelectedServiceProvider>();
 			int Linked(IServiceObject end) => service.Read(IdObject.GetChildCollectionUri(end.Id.UriString, QualifiedName.ChannelRefAndChannelAssociation)).DataResponse.Elements().Count();
 			Assert.Equal(1, Linked(reference));
 			Assert.Equal(1, Linked(storedCamera));
+		}
+
+		/// <summary>
+		/// A project on the service with the door communication system, as the module's required entities make it, and a DCS
+		/// device added as the device module adds one.
+		/// </summary>
+		private static IPhysicalDeviceModel NewDcsDevice(string folder, out ISettingsModel settings, out IContainer container, out string projectUri)
+		{
+			Core.Ui.Tests.HostManagerOnThisMachine.Start(folder);
+			settings = new Mock<ISettingsModel>().SetupAllProperties().Object;
+			settings.UserName = "test";
+			container = Build(settings);
+			var projectId = ProjectOnTheService.Create(container, settings, "DoorCommunicationSettings");
+			projectUri = "projects/$" + projectId;
+			IProjectModel project;
+			using (var repository = container.Resolve<IRepositoryFactory>().CreateRepository())
+			{
+				project = repository.GetById<IProjectModel>(new IdObject(projectUri, projectId));
+				container.Resolve<IModelCreator>().GetOrCreate<IDoorCommunicationSystemSettingsModel>(repository, project.Id, QualifiedName.ProjectParts, true, p => p.SystemType.Equals(SystemTypeEnum.Dcs));
+				repository.SaveChanges(false);
+			}
+
+			return container.Resolve<IDeviceCreateOnlyOperation>().Execute(project, null, Package());
+		}
+
+		/// <summary>
+		/// A repository with the created items, as the device module makes its own: the typed collections it hands out are copies
+		/// (one that followed the cache would hand the saved changes to WPF's ListCollectionView, which Mono lacks).
+		/// </summary>
+		private static IRepositoryWithNewItems RepositoryWithNewItems(IContainer container) =>
+			container.Resolve<Func<IRepository, bool, IRepositoryWithNewItems>>()(container.Resolve<IRepositoryFactory>().CreateRepository(), false);
+
+		/// <summary>
+		/// A project saved as a template forgets which hardware its devices were paired with: Core's template cleaner finds the
+		/// devices below the project's system settings.
+		/// </summary>
+		[Fact]
+		public void ProjectTemplateCleaner_ClearsThePairedDevicesIdentity()
+		{
+			var device = NewDcsDevice("dcstemplate", out var settings, out var container, out var projectUri);
+			using (var repository = RepositoryWithNewItems(container))
+			{
+				device.DeviceId = "0123456789";
+				device.MacAddress = "00:11:22:33:44:55";
+				repository.Update(device);
+				repository.SaveChanges(false);
+			}
+
+			using (var repository = RepositoryWithNewItems(container))
+			{
+				container.Resolve<IEnumerable<IProjectTemplateCleaner>>().OfType<Core.Device.ProjectTemplateDeviceCleaner>().Single()
+					.Clean(repository, repository.GetById<IProjectModel>(new IdObject(projectUri, projectUri.Substring("projects/$".Length))));
+				repository.SaveChanges(false);
+			}
+
+			var cache = Build(settings).Resolve<IObjectCacheFacade>();
+			var stored = cache.GetModelCollection<IPhysicalDeviceModel>(cache.GetModelCollection<ISystemSettingsModel>(projectUri + "/projectparts").Single().Id.UriString + "/devices").Single();
+			Assert.Equal(new[] { string.Empty, string.Empty }, new[] { stored.DeviceId, stored.MacAddress });
 		}
 
 		private const string CameraUrn = "de.selsatia.schema.channels.DCS.Camera";

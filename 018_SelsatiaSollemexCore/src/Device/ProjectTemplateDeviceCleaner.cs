@@ -12,7 +12,7 @@ namespace Selsatia.Sollemex.Core.Device
     {
         public void Clean(ConfigurationServiceClient.Contracts.IRepository repository, IProjectModel projectModel)
         {
-            foreach (var systemSetting in repository.GetChildren<ISystemSettingsModel>(projectModel, QualifiedName.SystemSettings))
+            foreach (var systemSetting in repository.GetChildren<ISystemSettingsModel>(projectModel, QualifiedName.ProjectParts))
             {
                 // Devices whose DeviceId is already null or empty are skipped, so they are neither
                 // changed nor written back.

@@ -192,7 +192,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Validator
             // Channel references can sit on the component itself or on any of its sub-components,
             // so both sets are searched together.
             var subComponents = repository
-                .GetChildCollection<ISubComponentModel>(componentModel, QualifiedName.ComponentSubComponent)
+                .GetChildCollection<ISubComponentModel>(componentModel, QualifiedName.GenericSubComponents)
                 .ToArray();
             var addressedChannelRef = repository.GetChildCollection<IChannelRefModel>(componentModel, QualifiedName.ChannelRefs)
                 .Concat(subComponents

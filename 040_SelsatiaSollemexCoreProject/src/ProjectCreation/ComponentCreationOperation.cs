@@ -333,7 +333,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
         private ISmartIndex FindLastSubComponentInComponent(IRepository repository, IComponentModel componentModel)
         {
             var subComponents =
-                repository.GetChildCollection<ISubComponentModel>(componentModel, QualifiedName.ComponentSubComponent);
+                repository.GetChildCollection<ISubComponentModel>(componentModel, QualifiedName.GenericSubComponents);
             // Ordering by SmartIndex picks the sub-component at the end of the sequence, not the
             // one inserted last.
             var predecessorModel = subComponents?.OrderBy(assoc => assoc.SmartIndex).LastOrDefault();

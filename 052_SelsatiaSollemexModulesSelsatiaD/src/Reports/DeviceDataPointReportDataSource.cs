@@ -89,7 +89,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Reports
                             var channels = repository.GetChildCollection<IChannelModel>(deviceModel, QualifiedName.Channels);
                             foreach (IChannelModel channel in channels)
                             {
-                                var dataPoints = repository.GetChildCollection<IDeviceDataPointModel>(channel, QualifiedName.DataPoints);
+                                var dataPoints = repository.GetChildCollection<IDeviceDataPointModel>(channel, QualifiedName.DeviceDataPoints);
                                 foreach (IDeviceDataPointModel dataPoint in dataPoints)
                                 {
                                     // Skipped points are never added, so an unused point reached
