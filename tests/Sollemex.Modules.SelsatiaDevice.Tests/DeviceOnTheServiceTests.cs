@@ -63,17 +63,23 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 				repository.SaveChanges("ChangeLogCreatedReference");
 			}
 
-			var cache = Build(settings).Resolve<IObjectCacheFacade>();
+			var reopened = Build(settings);
+			var cache = reopened.Resolve<IObjectCacheFacade>();
+			var service = reopened.Resolve<ICurrentSelectedServiceProvider>();
 			var stored = cache.GetModelCollection<IPhysicalDeviceModel>(cache.GetModelCollection<ISystemSettingsModel>(projectUri + "/projectparts").Single().Id.UriString + "/devices").Single();
-			Assert.Equal(stored.Id.Id, cache.GetModelCollection<IDeviceCommissioningState>(projectUri + "/devicecommissioningstates").Single().DeviceId);
 			var storedSubDevice = cache.GetModelCollection<ISubDeviceModel>(stored.Id.UriString + "/subdevices").Single();
 			var storedComponents = cache.GetModelCollection<IComponentModel>(storedSubDevice.Id.UriString + "/components").ToList();
 			Assert.Equal(new[] { "DoorStation", "IndoorStation" }, storedComponents.Select(c => c.EntityName).OrderBy(n => n));
+			// The device's commissioning state, in which the commissioning module's state service has given each added component
+			// its configuration state (read as the service holds it: the parsed state's component list raises its changes through
+			// WPF's ListCollectionView).
+			var commissioningState = service.Read(projectUri + "/devicecommissioningstates").DataResponse.Descendants(Configuration + "DeviceCommissioningState").Single();
+			Assert.Equal(stored.Id.Id, (string)commissioningState.Element(Configuration + "DeviceId"));
+			Assert.Equal(storedComponents.Select(c => c.Id.Id).OrderBy(id => id), commissioningState.Descendants(Configuration + "ComponentState").Select(c => (string)c.Attribute("Id")).OrderBy(id => id));
 			var display = cache.GetModelCollection<ISubComponentModel>(storedComponents.Single(c => c.EntityName == "IndoorStation").Id.UriString + "/genericsubcomponents").Single();
 			var reference = cache.GetModelCollection<IChannelRefModel>(display.Id.UriString + "/channelrefs").Single();
 			var storedCamera = cache.GetModelCollection<IChannelModel>(storedComponents.Single(c => c.EntityName == "DoorStation").Id.UriString + "/channels").Single();
 			// The connection from both ends, read as the client loads associations.
-			var service = Build(settings).Resolve<ICurrentSelectedServiceProvider>();
 			int Linked(IServiceObject end) => service.Read(IdObject.GetChildCollectionUri(end.Id.UriString, QualifiedName.ChannelRefAndChannelAssociation)).DataResponse.Elements().Count();
 			Assert.Equal(1, Linked(reference));
 			Assert.Equal(1, Linked(storedCamera));
@@ -99,6 +105,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 				repository.SaveChanges(false);
 			}
 
+			container.Resolve<IDeviceCommissioningStateService>().RegisterEvents();
 			return container.Resolve<IDeviceCreateOnlyOperation>().Execute(project, null, Package());
 		}
 
@@ -136,6 +143,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			var stored = cache.GetModelCollection<IPhysicalDeviceModel>(cache.GetModelCollection<ISystemSettingsModel>(projectUri + "/projectparts").Single().Id.UriString + "/devices").Single();
 			Assert.Equal(new[] { string.Empty, string.Empty }, new[] { stored.DeviceId, stored.MacAddress });
 		}
+
+		private static readonly System.Xml.Linq.XNamespace Configuration = Universal.Infrastructure.XmlNamespace.Configuration;
 
 		private const string CameraUrn = "de.selsatia.schema.channels.DCS.Camera";
 
@@ -223,6 +232,14 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 				m.For(em => em.Category, EntityType.DeviceCommissioningState);
 				m.For(em => em.Model, typeof(DeviceCommissioningState).GetNestedType("DeviceCommissioningStateVersionGuard", System.Reflection.BindingFlags.NonPublic));
 			});
+			// The commissioning module's state of a component, replayed as CommissioningModuleRegistry makes it (its Load names WPF
+			// views; the types are internal to the module), and its commissioning state service, which follows the added components.
+			var commissioning = typeof(Core.Commissioning.DeviceCommissioningStateService).Assembly;
+			Type Internal(string name) => commissioning.GetType("Selsatia.Sollemex.Core.Commissioning." + name, true);
+			builder.RegisterType(Internal("Models.GdsResponseHandling.GdsComponentsStateResponseParserV2+JSonConfigurationResultV2")).As<IJSonConfigurationResultV2>();
+			builder.RegisterType(Internal("Models.GdsResponseHandling.GdsComponentsStateResponseParserV2+ConfigurationResultV2")).As(Internal("Interfaces.IConfigurationResultV2"));
+			builder.RegisterType(Internal("ComponentConfigurationState")).Keyed<IComponentConfigurationState>(2).UsingConstructor(typeof(string), Internal("Interfaces.IConfigurationResultV2"));
+			builder.RegisterType<Core.Commissioning.DeviceCommissioningStateService>().As<IDeviceCommissioningStateService>().SingleInstance();
 			builder.RegisterType<DoorCommunicationProjectPartModel>().As<IDoorCommunicationSystemSettingsModel>().As<ISystemSettingsModel>().As<IServiceObject>();
 			// Core.Ui's parameter types (CoreUiModuleRegistry), as the program registers them.
 			RegistryWithoutViews.RegisterModuleWithoutViews(builder, new Core.Ui.CoreUiModuleRegistry(), "LoadParameterTypes");
