@@ -26,6 +26,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 	/// through the real client, Core's registry and the registrations of AlarmSystemModuleRegistry (its Load names WPF views
 	/// in the same method, which Mono can't compile: they are replayed).
 	/// </summary>
+	[Collection("ConfigurationService")]
 	public class ProjectScopeTests
 	{
 		/// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.ServiceModel.Syndication;
 using System.Xml;
 using System.Xml.Linq;
@@ -191,11 +192,15 @@ namespace Selsatia.Service.Configuration.Assembler
             if (this.dataModelService != null)
             {
                 // The entity type of the owning collection becomes the entry category, when the
-                // data model knows the collection.
+                // data model knows the collection. A collection holding several entity types names them
+                // separated by blanks; an entry's category is the one its root element names.
                 var collection = this.dataModelService.Get(selfUrl).GetCollection(selfUrl.TrimBase()) as EntityCollection;
                 if (collection != null)
                 {
-                    item.Categories.Add(new SyndicationCategory { Name = collection.EntityType });
+                    var entityTypes = collection.EntityType?.Split(' ');
+                    var category = entityTypes == null || entityTypes.Length == 1 ? collection.EntityType
+                        : entityTypes.FirstOrDefault(t => string.Equals(t, XElement.Parse(xmlEntity.Content).Name.LocalName, StringComparison.OrdinalIgnoreCase)) ?? entityTypes[0];
+                    item.Categories.Add(new SyndicationCategory { Name = category });
                 }
             }
         }

@@ -90,7 +90,7 @@ namespace Selsatia.Sollemex.Core.Contracts.User
                 }
             },
             {
-                EntityType.RuleInstanceCode, new Dictionary<string, string>
+                EntityType.AlarmSystemRule, new Dictionary<string, string>
                 {
                     { "Cms", "CmsRule" },
                     { "Custom", "CustomRule" }

@@ -176,12 +176,12 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Cache
             }
             catch (System.Xml.XmlException)
             {
-                // A file's address answers with the file's content, which is no entry (the cache holds
+                // A file's address answers with the file's content, which need not be XML and is no entry (the cache holds
                 // the files its collections list).
                 return null;
             }
 
-            if (!response.IsValid || response.DataResponse == null)
+            if (!response.IsValid || response.DataResponse == null || response.DataResponse.Name.LocalName != "entry")
             {
                 return null;
             }
