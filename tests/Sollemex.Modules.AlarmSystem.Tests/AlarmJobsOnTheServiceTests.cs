@@ -8,6 +8,8 @@ using Autofac.Features.Indexed;
 using Moq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Buildings;
+using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Package;
@@ -18,6 +20,7 @@ using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
 using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 using Selsatia.Sollemex.Modules.AlarmSystem.Model;
+using Selsatia.Sollemex.Modules.AlarmSystem.Model.Components;
 using Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules;
 using Selsatia.Sollemex.Modules.AlarmSystem.Parser;
 using Selsatia.Sollemex.Modules.AlarmSystem.Parser.Rules;
@@ -136,6 +139,32 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 		}
 
 		/// <summary>
+		/// An alarm component placed in the building (Core's AlarmComponentService.Create, with the alarm module's component factory and
+		/// parsers) is stored below the alarm sub device and associated with its location from both ends. The device module's channel
+		/// and localization services are mocks: the package component here has no channels.
+		/// </summary>
+		[Fact]
+		public void AnAlarmComponentInTheBuildingIsStoredBelowTheSubDeviceAndAssociatedWithItsLocation()
+		{
+			var (settings, projectId) = NewProject("alarmcomponents");
+			var subDevice = AlarmSubDevice(Build(settings), projectId);
+			var container = Build(settings, projectId);
+			var location = container.Resolve<IObjectCacheFacade>().GetModelCollection($"projects/${projectId}/typedelements").OfType<ILocationModel>().Single();
+			var package = Mock.Of<IPackageAlarmComponentModel>(c => c.TypeUrn == AlarmSystemTypeUrns.WirelessDoorWindowContact && c.Name == "Door contact" && c.LogicalNameTemplate == "DoorContact{0}");
+
+			// Create reads the sub device's components into a typed collection of its client, which then follows the save: under Mono
+			// that replay names WPF's ListCollectionView, after the service has taken the batch.
+			var failure = Record.Exception(() => container.Resolve<IAlarmComponentService>().Create(package, subDevice, location, null, null, null));
+			Assert.True(failure == null || failure is System.IO.FileNotFoundException && failure.Message.Contains("PresentationFramework"), failure?.ToString());
+
+			var stored = Build(settings, projectId).Resolve<IAlarmComponentService>().GetComponents(subDevice).Single();
+			Assert.IsType<DoorWindowContactWirelessComponentModel>(stored);
+			Assert.Equal("Door contact", stored.EntityName);
+			Assert.Equal(stored.Id.Id, Associated(settings, location, QualifiedName.AlarmComponent));
+			Assert.Equal(location.Id.Id, Associated(settings, stored, QualifiedName.AlarmComponent));
+		}
+
+		/// <summary>
 		/// The id of the one entity the service associates with the end under that name.
 		/// </summary>
 		private static string Associated(ISettingsModel settings, IServiceObject end, QualifiedName association) =>
@@ -174,7 +203,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 		/// The client and Core as the program registers them with the alarm module's registrations that these jobs use, replayed
 		/// as AlarmSystemModuleRegistry makes them (its Load and RegisterRemoteAlarmRules name WPF views); an open project.
 		/// </summary>
-		private static IContainer Build(ISettingsModel settings)
+		private static IContainer Build(ISettingsModel settings, string componentsOfProject = null)
 		{
 			var builder = ProjectOnTheService.ClientAndCore(settings);
 			ReplayedRegistrations.AlarmSystemAndKnxProjectPart(builder);
@@ -201,6 +230,19 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 			builder.RegisterType<RemoteAlarmRuleTargetPstnModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.AlarmSystemRuleTarget)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetPstnModel)));
 			builder.RegisterType<RemoteAlarmRuleTargetGsmModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.AlarmSystemRuleTarget)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetGsmModel)));
 			builder.RegisterType<RemoteAlarmRuleTargetNoAlternativeModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.AlarmSystemRuleTarget)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetNoAlternativeModel)));
+			if (componentsOfProject != null)
+			{
+				// The registry's component models and parsers (RegisterComponentModels) and its component factory; the device module's
+				// channel and localization services (SelsatiaDeviceModuleRegistry); the project's alarm system settings as the open project
+				// gives them.
+				typeof(AlarmSystemModuleRegistry).GetMethod("RegisterComponentModels", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new AlarmSystemModuleRegistry(), new object[] { builder });
+				builder.RegisterType<AlarmComponentModelFactory>().As<IAlarmComponentModelFactory>();
+				builder.RegisterInstance(Mock.Of<IChannelService>());
+				builder.RegisterInstance(Mock.Of<ILocalizationService>());
+				builder.Register(c => Mock.Of<ICurrentProjectProvider>(p => p.IsProjectOpen() && p.GetSystemSettings<IAlarmSystemSettingsModel>() ==
+					c.Resolve<IObjectCacheFacade>().GetModelCollection($"projects/${componentsOfProject}/projectparts").OfType<IAlarmSystemSettingsModel>().Single())).SingleInstance();
+			}
+
 			return builder.Build(Autofac.Builder.ContainerBuildOptions.IgnoreStartableComponents);
 		}
 	}
