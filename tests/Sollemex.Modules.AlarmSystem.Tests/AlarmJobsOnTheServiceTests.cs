@@ -149,7 +149,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 			var (settings, projectId) = NewProject("alarmcomponents");
 			var subDevice = AlarmSubDevice(Build(settings), projectId);
 			var container = Build(settings, projectId);
-			var location = container.Resolve<IObjectCacheFacade>().GetModelCollection($"projects/${projectId}/typedelements").OfType<ILocationModel>().Single();
+			var location = container.Resolve<IObjectCacheFacade>().GetModelCollection($"projects/${projectId}/location").OfType<ILocationModel>().Single();
 			var package = Mock.Of<IPackageAlarmComponentModel>(c => c.TypeUrn == AlarmSystemTypeUrns.WirelessDoorWindowContact && c.Name == "Door contact" && c.LogicalNameTemplate == "DoorContact{0}");
 
 			// Create reads the sub device's components into a typed collection of its client, which then follows the save: under Mono
