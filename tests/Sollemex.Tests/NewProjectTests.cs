@@ -154,6 +154,9 @@ namespace Selsatia.Sollemex.Tests
 			Assert.Contains(Associated(tree[4], QualifiedName.TypedElementsAndDevicesAssociation), e => e.Contains(device.Id.Id));
 			Assert.Contains(Associated(device, QualifiedNames.Associations.IsLocatedIn), e => e.Contains(room.Id.Id));
 			Assert.Contains(Associated(device, QualifiedName.LocationOfDevice), e => e.Contains(room.Id.Id));
+			// The building view's LocationService lists a location's items through these associations as well (the other two above).
+			Assert.All(new[] { QualifiedName.ComponentsAndTypedElementAssociation, QualifiedName.GenericComponentsAndTypedElementAssociation, QualifiedName.GenericSubComponentsAndTypedElementAssociation },
+				association => Assert.True(service.Read(IdObject.GetChildCollectionUri(room.Id.UriString, association)).IsValid, association.ToString()));
 			// Copy-paste's depth check: the whole building may be duplicated, not pasted into the floor (its rooms would lie too deep).
 			var depth = scope.Resolve<Core.Ui.Buildings.CopyPaste.LocationDepthRestrictionService>();
 			Core.Contracts.ISerializedServiceObject Copied(IServiceObject location) => Mock.Of<Core.Contracts.ISerializedServiceObject>(c => c.Id == location.Id);
