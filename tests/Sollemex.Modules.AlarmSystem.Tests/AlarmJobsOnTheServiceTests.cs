@@ -13,16 +13,21 @@ using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Package;
+using Selsatia.Sollemex.Core.Contracts.Parameter;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Package;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Models;
 using Selsatia.Sollemex.Modules.AlarmSystem.Contracts.Types;
 using Selsatia.Sollemex.Modules.AlarmSystem.Interfaces;
 using Selsatia.Sollemex.Modules.AlarmSystem.Model;
+using Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels;
 using Selsatia.Sollemex.Modules.AlarmSystem.Model.Components;
 using Selsatia.Sollemex.Modules.AlarmSystem.Model.Rules;
 using Selsatia.Sollemex.Modules.AlarmSystem.Parser;
+using Selsatia.Sollemex.Modules.AlarmSystem.Parser.Channels;
 using Selsatia.Sollemex.Modules.AlarmSystem.Parser.Rules;
 using Selsatia.Sollemex.Modules.AlarmSystem.Provider;
 using Selsatia.Sollemex.Modules.AlarmSystem.Service;
@@ -109,39 +114,48 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 		/// <summary>
 		/// The commissioning's alarm plug-in (AlarmSystemCommissioningPlugIn.GenerateData, in the commissioning's repository, which
 		/// the commissioning then saves) stores the control unit's configuration file and the table of contents that names it below
-		/// the alarm application. The control unit configuration itself is a stand-in here.
+		/// the alarm application; a second commissioning rewrites that file and the hash the table of contents holds for it. The
+		/// control unit configuration itself is a stand-in here.
 		/// </summary>
 		[Fact]
 		public void CommissioningStoresTheAlarmConfigurationFileAndItsTableOfContents()
 		{
 			var (settings, projectId) = NewProject("alarmfiles");
 			var subDevice = AlarmSubDevice(Build(settings), projectId);
-			using (var repository = Build(settings).Resolve<IRepositoryFactory>().CreateRepository())
+			foreach (var configuration in new[] { "control unit", "control unit again" })
 			{
-				var project = repository.GetById<IProjectModel>(new IdObject("projects/$" + projectId, projectId));
-				var device = repository.GetById<IPhysicalDeviceModel>(subDevice.Id.GetParentIdObject());
-				var plugIn = new AlarmSystemCommissioningPlugIn(Mock.Of<ICurrentProjectProvider>(p => p.GetCurrentOpenedProject() == project), Mock.Of<IDevicesCollectionProvider>(),
-					Mock.Of<IMcuConfigurationService>(m => m.Serialize(device) == new XDocument(new XElement("Configuration", "control unit"))));
-				Assert.Null(plugIn.GenerateData(device, repository).Exception);
-				repository.SaveChanges();
+				using (var repository = Build(settings).Resolve<IRepositoryFactory>().CreateRepository())
+				{
+					var project = repository.GetById<IProjectModel>(new IdObject("projects/$" + projectId, projectId));
+					var device = repository.GetById<IPhysicalDeviceModel>(subDevice.Id.GetParentIdObject());
+					var plugIn = new AlarmSystemCommissioningPlugIn(Mock.Of<ICurrentProjectProvider>(p => p.GetCurrentOpenedProject() == project), Mock.Of<IDevicesCollectionProvider>(),
+						Mock.Of<IMcuConfigurationService>(m => m.Serialize(device) == new XDocument(new XElement("Configuration", configuration))));
+					Assert.Null(plugIn.GenerateData(device, repository).Exception);
+					repository.SaveChanges();
+				}
 			}
 
 			using (var repository = Build(settings).Resolve<IRepositoryFactory>().CreateRepository())
 			{
 				var application = repository.GetCollection<IApplicationModel>($"projects/${projectId}/applications").Single(a => a.Type == ApplicationType.Alarm);
 				var file = repository.GetChildCollection<FileModel>(application, QualifiedName.AlarmConfigFiles).Single();
-				using (var reader = new System.IO.StreamReader(repository.GetFileStream(file.Id.UriString)))
-					Assert.Contains("control unit", reader.ReadToEnd());
+				var content = new System.IO.MemoryStream();
+				repository.GetFileStream(file.Id.UriString).CopyTo(content);
+				Assert.Contains("control unit again", System.Text.Encoding.UTF8.GetString(content.ToArray()));
 				var tableOfContents = repository.GetChildCollection<FileModel>(application, QualifiedName.AlarmRoots).Single();
 				using (var reader = new System.IO.StreamReader(repository.GetFileStream(tableOfContents.Id.UriString)))
-					Assert.Contains("alarmconfigfiles/$" + file.Id.Id, reader.ReadToEnd());
+				{
+					var entry = new Universal.Json.JsonParser<TableOfContent>().Parse(reader.ReadToEnd()).Entries.Single();
+					Assert.Equal("alarmconfigfiles/$" + file.Id.Id, entry.As2ConfigurationUrl);
+					Assert.Equal(Universal.Extensions.ByteArrayExtensions.GenerateHash(content.ToArray()), entry.Hash);
+				}
 			}
 		}
 
 		/// <summary>
 		/// An alarm component placed in the building (Core's AlarmComponentService.Create, with the alarm module's component factory and
-		/// parsers) is stored below the alarm sub device and associated with its location from both ends. The device module's channel
-		/// and localization services are mocks: the package component here has no channels.
+		/// parsers) is stored below the alarm sub device and associated with its location from both ends, with the channel that the
+		/// device module's channel service has the alarm channel factory make from the package component. The localization is a mock.
 		/// </summary>
 		[Fact]
 		public void AnAlarmComponentInTheBuildingIsStoredBelowTheSubDeviceAndAssociatedWithItsLocation()
@@ -150,7 +164,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 			var subDevice = AlarmSubDevice(Build(settings), projectId);
 			var container = Build(settings, projectId);
 			var location = container.Resolve<IObjectCacheFacade>().GetModelCollection($"projects/${projectId}/location").OfType<ILocationModel>().Single();
-			var package = Mock.Of<IPackageAlarmComponentModel>(c => c.TypeUrn == AlarmSystemTypeUrns.WirelessDoorWindowContact && c.Name == "Door contact" && c.LogicalNameTemplate == "DoorContact{0}");
+			var channel = Mock.Of<IPackageChannelModel>(c => c.TypeUrn == "de.selsatia.schema.channels.Alarm.Wireless.DoorWindowContact" && c.Name == "Contact" && c.LogicalNameTemplate == "Contact{0}");
+			var package = Mock.Of<IPackageAlarmComponentModel>(c => c.TypeUrn == AlarmSystemTypeUrns.WirelessDoorWindowContact && c.Name == "Door contact" && c.LogicalNameTemplate == "DoorContact{0}"
+				&& c.Channels == new[] { channel });
 
 			// Create reads the sub device's components into a typed collection of its client, which then follows the save: under Mono
 			// that replay names WPF's ListCollectionView, after the service has taken the batch.
@@ -162,6 +178,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 			Assert.Equal("Door contact", stored.EntityName);
 			Assert.Equal(stored.Id.Id, Associated(settings, location, QualifiedName.AlarmComponent));
 			Assert.Equal(location.Id.Id, Associated(settings, stored, QualifiedName.AlarmComponent));
+			Assert.Equal("Contact", Assert.IsType<DoorWindowContactWirelessChannelModel>(Build(settings, projectId).Resolve<IAlarmComponentService>().GetChannels(stored).Single()).EntityName);
 		}
 
 		/// <summary>
@@ -232,12 +249,20 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 			builder.RegisterType<RemoteAlarmRuleTargetNoAlternativeModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.AlarmSystemRuleTarget)).WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(RemoteAlarmRuleTargetNoAlternativeModel)));
 			if (componentsOfProject != null)
 			{
-				// The registry's component models and parsers (RegisterComponentModels) and its component factory; the device module's
-				// channel and localization services (SelsatiaDeviceModuleRegistry); the project's alarm system settings as the open project
-				// gives them.
+				// The registry's component models and parsers (RegisterComponentModels), its component and channel factories and the door
+				// contact's channel model and parser; the device module's channel service (SelsatiaDeviceModuleRegistry, its data point and
+				// parameter services mocks) and localization; the project's alarm system settings as the open project gives them.
 				typeof(AlarmSystemModuleRegistry).GetMethod("RegisterComponentModels", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new AlarmSystemModuleRegistry(), new object[] { builder });
 				builder.RegisterType<AlarmComponentModelFactory>().As<IAlarmComponentModelFactory>();
-				builder.RegisterInstance(Mock.Of<IChannelService>());
+				builder.RegisterType<AlarmSystemChannelModelFactory>().As<IChannelModelFactory>();
+				builder.RegisterType<DoorWindowContactWirelessChannelModel>().As<IDoorWindowContactWirelessChannelModel>().Keyed<IChannelModel>("de.selsatia.schema.channels.Alarm.Wireless.DoorWindowContact");
+				builder.RegisterType<DoorWindowContactWirelessChannelModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>(m => m.For(s => s.Category, EntityType.Channel))
+					.WithMetadata<ParserMetaData>(m => m.For(s => s.Model, typeof(DoorWindowContactWirelessChannelModel)));
+				builder.RegisterType<SelsatiaDevice.Channels.ChannelService>().As<IChannelService>().SingleInstance();
+				builder.RegisterInstance(Mock.Of<IDataPointOperations>());
+				builder.RegisterInstance(Mock.Of<IParameterDependencyService>());
+				builder.RegisterInstance(Mock.Of<IParameterSetsModelFactory>());
+				builder.RegisterInstance(Mock.Of<IChannelInformationCreator>());
 				builder.RegisterInstance(Mock.Of<ILocalizationService>());
 				builder.Register(c => Mock.Of<ICurrentProjectProvider>(p => p.IsProjectOpen() && p.GetSystemSettings<IAlarmSystemSettingsModel>() ==
 					c.Resolve<IObjectCacheFacade>().GetModelCollection($"projects/${componentsOfProject}/projectparts").OfType<IAlarmSystemSettingsModel>().Single())).SingleInstance();

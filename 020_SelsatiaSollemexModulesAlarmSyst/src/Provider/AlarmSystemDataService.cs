@@ -82,7 +82,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
         public FileModel GetAs2ConfigFile(TocEntry tocEntry)
         {
             RestUri uri = GetAlarmApplicationModel().Id.Uri.Append(tocEntry.As2ConfigurationUrl);
-            return repository.GetById<FileModel>(new IdObject(uri.OriginalString));
+            return repository.GetChildCollection<FileModel>(GetAlarmApplicationModel(), QualifiedName.AlarmConfigFiles).FirstOrDefault(f => f.Id.Equals(new IdObject(uri.OriginalString)));
         }
 
         /// <summary>
