@@ -21,6 +21,9 @@ using Selsatia.Sollemex.Universal.Types;
 using Sollemex.Tests.Shared;
 using Xunit;
 
+// The tests that use the host manager on this machine run one after another (it and the program's settings are one per process).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 {
 	/// <summary>
@@ -31,6 +34,9 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 	/// </summary>
 	public class ChannelMappingOnTheServiceTests
 	{
+		internal static readonly System.Lazy<Service.HostManager.ServiceManagerConfiguration> HostManager =
+			new System.Lazy<Service.HostManager.ServiceManagerConfiguration>(() => Core.Ui.Tests.HostManagerOnThisMachine.Start("syritro"));
+
 		/// <summary>
 		/// A device feature of a channel mapped to a visualization function (a button's channel to a device feature): the mapping
 		/// is stored in the project with its data point view, which takes the channel's data point of the same name, and is
@@ -40,7 +46,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 		[Fact]
 		public void DeviceFeatureMappedToAFunctionIsStoredWithItsDataPointView()
 		{
-			Core.Ui.Tests.HostManagerOnThisMachine.Start("syritromapping");
+			HostManager.Value.ToString();
 			var settings = new Mock<ISettingsModel>().SetupAllProperties();
 			settings.Object.UserName = "test";
 			var container = Build(settings.Object);

@@ -296,7 +296,8 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 		}
 
 		/// <summary>
-		/// Supplies one loose mock for every interface the registrations leave open; its Mock is resolvable too.
+		/// Supplies one loose mock for every interface the registrations leave open; its Mock is resolvable too. The client's
+		/// association model of a type is left open (the client asks whether one is registered and wraps associated objects in it).
 		/// </summary>
 		internal class MockSource : IRegistrationSource
 		{
@@ -313,7 +314,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 
 				var type = typed.ServiceType;
 				var mocked = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Mock<>) ? type.GetGenericArguments()[0] : type;
-				if (!mocked.IsInterface || (mocked.IsGenericType && mocked.GetGenericTypeDefinition() == typeof(IEnumerable<>)) || mocked.Namespace.StartsWith("Autofac"))
+				if (!mocked.IsInterface || (mocked.IsGenericType && (mocked.GetGenericTypeDefinition() == typeof(IEnumerable<>) || mocked.GetGenericTypeDefinition() == typeof(ConfigurationServiceClient.Contracts.AssociationsModels.IAssociationModel<>))) || mocked.Namespace.StartsWith("Autofac"))
 				{
 					return Enumerable.Empty<IComponentRegistration>();
 				}
