@@ -103,7 +103,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 		/// The client and Core as the program registers them, the registrations of SyriTroModuleRegistry's DualTec classes that
 		/// the mapping uses (replayed), the parameter parsers of Core.Ui and the data point view of the visualization module that they use.
 		/// </summary>
-		private static IContainer Build(ISettingsModel settings)
+		internal static IContainer Build(ISettingsModel settings)
 		{
 			var builder = ProjectOnTheService.ClientAndCore(settings);
 			// SyriTroModuleRegistry.RegisterDualTecClasses (which also names WPF views)

@@ -113,7 +113,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 		/// (null for a name the data model lacks on that end), but the collection it hands out observes through WPF's weak events,
 		/// which Mono leaves unimplemented.
 		/// </summary>
-		private class AssociationsReadFromTheService : Castle.DynamicProxy.IInterceptor
+		internal class AssociationsReadFromTheService : Castle.DynamicProxy.IInterceptor
 		{
 			private readonly IContainer container;
 

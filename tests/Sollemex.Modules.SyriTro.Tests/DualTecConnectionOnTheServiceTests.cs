@@ -1,0 +1,105 @@
+using System.Linq;
+using Autofac;
+using Moq;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Channel;
+using Selsatia.Sollemex.Core.Contracts.Components;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.DevicePackage;
+using Selsatia.Sollemex.Core.Contracts.Projects;
+using Selsatia.Sollemex.Core.Contracts.ProjectSettings;
+using Selsatia.Sollemex.Modules.SyriTro.Contracts.Services;
+using Selsatia.Sollemex.Modules.SyriTro.Services;
+using Selsatia.Sollemex.Universal.Interfaces.Core;
+using Selsatia.Sollemex.Universal.Types;
+using Sollemex.Tests.Shared;
+using Xunit;
+using Proxy = Selsatia.Sollemex.Modules.SyriTro.Tests.SensorVisualizationOnTheServiceTests.AssociationsReadFromTheService;
+
+namespace Selsatia.Sollemex.Modules.SyriTro.Tests
+{
+	/// <summary>
+	/// DualTec connections (DualTecConnectionService, as SlotConnectionService calls it) of a component's channel on the
+	/// configuration service that the host manager starts on this machine, on a project made with Core's required entities.
+	/// </summary>
+	public class DualTecConnectionOnTheServiceTests
+	{
+		/// <summary>
+		/// A function and a channel mapping connected to a component channel are stored, found from the channel by a program
+		/// started afterwards and disconnected there.
+		/// </summary>
+		[Fact]
+		public void ConsumersConnectedToAComponentChannelAreFoundAndDisconnected()
+		{
+			ChannelMappingOnTheServiceTests.HostManager.Value.ToString();
+			var settings = new Mock<ISettingsModel>().SetupAllProperties();
+			settings.Object.UserName = "test";
+			var container = ChannelMappingOnTheServiceTests.Build(settings.Object);
+			var projectId = ProjectOnTheService.Create(container, settings.Object, withCore: true);
+			IIdObject channelId, functionId, mappingId;
+			using (var repository = container.Resolve<IRepositoryFactory>().CreateRepository())
+			{
+				var project = repository.GetById<IProjectModel>(new IdObject("projects/$" + projectId, projectId));
+				var creator = container.Resolve<IModelCreator>();
+				var system = repository.GetChildCollection<ISystemSettingsModel>(project, QualifiedName.ProjectParts).First();
+				var device = creator.Create<IPhysicalDeviceModel>(repository, system.Id, QualifiedName.Devices, d => d.EntityName = "Actuator unit", d => d.FirmwareVersion = new System.Version(1, 0));
+				var subDevice = creator.Create<ISubDeviceModel>(repository, device.Id, QualifiedName.SubDevices, s => s.EntityName = "Actuator unit");
+				var component = creator.Create<IComponentModel>(repository, subDevice.Id, QualifiedName.Components, c => c.EntityName = "Dimmer");
+				var channel = container.Resolve<System.Func<IIdObject, IChannelInformation, IChannelModel>>()(IdObject.CreateNewId(component, QualifiedName.Channels),
+					new ChannelInformation("Light", "urn:light", "Light", null, null, true, true, slotId: "light"));
+				repository.Create(channel);
+				var function = creator.Create<IFunctionModel>(repository, project.Id, QualifiedName.ChannelViews, f => f.EntityName = "Ceiling light", f => f.ChannelTypeUrn = "urn:light");
+				var mapping = creator.Create<IChannelMappingModel>(repository, project.Id, QualifiedName.ChannelMappings, m => m.EntityName = "Button", m => m.ChannelTypeUrn = "urn:light");
+				repository.SaveChanges("ChangeLogCreatedElement");
+				(channelId, functionId, mappingId) = (channel.Id, function.Id, mapping.Id);
+			}
+
+			using (var repository = container.Resolve<IRepositoryFactory>().CreateRepository())
+			{
+				var channel = repository.GetById<IChannelModel>(channelId);
+				Service(container).Connect(repository.GetById<IFunctionModel>(functionId), channel, repository);
+				Service(container).Connect(repository.GetById<IChannelMappingModel>(mappingId), channel, repository);
+				repository.SaveChanges("ChangeLogConnectedChannelToChannelview");
+			}
+
+			// Found from both ends by a program started afterwards and disconnected there as the slot connection service
+			// disconnects a slot's consumers (DisconnectConsumers, which reads the channel's functions and channel mappings).
+			var opened = ChannelMappingOnTheServiceTests.Build(settings.Object);
+			var service = opened.Resolve<ICurrentSelectedServiceProvider>();
+			string[] Associated(IIdObject end, QualifiedName association) =>
+				service.Read(IdObject.GetChildCollectionUri(end.UriString, association)).DataResponse.Elements().Select(e => e.ToString()).ToArray();
+			Assert.Contains(channelId.Id, Associated(functionId, QualifiedName.Channels).Single());
+			Assert.Contains(channelId.Id, Associated(mappingId, QualifiedName.Channels).Single());
+			Assert.Contains(functionId.Id, Associated(channelId, QualifiedName.ChannelViews).Single());
+			Assert.Contains(mappingId.Id, Associated(channelId, QualifiedName.ChannelMappings).Single());
+			using (var scope = opened.BeginLifetimeScope(b =>
+			{
+				b.RegisterInstance(Service(opened));
+				b.RegisterType<SyriTroSlotChannelProvider>().As<ISyriTroSlotChannelProvider>();
+				b.RegisterType<SlotConnectionService>().AsSelf();
+			}))
+			using (var repository = Proxy.Proxy(opened))
+			{
+				scope.Resolve<SlotConnectionService>().DisconnectConsumers(repository.GetById<IComponentModel>(channelId.GetParentIdObject()), "light", repository);
+				repository.SaveChanges("ChangeLogDisconnectedChannelToChannelview");
+			}
+
+			Assert.Empty(Associated(functionId, QualifiedName.Channels));
+			Assert.Empty(Associated(mappingId, QualifiedName.Channels));
+			Assert.Empty(Associated(channelId, QualifiedName.ChannelViews));
+		}
+
+		/// <summary>
+		/// The connection service as SyriTroModuleRegistry registers it, with the module's channel connector provider; the DualTec
+		/// information of the device package and what the other modules hand in are mocks.
+		/// </summary>
+		private static IDualTecConnectionService Service(IContainer container) => new DualTecConnectionService(
+			container.Resolve<IDualTecInformationService>(),
+			container.Resolve<ICurrentProjectProvider>(),
+			container.Resolve<IRepositoryFactory>(),
+			container.Resolve<ISyriTroConsumerProvider>(),
+			container.Resolve<IObvobexChannelMappingParameterReadOnlyInvestigator>(),
+			new ChannelConnectorConnectableProvider(container.Resolve<IAvailableDevicePackageCollection>()));
+	}
+}
