@@ -81,8 +81,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
         /// </summary>
         public FileModel GetAs2ConfigFile(TocEntry tocEntry)
         {
-            RestUri uri = GetAlarmApplicationModel().Id.Uri.Append(tocEntry.As2ConfigurationUrl);
-            return repository.GetChildCollection<FileModel>(GetAlarmApplicationModel(), QualifiedName.AlarmConfigFiles).FirstOrDefault(f => f.Id.Equals(new IdObject(uri.OriginalString)));
+            IApplicationModel alarmApplication = GetAlarmApplicationModel();
+            var fileId = new IdObject(alarmApplication.Id.Uri.Append(tocEntry.As2ConfigurationUrl).OriginalString);
+            return repository.GetChildCollection<FileModel>(alarmApplication, QualifiedName.AlarmConfigFiles).FirstOrDefault(f => f.Id.Equals(fileId));
         }
 
         /// <summary>
