@@ -98,5 +98,19 @@ namespace Sollemex.Tests.Shared
 			entry.IsActive = setting.IsActive;
 			return entry;
 		}
+
+		/// <summary>
+		/// The entries of the end's association feed as the service lists them (the client's association collections observe
+		/// through WPF's weak events, which Mono leaves unimplemented).
+		/// </summary>
+		internal static string[] AssociationEntries(this ICurrentSelectedServiceProvider service, IIdObject end, QualifiedName association) =>
+			service.Read(IdObject.GetChildCollectionUri(end.UriString, association)).DataResponse.Elements().Select(e => e.ToString()).ToArray();
+
+		/// <summary>
+		/// A repository with the created items, as the device module makes its own: the typed collections it hands out are copies
+		/// (one that followed the cache would hand the saved changes to WPF's ListCollectionView, which Mono lacks).
+		/// </summary>
+		internal static IRepositoryWithNewItems RepositoryWithNewItems(IContainer container) =>
+			container.Resolve<Func<IRepository, bool, IRepositoryWithNewItems>>()(container.Resolve<IRepositoryFactory>().CreateRepository(), false);
 	}
 }

@@ -40,20 +40,20 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 			opened.Setup(p => p.GetCurrentOpenedProject()).Returns(project);
 			var zip = new byte[] { 80, 75, 5, 6, 1, 2, 3 };
 
-			using (var repository = RepositoryWithNewItems(container))
+			using (var repository = ProjectOnTheService.RepositoryWithNewItems(container))
 			{
 				await container.Resolve<ISnapshotPersistenceService>().UpdateSnapshots(new MemoryStream(zip), "device-1", repository);
 				repository.SaveChanges(false);
 			}
 
-			using (var repository = RepositoryWithNewItems(container))
+			using (var repository = ProjectOnTheService.RepositoryWithNewItems(container))
 			{
 				container.Resolve<ISnapshotPersistenceService>().UpdateSnapshotModel("device-1", "upload-1", "snapshot-1", repository);
 				repository.SaveChanges(false);
 			}
 
 			var reopened = Build(settings.Object, opened.Object);
-			using (var repository = RepositoryWithNewItems(reopened))
+			using (var repository = ProjectOnTheService.RepositoryWithNewItems(reopened))
 			{
 				var snapshots = reopened.Resolve<ISnapshotPersistenceService>();
 				var snapshot = snapshots.GetSnapshot("device-1", repository);
@@ -65,13 +65,6 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 				Assert.Equal(zip, stored.ToArray().Take(zip.Length));
 			}
 		}
-
-		/// <summary>
-		/// A repository with the created items: the typed collections it hands out are copies (one that followed the cache would
-		/// hand the saved changes to WPF's ListCollectionView, which Mono lacks).
-		/// </summary>
-		private static IRepositoryWithNewItems RepositoryWithNewItems(IContainer container) =>
-			container.Resolve<Func<IRepository, bool, IRepositoryWithNewItems>>()(container.Resolve<IRepositoryFactory>().CreateRepository(), false);
 
 		/// <summary>
 		/// The client and Core as the program registers them, the snapshot model, its parser and the persistence service as

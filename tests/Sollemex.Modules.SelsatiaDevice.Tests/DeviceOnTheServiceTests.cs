@@ -41,7 +41,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			var device = NewDcsDevice("dcsdevice", out var settings, out var container, out var projectUri);
 			IChannelModel camera;
 			IChannelRefModel cameraOfTheDisplay;
-			using (var repository = RepositoryWithNewItems(container))
+			using (var repository = ProjectOnTheService.RepositoryWithNewItems(container))
 			{
 				// The door station with its camera and the indoor station whose display holds the camera's reference, as Core's
 				// component service makes components from the device's package.
@@ -57,7 +57,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			// The display's reference connected to the camera as Core's channel reference service (CreateReference) links them; the
 			// service itself first reads the reference's present links, as association collections, which observe through WPF's weak
 			// events.
-			using (var repository = RepositoryWithNewItems(container))
+			using (var repository = ProjectOnTheService.RepositoryWithNewItems(container))
 			{
 				repository.CreateAssociation(cameraOfTheDisplay, camera, QualifiedName.ChannelRefAndChannelAssociation);
 				repository.SaveChanges("ChangeLogCreatedReference");
@@ -110,13 +110,6 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 		}
 
 		/// <summary>
-		/// A repository with the created items, as the device module makes its own: the typed collections it hands out are copies
-		/// (one that followed the cache would hand the saved changes to WPF's ListCollectionView, which Mono lacks).
-		/// </summary>
-		private static IRepositoryWithNewItems RepositoryWithNewItems(IContainer container) =>
-			container.Resolve<Func<IRepository, bool, IRepositoryWithNewItems>>()(container.Resolve<IRepositoryFactory>().CreateRepository(), false);
-
-		/// <summary>
 		/// A project saved as a template forgets which hardware its devices were paired with: Core's template cleaner finds the
 		/// devices below the project's system settings.
 		/// </summary>
@@ -124,7 +117,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 		public void ProjectTemplateCleaner_ClearsThePairedDevicesIdentity()
 		{
 			var device = NewDcsDevice("dcstemplate", out var settings, out var container, out var projectUri);
-			using (var repository = RepositoryWithNewItems(container))
+			using (var repository = ProjectOnTheService.RepositoryWithNewItems(container))
 			{
 				device.DeviceId = "0123456789";
 				device.MacAddress = "00:11:22:33:44:55";
@@ -132,7 +125,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 				repository.SaveChanges(false);
 			}
 
-			using (var repository = RepositoryWithNewItems(container))
+			using (var repository = ProjectOnTheService.RepositoryWithNewItems(container))
 			{
 				container.Resolve<IEnumerable<IProjectTemplateCleaner>>().OfType<Core.Device.ProjectTemplateDeviceCleaner>().Single()
 					.Clean(repository, repository.GetById<IProjectModel>(new IdObject(projectUri, projectUri.Substring("projects/$".Length))));

@@ -82,8 +82,6 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 			// observe through WPF's weak events, which Mono leaves unimplemented).
 			var opened = Build(settings.Object);
 			var service = opened.Resolve<ICurrentSelectedServiceProvider>();
-			string[] Associated(IIdObject end, QualifiedName association) =>
-				service.Read(IdObject.GetChildCollectionUri(end.UriString, association)).DataResponse.Elements().Select(e => e.ToString()).ToArray();
 			using (var repository = opened.Resolve<IRepositoryFactory>().CreateRepository())
 			{
 				var mapping = repository.GetChildCollection<IChannelMappingModel>(repository.GetById<IProjectModel>(project), QualifiedName.ChannelMappings).Single();
@@ -91,11 +89,11 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 				Assert.Equal("urn:mapping", mapping.MappingTypeUrn);
 				var view = repository.GetChildren<IDatapointviewModel>(mapping, QualifiedName.ChannelMappingDatapointviews).Single();
 				Assert.Equal("Switch", view.LogicalName);
-				Assert.Contains(dataPointId.Id, Associated(view.Id, QualifiedName.DeviceDataPointsAndDataPointViewsAssociation).Single());
-				Assert.Contains(view.Id.Id, Associated(dataPointId, QualifiedName.DatapointViews).Single());
-				Assert.Contains(deviceId.Id, Associated(mapping.Id, QualifiedName.ChannelMapping2DeviceAssociation).Single());
-				Assert.Contains(functionId.Id, Associated(mapping.Id, QualifiedName.ChannelMapping2ChannelViewAssociation).Single());
-				Assert.Contains(mapping.Id.Id, Associated(functionId, QualifiedName.ChannelMappings).Single());
+				Assert.Contains(dataPointId.Id, service.AssociationEntries(view.Id, QualifiedName.DeviceDataPointsAndDataPointViewsAssociation).Single());
+				Assert.Contains(view.Id.Id, service.AssociationEntries(dataPointId, QualifiedName.DatapointViews).Single());
+				Assert.Contains(deviceId.Id, service.AssociationEntries(mapping.Id, QualifiedName.ChannelMapping2DeviceAssociation).Single());
+				Assert.Contains(functionId.Id, service.AssociationEntries(mapping.Id, QualifiedName.ChannelMapping2ChannelViewAssociation).Single());
+				Assert.Contains(mapping.Id.Id, service.AssociationEntries(functionId, QualifiedName.ChannelMappings).Single());
 			}
 		}
 

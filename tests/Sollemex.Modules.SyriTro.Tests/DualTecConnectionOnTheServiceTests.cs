@@ -67,12 +67,10 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 			// disconnects a slot's consumers (DisconnectConsumers, which reads the channel's functions and channel mappings).
 			var opened = ChannelMappingOnTheServiceTests.Build(settings.Object);
 			var service = opened.Resolve<ICurrentSelectedServiceProvider>();
-			string[] Associated(IIdObject end, QualifiedName association) =>
-				service.Read(IdObject.GetChildCollectionUri(end.UriString, association)).DataResponse.Elements().Select(e => e.ToString()).ToArray();
-			Assert.Contains(channelId.Id, Associated(functionId, QualifiedName.Channels).Single());
-			Assert.Contains(channelId.Id, Associated(mappingId, QualifiedName.Channels).Single());
-			Assert.Contains(functionId.Id, Associated(channelId, QualifiedName.ChannelViews).Single());
-			Assert.Contains(mappingId.Id, Associated(channelId, QualifiedName.ChannelMappings).Single());
+			Assert.Contains(channelId.Id, service.AssociationEntries(functionId, QualifiedName.Channels).Single());
+			Assert.Contains(channelId.Id, service.AssociationEntries(mappingId, QualifiedName.Channels).Single());
+			Assert.Contains(functionId.Id, service.AssociationEntries(channelId, QualifiedName.ChannelViews).Single());
+			Assert.Contains(mappingId.Id, service.AssociationEntries(channelId, QualifiedName.ChannelMappings).Single());
 			using (var scope = opened.BeginLifetimeScope(b =>
 			{
 				b.RegisterInstance(Service(opened));
@@ -85,9 +83,9 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 				repository.SaveChanges("ChangeLogDisconnectedChannelToChannelview");
 			}
 
-			Assert.Empty(Associated(functionId, QualifiedName.Channels));
-			Assert.Empty(Associated(mappingId, QualifiedName.Channels));
-			Assert.Empty(Associated(channelId, QualifiedName.ChannelViews));
+			Assert.Empty(service.AssociationEntries(functionId, QualifiedName.Channels));
+			Assert.Empty(service.AssociationEntries(mappingId, QualifiedName.Channels));
+			Assert.Empty(service.AssociationEntries(channelId, QualifiedName.ChannelViews));
 		}
 
 		/// <summary>

@@ -85,11 +85,9 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 			// Read back by a program started afterwards; associations as the service holds them.
 			var opened = Build(settings.Object, open.Object);
 			var service = opened.Resolve<ICurrentSelectedServiceProvider>();
-			string[] Associated(IIdObject end, QualifiedName association) =>
-				service.Read(IdObject.GetChildCollectionUri(end.UriString, association)).DataResponse.Elements().Select(e => e.ToString()).ToArray();
-			Assert.Contains(sensorId.Id, Associated(functionId, QualifiedName.SensorVisualizationToComponentChannelAssociation).Single());
-			Assert.Contains(groupId.Id, Associated(functionId, QualifiedName.Channels2SensorVisualizations).Single());
-			Assert.Contains(functionId.Id, Associated(locationId, QualifiedName.LocationsAndChannelViewsAssociation).Single());
+			Assert.Contains(sensorId.Id, service.AssociationEntries(functionId, QualifiedName.SensorVisualizationToComponentChannelAssociation).Single());
+			Assert.Contains(groupId.Id, service.AssociationEntries(functionId, QualifiedName.Channels2SensorVisualizations).Single());
+			Assert.Contains(functionId.Id, service.AssociationEntries(locationId, QualifiedName.LocationsAndChannelViewsAssociation).Single());
 			var visualizations = opened.Resolve<ISensorVisualizationService>();
 			using (var repository = AssociationsReadFromTheService.Proxy(opened))
 			{

@@ -84,8 +84,6 @@ namespace Selsatia.Sollemex.Modules.Visualization.Tests
 			// observe through WPF's weak events, which Mono leaves unimplemented).
 			var opened = Build(settings.Object);
 			var service = opened.Resolve<ICurrentSelectedServiceProvider>();
-			string[] Associated(IIdObject end, QualifiedName association) =>
-				service.Read(IdObject.GetChildCollectionUri(end.UriString, association)).DataResponse.Elements().Select(e => e.ToString()).ToArray();
 			using (var repository = opened.Resolve<IRepositoryFactory>().CreateRepository())
 			{
 				var project = repository.GetById<IProjectModel>(new IdObject(projectUri, projectId));
@@ -96,19 +94,19 @@ namespace Selsatia.Sollemex.Modules.Visualization.Tests
 				Assert.Equal("Switch", functions.GetDatapointviews(function).Single().EntityName);
 				var subDevice = repository.GetChildCollection<ISubDeviceModel>(repository.GetById<IPhysicalDeviceModel>(deviceId), QualifiedName.SubDevices).Single();
 				var channels = repository.GetChildCollection<IChannelModel>(subDevice, QualifiedName.Channels).ToDictionary(c => c.EntityName, c => c.Id);
-				Assert.Contains(function.Id.Id, Associated(deviceId, QualifiedName.Functions).Single());
-				Assert.Contains(deviceId.Id, Associated(function.Id, QualifiedName.ChannelViewsToPhysicalDevices).Single());
-				Assert.Contains(channels["Timer"].Id, Associated(function.Id, QualifiedName.ChannelViewsToFunctionTimerChannels).Single());
-				Assert.Contains(function.Id.Id, Associated(channels["Timer"], QualifiedNames.AssociationFunctionTimerToFunction).Single());
-				Assert.Contains(channels["Light"].Id, Associated(function.Id, QualifiedName.ChannelViewsToChannels).Single());
-				Assert.Contains(function.Id.Id, Associated(channels["Light"], QualifiedName.Functions).Single());
+				Assert.Contains(function.Id.Id, service.AssociationEntries(deviceId, QualifiedName.Functions).Single());
+				Assert.Contains(deviceId.Id, service.AssociationEntries(function.Id, QualifiedName.ChannelViewsToPhysicalDevices).Single());
+				Assert.Contains(channels["Timer"].Id, service.AssociationEntries(function.Id, QualifiedName.ChannelViewsToFunctionTimerChannels).Single());
+				Assert.Contains(function.Id.Id, service.AssociationEntries(channels["Timer"], QualifiedNames.AssociationFunctionTimerToFunction).Single());
+				Assert.Contains(channels["Light"].Id, service.AssociationEntries(function.Id, QualifiedName.ChannelViewsToChannels).Single());
+				Assert.Contains(function.Id.Id, service.AssociationEntries(channels["Light"], QualifiedName.Functions).Single());
 				var lighting = opened.Resolve<ITradeService>().GetTradeModel(repository, project, TypedElementSubTypeEnum.Trade_Lighting);
-				Assert.Contains(lighting.Id.Id, Associated(function.Id, QualifiedName.TradesAndChannelViewsAssociation).Single());
-				Assert.Contains(function.Id.Id, Associated(lighting.Id, QualifiedName.TradesAndChannelViewsAssociation).Single());
+				Assert.Contains(lighting.Id.Id, service.AssociationEntries(function.Id, QualifiedName.TradesAndChannelViewsAssociation).Single());
+				Assert.Contains(function.Id.Id, service.AssociationEntries(lighting.Id, QualifiedName.TradesAndChannelViewsAssociation).Single());
 				var users = repository.GetChildCollection<IUserModel>(project, QualifiedName.Users).ToArray();
-				Assert.Equal(users.Length, Associated(function.Id, QualifiedName.UserChannelViewAssociation).Length);
-				Assert.All(users, user => Assert.Contains(function.Id.Id, Associated(user.Id, QualifiedName.Functions).Single()));
-				Assert.Contains(function.Id.Id, Associated(profile, QualifiedName.ProfilesAndChannelViewsAssociation).Single());
+				Assert.Equal(users.Length, service.AssociationEntries(function.Id, QualifiedName.UserChannelViewAssociation).Length);
+				Assert.All(users, user => Assert.Contains(function.Id.Id, service.AssociationEntries(user.Id, QualifiedName.Functions).Single()));
+				Assert.Contains(function.Id.Id, service.AssociationEntries(profile, QualifiedName.ProfilesAndChannelViewsAssociation).Single());
 			}
 		}
 
