@@ -56,7 +56,9 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 			using (var repository = container.Resolve<IRepositoryFactory>().CreateRepository())
 			{
 				var creator = container.Resolve<IModelCreator>();
-				var device = creator.Create<IPhysicalDeviceModel>(repository, project, QualifiedName.Devices, d => d.EntityName = "Actuator", d => d.FirmwareVersion = new System.Version(1, 0));
+				// Below the system settings, where the program's device creation puts a device.
+				var system = repository.GetChildCollection<ISystemSettingsModel>(repository.GetById<IProjectModel>(project), QualifiedName.ProjectParts).First();
+				var device = creator.Create<IPhysicalDeviceModel>(repository, system.Id, QualifiedName.Devices, d => d.EntityName = "Actuator", d => d.FirmwareVersion = new System.Version(1, 0));
 				var subDevice = creator.Create<ISubDeviceModel>(repository, device.Id, QualifiedName.SubDevices, s => s.EntityName = "Actuator");
 				var channel = creator.Create<IChannelModel>(repository, subDevice.Id, QualifiedName.Channels, c => c.EntityName = "Light", c => c.TypeUrn = "urn:light");
 				var dataPoint = creator.Create<IDeviceDataPointModel>(repository, channel.Id, QualifiedName.DeviceDataPoints, p => p.EntityName = "Switch", p => p.LogicalName = "Switch");

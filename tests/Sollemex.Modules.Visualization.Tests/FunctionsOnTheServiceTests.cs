@@ -53,7 +53,9 @@ namespace Selsatia.Sollemex.Modules.Visualization.Tests
 			{
 				var project = repository.GetById<IProjectModel>(new IdObject(projectUri, projectId));
 				var creator = container.Resolve<IModelCreator>();
-				var device = creator.Create<IPhysicalDeviceModel>(repository, project.Id, QualifiedName.Devices, d => d.EntityName = "Visu", d => d.FirmwareVersion = new System.Version(1, 0));
+				// Below the system settings, where the program's device creation puts a device.
+				var system = repository.GetChildCollection<ISystemSettingsModel>(project, QualifiedName.ProjectParts).First();
+				var device = creator.Create<IPhysicalDeviceModel>(repository, system.Id, QualifiedName.Devices, d => d.EntityName = "Visu", d => d.FirmwareVersion = new System.Version(1, 0));
 				var subDevice = creator.Create<ISubDeviceModel>(repository, device.Id, QualifiedName.SubDevices, s => s.EntityName = "Visu");
 				creator.Create<GdsFunctionalChannels.Contracts.Model.IFunctionTimerModel>(repository, subDevice.Id, QualifiedName.Channels, c => c.EntityName = "Timer", c => c.TypeUrn = "de.selsatia.schema.channels.FunctionTimer");
 				creator.Create<IChannelModel>(repository, subDevice.Id, QualifiedName.Channels, c => c.EntityName = "Light", c => c.TypeUrn = "urn:light");
