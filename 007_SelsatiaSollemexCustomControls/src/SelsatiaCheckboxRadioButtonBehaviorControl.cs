@@ -29,6 +29,11 @@ namespace Selsatia.Sollemex.CustomControls
         public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register(
             "IsChecked", typeof(bool), typeof(SelsatiaCheckboxRadioButtonBehaviorControl), new PropertyMetadata(default(bool), IsCheckedCallback));
 
+        static SelsatiaCheckboxRadioButtonBehaviorControl()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(SelsatiaCheckboxRadioButtonBehaviorControl), new FrameworkPropertyMetadata(typeof(SelsatiaCheckboxRadioButtonBehaviorControl)));
+        }
+
         public SelsatiaCheckboxRadioButtonBehaviorControl()
         {
             RadioButton1 = new SelsatiaRadioButton();

@@ -90,6 +90,11 @@ namespace Selsatia.Sollemex.CustomControls
         private Rectangle rectangleCapsLock;
         private SelsatiaButton buttonHelpChapter;
 
+        static SelsatiaPasswordBox()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(SelsatiaPasswordBox), new FrameworkPropertyMetadata(typeof(SelsatiaPasswordBox)));
+        }
+
         public SelsatiaPasswordBox()
         {
             // The control itself never takes focus. Focus goes to the inner password box through
