@@ -55,5 +55,10 @@ namespace Selsatia.Sollemex.Core.Ui.ChangeLog
                 this.dataGridChangeLog.ScrollIntoView(this.dataGridChangeLog.Items[this.dataGridChangeLog.Items.Count - 1]);
             }
         }
+
+        private void ExtendedHistoryClick(object sender, RoutedEventArgs e)
+        {
+            ((IChangeLogViewModel)this.DataContext).OpenExtendedHistory();
+        }
     }
 }

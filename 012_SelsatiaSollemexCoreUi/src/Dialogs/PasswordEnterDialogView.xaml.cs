@@ -11,5 +11,10 @@ namespace Selsatia.Sollemex.Core.Ui.Dialogs
             DataContext = viewModel;
             InitializeComponent();
         }
+
+        private void ButtonAuthorizeClick(object sender, System.Windows.RoutedEventArgs e)
+        {
+            ((IPasswordEnterDialogViewModel)DataContext).TryAuthorizeAsync();
+        }
     }
 }

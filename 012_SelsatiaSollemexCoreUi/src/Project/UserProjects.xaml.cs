@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Prism.Events;
@@ -47,6 +48,16 @@ namespace Selsatia.Sollemex.Core.Ui.Project
         private void OnClosingProject(ClosingProjectEventArgs obj)
         {
             SearchTextBoxProjects.Clear();
+        }
+
+        private void NewProjectCanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = ((IWorkbenchViewModel)DataContext).CanShowCreateNewProject();
+        }
+
+        private void NewProjectExecuted(object sender, ExecutedRoutedEventArgs e)
+        {
+            ((IWorkbenchViewModel)DataContext).ShowCreateNewProject();
         }
 
         private void UserProjectsLoaded(object sender, RoutedEventArgs e)

@@ -15,5 +15,15 @@ namespace Selsatia.Sollemex.Core.Ui.User
         {
             InitializeComponent();
         }
+
+        private void ButtonSavePasswordClick(object sender, System.Windows.RoutedEventArgs e)
+        {
+            ((IUserPasswordEnterDialogViewModel)DataContext).SavePassword();
+        }
+
+        private void ButtonCancelClick(object sender, System.Windows.RoutedEventArgs e)
+        {
+            ((IUserPasswordEnterDialogViewModel)DataContext).CloseDialog();
+        }
     }
 }
