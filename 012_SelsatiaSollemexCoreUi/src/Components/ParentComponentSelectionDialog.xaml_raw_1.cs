@@ -1,4 +1,5 @@
 using System.Windows;
+using Selsatia.Sollemex.Core.Contracts.Components;
 
 namespace Selsatia.Sollemex.Core.Ui.Components
 {
@@ -13,6 +14,16 @@ namespace Selsatia.Sollemex.Core.Ui.Components
 
             // The main window may be absent, in which case the dialog keeps no icon.
             Icon = Application.Current.MainWindow?.Icon;
+        }
+
+        private void OnSelectClick(object sender, RoutedEventArgs e)
+        {
+            ((IParentComponentSelectionViewModel)DataContext).SelectComponent();
+        }
+
+        private void OnCancelClick(object sender, RoutedEventArgs e)
+        {
+            ((IParentComponentSelectionViewModel)DataContext).CloseDialog();
         }
     }
 }
