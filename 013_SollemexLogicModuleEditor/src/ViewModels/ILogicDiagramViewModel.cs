@@ -31,6 +31,8 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 
         bool IsGridLinesEnabled { get; set; }
 
+        string Name { get; set; }
+
         ICommand RenameLogicPagesCommand { get; }
 
         ILogicSimulationViewModel SimulationViewModel { get; }
