@@ -2,11 +2,13 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Dialogs;
 using Selsatia.Sollemex.Core.Contracts.ViewModelIncarnation;
+using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts;
 using Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Interfaces.Core;
 using System;
 using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Views
@@ -36,6 +38,11 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Views
             // against the decorator.
             DataContext = decorator;
             InitializeComponent();
+        }
+
+        private void FunctionTimerEnabledClick(object sender, RoutedEventArgs e)
+        {
+            ((sender as FrameworkElement)?.DataContext as IFunctionTimerViewModel)?.ToggleEnabled();
         }
     }
 }
