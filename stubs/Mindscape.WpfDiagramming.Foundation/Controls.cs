@@ -233,6 +233,11 @@ namespace Mindscape.WpfDiagramming.Foundation
 	{
 	}
 
+	/// <summary>The formatter a surface is given as a resource; the stand-in holds no templates.</summary>
+	public class DiagramFormatter : IDiagramFormatter
+	{
+	}
+
 	/// <summary>Which end of a connection is being moved.</summary>
 	public enum ConnectionEnd
 	{
