@@ -65,5 +65,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.View
             DataContext =
                 createMustBeOnline(mustHavePairedDeviceDecorator, noAlarmDeviceOnlineMessageMetaData);
         }
+
+        private void StartStopInstallerTestClick(object sender, RoutedEventArgs e)
+        {
+            ((IMustHaveOnlineDeviceViewModelIncarnatorDecorator<IAlarmDiagnosticsViewModel>)DataContext).ViewModel?.ExecuteStartStopInstallerTest();
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Windows;
 using Selsatia.Sollemex.CustomControls;
+using Selsatia.Sollemex.Modules.AlarmSystem.ViewModel;
 
 namespace Selsatia.Sollemex.Modules.AlarmSystem.View
 {
@@ -20,5 +21,15 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.View
         }
 
         #endregion
+
+        private void RunTestClick(object sender, RoutedEventArgs e)
+        {
+            ((IAlarmRunInstallerModeViewModel)DataContext).RunTest();
+        }
+
+        private void CloseDialogClick(object sender, RoutedEventArgs e)
+        {
+            ((IAlarmRunInstallerModeViewModel)DataContext).CloseDialog();
+        }
     }
 }

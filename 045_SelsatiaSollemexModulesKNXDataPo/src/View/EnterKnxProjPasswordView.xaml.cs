@@ -12,5 +12,10 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.View
             DataContext = viewModel;
             InitializeComponent();
         }
+
+        private void TryPasswordClick(object sender, RoutedEventArgs e)
+        {
+            ((IEnterKnxProjPasswordViewModel)DataContext).TryPassword();
+        }
     }
 }

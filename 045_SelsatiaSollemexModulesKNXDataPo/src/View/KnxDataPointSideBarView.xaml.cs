@@ -1,5 +1,6 @@
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.View
 {
+    using System.Windows;
     using System.Windows.Controls;
 
     using Selsatia.Sollemex.Modules.KNXDataPoint.Interfaces;
@@ -19,6 +20,13 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.View
             // against the sidebar view model from the start.
             this.DataContext = sidebarViewModel;
             this.InitializeComponent();
+        }
+
+        private void DefaultValueLostFocus(object sender, RoutedEventArgs e)
+        {
+            var dataPointViewModel = ((IKnxDataPointSideBarViewModel)this.DataContext).CurrentDataPointViewModel;
+            dataPointViewModel?.SetDefaultValue(((TextBox)sender).Text);
+            dataPointViewModel?.SaveCommand.Execute(null);
         }
     }
 }
