@@ -980,7 +980,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
         private bool CanAddBuildingType(ILocationViewModelTemplate buildingTemplateViewModel)
         {
-            return CanAddBuildingType(buildingTemplateViewModel.ModelTemplate);
+            return CanAddBuildingType(buildingTemplateViewModel?.ModelTemplate);
         }
 
         private bool CanAddBuildingType(ITypedElementModel locationViewModel)

@@ -18,7 +18,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
 	/// Catalog entry for an alarm-system component that can be dragged into a project; always
 	/// visible when built.
 	/// </summary>
-	public class DeviceAlarmComponentViewModel : CatalogItemViewModelBase, IDeviceAlarmComponentViewModel
+	public class DeviceAlarmComponentViewModel : CatalogItemViewModelBase, IDeviceAlarmComponentViewModel, IDragDropInfo, IDragSource
 	{
 		private readonly ITransferObjectFactory transferObjectFactory;
 

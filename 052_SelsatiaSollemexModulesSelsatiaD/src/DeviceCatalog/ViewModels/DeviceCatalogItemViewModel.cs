@@ -23,7 +23,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
     /// Catalog entry for one device type; its component and function lists are built only on first
     /// access and disposed only if they were built.
     /// </summary>
-    public class DeviceCatalogItemViewModel : CatalogItemViewModelBase, IDeviceCatalogItemViewModel
+    public class DeviceCatalogItemViewModel : CatalogItemViewModelBase, IDeviceCatalogItemViewModel, IDragDropInfo, IDragSource
     {
         /// <summary>
         /// Created on first read of Components; Dispose checks IsValueCreated so an unread list is

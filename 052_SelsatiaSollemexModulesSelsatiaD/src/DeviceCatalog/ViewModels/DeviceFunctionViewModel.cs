@@ -17,7 +17,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
 	/// Catalog entry for one function channel of a device package; it can be dragged into a project
 	/// and is hidden when its context does not fit the opened project.
 	/// </summary>
-	public class DeviceFunctionViewModel : CatalogItemViewModelBase, IDeviceFunctionViewModel
+	public class DeviceFunctionViewModel : CatalogItemViewModelBase, IDeviceFunctionViewModel, IDragDropInfo, IDragSource
 	{
 		private readonly ITradeService tradeService;
 		private readonly ITransferObjectFactory transferObjectFactory;

@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
 	/// <summary>
 	/// Catalog entry for a generic device component with order details and sub-components.
 	/// </summary>
-	public class DeviceGenericComponentViewModel : CatalogItemViewModelBase, IDeviceGenericComponentViewModel
+	public class DeviceGenericComponentViewModel : CatalogItemViewModelBase, IDeviceGenericComponentViewModel, IDragDropInfo, IDragSource
 	{
 		private readonly Lazy<ObservableCollection<IDeviceSubComponentViewModel>> subComponents;
 		private readonly ITransferObjectFactory transferObjectFactory;

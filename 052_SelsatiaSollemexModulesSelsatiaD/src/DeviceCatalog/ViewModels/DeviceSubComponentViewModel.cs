@@ -14,7 +14,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
     /// <summary>
     /// Represents the viewmodel for device sub components
     /// </summary>
-    public class DeviceSubComponentViewModel : CatalogItemViewModelBase, IDeviceSubComponentViewModel
+    public class DeviceSubComponentViewModel : CatalogItemViewModelBase, IDeviceSubComponentViewModel, IDragDropInfo, IDragSource
     {
         private readonly ITransferObjectFactory transferObjectFactory;
 

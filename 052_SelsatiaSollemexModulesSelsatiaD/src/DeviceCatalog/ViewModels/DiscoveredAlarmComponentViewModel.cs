@@ -12,7 +12,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
     /// <summary>
     /// Represents the viewmodel for discovered alarm components
     /// </summary>
-    public class DiscoveredAlarmComponentViewModel : CatalogItemViewModelBase, IDiscoveredAlarmComponentViewModel
+    public class DiscoveredAlarmComponentViewModel : CatalogItemViewModelBase, IDiscoveredAlarmComponentViewModel, IDragDropInfo, IDragSource
     {
         private readonly IAlarmHardwareId hardwareId;
         private readonly ITransferObjectFactory transferObjectFactory;
