@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using Autofac;
 using Autofac.Builder;
 using Autofac.Core;
@@ -25,8 +26,10 @@ using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
 using Selsatia.Sollemex.Core.EndUserDoc.Report;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Services;
+using Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumerConfiguration;
+using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentsAndConsumer;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.General;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.SceneConfiguration;
@@ -265,6 +268,27 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 			Assert.Equal(new[] { true, true }, new IServiceObject[] { function, component }.Select((source, i) => operations[i].CanExecute(source, null, repository.Object)));
 			operations[0].Execute(function, null, repository.Object);
 			MockOf<Contracts.Services.IDualTecConnectionService>().Verify(s => s.Disconnect(function, channel, repository.Object));
+		}
+
+		/// <summary>
+		/// The assistant's library takes each kind of the device catalog's entries for its create command, which its view
+		/// runs with the item on Enter or double click (the command's CanExecute asks for IDragDropInfo). Under Mono neither
+		/// an entry can be made as the catalog makes it (the device entry's constructor observes through WPF's
+		/// CollectionChangedEventManager, which Mono leaves unimplemented; the others take the icon resolver, whose interface
+		/// names PresentationCore) nor the creation run (the creation targets and the building's current level are
+		/// IStructureItems, which name PresentationCore): the entries are made without their constructors.
+		/// </summary>
+		[Fact]
+		public void AssistantLibraryTakesEveryKindOfDeviceCatalogEntryForItsCreateCommand()
+		{
+			// SyriTroModuleRegistry; the assistant's catalog collection is a mock (it observes through WPF's weak events).
+			builder.RegisterType<AssistantComponentAndConsumerLibraryViewModel>().As<IAssistantComponentAndConsumerLibraryViewModel>();
+			builder.RegisterType<AssistantComponentAndConsumerLibraryViewModelAdapter>().As<IAssistantComponentAndConsumerLibraryViewModelAdapter>();
+			builder.RegisterInstance(Mock.Of<SelsatiaDevice.Contracts.IDeviceCatalogViewModelCollection>()).Named<SelsatiaDevice.Contracts.IDeviceCatalogViewModelCollection>("AssistantCatalog");
+			var create = Container.Resolve<IAssistantComponentAndConsumerLibraryViewModelAdapter>().CreateDeviceWithEnterOrDoubleClickCommand;
+
+			Assert.All(new[] { typeof(DeviceCatalogItemViewModel), typeof(DeviceFunctionViewModel), typeof(DeviceGenericComponentViewModel), typeof(DeviceSubComponentViewModel),
+				typeof(DeviceAlarmComponentViewModel), typeof(DiscoveredAlarmComponentViewModel) }, entry => Assert.True(create.CanExecute(FormatterServices.GetUninitializedObject(entry)), entry.Name));
 		}
 
 		/// <summary>
