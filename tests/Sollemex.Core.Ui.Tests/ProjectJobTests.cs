@@ -136,6 +136,49 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 		}
 
 		/// <summary>
+		/// The user list's weekday check boxes (two-way on the selected user's HasMondayAccess … HasSundayAccess) save the
+		/// user's access days into the project: a program started afterwards reads them from the service. The user's role
+		/// list entries observe through WPF's weak event manager: they are mocks.
+		/// </summary>
+		[Fact]
+		public void UserListSavesTheUsersWeekdayAccessIntoTheProject()
+		{
+			IProjectModel project = null;
+			var opened = Mock.Of<ICurrentProjectProvider>();
+			Mock.Get(opened).Setup(p => p.GetCurrentOpenedProject()).Returns(() => project);
+			var container = Build(builder =>
+			{
+				// CoreUiModuleRegistry's user types.
+				builder.RegisterType<Ui.User.ViewModel.UserViewModel>().As<Contracts.User.ViewModel.IUserViewModel>().ExternallyOwned();
+				builder.RegisterType<Ui.User.UserPasswordEnterDialogViewModel>().As<Ui.User.IUserPasswordEnterDialogViewModel>();
+				builder.RegisterType(typeof(Ui.User.ISetupInstallerRemoteAccessDialogViewModel).Assembly.GetType("Selsatia.Sollemex.Core.Ui.User.SetupInstallerRemoteAccessDialogViewModel", true))
+					.As<Ui.User.ISetupInstallerRemoteAccessDialogViewModel>();
+				builder.RegisterInstance<Func<Contracts.User.Model.IUserGroupModel, Contracts.User.ViewModel.IUserViewModel, Contracts.User.ViewModel.IUserGroupViewModel>>(
+					(group, user) => Mock.Of<Contracts.User.ViewModel.IUserGroupViewModel>());
+				builder.RegisterInstance(opened);
+				foreach (var mock in new Mock[] { new Mock<Contracts.Parameter.IGenericParameterViewModelFactory>(),
+					new Mock<Contracts.Package.ILocalizationService>(), new Mock<IFocusSelectionBuffer>(), new Mock<Modules.Visualization.Contracts.Service.IFunctionService>() })
+				{
+					builder.RegisterInstance(mock.Object).As(mock.GetType().GetGenericArguments()[0]);
+				}
+			});
+			project = container.Resolve<IProjectOperations>().Create("Loft");
+			var user = container.Resolve<Contracts.User.Service.IUserService>().Users.First();
+			// As the user list makes it (Func<IUserModel, IUserViewModel>); its view configuration names WPF's Visibility.
+			var entry = container.Resolve<Contracts.User.ViewModel.IUserViewModel>(TypedParameter.From(user), TypedParameter.From<Contracts.User.ViewModel.IUserViewConfiguration>(null));
+
+			// A new user has access on every day.
+			entry.HasTuesdayAccess = false;
+			entry.HasSundayAccess = false;
+
+			// Its settings point at the project's service, as the open project left them.
+			using (var repository = Build(builder => builder.RegisterInstance(container.Resolve<ISettingsModel>())).Resolve<IRepositoryFactory>().CreateRepository())
+			{
+				Assert.Equal(new[] { true, false, true, true, true, true, false }, repository.GetById<Contracts.User.Model.IUserModel>(user.Id).WeekDaysAccess);
+			}
+		}
+
+		/// <summary>
 		/// A new project gets its scopes from Core's system dependencies: remote access (Sda) is switched on for the project
 		/// and every system setting, each application that has settings once (DeviceStack, which two systems ask for, has
 		/// none), all in one save.
