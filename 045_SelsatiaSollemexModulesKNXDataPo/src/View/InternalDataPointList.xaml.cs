@@ -181,6 +181,10 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.View
 		/// <param name="e">           The <see cref="GridViewAddingNewEventArgs" /> instance containing the event data.</param>
 		private void HandleBeginInsertAndAddNewDPRowIfValid(object sender, GridViewAddingNewEventArgs e)
 		{
+			if (!viewModel.CanCreateItems())
+			{
+				return;
+			}
 			// When the guard refuses, e.NewObject stays unset and no template row is added.
 			using (IDataPointCapabilityGuard guard = viewModel.CreateDataPointCapabilityGuard(1))
 			{
@@ -351,7 +355,30 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.View
 			e.Cancel = true;
 			//cancel edit mode to avoid for the telerik issue to renew deleted row in cell mode
 			this.GridViewInternalDPs.CancelEdit();
-			viewModel.DeleteDataPointsCommandExecuted();
+			if (viewModel.CanDeleteItems())
+			{
+				viewModel.DeleteDataPointsCommandExecuted();
+			}
+		}
+
+		private void CopyCommandBinding_OnCanExecute(object sender, CanExecuteRoutedEventArgs e)
+		{
+			e.CanExecute = viewModel.CanCopyItems();
+		}
+
+		private void CopyCommandBinding_OnExecuted(object sender, ExecutedRoutedEventArgs e)
+		{
+			viewModel.CopyDataPointsCommandExecuted();
+		}
+
+		private void PasteCommandBinding_OnCanExecute(object sender, CanExecuteRoutedEventArgs e)
+		{
+			e.CanExecute = viewModel.CanPasteItems();
+		}
+
+		private void PasteCommandBinding_OnExecuted(object sender, ExecutedRoutedEventArgs e)
+		{
+			viewModel.PasteDataPointsCommandExecuted();
 		}
 
 		/// <summary>

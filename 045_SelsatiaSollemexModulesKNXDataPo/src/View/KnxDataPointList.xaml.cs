@@ -154,6 +154,11 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.View
         /// </summary>
         private void HandleBeginInsertAndAddNewDPRowIfValid(object sender, GridViewAddingNewEventArgs e)
         {
+            if (!viewModel.CanCreateItems())
+            {
+                return;
+            }
+
             // The guard is asked for capacity for one more data point; when it is not valid
             // nothing is added and the grid gets no new object.
             using (var guard = viewModel.CreateDataPointCapabilityGuard(1))
@@ -347,7 +352,30 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.View
             // Any open edit is ended first so no row is being edited while its item is removed.
             gridViewKnxGaDPs.CancelEdit();
 
-            viewModel.DeleteDataPointsCommandExecuted();
+            if (viewModel.CanDeleteItems())
+            {
+                viewModel.DeleteDataPointsCommandExecuted();
+            }
+        }
+
+        private void CopyCommandBinding_OnCanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = viewModel.CanCopyItems();
+        }
+
+        private void CopyCommandBinding_OnExecuted(object sender, ExecutedRoutedEventArgs e)
+        {
+            viewModel.CopyDataPointsCommandExecuted();
+        }
+
+        private void PasteCommandBinding_OnCanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = viewModel.CanPasteItems();
+        }
+
+        private void PasteCommandBinding_OnExecuted(object sender, ExecutedRoutedEventArgs e)
+        {
+            viewModel.PasteDataPointsCommandExecuted();
         }
 
         /// <summary>
