@@ -49,6 +49,16 @@ namespace Sollemex.LogicModule.Editor.Views
             this.Model.CopySelectedPages();
         }
 
+        private void PasteCommandBinding_OnCanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = this.Model != null && this.Model.CanPasteLogicPages();
+        }
+
+        private void PasteCommandBinding_OnExecuted(object sender, ExecutedRoutedEventArgs e)
+        {
+            this.Model.PasteLogicPages();
+        }
+
         private void DeleteCommandBinding_OnCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.CanExecute = this.Model != null && this.Model.CanDeleteSelectedPages();
