@@ -9,6 +9,11 @@ using Moq;
 using Prism.Events;
 using Sollemex.LogicModule.Editor.Engine;
 using Sollemex.LogicModule.Editor.Simulation;
+using Xunit;
+
+// Each node runtime loads its nodes into an AppDomain of its own; Mono's AppDomain.CreateDomain, run from test classes in
+// parallel, fails now and then (NullReferenceException in RemotingServices.GetDomainProxy).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Sollemex.LogicModule.Editor.Tests
 {
