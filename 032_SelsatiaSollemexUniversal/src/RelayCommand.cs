@@ -31,7 +31,26 @@ namespace Selsatia.Sollemex.Universal
         {
         }
 
-        public event EventHandler CanExecuteChanged;
+        private EventHandler canExecuteChanged;
+
+        /// <summary>
+        /// Raised by RaiseCanExecuteChanged and, for the controls bound to the command, whenever WPF's command manager asks
+        /// its commands again (input, focus, InvalidateRequerySuggested): the view models' can-execute predicates read plain
+        /// properties that raise nothing.
+        /// </summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add
+            {
+                canExecuteChanged += value;
+                CommandManager.RequerySuggested += value;
+            }
+            remove
+            {
+                canExecuteChanged -= value;
+                CommandManager.RequerySuggested -= value;
+            }
+        }
 
         /// <summary>
         /// Raised instead of running the delegate while it has listeners.
@@ -65,7 +84,7 @@ namespace Selsatia.Sollemex.Universal
 
         public void RaiseCanExecuteChanged()
         {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            canExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public void ClearCommandWasExecuted()
