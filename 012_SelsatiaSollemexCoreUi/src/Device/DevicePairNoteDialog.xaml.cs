@@ -5,7 +5,7 @@ namespace Selsatia.Sollemex.Core.Ui.Device
 {
     /// <summary>
     /// The modal note shown before a device is paired (IDevicePairNoteDialogViewModel). The dialog service resolves it by this name and sets the view
-    /// model as its DataContext. Its layout is the plainest one the view model needs: the backup note, the devices, start, go to the
+    /// model as its DataContext. Its layout is the plainest one the view model needs: the backup note, start, go to the
     /// action center (where the configuration offers it) and cancel.
     /// </summary>
     public partial class DevicePairNoteDialog
