@@ -15,7 +15,7 @@ namespace Selsatia.Sollemex.CustomControls
         /// </summary>
         public static readonly DependencyProperty GroupPositionProperty = DependencyProperty.Register($"GroupPosition", typeof(ButtonGroupPosition), typeof(SelsatiaButton), new PropertyMetadata(ButtonGroupPosition.Alone));
         public static readonly DependencyProperty IconProperty = DependencyProperty.Register("Icon", typeof(Brush), typeof(SelsatiaButton), new PropertyMetadata(null));
-        public static readonly DependencyProperty HighlightProperty = DependencyProperty.Register("Highlight", typeof(bool), typeof(SelsatiaButton), new PropertyMetadata(null));
+        public static readonly DependencyProperty HighlightProperty = DependencyProperty.Register("Highlight", typeof(bool), typeof(SelsatiaButton), new PropertyMetadata(false));
 
         public ButtonGroupPosition GroupPosition
         {

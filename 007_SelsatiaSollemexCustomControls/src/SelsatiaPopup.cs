@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.CustomControls
                 new PropertyMetadata(null));
 
         public static readonly DependencyProperty IsAutoCloseProperty =
-            DependencyProperty.Register("IsAutoClose", typeof(bool), typeof(SelsatiaPopup), new PropertyMetadata(null));
+            DependencyProperty.Register("IsAutoClose", typeof(bool), typeof(SelsatiaPopup), new PropertyMetadata(false));
 
         public static readonly DependencyProperty IsAutoRepositionEnabledProperty =
             DependencyProperty.Register("IsAutoRepositionEnabled", typeof(bool), typeof(SelsatiaPopup),
@@ -32,7 +32,7 @@ namespace Selsatia.Sollemex.CustomControls
 
         public static readonly DependencyProperty IsEventBubblingBlockedProperty =
             DependencyProperty.Register("IsEventBubblingBlocked", typeof(bool), typeof(SelsatiaPopup),
-                new PropertyMetadata(null));
+                new PropertyMetadata(false));
 
         public static readonly DependencyProperty IsRefCountEnabledProperty =
             DependencyProperty.Register("IsRefCountEnabled", typeof(bool), typeof(SelsatiaPopup),
