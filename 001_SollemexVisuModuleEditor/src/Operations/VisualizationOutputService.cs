@@ -495,6 +495,7 @@ namespace Sollemex.VisuModule.Editor.Operations
 				return;
 			}
 
+			var parentStructure = buildingStructure;
 			foreach (var item in childrenThatAreBuidlingParts.OrderBy(item => item.Index))
 			{
 				var name_str1 = item.Name;
@@ -548,7 +549,7 @@ namespace Sollemex.VisuModule.Editor.Operations
 					level);
 
 				// Need to reset the building structure, danger of recursion
-				buildingStructure = "Building Structure";
+				buildingStructure = parentStructure;
 			}
 		}
 
