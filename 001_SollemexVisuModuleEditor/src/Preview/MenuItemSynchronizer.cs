@@ -123,6 +123,9 @@ namespace Sollemex.VisuModule.Editor.Preview
                 // Each item is attached under the existing item that matches its parent's
                 // association. If there is no such parent, only structure levels fall back to the
                 // root; anything else is dropped, yet it is still reported as added.
+                // An item whose parent is added as well already travels with that parent's subtree.
+                if (itemsToAdd.Contains(itemToAdd.Parent)) continue;
+
                 var menuItem = existingByAssociationIds[itemToAdd.Parent.AssociationTargetId]
                     .FirstOrDefault();
 
