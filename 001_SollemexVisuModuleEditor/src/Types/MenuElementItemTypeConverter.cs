@@ -45,14 +45,18 @@ namespace Sollemex.VisuModule.Editor.Types
                 case "ChannelView":
                     return MenuElementItemType.ChannelView;
             }
+            if (stringValue != null && Enum.IsDefined(typeof(MenuElementItemType), stringValue))
+            {
+                return Enum.Parse(typeof(MenuElementItemType), stringValue);
+            }
             Log.Warn(string.Format(CultureInfo.InvariantCulture, "Unable to convert '{0}' to MenuElementItemType", stringValue));
             return null;
         }
 
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
         {
-            // Unboxing throws if the value is not a MenuElementItemType. Values outside the three
-            // known members throw the exception declared below.
+            // Unboxing throws if the value is not a MenuElementItemType. Values that are not
+            // defined members throw the exception declared below.
             switch ((MenuElementItemType)value)
             {
                 case MenuElementItemType.MenuItem :
@@ -62,6 +66,10 @@ namespace Sollemex.VisuModule.Editor.Types
                 case MenuElementItemType.ChannelView :
                     return "ChannelView";
                 default:
+                    if (Enum.IsDefined(typeof(MenuElementItemType), value))
+                    {
+                        return value.ToString();
+                    }
                     throw new MenuElementItemTypeConverterException(string.Format(CultureInfo.InvariantCulture, "Unable to convert {0}, to string representation.", (MenuElementItemType)value));
             }
         }
