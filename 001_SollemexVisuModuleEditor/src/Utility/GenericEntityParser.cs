@@ -176,6 +176,9 @@ namespace Sollemex.VisuModule.Editor.Utility
           // "True"/"False" from ToString.
           value = XmlConvert.ToString((bool)value);
           break;
+        case "System.DateTime":
+          value = XmlConvert.ToString((DateTime)value, XmlDateTimeSerializationMode.Utc);
+          break;
       }
 
       return value.ToString();
@@ -202,9 +205,8 @@ namespace Sollemex.VisuModule.Editor.Utility
       switch (propertyType.FullName)
       {
         case "System.Int16":
+          return Convert.ToInt16(value);
         case "System.Int32":
-          // Int16 properties also get an Int32 here, which SetValue on a short property will
-          // reject.
           return Convert.ToInt32(value);
         case "System.Boolean":
           return Convert.ToBoolean(value);
@@ -246,7 +248,7 @@ namespace Sollemex.VisuModule.Editor.Utility
 
       if (propertyType.FullName.Contains("System.DateTime"))
       {
-        return Convert.ToInt32(value);
+        return XmlConvert.ToDateTime(value, XmlDateTimeSerializationMode.Utc);
       }
 
       if (propertyType.FullName.Contains("System.Guid"))
