@@ -336,6 +336,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
                         allDatapoints.FirstOrDefault(
                             x =>
                             x.DataPointViewModel != null &&
+                            x.DataPointViewModel.Model != null &&
                             x.DataPointViewModel.Model.Id.Id == selectedDataPointViewModel.Id.Id);
 
                     if (selectedDataPoint == null)
@@ -481,6 +482,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
             // at once.
             if (this.knxDataPointListViewModel.DataPoints == null)
             {
+                this.knxDataPointListViewModel.PropertyChanged -= this.KnxDataPointListOnPropertyChanged;
                 this.knxDataPointListViewModel.PropertyChanged += this.KnxDataPointListOnPropertyChanged;
                 this.knxDataPointListViewModel.InitializeDataPointCollection();
             }
@@ -494,6 +496,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
         {
             if (this.internalDataPointListViewModel.DataPoints == null)
             {
+                this.internalDataPointListViewModel.PropertyChanged -= this.InternalDataPointListOnPropertyChanged;
                 this.internalDataPointListViewModel.PropertyChanged += this.InternalDataPointListOnPropertyChanged;
                 this.internalDataPointListViewModel.InitializeDataPointCollection();
             }
@@ -507,6 +510,7 @@ namespace Sollemex.VisuModule.Editor.ViewModels
         {
             if (this.smallDeviceDataPointList.DataPoints == null)
             {
+                this.smallDeviceDataPointList.PropertyChanged -= this.SmallDeviceDataPointListOnPropertyChanged;
                 this.smallDeviceDataPointList.PropertyChanged += this.SmallDeviceDataPointListOnPropertyChanged;
                 this.smallDeviceDataPointList.InitializeDataPointCollection();
             }
