@@ -192,7 +192,7 @@ namespace Sollemex.VisuModule.Editor.Views
 
 			// Focuses the grid only when ItemInView changes to a non-null item. Other property
 			// changes are ignored.
-			if (propertyChangedEventArgs.PropertyName == "ItemInView" && this.viewModelList.ItemInView != null)
+			if (propertyChangedEventArgs.PropertyName == "ItemInView" && viewModel.ItemInView != null)
 			{
 				this.GroupedRadGrid.Focus();
 			}
