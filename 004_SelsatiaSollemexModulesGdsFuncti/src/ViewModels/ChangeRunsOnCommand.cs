@@ -38,7 +38,13 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
         /// The parameter must be a FunctionalItemDeviceViewModel; null or any other type throws
         /// here.
         /// </summary>
-        public bool CanExecute(object parameter) => serviceFactory.Create().HasFreeChannel<TChannelType>(((FunctionalItemDeviceViewModel) parameter).Model);
+        public bool CanExecute(object parameter)
+        {
+            using (var service = serviceFactory.Create())
+            {
+                return service.HasFreeChannel<TChannelType>(((FunctionalItemDeviceViewModel) parameter).Model);
+            }
+        }
 
         public void Execute(object parameter)
         {

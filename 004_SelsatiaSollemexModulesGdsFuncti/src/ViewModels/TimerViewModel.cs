@@ -44,7 +44,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
             // CanExecute opens a new channel service on every evaluation and reads SelectedDevice,
             // which forces the lazy device lookup. When the device has no free timer channel, the
             // decorator supplies the NoChannelLeft message.
-            AddCommand = createCommandMessageDecorator(new RelayCommand(CreateNewTimerChannel, obj => functionalChannelServiceFactory.Create().HasFreeChannel<ITimerModel>(SelectedDevice.Model)), () => GdsFunctionalChannelsResources.NoChannelLeft, () => { });
+            AddCommand = createCommandMessageDecorator(new RelayCommand(CreateNewTimerChannel, obj => { using (var service = functionalChannelServiceFactory.Create()) { return service.HasFreeChannel<ITimerModel>(SelectedDevice.Model); } }), () => GdsFunctionalChannelsResources.NoChannelLeft, () => { });
             DeleteCommand = new RelayCommand(DeleteTimerChannel);
             // The device is passed as a delegate so the move target is read when the command runs,
             // not when it is built.
