@@ -525,6 +525,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
                 ErrorsContainer.ClearErrors(() => EndTime);
                 StartTime = DateTimeSpanConverter.ConvertToDateTime(TimerConfiguration.Type.Time);
                 EndTime = DateTimeSpanConverter.ConvertToDateTime(TimerConfiguration.Type.EndTime);
+                ValidateTimerTimes(() => StartTime);
 
                 //Offset
                 StartOffset = DateTimeSpanConverter.ConvertToDateTime(TimerConfiguration.Type.Offset);
@@ -613,6 +614,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.Configurati
                 ErrorsContainer.ClearErrors(() => ValidityEnd);
                 ValidityBegin = TimerConfiguration.Validity.Begin ?? DateTime.Now.Date;
                 ValidityEnd = TimerConfiguration.Validity.End ?? DateTime.Now.Date;
+                ValidateValidityBeginAndEnd(() => ValidityBegin);
 
                 UpdateReadableTimerConfiguration();
             }
