@@ -115,8 +115,9 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
                 // The OR-assign never collapses an already expanded node; it only adds expansion
                 // on the path to the selected item. Any stops at the first child whose subtree
                 // holds the item.
-                viewModel.IsTreeItemExpanderExpanded |= GetChildren(parent) != null && (GetChildren(parent).Contains(selectedItem) || GetChildren(parent).Any(child => ExpandTreeToSelectedItem(child, selectedItem)));
-                return viewModel.IsTreeItemExpanderExpanded;
+                bool holdsSelectedItem = GetChildren(parent) != null && (GetChildren(parent).Contains(selectedItem) || GetChildren(parent).Any(child => ExpandTreeToSelectedItem(child, selectedItem)));
+                viewModel.IsTreeItemExpanderExpanded |= holdsSelectedItem;
+                return holdsSelectedItem;
             }
 
             return false;
