@@ -59,7 +59,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
             SetAutomationId(GetType().Name);
         }
 
-        public IObservableCollection<IFunctionalItemViewModel> Children => children.Value;
+        public override IObservableCollection<IFunctionalItemViewModel> Children => children.Value;
 
         public string ChannelTypeUrn => "de.selsatia.schema.channels.Timer";
 
