@@ -115,7 +115,7 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels.SceneDataPo
             Model.Delay = string.Empty;
             Model.ExitDelay = string.Empty;
             // The save command is given the name of the Enabled property as its parameter.
-            saveCommand.Execute(Helper.PropertyNameResolver.GetPropertyName(() => Model.Enabled));
+            saveCommand?.Execute(Helper.PropertyNameResolver.GetPropertyName(() => Model.Enabled));
         }
 
         private void AssignValues(ISceneDpConfigValuesViewModelFactory valueValuesViewModelFactory, ICommand resetCommand, IDataPointModel dataPoint)
