@@ -282,13 +282,13 @@ namespace Selsatia.Sollemex.Universal.Parser
         }
 
         /// <summary>
-        /// Invalid input yields the Empty value (address 0). Callers can check Address == 0 to
-        /// detect it.
+        /// Invalid input yields the Empty value (address 0) and false. An empty string is no
+        /// address: it yields Empty and true.
         /// </summary>
         public static bool TryParse(string addressString, out GroupAddressValue result)
         {
             result = new GroupAddressValue(addressString, false);
-            return true;
+            return result.address != 0 || addressString.Length == 0;
         }
 
         /// <suppmary>
