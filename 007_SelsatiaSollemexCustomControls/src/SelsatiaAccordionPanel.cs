@@ -83,7 +83,7 @@ namespace Selsatia.Sollemex.CustomControls
                 }
 
                 // Reduce the space for the ChildToFill-element by the size of panels below it.
-                fillRect.Height -= offsetAccu;
+                fillRect.Height = System.Math.Max(0.0, fillRect.Height - offsetAccu);
 
                 // Arrange the ChildToFill-element with the remaining outer space.
                 InternalChildren[splitIndex].Arrange(fillRect);
