@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 using Selsatia.Sollemex.Interactivity;
@@ -19,6 +20,8 @@ namespace Selsatia.Sollemex.CustomControls
                 typeof(SelsatiaAutoCompleteBox), new PropertyMetadata(null));
 
         private RadListBox listBox;
+
+        private readonly List<Tuple<UIElement, KeyBinding>> searchBindings = new List<Tuple<UIElement, KeyBinding>>();
         
         /// <summary>
         /// Defaults to true. Set false before the template is applied for secondary boxes, or they
@@ -27,6 +30,27 @@ namespace Selsatia.Sollemex.CustomControls
         public SelsatiaAutoCompleteBox()
         {
             IsMainSearchBox = true;
+            Loaded += (sender, args) => { if (IsMainSearchBox && searchBindings.Count == 0) AddSearchBindings(); };
+            Unloaded += (sender, args) => RemoveSearchBindings();
+        }
+
+        private void AddSearchBindings()
+        {
+            RemoveSearchBindings();
+            foreach (var uiElement in this.GetVisualParents<UIElement>())
+            {
+                var keyBinding = new KeyBinding(new RelayCommand(ignored => { DoFocus(); }, false), Key.F,
+                    ModifierKeys.Control);
+                uiElement.InputBindings.Add(keyBinding);
+                searchBindings.Add(Tuple.Create(uiElement, keyBinding));
+            }
+        }
+
+        private void RemoveSearchBindings()
+        {
+            foreach (var entry in searchBindings)
+                entry.Item1.InputBindings.Remove(entry.Item2);
+            searchBindings.Clear();
         }
 
 
@@ -56,10 +80,9 @@ namespace Selsatia.Sollemex.CustomControls
 
             // Adds Ctrl+F to every visual ancestor, so the shortcut works wherever focus sits
             // inside any of them.
+            RemoveSearchBindings();
             if (IsMainSearchBox)
-                foreach (var uiElement in this.GetVisualParents<UIElement>())
-                    uiElement.InputBindings.Add(new KeyBinding(new RelayCommand(ignored => { DoFocus(); }, false), Key.F,
-                        ModifierKeys.Control));
+                AddSearchBindings();
         }
 
         private void DoFocus()
