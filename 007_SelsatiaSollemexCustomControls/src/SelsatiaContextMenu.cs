@@ -20,7 +20,7 @@ namespace Selsatia.Sollemex.CustomControls
         /// <returns></returns>
         protected override bool IsItemItsOwnContainerOverride(object item)
         {
-            return item is SelsatiaMenuItem;
+            return item is SelsatiaMenuItem || item is System.Windows.Controls.Separator;
         }
     }
 }
