@@ -26,6 +26,7 @@ namespace Selsatia.Sollemex.CustomControls
             var peers = base.GetChildrenCore();
             if (traverseChildren)
             {
+                peers = peers ?? new List<AutomationPeer>();
                 peers.AddRange(GetChildPeers(Owner));
             }
 
