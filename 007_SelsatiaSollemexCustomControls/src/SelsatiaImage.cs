@@ -130,8 +130,16 @@ namespace Selsatia.Sollemex.CustomControls
             if (exists)
             {
                 // Converts from the path string; a file that exists but is not a readable image
-                // can still make this throw.
-                control.ImageSource = (ImageSource)BitMapImageConverter.ConvertFromInvariantString(control.ImagePath);
+                // makes this throw, which is logged and shown as an error.
+                try
+                {
+                    control.ImageSource = (ImageSource)BitMapImageConverter.ConvertFromInvariantString(control.ImagePath);
+                }
+                catch (Exception ex)
+                {
+                    Log.Warn($"Image could not be loaded from: {newvalue}", ex);
+                    exists = false;
+                }
             }
             else
             {
