@@ -81,7 +81,7 @@ namespace Selsatia.Sollemex.CustomControls
             int value;
             // The tooltip is only translated when its current text parses as an int, so text that
             // is already translated is never translated twice.
-            if (this.AutoToolTipTranslatorFunc != null && int.TryParse(this.AutoToolTip.Content as string, out value))
+            if (this.AutoToolTipTranslatorFunc != null && this.AutoToolTip != null && int.TryParse(this.AutoToolTip.Content as string, out value))
             {
                 this.AutoToolTip.Content = this.AutoToolTipTranslatorFunc.Invoke(value);
             }
