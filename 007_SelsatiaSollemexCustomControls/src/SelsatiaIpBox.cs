@@ -54,7 +54,11 @@ namespace Selsatia.Sollemex.CustomControls
         public override void OnApplyTemplate()
         {
             // Starts out valid so an empty box is not flagged before the user has typed anything.
-            this.IsIpValid = true;
+            if (string.IsNullOrEmpty(Text))
+            {
+                this.IsIpValid = true;
+            }
+
             base.OnApplyTemplate();
         }
 
