@@ -13,14 +13,13 @@ namespace Selsatia.Sollemex.CustomControls
     public class SelsatiaListItemGroupAddress : ListViewItem
     {
         /// <summary>
-        /// These properties are registered with SelsatiaListGroupAddresses as their owner type, not
-        /// this class.
+        /// These properties are registered with this class as their owner type.
         /// </summary>
         public static readonly DependencyProperty RemoveItemCommandProperty = DependencyProperty.Register(
-                                                              "RemoveItemCommand", typeof(ICommand), typeof(SelsatiaListGroupAddresses));
+                                                              "RemoveItemCommand", typeof(ICommand), typeof(SelsatiaListItemGroupAddress));
 
         public static readonly DependencyProperty SaveItemCommandProperty = DependencyProperty.Register(
-                                                      "SaveItemCommand", typeof(ICommand), typeof(SelsatiaListGroupAddresses));
+                                                      "SaveItemCommand", typeof(ICommand), typeof(SelsatiaListItemGroupAddress));
 
         public SelsatiaListItemGroupAddress()
         {
