@@ -216,6 +216,10 @@ namespace Selsatia.Sollemex.CustomControls
                     && !string.IsNullOrEmpty(control.NewPassword)
                     && control.PasswordRepetition.Equals(control.NewPassword);
                 }
+                else
+                {
+                    control.PasswordsMatch = false;
+                }
             }
         }
     }
