@@ -42,9 +42,10 @@ namespace Selsatia.Sollemex.CustomControls
 
                 // Parsing uses the current UI culture, and Float does not allow thousands
                 // separators. A ',' therefore passes only where it is the decimal separator. A
-                // lone "-" or "+" parses as neither type, so it cannot be the first character
-                // typed.
-                if (int.TryParse(text, NumberStyles.Integer, CultureInfo.CurrentUICulture, out iResult) || 
+                // lone "-" or "+" parses as neither type, so it is accepted on its own to let a
+                // signed number be started.
+                if (text == "-" || text == "+" ||
+                    int.TryParse(text, NumberStyles.Integer, CultureInfo.CurrentUICulture, out iResult) || 
                     double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentUICulture, out dResult))
                 {
                     return;
