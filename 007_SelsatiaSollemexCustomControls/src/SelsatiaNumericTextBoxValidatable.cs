@@ -20,12 +20,11 @@ namespace Selsatia.Sollemex.CustomControls
         };
 
         /// <summary>
-        /// Registered under the name "IsSubnetMask" although the property is AllowSeparators;
-        /// bindings and styles must use the registered name.
+        /// Registered under the name of the AllowSeparators property.
         /// </summary>
         public static readonly DependencyProperty AllowSeparatorsProperty =
             DependencyProperty.Register(
-                "IsSubnetMask",
+                nameof(AllowSeparators),
                 typeof(bool),
                 typeof(SelsatiaNumericTextBoxValidatable),
                 new FrameworkPropertyMetadata(true, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
@@ -59,12 +58,14 @@ namespace Selsatia.Sollemex.CustomControls
 
             if (e.Text.All(t => char.IsDigit(t) || allowedInputs.Contains(t)))
             {
-                // Appends at the end regardless of caret or selection, so the parse check reflects
-                // the text as if typed at the end.
-                var text = this.Text + e.Text;
+                // Replaces the selection at the caret, so the parse check reflects the text as it
+                // will be after the input.
+                var text = this.Text.Remove(this.SelectionStart, this.SelectionLength).Insert(this.SelectionStart, e.Text);
+                var signs = NumberFormatInfo.GetInstance(CultureInfo.CurrentUICulture);
                 // Parsed with the UI culture, so "1,5" passes as a number under a comma-decimal
-                // culture.
-                if (int.TryParse(text, NumberStyles.Integer, CultureInfo.CurrentUICulture, out _)
+                // culture. A lone sign is accepted so a signed number can be started.
+                if (text == signs.NegativeSign || text == signs.PositiveSign
+                || int.TryParse(text, NumberStyles.Integer, CultureInfo.CurrentUICulture, out _)
                 || double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentUICulture, out _))
                 {
                     return;
