@@ -145,7 +145,7 @@ namespace Selsatia.Sollemex.CustomControls
             {
                 // When the data context is removed the validator is dropped, so the box reports no
                 // error with no context.
-                this.ValidationFunc = null;
+                this.SetCurrentValue(ValidationFuncProperty, null);
             }
         }
 
