@@ -20,7 +20,7 @@ namespace Selsatia.Sollemex.CustomControls
         public static readonly DependencyProperty DisableExpandItemsWithDoubleClickProperty = DependencyProperty.Register("DisableExpandItemsWithDoubleClick", typeof(bool), typeof(SelsatiaTreeView));
         public static readonly DependencyProperty ParentTreeItemOfCurrentSelectedItemProperty = DependencyProperty.Register("ParentTreeItemOfCurrentSelectedItem", typeof(SelsatiaTreeViewItem), typeof(SelsatiaTreeView));
         public static readonly DependencyProperty ParentTreeItemDataContextOfCurrentSelectedItemProperty = DependencyProperty.Register("ParentTreeItemDataContextOfCurrentSelectedItem", typeof(object), typeof(SelsatiaTreeView));
-        public static readonly DependencyProperty ScrollIntoViewObjectProperty = DependencyProperty.Register("ScrollIntoViewObject", typeof(object), typeof(SelsatiaTreeView));
+        public static readonly DependencyProperty ScrollIntoViewObjectProperty = DependencyProperty.Register("ScrollIntoViewObject", typeof(object), typeof(SelsatiaTreeView), new PropertyMetadata(null, OnScrollIntoViewObjectChanged));
         public static readonly DependencyProperty SelectParentOnDelteProperty = DependencyProperty.Register("SelectParentOnDelte", typeof(bool), typeof(SelsatiaTreeView));
 
         public SelsatiaTreeView()
@@ -60,8 +60,12 @@ namespace Selsatia.Sollemex.CustomControls
             set
             {
                 SetValue(ScrollIntoViewObjectProperty, value);
-                ScrollToCurrentScrollTarget();
             }
+        }
+
+        private static void OnScrollIntoViewObjectChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((SelsatiaTreeView)d).ScrollToCurrentScrollTarget();
         }
 
         public bool DisableExpandItemsWithDoubleClick
