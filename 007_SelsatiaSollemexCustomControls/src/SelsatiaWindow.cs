@@ -111,10 +111,10 @@ public class SelsatiaWindow : SelsatiaWindowBase
                 // So we search one level deeper.
                 // If IsCancel was true, pressing ESC would close this window and not be handled by
                 // OnCancel(s,e) in UserControl.
-                Button buttonCancel = ((FrameworkElement)contentControl.Content).FindName("buttonCancel") as Button;
+                Button buttonCancel = (contentControl.Content as FrameworkElement)?.FindName("buttonCancel") as Button;
                 // Only visual children that already exist when the template is applied are
                 // searched; buttons created later are not hooked.
-                Button cancelButton = ((FrameworkElement)contentControl.Content).GetVisualChildren<Button>().FirstOrDefault(b => b.IsCancel);
+                Button cancelButton = (contentControl.Content as FrameworkElement)?.GetVisualChildren<Button>().FirstOrDefault(b => b.IsCancel);
                 if (cancelButton != null)
                 {
                     cancelButton.Click += CancelButtonClick;
@@ -192,7 +192,8 @@ public class SelsatiaWindow : SelsatiaWindowBase
         double heightDialog = Height;
         // Either bound exceeding the main window height minus 20 clamps both; e.g. main window 700
         // high gives MaxHeight and Height 680. Both operands are the same value, computed twice.
-        if (maxHeightParentForMaxHeightDialog < maxHeightDialog || maxHeightParentForHeightDialog < heightDialog)
+        if ((maxHeightParentForMaxHeightDialog < maxHeightDialog || maxHeightParentForHeightDialog < heightDialog) &&
+            maxHeightParentForMaxHeightDialog > 0)
         {
             // reset MaximumHeight to new value if Height too big
             MaxHeight = maxHeightDialog = Application.Current.MainWindow.ActualHeight - WindowMargin;
@@ -236,7 +237,8 @@ public class SelsatiaWindow : SelsatiaWindowBase
     {
         // With no main window the comparison is false and the resource value is returned
         // unchanged.
-        if (Application.Current.MainWindow?.ActualWidth - WindowMargin < defaultValue)
+        if (Application.Current.MainWindow?.ActualWidth - WindowMargin < defaultValue &&
+            Application.Current.MainWindow.ActualWidth - WindowMargin > 0)
         {
             // reset MaximumWidth to new value if Width too big
             return Application.Current.MainWindow.ActualWidth - WindowMargin;
