@@ -577,11 +577,14 @@ namespace Selsatia.Sollemex.CustomControls
 
             if (selsatiaMenu != null)
             {
-                // Only reached when PART_MainMenu is an ancestor of the click source, which
-                // assumes the tile sits in a SelsatiaListBoxItem.
+                // Only reached when PART_MainMenu is an ancestor of the click source; the list
+                // item is only selected when the tile sits in a SelsatiaListBoxItem.
                 SelsatiaListBoxItem selsatiaListBoxItem = UiHelper.GetVisualParent<SelsatiaListBoxItem>(this);
-                selsatiaListBoxItem.IsSelected = true;
-                selsatiaListBoxItem.Focus();
+                if (selsatiaListBoxItem != null)
+                {
+                    selsatiaListBoxItem.IsSelected = true;
+                    selsatiaListBoxItem.Focus();
+                }
 
                 // Queued at Background priority so the menu gets focus after the list item has
                 // taken focus and selection; focusing it at once would be overridden by the item.
