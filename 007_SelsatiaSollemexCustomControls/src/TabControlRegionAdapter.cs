@@ -33,14 +33,14 @@ namespace Selsatia.Sollemex.CustomControls
                     case NotifyCollectionChangedAction.Add:
                         foreach (SelsatiaTabItem newItem in e.NewItems)
                         {
-                            instance.Items.Add(newItem);
+                            regionTarget.Items.Add(newItem);
                         }
                         break;
 
                     case NotifyCollectionChangedAction.Remove:
                         foreach (SelsatiaTabItem oldItem in e.OldItems)
                         {
-                            instance.Items.Remove(oldItem);
+                            regionTarget.Items.Remove(oldItem);
                         }
                         break;
 
