@@ -643,6 +643,7 @@ namespace Selsatia.Sollemex.CustomControls
                 foreach (var dgRow in CollectionViewSource.GetDefaultView(dataGridRows).OfType<IStructureItem>().ToList())
                 {
                     // Step trough items
+                    if (dgRow.Children == null) continue;
                     foreach (IStructureItem dgItem in CollectionViewSource.GetDefaultView(dgRow.Children).OfType<IStructureItem>().ToList())
                     {
 
