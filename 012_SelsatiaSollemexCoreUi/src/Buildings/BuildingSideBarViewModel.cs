@@ -286,10 +286,10 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 TakeSubTypeFromFirstSelectedElement(selectedBuildings);
                 TakeTheIdObjectFromTheFirstSelectedElement(selectedBuildings);
                 TakeCategoryFromTheFirstSelectedElement(selectedBuildings);
-                // Observers are added again for the current selection. AddPropertyObserver appends
-                // to the list kept under each Id, so one building part can build up several
-                // observers, and all of them are disposed together on unregister.
-                RegisterEvents(selectedBuildings);
+                // Observers are added only for parts of the current selection that have none yet,
+                // so each building part keeps one set of observers, and all of them are disposed
+                // together on unregister.
+                RegisterEvents(selectedBuildings.Where(building => !propertyObserverCollection.ContainsKey(building.Id)).ToList());
             }
         }
 
