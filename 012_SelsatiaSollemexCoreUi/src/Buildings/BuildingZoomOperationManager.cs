@@ -208,7 +208,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 // Explicitly selected devices come first, followed by the devices associated with
                 // any collected location.
                 IList<IPhysicalDeviceModel> devices = new List<IPhysicalDeviceModel>(items.OfType<IDeviceViewModel>().Select(dvm => dvm.Model));
-                this.CollectDevices(repository, buildingParts).ForEach(devices.Add);
+                this.CollectDevices(repository, buildingParts).Where(d => !devices.Any(s => d.Id.Id.Equals(s.Id.Id))).ToList().ForEach(devices.Add);
                 // allElements is the search scope for every later collection step. It holds the
                 // locations, the devices and the directly selected tiles' models.
                 IList<IServiceObject> allElements = new List<IServiceObject>(buildingParts);
