@@ -129,6 +129,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             set
             {
                 this.selectedItem = value;
+                this.Set(value);
                 // The side panel is cleared on every selection change, including setting null,
                 // before the new item may show its own panel in the same region.
                 this.ClearSidebars();
