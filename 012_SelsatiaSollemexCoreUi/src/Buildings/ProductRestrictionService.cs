@@ -36,9 +36,13 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             {
                 string dragPackageId = dragItem.DevicePackageId;
                 string componentUrn = dragItem.ComponentUrn;
-                // Unlike the package check above, a missing package is not tested for here before
+                // As with the package check above, a missing package refuses the drop before
                 // SubDevices is read.
                 var deviceModel = availableDevicePackageCollection[dragPackageId];
+                if (deviceModel == null)
+                {
+                    return false;
+                }
                 var alarmComponent = deviceModel.SubDevices.SelectMany(sd => sd.AlarmComponents).FirstOrDefault(c => c.TypeUrn == componentUrn);
                 var component = deviceModel.SubDevices.SelectMany(sd => sd.Components).FirstOrDefault(c => c.TypeUrn == componentUrn);
                 var subComponent = GetPackageSubComponent(deviceModel, componentUrn);
