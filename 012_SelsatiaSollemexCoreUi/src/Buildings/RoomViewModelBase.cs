@@ -412,8 +412,10 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
                 if (e.Device != null && (!string.IsNullOrWhiteSpace(e.Device.EntityName) || !string.IsNullOrWhiteSpace(e.Device.FirmwareVersion)))
                 {
                     // Keeps the text before the second dot, e.g. "2.3.17" gives "2.3"; a version
-                    // with fewer than two dots makes Substring throw.
-                    var version = e.Device.FirmwareVersion.Substring(0, e.Device.FirmwareVersion.IndexOf('.', e.Device.FirmwareVersion.IndexOf('.') + 1));
+                    // with fewer than two dots is shown whole.
+                    var firmwareVersion = e.Device.FirmwareVersion ?? string.Empty;
+                    var secondDot = firmwareVersion.IndexOf('.', firmwareVersion.IndexOf('.') + 1);
+                    var version = secondDot >= 0 ? firmwareVersion.Substring(0, secondDot) : firmwareVersion;
                     // The flag tells the dialog whether the shown version is a "1.0" release.
                     this.viewcontroller.ShowDeviceNotSupportedDialog(e.Device.EntityName + " v" + version, version.StartsWith("1.0"));
                 }
@@ -528,9 +530,16 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
 
         private IServiceObject CreateComponentWithUiHandling(IComponentCatalogItemModel channelCatalogItemModel, IDeviceComponentTransferObject transferObject = null)
         {
-            // Single throws unless exactly one physical device and then exactly one of its
-            // sub-devices match the component's system type.
-            var devices = this.allDeviceProvider.GetAllPhysicalDevices().Single(d => d.SystemType.Equals(channelCatalogItemModel.SystemType));
+            // The component is refused unless exactly one physical device matches the component's
+            // system type; Single throws unless exactly one of its sub-devices matches.
+            var matchingDevices = this.allDeviceProvider.GetAllPhysicalDevices().Where(d => d.SystemType.Equals(channelCatalogItemModel.SystemType)).ToList();
+            if (matchingDevices.Count != 1)
+            {
+                this.SetTopMessage(Resources.Resources.CouldNotAddComponent, InfoMessageEventLevel.Error);
+                return null;
+            }
+
+            var devices = matchingDevices[0];
             var subDevices = this.allDeviceProvider.GetSubDevices<IDeviceModel>(devices).Single(d => d.SystemType.Equals(channelCatalogItemModel.SystemType));
             // A null result from CanCreate means neither a component nor a message is produced.
             var componentRestrictionService = this.componentService.CanCreate(channelCatalogItemModel.ComponentUrn, subDevices);

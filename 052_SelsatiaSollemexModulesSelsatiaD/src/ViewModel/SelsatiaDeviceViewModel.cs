@@ -387,8 +387,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel
                 catch (DeviceCapabilityValidationException exception)
                 {
                     // Keeps the firmware version up to its second dot for the dialog title, so
-                    // "2.3.15" becomes "2.3", shown as the entity name followed by " v2.3".
-                    var devicename = exception.Device.FirmwareVersion.Substring(0, exception.Device.FirmwareVersion.IndexOf('.', exception.Device.FirmwareVersion.IndexOf('.') + 1));
+                    // "2.3.15" becomes "2.3", shown as the entity name followed by " v2.3"; a
+                    // version with fewer than two dots is shown whole.
+                    var firmwareVersion = exception.Device.FirmwareVersion ?? string.Empty;
+                    var secondDot = firmwareVersion.IndexOf('.', firmwareVersion.IndexOf('.') + 1);
+                    var devicename = secondDot >= 0 ? firmwareVersion.Substring(0, secondDot) : firmwareVersion;
                     viewController.ShowDeviceNotSupportedDialog(exception.Device.EntityName + " v" + devicename, false);
                 }
             }
