@@ -85,11 +85,10 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
             var channelViewCollection = this.context.Create<Contracts.IViewModelCollection<TViewModel>>(
                 new TypedParameter(typeof(IEnumerable<IChannelView>), channelModelCollection.OfType<IChannelView>()));
 
-            // The target collection parameter is typed as ICollection of IChannelViewViewModel,
-            // not of TViewModel.
+            // The target collection parameter is typed as ICollection of TViewModel.
             channelViewCollection.SetObserver(this.context.Create<ICollectionObserver<IChannelView, TViewModel>>(
                 new TypedParameter(typeof(INotifyCollectionChanged), channelModelCollection),
-                new TypedParameter(typeof(ICollection<IChannelViewViewModel>), channelViewCollection)));
+                new TypedParameter(typeof(ICollection<TViewModel>), channelViewCollection)));
 
             return channelViewCollection;
         }

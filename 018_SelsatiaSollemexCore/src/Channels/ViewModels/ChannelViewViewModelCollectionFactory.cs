@@ -46,7 +46,7 @@ namespace Selsatia.Sollemex.Core.Channels.ViewModels
         new Autofac.TypedParameter(typeof(System.Collections.Generic.IEnumerable<IChannelView>), channelModelCollection.OfType<IChannelView>()));
       viewModelCollection.SetObserver(this.context.Create<Universal.Interfaces.Helper.ICollectionObserver<IChannelView, TViewModel>>(
         new Autofac.TypedParameter(typeof(System.Collections.Specialized.INotifyCollectionChanged), channelModelCollection),
-        new Autofac.TypedParameter(typeof(System.Collections.Generic.ICollection<IChannelViewViewModel>), viewModelCollection)));
+        new Autofac.TypedParameter(typeof(System.Collections.Generic.ICollection<TViewModel>), viewModelCollection)));
       return viewModelCollection;
     }
   }
