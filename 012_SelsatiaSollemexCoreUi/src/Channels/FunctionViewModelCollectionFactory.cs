@@ -74,14 +74,13 @@ namespace Selsatia.Sollemex.Core.Ui.Channels
                     typeof(IEnumerable<IFunctionModel>),
                     channelModelCollection.OfType<IFunctionModel>()));
 
-            // The target is typed as ICollection<IFunctionTileViewModel>. It only resolves where
-            // TViewModel's collection is also usable as that type.
+            // The target is typed as ICollection<TViewModel>, matching the observer's target type.
             viewModelCollection.SetObserver(this.context.Create<ICollectionObserver<IFunctionModel, TViewModel>>(
                 new TypedParameter(
                     typeof(System.Collections.Specialized.INotifyCollectionChanged),
                     channelModelCollection),
                 new TypedParameter(
-                    typeof(ICollection<IFunctionTileViewModel>),
+                    typeof(ICollection<TViewModel>),
                     viewModelCollection)));
 
             return viewModelCollection;
