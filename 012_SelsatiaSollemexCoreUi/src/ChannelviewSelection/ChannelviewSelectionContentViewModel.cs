@@ -90,6 +90,7 @@ namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
         {
             this.Items = this.CreateAggregatedItemsCollection(this.SetupLocations(), this.SetupChannelMappings());
             this.SetSortingAndFilter();
+            RaisePropertyChanged(nameof(this.Items));
             // Marks the providers as built so a context change does not rebuild them; Reset clears
             // this after a project closes.
             isInitialized = true;
