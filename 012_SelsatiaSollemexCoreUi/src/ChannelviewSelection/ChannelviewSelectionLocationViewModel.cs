@@ -208,6 +208,11 @@ namespace Selsatia.Sollemex.Core.Ui.ChannelviewSelection
                 if (items != null)
                 {
                     this.ObserveItemVisibility(items);
+
+                    if (!this.IsVisible && items.Any(item => item.IsVisible))
+                    {
+                        this.IsVisible = true;
+                    }
                 }
             }
         }
