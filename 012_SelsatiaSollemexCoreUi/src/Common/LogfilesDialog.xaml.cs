@@ -112,7 +112,7 @@ namespace Selsatia.Sollemex.Core.Ui.Common
 
             using (ZipArchive file = ZipFile.Open(filePath, ZipArchiveMode.Create))
             {
-                file.CreateEntryFromLogFile(logFileName, logFileName);
+                file.CreateEntryFromLogFile(logFileName, Path.GetFileName(logFileName));
             }
 
             var mapi = new MAPI();

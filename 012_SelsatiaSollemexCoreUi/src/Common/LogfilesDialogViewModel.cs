@@ -102,7 +102,7 @@ namespace Selsatia.Sollemex.Core.Ui.Common
 
             using (ZipArchive file = ZipFile.Open(ZipDestinationFileName, ZipArchiveMode.Create))
             {
-                file.CreateEntryFromLogFile(LogfileName, LogfileName);
+                file.CreateEntryFromLogFile(LogfileName, Path.GetFileName(LogfileName));
             }
         }
 

@@ -99,7 +99,7 @@ namespace Sollemex.LegacyModule.Common.ViewModel
 
             using (ZipArchive archive = ZipFile.Open(this.ZipDestinationFileName, ZipArchiveMode.Create))
             {
-                archive.CreateEntryFromLogFile(this.LogfileName, this.LogfileName);
+                archive.CreateEntryFromLogFile(this.LogfileName, Path.GetFileName(this.LogfileName));
             }
         }
 
