@@ -149,9 +149,9 @@ namespace Selsatia.Sollemex.Core.Ui.Common
                     LastModified = DateTime.Now;
                     Password = "password";
                     UseProjectPasswordAsDevicePassword = false;
-                    // This XElement constructor takes an XName, and an empty string is not a valid
-                    // name, so this line throws during construction.
-                    RestDataModel = new System.Xml.Linq.XElement(string.Empty);
+                    // This XElement constructor takes an XName, so a non-empty element name is
+                    // used for the empty stub element.
+                    RestDataModel = new System.Xml.Linq.XElement("RestDataModel");
                     VpnUserPort = "80";
                     VpnInstallerPort = "81";
                     VpnServerName = "localhost";
