@@ -220,9 +220,9 @@ namespace Selsatia.Sollemex.Core.Ui.ComponentConnection.ViewModels
 
         private void CheckAndAddSubComponent(IChannelModel sourceChannelModel, ISubComponentModel subComponentModel)
         {
-            // Here a null channel-ref list is not guarded, unlike in the component-source
+            // A null channel-ref list counts as no match, as in the component-source
             // overload.
-            var channelRefValid = this.channelRefService.GetChannelRefs(subComponentModel).Any(cr => componentConnectionService.CheckChannelRefMatching(subComponentModel, cr, sourceChannelModel));
+            var channelRefValid = this.channelRefService.GetChannelRefs(subComponentModel)?.Any(cr => componentConnectionService.CheckChannelRefMatching(subComponentModel, cr, sourceChannelModel)) == true;
             if (channelRefValid)
             {
                 childItemModels.Add(subComponentModel);
