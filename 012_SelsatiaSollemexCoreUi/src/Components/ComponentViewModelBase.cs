@@ -258,9 +258,9 @@ namespace Selsatia.Sollemex.Core.Ui.Components
         /// </summary>
         private void ExecuteChangeName(object obj)
         {
-            // Throws if the model's EntityName is null. The comparison is ordinal and
-            // case-sensitive, so a change of case alone still saves.
-            if (!this.Model.EntityName.Equals(Name))
+            // A null EntityName on the model counts as different from a typed name. The comparison
+            // is ordinal and case-sensitive, so a change of case alone still saves.
+            if (!string.Equals(this.Model.EntityName, Name))
             {
                 this.Model.EntityName = Name;
                 // The name is copied to the channel model as well, so both are passed together to
