@@ -206,7 +206,7 @@ namespace Selsatia.Sollemex.Core.Ui.Components.Slots
 
                 // SelectedConsumer is null when no consumers were ever found. This line is reached
                 // only when a create function exists.
-                var amountOfConnectedConsumer = this.SelectedConsumer.Count();
+                var amountOfConnectedConsumer = this.SelectedConsumer?.Count() ?? 0;
                 return (amountOfConnectedConsumer >= 2 && this.IsSpecificSensor(DualTecChannelClassification.Input))
                        || this.IsSpecificSensor(DualTecChannelClassification.MultipurposeInput);
             }
