@@ -18,6 +18,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
     {
         private readonly IDevicesCollectionProvider allDevicesCollectionProvider;
         private readonly Func<IPhysicalDeviceModel, IDataPointDeviceControlViewModel> dataPointDeviceControlViewModelCreator;
+        private object observedDevices;
 
         public DataPointHostViewModel(
             IDevicesCollectionProvider allDevicesCollectionProvider,
@@ -36,15 +37,22 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
         }
 
         /// <summary>
-        /// Rebuilds the list and then observes the device collection; each call registers another
-        /// observer on it.
+        /// Rebuilds the list and then observes the device collection; an observer is registered
+        /// only once per collection instance.
         /// </summary>
         public void ReloadDataPointsFromDevices()
         {
             InitializeDeviceControls();
 
+            var devices = allDevicesCollectionProvider.GetAllPhysicalDevices();
+            if (ReferenceEquals(devices, observedDevices))
+            {
+                return;
+            }
+
+            observedDevices = devices;
             new CollectionObserverFactory()
-                .Observe(allDevicesCollectionProvider.GetAllPhysicalDevices())
+                .Observe(devices)
                 .OnChangeDo(DeviceCollectionChanged)
                 .Register(this);
         }
@@ -112,6 +120,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
         public override void Dispose()
         {
             base.Dispose();
+            // The observer went with base.Dispose, so the next reload registers it again.
+            observedDevices = null;
             foreach (IDataPointDeviceControlViewModel dataPointDeviceControlViewModel in DeviceControlViewModels)
                 (dataPointDeviceControlViewModel as DataPointDeviceControlViewModel)?.Dispose();
             ClearDataPointsFromDevices();
