@@ -278,16 +278,19 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels
             switch ( obj.Action )
             {
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Add:
-                    // Only the first added device is handled; further devices in the same
-                    // notification get no data points.
-                    var info = obj.NewItems.OfType<IPhysicalDeviceModel>().FirstOrDefault();
-                    InitializeDataPoints( info );
+                    // Every added device in the notification gets its data points.
+                    foreach ( var info in obj.NewItems.OfType<IPhysicalDeviceModel>() )
+                    {
+                        InitializeDataPoints( info );
+                    }
                     break;
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Remove:
+                    // Removal rebuilds the data points from the devices that remain.
+                    InitializeDataPointCollection();
+                    break;
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
-                    // Removal or reset drops the data points of every device, not only the removed
-                    // one, and the list stays empty until InitializeDataPointCollection runs
-                    // again.
+                    // Reset drops the data points of every device, and the list stays empty until
+                    // InitializeDataPointCollection runs again.
                     DataPoints = new SelsatiaObservableCollection<IDataPointViewModel>();
                     break;
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
