@@ -214,6 +214,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
 
         foreach (var subComponentChannel in channelCollection)
         {
+          parentIDs = null;
+          displayChannelName = null;
           // Each channel is watched for renames so that its points' display channel name is
           // refreshed through OnChannelNameChanged.
           PropertyObserverFactory.CreateStatic(subComponentChannel, () => subComponentChannel.EntityName, channel => this.OnChannelNameChanged(viewModels, channel)).Register(this);
@@ -228,11 +230,11 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
           {
             IDeviceDataPointViewModel deviceDataPointViewModel;
 
-            // Only the first data point of a sub-component goes through the full factory. Its
+            // Only the first data point of each channel goes through the full factory. Its
             // parent IDs, physical device, display channel name and system settings are cached,
-            // and every later point reuses them through the known-parent factory. These locals
-            // live outside the channel loop, so the cache carries across all channels of this
-            // sub-component.
+            // and every later point reuses them through the known-parent factory. The cache is
+            // reset at the start of each channel, so it only carries across points of the same
+            // channel.
             if (parentIDs == null)
             {
               deviceDataPointViewModel = this.createDeviceDataPointViewModel(subComponentDataPointModel);
