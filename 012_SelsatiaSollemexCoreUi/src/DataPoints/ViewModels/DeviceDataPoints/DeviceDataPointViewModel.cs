@@ -75,7 +75,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
             // When no channel was found among the parents, LoadDisplayName asks the channel
             // service for the hosting channel instead.
             this.LoadDisplayName(dataPointModel, this.ParentChannel);
-            this.SetDefaultNames(this.ParentChannel);
+            this.SetDefaultNames(this.ParentChannel ?? this.channelService.GetHostingChannel(dataPointModel));
             this.DataPointLocalization = dataPointLocalizationViewModelCreator(this.Model);
             this.SortIndex = new SmartIndex(() => $"{this.ParentChannel?.UiSortIndex ?? 0}.{dataPointModel?.Index ?? 0}", _ => { });
         }
