@@ -81,6 +81,8 @@ namespace Telerik.Windows.Controls
 		public bool IsSizeToCells => UnitType == GridViewLengthUnitType.SizeToCells;
 
 		public bool IsSizeToHeader => UnitType == GridViewLengthUnitType.SizeToHeader;
+
+		public bool IsStar => UnitType == GridViewLengthUnitType.Star;
 	}
 
 	public class GridViewLengthConverter : TypeConverter

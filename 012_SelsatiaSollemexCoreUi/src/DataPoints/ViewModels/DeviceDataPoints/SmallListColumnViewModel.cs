@@ -61,7 +61,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
 
                 // Should never be stored. if it would, it should be changed back to fix sized columns.
                 // When the width is "saved", the column may not be focused that the sizes will be changed.
-                if (!(value.IsAuto || value.IsSizeToCells || value.IsSizeToHeader))
+                if (!(value.IsAuto || value.IsStar || value.IsSizeToCells || value.IsSizeToHeader))
                 {
                     this.viewSettingsRepository.Set(this.widthPath, value.Value);
                 }

@@ -45,10 +45,10 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels.DeviceDataPoints
                     return;
                 }
 
-                // Auto and size-to-cells or size-to-header widths are not persisted, because only
-                // their numeric value would be saved and reload as a fixed width; the stored value
-                // keeps the last fixed width.
-                if (!value.IsAuto && !value.IsSizeToCells && !value.IsSizeToHeader)
+                // Auto, star and size-to-cells or size-to-header widths are not persisted, because
+                // only their numeric value would be saved and reload as a fixed width; the stored
+                // value keeps the last fixed width.
+                if (!value.IsAuto && !value.IsStar && !value.IsSizeToCells && !value.IsSizeToHeader)
                 {
                     viewSettingsRepository.Set(widthPath, value.Value);
                 }
