@@ -173,6 +173,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.Views
       }
 
       allUserControls.Clear();
+      ListViewModelPropertyChanged(this, new PropertyChangedEventArgs("ShowBusyIndicator"));
       SetNewBorderStyle();
     }
 
