@@ -95,7 +95,17 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.Views
                     {
                         // The window is disabled at once so further clicks are ignored, and
                         // confirmation runs after a 300 ms delay on this dispatcher.
-                        DelayedOperation.Execute(() => { IsEnabled = false; }, ConfirmExecuter, Dispatcher, () => true, 300);
+                        DelayedOperation.Execute(() => { IsEnabled = false; }, () =>
+                        {
+                            if (viewModel.ConfirmDataPointSelectionCommand.CanExecute())
+                            {
+                                ConfirmExecuter();
+                            }
+                            else
+                            {
+                                IsEnabled = true;
+                            }
+                        }, Dispatcher, () => true, 300);
                     }
                 }
             }
