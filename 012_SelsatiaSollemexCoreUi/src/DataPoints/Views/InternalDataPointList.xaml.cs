@@ -143,7 +143,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.Views
             // Templates are removed on every row edit end, whether committed or cancelled.
             viewModel.RemoveTemplates();
 
-            if (insertItem?.Model != null && e.EditAction == GridViewEditAction.Cancel)
+            if (insertItem?.Model != null && e.EditAction == GridViewEditAction.Commit)
             {
                 viewModel.AddDataPoint(insertItem.Model);
             }
@@ -155,9 +155,9 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.Views
         {
             EnableGdsValueUpdates(e.Cell);
 
-            // The row edit is cancelled at Background priority, after the grid has finished the
-            // current commit. CanExecute is checked because by then no row may be in edit.
-            if (e.EditAction == GridViewEditAction.Commit)
+            // A cancelled cell also cancels the row edit, at Background priority after the grid has
+            // finished the cell. CanExecute is checked because by then no row may be in edit.
+            if (e.EditAction == GridViewEditAction.Cancel)
             {
                 Dispatch.Action(() =>
                 {
