@@ -73,14 +73,17 @@ namespace Selsatia.Sollemex.Core.Ui.Dialogs
         public virtual string RetryState => ChangePasswordState;
 
         /// <summary>
-        /// Yields the property name itself, not the stored messages, and nothing for null or
+        /// Yields the stored messages for the property, and nothing for null or
         /// unknown names.
         /// </summary>
         public IEnumerable GetErrors(string propertyName)
         {
             if (propertyName != null && this.errors.ContainsKey(propertyName))
             {
-                yield return propertyName;
+                foreach (var error in this.errors[propertyName])
+                {
+                    yield return error;
+                }
             }
         }
 

@@ -108,14 +108,16 @@ namespace Selsatia.Sollemex.Core.Ui.Project
         public bool HasErrors => this.errors.Any();
 
         /// <summary>
-        /// Yields the property name itself, not the stored messages, so a binding sees at most one
-        /// error entry per property.
+        /// Yields the stored messages for the property, and nothing for null or unknown names.
         /// </summary>
         public IEnumerable GetErrors(string propertyName)
         {
             if ((propertyName != null) && this.errors.ContainsKey(propertyName))
             {
-                yield return propertyName;
+                foreach (var error in this.errors[propertyName])
+                {
+                    yield return error;
+                }
             }
         }
 
