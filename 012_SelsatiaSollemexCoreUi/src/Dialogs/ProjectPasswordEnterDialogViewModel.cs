@@ -133,9 +133,9 @@ namespace Selsatia.Sollemex.Core.Ui.Dialogs
                             var connection = this.statefulConnectionPool.GetConnection(physicalDevice.DeviceId);
                             if (connection.IsConnected)
                             {
-                                // ConfigureAwait(false) lets the rest of this method, including
-                                // the property-change notifications, continue off the UI thread.
-                                await connection.DisconnectAsync().ConfigureAwait(false);
+                                // Awaiting on the captured context keeps the rest of this method,
+                                // including the property-change notifications, on the UI thread.
+                                await connection.DisconnectAsync();
                             }
                         }
 
