@@ -317,9 +317,9 @@ namespace Selsatia.Sollemex.Core.Ui.Firmware
 
         private void OnUpdateChanged()
         {
-            // Any change in progress value forces the bar to be visible, whatever the marked or
+            // Any change in progress value re-evaluates the bar from the marked, running and
             // error state.
-            dispatcher.Action(() => ShowProgressBar = true);
+            dispatcher.Action(() => ShowProgressBar = MarkedForUpdate && Progress.IsRunning && !HasError);
 
             dispatcher.Action(() => ProgressValue = Progress.Value);
         }
