@@ -88,44 +88,53 @@ namespace Selsatia.Sollemex.Core.Ui.Firmware
 				return await Task.FromResult(new FirmwareProjectUpdateResult { Success = false, Message = "There is currently an update running." });
 			}
 			updateIsRunning = true;
-			var updateItems = updates.ToArray();
-			InitializeUpdateProgress(updateItems);
-			// Local lookup must run before the download step, because the items still to download
-			// are the ones whose package is missing from updatePackages afterwards.
-			await CollectLocalPackages(updateItems.ToArray()).ConfigureAwait(false);
-			updateItems.ForEach(update => update.Progress.Value = ProgressAfterLocalCheckingAvailability);
-			updateItems
-				.Where(update => updatePackages.ContainsKey(update.Package))
-				.ToArray()
-				.ForEach(package => package.Progress.Value = ProgressAfterDownloadFinished);
-			var notLocallyAvailableItems = updateItems.Where(update => !updatePackages.ContainsKey(update.Package)).ToArray();
-			DownloadOnlinePackages(notLocallyAvailableItems, cancellationToken);
-			// Any single download failure aborts the whole run before a device is touched, and the
-			// result lists only the failed packages.
-			if (TryCreateDownloadErrorResult(out var errorResult))
+			var updateItems = new IFirmwareProjectUpdateItem[0];
+			try
+			{
+				updateItems = updates.ToArray();
+				InitializeUpdateProgress(updateItems);
+				// Local lookup must run before the download step, because the items still to download
+				// are the ones whose package is missing from updatePackages afterwards.
+				await CollectLocalPackages(updateItems.ToArray()).ConfigureAwait(false);
+				updateItems.ForEach(update => update.Progress.Value = ProgressAfterLocalCheckingAvailability);
+				updateItems
+					.Where(update => updatePackages.ContainsKey(update.Package))
+					.ToArray()
+					.ForEach(package => package.Progress.Value = ProgressAfterDownloadFinished);
+				var notLocallyAvailableItems = updateItems.Where(update => !updatePackages.ContainsKey(update.Package)).ToArray();
+				DownloadOnlinePackages(notLocallyAvailableItems, cancellationToken);
+				// Any single download failure aborts the whole run before a device is touched, and the
+				// result lists only the failed packages.
+				if (TryCreateDownloadErrorResult(out var errorResult))
+				{
+					TerminateUpdateOperation(updateItems);
+					return errorResult;
+				}
+				var devices = devicesCollectionProvider.GetAllPhysicalDevices().ToArray();
+
+				// All updates share one repository that is saved once at the end, so recorded update
+				// errors still leave the successful changes saved.
+				var result = UpdateDevices(updateItems, devices);
+				if (TryCreateUpdateErrorResult(out errorResult))
+				{
+					TerminateUpdateOperation(updateItems);
+					return errorResult;
+				}
+				TerminateUpdateOperation(updateItems);
+				// ToDictionary throws if two items carry the same package key.
+				var detailedResult = updateItems.ToDictionary(item => item.Package, item => CreateResultDetail(item.Package, Resources.Resources.FirmwareProjectUpdateSuccessEntry));
+				return new FirmwareProjectUpdateResult
+				{
+					Success = true,
+					Message = $"{result.Devices} device(s) and {result.Templates} library template(s) updated.",
+					DeviceDetails = detailedResult
+				};
+			}
+			catch
 			{
 				TerminateUpdateOperation(updateItems);
-				return errorResult;
+				throw;
 			}
-			var devices = devicesCollectionProvider.GetAllPhysicalDevices().ToArray();
-			
-			// All updates share one repository that is saved once at the end, so recorded update
-			// errors still leave the successful changes saved.
-			var result = UpdateDevices(updateItems, devices);
-			if (TryCreateUpdateErrorResult(out errorResult))
-			{
-				TerminateUpdateOperation(updateItems);
-				return errorResult;
-			}
-			TerminateUpdateOperation(updateItems);
-			// ToDictionary throws if two items carry the same package key.
-			var detailedResult = updateItems.ToDictionary(item => item.Package, item => CreateResultDetail(item.Package, Resources.Resources.FirmwareProjectUpdateSuccessEntry));
-			return new FirmwareProjectUpdateResult
-			{
-				Success = true,
-				Message = $"{result.Devices} device(s) and {result.Templates} library template(s) updated.",
-				DeviceDetails = detailedResult
-			};
 		}
 
 		private void InitializeUpdateProgress(IFirmwareProjectUpdateItem[] updateItems)
