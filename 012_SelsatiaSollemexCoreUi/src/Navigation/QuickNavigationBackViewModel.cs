@@ -196,7 +196,8 @@ namespace Selsatia.Sollemex.Core.Ui.Navigation
 
             // This runs only when the root entry is missing or foreign, so the type from before
             // that reset is remembered for RunOpenCommand.
-            lastNavigationTypeBeforeReset = currentNavigationType;
+            if (currentNavigationType != BackNavigationType.None)
+                lastNavigationTypeBeforeReset = currentNavigationType;
             return BackNavigationType.None;
         }
     }
