@@ -64,7 +64,7 @@ namespace Selsatia.Sollemex.Core.Ui.Navigation
 
         public ICommand ItemClickedCommand { get; }
 
-        public IObservableCollection<IQuickNavigationDisplayItemViewModel> NavigationItems { get; private set; }
+        public IObservableCollection<IQuickNavigationDisplayItemViewModel> NavigationItems { get => Get<IObservableCollection<IQuickNavigationDisplayItemViewModel>>(); private set => Set(value); }
 
         public IQuickNavigationDisplayItemViewModel SelectedNavigationItem { get => Get<IQuickNavigationDisplayItemViewModel>(); set => Set(value); }
 
