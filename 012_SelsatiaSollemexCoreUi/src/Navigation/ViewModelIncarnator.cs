@@ -29,13 +29,13 @@ namespace Selsatia.Sollemex.Core.Ui.Navigation
         protected IObjectCacheFacade ObjectCache { get; private set; }
 
         /// <summary>
-        /// Called before the first OnNavigatedTo leaves the id null and Equals throws. Two
+        /// Called before the first OnNavigatedTo the id is null and false is returned. Two
         /// different ids never share one instance.
         /// </summary>
         public override bool IsNavigationTarget(NavigationContext navigationContext)
         {
             // need to get object id from uri because model can be missing yet
-            if (!serviceObjectId.Equals(navigationContext.Uri.GetIdObject()))
+            if (serviceObjectId == null || !serviceObjectId.Equals(navigationContext.Uri.GetIdObject()))
             {
                 return false;
             }

@@ -35,9 +35,9 @@ namespace Selsatia.Sollemex.Core.Navigation
 
         public override bool IsNavigationTarget(Prism.Regions.NavigationContext navigationContext)
         {
-            // serviceObjectId is set only in OnNavigatedTo, so this check assumes a navigation has
-            // already happened. Instances are reused only for the same object id.
-            if (!serviceObjectId.Equals(navigationContext.Uri.GetIdObject()))
+            // serviceObjectId is set only in OnNavigatedTo; before that this is no target.
+            // Instances are reused only for the same object id.
+            if (serviceObjectId == null || !serviceObjectId.Equals(navigationContext.Uri.GetIdObject()))
             {
                 return false;
             }

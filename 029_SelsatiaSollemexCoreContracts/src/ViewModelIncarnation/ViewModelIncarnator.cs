@@ -29,9 +29,8 @@ namespace Selsatia.Sollemex.Core.Contracts.ViewModelIncarnation
 
         public override bool IsNavigationTarget(NavigationContext navigationContext)
         {
-            // The id is set only in OnNavigatedTo, so this assumes a navigation has already
-            // happened.
-            if (!this.serviceObjectId.Equals(NavigationUriExtensions.GetIdObject(navigationContext.Uri)))
+            // The id is set only in OnNavigatedTo; before that this is no target.
+            if (this.serviceObjectId == null || !this.serviceObjectId.Equals(NavigationUriExtensions.GetIdObject(navigationContext.Uri)))
             {
                 return false;
             }
