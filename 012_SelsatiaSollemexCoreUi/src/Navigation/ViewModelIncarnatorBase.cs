@@ -3,7 +3,7 @@ using System.Resources;
 using Selsatia.Sollemex.Core.Extensions;
 using Selsatia.Sollemex.Resources;
 using Selsatia.Sollemex.Universal.Interfaces.Core;
-using Microsoft.Practices.Prism.Regions;
+using Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 
 namespace Selsatia.Sollemex.Core.Ui.Navigation
