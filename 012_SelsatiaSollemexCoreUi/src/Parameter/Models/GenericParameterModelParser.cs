@@ -349,7 +349,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         Max = int.TryParse( maxValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out int max ) ? max : int.MaxValue,
         Resolution = int.TryParse( resolution, NumberStyles.Integer, CultureInfo.InvariantCulture, out int resol ) ? resol : 1,
         Unit = unit,
-        Value = int.TryParse( value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int parsed ) ? parsed : ( isDefaultValueValid ? defaultVal : ( Math.Abs( max ) - Math.Abs( min ) ) / 2 ),
+        Value = int.TryParse( value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int parsed ) ? parsed : ( isDefaultValueValid ? defaultVal : ( int ) ( ( Math.Abs( ( long ) max ) - Math.Abs( ( long ) min ) ) / 2 ) ),
         ObvobexHint = obvobexHint,
         CopyToChannel = copyToChannel,
         Persist = persist,
@@ -632,9 +632,9 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         yield return new XAttribute( ParameterXmlNames.Min, XmlConvert.ToString( floatGenericParameterModel.Min ) );
         yield return new XAttribute( ParameterXmlNames.Max, XmlConvert.ToString( floatGenericParameterModel.Max ) );
         yield return new XAttribute( ParameterXmlNames.Resolution, XmlConvert.ToString( floatGenericParameterModel.Resolution ) );
-        // A null unit here makes the XAttribute constructor throw. The integer and unsigned
-        // branches skip the unit when it is null.
-        yield return new XAttribute( ParameterXmlNames.Unit, floatGenericParameterModel.Unit );
+        // A null unit is skipped, as in the integer and unsigned branches.
+        if( floatGenericParameterModel.Unit != null )
+          yield return new XAttribute( ParameterXmlNames.Unit, floatGenericParameterModel.Unit );
         yield return new XAttribute( ParameterXmlNames.DecimalDigits, floatGenericParameterModel.DecimalDigits );
       }
       else if( parameterModel.Type == "integer" )

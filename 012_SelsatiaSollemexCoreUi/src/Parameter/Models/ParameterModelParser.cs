@@ -234,7 +234,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                             ? intValue
                             : hasDefaultInteger
                             ? defaultIntegerValue
-                            : (Math.Abs(maxInteger) - Math.Abs(minInteger)) / 2,
+                            : (int) ((Math.Abs((long) maxInteger) - Math.Abs((long) minInteger)) / 2),
                 DefaultValue = hasDefaultInteger ? defaultValue : null,
                 Resolution = int.TryParse(parameterXml.Attribute(XmlAttribute.Resolution)?.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var resolutionInteger) ? resolutionInteger : DefaultAttributeValues.IntegerResolution,
                 Unit = parameterXml.Attribute(XmlAttribute.Unit)?.Value

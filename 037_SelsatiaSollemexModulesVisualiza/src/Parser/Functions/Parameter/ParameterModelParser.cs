@@ -475,7 +475,11 @@ namespace Selsatia.Sollemex.Modules.Visualization.Parser.Functions.Parameter
                 yield return new XAttribute(ParameterXmlNames.Min, floatParameterModel.Min);
                 yield return new XAttribute(ParameterXmlNames.Max, floatParameterModel.Max);
                 yield return new XAttribute(ParameterXmlNames.Resolution, floatParameterModel.Resolution);
-                yield return new XAttribute(ParameterXmlNames.Unit, floatParameterModel.Unit);
+                if (floatParameterModel.Unit != null)
+                {
+                    yield return new XAttribute(ParameterXmlNames.Unit, floatParameterModel.Unit);
+                }
+
                 yield return new XAttribute(ParameterXmlNames.DecimalDigits, floatParameterModel.DecimalDigits);
             }
             else if (parameterModel.Type == "integer")
@@ -485,8 +489,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Parser.Functions.Parameter
                 yield return new XAttribute(ParameterXmlNames.Max, intParameterModel.Max);
                 yield return new XAttribute(ParameterXmlNames.Resolution, intParameterModel.Resolution);
 
-                // A unit is written only when set, because XAttribute does not accept null; the
-                // float branch always writes it.
+                // A unit is written only when set, because XAttribute does not accept null.
                 if (intParameterModel.Unit != null)
                 {
                     yield return new XAttribute(ParameterXmlNames.Unit, intParameterModel.Unit);
