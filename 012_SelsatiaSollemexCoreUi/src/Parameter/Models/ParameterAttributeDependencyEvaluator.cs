@@ -215,7 +215,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                     UpdateProperty(uintModel, propertyName, unumber);
                 }
                 else if (originParameter is IParameterFloatModel floatModel &&
-                         double.TryParse(propertyValue, out var doubleNumber))
+                         double.TryParse(propertyValue, NumberStyles.Float | NumberStyles.AllowThousands,
+                             CultureInfo.InvariantCulture, out var doubleNumber))
                 {
                     UpdateProperty(floatModel, propertyName, doubleNumber);
                 }
