@@ -75,8 +75,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                 ? new string[0]
                 : dependencyConditions.Split(splitChar, StringSplitOptions.RemoveEmptyEntries);
 
-            // A count mismatch is only logged, not rejected; the pairing below still runs over the
-            // longer list.
+            // A count mismatch is only logged, not rejected; the pairing below runs over the
+            // shorter list.
             if (dependencies.Length != conditions.Length)
             {
                 Log.Warn($"conditions and parameter number are not matching: parameter {dependencyParameter} / conditions {dependencyConditions}.");
@@ -90,9 +90,9 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
             // A null sequence counts as empty, so both nulls give an empty result.
             var dependencies = (dependencyParameter?.ToArray()) ?? new string[0];
             var conditions = (dependencyConditions?.ToArray()) ?? new string[0];
-            // Loops to the longer length; when the lists differ in length, indexing the shorter
-            // one throws IndexOutOfRangeException.
-            var max = dependencies.Length >= conditions.Length
+            // Loops to the shorter length; entries of the longer list without a partner are
+            // skipped.
+            var max = dependencies.Length <= conditions.Length
                 ? dependencies.Length
                 : conditions.Length;
 

@@ -403,9 +403,9 @@ namespace Selsatia.Sollemex.Modules.Visualization.Parser.Functions.Parameter
             var parameterArray = (dependencyParameter != null ? dependencyParameter.ToArray() : null) ?? new string[] { };
             var conditionArray = (dependencyConditions != null ? dependencyConditions.ToArray() : null) ?? new string[] { };
 
-            // The loop runs to the longer list, so both lists are expected to have equal length; a
-            // longer one indexes past the end of the shorter and throws.
-            var maxNumDependencies = parameterArray.Length >= conditionArray.Length ? parameterArray.Length : conditionArray.Length;
+            // The loop runs to the shorter list; entries of the longer one without a partner are
+            // skipped.
+            var maxNumDependencies = parameterArray.Length <= conditionArray.Length ? parameterArray.Length : conditionArray.Length;
             IList<IParameterDependency> dependencies = new List<IParameterDependency>();
 
             for (int i = 0; i < maxNumDependencies; i++)
