@@ -658,20 +658,23 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
       else if( parameterModel.Type == "enum" )
       {
         var valuesBuilder = new StringBuilder();
-        foreach( var value in ( ( GenericParameterEnumModel ) parameterModel ).Values )
+        var values = ( ( GenericParameterEnumModel ) parameterModel ).Values;
+        foreach( var value in values ?? new string[0] )
         {
           valuesBuilder.AppendFormat( "{0};", value );
         }
 
         // Drops the trailing ';' left by the loop, so "a;b;" becomes "a;b". With an empty Values
-        // list the builder has length 0 and Remove is given a start of -1.
-        yield return new XAttribute( ParameterXmlNames.Values, valuesBuilder.Remove( valuesBuilder.Length - 1, 1 ).ToString() );
+        // list the builder has length 0 and Remove is given a start of -1. A null Values is left
+        // out, so Parse gives null back.
+        if( values != null )
+          yield return new XAttribute( ParameterXmlNames.Values, valuesBuilder.Remove( valuesBuilder.Length - 1, 1 ).ToString() );
       }
       else if( parameterModel.Type == "channel" )
       {
         var valuesBuilder = new StringBuilder();
         var genericParameterChannelModel = ( GenericParameterChannelModel ) parameterModel;
-        foreach( var value in genericParameterChannelModel.Values )
+        foreach( var value in genericParameterChannelModel.Values ?? new string[0] )
         {
           valuesBuilder.AppendFormat( "{0};", value );
         }
@@ -680,8 +683,9 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         // by SerializeSingleParameter. Parsing reads only the element text.
         yield return new XAttribute( ParameterXmlNames.Value, genericParameterChannelModel.Value ?? string.Empty );
         // Same trailing-separator trim as for enum values; an empty Values list reaches Remove
-        // with a start of -1.
-        yield return new XAttribute( ParameterXmlNames.Values, valuesBuilder.Remove( valuesBuilder.Length - 1, 1 ).ToString() );
+        // with a start of -1, a null one is left out.
+        if( genericParameterChannelModel.Values != null )
+          yield return new XAttribute( ParameterXmlNames.Values, valuesBuilder.Remove( valuesBuilder.Length - 1, 1 ).ToString() );
         yield return new XAttribute( ParameterXmlNames.ShowDerived, genericParameterChannelModel.ShowDerived );
         yield return new XAttribute( ParameterXmlNames.RestrictSelection, ParameterChannelSectionTypeConverter.ConvertTo( genericParameterChannelModel.RestrictSelection, typeof( string ) ) ?? string.Empty );
       }
@@ -689,15 +693,16 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
       {
         var valuesBuilder = new StringBuilder();
         var genericParameterChannelRefModel = ( GenericParameterChannelRefModel ) parameterModel;
-        foreach( var value in genericParameterChannelRefModel.Values )
+        foreach( var value in genericParameterChannelRefModel.Values ?? new string[0] )
         {
           valuesBuilder.AppendFormat( "{0};", value );
         }
 
         yield return new XAttribute( ParameterXmlNames.Value, genericParameterChannelRefModel.Value ?? string.Empty );
         // Same trailing-separator trim as for enum and channel values, with the same empty-list
-        // edge case.
-        yield return new XAttribute( ParameterXmlNames.Values, valuesBuilder.Remove( valuesBuilder.Length - 1, 1 ).ToString() );
+        // edge case and the same null case.
+        if( genericParameterChannelRefModel.Values != null )
+          yield return new XAttribute( ParameterXmlNames.Values, valuesBuilder.Remove( valuesBuilder.Length - 1, 1 ).ToString() );
       }
       else if( parameterModel.Type == "datapointview" )
       {

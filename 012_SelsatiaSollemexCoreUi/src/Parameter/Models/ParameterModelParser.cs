@@ -570,12 +570,12 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
       }
       else if (parameterModel is ParameterEnumModel enumModel)
       {
-        // Values must not be null here: CreateContentFromValues enumerates it.
-        this.CreateNecessaryAttribute(attributes, XmlAttribute.Values, CreateContentFromValues(";", enumModel.Values));
+        // A null Values is left out, so Parse gives null back.
+        this.CreateNecessaryAttribute(attributes, XmlAttribute.Values, enumModel.Values == null ? null : CreateContentFromValues(";", enumModel.Values), value => value == null);
       }
       else if (parameterModel is ParameterChannelModel channelModel)
       {
-        this.CreateNecessaryAttribute(attributes, XmlAttribute.Values, CreateContentFromValues(";", channelModel.Values));
+        this.CreateNecessaryAttribute(attributes, XmlAttribute.Values, channelModel.Values == null ? null : CreateContentFromValues(";", channelModel.Values), value => value == null);
         this.CreateNecessaryAttribute(attributes, XmlAttribute.ShowDerived, channelModel.ShowDerived);
         // XAttribute does not accept a null value, so a null conversion is written as an empty
         // restrictSelection.
@@ -583,7 +583,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
       }
       else if (parameterModel is ParameterChannelRefModel channelRefModel)
       {
-        this.CreateNecessaryAttribute(attributes, XmlAttribute.Values, CreateContentFromValues(";", channelRefModel.Values));
+        this.CreateNecessaryAttribute(attributes, XmlAttribute.Values, channelRefModel.Values == null ? null : CreateContentFromValues(";", channelRefModel.Values), value => value == null);
       }
       else if (parameterModel is ParameterDatapointviewModel datapointviewModel)
       {
