@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
             var parameterSetEntries = parameterSetsXml.Elements(XmlNamespace.Configuration + "ParameterSet").ToArray();
             if (parameterSetEntries != null)
             {
-                var parameterSets = parameterSetEntries.Select(parameterSetModelParser.Parse).ToArray();
+                var parameterSets = parameterSetEntries.Select(parameterSetModelParser.Parse).Where(parameterSet => parameterSet != null).ToArray();
                 if (parameterSets != null)
                 {
                     // The model comes from the injected factory, but the fallback below constructs
@@ -87,7 +87,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                     // added.
                     removedEntries.ForEach(entry => parameterSetsModel.Remove(entry));
                     modifiedEntries.ForEach(entry => parameterSetModelParser.Update(entry.Key, entry.Value));
-                    newEntries.ForEach(entry => parameterSetsModel.Add(parameterSetModelParser.Parse(entry)));
+                    newEntries.Select(parameterSetModelParser.Parse).Where(parameterSet => parameterSet != null).ForEach(parameterSetsModel.Add);
                 }
             }
         }
