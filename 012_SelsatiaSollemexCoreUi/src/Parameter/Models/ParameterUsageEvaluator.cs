@@ -98,8 +98,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                         if (environmentFilteredContent != null && TryEvaluateUsageDependency(parameterId, dependency.Condition, parameterContent, environmentFilteredContent, parametersContent, genericParameterSet, conjunction, hierarchy) == false)
                             Log.Error($"Could not find any dependency parameters for '{parameterContent.Id}'.");
 
-                        // After a fallback lookup the remaining dependencies are not evaluated.
-                        return;
+                        // After a fallback lookup evaluation goes on with the next dependency.
+                        continue;
                     }
                 }
             }
