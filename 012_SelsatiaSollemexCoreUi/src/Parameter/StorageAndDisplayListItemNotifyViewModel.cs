@@ -31,8 +31,9 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter
             Index = index;
             StorageValue = storageValue;
 
-            // DisplayValue is only set when the observed property raises a change, so it stays
-            // null until the first notification.
+            // DisplayValue starts from the current model and is updated whenever the observed
+            // property raises a change.
+            DisplayValue = update(observedInstance);
             PropertyObserverFactory.CreateStatic(observedInstance, propertyNameExpression,
                     (TModel model) => { DisplayValue = update(model); }).Register(this);
         }
