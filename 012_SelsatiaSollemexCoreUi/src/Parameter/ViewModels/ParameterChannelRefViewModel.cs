@@ -227,8 +227,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
         private void DoUpdateExecute(object obj)
         {
             // Nothing is written or adopted when the selection equals the stored value.
-            // SelectedItem must not be null here.
-            if (this.castedModel.Value != this.SelectedItem.StorageValue)
+            // Nothing is done either while no entry is selected.
+            if (this.SelectedItem != null && this.castedModel.Value != this.SelectedItem.StorageValue)
             {
                 this.castedModel.Value = this.SelectedItem.StorageValue;
                 this.UpdateExecute(obj);
