@@ -146,6 +146,11 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
         {
             // Reads the field, not the property, so no default selection is computed here; the
             // selection must already have been set or read.
+            if (selectedItem == null)
+            {
+                return;
+            }
+
             var storageValue = selectedItem.StorageValue;
 
             // Writing and UpdateExecute happen only when the selected URN differs from the stored

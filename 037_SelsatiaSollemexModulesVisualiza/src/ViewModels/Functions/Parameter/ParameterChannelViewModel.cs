@@ -102,7 +102,12 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions.Parameter
 
         private void DoUpdateExecute(object obj)
         {
-            // Throws when nothing is selected, as SelectedItem is then null.
+            // Nothing is done while no entry is selected.
+            if (SelectedItem == null)
+            {
+                return;
+            }
+
             var urn = addressingScheme.GetUrn(GetSelectedChannel(SelectedItem));
             if (ParameterChannelModel.Value != urn)
             {
