@@ -39,9 +39,9 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
             IPackageParameterFinder packageParameterFinder)
             : base(parameterHostModel, model, parameterService, representationService, localizedParameterHostModel, packageVariableResolver, messageDialogCreator, packageParameterFinder)
         {
-            // A direct cast, so a model that is not a GenericParameterCharModel throws
+            // A direct cast, so a model that does not implement IParameterCharModel throws
             // InvalidCastException here, before the type check below.
-            Value = ((GenericParameterCharModel)model).Value.ToString(System.Globalization.CultureInfo.CurrentCulture);
+            Value = ((IParameterCharModel)model).Value.ToString(System.Globalization.CultureInfo.CurrentCulture);
 
             UpdateCommand = new RelayCommand(DoUpdateExecute, CanUpdate);
 
