@@ -206,6 +206,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
 
         private IEnumerable<IDatapointviewListItemNotifyViewModel> ReceiveLocalizationValues(IParameterHostBaseModel parameterHost, IParameterDatapointviewModel datapointviewModelParameter, IEnumerable<IFunctionModel> functionModels)
         {
+            var listedEntries = new List<KeyValuePair<ILocationModel, IFunctionModel>>();
+
             foreach (var functionDatapointview in this.ReceiveFunctionDatapointview(parameterHost, datapointviewModelParameter, functionModels))
             {
                 // One observer per datapointview keeps its entries in step with the locations
@@ -218,12 +220,15 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
                 foreach (var locationModel in functionDatapointview.Locations)
                 {
                     // The Items null check matters because this runs lazily inside the
-                    // constructor's collection initializer, before Items is assigned; on that
-                    // first pass no duplicate check is possible, so duplicates across
-                    // datapointviews with the same function and location are only filtered on
-                    // later passes.
-                    if (this.Items == null || !this.Items.Any(viewModel => locationModel.Id.Equals(viewModel.Location?.Id) && functionDatapointview.Function.Id.Equals(viewModel.Function?.Id)))
+                    // constructor's collection initializer, before Items is assigned; entries
+                    // already yielded in this pass are tracked locally, so duplicates across
+                    // datapointviews with the same function and location are filtered on every
+                    // pass.
+                    if ((this.Items == null || !this.Items.Any(viewModel => locationModel.Id.Equals(viewModel.Location?.Id) && functionDatapointview.Function.Id.Equals(viewModel.Function?.Id)))
+                        && !listedEntries.Any(entry => locationModel.Id.Equals(entry.Key.Id) && functionDatapointview.Function.Id.Equals(entry.Value.Id)))
                     {
+                        listedEntries.Add(new KeyValuePair<ILocationModel, IFunctionModel>(locationModel, functionDatapointview.Function));
+
                         yield return this.datapointviewListItemNotifyViewModelCreator(
                             locationModel,
                             functionDatapointview.Function,
@@ -340,7 +345,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
                     if (newFunctions != null)
                     {
                         // Only the added functions are filtered, and each gets its own location
-                        // observer through the later enumeration in AddNewEntries.
+                        // observer registered below.
                         var datapointviews = this.ReceiveFunctionDatapointview(parameterHost, datapointviewModelGenericParameter, newFunctions).ToArray();
                         if (datapointviews != null)
                         {
@@ -349,6 +354,11 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
                                 var functionModel = virtualFunction.Function;
                                 var datapointviewUrn = virtualFunction.DatapointviewUrn;
                                 var locations = virtualFunction.Locations?.ToArray() ?? Array.Empty<ILocationModel>();
+
+                                new CollectionObserverFactory()
+                                    .Observe(virtualFunction.Locations)
+                                    .OnChangeDo(locationArgs => this.OnUpdateRelatedLocations(locationArgs, functionModel, datapointviewUrn))
+                                    .Register(this);
 
                                 this.AddNewEntries(functionModel, datapointviewUrn, locations);
                             }
@@ -407,10 +417,11 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
 
         private void ReInitialize()
         {
-            // Clearing the weak listeners drops every function and location observer before
+            // Removing the collection listeners drops every function and location observer before
             // rebuilding, because InitializeLocalizationValues registers them again; skipping this
-            // would stack duplicate handlers that each add or remove entries.
-            this.WeakEventListenerCollection.Clear();
+            // would stack duplicate handlers that each add or remove entries. The property
+            // observers of the model value and the OBVOBEX hint stay.
+            this.WeakEventListenerCollection.OfType<IWeakCollectionChangeHandler>().ToArray().ForEach(handler => this.WeakEventListenerCollection.Remove(handler));
 
             this.Items.Clear();
             // ToArray forces the whole lazy sequence, including observer registration, before any
