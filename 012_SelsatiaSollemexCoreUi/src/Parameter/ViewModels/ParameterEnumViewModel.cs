@@ -118,9 +118,9 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
 
         private void DoUpdateExecute(object obj)
         {
-            // Dereferences SelectedItem, so the update assumes the stored value matches one of the
-            // entries.
-            if (((IParameterEnumModel)Model).Value != SelectedItem.StorageValue)
+            // Nothing is written when no entry is selected, for example when the stored value
+            // matches none of the entries.
+            if (SelectedItem != null && ((IParameterEnumModel)Model).Value != SelectedItem.StorageValue)
             {
                 // Only the two concrete model types are written, but UpdateExecute runs either way
                 // once the value differs.

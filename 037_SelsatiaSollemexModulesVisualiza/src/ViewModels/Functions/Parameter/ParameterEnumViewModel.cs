@@ -55,7 +55,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions.Parameter
 
         private void DoUpdateExecute(object obj)
         {
-            if (((ParameterEnumModel)Model).Value != SelectedItem.Value)
+            if (SelectedItem != null && ((ParameterEnumModel)Model).Value != SelectedItem.Value)
             {
                 // ReSharper disable once PossibleNullReferenceException
                 ((ParameterEnumModel) Model).Value = SelectedItem.Value;
