@@ -145,17 +145,17 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
         /// Saves directly when the service allows it; otherwise asks for confirmation, and
         /// cancelling restores SavedValue.
         /// </summary>
-        protected void UpdateExecute(object param)
+        protected async void UpdateExecute(object param)
         {
             if (CanUpdate(param))
             {
                 if (!ParameterService.VerifyUpdatability(HostModel, Model))
                 {
                     commandFromDialogCalled = false;
-                    // The dialog task is not awaited, so the flag check below runs right after the
-                    // dialog is shown. If no callback has set the flag yet, the parameter is
-                    // reloaded immediately. A null dialog from a missing creator throws here.
-                    InitializeConfirmSetParameterDialog().ShowDialogAsync();
+                    // The dialog task is awaited, so the flag check below runs after the dialog
+                    // closes. If no callback has set the flag, the parameter is reloaded.
+                    // A null dialog from a missing creator throws here.
+                    await InitializeConfirmSetParameterDialog().ShowDialogAsync();
                     if (!commandFromDialogCalled)
                     {
                         ReloadParameter();
