@@ -29,10 +29,10 @@ namespace Selsatia.Sollemex.Core
       private const double LatitudeMax = 90;
       /// <summary>
       /// Latitude takes up to 2 integer digits and longitude up to 3, each with at most 6 decimals,
-      /// split by a comma and one optional space. The unescaped '.' matches any character, so range
-      /// checks parse with the invariant culture afterwards.
+      /// split by a comma and one optional space. The dot must be a literal '.', and range checks
+      /// parse with the invariant culture afterwards.
       /// </summary>
-      private static readonly Regex DecimalDegreeExpression = new Regex(@"^-?\d{1,2}(.\d{1,6})?,\s?-?\d{1,3}(.\d{1,6})?$");
+      private static readonly Regex DecimalDegreeExpression = new Regex(@"^-?\d{1,2}(\.\d{1,6})?,\s?-?\d{1,3}(\.\d{1,6})?$");
       private readonly ITimeZoneProvider timeZoneProvider;
       private readonly IRepositoryFactory repositoryFactory;
       private int updateInterval;
@@ -298,9 +298,10 @@ namespace Selsatia.Sollemex.Core
          if ( !GetErrors(() => DecimalDegrees).Any() )
          {
             var latitudeAndLongitude = LatitudeAndLongitude();
-            // Model values are stored as the trimmed text parts, not as parsed numbers.
-            Model.Latitude = latitudeAndLongitude[0];
+            // Model values are stored as the trimmed text parts, not as parsed numbers. Longitude
+            // is set first, so the Latitude observer rebuilds the text with the new Longitude.
             Model.Longitude = latitudeAndLongitude[1];
+            Model.Latitude = latitudeAndLongitude[0];
             using ( var repository = repositoryFactory.CreateRepository() )
             {
                repository.Update(Model);

@@ -29,10 +29,10 @@ namespace Selsatia.Sollemex.Core.Ui.Project
 
         /// <summary>
         /// The pattern expects "latitude, longitude" with up to two integer digits for latitude and
-        /// up to three for longitude, e.g. "47.3769, 8.5417". The unescaped dot matches any
-        /// character, so range checks follow after splitting.
+        /// up to three for longitude, e.g. "47.3769, 8.5417". The dot must be a literal '.', and
+        /// range checks follow after splitting.
         /// </summary>
-        private static readonly Regex DecimalDegreeExpression = new(@"^-?\d{1,2}(.\d{1,6})?,\s?-?\d{1,3}(.\d{1,6})?$");
+        private static readonly Regex DecimalDegreeExpression = new(@"^-?\d{1,2}(\.\d{1,6})?,\s?-?\d{1,3}(\.\d{1,6})?$");
 
         private readonly ITimeZoneProvider timeZoneProvider;
         private readonly IRepositoryFactory repositoryFactory;
@@ -166,8 +166,8 @@ namespace Selsatia.Sollemex.Core.Ui.Project
             propertyObserverFactory.Create(Model, () => Model.UpdateInterval, _ => UpdateInterval = Model.UpdateInterval).Register(this);
             propertyObserverFactory.Create(Model, () => Model.NtpActive, _ => NtpActive = Model.NtpActive).Register(this);
             propertyObserverFactory.Create(Model, () => Model.NtpServerAddress, _ => NtpServerAddress = Model.NtpServerAddress).Register(this);
-            // Only Latitude is observed; SaveDecimalDegrees sets Latitude first, which rebuilds
-            // the text before Longitude is written.
+            // Only Latitude is observed; SaveDecimalDegrees sets Longitude first, so the rebuilt
+            // text includes the new Longitude.
             propertyObserverFactory.Create(Model, () => Model.Latitude, _ =>
                                                                         {
                                                                             UpdateDecimalDegrees();
@@ -188,6 +188,11 @@ namespace Selsatia.Sollemex.Core.Ui.Project
             using IRepository context = repositoryFactory.CreateRepository();
             Model.NtpActive = NtpActive;
             Model.NtpServerAddress = NtpServerAddress;
+            // An interval that failed validation is not written.
+            if (!GetErrors(() => UpdateInterval).Any())
+            {
+                Model.UpdateInterval = UpdateInterval;
+            }
             context.Update(Model);
             context.SaveChanges("ChangedNtpConfiguration", new LocalizationElement(Model.NtpServerAddress));
         }
@@ -255,8 +260,8 @@ namespace Selsatia.Sollemex.Core.Ui.Project
             if (!GetErrors(() => DecimalDegrees).Any())
             {
                 var latitudeLongitude = LatitudeAndLongitude();
-                Model.Latitude = latitudeLongitude[0];
                 Model.Longitude = latitudeLongitude[1];
+                Model.Latitude = latitudeLongitude[0];
                 using IRepository context = repositoryFactory.CreateRepository();
                 context.Update(Model);
                 context.SaveChanges("ChangedGeographicInformation", new LocalizationElement(latitudeLongitude[0]), new LocalizationElement(latitudeLongitude[1]));
