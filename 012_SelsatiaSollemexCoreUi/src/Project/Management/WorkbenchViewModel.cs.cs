@@ -345,7 +345,15 @@ namespace Selsatia.Sollemex.Core.Ui.Project.Management
                 if (collectionChangedEventArgs.OldItems is IList oldItems)
                 {
                     oldItems.OfType<IWorkbenchItemViewModelBase>()
-                        .Foreach(item => ProjectTiles.Remove(item));
+                        .Foreach(item =>
+                        {
+                            ProjectTiles.Remove(item);
+                            if (selectedWorkbenchItem == item)
+                            {
+                                selectedWorkbenchItem = null;
+                                RaisePropertyChanged(nameof(SelectedWorkbenchItem));
+                            }
+                        });
                 }
 
                 if (collectionChangedEventArgs.NewItems is IList list)
