@@ -67,9 +67,9 @@ namespace Selsatia.Sollemex.Core.Ui.Project
             {
                 if(!skipDefaultSelection && ListBoxTiles.Items.Count > 0)
                 {
-                    // First() throws if the items are not yet realized as visual children, even
-                    // when Items.Count is positive.
-                    ListBoxItem firstListItem = ListBoxTiles.GetVisualChildren<ListBoxItem>().First();
+                    // FirstOrDefault() yields null if the items are not yet realized as visual children,
+                    // even when Items.Count is positive.
+                    ListBoxItem firstListItem = ListBoxTiles.GetVisualChildren<ListBoxItem>().FirstOrDefault();
                     if (firstListItem != null)
                     {
                         firstListItem.IsSelected = true;
