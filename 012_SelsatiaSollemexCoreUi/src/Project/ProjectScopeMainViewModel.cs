@@ -75,9 +75,8 @@ namespace Selsatia.Sollemex.Core.Ui.Project
                 if (selectedScopeViews != null)
                 {
                     var controlViewModels = selectedScopeViews.Select(CreateScopeItemSettingsControlViewModel).Where(viewModel => viewModel != null);
-                    // Left as a deferred query, so the creator runs again each time the sequence
-                    // is enumerated.
-                    SettingControlViewModels = controlViewModels.OrderBy(item => item.SortIndex);
+                    // Materialized once, so the creator runs only a single time per view.
+                    SettingControlViewModels = controlViewModels.OrderBy(item => item.SortIndex).ToList();
                 }
             }
         }
