@@ -262,13 +262,19 @@ namespace Selsatia.Sollemex.Core.Ui.Project
                 using (MouseCursor.Create())
                 {
                     // The busy indicator and the disabled main window stop any other action on the
-                    // project while the duplicate runs. Both are restored only after the awaited
-                    // call returns.
+                    // project while the duplicate runs. Both are restored when the awaited
+                    // call ends, also when it throws.
                     this.ShowBusyIndicator = true;
                     this.application.SetMainWindowIsEnabled(false);
-                    await this.duplicateService.Execute(this.Model, false, duplicateAsNew).ConfigureAwait(true);
-                    this.ShowBusyIndicator = false;
-                    this.application.SetMainWindowIsEnabled(true);
+                    try
+                    {
+                        await this.duplicateService.Execute(this.Model, false, duplicateAsNew).ConfigureAwait(true);
+                    }
+                    finally
+                    {
+                        this.ShowBusyIndicator = false;
+                        this.application.SetMainWindowIsEnabled(true);
+                    }
                 }
             }
             else

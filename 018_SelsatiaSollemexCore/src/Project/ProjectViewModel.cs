@@ -303,13 +303,19 @@ namespace Selsatia.Sollemex.Core.Project
         using (MouseCursor.Create(null))
         {
           ShowBusyIndicator = true;
-          // The main window is disabled while the duplicate runs. If Execute throws, neither the
-          // busy indicator nor the window is restored.
+          // The main window is disabled while the duplicate runs; both are restored when Execute
+          // ends, also when it throws.
           application.SetMainWindowIsEnabled(false);
-          // The result is not inspected.
-          var result = await duplicateService.Execute(Model, false, duplicateAsNew);
-          ShowBusyIndicator = false;
-          application.SetMainWindowIsEnabled(true);
+          try
+          {
+            // The result is not inspected.
+            var result = await duplicateService.Execute(Model, false, duplicateAsNew);
+          }
+          finally
+          {
+            ShowBusyIndicator = false;
+            application.SetMainWindowIsEnabled(true);
+          }
         }
         return;
       }
