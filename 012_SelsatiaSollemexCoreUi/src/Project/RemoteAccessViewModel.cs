@@ -497,39 +497,39 @@ namespace Selsatia.Sollemex.Core.Ui.Project
             {
                 // hasChanged must be computed before the flags are assigned, because the
                 // assignments erase the previous state.
-                hasChanged = model.UseOpenVPN || model.UseSelsatiaPortal || sdaConfiguration.IsSdaActive;
+                hasChanged = model.UseOpenVPN || model.UseSelsatiaPortal || sdaConfiguration?.IsSdaActive == true;
                 model.UseOpenVPN = false;
                 model.UseSelsatiaPortal = false;
-                sdaConfiguration.IsSdaActive = false;
+                if (sdaConfiguration != null) { sdaConfiguration.IsSdaActive = false; }
             }
             if (selectedType == VpnTypes.OpenVpnwithSelsatiaPortal)
             {
-                hasChanged = !model.UseOpenVPN || !model.UseSelsatiaPortal || sdaConfiguration.IsSdaActive;
+                hasChanged = !model.UseOpenVPN || !model.UseSelsatiaPortal || sdaConfiguration?.IsSdaActive == true;
                 model.UseOpenVPN = true;
                 model.UseSelsatiaPortal = true;
-                sdaConfiguration.IsSdaActive = false;
+                if (sdaConfiguration != null) { sdaConfiguration.IsSdaActive = false; }
             }
             if (selectedType == VpnTypes.OpenVpnwithoutSelsatiaPortal)
             {
-                hasChanged = !model.UseOpenVPN || model.UseSelsatiaPortal || sdaConfiguration.IsSdaActive == true;
+                hasChanged = !model.UseOpenVPN || model.UseSelsatiaPortal || sdaConfiguration?.IsSdaActive == true;
                 model.UseOpenVPN = true;
                 model.UseSelsatiaPortal = false;
-                sdaConfiguration.IsSdaActive = false;
+                if (sdaConfiguration != null) { sdaConfiguration.IsSdaActive = false; }
             }
             if (selectedType == VpnTypes.DynamisDns)
             {
-                hasChanged = model.UseOpenVPN || !model.UseSelsatiaPortal || sdaConfiguration.IsSdaActive;
+                hasChanged = model.UseOpenVPN || !model.UseSelsatiaPortal || sdaConfiguration?.IsSdaActive == true;
                 model.UseOpenVPN = false;
                 model.UseSelsatiaPortal = true;
-                sdaConfiguration.IsSdaActive = false;
+                if (sdaConfiguration != null) { sdaConfiguration.IsSdaActive = false; }
             }
 
             if (selectedType == VpnTypes.SecureDeviceAccess)
             {
-                hasChanged = model.UseOpenVPN || model.UseSelsatiaPortal || !sdaConfiguration.IsSdaActive == true;
+                hasChanged = model.UseOpenVPN || model.UseSelsatiaPortal || sdaConfiguration?.IsSdaActive == false;
                 model.UseOpenVPN = false;
                 model.UseSelsatiaPortal = false;
-                sdaConfiguration.IsSdaActive = true;
+                if (sdaConfiguration != null) { sdaConfiguration.IsSdaActive = true; }
             }
 
             // Both the project and the SDA settings are written in one repository session, so the
