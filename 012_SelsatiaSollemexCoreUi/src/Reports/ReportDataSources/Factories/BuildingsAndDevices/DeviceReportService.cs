@@ -89,10 +89,9 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
 
         private void AddIpConfiguration(GenericReportSource reportSource, IPhysicalDeviceModel device)
         {
-            // IpConfiguration is dereferenced here without a null check, so the later ?. never
-            // guards against a null configuration. Static IP details are only listed when an
-            // address is set; otherwise nothing at all is added to the right column.
-            if (device.IpConfiguration.Dhcp)
+            // A missing IpConfiguration is treated as not set by DHCP. Static IP details are only
+            // listed when an address is set; otherwise nothing at all is added to the right column.
+            if (device.IpConfiguration?.Dhcp == true)
             {
                 reportSource.Right.Add(new ReportValueDataSource(ReportingResource.DeviceIpSetByDhcp, 0));
             }
