@@ -44,13 +44,14 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
         private string GetUserNamesWithAccess(IUserModel[] usersWithAssociations)
         {
             // Admins are listed even when they are not associated with the function, since the
-            // check looks at the role of the first group only. Aggregate with no seed throws if no
+            // check looks at the role of the first group only. An empty text is returned if no
             // user matches.
             return this.userService.Users
                 .Where(user => user.IsVisible
                  && (usersWithAssociations.Contains(user)
                  || this.userService.GetAssociatedGroups(user)?.FirstOrDefault()?.Role.Equals(UserRole.Administrator) == true))
                 .Select(user => user.EntityName)
+                .DefaultIfEmpty(string.Empty)
                 .Aggregate((text, user) => text + ", " + user);
         }
 
