@@ -177,11 +177,11 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
                         // If a parameter's type string says numeric but its model does not match
                         // any of the three interfaces, no unit is appended.
                         string unit = parameter is IParameterIntModel
-                            ? GetLocalizedParameter(localizedPackageParameterHostModel, parameter.Id, (IPackageParameterIntegerModel p) => p.Unit, parameterValueString)
+                            ? GetLocalizedParameter(localizedPackageParameterHostModel, parameter.Id, (IPackageParameterIntegerModel p) => p.Unit, string.Empty)
                             : parameter is IParameterUIntModel
-                                ? GetLocalizedParameter(localizedPackageParameterHostModel, parameter.Id, (IPackageParameterUIntegerModel p) => p.Unit, parameterValueString)
+                                ? GetLocalizedParameter(localizedPackageParameterHostModel, parameter.Id, (IPackageParameterUIntegerModel p) => p.Unit, string.Empty)
                                 : parameter is IParameterFloatModel
-                                    ? GetLocalizedParameter(localizedPackageParameterHostModel, parameter.Id, (IPackageParameterFloatModel p) => p.Unit, parameterValueString)
+                                    ? GetLocalizedParameter(localizedPackageParameterHostModel, parameter.Id, (IPackageParameterFloatModel p) => p.Unit, string.Empty)
                                     : null;
 
                         // A blank or missing unit adds nothing, so no trailing space is left.
