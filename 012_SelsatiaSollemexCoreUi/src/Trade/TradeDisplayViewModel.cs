@@ -67,7 +67,7 @@ namespace Selsatia.Sollemex.Core.Ui.Trade {
             }
         }
 
-        public string AutomationId{ get { return Model.LogicalName; } }
+        public string AutomationId{ get { return Model?.LogicalName; } }
         public DrawingBrush Brush{ get { return Model != null ? visualizationIconResolver.GetIcon(Model.IconId) : new DrawingBrush(); } }
         public ICommand RenameCommand{ get; }
         public bool IsTreeItemExpanderExpanded{ get { return Get<bool>(); } set { Set(value); } }
