@@ -282,7 +282,7 @@ namespace Selsatia.Sollemex.Core.Ui
             // it only while the window field is still set.
             asyncResultNotifier.FirmwareUpdateVisible = true;
             ShowDialog(showFirmwareUpdateWindow);
-            showFirmwareUpdateWindow = null;
+            CloseFirmwareUpdate();
         }
 
         /// <summary>

@@ -111,10 +111,9 @@ namespace Selsatia.Sollemex
         public void ShowFirmwareUpdate()
         {
             showFirmwareUpdateWindow = iocRepository.GetFirmwareUpdate();
-            // Only CloseFirmwareUpdate resets this flag to false. Returning from ShowDialog does
-            // not reset it.
             asyncResultNotifier.FirmwareUpdateVisible = true;
             ShowDialog(showFirmwareUpdateWindow);
+            asyncResultNotifier.FirmwareUpdateVisible = false;
             showFirmwareUpdateWindow = null;
         }
 

@@ -197,7 +197,7 @@ namespace Selsatia.Sollemex
             this.showFirmwareUpdateWindow = this.iocRepository.GetFirmwareUpdate();
             this.asyncResultNotifier.FirmwareUpdateVisible = true;
             this.ShowDialog(this.showFirmwareUpdateWindow);
-            this.showFirmwareUpdateWindow = null;
+            this.CloseFirmwareUpdate();
         }
 
         /// <summary>
