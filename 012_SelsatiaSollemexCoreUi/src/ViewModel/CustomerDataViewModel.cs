@@ -182,7 +182,7 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
         {
             ResourceSet resourceSet = Resources_Countries.ResourceManager.GetResourceSet(
                 CultureInfo.CurrentUICulture,
-                false,
+                true,
                 true);
 
             // Falls back to the en-US set when the current UI culture has no set or an empty one,
