@@ -164,7 +164,7 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
                 {
                     // With DecimalLimit 2 the threshold is 0.01, so 1.004 against a model value of
                     // 1.0 counts as unchanged and nothing is written.
-                    return Math.Abs(valueUi - valueModel) >= 1 / Math.Pow(10, this.DecimalLimit);
+                    return Math.Round(Math.Abs(valueUi - valueModel), this.DecimalLimit) >= 1 / Math.Pow(10, this.DecimalLimit);
                 }
             }
             else if (valueFromUi is null && valueFromModel is null)
