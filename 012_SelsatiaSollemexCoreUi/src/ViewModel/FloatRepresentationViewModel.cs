@@ -159,9 +159,9 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
                 if (float.TryParse(valueFromModel, NumberStyles.Float, CultureInfo.InvariantCulture, out var valueModel) &&
                     float.TryParse(valueFromUi, NumberStyles.Float, CultureInfo.CurrentUICulture, out var valueUi))
                 {
-                    // Both floats are widened to double before comparing, so with DecimalLimit 2
-                    // any difference under 0.01 is ignored.
-                    return Math.Abs(valueUi - valueModel) >= 1 / Math.Pow(10, this.DecimalLimit);
+                    // The difference is rounded to DecimalLimit digits before comparing, so with
+                    // DecimalLimit 2 any difference that rounds to zero is ignored.
+                    return Math.Round(Math.Abs((double)valueUi - valueModel), this.DecimalLimit) >= 1 / Math.Pow(10, this.DecimalLimit);
                 }
             }
             else if (valueFromUi is null && valueFromModel is null)
