@@ -171,7 +171,7 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
         {
             internal TimeSpanValue(string uistring)
             {
-                if (uistring != null && TimeSpanUiRegex.IsMatch(uistring))
+                if (!string.IsNullOrEmpty(uistring) && TimeSpanUiRegex.IsMatch(uistring))
                 {
                     Hours = HoursRegex.IsMatch(uistring) ? ReceiveIntegerValue(HoursRegex.Match(uistring).Value) : 0;
                     Minutes = MinutesRegex.IsMatch(uistring) ? ReceiveIntegerValue(MinutesRegex.Match(uistring).Value) : 0;
