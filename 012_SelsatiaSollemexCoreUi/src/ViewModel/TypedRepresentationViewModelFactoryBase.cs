@@ -46,9 +46,9 @@ namespace Selsatia.Sollemex.Core.Ui.ViewModel
         /// <returns></returns>
         protected virtual DateTime? ReceiveDateTimeFromString(string value)
         {
-            // This uses the current culture because no provider is given, while the writer below
+            // This uses the invariant culture, matching the writer below, which
             // always uses the invariant format.
-            return value != null && DateTime.TryParse(value, out var result) ? (DateTime?) result : null;
+            return value != null && DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out var result) ? (DateTime?) result : null;
         }
 
         /// <summary>
