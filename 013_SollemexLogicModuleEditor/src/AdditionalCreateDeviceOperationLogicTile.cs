@@ -64,10 +64,10 @@ namespace Sollemex.LogicModule.Editor
 
                     if (counter != null)
                     {
-                        // The index is the current tile count plus one, e.g. 3 existing tiles give
-                        // SmartIndex "4"; deleting a tile and adding one can repeat an index
-                        // already in use.
-                        var id = counter.Count() + 1;
+                        // The index is one above the larger of the tile count and the highest
+                        // existing SmartIndex, e.g. 3 existing tiles numbered 1-3 give SmartIndex "4".
+                        var maxIndex = counter.Select(x => int.TryParse(x.SmartIndex, NumberStyles.Integer, CultureInfo.InvariantCulture, out var parsed) ? parsed : 0).DefaultIfEmpty(0).Max();
+                        var id = Math.Max(counter.Count(), maxIndex) + 1;
 
                         // The new id is scoped under the logic model's Tiles collection so the
                         // tile lands next to the ones counted above.
