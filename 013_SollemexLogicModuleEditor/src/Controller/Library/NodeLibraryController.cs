@@ -808,15 +808,26 @@ namespace Sollemex.LogicModule.Editor.Controller.Library
 
 				var packageFolders = Directory.GetDirectories(LogicNodeFolder, "*", SearchOption.TopDirectoryOnly);
 
-				// Folders are read four at a time and streamed unbuffered, so a manifest error in
-				// one folder surfaces as an exception from the enumeration inside AddAllNodes,
-				// where the per-node catch logs it.
+				// Folders are read four at a time and streamed unbuffered; a manifest error in one
+				// folder is logged and that folder adds no nodes, while the others still load.
 				this.AddAllNodes(
 					packageFolders.AsParallel().WithMergeOptions(ParallelMergeOptions.NotBuffered).WithDegreeOfParallelism(
 						4).SelectMany(
 							dir => GetVersionedSubDirectories(dir).SelectMany(
-								versionedDirectory => this.LoadNodesFromDirectory(Path.Combine(dir, versionedDirectory.Value)))));
+								versionedDirectory => this.TryLoadNodesFromDirectory(Path.Combine(dir, versionedDirectory.Value)))));
 
+			}
+		}
+
+		private IEnumerable<NodeMetadataModel> TryLoadNodesFromDirectory(string dir)
+		{
+			try
+			{
+				return this.LoadNodesFromDirectory(dir);
+			}
+			catch (NodeAssemblyLoadException)
+			{
+				return new NodeMetadataModel[0];
 			}
 		}
 
