@@ -52,7 +52,7 @@ namespace Sollemex.LogicModule.Editor.Controller
             // the final filter.
             var selected = selectedObjects.ToArray();
             IList<IPortModel> allPorts = new List<IPortModel>();
-            foreach (var node in selected.SelectMany(dataPoint => this.GetLogicNodes(dataPoint)))
+            foreach (var node in selected.SelectMany(dataPoint => this.GetLogicNodes(dataPoint)).Where(logicNode => logicNode.NodeRuntime != null))
             {
                 node.NodeRuntime.Inputs.Concat(node.NodeRuntime.Outputs).Where(port => port.SourceEntity != null).Foreach(allPorts.Add);
             }
