@@ -25,6 +25,8 @@ namespace Sollemex.LogicModule.Editor.Controller
 
         private IObservableCollection<LogicPageModel> logicPages;
 
+        private readonly List<LogicPageModel> watchedPages = new List<LogicPageModel>();
+
         /// <summary>
         /// Maps tag to page count; null while no collection is loaded.
         /// </summary>
@@ -70,6 +72,7 @@ namespace Sollemex.LogicModule.Editor.Controller
                     // One tags handler per page already present; pages added later are attached in
                     // HandleLogicPagesAdded.
                     logicPageModel.AddPropertyChangeHandler(this.OnLogicPageTagsChanged, () => logicPageModel.Tags);
+                    this.watchedPages.Add(logicPageModel);
                 }
             }
 
@@ -92,6 +95,7 @@ namespace Sollemex.LogicModule.Editor.Controller
                 logicPageModel.RemovePropertyChangeHandler(this.OnLogicPageTagsChanged, () => logicPageModel.Tags);
             }
 
+            this.watchedPages.Clear();
             this.logicPages = null;
             this.TagCloud = null;
         }
@@ -235,8 +239,8 @@ namespace Sollemex.LogicModule.Editor.Controller
 
         private void OnLogicPagesChanged(object sender, NotifyCollectionChangedEventArgs eventArgs)
         {
-            // Only Add and Remove are handled; Reset, Replace and Move neither move the tag
-            // handlers nor refresh the cloud.
+            // Add, Remove and Replace move the tag handlers; Reset moves them from all watched
+            // pages to the current ones; Move changes neither handlers nor the cloud.
             if (eventArgs.Action == NotifyCollectionChangedAction.Add)
             {
                 this.HandleLogicPagesAdded(eventArgs.NewItems);
@@ -246,6 +250,18 @@ namespace Sollemex.LogicModule.Editor.Controller
             {
                 this.HandleLogicPagesRemoved(eventArgs.OldItems);
             }
+
+            if (eventArgs.Action == NotifyCollectionChangedAction.Replace)
+            {
+                this.HandleLogicPagesRemoved(eventArgs.OldItems);
+                this.HandleLogicPagesAdded(eventArgs.NewItems);
+            }
+
+            if (eventArgs.Action == NotifyCollectionChangedAction.Reset)
+            {
+                this.HandleLogicPagesRemoved(this.watchedPages.ToList());
+                this.HandleLogicPagesAdded(this.logicPages.ToList());
+            }
         }
 
         private void HandleLogicPagesAdded(System.Collections.IList newItems)
@@ -253,6 +269,7 @@ namespace Sollemex.LogicModule.Editor.Controller
             foreach (var logicPageModel in newItems.OfType<LogicPageModel>())
             {
                 logicPageModel.AddPropertyChangeHandler(this.OnLogicPageTagsChanged, () => logicPageModel.Tags);
+                this.watchedPages.Add(logicPageModel);
             }
 
             this.RefreshTagCloud();
@@ -263,6 +280,7 @@ namespace Sollemex.LogicModule.Editor.Controller
             foreach (var logicPageModel in oldItems.OfType<LogicPageModel>())
             {
                 logicPageModel.RemovePropertyChangeHandler(this.OnLogicPageTagsChanged, () => logicPageModel.Tags);
+                this.watchedPages.Remove(logicPageModel);
             }
 
             this.RefreshTagCloud();
