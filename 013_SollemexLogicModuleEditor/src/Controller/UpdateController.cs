@@ -69,10 +69,7 @@ namespace Sollemex.LogicModule.Editor.Controller
                     UpdateLogicPage(repository, page, updatedTypes);
                 }
 
-                if (updatedTypes.Any())
-                {
-                    repository.SaveChanges("ProjectWasUpdated");
-                }
+                repository.SaveChanges("ProjectWasUpdated");
             }
 
             var projectProvider = this.currentProject;
@@ -155,10 +152,11 @@ namespace Sollemex.LogicModule.Editor.Controller
 
                 var toNode =
                     this.repositoryService.RetrieveLogicNodeModels(page)
-                        .Single(
+                        .SingleOrDefault(
                             x =>
                                 (x.Id.Id == toConnectionData.To)
-                                && x.NodeRuntime.Inputs.Single(i => i.Name == toConnectionData.ToName).IsConnected);
+                                && x.NodeRuntime != null
+                                && x.NodeRuntime.Inputs.Any(i => i.Name == toConnectionData.ToName && i.IsConnected));
 
                 if (toNode != null)
                 {
