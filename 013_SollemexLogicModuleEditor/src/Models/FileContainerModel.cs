@@ -47,8 +47,8 @@ namespace Sollemex.LogicModule.Editor.Models
             }
 
             var finalTargetDirectory = CreateFullPath(targetDirectory);
-            // An existing target folder counts as already downloaded, so a partly extracted folder
-            // is never refreshed.
+            // An existing target folder counts as already downloaded; a failed extraction removes
+            // its partly extracted folder.
             if (Directory.Exists(finalTargetDirectory))
             {
                 return;
@@ -69,7 +69,20 @@ namespace Sollemex.LogicModule.Editor.Models
                 }
 
                 // If extraction throws, the temporary file is not deleted.
-                ZipFile.ExtractToDirectory(tempFile, finalTargetDirectory);
+                try
+                {
+                    ZipFile.ExtractToDirectory(tempFile, finalTargetDirectory);
+                }
+                catch
+                {
+                    if (Directory.Exists(finalTargetDirectory))
+                    {
+                        Directory.Delete(finalTargetDirectory, true);
+                    }
+
+                    throw;
+                }
+
                 File.Delete(tempFile);
             }
         }
