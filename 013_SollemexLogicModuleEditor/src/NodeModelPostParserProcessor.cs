@@ -63,8 +63,8 @@ namespace Sollemex.LogicModule.Editor
 
         /// <summary>
         /// Walks ports recursively; a port whose Value is a list of port models is a structure, and
-        /// its entry in values must itself be a dictionary keyed by sub-port name, or the cast or
-        /// lookup throws.
+        /// its entry in values is a dictionary keyed by sub-port name; a structure without one is
+        /// skipped.
         /// </summary>
         private static void SetDataPointsOnPortModels(IRepository repository, IEnumerable<PortModel> inputs, IDictionary<string, object> values)
         {
@@ -74,7 +74,11 @@ namespace Sollemex.LogicModule.Editor
                 var inputPortModels = input.Value as IEnumerable<PortModel>;
                 if (inputPortModels != null)
                 {
-                    SetDataPointsOnPortModels(repository, inputPortModels, (IDictionary<string, object>)values[input.Name]);
+                    object structValue;
+                    if (values.TryGetValue(input.Name, out structValue) && structValue is IDictionary<string, object>)
+                    {
+                        SetDataPointsOnPortModels(repository, inputPortModels, (IDictionary<string, object>)structValue);
+                    }
                 }
                 else if (!values.ContainsKey(input.Name) && input.SourceEntity != null)
                 {

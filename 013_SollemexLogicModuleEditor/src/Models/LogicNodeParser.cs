@@ -325,7 +325,11 @@ namespace Sollemex.LogicModule.Editor.Models
                 {
                     // A port whose value is a list of port models is a struct; its saved value is
                     // expected to be the member dictionary built by ParseStructParameter.
-                    SetDataPointsOnPortModels(repository, enumerablePortModel, (IDictionary<string, object>)values[portModel.Name]);
+                    object structValue;
+                    if (values.TryGetValue(portModel.Name, out structValue) && structValue is IDictionary<string, object>)
+                    {
+                        SetDataPointsOnPortModels(repository, enumerablePortModel, (IDictionary<string, object>)structValue);
+                    }
                 }
                 else if (!values.ContainsKey(portModel.Name) && portModel.SourceEntity != null)
                 {
@@ -585,7 +589,9 @@ namespace Sollemex.LogicModule.Editor.Models
                 {
                     // Struct members are handled recursively, so data-point links nested inside
                     // structs are replaced too.
-                    this.SetReplaceValues(repository, (IDictionary<string, object>)values[key], node);
+                    var nestedValues = new Dictionary<string, object>((IDictionary<string, object>)values[key]);
+                    values[key] = nestedValues;
+                    this.SetReplaceValues(repository, nestedValues, node);
                 }
                 else if (values[key] is EntityLink)
                 {
