@@ -178,8 +178,7 @@ namespace Sollemex.LogicModule.Editor
             {
                 // Retries runtime creation, dropping the items reported invalid each time, until
                 // it succeeds, values become empty, or a non-configuration error occurs. Each pass
-                // removes entries, so the loop ends unless a failure reports no invalid items
-                // while values are non-empty.
+                // removes entries; a failure that removes none is passed to the caller.
                 while (true)
                 {
                     try
@@ -200,9 +199,15 @@ namespace Sollemex.LogicModule.Editor
 
                         // When internally failing we remove the items and try the whole thing again by applying the configuration.
                         // Over time the whole structure will be fixed.
+                        var removed = false;
                         foreach (var invalidItem in ex.InvalidItems)
                         {
-                            values.Remove(invalidItem);
+                            removed |= values.Remove(invalidItem);
+                        }
+
+                        if (!removed)
+                        {
+                            throw;
                         }
 
                         // Persists the node after each removal so the trimmed configuration is

@@ -668,10 +668,16 @@ namespace Sollemex.LogicModule.Editor.Models
                         }
 
                         // Removing the named items changes the next attempt's configuration; the
-                        // node is then saved.
+                        // node is then saved. A failure that removes none is passed on.
+                        var removed = false;
                         foreach (string invalidItem in icex.InvalidItems)
                         {
-                            values.Remove(invalidItem);
+                            removed |= values.Remove(invalidItem);
+                        }
+
+                        if (!removed)
+                        {
+                            throw;
                         }
 
                         repository.Update(node);
