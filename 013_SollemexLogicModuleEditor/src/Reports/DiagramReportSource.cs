@@ -86,13 +86,13 @@ namespace Sollemex.LogicModule.Editor.Reports {
                         node.IsSelected = false;
                     }
 
-                    using (var stream = new MemoryStream()) {
-                        DiagramBitmapRenderer.Png.Render(surface, stream);
-                        // Rewind after rendering, otherwise Image.FromStream reads from the end of
-                        // the stream.
-                        stream.Seek(0, SeekOrigin.Begin);
-                        this.diagram = Image.FromStream(stream);
-                    }
+                    // The stream stays open for the lifetime of the image, as GDI+ requires.
+                    var stream = new MemoryStream();
+                    DiagramBitmapRenderer.Png.Render(surface, stream);
+                    // Rewind after rendering, otherwise Image.FromStream reads from the end of
+                    // the stream.
+                    stream.Seek(0, SeekOrigin.Begin);
+                    this.diagram = Image.FromStream(stream);
                 }
                 catch (Exception) { }
             }
