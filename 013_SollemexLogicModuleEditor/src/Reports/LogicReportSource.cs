@@ -71,7 +71,10 @@ namespace Sollemex.LogicModule.Editor.Reports
                             // The stream is rewound so the image is read from the start of the PNG
                             // that was just written.
                             memorystream.Seek(0, System.IO.SeekOrigin.Begin);
-                            this.Diagram = System.Drawing.Image.FromStream(memorystream);
+                            using (var streamImage = System.Drawing.Image.FromStream(memorystream))
+                            {
+                                this.Diagram = new System.Drawing.Bitmap(streamImage);
+                            }
                         }
                     }
                     catch
