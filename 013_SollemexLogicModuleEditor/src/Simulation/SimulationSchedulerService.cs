@@ -253,13 +253,14 @@ namespace Sollemex.LogicModule.Editor.Simulation
                 waitHandle.Dispose();
             }
 
-            if (schedulerThread != null)
+            var thread = schedulerThread;
+            if (thread != null)
             {
                 isRunning = false;
                 // Waits at most 100 ms for the thread to finish before forcing it to stop.
-                if (!schedulerThread.Join(100))
+                if (!thread.Join(100))
                 {
-                    schedulerThread.Abort();
+                    thread.Abort();
                 }
             }
         }
