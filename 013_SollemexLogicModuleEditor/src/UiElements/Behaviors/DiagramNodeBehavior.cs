@@ -231,7 +231,8 @@ namespace Sollemex.LogicModule.Editor.UiElements.Behaviors
             if (diagramDataContext.IsSimulationRunning)
             {
                 mouseButtonEventArgs.Handled = true;
-                AssociatedObject.ContextMenu.IsOpen = false;
+                if (AssociatedObject.ContextMenu != null)
+                    AssociatedObject.ContextMenu.IsOpen = false;
                 return;
             }
 
@@ -255,7 +256,8 @@ namespace Sollemex.LogicModule.Editor.UiElements.Behaviors
                 return;
 
             mouseButtonEventArgs.Handled = true;
-            AssociatedObject.ContextMenu.IsOpen = false;
+            if (AssociatedObject.ContextMenu != null)
+                AssociatedObject.ContextMenu.IsOpen = false;
         }
 
         private void OnUnloaded(object sender, RoutedEventArgs routedEventArgs)
