@@ -96,7 +96,7 @@ namespace Sollemex.LogicModule.Editor.UiElements.Behaviors
 		{
 			// With AddOnlyAvailableTags set, text that is not an exact entry of ItemsSource is
 			// left in the box unchanged.
-			if (!base.AssociatedObject.ItemsSource.OfType<string>().Contains(base.AssociatedObject.SearchText) && this.AddOnlyAvailableTags)
+			if (this.AddOnlyAvailableTags && (base.AssociatedObject.ItemsSource == null || !base.AssociatedObject.ItemsSource.OfType<string>().Contains(base.AssociatedObject.SearchText)))
 			{
 				return;
 			}
