@@ -144,7 +144,7 @@ namespace Sollemex.LogicModule.Editor.UiElements.Validation
             var inputPortType = input.MinimalPortType;
             if (output.MinimalPortType != null)
             {
-                return output.MinimalPortType.IsAssignableTo(inputPortType);
+                return output.MinimalPortType.IsAssignableTo(input.EffectivePortType);
             }
 
             return inputPortType.IsAssignableTo(output.EffectivePortType) || output.EffectivePortType.IsAssignableTo(inputPortType);
