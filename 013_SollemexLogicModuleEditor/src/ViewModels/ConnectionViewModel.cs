@@ -287,14 +287,16 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 
             var currentLengthList = this.Segments.Select(x => x.Length).ToList();
 
-            // With no cached lengths every segment change is ignored, so routing alone never marks
-            // the connection dirty.
+            // With no cached lengths the change only fills the cache, so the first routing alone
+            // never marks the connection dirty.
             if (this.lengthList == null || currentLengthList.SequenceEqual(this.lengthList))
             {
-                // no lengths cached or nothing changed --> do nothing
+                // no lengths cached or nothing changed --> only cache
+                this.lengthList = currentLengthList;
                 return;
             }
 
+            this.lengthList = currentLengthList;
             this.IsDirty = true;
         }
 
@@ -319,11 +321,11 @@ namespace Sollemex.LogicModule.Editor.ViewModels
                 return;
             }
 
-            // Can be null when the target node has no port with this name; action then receives
-            // null.
+            // Can be null when the target node has no port with this name; the point is then left
+            // as it is.
             var targetPoint =
                 target.ConnectionPoints.FirstOrDefault(x => x.Data is LogicPortViewModel lpv && lpv.Name == name);
-            if (conPoint == targetPoint)
+            if (targetPoint == null || conPoint == targetPoint)
             {
                 return;
             }
