@@ -338,11 +338,14 @@ namespace Sollemex.LogicModule.Editor.ViewModels.Container
                 var failedPackages = packages.Where(failed => reason.Equals(failed?.Reason)).ToArray();
                 if (failedPackages.Any())
                 {
-                    // Each matching group overwrites the level rather than taking the worst one,
-                    // so the last group wins. The calls below run in the order Exception, Skipped,
+                    // Each matching group overwrites the level, except that an Error level is kept
+                    // once set. The calls below run in the order Exception, Skipped,
                     // AlreadyExists, NothingSerious. If one package failed with an exception and
-                    // another succeeded, the result is therefore Information.
-                    errorLevel = ReasonToMessageLevel(reason);
+                    // another succeeded, the result is therefore Error.
+                    if (errorLevel != InfoMessageEventLevel.Error)
+                    {
+                        errorLevel = ReasonToMessageLevel(reason);
+                    }
                     // This blank line separates one reason group from the previous group.
                     // StringBuilderHelper.Append only adds a single line break, and only when the
                     // builder already holds text.
