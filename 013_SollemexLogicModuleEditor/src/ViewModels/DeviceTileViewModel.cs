@@ -914,7 +914,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
             this.suggestions = newSuggestions;
             // This refreshes the default view that the filter in LogicPages reads. The three
             // filter fields must be assigned before the refresh.
-            CollectionViewSource.GetDefaultView(this.Children).Refresh();
+            CollectionViewSource.GetDefaultView(this.Children)?.Refresh();
         }
 
         /// <summary>
@@ -931,8 +931,8 @@ namespace Sollemex.LogicModule.Editor.ViewModels
         /// </summary>
         public override void Dispose()
         {
-            // This throws when LogicPages was never assigned.
-            this.LogicPages.ForEach(me => me.Dispose());
+            // Pages are disposed only when LogicPages was assigned.
+            this.LogicPages?.ForEach(me => me.Dispose());
             base.Dispose();
         }
 
