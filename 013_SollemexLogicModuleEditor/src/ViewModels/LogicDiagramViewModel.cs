@@ -1506,7 +1506,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 
         private static void RefocusSelectedNode()
         {
-            var selectedNode = Application.Current.MainWindow.GetVisualChildren<DiagramNodeElement>().SingleOrDefault(x => x.IsSelected);
+            var selectedNode = Application.Current.MainWindow.GetVisualChildren<DiagramNodeElement>().FirstOrDefault(x => x.IsSelected);
             selectedNode?.Focus();
         }
 
