@@ -82,7 +82,8 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 
             // The scope name is tied to the project, so each project gets its own named scope.
             var scopeLifetimeName = "LogicEditor" + idObject.GetProjectId();
-            // Each navigation replaces the previous scope reference without disposing it.
+            // Each navigation disposes the previous scope before replacing it.
+            this.editorScope?.Dispose();
             this.editorScope = this.rootScope.BeginLifetimeScope(scopeLifetimeName);
 
             var containerBuilder = new ContainerBuilder();
