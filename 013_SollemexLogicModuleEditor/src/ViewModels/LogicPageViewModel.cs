@@ -236,16 +236,16 @@ namespace Sollemex.LogicModule.Editor.ViewModels
       get => isActive;
       set
       {
-        // The marker is derived from IsActive, so it is refreshed on every assignment, including
-        // one that leaves the value unchanged.
-        this.RaisePropertyChanged(() => ShowTileUnavailableMarker, RaisePropertyChanged);
-
         // Only a real change is written back; this also stops a loop with IsActiveChanged, which
         // assigns the model value to this property.
         if (SetProperty(ref isActive, value))
         {
           model.IsActive = value;
         }
+
+        // The marker is derived from IsActive, so it is refreshed on every assignment, including
+        // one that leaves the value unchanged.
+        this.RaisePropertyChanged(() => ShowTileUnavailableMarker, RaisePropertyChanged);
       }
     }
 
