@@ -325,7 +325,13 @@ namespace Sollemex.LogicModule.Editor.ViewModels
         public bool HasValueAssigned
         {
             get => hasValueAssigned;
-            set => SetProperty(ref hasValueAssigned, value);
+            set
+            {
+                if (SetProperty(ref hasValueAssigned, value))
+                {
+                    ResetParameterCommand.RaiseCanExecuteChanged();
+                }
+            }
         }
 
         public bool IsConnected
@@ -993,8 +999,8 @@ namespace Sollemex.LogicModule.Editor.ViewModels
 
             // Without a declared output type, the connection is allowed when the two types are
             // assignable in either direction. The effective type can be null for an uninferred Any
-            // port, and the dereference here relies on it being set.
-            return remotePort.LeastSpecificInputPortType.IsAssignableTo(localPort.EffectivePortType) || localPort.EffectivePortType.IsAssignableTo(remotePort.LeastSpecificInputPortType);
+            // port, so it is only dereferenced when set.
+            return remotePort.LeastSpecificInputPortType.IsAssignableTo(localPort.EffectivePortType) || localPort.EffectivePortType?.IsAssignableTo(remotePort.LeastSpecificInputPortType) == true;
         }
 
         /// <summary>
@@ -1164,6 +1170,7 @@ namespace Sollemex.LogicModule.Editor.ViewModels
             node.UpdateVisibility(this);
             this.RaisePropertyChanged(() => IsVisible);
             this.RaisePropertyChanged(() => IsInput);
+            ResetParameterCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
