@@ -24,9 +24,9 @@ namespace Sollemex.LogicModule.Editor.ViewModels.ValueHolders
             this.PortViewModel = portViewModel;
             // The cast throws InvalidCastException if the given port type is not a StructPortType.
             this.type = (StructPortType)type;
-            // The Select is lazy, so each enumeration creates new member view models; a null
+            // The member view models are created once and kept in a list; a null
             // Members list leaves this null, which Dispose checks for.
-            this.StructMemberViewModels = this.PortViewModel.Model.Members != null ? this.PortViewModel.Model.Members.Select(x => new LogicPortViewModel(x, portViewModel.Edge, portViewModel.Node)) : null;
+            this.StructMemberViewModels = this.PortViewModel.Model.Members != null ? this.PortViewModel.Model.Members.Select(x => new LogicPortViewModel(x, portViewModel.Edge, portViewModel.Node)).ToList() : null;
 
             // Text fields start empty rather than null.
             this.ValueAsLongText = string.Empty;
@@ -105,8 +105,8 @@ namespace Sollemex.LogicModule.Editor.ViewModels.ValueHolders
             // finalizer.
             if (disposing && this.StructMemberViewModels != null)
             {
-                // Because the sequence is lazy, this loop disposes freshly created instances, not
-                // ones handed out earlier.
+                // The list is materialized, so this loop disposes the same instances handed out
+                // earlier.
                 foreach (var logicPortViewModel in this.StructMemberViewModels)
                 {
                     logicPortViewModel.Dispose();
