@@ -26,7 +26,7 @@ namespace Selsatia.Service.Configuration.Assembler
     {
         /// <summary>
         /// Raw Atom feed header written verbatim; placeholder 0 is the feed id, 1 the link
-        /// relation, 2 the href. Values are not XML-escaped.
+        /// relation, 2 the href. Values must be XML-escaped before formatting.
         /// </summary>
         internal const string FeedElementsFormatString = @"<title type=""text""/><id>{0}</id><updated>1970-01-01T00:00:00+01:00</updated><author><name>Service</name></author><link rel=""{1}"" href=""{2}"" />";
 
@@ -178,7 +178,7 @@ namespace Selsatia.Service.Configuration.Assembler
 
         private static string BuildFeedElements(string atomId, Uri url, Access access)
         {
-            return string.Format(FeedElementsFormatString, atomId, access == Access.Read ? "self" : "edit", url);
+            return string.Format(FeedElementsFormatString, System.Security.SecurityElement.Escape(atomId), access == Access.Read ? "self" : "edit", System.Security.SecurityElement.Escape(Convert.ToString(url)));
         }
 
         private void CreateDocumentEntry(SyndicationItem item, XmlEntity xmlEntity, RestUri selfUrl, Access access)
