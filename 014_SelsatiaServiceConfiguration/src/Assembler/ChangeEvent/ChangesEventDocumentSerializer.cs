@@ -10,8 +10,7 @@ namespace Selsatia.Service.Configuration.Assembler.ChangeEvent
 {
     /// <summary>
     /// Turns a changes-event document into one XML element whose root is named ChangesEvent. One
-    /// root element is built once and reused for every call, so instances must not be shared
-    /// between callers that keep the result.
+    /// root element is built once and reused for every call; each call returns a copy of it.
     /// </summary>
     public class ChangesEventDocumentSerializer : IChangesEventDocumentSerializer
     {
@@ -47,8 +46,7 @@ namespace Selsatia.Service.Configuration.Assembler.ChangeEvent
         private readonly IEntityKeyFactory entityKeyFactory;
 
         /// <summary>
-        /// Shared root element. Every call to Serialize clears and refills it, so any element
-        /// returned earlier is changed by the next call.
+        /// Shared root element. Every call to Serialize clears and refills it and returns a copy.
         /// </summary>
         private readonly XElement document;
 
@@ -65,8 +63,7 @@ namespace Selsatia.Service.Configuration.Assembler.ChangeEvent
         public XElement Serialize(IChangesEventDocument document)
         {
             // The lock keeps two threads from clearing and filling the shared root at the same
-            // time. It does not protect a caller that reads the returned element after the lock is
-            // released.
+            // time. The returned element is a copy taken inside the lock.
             lock (this.document)
             {
                 // RemoveNodes drops only child nodes and keeps the attributes. So when Source is
@@ -87,7 +84,7 @@ namespace Selsatia.Service.Configuration.Assembler.ChangeEvent
                     this.document.SetAttributeValue(FullQualifiedTemplateSourceAttributeName, Enum.GetName(typeof(EventSource), document.Source));
                 }
 
-                return this.document;
+                return new XElement(this.document);
             }
         }
 
