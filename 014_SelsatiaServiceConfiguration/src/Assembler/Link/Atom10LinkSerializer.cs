@@ -168,9 +168,17 @@ namespace Selsatia.Service.Configuration.Assembler.Link
 
         private string CutRelativeBaseUri(string url)
         {
-            // Replace removes every occurrence of the base, not just a leading prefix; for
-            // example, base "api" turns "/api/x/api" into "x/".
-            return url.Replace(this.baseUrl, string.Empty).TrimStart('/');
+            // Only a leading base made of whole path segments is removed; for example, base "api"
+            // turns "/api/x/api" into "x/api".
+            var path = url.TrimStart('/');
+            var prefix = this.baseUrl.TrimEnd('/');
+            if (prefix.Length > 0 && path.StartsWith(prefix, StringComparison.Ordinal)
+                && (path.Length == prefix.Length || path[prefix.Length] == '/' || path[prefix.Length] == '?'))
+            {
+                path = path.Substring(prefix.Length);
+            }
+
+            return path.TrimStart('/');
         }
     }
 }
