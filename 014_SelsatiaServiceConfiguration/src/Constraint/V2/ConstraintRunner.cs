@@ -30,9 +30,9 @@ namespace Selsatia.Service.Configuration.Constraint.V2
         public bool Resolve(IEnumerable<IDocument> documents, IDocument document)
         {
             var complementaryDocumentSet = GetComplementaryDocumentSet(documents, document);
-            // Any short-circuits here too, so once one constraint reports a resolution the
-            // remaining constraints never get a chance to resolve.
-            return constraints.Select(c => c.Resolve(complementaryDocumentSet, document)).Any(ret => ret);
+            // The results are materialised before Any inspects them, so every constraint gets a
+            // chance to resolve even after one reports a resolution.
+            return constraints.Select(c => c.Resolve(complementaryDocumentSet, document)).ToList().Any(ret => ret);
         }
 
         private static IEnumerable<IDocument> GetComplementaryDocumentSet(IEnumerable<IDocument> documents, IDocument document)
