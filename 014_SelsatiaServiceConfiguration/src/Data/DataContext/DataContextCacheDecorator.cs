@@ -14,6 +14,7 @@ namespace Selsatia.Service.Configuration.Data.DataContext
     {
         private readonly IDataContextFactory decoratedFactory;
         private IDictionary<int, IDataContext> cache = new Dictionary<int, IDataContext>();
+        private readonly object cacheLock = new object();
 
         public DataContextCacheDecorator(IDataContextFactory decoratedFactory)
         {
@@ -25,27 +26,39 @@ namespace Selsatia.Service.Configuration.Data.DataContext
             var threadId = Thread.CurrentThread.ManagedThreadId;
             // A cached context is returned whatever project or event collector is passed, so later
             // arguments on the same thread are ignored.
-            if (cache.ContainsKey(threadId))
+            lock (cacheLock)
             {
-                return cache[threadId];
+                if (cache.ContainsKey(threadId))
+                {
+                    return cache[threadId];
+                }
             }
             var context = decoratedFactory.CreateWithUndo(projectId, eventCollector);
             // Dictionary.Add throws if another call for the same thread id added an entry in
             // between.
-            cache.Add(threadId, context);
+            lock (cacheLock)
+            {
+                cache.Add(threadId, context);
+            }
             return context;
         }
 
         public IDataContext CreateWithoutUndo(IEventCollector eventCollector = null)
         {
             var threadId = Thread.CurrentThread.ManagedThreadId;
-            if (cache.ContainsKey(threadId))
+            lock (cacheLock)
             {
-                return cache[threadId];
+                if (cache.ContainsKey(threadId))
+                {
+                    return cache[threadId];
+                }
             }
 
             var context = decoratedFactory.CreateWithoutUndo(eventCollector);
-            cache.Add(threadId, context);
+            lock (cacheLock)
+            {
+                cache.Add(threadId, context);
+            }
             return context;
         }
 
@@ -68,10 +81,13 @@ namespace Selsatia.Service.Configuration.Data.DataContext
         private void ClearDataContext(IDataContext dataContext)
         {
             // Single throws if the same context is cached under more than one thread id.
-            if (cache.Any(kvp => kvp.Value == dataContext))
+            lock (cacheLock)
             {
-                var entry = cache.Single(kvp => kvp.Value == dataContext);
-                cache.Remove(entry);
+                if (cache.Any(kvp => kvp.Value == dataContext))
+                {
+                    var entry = cache.Single(kvp => kvp.Value == dataContext);
+                    cache.Remove(entry);
+                }
             }
         }
     }
