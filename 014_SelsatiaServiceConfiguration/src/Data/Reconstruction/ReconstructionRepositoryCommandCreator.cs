@@ -64,9 +64,8 @@ namespace Selsatia.Service.Configuration.Data.Reconstruction
         {
             var command = (SQLiteCommand)connection.CreateCommand();
             command.CommandText = string.Format(insertIntoMainDML, SqliteSqlDefinitions.MainEntityTableName);
-            // parentId is dereferenced without a check, so a file without a parent key throws
-            // here.
-            AddParametersToCommand(id.Value, url.ToString(), parentId.Value, collectionUid, created, lastmodified, command);
+            // A file without a parent key is stored with a NULL parent id, like root entities.
+            AddParametersToCommand(id.Value, url.ToString(), parentId?.Value, collectionUid, created, lastmodified, command);
 
             // Content is bound as a binary blob, with the whole stream read into memory.
             IDbDataParameter dbDataParameter = command.Parameters.Add("@content", DbType.Binary);
