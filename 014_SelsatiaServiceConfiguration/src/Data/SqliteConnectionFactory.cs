@@ -53,7 +53,7 @@ namespace Selsatia.Service.Configuration.Data
             }
 
             // Every app setting key is tried as a builder property; unmatched names are skipped.
-            // Constructor arguments take effect only for keys that also appear in AppSettings.
+            // Non-null constructor arguments are applied afterwards, whether or not AppSettings has their key.
             foreach (string propName in ConfigurationManager.AppSettings)
             {
                 // A null constructor value falls back to the app setting value.
@@ -61,6 +61,11 @@ namespace Selsatia.Service.Configuration.Data
                     ? startParameterList[propName]
                     : this.GetConfigValueFromStartArgsOrAppSettings(propName);
                 SetConnectionProperty(connStrBuilder, propName, startValue);
+            }
+
+            foreach (var startParameter in startParameterList.Where(p => p.Value != null))
+            {
+                SetConnectionProperty(connStrBuilder, startParameter.Key, startParameter.Value);
             }
 
             connectionString = connStrBuilder.ConnectionString;
