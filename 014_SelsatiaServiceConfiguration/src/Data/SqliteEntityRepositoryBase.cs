@@ -521,6 +521,8 @@ namespace Selsatia.Service.Configuration.Data
         {
             CreateInsertCommand();
 
+            ((IDataParameter)insertCommand.Parameters[5]).DbType = DbType.String;
+
             // created fills both created and lastmodified. A null ParentId stores NULL as
             // parentid.
             SetParameterValues(insertCommand, id, ParentId?.Value, created, created, CollectionUid, content, url.ToString());
