@@ -14,7 +14,7 @@ namespace Selsatia.Service.Configuration.Data
         {
             // With shared cache, all connections see one database. It lasts only while at least
             // one connection stays open.
-            connectionString = "file:memory.db?mode=memory&cache=shared";
+            connectionString = "FullUri=file:memory.db?mode=memory&cache=shared";
         }
 
         public IDbConnection Create()
