@@ -27,10 +27,10 @@ namespace Selsatia.Service.Configuration.Data.Undo.Converter
         /// <returns>Enumeration of Eventargs</returns>
         public IEnumerable<ResourceChangedEventArgs> Convert(IChangeInfo changeInfo, DateTime changedTime)
         {
-            // Stays null when the category matches no case, or when an Entity or File change is
-            // neither an insert/delete nor an update change info, so callers may receive null
-            // rather than an empty list.
-            IList<ResourceChangedEventArgs> retVal = null;
+            // Stays empty when the category matches no case, or when an Entity or File change is
+            // neither an insert/delete nor an update change info, so callers receive an empty
+            // list rather than null.
+            IList<ResourceChangedEventArgs> retVal = new List<ResourceChangedEventArgs>();
             switch (changeInfo.Category)
             {
                 case EntityCategory.Entity:
