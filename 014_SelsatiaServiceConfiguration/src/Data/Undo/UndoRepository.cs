@@ -217,8 +217,7 @@ namespace Selsatia.Service.Configuration.Data.Undo
                 {
                     while (reader.Read())
                     {
-                        // Unlike CreateEntry, this reads column 5 even when there is no change log
-                        // ID.
+                        // Like CreateEntry, this reads column 5 only when there is a change log ID.
                         var changeLogId = reader.GetValue(4) as string;
 
                         var entry = new UndoLogEntry(new EntityKeyString(reader.GetString(0)),
@@ -228,8 +227,14 @@ namespace Selsatia.Service.Configuration.Data.Undo
                                                      reader.GetInt32(1),
                                                      bool.Parse(reader.GetString(2)),
                                                      new Uri(reader.GetString(8), UriKind.Relative));
-                        entry.ChangeLogEntryId = new EntityKeyString(changeLogId);
-                        entry.ChangelogContent = reader.GetString(5);
+                        if (changeLogId != null)
+                        {
+                            entry.ChangeLogEntryId = new EntityKeyString(changeLogId);
+                            if (!reader.IsDBNull(5))
+                            {
+                                entry.ChangelogContent = reader.GetString(5);
+                            }
+                        }
 
                         yield return entry;
                     }
@@ -823,7 +828,13 @@ namespace Selsatia.Service.Configuration.Data.Undo
                 {
                     while (reader.Read())
                     {
-                        yield return UndoStep.FromSqlDataReader(reader);
+                        var undoStep = UndoStep.FromSqlDataReader(reader);
+
+                        // Device and File steps are handled by the entity pass.
+                        if (undoStep.Type != EntityCategory.Device && undoStep.Type != EntityCategory.File)
+                        {
+                            yield return undoStep;
+                        }
                     }
                 }
             }

@@ -114,7 +114,8 @@ namespace Selsatia.Service.Configuration.Handler.UndoRedo
                         {
                             if (changeLog != null)
                             {
-                                logs.Foreach(
+                                // An entry without a change log (a batch without history key) has none to record.
+                                logs.Where(ule => ule.ChangelogContent != null).Foreach(
                                     ule =>
                                         changeLog.CreateChangeLogUndoRedoEntry(
                                             undoRedoParameter.IsUndo
