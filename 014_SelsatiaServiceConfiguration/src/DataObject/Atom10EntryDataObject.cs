@@ -30,9 +30,10 @@ namespace Selsatia.Service.Configuration.DataObject
     {
       using (var reader = XmlReader.Create(inStream))
       {
-        // Reads the incoming entry into the existing SyndicationItem instead of replacing the
-        // Entry property.
-        this.Entry.GetAtom10Formatter().ReadFrom(reader);
+        // Reads the incoming entry and replaces the Entry property with the item that was read.
+        var formatter = this.Entry.GetAtom10Formatter();
+        formatter.ReadFrom(reader);
+        this.Entry = formatter.Item;
       }
     }
 
