@@ -27,9 +27,10 @@ namespace Selsatia.Service.Configuration.DataObject
     {
       using (var reader = XmlReader.Create(inStream))
       {
-        // Reads the incoming feed into the existing Feed instance rather than swapping it for a
-        // new one.
-        this.Feed.GetAtom10Formatter().ReadFrom(reader);
+        // Reads the incoming feed and replaces Feed with the parsed instance.
+        var formatter = this.Feed.GetAtom10Formatter();
+        formatter.ReadFrom(reader);
+        this.Feed = formatter.Feed;
       }
     }
 
