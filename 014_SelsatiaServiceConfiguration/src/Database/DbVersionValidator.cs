@@ -91,8 +91,13 @@ namespace Selsatia.Service.Configuration.Database
                 }
                 catch (IOException)
                 {
-                    // Any IOException, including an existing target file, moves on to the next
-                    // number. The loop ends only after a move succeeds.
+                    // Only an existing target file moves on to the next number. Any other
+                    // IOException is passed to the caller.
+                    if (!File.Exists(this.filePath) || !File.Exists(Path.Combine(directory, "backup", "Backup" + counter.ToString() + ".db")))
+                    {
+                        throw;
+                    }
+
                     counter++;
                 }
             }
