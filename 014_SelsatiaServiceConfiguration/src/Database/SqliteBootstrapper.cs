@@ -116,7 +116,7 @@ namespace Selsatia.Service.Configuration.Database
                 // When filePath has no directory part, GetDirectoryName returns an empty string,
                 // and Directory.CreateDirectory throws on that.
                 var directoryPath = Path.GetDirectoryName(filePath);
-                if (!Directory.Exists(directoryPath))
+                if (!string.IsNullOrEmpty(directoryPath) && !Directory.Exists(directoryPath))
                 {
                     Log.Debug("Creating database directory " + directoryPath);
                     Directory.CreateDirectory(directoryPath);
