@@ -222,9 +222,11 @@ namespace Selsatia.Service.Configuration.Dto.Association
 
         private IEnumerable<LinkEnd> GetLinkEnds(XmlReader reader)
         {
-            // The first End is found by searching forward. The second must be the next End sibling
+            // The first End is found among the association's descendants. The second must be the next End sibling
             // of the first.
-            if (reader.ReadToFollowing("End", Definitions.ConfigurationXmlNamespace.NamespaceName))
+            reader.MoveToElement();
+            var foundFirst = reader.ReadToDescendant("End", Definitions.ConfigurationXmlNamespace.NamespaceName);
+            if (foundFirst)
             {
                 var hrefUri = new RestUri(reader["href"], UriKind.RelativeOrAbsolute);
                 var sortIndex = reader["sortindex"];
@@ -232,7 +234,7 @@ namespace Selsatia.Service.Configuration.Dto.Association
                 yield return this.linkEndFactory.Create(hrefUri, hrefUri.UriPart, sortIndex);
             }
 
-            if (reader.ReadToNextSibling("End", Definitions.ConfigurationXmlNamespace.NamespaceName))
+            if (foundFirst && reader.ReadToNextSibling("End", Definitions.ConfigurationXmlNamespace.NamespaceName))
             {
                 var hrefUri = new RestUri(reader["href"], UriKind.RelativeOrAbsolute);
                 var sortIndex = reader["sortindex"];
