@@ -57,13 +57,12 @@ namespace Selsatia.Service.Configuration.EntityContainer
         /// </summary>
         public IEnumerable<IEntry> GetEntries()
         {
-            // Keys are matched with Contains, not EndsWith. A key such as a.xml.bin is treated as
-            // xml, because xml is tested first.
+            // The xml key is matched with EndsWith; the other keys are matched with Contains.
             using (var reader = ReaderFactory.Open(CopyMemoryStreamIfBufferingTrue))
             {
                 while (reader.MoveToNextEntry())
                 {
-                    if (reader.Entry.Key.Contains("." + EntityContainerConsts.XmlFilenameExtension))
+                    if (reader.Entry.Key.EndsWith("." + EntityContainerConsts.XmlFilenameExtension, StringComparison.Ordinal))
                     {
                         yield return entryFactory.CreateDocumentEntry(GetContentFromReaderEntry(reader), ExtractUri(reader, EntityContainerConsts.XmlFilenameExtension));
                     }
