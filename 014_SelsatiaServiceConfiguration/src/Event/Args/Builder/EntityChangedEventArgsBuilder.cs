@@ -62,15 +62,15 @@ namespace Selsatia.Service.Configuration.Event.Args.Builder
         public EntityChangedEventArgs Build()
         {
             // The collection is built from the last path segments of the self URL. For
-            // "/a/devices/42" the split gives ["", "a", "devices", "42"], so the collection is
+            // "/$a/devices/$42" the split gives ["", "$a", "devices", "$42"], so the collection is
             // ":devices", then "a" is prefixed, giving "a:devices". The URL needs at least two
             // segments, or indexing at Count - 2 throws.
             var separatedUrl = ((Uri)selfUrl).OriginalString.Split('/');
             var collection = ":" + separatedUrl[separatedUrl.Count() - 2];
-            if (separatedUrl.Count() > 2)
+            if (separatedUrl.Count() > 2 && separatedUrl[separatedUrl.Count() - 3].Length > 0)
             {
-                // Substring(1) drops the first character of the segment two before the last one,
-                // and throws if that segment is empty.
+                // Substring(1) drops the '$' of the parent id segment, as in RestUri.CollectionUrn
+                // ("42:devices" for ".../$42/devices/$7"). An empty segment adds no prefix.
                 collection = separatedUrl[separatedUrl.Count() - 3].Substring(1) + collection;
             }
 
