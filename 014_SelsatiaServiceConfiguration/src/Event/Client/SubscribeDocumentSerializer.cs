@@ -26,7 +26,7 @@ namespace Selsatia.Service.Configuration.Event.Client
             ITemplateProvider tp = new XmlTemplateProvider();
             
             XDocument reset = XDocument.Parse(tp.Get("subscribe"));
-            reset.Root.Elements(Definitions.ConfigurationXmlNamespace + "EventTrigger").Foreach(xe => xe.Remove());
+            reset.Root.Elements(Definitions.ConfigurationXmlNamespace + "EventTrigger").Remove();
             return new SubscribeDocumentSerializer(reset);
         }
 
