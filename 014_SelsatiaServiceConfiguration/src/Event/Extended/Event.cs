@@ -88,7 +88,7 @@ namespace Selsatia.Service.Configuration.Event.Extended
             this.Dispatcher.Event -= onNotify;
 
             // List.Remove uses delegate equality, so only one matching entry is removed per call.
-            if (this.notifyActions.Any(action => ReferenceEquals(action, onNotify)))
+            if (this.notifyActions.Contains(onNotify))
             {
                 this.notifyActions.Remove(onNotify);
             }
