@@ -51,8 +51,10 @@ namespace Selsatia.Service.Configuration.Event.Filter
 
         private IEnumerable<ResourceChangedEventArgs> FindChildrenEvents(Uri url, IEnumerable<ResourceChangedEventArgs> events)
         {
-            // Plain string prefix match: "/a/b" also matches "/a/bc".
-            return events.Where(e => e.Url.ToString().StartsWith(url.ToString()));
+            // Matches the URL itself and URLs below it: "/a/b" matches "/a/b/c" but not "/a/bc".
+            var parent = url.ToString();
+            var childPrefix = parent.TrimEnd('/') + "/";
+            return events.Where(e => e.Url.ToString() == parent || e.Url.ToString().StartsWith(childPrefix));
         }
 
         private bool IsDeleteEvent(ResourceChangedEventArgs e)
