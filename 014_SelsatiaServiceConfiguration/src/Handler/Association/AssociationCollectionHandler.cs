@@ -73,7 +73,7 @@ namespace Selsatia.Service.Configuration.Handler.Association
             var requestUri = httpRequest.Url.TrimmedBaseUri();
             var stringBuilder = new System.Text.StringBuilder();
             httpRequest.Query.Foreach(kvp => stringBuilder.AppendFormat("{0}={1};", kvp.Key, kvp.Value));
-            Log.DebugFormat("Create (URI = {0}, Type = {1}, Values = {2}).", requestUri, dataObject.ContentType, stringBuilder);
+            Log.DebugFormat("Create (URI = {0}, Type = {1}, Values = {2}).", requestUri, dataObject?.ContentType, stringBuilder);
             // Only a BinaryDataObject carries content the parser can read. Any other body,
             // including none, gets a 400 before a data context is taken from the pool.
             if (!(dataObject is DataObject.BinaryDataObject binaryObject))
