@@ -40,9 +40,8 @@ namespace Selsatia.Service.Configuration.Handler.ChangesEvent.DateOrderedList
         {
             lock (this.dictionaryMutex)
             {
-                // Where is lazy, so this filter runs after the lock is released, when the caller
-                // enumerates it.
-                return this.Where(item => item.Key.ToUniversalTime() > than.ToUniversalTime());
+                // The filter is materialised while the lock is held, so the caller enumerates a copy.
+                return this.Where(item => item.Key.ToUniversalTime() > than.ToUniversalTime()).ToList();
             }
         }
 
