@@ -56,11 +56,11 @@ namespace Selsatia.Service.Configuration.Handler
 
         public MemoryDumper(string filePath)
         {
-            // OpenOrCreate does not truncate, so writing starts at offset zero and overwrites an
-            // existing file's bytes in place.
+            // Append creates the file if missing and otherwise starts writing after the
+            // existing file's bytes.
             stream = File.Open(
                 filePath,
-                FileMode.OpenOrCreate,
+                FileMode.Append,
                 FileAccess.Write
             );
 
