@@ -37,6 +37,12 @@ namespace Selsatia.Service.Configuration.Knx
 
         public GroupAddress GetGroupAddress(string currentLine)
         {
+            // An empty stream gives a null line, which holds no address.
+            if (currentLine == null)
+            {
+                return null;
+            }
+
             OnDemandFindSeperator(currentLine);
             OnDemandCreateRegex(this.RegexPattern);
 
@@ -47,7 +53,7 @@ namespace Selsatia.Service.Configuration.Knx
 
         private void OnDemandFindSeperator(string lineContent)
         {
-            if (this.Seperator == '\0')
+            if (this.Seperator == '\0' && lineContent != null)
             {
                 FindSeperator(lineContent);
             }
