@@ -76,7 +76,8 @@ namespace Selsatia.Service.Configuration.Knx
         private GroupRange CreateGroupRange(GroupRange theParentRange)
         {
             ushort rangeStart, rangeEnd;
-            if (ushort.TryParse(this.xmlReader.GetAttribute("RangeStart"), out rangeStart) && 
+            // An empty range has no end tag to pop it, so it is not pushed.
+            if (!this.xmlReader.IsEmptyElement && ushort.TryParse(this.xmlReader.GetAttribute("RangeStart"), out rangeStart) && 
                 ushort.TryParse(this.xmlReader.GetAttribute("RangeEnd"), out rangeEnd))
             {
                 theParentRange = new GroupRange(this.xmlReader.GetAttribute("Name"), rangeStart, rangeEnd, theParentRange);
@@ -91,7 +92,11 @@ namespace Selsatia.Service.Configuration.Knx
             {
                 if (this.xmlReader.IsStartElement("GroupRange"))
                 {
-                    this.parentRange = this.CreateGroupRange(theParentRange);
+                    this.parentRange = this.CreateGroupRange(this.parentRange);
+                }
+                else if (this.xmlReader.LocalName == "GroupRange" && this.xmlReader.NodeType == XmlNodeType.EndElement)
+                {
+                    this.parentRange = this.parentRange.Parent;
                 }
 
                 if (this.xmlReader.IsStartElement("GroupAddress"))
