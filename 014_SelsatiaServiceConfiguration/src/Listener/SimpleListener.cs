@@ -84,6 +84,8 @@ namespace Selsatia.Service.Configuration.Listener
 
         public void Dispose()
         {
+            this.stopping = true;
+
             this.httpListener.Stop();
             this.httpListener.Close();
         }
