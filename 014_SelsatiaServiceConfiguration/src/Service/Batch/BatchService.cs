@@ -90,11 +90,14 @@ namespace Selsatia.Service.Configuration.Service.Batch
         }
 
         // Create changelog entry, if a change log key was provided
-        this.CreateChangeLogEntry(
-            defaultDataContext,
-            projectUrl,
-            containerReader.ChangeLogKey,
-            containerReader.ChangeLogParameter);
+        if (defaultDataContext != null)
+        {
+          this.CreateChangeLogEntry(
+              defaultDataContext,
+              projectUrl,
+              containerReader.ChangeLogKey,
+              containerReader.ChangeLogParameter);
+        }
 
         // Events are filtered and published before Commit, so subscribers are notified while the
         // transaction is still open. A failed publish rolls everything back.
