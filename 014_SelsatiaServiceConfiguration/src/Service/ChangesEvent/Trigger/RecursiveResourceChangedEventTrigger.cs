@@ -28,9 +28,21 @@ namespace Selsatia.Service.Configuration.Service.ChangesEvent.Trigger {
 
 		public RestUri TriggerUrl { get; private set; }
 
+		private bool IsInSubtree(string url) {
+			var lowered = url.ToLowerInvariant();
+			if (!lowered.StartsWith(relativeTriggerUrl)) {
+				return false;
+			}
+			if (lowered.Length == relativeTriggerUrl.Length || relativeTriggerUrl.EndsWith("/")) {
+				return true;
+			}
+			var next = lowered[relativeTriggerUrl.Length];
+			return next == '/' || next == '?';
+		}
+
 		public bool Match(ResourceChangedEventArgs args) {
 			if (args is EntityChangedEventArgs || args is CollectionResetEventArgs) {
-				return args.Url.TrimBase().ToLowerInvariant().StartsWith(relativeTriggerUrl);
+				return IsInSubtree(args.Url.TrimBase());
 			}
 
 			var associationArgs = args as AssociationChangedEventArgs;
@@ -38,7 +50,7 @@ namespace Selsatia.Service.Configuration.Service.ChangesEvent.Trigger {
 			if (associationArgs != null && associationArgs.Association.Ends != null) {
 				// A link matches when either end lies inside the subtree; links without ends never
 				// match.
-				return associationArgs.Association.Ends.Any(end => end.Href.TrimBase().ToLowerInvariant().StartsWith(relativeTriggerUrl));
+				return associationArgs.Association.Ends.Any(end => IsInSubtree(end.Href.TrimBase()));
 			}
 
 			return false;
