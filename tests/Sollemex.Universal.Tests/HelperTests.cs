@@ -94,6 +94,17 @@ namespace Selsatia.Sollemex.Universal.Tests
         }
 
         [Fact]
+        public void GroupAddressTextThatDoesNotParseIsRefusedButEmptyTextIsNoAddress()
+        {
+            Assert.True(Parser.GroupAddressValue.TryParse("1/2/3", out var valid));
+            Assert.Equal(2563, valid.Address);
+            Assert.False(Parser.GroupAddressValue.TryParse("1/2/300", out _));
+            Assert.False(Parser.GroupAddressValue.TryParse("abc", out _));
+            Assert.True(Parser.GroupAddressValue.TryParse("", out var empty));
+            Assert.Equal(Parser.GroupAddressValue.Empty, empty);
+        }
+
+        [Fact]
         public void FeatureToggleAnswersSetAndUnknownFeatures()
         {
             FeatureToggle.Instance["UseShowModal"] = true;
