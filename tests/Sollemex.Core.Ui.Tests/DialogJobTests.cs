@@ -8,6 +8,7 @@ using Moq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Licensing;
 using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
@@ -15,6 +16,7 @@ using Selsatia.Sollemex.Core.Contracts.Releases;
 using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
 using Selsatia.Sollemex.Core.Ui.Common;
 using Selsatia.Sollemex.Core.Ui.Components.Slots;
+using Selsatia.Sollemex.Core.Ui.Firmware;
 using Selsatia.Sollemex.Core.Ui.Interfaces.Common;
 using Selsatia.Sollemex.Core.Ui.Releases;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.FirmwareUpdate;
@@ -142,6 +144,29 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 			Assert.Equal(new[] { "Hub", "(EU)", "2.1.3" }, new[] { update.Name, update.VariationName, update.DisplayVersion });
 			notifier.Verify(n => n.Notify(It.IsAny<string>(), level));
 			Assert.False(((ReleasedUpdateItemViewModel)update).DownloadRunning);
+		}
+
+		[Fact]
+		public async Task FirmwareProjectUpdateRunsAgainAfterARunThatFailed()
+		{
+			var package = Mock.Of<IPackageInformation>(p => p.PackageId == "Hub-2.1.3.9-10" && p.Name == "Hub" && p.FirmwareVersion == new Version(2, 1, 3, 9));
+			var update = Mock.Of<IFirmwareProjectUpdateItem>(u => u.Package == package && u.Progress == Mock.Of<IProgress>());
+			var localPackages = new Mock<ILocatableDevicePackageCollection>();
+			// The local packages cannot be read in the first run; in the second the package is there.
+			localPackages.SetupSequence(l => l.InitializeAsync()).ThrowsAsync(new IOException()).Returns(Task.CompletedTask);
+			localPackages.Setup(l => l["Hub-2.1.3.9-10"]).Returns(Mock.Of<IPackageDeviceModel>());
+			var devices = Mock.Of<IDevicesCollectionProvider>(d => d.GetAllPhysicalDevices() == new SelsatiaObservableCollection<IPhysicalDeviceModel>());
+			var templates = Mock.Of<IDeviceAddOrUpdateDefaultPackageOperation>(t => t.CanExecute(It.IsAny<IPackageDeviceModel>()));
+			var display = Mock.Of<IPackageDisplayInformationService>(d => d.GetDisplayInformation(It.IsAny<string>()) == Mock.Of<IPackageDisplayInformation>());
+			builder.RegisterType<FirmwareProjectUpdateService>().As<IFirmwareProjectUpdateService>().SingleInstance();
+			var service = Build(localPackages, Mock.Get(devices), Mock.Get(templates), Mock.Get(display), new Mock<IDownloadPackageService>(), new Mock<IDeviceUpdateOperation>(),
+				new Mock<IProgress>(), new Mock<IDeviceType>(), new Mock<IRepositoryWithNewItems>()).Resolve<IFirmwareProjectUpdateService>();
+
+			await Assert.ThrowsAsync<IOException>(() => service.UpdatePackages(new[] { update }));
+			var result = await service.UpdatePackages(new[] { update });
+
+			Assert.True(result.Success);
+			Assert.Equal("0 device(s) and 1 library template(s) updated.", result.Message);
 		}
 
 		[Theory]
