@@ -77,7 +77,7 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 			var project = container.Resolve<IProjectOperations>().Create("Harbour");
 			var settings = container.Resolve<IGeneralProjectSettingsViewModel>(TypedParameter.From(Mock.Of<ICurrentProjectProvider>(p => p.GetCurrentOpenedProject() == project)));
 
-			foreach (var invalid in new[] { "91, 8.5", "47.3, 181", "47.3 8.5", "north" })
+			foreach (var invalid in new[] { "91, 8.5", "47.3, 181", "47.3 8.5", "north", "47x3769, 8.5417" })
 			{
 				settings.DecimalDegrees = invalid;
 				Assert.False(settings.SaveDecimalDegreesCommand.CanExecute(null));
@@ -93,6 +93,27 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 				var stored = repository.GetById<IProjectModel>(project.Id);
 				Assert.Equal(new[] { "47.3769", "-8.5417" }, new[] { stored.Latitude, stored.Longitude });
 				Assert.Equal(settings.SelectedTimeZone.TimeZoneId, stored.TimeZoneId);
+			}
+		}
+
+		/// <summary>
+		/// The time configuration saves the update interval into the project, unless its validation refuses it.
+		/// </summary>
+		[Fact]
+		public void GeneralSettingsSaveTheUpdateIntervalWithTheTimeConfiguration()
+		{
+			var container = Build();
+			var project = container.Resolve<IProjectOperations>().Create("Pier");
+			var settings = (GeneralProjectSettingsViewModel)container.Resolve<IGeneralProjectSettingsViewModel>(TypedParameter.From(Mock.Of<ICurrentProjectProvider>(p => p.GetCurrentOpenedProject() == project)));
+
+			settings.UpdateInterval = 30;
+			settings.UpdateDateTimeConfigurationCommand.Execute(null);
+			settings.UpdateInterval = 0;
+			settings.UpdateDateTimeConfigurationCommand.Execute(null);
+
+			using (var repository = container.Resolve<IRepositoryFactory>().CreateRepository())
+			{
+				Assert.Equal(30, repository.GetById<IProjectModel>(project.Id).UpdateInterval);
 			}
 		}
 
