@@ -7,11 +7,14 @@ using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Channel;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.DevicePackage;
 using Selsatia.Sollemex.Core.Contracts.Navigation;
 using Selsatia.Sollemex.Core.Contracts.ProjectMetadata;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Reports;
+using Selsatia.Sollemex.Core.Contracts.User.Model;
 using Selsatia.Sollemex.Core.Ui.Reports;
 using Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.BuildingsAndDevices;
 using Selsatia.Sollemex.Modules.Visualization.Contracts.Service;
@@ -117,6 +120,31 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 
 			Mock.Get(reports.Resolve<IFunctionDatapointReportService>()).Verify(s => s.Add(blind, sources[0].Right));
 			Mock.Get(reports.Resolve<IFunctionChannelReportService>()).Verify(s => s.Add(light, sources[1].Right));
+		}
+
+		[Fact]
+		public void BuildingsAndDevicesReportListsADeviceWithoutIpConfigurationAndAFunctionNoUserMayUse()
+		{
+			var location = Mock.Of<ILocationModel>();
+			var gateway = Mock.Of<IPhysicalDeviceModel>(d => d.EntityName == "Gateway" && d.DeviceId == "D1" && d.ProductInformation == new ProductInfo("en", "Gateway", "4711"));
+			repository.Setup(r => r.GetAssociatedEntities<IPhysicalDeviceModel>(location, QualifiedName.Devices))
+				.Returns(new SelsatiaObservableCollection<IPhysicalDeviceModel>(new[] { gateway }));
+			var light = Function("Light", DataAssignmentSelection.Channel);
+			var guest = Mock.Of<IUserModel>(u => u.IsVisible && u.EntityName == "Guest");
+			var functions = Mock.Of<IFunctionService>(f => f.IsAccessConfigurable(light) && f.GetAssociatedUsers(light) == new SelsatiaObservableCollection<IUserModel>());
+			var users = Mock.Of<Contracts.User.Service.IUserService>(u => u.Users == new SelsatiaObservableCollection<IUserModel>(new[] { guest }) && u.IsVisuAccessConfigurable(guest));
+			var packages = Mock.Of<IPackageDisplayInformationService>(p => p.GetDisplayInformation(It.IsAny<string>()) == Mock.Of<IPackageDisplayInformation>(i => i.Suffix == ""));
+			var devices = new List<IGenericReportSource>();
+			var access = new List<IReportValueDataSource>();
+			builder.RegisterType<DeviceReportService>().As<IDeviceReportService>();
+			builder.RegisterType<FunctionAccessReportService>().As<IFunctionAccessReportService>();
+			var reports = Build(Mock.Get(functions), Mock.Get(users), Mock.Get(packages));
+
+			reports.Resolve<IDeviceReportService>().Add(location, devices);
+			reports.Resolve<IFunctionAccessReportService>().Add(light, access);
+
+			Assert.Equal("Gateway", devices.Single().Left[0].Value);
+			Assert.Equal(string.Empty, access.Last().Value2);
 		}
 
 		private static IFunctionModel Function(string name, DataAssignmentSelection assignment)
