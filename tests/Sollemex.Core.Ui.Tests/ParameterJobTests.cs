@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using Autofac;
@@ -11,9 +13,9 @@ using Xunit;
 namespace Selsatia.Sollemex.Core.Ui.Tests
 {
 	/// <summary>
-	/// Stored parameters read into their models and written back, through the parameter parsers CoreUiModuleRegistry
-	/// registers (their registrations replayed). Not run here: the parameter set collections, which are
-	/// SelsatiaObservableCollections and name ListCollectionView (Mono lacks it) when an item is added.
+	/// Stored parameters read into their models and written back, and a parameter's change rules applied, through the
+	/// parameter classes CoreUiModuleRegistry registers (their registrations replayed). The parameter set collections are
+	/// mocks: they are SelsatiaObservableCollections, which name ListCollectionView (Mono lacks it) when an item is added.
 	/// </summary>
 	public class ParameterJobTests : ReplayedRegistrations
 	{
@@ -48,6 +50,44 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 			Assert.Equal(new[] { "Mode" }, parameters[2].Dependencies.Select(dependency => dependency.Parameter));
 			Assert.Equal(new[] { "Offset", "Factor", "Scene" },
 				genericParser.Serialize(genericParameters.Select(parameter => Tuple.Create(parameter, false))).Select(parameter => parameter.Name.LocalName));
+		}
+
+		[Fact]
+		public void ChangedParameterSetsTheStoredLimitOfAFloatUnderAGermanUi()
+		{
+			builder.RegisterType<ParameterDependenciesFactory>().As<IParameterDependenciesFactory>();
+			builder.RegisterType<ParameterDatapointviewFilterFactory>().As<IParameterDatapointviewFilterFactory>();
+			builder.RegisterType<ParameterChangeAttributesParser>().As<IParameterChangeAttributesParser>();
+			builder.RegisterType<ParameterModelParser>().As<IParameterModelParser>();
+			builder.RegisterType(Internal("Parameter.Models.ParameterCompareOptionProvider")).As<IParameterCompareOptionProvider>().SingleInstance();
+			builder.RegisterType<ParameterDependencyEvaluator>().As<IParameterDependencyEvaluator>().SingleInstance();
+			builder.RegisterType<ParameterAttributeDependencyEvaluator>().As<IParameterAttributeDependencyEvaluator>().SingleInstance();
+			var parsers = Build(new Mock<IPackageVariableResolver>());
+			var parser = parsers.Resolve<IParameterModelParser>();
+			var mode = parser.Parse(XElement.Parse("<Parameter xmlns='http://service.schema.selsatia.de/configuration' Key='Mode' Value='fast' type='enum' values='slow;fast' />"));
+			var ramp = (IParameterFloatModel) parser.Parse(XElement.Parse(
+				@"<Parameter xmlns='http://service.schema.selsatia.de/configuration' Key='Ramp' Value='1' type='float' max='10'>
+					<changeAttributes dependencyParameter='Mode'><setAttribute dependencyCondition='^fast$' max='1.5' /></changeAttributes>
+				</Parameter>"));
+			var parameterSet = new Mock<IParameterSetModel>();
+			parameterSet.Setup(s => s.Key).Returns("Main");
+			parameterSet.As<IEnumerable<IParameterModel>>().Setup(s => s.GetEnumerator()).Returns(() => new[] { mode, ramp }.AsEnumerable().GetEnumerator());
+			var parameterSets = new Mock<IParameterSetsModel>();
+			parameterSets.As<IEnumerable<IParameterSetModel>>().Setup(s => s.GetEnumerator()).Returns(() => new[] { parameterSet.Object }.AsEnumerable().GetEnumerator());
+			var host = Mock.Of<IParameterSetsHostModel>(h => h.ParameterSetsModel == parameterSets.Object);
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+
+			try
+			{
+				parsers.Resolve<IParameterAttributeDependencyEvaluator>().VerifyUpdateAttributes(host, mode);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+
+			Assert.Equal(1.5, ramp.Max);
 		}
 	}
 }
