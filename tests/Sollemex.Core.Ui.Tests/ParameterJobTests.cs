@@ -19,13 +19,17 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 	/// </summary>
 	public class ParameterJobTests : ReplayedRegistrations
 	{
-		[Fact]
-		public void StoredParametersAreReadAndWrittenBack()
+		public ParameterJobTests()
 		{
 			builder.RegisterType<ParameterDependenciesFactory>().As<IParameterDependenciesFactory>();
 			builder.RegisterType<ParameterDatapointviewFilterFactory>().As<IParameterDatapointviewFilterFactory>();
 			builder.RegisterType<ParameterChangeAttributesParser>().As<IParameterChangeAttributesParser>();
 			builder.RegisterType<ParameterModelParser>().As<IParameterModelParser>();
+		}
+
+		[Fact]
+		public void StoredParametersAreReadAndWrittenBack()
+		{
 			builder.RegisterType<GenericParameterModelParser>().As<IGenericParameterModelParser>();
 			var parsers = Build(new Mock<IPackageVariableResolver>());
 			var parser = parsers.Resolve<IParameterModelParser>();
@@ -55,10 +59,6 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 		[Fact]
 		public void ChangedParameterSetsTheStoredLimitOfAFloatUnderAGermanUi()
 		{
-			builder.RegisterType<ParameterDependenciesFactory>().As<IParameterDependenciesFactory>();
-			builder.RegisterType<ParameterDatapointviewFilterFactory>().As<IParameterDatapointviewFilterFactory>();
-			builder.RegisterType<ParameterChangeAttributesParser>().As<IParameterChangeAttributesParser>();
-			builder.RegisterType<ParameterModelParser>().As<IParameterModelParser>();
 			builder.RegisterType(Internal("Parameter.Models.ParameterCompareOptionProvider")).As<IParameterCompareOptionProvider>().SingleInstance();
 			builder.RegisterType<ParameterDependencyEvaluator>().As<IParameterDependencyEvaluator>().SingleInstance();
 			builder.RegisterType<ParameterAttributeDependencyEvaluator>().As<IParameterAttributeDependencyEvaluator>().SingleInstance();
@@ -69,12 +69,7 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 				@"<Parameter xmlns='http://service.schema.selsatia.de/configuration' Key='Ramp' Value='1' type='float' max='10'>
 					<changeAttributes dependencyParameter='Mode'><setAttribute dependencyCondition='^fast$' max='1.5' /></changeAttributes>
 				</Parameter>"));
-			var parameterSet = new Mock<IParameterSetModel>();
-			parameterSet.Setup(s => s.Key).Returns("Main");
-			parameterSet.As<IEnumerable<IParameterModel>>().Setup(s => s.GetEnumerator()).Returns(() => new[] { mode, ramp }.AsEnumerable().GetEnumerator());
-			var parameterSets = new Mock<IParameterSetsModel>();
-			parameterSets.As<IEnumerable<IParameterSetModel>>().Setup(s => s.GetEnumerator()).Returns(() => new[] { parameterSet.Object }.AsEnumerable().GetEnumerator());
-			var host = Mock.Of<IParameterSetsHostModel>(h => h.ParameterSetsModel == parameterSets.Object);
+			var host = Mock.Of<IParameterSetsHostModel>(h => h.ParameterSetsModel == ParameterSets(mode, ramp));
 			var culture = CultureInfo.CurrentCulture;
 			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 
@@ -88,6 +83,35 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 			}
 
 			Assert.Equal(1.5, ramp.Max);
+		}
+
+		[Fact]
+		public void ParameterIsUsedWhenALaterDependencyMatchesAfterOneFoundInTheGenericSet()
+		{
+			builder.RegisterType<GenericParameterModelParser>().As<IGenericParameterModelParser>();
+			builder.RegisterType<ParameterUsageEvaluator>().As<IParameterUsageEvaluator>().SingleInstance();
+			var parsers = Build(new Mock<IPackageVariableResolver>());
+			var parser = parsers.Resolve<IParameterModelParser>();
+			var factor = parsers.Resolve<Func<string, IGenericParameterModelParser>>()("Channel").ParseSingleParameter(XElement.Parse("<Factor id='Factor' index='1' label='Factor' type='float'>1.5</Factor>"));
+			var mode = parser.Parse(XElement.Parse("<Parameter xmlns='http://service.schema.selsatia.de/configuration' Key='Mode' Value='a' type='enum' values='a;b' />"));
+			var speed = parser.Parse(XElement.Parse("<Parameter xmlns='http://service.schema.selsatia.de/configuration' Key='Speed' Value='1' type='integer' dependencyParameter='Channel:Factor;Mode' dependencyCondition='^2$;^a$' />"));
+			var genericParameters = new Mock<IGenericParameterModelBaseList>();
+			genericParameters.As<IEnumerable<IGenericParameterModel>>().Setup(p => p.GetEnumerator()).Returns(() => new[] { factor }.AsEnumerable().GetEnumerator());
+
+			var usages = parsers.Resolve<IParameterUsageEvaluator>().EvaluateParameters(ParameterSets(mode, speed), genericParameters.Object, "Channel");
+
+			Assert.False(usages.Single(usage => usage.Id == "Speed").IsUnused);
+		}
+
+		/// <summary>One parameter set "Main" holding the parameters.</summary>
+		private static IParameterSetsModel ParameterSets(params IParameterModel[] parameters)
+		{
+			var parameterSet = new Mock<IParameterSetModel>();
+			parameterSet.Setup(s => s.Key).Returns("Main");
+			parameterSet.As<IEnumerable<IParameterModel>>().Setup(s => s.GetEnumerator()).Returns(() => parameters.AsEnumerable().GetEnumerator());
+			var parameterSets = new Mock<IParameterSetsModel>();
+			parameterSets.As<IEnumerable<IParameterSetModel>>().Setup(s => s.GetEnumerator()).Returns(() => new[] { parameterSet.Object }.AsEnumerable().GetEnumerator());
+			return parameterSets.Object;
 		}
 	}
 }
