@@ -165,6 +165,26 @@ namespace Sollemex.LogicModule.Editor.Tests
 		}
 
 		/// <summary>
+		/// A project's node package whose archive breaks off while unpacking (its last file's data damaged) leaves no folder
+		/// behind, so the next download unpacks the package whole instead of taking the broken folder for it.
+		/// </summary>
+		[Fact]
+		public void PackageThatFailsToUnpackIsUnpackedWholeOnTheNextDownload()
+		{
+			var good = File.ReadAllBytes(Zip("Gates.zip", "{}", "Gates.xml"));
+			var damaged = (byte[])good.Clone();
+			var last = Enumerable.Range(0, damaged.Length - 4).Last(i => damaged[i] == 'P' && damaged[i + 1] == 'K' && damaged[i + 2] == 3 && damaged[i + 3] == 4);
+			damaged[last + 30 + BitConverter.ToUInt16(damaged, last + 26) + BitConverter.ToUInt16(damaged, last + 28)] = 0xFF;
+			repository.SetupSequence(r => r.GetFileStream(It.IsAny<string>())).Returns(new MemoryStream(damaged)).Returns(new MemoryStream(good));
+			var package = new FileContainerModel(new IdObject("projects/$p/applications/$a/logic/$l/filecontainers/$f")) { FileName = "Gates", FileVersion = "1.0", FileUri = "files/$f" };
+			var projectNodes = Path.Combine(folder, "project");
+
+			Assert.ThrowsAny<Exception>(() => package.Download(projectNodes, repository.Object));
+			package.Download(projectNodes, repository.Object);
+			Assert.Equal("Gates.xml", File.ReadAllText(Path.Combine(projectNodes, "Gates", "1.0", "Gates.xml")));
+		}
+
+		/// <summary>
 		/// A node runtime as the page creates one for a node added from the library (NodeModel's constructor), after the
 		/// library handed the node's assembly to the runtime factory.
 		/// </summary>
