@@ -133,6 +133,28 @@ namespace Sollemex.LogicModule.Editor.Tests
 			repository.Verify(r => r.SaveChanges("LogicPageDuplicated", It.Is<LocalizationElement[]>(names => names.Single().ToString() == "Heating (2)")));
 		}
 
+		/// <summary>
+		/// The data point reports ask which data points the logic pages use: a node whose package is gone (no runtime) is
+		/// passed over, and the nodes that run still count.
+		/// </summary>
+		[Fact]
+		public void DataPointsUsedOnLogicPagesAreFoundPastANodeWithoutRuntime()
+		{
+			var used = Mock.Of<Selsatia.Sollemex.Core.Contracts.DataPoints.IDataPointModel>(d => d.Id == new IdObject("projects/$p/datapoints/$d1"));
+			var unused = Mock.Of<Selsatia.Sollemex.Core.Contracts.DataPoints.IDataPointModel>(d => d.Id == new IdObject("projects/$p/datapoints/$d2"));
+			var runtime = Mock.Of<INodeFacade>(f => f.Inputs == new System.Collections.ObjectModel.ObservableCollection<IPortModel> { Mock.Of<IPortModel>(p => p.SourceEntity == used) }
+				&& f.Outputs == new System.Collections.ObjectModel.ObservableCollection<IPortModel>());
+			var application = Mock.Of<IApplicationModel>(a => a.Type == ApplicationType.Logic);
+			repository.Setup(r => r.GetCollection<IApplicationModel>(It.IsAny<string>())).Returns(new Selsatia.Sollemex.Universal.Collections.SelsatiaObservableCollection<IApplicationModel>(new[] { application }));
+			repository.Setup(r => r.GetChildren<LogicModel>(application, Selsatia.Sollemex.Universal.Types.QualifiedName.Logic)).Returns(new[] { new LogicModel(new IdObject(Logic)) });
+			repository.Setup(r => r.GetChildren<LogicPageModel>(It.IsAny<LogicModel>(), Selsatia.Sollemex.Universal.Types.QualifiedName.LogicPages)).Returns(new[] { new LogicPageModel(new IdObject(Logic + "/logicpages/$p1")) });
+			repository.Setup(r => r.GetChildren<INodeModel>(It.IsAny<LogicPageModel>(), Selsatia.Sollemex.Universal.Types.QualifiedName.LogicNodes))
+				.Returns(new[] { Node("gone").Object, Mock.Of<INodeModel>(n => n.NodeRuntime == runtime) });
+			var repositories = Mock.Of<IRepositoryFactory>(f => f.CreateRepository(null) == repository.Object);
+
+			Assert.Equal(new[] { used }, new LogicModuleDataPointUsedByController(Mock.Of<INodeLibraryController>(), repositories).GetUsedObjects(new[] { used, unused }));
+		}
+
 		[Fact]
 		public void CommissioningStoresChangedGraphsAndKeepsTheFilesOfUnchangedOnes()
 		{
