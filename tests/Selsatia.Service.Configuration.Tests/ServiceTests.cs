@@ -140,6 +140,19 @@ namespace Selsatia.Service.Configuration.Tests
         }
 
         [Fact]
+        public void BatchWithoutEntriesOrHistoryWorksWithTheUndoStack()
+        {
+            var project = CreateProject();
+            Assert.Equal(HttpStatusCode.OK, Send("POST", "operations/batch", "<feed xmlns=\"http://www.w3.org/2005/Atom\"><title>b</title></feed>").StatusCode);
+            var device = project + "/devices/$0b0b0b0b-0000-0000-0000-000000000002";
+            var feed = $"<feed xmlns=\"http://www.w3.org/2005/Atom\" xmlns:c=\"{Ns}\"><title>b</title><entry><title>e</title><category term=\"device\" /><content type=\"text/xml\">{Device("B2")}</content><c:batch url=\"{device}\" operation=\"insert\" undo=\"true\" /></entry></feed>";
+            Assert.Equal(HttpStatusCode.OK, Send("POST", "operations/batch", feed).StatusCode);
+            var logEntry = Regex.Match(Read(project + "/undostack"), "logentryurl=([^<]*)").Groups[1].Value;
+            Assert.Equal(HttpStatusCode.OK, Send("POST", "operations/undostack/undo?logentryurl=" + logEntry).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, service.Send("GET", device).StatusCode);
+        }
+
+        [Fact]
         public void CollectionInfoCountsTheEntities()
         {
             var project = CreateProject();
