@@ -63,8 +63,8 @@ namespace Sollemex.LogicModule.Editor
 
         /// <summary>
         /// Walks ports recursively; a port whose Value is a list of port models is a structure, and
-        /// its entry in values must itself be a dictionary keyed by sub-port name, or the cast or
-        /// lookup throws.
+        /// its entry in values is a dictionary keyed by sub-port name; a structure without one is
+        /// skipped.
         /// </summary>
         private static void SetDataPointsOnPortModels(IRepository repository, IEnumerable<PortModel> inputs, IDictionary<string, object> values)
         {
@@ -74,7 +74,11 @@ namespace Sollemex.LogicModule.Editor
                 var inputPortModels = input.Value as IEnumerable<PortModel>;
                 if (inputPortModels != null)
                 {
-                    SetDataPointsOnPortModels(repository, inputPortModels, (IDictionary<string, object>)values[input.Name]);
+                    object structValue;
+                    if (values.TryGetValue(input.Name, out structValue) && structValue is IDictionary<string, object>)
+                    {
+                        SetDataPointsOnPortModels(repository, inputPortModels, (IDictionary<string, object>)structValue);
+                    }
                 }
                 else if (!values.ContainsKey(input.Name) && input.SourceEntity != null)
                 {
@@ -174,8 +178,7 @@ namespace Sollemex.LogicModule.Editor
             {
                 // Retries runtime creation, dropping the items reported invalid each time, until
                 // it succeeds, values become empty, or a non-configuration error occurs. Each pass
-                // removes entries, so the loop ends unless a failure reports no invalid items
-                // while values are non-empty.
+                // removes entries; a failure that removes none is passed to the caller.
                 while (true)
                 {
                     try
@@ -196,9 +199,15 @@ namespace Sollemex.LogicModule.Editor
 
                         // When internally failing we remove the items and try the whole thing again by applying the configuration.
                         // Over time the whole structure will be fixed.
+                        var removed = false;
                         foreach (var invalidItem in ex.InvalidItems)
                         {
-                            values.Remove(invalidItem);
+                            removed |= values.Remove(invalidItem);
+                        }
+
+                        if (!removed)
+                        {
+                            throw;
                         }
 
                         // Persists the node after each removal so the trimmed configuration is

@@ -349,7 +349,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         Max = int.TryParse( maxValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out int max ) ? max : int.MaxValue,
         Resolution = int.TryParse( resolution, NumberStyles.Integer, CultureInfo.InvariantCulture, out int resol ) ? resol : 1,
         Unit = unit,
-        Value = int.TryParse( value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int parsed ) ? parsed : ( isDefaultValueValid ? defaultVal : ( Math.Abs( max ) - Math.Abs( min ) ) / 2 ),
+        Value = int.TryParse( value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int parsed ) ? parsed : ( isDefaultValueValid ? defaultVal : ( int ) ( ( Math.Abs( ( long ) max ) - Math.Abs( ( long ) min ) ) / 2 ) ),
         ObvobexHint = obvobexHint,
         CopyToChannel = copyToChannel,
         Persist = persist,
@@ -632,9 +632,9 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         yield return new XAttribute( ParameterXmlNames.Min, XmlConvert.ToString( floatGenericParameterModel.Min ) );
         yield return new XAttribute( ParameterXmlNames.Max, XmlConvert.ToString( floatGenericParameterModel.Max ) );
         yield return new XAttribute( ParameterXmlNames.Resolution, XmlConvert.ToString( floatGenericParameterModel.Resolution ) );
-        // A null unit here makes the XAttribute constructor throw. The integer and unsigned
-        // branches skip the unit when it is null.
-        yield return new XAttribute( ParameterXmlNames.Unit, floatGenericParameterModel.Unit );
+        // A null unit is skipped, as in the integer and unsigned branches.
+        if( floatGenericParameterModel.Unit != null )
+          yield return new XAttribute( ParameterXmlNames.Unit, floatGenericParameterModel.Unit );
         yield return new XAttribute( ParameterXmlNames.DecimalDigits, floatGenericParameterModel.DecimalDigits );
       }
       else if( parameterModel.Type == "integer" )
@@ -658,20 +658,23 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
       else if( parameterModel.Type == "enum" )
       {
         var valuesBuilder = new StringBuilder();
-        foreach( var value in ( ( GenericParameterEnumModel ) parameterModel ).Values )
+        var values = ( ( GenericParameterEnumModel ) parameterModel ).Values;
+        foreach( var value in values ?? new string[0] )
         {
           valuesBuilder.AppendFormat( "{0};", value );
         }
 
         // Drops the trailing ';' left by the loop, so "a;b;" becomes "a;b". With an empty Values
-        // list the builder has length 0 and Remove is given a start of -1.
-        yield return new XAttribute( ParameterXmlNames.Values, valuesBuilder.Remove( valuesBuilder.Length - 1, 1 ).ToString() );
+        // list the builder has length 0 and Remove is given a start of -1. A null Values is left
+        // out, so Parse gives null back.
+        if( values != null )
+          yield return new XAttribute( ParameterXmlNames.Values, valuesBuilder.Remove( valuesBuilder.Length - 1, 1 ).ToString() );
       }
       else if( parameterModel.Type == "channel" )
       {
         var valuesBuilder = new StringBuilder();
         var genericParameterChannelModel = ( GenericParameterChannelModel ) parameterModel;
-        foreach( var value in genericParameterChannelModel.Values )
+        foreach( var value in genericParameterChannelModel.Values ?? new string[0] )
         {
           valuesBuilder.AppendFormat( "{0};", value );
         }
@@ -680,8 +683,9 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         // by SerializeSingleParameter. Parsing reads only the element text.
         yield return new XAttribute( ParameterXmlNames.Value, genericParameterChannelModel.Value ?? string.Empty );
         // Same trailing-separator trim as for enum values; an empty Values list reaches Remove
-        // with a start of -1.
-        yield return new XAttribute( ParameterXmlNames.Values, valuesBuilder.Remove( valuesBuilder.Length - 1, 1 ).ToString() );
+        // with a start of -1, a null one is left out.
+        if( genericParameterChannelModel.Values != null )
+          yield return new XAttribute( ParameterXmlNames.Values, valuesBuilder.Remove( valuesBuilder.Length - 1, 1 ).ToString() );
         yield return new XAttribute( ParameterXmlNames.ShowDerived, genericParameterChannelModel.ShowDerived );
         yield return new XAttribute( ParameterXmlNames.RestrictSelection, ParameterChannelSectionTypeConverter.ConvertTo( genericParameterChannelModel.RestrictSelection, typeof( string ) ) ?? string.Empty );
       }
@@ -689,15 +693,16 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
       {
         var valuesBuilder = new StringBuilder();
         var genericParameterChannelRefModel = ( GenericParameterChannelRefModel ) parameterModel;
-        foreach( var value in genericParameterChannelRefModel.Values )
+        foreach( var value in genericParameterChannelRefModel.Values ?? new string[0] )
         {
           valuesBuilder.AppendFormat( "{0};", value );
         }
 
         yield return new XAttribute( ParameterXmlNames.Value, genericParameterChannelRefModel.Value ?? string.Empty );
         // Same trailing-separator trim as for enum and channel values, with the same empty-list
-        // edge case.
-        yield return new XAttribute( ParameterXmlNames.Values, valuesBuilder.Remove( valuesBuilder.Length - 1, 1 ).ToString() );
+        // edge case and the same null case.
+        if( genericParameterChannelRefModel.Values != null )
+          yield return new XAttribute( ParameterXmlNames.Values, valuesBuilder.Remove( valuesBuilder.Length - 1, 1 ).ToString() );
       }
       else if( parameterModel.Type == "datapointview" )
       {

@@ -403,9 +403,9 @@ namespace Selsatia.Sollemex.Modules.Visualization.Parser.Functions.Parameter
             var parameterArray = (dependencyParameter != null ? dependencyParameter.ToArray() : null) ?? new string[] { };
             var conditionArray = (dependencyConditions != null ? dependencyConditions.ToArray() : null) ?? new string[] { };
 
-            // The loop runs to the longer list, so both lists are expected to have equal length; a
-            // longer one indexes past the end of the shorter and throws.
-            var maxNumDependencies = parameterArray.Length >= conditionArray.Length ? parameterArray.Length : conditionArray.Length;
+            // The loop runs to the shorter list; entries of the longer one without a partner are
+            // skipped.
+            var maxNumDependencies = parameterArray.Length <= conditionArray.Length ? parameterArray.Length : conditionArray.Length;
             IList<IParameterDependency> dependencies = new List<IParameterDependency>();
 
             for (int i = 0; i < maxNumDependencies; i++)
@@ -475,7 +475,11 @@ namespace Selsatia.Sollemex.Modules.Visualization.Parser.Functions.Parameter
                 yield return new XAttribute(ParameterXmlNames.Min, floatParameterModel.Min);
                 yield return new XAttribute(ParameterXmlNames.Max, floatParameterModel.Max);
                 yield return new XAttribute(ParameterXmlNames.Resolution, floatParameterModel.Resolution);
-                yield return new XAttribute(ParameterXmlNames.Unit, floatParameterModel.Unit);
+                if (floatParameterModel.Unit != null)
+                {
+                    yield return new XAttribute(ParameterXmlNames.Unit, floatParameterModel.Unit);
+                }
+
                 yield return new XAttribute(ParameterXmlNames.DecimalDigits, floatParameterModel.DecimalDigits);
             }
             else if (parameterModel.Type == "integer")
@@ -485,8 +489,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Parser.Functions.Parameter
                 yield return new XAttribute(ParameterXmlNames.Max, intParameterModel.Max);
                 yield return new XAttribute(ParameterXmlNames.Resolution, intParameterModel.Resolution);
 
-                // A unit is written only when set, because XAttribute does not accept null; the
-                // float branch always writes it.
+                // A unit is written only when set, because XAttribute does not accept null.
                 if (intParameterModel.Unit != null)
                 {
                     yield return new XAttribute(ParameterXmlNames.Unit, intParameterModel.Unit);
