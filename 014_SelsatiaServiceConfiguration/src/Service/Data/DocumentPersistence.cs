@@ -55,7 +55,9 @@ namespace Selsatia.Service.Configuration.Service.Data
 
         public IDocument GetDocument(RestUri entityUrl)
         {
-            string content = GetEntityById(entityUrl, entityKeyFactory.FromUrl(entityUrl)).Content;
+            XmlEntity entity = GetEntityById(entityUrl, entityKeyFactory.FromUrl(entityUrl));
+            if (entity == null) return null;
+            string content = entity.Content;
             return documentParser.Parse(content);
         }
 
