@@ -166,6 +166,10 @@ namespace Selsatia.Service.Configuration.Service.Move
                     dataContext.Commit();
                     url = result.ImportedEntity.Url;
                 }
+                else
+                {
+                    dataContext.Rollback();
+                }
             }
             catch (Exception ex)
             {
