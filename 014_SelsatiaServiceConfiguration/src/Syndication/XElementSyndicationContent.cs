@@ -34,12 +34,18 @@ namespace Selsatia.Service.Configuration.Syndication
         }
 
         /// <summary>
-        /// This constructor copies only the base-class state. The element and type fields stay
-        /// null, so Type returns null and writing the contents would throw.
+        /// This constructor copies the base-class state, and the element and type when the source
+        /// is an <see cref="XElementSyndicationContent"/>.
         /// </summary>
         public XElementSyndicationContent(SyndicationContent source)
             : base(source)
         {
+            var other = source as XElementSyndicationContent;
+            if (other != null)
+            {
+                this.rootElement = new XElement(other.rootElement);
+                this.type = other.type;
+            }
         }
 
         #endregion

@@ -30,12 +30,18 @@ namespace Selsatia.Service.Configuration.Syndication
         }
 
         /// <summary>
-        /// This copy constructor leaves the navigator and type null, so writing such an instance
-        /// throws NullReferenceException.
+        /// This constructor copies the base-class state, and the navigator and type when the source
+        /// is an <see cref="XPathNavigatorSyndicationContent"/>.
         /// </summary>
         public XPathNavigatorSyndicationContent(SyndicationContent source)
             : base(source)
         {
+            var other = source as XPathNavigatorSyndicationContent;
+            if (other != null)
+            {
+                this.rootNavigator = other.rootNavigator.Clone();
+                this.type = other.type;
+            }
         }
 
         public override string Type
