@@ -164,8 +164,7 @@ namespace Selsatia.Sollemex.Models
             var oldNodes = this.oldXmlFile.Descendants().GetEnumerator();
             foreach (var item in this.newXmlFile.Descendants())
             {
-                oldNodes.MoveNext();
-                if (item.Value != oldNodes.Current.Value)
+                if (oldNodes.MoveNext() && item.Value != oldNodes.Current.Value)
                 {
                     list.Add(item.Name);
                 }

@@ -80,11 +80,11 @@ namespace Selsatia.Service.Configuration.Xml
             var enu2 = oldXmlFile.Descendants().GetEnumerator();
             foreach (var o in newXmlFile.Descendants())
             {
-                // When the old tree runs out, Current becomes null and the remaining new nodes are
+                // When the old tree runs out, MoveNext returns false and the remaining new nodes are
                 // skipped by the check below.
-                enu2.MoveNext();
+                var hasOld = enu2.MoveNext();
 
-                if (enu2.Current != null && !o.Descendants().Any())
+                if (hasOld && enu2.Current != null && !o.Descendants().Any())
                 {
                     if (!ignore.Contains(o.Name))
                     {
