@@ -126,9 +126,12 @@ namespace Sollemex.LogicModule.Editor.Engine
 
             if (proxy != null)
             {
+                runtime.ValueChanged -= proxy.OnEvent;
                 proxy.Dispose();
                 proxy = null;
             }
+
+            closeToken.Dispose();
         }
 
         private string Localize(string language, string name)
