@@ -391,13 +391,19 @@ namespace Sollemex.LogicModule.Editor.Engine
         private void SetValue(object newValue)
         {
             // Guards against re-entry. If setting the value object leads back here, for example
-            // through a ValueSet handler, the inner call is skipped instead of recursing. An
-            // exception from the setter leaves the flag set and blocks later writes.
+            // through a ValueSet handler, the inner call is skipped instead of recursing. The
+            // flag is cleared even when the setter throws.
             if (!this.suppressSetValue)
             {
                 this.suppressSetValue = true;
-                this.valueObject.Value = newValue;
-                this.suppressSetValue = false;
+                try
+                {
+                    this.valueObject.Value = newValue;
+                }
+                finally
+                {
+                    this.suppressSetValue = false;
+                }
             }
         }
 
