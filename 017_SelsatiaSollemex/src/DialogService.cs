@@ -120,6 +120,12 @@ namespace Selsatia.Sollemex {
                 }
             }
 
+            // Closing the window without a close request cancels the dialog.
+            if (!tsc.Task.IsCompleted) {
+                viewModel.CloseRequested -= handler;
+                tsc.SetCanceled();
+            }
+
             return tsc.Task;
         }
 

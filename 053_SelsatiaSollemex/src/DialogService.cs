@@ -66,11 +66,17 @@ namespace Selsatia.Sollemex
             Application.Current.MainWindow.IsEnabled = false;
 
             // ShowDialog blocks until the window closes, so the returned task is normally already
-            // completed; if the window closes without a close request, the task never completes.
+            // completed; closing the window without a close request cancels it.
             view.ShowDialog();
 
             Application.Current.MainWindow.Activate();
             Application.Current.MainWindow.IsEnabled = true;
+
+            if (!tsc.Task.IsCompleted)
+            {
+                viewModel.CloseRequested -= handler;
+                tsc.SetCanceled();
+            }
 
             return tsc.Task;
         }

@@ -136,6 +136,13 @@ namespace Selsatia.Sollemex
                 }
             }
 
+            // Closing the window without a close request cancels the dialog.
+            if (!tsc.Task.IsCompleted)
+            {
+                viewModel.CloseRequested -= handler;
+                tsc.SetCanceled();
+            }
+
             return tsc.Task;
         }
 
