@@ -30,7 +30,7 @@ namespace Selsatia.Sollemex.HelpSystem {
 
         /// <summary>
         /// Errors never propagate to the caller. They are logged and reported through the notifier:
-        /// an invalid help path with its path text, and any other failure, such as the browser not
+        /// an invalid help path with its chapter, and any other failure, such as the browser not
         /// starting, with a generic message.
         /// </summary>
         public void Show(IHelpUrlProvider urlProvider, string chapter) {
@@ -39,7 +39,7 @@ namespace Selsatia.Sollemex.HelpSystem {
                 helpPresenterHandler.StartHelp(uriPath);
             } catch (UriFormatException exception) {
                 notifier.Notify(
-                    string.Format(CultureInfo.CurrentCulture, Resources.Resources.HelpPageNotFoundException, urlProvider.GetHelpPath(chapter)),
+                    string.Format(CultureInfo.CurrentCulture, Resources.Resources.HelpPageNotFoundException, chapter),
                     InfoMessageEventLevel.Error);
                 Log.Error(exception);
             } catch (Exception exception) {

@@ -43,8 +43,7 @@ namespace Selsatia.Sollemex.HelpSystem
             }
             catch (UriFormatException exception)
             {
-                // GetHelpPath is called a second time to put the failing path into the message.
-                this.notifier.Notify(string.Format(CultureInfo.CurrentCulture, Resources.Resources.HelpPageNotFoundException, urlProvider.GetHelpPath(chapter)), Universal.Infrastructure.InfoMessageEventLevel.Error);
+                this.notifier.Notify(string.Format(CultureInfo.CurrentCulture, Resources.Resources.HelpPageNotFoundException, chapter), Universal.Infrastructure.InfoMessageEventLevel.Error);
                 Log.Error(exception);
             }
             catch (Exception exception)

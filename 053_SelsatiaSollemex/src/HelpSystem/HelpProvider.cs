@@ -33,9 +33,7 @@ namespace Selsatia.Sollemex.HelpSystem
             }
             catch (UriFormatException ufe)
             {
-                // The path is computed again for the message, so a malformed chapter throws again
-                // here, outside the try.
-                notifier.Notify(string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.HelpPageNotFoundException, urlProvider.GetHelpPath(chapter).ToString()), InfoMessageEventLevel.Error);
+                notifier.Notify(string.Format(System.Globalization.CultureInfo.CurrentCulture, Resource.HelpPageNotFoundException, chapter), InfoMessageEventLevel.Error);
                 Log.Error(ufe);
             }
             catch (Exception ex)

@@ -46,9 +46,7 @@ namespace Selsatia.Sollemex.HelpSystem
             }
             catch (UriFormatException e)
             {
-                // GetHelpPath is called again to build the message text. If it threw the
-                // UriFormatException, this call throws again from inside the catch block.
-                this.notifier.Notify(string.Format(CultureInfo.CurrentCulture, Resources.HelpPageNotFoundException, urlProvider.GetHelpPath(chapter)), InfoMessageEventLevel.Error);
+                this.notifier.Notify(string.Format(CultureInfo.CurrentCulture, Resources.HelpPageNotFoundException, chapter), InfoMessageEventLevel.Error);
                 Log.Error(e);
             }
             catch (Exception e)
