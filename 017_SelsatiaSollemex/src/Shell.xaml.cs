@@ -199,7 +199,7 @@ namespace Selsatia.Sollemex
             Universal.Properties.Settings.Default.WindowLeft = Application.Current.MainWindow.Left;
             Universal.Properties.Settings.Default.WindowTop = Application.Current.MainWindow.Top;
             Universal.Properties.Settings.Default.WindowWidth = Application.Current.MainWindow.Width;
-            Universal.Properties.Settings.Default.WindowState = Application.Current.MainWindow.WindowState;
+            Universal.Properties.Settings.Default.WindowState = Application.Current.MainWindow.WindowState == WindowState.Minimized ? WindowState.Normal : Application.Current.MainWindow.WindowState;
             Universal.Properties.Settings.Default.Save();
         }
     }

@@ -204,7 +204,7 @@ namespace Selsatia.Sollemex
             Settings.Default.WindowLeft = Application.Current.MainWindow.Left;
             Settings.Default.WindowTop = Application.Current.MainWindow.Top;
             Settings.Default.WindowWidth = Application.Current.MainWindow.Width;
-            Settings.Default.WindowState = Application.Current.MainWindow.WindowState;
+            Settings.Default.WindowState = Application.Current.MainWindow.WindowState == WindowState.Minimized ? WindowState.Normal : Application.Current.MainWindow.WindowState;
             Settings.Default.Save();
         }
     }
