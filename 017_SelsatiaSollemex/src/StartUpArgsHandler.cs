@@ -59,9 +59,9 @@ namespace Selsatia.Sollemex
 
                 if (!string.IsNullOrEmpty(obvobexStartUpItemString))
                 {
-                    // The whole joined argument string is parsed as XML, not just the matching
-                    // item, so it must form a single well-formed XML document.
-                    var startupItem = XDocument.Parse(args);
+                    // Only the matching item is parsed as XML, so it must form a single
+                    // well-formed XML document.
+                    var startupItem = XDocument.Parse(obvobexStartUpItemString);
                     Func<Uri, string, Core.Contracts.Navigation.INavigationRequest> navRequestFunc = (uri, regionName) => new NavigationRequest(uri, regionName, false);
                     StartUpValuesBuffer.OpenProject = ObvobexStartUpProject.Create(startupItem.Element(typeof(ObvobexStartUpProject).Name), navRequestFunc);
                 }
