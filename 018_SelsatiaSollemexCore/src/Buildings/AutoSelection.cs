@@ -55,9 +55,9 @@ namespace Selsatia.Sollemex.Core.Buildings
             switch (notifyCollectionChangedEventArgs.Action)
             {
                 case NotifyCollectionChangedAction.Reset:
-                    // Only Reset is handled, and its NewItems is usually null, so the remembered
-                    // list can become null and AddToSelectedItems would then throw.
-                    itemsToSelect = notifyCollectionChangedEventArgs.NewItems;
+                    // Only Reset is handled, and its NewItems is usually null, so an empty list is
+                    // remembered in that case.
+                    itemsToSelect = notifyCollectionChangedEventArgs.NewItems ?? new ArrayList();
                     break;
             }
         }
