@@ -108,7 +108,7 @@ namespace Selsatia.Sollemex.Core.Channels.DAL
                 // left out.
                 if (configNode != null)
                 {
-                    configNode.ReplaceAll(channelModel.Configuration);
+                    configNode.ReplaceAll(channelModel.Configuration.Attributes(), channelModel.Configuration.Nodes());
                 }
             }
 
