@@ -421,9 +421,9 @@ namespace Selsatia.Sollemex.Core.Commissioning
 
         private bool CheckResult(ErrorLevel level)
         {
-            // The result is only read once the worker has completed, so Result never blocks; a
+            // The result is only read once the worker has run to completion, so Result never blocks; a
             // null result matches no level.
-            return this.HasProcessCompleted() && this.process.Worker.Result != null && this.process.Worker.Result.Level == level;
+            return this.process?.Worker?.Status == TaskStatus.RanToCompletion && this.process.Worker.Result != null && this.process.Worker.Result.Level == level;
         }
 
         private bool HasProcessCompleted()

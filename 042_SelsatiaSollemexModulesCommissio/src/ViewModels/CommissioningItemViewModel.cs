@@ -599,9 +599,9 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
 
         private bool CheckResult(ErrorLevel level)
         {
-            // A result is only read after the worker task has completed, so Result is never
-            // touched while the task is still running.
-            return HasProcessCompleted() && process.Worker.Result != null && process.Worker.Result.Level == level;
+            // A result is only read after the worker task has run to completion, so Result is never
+            // touched while the task is still running or after it faulted or was canceled.
+            return HasProcessCompleted() && process.Worker.Status == TaskStatus.RanToCompletion && process.Worker.Result != null && process.Worker.Result.Level == level;
         }
 
         private bool HasProcessCompleted()
