@@ -102,9 +102,12 @@ namespace Selsatia.Sollemex.Core.Commissioning
         {
             return Task.Factory.StartNew(() =>
             {
-                // Matches by Equals on the model, while processMap matches by Id; a model with no
-                // entry yields a default pair whose Item1 is null, so Cancel throws.
-                var item = cancellationTokenMap.FirstOrDefault(me => me.Key.Equals(model)).Value;
+                // Finds the entry of the current process for this device, matched by Id as in
+                // processMap; a model with no entry has nothing to cancel.
+                var process = GetProcess(model);
+                var item = cancellationTokenMap.Values.FirstOrDefault(me => me.Item2 == process);
+                if (item == null)
+                    return;
                 item.Item1.Cancel();
                 item.Item2.Canceled = true;
 

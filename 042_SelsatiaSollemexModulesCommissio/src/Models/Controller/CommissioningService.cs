@@ -110,9 +110,14 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models.Controller
 		{
 			return Task.Factory.StartNew(() =>
 			{
-				// Throws a NullReferenceException inside the task when no entry exists for the
-				// model, for example for reset or unpair items, which never get a token.
-				var canceltokenWithItem = cancellationTokenMap.FirstOrDefault(me => me.Key.Equals(model)).Value;
+				// Finds the entry of the current process for this item, matched by Id as in
+				// processMap; reset or unpair items never get a token, so there is nothing to cancel.
+				var process = GetProcess(model);
+				var canceltokenWithItem = cancellationTokenMap.Values.FirstOrDefault(me => me.Item2 == process);
+				if (canceltokenWithItem == null)
+				{
+					return;
+				}
 				canceltokenWithItem.Item1.Cancel();
 				canceltokenWithItem.Item2.Canceled = true;
 				// Waiting on Worker makes the returned task complete only after the process task
