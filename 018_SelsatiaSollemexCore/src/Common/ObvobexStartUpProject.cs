@@ -136,13 +136,16 @@ namespace Selsatia.Sollemex.Core.Common
         // while the assistant is running.
         if (this.obvobexMode?.AssistantRunning == false)
         {
-          foreach (var navigationEntry in this.navigationHistory.GetProjectNavigationHistoryEntries())
+          if (this.navigationHistory != null)
           {
-            var breadCrumbItemElement = new XElement("Item");
-            breadCrumbItemElement.Add(new XElement("Name", navigationEntry.Name));
-            breadCrumbItemElement.Add(new XElement("Region", navigationEntry.RegionName));
-            breadCrumbItemElement.Add(new XElement("Navigation", navigationEntry.NavigationUri));
-            breadCrumb.Add(breadCrumbItemElement);
+            foreach (var navigationEntry in this.navigationHistory.GetProjectNavigationHistoryEntries())
+            {
+              var breadCrumbItemElement = new XElement("Item");
+              breadCrumbItemElement.Add(new XElement("Name", navigationEntry.Name));
+              breadCrumbItemElement.Add(new XElement("Region", navigationEntry.RegionName));
+              breadCrumbItemElement.Add(new XElement("Navigation", navigationEntry.NavigationUri));
+              breadCrumb.Add(breadCrumbItemElement);
+            }
           }
 
           document.Add(breadCrumb);
