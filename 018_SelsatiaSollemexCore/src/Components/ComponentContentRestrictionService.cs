@@ -264,7 +264,7 @@ namespace Selsatia.Sollemex.Core.Components
         private IPackageSubComponentModel GetSubComponentDefinition(
             IComponentModelBase componentModelBase,
             IPackageComponentModel packageComponentModel) =>
-            packageComponentModel.SubComponents.FirstOrDefault(sc => sc.TypeUrn.Equals(componentModelBase.TypeUrn));
+            packageComponentModel?.SubComponents.FirstOrDefault(sc => sc.TypeUrn.Equals(componentModelBase.TypeUrn));
 
         private IPackageComponentModel GetComponentDefinition(
             IComponentModelBase componentModelBase,
