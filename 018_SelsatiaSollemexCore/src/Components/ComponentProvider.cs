@@ -86,8 +86,8 @@ namespace Selsatia.Sollemex.Core.Components
 
 		private void OnPhysicalDevicesAdded(NotifyCollectionChangedEventArgs obj)
 		{
-			// Only Add and Reset are handled; removals and replacements leave their components in
-			// the list.
+			// Add appends new devices; removals and replacements rebuild the list from the current
+			// devices.
 			switch (obj.Action)
 			{
 				case NotifyCollectionChangedAction.Add:
@@ -95,6 +95,11 @@ namespace Selsatia.Sollemex.Core.Components
 					{
 						AddDeviceEntities(dev);
 					}
+					break;
+				case NotifyCollectionChangedAction.Remove:
+				case NotifyCollectionChangedAction.Replace:
+					components.Clear();
+					InitDevices();
 					break;
 				case NotifyCollectionChangedAction.Reset:
 					// Reset clears everything; the new device set is not re-added here.
