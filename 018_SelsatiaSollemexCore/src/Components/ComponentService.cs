@@ -178,10 +178,10 @@ namespace Selsatia.Sollemex.Core.Components
         /// </returns>
         public ICreateSubComponentResult TryAddSubComponent(ILocationModel locationModel, IPackageSubComponentModel packageSubComponentModel, IRepository repository, ISmartIndex predecessor, ISmartIndex successor, IComponentModel componentModel = null)
         {            
-            // An unknown package yields null possible parents, and the code below treats null as
-            // having no matches.
+            // An unknown package yields an empty set of possible parents, so the code below finds
+            // no matches.
             var parentPackageDeviceModel = this.projectPackageCollection[packageSubComponentModel.PackageId];
-            var possibleParents = parentPackageDeviceModel?.GetPossibleParentsForSubComponent(packageSubComponentModel).ToArray();
+            var possibleParents = parentPackageDeviceModel?.GetPossibleParentsForSubComponent(packageSubComponentModel).ToArray() ?? Array.Empty<IPackageComponentModel>();
             if (componentModel != null)
             {
                 // An explicitly given parent skips the search in the location.
@@ -299,7 +299,7 @@ namespace Selsatia.Sollemex.Core.Components
             // Visualizations are removed and channel views reset while the channels and their
             // associations still exist, since both steps look them up through the repository.
             this.DeleteRelatedVisualizationsAndResetChannelviews(repository, componentModel);
-            this.resolveDataPointInvalidityService.Value.RemoveReferences(this.GetChannels(componentModel), repository);
+            this.resolveDataPointInvalidityService.Value.RemoveReferences(this.GetChannels(componentModel, repository), repository);
             this.ClearChannelRefsAndConnectors(componentModel, repository);
             if (componentModel is IComponentModel component)
             {
@@ -309,7 +309,7 @@ namespace Selsatia.Sollemex.Core.Components
                 {
                     this.DeleteRelatedVisualizationsAndResetChannelviews(repository, subComponent);
                     this.ClearChannelRefsAndConnectors(subComponent, repository);
-                    this.resolveDataPointInvalidityService.Value.RemoveReferences(this.GetChannels(subComponent), repository);
+                    this.resolveDataPointInvalidityService.Value.RemoveReferences(this.GetChannels(subComponent, repository), repository);
                 }
             }
             
@@ -771,7 +771,7 @@ namespace Selsatia.Sollemex.Core.Components
             using (var repository = this.repositoryFactory.CreateRepository())
             {
                 var locatedComponentsPackage = repository.GetAssociatedEntities<IComponentModel>(locationModel, Associations.LocationToDevice).ToArray()
-                                                         .Select(component => this.GetPackageComponent(subComponentModel.PackageId, component.TypeUrn)).Distinct()
+                                                         .Select(component => this.GetPackageComponent(subComponentModel.PackageId, component.TypeUrn)).Where(package => package != null).Distinct()
                                                          .ToArray();
                 var possibleExtensionSubComponents = locatedComponentsPackage.SelectMany(component => component.ExtensionComponents).ToArray();
                 // Parents whose extensions match any extension already provided in the location
