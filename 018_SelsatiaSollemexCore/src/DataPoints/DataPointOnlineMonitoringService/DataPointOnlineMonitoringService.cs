@@ -36,8 +36,8 @@ namespace Selsatia.Sollemex.Core.DataPoints.DataPointOnlineMonitoringService
         private readonly IEntityAddressingScheme dataPointUrnService;
         private readonly IAsyncResultNotifier resultNotifier;
         /// <summary>
-        /// Keyed by URN; shared across all monitored devices and emptied entirely whenever any
-        /// single device stops monitoring.
+        /// Keyed by URN; shared across all monitored devices and emptied entirely once no
+        /// device is monitored any more.
         /// </summary>
         private readonly IDictionary<string, IDataPointModel> dataPointModelsMap = new Dictionary<string, IDataPointModel>();
 
@@ -100,9 +100,12 @@ namespace Selsatia.Sollemex.Core.DataPoints.DataPointOnlineMonitoringService
                 }
             }
 
-            // Clears the mappings for every device, not just this one, so other still-monitored
-            // devices stop receiving updates until values are fetched again.
-            dataPointModelsMap.Clear();
+            // Clears the mappings only when no device is monitored any more, so other
+            // still-monitored devices keep receiving updates.
+            if (Monitoring.Count == 0)
+            {
+                dataPointModelsMap.Clear();
+            }
         }
 
         public void GetCurrentValues(IPhysicalDeviceModel device, IEnumerable<IDataPointModel> dataPointModels)
@@ -120,20 +123,17 @@ namespace Selsatia.Sollemex.Core.DataPoints.DataPointOnlineMonitoringService
 
             // fetch current values since there might have been an update between the initial fetch and the subscription start
             valuesInitialized = false;
-            // GetConnection throws if device is null; the fetch is not awaited, and a faulted task
-            // would throw on task.Result inside the continuation.
+            // GetConnection throws if device is null; the fetch is not awaited, and a faulted or
+            // canceled task is logged as a failure inside the continuation.
             GetConnection(device).GetProcessViewAsync(false).ContinueWith(task =>
             {
-                if (task.Result.Success)
+                if (task.Status == TaskStatus.RanToCompletion && task.Result.Success)
                 {
                     foreach (IGdsProcessViewEntry e in task.Result.Result.DataPoints)
                     {
                         if (readableDatapoints.ContainsKey(e.Urn))
                         {
-                            if (!dataPointModelsMap.ContainsKey(e.Urn))
-                            {
-                                dataPointModelsMap.Add(e.Urn, readableDatapoints[e.Urn]);
-                            }
+                            dataPointModelsMap[e.Urn] = readableDatapoints[e.Urn];
                             // Each entry is replayed as a synthetic value-changed event with an
                             // empty old value and error code 0, so it passes the error branch and
                             // only updates the model.
@@ -153,7 +153,7 @@ namespace Selsatia.Sollemex.Core.DataPoints.DataPointOnlineMonitoringService
                 }
                 else
                 {
-                    Log.Info($"GetProcessView failed {task.Result}");
+                    Log.Info($"GetProcessView failed {(task.Status == TaskStatus.RanToCompletion ? (object)task.Result : task.Exception)}");
                 }
                 // Set even when the fetch fails, so live events stop being suppressed either way.
                 valuesInitialized = true;
