@@ -60,7 +60,7 @@ namespace Selsatia.Sollemex.Core.DataPoints
         /// <summary>
         /// Represents the predicate that decides which entities are left out of the name.
         /// </summary>
-        private Func<IEntityModel, bool> skip = predicate => true;
+        private Func<IEntityModel, bool> skip = predicate => false;
 
         /// <summary>
         /// Represents the setter that receives the localized fully qualified name.
@@ -110,7 +110,7 @@ namespace Selsatia.Sollemex.Core.DataPoints
         public IFullQualifiedNameFactory Skip(Func<IEntityModel, bool> skipObject)
         {
             // An entity is left out of the name when this predicate returns true. The default
-            // skips every entity, so without this call the list is empty.
+            // skips no entity, so without this call every entity is kept.
             this.skip = skipObject;
 
             return this;
