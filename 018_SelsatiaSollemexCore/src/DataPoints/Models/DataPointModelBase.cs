@@ -391,7 +391,7 @@ namespace Selsatia.Sollemex.Core.DataPoints.Models
     {
       // Null or empty strings always pass. The message gives the limit and the excess. For
       // example, MaxLen 10 and length 13 report 10 and 3.
-      var valueString = value.ToString();
+      var valueString = value?.ToString();
 
       if (!string.IsNullOrEmpty(valueString)
           && valueString.Length > model.MaxLen)
