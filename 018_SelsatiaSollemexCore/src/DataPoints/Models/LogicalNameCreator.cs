@@ -20,7 +20,7 @@ namespace Selsatia.Sollemex.Core.DataPoints.Models
             // Elements are joined with '-', e.g. "Room 1" and "Temp" give "Room1-Temp"; an empty
             // first element is dropped from the join.
             var finalName = nameElements.Select(ReplaceInvalidChars).Aggregate(string.Empty, AppendNameElement);
-            // Throws IndexOutOfRangeException when every element reduces to an empty string.
+            // The name stays empty when every element reduces to an empty string.
             finalName = AviodToStartWithDigit(finalName);
             finalName = PreventDuplicatedName(existingNames.ToList(), finalName);
             return finalName;
@@ -93,7 +93,7 @@ namespace Selsatia.Sollemex.Core.DataPoints.Models
         private static string AviodToStartWithDigit(string name)
         {
             // A name starting with a digit gets the prefix "l-", so "1Floor" becomes "l-1Floor".
-            if (!char.IsDigit(name[0]))
+            if (name.Length == 0 || !char.IsDigit(name[0]))
             {
                 return name;
             }

@@ -68,7 +68,7 @@ namespace Selsatia.Sollemex.Core.Model.Validation
                 .Select(ReplaceInvalidChars)
                 .Aggregate(string.Empty, AppendLogicalNameElement);
 
-            // Indexes the first character, so an empty result throws.
+            // An empty result is left unchanged.
             finalName = AviodToStartWithDigit(finalName);
 
             if (existingNames != null)
@@ -224,7 +224,7 @@ namespace Selsatia.Sollemex.Core.Model.Validation
 
         private static string AviodToStartWithDigit(string name)
         {
-            return char.IsDigit(name[0]) ? "l-" + name : name;
+            return name.Length > 0 && char.IsDigit(name[0]) ? "l-" + name : name;
         }
 
         /// <summary>
