@@ -82,9 +82,19 @@ namespace Selsatia.Sollemex.Core.DataPoints.View
             {
                 IServiceObjectReadOnlyCollection devices = allDeviceProvider.GetAllDevices();
                 deviceObserver = synchronizedObservedPropertyCollection.Create(devices.OfType<IDeviceModel>(), devices, dev => (() => dev.LogicalName), RefreshGroupingHeaderOfAllChangedEntries);
-                // Each call adds one more handler; after a new collection arrives, grouping is
+                // The handler is subscribed once; after a new collection arrives, grouping is
                 // cleared and rebuilt even if the toggle is unchecked.
-                ViewModel.PropertyChanged += (args, sender) => { if (sender.PropertyName == PropertyNameResolver.GetPropertyName(() => ViewModel.DataPointViewModelCollection)) { ToggleButtonEnableDisableGroupingOnUnchecked(null, null); ToggleButtonEnableDisableGroupingOnChecked(null, null); } };
+                ViewModel.PropertyChanged -= ViewModelOnDataPointCollectionChanged;
+                ViewModel.PropertyChanged += ViewModelOnDataPointCollectionChanged;
+            }
+        }
+
+        private void ViewModelOnDataPointCollectionChanged(object sender, PropertyChangedEventArgs args)
+        {
+            if (args.PropertyName == PropertyNameResolver.GetPropertyName(() => ViewModel.DataPointViewModelCollection))
+            {
+                ToggleButtonEnableDisableGroupingOnUnchecked(null, null);
+                ToggleButtonEnableDisableGroupingOnChecked(null, null);
             }
         }
 
