@@ -250,7 +250,7 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels
 
                 // The continuation runs on a task scheduler thread rather than the caller's.
                 // Deletion happens there only when the dialog is confirmed; cancelling deletes
-                // nothing and raises no completion.
+                // nothing and only raises completion.
                 this.deleteUsedDataPointDialog.ShowDialogAsync()
                     .ContinueWith(
                         t =>
@@ -258,6 +258,10 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels
                             if (!t.Result.IsCancel)
                             {
                                 deleteSelectedDataPoints();
+                            }
+                            else
+                            {
+                                this.RaiseDeletionCompleted();
                             }
                         });
 
@@ -315,13 +319,19 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels
 
         private void ApplyCurrentFilterExpression()
         {
-            if (string.IsNullOrEmpty(this.filter))
+            var view = this.DataPointListCollectionView;
+            if (view == null)
             {
-                this.DataPointListCollectionView.Filter = null;
                 return;
             }
 
-            this.DataPointListCollectionView.Filter = this.FilterMethod;
+            if (string.IsNullOrEmpty(this.filter))
+            {
+                view.Filter = null;
+                return;
+            }
+
+            view.Filter = this.FilterMethod;
         }
 
         private void DeleteDataPoints(IList<IDataPointModel> selectedDataPoints, string changeLogKey)
@@ -355,9 +365,8 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    // SingleOrDefault throws when more than one physical device exists, so this
-                    // path expects at most one.
-                    var device = this.allDevicesCollectionProvider.GetAllPhysicalDevices().SingleOrDefault();
+                    // The first physical device is used when more than one exists.
+                    var device = this.allDevicesCollectionProvider.GetAllPhysicalDevices().FirstOrDefault();
                     if (device != null)
                     {
                         this.UpdateContext();
