@@ -372,7 +372,7 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels
                     this.SelectedDataPoint = result == null ? null : result.Model;
                     // OkCommand is declared as ICommand, so this relies on the instance being a
                     // DelegateCommand.
-                    this.OkCommand.RaiseCanExecuteChanged();
+                    ((DelegateCommand)this.OkCommand).RaiseCanExecuteChanged();
                 }
 
                 // if only the newly added one should be selected of a list (only for live lists relevant) newly added list cleare all others
