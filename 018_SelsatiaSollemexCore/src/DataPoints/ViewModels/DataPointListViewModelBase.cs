@@ -503,6 +503,7 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels
                 case NotifyCollectionChangedAction.Reset:
                     {
                         this.DataPoints = null;
+                        this.oldDevice = null;
 
                         break;
                     }
