@@ -48,8 +48,8 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels.DeviceDataPoints
         {
             var viewModels = new SelsatiaObservableCollection<IDeviceDataPointViewModel>();
 
-            // The repository is disposed when Create returns, yet the subscriptions set up below
-            // keep calling it later to read data points of channels added afterwards.
+            // The repository is disposed when Create returns; data points of channels added
+            // afterwards are read through a repository created for each addition.
             using (var repository = repositoryFactory.CreateRepository())
             {
                 //show datapoints from all SubDevices
@@ -98,8 +98,13 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels.DeviceDataPoints
             {
                 synchronizer.ObserveChannelCollection(channelCollection)                
                 .OnAddChannel(newChannels =>
-                     AddDataPointsFromChannelCollection(physicalDeviceModel, newChannels, repository, viewModels,
-                        subDevice, host))
+                {
+                    using (var addRepository = repositoryFactory.CreateRepository())
+                    {
+                        AddDataPointsFromChannelCollection(physicalDeviceModel, newChannels, addRepository, viewModels,
+                            subDevice, host);
+                    }
+                })
                 .OnRemoveChannel(oldChannels => viewModels.Remove(GetViewModelsWithMatchingChannel(oldChannels, viewModels)))
                 .OnClearChannelCollection(() => { viewModels.Remove(viewModels.Where(vm => vm.LogicalDeviceModel == subDevice).ToList()); });
             }
