@@ -128,13 +128,13 @@ namespace Selsatia.Sollemex.Core.Device.Credentials
               var password = GetPassword(fragment);
               if (password != null)
               {
-                // Revision and checksum read from the raw content, not the dash-free fragment, so
-                // their offsets only line up when the string holds no dashes.
-                var hardwareRevision = GetHardwareRevision(content);
+                // Revision and checksum are read from the dash-free fragment, so their offsets
+                // line up whether or not the string holds dashes.
+                var hardwareRevision = GetHardwareRevision(fragment);
                 if (hardwareRevision != null)
                 {
                   var hardwareRevisionValue = hardwareRevision.GetValueOrDefault();
-                  var crc16 = GetCrc16(content);
+                  var crc16 = GetCrc16(fragment);
                   if (crc16 != null)
                   {
                     credentials = new DeviceCredentialsWithMacAndType
@@ -222,10 +222,10 @@ namespace Selsatia.Sollemex.Core.Device.Credentials
     }
     private string GetCrc16(string content)
     {
-      // Equals type, revision and MAC lengths minus 2 (4 + 2 + 10 + 2 = 18), so this range
-      // overlaps the end of the MAC rather than following the password.
-      const int start = 18;
-      return EncodeBinary(content.Substring(start, Crc16Length)).Replace(Separator, string.Empty);
+      // Follows type, revision, MAC and password (4 + 2 + 10 + 26 = 42), so this range
+      // covers the final four characters; null when they are not Base32.
+      const int start = TypeLength + HwRevisionLength + MacAddressLength + PasswordLength;
+      return EncodeBinary(content.Substring(start, Crc16Length))?.Replace(Separator, string.Empty);
     }
 
     private string GetPassword(string content)
