@@ -96,11 +96,11 @@ namespace Selsatia.Sollemex.Core.Device
 
             if (!string.IsNullOrEmpty(physicalDeviceModel?.DeviceId))
             {
-                // First throws if the id is no longer in the discovered collection. This path also
+                // FirstOrDefault yields null if the id is no longer in the discovered collection. This path also
                 // skips the type, availability and already-paired filters, since the id fixes the
                 // device.
                 discoveredDeviceModel =
-                    this.discoveredDeviceCollection.First(d => d.Uid == physicalDeviceModel.DeviceId);
+                    this.discoveredDeviceCollection.FirstOrDefault(d => d.Uid == physicalDeviceModel.DeviceId);
             }
             else
             {
