@@ -166,7 +166,7 @@ namespace Selsatia.Sollemex.Core.Device
                 // Sub-devices are filtered lazily, so the predicate runs only when each result is
                 // enumerated.
                 var subDevices = GetSubDevices<TSubDevice>(physicalDevicePackage)
-                    .Where(sd => matchSubDevice(sd));
+                    ?.Where(sd => matchSubDevice(sd));
 
                 results.Add(new Tuple<IPhysicalDeviceModel, IEnumerable<TSubDevice>>(physicalDevicePackage, subDevices));
             }
@@ -444,7 +444,7 @@ namespace Selsatia.Sollemex.Core.Device
             var pDevices = GetAllPairedDevices();
             foreach (var newDiscoveredDeviceModel in newDiscoveredDeviceModels.ToList())
             {
-                if (pDevices.All(pd => pd.DeviceId != newDiscoveredDeviceModel.Uid))
+                if (pDevices.Any(pd => pd.DeviceId == newDiscoveredDeviceModel.Uid))
                     newDiscoveredDeviceModels.Remove(newDiscoveredDeviceModel);
             }
         }
