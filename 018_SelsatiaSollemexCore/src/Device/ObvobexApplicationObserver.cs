@@ -18,6 +18,7 @@ namespace Selsatia.Sollemex.Core.Device
     {
         private readonly IDictionary<IPhysicalDeviceModel, IList<ISubDeviceModel>> deviceList;
         private readonly Action<IPhysicalDeviceModel> addDevices;
+        private readonly IDevicesCollectionProvider devicesCollectionProvider;
         /// <summary>
         /// True only when no sub-device lists the type; an empty sub-device set therefore passes.
         /// </summary>
@@ -28,6 +29,7 @@ namespace Selsatia.Sollemex.Core.Device
         public ObvobexApplicationObserver(IDevicesCollectionProvider allDevicesCollectionProvider, ICollectionObserverFactory collectionOberserFactory)
         {
             deviceList = new Dictionary<IPhysicalDeviceModel, IList<ISubDeviceModel>>();
+            devicesCollectionProvider = allDevicesCollectionProvider;
 
             collectionOberserFactory
                 .Observe(allDevicesCollectionProvider.GetAllPhysicalDevices())
@@ -55,6 +57,12 @@ namespace Selsatia.Sollemex.Core.Device
         /// </summary>
         private void RefreshDeviceList(NotifyCollectionChangedEventArgs collectionChangedEventArgs)
         {
+            if (collectionChangedEventArgs.Action == NotifyCollectionChangedAction.Reset)
+            {
+                deviceList.Clear();
+                devicesCollectionProvider.GetAllPhysicalDevices().Foreach(addDevices);
+            }
+
             var oldPhysicalDeviceModels = collectionChangedEventArgs.OldItems;
             oldPhysicalDeviceModels?.OfType<IPhysicalDeviceModel>().Foreach(d => deviceList.Remove(d));
 
