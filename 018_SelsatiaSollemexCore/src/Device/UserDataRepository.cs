@@ -192,8 +192,8 @@ namespace Selsatia.Sollemex.Core.Device
         private IDictionary<IIdObject, IServiceObject> entities;
         private IEnumerable<IAssociationLink> associations;
         /// <summary>
-        /// Created once and reused, so repeated loads after a failure await the same finished
-        /// device request instead of asking the device again.
+        /// Shared by loads that overlap and cleared once awaited, so a load after a failure asks
+        /// the device again.
         /// </summary>
         private Task<IConnectionCommandResult<IImportedProject>> runningProject;
         private Version dataModelVersion;
@@ -231,7 +231,7 @@ namespace Selsatia.Sollemex.Core.Device
 
         /// <inheritdoc />
         public async Task<IEnumerable<T>> GetEntities<T>() where T : IServiceObject =>
-            await ReadContent(me => me.entities, entries => entries.Values.OfType<T>()).ConfigureAwait(false);
+            await ReadContent(me => me.entities, entries => entries?.Values.OfType<T>() ?? Enumerable.Empty<T>()).ConfigureAwait(false);
 
         /// <inheritdoc />
         public async Task<IEnumerable<IServiceObject>> GetChildrenEntities(string uri) => await ReadContent(me => me.entities, entries => entries.Values.Where(e => e.Id.UriString.StartsWith(uri))).ConfigureAwait(false);
@@ -391,6 +391,7 @@ namespace Selsatia.Sollemex.Core.Device
         {
             if (runningProject == null) runningProject = statefulDeviceConnection.GetActiveProject(CancellationToken.None, true);
             var importedProject = await runningProject.ConfigureAwait(false);
+            runningProject = null;
             // A failed device request gives null, and ReadProjectContent then leaves all cached
             // fields unset.
             return importedProject.Success ? DotNet45Zip.OpenStatic(importedProject.Result.ProjectZipStream, ZipArchiveMode.Read, false) : null;
@@ -445,9 +446,13 @@ namespace Selsatia.Sollemex.Core.Device
                     }
                     else if(file.FileName.EndsWith(FileExtensionAssociation, StringComparison.OrdinalIgnoreCase))
                     {
-                        // GetAssociationEntry can return null, and that null is added to the list
-                        // as is.
-                        projectFilesEntries.Add(GetAssociationEntry(file));
+                        // GetAssociationEntry can return null; such an entry is not added to the
+                        // list.
+                        var associationEntry = GetAssociationEntry(file);
+                        if(associationEntry != null)
+                        {
+                            projectFilesEntries.Add(associationEntry);
+                        }
                     }
                 }
                 catch(ProjectImportVersionException)
