@@ -283,7 +283,7 @@ namespace Selsatia.Sollemex.Core.Discovery
                     if (!string.IsNullOrWhiteSpace(oldValue?.ToString()))
                     {
                         // build url anew ag. new ip
-                        this.PresentationUrl = this.presentationUrl.Replace(oldValue.ToString(), value.ToString());
+                        this.PresentationUrl = this.presentationUrl?.Replace(oldValue.ToString(), value.ToString());
                     }
                 }
             }
