@@ -40,7 +40,13 @@ namespace Selsatia.Sollemex.Core.Discovery.Handler
         /// <returns>Returns the hash as integer.</returns>
         public int GetHashCode(IDiscoveredDeviceModel obj)
         {
-            return obj.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + EqualityComparer<object>.Default.GetHashCode(obj.MacAddress);
+                hash = hash * 31 + EqualityComparer<object>.Default.GetHashCode(obj.Uid);
+                return hash;
+            }
         }
 
         // compares the health states both devices have in common.
