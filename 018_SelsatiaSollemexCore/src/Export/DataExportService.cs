@@ -60,9 +60,9 @@ namespace Selsatia.Sollemex.Core.Export
                 return outStream;
             }
 
-            // A non-success status gives null, not an exception, so callers must handle a null
-            // stream.
-            return null;
+            // A non-success status gives an exception carrying the status and the request URL.
+            throw new HttpRequestException(
+                $"Export request to {request.RequestUri} failed with status {(int)response.StatusCode} ({response.StatusCode}).");
         }
 
         private static RestUri BuildOperationUrl(string serviceUrl)

@@ -62,8 +62,7 @@ namespace Selsatia.Sollemex.Core.Export
             try
             {
                 var serviceOutputStream = await service.ExportAsync(uris).ConfigureAwait(false);
-                // If the service returned null for a failed status, null is passed to
-                // createStream.
+                // A failed status throws in the service and is logged and rethrown below.
                 return createStream(serviceOutputStream);
             }
             catch (Exception e)
