@@ -23,7 +23,7 @@ namespace Selsatia.Sollemex.Core.Export.SensibleDataEraser.Erasers
             }
             else
             {
-                Log.Debug($"Failed to find '{Constants.SelsatiaNamespace + nodeName}' in '{xml}'.");
+                Log.Debug($"Failed to find '{Constants.SelsatiaNamespace + nodeName}' in '{xml.Name}'.");
             }
         }
 
@@ -39,7 +39,7 @@ namespace Selsatia.Sollemex.Core.Export.SensibleDataEraser.Erasers
             }
             else
             {
-                Log.Debug($"Failed to find '{nodeName}' in '{xml}'.");
+                Log.Debug($"Failed to find '{nodeName}' in '{xml.Name}'.");
             }
         }
     }
