@@ -64,7 +64,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
 
             // The credential is asked for with an empty address and an empty authentication type.
             var credentials = value.GetCredential(
-                new System.Uri(string.Empty), string.Empty);
+                new System.Uri(string.Empty, System.UriKind.Relative), string.Empty);
             user = credentials.UserName;
             oldPassword = credentials.Password;
             newPassword = decrypter.DecryptString(password.ToPlainString());
