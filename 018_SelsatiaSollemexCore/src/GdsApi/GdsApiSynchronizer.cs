@@ -480,7 +480,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
                 if (cacheDict.TryGetValue(request, out task))
                 {
                     // we don't want to return a task with an error result
-                    if (!task.IsCompleted || !task.Result.HasError) return task;
+                    if (!task.IsCompleted || (task.Status == TaskStatus.RanToCompletion && !task.Result.HasError)) return task;
                 }
 
                 task = CreateTaskSendRequest(request, abortResponse);
@@ -533,9 +533,9 @@ namespace Selsatia.Sollemex.Core.GdsApi
                     client.OnResponse += OnResponse;
                     client.OnApplicationEvent += OnGdsApplicationEvent;
                     client.OnConfigurationChanged += ClientOnOnConfigurationChanged;
-                    client.OnShutDown += OnShutDown;
-                    client.OnStateChanged += OnStateChanged;
-                    client.OnValueChanged += OnValueChanged;
+                    client.OnShutDown += RaiseShutDown;
+                    client.OnStateChanged += RaiseStateChanged;
+                    client.OnValueChanged += RaiseValueChanged;
 
 
                     // Connect is expected to report its outcome through the connected and error
@@ -587,10 +587,10 @@ namespace Selsatia.Sollemex.Core.GdsApi
             client.OnResponse -= OnResponse;
             client.OnApplicationEvent -= OnGdsApplicationEvent;
             client.OnConfigurationChanged -= ClientOnOnConfigurationChanged;
-            client.OnShutDown -= OnShutDown;
+            client.OnShutDown -= RaiseShutDown;
 
-            client.OnStateChanged -= OnStateChanged;
-            client.OnValueChanged -= OnValueChanged;
+            client.OnStateChanged -= RaiseStateChanged;
+            client.OnValueChanged -= RaiseValueChanged;
         }
 
         protected virtual void RaiseConnectionFailureEvent()
@@ -611,7 +611,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
                     Log.Debug("Clearing IPC CONFIGURATION cache");
                     // The cached device configuration is stale after this change, so the next
                     // request fetches it again.
-                    deviceConfigurationIpcCacheDictionary.Clear();
+                    lock (syncObject) deviceConfigurationIpcCacheDictionary.Clear();
                     if (OnDeviceConfigurationChanged != null)
                     {
                         // Listeners run on the thread pool so the client's event thread is not
@@ -621,7 +621,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
                     break;
                 case GdsApiConfigurationSource.Project:
                     Log.Debug("Clearing IPC CONFIGURATION cache");
-                    deviceConfigurationIpcCacheDictionary.Clear();
+                    lock (syncObject) deviceConfigurationIpcCacheDictionary.Clear();
                     if (OnProjectConfigurationChanged != null)
                     {
                         Task.Run(() => OnProjectConfigurationChanged());
@@ -632,7 +632,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
                     if (gdsEventForConfigurationChanged.Id == 1000)
                     {
                         Log.Debug("Clearing CONFIGURATION CACHE ");
-                        configurationFromDeviceCacheDictionary.Clear();
+                        lock (syncObject) configurationFromDeviceCacheDictionary.Clear();
                         if (OnSubDeviceConfigurationChanged != null)
                         {
                             Task.Run(() => OnSubDeviceConfigurationChanged());
@@ -657,6 +657,21 @@ namespace Selsatia.Sollemex.Core.GdsApi
         {
             // Matched by RequestId against the tasks started through GetApplicationEvent.
             gdsApiApplicationEventSynchronizerTaskService.ResponseProcessing(applicationEvent, applicationEvent.RequestId);
+        }
+
+        private void RaiseShutDown(object sender, IGdsEventForShutDown e)
+        {
+            OnShutDown?.Invoke(sender, e);
+        }
+
+        private void RaiseStateChanged(object sender, IGdsEventForStateChanged e)
+        {
+            OnStateChanged?.Invoke(sender, e);
+        }
+
+        private void RaiseValueChanged(object sender, IGdsEventForValueChanged e)
+        {
+            OnValueChanged?.Invoke(sender, e);
         }
 
         /// <summary>
