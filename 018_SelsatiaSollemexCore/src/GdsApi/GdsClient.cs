@@ -172,7 +172,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
           this.webSocket = null;
 
           // A null uri becomes an empty relative Uri so the exception itself can still be built.
-          throw new CanNotConnectToDeviceException(new Uri(uri ?? string.Empty, UriKind.Relative), ex);
+          throw new CanNotConnectToDeviceException(new Uri(uri ?? string.Empty, UriKind.RelativeOrAbsolute), ex);
         }
       }
     }
@@ -191,9 +191,8 @@ namespace Selsatia.Sollemex.Core.GdsApi
         {
           Log.Info("Disconnecting " + this.lastConnectionUri);
 
-          // Handlers are detached and the socket cleared only while it is open; in any other state
-          // the socket stays and true is still returned.
-          if (this.webSocket.State == WebSocketState.Open)
+          // Handlers are detached and the socket cleared in any state; Close is called only while
+          // it is open.
           {
             try
             {
@@ -202,7 +201,10 @@ namespace Selsatia.Sollemex.Core.GdsApi
               this.webSocket.MessageReceived -= this.OnWebSocketMessage;
               // Closed is detached only after Close, so the close handler may still run during
               // Close and raise OnWebSocketError.
-              this.webSocket.Close();
+              if (this.webSocket.State == WebSocketState.Open)
+              {
+                this.webSocket.Close();
+              }
 #pragma warning disable 0618
               this.webSocket.Closed -= this.OnWebSocketClose;
 #pragma warning restore 0618
