@@ -45,6 +45,7 @@ namespace Selsatia.Sollemex.Core.GdsApi
                 Log.Debug($"Unable to get system properties from {deviceDescriptionUrl} with {httpAsyncClient}");
             }
 
+            response?.Dispose();
             Log.Debug($"System properties of {deviceDescriptionUrl}:{systemProperties}");
             return systemProperties;
         }
