@@ -28,7 +28,7 @@ namespace Selsatia.Sollemex.Core.GdsApi.Responses
     /// </summary>
     public static IGdsResponseForGetLicenses CreateDefault()
     {
-      // Licenses stays null in the default, so ToString throws on Count.
+      // Licenses stays null in the default.
       return new GdsResponseForGetLicenses { HasError = true };
     }
 
@@ -38,8 +38,8 @@ namespace Selsatia.Sollemex.Core.GdsApi.Responses
     /// <returns>A <see cref="System.String" /> that represents this instance.</returns>
     public override string ToString()
     {
-      // Count walks the whole enumeration and throws when Licenses is null.
-      return $"GdsResponseForGetLicenses | {base.ToString()}; Licenses: {this.Licenses.Count()}";
+      // Count walks the whole enumeration; a null list counts as zero.
+      return $"GdsResponseForGetLicenses | {base.ToString()}; Licenses: {(this.Licenses?.Count() ?? 0)}";
     }
   }
 }

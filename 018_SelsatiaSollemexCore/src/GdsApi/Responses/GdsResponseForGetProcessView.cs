@@ -29,7 +29,7 @@ namespace Selsatia.Sollemex.Core.GdsApi.Responses
     /// </summary>
     public static IGdsResponseForGetProcessView CreateDefault()
     {
-      // All three lists stay null in the default, so ToString throws on it.
+      // All three lists stay null in the default.
       return new GdsResponseForGetProcessView { HasError = true };
     }
 
@@ -41,8 +41,8 @@ namespace Selsatia.Sollemex.Core.GdsApi.Responses
     /// <returns>A <see cref="System.String" /> that represents this instance.</returns>
     public override string ToString()
     {
-      // Each Count walks its list and throws when that list is null.
-      return $"GdsResponseForGetProcessView | {base.ToString()}; Devices: {this.Devices.Count()}; Channels: {this.Channels.Count()}; DataPoints: {this.DataPoints.Count()}";
+      // Each Count walks its list; a null list counts as zero.
+      return $"GdsResponseForGetProcessView | {base.ToString()}; Devices: {(this.Devices?.Count() ?? 0)}; Channels: {(this.Channels?.Count() ?? 0)}; DataPoints: {(this.DataPoints?.Count() ?? 0)}";
     }
   }
 }
