@@ -53,7 +53,7 @@ namespace Selsatia.Sollemex.Core.GdsApi.Responses.Parsers
 				Type = ParseType(@object),
 				Enabled = ParseEnabled(@object),
 				Visible = ParseVisible(@object),
-				DeviceType = @object?.XPathSelectElement("./deviceType").Value,
+				DeviceType = @object?.XPathSelectElement("./deviceType")?.Value,
 				Parameters = parameters,
 				AlarmHardwareId = GetAlarmHardwareId(parameters),
 				AlarmLearnedComponents = GetAlarmLearnedComponents(parameters)
