@@ -56,11 +56,18 @@ namespace Selsatia.Sollemex.Core.GdsApi
             {
                 if (queue.TryDequeue(out StateEventEventArgs stateEventEventArgs))
                 {
-                    var connection = GetConnection(stateEventEventArgs.Device.Uid);
-                    Log.Info($"handling SSDP {stateEventEventArgs}");
-                    // The returned task is not awaited, so events for a device can overlap, and
-                    // any exception from it is not observed here.
-                    connection.HandleSsdpEventAsync(stateEventEventArgs.Online, stateEventEventArgs.Device);
+                    try
+                    {
+                        var connection = GetConnection(stateEventEventArgs.Device.Uid);
+                        Log.Info($"handling SSDP {stateEventEventArgs}");
+                        // The returned task is not awaited, so events for a device can overlap, and
+                        // any exception from it is not observed here.
+                        connection.HandleSsdpEventAsync(stateEventEventArgs.Online, stateEventEventArgs.Device);
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error($"handling SSDP {stateEventEventArgs} failed", ex);
+                    }
                 }
               
                 // Sleeps even after handling an event, so at most about 10 events are processed
