@@ -54,9 +54,14 @@ namespace Selsatia.Sollemex.Core.Http
                 rk = Registry.ClassesRoot.OpenSubKey(keyPath);
                 var browserPath = rk?.GetValue(key) as string;
                 // The open command is expected to start with a quoted executable path, and the
-                // text inside the first quotes is taken. An unquoted command throws an index error
-                // here.
-                return string.IsNullOrEmpty(browserPath) ? null : browserPath.Split('"')[1];
+                // text inside the first quotes is taken. For an unquoted command the text before
+                // the first space is taken.
+                if (string.IsNullOrEmpty(browserPath))
+                {
+                    return null;
+                }
+                var parts = browserPath.Split('"');
+                return parts.Length > 1 ? parts[1] : browserPath.Trim().Split(' ')[0];
             }
             finally
             {
