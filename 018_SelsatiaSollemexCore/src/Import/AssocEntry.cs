@@ -144,7 +144,11 @@ namespace Selsatia.Sollemex.Core.Import
         public bool Removable
         {
             // A missing attribute counts as false; an unparseable value makes XmlConvert throw.
-            get => XmlConvert.ToBoolean(GetNodeAttribute(Content, "removable") ?? "false");
+            get
+            {
+                string removable = GetNodeAttribute(Content, "removable");
+                return XmlConvert.ToBoolean(string.IsNullOrEmpty(removable) ? "false" : removable);
+            }
             set => SetNodeAttribute(Content, "removable", XmlConvert.ToString(value));
         }
 
