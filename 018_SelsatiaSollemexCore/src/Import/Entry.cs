@@ -145,10 +145,10 @@ namespace Selsatia.Sollemex.Core.Import
         {
             var parentPath = GetParentPath(path);
             var currentParentName = GetParentPath(parentPath);
-            while (!currentParentName.Equals(parentName) && string.IsNullOrEmpty(currentParentName))
+            while (parentPath != null && !parentPath.Substring(parentPath.LastIndexOf('/') + 1).Equals(parentName))
             {
-                parentPath = GetParentPath(currentParentName);
-                currentParentName = GetParentPath(parentPath);
+                parentPath = currentParentName == null ? null : GetParentPath(currentParentName);
+                currentParentName = parentPath == null ? null : GetParentPath(parentPath);
             }
             return parentPath;
         }
