@@ -29,8 +29,12 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
             foreach (IXmlEntry conflictingDatapoint in conflictingDatapoints)
             {
                 // Datapoints are matched by their Index value. A conflicting datapoint whose index
-                // has no counterpart gives null, and the lines below then throw on it.
+                // has no counterpart gives null and is skipped.
                 IXmlEntry freeDatapoint = GetCorrespondingDatapoint(freeChannel, conflictingDatapoint);
+                if (freeDatapoint == null)
+                {
+                    continue;
+                }
 
                 TransferActivationStatus(conflictingDatapoint, freeDatapoint);
 
