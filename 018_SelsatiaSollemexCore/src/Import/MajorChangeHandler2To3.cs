@@ -131,10 +131,13 @@ namespace Selsatia.Sollemex.Core.Import
             var physicalDevice = entries.FirstOrDefault(e => e.Collection.Equals("devices"));
             if (physicalDevice != null)
             {
-                // A missing subdevice entry passes null on, which fails when its Content is read.
+                // A missing subdevice entry means there is nothing to fill, so the step is skipped.
                 var subDevice = entries.FirstOrDefault(e => e.Collection.Equals("subdevices"));
 
-                HandleDeviceCapability(physicalDevice, subDevice);
+                if (subDevice != null)
+                {
+                    HandleDeviceCapability(physicalDevice, subDevice);
+                }
             }
 
             // Channel transfer must run after PatchObjectIdAndIndex and after logical names exist;
@@ -167,16 +170,15 @@ namespace Selsatia.Sollemex.Core.Import
         #region His Little Helper
 
         /// <summary>
-        /// Missing application type or key both give 0; values are truncated to int, so
-        /// double.MaxValue from an unset constraint overflows the cast and gives an unspecified int
-        /// in unchecked code.
+        /// Missing application type or key both give 0; values are truncated to int, and values
+        /// beyond int.MaxValue, such as double.MaxValue from an unset constraint, give int.MaxValue.
         /// </summary>
         private static int GetApplicationEntry(string type, string key, DeviceCapability capability)
         {
             capability.ApplicationConstraints.TryGetValue(type, out var typeConstraints);
             double value = 0;
             typeConstraints?.TryGetValue(key, out value);
-            return (int) value;
+            return value >= int.MaxValue ? int.MaxValue : (int) value;
         }
 
         private static XElement CreateDataPointElement(string name, string id) {
