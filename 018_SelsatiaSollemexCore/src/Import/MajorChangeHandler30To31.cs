@@ -266,7 +266,7 @@ namespace Selsatia.Sollemex.Core.Import
                 // is the Source, then from one where it is the Target, and otherwise defaults to
                 // "5".
                 string sortIndex = locationAssociations.FirstOrDefault(assoc => assoc.Source.Uid.Equals(componentUid))?.Source?.SortIndex ??
-                    locationAssociations.FirstOrDefault(assoc => assoc.Target.Uid.Equals(componentUid))?.Source?.SortIndex ?? "5";
+                    locationAssociations.FirstOrDefault(assoc => assoc.Target.Uid.Equals(componentUid))?.Target?.SortIndex ?? "5";
 
                 // Sub-components are numbered per component with two digits. For component index
                 // "3" they become "3.01", "3.02" and so on, and a 100th becomes "3.100".
