@@ -125,10 +125,9 @@ namespace Selsatia.Sollemex.Core.Import
                 foreach (var projectPartEntry in projectPartEntries)
                 {
                     var projectPartSystemType = projectPartEntry.GetElementValue<string>(@"SystemType");
-                    // The part's SystemType is upper-cased but the device value is compared as
-                    // stored, so a device value that is not all upper case never matches and ends
-                    // in the error log even though IsSystemTypeEnum accepted it.
-                    if (systemType.Equals(projectPartSystemType?.ToUpper()))
+                    // Both the part's SystemType and the device value are upper-cased, so the
+                    // match ignores case just as IsSystemTypeEnum does.
+                    if (systemType.ToUpper().Equals(projectPartSystemType?.ToUpper()))
                     {
                         // Every Enabled node of the matched part is set, and the return after the
                         // first match leaves any further parts with the same system type
