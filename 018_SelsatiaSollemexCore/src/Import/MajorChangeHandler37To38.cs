@@ -224,7 +224,7 @@ namespace Selsatia.Sollemex.Core.Import
 			foreach (var userEntry in usersEntries)
 			{
 				var userTypeText = userEntry.GetElementValue<string>("BuiltInType");
-				if (userTypeText == null || !(UserTypeConverter.ConvertFromInvariantString(userTypeText) is BuiltInUserTypes userType))
+				if (userTypeText == null || !Enum.TryParse(userTypeText, true, out BuiltInUserTypes userType))
 				{
 					continue;
 				}
