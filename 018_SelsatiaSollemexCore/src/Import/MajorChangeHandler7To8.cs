@@ -26,11 +26,11 @@ namespace Selsatia.Sollemex.Core.Import
         private static readonly string GuidFileExpression = @"\$[A-Fa-f0-9]{8}(?:-[A-Fa-f0-9]{4}){3}-[A-Fa-f0-9]{12}";
         private static readonly Regex DevicePathExpression = new Regex($@"^projects/{GuidFileExpression}/projectparts/{GuidFileExpression}/devices/{GuidFileExpression}");
         /// <summary>
-        /// The alternation is tried left to right and the regex is not anchored at the end. So for
-        /// a generic subcomponent path the match stops at the generic component. Channels under a
-        /// generic subcomponent are therefore grouped under the generic component's path.
+        /// The alternation is tried left to right and the regex is not anchored at the end. The
+        /// generic subcomponent alternative comes before the generic component one, so a generic
+        /// subcomponent path matches up to the generic subcomponent folder.
         /// </summary>
-        private static readonly Regex AllComponentPathsExpression = new Regex($@"^projects/{GuidFileExpression}/projectparts/{GuidFileExpression}/devices/{GuidFileExpression}/subdevices/{GuidFileExpression}(/components/{GuidFileExpression}|/genericcomponents/{GuidFileExpression}|/genericcomponents/{GuidFileExpression}/genericsubcomponents/{GuidFileExpression}){{1}}");
+        private static readonly Regex AllComponentPathsExpression = new Regex($@"^projects/{GuidFileExpression}/projectparts/{GuidFileExpression}/devices/{GuidFileExpression}/subdevices/{GuidFileExpression}(/components/{GuidFileExpression}|/genericcomponents/{GuidFileExpression}/genericsubcomponents/{GuidFileExpression}|/genericcomponents/{GuidFileExpression}){{1}}");
         private static readonly Regex ChannelPathsExpression = new Regex($@"^projects/{GuidFileExpression}/projectparts/{GuidFileExpression}/devices/{GuidFileExpression}/subdevices/{GuidFileExpression}(/components/{GuidFileExpression}|/genericcomponents/{GuidFileExpression}|/genericcomponents/{GuidFileExpression}/genericsubcomponents/{GuidFileExpression})?/channels/{GuidFileExpression}");
         /// <summary>
         /// Matches only channels directly under a sub-device. The pattern requires "/channels"
