@@ -193,8 +193,13 @@ namespace Selsatia.Sollemex.Core.Import
                     // Resolved references are kept as they are.
                     if (entityIdAttribute == null || !entries.All(e => !e.FileName.Contains(entityIdAttribute.Value))) continue;
                     // The part after the last '$' is dropped and a single entry is looked up by
-                    // the remaining prefix. If no '$' exists, index is -1 and Substring throws.
+                    // the remaining prefix. If no '$' exists, the reference is cleared.
                     var index = entityIdAttribute.Value.LastIndexOf('$');
+                    if (index < 0)
+                    {
+                        entityIdAttribute.Value = string.Empty;
+                        continue;
+                    }
                     var extendedIdentityName = entityIdAttribute.Value.Substring(0, index);
                     var matchEntries = entries.Where(entry => entry.FileName.Contains(extendedIdentityName)).ToArray();
                     if (matchEntries.Length == 1)
