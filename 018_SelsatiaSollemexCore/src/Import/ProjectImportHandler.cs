@@ -283,7 +283,7 @@ namespace Selsatia.Sollemex.Core.Import
                                         // For a project that is not the device's active one, every
                                         // device with a stored snapshot gets fresh guids. This
                                         // keeps it from matching the device's merge state.
-                                        if (this.snapshotPersistenceService.GetSnapshot(deviceId, repository, projectModel.Id) != null)
+                                        if (this.snapshotPersistenceService.GetSnapshot(device.DeviceId, repository, projectModel.Id) != null)
                                         {
                                             this.snapshotPersistenceService?.UpdateSnapshotModel(device.DeviceId, Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), repository, projectModel);
                                         }
@@ -437,7 +437,7 @@ namespace Selsatia.Sollemex.Core.Import
             // The history action depends on whether this is a duplicate and whether any data model
             // conversion ran. Each conversion is then recorded as its own entry using the same
             // timestamp.
-            if (duplicating && !convertedVersions.Any())
+            if (duplicating && !(convertedVersions?.Any() ?? false))
             {
                 projectModel.VersionHistory.AddHistoryEntry
                 (
