@@ -128,11 +128,11 @@ namespace Selsatia.Sollemex.Core.Navigation
                     hasBeenSkipped = true;
                 }
 
-                // When the back list runs out, nothing moves. If the current entry still has
-                // SkipStep set, the loop never ends.
+                // When the back list runs out, nothing moves and the loop stops on the current
+                // entry.
                 this.MoveCurrentActiveEntryStep(this.backStepList, this.forwardStepList, "selectedId");
             }
-            while (this.currentActiveEntry.SkipStep);
+            while (this.currentActiveEntry.SkipStep && this.backStepList.Any());
             
             // The breadcrumb rebuild runs only after a skipped step, because ordinary back moves
             // already keep the crumbs in sync through AddOrRemoveBreadCrumbEntry.
