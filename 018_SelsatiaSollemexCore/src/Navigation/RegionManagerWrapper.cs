@@ -215,9 +215,9 @@ namespace Selsatia.Sollemex.Core.Navigation
         /// <param name="source">navigation target.</param>
         public void RequestNavigate(string regionName, string source)
         {
-            // No callback is passed here, so errors in this overload never go through this
-            // wrapper's error callback.
-            this.regionManager.RequestNavigate(regionName, source);
+            // This wrapper's error callback is passed, so a navigation error in this overload
+            // surfaces as an exception.
+            this.regionManager.RequestNavigate(regionName, source, this.NavigationCallback);
         }
 
         /// <summary>
@@ -310,9 +310,9 @@ namespace Selsatia.Sollemex.Core.Navigation
         /// <param name="navigationParameters">The navigation parameters type.</param>
         public void RequestNavigate(string regionName, Uri target, NavigationParameters navigationParameters)
         {
-            // No callback is passed here, so errors in this overload never go through this
-            // wrapper's error callback.
-            this.regionManager.RequestNavigate(regionName, target, navigationParameters);
+            // This wrapper's error callback is passed, so a navigation error in this overload
+            // surfaces as an exception.
+            this.regionManager.RequestNavigate(regionName, target, this.NavigationCallback, navigationParameters);
         }
 
         /// <summary>
@@ -337,9 +337,9 @@ namespace Selsatia.Sollemex.Core.Navigation
         /// <param name="navigationParameters">The navigation parameters type.</param>
         public void RequestNavigate(string regionName, string target, NavigationParameters navigationParameters)
         {
-            // No callback is passed here, so errors in this overload never go through this
-            // wrapper's error callback.
-            this.regionManager.RequestNavigate(regionName, target, navigationParameters);
+            // This wrapper's error callback is passed, so a navigation error in this overload
+            // surfaces as an exception.
+            this.regionManager.RequestNavigate(regionName, target, this.NavigationCallback, navigationParameters);
         }
 
         /// <summary>
@@ -363,9 +363,9 @@ namespace Selsatia.Sollemex.Core.Navigation
         /// <param name="source">navigation target.</param>
         public void RequestNavigate(string regionName, Uri source)
         {
-            // No callback is passed here, so errors in this overload never go through this
-            // wrapper's error callback.
-            this.regionManager.RequestNavigate(regionName, source);
+            // This wrapper's error callback is passed, so a navigation error in this overload
+            // surfaces as an exception.
+            this.regionManager.RequestNavigate(regionName, source, this.NavigationCallback);
         }
 
         /// <summary>
