@@ -40,10 +40,10 @@ namespace Selsatia.Sollemex.Core.Parameter
                 // looks at channels directly under the parameter host.
                 if (parameterChannelModel.RestrictSelection.Equals(ParameterChannelSelectionType.All))
                 {
-                    return this.GetChannelsWithoutRestriction(parameterChannelModel, repository);
+                    return this.GetChannelsWithoutRestriction(parameterChannelModel, repository).ToList();
                 }
 
-                return this.GetChannelsFromParent(parameterHostModel, parameterChannelModel, repository);
+                return this.GetChannelsFromParent(parameterHostModel, parameterChannelModel, repository).ToList();
             }
         }
 
