@@ -37,13 +37,14 @@ namespace Selsatia.Sollemex.Core.Parameter
                                         new ISubComponentModel[0];
 
                 // The repository is disposed when this method returns, so the results are
-                // materialised with ToArray; the host's own lookup stays lazy and should be
-                // enumerated while the data is still valid.
+                // materialised with ToArray; the host's own lookup is materialised as well,
+                // while the data is still valid.
                 return this.GetChannelRefsFromParent(parameterHostModel, genericParameterChannelRefModel, repository)
                            .Concat(
                                subComponents
                                    .SelectMany(subComponent => this.GetChannelRefsFromParent(subComponent, genericParameterChannelRefModel, repository))
-                                   .ToArray());
+                                   .ToArray())
+                           .ToArray();
             }
         }
 
