@@ -70,9 +70,9 @@ namespace Selsatia.Sollemex.Core.Parameter
 
       var indexOfLastDot = propertyString.LastIndexOf('.');
 
-      // For "p.Name" the last dot is at 1, so the whole string "p.Name" is returned and
-      // CreateResourceKey falls back to the bare id; for "param.Name" the result is "Name".
-      return indexOfLastDot <= 1 ? propertyString : propertyString.Substring(indexOfLastDot + 1);
+      // For "p.Name" or "param.Name" the result is "Name"; a body without a dot is returned
+      // whole.
+      return indexOfLastDot < 0 ? propertyString : propertyString.Substring(indexOfLastDot + 1);
     }
   }
 }
