@@ -172,8 +172,8 @@ namespace Selsatia.Sollemex.Core.Parameter {
 
                 // The new value is written only when the current value can be read and differs
                 // from it. A parameter whose value cannot be read as TValue is left unchanged and
-                // is not counted. The Equals call fails if the stored value is null.
-                if (targetParameter.TryGetValue(out previousValue) && !previousValue.Equals(value)) {
+                // is not counted. A null stored value is compared like any other value.
+                if (targetParameter.TryGetValue(out previousValue) && !EqualityComparer<TValue>.Default.Equals(previousValue, value)) {
                     targetParameter.SetValue(value);
                     this.Update(host, targetParameter, repository);
                     ++parameterChangedCount;
@@ -185,13 +185,13 @@ namespace Selsatia.Sollemex.Core.Parameter {
             // generic message without an object type is used.
             if (modified) {
                 if (parameterHostTypeName != null) {
-                    repository.SaveChanges("ChangeLogMultipleParametersOfObjectTypeChanged", new LocalizationElement(parameterChangedCount.ToString()), new LocalizationElement(parameter.Label), new LocalizationElement(parameterHostTypeName, true), new LocalizationElement(value.ToString()));
+                    repository.SaveChanges("ChangeLogMultipleParametersOfObjectTypeChanged", new LocalizationElement(parameterChangedCount.ToString()), new LocalizationElement(parameter.Label), new LocalizationElement(parameterHostTypeName, true), new LocalizationElement(value?.ToString() ?? string.Empty));
                     // Example: with a count of 3, the "{count}" placeholder becomes "3" and
                     // "{hosttype}" becomes the localized name of the type resource key.
                     return Sollemex.Resources.Resources.PopupMultipleParametersOfObjectTypeChanged.Replace(CountIdentifier, parameterChangedCount.ToString()).Replace(HostTypeIdentifier, Sollemex.Resources.Resources.ResourceManager.GetString(parameterHostTypeName, CultureInfo.CurrentCulture));
                 }
 
-                repository.SaveChanges("ChangeLogMultipleParametersChanged", new LocalizationElement(parameterChangedCount.ToString()), new LocalizationElement(parameter.Label), new LocalizationElement(value.ToString()));
+                repository.SaveChanges("ChangeLogMultipleParametersChanged", new LocalizationElement(parameterChangedCount.ToString()), new LocalizationElement(parameter.Label), new LocalizationElement(value?.ToString() ?? string.Empty));
                 return Sollemex.Resources.Resources.PopupMultipleParametersChanged.Replace(CountIdentifier, parameterChangedCount.ToString());
             }
 
