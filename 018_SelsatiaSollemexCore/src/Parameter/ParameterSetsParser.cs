@@ -26,7 +26,7 @@ namespace Selsatia.Sollemex.Core.Parameter
 			foreach (var parameterSet in parameterSets)
 			{
 				yield return new XElement(XmlNamespace.Configuration + "ParameterSet",
-					new XAttribute("Set", parameterSet.Key),
+					parameterSet.Key == null ? null : new XAttribute("Set", parameterSet.Key),
 					SerializeParameters(parameterSet));
 			}
 		}
@@ -49,7 +49,7 @@ namespace Selsatia.Sollemex.Core.Parameter
 			{
 				yield return new XElement(XmlNamespace.Configuration + "Parameter",
 					new XAttribute("Key", parameter.Key),
-					new XAttribute("Value", parameter.Value));
+					parameter.Value == null ? null : new XAttribute("Value", parameter.Value));
 			}
 		}
 

@@ -150,7 +150,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.Parser.Functions
                     yield return new XElement(
                         XmlNamespace.Configuration + "Parameter",
                         new XAttribute("Key", parameter.Key),
-                        new XAttribute("Value", parameter.Value)
+                        parameter.Value == null ? null : new XAttribute("Value", parameter.Value)
                     );
                 }
             }
