@@ -314,9 +314,9 @@ namespace Selsatia.Sollemex.Core.Project
 
             public T GetSystemSettingsByType<T>(IProjectModel project, SystemTypeEnum systemType, IRepository repository) where T : class, ISystemSettingsModel
             {
-                // Single throws when no settings of the type exist, so IsUsingSystem throws
-                // instead of returning false.
-                return repository.GetChildCollection<T>(project).Single(systemSettings => systemType.Equals(systemSettings.SystemType));
+                // SingleOrDefault yields null when no settings of the type exist, so IsUsingSystem
+                // returns false.
+                return repository.GetChildCollection<T>(project).SingleOrDefault(systemSettings => systemType.Equals(systemSettings.SystemType));
             }
         }
 
