@@ -15,8 +15,7 @@ namespace Selsatia.Sollemex.Core.Project.Managment
         public int SortId { get; set; }
 
         /// <summary>
-        /// Returns 1 only for an item with an equal SortName and -1 otherwise, so this is not a
-        /// consistent ordering: a and b each come before the other.
+        /// Orders items by SortName, returning 0 for an item with an equal SortName.
         /// </summary>
         public int CompareTo(object obj)
         {
@@ -24,10 +23,7 @@ namespace Selsatia.Sollemex.Core.Project.Managment
             {
                 ProjectSortItem item1 = (ProjectSortItem)obj;
 
-                if (item1.SortName == this.SortName)
-                {
-                    return 1;
-                }
+                return string.Compare(this.SortName, item1.SortName, StringComparison.Ordinal);
             }
 
             return -1;

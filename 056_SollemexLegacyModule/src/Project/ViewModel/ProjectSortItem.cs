@@ -14,8 +14,7 @@ namespace Sollemex.LegacyModule.Project.ViewModel
         public int SortId { get; set; }
 
         /// <summary>
-        /// Returns 1 when names match and -1 otherwise, never 0, so equal items do not compare as
-        /// equal.
+        /// Orders items by SortName, returning 0 for an item with an equal SortName.
         /// </summary>
         public int CompareTo(object obj)
         {
@@ -23,8 +22,7 @@ namespace Sollemex.LegacyModule.Project.ViewModel
             {
                 var tmpItem = (ProjectSortItem)obj;
 
-                if (tmpItem.SortName == SortName)
-                    return 1;
+                return string.Compare(SortName, tmpItem.SortName, StringComparison.Ordinal);
             }
 
             return -1;
