@@ -69,6 +69,10 @@ namespace Selsatia.Sollemex.Core.Project.Operations
                             if (Universal.FeatureToggles.FeatureToggle.Instance["CopyRunningProject"])
                             {
                                 CopyToDisk(downloadedStream);
+                                if (downloadedStream.CanSeek)
+                                {
+                                    downloadedStream.Position = 0;
+                                }
                             }
 
                             return importedProjectFactory.CreateSuccessfulResult(ImportedProjectStatus.Success, downloadedStream, DateTime.Now.ToString(NameSuffixFormat));
