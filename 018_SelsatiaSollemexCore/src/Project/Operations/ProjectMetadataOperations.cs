@@ -35,11 +35,11 @@ namespace Selsatia.Sollemex.Core.Project.Operations
 		}
 
 		/// <summary>
-		/// A new GUID is always generated here; newGuid does not affect the id.
+		/// A new GUID is generated here only when newGuid is not supplied.
 		/// </summary>
 		public IProjectModel Create( string name, bool isSyriTroProject = false, string newGuid = null, string password = null )
 		{
-			var projectId = Guid.NewGuid().ToString();
+			var projectId = newGuid ?? Guid.NewGuid().ToString();
 			portManager.SetupConnectionForProject( projectId );
 			var project = ( (IProjectOperations)projectOperationsHandler ).Create( name, isSyriTroProject, projectId, password );
 			workbenchProjectsService.CreateProject( project );
