@@ -62,6 +62,10 @@ namespace Selsatia.Sollemex.Core.ProjectIntegrity
                             sceneDataPoint.EntityId +
                             " could not be found in project! Function: '" + functionModel.Id?.Id + "/" +
                             functionModel.EntityName + "'.");
+                        if (repair)
+                        {
+                            break;
+                        }
                     }
 
                     if (HasDatapointsWithoutView(functionTimerModel, relatedDatapoints))
