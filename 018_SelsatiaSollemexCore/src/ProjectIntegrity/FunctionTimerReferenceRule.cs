@@ -91,6 +91,7 @@ namespace Selsatia.Sollemex.Core.ProjectIntegrity
                   repository.SaveChanges();
 
                   yield return string.Format("The disabled FunctionTimerModel [{0}] had too many associated ChannelviewModels. Expected 0 but was {1}. This issue was solved automatically (Channel enabled).", functionTimerModel.Id.Id, functionModels.Count());
+                  continue;
                }
 
                yield return string.Format("The disabled FunctionTimerModel [{0}] had too many associated ChannelviewModels. Expected 0 but was {1}. This issue still exists. Maybe the automatical repair failed.", functionTimerModel.Id.Id, functionModels.Count());
@@ -105,6 +106,7 @@ namespace Selsatia.Sollemex.Core.ProjectIntegrity
                   repository.SaveChanges();
 
                   yield return "The activated FunctionTimerModel [" + functionTimerModel.Id.Id + "] had no associated ChannelviewModels. This issue was solved automatically (Channel disabled).";
+                  continue;
                }
 
                yield return "The activated FunctionTimerModel [" + functionTimerModel.Id.Id + "] had no associated ChannelviewModels. This issue still exists. Maybe the automatical repair failed.";
@@ -135,6 +137,7 @@ namespace Selsatia.Sollemex.Core.ProjectIntegrity
                   repository.SaveChanges();
 
                   yield return string.Format("The FunctionTimerModel [{0}] had too many associated ChannelviewModels. Expected 1 but was {1}. This issue was solved automatically (new empty function timer channels were associated).", functionTimerModel.Id.Id, functionModels.Count());
+                  continue;
                }
 
                yield return string.Format("The FunctionTimerModel [{0}] had too many associated ChannelviewModels. Expected 1 but was {1}. This issue still exists. Maybe the automatical repair failed.", functionTimerModel.Id.Id, functionModels.Count());
