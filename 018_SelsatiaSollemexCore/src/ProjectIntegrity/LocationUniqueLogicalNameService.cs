@@ -66,6 +66,11 @@ namespace Selsatia.Sollemex.Core.ProjectIntegrity
                // Keys use the dictionary's default ordinal comparer, so names that differ only in
                // case count as distinct. Three locations sharing one name give two messages, each
                // naming the first one.
+               if (location.LogicalName == null)
+               {
+                  continue;
+               }
+
                if (validatedLocations.ContainsKey(location.LogicalName))
                {
                   string message = $"Duplicated logical name found: '{location.LogicalName}' in building structure. Please remove either '{location.EntityName}' or '{validatedLocations[location.LogicalName].EntityName}' and create it anew";
