@@ -82,8 +82,8 @@ namespace Selsatia.Sollemex.Core.ProjectScope
 				return null;
 			}
 
-			// A type name the converter does not know drops the whole system.
-			if (SystemTypeConverter.ConvertFromInvariantString(systemTypeAttribute) is not SystemTypeEnum systemType)
+			// A type name the enum does not define drops the whole system.
+			if (!Enum.TryParse(systemTypeAttribute, true, out SystemTypeEnum systemType))
 			{
 				return null;
 			}
@@ -164,7 +164,7 @@ namespace Selsatia.Sollemex.Core.ProjectScope
 				return;
 			}
 
-			if (ProjectTypeConverter.ConvertFromInvariantString(typeAttribute) is not ProjectType type)
+			if (!Enum.TryParse(typeAttribute, true, out ProjectType type))
 			{
 				return;
 			}
@@ -242,7 +242,7 @@ namespace Selsatia.Sollemex.Core.ProjectScope
 				return null;
 			}
 
-			if (ApplicationTypeConverter.ConvertFromInvariantString(applicationTypeAttribute) is not ApplicationType applicationType)
+			if (!Enum.TryParse(applicationTypeAttribute, true, out ApplicationType applicationType))
 			{
 				return null;
 			}
