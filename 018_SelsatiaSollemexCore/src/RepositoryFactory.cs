@@ -393,9 +393,9 @@ namespace Selsatia.Sollemex.Core
                 ConfigurationServiceClient.Contracts.AssociationsModels.IAssociationModel existingAssociationModel,
                 QualifiedName? associationName = null)
             {
-                // associationName is accepted but not forwarded; the inner call receives only the
-                // three other arguments.
-                repository.CopyAssociation(newInstance, target, existingAssociationModel);
+                // associationName is forwarded to the inner call together with the three other
+                // arguments.
+                repository.CopyAssociation(newInstance, target, existingAssociationModel, associationName);
             }
 
             public IEnumerable<IServiceObject> GetAllServiceObjects()

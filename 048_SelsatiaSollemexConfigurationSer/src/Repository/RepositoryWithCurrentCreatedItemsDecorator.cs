@@ -339,16 +339,13 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
         public void CopyAssociation(IServiceObject newInstance, IServiceObject target,
                                     IAssociationModel existingAssociationModel, QualifiedName? associationName = null)
         {
-            // The name is needed to build the operation key, though the deferred copy call does
-            // not use it.
+            // The name builds the operation key and is passed on to the deferred copy call.
             if (!associationName.HasValue)
             {
                 throw new ArgumentException("The value can not be null", nameof(associationName));
             }
 
-            // The buffered action copies without passing the name; the key only uses it for
-            // matching.
-            listOfBufferedOperations.CreateAddAssociationOperation(newInstance, target, associationName.Value, () => repository.CopyAssociation(newInstance, target, existingAssociationModel));
+            listOfBufferedOperations.CreateAddAssociationOperation(newInstance, target, associationName.Value, () => repository.CopyAssociation(newInstance, target, existingAssociationModel, associationName));
         }
 
         public IEnumerable<IServiceObject> GetAllServiceObjects()
