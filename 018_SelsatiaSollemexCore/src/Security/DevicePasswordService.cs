@@ -97,13 +97,20 @@ namespace Selsatia.Sollemex.Core.Security
             return this.Contains(deviceModel.DeviceId);
         }
 
-        public async Task<IConnectionCommandResult<IGdsResponseForChangePassword>> ApplyNewPassword(
+        public Task<IConnectionCommandResult<IGdsResponseForChangePassword>> ApplyNewPassword(
             string deviceId,
             SecureString newPassword)
         {
             // With no stored password the new one is sent as the old one too, so the device is
             // expected to accept it.
-            var oldPassword = this.GetPassword(deviceId) ?? newPassword;
+            return this.ApplyNewPassword(deviceId, this.GetPassword(deviceId) ?? newPassword, newPassword);
+        }
+
+        private async Task<IConnectionCommandResult<IGdsResponseForChangePassword>> ApplyNewPassword(
+            string deviceId,
+            SecureString oldPassword,
+            SecureString newPassword)
+        {
             var connection = connectionPool.GetConnection(deviceId);
 
             var result = await connection.ChangePassword(DefaultUserName, oldPassword, newPassword, true, false)
@@ -210,6 +217,16 @@ namespace Selsatia.Sollemex.Core.Security
                 string deviceId,
                 SecureString newPassword)
             {
+                var inner = this.decorated as DevicePasswordService;
+                if (inner != null && !inner.Contains(deviceId))
+                {
+                    var projectPassword = this.projectPasswordService.GetCachedPassword();
+                    if (projectPassword != null)
+                    {
+                        return inner.ApplyNewPassword(deviceId, projectPassword, newPassword);
+                    }
+                }
+
                 return this.decorated.ApplyNewPassword(deviceId, newPassword);
             }
         }
