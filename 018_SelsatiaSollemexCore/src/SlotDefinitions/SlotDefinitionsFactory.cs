@@ -41,7 +41,7 @@ namespace Selsatia.Sollemex.Core.SlotDefinitions
                     ParameterKey = packageSlotModel.ParameterKey,
                     Name = packageSlotModel.Name,
                     SortId = packageSlotModel.SortId,
-                    SlotChannels = CreateSlotChannelModels(packageSlotModel.SlotChannels)?.ToArray()
+                    SlotChannels = packageSlotModel.SlotChannels is { } slotChannels ? CreateSlotChannelModels(slotChannels).ToArray() : null
                 };
             }
         }
@@ -60,7 +60,7 @@ namespace Selsatia.Sollemex.Core.SlotDefinitions
                     Id = slotChannel.Id,
                     ParameterValueName = slotChannel.ParameterValueName,
                     CreateFunction = slotChannel.CreateFunction is { } createFunction ? CreateSlotCreateFunctionModel(createFunction) : null,
-                    SupportedFunctions = CreateSlotSupportedFunctionModels(slotChannel.SupportedFunctions)?.ToArray()
+                    SupportedFunctions = slotChannel.SupportedFunctions is { } supportedFunctions ? CreateSlotSupportedFunctionModels(supportedFunctions).ToArray() : null
                 };
             }
         }
@@ -78,8 +78,8 @@ namespace Selsatia.Sollemex.Core.SlotDefinitions
                 ChannelTypeUrn = packageSlotCreateFunction.ChannelTypeUrn,
                 AssignmentType = packageSlotCreateFunction.AssignmentType,
                 OverChannelId = packageSlotCreateFunction.OverChannelId,
-                Datapoints = CreateFunctionDatapointModels(packageSlotCreateFunction.Datapoints)?.ToArray(),
-                ChannelParameter = CreateChannelParameterModels(packageSlotCreateFunction.ChannelParameter)?.ToArray()
+                Datapoints = packageSlotCreateFunction.Datapoints is { } datapoints ? CreateFunctionDatapointModels(datapoints).ToArray() : null,
+                ChannelParameter = packageSlotCreateFunction.ChannelParameter is { } channelParameter ? CreateChannelParameterModels(channelParameter).ToArray() : null
             };
         }
 
@@ -93,8 +93,8 @@ namespace Selsatia.Sollemex.Core.SlotDefinitions
                     FunctionUrn = packageSlotSupportedFunction.FunctionUrn,
                     ChannelTypeUrn = packageSlotSupportedFunction.ChannelTypeUrn,
                     AssignmentType = packageSlotSupportedFunction.AssignmentType,
-                    Datapoints = CreateFunctionDatapointModels(packageSlotSupportedFunction.Datapoints)?.ToArray(),
-                    ChannelParameter = CreateChannelParameterModels(packageSlotSupportedFunction.ChannelParameter)?.ToArray()
+                    Datapoints = packageSlotSupportedFunction.Datapoints is { } datapoints ? CreateFunctionDatapointModels(datapoints).ToArray() : null,
+                    ChannelParameter = packageSlotSupportedFunction.ChannelParameter is { } channelParameter ? CreateChannelParameterModels(channelParameter).ToArray() : null
                 };
             }
         }
@@ -141,8 +141,8 @@ namespace Selsatia.Sollemex.Core.SlotDefinitions
                     GroupName = packageSlotModel.GroupName,
                     ParameterValueDefault = packageSlotModel.ParameterValueDefault,
                     SortId = packageSlotModel.SortId,
-                    SlotChannels = CreateSlotChannelModels(packageSlotModel.SlotChannels)?.ToArray(),
-                    ContainedSlots = CreateContainedSlotModels(packageSlotModel.ContainedSlots)?.ToArray()
+                    SlotChannels = packageSlotModel.SlotChannels is { } slotChannels ? CreateSlotChannelModels(slotChannels).ToArray() : null,
+                    ContainedSlots = packageSlotModel.ContainedSlots is { } containedSlots ? CreateContainedSlotModels(containedSlots).ToArray() : null
                 };
             }
         }
