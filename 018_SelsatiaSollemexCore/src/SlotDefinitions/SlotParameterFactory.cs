@@ -43,11 +43,10 @@ namespace Selsatia.Sollemex.Core.SlotDefinitions
         /// </summary>
         public void CreateSlotParameterFromSlotDefinitions(ISlotHostModel slotHostModel)
         {
-            // Materialized once so the lazy iterator runs a single time. A null host yields an
-            // empty array rather than null, so the log line below then reads Id from a null host
-            // and throws.
+            // Materialized once so the lazy iterator runs a single time. A null host or null slot
+            // definitions yield an empty array rather than null, so they are checked separately.
             var selectionParameters = CreateSelectionParameters(slotHostModel)?.ToArray();
-            if (selectionParameters != null)
+            if (selectionParameters != null && slotHostModel?.SlotDefinitions != null)
             {
                 var slotParameters = this.parameterSetCreator(
                     slotHostModel.SlotDefinitions.ParameterSetName,
@@ -63,8 +62,8 @@ namespace Selsatia.Sollemex.Core.SlotDefinitions
             }
 
             Log.Debug(
-                $"Could not create selection parameter set for host '{slotHostModel.Id}' " +
-                $"with key '{slotHostModel.SlotDefinitions.ParameterSetName}'."
+                $"Could not create selection parameter set for host '{slotHostModel?.Id}' " +
+                $"with key '{slotHostModel?.SlotDefinitions?.ParameterSetName}'."
             );
         }
 
