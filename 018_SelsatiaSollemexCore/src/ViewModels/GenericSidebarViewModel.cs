@@ -77,7 +77,7 @@ namespace Selsatia.Sollemex.Core.ViewModels
             if (ShowIconSelection == Visibility.Visible)
             {
                 // The observer is registered before the first UpdateSelectedIcon call, which
-                // throws when the model's IconId does not parse as an integer.
+                // clears the selection when the model's IconId does not parse as an integer.
                 ObserveSelectedIcon();
                 SaveIconCommand = new RelayCommand(ignored => ExecuteChangeIcon(),
                     ignored => CanExecuteChangeIcon());
@@ -357,8 +357,8 @@ namespace Selsatia.Sollemex.Core.ViewModels
             }
 
             // Reached when the model is not an icon host or its IconId is not an integer,
-            // including null or empty.
-            throw new NotImplementedException("The icon " + iconHostModel?.IconId + " is not implemented.");
+            // including null or empty; no icon is shown then.
+            SelectedIcon = null;
         }
 
         /// <summary>
@@ -382,7 +382,7 @@ namespace Selsatia.Sollemex.Core.ViewModels
         private bool CanExecuteChangeIcon()
         {
             var iconHostModel = Model as IVisualizationElementHostModel;
-            return iconHostModel != null &&
+            return iconHostModel != null && this.SelectedIcon != null &&
                    iconHostModel.IconId != this.SelectedIcon.IconId.ToString();
         }
 
