@@ -89,14 +89,20 @@ namespace Selsatia.Sollemex.Core.ViewModels
 
         internal async Task ExecuteValidateCommand(object o)
         {
-            // If ValidateAsync throws, the flag is never set back to true and the check button
-            // stays disabled.
+            // If ValidateAsync throws, the flag is still set back to true so the check button
+            // is enabled again.
             CanExecuteValidateCommand = false;
-            // ConfigureAwait(true) resumes on the UI context, which SetMessages and the
-            // CanExecuteChanged notification rely on.
-            IValidationResult result = await this.validationService.ValidateAsync(true).ConfigureAwait(true);
-            ProjectCheckStatus.SetMessages(result.Messages);
-            CanExecuteValidateCommand = true;
+            try
+            {
+                // ConfigureAwait(true) resumes on the UI context, which SetMessages and the
+                // CanExecuteChanged notification rely on.
+                IValidationResult result = await this.validationService.ValidateAsync(true).ConfigureAwait(true);
+                ProjectCheckStatus.SetMessages(result.Messages);
+            }
+            finally
+            {
+                CanExecuteValidateCommand = true;
+            }
         }
         private void InitCheckButtonText()
         {
