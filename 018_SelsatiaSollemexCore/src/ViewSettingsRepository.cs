@@ -60,7 +60,7 @@ namespace Selsatia.Sollemex.Core
         {
             // Only keys that already exist as user settings are accepted; for any other key the
             // call does nothing, and the in-memory value is not updated either.
-            if (Settings.Default[key] == null)
+            if (Settings.Default.Properties[key] == null || Settings.Default[key] == null)
             {
                 return;
             }
@@ -89,7 +89,7 @@ namespace Selsatia.Sollemex.Core
         {
             // Reads straight from user settings and ignores the in-memory dictionary, so a value
             // set with Set is never seen here.
-            if (Settings.Default[key] == null)
+            if (Settings.Default.Properties[key] == null || Settings.Default[key] == null)
             {
                 return default(T);
             }
