@@ -246,8 +246,8 @@ namespace Selsatia.Sollemex.Core
         /// <param name="value">The value.</param>
         public void SetNilableNode(string nodeName, string value)
         {
-            // The xsi:nil attribute must already be on the node, because SetAttribute only updates
-            // an existing attribute and throws otherwise.
+            // SetAttribute adds the xsi:nil attribute when the node does not carry it yet, and
+            // updates it otherwise.
             if (string.IsNullOrEmpty(value))
             {
                 //XML: <node xsi:nil="true"></node>
@@ -449,8 +449,8 @@ namespace Selsatia.Sollemex.Core
         /// <param name="value">the value of the attribute</param>
         private void SetAttribute(string nodeName, XName attribute, string value)
         {
-            // Both the node and the attribute must exist, otherwise First throws.
-            GetNodes(nodeName).First().Attributes(attribute).First().Value = value;
+            // The node must exist, otherwise First throws; a missing attribute is added.
+            GetNodes(nodeName).First().SetAttributeValue(attribute, value);
         }
 
         /// <summary>

@@ -170,8 +170,8 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
         }
 
         /// <summary>
-        /// Empty or null values are written as xsi:nil="true" with empty text. The node must exist
-        /// and already carry a nil attribute, or SetAttribute throws.
+        /// Empty or null values are written as xsi:nil="true" with empty text. The node must exist,
+        /// or SetAttribute throws; a missing nil attribute is added.
         /// </summary>
         public void SetNilableNode(string nodeName, string value)
         {
@@ -520,10 +520,9 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
 
         private void SetAttribute(string nodeName, XName attribute, string value)
         {
-            // Both the node and the attribute must already exist; First throws otherwise, and the
-            // attribute is never created.
+            // The node must already exist, or First throws; a missing attribute is added.
             var element = GetNodes(nodeName).First();
-            element.Attributes(attribute).First().Value = value;
+            element.SetAttributeValue(attribute, value);
         }
 
         /// <summary>
