@@ -34,8 +34,8 @@ namespace Selsatia.Sollemex.Core.Zones
         public bool IsVisible { get; set; }
 
         /// <summary>
-        /// Nulls throw and non-zones sort first; an equal zone returns 1 and a zone with the same
-        /// UiType returns -1, so ordering follows neither Equals nor the usual sign rules.
+        /// Nulls throw and non-zones sort first; an equal zone or a zone with the same UiType
+        /// returns 0, and other zones are ordered by the text of their UiType.
         /// </summary>
         public int CompareTo(object obj)
         {
@@ -52,15 +52,15 @@ namespace Selsatia.Sollemex.Core.Zones
 
             if (obj.Equals(this))
             {
-                return 1;
+                return 0;
             }
 
             if (UiType.Equals(model.UiType))
             {
-                return -1;
+                return 0;
             }
 
-            return 0;
+            return String.CompareOrdinal(UiType.ToString(), model.UiType.ToString());
         }
 
         /// <summary>
