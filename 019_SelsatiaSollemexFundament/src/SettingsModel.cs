@@ -46,7 +46,7 @@ namespace Selsatia.Sollemex.Fundament
         }
 
 
-        public SelsatiaObservableCollection<string> ServiceUris { get; }
+        public SelsatiaObservableCollection<string> ServiceUris { get; } = new SelsatiaObservableCollection<string>();
 
         public string ServiceUri
         {
