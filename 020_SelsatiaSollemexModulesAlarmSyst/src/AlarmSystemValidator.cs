@@ -87,7 +87,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
                 success &= CheckDeviceHardwareIds(subDevice);
 
                 // validate user security area associations
-                CheckUserSecurityAreaAssociations();
+                success &= CheckUserSecurityAreaAssociations();
             }
 
             return success;
@@ -192,7 +192,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
             return !err;
         }
 
-        private void CheckUserSecurityAreaAssociations()
+        private bool CheckUserSecurityAreaAssociations()
         {
             IUserService userService = userServiceCreator();
             // Only security areas of subtype Igr count as valid assignments.
@@ -204,6 +204,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
             {
                 AddUserMessage(ErrorSourceUser, ErrorLevel.Error, string.Format(Properties.Resources.NoAssignedSecurityArea, user.EntityName));
             }
+
+            return usersWithoutSecurityArea.Length == 0;
         }
 
         private void AddUserMessage(string errorSource, ErrorLevel errorLevel, string localizedWarning)
