@@ -22,12 +22,13 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 
      /// <summary>
      /// Rebuilds the slot table from the pool definitions on every call, so earlier calls leave no
-     /// trace. An unknown type URN makes the lookup return null and the slot check then throws.
+     /// trace. An unknown type URN has no pool definition, so it claims no slots and is reported as addable.
      /// </summary>
      public IComponentRestrictionServiceResult CanAdd(string componentTypeUrn, IEnumerable<IComponentModel> componentModels)
      {
        this.CreateRestrictionSlots(componentModels);
-       var emptyCategorySlots = this.CalculateAndGetSlotErorsForComponentCategories(this.GetComponentPoolTypeItemFromTypeUrn(componentTypeUrn));
+       var componentPoolTypeItem = this.GetComponentPoolTypeItemFromTypeUrn(componentTypeUrn);
+       var emptyCategorySlots = componentPoolTypeItem != null ? this.CalculateAndGetSlotErorsForComponentCategories(componentPoolTypeItem) : Enumerable.Empty<ComponentCategory>();
        // The first flag is always true; only the restriction flag and message depend on whether
        // any category ran below zero.
        return emptyCategorySlots.Count() ==  0 ? new AlarmSystemComponentRestrictionServiceResult(true, string.Empty, true) :

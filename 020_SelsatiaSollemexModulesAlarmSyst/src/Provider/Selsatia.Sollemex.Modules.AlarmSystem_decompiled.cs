@@ -383,9 +383,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 			// Slots are recomputed from the current pool limits minus the given existing models
 			// before the new component is charged.
 			CreateRestrictionSlots(componentModelTypeUrns);
-			// Throws NullReferenceException when the type URN matches no pool type item, since the
-			// lookup returns null and its restrictions are then read.
-			IEnumerable<AlarmComponentCategory> componentCategoriesWithEmptySlots = CalculateAndGetSlotErorsForComponentCategories(GetComponentPoolTypeItemFromTypeUrn(componentTypeUrn), count).ToList();
+			// A type URN that matches no pool type item claims no slots, so it is reported as addable.
+			IAlarmComponentPoolTypeItem componentPoolTypeItem = GetComponentPoolTypeItemFromTypeUrn(componentTypeUrn);
+			IEnumerable<AlarmComponentCategory> componentCategoriesWithEmptySlots = (componentPoolTypeItem != null ? CalculateAndGetSlotErorsForComponentCategories(componentPoolTypeItem, count) : Enumerable.Empty<AlarmComponentCategory>()).ToList();
 			if (componentCategoriesWithEmptySlots.Any())
 			{
 				// Every result sets hasComponentTypUrnMatched to true; only restrictionOk and the message
