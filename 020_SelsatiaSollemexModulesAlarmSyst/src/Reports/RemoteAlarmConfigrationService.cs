@@ -82,7 +82,15 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
         {
             // The "as AlarmEventGroup?" cast turns a conversion result that is not that enum into
             // null, so the raw event text is printed instead.
-            var eventSign = AlarmEventGroupConverter.ConvertFromString(selectedEvent) as AlarmEventGroup?;
+            AlarmEventGroup? eventSign;
+            try
+            {
+                eventSign = AlarmEventGroupConverter.ConvertFromString(selectedEvent) as AlarmEventGroup?;
+            }
+            catch (FormatException)
+            {
+                eventSign = null;
+            }
             if (eventSign != null)
             {
                 return EnumToFriendlyNameReportConverter.Convert(eventSign.Value);
