@@ -45,9 +45,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Types
         /// <param name="context">An <see cref="T:System.ComponentModel.ITypeDescriptorContext"/> that provides a format context.</param><param name="destinationType">A <see cref="T:System.Type"/> that represents the type you wish to convert to.</param>
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            // CanConvertTo reports the target enum type, but ConvertTo always produces the string
-            // form.
-            if (destinationType == typeof(RemoteAlarmTargetType))
+            // CanConvertTo reports string, which matches the string form ConvertTo always produces.
+            if (destinationType == typeof(string))
             {
                 return true;
             }
