@@ -220,20 +220,23 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 
         public async Task OnEnterView()
         {
-            // The device may not have existed at construction time, so device and observers are
-            // set up on first entry instead.
+            // The device may not have existed at construction time, so the device is set up on
+            // first entry instead.
             if (physicalDeviceModel == null)
             {
                 InitDeviceAndComponents();
-                InitializeDataPointObservers();
             }
+
+            // Observers disposed by the last leave are set up again on every entry.
+            DeinitializeDataPointObservers();
+            InitializeDataPointObservers();
 
             // Monitoring is started only once per device. StartMonitoring also builds
             // relevantDeviceDataPoints, which InitInstallerTestState and the Test-Run-Result
             // observer depend on, so it must run before them.
             if (physicalDeviceModel != null && !dataPointOnlineMonitoringService.Monitoring.Contains(physicalDeviceModel))
             {
-                await StartMonitoring().ConfigureAwait(false);
+                await StartMonitoring().ConfigureAwait(true);
             }
 
             if (physicalDeviceModel != null)
@@ -363,9 +366,14 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
         {
             if (physicalDeviceModel != null)
             {
-                // The end-time lookup goes through relevantDeviceDataPoints, which is still null
-                // before StartMonitoring has run, so this observes null on the first call.
-                ObserveDataPointMonitoringValueChanges(DataPointInstallerTestEndTimeName);
+                // The end-time data point is not part of relevantDeviceDataPoints, so it is looked
+                // up on the control unit channel directly.
+                var endTimeDataPoint = GetDataPoint(DataPointInstallerTestEndTimeName);
+
+                if (endTimeDataPoint != null)
+                {
+                    ObserveDataPointMonitoringValueChanges(endTimeDataPoint);
+                }
             }
         }
 
@@ -481,8 +489,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 
         private void InitConnection()
         {
-            // The pooled connection is fetched once and kept, even if the device model is replaced
-            // later.
+            // The pooled connection is fetched once per device model and dropped when the device
+            // is removed.
             if (statefulDeviceConnection == null)
             {
                 statefulDeviceConnection = connectionPool.GetConnection(physicalDeviceModel.DeviceId);
@@ -566,8 +574,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 
         private void InitRelevantDeviceDataPoints()
         {
-            // The list is built once and kept. Later configuration changes keep the same state
-            // data points.
+            // The list is built once per device and kept. Later configuration changes keep the
+            // same state data points.
             if (relevantDeviceDataPoints is null)
             {
                 relevantDeviceDataPoints = GetRelevantStateDataPoints().ToList();
@@ -911,6 +919,14 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
                     // Dropping the model lets a later Add rebuild items and connection from
                     // scratch through InitDeviceAndComponents.
                     physicalDeviceModel = null;
+                    relevantDeviceDataPoints = null;
+
+                    if (statefulDeviceConnection != null)
+                    {
+                        statefulDeviceConnection.OnSubDeviceConfigurationChanged -= OnProjectConfigurationChanged;
+                        statefulDeviceConnection = null;
+                    }
+
                     StandardItems.Clear();
                     InstallerTestItems.Clear();
                     DeinitializeDataPointObservers();
