@@ -27,11 +27,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
         {
             this.repositoryFactory = repositoryFactory;
 
-            // The save is allowed only while HardwareId has no validation errors, so a blank or
+            // The save is allowed only while a model is loaded and HardwareId has no validation errors, so a blank or
             // whitespace ID cannot be saved through this command.
             SaveHardwareIdCommand = new RelayCommand(
                 _ => Save("ChangeLogUpdateHardwareId", new LocalizationElement(Model.EntityName, false)),
-                _ => !GetErrors(() => HardwareId).Any());
+                _ => Model != null && !GetErrors(() => HardwareId).Any());
             
             // The model must be loaded before the Update calls, which do nothing while Model or
             // physicalDeviceModel is null; validating last flags an empty ID right away.
