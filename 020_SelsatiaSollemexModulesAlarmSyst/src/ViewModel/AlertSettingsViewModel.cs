@@ -276,7 +276,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
             set
             {
                 Set(value);
-                this.LoadAlarmPinsFromModel();
+                if (this.Model != null)
+                {
+                    this.LoadAlarmPinsFromModel();
+                }
+
                 this.UpdateAlertSettingsView();
             }
         }
@@ -404,7 +408,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 
             using (var repository = this.repositoryFactory.CreateRepository())
             {
-                if (allSecurityAreaAssociations.Contains(securityAreaModel))
+                if (allSecurityAreaAssociations != null && allSecurityAreaAssociations.Contains(securityAreaModel))
                 {
                     repository.DeleteAssociation(this.Model, securityAreaModel, associationName);
                 }
@@ -658,6 +662,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 
         private void Save(object ignored)
         {
+            if (this.Model == null)
+            {
+                return;
+            }
+
             using (var repository = this.repositoryFactory.CreateRepository())
             {
                 // Each duration is written only while it has no validation errors. An invalid
