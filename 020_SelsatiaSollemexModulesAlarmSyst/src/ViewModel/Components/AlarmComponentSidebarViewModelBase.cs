@@ -109,12 +109,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
 
         private void UpdateSelectedSecurityArea(NotifyCollectionChangedEventArgs obj)
         {
-            // Change notification is raised only when a security area is present. If the last
-            // security area is removed, no notification follows.
-            if (AssociatedZones != null && AssociatedZones.Any(zone => zone.SubType == TypedElementSubTypeEnum.SecurityArea))
-            {
-                this.RaisePropertyChanged(() => SelectedSecurityArea, RaisePropertyChanged);
-            }
+            // Change notification is raised on every zone change, including when the last
+            // security area is removed.
+            this.RaisePropertyChanged(() => SelectedSecurityArea, RaisePropertyChanged);
         }
 
         private IObservableCollection<IZoneModel>? LoadAssociatedZonesProperty()
@@ -153,8 +150,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
         {
             // refresh associated zones
             associatedZones = new Lazy<IObservableCollection<IZoneModel>>(LoadAssociatedZonesProperty);
-            // Checking for a security area reads AssociatedZones, so the zones are reloaded
-            // immediately rather than on the next binding read.
+            // The zones are reloaded on the next read of AssociatedZones by the bound view.
+            this.RaisePropertyChanged(() => AssociatedZones, RaisePropertyChanged);
             UpdateSelectedSecurityArea(obj);
         }
     }
