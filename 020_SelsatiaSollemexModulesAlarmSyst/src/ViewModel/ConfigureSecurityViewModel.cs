@@ -49,8 +49,8 @@ public class ConfigureSecurityViewModel : NotifyBindableBase, IConfigureSecurity
                 return areas;
             });
 
-        // On first read the first area is selected; with no areas, First() throws.
-        selectedItem = new Lazy<ISecurityAreaViewModel>(delegate { return SecurityAreas.First(); });
+        // On first read the first area is selected; with no areas, the selection is null.
+        selectedItem = new Lazy<ISecurityAreaViewModel>(delegate { return SecurityAreas.FirstOrDefault(); });
     }
 
     public IObservableCollection<ISecurityAreaViewModel> SecurityAreas => securityAreas.Value;
