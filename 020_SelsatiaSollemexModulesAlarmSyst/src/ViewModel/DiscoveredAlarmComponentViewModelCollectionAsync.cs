@@ -326,7 +326,10 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 			case NotifyCollectionChangedAction.Add:
 			{
 				IPhysicalDeviceModel addedAlarmDevice = GetAlarmDevice(notifyCollectionChangedEventArgs.NewItems?.OfType<IPhysicalDeviceModel>());
-				await CheckForChangedAlarmDevice(addedAlarmDevice);
+				if (addedAlarmDevice != null)
+				{
+					await CheckForChangedAlarmDevice(addedAlarmDevice);
+				}
 				break;
 			}
 			case NotifyCollectionChangedAction.Remove:
