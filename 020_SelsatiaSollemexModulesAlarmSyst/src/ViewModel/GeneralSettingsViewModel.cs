@@ -431,9 +431,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
         private bool ShouldSaveSystemLanguage()
         {
             var languageCode = this.GetLanguageCode(this.SelectedLanguage);
-            // Skips the save when nothing changed or when the name has no known code. Model is
-            // used without a null check, so this throws if no settings model was found.
-            return this.Model.SystemLanguage != languageCode && !languageCode.IsEmpty();
+            // Skips the save when nothing changed or when the name has no known code. Without a
+            // settings model there is nothing to save either.
+            return this.ShouldSave() && this.Model.SystemLanguage != languageCode && !languageCode.IsEmpty();
         }
 
         private bool ValidateExternalCallPrefix()
