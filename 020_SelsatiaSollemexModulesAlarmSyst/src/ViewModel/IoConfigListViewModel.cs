@@ -89,7 +89,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
             {
                 // Any change other than an add (remove, replace, reset) empties the list rather
                 // than rebuilding it, so the list stays empty until another alarm device is added.
-                Items.Clear();
+                Items?.Clear();
             }
         }
 
