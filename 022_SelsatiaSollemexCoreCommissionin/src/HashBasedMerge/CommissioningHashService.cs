@@ -118,11 +118,12 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
                     }
                 }
 
-                // Lazy query; parsing runs only at the ToArray call below, which is outside the
-                // try, so parse errors there are not turned into failure results.
+                // Parsing runs here at ToArray, inside the try, so parse errors are turned into
+                // failure results.
                 associationLinks = projectArchive.Entries
                     .Where(e => e.IsAssociation)
-                    .Select(q => associationLinkParser.Parse(q.Document));
+                    .Select(q => associationLinkParser.Parse(q.Document))
+                    .ToArray();
 
                 childrenLocations = locatableSortedChildrenFactory(projectArchive.ImportEntries).Create();
             }
