@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Universal.Extensions;
 using Selsatia.Sollemex.Universal.Interfaces;
 using Selsatia.Sollemex.Universal.Interfaces.Helper;
@@ -45,7 +46,10 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.DataMerge
 
         public void Dispose()
         {
+            // The repository is the caller's: it is not disposed here, so its pending changes stay.
             this.registrations
+                .Where(registration => registration.Key != typeof(IRepository))
+                .Select(registration => registration.Value)
                 .OfType<IDisposable>()
                 .ForEach((disposable) => disposable.Dispose());
             this.registrations.Clear();
