@@ -68,12 +68,12 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
         /// <returns>
         ///   <c>true</c> if the specified <see cref="T:Selsatia.Sollemex.Core.Contracts.Commissioning.IKey" /> is equal to this instance; otherwise, <c>false</c>.
         /// </returns>
-        public static bool operator == (Key first, IKey other) => first.Equals(other);
+        public static bool operator == (Key first, IKey other) => object.ReferenceEquals(first, null) ? object.ReferenceEquals(other, null) : first.Equals(other);
         /// <summary>
-        /// Both operators call Equals on the left operand, so a null Key on the left throws
-        /// NullReferenceException.
+        /// Both operators call Equals on the left operand when it is not null; a null Key on the
+        /// left equals only a null right operand.
         /// </summary>
-        public static bool operator != (Key first, IKey other) => !first.Equals(other);
+        public static bool operator != (Key first, IKey other) => !(first == other);
 
         /// <summary>
         /// Indicates whether the current object is equal to another object of the same type.
