@@ -23,7 +23,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
                     // A missing element is inserted after the target's copy of its preceding
                     // sibling, which keeps the source order. If the target lacks that sibling too,
                     // the element is silently left out.
-                    var previousNode = sourceChildElement.PreviousNode;
+                    var previousNode = sourceChildElement.ElementsBeforeSelf().LastOrDefault();
                     if (previousNode != null)
                         elementWithMissingNodes.Element(((XElement)previousNode).Name)
                             ?.AddAfterSelf(sourceChildElement);
