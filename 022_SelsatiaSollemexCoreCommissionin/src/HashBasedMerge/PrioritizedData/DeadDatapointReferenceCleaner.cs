@@ -82,7 +82,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData
                 // When a referenced function was newly generated, the device references would
                 // point to a function that has been replaced, so the service configuration is
                 // taken before cleaning.
-                if (this.changeDetector.ReferencedFunctionReplacedByObvobex(obvobexChannel))
+                if (obvobexChannel != null && this.changeDetector.ReferencedFunctionReplacedByObvobex(obvobexChannel))
                 {
                     // The channel is updated in the repository even when cleaning changes nothing,
                     // because the configuration was just replaced.
@@ -103,7 +103,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData
             else
             {
                 // Unlike the branch above, a channel without a service counterpart is skipped.
-                var obvobexEntry = (IXmlEntry)this.obvobexEntries.GetBy(channel.Key);
+                var obvobexEntry = (IXmlEntry)this.obvobexEntries?.GetBy(channel.Key);
 
                 if (obvobexEntry != null)
                 {
