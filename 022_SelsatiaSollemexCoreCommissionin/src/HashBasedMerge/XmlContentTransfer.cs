@@ -65,7 +65,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
         private static void ReplaceNodeSubTree(XElement replaceMe, XElement sourceContent)
         {
             // Attributes of replaceMe are kept; only its child nodes are replaced.
-            replaceMe.ReplaceAll(sourceContent.Elements());
+            replaceMe.ReplaceNodes(sourceContent.Elements());
         }
     }
 }
