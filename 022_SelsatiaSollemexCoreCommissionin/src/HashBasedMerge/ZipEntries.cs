@@ -133,7 +133,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
                     // Item2 may be null when no import entry factory was supplied, and this line
                     // then throws.
                     oldEntryTuple.Item2.SetFileName(newFileName);
-                    entries.Value.Add(newKey, oldEntryTuple);
+                    entries.Value.Add(newKey, new Tuple<IEntry, IImportEntry>(new Entry(oldEntryTuple.Item2, keyFactory), oldEntryTuple.Item2));
                     return true;
                 }
 
@@ -312,13 +312,13 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
             }
 
             /// <summary>
-            /// The hash is taken from the current stream position, so after a load or save it
-            /// covers only what follows that position.
+            /// The hash is taken over the whole stream, starting from its beginning.
             /// </summary>
             public byte[] GetHash()
             {
                 using (var sha256 = SHA256.Create())
                 {
+                    Stream.Position = 0;
                     return sha256.ComputeHash(Stream);
                 }
             }
