@@ -786,7 +786,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                         // The configuration read by the earlier step is reused here. If no step
                         // was passed, the configuration is null, and the name comparisons then
                         // send all values.
-                        var parameter = await this.CreateDeviceConfigAsync(getCurrentDeviceConfig?.Result.Result).ConfigureAwait(false);
+                        var parameter = await this.CreateDeviceConfigAsync(getCurrentDeviceConfig?.Result?.Result).ConfigureAwait(false);
                         // The device is configured and the step waits until the device reports
                         // that it is ready for commissioning. The step's status comes from this
                         // combined call.
@@ -895,7 +895,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             public IStep Create(IStep<IConnectionCommandResult<IGdsResponseForGetDeviceConfiguration>> getCurrentDeviceConfig)
             {
                 return this.stepFactory.Create(
-                    () => this.SaveNtpToProject(getCurrentDeviceConfig?.Result.Result),
+                    () => this.SaveNtpToProject(getCurrentDeviceConfig?.Result?.Result),
                     () => new Result
                     {
                         Status = ResultLevel.Success
@@ -906,10 +906,10 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             private Task SaveNtpToProject(IGdsResponseForGetDeviceConfiguration config)
             {
                 IProjectModel project = this.currentProjectProvider.GetCurrentOpenedProject();
-                // The device's NTP settings are copied into the project only when the project has
-                // NTP switched on but no server address. Otherwise the project keeps its own
-                // values.
-                if (project != null && project.NtpActive && string.IsNullOrEmpty(project.NtpServerAddress))
+                // The device's NTP settings are copied into the project only when a device
+                // configuration was read and the project has NTP switched on but no server
+                // address. Otherwise the project keeps its own values.
+                if (config != null && project != null && project.NtpActive && string.IsNullOrEmpty(project.NtpServerAddress))
                 {
                     // Changes go through a child repository created from the shared one and are
                     // saved as not undoable. These are bookkeeping edits, not user actions.
