@@ -29,6 +29,10 @@ public class QueueHandler : IQueueHandler
 
     private readonly IEventAggregator eventAggregator;
 
+    private readonly object syncRoot = new object();
+
+    private bool isDraining;
+
     public QueueHandler(IRepositoryFactory repositoryFactory, IStatefulConnectionPool statefulConnectionPool, IEventAggregator eventAggregator)
     {
         this.repositoryFactory = repositoryFactory;
@@ -45,11 +49,17 @@ public class QueueHandler : IQueueHandler
     /// <inheritdoc />
     public async Task Enqueue(ICommissioningItemViewModel commissioningItem)
     {
-        QueueItems.Enqueue(commissioningItem);
+        bool startDrain;
+        lock (syncRoot)
+        {
+            QueueItems.Enqueue(commissioningItem);
+            startDrain = !isDraining;
+            isDraining = true;
+        }
 
         // Only the call that finds the handler idle starts draining; calls made while an item runs
         // just append to the queue.
-        if (CurrentItem == null)
+        if (startDrain)
         {
             await Dequeue()
                 .ConfigureAwait(false);
@@ -62,16 +72,30 @@ public class QueueHandler : IQueueHandler
     /// </summary>
     private async Task Dequeue()
     {
-        // Cleared first so an Enqueue arriving while no item is active starts a new drain.
+        // Cleared first; a new drain starts only once this one finds the queue empty.
         CurrentItem = null;
 
-        if (QueueItems.Any())
+        ICommissioningItemViewModel item = null;
+        var hasItem = false;
+        lock (syncRoot)
+        {
+            if (QueueItems.Any())
+            {
+                item = QueueItems.Dequeue();
+                hasItem = true;
+            }
+            else
+            {
+                isDraining = false;
+            }
+        }
+
+        if (hasItem)
         {
             // The finally block moves on to the next item even when commissioning or the checks
             // throw; the exception still propagates after the rest of the queue has been drained.
             try
             {
-                var item = QueueItems.Dequeue();
                 using (var repository = repositoryFactory.CreateRepository())
                 {
                     // Devices deleted, unpaired or offline since they were queued are skipped
