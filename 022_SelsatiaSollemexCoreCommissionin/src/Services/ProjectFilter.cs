@@ -71,7 +71,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Services
 
         public IVisualizationMetaData GetVisualizationMetaData(IDictionary<string, byte[]> content)
         {
-            return GetVisuMasterInformation(content)?.SingleOrDefault() is { } visuMasterInformation && !ValidateFullProject(content, visuMasterInformation)
+            return GetVisuMasterInformation(content)?.FirstOrDefault() is { } visuMasterInformation && !ValidateFullProject(content, visuMasterInformation)
                     && content[visuMasterInformation.EntityFile] is { } buffer
                 && ParseBuffer(buffer) is { } document
                     ? new VisualizationMetaData
@@ -117,7 +117,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Services
 
         private static bool DeviceWithApplicationTypeDualtec(IDictionary<string, byte[]> content, string deviceId)
         {
-            var entries = content.Where(entry => SubDeviceExpression.IsMatch(entry.Key) && entry.Key.Contains(deviceId));
+            var entries = content.Where(entry => SubDeviceExpression.IsMatch(entry.Key) && deviceId != null && entry.Key.Contains(deviceId));
             var foundSubDeviceContent = entries?.FirstOrDefault().Value;
             if (foundSubDeviceContent is { } subDeviceContent &&
                 ParseBuffer(subDeviceContent) is { } document)
