@@ -47,9 +47,8 @@ public class SnapshotPersistenceService : ISnapshotPersistenceService
                 model => model.DeviceId == deviceId,
                 model => model.DeviceId = deviceId);
 
-            // GetBuffer returns the whole underlying buffer, which can be longer than the written
-            // data.
-            var obvobexFileBuffer = binarayObvobexProjectZip.GetBuffer();
+            // ToArray copies only the written data, not the unused part of the underlying buffer.
+            var obvobexFileBuffer = binarayObvobexProjectZip.ToArray();
             modelCreator.UpdateOrCreate<IFileModel>(repository, hashTableModel.Id, QualifiedName.Files, null, file => file.Data = obvobexFileBuffer);
         }
         finally
@@ -74,12 +73,12 @@ public class SnapshotPersistenceService : ISnapshotPersistenceService
 
         if (hashTableModel == null)
         {
-            // A new record goes under the current project id when the provider returns one, even
-            // if a different projectModel was passed.
+            // A new record goes under the given projectModel, falling back to the current project
+            // id when none was passed.
             hashTableModel = modelCreator
                 .Create<ICommissioningSnapshotModel>(
                     repository,
-                    currentProjectProvider?.GetCurrentProjectId() ?? projectModel?.Id,
+                    projectModel?.Id ?? currentProjectProvider?.GetCurrentProjectId(),
                     QualifiedName.CommissioningSnapshots);
 
             hashTableModel.DeviceId = deviceId;
