@@ -103,15 +103,15 @@ namespace Selsatia.Sollemex.Core.Commissioning.ViewModels
         }
 
         /// <summary>
-        /// These three dereference the connection without a null check, unlike IsOffline.
+        /// These read from the current connection and fall back to defaults when there is none.
         /// </summary>
-        public string IpString => GetConnection().IpString;
+        public string IpString => GetConnection()?.IpString;
 
-        public bool IsUnauthorized => GetConnection().IsUnauthorized;
+        public bool IsUnauthorized => GetConnection()?.IsUnauthorized ?? false;
 
         public bool IsOffline => GetConnection()?.IsOffline ?? false;
 
-        public string LocalizedState => GetConnection().LocalizedState;
+        public string LocalizedState => GetConnection()?.LocalizedState;
 
         public string ProductName => PhysicalDeviceModel.ProductInformation.ProductName;
 
