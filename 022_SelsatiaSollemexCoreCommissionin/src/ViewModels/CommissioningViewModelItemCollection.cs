@@ -36,6 +36,8 @@ namespace Selsatia.Sollemex.Core.Commissioning.ViewModels
 
         private Lazy<SelsatiaSyncedObservableCollectionAsync<IPhysicalDeviceModel, ICommissioningItemViewModel, IIdObject>> items;
 
+        private NotifyCollectionChangedEventHandler collectionChanged;
+
         public CommissioningViewModelItemCollection(
             IViewModelCreatorAsync<IPhysicalDeviceModel, ICommissioningItemViewModel> createCommissioningOperationViewModel,
             IDevicesCollectionProvider allDevices,
@@ -58,12 +60,20 @@ namespace Selsatia.Sollemex.Core.Commissioning.ViewModels
         
         /// <summary>
         /// Handlers attach to whatever collection is current at subscription time. Attaching forces
-        /// creation, and the handlers do not carry over when a later project open replaces it.
+        /// creation, and the handlers carry over when a later project open replaces it.
         /// </summary>
         public event NotifyCollectionChangedEventHandler CollectionChanged
         {
-            add => items.Value.CollectionChanged += value;
-            remove => items.Value.CollectionChanged -= value;
+            add
+            {
+                items.Value.CollectionChanged += value;
+                collectionChanged += value;
+            }
+            remove
+            {
+                items.Value.CollectionChanged -= value;
+                collectionChanged -= value;
+            }
         }
 
         public IEnumerator<ICommissioningItemViewModel> GetEnumerator()
@@ -79,6 +89,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.ViewModels
         private void OnOpenProject(OpenProjectEventArgs obj)
         {
             Init();
+            collectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         /// <summary>
@@ -90,11 +101,16 @@ namespace Selsatia.Sollemex.Core.Commissioning.ViewModels
 
             items = new Lazy<SelsatiaSyncedObservableCollectionAsync<IPhysicalDeviceModel, ICommissioningItemViewModel, IIdObject>>(() =>
             {
-                return new SelsatiaSyncedObservableCollectionAsync<IPhysicalDeviceModel, ICommissioningItemViewModel, IIdObject>(
+                var collection = new SelsatiaSyncedObservableCollectionAsync<IPhysicalDeviceModel, ICommissioningItemViewModel, IIdObject>(
                     viewModel => viewModel.Id,
                     item => item.Id,
                     createCommissioningOperationViewModel.CreateAsync,
                     allDevices.GetAllPhysicalDevices());
+                if (collectionChanged != null)
+                {
+                    collection.CollectionChanged += collectionChanged;
+                }
+                return collection;
             });
         }
         
