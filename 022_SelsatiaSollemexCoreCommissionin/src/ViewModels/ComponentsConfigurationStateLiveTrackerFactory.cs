@@ -71,16 +71,22 @@ namespace Selsatia.Sollemex.Core.Commissioning.ViewModels
                 case NotifyCollectionChangedAction.Add:
                     foreach(var item in args.NewItems.OfType<IConfigurableCommissioningComponent>())
                     {
-                        // Unlike the initial build, this does not skip items with an empty URN. A
-                        // URN already present makes Dictionary.Add throw, and so does a null URN.
-                        componentStates.Add(item.GetUrn(), item);
+                        // As in the initial build, items with a null or empty URN are skipped. A
+                        // URN already present is mapped to the newly added item.
+                        string urn = item.GetUrn();
+                        if(string.IsNullOrEmpty(urn))
+                        {
+                            continue;
+                        }
+                        componentStates[urn] = item;
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
                     foreach(var item in args.OldItems.OfType<IConfigurableCommissioningComponent>())
                     {
-                        // Removing a URN that is not present returns false and does not throw.
-                        componentStates.Remove(item.GetUrn());
+                        // Removing a URN that is not present returns false and does not throw. A
+                        // null URN, never stored, is looked up as an empty one.
+                        componentStates.Remove(item.GetUrn() ?? string.Empty);
                     }
                     break;
                 // Reset only empties the dictionary and does not reload the items now in the
