@@ -229,8 +229,8 @@ namespace Selsatia.Sollemex.Core.Commissioning.ViewModels.ProgressGroups
             // Each finished group adds an equal share of all groups. With eight groups and four
             // finished this gives 100.0 / 8 * 4 = 50.
             Progress = 100.0 / groups.Count * commissioningGroups.Count(group => group.IsFinished);
-            // IsRunning becomes true only when the overall progress reaches 100.
-            IsRunning = Progress >= 100;
+            // IsRunning stays true until the overall progress reaches 100.
+            IsRunning = Progress < 100;
         }
 
         private void UpdateCurrentStepProgress(IProgressGroup progressGroup)
