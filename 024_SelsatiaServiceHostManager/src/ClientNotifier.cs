@@ -51,7 +51,7 @@ namespace Selsatia.Service.HostManager
 				try
 				{
 					var webSocket = await server.AcceptWebSocketAsync(ct).ConfigureAwait(false);
-					this.Clients.Add(webSocket);
+					lock (this.Clients) this.Clients.Add(webSocket);
 				}
 				catch (Exception)
 				{
@@ -62,7 +62,9 @@ namespace Selsatia.Service.HostManager
 		public async void NotifyClients(XElement changeEvents)
 		{
 			// Iterates a snapshot because clients are removed from the list while sending.
-			foreach (var client in this.Clients.ToArray())
+			WebSocket[] snapshot;
+			lock (this.Clients) snapshot = this.Clients.ToArray();
+			foreach (var client in snapshot)
 			{
 				if (client.IsConnected)
 				{
@@ -73,13 +75,13 @@ namespace Selsatia.Service.HostManager
 					catch (Exception)
 					{
 						// A client whose write fails is dropped and gets no further events.
-						this.Clients.Remove(client);
+						lock (this.Clients) this.Clients.Remove(client);
 					}
 
 					continue;
 				}
 
-				this.Clients.Remove(client);
+				lock (this.Clients) this.Clients.Remove(client);
 			}
 		}
 	}
