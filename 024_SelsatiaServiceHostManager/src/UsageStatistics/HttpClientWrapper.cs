@@ -21,9 +21,10 @@ namespace Selsatia.Service.HostManager.UsageStatistics
             SeparateHeaderTypes(headerDictionary, requestHeaderDictionary, contentHeaderDictionary);
 
             // Configure request header
+            var request = new HttpRequestMessage(HttpMethod.Post, uri);
             foreach (var entry in requestHeaderDictionary)
             {
-                httpClient.DefaultRequestHeaders.Add(entry.Key, entry.Value);
+                request.Headers.Add(entry.Key, entry.Value);
             }
 
             // Configure content header
@@ -46,7 +47,8 @@ namespace Selsatia.Service.HostManager.UsageStatistics
                     content.Headers.Add(entry.Key, entry.Value);
                 }
 
-                return await httpClient.PostAsync(uri, content).ConfigureAwait(false);
+                request.Content = content;
+                return await httpClient.SendAsync(request).ConfigureAwait(false);
             }
         }
 
