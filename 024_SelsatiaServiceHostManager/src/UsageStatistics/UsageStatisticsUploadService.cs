@@ -75,7 +75,9 @@ namespace Selsatia.Service.HostManager.UsageStatistics
             }
             catch (Exception ex)
             {
-                return false;
+                Log.Error($"UsageStatistics data could not be processed. UsageStatistics are not sent and discarded. Exception: {ex.Message}");
+                // data could not be processed, message should not be stored again
+                return true;
             }
         }
 
