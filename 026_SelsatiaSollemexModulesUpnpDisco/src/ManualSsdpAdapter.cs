@@ -82,8 +82,8 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery
                         // method falls through to return null.
                         if ( upnpDeviceDescription != null && !string.IsNullOrEmpty(upnpDeviceDescription.ModelUrl))
                         {
-                            // RelativeOrAbsolute accepts either form as reported by the device.
-                            var deviceDescriptionXml = this.localHttpClient.Get(new Uri(upnpDeviceDescription.ModelUrl, UriKind.RelativeOrAbsolute), GeneralTimeOut);
+                            // Either form is accepted as reported by the device; a relative one is resolved against the discovery location.
+                            var deviceDescriptionXml = this.localHttpClient.Get(new Uri(locationUri, upnpDeviceDescription.ModelUrl), GeneralTimeOut);
 
                             if (string.IsNullOrEmpty(deviceDescriptionXml))
                             {
