@@ -58,7 +58,12 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Models.Handler
                         {
                             return ssdpEventArgsFactory.Create(telegram, remoteEndpoint);
                         }
-                        var locationUri = new Uri(locationHeader, UriKind.RelativeOrAbsolute);
+                        Uri locationUri;
+                        if (!Uri.TryCreate(locationHeader, UriKind.RelativeOrAbsolute, out locationUri))
+                        {
+                            Log.Warn("LOCATION " + locationHeader + " is not a valid URI");
+                            return null;
+                        }
                         // Fetching only from the sending host keeps a telegram from making this
                         // process request arbitrary hosts.
                         if (!IsHostedBySender(locationUri, remoteEndpoint))
@@ -84,7 +89,9 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Models.Handler
                                     // so a vendor description is required for an event.
                                     if (!string.IsNullOrEmpty(deviceDescription.ModelUrl))
                                     {
-                                        var modelUri = new Uri(deviceDescription.ModelUrl, UriKind.RelativeOrAbsolute);
+                                        var modelUri = locationUri.IsAbsoluteUri
+                                            ? new Uri(locationUri, deviceDescription.ModelUrl)
+                                            : new Uri(deviceDescription.ModelUrl, UriKind.RelativeOrAbsolute);
                                         // The same host check is applied to the second fetch.
                                         if (!IsHostedBySender(modelUri, remoteEndpoint))
                                         {
