@@ -95,6 +95,12 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Models
         private void StartTimer()
         {
             // A new timer is made on every search; the field holds only the newest one.
+            if (this.timer != null)
+            {
+                this.timer.Elapsed -= this.OnWaitForSsdpResponseElapsed;
+                this.timer.Dispose();
+            }
+
             this.timer = this.createTimer();
             this.timer.Interval = TimeSpan.FromSeconds(5).TotalMilliseconds;
             this.timer.Enabled = true;
