@@ -111,6 +111,11 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Ssdp
 				catch (Exception e)
 				{
 					Log.Info(string.Format("SSDP server bind failed [{0}]", bindAddress), e);
+					if (this.ssdpSocket != null)
+					{
+						this.ssdpSocket.Close();
+						this.ssdpSocket = null;
+					}
 				}
 			}
 
@@ -245,7 +250,10 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Ssdp
 		{
 			return Task.Run(() =>
 			{
-				Thread.CurrentThread.CurrentUICulture = this.culture;
+				if (this.culture != null)
+				{
+					Thread.CurrentThread.CurrentUICulture = this.culture;
+				}
 				this.DispatchSsdpTelegram(message, endPoint);
 			});
 		}
