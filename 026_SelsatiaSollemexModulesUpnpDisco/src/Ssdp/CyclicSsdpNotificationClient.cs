@@ -88,7 +88,8 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Ssdp
         {
             try
             {
-                if (adapter.SupportsMulticast)
+                // A client already closed by an earlier Stop has no socket left to drop from.
+                if (adapter.SupportsMulticast && this.UdpClient?.Client != null)
                 {
 
                     var multicastOption = new MulticastOption(SsdpDefaultAddress, adapter.Index);

@@ -108,9 +108,9 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Ssdp
             try
             {
                 this.isRunning = false;
-                // Closing the socket waits until the pending receive finishes, so the loop is not
-                // torn down mid-read.
-                this.receiveTask?.ContinueWith(rt => this.UdpClient?.Close());
+                // Closing the socket ends any pending receive, which then leaves the loop through
+                // its ObjectDisposedException handler.
+                this.UdpClient?.Close();
             }
             catch (Exception ex)
             {
@@ -180,7 +180,6 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Ssdp
             {
                 try
                 {
-                    // Kept in a field so Stop can chain the socket close onto the pending receive.
                     receiveTask = udpClient.ReceiveAsync();
                     var result = await receiveTask.ConfigureAwait(false);
                     // Each datagram is handled on the thread pool so a slow handler does not block
