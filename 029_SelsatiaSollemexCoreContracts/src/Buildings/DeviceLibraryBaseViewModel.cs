@@ -145,8 +145,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Buildings
             {
                 return;
             }
-            // ConfigureAwait(false) means the ghost updates below may run off the UI thread.
-            await CreateProduct(info).ConfigureAwait(false);
+            // The ghost updates below resume on the captured UI context.
+            await CreateProduct(info);
 
             RemoveGhostsOnSelectedItems(info);
             AddGhostsOnSelectedItems(info);
@@ -190,7 +190,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Buildings
                 var deviceFunctionSerialized = ((IDragSource)dragSource)?.CreateTransferObject() as IDeviceFunctionTransferObject;
                 var physicalPassedDeviceId = deviceFunctionSerialized?.PhysicalDeviceId;
 
-                var createProductResult = await selectedTarget.CreateProduct(draggedModel, additionalProperties, physicalPassedDeviceId).ConfigureAwait(false);
+                var createProductResult = await selectedTarget.CreateProduct(draggedModel, additionalProperties, physicalPassedDeviceId);
 
                 if (!createProductResult.IsNulll())
                 {
