@@ -22,7 +22,7 @@ namespace Selsatia.Sollemex.Core.DataPoints
         /// </summary>
         public DataPointUrnLocalizedValueConverter()
         {
-            if (DesignerProperties.GetIsInDesignMode(Application.Current.MainWindow))
+            if (DesignerProperties.GetIsInDesignMode(new DependencyObject()))
             {
                 return;
             }

@@ -22,7 +22,7 @@ namespace Selsatia.Sollemex.Core.Contracts.DataPoints
             // Inside the WPF designer, resolution from the service locator is skipped and the
             // provider stays null. With no Application, such as outside a WPF app, it is still
             // resolved.
-            if (Application.Current != null && DesignerProperties.GetIsInDesignMode(Application.Current.MainWindow))
+            if (Application.Current != null && DesignerProperties.GetIsInDesignMode(new DependencyObject()))
             {
                 return;
             }
