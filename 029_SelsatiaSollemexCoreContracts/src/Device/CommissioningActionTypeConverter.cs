@@ -21,7 +21,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Device
 
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            if (destinationType == typeof(CommissioningActionType))
+            if (destinationType == typeof(string))
             {
                 return true;
             }
