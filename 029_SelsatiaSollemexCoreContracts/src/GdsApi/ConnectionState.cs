@@ -47,9 +47,9 @@ namespace Selsatia.Sollemex.Core.Contracts.GdsApi
                 case ConnectionState.Configuring:
                     LocalizedState = Resources.Resources.ConnectionStateBusy;
                     break;
-                // Discovered does not set LocalizedState, so it returns whatever text the previous
-                // call left behind.
+                // Discovered shows its own label.
                 case ConnectionState.Discovered:
+                    LocalizedState = Resources.Resources.ConnectionStateDiscovered;
                     break;
                 default:
                     LocalizedState = state.ToString();
