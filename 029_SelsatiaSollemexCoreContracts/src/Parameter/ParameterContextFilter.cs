@@ -79,11 +79,10 @@ namespace Selsatia.Sollemex.Core.Contracts.Parameter
         /// <filterpriority>2</filterpriority>
         public override int GetHashCode()
         {
-            // The hash also mixes in the type, so two filters that are equal under Equals can
-            // still get different hash codes when their types differ.
-            return (((ParameterSet != null ? ParameterSet.GetHashCode() : 0) * 397)
-                    ^ (ParameterKey != null ? ParameterKey.GetHashCode() : 0)) * 397
-                   ^ (ParameterType != null ? ParameterType.GetHashCode() : 0);
+            // The hash uses only set and key, matching Equals, so two filters that differ only
+            // in their types get the same hash code.
+            return ((ParameterSet != null ? ParameterSet.GetHashCode() : 0) * 397)
+                   ^ (ParameterKey != null ? ParameterKey.GetHashCode() : 0);
         }
     }
 }
