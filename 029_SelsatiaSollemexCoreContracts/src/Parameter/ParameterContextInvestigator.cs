@@ -211,9 +211,9 @@ namespace Selsatia.Sollemex.Core.Contracts.Parameter
             params IEvaluatedParameterUsage[] evaluatedParameterUsages)
         {
             // When the host has no set collection, the null-coalescing makes this count as
-            // available; a host that is not an IParameterSetsHostModel throws here instead.
+            // available; a host that is not an IParameterSetsHostModel counts as available too.
             if (evaluatedParameterUsages.Any(evaluatedParameterUsage => evaluatedParameterUsage.Set == contextFilter.ParameterSet)
-                || (parameterSetsHost.ParameterSetsModel?.ContainsKey(contextFilter.ParameterSet) ?? true))
+                || (parameterSetsHost?.ParameterSetsModel?.ContainsKey(contextFilter.ParameterSet) ?? true))
             {
                 return true;
             }
@@ -312,7 +312,7 @@ namespace Selsatia.Sollemex.Core.Contracts.Parameter
                     // not creation succeeded.
                     if (this.IsParameterOfType(parameterModelType, contextFilter.ParameterType))
                     {
-                        var parameterSets = parameterSetsHost.ParameterSetsModel;
+                        var parameterSets = parameterSetsHost?.ParameterSetsModel;
                         if (parameterSets != null)
                         {
                             // Indexes the set collection by name; the null check below covers a
