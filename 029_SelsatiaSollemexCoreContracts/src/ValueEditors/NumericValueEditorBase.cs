@@ -162,8 +162,8 @@ namespace Selsatia.Sollemex.Core.Contracts.ValueEditors
             }
             else if (this.DotNetType == typeof(float))
             {
-                // The same pattern on a float drops the fraction, for example 2.6 becomes "3".
-                return (value as float?)?.ToString("#########0", CultureInfo.CurrentCulture) ?? string.Empty;
+                // Floats use the round-trip format so the fraction is kept, for example 2.6 stays 2.6.
+                return (value as float?)?.ToString("R", CultureInfo.CurrentCulture) ?? string.Empty;
             }
             else if (this.DotNetType == typeof(ushort))
             {
