@@ -109,7 +109,7 @@ namespace Selsatia.Sollemex.Core.Contracts.ViewModelIncarnation
             // already covers, so only paired devices get the offline dialog.
             if (this.statefulDeviceConnection?.State == ConnectionState.Offline && !string.IsNullOrEmpty(this.physicalDeviceModel.DeviceId))
             {
-                this.ShowDialog(this.mustHaveDevicesIncarnator.GetMatchingDevice().Id);
+                this.ShowDialog(this.physicalDeviceModel.Id);
             }
         }
 
