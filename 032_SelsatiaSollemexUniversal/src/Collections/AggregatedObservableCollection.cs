@@ -38,9 +38,8 @@ namespace Selsatia.Sollemex.Universal.Collections
             var collectionBuffer = new HashSet<T>(collection);
             buffer.Add(collectionBuffer);
             observer.Add(new WeakCollectionChangeHandler(collection, eventArgs => ObservedCollectionChanged(eventArgs, collectionBuffer)));
-            // Add runs once per item with no duplicate check here, so an item already present from
-            // another source is added a second time.
-            collection.ForEach(Add);
+            // Items already present from another source are recorded for this source but not added again.
+            AddItems(collection, collectionBuffer);
         }
 
         private void ObservedCollectionChanged(NotifyCollectionChangedEventArgs obj, HashSet<T> observedCollection)
