@@ -28,7 +28,7 @@ namespace Selsatia.Sollemex.Universal.Tests
             collection.Remove("zzz", "xx");
 
             Assert.Equal(new[] { "a" }, collection);
-            Assert.Equal(new[] { "a", "bb", "a" }, notices[0].NewItems.Cast<string>());
+            Assert.Equal(new[] { "a", "bb" }, notices[0].NewItems.Cast<string>());
             Assert.Equal(new[] { "bb" }, notices[1].OldItems.Cast<string>());
             Assert.Equal(2, notices.Count);
         }

@@ -39,11 +39,9 @@ namespace Selsatia.Sollemex.Universal.Collections
 			var changedElements = new List<TValue>();              
 			foreach (var value in values)
 			{
-				// The update delegate returns the value already stored, so an existing key keeps
-				// its old value and that value is what gets reported.
-				var addedOrUpdated = internalList.AddOrUpdate(getKey(value), value, (updateKey,updateValue) => updateValue );
-				if(addedOrUpdated!=null)
-					changedElements.Add(addedOrUpdated);
+				// An existing key keeps its old value, and that value is not reported again.
+				if (internalList.TryAdd(getKey(value), value) && value != null)
+					changedElements.Add(value);
 			}
 			// Raised even when nothing changed, so an empty or null-free call still sends an empty
 			// Add batch.
