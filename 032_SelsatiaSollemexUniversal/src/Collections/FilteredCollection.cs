@@ -94,6 +94,7 @@ namespace Selsatia.Sollemex.Universal.Collections
 		{
 			// The list is emptied before the swap so that no items from the old source survive. It
 			// is then refilled before the new synchronizer starts listening.
+			if ( this.collectionObserver != null ) this.collectionObserver.Unregister();
 			ClearItems();
 			this.sourceItems = sourceItems;
 			Initialize();
