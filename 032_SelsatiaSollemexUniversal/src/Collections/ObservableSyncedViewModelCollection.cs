@@ -104,8 +104,12 @@ namespace Selsatia.Sollemex.Universal.Collections
                     }
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    // A Reset clears everything; the view models are not disposed here. They are
+                    // A Reset clears everything; the view models are disposed first. They are
                     // rebuilt only from NewItems, which is normally null for a Reset.
+                    foreach (var disposable in this.OfType<IDisposable>().ToList())
+                    {
+                        disposable.Dispose();
+                    }
                     Clear();
                     if (e.NewItems != null)
                     {
