@@ -46,9 +46,8 @@ namespace Selsatia.Sollemex.Universal.Collections
 
         public void Detach()
         {
-            // Detaches from the items now in the source, which can differ from the items held
-            // here.
-            foreach (IPositionable positionable in sourceCollection)
+            // Detaches from the items held here.
+            foreach (IPositionable positionable in this)
             {
                 PropertyChangedEventManager.RemoveListener(positionable, this, "SmartIndex");
             }
@@ -96,15 +95,14 @@ namespace Selsatia.Sollemex.Universal.Collections
             switch (eventArgs.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    // The cast throws InvalidCastException if the source adds an item that is not
-                    // IPositionable.
-                    foreach (IPositionable itemAdded in eventArgs.NewItems)
+                    // Items that are not IPositionable are skipped, as in the constructor.
+                    foreach (IPositionable itemAdded in eventArgs.NewItems.OfType<IPositionable>())
                     {
                         Add(itemAdded);
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    foreach (IPositionable itemRemoved in eventArgs.OldItems)
+                    foreach (IPositionable itemRemoved in eventArgs.OldItems.OfType<IPositionable>())
                     {
                         Remove(itemRemoved);
                     }
