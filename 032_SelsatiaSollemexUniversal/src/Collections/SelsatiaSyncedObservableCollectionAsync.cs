@@ -49,7 +49,7 @@ namespace Selsatia.Sollemex.Universal.Collections
 
         public TSubscriber this[int index]
         {
-            get { return this.items[index]; }
+            get { return this.items.Values.ElementAt(index); }
         }
 
         public WeakEventListenerCollection WeakEventListenerCollection { get; } = new WeakEventListenerCollection();
