@@ -33,9 +33,11 @@ namespace Selsatia.Sollemex.Universal.Collections
         /// view models to drop on a remove.
         /// </summary>
         private readonly Func<TViewModel, TModel, bool> belongsToModel;
+        private readonly IObservableCollection<TModel> sourceModels;
 
         private SyncedViewModelCollection(IObservableCollection<TModel> models, Func<TModel, TViewModel> createViewModel, Func<TViewModel, TModel, bool> belongsToModel)
         {
+            this.sourceModels = models;
             this.belongsToModel = belongsToModel;
             this.createViewModel = createViewModel;
             this.createFuncIsTask = false;
@@ -49,6 +51,7 @@ namespace Selsatia.Sollemex.Universal.Collections
 
         private SyncedViewModelCollection(IObservableCollection<TModel> models, Func<TModel,Task<TViewModel>> createViewModel, Func<TViewModel, TModel, bool> belongsToModel)
         {
+            this.sourceModels = models;
             this.belongsToModel = belongsToModel;
             this.createViewModelTask = createViewModel;
             this.createFuncIsTask = true;
@@ -164,6 +167,18 @@ namespace Selsatia.Sollemex.Universal.Collections
                     // collection holds disposed view models.
                     this.Items.ForEach(DisposeItem);
                     Dispatch.Action(this.Clear);
+                    if (createFuncIsTask)
+                    {
+                        sourceModels.ToList().ForEach(model => createViewModelTask(model).ContinueWith(task =>
+                        {
+                            Dispatch.Action(() => this.Add(task.Result));
+                        }, TaskContinuationOptions.ExecuteSynchronously));
+                    }
+                    else
+                    {
+                        var newViewModelItems = sourceModels.Select(createViewModel).ToList();
+                        Dispatch.Action(() => this.Add(newViewModelItems));
+                    }
                     break;
 
                 default:
