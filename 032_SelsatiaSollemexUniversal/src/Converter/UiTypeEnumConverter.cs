@@ -139,7 +139,8 @@ namespace Selsatia.Sollemex.Universal.Converter
 
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            return destinationType == typeof(UiTypeEnum);
+            return destinationType == typeof(UiTypeEnum) ||
+                   (destinationType != null && SupportedTypes.ContainsKey(destinationType));
         }
 
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)

@@ -41,12 +41,11 @@ namespace Selsatia.Sollemex.Universal.Types
         /// </summary>
         /// <param name="context">Context.</param>
         /// <param name="destinationType">The target type for converting the enum to.</param>
-        /// <returns>True if target type is uitypeenum else false.</returns>
+        /// <returns>True if target type is uitypeenum or string, else false.</returns>
         public override bool CanConvertTo(ITypeDescriptorContext context, System.Type destinationType)
         {
-            // The caller of this check passes the enum type itself, not string, as the
-            // destination.
-            if (destinationType == typeof(UiTypeEnum)) return true;
+            // Both the enum type itself and string, the type ConvertTo produces, are accepted.
+            if (destinationType == typeof(UiTypeEnum) || destinationType == typeof(string)) return true;
             return false;
         }
 
