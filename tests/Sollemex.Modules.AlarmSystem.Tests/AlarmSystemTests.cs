@@ -203,6 +203,25 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 		}
 
 		/// <summary>
+		/// Pasting alarm components asks every registered restriction service (AlarmComponentCopyRestrictionService): a supported
+		/// component whose type the shipped component pool gives no slots of its own fits beside the present ones, and a type the
+		/// module does not support is refused.
+		/// </summary>
+		[Fact]
+		public void ASupportedComponentFitsBesideThePresentOnesAndAnUnsupportedTypeIsRefused()
+		{
+			var restrictions = container.Resolve<IEnumerable<IAlarmComponentRestrictionService>>().ToList();
+			var present = new List<string> { AlarmSystemTypeUrns.WirelessKeypad, AlarmSystemTypeUrns.WirelessSirenIndoor };
+
+			var doorContact = restrictions.Select(r => r.CanAdd(AlarmSystemTypeUrns.WirelessDoorWindowContact, present, 1)).ToList();
+			var unsupported = restrictions.Select(r => r.CanAdd("de.selsatia.schema.components.Alarm.Wireless.Unknown", present, 1)).ToList();
+
+			Assert.Equal(2, doorContact.Count);
+			Assert.All(doorContact, result => Assert.True(result.RestrictionOk, result.RestrictionErrorMessage));
+			Assert.Contains(unsupported, result => !result.RestrictionOk);
+		}
+
+		/// <summary>
 		/// The one class of the given type (or type name) the registry registers, made without resolving the other
 		/// implementations of its service.
 		/// </summary>
@@ -229,6 +248,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 			builder.RegisterType<AlarmUserManagementActor>().As<IUserManagementActor>();
 			builder.RegisterType(typeof(AlarmSystemModuleRegistry).Assembly.GetType("Selsatia.Sollemex.Modules.AlarmSystem.Validator.MyProfileCompanyNameLengthValidator")).As<IValidator>();
 			builder.RegisterType<Validator.InevitabilityValidator>().As<IValidator>();
+			builder.RegisterType<Provider.AlarmComponentRestrictionService>().As<IAlarmComponentRestrictionService>();
+			builder.RegisterType<Provider.ObsoleteAlarmComponentRestrictionService>().As<IAlarmComponentRestrictionService>().SingleInstance();
+			builder.RegisterType<AlarmSystemComponentPoolParser>().As<IAlarmSystemComponentPoolParser>().SingleInstance();
 		}
 	}
 }
