@@ -245,6 +245,26 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 			}
 		}
 
+		/// <summary>
+		/// Job 3: an association of the device's project renamed by the merge (its channel id replaced) is found and
+		/// removed by its new key.
+		/// </summary>
+		[Fact]
+		public void HashMerge_RenamedAssociation_IsRemovedByItsNewKey()
+		{
+			using (var container = Build())
+			{
+				const string association = "projects/$P/channels/$c1/functionid/$a1.assoc";
+				var content = Encoding.UTF8.GetBytes("<Association uaid=\"functionid\" uid=\"a1\" removable=\"true\" xmlns=\"http://service.schema.selsatia.de/configuration\" />");
+				var entries = container.Resolve<Func<MemoryStream, string, IEntries>>()(Archive(association, content), "device");
+
+				entries.UpdateAndReplaceKey(association, "$c1", "$c2");
+				entries.Remove(KeyFactory.Create("projects/$P/channels/$c2/functionid/$a1.assoc"));
+
+				Assert.Empty(entries.Entries);
+			}
+		}
+
 		private static PrioritizedDataPatcher.IResult Changes(bool userDataConflict = false, bool obvobexUserData = false, bool gdsPrioritizedOnObvobex = false, bool gdsPrioritizedOnGds = false)
 		{
 			return Mock.Of<PrioritizedDataPatcher.IResult>(changes => changes.UserDataConflict == userDataConflict && changes.ObvobexUserDataChange == obvobexUserData
