@@ -347,6 +347,50 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 		}
 
 		/// <summary>
+		/// Job 1: devices queued while the queue still checks another one are commissioned one after another: the next
+		/// waits until the running one is done.
+		/// </summary>
+		[Fact]
+		public async Task Popup_Queue_DevicesQueuedDuringACheckRunOneAtATime()
+		{
+			var repository = new Mock<IRepository>();
+			var repositories = Mock.Of<IRepositoryFactory>(factory => factory.CreateRepository() == repository.Object);
+			var connections = Mock.Of<IStatefulConnectionPool>(pool => pool.GetConnection(It.IsAny<string>()) == Mock.Of<IStatefulDeviceConnection>());
+			using (var container = Build(host =>
+			{
+				host.RegisterInstance(repositories);
+				host.RegisterInstance(connections);
+			}))
+			{
+				var queue = container.Resolve<IQueueHandler>();
+				var deleted = QueuedDevice("deleted", "d1");
+				var second = QueuedDevice("second", "d2");
+				var third = QueuedDevice("third", "d3");
+				var secondRunning = new TaskCompletionSource<ResultLevel>();
+				second.Setup(i => i.StartCommissioning()).Returns(secondRunning.Task);
+				var thirdStarted = false;
+				third.Setup(i => i.StartCommissioning()).Callback(() => thirdStarted = true).ReturnsAsync(ResultLevel.Success);
+				repository.Setup(r => r.GetById<IServiceObject>(It.Is<IIdObject>(id => id.Id != "deleted"))).Returns(Mock.Of<IServiceObject>());
+				// The user queues two more devices while the queue checks the first one, which was deleted meanwhile.
+				repository.Setup(r => r.GetById<IServiceObject>(It.Is<IIdObject>(id => id.Id == "deleted"))).Returns(() =>
+				{
+					queue.Enqueue(second.Object);
+					queue.Enqueue(third.Object);
+					return null;
+				});
+
+				var drained = queue.Enqueue(deleted.Object);
+				var thirdStartedWhileSecondRan = thirdStarted;
+				secondRunning.SetResult(ResultLevel.Success);
+				await drained;
+
+				Assert.False(thirdStartedWhileSecondRan);
+				second.Verify(i => i.StartCommissioning(), Times.Once);
+				third.Verify(i => i.StartCommissioning(), Times.Once);
+			}
+		}
+
+		/// <summary>
 		/// Job 1: searching a device of the popup asks the discovery for the device's address and spins until the timer
 		/// ticks.
 		/// </summary>
