@@ -62,7 +62,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 				Assert.False(snapshot.LastCommissioningInconclusive);
 				var stored = new MemoryStream();
 				snapshots.GetLastCommissioningProjectZip("device-1", repository).CopyTo(stored);
-				Assert.Equal(zip, stored.ToArray().Take(zip.Length));
+				Assert.Equal(zip, stored.ToArray());
 			}
 		}
 
