@@ -117,6 +117,30 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Tests
             this.http.Verify(h => h.Get(It.IsAny<Uri>(), It.IsAny<int>()), Times.Never);
         }
 
+        /// <summary>
+        /// A device description may name its vendor description relative to where it was fetched, as UPnP devices commonly
+        /// do; both the SSDP answer and the direct query (the manual adapter asks port 8080) fetch it from that host.
+        /// </summary>
+        [Fact]
+        public void RelativeModelUrlIsFetchedFromTheDescriptionsHost()
+        {
+            var description = "<root xmlns=\"urn:schemas-upnp-org:device-1-0\"><device><deviceType>" + DeviceUrn + "</deviceType><friendlyName>Hall sensor</friendlyName>" +
+                "<modelName>GDS 1</modelName><modelURL>/vendor.xml</modelURL><UDN>uuid:526940-0202-9042</UDN></device></root>";
+            this.http.Setup(h => h.Get(new Uri("http://127.0.0.1:8080/upnp.xml"), It.IsAny<int>())).Returns(description);
+            this.http.Setup(h => h.Get(new Uri("http://127.0.0.1:8080/discovery/ssdp"), It.IsAny<int>())).Returns(description);
+            this.http.Setup(h => h.Get(new Uri("http://127.0.0.1:8080/vendor.xml"), It.IsAny<int>())).Returns("<vendor/>");
+            var answer = "HTTP/1.1 200 OK\r\nST: " + DeviceUrn + "\r\nUSN: uuid:526940-0202-9042::" + DeviceUrn + "\r\nLOCATION: http://127.0.0.1:8080/upnp.xml\r\n\r\n";
+            var manual = this.container.Resolve<Interfaces.IManualSsdpAdapter>();
+            ISsdpEventArgs direct = null;
+            manual.SsdpEvent += (sender, e) => direct = e;
+
+            var ssdpArgs = this.container.Resolve<ISsdpTelegramHandler>().Handle(answer, new IPEndPoint(IPAddress.Loopback, 1900));
+            manual.Discover(IPAddress.Loopback);
+
+            Assert.Equal("00:0A:B3:01:02:03", ssdpArgs?.MacAddress);
+            Assert.Equal("00:0A:B3:01:02:03", direct?.MacAddress);
+        }
+
         [Fact]
         public void ByeByeNeedsNoDescriptionAndReportsTheDeviceGone()
         {
