@@ -115,6 +115,13 @@ namespace Selsatia.Sollemex.Core.Contracts.Tests
             Assert.False(states.Equals((IHealthStates)fewer));
             Assert.False(states.Equals((IHealthStates)null));
         }
+
+        [Fact]
+        public void DiscoveredDeviceShowsItsOwnStateNotTheOneLocalizedBefore()
+        {
+            Assert.Equal(Resources.Resources.ConnectionStateOffline, GdsApi.ConnectionStateLocalizer.Localize(GdsApi.ConnectionState.Offline));
+            Assert.Equal(Resources.Resources.ConnectionStateDiscovered, GdsApi.ConnectionStateLocalizer.Localize(GdsApi.ConnectionState.Discovered));
+        }
     
         // The sub-device parser hands parameters to the parameter parser; this one has none to give.
         private class NoParameters : IParameterModelsParser
