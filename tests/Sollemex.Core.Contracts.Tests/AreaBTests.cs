@@ -65,6 +65,16 @@ namespace Selsatia.Sollemex.Core.Contracts.Tests
         }
 
         [Fact]
+        public void InvestigatorFindsNothingOnAHostWithoutParameterSets()
+        {
+            var unrelated = Mock.Of<IEvaluatedParameterUsage>(u => u.Model == Mock.Of<IParameterIntModel>(p => p.Key == "Mode") && u.Set == "Other");
+            var investigator = new Investigator(new List<IEvaluatedParameterUsage> { unrelated }, new Mock<IParameterModelCreator> { DefaultValue = DefaultValue.Mock },
+                ParameterContextFilter.CreateInstance<IParameterIntModel>("Set", "Mode"));
+
+            Assert.Null(investigator.Find<IParameterIntModel>(Mock.Of<IGenericParameterHostModel>(), "Set", "Mode"));
+        }
+
+        [Fact]
         public void QuantityDialogIsShownOnlyWhenTheStatusGetsWorse()
         {
             Assert.True(DeviceFeatureQuantityStatusDialogHelper.IsShowDialogNeeded(DeviceFeatureQuantityStatus.Ok, DeviceFeatureQuantityStatus.AlmostReached));
