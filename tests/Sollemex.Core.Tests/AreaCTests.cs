@@ -206,6 +206,33 @@ namespace Selsatia.Sollemex.Core.Tests
 			}
 		}
 
+		/// <summary>
+		/// A device that does not hand out its active project leaves the merge with no entities, and the next read asks the
+		/// device again.
+		/// </summary>
+		[Fact]
+		public void UserDataRepository_FailedDeviceRequest_GivesNoEntitiesAndIsAskedAgain()
+		{
+			var requests = 0;
+			var failed = Fake<IConnectionCommandResult<IImportedProject>>.Create();
+			var device = Fake<IStatefulDeviceConnection>.Create((name, args) =>
+			{
+				if (name != "GetActiveProject")
+				{
+					return null;
+				}
+
+				requests++;
+				return Task.FromResult(failed);
+			});
+			using (var userData = new Device.UserDataRepository("00000000-0000-0000-0000-000000000001", device, null, null, null, null, null, null, null))
+			{
+				Assert.Empty(userData.GetEntities<IServiceObject>().Result);
+				Assert.Empty(userData.GetEntities<IServiceObject>().Result);
+				Assert.Equal(2, requests);
+			}
+		}
+
 		private static string[] Checked(List<IServiceObject> checkedObjects, object objects)
 		{
 			checkedObjects.AddRange((IList<IServiceObject>)objects);
