@@ -1,0 +1,65 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Device;
+using Selsatia.Sollemex.Universal.Collections;
+using Selsatia.Sollemex.Universal.Interfaces;
+using Xunit;
+
+namespace Selsatia.Sollemex.Core.Tests
+{
+	/// <summary>
+	/// Core's observers of the project's devices, with the device list handed in.
+	/// </summary>
+	public class DeviceObserverTests
+	{
+		/// <summary>
+		/// A cleared device list leaves no sub-device behind, so an application type they used may be changed again.
+		/// </summary>
+		[Fact]
+		public void ApplicationObserver_ClearedDeviceList_ForgetsTheApplicationsOfTheRemovedDevices()
+		{
+			var subDevice = AreaCTests.Fake<ISubDeviceModel>.Create((name, args) => name == "get_ApplicationTypes" ? new[] { ApplicationType.Heating } : null);
+			var devices = new Devices { AreaCTests.Fake<IPhysicalDeviceModel>.Create() };
+			var provider = AreaCTests.Fake<IDevicesCollectionProvider>.Create((name, args) => name == "GetAllPhysicalDevices" ? devices : name == "GetSubDevices" ? new[] { subDevice } : null);
+			var observer = new ObvobexApplicationObserver(provider, new DirectObserverFactory()) { ApplicationTypes = new[] { ApplicationType.Heating } };
+
+			Assert.False(observer.IsChangeAble);
+			devices.Clear();
+			Assert.True(observer.IsChangeAble);
+		}
+
+		/// <summary>
+		/// A device list that can change under Mono (SelsatiaObservableCollection refreshes WPF collection views on changes).
+		/// </summary>
+		private sealed class Devices : ObservableCollection<IPhysicalDeviceModel>, IObservableCollection<IPhysicalDeviceModel>
+		{
+		}
+
+		/// <summary>
+		/// Subscribes directly, standing in for WPF's CollectionChangedEventManager.
+		/// </summary>
+		private sealed class DirectObserverFactory : ICollectionObserverFactory
+		{
+			private INotifyCollectionChanged publisher;
+
+			public ICollectionObserverFactory Observe(INotifyCollectionChanged publisher)
+			{
+				this.publisher = publisher;
+				return this;
+			}
+
+			public ICollectionObserverFactory OnChangeDo(Action<NotifyCollectionChangedEventArgs> handleCollectionChange)
+			{
+				this.publisher.CollectionChanged += (sender, args) => handleCollectionChange(args);
+				return this;
+			}
+
+			public ICollectionObserverFactory OnChangeDo(Action handleCollectionChange) => this.OnChangeDo(_ => handleCollectionChange());
+
+			public IWeakCollectionChangeHandler Register(IWeakEventListenerHost weakEventListenerHost) => null;
+		}
+	}
+}
