@@ -12,6 +12,9 @@ using Selsatia.Sollemex.ConfigurationServiceClient;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
+using Selsatia.Sollemex.Core.Contracts.GdsApi;
 using Selsatia.Sollemex.Core.Contracts.GdsApi.Events;
 using Selsatia.Sollemex.Core.Contracts.GdsApi.Requests;
 using Selsatia.Sollemex.Core.Contracts.GdsApi.Responses;
@@ -19,6 +22,7 @@ using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Contracts.Licensing;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Releases;
+using Selsatia.Sollemex.Core.Discovery;
 using Selsatia.Sollemex.Core.GdsApi.Requests;
 using Selsatia.Sollemex.Core.Interfaces.GdsApi;
 using Selsatia.Sollemex.Core.Interfaces.Import;
@@ -108,6 +112,36 @@ namespace Selsatia.Sollemex.Core.Tests
 				Assert.True(answer.HasError);
 				Assert.Equal(GdsDevice.ErrorUnknownDataPoint, answer.Error.Code);
 				client.Disconnect();
+			}
+		}
+
+		/// <summary>
+		/// A listener that subscribes to the synchronizer once it is connected still hears of the device's value changes.
+		/// </summary>
+		[Fact]
+		public void Gds_ListenerSubscribedAfterConnecting_IsToldOfValueChanges()
+		{
+			using (var device = new GdsDevice())
+			using (var container = Build(host =>
+			{
+				host.RegisterInstance(AreaCTests.Fake<Contracts.Security.IProjectPasswordService>.Create()).As<Contracts.Security.IProjectPasswordService>();
+				host.RegisterInstance(AreaCTests.Fake<IStatefulConnectionPool>.Create()).As<IStatefulConnectionPool>();
+			}))
+			{
+				device.AddDataPoint(7, "urn:dp:7", "off");
+				device.Start();
+				((DiscoveredDeviceCollection)container.Resolve<IDiscoveredDeviceCollection>()).Add(new DiscoveredDeviceModel("dev1", "StandIn", "00:0A:B3:01:02:03", IPAddress.Loopback, "Stand-in",
+					new Version(1, 0), null, device.GdsApiUri.ToString(), "StandIn", "1", new HealthStates(), null, null, null));
+				var gds = container.Resolve<IGdsApiSynchronizer>();
+				Assert.True(gds.ConnectAsync("dev1").Wait(10000));
+				var changes = new BlockingCollection<IGdsEventForValueChanged>();
+				gds.OnValueChanged += (sender, change) => changes.Add(change);
+
+				Assert.True(gds.SetValueAsync("on", "urn:dp:7").Wait(10000));
+				var change = Next(changes);
+
+				Assert.Equal(("off", "on"), (change.Old, change.New));
+				gds.DisconnectAsync().Wait(10000);
 			}
 		}
 
