@@ -145,6 +145,45 @@ namespace Selsatia.Sollemex.Core.Tests
 			}
 		}
 
+		/// <summary>
+		/// When the device closes the connection, the client is disconnected and a later connect reaches the device
+		/// again.
+		/// </summary>
+		[Fact]
+		public void Gds_AfterTheDeviceClosedTheConnection_TheClientConnectsAgain()
+		{
+			using (var container = Build())
+			{
+				var client = container.Resolve<IGdsApi>();
+				var connected = new SemaphoreSlim(0);
+				var closed = new ManualResetEventSlim();
+				var responses = new BlockingCollection<IResponse>();
+				client.OnConnected += (sender, args) => connected.Release();
+				client.OnWebSocketError += (sender, error) => closed.Set();
+				client.OnResponse += (sender, response) => responses.Add(response);
+				using (var first = new GdsDevice())
+				{
+					first.Start();
+					client.Connect(first.GdsApiUri.ToString());
+					Assert.True(connected.Wait(10000));
+				}
+
+				Assert.True(closed.Wait(10000));
+				client.Disconnect();
+				using (var second = new GdsDevice())
+				{
+					second.AddDataPoint(7, "urn:dp:7", "off");
+					second.Start();
+					client.Connect(second.GdsApiUri.ToString());
+					Assert.True(connected.Wait(10000), "no new connection");
+					client.SendRequest(new GdsRequestToGetValue("urn:dp:7", GdsApiIdentificationType.Urn));
+
+					Assert.Equal("off", Assert.IsAssignableFrom<IGdsResponseForGetValue>(Next(responses)).Value);
+					client.Disconnect();
+				}
+			}
+		}
+
 		[Fact]
 		public void Import_OlderDataModel_IsUpgradedStepByStepToTheCurrentOne()
 		{
