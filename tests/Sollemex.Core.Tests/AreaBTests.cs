@@ -7,6 +7,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Windows.Threading;
+using System.Xml.Linq;
 using Autofac;
 using Selsatia.Sollemex.ConfigurationServiceClient;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
@@ -24,11 +25,13 @@ using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Releases;
 using Selsatia.Sollemex.Core.Discovery;
 using Selsatia.Sollemex.Core.GdsApi.Requests;
+using Selsatia.Sollemex.Core.Import;
 using Selsatia.Sollemex.Core.Interfaces.GdsApi;
 using Selsatia.Sollemex.Core.Interfaces.Import;
 using Selsatia.Sollemex.Core.Releases;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Helper;
+using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces;
 using SollemexDeviceStandIn;
 using Xunit;
@@ -193,6 +196,26 @@ namespace Selsatia.Sollemex.Core.Tests
 
 				Assert.Equal(new Version(35, 0), result.ConvertedVersions[new Version(34, 2)]);
 				Assert.Empty(result.Warnings);
+			}
+		}
+
+		/// <summary>
+		/// A user whose built-in type this version does not know is left as it is, and the upgrade goes on with the
+		/// users after it.
+		/// </summary>
+		[Fact]
+		public void Import_UserOfAnUnknownBuiltInType_IsLeftAndTheUpgradeGoesOn()
+		{
+			XmlEntry User(int n, string type) => new XmlEntry($"projects/$p/users/$u{n}.xml",
+				XElement.Parse($"<User xmlns='{XmlNamespace.Configuration}'><BuiltInType>{type}</BuiltInType><SmartIndex>5</SmartIndex></User>"), "users", null);
+			var admin = User(1, "Admin");
+			var other = User(2, "Supervisor");
+			using (var container = Build())
+			{
+				container.Resolve<IMajorChangeService>().RunHandler(new List<IEntry> { other, admin }, "project", new Version(37, 0), new DataModelVersion(new Version(38, 0)));
+
+				Assert.Equal("1", admin.GetElementValue<string>("SmartIndex"));
+				Assert.Equal("5", other.GetElementValue<string>("SmartIndex"));
 			}
 		}
 
