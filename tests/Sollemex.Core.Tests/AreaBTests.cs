@@ -200,6 +200,26 @@ namespace Selsatia.Sollemex.Core.Tests
 		}
 
 		/// <summary>
+		/// A device without a subdevice has no capabilities to take over; the upgrade to data model 3 goes on without them.
+		/// </summary>
+		[Fact]
+		public void Import_DeviceWithoutSubdevice_IsUpgradedWithoutCapabilities()
+		{
+			var device = new XmlEntry("projects/$p/projectparts/$pp/devices/$d.xml",
+				XElement.Parse($"<PhysicalDevice xmlns='{XmlNamespace.Configuration}'><LogicalName>Device1</LogicalName><Capability /></PhysicalDevice>"), "devices", null);
+			using (var container = Build(host =>
+			{
+				host.RegisterInstance(AreaCTests.Fake<Contracts.Buildings.IRoomToIconIdConverter>.Create()).As<Contracts.Buildings.IRoomToIconIdConverter>();
+				host.RegisterInstance(AreaCTests.Fake<ISubDeviceModelParser>.Create()).As<ISubDeviceModelParser>();
+			}))
+			{
+				var result = container.Resolve<IMajorChangeService>().RunHandler(new List<IEntry> { device }, "project", new Version(2, 0), new DataModelVersion(new Version(3, 0)));
+
+				Assert.Equal(new Version(3, 0), result.ConvertedVersions[new Version(2, 0)]);
+			}
+		}
+
+		/// <summary>
 		/// A user whose built-in type this version does not know is left as it is, and the upgrade goes on with the
 		/// users after it.
 		/// </summary>
