@@ -65,6 +65,11 @@ namespace Sollemex.LogicModule.Editor.Engine.Tests
 				// The node lives in its own domain: the counter set in the editor reaches it and its new input comes back.
 				facade.Inputs.Single(p => p.Name == "InputCount").Value = 4;
 				Assert.Contains(facade.Inputs, p => p.Name == "Input4");
+
+				// A value the port can't take is refused, and the next edit still reaches the node.
+				Assert.Throws<FormatException>(() => facade.Inputs.Single(p => p.Name == "InputCount").Value = "many");
+				facade.Inputs.Single(p => p.Name == "InputCount").Value = 5;
+				Assert.Contains(facade.Inputs, p => p.Name == "Input5");
 			}
 		}
 
