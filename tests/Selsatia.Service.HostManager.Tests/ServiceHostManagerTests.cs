@@ -146,6 +146,11 @@ namespace Selsatia.Service.HostManager.Tests
 				new XElement("header", new XElement("Content-Type", "application/json")),
 				new XElement("Body", "{\"starts\":3}"));
 
+			// Statistics that can't be read are dropped and don't hold up the next upload.
+			var unreadable = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cache", "unreadable.data");
+			Assert.Equal(HttpStatusCode.OK, (await this.host.Client.PostAsync(this.host.ManagerUrl("UsageStatistics?deviceid=unreadable"), new StringContent("no xml"))).StatusCode);
+			await Task.Delay(1000);
+
 			var response = await this.host.Client.PostAsync(this.host.ManagerUrl("UsageStatistics?deviceid=device1"), new StringContent(statistics.ToString()));
 
 			Assert.Equal(HttpStatusCode.OK, response.StatusCode);
@@ -156,6 +161,8 @@ namespace Selsatia.Service.HostManager.Tests
 			Assert.Equal("{\"starts\":3}", new StreamReader(request.InputStream).ReadToEnd());
 			received.Result.Response.Close();
 			receiver.Stop();
+			await Task.Delay(1000);
+			Assert.False(File.Exists(unreadable));
 		}
 
 		[Fact]
