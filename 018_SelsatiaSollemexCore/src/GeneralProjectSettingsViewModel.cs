@@ -295,6 +295,7 @@ namespace Selsatia.Sollemex.Core
       /// </summary>
       private void SaveDecimalDegrees()
       {
+         ValidateDecimalDegrees();
          if ( !GetErrors(() => DecimalDegrees).Any() )
          {
             var latitudeAndLongitude = LatitudeAndLongitude();
@@ -325,11 +326,13 @@ namespace Selsatia.Sollemex.Core
       }
 
       /// <summary>
-      /// Saves without checking the port's validation errors, unlike the interval and coordinate
+      /// Saves only while the port has no validation errors, like the interval and coordinate
       /// saves.
       /// </summary>
       private void SaveVpnUserPort()
       {
+         if ( GetErrors(() => VpnUserPort).Any() )
+            return;
          using ( var repository = repositoryFactory.CreateRepository() )
          {
             Model.VpnUserPort = VpnUserPort;
@@ -340,6 +343,8 @@ namespace Selsatia.Sollemex.Core
 
       private void SaveVpnInstallerPort()
       {
+         if ( GetErrors(() => VpnInstallerPort).Any() )
+            return;
          using ( var repository = repositoryFactory.CreateRepository() )
          {
             Model.VpnInstallerPort = VpnInstallerPort;
