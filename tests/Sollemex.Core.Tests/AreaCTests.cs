@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using Autofac;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
@@ -30,6 +31,10 @@ using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Interfaces.Import;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Types;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.DeferredEventing;
+using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Model;
+using Selsatia.Sollemex.Modules.Visualization.Contracts.Service;
+using Selsatia.Sollemex.Universal.Collections;
 using Xunit;
 using IDownloadOperation = Selsatia.Sollemex.Core.Contracts.Commissioning.IDownloadOperation;
 using IHttpClient = Selsatia.Sollemex.Core.Contracts.Http.IHttpClient;
@@ -159,6 +164,38 @@ namespace Selsatia.Sollemex.Core.Tests
 			Assert.Equal(string.Empty, messages[1]);
 			Assert.Contains("TypeUrn from ", messages[0]);
 			Assert.EndsWith("'Lamp' must not be empty. You may have to remove it and create it anew.", messages[0]);
+		}
+
+		/// <summary>
+		/// Repairing a function timer whose scene points name data points the project lacks clears
+		/// the timer once and reports it once. The collections are plain lists: Mono cannot raise the
+		/// observable collections' change events (they observe through WPF's weak events).
+		/// </summary>
+		[Fact]
+		public void ProjectIntegrity_FunctionTimerWithMissingDataPoints_IsClearedOnRepair()
+		{
+			var points = new List<ISceneDataPoint>
+			{
+				Fake<ISceneDataPoint>.Create((name, args) => name == "get_EntityId" ? "00000000-0000-0000-0000-000000000001" : null),
+				Fake<ISceneDataPoint>.Create((name, args) => name == "get_EntityId" ? "00000000-0000-0000-0000-000000000002" : null),
+			};
+			var scenePoints = Fake<IDeferredEventingObservableCollection<ISceneDataPoint>>.Create((name, args) =>
+			{
+				if (name == "Clear")
+				{
+					points.Clear();
+				}
+
+				return name == "GetEnumerator" ? (object)points.GetEnumerator() : null;
+			});
+			var timer = Fake<IFunctionTimerModel>.Create((name, args) => name == "get_SceneDataPoints" ? scenePoints : null);
+			var function = Fake<IFunctionModel>.Create((name, args) => name == "get_AssignmentSelection" ? (object)DataAssignmentSelection.Scene : null);
+			var repository = Fake<IRepository>.Create((name, args) => name == "GetAssociatedEntities" ? new SelsatiaObservableCollection<IFunctionModel>(new List<IFunctionModel> { function }) : null);
+
+			var messages = new FunctionTimerDependencyReferenceRule(Fake<IFunctionService>.Create()).CheckAndRepair(new List<IServiceObject> { timer }, repository).ToList();
+
+			Assert.EndsWith("The  function timer was cleared.", Assert.Single(messages));
+			Assert.Empty(points);
 		}
 
 		/// <summary>
