@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Security;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Text;
@@ -19,7 +20,9 @@ using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
+using Selsatia.Sollemex.Core.Contracts.GdsApi.Responses;
 using Selsatia.Sollemex.Core.Contracts.ProjectIntegrity;
+using Selsatia.Sollemex.Core.Contracts.Security;
 using Selsatia.Sollemex.Core.Contracts.WorkInProgress;
 using Selsatia.Sollemex.Core.ProjectIntegrity;
 using Selsatia.Sollemex.Universal;
@@ -127,6 +130,36 @@ namespace Selsatia.Sollemex.Core.Tests
 				Assert.Equal(500, status);
 				Assert.Equal("failed", Encoding.UTF8.GetString(response.ToArray()));
 				Assert.Equal("POST /upload data", listener.Result);
+			}
+		}
+
+		/// <summary>
+		/// A device without a password of its own is reached with the project's password, so a new
+		/// password is set from that one, and the device then keeps the new one.
+		/// </summary>
+		[Fact]
+		public void DevicePassword_DeviceWithoutItsOwn_IsChangedFromTheProjectPassword()
+		{
+			var projectPassword = new SecureString();
+			var newPassword = new SecureString();
+			SecureString sentAsOld = null;
+			var accepted = Fake<IConnectionCommandResult<IGdsResponseForChangePassword>>.Create((name, args) => name == "get_Success" ? (object)true : null);
+			var connection = Fake<IStatefulDeviceConnection>.Create((name, args) =>
+			{
+				sentAsOld = name == "ChangePassword" ? (SecureString)args[1] : sentAsOld;
+				return name == "ChangePassword" ? Task.FromResult(accepted) : null;
+			});
+			using (var container = Build(host =>
+			{
+				host.RegisterInstance(Fake<IStatefulConnectionPool>.Create((name, args) => name == "GetConnection" ? connection : null)).As<IStatefulConnectionPool>();
+				host.RegisterInstance(Fake<IProjectPasswordService>.Create((name, args) => name == "GetCachedPassword" ? projectPassword : null)).As<IProjectPasswordService>();
+			}))
+			{
+				var passwords = container.Resolve<IDevicePasswordService>();
+
+				Assert.True(passwords.ApplyNewPassword("dev1", newPassword).Result.Success);
+				Assert.Same(projectPassword, sentAsOld);
+				Assert.Same(newPassword, passwords.GetPassword("dev1"));
 			}
 		}
 
