@@ -22,6 +22,7 @@ using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
 using Selsatia.Sollemex.Core.Contracts.GdsApi.Responses;
 using Selsatia.Sollemex.Core.Contracts.ProjectIntegrity;
+using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Security;
 using Selsatia.Sollemex.Core.Contracts.WorkInProgress;
 using Selsatia.Sollemex.Core.ProjectIntegrity;
@@ -160,6 +161,25 @@ namespace Selsatia.Sollemex.Core.Tests
 				Assert.True(passwords.ApplyNewPassword("dev1", newPassword).Result.Success);
 				Assert.Same(projectPassword, sentAsOld);
 				Assert.Same(newPassword, passwords.GetPassword("dev1"));
+			}
+		}
+
+		/// <summary>
+		/// Pairing asks whether the project uses the device's system: a project holding only KNX
+		/// settings uses KNX and not the alarm system.
+		/// </summary>
+		[Fact]
+		public void SystemSettings_ProjectWithoutTheSystemsSettings_DoesNotUseIt()
+		{
+			var knx = Fake<ISystemSettingsModel>.Create((name, args) => name == "get_SystemType" ? (object)SystemTypeEnum.Knx : null);
+			var repository = Fake<IRepository>.Create((name, args) => name == "GetChildCollection" ? new SelsatiaObservableCollection<ISystemSettingsModel>(new List<ISystemSettingsModel> { knx }) : null);
+			using (var container = Build(host => { }))
+			{
+				var retriever = container.Resolve<ISystemSettingsRetriever>();
+				var project = Fake<IProjectModel>.Create();
+
+				Assert.True(retriever.IsUsingSystem(project, SystemTypeEnum.Knx, repository));
+				Assert.False(retriever.IsUsingSystem(project, SystemTypeEnum.Alarm, repository));
 			}
 		}
 
