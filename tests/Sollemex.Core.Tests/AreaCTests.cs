@@ -183,6 +183,23 @@ namespace Selsatia.Sollemex.Core.Tests
 			}
 		}
 
+		/// <summary>
+		/// A view setting kept across starts that the program's settings do not hold (the DualTec
+		/// detach dialog's "do not show again") is not stored and reads as its default.
+		/// </summary>
+		[Fact]
+		public void ViewSettings_PersistentSettingTheProgramDoesNotHold_ReadsAsDefault()
+		{
+			using (var container = Build(host => { }))
+			{
+				var settings = container.Resolve<IViewSettingsRepository>();
+				settings.SetWithPersistence("DoNotShowDualTecDetachDialog", true);
+
+				Assert.False(settings.GetWithPersistence<bool>("DoNotShowDualTecDetachDialog"));
+				Assert.False(settings.Contains("DoNotShowDualTecDetachDialog"));
+			}
+		}
+
 		[Fact]
 		public void ProjectIntegrity_RepairerMessagesPass_RuleMessagesFail_OnlyProjectObjectsAreChecked()
 		{
