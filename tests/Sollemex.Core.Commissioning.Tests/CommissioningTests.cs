@@ -245,6 +245,26 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 			}
 		}
 
+		/// <summary>
+		/// Job 3: an association of the device's project renamed by the merge (its channel id replaced) is found and
+		/// removed by its new key.
+		/// </summary>
+		[Fact]
+		public void HashMerge_RenamedAssociation_IsRemovedByItsNewKey()
+		{
+			using (var container = Build())
+			{
+				const string association = "projects/$P/channels/$c1/functionid/$a1.assoc";
+				var content = Encoding.UTF8.GetBytes("<Association uaid=\"functionid\" uid=\"a1\" removable=\"true\" xmlns=\"http://service.schema.selsatia.de/configuration\" />");
+				var entries = container.Resolve<Func<MemoryStream, string, IEntries>>()(Archive(association, content), "device");
+
+				entries.UpdateAndReplaceKey(association, "$c1", "$c2");
+				entries.Remove(KeyFactory.Create("projects/$P/channels/$c2/functionid/$a1.assoc"));
+
+				Assert.Empty(entries.Entries);
+			}
+		}
+
 		private static PrioritizedDataPatcher.IResult Changes(bool userDataConflict = false, bool obvobexUserData = false, bool gdsPrioritizedOnObvobex = false, bool gdsPrioritizedOnGds = false)
 		{
 			return Mock.Of<PrioritizedDataPatcher.IResult>(changes => changes.UserDataConflict == userDataConflict && changes.ObvobexUserDataChange == obvobexUserData
@@ -323,6 +343,50 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 				Assert.Contains(messages, message => message.Contains("deleted"));
 				Assert.True(emptied > 0);
 				Assert.Null(queue.CurrentItem);
+			}
+		}
+
+		/// <summary>
+		/// Job 1: devices queued while the queue still checks another one are commissioned one after another: the next
+		/// waits until the running one is done.
+		/// </summary>
+		[Fact]
+		public async Task Popup_Queue_DevicesQueuedDuringACheckRunOneAtATime()
+		{
+			var repository = new Mock<IRepository>();
+			var repositories = Mock.Of<IRepositoryFactory>(factory => factory.CreateRepository() == repository.Object);
+			var connections = Mock.Of<IStatefulConnectionPool>(pool => pool.GetConnection(It.IsAny<string>()) == Mock.Of<IStatefulDeviceConnection>());
+			using (var container = Build(host =>
+			{
+				host.RegisterInstance(repositories);
+				host.RegisterInstance(connections);
+			}))
+			{
+				var queue = container.Resolve<IQueueHandler>();
+				var deleted = QueuedDevice("deleted", "d1");
+				var second = QueuedDevice("second", "d2");
+				var third = QueuedDevice("third", "d3");
+				var secondRunning = new TaskCompletionSource<ResultLevel>();
+				second.Setup(i => i.StartCommissioning()).Returns(secondRunning.Task);
+				var thirdStarted = false;
+				third.Setup(i => i.StartCommissioning()).Callback(() => thirdStarted = true).ReturnsAsync(ResultLevel.Success);
+				repository.Setup(r => r.GetById<IServiceObject>(It.Is<IIdObject>(id => id.Id != "deleted"))).Returns(Mock.Of<IServiceObject>());
+				// The user queues two more devices while the queue checks the first one, which was deleted meanwhile.
+				repository.Setup(r => r.GetById<IServiceObject>(It.Is<IIdObject>(id => id.Id == "deleted"))).Returns(() =>
+				{
+					queue.Enqueue(second.Object);
+					queue.Enqueue(third.Object);
+					return null;
+				});
+
+				var drained = queue.Enqueue(deleted.Object);
+				var thirdStartedWhileSecondRan = thirdStarted;
+				secondRunning.SetResult(ResultLevel.Success);
+				await drained;
+
+				Assert.False(thirdStartedWhileSecondRan);
+				second.Verify(i => i.StartCommissioning(), Times.Once);
+				third.Verify(i => i.StartCommissioning(), Times.Once);
 			}
 		}
 

@@ -7,11 +7,15 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Windows.Threading;
+using System.Xml.Linq;
 using Autofac;
 using Selsatia.Sollemex.ConfigurationServiceClient;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Device;
+using Selsatia.Sollemex.Core.Contracts.Discovery;
+using Selsatia.Sollemex.Core.Contracts.GdsApi;
 using Selsatia.Sollemex.Core.Contracts.GdsApi.Events;
 using Selsatia.Sollemex.Core.Contracts.GdsApi.Requests;
 using Selsatia.Sollemex.Core.Contracts.GdsApi.Responses;
@@ -19,12 +23,15 @@ using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Contracts.Licensing;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.Releases;
+using Selsatia.Sollemex.Core.Discovery;
 using Selsatia.Sollemex.Core.GdsApi.Requests;
+using Selsatia.Sollemex.Core.Import;
 using Selsatia.Sollemex.Core.Interfaces.GdsApi;
 using Selsatia.Sollemex.Core.Interfaces.Import;
 using Selsatia.Sollemex.Core.Releases;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Helper;
+using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Interfaces;
 using SollemexDeviceStandIn;
 using Xunit;
@@ -111,6 +118,75 @@ namespace Selsatia.Sollemex.Core.Tests
 			}
 		}
 
+		/// <summary>
+		/// A listener that subscribes to the synchronizer once it is connected still hears of the device's value changes.
+		/// </summary>
+		[Fact]
+		public void Gds_ListenerSubscribedAfterConnecting_IsToldOfValueChanges()
+		{
+			using (var device = new GdsDevice())
+			using (var container = Build(host =>
+			{
+				host.RegisterInstance(AreaCTests.Fake<Contracts.Security.IProjectPasswordService>.Create()).As<Contracts.Security.IProjectPasswordService>();
+				host.RegisterInstance(AreaCTests.Fake<IStatefulConnectionPool>.Create()).As<IStatefulConnectionPool>();
+			}))
+			{
+				device.AddDataPoint(7, "urn:dp:7", "off");
+				device.Start();
+				((DiscoveredDeviceCollection)container.Resolve<IDiscoveredDeviceCollection>()).Add(new DiscoveredDeviceModel("dev1", "StandIn", "00:0A:B3:01:02:03", IPAddress.Loopback, "Stand-in",
+					new Version(1, 0), null, device.GdsApiUri.ToString(), "StandIn", "1", new HealthStates(), null, null, null));
+				var gds = container.Resolve<IGdsApiSynchronizer>();
+				Assert.True(gds.ConnectAsync("dev1").Wait(10000));
+				var changes = new BlockingCollection<IGdsEventForValueChanged>();
+				gds.OnValueChanged += (sender, change) => changes.Add(change);
+
+				Assert.True(gds.SetValueAsync("on", "urn:dp:7").Wait(10000));
+				var change = Next(changes);
+
+				Assert.Equal(("off", "on"), (change.Old, change.New));
+				gds.DisconnectAsync().Wait(10000);
+			}
+		}
+
+		/// <summary>
+		/// When the device closes the connection, the client is disconnected and a later connect reaches the device
+		/// again.
+		/// </summary>
+		[Fact]
+		public void Gds_AfterTheDeviceClosedTheConnection_TheClientConnectsAgain()
+		{
+			using (var container = Build())
+			{
+				var client = container.Resolve<IGdsApi>();
+				var connected = new SemaphoreSlim(0);
+				var closed = new ManualResetEventSlim();
+				var responses = new BlockingCollection<IResponse>();
+				client.OnConnected += (sender, args) => connected.Release();
+				client.OnWebSocketError += (sender, error) => closed.Set();
+				client.OnResponse += (sender, response) => responses.Add(response);
+				using (var first = new GdsDevice())
+				{
+					first.Start();
+					client.Connect(first.GdsApiUri.ToString());
+					Assert.True(connected.Wait(10000));
+				}
+
+				Assert.True(closed.Wait(10000));
+				client.Disconnect();
+				using (var second = new GdsDevice())
+				{
+					second.AddDataPoint(7, "urn:dp:7", "off");
+					second.Start();
+					client.Connect(second.GdsApiUri.ToString());
+					Assert.True(connected.Wait(10000), "no new connection");
+					client.SendRequest(new GdsRequestToGetValue("urn:dp:7", GdsApiIdentificationType.Urn));
+
+					Assert.Equal("off", Assert.IsAssignableFrom<IGdsResponseForGetValue>(Next(responses)).Value);
+					client.Disconnect();
+				}
+			}
+		}
+
 		[Fact]
 		public void Import_OlderDataModel_IsUpgradedStepByStepToTheCurrentOne()
 		{
@@ -120,6 +196,46 @@ namespace Selsatia.Sollemex.Core.Tests
 
 				Assert.Equal(new Version(35, 0), result.ConvertedVersions[new Version(34, 2)]);
 				Assert.Empty(result.Warnings);
+			}
+		}
+
+		/// <summary>
+		/// A device without a subdevice has no capabilities to take over; the upgrade to data model 3 goes on without them.
+		/// </summary>
+		[Fact]
+		public void Import_DeviceWithoutSubdevice_IsUpgradedWithoutCapabilities()
+		{
+			var device = new XmlEntry("projects/$p/projectparts/$pp/devices/$d.xml",
+				XElement.Parse($"<PhysicalDevice xmlns='{XmlNamespace.Configuration}'><LogicalName>Device1</LogicalName><Capability /></PhysicalDevice>"), "devices", null);
+			using (var container = Build(host =>
+			{
+				host.RegisterInstance(AreaCTests.Fake<Contracts.Buildings.IRoomToIconIdConverter>.Create()).As<Contracts.Buildings.IRoomToIconIdConverter>();
+				host.RegisterInstance(AreaCTests.Fake<ISubDeviceModelParser>.Create()).As<ISubDeviceModelParser>();
+			}))
+			{
+				var result = container.Resolve<IMajorChangeService>().RunHandler(new List<IEntry> { device }, "project", new Version(2, 0), new DataModelVersion(new Version(3, 0)));
+
+				Assert.Equal(new Version(3, 0), result.ConvertedVersions[new Version(2, 0)]);
+			}
+		}
+
+		/// <summary>
+		/// A user whose built-in type this version does not know is left as it is, and the upgrade goes on with the
+		/// users after it.
+		/// </summary>
+		[Fact]
+		public void Import_UserOfAnUnknownBuiltInType_IsLeftAndTheUpgradeGoesOn()
+		{
+			XmlEntry User(int n, string type) => new XmlEntry($"projects/$p/users/$u{n}.xml",
+				XElement.Parse($"<User xmlns='{XmlNamespace.Configuration}'><BuiltInType>{type}</BuiltInType><SmartIndex>5</SmartIndex></User>"), "users", null);
+			var admin = User(1, "Admin");
+			var other = User(2, "Supervisor");
+			using (var container = Build())
+			{
+				container.Resolve<IMajorChangeService>().RunHandler(new List<IEntry> { other, admin }, "project", new Version(37, 0), new DataModelVersion(new Version(38, 0)));
+
+				Assert.Equal("1", admin.GetElementValue<string>("SmartIndex"));
+				Assert.Equal("5", other.GetElementValue<string>("SmartIndex"));
 			}
 		}
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Security;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Text;
@@ -13,12 +14,16 @@ using System.Threading.Tasks;
 using Autofac;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Channel;
 using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Contracts.Discovery;
 using Selsatia.Sollemex.Core.Contracts.GdsApi;
+using Selsatia.Sollemex.Core.Contracts.GdsApi.Responses;
 using Selsatia.Sollemex.Core.Contracts.ProjectIntegrity;
+using Selsatia.Sollemex.Core.Contracts.Projects;
+using Selsatia.Sollemex.Core.Contracts.Security;
 using Selsatia.Sollemex.Core.Contracts.WorkInProgress;
 using Selsatia.Sollemex.Core.ProjectIntegrity;
 using Selsatia.Sollemex.Universal;
@@ -30,6 +35,10 @@ using Selsatia.Sollemex.Core.Contracts.Import;
 using Selsatia.Sollemex.Core.Interfaces.Import;
 using Selsatia.Sollemex.Universal.Infrastructure;
 using Selsatia.Sollemex.Universal.Types;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts.DeferredEventing;
+using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts.Model;
+using Selsatia.Sollemex.Modules.Visualization.Contracts.Service;
+using Selsatia.Sollemex.Universal.Collections;
 using Xunit;
 using IDownloadOperation = Selsatia.Sollemex.Core.Contracts.Commissioning.IDownloadOperation;
 using IHttpClient = Selsatia.Sollemex.Core.Contracts.Http.IHttpClient;
@@ -125,6 +134,72 @@ namespace Selsatia.Sollemex.Core.Tests
 			}
 		}
 
+		/// <summary>
+		/// A device without a password of its own is reached with the project's password, so a new
+		/// password is set from that one, and the device then keeps the new one.
+		/// </summary>
+		[Fact]
+		public void DevicePassword_DeviceWithoutItsOwn_IsChangedFromTheProjectPassword()
+		{
+			var projectPassword = new SecureString();
+			var newPassword = new SecureString();
+			SecureString sentAsOld = null;
+			var accepted = Fake<IConnectionCommandResult<IGdsResponseForChangePassword>>.Create((name, args) => name == "get_Success" ? (object)true : null);
+			var connection = Fake<IStatefulDeviceConnection>.Create((name, args) =>
+			{
+				sentAsOld = name == "ChangePassword" ? (SecureString)args[1] : sentAsOld;
+				return name == "ChangePassword" ? Task.FromResult(accepted) : null;
+			});
+			using (var container = Build(host =>
+			{
+				host.RegisterInstance(Fake<IStatefulConnectionPool>.Create((name, args) => name == "GetConnection" ? connection : null)).As<IStatefulConnectionPool>();
+				host.RegisterInstance(Fake<IProjectPasswordService>.Create((name, args) => name == "GetCachedPassword" ? projectPassword : null)).As<IProjectPasswordService>();
+			}))
+			{
+				var passwords = container.Resolve<IDevicePasswordService>();
+
+				Assert.True(passwords.ApplyNewPassword("dev1", newPassword).Result.Success);
+				Assert.Same(projectPassword, sentAsOld);
+				Assert.Same(newPassword, passwords.GetPassword("dev1"));
+			}
+		}
+
+		/// <summary>
+		/// Pairing asks whether the project uses the device's system: a project holding only KNX
+		/// settings uses KNX and not the alarm system.
+		/// </summary>
+		[Fact]
+		public void SystemSettings_ProjectWithoutTheSystemsSettings_DoesNotUseIt()
+		{
+			var knx = Fake<ISystemSettingsModel>.Create((name, args) => name == "get_SystemType" ? (object)SystemTypeEnum.Knx : null);
+			var repository = Fake<IRepository>.Create((name, args) => name == "GetChildCollection" ? new SelsatiaObservableCollection<ISystemSettingsModel>(new List<ISystemSettingsModel> { knx }) : null);
+			using (var container = Build(host => { }))
+			{
+				var retriever = container.Resolve<ISystemSettingsRetriever>();
+				var project = Fake<IProjectModel>.Create();
+
+				Assert.True(retriever.IsUsingSystem(project, SystemTypeEnum.Knx, repository));
+				Assert.False(retriever.IsUsingSystem(project, SystemTypeEnum.Alarm, repository));
+			}
+		}
+
+		/// <summary>
+		/// A view setting kept across starts that the program's settings do not hold (the DualTec
+		/// detach dialog's "do not show again") is not stored and reads as its default.
+		/// </summary>
+		[Fact]
+		public void ViewSettings_PersistentSettingTheProgramDoesNotHold_ReadsAsDefault()
+		{
+			using (var container = Build(host => { }))
+			{
+				var settings = container.Resolve<IViewSettingsRepository>();
+				settings.SetWithPersistence("DoNotShowDualTecDetachDialog", true);
+
+				Assert.False(settings.GetWithPersistence<bool>("DoNotShowDualTecDetachDialog"));
+				Assert.False(settings.Contains("DoNotShowDualTecDetachDialog"));
+			}
+		}
+
 		[Fact]
 		public void ProjectIntegrity_RepairerMessagesPass_RuleMessagesFail_OnlyProjectObjectsAreChecked()
 		{
@@ -159,6 +234,38 @@ namespace Selsatia.Sollemex.Core.Tests
 			Assert.Equal(string.Empty, messages[1]);
 			Assert.Contains("TypeUrn from ", messages[0]);
 			Assert.EndsWith("'Lamp' must not be empty. You may have to remove it and create it anew.", messages[0]);
+		}
+
+		/// <summary>
+		/// Repairing a function timer whose scene points name data points the project lacks clears
+		/// the timer once and reports it once. The collections are plain lists: Mono cannot raise the
+		/// observable collections' change events (they observe through WPF's weak events).
+		/// </summary>
+		[Fact]
+		public void ProjectIntegrity_FunctionTimerWithMissingDataPoints_IsClearedOnRepair()
+		{
+			var points = new List<ISceneDataPoint>
+			{
+				Fake<ISceneDataPoint>.Create((name, args) => name == "get_EntityId" ? "00000000-0000-0000-0000-000000000001" : null),
+				Fake<ISceneDataPoint>.Create((name, args) => name == "get_EntityId" ? "00000000-0000-0000-0000-000000000002" : null),
+			};
+			var scenePoints = Fake<IDeferredEventingObservableCollection<ISceneDataPoint>>.Create((name, args) =>
+			{
+				if (name == "Clear")
+				{
+					points.Clear();
+				}
+
+				return name == "GetEnumerator" ? (object)points.GetEnumerator() : null;
+			});
+			var timer = Fake<IFunctionTimerModel>.Create((name, args) => name == "get_SceneDataPoints" ? scenePoints : null);
+			var function = Fake<IFunctionModel>.Create((name, args) => name == "get_AssignmentSelection" ? (object)DataAssignmentSelection.Scene : null);
+			var repository = Fake<IRepository>.Create((name, args) => name == "GetAssociatedEntities" ? new SelsatiaObservableCollection<IFunctionModel>(new List<IFunctionModel> { function }) : null);
+
+			var messages = new FunctionTimerDependencyReferenceRule(Fake<IFunctionService>.Create()).CheckAndRepair(new List<IServiceObject> { timer }, repository).ToList();
+
+			Assert.EndsWith("The  function timer was cleared.", Assert.Single(messages));
+			Assert.Empty(points);
 		}
 
 		/// <summary>
@@ -203,6 +310,33 @@ namespace Selsatia.Sollemex.Core.Tests
 				var end = Assert.Single(link.AssociationMembers);
 				Assert.Equal(Id(5), end.IdObject.Id);
 				Assert.Equal(EntityType.Channel, end.Category);
+			}
+		}
+
+		/// <summary>
+		/// A device that does not hand out its active project leaves the merge with no entities, and the next read asks the
+		/// device again.
+		/// </summary>
+		[Fact]
+		public void UserDataRepository_FailedDeviceRequest_GivesNoEntitiesAndIsAskedAgain()
+		{
+			var requests = 0;
+			var failed = Fake<IConnectionCommandResult<IImportedProject>>.Create();
+			var device = Fake<IStatefulDeviceConnection>.Create((name, args) =>
+			{
+				if (name != "GetActiveProject")
+				{
+					return null;
+				}
+
+				requests++;
+				return Task.FromResult(failed);
+			});
+			using (var userData = new Device.UserDataRepository("00000000-0000-0000-0000-000000000001", device, null, null, null, null, null, null, null))
+			{
+				Assert.Empty(userData.GetEntities<IServiceObject>().Result);
+				Assert.Empty(userData.GetEntities<IServiceObject>().Result);
+				Assert.Equal(2, requests);
 			}
 		}
 
