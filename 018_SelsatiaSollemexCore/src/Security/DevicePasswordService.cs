@@ -217,17 +217,11 @@ namespace Selsatia.Sollemex.Core.Security
                 string deviceId,
                 SecureString newPassword)
             {
+                // The old password is the one GetPassword gives, with its project password fallback.
                 var inner = this.decorated as DevicePasswordService;
-                if (inner != null && !inner.Contains(deviceId))
-                {
-                    var projectPassword = this.projectPasswordService.GetCachedPassword();
-                    if (projectPassword != null)
-                    {
-                        return inner.ApplyNewPassword(deviceId, projectPassword, newPassword);
-                    }
-                }
-
-                return this.decorated.ApplyNewPassword(deviceId, newPassword);
+                return inner != null
+                    ? inner.ApplyNewPassword(deviceId, this.GetPassword(deviceId) ?? newPassword, newPassword)
+                    : this.decorated.ApplyNewPassword(deviceId, newPassword);
             }
         }
     }

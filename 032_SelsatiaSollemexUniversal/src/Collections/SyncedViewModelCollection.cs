@@ -136,11 +136,7 @@ namespace Selsatia.Sollemex.Universal.Collections
                         // yields two view models.
                         if (createFuncIsTask)
                         {
-                            createViewModelTask(newItem).ContinueWith(task =>
-                            {
-                                Dispatch.Action(() => this.Add(task.Result));
-                            }, TaskContinuationOptions.ExecuteSynchronously);
-
+                            AddWhenCreated(newItem);
                         }
                         else if (!this.Items.ToList().Any(vm => belongsToModel(vm, newItem))) //expensive op
                         {
@@ -169,10 +165,7 @@ namespace Selsatia.Sollemex.Universal.Collections
                     Dispatch.Action(this.Clear);
                     if (createFuncIsTask)
                     {
-                        sourceModels.ToList().ForEach(model => createViewModelTask(model).ContinueWith(task =>
-                        {
-                            Dispatch.Action(() => this.Add(task.Result));
-                        }, TaskContinuationOptions.ExecuteSynchronously));
+                        sourceModels.ToList().ForEach(AddWhenCreated);
                     }
                     else
                     {
@@ -185,6 +178,14 @@ namespace Selsatia.Sollemex.Universal.Collections
                     // Replace and Move throw here.
                     throw new NotImplementedException($"the collection change action '{obj.Action}' is not implemented");
             }
+        }
+
+        private void AddWhenCreated(TModel model)
+        {
+            createViewModelTask(model).ContinueWith(task =>
+            {
+                Dispatch.Action(() => this.Add(task.Result));
+            }, TaskContinuationOptions.ExecuteSynchronously);
         }
 
         private void RemoveAndDispose(TViewModel vm)
