@@ -95,10 +95,11 @@ namespace SollemexDeviceStandIn
 					return;
 				}
 
-				await WriteAsync(stream, answer).ConfigureAwait(false);
 				using (var connection = new Connection(client))
 				{
+					// Held before the handshake is answered, so a Dispose right after a client saw it connect closes it.
 					this.connections[connection] = true;
+					await WriteAsync(stream, answer).ConfigureAwait(false);
 					await this.ReadLoopAsync(connection).ConfigureAwait(false);
 					this.connections.TryRemove(connection, out _);
 				}
