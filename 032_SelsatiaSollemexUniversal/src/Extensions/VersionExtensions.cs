@@ -42,9 +42,9 @@ namespace Selsatia.Sollemex.Universal.Extensions
             //remove version build number
             var version = source.Split(new[] { '+' }).First();
 
-            // Version.TryParse needs at least major.minor, so a short string gets ".0": "5"
+            // Version.TryParse needs at least major.minor, so a string with no dot gets ".0": "5"
             // becomes "5.0".
-            if (version.Length < 3)
+            if (version.IndexOf('.') < 0)
             {
                 version = $"{version}.0";
             }
