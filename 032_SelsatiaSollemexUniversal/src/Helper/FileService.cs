@@ -56,7 +56,7 @@ namespace Selsatia.Sollemex.Universal.Helper
 
         public FileStream CreateFileStreamFrom(string filePath, Stream sourceStream)
         {
-            var resultStream = new FileStream(filePath, FileMode.OpenOrCreate);
+            var resultStream = new FileStream(filePath, FileMode.Create);
             sourceStream.Position = 0;
             sourceStream.CopyTo(resultStream);
             return resultStream;
@@ -64,7 +64,7 @@ namespace Selsatia.Sollemex.Universal.Helper
 
         public FileStream CreateFileStream(string filePath)
         {
-            return new FileStream(filePath, FileMode.OpenOrCreate);
+            return new FileStream(filePath, FileMode.Create);
         }
 
         public void SetLastWriteTime(string filePath, DateTime dateTime)
