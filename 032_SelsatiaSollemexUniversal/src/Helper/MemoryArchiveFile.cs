@@ -60,7 +60,7 @@ namespace Selsatia.Sollemex.Universal.Helper
         public MemoryStream ToStream()
         {
             var memoryStream = new MemoryStream();
-            using (var zipArchive = new ZipArchive(memoryStream, ZipArchiveMode.Create))
+            using (var zipArchive = new ZipArchive(memoryStream, ZipArchiveMode.Create, leaveOpen: true))
             {
                 foreach (var archiveFile in archiveFiles.Values)
                 {
