@@ -36,21 +36,26 @@ namespace Selsatia.Sollemex.Universal.Helper
 
       private static void AppendTaskToCurrentExecutingTask(Task task)
       {
-         // Chains onto the first task, not onto the last one queued. Several waiting tasks all
-         // start together once it completes, and after the reset, tasks queued later can run
-         // alongside them.
-         currentTask.ContinueWith(ignore => task.Start());
+         // Chains onto the last task queued, so waiting tasks start one at a time in order.
+         var previousTask = currentTask;
+         currentTask = task;
+         RemoveCurrentStartableTaskWhenFinishedExecuting();
+         previousTask.ContinueWith(ignore => task.Start());
       }
 
       private static void RemoveCurrentStartableTaskWhenFinishedExecuting()
       {
          lock (lockObject)
          {
+            var finishingTask = currentTask;
             currentTask.ContinueWith(ignore =>
                {
                   lock (lockObject)
                   {
-                     currentTask = null;
+                     if (currentTask == finishingTask)
+                     {
+                        currentTask = null;
+                     }
                   }
                });
          }
