@@ -68,12 +68,15 @@ namespace Selsatia.Sollemex.Universal.Helper
       }
 
       /// <summary>
-      /// Removes every occurrence of "key=value", then trims '&amp;' only at both ends of the whole
+      /// Removes every query parameter that equals "key=value", then trims '&amp;' only at both ends of the whole
       /// string. With "a?x=1&amp;y=2" and key y, the result is "a?x=1".
       /// </summary>
       private static string GetUriWithoutQuery(string originalString, string replaceMe)
       {
-         return originalString.Replace(replaceMe, string.Empty).Trim('&');
+         int queryStart = originalString.IndexOf('?');
+         if (queryStart < 0) return originalString;
+         var remaining = originalString.Substring(queryStart + 1).Split('&').Where(part => part != replaceMe);
+         return (originalString.Substring(0, queryStart + 1) + string.Join("&", remaining)).Trim('&');
       }
    }
 }
