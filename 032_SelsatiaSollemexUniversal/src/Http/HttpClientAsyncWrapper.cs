@@ -55,8 +55,9 @@ namespace Selsatia.Sollemex.Universal.Http
 
 		public Task<HttpResponseMessage> GetAsync(Uri requestUri, DateTimeOffset? ifModifiedSince, HttpCompletionOption completionOption, CancellationToken cancellationToken)
 		{
-			this.httpClient.DefaultRequestHeaders.IfModifiedSince = ifModifiedSince?.UtcDateTime;
-			return httpClient.GetAsync(requestUri, completionOption, cancellationToken);
+			var requestMessage = new HttpRequestMessage(HttpMethod.Get, requestUri);
+			requestMessage.Headers.IfModifiedSince = ifModifiedSince?.UtcDateTime;
+			return this.httpClient.SendAsync(requestMessage, completionOption, cancellationToken);
 		}
 
 		public void Dispose()
