@@ -29,7 +29,12 @@ namespace Selsatia.Sollemex.Universal.Http
         {
             var contentLenght = _content.Length;
 
-            for (var i = 0; i < contentLenght; i += ChunkSize)
+            if (_content.CanSeek)
+            {
+                _content.Position = _startPosition;
+            }
+
+            for (var i = _startPosition; i < contentLenght;)
             {
                 // Cancellation is checked once per 4096-byte chunk, and the token is also passed
                 // to each read and write.
@@ -41,7 +46,12 @@ namespace Selsatia.Sollemex.Universal.Http
                 var buffer = new byte[ChunkSize];
 
                 var read = await _content.ReadAsync(buffer, 0, ChunkSize, _cancellationToken);
+                if (read == 0)
+                {
+                    break;
+                }
                 await stream.WriteAsync(buffer, 0, read, _cancellationToken);
+                i += read;
             }
         }
 
