@@ -36,13 +36,13 @@ namespace Selsatia.Sollemex.Universal.Model
         /// </summary>
         private static readonly IEnumerable<Regex> ValidExpressions = new[]
         {
-            new Regex("^[0-9a-fA-F]{12}"),
-            new Regex("^([0-9a-fA-F]{2}:){5}[0-9a-fA-F]{2}"),
-            new Regex("^([0-9a-fA-F]{2}.){5}[0-9a-fA-F]{2}"),
-            new Regex("^([0-9a-fA-F]{2}-){5}[0-9a-fA-F]{2}"),
-            new Regex("^([0-9a-fA-F]{4}:){2}[0-9a-fA-F]{4}"),
-            new Regex("^([0-9a-fA-F]{4}.){2}[0-9a-fA-F]{4}"),
-            new Regex("^([0-9a-fA-F]{4}-){2}[0-9a-fA-F]{4}"),
+            new Regex("^[0-9a-fA-F]{12}$"),
+            new Regex("^([0-9a-fA-F]{2}:){5}[0-9a-fA-F]{2}$"),
+            new Regex("^([0-9a-fA-F]{2}.){5}[0-9a-fA-F]{2}$"),
+            new Regex("^([0-9a-fA-F]{2}-){5}[0-9a-fA-F]{2}$"),
+            new Regex("^([0-9a-fA-F]{4}:){2}[0-9a-fA-F]{4}$"),
+            new Regex("^([0-9a-fA-F]{4}.){2}[0-9a-fA-F]{4}$"),
+            new Regex("^([0-9a-fA-F]{4}-){2}[0-9a-fA-F]{4}$"),
         };
 
         /// <summary>
