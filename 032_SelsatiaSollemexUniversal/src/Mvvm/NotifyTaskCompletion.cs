@@ -52,18 +52,18 @@ namespace Selsatia.Sollemex.Universal.Mvvm
 
         public TResult ValueUntilTaskCompletion { get; set; }
 
-        public TaskStatus Status => this.Task.Status;
+        public TaskStatus Status => this.Task?.Status ?? TaskStatus.Created;
 
-        public bool IsCompleted => this.Task.IsCompleted;
-        public bool IsNotCompleted => !this.Task.IsCompleted;
+        public bool IsCompleted => this.Task?.IsCompleted ?? false;
+        public bool IsNotCompleted => !(this.Task?.IsCompleted ?? false);
 
-        public bool IsSuccessfullyCompleted => this.Task.Status == TaskStatus.RanToCompletion;
+        public bool IsSuccessfullyCompleted => this.Task?.Status == TaskStatus.RanToCompletion;
 
-        public bool IsCanceled => this.Task.IsCanceled;
+        public bool IsCanceled => this.Task?.IsCanceled ?? false;
 
-        public bool IsFaulted => this.Task.IsFaulted;
+        public bool IsFaulted => this.Task?.IsFaulted ?? false;
 
-        public AggregateException Exception => this.Task.Exception;
+        public AggregateException Exception => this.Task?.Exception;
 
         public Exception InnerException => this.Exception?.InnerException;
 
