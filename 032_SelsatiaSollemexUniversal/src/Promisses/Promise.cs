@@ -77,10 +77,15 @@ namespace Selsatia.Sollemex.Universal.Promisses
                 p.OnFinished(
                     () =>
                     {
-                        finishedPromissesList.Add(p);
+                        bool allFinished;
                         // The callback fires once all the given promises have reported finished.
-                        // The list it updates has no lock of its own.
-                        if (promissesList.All(finishedPromissesList.Contains))
+                        // The list it updates is locked on itself.
+                        lock (finishedPromissesList)
+                        {
+                            finishedPromissesList.Add(p);
+                            allFinished = promissesList.All(finishedPromissesList.Contains);
+                        }
+                        if (allFinished)
                         {
                             onAllFinishedAction(promissesList);
                         }
