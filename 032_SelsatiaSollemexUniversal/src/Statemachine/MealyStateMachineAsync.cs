@@ -40,7 +40,7 @@ namespace Selsatia.Sollemex.Universal.Statemachine
             // Both pump threads start during construction, so a derived class's constructor may
             // still be running when the first event is processed.
             threads.Add(InputEventPump.Start(inputEventQueue, ExecuteTransitionInternal, inputResetEvent));
-            threads.Add(OutputFunctionPump.Start(transitionQueue, ExecuteOutputFunctionOnNewTask, outputFunctionResetEvent));
+            threads.Add(OutputFunctionPump.Start(transitionQueue, ExecuteOutputFunctionOnNewTask, outputFunctionResetEvent, () => stop));
         }
 
         private Enum currentState;
@@ -96,17 +96,19 @@ namespace Selsatia.Sollemex.Universal.Statemachine
             private readonly ConcurrentQueue<IMealyTransitionAsync> transitionQueue;
             private readonly Func<IMealyTransitionAsync, Task> executeOutputFunctionOnNewTask;
             private readonly ManualResetEvent functionResetEvent;
+            private readonly Func<bool> isStopped;
 
-            private OutputFunctionPump(ConcurrentQueue<IMealyTransitionAsync> transitionQueue, Func<IMealyTransitionAsync, Task> executeOutputFunctionOnNewTask, ManualResetEvent functionResetEvent)
+            private OutputFunctionPump(ConcurrentQueue<IMealyTransitionAsync> transitionQueue, Func<IMealyTransitionAsync, Task> executeOutputFunctionOnNewTask, ManualResetEvent functionResetEvent, Func<bool> isStopped)
             {
                 this.transitionQueue = transitionQueue;
                 this.executeOutputFunctionOnNewTask = executeOutputFunctionOnNewTask;
                 this.functionResetEvent = functionResetEvent;
+                this.isStopped = isStopped;
             }
 
-            public static Thread Start(ConcurrentQueue<IMealyTransitionAsync> transitionQueue, Func<IMealyTransitionAsync, Task> executeOutputFunctionOnNewTask, ManualResetEvent functionResetEvent)
+            public static Thread Start(ConcurrentQueue<IMealyTransitionAsync> transitionQueue, Func<IMealyTransitionAsync, Task> executeOutputFunctionOnNewTask, ManualResetEvent functionResetEvent, Func<bool> isStopped)
             {
-                return new OutputFunctionPump(transitionQueue, executeOutputFunctionOnNewTask, functionResetEvent).StartPump();
+                return new OutputFunctionPump(transitionQueue, executeOutputFunctionOnNewTask, functionResetEvent, isStopped).StartPump();
             }
 
             private Thread StartPump()
@@ -123,7 +125,7 @@ namespace Selsatia.Sollemex.Universal.Statemachine
             /// </summary>
             private async void TryDequeue()
             {
-                while (true)
+                while (!isStopped())
                 {
                     try
                     {
