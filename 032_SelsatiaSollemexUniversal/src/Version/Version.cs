@@ -85,7 +85,7 @@ namespace Selsatia.Sollemex.Universal.Version
 		/// </returns>
 		public static bool operator <(Version version1, Version version2)
 		{
-			// Both operands are converted, so any null operand throws, including in v == null.
+			// Both operands are converted, so any null operand throws.
 			// Versions differing only past the third part compare equal.
 			return version1.ToSemVersion() < version2.ToSemVersion();
 		}
@@ -121,6 +121,11 @@ namespace Selsatia.Sollemex.Universal.Version
 		/// </returns>
 		public static bool operator ==(Version version1, Version version2)
 		{
+			if (ReferenceEquals(version1, null) || ReferenceEquals(version2, null))
+			{
+				return ReferenceEquals(version1, version2);
+			}
+
 			return version1.ToSemVersion() == version2.ToSemVersion();
 		}
 
@@ -138,7 +143,7 @@ namespace Selsatia.Sollemex.Universal.Version
 		/// </returns>
 		public static bool operator !=(Version version1, Version version2)
 		{
-			return version1.ToSemVersion() != version2.ToSemVersion();
+			return !(version1 == version2);
 		}
 
 		public override string ToString()
