@@ -442,8 +442,8 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
                         var date = DateFromXml(xml.Element(Namespace + "BeginDate"));
                         // A BeginDate equal to 1970-01-01 is read back as the End validity, the
                         // form the End serializer writes, so an End-only period survives a round
-                        // trip. DateFromXml parses with AssumeUniversal, so the value is converted
-                        // to local time and ToUniversalTime brings it back before the comparison.
+                        // trip. DateFromXml keeps the value in UTC, so ToUniversalTime leaves it as
+                        // it is.
                         if (date.ToUniversalTime().Equals(new DateTime(1970, 1, 1)))
                         {
                             timerValidity.SelectedValidity = TimerValidityEnum.End;
@@ -932,9 +932,9 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
         private static DateTime DateFromXml(XElement node)
         {
             // If the element is missing or the text is not in yyyy-MM-dd form, this returns
-            // DateTime.MinValue instead of throwing. AssumeUniversal marks the text as UTC, and
-            // the result is adjusted to local time.
-            DateTime.TryParseExact((string)node, DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal,
+            // DateTime.MinValue instead of throwing. The text is taken as midnight UTC and kept in
+            // UTC, so the date part stays the same as the written text.
+            DateTime.TryParseExact((string)node, DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal,
                 out var date);
             return date;
         }

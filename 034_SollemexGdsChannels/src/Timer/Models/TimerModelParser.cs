@@ -657,10 +657,10 @@ namespace Sollemex.GdsChannels.Timer.Models
 
         private static DateTime DateFromXml(XElement node)
         {
-            // The text must match the date format exactly. It is taken as midnight UTC; because
-            // AdjustToUniversal is not set, the result is converted to local time and has Kind
-            // Local. A missing node throws.
-            return DateTime.ParseExact((string)node, DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal);
+            // The text must match the date format exactly. It is taken as midnight UTC and kept in
+            // UTC with Kind Utc, so the date part stays the same as the written text. A missing
+            // node throws.
+            return DateTime.ParseExact((string)node, DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
         }
 
         /// <summary>
