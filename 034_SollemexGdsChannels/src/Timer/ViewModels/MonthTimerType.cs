@@ -62,7 +62,14 @@ namespace Sollemex.GdsChannels.Timer.ViewModels
 			{
 				if (this.SetProperty(ref this.isDayOfWeekEnabled, value, () => this.IsDayOfWeekEnabled))
 				{
-					this.SetWeekDay();
+					if (value == true)
+					{
+						this.SetWeekDay();
+					}
+					else
+					{
+						this.ResetWeek(true);
+					}
 
 					// Always save to model instantly so that the device will be notified instantly.
 					this.Parent.SaveTimer();
