@@ -227,10 +227,17 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumer
                     }
 
                     break;
-                // Reset does not re-create observers for the remaining items. After a reset, only
-                // later Add events get observers again.
+                // Reset re-creates observers for the items currently present in both collections.
                 case NotifyCollectionChangedAction.Reset:
                     ClearComponentObservers();
+                    using (var repository = repositoryFactory.CreateRepository())
+                    {
+                        foreach (var item in GetSyriTroComponents().Concat(GetPhysicalDevices()))
+                        {
+                            AddConfigurationItemObserver(item, repository);
+                        }
+                    }
+
                     CheckAndSetAllConfigurationItems();
                     break;
             }
