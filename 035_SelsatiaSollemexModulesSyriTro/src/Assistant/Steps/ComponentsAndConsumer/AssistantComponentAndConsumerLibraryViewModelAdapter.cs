@@ -119,7 +119,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentsAndConsume
                     {
                         // A live call receiver stays visible only when it also offers numerical
                         // input.
-                        return !(deviceCatalogItem.Model.Features[FeatureEnum.NumericalInput]?.Available ?? false);
+                        return deviceCatalogItem.Model.Features[FeatureEnum.NumericalInput]?.Available ?? false;
                     }
                     return true;
                 }
