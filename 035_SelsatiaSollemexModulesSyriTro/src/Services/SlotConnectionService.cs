@@ -707,7 +707,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             // id equals the channel type id or the channel type URNs are equal.
             return createFunctions.Concat(supportedFunctions).Where(fun =>
                 channelviewModel.Urn.Equals(fun.FunctionUrn)
-                && (channelviewModel.ChannelTypeId.Equals(fun.FunctionId) || channelviewModel.ChannelTypeUrn.Equals(fun.ChannelTypeUrn)));
+                && (channelviewModel.ChannelTypeId?.Equals(fun.FunctionId) == true || channelviewModel.ChannelTypeUrn.Equals(fun.ChannelTypeUrn)));
         }
 
         private void SetSelectedOperationId<TSlotHost>(TSlotHost slotHostModel, ISlotModelBase previousSlotModel, IRepository repository, string selectedOperationId = null)

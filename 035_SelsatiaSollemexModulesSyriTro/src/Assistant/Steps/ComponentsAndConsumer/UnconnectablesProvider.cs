@@ -167,7 +167,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentsAndConsume
                     foreach (var supportedFunction in consumer.SupportedFunctions) {
                         if (!result.Any(entry => entry.FunctionTypeUrn.Equals(supportedFunction.FunctionUrn)
                                                  && entry.ChannelTypeUrn.Equals(supportedFunction.ChannelTypeUrn)
-                                                 && entry.ChannelTypeId.Equals(supportedFunction.FunctionId))) {
+                                                 && string.Equals(entry.ChannelTypeId, supportedFunction.FunctionId))) {
                             result.Add(new ConsumerIdentifier() {
                                             FunctionTypeUrn = supportedFunction.FunctionUrn,
                                             ChannelTypeUrn = supportedFunction.ChannelTypeUrn,
@@ -195,7 +195,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentsAndConsume
                     // ID form one group and are matched together.
                     var found = result.FirstOrDefault(entry => entry.FunctionTypeUrn.Equals(consumer.Urn)
                                                                && entry.ChannelTypeUrn.Equals(consumer.ChannelTypeUrn)
-                                                               && entry.ChannelTypeId.Equals(consumer.ChannelTypeId));
+                                                               && string.Equals(entry.ChannelTypeId, consumer.ChannelTypeId));
                     if (found != null) {
                         found.Consumers.Add(consumer);
                     } else {
