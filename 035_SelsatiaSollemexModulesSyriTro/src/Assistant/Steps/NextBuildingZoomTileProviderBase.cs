@@ -16,6 +16,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps
     private readonly IOrderedCollectionProvider orderedCollectionsService;
     private readonly Lazy<IBuildingFactory> buildingFactory;
     private readonly IRepositoryFactory repositoryFactory;
+    private bool restartedFromRoot;
 
     protected NextBuildingZoomTileProviderBase(IOrderedCollectionProvider orderedCollectionsService,
                                                Lazy<IBuildingFactory> buildingFactory,
@@ -43,11 +44,13 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps
 
     public IServiceObject GetNext(ILocationModel location, IServiceObject selectedId)
     {
+      this.restartedFromRoot = false;
       return this.GetNextInternal(location, this.GetInitialSelectedItem(location, selectedId));
     }
 
     public IServiceObject GetNext(ILocationModel currentLevel)
     {
+      this.restartedFromRoot = false;
       return this.GetNextInternal(currentLevel, this.GetFirstChildLocationOrConfigurableEntity(currentLevel));
     }
 
@@ -122,10 +125,16 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps
         }
       }
 
-      // At the root with no match left, the walk starts over from the first subtree; if nothing
-      // matches anywhere, this may never end.
+      // At the root with no match left, the walk starts over from the first subtree once; if the
+      // root is reached again without a match, nothing matches anywhere and null is returned.
       if (this.IsRoot(currentLevel))
       {
+        if (this.restartedFromRoot)
+        {
+          return null;
+        }
+
+        this.restartedFromRoot = true;
         return this.EnterSubTree(currentLevel);
       }
 
