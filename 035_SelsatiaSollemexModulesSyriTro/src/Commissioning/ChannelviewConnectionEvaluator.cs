@@ -291,7 +291,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
                                 // Distinct removes actuators reached through more than one
                                 // consumer, so each pair is produced once per sensor.
                                 return FindConnectedActuators(repository, connectedConsumers)
-                                    .Distinct();
+                                    ?.Distinct();
                             }
                         }
                     }
