@@ -215,9 +215,8 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
 
             foreach (KeyValuePair<Tuple<IChannelConnectorConnectable, IMappingInformation>, ICollection<IConnectionInformation>> sensor in actuatorConnections)
             {
-                // Actuators are collected from the filtered list, but the new connector takes them
-                // from the unfiltered group below. A connection with a null Actuator would pass
-                // this filter yet throw when the new connector is built.
+                // Actuators are collected from the filtered list, and the new connector takes them
+                // from that same list below. A connection with a null Actuator is skipped.
                 var actuatorChannels = sensor.Value.SelectWhere(
                     connection => connection.Actuator?.Connectable,
                     channel => channel != null).ToArray();
@@ -249,9 +248,9 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
                     // create a new connector object
                     var newConnector = new ConnectorInformation { Mapping = sensor.Key.Item2 };
                     newConnector.Sensors.Add(sensor.Key.Item1);
-                    // Actuators are taken from every connection in the group, so duplicates in the
-                    // group stay duplicated in the connector.
-                    sensor.Value.Select(connection => connection.Actuator.Connectable).ForEach(newConnector.Actuators.Add);
+                    // Actuators are taken from every connection in the group that has one, so
+                    // duplicates in the group stay duplicated in the connector.
+                    actuatorChannels.ForEach(newConnector.Actuators.Add);
                     actuatorChannelsWithSensors.Add(newConnector);
                 }
             }
@@ -318,9 +317,8 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
 
             foreach (KeyValuePair<Tuple<IChannelConnectorConnectable, IMappingInformation>, ICollection<IConnectionInformation>> actuator in actuatorConnections)
             {
-                // Sensors are collected from the filtered list, but the new connector takes them
-                // from the unfiltered group below. A connection with a null Sensor would pass this
-                // filter yet throw when the new connector is built.
+                // Sensors are collected from the filtered list, and the new connector takes them
+                // from that same list below. A connection with a null Sensor is skipped.
                 var sensorChannels = actuator.Value.SelectWhere(
                     connection => connection.Sensor?.Connectable,
                     channel => channel != null).ToArray();
@@ -351,7 +349,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
                     // create a new connector object
                     var newConnector = new ConnectorInformation { Mapping = actuator.Key.Item2 };
                     newConnector.Actuators.Add(actuator.Key.Item1);
-                    actuator.Value.Select(connection => connection.Sensor.Connectable).ForEach(newConnector.Sensors.Add);
+                    sensorChannels.ForEach(newConnector.Sensors.Add);
                     sensorChannelsWithActuators.Add(newConnector);
                 }
             }
