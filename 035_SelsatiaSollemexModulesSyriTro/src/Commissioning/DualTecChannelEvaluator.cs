@@ -72,9 +72,10 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
       var createFunction = FindMatchingCreateFunction(channel);
       if (createFunction != null)
       {
-        // SingleOrDefault throws when more than one function is associated, and yields null for
-        // none; the debug message below is reached only in the null case.
-        var vis = functionService.GetAssociatedFunctions(channel)?.SingleOrDefault();
+        // Only a single associated function is used; none or several yield null, and the debug
+        // message below is reached only in the null case.
+        var associatedFunctions = functionService.GetAssociatedFunctions(channel)?.ToArray();
+        var vis = associatedFunctions?.Length == 1 ? associatedFunctions[0] : null;
         if (vis != null)
         {
           if (createFunction.FunctionUrn.Equals(vis.Urn))
