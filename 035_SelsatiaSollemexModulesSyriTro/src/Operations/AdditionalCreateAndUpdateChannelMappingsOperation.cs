@@ -301,9 +301,9 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 		private bool ProjectContainsFeatureMasterDevice(IRepository repository)
 		{
 			var physicalDevices = this.devicesCollectionProvider.GetAllPhysicalDevices();
-			// Unlike GetFeatureMasterDevice, this inspects only the first sub device of each
-			// physical device, so a master sub device in a later position is not found here.
-			return physicalDevices != null && physicalDevices.Any(physicalDevice => this.GetSubDeviceModelFromPhysicalDevice(physicalDevice, repository)?.IsFeatureMaster == true);
+			// Like GetFeatureMasterDevice, this inspects every sub device of each physical device;
+			// a null sub device collection is treated as having no master.
+			return physicalDevices != null && physicalDevices.Any(physicalDevice => this.devicesCollectionProvider.GetSubDevices<ISubDeviceModel>(physicalDevice, repository)?.Any(subDev => subDev != null && subDev.IsFeatureMaster) == true);
 		}
 
 		/// <summary>
