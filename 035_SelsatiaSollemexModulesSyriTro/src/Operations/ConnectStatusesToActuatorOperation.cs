@@ -71,7 +71,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 
                 if (matchingConnector != null)
                 {
-                    channelConnectorOperationsService.Connect(repository, matchingConnector, statusSensor);
+                    channelConnectorOperationsService.Connect(repository, matchingConnector, actuators);
 
                     return matchingConnector;
                 }
@@ -97,12 +97,13 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
             {
                 // The sensor list is read before the status sensor is disconnected; an empty list
                 // means the actuators are not regrouped.
-                var neededSensors = GetConnectorsSensors(repository, currentConnector)?.Where(alreadyConnectedActuator => !actuators.Equals(alreadyConnectedActuator))
+                var neededSensors = GetConnectorsSensors(repository, currentConnector)?.Where(alreadyConnectedActuator => !Equals(statusSensor, alreadyConnectedActuator))
                                         .ToArray() ?? new IChannelConnectorConnectable[] { };
                 channelConnectorOperationsService.Disconnect(repository, currentConnector, statusSensor);
 
                 if (neededSensors.Any())
                 {
+                    channelConnectorOperationsService.Disconnect(repository, currentConnector, actuators);
                     var matchingConnector = FindMatchingConnector(repository, mapping, neededSensors);
                     if (matchingConnector != null)
                     {
