@@ -108,6 +108,10 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
 
 		private IEnumerable<IPackageDualTecMapping> FilterChannelMappings(DualTecChannel channel, string functionUrn, string functionId, string channelTypeUrn, string sensorChannelUrn, string sensorStyleUrn)
 		{
+			if (channel.ActuatorInformation == null)
+			{
+				yield break;
+			}
 			foreach (IPackageSlotSupportedFunction supportedFunction in channel.ActuatorInformation.SupportedFunctions)
 			{
 				if (!IsFunctionMatching(supportedFunction, functionUrn, functionId, channelTypeUrn))
@@ -311,7 +315,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
 
 		/// <summary>
 		/// Returns null when the slot channel lists no supported functions; FilterChannelMappings
-		/// then fails on that channel.
+		/// then skips that channel.
 		/// </summary>
 		private DualTecActuatorInformation GetActuatorInformation(IPackageParameterStringModel channelUrnParameter, IPackageParameterStringModel styleUrnParameter, IEnumerable<IPackageSlotSupportedFunction> supportedFunctions = null, params IPackageDualTecMapping[] packageMappings)
 		{
