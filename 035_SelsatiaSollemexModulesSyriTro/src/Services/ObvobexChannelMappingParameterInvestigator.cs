@@ -34,7 +34,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
         {
             var connectionTypeParameterModel = this.EvaluateParameter<IParameterStringModel>(hostModel, ObvobexParameterSet, ObvobexChannelMappingConnectionType);
             // A missing parameter, or a string that does not convert to the enum type, gives Auto.
-            return connectionTypeParameterModel != null && ConnectionTypeConverter.ConvertFromString(connectionTypeParameterModel.ValueString) is ChannelMappingConnectionType type ? type : ChannelMappingConnectionType.Auto;
+            return connectionTypeParameterModel != null && Enum.TryParse(connectionTypeParameterModel.ValueString, true, out ChannelMappingConnectionType type) ? type : ChannelMappingConnectionType.Auto;
         }
 
         public void SetConnectionType(IParameterHostBaseModel hostModel, ChannelMappingConnectionType connectionType = ChannelMappingConnectionType.Auto)
