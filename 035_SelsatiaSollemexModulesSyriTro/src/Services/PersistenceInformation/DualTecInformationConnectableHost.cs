@@ -67,10 +67,9 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services.PersistenceInformation
                     eventArgs.OldItems.OfType<IChannelConnectorConnectable>().ForEach(RemoveConnectable);
                     break;
 
-                // A reset is handled like a remove, so only the channels listed in OldItems are
-                // dropped.
+                // A reset carries no OldItems, so every tracked channel is dropped.
                 case NotifyCollectionChangedAction.Reset:
-                    eventArgs.OldItems.OfType<IChannelConnectorConnectable>().ForEach(RemoveConnectable);
+                    foundConnectables.Select(entry => entry.ChannelInformation.Connectable).OfType<IChannelConnectorConnectable>().ToList().ForEach(RemoveConnectable);
                     break;
 
                 // Replace and Move changes are only logged, so the tracked lists are not updated
