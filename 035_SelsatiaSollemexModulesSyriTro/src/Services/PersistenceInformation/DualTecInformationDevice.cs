@@ -102,10 +102,11 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services.PersistenceInformation
                     }
                     break;
                 }
-                // Reset is handled like Remove, so it only removes what OldItems lists. When
-                // OldItems is null or empty, no entries are dropped and components stay tracked.
-                case NotifyCollectionChangedAction.Remove:
+                // Reset carries no old items, so every tracked component is dropped.
                 case NotifyCollectionChangedAction.Reset:
+                    this.components.Clear();
+                    break;
+                case NotifyCollectionChangedAction.Remove:
                 {
                     var components = eventArgs.OldItems?.OfType<IComponentModelBase>().ToArray();
                     if (components?.Any() ?? false)
