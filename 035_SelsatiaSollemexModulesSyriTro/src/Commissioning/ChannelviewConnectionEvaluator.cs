@@ -356,7 +356,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
                     ?.ToArray();
             return childChannels
                 ?.FirstOrDefault(channel =>
-                    channel.SlotId.Equals(channelSlotId));
+                    channel.SlotId?.Equals(channelSlotId) == true);
         }
 
         private IEnumerable<IChannelviewModel> FindConnectedConsumers(IRepository repository,

@@ -93,9 +93,9 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
 					var slotHost = GetSlotHost(repository, channel);
 					if (slotHost is object)
 					{
-						// Equals is called on channel.SlotId, so a channel with a null SlotId
-						// throws here.
-						if (slotHost.SlotDefinitions.FindSlots(slot => slot.SlotChannels.Any(ch => channel.SlotId.Equals(ch.CreateFunction?.OverChannelId))).Any())
+						// Equals is called on channel.SlotId only when it is set, so a channel with a
+						// null SlotId is not treated as grouping.
+						if (channel.SlotId is object && slotHost.SlotDefinitions.FindSlots(slot => slot.SlotChannels.Any(ch => channel.SlotId.Equals(ch.CreateFunction?.OverChannelId))).Any())
 						{
 							channel.Enabled = channel.Visible = false;
 							repository.Update(channel);

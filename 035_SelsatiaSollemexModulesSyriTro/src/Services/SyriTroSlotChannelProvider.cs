@@ -42,7 +42,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
                 {
                     // Where is lazy, so the filter runs over the copied array after the scoped
                     // repository is disposed.
-                    return channels.Where(channel => channel.SlotId.Equals(selectedOperationId));
+                    return channels.Where(channel => channel.SlotId?.Equals(selectedOperationId) == true);
                 }
 
                 // Devices needs to find through the slot Id's of the package description.
