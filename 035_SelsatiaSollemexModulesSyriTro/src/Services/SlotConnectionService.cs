@@ -727,8 +727,8 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             {
                 // Slots are deactivated before others are activated, so a channel that is switched
                 // off by one slot and on by another ends enabled.
-                DeactivateSlots(repository, slotHostModel, activationResult.InactiveSlots?.ToArray());
-                ActivateSlots(repository, slotHostModel, activationResult.ActiveSlots?.ToArray());
+                DeactivateSlots(repository, slotHostModel, activationResult.InactiveSlots?.ToArray() ?? Array.Empty<ISlotDeactivation>());
+                ActivateSlots(repository, slotHostModel, activationResult.ActiveSlots?.ToArray() ?? Array.Empty<ISlotActivation>());
                 repository.Update(slotHostModel);
             }
         }
