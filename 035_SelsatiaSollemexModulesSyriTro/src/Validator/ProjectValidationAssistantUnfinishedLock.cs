@@ -71,6 +71,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Validator
             var project = currentProjectProvider.GetCurrentOpenedProject();
             PropertyObserverFactory.CreateStatic(project, () => project.SyriTroAssistantFinished, _ => SetLock(), false)
                 .Register(assistantFinishedObserver);
+            SetLock();
         }
 
 
