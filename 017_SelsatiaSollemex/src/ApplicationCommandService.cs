@@ -46,12 +46,15 @@ namespace Selsatia.Sollemex
         }
 
         /// <summary>
-        /// Bindings are matched by the command's ToString text, not by reference, and only the
-        /// first match is removed.
+        /// Bindings are matched by the same command instance first, then by the command's own
+        /// ToString text, and only the first match is removed.
         /// </summary>
         public void Remove(ICommand command)
         {
-            var input = Commands.FirstOrDefault(foo => command != null && foo.Command.ToString().Equals(command.ToString()));
+            var input = Commands.FirstOrDefault(foo => command != null && ReferenceEquals(foo.Command, command))
+                ?? Commands.FirstOrDefault(foo => command != null && foo.Command != null
+                    && command.ToString() != command.GetType().ToString()
+                    && foo.Command.ToString().Equals(command.ToString()));
 
             Remove(input);
         }

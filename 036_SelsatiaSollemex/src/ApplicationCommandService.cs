@@ -73,9 +73,12 @@ namespace Selsatia.Sollemex
 
 	    public void Remove(ICommand command)
 	    {
-	        // Matches commands by comparing their ToString output. If nothing matches, null is
-	        // passed on and nothing is removed.
-	        var rmCommand = Commands.FirstOrDefault(rmCmd => command != null && rmCmd.Command.ToString().Equals(command.ToString()));
+	        // Matches the same command instance first, then commands whose own ToString output
+	        // matches. If nothing matches, null is passed on and nothing is removed.
+	        var rmCommand = Commands.FirstOrDefault(rmCmd => command != null && ReferenceEquals(rmCmd.Command, command))
+	            ?? Commands.FirstOrDefault(rmCmd => command != null && rmCmd.Command != null
+	                && command.ToString() != command.GetType().ToString()
+	                && rmCmd.Command.ToString().Equals(command.ToString()));
 
 	        Remove(rmCommand);
 	    }

@@ -74,10 +74,12 @@ namespace Selsatia.Sollemex
         /// <inheritdoc />
         public void Remove(ICommand command)
         {
-            // Matching compares the ToString text of the commands, not their references, and only
-            // the first match is removed. A null command, or a recorded binding whose Command is
-            // null, is never matched by identity; the latter throws on ToString.
-            var rmCmd = this.Commands.FirstOrDefault(rm => command != null && rm.Command.ToString().Equals(command.ToString()));
+            // Matching takes the same command instance first, then commands whose own ToString
+            // text matches, and only the first match is removed. A null command is never matched.
+            var rmCmd = this.Commands.FirstOrDefault(rm => command != null && ReferenceEquals(rm.Command, command))
+                ?? this.Commands.FirstOrDefault(rm => command != null && rm.Command != null
+                    && command.ToString() != command.GetType().ToString()
+                    && rm.Command.ToString().Equals(command.ToString()));
             this.Remove(rmCmd);
         }
 
