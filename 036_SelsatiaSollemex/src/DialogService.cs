@@ -142,7 +142,7 @@ namespace Selsatia.Sollemex
 
         public TResult ShowDialog<TResult>(IDialogViewModel<TResult> viewModel)
         {
-            return ShowDialog(viewModel, true);
+            return ShowDialog(viewModel, false);
         }
 
         /// <summary>
