@@ -27,7 +27,7 @@ namespace Selsatia.Sollemex
         }
 
         /// <summary>
-        /// The separator parameter is ignored; each argument is followed by a space, e.g. {"a","b"}
+        /// Each argument is followed by the separator, e.g. {"a","b"} with the default space
         /// gives "a b ".
         /// </summary>
         public string GetStartUpArgsAsString(char separator = ' ')
@@ -37,7 +37,7 @@ namespace Selsatia.Sollemex
                 return null;
             }
 
-            return startupEvent.Args.Aggregate(string.Empty, (current, t) => $"{current}{t} ");
+            return startupEvent.Args.Aggregate(string.Empty, (current, t) => $"{current}{t}{separator}");
         }
     }
 }

@@ -38,9 +38,9 @@ namespace Selsatia.Sollemex
             {
                 return null;
             }
-            // Each argument is followed by a space whatever separator is passed, so the result
-            // ends with a trailing space; "a","b" gives "a b ".
-            return this.startupEvent.Args.Aggregate(string.Empty, (current, t) => current + t + " ");
+            // Each argument is followed by the separator, so the result ends with it; "a","b" with
+            // the default space gives "a b ".
+            return this.startupEvent.Args.Aggregate(string.Empty, (current, t) => current + t + separator);
         }
     }
 }
