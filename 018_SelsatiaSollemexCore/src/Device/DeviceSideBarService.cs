@@ -78,11 +78,10 @@ namespace Selsatia.Sollemex.Core.Device
                     && result.Result != InfoMessageEventLevel.Cancelled
                     && repository != null)
                 {
-                    // OldMaster and NewMaster must both be set whenever the result is neither
-                    // Warning nor Cancelled.
+                    // OldMaster or NewMaster is null when no device was or is host.
                     repository.SaveChanges("ChangeLogChangedVisuMaster",
-                        new LocalizationElement(result.OldMaster.EntityName, false),
-                        new LocalizationElement(result.NewMaster.EntityName, false));
+                        new LocalizationElement(result.OldMaster?.EntityName, false),
+                        new LocalizationElement(result.NewMaster?.EntityName, false));
                 }
                 // Runs on every path, so the user always sees the outcome, whether saved or not.
                 asyncResultNotifier.Notify(result.Message, result.Result);

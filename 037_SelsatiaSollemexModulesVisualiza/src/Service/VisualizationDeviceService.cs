@@ -60,13 +60,15 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
         public void SetProjectVisuMasterDevice(IPhysicalDeviceModel[] removedItems, IRepository repository)
         {
             var visuDevicesList = CreateVisuDevicesList(removedItems);
-            // Reassigns the role only when a non-empty list has no flagged entry. After removals,
-            // for example two full hosts left and neither flagged, the first full host is made
-            // host. Full hosts are preferred over secondary ones.
+            // Reassigns the role only when a non-empty list has no flagged entry, and secondary
+            // devices only while no full host is flagged. After removals, for example two full
+            // hosts left and neither flagged, the first full host is made host. Full hosts are
+            // preferred over secondary ones.
             if ((visuDevicesList.MasterList.Any()
                  && !visuDevicesList.MasterList.Any(device => device.Key.IsVisuMaster))
                 || (visuDevicesList.SlaveList.Any()
-                    && !visuDevicesList.SlaveList.Any(device => device.Key.IsVisuMaster)))
+                    && !visuDevicesList.SlaveList.Any(device => device.Key.IsVisuMaster)
+                    && !visuDevicesList.MasterList.Any(device => device.Key.IsVisuMaster)))
             {
                 var visuSubDevice = visuDevicesList.MasterList.Keys.FirstOrDefault() ??
                                     visuDevicesList.SlaveList.Keys.FirstOrDefault();
@@ -142,15 +144,15 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             }
 
             // The flags on the same sub-device objects were changed in place, so reading the list
-            // again shows the new host. oldVisuMasterDevice is null if nothing was flagged before,
-            // and the message formatting would then throw.
+            // again shows the new host. Either is null if nothing is flagged, and the message then
+            // shows an empty name for it.
             var newVisuMasterDevice = GetActiveMaster(visuDevicesList);
 
 
             return new UpdateVisualizationMasterResult
             {
                 Message = string.Format(Resources.Resources.VisuMasterUpdateSuccess,
-                    oldVisuMasterDevice.EntityName, newVisuMasterDevice.EntityName),
+                    oldVisuMasterDevice?.EntityName, newVisuMasterDevice?.EntityName),
                 OldMaster = oldVisuMasterDevice,
                 NewMaster = newVisuMasterDevice,
                 Result = InfoMessageEventLevel.Info
@@ -210,13 +212,16 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             IRepository repository)
         {
             // Picks the first visualization sub-device of the physical device, searching full
-            // hosts before secondary ones. If the device has none, the key is null and setting the
-            // flag in the overload below throws.
+            // hosts before secondary ones. If the device has none, the key is null and nothing is
+            // changed.
             var subDeviceModel = visuDevicesList.MasterList
                                      .FirstOrDefault(entry => entry.Value.Equals(deviceModel)).Key ??
                                  visuDevicesList.SlaveList
                                      .FirstOrDefault(entry => entry.Value.Equals(deviceModel))
                                      .Key;
+
+            if (subDeviceModel == null)
+                return;
 
             ActivateVisuMaster(deviceModel, subDeviceModel, visuDevicesList, repository);
         }
