@@ -24,9 +24,9 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Functions
             this.functionSidebarHelpCollection = functionSidebarHelpCollection;
             this.functionModel = functionModel;
             this.helpUrlProvider = helpUrlProvider;
-            // Only registers listeners; no link is computed here, so HelpLinkFromFunction stays
-            // null until a watched parameter changes.
+            // Registers listeners, then computes the initial link from the current settings.
             InitializeParameter();
+            OnParameterChanged(null);
         }
 
         public string HelpLinkFromFunction
