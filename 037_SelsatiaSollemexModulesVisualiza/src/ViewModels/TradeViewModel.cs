@@ -109,7 +109,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels
 
         private bool CanExecuteUpdateIcon(object ignore)
         {
-            return !this.Model.IconId.Equals(this.GetSelectedIconId());
+            return this.SelectedIcon != null && !string.Equals(this.Model.IconId, this.GetSelectedIconId());
         }
 
         private void ExecuteUpdateName(object ignore)
@@ -134,7 +134,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels
         {
             var idString = this.GetSelectedIconId();
 
-            if (!this.Model.IconId.Equals(idString))
+            if (!string.Equals(this.Model.IconId, idString))
             {
                 this.Model.IconId = idString;
 
@@ -147,7 +147,7 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels
         private void UpdateSelectedIconProperty(ITradeModel tradeModel)
         {
             // A missing or non-numeric IconId leaves the current selection. An unknown number sets
-            // the selection to null, which makes the icon command's id lookup throw.
+            // the selection to null, which disables the icon command.
             if (int.TryParse(tradeModel?.IconId, out var icon))
             {
                 this.SelectedIcon = this.visualizationElementsCollection[icon];
