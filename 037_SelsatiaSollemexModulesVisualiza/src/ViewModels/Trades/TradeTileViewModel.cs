@@ -77,9 +77,8 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.Trades
         {
             get
             {
-                // model is read without a null check here, although the constructor allows it to
-                // be null.
-                if (this.model.IsActive)
+                // model may be null when no setting is stored; the tile is then disabled.
+                if (this.model != null && this.model.IsActive)
                 {
                     // With no open project the null check below gives false, so the tile is
                     // enabled whenever visualization is active.
