@@ -254,7 +254,15 @@ namespace Selsatia.Sollemex.Modules.Visualization.ViewModels.VisuAccess
                     Dissolve();
                     Setup();
                     break;
-                // Move and Replace are only logged. The tree is not rebuilt for them.
+                case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
+                    if (args.OldItems.OfType<IFunctionModel>().Any(function => !HiddenFunctionUrns.Contains(function.ChannelTypeUrn)) ||
+                        args.NewItems.OfType<IFunctionModel>().Any(function => !HiddenFunctionUrns.Contains(function.ChannelTypeUrn)))
+                    {
+                        Dissolve();
+                        Setup();
+                    }
+                    break;
+                // Move is only logged. The tree is not rebuilt for it.
                 default:
                     Log.Debug($"The collection event {args.Action} is not recognized.");
                     break;
