@@ -11,7 +11,7 @@ namespace Selsatia.Sollemex.Interactivity.ApplicationCommand
     {
         public static readonly DependencyProperty InputBindingsProperty =
             DependencyProperty.RegisterAttached("InputBindings", typeof(InputBindingCollection), typeof(Attach),
-                new FrameworkPropertyMetadata(new InputBindingCollection(), (sender, e) =>
+                new FrameworkPropertyMetadata(null, (sender, e) =>
                 {
                     if (!(sender is UIElement element))
                         return;
@@ -19,12 +19,13 @@ namespace Selsatia.Sollemex.Interactivity.ApplicationCommand
                     // Existing bindings are cleared first so a new collection replaces the old one
                     // rather than adding to it.
                     element.InputBindings.Clear();
-                    element.InputBindings.AddRange((InputBindingCollection)e.NewValue);
+                    if (e.NewValue is InputBindingCollection newBindings)
+                        element.InputBindings.AddRange(newBindings);
                 }));
 
         public static InputBindingCollection GetInputBindings(UIElement element)
         {
-            return (InputBindingCollection)element.GetValue(InputBindingsProperty);
+            return (InputBindingCollection)element.GetValue(InputBindingsProperty) ?? element.InputBindings;
         }
 
         public static void SetInputBindings(UIElement element, InputBindingCollection inputBindings)
