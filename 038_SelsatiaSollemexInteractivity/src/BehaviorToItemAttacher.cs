@@ -115,10 +115,15 @@ namespace Selsatia.Sollemex.Interactivity
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    // An added item whose container does not exist yet gets nothing, because
-                    // ContainerFromItem returns null and OfType<UIElement> drops it.
+                    // An added item whose container does not exist yet is skipped here, because
+                    // ContainerFromItem returns null and OfType<UIElement> drops it. The generator
+                    // handler is subscribed again so it gets the behavior once generated.
                     this.attacher.GetUiElementsAndApplyBehavior(e.NewItems);
                     this.AttachRecursive();
+                    this.AssociatedItemsControl.ItemContainerGenerator
+                        .StatusChanged -= this.ItemContainerGeneratorStatusChanged;
+                    this.AssociatedItemsControl.ItemContainerGenerator
+                        .StatusChanged += this.ItemContainerGeneratorStatusChanged;
                     break;
             }
         }
@@ -136,8 +141,8 @@ namespace Selsatia.Sollemex.Interactivity
                 this.attacher.GetUiElementsAndApplyBehavior(items);
 
                 this.AttachRecursive();
-                // This is a one-time pass. After it, new containers are reached only through the
-                // Add handler.
+                // Each pass unsubscribes. The Add handler subscribes again so that containers
+                // generated later are reached by the next pass.
                 this.AssociatedItemsControl.ItemContainerGenerator
                     .StatusChanged -= this.ItemContainerGeneratorStatusChanged;
             }
