@@ -48,11 +48,19 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
             AssociatedObject.DataContextChanged += AssociatedObject_DataContextChanged;
         }
 
+        protected override void OnDetaching()
+        {
+            AssociatedObject.Loaded -= UserControlLoaded;
+            AssociatedObject.DataContextChanged -= AssociatedObject_DataContextChanged;
+
+            base.OnDetaching();
+        }
+
         private void FocusElement()
         {
             // A disabled element cannot take keyboard focus, so the request is left pending in the
             // buffer for another element to pick up.
-            if (AssociatedObject.IsEnabled && ElementName == focusSelectionBuffer.ElementName)
+            if (AssociatedObject != null && AssociatedObject.IsEnabled && ElementName == focusSelectionBuffer.ElementName)
             {
                 Focus();
             }
