@@ -20,6 +20,7 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
 
         private readonly ICommand command;
         private bool registered;
+        private INotifyCollectionChanged subscribedCollection;
 
         public ItemsControlPushFocusBehavior()
         {
@@ -91,12 +92,19 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
 
         private void RegisterCollectionChangedEvent()
         {
+            if (subscribedCollection != null)
+            {
+                subscribedCollection.CollectionChanged -= OnCollectionChanged;
+                subscribedCollection = null;
+            }
+
             if (AssociatedObject.ItemsSource != null)
             {
                 var collection = AssociatedObject.ItemsSource as INotifyCollectionChanged;
                 if (collection != null)
                 {
                     collection.CollectionChanged += OnCollectionChanged;
+                    subscribedCollection = collection;
                 }
             }
         }
@@ -120,6 +128,8 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
                         collection.CollectionChanged -= OnCollectionChanged;
                     }
                 }
+
+                subscribedCollection = null;
             }
         }
 
