@@ -119,9 +119,12 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
 
         private void UnregisterAttachedElement()
         {
-            // The shared target is cleared unconditionally, so detaching any instance leaves no
-            // target until the next attach.
-            singleton = null;
+            // The shared target is cleared only when this instance holds it, so a newer
+            // instance keeps its registration.
+            if (singleton == this)
+            {
+                singleton = null;
+            }
             if (AssociatedObject != null)
             {
                 AssociatedObject.Loaded -= AttachedElementLoaded;
