@@ -14,7 +14,7 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
     public class SimpleTextBoxSelectionBehavior : Behavior<TextBox>
     {
         public static readonly DependencyProperty CanSelect = DependencyProperty.RegisterAttached("CanSelect",
-                typeof(bool), typeof(SimpleTextBoxSelectionBehavior), new UIPropertyMetadata(OnCanSelectPropertyChanged));
+                typeof(object), typeof(SimpleTextBoxSelectionBehavior), new UIPropertyMetadata(OnCanSelectPropertyChanged));
 
         public static readonly DependencyProperty FocusedProperty =
             DependencyProperty.RegisterAttached("Focused", typeof(bool), typeof(SimpleTextBoxSelectionBehavior),
@@ -27,12 +27,12 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
         /// Shared by all elements: whichever element changed CanSelect last decides whether the
         /// command can execute.
         /// </summary>
-        private static bool canSelect = true;
+        private static Func<bool> canSelect = () => true;
 
         private static Action SelectAction = () => { };
 
         private static ICommand selectCommand = new RelayCommand(ignore => SelectAction(),
-                ignore => canSelect);
+                ignore => canSelect());
 
         public static ICommand SelectCommand
         {
@@ -83,11 +83,15 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
             DependencyPropertyChangedEventArgs evetArgs)
         {
             var value = evetArgs.NewValue;
-            // The property is registered as bool, yet the accessors take a Func<bool>, which this
-            // check ignores.
+            // The property accepts a bool or a Func<bool>; either one becomes the shared gate.
             if (value is bool)
             {
-                canSelect = (bool)value;
+                var boolValue = (bool)value;
+                canSelect = () => boolValue;
+            }
+            else if (value is Func<bool>)
+            {
+                canSelect = (Func<bool>)value;
             }
         }
     }
