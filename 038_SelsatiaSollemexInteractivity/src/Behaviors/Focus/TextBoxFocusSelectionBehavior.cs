@@ -183,15 +183,19 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
 
         private void UserControlLoaded(object sender, RoutedEventArgs e)
         {
-            // Observing again on load puts the Id subscription back after an unload has disposed
-            // the listeners.
+            // Observing again on load puts the Id and ElementName subscriptions back after an
+            // unload has disposed the listeners.
+            WeakEventListenerCollection.DisposeItemsAndClear();
             PropertyObserverFactory
                 .CreateStatic(focusSelectionBuffer, () => focusSelectionBuffer.Id, _ => { FocusSelectionBufferChangedEventHandler(); })
                 .Register(this);
+            PropertyObserverFactory
+                .CreateStatic(focusSelectionBuffer, () => focusSelectionBuffer.ElementName, FocusSelectionBufferChangedEventHandler)
+                .Register(this);
             SelectTextBox();
-            // A request without an element name is consumed by the first loaded box that checks
-            // it, so the Id is reset here.
-            if (focusSelectionBuffer.ElementName == null)
+            // A request without an element name is consumed by the first loaded box it is meant
+            // for, so the Id is reset here.
+            if (focusSelectionBuffer.ElementName == null && IsSenderMe())
             {
                 focusSelectionBuffer.ResetId();
             }
