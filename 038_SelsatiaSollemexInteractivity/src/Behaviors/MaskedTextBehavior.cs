@@ -27,7 +27,7 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
             "Mask",
             typeof(string),
             typeof(MaskedTextBehavior),
-            new FrameworkPropertyMetadata(null, null, CoerceMaskValue),
+            new FrameworkPropertyMetadata(null, OnMaskChanged, CoerceMaskValue),
             IsMaskValid);
 
         /// <summary>Defines the PromptChar dependency property.</summary>
@@ -81,13 +81,18 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
         {
             base.OnAttached();
             this.AssociatedObject.PreviewTextInput += this.AssociatedObjectPreviewTextInput;
+            this.AssociatedObject.GotFocus += this.AssociatedObjectFocusChanged;
+            this.AssociatedObject.LostFocus += this.AssociatedObjectFocusChanged;
             DataObject.AddPastingHandler(this.AssociatedObject, this.OnClipboardPaste);
+            this.CreateProvider();
         }
 
         protected override void OnDetaching()
         {
             base.OnDetaching();
             this.AssociatedObject.PreviewTextInput -= this.AssociatedObjectPreviewTextInput;
+            this.AssociatedObject.GotFocus -= this.AssociatedObjectFocusChanged;
+            this.AssociatedObject.LostFocus -= this.AssociatedObjectFocusChanged;
             DataObject.RemovePastingHandler(this.AssociatedObject, this.OnClipboardPaste);
         }
 
@@ -97,6 +102,15 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
         private static object CoerceMaskValue(DependencyObject d, object value)
         {
             return string.IsNullOrEmpty((string)value) ? null : value;
+        }
+
+        private static void OnMaskChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var behavior = d as MaskedTextBehavior;
+            if (behavior != null)
+            {
+                behavior.CreateProvider();
+            }
         }
 
         /// <summary>
@@ -117,7 +131,7 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
         private static void OnPromptCharChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var behavior = d as MaskedTextBehavior;
-            if (behavior != null)
+            if (behavior != null && behavior.provider != null)
             {
                 behavior.provider.PromptChar = (char)e.NewValue;
                 behavior.SetText();
@@ -144,7 +158,7 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
         private static void OnHidePromptOnLeaveChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var behavior = d as MaskedTextBehavior;
-            if (behavior != null)
+            if (behavior != null && behavior.provider != null)
             {
                 behavior.SetText();
             }
@@ -164,7 +178,13 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
         private void OnClipboardPaste(object sender, DataObjectPastingEventArgs dopea)
         {
             var pastedText = dopea.SourceDataObject.GetData(dopea.FormatToApply).ToString();
+            dopea.CancelCommand();
             this.ReplaceText(pastedText);
+        }
+
+        private void AssociatedObjectFocusChanged(object sender, RoutedEventArgs e)
+        {
+            this.SetText();
         }
 
         /// <summary>
@@ -173,6 +193,11 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
         /// </summary>
         private void CreateProvider()
         {
+            if (this.AssociatedObject == null)
+            {
+                return;
+            }
+
             string existingPlainText = this.AssociatedObject.Text;
 
             // Changing the mask
