@@ -64,9 +64,9 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
 
         private void GridViewWidthChanged(object sender, ColumnWidthChangedEventArgs e)
         {
-            // Every entry starting with this grid's name is dropped, and then all its columns are
+            // Every entry keyed to one of this grid's columns is dropped, and then all its columns are
             // written again. Settings are saved on every change event.
-            var otherWidths = Settings.Default.GridWidths.Split(PersistGridColumnsBehavior.EntrySeparator).Where(s => !s.StartsWith(this.AssociatedObject.Name));
+            var otherWidths = Settings.Default.GridWidths.Split(PersistGridColumnsBehavior.EntrySeparator).Where(s => !this.AssociatedObject.Columns.Any(c => s.StartsWith(this.AssociatedObject.Name + c.Name + PersistGridColumnsBehavior.WidthKey)));
             var currentWidths = this.AssociatedObject.Columns.Select(c => string.Format("{0}{1}{2}{3}", this.AssociatedObject.Name, c.Name, PersistGridColumnsBehavior.WidthKey, c.Width.Value));
             Settings.Default.GridWidths = string.Join(PersistGridColumnsBehavior.EntrySeparator.ToString(), otherWidths.Concat(currentWidths));
             Settings.Default.Save();
@@ -75,7 +75,7 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
         private void GridViewReordered(object sender, GridViewColumnEventArgs e)
         {
             // Entries are rewritten the same way as widths, with DisplayIndex as the value.
-            var otherIndexes = Settings.Default.GridIndexes.Split(PersistGridColumnsBehavior.EntrySeparator).Where(s => !s.StartsWith(this.AssociatedObject.Name));
+            var otherIndexes = Settings.Default.GridIndexes.Split(PersistGridColumnsBehavior.EntrySeparator).Where(s => !this.AssociatedObject.Columns.Any(c => s.StartsWith(this.AssociatedObject.Name + c.Name + PersistGridColumnsBehavior.IndexKey)));
             var currentIndexes = this.AssociatedObject.Columns.Select(c => string.Format("{0}{1}{2}{3}", this.AssociatedObject.Name, c.Name, PersistGridColumnsBehavior.IndexKey, c.DisplayIndex));
             Settings.Default.GridIndexes = string.Join(PersistGridColumnsBehavior.EntrySeparator.ToString(), otherIndexes.Concat(currentIndexes));
             Settings.Default.Save();
