@@ -76,6 +76,11 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
 
         private void SwitchTexts()
         {
+            if (this.AssociatedObject == null)
+            {
+                return;
+            }
+
             // Any text other than PrimaryText switches back to PrimaryText.
             if (this.AssociatedObject.Text != this.PrimaryText)
             {
@@ -96,6 +101,11 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
             // The old timer is stopped and disposed before a new one starts, so only one timer
             // switches the text.
             this.StopTimer();
+            if (this.AssociatedObject == null)
+            {
+                return;
+            }
+
             this.AssociatedObject.Text = newText;
             this.InitTimer();
         }
