@@ -58,7 +58,7 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
                 if (textBlock != null)
                 {
                     // 60 is a hardcoded abritrary width for some unknown reasons
-                    textBlock.Width = this.list.ActualWidth - 60;
+                    textBlock.Width = Math.Max(0, this.list.ActualWidth - 60);
                     textBlock.TextTrimming = TextTrimming.CharacterEllipsis;
                 }
             }
