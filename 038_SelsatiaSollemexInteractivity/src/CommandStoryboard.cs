@@ -1,5 +1,6 @@
 namespace Selsatia.Sollemex.Interactivity
 {
+    using System;
     using System.Windows;
     using System.Windows.Input;
     using System.Windows.Media.Animation;
@@ -23,6 +24,13 @@ namespace Selsatia.Sollemex.Interactivity
                 typeof(ICommand),
                 typeof(CommandStoryboard),
                 new FrameworkPropertyMetadata(null, OnCommandChanged));
+
+        private static readonly DependencyProperty CompletedHandlerProperty =
+            DependencyProperty.RegisterAttached(
+                "CompletedHandler",
+                typeof(EventHandler),
+                typeof(CommandStoryboard),
+                new FrameworkPropertyMetadata(null));
 
         public static object GetCommandParameter(DependencyObject d)
         {
@@ -50,9 +58,14 @@ namespace Selsatia.Sollemex.Interactivity
             // non-timeline, setting Command has no effect.
             if (d is Timeline timeline && !timeline.IsFrozen)
             {
+                if (timeline.GetValue(CompletedHandlerProperty) != null)
+                {
+                    return;
+                }
+
                 // Command and parameter are read when Completed fires, so their current values are
-                // used. Every change of Command adds one more handler.
-                timeline.Completed += (sender, args) =>
+                // used. Only one handler is added per timeline.
+                EventHandler handler = (sender, args) =>
                 {
                     var command = GetCommand(d);
                     var parameter = GetCommandParameter(d);
@@ -62,6 +75,8 @@ namespace Selsatia.Sollemex.Interactivity
                         GetCommand(d).Execute(GetCommandParameter(d));
                     }
                 };
+                timeline.SetValue(CompletedHandlerProperty, handler);
+                timeline.Completed += handler;
             }
         }
     }
