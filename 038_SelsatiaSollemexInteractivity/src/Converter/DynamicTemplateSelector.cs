@@ -38,16 +38,22 @@ namespace Selsatia.Sollemex.Interactivity.Converter
 	{
 		/// <summary>
 		/// Attached and inherited, so setting Templates on an ancestor reaches every container
-		/// below it. The default instance is one shared collection for all elements that never set
-		/// their own.
+		/// below it. An element that neither sets nor inherits a collection gets its own when
+		/// first read.
 		/// </summary>
 		public static readonly DependencyProperty TemplatesProperty =
 				DependencyProperty.RegisterAttached("Templates", typeof(TemplateCollection),
-				typeof(DynamicTemplateSelector), new FrameworkPropertyMetadata(new TemplateCollection(), FrameworkPropertyMetadataOptions.Inherits));
+				typeof(DynamicTemplateSelector), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
 
 		public static TemplateCollection GetTemplates(UIElement element)
 		{
-			return (TemplateCollection)element.GetValue(TemplatesProperty);
+			var collection = (TemplateCollection)element.GetValue(TemplatesProperty);
+			if (collection == null)
+			{
+				collection = new TemplateCollection();
+				element.SetValue(TemplatesProperty, collection);
+			}
+			return collection;
 		}
 
 		public static void SetTemplates(UIElement element, TemplateCollection collection)
@@ -60,7 +66,7 @@ namespace Selsatia.Sollemex.Interactivity.Converter
 			if (!(container is UIElement))
 				return base.SelectTemplate(item, container);
 
-			var templates = GetTemplates(container as UIElement);
+			var templates = (TemplateCollection)container.GetValue(TemplatesProperty);
 			if (templates == null || templates.Count == 0)
 				return base.SelectTemplate(item, container);
 
