@@ -67,7 +67,7 @@ namespace Selsatia.Sollemex.Interactivity.Converter
       return ComplexTextModification(
         text,
         result => ShortcutExpression.Matches(result),
-        (result, match) => result.Replace(match.Value, ShortcutCharacter + match.Value));
+        (result, match) => Regex.Replace(result, "(?<!" + ShortcutCharacter + ")" + Regex.Escape(match.Value), ShortcutCharacter + match.Value));
     }
 
     /// <summary>
