@@ -23,7 +23,7 @@ namespace Selsatia.Sollemex.Interactivity.Converter
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			// A numeric parameter overrides Factor; unconvertible values fall back silently.
-			var factor = GetDoubleValue(parameter, Factor);
+			var factor = GetDoubleValue(parameter, Factor, CultureInfo.InvariantCulture);
 			var dblVal = GetDoubleValue(value, 0.0);
 			// For example, Factor 2 and Offset 5 map 10 to 25.
 			return factor * dblVal + Offset;
@@ -31,7 +31,7 @@ namespace Selsatia.Sollemex.Interactivity.Converter
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			var factor = GetDoubleValue(parameter, Factor);
+			var factor = GetDoubleValue(parameter, Factor, CultureInfo.InvariantCulture);
 			var dblVal = GetDoubleValue(value, 0.0);
 			// The inverse of Convert, so 25 maps back to 10; a factor of zero gives infinity or
 			// NaN.
@@ -41,7 +41,7 @@ namespace Selsatia.Sollemex.Interactivity.Converter
 		/// <summary>
 		/// Null or unconvertible input returns defaultValue instead of throwing.
 		/// </summary>
-		private double GetDoubleValue(object parameter, double defaultValue)
+		private double GetDoubleValue(object parameter, double defaultValue, IFormatProvider provider = null)
 		{
 			double parameterFactor;
 
@@ -49,7 +49,7 @@ namespace Selsatia.Sollemex.Interactivity.Converter
 			{
 				try
 				{
-					parameterFactor = System.Convert.ToDouble(parameter);
+					parameterFactor = System.Convert.ToDouble(parameter, provider ?? CultureInfo.CurrentCulture);
 				}
 				catch
 				{
