@@ -481,6 +481,7 @@ namespace Selsatia.Sollemex.Interactivity
                 {
                     case DragDropOperations.Move:
                     case DragDropOperations.MoveNested:
+                    case DragDropOperations.CopyNested:
                     case DragDropOperations.CopyPositioned:
                     case DragDropOperations.LinkPositioned:
                     case DragDropOperations.LinkNested:
@@ -626,10 +627,10 @@ namespace Selsatia.Sollemex.Interactivity
             }
             {
                 var textBox = UiHelper.GetVisualParent<TextBox>(e.OriginalSource);
-                if (textBox?.DataContext is IPropertyDropInfo)
+                if (textBox?.DataContext is IPropertyDropInfo && textBox.Tag != null)
                 {
-                    // textBox.Tag must be non-null here. Only the DataContext type is checked
-                    // first.
+                    // Only a text box with a non-null Tag and an IPropertyDropInfo DataContext
+                    // is handled here.
                     var padString = textBox.Tag.ToString();
                     var viewmodelWithPropertyDropCapability = (IPropertyDropInfo)textBox.DataContext;
                     if (viewmodelWithPropertyDropCapability != null && list.Count == 1)
@@ -1044,6 +1045,8 @@ namespace Selsatia.Sollemex.Interactivity
 
             private bool doingDragDrop;
 
+            private int holders;
+
             public bool DoingDragDrop => doingDragDrop;
 
             public static DoDragManager Create()
@@ -1055,19 +1058,23 @@ namespace Selsatia.Sollemex.Interactivity
                 if (instance == null)
                 {
                     instance = new DoDragManager();
+                    instance.holders = 1;
                     return instance;
                 }
 
                 instance.doingDragDrop = true;
+                instance.holders++;
                 return instance;
             }
 
             /// <summary>
-            /// Disposing any holder clears the flag and the shared instance. A nested using block
-            /// therefore also resets the guard when it ends, and the next Create starts fresh.
+            /// Disposing the last holder clears the flag and the shared instance. A nested using
+            /// block leaves the guard in place, and the next Create after the outer block starts
+            /// fresh.
             /// </summary>
             public void Dispose()
             {
+                if (--holders > 0) return;
                 doingDragDrop = false;
                 instance = null;
             }
