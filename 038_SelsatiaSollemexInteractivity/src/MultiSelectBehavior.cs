@@ -199,10 +199,21 @@ namespace Selsatia.Sollemex.Interactivity
             }
 
             // The last element to receive a list becomes the target for all later static handling.
+            TreeView previousTreeView = TreeView;
             TreeView = d as TreeView;
             if (TreeView != null
-                && e.NewValue != GetSelectedItems(TreeView))
+                && previousTreeView != null)
             {
+                var previousEventGenerator =
+                    (previousTreeView == TreeView ? e.OldValue : GetSelectedItems(previousTreeView))
+                    as INotifyCollectionChanged;
+                if (previousEventGenerator != null)
+                {
+                    CollectionChangedEventManager.RemoveListener(
+                        previousEventGenerator,
+                        SingletonWeakEventListener);
+                }
+
                 singeltonWeakEventListener = null;
                 var newEventGenerator = e.NewValue as INotifyCollectionChanged;
                 if (newEventGenerator != null)
@@ -231,7 +242,7 @@ namespace Selsatia.Sollemex.Interactivity
                         return;
                     }
 
-                    foreach (TreeViewItem item in e.NewItems)
+                    foreach (var item in e.NewItems)
                     {
                         var tvItem = TreeView.ItemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
                         if (tvItem != null && tvItem.IsSelected != true)
