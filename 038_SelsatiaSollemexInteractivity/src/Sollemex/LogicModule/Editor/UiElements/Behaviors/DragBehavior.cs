@@ -13,6 +13,7 @@ namespace Sollemex.LogicModule.Editor.UiElements.Behaviors
         private readonly TranslateTransform transform = new TranslateTransform();
         private Point elementStartPosition;
         private Point mouseStartPosition;
+        private Vector transformStartOffset;
 
         protected override void OnAttached()
         {
@@ -26,6 +27,7 @@ namespace Sollemex.LogicModule.Editor.UiElements.Behaviors
                                                             AssociatedObject.TranslatePoint(new Point(),
                                                                                             parent);
                                                         mouseStartPosition = e.GetPosition(parent);
+                                                        transformStartOffset = new Vector(transform.X, transform.Y);
 
                                                         // Mouse capture keeps MouseMove and
                                                         // MouseLeftButtonUp arriving while the pointer is
@@ -38,17 +40,17 @@ namespace Sollemex.LogicModule.Editor.UiElements.Behaviors
 
             AssociatedObject.MouseMove += (sender, e) =>
                                           {
-                                              // The offset is measured from the press point alone,
-                                              // so a new drag starts again from zero. For example,
-                                              // pressing at (100,50) and moving to (130,70) gives
-                                              // X=30, Y=20, and the element jumps back to its
-                                              // layout position when the next drag begins.
+                                              // The offset is measured from the press point and added
+                                              // to the translation held when the drag began. For example,
+                                              // pressing at (100,50) and moving to (130,70) adds
+                                              // X=30, Y=20, so the next drag continues from where
+                                              // the element was dropped.
                                               Vector delta = e.GetPosition(parent) - mouseStartPosition;
 
                                               if (AssociatedObject.IsMouseCaptured)
                                               {
-                                                  transform.X = delta.X;
-                                                  transform.Y = delta.Y;
+                                                  transform.X = transformStartOffset.X + delta.X;
+                                                  transform.Y = transformStartOffset.Y + delta.Y;
                                               }
                                           };
         }
