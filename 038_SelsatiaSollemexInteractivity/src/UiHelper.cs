@@ -78,9 +78,8 @@ namespace Selsatia.Sollemex.Interactivity
             List<T> vParent = new List<T>();
             DependencyObject depObj = parentObject as DependencyObject;
 
-            // The || binds loosest: the loop runs while depObj differs from refObject, even after
-            // MainWindow has been reached.
-            while(depObj != null && !depObj.Equals(Application.Current.MainWindow) || depObj != refObject)
+            // The loop stops at the root, or at MainWindow when refObject is MainWindow.
+            while(depObj != null && (!depObj.Equals(Application.Current.MainWindow) || depObj != refObject))
             {
                 if(depObj != null)
                 {
@@ -282,11 +281,11 @@ namespace Selsatia.Sollemex.Interactivity
             int numVisuals = VisualTreeHelper.GetChildrenCount(parent);
             for(int i = 0; i < numVisuals; i++)
             {
-                // The cast throws if a visual child is a Visual3D, since GetChild returns
-                // DependencyObject.
-                var v = (Visual)VisualTreeHelper.GetChild(parent, i);
+                // GetChild returns DependencyObject; a Visual3D child is not a Visual and is
+                // skipped.
+                var v = VisualTreeHelper.GetChild(parent, i) as Visual;
                 child = v as T;
-                if(child == null)
+                if(child == null && v != null)
                 {
                     child = GetVisualChild<T>(v);
                 }
