@@ -77,10 +77,11 @@ namespace Selsatia.Sollemex.Interactivity
         }
         /// <summary>
         /// There is no adorner layer before the control is in a visual tree, so this silently does
-        /// nothing then. Repeated calls stack further adorners.
+        /// nothing then. Repeated calls replace the existing adorner.
         /// </summary>
         private void ShowWatermark(FrameworkElement control)
         {
+            RemoveWatermark(control);
             var layer = AdornerLayer.GetAdornerLayer(control);
             layer?.Add(new WatermarkAdorner(control, Hint, Opacity));
         }
@@ -142,9 +143,8 @@ namespace Selsatia.Sollemex.Interactivity
                 {
                     return string.IsNullOrWhiteSpace((c as ComboBox).Text);
                 }
-                // A TextBoxBase that is not a TextBox, such as RichTextBox, makes the TextBox cast
-                // null and this line throws.
-                if(c is TextBoxBase)
+                // A TextBoxBase that is not a TextBox, such as RichTextBox, gets no hint.
+                if(c is TextBox)
                 {
                     return string.IsNullOrWhiteSpace((c as TextBox).Text);
                 }
