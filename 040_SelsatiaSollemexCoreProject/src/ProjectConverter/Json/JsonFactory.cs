@@ -536,7 +536,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Json
       // Each underscore part keeps its first character and lowercases the rest, and the parts are
       // joined after the prefix. For example, "LIVING_ROOM_2" with prefix "ImportConfigLocation"
       // gives "ImportConfigLocationLivingRoom2".
-      var methodName = prefix + elements.Select(part => part.Substring(0, 1) + (part.Length > 1 ? part.Substring(1).ToLower() : string.Empty)).Aggregate((result, part) => result + part);
+      var methodName = prefix + elements.Select(part => part.Length == 0 ? string.Empty : part.Substring(0, 1) + (part.Length > 1 ? part.Substring(1).ToLower() : string.Empty)).Aggregate((result, part) => result + part);
 
       if (int.TryParse(elements.Last(), out var number))
       {
@@ -587,7 +587,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Json
     private IEnumerable<ResultDetail.ComponentMismatch> ConvertComponentMismatches(Models.IConfiguration configuration, IProject project)
     {
       // Devices without an id are keyed as 0.
-      var devicePackages = configuration.Devices.ToDictionary(device => device.Id ?? default(int), device => device.PackageId);
+      var devicePackages = (configuration.Devices ?? new Models.IDevice[0]).GroupBy(device => device.Id ?? default(int)).ToDictionary(group => group.Key, group => group.First().PackageId);
       // Line names are keyed by typed element id, so a component's refs can be matched to the bus
       // lines it sits on.
       var dcsLines = this.CollectDcsLines(project.TypedElements).ToDictionary(line => line.Id, line => line.Name);
@@ -603,7 +603,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Json
                        {
                          HostingPackageId = packageId > 0 ? devicePackages[packageId] : devicePackages.FirstOrDefault().Value ?? string.Empty,
                          BusAddress = offlineComponent.BusAddress,
-                         Line = refsToDcsLines.Select(id => dcsLines[id]).Aggregate((value, addition) => value + "," + addition)
+                         Line = string.Join(",", refsToDcsLines.Select(id => dcsLines[id]))
                        };
       }
 
@@ -615,7 +615,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Json
                        {
                          HostingPackageId = packageId > 0 ? devicePackages[packageId] : devicePackages.FirstOrDefault().Value ?? string.Empty,
                          BusAddress = unsupportedComponent.BusAddress,
-                         Line = refsToDcsLines.Select(id => dcsLines[id]).Aggregate((value, addition) => value + "," + addition),
+                         Line = string.Join(",", refsToDcsLines.Select(id => dcsLines[id])),
                          TypeName = unsupportedComponent.TypeName,
                          Version = unsupportedComponent.Version
                        };
