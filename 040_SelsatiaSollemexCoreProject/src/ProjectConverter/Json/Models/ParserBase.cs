@@ -29,9 +29,9 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Json.Models
         /// Value&lt;T&gt; converts the raw value. For example, "abc" as an int or bool throws
         /// instead of returning null.
         /// </summary>
-        protected bool? ParseBool(JToken token) => GetValue(token)?.Value<bool>();
-		protected int? ParseInteger(JToken token) => GetValue(token)?.Value<int>();
-		protected double? ParseDouble(JToken token) => GetValue(token)?.Value<double>();
+        protected bool? ParseBool(JToken token) => GetValue(token)?.Value<bool?>();
+		protected int? ParseInteger(JToken token) => GetValue(token)?.Value<int?>();
+		protected double? ParseDouble(JToken token) => GetValue(token)?.Value<double?>();
 
         static readonly TypeConverter TypedElementTypeConverter = TypeDescriptor.GetConverter(typeof(TypedElementTypeEnum));
 
