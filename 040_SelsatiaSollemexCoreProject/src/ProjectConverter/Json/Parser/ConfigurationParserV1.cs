@@ -192,7 +192,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Json.Parser
                 return new Configuration.Parameter
                 {
                     Name = name,
-                    Value = ParseStringArray(parameter).Aggregate((result, add) => result + "," + add)
+                    Value = string.Join(",", ParseStringArray(parameter))
                 };
             }
             else
