@@ -92,10 +92,12 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Template.Factories
                         // The template name wins over the package name. The icon comes from the
                         // template, else from the package default icon parsed as an invariant
                         // integer, else the fallback icon.
+                        string functionName = nameValidator.CreateValidValue(functionNames, string.IsNullOrEmpty(locatedFunction.Name) ? packageFunction.Name : locatedFunction.Name);
+                        functionNames.Add(functionName);
                         yield return new ProjectCreation.Models.Function
                         {
                             Id = locatedFunctionId,
-                            Name = nameValidator.CreateValidValue(functionNames, string.IsNullOrEmpty(locatedFunction.Name) ? packageFunction.Name : locatedFunction.Name),
+                            Name = functionName,
                             TypeUrn = locatedFunction.Type,
                             ChannelTypeUrn = locatedFunction.ChannelType,
                             RefIds = new int[] { templateLocationId },
