@@ -54,7 +54,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Template
         private static string CreateValidVersionString(IDevice device)
         {
             return device.Version != null
-                ? $"{device.Version.Major}.{device.Version.Minor}.{device.Version.Build}.{(device.Version.MinorRevision < 0 ? 0 : device.Version.MinorRevision)}"
+                ? $"{device.Version.Major}.{device.Version.Minor}.{(device.Version.Build < 0 ? 0 : device.Version.Build)}.{(device.Version.MinorRevision < 0 ? 0 : device.Version.MinorRevision)}"
                 : null;
         }
 
