@@ -262,9 +262,9 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Template.Rules.Firmwar
         /// </summary>
         private void VerifyDeviceAutoWiredFunctions(IProjectTemplateValidationResult validation, IPackageDeviceModel firmware, IFunction[] usedFunctions)
         {
-            // Keys are channel TypeUrns. ToDictionary throws if two distinct auto-wired channels
-            // share a TypeUrn, because only channel instances are made distinct.
-            var deviceChannels = GetFirmwareAutoWiredChannels(firmware).ToDictionary(entry => entry.Key.TypeUrn, entry => entry.Value);
+            // Keys are channel TypeUrns. Auto-wired channels that share a TypeUrn carry the same
+            // count, so one entry per TypeUrn is kept.
+            var deviceChannels = GetFirmwareAutoWiredChannels(firmware).GroupBy(entry => entry.Key.TypeUrn).ToDictionary(group => group.Key, group => group.First().Value);
 
             if(deviceChannels != null)
             {
