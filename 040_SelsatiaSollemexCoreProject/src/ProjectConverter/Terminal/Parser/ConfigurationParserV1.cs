@@ -519,7 +519,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal.Parser
         {
             return settings is null ? null : new Configuration.DeviceSettings
             {
-                KeyAssignment = this.ParseBoolValue(settings.Element(InformationNode.Height)),
+                KeyAssignment = this.ParseBoolValue(settings.Element(InformationNode.KeyAssignment)),
                 Lighting = this.ParseLighting(settings.Element(ObjectNode.Lighting)),
                 Temperature = this.ParseTemperature(settings.Element(ObjectNode.Temperature))
             };
@@ -943,6 +943,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal.Parser
             public const string FrameGroup = "frame_group";
             public const string Display = "display";
             public const string Position = "position";
+            public const string KeyAssignment = "key_assignment";
             public const string Keyboard = "keyboard";
             public const string UsageLed = "usage_led";
             public const string Lowering = "lowering";
