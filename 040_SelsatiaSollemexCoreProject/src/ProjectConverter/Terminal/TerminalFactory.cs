@@ -142,9 +142,9 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal
                     {
                         Version latestVersion = visualizationDevices.Max(device => device.FirmwareVersion);
 
-                        // Single throws if two remaining devices report the same highest firmware
-                        // version. The exception reaches the catch in CreateModel.
-                        mostMatchedDevice = visualizationDevices.Single(device =>
+                        // If two remaining devices report the same highest firmware version, the
+                        // first one in list order is tried first.
+                        mostMatchedDevice = visualizationDevices.First(device =>
                                                                             device.FirmwareVersion.Equals(latestVersion));
                     }
                     else
