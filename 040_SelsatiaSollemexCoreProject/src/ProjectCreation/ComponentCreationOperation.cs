@@ -159,7 +159,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
                     // identical identifiers take distinct existing channels in turn; the first
                     // import takes the first free model, and so on.
                     foundChannels =
-                        foundChannels.Where(channelModel => !NewCreatedObjects.Values.Contains(channelModel)).ToArray();
+                        foundChannels.Where(channelModel => !NewCreatedObjects.Values.Contains(channelModel)).Take(1).ToArray();
                 }
             }
 
