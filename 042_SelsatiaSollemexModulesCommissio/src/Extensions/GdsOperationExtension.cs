@@ -23,10 +23,16 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Extensions
                     cancellationToken.ThrowIfCancellationRequested();
                     // First connect to device
                     operation.Connect(device.DeviceId);
-                    // Get complete GDS data set from device
-                    operation.DownloadGdsConfiguration(device);
-                    // Then disconnect again
-                    operation.Disconnect();
+                    try
+                    {
+                        // Get complete GDS data set from device
+                        operation.DownloadGdsConfiguration(device);
+                    }
+                    finally
+                    {
+                        // Then disconnect again
+                        operation.Disconnect();
+                    }
                 }, cancellationToken);
         }
     }
