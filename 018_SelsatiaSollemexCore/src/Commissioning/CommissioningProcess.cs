@@ -71,7 +71,7 @@ namespace Selsatia.Sollemex.Core.Commissioning
                     Error = MergeCurrentExceptions(underlyingException.InnerExceptions);
                 }
             }
-            else
+            else if (!(exception is OperationCanceledException))
             {
                 Error = MergeCurrentExceptions(new[] { exception });
             }

@@ -72,7 +72,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models.Controller
                     Error = MergeCurrentExceptions(aex.InnerExceptions);
                 }
             }
-            else
+            else if (!(exception is OperationCanceledException))
             {
                 Error = MergeCurrentExceptions(new[] { exception });
             }
