@@ -98,13 +98,14 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
 
                 var queryResponseMessage = await DownloadAsyncInternal(serviceUrl, input, cancellationToken);
 
-				return HandleResponseMessage(model, serviceUrl, queryResponseMessage);
+				var result = HandleResponseMessage(model, serviceUrl, queryResponseMessage);
+				connection.DownloadCompleted(true);
+				return result;
 			}
 			catch (Exception e)
 			{
 				LogException(model, e);
-				// On failure DownloadCompleted is called twice: first with false here, then with
-				// true in the finally block.
+				// On failure DownloadCompleted is called once, with false.
 				connection.DownloadCompleted(false);
 				throw;
 			}
@@ -113,7 +114,6 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
 				// Progress always ends at 100 and not running, whether the call succeeded, failed
 				// or was cancelled.
 				FinishDownloadOperation();
-				connection.DownloadCompleted(true);
 			}
 		}
 
