@@ -57,6 +57,8 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         
         private Task cancelTask;
 
+        private readonly object abortLock = new object();
+
         private RelayCommand deleteCommand;
 
         #endregion
@@ -130,7 +132,15 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
             get { return commissioningItems; }
         }
 
-        public ICommissioningItemViewModel SelectedCommissioningItem { get; set; }
+        public ICommissioningItemViewModel SelectedCommissioningItem
+        {
+            get { return Get<ICommissioningItemViewModel>(); }
+            set
+            {
+                Set(value);
+                deleteCommand.RaiseCanExecuteChanged();
+            }
+        }
 
         public ICommand StartCommissioningCommand
         {
@@ -250,9 +260,12 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
                 NotifyColumnVisibility();
                 // Running items are gathered lazily, so CancelAsync sees the IsRunning state at
                 // the time it enumerates them.
-                var cancelTaskResult = CreateAbortTask(GetRunningItems());
+                lock (abortLock)
+                {
+                    var cancelTaskResult = CreateAbortTask(GetRunningItems());
 
-                cancelTask = cancelTaskResult;
+                    cancelTask = cancelTaskResult;
+                }
             }
             return cancelTask;
         }
@@ -358,7 +371,10 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
 
         private void OnAbortCompleted()
         {
-            cancelTask = null;
+            lock (abortLock)
+            {
+                cancelTask = null;
+            }
             NotifyColumnVisibility();
         }
 
