@@ -67,8 +67,13 @@ namespace Selsatia.BaseSystem.Data
         /// <param name="other">The other.</param>
         public bool Equals(EntityKey other)
         {
+            if (ReferenceEquals(other, null))
+            {
+                return false;
+            }
+
             // OnEquals goes first. When it fails, the Value comparison decides, so in effect
-            // equality is by Value text across all subclasses. Other must not be null.
+            // equality is by Value text across all subclasses. A null other is never equal.
             return OnEquals(other) || Value.Equals(other.Value); 
         }
 
