@@ -36,11 +36,13 @@ namespace Selsatia.BaseSystem.Diagnostics
 
 			using (var process = Process.Start(startInfo))
 			{
-				// Output is read only after the process exits; a process that fills the pipe
-				// buffer can block and run into the timeout.
+				// Output is read while the process runs, so a process that fills the pipe
+				// buffer does not block.
+				var outputTask = process.StandardOutput.ReadToEndAsync();
+				var errorTask = process.StandardError.ReadToEndAsync();
 				bool exited = process.WaitForExit(waitForExitInMs);
-				standardOutput = exited ? process.StandardOutput.ReadToEnd() : null;
-				standardError = exited ? process.StandardError.ReadToEnd() : null;
+				standardOutput = exited ? outputTask.Result : null;
+				standardError = exited ? errorTask.Result : null;
 				return exited;
 			}
 		}
