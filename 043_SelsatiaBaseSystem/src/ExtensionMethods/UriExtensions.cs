@@ -22,7 +22,7 @@ namespace Selsatia.BaseSystem.ExtensionMethods
             }
 
             return !string.IsNullOrEmpty(uri.Query)
-                       ? new Uri(uri.OriginalString.Replace(uri.Query, string.Empty), UriKind.RelativeOrAbsolute)
+                       ? new Uri(uri.GetLeftPart(UriPartial.Path) + uri.Fragment, UriKind.RelativeOrAbsolute)
                        : uri;
         }
     }
