@@ -130,9 +130,12 @@ namespace Selsatia.BaseSystem.Helper
 		/// <returns><c>XDocument</c> instance of representation.</returns>
 		public XDocument GetTemplateXmlRepresentation(string category)
 		{
-			// Sets service credentials on the client every call, also when it came in through the
-			// constructor with other settings.
-			this.client.TransportSettings.Credentials = new NetworkCredential(ServiceCredentialUser, SystemCredentialPassword);
+			// Sets service credentials on the client only when it has none, so a client given
+			// through the constructor keeps its own settings.
+			if (this.client.TransportSettings.Credentials == null)
+			{
+				this.client.TransportSettings.Credentials = new NetworkCredential(ServiceCredentialUser, SystemCredentialPassword);
+			}
 			// Asks for the ".xml" representation, unlike GetEntityTemplate, which reads the Atom
 			// entry.
 			HttpResponseMessage responseMessage = client.Get(string.Format("new/{0}.xml", category).ToLowerInvariant());
