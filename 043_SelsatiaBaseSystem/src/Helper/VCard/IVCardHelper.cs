@@ -17,8 +17,8 @@ namespace Selsatia.BaseSystem.Helper.VCard
     {
         Voice = 1,
         Cell = 2,
-        Pager = 3,
+        Pager = 8,
         Msg = 4,
-        Fax = 5,
+        Fax = 16,
     }
 }
