@@ -363,7 +363,7 @@ namespace Selsatia.BaseSystem.Rest
 		/// <returns>Representation or string.Empty if no representation.</returns>
 		private static string GetRepresentation(Uri uri)
 		{
-			string resource = uri.Segments[uri.Segments.Length - 1];
+			string resource = LastSegment(uri);
 			int index = resource.LastIndexOf('.');
 
 			//if we didn't find a '.' in the string, or the id ends with '.'
@@ -383,7 +383,7 @@ namespace Selsatia.BaseSystem.Rest
 		/// <returns>Resource.</returns>
 		private static string GetResource(Uri uri)
 		{
-			string resource = uri.Segments[uri.Segments.Length - 1];
+			string resource = LastSegment(uri);
 			int index = resource.LastIndexOf('.');
 			if (index == -1)
 			{
@@ -393,6 +393,23 @@ namespace Selsatia.BaseSystem.Rest
 
 			// Only the last "." splits, e.g. "a.b.xml" gives resource "a.b".
 			return resource.Substring(0, index);
+		}
+
+		/// <summary>
+		/// Gets the last segment of a URI, for relative URIs as well.
+		/// </summary>
+		/// <param name="uri">URI to read.</param>
+		/// <returns>Last segment.</returns>
+		private static string LastSegment(Uri uri)
+		{
+			if (uri.IsAbsoluteUri)
+			{
+				return uri.Segments[uri.Segments.Length - 1];
+			}
+
+			string path = uri.OriginalString;
+			int index = path.Length > 1 ? path.LastIndexOf('/', path.Length - 2) : -1;
+			return path.Substring(index + 1);
 		}
 
 		#endregion
