@@ -264,7 +264,7 @@ namespace Selsatia.BaseSystem.Url
 		public string GetResource()
 		{
 			// Takes the last segment and drops its final extension: "item.xml" gives "item".
-			string segment = Segments[Segments.Length - 1];
+			string segment = this.IsAbsoluteUri ? Segments[Segments.Length - 1] : this.OriginalString.Substring(this.OriginalString.TrimEnd('/').LastIndexOf('/') + 1);
 			int lastPartsIndex = segment.LastIndexOf('.');
 			if (lastPartsIndex == -1)
 			{
@@ -319,12 +319,12 @@ namespace Selsatia.BaseSystem.Url
 			var currentUrl = this;
 			// Walks up until the parent ends with the given name and returns the child beneath it,
 			// e.g. for "projects" it returns ".../projects/$1".
-			while (!currentUrl.ParentResourceUrl.OriginalString.EndsWith(ancestorResourceName))
+			while (currentUrl.ParentResourceUrl != null && !currentUrl.ParentResourceUrl.OriginalString.EndsWith(ancestorResourceName))
 			{
 				currentUrl = currentUrl.ParentResourceUrl;
 			}
 
-			return currentUrl;
+			return currentUrl.ParentResourceUrl != null ? currentUrl : null;
 		}
 
 		private ResourceInfo GetResourceInfo()
