@@ -141,7 +141,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
                         // A data point whose type cannot be resolved from either the type id or
                         // the object size is still created but gets no addresses and is left out
                         // of the returned list.
-                        if (UpdateDataPointByAddressInformation(datapointModel, addressInformation))
+                        if (UpdateDataPointByAddressInformation(datapointModel, addressInformation, repository))
                         {
                             // The group address from the import is used for both reading and
                             // writing.
@@ -165,13 +165,19 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
         public bool UpdateDataPointByAddressInformation(IDataPointModel dataPointModel,
                                                                 IAddressInformationModel addressInformation)
         {
+            return UpdateDataPointByAddressInformation(dataPointModel, addressInformation, null);
+        }
+
+        private bool UpdateDataPointByAddressInformation(IDataPointModel dataPointModel,
+                                                                IAddressInformationModel addressInformation, IRepository repository)
+        {
             var knxProjGroupAddress = addressInformation as IGroupAddressInformationModel;
             if (dataPointModel != null && knxProjGroupAddress != null)
             {
                 var dataPointValueTypeInfo = CreateDataPointValueTypeInfo(knxProjGroupAddress);
                 if (dataPointValueTypeInfo != null)
                 {
-                    UpdateDataPointByType(dataPointModel, dataPointValueTypeInfo);
+                    UpdateDataPointByType(dataPointModel, dataPointValueTypeInfo, repository);
                     return true;
                 }
             }
