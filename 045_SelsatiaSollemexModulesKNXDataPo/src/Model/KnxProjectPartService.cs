@@ -19,8 +19,8 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
         private readonly ICurrentProjectProvider currentProjectProvider;
 
         /// <summary>
-        /// The system type is read once, on first access, and then cached; later changes to the
-        /// current project part are not seen.
+        /// The system type as read once, on first access; the SystemType property reads the
+        /// current project part on each access instead.
         /// </summary>
         private Lazy<SystemTypeEnum> systemType;
 
@@ -46,7 +46,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
 
         public SystemTypeEnum SystemType
         {
-            get { return this.systemType.Value; }
+            get { return this.ProjectPart.SystemType; }
         }
     }
 }
