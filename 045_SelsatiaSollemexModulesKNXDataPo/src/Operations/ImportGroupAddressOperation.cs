@@ -8,6 +8,7 @@ using IEventAggregator = Prism.Events.IEventAggregator;
 
 namespace Selsatia.Sollemex.Modules.KNXDataPoint.Operations
 {
+    using System;
     using System.IO;
 
     public class ImportGroupAddressOperation : ImportOperationBase, IImportGroupAddressOperation
@@ -38,9 +39,9 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Operations
                 // The import target is the group-address child collection of the current project
                 // part, passed to the service as importurl.
                 string msvUri = knxProjectPartService.ProjectPart.GetChildCollectionUri(QualifiedName.GroupAddress);
-                // Neither value is URL-encoded, so a file name with characters such as & or spaces
-                // reaches the query string unchanged.
-                string requestUri = string.Format("operations/ImportGroupAddresses?filename={0}&importurl={1}", sourceFileName, msvUri);
+                // Both values are URL-encoded, so a file name with characters such as & or spaces
+                // reaches the service intact.
+                string requestUri = string.Format("operations/ImportGroupAddresses?filename={0}&importurl={1}", Uri.EscapeDataString(sourceFileName), Uri.EscapeDataString(msvUri));
                 response = ExecuteServiceRequest(requestUri, fileStream, "application/xml");
             }
 
