@@ -496,7 +496,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
 
             foreach (object item in SelectedItems.OfType<T>().ToList())
             {
-                if (dataPointModels.All(t => !t.Equals(item)))
+                if (dataPointModels.All(t => !t.Equals(((IDataPointViewModel)item).Model)))
                 {
                     SelectedItems.Remove(item);
                 }
