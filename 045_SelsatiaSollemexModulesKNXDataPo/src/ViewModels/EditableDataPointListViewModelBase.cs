@@ -281,7 +281,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
             return Task.CompletedTask;
         }
 
-        public void PasteDataPointsCommandExecuted()
+        public async void PasteDataPointsCommandExecuted()
         {
             IList<ISerializedServiceObject> clipboardItems = ModelSerializer.GetSerializedData<ISerializedServiceObject>(this.clipboard.GetData(this.ClipboardFormatString))
                 .ToList();
@@ -315,11 +315,12 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels
                 Task<MessageDialogCommand> messageDialogCommandTask =
                     this.atLeastOneSourceObjectNotFoundDialog.ShowDialogAsync();
 
-                // Reading .Result blocks the calling thread until the dialog closes. Both a null
+                // Awaiting the dialog waits until it closes without blocking the calling thread. Both a null
                 // result and the Cancel button stop the paste. The command is recognised by
                 // comparing its label with the localized Cancel text.
-                if (messageDialogCommandTask.Result == null ||
-                    messageDialogCommandTask.Result.Label.Equals(Resources.Resources.Cancel))
+                MessageDialogCommand messageDialogCommand = await messageDialogCommandTask;
+                if (messageDialogCommand == null ||
+                    messageDialogCommand.Label.Equals(Resources.Resources.Cancel))
                 {
                     return;
                 }
