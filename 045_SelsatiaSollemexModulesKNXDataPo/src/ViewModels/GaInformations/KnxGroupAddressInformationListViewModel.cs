@@ -281,11 +281,14 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.GaInformations
                 // count.
                 if (result?.DataPointNamesNotChangedBecauseOfDuplicatedDataPoints > 0)
                 {
-                    Window window = new ImportWarning(result.DataPointNamesNotChangedBecauseOfDuplicatedDataPoints);
-                    // The warning is owned by the main window and shown modally, so the import
-                    // task blocks here until it is closed.
-                    window.Owner = Application.Current.MainWindow;
-                    window.ShowDialog();
+                    Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        Window window = new ImportWarning(result.DataPointNamesNotChangedBecauseOfDuplicatedDataPoints);
+                        // The warning is owned by the main window and shown modally, so the import
+                        // task blocks here until it is closed.
+                        window.Owner = Application.Current.MainWindow;
+                        window.ShowDialog();
+                    });
                 }
             }
             catch (TaskCanceledException ex)
