@@ -150,16 +150,15 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.GaInformations
             switch (obj.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    // The cast assumes every new item is a bus data point; any other type throws
-                    // InvalidCastException.
-                    foreach (IKnxDataPointModel dataPoint in obj.NewItems)
+                    // Only new items that are bus data points are observed; other types are skipped.
+                    foreach (IKnxDataPointModel dataPoint in obj.NewItems.OfType<IKnxDataPointModel>())
                     {
                         ObserveDataPoint(dataPoint);
                         AssignGroupAddressInformationViewModels(dataPoint);
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    foreach (IKnxDataPointModel dataPoint in obj.OldItems)
+                    foreach (IKnxDataPointModel dataPoint in obj.OldItems.OfType<IKnxDataPointModel>())
                     {
                         // Removed points keep their property observers; only their usage entries
                         // are cleared.
