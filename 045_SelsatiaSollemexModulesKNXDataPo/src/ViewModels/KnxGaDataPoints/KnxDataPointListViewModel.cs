@@ -270,12 +270,11 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
                 {
                     using (var repository = this.repositoryFactory.CreateRepository())
                     {
-                        // TakeWhile stops at the first id the repository cannot resolve, so every
-                        // entry after it is dropped too, even ones that would resolve; only the
-                        // leading run of found group addresses becomes data points.
+                        // Ids the repository cannot resolve are skipped; every found group
+                        // address becomes a data point.
                         var groupAddressInformationModels = serializedServiceObjects
                           .Select(o => repository.GetById<IGroupAddressInformationModel>(o.Id))
-                          .TakeWhile(groupAddressInformationModel => groupAddressInformationModel != null)
+                          .Where(groupAddressInformationModel => groupAddressInformationModel != null)
                           .ToList();
 
                         if (groupAddressInformationModels.Any())
