@@ -73,8 +73,9 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Associations
         /// </summary>
         public void Clear()
         {
-            // Pending buffered events are kept, so a later RaiseBufferedDeferredChangeEvents still
-            // reports them after this Reset.
+            // Pending buffered events are dropped, so nothing queued before this Reset is reported
+            // after it.
+            ClearBufferedDeferredChangeEvents();
             this.bidirectionalAssociations.Clear();
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
