@@ -107,9 +107,12 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Associations
             if (SubSetCache.ContainsKey(key))
             {
                 IObservableCollection cache = SubSetCache[key];
-                // On a cache hit the caller gets a new ModelCollection synchronized with the
-                // cached subset, not the cached instance itself. A null cache entry gives an empty
-                // collection.
+                // On a cache hit the caller gets the cached subset itself. If the cached entry has
+                // another element type, the caller gets a new ModelCollection synchronized with it.
+                // A null cache entry gives an empty collection.
+                var cachedSubset = cache as IObservableCollection<T>;
+                if (cachedSubset != null)
+                    return cachedSubset;
                 var result = new ModelCollection<T>();
                 if (cache != null)
                 {
