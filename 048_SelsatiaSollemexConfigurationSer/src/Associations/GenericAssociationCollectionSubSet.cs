@@ -104,6 +104,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Associations
         public void Clear()
         {
             associatedObjects.Clear();
+            deferredEventContainer.Clear();
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
