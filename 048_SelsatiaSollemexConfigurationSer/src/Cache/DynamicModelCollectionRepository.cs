@@ -101,8 +101,8 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Cache
 
         public IServiceObject GetServiceObject(IIdObject entityId, string collectionId)
         {
-            // Reads the map without taking the lock, unlike the public lookups.
-            var serviceObjectCollection = GetCachedModelCollectionInternal(collectionId) as IServiceObjectCollection;
+            // Reads the map under the lock, like the public lookups.
+            var serviceObjectCollection = GetCachedModelCollection(collectionId) as IServiceObjectCollection;
             if (serviceObjectCollection != null)
             {
                 return serviceObjectCollection[entityId];
