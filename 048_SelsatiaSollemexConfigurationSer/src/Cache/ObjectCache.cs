@@ -329,10 +329,9 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Cache
 
                 // A device update only leads to a subtree reload when more than 100 pending events
                 // have uris starting with that device. For example, 150 events below one device
-                // cause a reload, while 20 are applied one by one. Prefix matching also counts
-                // sibling uris that share the same leading text.
+                // cause a reload, while 20 are applied one by one.
                 devicesUpdated = devicesUpdated
-                    .Where(device => unhandledEvents.Count(unhandledEvent => unhandledEvent.Uri.StartsWith(device)) > 100)
+                    .Where(device => unhandledEvents.Count(unhandledEvent => unhandledEvent.Uri.StartsWith(device + "/")) > 100)
                     .ToList();
 
                 using(serviceObjectRegistrationBufferingCreator())
@@ -571,8 +570,8 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Cache
                         // Parameter events that fall under an added device, or a device updated in
                         // bulk, are marked processed and dropped, because the device subtree
                         // reload loads their current state.
-                        if(((serviceChangeEvent is ServiceChangeAddEvent) && devicesAdded.Any(device => serviceChangeEvent.Uri.StartsWith(device)))
-                        || ((serviceChangeEvent is ServiceChangeUpdateEvent) && devicesUpdated.Any(device => serviceChangeEvent.Uri.StartsWith(device)))
+                        if(((serviceChangeEvent is ServiceChangeAddEvent) && devicesAdded.Any(device => serviceChangeEvent.Uri.StartsWith(device + "/")))
+                        || ((serviceChangeEvent is ServiceChangeUpdateEvent) && devicesUpdated.Any(device => serviceChangeEvent.Uri.StartsWith(device + "/")))
                         || (serviceChangeEvent is IServiceChangeAddEvent && serviceChangeEvent.CollectionType.Equals(QualifiedName.Association)))
                         {
                             this.processedEvents.Add(serviceChangeEvent.EventId);
