@@ -87,10 +87,11 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Cache
                         continue;
                     }
 
+                    var cat = reader.GetAttribute("cat");
                     var entry = new SimpleSyndicationLink
                     {
                         Qname = QualifiedNameCache.GetOrAdd(qname, q => (QualifiedName)QualifiedNameConverter.ConvertFrom(q)),
-                        Cat = EntityTypeCache.GetOrAdd(reader.GetAttribute("cat"), c => EntityTypeConverter.ConvertFrom(c) as EntityType? ?? EntityType.Content),
+                        Cat = cat == null ? EntityType.Content : EntityTypeCache.GetOrAdd(cat, c => EntityTypeConverter.ConvertFrom(c) as EntityType? ?? EntityType.Content),
                         MediaType = reader.GetAttribute("type"),
                         Uri = reader.GetAttribute("href"),
                         Uaid = reader.GetAttribute("uaid")
