@@ -16,7 +16,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Contracts
         public EntityModelBase(string id, Uri uri, string author, DateTime created, DateTime lastModified)
             : base(id, uri)
         {
-            Author = string.Empty;
+            Author = author;
             Created = created;
             LastModified = lastModified;
         }
