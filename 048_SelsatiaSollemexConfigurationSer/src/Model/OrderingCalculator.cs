@@ -120,7 +120,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Model
 
         public IEnumerator GetEnumerator()
         {
-            return this.items.GetEnumerator();
+            return this.items.Select(item => item.Model).GetEnumerator();
         }
 
         public TModel GetPredecessor(TModel model)
