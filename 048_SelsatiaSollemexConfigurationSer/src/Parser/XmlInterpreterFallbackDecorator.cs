@@ -93,9 +93,8 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
             }
                         
             var templateXmlInterpreter = GetTemplateXml();
-            // If no template could be loaded, GetTemplateXml returns null and this throws; only
-            // GetElements checks for that case.
-            return templateXmlInterpreter.GetAggregatedNode(nodeNames);
+            // If no template could be loaded, GetTemplateXml returns null and null is returned.
+            return templateXmlInterpreter == null ? null : templateXmlInterpreter.GetAggregatedNode(nodeNames);
         }
 
         public System.Collections.Generic.IEnumerable<XElement> GetNodes(string nodeNames)
@@ -106,7 +105,8 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
                 return result;
             }
 
-            return GetTemplateXml().GetNodes(nodeNames);
+            var templateXmlInterpreter = GetTemplateXml();
+            return templateXmlInterpreter == null ? new System.Collections.Generic.List<XElement>() : templateXmlInterpreter.GetNodes(nodeNames);
         }
 
         public string GetNodeValue(params string[] nodeNames)
@@ -117,7 +117,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
             if (string.IsNullOrEmpty(result))
             {
                 var templateXmlInterpreter = GetTemplateXml();
-                result = templateXmlInterpreter.GetNodeValue(nodeNames);
+                result = templateXmlInterpreter == null ? result : templateXmlInterpreter.GetNodeValue(nodeNames);
             }
             return result;
         }
@@ -153,7 +153,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
             }
 
             var templateXmlInterpreter = GetTemplateXml();
-            return templateXmlInterpreter.GetNodeValueWithParent(parentNode, nodeNames);
+            return templateXmlInterpreter == null ? string.Empty : templateXmlInterpreter.GetNodeValueWithParent(parentNode, nodeNames);
         }
 
         public System.Collections.Generic.IEnumerable<string> GetNodeValueCollectionOfParent(string parentNode, string nodeName)
@@ -165,7 +165,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
             }
 
             var templateXmlInterpreter = GetTemplateXml();
-            return templateXmlInterpreter.GetNodeValueCollectionOfParent(parentNode, nodeName);
+            return templateXmlInterpreter == null ? new System.Collections.Generic.List<string>() : templateXmlInterpreter.GetNodeValueCollectionOfParent(parentNode, nodeName);
         }
 
         public void SetNilableNode(string nodeName, string value)
@@ -190,7 +190,13 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
 
         public bool HasNode(string nodeName)
         {
-            return DecoratedInterpreter.HasNode(nodeName) || GetTemplateXml().HasNode(nodeName);
+            if (DecoratedInterpreter.HasNode(nodeName))
+            {
+                return true;
+            }
+
+            var templateXmlInterpreter = GetTemplateXml();
+            return templateXmlInterpreter != null && templateXmlInterpreter.HasNode(nodeName);
         }
         
         public XElement GetNode(string nodeName)
@@ -202,7 +208,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
             }
 
             var templateXmlInterpreter = GetTemplateXml();
-            return templateXmlInterpreter.GetNode(nodeName);            
+            return templateXmlInterpreter == null ? null : templateXmlInterpreter.GetNode(nodeName);            
         }
 
         public void SetNodeAsDateTime(string nodeName, DateTime? dateTime)
@@ -221,7 +227,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
             else
             {
                 var templateXmlInterpreter = GetTemplateXml();
-                return templateXmlInterpreter.GetCustomTypeValue<T>(nodeName);
+                return templateXmlInterpreter == null ? default(T) : templateXmlInterpreter.GetCustomTypeValue<T>(nodeName);
             }
         }
         
