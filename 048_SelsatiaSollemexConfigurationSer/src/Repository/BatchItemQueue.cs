@@ -62,7 +62,8 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
 		{
 			// A child URI is strictly longer and starts with its parent, e.g. "a/b/c" sits under
 			// "a/b".
-			return child.BatchUri.Length > parent.BatchUri.Length && child.BatchUri.StartsWith(parent.BatchUri);
+			return child.BatchUri.Length > parent.BatchUri.Length && child.BatchUri.StartsWith(parent.BatchUri)
+				&& (parent.BatchUri.EndsWith("/") || child.BatchUri[parent.BatchUri.Length] == '/');
 		}
 
 		public void CleanUp()
