@@ -121,6 +121,10 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
                 case NotifyCollectionChangedAction.Reset:
                     // Clears everything, including items that never came from the source.
                     this.Clear();
+                    foreach (var item in ((IEnumerable)sender).OfType<T>())
+                    {
+                        this.Add(item);
+                    }
                     break;
                 // Replace and Move from the source throw here.
                 default:
