@@ -675,9 +675,9 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
             {
                 var key = new EntityOperationKey(model, System.Reflection.MethodBase.GetCurrentMethod());
 
-                // A delete matching any pending key for the same entity (for example a pending
-                // create) cancels it and records nothing, so create-then-delete before saving
-                // never reaches the repository.
+                // A delete matching a pending create for the same entity cancels it and records
+                // nothing, so create-then-delete before saving never reaches the repository; any
+                // other pending operation for the entity is replaced by the delete.
                 if (operations.ContainsKey(key))
                 {
                     // File models under QualifiedName.Files keep their pending operation on a
@@ -692,7 +692,12 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
                         }
                     }
 
+                    bool pendingCreate = operations.Keys.FirstOrDefault(k => k.Equals(key)) is CreateEntityOperationKey;
                     operations.Remove(key);
+                    if (!pendingCreate)
+                    {
+                        operations.Add(key, action);
+                    }
                 }
                 else
                 {
@@ -731,14 +736,15 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
             }
 
             /// <summary>
-            /// Replays every buffered action against the wrapped repository. The list is not
-            /// cleared here, so calling it twice replays the same actions again. Replay order is
+            /// Replays every buffered action against the wrapped repository. The list is cleared
+            /// afterwards, so each action is replayed only once. Replay order is
             /// the dictionary's enumeration order, not guaranteed to be insertion order after
             /// removals.
             /// </summary>
             public void StripDownOperationsToRepository()
             {
                 operations.Values.ForEach(op => op.Invoke());
+                operations.Clear();
             }
             
             public void CreateAddAssociationOperation(IServiceObject model, IServiceObject associatedModel, QualifiedName qualifiedName, Action action)
