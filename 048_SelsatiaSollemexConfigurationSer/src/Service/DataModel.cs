@@ -19,7 +19,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service
         public IEnumerable<Uri> GetChildrenCollectionUrls(XElement dataModel, RestUri parentUri, IEnumerable<QualifiedName> excluding)
         {
             var collections = FilterCollections(
-                ChildrenCollectionsAt(dataModel, parentUri.ParentResourceUrl).Elements(),
+                ChildrenCollectionsAt(dataModel, parentUri.ParentResourceUrl)?.Elements() ?? Enumerable.Empty<XElement>(),
                 excluding);
 
             IList<Uri> collectionsx = new List<Uri>();
