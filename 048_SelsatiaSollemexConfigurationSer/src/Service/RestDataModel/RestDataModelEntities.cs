@@ -395,6 +395,11 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service.RestDataModel
                                                               QualifiedName targetQualifiedName)
       {
          object className;
+         if (!uriStack.Any())
+         {
+            return null;
+         }
+
          // Skips segments that do not convert, such as empty ones from a leading or trailing
          // slash, until a collection name is found.
          do
