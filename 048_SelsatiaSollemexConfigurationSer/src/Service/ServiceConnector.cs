@@ -71,8 +71,8 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service
 
             try
             {
-                // Passes the password field rather than the property, so if Password was never
-                // read the header is built from a null password.
+                // Passes the password field rather than the property; CreateHttpClient reads the
+                // property when the field is still null.
                 var asyncHttpClient = this.CreateHttpClient(credentials, this.User, this.password);
 
                 // The request body is serialized into this stream, so it must stay open until the
@@ -186,10 +186,9 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service
                 throw new ArgumentNullException(nameof(requestCancellationToken));
             }
 
-            // The whole path is URL-encoded, so slashes and other reserved characters are escaped
-            // as well.
-            var url = new Uri(HttpUtility.UrlEncode(uri, Encoding.Default) ?? string.Empty, UriKind.RelativeOrAbsolute);
-            var resourceUri = this.AddBaseUri(url.ToString());
+            // The path is URL-encoded while slashes and the scheme separator are kept as they
+            // are.
+            var resourceUri = this.AddBaseUri(HttpUtility.UrlPathEncode(uri) ?? string.Empty);
 
             var request = (HttpWebRequest)WebRequest.Create(resourceUri);
             // Throws RequestCanceledException here if cancellation came first, before any data is
@@ -252,15 +251,14 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service
                     case WebExceptionStatus.RequestCanceled:
                         throw new RequestCanceledException("Request '" + resourceUri + "' canceled", we);
                     case WebExceptionStatus.ProtocolError:
-                        // The error body is expected to be XML; a body of any other kind throws
-                        // while the message is being built.
+                        // The error body is included as plain text, whatever its format.
                         var response = (HttpWebResponse)we.Response;
                         throw new HttpStatusCodeException(
                             (int)response.StatusCode,
                             string.Format(
                                 "Invalid status code! (POST {0}) - The error was: {1}",
                                 resourceUri,
-                                XDocument.Load(response.GetResponseStream()).Root));
+                                new StreamReader(response.GetResponseStream()).ReadToEnd()));
                     default:
                         // Other network failures propagate as the original WebException, without
                         // being wrapped.
@@ -567,7 +565,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service
             // user keeps the old authorization header.
             if (this.httpClient == null || this.user != clientUser)
             {
-                var byteString = Encoding.ASCII.GetBytes(clientUser + ":" + clientPassword);
+                var byteString = Encoding.ASCII.GetBytes(clientUser + ":" + (clientPassword ?? this.Password));
                 var authenticationHeaderValue =
                     new AuthenticationHeaderValue("Basic", Convert.ToBase64String(byteString));
 
