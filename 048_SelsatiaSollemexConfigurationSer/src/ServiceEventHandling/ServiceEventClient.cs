@@ -148,15 +148,22 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.ServiceEventHandling
       }
       else
       {
-        using (MemoryStream memoryStream = new MemoryStream(eventArgs.Result))
+        try
         {
-          // Events are handled before the timestamp advances. If handling throws, lastSucceeded
-          // stays put and no reconnect is made.
-          XElement responseXml = XElement.Load(memoryStream);
-          ProcessServiceChangeEvents(responseXml);
-          ExtractRecentTimeStamp(responseXml);
-          Reconnect(client);
+          using (MemoryStream memoryStream = new MemoryStream(eventArgs.Result))
+          {
+            // Events are handled before the timestamp advances. If handling throws, lastSucceeded
+            // stays put and the request is still renewed.
+            XElement responseXml = XElement.Load(memoryStream);
+            ProcessServiceChangeEvents(responseXml);
+            ExtractRecentTimeStamp(responseXml);
+          }
         }
+        catch (Exception ex)
+        {
+          Log.Warn("service eventing response could not be handled - trying to reconnect...", ex);
+        }
+        Reconnect(client);
       }
     }
 
@@ -168,8 +175,8 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.ServiceEventHandling
       }
       catch (Exception ex)
       {
-        // The wrapped exception leaves the completion handler, skipping the timestamp update and
-        // the reconnect.
+        // The wrapped exception skips the timestamp update; the completion handler logs it and
+        // reconnects.
         throw new ServiceEventManagerException("Error while processing service change events.", ex);
       }
     }
