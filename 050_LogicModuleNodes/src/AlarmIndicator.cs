@@ -85,11 +85,11 @@ namespace LogicModule.Nodes
 
             // Define and create input/outputs
             BlinkCycle = typeService.CreateTimeSpan("TIMESPAN", "BlinkCycle", TimeSpan.FromSeconds(1));
-            // Only the alarm blink cycle has a one second minimum. The acknowledged cycle has no
-            // lower bound set here.
+            // Both blink cycles have a one second minimum.
             BlinkCycle.MinValue = TimeSpan.FromSeconds(1);
             AcknowledgedBlinkCycle = typeService.CreateTimeSpan(
                 "TIMESPAN", "AckBlinkCycle", TimeSpan.FromSeconds(5));
+            AcknowledgedBlinkCycle.MinValue = TimeSpan.FromSeconds(1);
         }
 
         /// <summary>
