@@ -240,6 +240,7 @@ namespace LogicModule.Nodes
             {
                 if (!activationHandled)
                 {
+                    CancelCurrentDelays();
                     Activate();
                     activationHandled = true;
                 }
