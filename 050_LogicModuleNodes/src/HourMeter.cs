@@ -27,6 +27,8 @@ namespace LogicModule.Nodes
 
         private DateTime? lastUpdateTime;
 
+        private TimeSpan? lastKnownUpTime;
+
         public HourMeter(INodeContext context)
                 : base(context) 
         {
@@ -213,6 +215,7 @@ namespace LogicModule.Nodes
 
         private void Persist(TimeSpan value)
         {
+            this.lastKnownUpTime = value;
             try
             {
                 // Stored as a tick count in invariant culture so that GetUpTime can read it back
@@ -289,15 +292,22 @@ namespace LogicModule.Nodes
                 rawValue = persistanceService.GetValue(this, PersistenceKey);    
             }
             catch(CommunicationException)
-            { }
+            {
+                // A failed read falls back to the last total known to this node.
+                if (this.lastKnownUpTime.HasValue)
+                {
+                    return this.lastKnownUpTime.Value;
+                }
+            }
             
             long ticks;
-            // A missing, unreadable or failed read starts the meter at zero.
+            // A missing or unreadable value, or a failed read with no earlier total, starts the meter at zero.
             if (!long.TryParse(rawValue, out ticks))
             {
                 ticks = 0;
             }
 
+            this.lastKnownUpTime = TimeSpan.FromTicks(ticks);
             return TimeSpan.FromTicks(ticks);
         }
     }
