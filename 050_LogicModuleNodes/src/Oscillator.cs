@@ -187,10 +187,10 @@ namespace LogicModule.Nodes
 					DateTime nextTokenTime;
 
 					//Calculate risingedgetime with cycletiemLeftWhenReactivating
-					if (cycleTimeLeftWhenReactivating.Value < Phase.Value)
+					if (cycleTimeLeftWhenReactivating.Value < Cycle.Value.Subtract(Phase.Value))
 					{
 						nextTokenAction = HandleRisingEdge;
-						// Resuming with less time left than Phase means the output is in its
+						// Resuming with less time left than Cycle minus Phase means the output is in its
 						// falling half, so the next event is a rising edge after exactly the time
 						// left. Example: Cycle 10s, Phase 5s, 3s left gives a rising edge 3s from
 						// now.
@@ -396,7 +396,7 @@ namespace LogicModule.Nodes
 					{
 						// When the last rising edge is already past, the time left is the rest of
 						// the current cycle. Example: Cycle 10s, rising edge 4s ago gives 6s left,
-						// which Activate treats as the on half when Phase is above 6s.
+						// which Activate treats as the on half when Phase is at least 4s.
 						cycleTimeLeftWhenReactivating = Cycle.Value.Subtract(schedulerService.Now.ToUniversalTime().Subtract(risingEdgeTime.Value));
 					}
 				}
