@@ -56,8 +56,8 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess
                 var sb = new StringBuilder();
                 var buffer = new byte[2048];
 
-                // The loop ends once GetBody reports a complete body, or once Dispose sets the
-                // flag, in which case an empty string is returned.
+                // The loop ends once GetBody reports a complete body, once the peer closes the
+                // connection, or once Dispose sets the flag, in which case an empty string is returned.
                 while (body.Length == 0 && !disposed)
                 {
                     var length = sslStream.Read(buffer, 0, buffer.Length);
@@ -65,6 +65,10 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess
                     // length == 0 means the peer closed the connection, which is the only way a
                     // body without Content-Length or chunking is accepted.
                     body = GetBody(sb.ToString(), length == 0);
+                    if (length == 0)
+                    {
+                        break;
+                    }
                     Thread.Sleep(100);
                 }
 
