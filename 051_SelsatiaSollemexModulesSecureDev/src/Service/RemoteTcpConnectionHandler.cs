@@ -127,6 +127,12 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
                 {
                     bytesRead = netStream.Read(data, 0, data.Length);
                 }
+                catch (ObjectDisposedException)
+                {
+                    // The local client was closed while reading, which counts as the local side closing.
+                    DelayedCloseConnection(true);
+                    break;
+                }
                 catch (IOException ioException)
                 {
                     var socketException = ioException.InnerException as SocketException;
@@ -166,7 +172,8 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
                     // next read.
                     var dataToSend = new byte[bytesRead];
                     Array.Copy(data, 0, dataToSend, 0, bytesRead);
-                    if (!connection.SendSync(dataToSend, 10000))
+                    var remote = connection;
+                    if (remote == null || !remote.SendSync(dataToSend, 10000))
                     {
                         // A failed send counts as the remote side closing.
                         DelayedCloseConnection(false);
