@@ -175,9 +175,14 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
       {
         // The blocking Connect runs in the background and is not awaited; this method polls its
         // result every 250 ms so cancellation can end the wait early.
-        Task.Run(() => connectionResult = this.Connect(connectorId, authenticationKey), cancellation.Token);
+        var connectTask = Task.Run(() => connectionResult = this.Connect(connectorId, authenticationKey), cancellation.Token);
         while (connectionResult == null)
         {
+          if (connectTask.IsFaulted)
+          {
+            throw connectTask.Exception.GetBaseException();
+          }
+
           cancellation.Token.ThrowIfCancellationRequested();
           await Task.Delay(250, cancellation.Token);
         }
