@@ -28,6 +28,8 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
 
     private readonly IDiscoveringEventArgsFactory deviceDiscoveryEventArgsFactory;
 
+    private readonly object ssdpClientLock = new object();
+
     private ISdaSsdpClient ssdpClient;
 
     public SdaDeviceDiscoveryClient(
@@ -88,7 +90,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
         if (!this.Started)
         {
           // Start already runs Discover in the background; the direct call below may also create
-          // the SSDP client, and the two are not synchronized.
+          // the SSDP client, and creation is synchronized so only one is made.
           this.Start();
         }
 
@@ -118,11 +120,14 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
     private void Discover(IPAddress address = null)
     {
       // The SSDP client is created on first use; later calls reuse it until Dispose.
-      if (this.ssdpClient == null)
+      lock (this.ssdpClientLock)
       {
-        this.ssdpClient = this.createSdaSsdpClient(this.sdaClient.Value);
-        this.ssdpClient.SsdpEvent += this.SsdpClientOnSsdpEvent;
-        this.ssdpClient.Start();
+        if (this.ssdpClient == null)
+        {
+          this.ssdpClient = this.createSdaSsdpClient(this.sdaClient.Value);
+          this.ssdpClient.SsdpEvent += this.SsdpClientOnSsdpEvent;
+          this.ssdpClient.Start();
+        }
       }
 
       this.ssdpClient?.Discover(address);
