@@ -32,6 +32,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
         private readonly Func<string, ICryptographyHelper> cryptographyHelperCreator;
         private readonly IProjectPasswordService projectPasswordService;
         private readonly ICurrentProjectProvider projectProvider;
+        private bool authorizationKeyUndecryptable;
 
         public SdaPersistenceService(ICurrentProjectProvider currentProjectProvider, IRepositoryFactory repoFactory, IEventAggregator eventAggregator, Func<string, ICryptographyHelper> cryptographyHelperCreator, IProjectPasswordService projectPasswordService)
         {
@@ -97,7 +98,10 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
                 systemSettings.IsSdaActive = this.IsSdaActive;
                 systemSettings.SdaAutoConnect = this.SdaAutoConnect;
                 systemSettings.SdaShortConnectorId = this.SdaShortConnectorId;
-                systemSettings.SdaAuthorizationKey = this.GetEncryptedAuthenticationKey();
+                if (!this.authorizationKeyUndecryptable || this.SdaAuthorizationKey != "invalid")
+                {
+                    systemSettings.SdaAuthorizationKey = this.GetEncryptedAuthenticationKey();
+                }
                 systemSettings.SdaAuthorizationKeyName = this.SdaAuthorizationKeyName;
                 systemSettings.SdaDeviceName = this.SdaDeviceName;
 
@@ -187,6 +191,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
         /// </summary>
         private string GetDecryptedAuthenticationKey(string rawAuthenticationKey)
         {
+            this.authorizationKeyUndecryptable = false;
             try
             {
                 var key = this.GetPassword(this.projectPasswordService.GetCachedPassword());
@@ -195,6 +200,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
             catch (CryptographicException)
             {
                 Log.Error("The given authentication key from project can not be decrypted. Reason: the value may not be entrypted before.");
+                this.authorizationKeyUndecryptable = true;
                 return "invalid";
             }
         }
