@@ -131,6 +131,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
             finally
             {
                 StopDiscovery();
+                (this.sdaHttpClient as IDisposable)?.Dispose();
             }
         }
 
@@ -244,11 +245,13 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
                 {
                     this.ssdpSocket = ((UdpServerWrapper)this.client.CreateUdpSocket()).UdpServer;
 
-                    // When the open fails, the socket field stays set even though it is not open.
-                    // IsListening then reports true, and later Start calls skip re-creation.
+                    // When the open fails, the socket is disposed and the field is cleared, so
+                    // IsListening reports false and later Start calls create a new socket.
                     if (!this.ssdpSocket.OpenSync(SsdpDefaultAddress, SsdpPort, 10000u))
                     {
                         Log.Info(string.Format("SSDP server creation failed for {0}.", SsdpDefaultAddress));
+                        this.ssdpSocket.Dispose();
+                        this.ssdpSocket = null;
                         return;
                     }
 
@@ -283,7 +286,6 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
             {
                 this.ssdpSocket.OnDataHandler -= HandleSsdpMessage;
                 this.ssdpSocket.Dispose();
-                (this.sdaHttpClient as IDisposable)?.Dispose();
                 this.ssdpSocket = null;
             }
         }
