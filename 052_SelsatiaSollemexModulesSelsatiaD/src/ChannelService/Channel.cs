@@ -130,7 +130,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService
                                           Enabled = deviceChannelInstanceData.Enabled,
                                           Visible = deviceChannelInstanceData.Visible,
                                           SortIndex = string.Format("{0}{1}", deviceChannelInstanceData.Name, new string('1', i)),
-                                          DataPoints = DataPointFactory.Create(deviceChannelInstanceData, deviceDescriptionReader, channelTemplate, definitions)
+                                          DataPoints = DataPointFactory.Create(deviceChannelInstanceData, deviceDescriptionReader, channelTemplate, definitions).ToList()
                                       };
                         yield return channel;
                     }
