@@ -283,7 +283,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService
                                              Visible = deviceChannelInstanceData.Visible,
                                              SortIndex = string.Format("{0}{1}", deviceChannelInstanceData.Name, new string('1', i)),
                                              Index = i,
-                                             DataPoints = DataPointFactory.Create(deviceChannelInstanceData, deviceDescriptionReader, channelTemplate, definitions)
+                                             DataPoints = DataPointFactory.Create(deviceChannelInstanceData, deviceDescriptionReader, channelTemplate, definitions).ToList()
                                          };
                     }
                 }
