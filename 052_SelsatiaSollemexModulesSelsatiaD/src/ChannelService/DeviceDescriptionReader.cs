@@ -174,8 +174,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService
 
     public IEnumerable<Device> GetDevices()
     {
-      // Physical devices come first, then sub devices. Both calls re-read every description file,
-      // so enumerating this twice parses everything again.
+      // Physical devices come first, then sub devices. Both calls read the description files only
+      // once and return the buffered devices afterwards.
       foreach (var physicalDevice in this.GetPhysicalDevices())
       {
         yield return physicalDevice;
@@ -189,8 +189,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService
 
     public IEnumerable<PhysicalDevice> GetPhysicalDevices()
     {
-      // Each call parses all files again and appends to the same list. A second call on the same
-      // device objects would hit duplicate keys, and new device objects would add duplicates.
+      // The files are parsed only while no physical device has been buffered; later calls return
+      // the same list.
+      if (this.physicalDevices.Count == 0)
       foreach (var doc in this.deviceDescriptions.GetDeviceDefinitionFile())
       {
         // Files without a deviceDefinition root element add no physical device.
@@ -202,8 +203,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ChannelService
 
     public IEnumerable<SubDevice> GetSubDevices()
     {
-      // Like GetPhysicalDevices, a repeated call appends the sub devices again instead of
-      // returning a cached result.
+      // Like GetPhysicalDevices, a repeated call returns the buffered sub devices instead of
+      // parsing the files again.
+      if (this.logicalDevices.Count == 0)
       foreach (var doc in this.deviceDescriptions.GetDeviceDefinitionFile())
       {
         this.GetSubDevices(doc);
