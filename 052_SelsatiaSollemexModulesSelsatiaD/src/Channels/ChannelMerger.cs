@@ -30,12 +30,6 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Channels {
           if (channelFromProject == null) {
             continue;
           }
-          // A disabled device channel leaves the project channel and its data points untouched, so
-          // enabled state only ever changes here from true to true.
-          if (!channelFromDevice.Enabled) {
-            continue;
-          }
-
           UpdateChannelModel(channelFromProject, channelFromDevice, repository);
           UpdateDeviceDataPoints(channelFromProject, deviceDataPointsFromDevice, repository);
         }
