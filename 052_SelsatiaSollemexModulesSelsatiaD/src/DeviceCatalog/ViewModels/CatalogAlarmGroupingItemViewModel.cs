@@ -198,11 +198,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
             // longer drives connection updates.
             devicePropertyObserver?.Dispose();
 
-            // The connection is fetched only when DeviceId changes, so a device that is already
-            // paired gets no connection here until its id changes.
+            // The connection is fetched here for a device that is already paired, and again
+            // whenever its DeviceId changes.
             if (deviceModel != null)
                 devicePropertyObserver = PropertyObserverFactory.CreateStatic(alarmDevice,
                     () => alarmDevice.DeviceId, _ => UseCurrentConnection());
+            if (!As2NotPaired())
+                UseCurrentConnection();
         }
 
         private void UseCurrentConnection()
