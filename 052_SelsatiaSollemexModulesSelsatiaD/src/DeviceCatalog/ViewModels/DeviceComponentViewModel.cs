@@ -72,14 +72,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
 
         public string DeviceInformation { get; private set; }
         /// <summary>
-        /// Unlike the constructor, this does not check for missing product information and throws
-        /// when it is null.
+        /// Like the constructor, this returns null when the model has no product information.
         /// </summary>
         public string DragDropMessage
         {
             get
             {
-                return this.model.ProductInformation.ProductName;
+                return this.model.ProductInformation != null ? this.model.ProductInformation.ProductName : null;
             }
         }
 
