@@ -84,8 +84,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Services
         }
 
         /// <summary>
-        /// For each kept id, deletes every other package of the same device type, which leaves one
-        /// package per type. Ids of other types are left alone.
+        /// For each kept id, deletes every package of the same device type that is not itself kept.
+        /// Ids of other types are left alone.
         /// </summary>
         private void RemoveUnnecessaryProjectPackages(IRepository repository, params string[] keptPackages)
         {
@@ -95,7 +95,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Services
 
                 // The matches are copied with ToList first because deleting files changes the
                 // mapping collection while the loop runs.
-                foreach (var removedPackage in this.packageMapping.Value.Where(pack => !pack.PackageId.Equals(packageId) && DevicePackageIdBuilder.GetType(pack.PackageId).Equals(packageType)).ToList())
+                foreach (var removedPackage in this.packageMapping.Value.Where(pack => !keptPackages.Contains(pack.PackageId) && DevicePackageIdBuilder.GetType(pack.PackageId).Equals(packageType)).ToList())
                 {
                     this.projectDevicePackageService.DeletePackage(removedPackage.FileModel, repository);
                 }
@@ -168,8 +168,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DevicePackage.Services
         {
             // Cleared before refilling so that mappings from the previous project do not remain;
             // this also registers a new observer on the new project's file collection.
-            this.packageMapping.Value.Clear();
-            this.packageMapping.Value.AddRange(this.GetCurrentPackageMapping());
+            if (this.packageMapping.IsValueCreated)
+            {
+                this.packageMapping.Value.Clear();
+                this.packageMapping.Value.AddRange(this.GetCurrentPackageMapping());
+            }
         }
 
         private void HandleProjectClosed(SelsatiaEventArgs eventArgs)
