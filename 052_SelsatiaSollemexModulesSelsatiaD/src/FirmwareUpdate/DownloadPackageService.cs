@@ -89,11 +89,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
                     if (this.newlyDownloadedPackages.ContainsKey(devicePackageInformation))
                     {
                         Task<IPackageDeviceModel> inProgressDownloadTask = this.newlyDownloadedPackages[devicePackageInformation];
-                        // Only running or completed tasks are reused. A faulted or cancelled task
+                        // Only pending or completed tasks are reused. A faulted or cancelled task
                         // leaves package null, so a fresh download is started below and replaces
                         // the entry.
-                        if (inProgressDownloadTask.Status == TaskStatus.Running ||
-                            inProgressDownloadTask.Status == TaskStatus.RanToCompletion)
+                        if (!inProgressDownloadTask.IsFaulted &&
+                            !inProgressDownloadTask.IsCanceled)
                         {
                             package = await inProgressDownloadTask.ConfigureAwait(false);
                         }
