@@ -196,7 +196,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
         private void DeviceDiscoveryManagerOnStateEvent(object sender, StateEventEventArgs stateEventEventArgs)
         {
             // Discovery events may arrive concurrently; the lock keeps the check-then-add from
-            // adding one device twice, though the add itself is dispatched and runs later.
+            // adding one device twice, and the dispatched add checks again under the same lock.
             lock (this.discoveryMutex)
             {
                 // SingleOrDefault throws if two items share a device id, so duplicates must never
@@ -207,7 +207,16 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
                 // condition are appended.
                 if (stateEventEventArgs.Online && item == null && this.addCondition(stateEventEventArgs.Device))
                 {
-                    Dispatch.Action(() => this.Items.Add(this.firmwareUpdateItemModelCreator(stateEventEventArgs.Device)));
+                    Dispatch.Action(() =>
+                    {
+                        lock (this.discoveryMutex)
+                        {
+                            if (!this.Items.Any(existing => existing.DeviceId.Equals(stateEventEventArgs.Device.Uid)))
+                            {
+                                this.Items.Add(this.firmwareUpdateItemModelCreator(stateEventEventArgs.Device));
+                            }
+                        }
+                    });
                 }
             }
         }
