@@ -105,8 +105,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.Observer
         public override void Dispose()
         {
             base.Dispose();
-            initialize?.Dispose();
             connection.OnValueChanged -= DatapointChanged;
+            if (initialize != null && initialize.IsCompleted)
+            {
+                initialize.Dispose();
+            }
         }
 
         /// <summary>
