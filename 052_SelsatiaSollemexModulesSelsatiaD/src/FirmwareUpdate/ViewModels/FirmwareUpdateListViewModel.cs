@@ -105,7 +105,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.ViewModels
         }
         public Visibility MessageVisibility { get; set; }
 
-        public Task StartUpdate()
+        public async Task StartUpdate()
         {
             // Only items whose CanUpdate is true are updated; CanStartUpdate uses the same filter,
             // so the command stays disabled when this list would be empty.
@@ -117,21 +117,19 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.ViewModels
                 throw new Exception("No items marked for download");
             }
 
-            ValidateFirmwareUpdateHints(firmwareUpdateItemViewModels);
+            commandFromDialogCalled = true;
+            await ValidateFirmwareUpdateHints(firmwareUpdateItemViewModels);
 
-            // The constructor sets this flag to true and ContinueUpdating sets it true again;
-            // nothing shown here clears it.
+            // The flag stays true unless a hint dialog was closed without ContinueUpdating.
             if (commandFromDialogCalled)
             {
                 // Devices behind an SDA need explicit consent; a decline returns a completed task
                 // and starts nothing.
                 if (CheckForSdaConnectedDevicesAndGetUserResponse(firmwareUpdateItemViewModels))
                 {
-                    return StartUpdateAsyncInternal(firmwareUpdateItemViewModels);
+                    await StartUpdateAsyncInternal(firmwareUpdateItemViewModels);
                 }
             }
-
-            return Task.CompletedTask;
         }
         public void HandleConnectDeviceDirectly()
         {
@@ -153,7 +151,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.ViewModels
                TaskContinuationOptions.ExecuteSynchronously);
         }
 
-        private void ValidateFirmwareUpdateHints(IEnumerable<IFirmwareUpdateItemViewModel> firmwareUpdateItemViewModels)
+        private async Task ValidateFirmwareUpdateHints(IEnumerable<IFirmwareUpdateItemViewModel> firmwareUpdateItemViewModels)
         {
             // Sorting by firmware version descending before DistinctBy keeps the item with the
             // highest current version per device type, so each type yields one hint lookup rather
@@ -166,9 +164,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.ViewModels
 
                 if (hintMessage != null)
                 {
-                    // The hint dialog is shown without awaiting it, so the code below runs while
-                    // the dialog may still be open.
-                    ShowUpdateAdvices(hintMessage).ShowDialogAsync();
+                    // The hint dialog is awaited; only ContinueUpdating sets the flag back to true.
+                    commandFromDialogCalled = false;
+                    await ShowUpdateAdvices(hintMessage).ShowDialogAsync();
+                    if (!commandFromDialogCalled)
+                    {
+                        return;
+                    }
                 }
             }
         }
