@@ -164,9 +164,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
 
                 // The template, or else the last dot segment of the type URN, is formatted with 1
                 // as its argument. For example, a template "Switch{0}" gives "Switch1", which is
-                // passed to the validator for uniqueness. With no template and no type URN, the
-                // Split call throws.
-                var logicalName = nameValidator.CreateLogicalName(logicalTestNames, string.Format(dataPoint.LogicalNameTemplate ?? dataPoint.TypeUrn.Split('.').Last(), 1));
+                // passed to the validator for uniqueness. With no template and no type URN, an
+                // empty name is passed.
+                var logicalName = nameValidator.CreateLogicalName(logicalTestNames, string.Format(dataPoint.LogicalNameTemplate ?? dataPoint.TypeUrn?.Split('.').Last() ?? string.Empty, 1));
                 // A null result falls back to a name based on the entity name, and the failure is
                 // logged.
                 if (logicalName != null)
