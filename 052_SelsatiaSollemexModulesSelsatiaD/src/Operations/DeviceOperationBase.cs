@@ -416,7 +416,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
       var versionObvobexApplicationsDefinition = CreateVersionInformation("obvobex.applications", () => versions.Applications);
       var versionObvobexAlarmComponentsDefinition = CreateVersionInformation("obvobex.alarmComponents", () => versions.AlarmComponents);
       var versionObvobexFunctionsDefinition = CreateVersionInformation("obvobex.functions", () => versions.Functions);
-      var versionObvobexComponentsDefinition = CreateVersionInformation("obvobex.components", () => versions.AlarmComponents);
+      var versionObvobexComponentsDefinition = CreateVersionInformation("obvobex.components", () => versions.Components);
 
       // Argument order must match the DeviceVersionInformations constructor; missing versions are
       // passed as null.
