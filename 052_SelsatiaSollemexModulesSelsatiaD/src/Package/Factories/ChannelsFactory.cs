@@ -146,10 +146,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
                         hostChannelNumber: chlNum ) );
                 }
 
-                // The next host channel number is the count of channels resolved so far, not that
-                // count plus one. For example, if the first definition yields 3 numbered channels,
-                // the next definition starts from host number 3.
-                chlNum = resolvedChannels.Count;
+                // The next host channel number is the count of channels resolved so far plus one.
+                // For example, if the first definition yields 3 numbered channels, the next
+                // definition starts from host number 4.
+                chlNum = resolvedChannels.Count + 1;
             }
 
             return resolvedChannels;
