@@ -567,7 +567,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
             var rawParameter = rawModel as RawDefinitionsModel.ComponentParameterChannelModel;
             var modelParameter = rawModel as RawDefinitionsModel.ComponentParameterDefaultModel;
 
-            if (packageParameter != null && (rawParameter != null || modelParameter != null) && UpdateFloat(packageModel, rawModel, dependenciesFactory, parameterDatapointviewFilterFactory))
+            if (packageParameter != null && (rawParameter != null || modelParameter != null) && UpdateChannel(packageModel, rawModel, dependenciesFactory, parameterDatapointviewFilterFactory))
             {
                 packageParameter.ConfigurationEstimate = TimeSpan.FromMilliseconds(rawParameter?.ConfEstMilliSec ?? modelParameter?.ConfEstMilliSec ?? 0);
                 packageParameter.ConfigOnlyWhenChanged = rawParameter?.ConfigOnlyWhenChanged ?? modelParameter?.ConfigOnlyWhenChanged ?? false;
@@ -592,7 +592,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
             var rawParameter = rawModel as RawDefinitionsModel.ComponentParameterChannelRefModel;
             var modelParameter = rawModel as RawDefinitionsModel.ComponentParameterDefaultModel;
 
-            if (packageParameter != null && (rawParameter != null || modelParameter != null) && UpdateFloat(packageModel, rawModel, dependenciesFactory, parameterDatapointviewFilterFactory))
+            if (packageParameter != null && (rawParameter != null || modelParameter != null) && UpdateChannelRef(packageModel, rawModel, dependenciesFactory, parameterDatapointviewFilterFactory))
             {
                 packageParameter.ConfigurationEstimate = TimeSpan.FromMilliseconds(rawParameter?.ConfEstMilliSec ?? modelParameter?.ConfEstMilliSec ?? 0);
                 packageParameter.ConfigOnlyWhenChanged = rawParameter?.ConfigOnlyWhenChanged ?? modelParameter?.ConfigOnlyWhenChanged ?? false;
