@@ -79,6 +79,30 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories.Definitions
         /// </summary>
         private IDictionary<string, T> VerifyNecessaryDefinitions<T>(params object[] args) => args.SingleOrDefault(arg => arg is IDictionary<string, T>) as IDictionary<string, T>;
 
+        private static bool HasBaseCycle(IReadOnlyCollection<Channel> rawModels, Channel rawModel)
+        {
+            var visited = new HashSet<string>();
+            var current = rawModel;
+            while (current != null && !string.IsNullOrWhiteSpace(current.BaseTypeUrn))
+            {
+                if (!visited.Add(current.Urn))
+                {
+                    return true;
+                }
+
+                var baseUrn = current.BaseTypeUrn;
+                var matches = rawModels.Where(model => baseUrn.Equals(model.Urn)).Take(2).ToArray();
+                if (matches.Length != 1)
+                {
+                    return false;
+                }
+
+                current = matches[0];
+            }
+
+            return false;
+        }
+
         private IDictionary<string, IChannelDefinition> CreateChannelDefinitions(IDictionary<string, IDataPointDefinition> dataPoints, IReadOnlyCollection<Channel> rawModels)
         {
             var result = new Dictionary<string, IChannelDefinition>();
@@ -89,7 +113,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories.Definitions
         /// <summary>
         /// Recursion builds the base channel before the derived one. The ContainsKey check stops a
         /// channel from being built twice when several channels share a base. A channel whose base
-        /// chain loops back to itself has no stopping point here.
+        /// chain loops back on itself is logged and left out.
         /// </summary>
         private void CreateChannelDefinition(IDictionary<string, IChannelDefinition> channels, IDictionary<string, IDataPointDefinition> dataPoints, IReadOnlyCollection<Channel> rawModels, Channel rawModel)
         {
@@ -105,9 +129,15 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories.Definitions
             {
                 // The base must match exactly one raw entry. An ambiguous base is rejected the
                 // same way as a missing one.
-                if (rawModels.Count(model => model.Urn.Equals(rawModel.BaseTypeUrn)).Equals(1))
+                if (HasBaseCycle(rawModels, rawModel))
                 {
-                    CreateChannelDefinition(channels, dataPoints, rawModels, rawModels.Single(model => model.Urn.Equals(rawModel.BaseTypeUrn)));
+                    Log.Warn($"Channel {rawModel.Urn} is not recognized because its base chain loops back on itself.");
+                    return;
+                }
+
+                if (rawModels.Count(model => rawModel.BaseTypeUrn.Equals(model.Urn)).Equals(1))
+                {
+                    CreateChannelDefinition(channels, dataPoints, rawModels, rawModels.Single(model => rawModel.BaseTypeUrn.Equals(model.Urn)));
                 }
                 else
                 {
