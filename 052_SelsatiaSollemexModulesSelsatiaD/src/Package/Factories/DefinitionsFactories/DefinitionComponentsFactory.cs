@@ -280,6 +280,31 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories.Definitions
         }
 
         /// <summary>
+        /// Checks whether the base type chain starting at the given raw model leads into a cycle.
+        /// </summary>
+        /// <param name="rawModels">The array of <see cref="RawDefinitionsModel.Component"/> instances, that could be read in.</param>
+        /// <param name="rawModel">The <see cref="RawDefinitionsModel.Component"/> to start from.</param>
+        /// <returns><c>true</c> if a base URN is reached twice, otherwise <c>false</c>.</returns>
+        private static bool HasCyclicBase(RawDefinitionsModel.Component[] rawModels, RawDefinitionsModel.Component rawModel)
+        {
+            var visited = new HashSet<string>();
+            var current = rawModel;
+
+            while (current != null && !string.IsNullOrWhiteSpace(current.BaseTypeUrn))
+            {
+                if (!visited.Add(current.Urn ?? string.Empty))
+                {
+                    return true;
+                }
+
+                var baseTypeUrn = current.BaseTypeUrn;
+                current = rawModels.FirstOrDefault(model => baseTypeUrn.Equals(model.Urn));
+            }
+
+            return false;
+        }
+
+        /// <summary>
         /// Creates a collection of <see cref="IComponentDefinition"/> by using the given enumeration of <seealso cref="RawDefinitionsModel.Component"/>.
         /// </summary>
         /// <param name="channels">The collection of <see cref="IChannelDefinition"/>s, that might be a base of a <see cref="IComponentChannelDefinition"/> or extension.</param>
@@ -358,13 +383,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories.Definitions
 
             if (!ancestor.Updated)
             {
-                // Throws if any raw model has a null Urn, because Equals is called on each Urn.
-                RawDefinitionsModel.Component rawAncestorComponent = rawModels.FirstOrDefault(rm => rm.Urn.Equals(rawModel.BaseTypeUrn));
+                // Equals is called on the base URN, which is known to be set here.
+                RawDefinitionsModel.Component rawAncestorComponent = rawModels.FirstOrDefault(rm => rawModel.BaseTypeUrn.Equals(rm.Urn));
                 
                 if (rawAncestorComponent != null)
                 {
-                    // Recursion goes up the base chain. A cycle of base URNs is not guarded here,
-                    // because Updated is set only after the recursive call returns.
+                    // Recursion goes up the base chain. No cycle of base URNs reaches here: the
+                    // first pass leaves out every component whose base chain loops.
                     UpdateComponentDefinition(components, channels, channelTemplates, rawModels, rawAncestorComponent);
                 }
                 else
@@ -402,13 +427,13 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories.Definitions
                     // Exactly one raw model must carry the base URN. With zero or with two or more
                     // matches, the component is skipped, so a duplicated base URN rejects every
                     // component that derives from it.
-                    if (rawModels.Count(model => model.Urn.Equals(rawModel.BaseTypeUrn)) == 1)
+                    if (rawModels.Count(model => rawModel.BaseTypeUrn.Equals(model.Urn)) == 1 && !HasCyclicBase(rawModels, rawModel))
                     {
                         // Builds the base first so that its definition is already in the
                         // dictionary when it is read below. The ContainsKey guard at the top of
                         // the recursive call stops a base from being built twice when several
                         // components share it.
-                        this.CreateComponentDefinition(components, channels, channelTemplates, rawModels, rawModels.Single(model => model.Urn.Equals(rawModel.BaseTypeUrn)));
+                        this.CreateComponentDefinition(components, channels, channelTemplates, rawModels, rawModels.Single(model => rawModel.BaseTypeUrn.Equals(model.Urn)));
                     }
                     else
                     {
@@ -496,23 +521,23 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories.Definitions
             IDictionary<string, IPackageParameterModelBase> result = new Dictionary<string, IPackageParameterModelBase>();
 
             // Ancestor and template parameters are cloned so that later updates never change the
-            // shared base definitions. If both sources contain the same key, Dictionary.Add
-            // throws.
-            ConcatParameters(ancestorParameters, templateParameters)?.Where(kvp => ParameterValidations.All(validation => validation.Invoke(kvp.Value))).ForEach(kvp => result.Add(kvp.Key, (IPackageParameterModelBase)kvp.Value.Clone()));
+            // shared base definitions. If both sources contain the same key, the ancestor entry
+            // is kept.
+            ConcatParameters(ancestorParameters, templateParameters)?.Where(kvp => ParameterValidations.All(validation => validation.Invoke(kvp.Value))).ForEach(kvp => { if (!result.ContainsKey(kvp.Key)) { result.Add(kvp.Key, (IPackageParameterModelBase)kvp.Value.Clone()); } });
 
             // Own parameters that reuse an inherited Id are skipped here; instead, the inherited
             // clone is updated in place by the loop below. For example, if the ancestor has ids
             // {a, b} and the raw model has {b, c}, the result holds clone a, clone b updated from
             // raw b, and new c.
             new List<IPackageParameterModelBase>(rawModel.Parameter.Select(model => ((IParameterFactory)parameterFactory).Create(model, null)))
-                .Where(originParam => !result.ContainsKey(originParam.Id) && ParameterValidations.All(validation => validation.Invoke(originParam)))
+                .Where(originParam => ParameterValidations.All(validation => validation.Invoke(originParam)) && !result.ContainsKey(originParam.Id))
                 .ForEach(originParam => result.Add(originParam.Id, originParam));
 
             // Only ancestor parameters receive overrides. Template parameters that the raw model
             // redefines are neither replaced nor updated.
             foreach (var ancestorParameter in ancestorParameters?.Values ?? new IPackageParameterModelBase[0])
             {
-                var clonedParameter = rawModel.Parameter.FirstOrDefault(param => param.Id.Equals(ancestorParameter.Id));
+                var clonedParameter = rawModel.Parameter.FirstOrDefault(param => param.Id != null && param.Id.Equals(ancestorParameter.Id));
                 if (clonedParameter != null)
                 {
                     // This indexer cannot miss: an ancestor parameter that failed validation was
@@ -614,7 +639,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories.Definitions
         {
             // This stays lazy and unevaluated. It is used only when the sub-component defines no
             // own restrictions, so a missing ancestor gives null restrictions.
-            var componentRestrictionDefinitions = ancestorSubComponent?.Restrictions.Select(entry => (IComponentRestrictionDefinition) entry.Clone());
+            var componentRestrictionDefinitions = ancestorSubComponent?.Restrictions?.Select(entry => (IComponentRestrictionDefinition) entry.Clone());
             var restrictions = rawSubComponent.Restrictions.Select(CreateComponentRestrictionDefiniton).ToArray();
             var result = new PackageDefinitionsModel.SubComponent
             {
@@ -623,7 +648,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories.Definitions
                 DefaultIcon = rawSubComponent.DefaultIcon ?? ancestorSubComponent?.DefaultIcon ?? definitionComponent?.DefaultIcon ?? 1,
                 Type = rawSubComponent.Type ?? ancestorSubComponent?.Type ?? default(SubComponentType),
                 Count = rawSubComponent.Count ?? ancestorSubComponent?.Count ?? 1,
-                Max = rawSubComponent.Max ?? ancestorSubComponent?.Count ?? 1,
+                Max = rawSubComponent.Max ?? ancestorSubComponent?.Max ?? 1,
                 Channels = CreateComponentChannelsDefinition(rawSubComponent, channels, null, (IComponentBase)ancestorSubComponent ?? definitionComponent),
                 ChannelReferences = CreateComponentChannelReferencesDefinition(rawSubComponent, (IComponentBase)ancestorSubComponent ?? definitionComponent),
                 Parameter = CreateComponentParametersDefinition(rawSubComponent, (ancestorSubComponent?.Parameter ?? definitionComponent?.Parameter)?.ToDictionary(pr => pr.Key, pr => (IPackageParameterModelBase)pr.Value.Clone())),
@@ -754,9 +779,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories.Definitions
             // The ancestor set is cloned so that Update does not change the template's shared
             // instance.
             var result = (IPackageParameterSetsModel)packageParameterSetsModel?.Clone();
-            // Throws when the raw channel has no parameter sets, because the caller passes null
-            // through ?.ToArray() and Where is then called on null.
-            IRawParameterSet[] parameterSets = rawParameterSets.Where(rawParameterSet => ParameterSetValidations.All(validation => validation.Invoke(rawParameterSet))).ToArray();
+            // When the raw channel has no parameter sets, the caller passes null through
+            // ?.ToArray(), which is treated as an empty array.
+            IRawParameterSet[] parameterSets = (rawParameterSets ?? new IRawParameterSet[0]).Where(rawParameterSet => ParameterSetValidations.All(validation => validation.Invoke(rawParameterSet))).ToArray();
 
             if (result != null)
             {
