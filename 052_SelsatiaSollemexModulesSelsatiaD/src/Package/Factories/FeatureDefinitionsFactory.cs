@@ -152,7 +152,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
         /// Uses ordinal, case-sensitive string equality. When several mappings share a TypeUrn, the
         /// first one in flattened package order wins.
         /// </summary>
-        private PackageChannelMapping GetMatchingChannelMapping(string mappingTypeUrn, PackageChannelMapping[] channelMappings) => channelMappings.FirstOrDefault(mapping => mapping.TypeUrn.Equals(mappingTypeUrn));
+        private PackageChannelMapping GetMatchingChannelMapping(string mappingTypeUrn, PackageChannelMapping[] channelMappings) => channelMappings.FirstOrDefault(mapping => string.Equals(mapping.TypeUrn, mappingTypeUrn));
 
         private IEnumerable<IPackageFeaturedChannel> CreateFeaturedChannels(IEnumerable<IRawFeaturedChannel> rawFeaturedChannels)
         {
