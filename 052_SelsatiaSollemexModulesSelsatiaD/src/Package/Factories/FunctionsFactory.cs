@@ -123,7 +123,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
 
                 // Parameters with a blank Id are dropped, and for duplicate Ids the first one is
                 // kept.
-                if (!modelParameters.ContainsKey(parameterPackageModelBase.Id) && !string.IsNullOrWhiteSpace(parameterPackageModelBase.Id))
+                if (!string.IsNullOrWhiteSpace(parameterPackageModelBase.Id) && !modelParameters.ContainsKey(parameterPackageModelBase.Id))
                     modelParameters.Add(parameterPackageModelBase.Id, parameterPackageModelBase);
             }
 
@@ -155,7 +155,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
 
                     IPackageFunctionChannelModel channel = ResolveFunctionChannel(packageId, index++, baseChannel, functionChannel, 
                                                                                   deviceChannelList.OfType<IPackageFunctionChannelModel>()
-                                                                                                   .FirstOrDefault(channelModel => channelModel.Id.Equals(channelModel.Id)), 
+                                                                                                   .FirstOrDefault(channelModel => channelModel.Id.Equals(channelKey)), 
                                                                                   functionParameterSets, functionGenericParameters, functionGroups);
 
                     if (channel != null)
