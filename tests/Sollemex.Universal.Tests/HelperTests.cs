@@ -69,6 +69,13 @@ namespace Selsatia.Sollemex.Universal.Tests
         }
 
         [Fact]
+        public void NavigationQueryLosesOnlyTheSkippedParameter()
+        {
+            Assert.Equal("DeviceView?deviceid=5", UriQuery.CreateFrom("DeviceView?deviceid=5&id=5", "id"));
+            Assert.Equal("BuildingZoomView?id=5", UriQuery.CreateFrom("BuildingZoomView?selectedId=5&id=5", "selectedId"));
+        }
+
+        [Fact]
         public void ValuesConvertToAndFromTheirCultureText()
         {
             var german = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
