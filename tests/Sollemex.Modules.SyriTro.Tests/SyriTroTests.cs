@@ -232,6 +232,12 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 
 			Assert.Same(dinner, ((NextBuildingZoomTileProviderBase)scenes).GetNext(kitchen, light));
 			Assert.Same(evening, ((NextBuildingZoomTileProviderBase)scenes).GetNext(kitchen, dinner));
+
+			// With no scene left in any room, the walk ends once it has gone round the building.
+			rooms.Setup(r => r.GetNeighborAssociation(kitchen, light)).Returns((IServiceObject)null);
+			rooms.Setup(r => r.GetChildAssociations(living)).Returns(new IServiceObject[0]);
+			rooms.Setup(r => r.GetParentLocation(It.IsIn(kitchen, living))).Returns(building);
+			Assert.Null(((NextBuildingZoomTileProviderBase)scenes).GetNext(kitchen, light));
 		}
 
 		[Fact]
