@@ -14,6 +14,7 @@ using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Core.Contracts.Assistant;
 using Selsatia.Sollemex.Core.Contracts.Buildings;
 using Selsatia.Sollemex.Core.Contracts.Channel;
+using Selsatia.Sollemex.Core.Contracts.Commissioning;
 using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.DataPoints;
 using Selsatia.Sollemex.Core.Contracts.Device;
@@ -24,6 +25,7 @@ using Selsatia.Sollemex.Core.Contracts.Package.DeviceFeatures;
 using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.Projects;
 using Selsatia.Sollemex.Core.Contracts.ProjectSettings.ViewModels;
+using Selsatia.Sollemex.Core.Contracts.SlotDefinitions;
 using Selsatia.Sollemex.Core.EndUserDoc.Report;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Contracts.Services;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels;
@@ -33,11 +35,13 @@ using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentsAndConsumer;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.General;
 using Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.SceneConfiguration;
+using Selsatia.Sollemex.Modules.SyriTro.Commissioning;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.Models;
 using Selsatia.Sollemex.Modules.SyriTro.Contracts.ViewModels;
 using Selsatia.Sollemex.Modules.SyriTro.Operations;
 using Selsatia.Sollemex.Modules.SyriTro.Services;
 using Selsatia.Sollemex.Modules.SyriTro.ViewModels;
+using Selsatia.Sollemex.Modules.Visualization.Contracts.Service;
 using Selsatia.Sollemex.Universal;
 using Selsatia.Sollemex.Universal.Collections;
 using Selsatia.Sollemex.Universal.Infrastructure;
@@ -238,6 +242,24 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 			rooms.Setup(r => r.GetChildAssociations(living)).Returns(new IServiceObject[0]);
 			rooms.Setup(r => r.GetParentLocation(It.IsIn(kitchen, living))).Returns(building);
 			Assert.Null(((NextBuildingZoomTileProviderBase)scenes).GetNext(kitchen, light));
+		}
+
+		[Fact]
+		public void CommissioningPassesOverAGroupChannelThatSeveralVisualizationsShow()
+		{
+			// SyriTroModuleRegistry: the evaluator that picks the channel of a group of associated objects for the commissioning.
+			builder.RegisterType<DualTecChannelEvaluator>().As<IMostAppropriateAssociatedObjectEvaluator>();
+			IObservableCollection<IFunctionModel> Functions(params IFunctionModel[] functions) => new SelsatiaObservableCollection<IFunctionModel>(functions);
+			var (group, featured) = (Mock.Of<IChannelModel>(c => c.SlotId == "group" && c.EntityName == "Weather"), Mock.Of<IChannelModel>());
+			var slot = Mock.Of<ISlotModelBase>(s => s.SlotChannels == new[] { Mock.Of<ISlotChannelModel>(ch => ch.Id == "op" && ch.CreateFunction.OverChannelId == "group" && ch.CreateFunction.FunctionUrn == "urn:vis") });
+			var component = Mock.Of<IComponentModel>(c => c.SlotDefinitions.FindSlots(null) == new[] { slot });
+			MockOf<IComponentService>().Setup(s => s.GetHostingComponent(group)).Returns(component);
+			MockOf<ISlotConnectionService>().Setup(s => s.GetSelectedOperationId<ISlotHostModel>(component, slot)).Returns("op");
+			var functions = MockOf<IFunctionService>();
+			functions.Setup(s => s.GetAssociatedFunctions(group)).Returns(Functions(Mock.Of<IFunctionModel>(f => f.Urn == "urn:vis"), Mock.Of<IFunctionModel>(f => f.Urn == "urn:vis")));
+			functions.Setup(s => s.GetAssociatedFunctions(featured)).Returns(Functions(Mock.Of<IFunctionModel>(f => f.AssignmentType == DataAssignmentType.Feature && f.AssignmentSelection == DataAssignmentSelection.FirstConnection)));
+
+			Assert.Same(featured, Container.Resolve<IMostAppropriateAssociatedObjectEvaluator>().Evaluate(group, featured));
 		}
 
 		[Fact]
