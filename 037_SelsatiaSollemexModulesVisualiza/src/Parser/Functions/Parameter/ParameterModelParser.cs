@@ -267,8 +267,8 @@ namespace Selsatia.Sollemex.Modules.Visualization.Parser.Functions.Parameter
         /// </returns>
         public IEnumerable<Tuple<IParameterModel, bool>> EvaluateUnusedParameters(IParameterModelBaseList parameters)
         {
-            // One tuple is added per dependency, so a parameter with two dependencies appears
-            // twice, each with its own unused result.
+            // One tuple is added per parameter; with several dependencies their unused results
+            // are combined into a single flag.
             IList<Tuple<IParameterModel, bool>> unusedList = new List<Tuple<IParameterModel, bool>>();
 
             // Evaluate each parameter condition
@@ -277,9 +277,9 @@ namespace Selsatia.Sollemex.Modules.Visualization.Parser.Functions.Parameter
                 // Check if we actually have dependencies to handle
                 if (param.Dependencies.Any())
                 {
+                    var onlyOnce = true;
                     foreach (var dependency in param.Dependencies)
                     {
-                        var onlyOnce = true;
                         // Dependency targets are matched by id with an ordinal, case-sensitive
                         // comparison.
                         var dependencyModel = parameters.FirstOrDefault(
@@ -302,9 +302,9 @@ namespace Selsatia.Sollemex.Modules.Visualization.Parser.Functions.Parameter
                             // result as a match.
                             onlyOnce = false;
                         }
-
-                        unusedList.Add(new Tuple<IParameterModel, bool>(param, onlyOnce));
                     }
+
+                    unusedList.Add(new Tuple<IParameterModel, bool>(param, onlyOnce));
                 }
                 else
                 {
