@@ -73,10 +73,10 @@ namespace Selsatia.Sollemex.Modules.Commissioning.Models
 				// is missing, Value is read from the default entry.
 				var appDataResetParameter = model.Parameters.SingleOrDefault(x => x.Key.Equals("AppDataReset"));
 				var appDataResetValue = appDataResetParameter.Value;
-				// The reset runs only when the parameter is present and converts to true.
-				// Convert.ToBoolean throws on text other than "True" or "False", and that ends the
-				// download through the catch.
-				if (appDataResetValue != null && Convert.ToBoolean(appDataResetValue))
+				// The reset runs only when the parameter is present, not empty (null), and converts
+				// to true. Convert.ToBoolean throws on other text than "True" or "False", and that
+				// ends the download through the catch.
+				if (!string.IsNullOrEmpty(appDataResetValue) && Convert.ToBoolean(appDataResetValue))
 				{
 					connection.ClearAppData();
 				}

@@ -98,12 +98,12 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
                 })
                 .Register(this);
 
-            // The constructor reads the parameter only if it exists. The AppDataReset getter does
-            // not check for the key.
+            // The constructor reads the parameter only if it exists, as does the AppDataReset
+            // getter. An empty value stands for null.
             if (this.model.Parameters.ContainsKey("AppDataReset"))
             {
-                 appDataReset = Convert.ToBoolean(
-                    this.model.Parameters.SingleOrDefault(x => x.Key.Equals("AppDataReset")).Value);
+                 var storedValue = this.model.Parameters.SingleOrDefault(x => x.Key.Equals("AppDataReset")).Value;
+                 appDataReset = "".Equals(storedValue) ? (bool?)null : Convert.ToBoolean(storedValue);
             }
         }
 
@@ -152,10 +152,14 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         {
             get
             {
-                // Re-read from Model.Parameters on every get, so changes made through the model
-                // show up after NotifyParametersChanged. Convert.ToBoolean treats a null value as
-                // false.
-                appDataReset = Convert.ToBoolean(Model.Parameters["AppDataReset"]);
+                // Re-read from Model.Parameters on every get when the key exists, so changes made
+                // through the model show up after NotifyParametersChanged. Convert.ToBoolean treats
+                // a null value as false.
+                if (Model.Parameters.ContainsKey("AppDataReset"))
+                {
+                    var storedValue = Model.Parameters["AppDataReset"];
+                    appDataReset = "".Equals(storedValue) ? (bool?)null : Convert.ToBoolean(storedValue);
+                }
                 return appDataReset;
             }
             set
