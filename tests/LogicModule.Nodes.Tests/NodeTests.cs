@@ -171,6 +171,20 @@ namespace LogicModule.Nodes.Tests
 		}
 
 		[Fact]
+		public void HourMeterKeepsItsTotalWhenReadingItBrieflyFails()
+		{
+			var persistence = new FlakyPersistence();
+			var meter = new HourMeter(new NodeContext().Add<ITypeService>(new TypeService()).Add<ISchedulerService>(scheduler).Add<IPersistenceService>(persistence));
+			meter.Startup();
+			Run(meter, () => meter.Input.Value = true);
+			scheduler.Advance(TimeSpan.FromHours(1));
+			persistence.ReadFails = true;
+			Run(meter, () => meter.Input.Value = false);
+			Assert.Equal(TimeSpan.FromHours(1), meter.Output.Value);
+			Assert.Equal(TimeSpan.FromHours(1).Ticks.ToString(), persistence.GetValueUnfailing(meter, "currentHourmeterValue"));
+		}
+
+		[Fact]
 		public void ShadingFollowsTheSunInScope()
 		{
 			var shading = new ShadingRollerShutters(context);
@@ -246,6 +260,19 @@ namespace LogicModule.Nodes.Tests
 			stairway.HasWarningTime.Value = "Yes";
 			stairway.WarningTime.Value = TimeSpan.FromSeconds(20);
 			Assert.Equal("The warning time must be shorter than the on time.", stairway.Validate("en").Message);
+		}
+
+		private class FlakyPersistence : IPersistenceService
+		{
+			private readonly PersistenceService values = new PersistenceService();
+
+			public bool ReadFails { get; set; }
+
+			public string GetValue(ILogicNode node, string key) => ReadFails ? throw new CommunicationException("no answer") : values.GetValue(node, key);
+
+			public string GetValueUnfailing(ILogicNode node, string key) => values.GetValue(node, key);
+
+			public void SetValue(ILogicNode node, string key, string value) => values.SetValue(node, key, value);
 		}
 	}
 }
