@@ -105,6 +105,32 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Tests
 			repository.Verify(r => r.Update(settings.Object), Times.Once);
 		}
 
+		[Fact]
+		public void HttpGet_ReturnsWhenTheDeviceClosesTheConnectionBeforeTheBodyIsComplete()
+		{
+			var replies = new Queue<string>(new[] { "HTTP/1.1 200 Connection established\r\n\r\n", "HTTP/1.1 200 OK\r\nContent-Length: 100\r\n\r\n<root>" });
+			var stream = new Mock<ISslStream>();
+			stream.Setup(s => s.Read(It.IsAny<byte[]>(), 0, It.IsAny<int>()))
+				.Returns((byte[] buffer, int offset, int count) =>
+				{
+					// The proxy's answer, then the device's headers and a part of its body; then the device closes.
+					if (replies.Count == 0) return 0;
+					var reply = replies.Dequeue();
+					return System.Text.Encoding.UTF8.GetBytes(reply, 0, reply.Length, buffer, 0);
+				});
+			var client = new SdaHttpClient(Mock.Of<ISdaApiClient>(), (tcp, leaveOpen) => stream.Object, (host, port) => Mock.Of<ITcpClient>());
+			try
+			{
+				var get = System.Threading.Tasks.Task.Run(() => client.Get(new Uri("http://device.local/description.xml")));
+				Assert.True(get.Wait(5000), "Get still reading after the device closed the connection");
+				Assert.Equal(string.Empty, get.Result);
+			}
+			finally
+			{
+				client.Dispose();
+			}
+		}
+
 		private static SecureString Secure(string text)
 		{
 			var secure = new SecureString();
