@@ -73,6 +73,14 @@ namespace Selsatia.Sollemex.Core.Project.Tests
 			var dialog = new ProjectCreationResultViewModel(conversion.Details, string.Empty, (mismatch, packageId) => new UnknownEntryViewModel(mismatch, packageId, null), null, null);
 			var offline = Assert.Single(dialog.FailedEntries);
 			Assert.Equal(new[] { "1.1.5", "Line 1", "Bus Scan Report Remark Offline" }, new[] { offline.BusAddress, offline.Line, offline.Remark });
+
+			// An offline device on no bus line, in a scan whose devices carry no ids, is reported with an empty line.
+			const string Unlined = "{ \"ProjectSettings\": { \"Name\": \"Scan\", \"VisualizationSettings\": true }, \"TypedElements\": [ ], " +
+				"\"Devices\": [ { \"PackageId\": \"a\" }, { \"PackageId\": \"b\" } ], \"OfflineComponents\": [ { \"BusAddress\": \"1.1.6\", \"RefIds\": [ ] } ] }";
+			conversion = this.container.Resolve<ProjectConverter.Json.IJsonFactory>().CreateModel(new MemoryStream(Encoding.UTF8.GetBytes(Unlined)));
+			Assert.Equal(ConversionResultEnum.PartialSuccess, conversion.Result);
+			offline = Assert.Single(new ProjectCreationResultViewModel(conversion.Details, string.Empty, (mismatch, packageId) => new UnknownEntryViewModel(mismatch, packageId, null), null, null).FailedEntries);
+			Assert.Equal(new[] { "1.1.6", string.Empty }, new[] { offline.BusAddress, offline.Line });
 		}
 
 		[Fact]
