@@ -84,6 +84,16 @@ namespace Selsatia.Sollemex.Core.Project.Tests
 		}
 
 		[Fact]
+		public void DeviceImportTakesASettingGivenAsNullAsNotGiven()
+		{
+			const string Scan = "{ \"ProjectSettings\": { \"Name\": \"Scan\", \"VisualizationSettings\": true, \"TimerSettings\": null }, \"TypedElements\": [ ] }";
+
+			var conversion = this.container.Resolve<ProjectConverter.Json.IJsonFactory>().CreateModel(new MemoryStream(Encoding.UTF8.GetBytes(Scan)));
+			Assert.Equal(ConversionResultEnum.Success, conversion.Result);
+			Assert.Contains(conversion.Details.Information, detail => detail.Content<string>() == "TimerSettings was not given and set to default.");
+		}
+
+		[Fact]
 		public async Task TerminalImportRefusesAnUnreadableFileAndAnUnsupportedTerminalVersion()
 		{
 			var unreadable = await this.Import("no export", service => service.CreateProjectFromTerminal);
