@@ -25,6 +25,9 @@ namespace Selsatia.BaseSystem.Tests
             Assert.Equal(RestUriParser.ResourceType.Collection, collection.Type);
             Assert.Equal(new[] { "devices", "0A" }, new[] { collection.UriPart, collection.ParentId });
             Assert.Equal(new[] { "projects", "devices" }, RestUriParser.ParseCollectionNames("/service/configuration/projects/$0A/devices"));
+            var unformatted = RestUriParser.GetAddressedResourceInfo("templates/my-device.xml");
+            Assert.Equal(RestUriParser.ResourceType.Unformatted, unformatted.Type);
+            Assert.Equal(new[] { "my-device", "xml" }, new[] { unformatted.UriPart, unformatted.Representation });
         }
 
         [Fact]
