@@ -194,6 +194,40 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Tests
         }
 
         [Fact]
+        public void RepositoryWithNewItems_SavesEachChangeOnce_AndDeletesAnUpdatedEntity()
+        {
+            var metadata = this.fixture.Container.Resolve<IMetadataConfigurationServiceManager>();
+            var projectId = Guid.NewGuid().ToString();
+            metadata.CreateProject(ClientFixture.Project(projectId, "NewItems"));
+            this.fixture.Settings.ServiceUri = $"http://127.0.0.1:{metadata.GetPort(projectId)}/service/configuration/";
+            var createRepository = this.fixture.Container.Resolve<Func<Dictionary<OperationType, List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>>, Action<IRepository>, IRepository>>();
+            var restDataModel = this.fixture.Container.Resolve<IRestDataModel>();
+            var parts = $"projects/${projectId}/projectparts";
+            var part = new TestPart(IdObject.CreateNewId(parts)) { EntityName = "Part" };
+
+            using (var repository = new Repository.RepositoryWithCurrentCreatedItemsDecorator(createRepository(new Dictionary<OperationType, List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>>(), null), restDataModel))
+            {
+                repository.Create(new TestProject(new IdObject("projects/$" + projectId, projectId)) { EntityName = "NewItems" });
+                repository.SaveChanges(false);
+                repository.Create(part);
+                repository.SaveChanges("created");
+                var collection = this.fixture.Container.Resolve<IObjectCacheFacade>().GetModelCollection(parts);
+
+                var cached = repository.GetById<TestPart>(part.Id);
+                cached.EntityName = "Renamed";
+                repository.Update(cached);
+                repository.SaveChanges("renamed");
+                Assert.Equal("Renamed", collection.OfType<TestPart>().Single().EntityName);
+
+                cached.EntityName = "Renamed again";
+                repository.Update(cached);
+                repository.Delete(cached);
+                repository.SaveChanges("deleted");
+                Assert.Empty(collection);
+            }
+        }
+
+        [Fact]
         public void Undo_OfASavedBatch_TakesTheEntityOutOfTheCache_AndRedoBringsItBack()
         {
             var metadata = this.fixture.Container.Resolve<IMetadataConfigurationServiceManager>();
