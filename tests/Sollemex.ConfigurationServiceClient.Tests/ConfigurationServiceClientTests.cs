@@ -304,6 +304,46 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Tests
             Assert.True(received.Wait(TimeSpan.FromSeconds(10)));
         }
 
+        [Fact]
+        public void EntityChange_StillArrivesThroughTheLongPoll_AfterHandlingAReplyFailed()
+        {
+            var metadata = this.fixture.Container.Resolve<IMetadataConfigurationServiceManager>();
+            var projectId = Guid.NewGuid().ToString();
+            metadata.CreateProject(ClientFixture.Project(projectId, "Failed"));
+            this.fixture.Settings.ServiceUri = $"http://127.0.0.1:{metadata.GetPort(projectId)}/service/configuration/";
+            var createRepository = this.fixture.Container.Resolve<Func<Dictionary<OperationType, List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>>, Action<IRepository>, IRepository>>();
+            var manager = this.fixture.Container.Resolve<Interfaces.ServiceEventHandling.IServiceEventManager>();
+            var client = this.fixture.Container.Resolve<Interfaces.ServiceEventHandling.IServiceEventClient>();
+            var received = new ManualResetEventSlim();
+            var failed = false;
+            var part = new TestPart(IdObject.CreateNewId($"projects/${projectId}/projectparts")) { EntityName = "Part" };
+            var raise = client.ResponseHandle;
+            client.ResponseHandle = xml =>
+            {
+                // The first reply that carries the part fails to be handled, as a parser that throws would.
+                if (xml.ToString().Contains(part.Id.Id) && !failed)
+                {
+                    failed = true;
+                    throw new InvalidOperationException("not handled");
+                }
+                if (xml.ToString().Contains(part.Id.Id))
+                    received.Set();
+                raise(xml);
+            };
+
+            manager.SubscribeCollection($"projects/${projectId}/projectparts", true);
+            using (var repository = createRepository(new Dictionary<OperationType, List<Tuple<Predicate<IServiceObject>, Action<IServiceObject, IRepository>>>>(), null))
+            {
+                repository.Create(new TestProject(new IdObject("projects/$" + projectId, projectId)) { EntityName = "Failed" });
+                repository.SaveChanges(false);
+                repository.Create(part);
+                repository.SaveChanges("created");
+            }
+
+            Assert.True(received.Wait(TimeSpan.FromSeconds(10)));
+            Assert.True(failed);
+        }
+
         /// <summary>
         /// The operation link of the undo stack entry that the program's undo and redo buttons use.
         /// </summary>
