@@ -198,6 +198,36 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			repository.Verify(r => r.Create(It.IsAny<IDeviceDataPointModel>()), Times.Exactly(2));
 		}
 
+		/// <summary>
+		/// Merging the user data read back from a device: a Sonos channel the user disabled on the device is disabled in the
+		/// project too, and takes the device's name and its data points' switches.
+		/// </summary>
+		[Fact]
+		public async Task ChannelMerge_TakesAChannelDisabledOnTheDeviceWithItsNameAndDataPoints()
+		{
+			var fromDevice = Mock.Of<IChannelModel>(c => c.Id == new IdObject("devices/d/channels/c", "c") && c.TypeUrn == "de.selsatia.schema.channels.Sonos.Audio"
+				&& c.EntityName == "Kitchen" && !c.Enabled && c.Visible);
+			var pointFromDevice = Mock.Of<IDeviceDataPointModel>(d => d.Id == new IdObject("devices/d/channels/c/datapoints/p", "p") && !d.Enabled);
+			var inProject = new Mock<IChannelModel>();
+			inProject.SetupAllProperties();
+			inProject.Object.Enabled = true;
+			var pointInProject = new Mock<IDeviceDataPointModel>();
+			pointInProject.SetupAllProperties();
+			pointInProject.Object.Id = pointFromDevice.Id;
+			pointInProject.Object.Enabled = true;
+			repository.Setup(r => r.GetCachedModelById<IChannelModel>("c")).Returns(inProject.Object);
+			repository.Setup(r => r.GetChildren<IDeviceDataPointModel>(inProject.Object, QualifiedName.DeviceDataPoints)).Returns(new[] { pointInProject.Object });
+			var userData = new Mock<IUserDataRepository>();
+			userData.Setup(u => u.GetEntities<IChannelModel>()).ReturnsAsync(new[] { fromDevice });
+			userData.Setup(u => u.GetEntities<IDeviceDataPointModel>()).ReturnsAsync(new[] { pointFromDevice });
+
+			await new Channels.ChannelMerger().Execute(repository.Object, userData.Object, Device("D"));
+
+			Assert.Equal(("Kitchen", false), (inProject.Object.EntityName, inProject.Object.Enabled));
+			Assert.False(pointInProject.Object.Enabled);
+			repository.Verify(r => r.Update(inProject.Object));
+		}
+
 		private static IPackageChannelModel PackageChannel(string name, ObvobexHintEnum hint, int count, params IPackageDataPointModel[] dataPoints)
 		{
 			return Mock.Of<IPackageChannelModel>(c => c.LogicalNameTemplate == name && c.ObvobexHint == hint && c.Count == count && c.Index == 4 && c.DataPoints == dataPoints);
