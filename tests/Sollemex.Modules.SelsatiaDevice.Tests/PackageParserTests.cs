@@ -131,6 +131,29 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			Assert.True(dataPoint.Read);
 		}
 
+		/// <summary>
+		/// A channel listed after a channel repeated by its count takes the next host number, so no two channels of the
+		/// sub device share an object id.
+		/// </summary>
+		[Fact]
+		public void AChannelAfterACountedChannelTakesTheNextHostNumberSoNoTwoChannelsShareAnObjectId()
+		{
+			var package = OnlinePackage(DeviceDefinition.Replace("<channel Name='Broken'", "<channel Name='Base' TypeURN='urn:test:channel:base' /><channel Name='Broken'"), Definitions);
+
+			Assert.Equal(new[] { ("Input 1", 1), ("Input 2", 2), ("Base", 3) }, Assert.Single(package.SubDevices).Channels.Select(channel => (channel.Name, channel.ObjectId)));
+		}
+
+		private IPackageDeviceModel OnlinePackage(string deviceDefinition, string definitions)
+		{
+			return Factory.CreateOnlineDevice(
+				Zip(("versions.xml", "<components><component name='obvobex.devicedefinition' version='1.0' /></components>"),
+					("device.xml", "<obvobexDeviceDefinition><name Value='Test actuator' /></obvobexDeviceDefinition>"),
+					("applications.xml", "<applications><application type='devicestack' /></applications>"),
+					("deviceDefinition.xml", deviceDefinition),
+					("definitions.xml", definitions)),
+				Mock.Of<Core.Contracts.Discovery.IDiscoveredDeviceModel>(d => d.PackageId == "GITEST01-1.2.3-1" && d.FirmwareVersion == new Version(1, 2, 3) && d.HardwareVersion == "1"));
+		}
+
 		[Fact]
 		public void APackageFileOfAReleasedFirmwareIsRefusedWithoutAValidSignatureWhileASpecialPackageNeedsNone()
 		{
