@@ -143,6 +143,19 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			Assert.Equal(new[] { ("Input 1", 1), ("Input 2", 2), ("Base", 3) }, Assert.Single(package.SubDevices).Channels.Select(channel => (channel.Name, channel.ObjectId)));
 		}
 
+		/// <summary>
+		/// Definitions holding a channel without URN and a channel that names itself as its base: both are left out, the
+		/// package's other channels are still read.
+		/// </summary>
+		[Fact]
+		public void ChannelDefinitionsWithoutUrnOrBasedOnThemselvesAreLeftOutAndTheOtherChannelsRead()
+		{
+			var package = OnlinePackage(DeviceDefinition.Replace("<channel Name='Broken'", "<channel Name='Loop' TypeURN='urn:test:channel:loop' /><channel Name='Broken'"),
+				Definitions.Replace("</channels>", "<channel><channelName>NoUrn</channelName></channel><channel><urn>urn:test:channel:loop</urn><baseTypeUrn>urn:test:channel:loop</baseTypeUrn></channel></channels>"));
+
+			Assert.Equal(new[] { "Input 1", "Input 2" }, Assert.Single(package.SubDevices).Channels.Select(channel => channel.Name));
+		}
+
 		private IPackageDeviceModel OnlinePackage(string deviceDefinition, string definitions)
 		{
 			return Factory.CreateOnlineDevice(
