@@ -291,7 +291,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
                                 // Distinct removes actuators reached through more than one
                                 // consumer, so each pair is produced once per sensor.
                                 return FindConnectedActuators(repository, connectedConsumers)
-                                    .Distinct();
+                                    ?.Distinct();
                             }
                         }
                     }
@@ -356,7 +356,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Commissioning
                     ?.ToArray();
             return childChannels
                 ?.FirstOrDefault(channel =>
-                    channel.SlotId.Equals(channelSlotId));
+                    channel.SlotId?.Equals(channelSlotId) == true);
         }
 
         private IEnumerable<IChannelviewModel> FindConnectedConsumers(IRepository repository,

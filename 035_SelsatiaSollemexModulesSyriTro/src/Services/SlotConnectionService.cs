@@ -707,7 +707,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             // id equals the channel type id or the channel type URNs are equal.
             return createFunctions.Concat(supportedFunctions).Where(fun =>
                 channelviewModel.Urn.Equals(fun.FunctionUrn)
-                && (channelviewModel.ChannelTypeId.Equals(fun.FunctionId) || channelviewModel.ChannelTypeUrn.Equals(fun.ChannelTypeUrn)));
+                && (channelviewModel.ChannelTypeId?.Equals(fun.FunctionId) == true || channelviewModel.ChannelTypeUrn.Equals(fun.ChannelTypeUrn)));
         }
 
         private void SetSelectedOperationId<TSlotHost>(TSlotHost slotHostModel, ISlotModelBase previousSlotModel, IRepository repository, string selectedOperationId = null)
@@ -727,8 +727,8 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
             {
                 // Slots are deactivated before others are activated, so a channel that is switched
                 // off by one slot and on by another ends enabled.
-                DeactivateSlots(repository, slotHostModel, activationResult.InactiveSlots?.ToArray());
-                ActivateSlots(repository, slotHostModel, activationResult.ActiveSlots?.ToArray());
+                DeactivateSlots(repository, slotHostModel, activationResult.InactiveSlots?.ToArray() ?? Array.Empty<ISlotDeactivation>());
+                ActivateSlots(repository, slotHostModel, activationResult.ActiveSlots?.ToArray() ?? Array.Empty<ISlotActivation>());
                 repository.Update(slotHostModel);
             }
         }
