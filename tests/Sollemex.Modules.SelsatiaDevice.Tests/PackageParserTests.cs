@@ -109,15 +109,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 		[Fact]
 		public void AnOnlinePackageIsReadThroughTheRegisteredParsersIntoSubDevicesWithTheirDefinedChannels()
 		{
-			var discovered = Mock.Of<Core.Contracts.Discovery.IDiscoveredDeviceModel>(d => d.PackageId == "GITEST01-1.2.3-1" && d.FirmwareVersion == new Version(1, 2, 3) && d.HardwareVersion == "1");
-
-			var package = Factory.CreateOnlineDevice(
-				Zip(("versions.xml", "<components><component name='obvobex.devicedefinition' version='1.0' /></components>"),
-					("device.xml", "<obvobexDeviceDefinition><name Value='Test actuator' /></obvobexDeviceDefinition>"),
-					("applications.xml", "<applications><application type='devicestack' /></applications>"),
-					("deviceDefinition.xml", DeviceDefinition),
-					("definitions.xml", Definitions)),
-				discovered);
+			var package = OnlinePackage(DeviceDefinition, Definitions);
 
 			Assert.Equal("GITEST01-1.2.3-1", package.PackageId);
 			Assert.Equal("Test actuator", package.Name);
