@@ -66,10 +66,15 @@ namespace Selsatia.Sollemex.Core.DevicePackage
             // their place; for example, template "a.$auto$.b" with variable "a.7.b" rebuilds
             // "a.7.b".
             var templateParts = template.Split(templatePartsToFind, System.StringSplitOptions.None);
-            var templateMatch = Regex.Match(variable, "^" + string.Join(@"(\d+)", templateParts.Select(Regex.Escape)) + "$");
-            var variableParts = templateMatch.Success
-               ? templateMatch.Groups.OfType<Group>().Skip(1).Select(group => group.Value).ToArray()
-               : FindReplacement.Matches(variable).OfType<Match>().OrderBy(match => match.Index).Select(match => match.Value).ToArray();
+            // A variable of the template's shape, with digits in place of the tokens, is what the
+            // interleave would rebuild from its own digit groups.
+            var templateMatch = Regex.Match(variable, "^" + string.Join(@"\d+", templateParts.Select(Regex.Escape)) + "$");
+            if (templateMatch.Success)
+            {
+               return templateMatch.Value;
+            }
+
+            var variableParts = FindReplacement.Matches(variable).OfType<Match>().OrderBy(match => match.Index).Select(match => match.Value).ToArray();
             // If the template starts with a token, the digits must come first in the interleave;
             // otherwise the literal text does.
             var stringStacks = Replacements.Any(rep => template.IndexOf(rep, System.StringComparison.InvariantCulture) == 0) ?
