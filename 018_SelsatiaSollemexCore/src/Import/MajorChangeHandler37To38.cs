@@ -31,7 +31,6 @@ namespace Selsatia.Sollemex.Core.Import
 		private readonly IPortalPasswordReEncrypter portalPasswordChangeHandler;
 
 		private static readonly System.ComponentModel.TypeConverter SystemTypeConverter = TypeDescriptor.GetConverter(typeof(SystemTypeEnum));
-		private static readonly System.ComponentModel.TypeConverter UserTypeConverter = TypeDescriptor.GetConverter(typeof(BuiltInUserTypes));
 
 		/// <summary>
 		/// Maps each application to the EntityName of its project setting. Its values are also the

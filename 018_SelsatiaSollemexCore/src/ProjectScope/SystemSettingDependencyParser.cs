@@ -2,7 +2,6 @@ namespace Selsatia.Sollemex.Core.ProjectScope
 {
 	using System;
 	using System.Collections.Generic;
-	using System.ComponentModel;
 	using System.Linq;
 	using System.Xml.Linq;
 
@@ -44,12 +43,6 @@ namespace Selsatia.Sollemex.Core.ProjectScope
 		private const string AttributeSelection = "selection";
 
 		private const string AttributeName = "name";
-
-		private static readonly TypeConverter ProjectTypeConverter = TypeDescriptor.GetConverter(typeof(ProjectType));
-
-		private static readonly TypeConverter SystemTypeConverter = TypeDescriptor.GetConverter(typeof(SystemTypeEnum));
-
-		private static readonly TypeConverter ApplicationTypeConverter = TypeDescriptor.GetConverter(typeof(ApplicationType));
 
 		private ISystemDependencySystemEntry[]? systems;
 
