@@ -81,14 +81,14 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels.DeviceDataPoints
         {            
             // Observation is set up before the initial fill, so channels added from here on go
             // through the OnAddChannel handler rather than being missed.
-            ObserveChannelCollection(physicalDeviceModel, repository, viewModels, host, channelCollection, subDevice);
+            ObserveChannelCollection(physicalDeviceModel, viewModels, host, channelCollection, subDevice);
 
             //Add Datapoints from channel collection
             AddDataPointsFromChannelCollection(physicalDeviceModel, channelCollection, repository, viewModels,
                     subDevice, host);
         }
                
-        private void ObserveChannelCollection(IDeviceModel physicalDeviceModel, IRepository repository, 
+        private void ObserveChannelCollection(IDeviceModel physicalDeviceModel,
            SelsatiaObservableCollection<IDeviceDataPointViewModel> viewModels, IWeakEventListenerHost host, 
            ModelCollection<IChannelModel> channelCollection, IDeviceModel subDevice)
         {
