@@ -36,14 +36,12 @@ namespace Selsatia.Sollemex.Core.Parameter
                                         repository.GetChildCollection<ISubComponentModel>(componentModel, QualifiedName.GenericSubComponents)?.ToArray() ?? new ISubComponentModel[0] :
                                         new ISubComponentModel[0];
 
-                // The repository is disposed when this method returns, so the results are
-                // materialised with ToArray; the host's own lookup is materialised as well,
-                // while the data is still valid.
+                // The repository is disposed when this method returns, so both lookups are
+                // materialised with ToArray while the repository is open.
                 return this.GetChannelRefsFromParent(parameterHostModel, genericParameterChannelRefModel, repository)
                            .Concat(
                                subComponents
-                                   .SelectMany(subComponent => this.GetChannelRefsFromParent(subComponent, genericParameterChannelRefModel, repository))
-                                   .ToArray())
+                                   .SelectMany(subComponent => this.GetChannelRefsFromParent(subComponent, genericParameterChannelRefModel, repository)))
                            .ToArray();
             }
         }
