@@ -33,9 +33,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter
 
             // DisplayValue starts from the current model and is updated whenever the observed
             // property raises a change.
-            DisplayValue = update(observedInstance);
             PropertyObserverFactory.CreateStatic(observedInstance, propertyNameExpression,
-                    (TModel model) => { DisplayValue = update(model); }).Register(this);
+                    (TModel model) => { DisplayValue = update(model); }, true).Register(this);
         }
     }
 }
