@@ -69,13 +69,13 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
                 }, false);
 
             // ParentChannel is only set while this iterator runs, so ToList must run here, before
-            // LoadDisplayName and SetDefaultNames read it. A lazy sequence would leave
-            // ParentChannel null at that point.
+            // it is read below. A lazy sequence would leave ParentChannel null at that point.
             this.ParentIDs = this.GetParentsRecursive(this.Model).ToList();
-            // When no channel was found among the parents, LoadDisplayName asks the channel
-            // service for the hosting channel instead.
-            this.LoadDisplayName(dataPointModel, this.ParentChannel);
-            this.SetDefaultNames(this.ParentChannel ?? this.channelService.GetHostingChannel(dataPointModel));
+            // When no channel was found among the parents, the channel service is asked once for
+            // the hosting channel instead, and both calls below use it.
+            var parentChannel = this.ParentChannel ?? this.channelService.GetHostingChannel(dataPointModel);
+            this.LoadDisplayName(dataPointModel, parentChannel);
+            this.SetDefaultNames(parentChannel);
             this.DataPointLocalization = dataPointLocalizationViewModelCreator(this.Model);
             this.SortIndex = new SmartIndex(() => $"{this.ParentChannel?.UiSortIndex ?? 0}.{dataPointModel?.Index ?? 0}", _ => { });
         }
@@ -318,8 +318,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
 
         private void LoadDisplayName(IDataPointModel associatedDataPoint, IChannelModel model)
         {
-            var parentChannel = model ?? this.channelService.GetHostingChannel(associatedDataPoint);
-            this.entityLocalizerFactory.Create(parentChannel, associatedDataPoint, value => this.DisplayName = value, this);
+            this.entityLocalizerFactory.Create(model, associatedDataPoint, value => this.DisplayName = value, this);
         }
 
         /// <summary>
