@@ -107,7 +107,6 @@ namespace Selsatia.Sollemex.Core.Ui.Firmware
 				// result lists only the failed packages.
 				if (TryCreateDownloadErrorResult(out var errorResult))
 				{
-					TerminateUpdateOperation(updateItems);
 					return errorResult;
 				}
 				var devices = devicesCollectionProvider.GetAllPhysicalDevices().ToArray();
@@ -117,10 +116,8 @@ namespace Selsatia.Sollemex.Core.Ui.Firmware
 				var result = UpdateDevices(updateItems, devices);
 				if (TryCreateUpdateErrorResult(out errorResult))
 				{
-					TerminateUpdateOperation(updateItems);
 					return errorResult;
 				}
-				TerminateUpdateOperation(updateItems);
 				// ToDictionary throws if two items carry the same package key.
 				var detailedResult = updateItems.ToDictionary(item => item.Package, item => CreateResultDetail(item.Package, Resources.Resources.FirmwareProjectUpdateSuccessEntry));
 				return new FirmwareProjectUpdateResult
@@ -130,10 +127,9 @@ namespace Selsatia.Sollemex.Core.Ui.Firmware
 					DeviceDetails = detailedResult
 				};
 			}
-			catch
+			finally
 			{
 				TerminateUpdateOperation(updateItems);
-				throw;
 			}
 		}
 
