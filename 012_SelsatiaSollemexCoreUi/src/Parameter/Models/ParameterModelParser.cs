@@ -571,11 +571,11 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
       else if (parameterModel is ParameterEnumModel enumModel)
       {
         // A null Values is left out, so Parse gives null back.
-        this.CreateNecessaryAttribute(attributes, XmlAttribute.Values, enumModel.Values == null ? null : CreateContentFromValues(";", enumModel.Values), value => value == null);
+        this.CreateNecessaryAttribute(attributes, XmlAttribute.Values, CreateContentFromValues(";", enumModel.Values), value => value == null);
       }
       else if (parameterModel is ParameterChannelModel channelModel)
       {
-        this.CreateNecessaryAttribute(attributes, XmlAttribute.Values, channelModel.Values == null ? null : CreateContentFromValues(";", channelModel.Values), value => value == null);
+        this.CreateNecessaryAttribute(attributes, XmlAttribute.Values, CreateContentFromValues(";", channelModel.Values), value => value == null);
         this.CreateNecessaryAttribute(attributes, XmlAttribute.ShowDerived, channelModel.ShowDerived);
         // XAttribute does not accept a null value, so a null conversion is written as an empty
         // restrictSelection.
@@ -583,7 +583,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
       }
       else if (parameterModel is ParameterChannelRefModel channelRefModel)
       {
-        this.CreateNecessaryAttribute(attributes, XmlAttribute.Values, channelRefModel.Values == null ? null : CreateContentFromValues(";", channelRefModel.Values), value => value == null);
+        this.CreateNecessaryAttribute(attributes, XmlAttribute.Values, CreateContentFromValues(";", channelRefModel.Values), value => value == null);
       }
       else if (parameterModel is ParameterDatapointviewModel datapointviewModel)
       {
@@ -621,10 +621,15 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
     /// <summary>
     /// The values are joined with the separator, and then one trailing character is removed, so
     /// this assumes a one-character separator. For example, ["a","b"] becomes "a;b". An empty array
-    /// gives "".
+    /// gives "", and a null array gives null.
     /// </summary>
     private string CreateContentFromValues(string separator = ";", params string[] values)
     {
+      if (values == null)
+      {
+        return null;
+      }
+
       var valuesSerializedBuilder = new StringBuilder();
       foreach (var value in values)
       {
