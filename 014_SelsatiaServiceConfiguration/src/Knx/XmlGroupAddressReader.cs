@@ -30,18 +30,6 @@ namespace Selsatia.Service.Configuration.Knx
                 if (this.xmlReader.IsStartElement("GroupRange"))
                 {
                     this.parentRange = this.CreateGroupRange(this.parentRange);
-
-                    if (this.MoveToFrirstGroupAddressInSubRange(this.parentRange))
-                    {
-                        if (this.xmlReader.IsStartElement("GroupAddress"))
-                        {
-                            GroupAddress address = this.CreateGroupAddress();
-                            if (address != null)
-                            {
-                                yield return address;
-                            }
-                        }
-                    }
                 }
                 else if (this.xmlReader.LocalName == "GroupRange" && this.xmlReader.NodeType == XmlNodeType.EndElement)
                 {
@@ -84,28 +72,6 @@ namespace Selsatia.Service.Configuration.Knx
             }
 
             return theParentRange;
-        }
-
-        private bool MoveToFrirstGroupAddressInSubRange(GroupRange theParentRange)
-        {
-            while (this.xmlReader.Read())
-            {
-                if (this.xmlReader.IsStartElement("GroupRange"))
-                {
-                    this.parentRange = this.CreateGroupRange(this.parentRange);
-                }
-                else if (this.xmlReader.LocalName == "GroupRange" && this.xmlReader.NodeType == XmlNodeType.EndElement)
-                {
-                    this.parentRange = this.parentRange.Parent;
-                }
-
-                if (this.xmlReader.IsStartElement("GroupAddress"))
-                {
-                    return true;
-                }
-            }
-
-            return false;
         }
     }
 }
