@@ -820,42 +820,32 @@ namespace Selsatia.Service.Configuration.Data.Undo
             return null;
         }
 
+        // Device and File steps are handled by the entity pass, all other steps by the
+        // association pass.
+        private static bool IsEntityStep(UndoStep undoStep)
+        {
+            return undoStep.Type == EntityCategory.Device || undoStep.Type == EntityCategory.File;
+        }
+
         private IEnumerable<UndoStep> ReadAssociationUndoStepByUndoLogId(EntityKey undologId)
         {
-            using (var selectStepCommand = tableDataGateway.CreateSelectUndoStepByUndoLogIdCommand(undologId.Value))
-            {
-                using (var reader = selectStepCommand.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        var undoStep = UndoStep.FromSqlDataReader(reader);
-
-                        // Device and File steps are handled by the entity pass.
-                        if (undoStep.Type != EntityCategory.Device && undoStep.Type != EntityCategory.File)
-                        {
-                            yield return undoStep;
-                        }
-                    }
-                }
-            }
+            return ReadUndoStepsByUndoLogId(undologId).Where(undoStep => !IsEntityStep(undoStep));
         }
 
         private IEnumerable<UndoStep> ReadEntityUndoStepByUndoLogId(EntityKey undologId)
         {
+            return ReadUndoStepsByUndoLogId(undologId).Where(IsEntityStep);
+        }
+
+        private IEnumerable<UndoStep> ReadUndoStepsByUndoLogId(EntityKey undologId)
+        {
             using (var selectStepCommand = tableDataGateway.CreateSelectUndoStepByUndoLogIdCommand(undologId.Value))
             {
                 using (var reader = selectStepCommand.ExecuteReader())
                 {
                     while (reader.Read())
                     {
-                        var undoStep = UndoStep.FromSqlDataReader(reader);
-
-                        // Only Device and File steps are entity steps; association steps are
-                        // handled by the association pass.
-                        if (undoStep.Type == EntityCategory.Device || undoStep.Type == EntityCategory.File)
-                        {
-                            yield return undoStep;
-                        }
+                        yield return UndoStep.FromSqlDataReader(reader);
                     }
                 }
             }
