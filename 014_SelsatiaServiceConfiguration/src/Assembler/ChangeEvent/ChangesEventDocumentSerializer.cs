@@ -1,8 +1,8 @@
 using System;
+using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using Selsatia.BaseSystem.Dto.Association;
-using Selsatia.BaseSystem.ExtensionMethods;
 using Selsatia.Service.Configuration.Data.Key;
 using Selsatia.Service.Configuration.Event.Args;
 
@@ -10,7 +10,8 @@ namespace Selsatia.Service.Configuration.Assembler.ChangeEvent
 {
     /// <summary>
     /// Turns a changes-event document into one XML element whose root is named ChangesEvent. One
-    /// root element is built once and reused for every call; each call returns a copy of it.
+    /// root element holding only the attributes is built once and reused for every call; each call
+    /// returns a new element with its name and attributes and the events.
     /// </summary>
     public class ChangesEventDocumentSerializer : IChangesEventDocumentSerializer
     {
@@ -46,7 +47,8 @@ namespace Selsatia.Service.Configuration.Assembler.ChangeEvent
         private readonly IEntityKeyFactory entityKeyFactory;
 
         /// <summary>
-        /// Shared root element. Every call to Serialize clears and refills it and returns a copy.
+        /// Shared root element. It holds only the attributes; every call to Serialize sets them and
+        /// returns a new element with them and the events.
         /// </summary>
         private readonly XElement document;
 
@@ -62,29 +64,25 @@ namespace Selsatia.Service.Configuration.Assembler.ChangeEvent
 
         public XElement Serialize(IChangesEventDocument document)
         {
-            // The lock keeps two threads from clearing and filling the shared root at the same
-            // time. The returned element is a copy taken inside the lock.
+            // The lock keeps two threads from setting the shared root's attributes at the same
+            // time. The returned element is built inside the lock.
             lock (this.document)
             {
-                // RemoveNodes drops only child nodes and keeps the attributes. So when Source is
-                // null, the source attribute keeps the value from the previous call (or NotSet on
-                // the first call).
-                this.document.RemoveNodes();
-
-                // GetEventXml returns null for event types it does not know. XElement.Add skips
-                // null content, so such events leave no trace in the output.
-                document.Events.Foreach(e => this.document.Add(GetEventXml(e)));
+                // GetEventXml returns null for event types it does not know. The XElement
+                // constructor skips null content, so such events leave no trace in the output.
+                var events = document.Events.Select(GetEventXml).ToList();
                 // The timestamp is written in UTC form, with no local offset.
                 this.document.SetAttributeValue(FullQualifiedTemplateRecentTimestampAttributeName, XmlConvert.ToString(document.RecentTimestamp, XmlDateTimeSerializationMode.Utc));
 
-                // A null Source leaves the existing source attribute as it is and does not remove
-                // it.
+                // The shared root keeps its attributes between calls. So a null Source leaves the
+                // source attribute from the previous call (or NotSet on the first call) as it is and
+                // does not remove it.
                 if (document.Source != null)
                 {
                     this.document.SetAttributeValue(FullQualifiedTemplateSourceAttributeName, Enum.GetName(typeof(EventSource), document.Source));
                 }
 
-                return new XElement(this.document);
+                return new XElement(this.document.Name, this.document.Attributes(), events);
             }
         }
 
