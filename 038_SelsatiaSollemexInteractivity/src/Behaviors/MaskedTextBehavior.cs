@@ -17,11 +17,6 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors
     {
         private MaskedTextProvider provider;
 
-        public MaskedTextBehavior()
-        {
-            this.CreateProvider();
-        }
-
         /// <summary>Defines the Mask dependency property.</summary>
         public static readonly DependencyProperty MaskProperty = DependencyProperty.Register(
             "Mask",
