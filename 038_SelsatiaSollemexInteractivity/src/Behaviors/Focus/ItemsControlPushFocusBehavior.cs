@@ -92,11 +92,7 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
 
         private void RegisterCollectionChangedEvent()
         {
-            if (subscribedCollection != null)
-            {
-                subscribedCollection.CollectionChanged -= OnCollectionChanged;
-                subscribedCollection = null;
-            }
+            UnsubscribeCollection();
 
             if (AssociatedObject.ItemsSource != null)
             {
@@ -119,16 +115,17 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
                     .GetProperties(AssociatedObject)["ItemsSource"]
                     .RemoveValueChanged(AssociatedObject, ItemsSourceValueChanged);
 
-                // Only the collection that is the current ItemsSource is unsubscribed.
-                if (AssociatedObject.ItemsSource != null)
-                {
-                    var collection = AssociatedObject.ItemsSource as INotifyCollectionChanged;
-                    if (collection != null)
-                    {
-                        collection.CollectionChanged -= OnCollectionChanged;
-                    }
-                }
+                // The ItemsSource hook keeps the subscribed collection equal to the current
+                // ItemsSource, so only that collection is unsubscribed.
+                UnsubscribeCollection();
+            }
+        }
 
+        private void UnsubscribeCollection()
+        {
+            if (subscribedCollection != null)
+            {
+                subscribedCollection.CollectionChanged -= OnCollectionChanged;
                 subscribedCollection = null;
             }
         }
