@@ -74,6 +74,13 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
 
             AssociatedObject.Loaded += UserControlLoaded;
             AssociatedObject.DataContextChanged += AssociatedObject_DataContextChanged;
+            ObserveFocusSelectionBuffer();
+
+            AssociatedObject.Unloaded += UserControlUnloaded;
+        }
+
+        private void ObserveFocusSelectionBuffer()
+        {
             // Both Id and ElementName are observed, so either half of a request arriving later
             // still triggers selection.
             PropertyObserverFactory
@@ -82,8 +89,6 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
             PropertyObserverFactory
                 .CreateStatic(focusSelectionBuffer, () => focusSelectionBuffer.ElementName, FocusSelectionBufferChangedEventHandler)
                 .Register(this);
-
-            AssociatedObject.Unloaded += UserControlUnloaded;
         }
 
         private void FocusSelectionBufferChangedEventHandler(IFocusSelectionBuffer obj)
@@ -97,11 +102,6 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
         }
 
         private void AssociatedObject_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
-        {
-            Dispatch.Action(SelectTextBox);
-        }
-
-        private void FocusSelectionBufferChangedEventHandler()
         {
             Dispatch.Action(SelectTextBox);
         }
@@ -186,12 +186,7 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
             // Observing again on load puts the Id and ElementName subscriptions back after an
             // unload has disposed the listeners.
             WeakEventListenerCollection.DisposeItemsAndClear();
-            PropertyObserverFactory
-                .CreateStatic(focusSelectionBuffer, () => focusSelectionBuffer.Id, _ => { FocusSelectionBufferChangedEventHandler(); })
-                .Register(this);
-            PropertyObserverFactory
-                .CreateStatic(focusSelectionBuffer, () => focusSelectionBuffer.ElementName, FocusSelectionBufferChangedEventHandler)
-                .Register(this);
+            ObserveFocusSelectionBuffer();
             SelectTextBox();
             // A request without an element name is consumed by the first loaded box it is meant
             // for, so the Id is reset here.
