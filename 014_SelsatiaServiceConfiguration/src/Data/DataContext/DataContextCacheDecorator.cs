@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -23,6 +24,16 @@ namespace Selsatia.Service.Configuration.Data.DataContext
 
         public IDataContext CreateWithUndo(EntityKey projectId, IEventCollector eventCollector = null)
         {
+            return GetOrCreate(() => decoratedFactory.CreateWithUndo(projectId, eventCollector));
+        }
+
+        public IDataContext CreateWithoutUndo(IEventCollector eventCollector = null)
+        {
+            return GetOrCreate(() => decoratedFactory.CreateWithoutUndo(eventCollector));
+        }
+
+        private IDataContext GetOrCreate(Func<IDataContext> create)
+        {
             var threadId = Thread.CurrentThread.ManagedThreadId;
             // A cached context is returned whatever project or event collector is passed, so later
             // arguments on the same thread are ignored.
@@ -33,28 +44,9 @@ namespace Selsatia.Service.Configuration.Data.DataContext
                     return cache[threadId];
                 }
             }
-            var context = decoratedFactory.CreateWithUndo(projectId, eventCollector);
+            var context = create();
             // Dictionary.Add throws if another call for the same thread id added an entry in
             // between.
-            lock (cacheLock)
-            {
-                cache.Add(threadId, context);
-            }
-            return context;
-        }
-
-        public IDataContext CreateWithoutUndo(IEventCollector eventCollector = null)
-        {
-            var threadId = Thread.CurrentThread.ManagedThreadId;
-            lock (cacheLock)
-            {
-                if (cache.ContainsKey(threadId))
-                {
-                    return cache[threadId];
-                }
-            }
-
-            var context = decoratedFactory.CreateWithoutUndo(eventCollector);
             lock (cacheLock)
             {
                 cache.Add(threadId, context);
