@@ -88,10 +88,7 @@ namespace Selsatia.Service.Configuration.Event.Extended
             this.Dispatcher.Event -= onNotify;
 
             // List.Remove uses delegate equality, so only one matching entry is removed per call.
-            if (this.notifyActions.Contains(onNotify))
-            {
-                this.notifyActions.Remove(onNotify);
-            }
+            this.notifyActions.Remove(onNotify);
         }
     }
 }
