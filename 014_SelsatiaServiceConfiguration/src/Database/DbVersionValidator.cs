@@ -77,15 +77,15 @@ namespace Selsatia.Service.Configuration.Database
 
             do
             {
+                var backupFilePath = Path.Combine(directory, "backup");
+                var backupPath = Path.Combine(backupFilePath, "Backup" + counter.ToString() + ".db");
                 try
                 {
-                    var backupFilePath = Path.Combine(directory, "backup");
                     if (!Directory.Exists(backupFilePath))
                     {
                         Directory.CreateDirectory(backupFilePath);
                     }
 
-                    var backupPath = Path.Combine(backupFilePath, "Backup" + counter.ToString() + ".db");
                     File.Move(this.filePath, backupPath);
                     isSuccess = true;
                 }
@@ -93,7 +93,7 @@ namespace Selsatia.Service.Configuration.Database
                 {
                     // Only an existing target file moves on to the next number. Any other
                     // IOException is passed to the caller.
-                    if (!File.Exists(this.filePath) || !File.Exists(Path.Combine(directory, "backup", "Backup" + counter.ToString() + ".db")))
+                    if (!File.Exists(this.filePath) || !File.Exists(backupPath))
                     {
                         throw;
                     }
