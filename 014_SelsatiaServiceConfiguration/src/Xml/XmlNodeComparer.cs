@@ -84,7 +84,7 @@ namespace Selsatia.Service.Configuration.Xml
                 // skipped by the check below.
                 var hasOld = enu2.MoveNext();
 
-                if (hasOld && enu2.Current != null && !o.Descendants().Any())
+                if (hasOld && !o.Descendants().Any())
                 {
                     if (!ignore.Contains(o.Name))
                     {
