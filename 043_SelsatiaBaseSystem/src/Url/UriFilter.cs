@@ -14,17 +14,11 @@ namespace Selsatia.BaseSystem.Url
 		public IEnumerable<Tuple<TUri, bool>> Filter(IEnumerable<Tuple<TUri, bool>> set)
 		{
 			var depthMap = this.MapTUriByCollectionCount(set);
-			// Min and Max throw on an empty map, so an empty input set returns early.
-			if (depthMap.Count == 0)
-				return Enumerable.Empty<Tuple<TUri, bool>>();
-			var minDepth = depthMap.Min(kvp => kvp.Key);
-			var maxDepth = depthMap.Max(kvp => kvp.Key);
 			
-			// Depths with no entries are skipped.
-			for (var depth = minDepth; depth<=maxDepth; depth++)
+			// Only the depths that have entries are visited, in ascending order; an empty set
+			// visits none and gives an empty result.
+			foreach (var depth in depthMap.Keys.OrderBy(key => key).ToList())
 			{
-				if (!depthMap.ContainsKey(depth))
-					continue;
 				depthMap[depth]
 					.Where(tuple => tuple.Item2)
 					.ToList()
