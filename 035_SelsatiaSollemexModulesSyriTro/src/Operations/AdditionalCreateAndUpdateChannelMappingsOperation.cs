@@ -305,21 +305,5 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Operations
 			// a null sub device collection is treated as having no master.
 			return physicalDevices != null && physicalDevices.Any(physicalDevice => this.devicesCollectionProvider.GetSubDevices<ISubDeviceModel>(physicalDevice, repository)?.Any(subDev => subDev != null && subDev.IsFeatureMaster) == true);
 		}
-
-		/// <summary>
-		/// Gets the sub device model from <see cref="IPhysicalDeviceModel"/>.
-		/// </summary>
-		/// <param name="deviceModel">
-		/// The physical device model.
-		/// </param>
-		/// <param name="repository">
-		/// The repository with changes.
-		/// </param>
-		private ISubDeviceModel GetSubDeviceModelFromPhysicalDevice(IPhysicalDeviceModel deviceModel, IRepository repository)
-		{
-			var subDeviceModels = this.devicesCollectionProvider.GetSubDevices<ISubDeviceModel>(deviceModel, repository);
-			// A null sub device collection is treated as having no sub device.
-			return subDeviceModels == null ? null : subDeviceModels.FirstOrDefault();
-		}
 	}
 }
