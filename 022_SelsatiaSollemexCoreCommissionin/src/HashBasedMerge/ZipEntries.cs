@@ -129,11 +129,10 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
                     // Replace changes every occurrence of the segment in the file name, not just
                     // one.
                     var newFileName = fileName.Replace(obsoleteFileNameSegment, newFileNameSegment);
-                    var newKey = keyFactory.Create(newFileName);
                     // Item2 may be null when no import entry factory was supplied, and this line
                     // then throws.
                     oldEntryTuple.Item2.SetFileName(newFileName);
-                    entries.Value.Add(newKey, new Tuple<IEntry, IImportEntry>(new Entry(oldEntryTuple.Item2, keyFactory), oldEntryTuple.Item2));
+                    Add(oldEntryTuple.Item2);
                     return true;
                 }
 
