@@ -163,20 +163,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumer
         {
             var components = GetSyriTroComponents();
             var physicalDevices = GetPhysicalDevices();
-            // One repository serves every observer created in this pass and is disposed after the
-            // loops.
-            using (var repository = repositoryFactory.CreateRepository())
-            {
-                foreach (var component in components)
-                {
-                    AddConfigurationItemObserver(component, repository);
-                }
-
-                foreach (var device in physicalDevices)
-                {
-                    AddConfigurationItemObserver(device, repository);
-                }
-            }
+            AddConfigurationItemObservers(components.Concat(physicalDevices));
 
             // The collection watchers are registered only after the initial observers exist, so
             // items already present are not added twice.
@@ -230,13 +217,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumer
                 // Reset re-creates observers for the items currently present in both collections.
                 case NotifyCollectionChangedAction.Reset:
                     ClearComponentObservers();
-                    using (var repository = repositoryFactory.CreateRepository())
-                    {
-                        foreach (var item in GetSyriTroComponents().Concat(GetPhysicalDevices()))
-                        {
-                            AddConfigurationItemObserver(item, repository);
-                        }
-                    }
+                    AddConfigurationItemObservers(GetSyriTroComponents().Concat(GetPhysicalDevices()));
 
                     CheckAndSetAllConfigurationItems();
                     break;
@@ -254,6 +235,19 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant.Steps.ComponentAndConsumer
             {
                 configurationItemObservers[configurationItem].Dispose();
                 configurationItemObservers.Remove(configurationItem);
+            }
+        }
+
+        private void AddConfigurationItemObservers(IEnumerable<IServiceObject> items)
+        {
+            // One repository serves every observer created in this pass and is disposed after the
+            // loop.
+            using (var repository = repositoryFactory.CreateRepository())
+            {
+                foreach (var item in items)
+                {
+                    AddConfigurationItemObserver(item, repository);
+                }
             }
         }
 
