@@ -103,7 +103,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
             if (this.model.Parameters.ContainsKey("AppDataReset"))
             {
                  var storedValue = this.model.Parameters.SingleOrDefault(x => x.Key.Equals("AppDataReset")).Value;
-                 appDataReset = "".Equals(storedValue) ? (bool?)null : Convert.ToBoolean(storedValue);
+                 appDataReset = ParseAppDataReset(storedValue);
             }
         }
 
@@ -158,7 +158,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
                 if (Model.Parameters.ContainsKey("AppDataReset"))
                 {
                     var storedValue = Model.Parameters["AppDataReset"];
-                    appDataReset = "".Equals(storedValue) ? (bool?)null : Convert.ToBoolean(storedValue);
+                    appDataReset = ParseAppDataReset(storedValue);
                 }
                 return appDataReset;
             }
@@ -566,6 +566,10 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
         {
             RaisePropertyChanged(()=>AppDataReset);
         }
+
+        private static bool? ParseAppDataReset(string storedValue) =>
+            "".Equals(storedValue) ? (bool?)null : Convert.ToBoolean(storedValue);
+
         private void RegisterPropertyChanged(ICommissioningProcess process)
         {
             isRunningObserver = propertyObserverFactory.Create(process.Progress, "IsRunning",
