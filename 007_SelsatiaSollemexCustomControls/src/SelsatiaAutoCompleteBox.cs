@@ -36,7 +36,6 @@ namespace Selsatia.Sollemex.CustomControls
 
         private void AddSearchBindings()
         {
-            RemoveSearchBindings();
             foreach (var uiElement in this.GetVisualParents<UIElement>())
             {
                 var keyBinding = new KeyBinding(new RelayCommand(ignored => { DoFocus(); }, false), Key.F,
