@@ -237,11 +237,11 @@ public class SelsatiaWindow : SelsatiaWindowBase
     {
         // With no main window the comparison is false and the resource value is returned
         // unchanged.
-        if (Application.Current.MainWindow?.ActualWidth - WindowMargin < defaultValue &&
-            Application.Current.MainWindow.ActualWidth - WindowMargin > 0)
+        double? availableWidth = Application.Current.MainWindow?.ActualWidth - WindowMargin;
+        if (availableWidth < defaultValue && availableWidth > 0)
         {
             // reset MaximumWidth to new value if Width too big
-            return Application.Current.MainWindow.ActualWidth - WindowMargin;
+            return availableWidth.Value;
         }
 
         return defaultValue;
