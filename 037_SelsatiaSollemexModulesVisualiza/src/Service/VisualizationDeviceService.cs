@@ -64,11 +64,10 @@ namespace Selsatia.Sollemex.Modules.Visualization.Service
             // devices only while no full host is flagged. After removals, for example two full
             // hosts left and neither flagged, the first full host is made host. Full hosts are
             // preferred over secondary ones.
-            if ((visuDevicesList.MasterList.Any()
-                 && !visuDevicesList.MasterList.Any(device => device.Key.IsVisuMaster))
-                || (visuDevicesList.SlaveList.Any()
-                    && !visuDevicesList.SlaveList.Any(device => device.Key.IsVisuMaster)
-                    && !visuDevicesList.MasterList.Any(device => device.Key.IsVisuMaster)))
+            if (!visuDevicesList.MasterList.Any(device => device.Key.IsVisuMaster)
+                && (visuDevicesList.MasterList.Any()
+                    || (visuDevicesList.SlaveList.Any()
+                        && !visuDevicesList.SlaveList.Any(device => device.Key.IsVisuMaster))))
             {
                 var visuSubDevice = visuDevicesList.MasterList.Keys.FirstOrDefault() ??
                                     visuDevicesList.SlaveList.Keys.FirstOrDefault();
