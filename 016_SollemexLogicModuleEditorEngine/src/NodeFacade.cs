@@ -275,18 +275,11 @@ namespace Sollemex.LogicModule.Editor.Engine
         }
 
         /// <summary>
-        /// Unsubscribes before disposing the proxy so the runtime no longer calls a proxy with no
-        /// facade.
+        /// Dispose unsubscribes before disposing the proxy so the runtime no longer calls a proxy
+        /// with no facade.
         /// </summary>
         private void ProjectClosed(SelsatiaEventArgs obj)
-
         {
-            if (proxy != null)
-            {
-                runtime.ValueChanged -= proxy.OnEvent;
-            }
-
-            closeToken.Dispose();
             Dispose();
         }
 
