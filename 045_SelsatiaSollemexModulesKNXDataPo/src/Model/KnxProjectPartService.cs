@@ -1,7 +1,5 @@
 #region
 
-using System;
-
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 
 using Selsatia.Sollemex.Modules.KNXDataPoint.Contracts;
@@ -18,18 +16,11 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.Model
     {
         private readonly ICurrentProjectProvider currentProjectProvider;
 
-        /// <summary>
-        /// The system type as read once, on first access; the SystemType property reads the
-        /// current project part on each access instead.
-        /// </summary>
-        private Lazy<SystemTypeEnum> systemType;
-
         #region Ctor
 
         public KnxProjectPartService(ICurrentProjectProvider projectProvider, IRepositoryFactory repositoryFactory)
         {
             this.currentProjectProvider = projectProvider;
-            this.systemType = new Lazy<SystemTypeEnum>(() => this.ProjectPart.SystemType);
         }
 
         #endregion
