@@ -54,8 +54,6 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Ssdp
 
         private bool isRunning;
 
-        private Task<UdpReceiveResult> receiveTask;
-
         protected const int SsdpPort = 1900;
 
         /// <summary>
@@ -180,8 +178,7 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Ssdp
             {
                 try
                 {
-                    receiveTask = udpClient.ReceiveAsync();
-                    var result = await receiveTask.ConfigureAwait(false);
+                    var result = await udpClient.ReceiveAsync().ConfigureAwait(false);
                     // Each datagram is handled on the thread pool so a slow handler does not block
                     // the next receive. Events can therefore arrive out of order and on any
                     // thread.
