@@ -97,8 +97,7 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Models
             // A new timer is made on every search; the field holds only the newest one.
             if (this.timer != null)
             {
-                this.timer.Elapsed -= this.OnWaitForSsdpResponseElapsed;
-                this.timer.Dispose();
+                this.StopSsdpTimer();
             }
 
             this.timer = this.createTimer();
