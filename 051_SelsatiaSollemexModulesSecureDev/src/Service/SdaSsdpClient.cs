@@ -250,8 +250,7 @@ namespace Selsatia.Sollemex.Modules.SecureDeviceAccess.Service
                     if (!this.ssdpSocket.OpenSync(SsdpDefaultAddress, SsdpPort, 10000u))
                     {
                         Log.Info(string.Format("SSDP server creation failed for {0}.", SsdpDefaultAddress));
-                        this.ssdpSocket.Dispose();
-                        this.ssdpSocket = null;
+                        this.StopListener();
                         return;
                     }
 
