@@ -36,15 +36,6 @@ namespace Sollemex.VisuModule.Editor.Types
             // A non-string value makes this cast throw. Unknown strings, including null, are
             // logged and return null rather than throwing.
             var stringValue = (string)value;
-            switch (stringValue)
-            {
-                case "MenuItem":
-                    return MenuElementItemType.MenuItem;
-                case "BuildingStructure":
-                    return MenuElementItemType.BuildingStructure;
-                case "ChannelView":
-                    return MenuElementItemType.ChannelView;
-            }
             if (stringValue != null && Enum.IsDefined(typeof(MenuElementItemType), stringValue))
             {
                 return Enum.Parse(typeof(MenuElementItemType), stringValue);
