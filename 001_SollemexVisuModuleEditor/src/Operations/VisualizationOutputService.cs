@@ -495,11 +495,10 @@ namespace Sollemex.VisuModule.Editor.Operations
 				return;
 			}
 
-			var parentStructure = buildingStructure;
 			foreach (var item in childrenThatAreBuidlingParts.OrderBy(item => item.Index))
 			{
 				var name_str1 = item.Name;
-				buildingStructure += "\\" + name_str1;
+				var itemStructure = buildingStructure + "\\" + name_str1;
 				var type_str = item.MenuItemType == MenuItemTypes.Floor ? "floor" : "room";
 				// Each sub-item takes the next uid. id_int captures it before the channels below
 				// advance the counter, so the room keeps its own id.
@@ -522,7 +521,7 @@ namespace Sollemex.VisuModule.Editor.Operations
 
 				// Channels go into the room's device group, keyed by id_int. They are numbered
 				// right after the room's uid.
-				GenerateChannelViews(element, uid, buildingStructure, id_int, name_str1, tagId, tagIdToUrn, channelItems, associationIdToXmlId);
+				GenerateChannelViews(element, uid, itemStructure, id_int, name_str1, tagId, tagIdToUrn, channelItems, associationIdToXmlId);
 
 				// HAVE TO CREATE DEVICE_GROUPS STARTING FROM PROJECT.XML ELEMENT
 				if (!item.Children.Any() && item.MenuItemType == MenuItemTypes.Room)
@@ -542,14 +541,11 @@ namespace Sollemex.VisuModule.Editor.Operations
 					element,
 					uid,
 					id_int,
-					buildingStructure,
+					itemStructure,
 					tagId,
 					tagIdToUrn,
 					associationIdToXmlId,
 					level);
-
-				// Need to reset the building structure, danger of recursion
-				buildingStructure = parentStructure;
 			}
 		}
 
