@@ -442,9 +442,8 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Parser
                         var date = DateFromXml(xml.Element(Namespace + "BeginDate"));
                         // A BeginDate equal to 1970-01-01 is read back as the End validity, the
                         // form the End serializer writes, so an End-only period survives a round
-                        // trip. DateFromXml keeps the value in UTC, so ToUniversalTime leaves it as
-                        // it is.
-                        if (date.ToUniversalTime().Equals(new DateTime(1970, 1, 1)))
+                        // trip.
+                        if (date.Equals(new DateTime(1970, 1, 1)))
                         {
                             timerValidity.SelectedValidity = TimerValidityEnum.End;
                             timerValidity.End = DateFromXml(xml.Element(Namespace + "EndDate"));
