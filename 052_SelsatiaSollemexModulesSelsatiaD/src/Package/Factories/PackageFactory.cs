@@ -655,7 +655,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
 
         private void EvaluateTags(IPackageDeviceModel packageDeviceModel, Lazy<IPackageApplicationsModel> applicationModel)
         {
-            packageDeviceModel.Tags = applicationModel.Value.ApplicationTypes.Select(at => this.applicationTagDictionary[at]);
+            packageDeviceModel.Tags = applicationModel.Value?.ApplicationTypes.Select(at => this.applicationTagDictionary[at]) ?? new string[0];
         }
 
         private void EvaluateDefinitions(IPackageDeviceModel packageDeviceModel, Lazy<IEnumerable<XDocument>> xmlFiles, PackageInformation pckInfo)
@@ -845,7 +845,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
             var xmlFileItem = zipFile[path];
 
             return xmlFileItem == null
-                       ? null
+                       ? new RawObvobexDeviceDefinitionModel()
                        : this.obvobexDeviceDefinitionRawParsers[modeVersion.Version.Major].Parse(
                              XDocument.Load(xmlFileItem.Open()));
         }
@@ -1106,7 +1106,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Factories
 
         private IEnumerable<string> ResolveTagsFromSubDevices(IEnumerable<IPackageSubDeviceModel> subDeviceModels) =>
             subDeviceModels.SelectMany(
-                sdm => sdm.Applications.ApplicationTypes.Select(at => this.applicationTagDictionary[at]));
+                sdm => sdm.Applications?.ApplicationTypes.Select(at => this.applicationTagDictionary[at]) ?? new string[0]);
 
         private IFileAccessItem ReceiveXmlFile(IFileAccess zipFile, string filePath, string message)
         {
