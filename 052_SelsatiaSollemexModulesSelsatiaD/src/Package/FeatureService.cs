@@ -101,9 +101,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
         {
             if (device is IPackageDeviceModel package)
             {
-                // The result of this call is discarded, so a device that is itself a package still
-                // goes through the project and found-package lookups.
-                this.GetFeatureAvailability(package, key);
+                // A device that is itself a package answers from its own features.
+                return this.GetFeatureAvailability(package, key);
             }
 
             if (this.currentProjectProvider.IsProjectOpen())
