@@ -146,7 +146,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
 
             // When the configured device has no package id, it is taken from the localized device
             // found by type and short firmware version.
-            var packageId = device.PackageId ?? GetPackageDeviceModel(device.Type, device.FirmwareVersion.ToShortString()).PackageId;
+            var packageId = device.PackageId ?? GetPackageDeviceModel(device.Type, device.FirmwareVersion.ToShortString())?.PackageId;
 
             return GetFunction(packageId, functionModel.Urn);
         }
@@ -190,8 +190,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
         /// </returns>
         public IDataPointDefinition GetDataPointDefinition(string packageId, string dataPointUrn)
         {
-            // The package device is not checked for null before use.
-            return GetDevice(packageId).GetDataPointDefinition(dataPointUrn);
+            // A missing package device gives null.
+            return GetDevice(packageId)?.GetDataPointDefinition(dataPointUrn);
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
         /// </returns>
         public IValueDefinition GetValueDefinition(string packageId, string valueTypeUrn)
         {
-            return GetDevice(packageId).GetValueDefinition(valueTypeUrn);
+            return GetDevice(packageId)?.GetValueDefinition(valueTypeUrn);
         }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
         /// </returns>
         public ISubtypeDefinition GetSubtypeDefinition(string packageId, string subtypeUrn)
         {
-            return GetDevice(packageId).GetSubtypeDefinition(subtypeUrn);
+            return GetDevice(packageId)?.GetSubtypeDefinition(subtypeUrn);
         }
 
         /// <summary>
