@@ -246,8 +246,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models
             /// Channels, ChannelReferences and Parameter must be non-null, or ToDictionary throws
             /// ArgumentNullException. Every parameter value must implement ICloneable, or the cast
             /// throws InvalidCastException. Restrictions may be null, and the copy then keeps null.
-            /// Max, BaseUrn-like data and SlotsDefinitions are not set here, so the clone keeps
-            /// their default values.
+            /// Max is copied, and the clone shares ParameterSets and SlotsDefinitions with the
+            /// source.
             /// </summary>
             public object Clone()
             {
@@ -257,7 +257,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models
                     TypeUrn = this.TypeUrn,
                     DefaultIcon = this.DefaultIcon,
                     Count = this.Count,
+                    Max = this.Max,
                     Type = this.Type,
+                    ParameterSets = this.ParameterSets,
+                    SlotsDefinitions = this.SlotsDefinitions,
                     Channels = this.Channels.ToDictionary(ch => ch.Key, ch => (IComponentChannelDefinition)ch.Value.Clone()),
                     ChannelReferences = this.ChannelReferences.ToDictionary(ch => ch.Key, ch => (IComponentChannelReferenceDefinition)ch.Value.Clone()),
                     Parameter = this.Parameter.ToDictionary(pr => pr.Key, pr => (IPackageParameterModelBase)((ICloneable)pr.Value).Clone()),
@@ -310,6 +313,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Models
                     DependencyCondition = this.DependencyCondition,
                     Parameter = this.Parameter.ToDictionary(parameter => parameter.Key, parameter => (IPackageParameterModelBase)((ICloneable)parameter.Value).Clone()),
                     DataPoints = this.DataPoints,
+                    ParameterSet = this.ParameterSet,
+                    SlotId = this.SlotId,
                     ConfEstMilliSec = ConfEstMilliSec
                 };
             }
