@@ -68,10 +68,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
             base.GetSubComponent(this.GetMostValuablePackageId(packageId), componentUrn, subComponentUrn);
 
         public override IPackageChannelModel GetSubComponentChannel(string packageId, string componentUrn, string subComponentUrn, string channelUrn, int objectId = -1) =>
-            base.GetSubComponentChannel(this.GetMostValuablePackageId(packageId), componentUrn, channelUrn, subComponentUrn, objectId);
+            base.GetSubComponentChannel(this.GetMostValuablePackageId(packageId), componentUrn, subComponentUrn, channelUrn, objectId);
 
         public override IPackageChannelModel GetSubComponentChannel(string packageId, string componentUrn, string subComponentUrn, string channelUrn, string channelName, int objectId = -1) =>
-            base.GetSubComponentChannel(this.GetMostValuablePackageId(packageId), componentUrn, channelUrn, subComponentUrn, channelName, objectId);
+            base.GetSubComponentChannel(this.GetMostValuablePackageId(packageId), componentUrn, subComponentUrn, channelUrn, channelName, objectId);
 
         public override IPackageAlarmComponentModel GetAlarmComponent(string packageId, string alarmComponentUrn) => base.GetAlarmComponent(this.GetMostValuablePackageId(packageId), alarmComponentUrn);
 
