@@ -35,9 +35,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
             }
             else
             {
-                // With a set key the named set wins, then any set, then the host defaults, so a
-                // key that matches no set still finds the parameter elsewhere.
-                returnValue = GetSetsParameter(parameterHost, parameterId, parameterSetKey) ?? GetSetsParameter(parameterHost, parameterId) ?? GetGenericParameter(parameterHost, parameterId);
+                // With a set key the named set wins, then any set if no set has that key, then the
+                // host defaults, so a key that matches no set still finds the parameter elsewhere.
+                returnValue = GetSetsParameter(parameterHost, parameterId, parameterSetKey) ?? (HasParameterSet(parameterHost, parameterSetKey) ? null : GetSetsParameter(parameterHost, parameterId)) ?? GetGenericParameter(parameterHost, parameterId);
             }
 
             if (returnValue == null)
@@ -136,6 +136,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
 
             return null;
         }
+
+        private bool HasParameterSet(IPackageParameterHostBaseModel parameterHost, string parameterSetKey)
+            => parameterHost is IPackageParameterSetsHostModel hostModel
+               && hostModel.ParameterSets?.ParameterSets?.Any(set => parameterSetKey.Equals(set.Key)) == true;
 
         private string GetHostIdentification(IPackageParameterHostBaseModel parameterHost)
             => parameterHost is IPackageModelBase packageModelBase ? $"'{packageModelBase.PackageId}/{packageModelBase.TypeUrn}/{packageModelBase.Name}'" : parameterHost.ToString();
