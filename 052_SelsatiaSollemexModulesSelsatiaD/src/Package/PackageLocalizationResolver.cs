@@ -4,6 +4,7 @@ using Selsatia.Sollemex.Core.Contracts.Package;
 using Selsatia.Sollemex.Core.Contracts;
 using Selsatia.Sollemex.Modules.SelsatiaDevice.Interfaces.Package;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using Selsatia.Sollemex.Universal.Extensions;
 
@@ -17,9 +18,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
     {
         /// <summary>
         /// Only successful mappings are cached, so unresolvable ids are parsed and looked up again
-        /// on every call. The dictionary is not synchronized.
+        /// on every call.
         /// </summary>
-        private readonly IDictionary<string, string> packageIdCache = new Dictionary<string, string>();
+        private readonly IDictionary<string, string> packageIdCache = new ConcurrentDictionary<string, string>();
 
         public PackageLocalizationResolver(ILocalizedDevicePackageCollection packages) : base(packages)
         {
@@ -103,7 +104,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
                     var packageIdLocalized = this.GetDevice(packageIdContent.DeviceType, packageIdContent.FirmwareVersion)?.PackageId;
                     if (!string.IsNullOrEmpty(packageIdLocalized))
                     {
-                        this.packageIdCache.Add(definitionPackageId, packageIdLocalized);
+                        this.packageIdCache[definitionPackageId] = packageIdLocalized;
 
                         return packageIdLocalized;
                     }

@@ -269,11 +269,14 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
         private string CheckPackageAndCreateKey(string packageId, params string[] additionalKeys)
         {
             // Verify if we cached the package
-            if (!this.cachedPackages.Contains(packageId))
+            lock (this.cachedPackages)
             {
-                // A package is indexed only on its first lookup. Its id is recorded even when the
-                // catalogue has no such package, so a missing package is never looked up again.
-                this.AddPackage(packageId);
+                if (!this.cachedPackages.Contains(packageId))
+                {
+                    // A package is indexed only on its first lookup. Its id is recorded even when the
+                    // catalogue has no such package, so a missing package is never looked up again.
+                    this.AddPackage(packageId);
+                }
             }
 
             // Generate Key to lookup model
@@ -317,7 +320,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
         {
             string key = this.CheckPackageAndCreateKey(packageId, additionalKeys);
 
-            return this.objectCache.FirstOrDefault(entry => entry.Key.StartsWith(key)).Value as TModel;
+            return this.objectCache.Where(entry => entry.Key.StartsWith($"{key}{KeySuffixSeparator}")).Select(entry => entry.Value).OfType<TModel>().FirstOrDefault();
         }
 
         private IPackageChannelModel FindChannel(string packageId, string channelPath, int objectId, string channelName = null)
@@ -337,8 +340,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
                 }
                 else
                 {
-                    // With no object number match and no name given, this returns whichever cached
-                    // entry's key starts with the path. With several channels under one path,
+                    // With no object number match and no name given, this returns a channel keyed
+                    // under exactly the path. With several channels under one path,
                     // which of them comes back depends on dictionary enumeration order.
                     channel = this.FindFirstMatchingModel<IPackageChannelModel>(packageId, channelPath);
                 }
@@ -389,7 +392,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
             }
 
             // If the name has no trailing number, or no candidate matches, this falls back to the
-            // first entry whose key starts with the bare channel path.
+            // first channel keyed under exactly the channel path.
             return this.FindFirstMatchingModel<IPackageChannelModel>(packageId, channelPath);
         }
 
@@ -438,8 +441,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
                 }
             }
 
-            // This is a plain HashSet shared by every lookup, while the model cache is a
-            // ConcurrentDictionary.
+            // This is a plain HashSet shared by every lookup; the caller holds its lock, while the
+            // model cache is a ConcurrentDictionary.
             this.cachedPackages.Add(packageId);
         }
 
