@@ -73,7 +73,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Parser
 
         private IEnumerable<RawErrorTypeModel.RawActionModel> ReadActions(XElement actionsElement)
         {
-            return CollectElements(actionsElement, XmlNodeName.Actions, XmlNodeName.Error).Select(error => new RawErrorTypeModel.RawActionModel { Id = ReceiveStringAttribute(error, XmlAttributeName.Id), Value = error.Value });
+            return (actionsElement.Element(XmlNodeName.Actions)?.Elements(XmlNodeName.Error) ?? Enumerable.Empty<XElement>()).Select(error => new RawErrorTypeModel.RawActionModel { Id = ReceiveStringAttribute(error, XmlAttributeName.Id), Value = error.Value });
         }
 
         /// <summary>
