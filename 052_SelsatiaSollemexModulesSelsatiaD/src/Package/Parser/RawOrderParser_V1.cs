@@ -25,7 +25,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package.Parser
             {
                 Number = xmlElement.Attribute(XmlAttribute.Number)?.Value,
                 Description = xmlElement.Attribute(XmlAttribute.Description)?.Value,
-                Variations = xmlElement.Elements(XmlNode.Variation).Select(ParseVariation)
+                Variations = xmlElement.Elements(xmlElement.Name.Namespace + XmlNode.Variation).Select(ParseVariation)
             };
         }
 
