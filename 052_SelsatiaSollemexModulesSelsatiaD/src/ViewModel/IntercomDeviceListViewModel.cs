@@ -144,11 +144,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel
 						break;
 					}
 				// Every other action, such as Reset, Replace or Move, rebuilds the list from
-				// NewItems alone; on Reset NewItems is null, so the list ends up empty.
+				// the whole paired-device collection.
 				default:
 					{
 						this.devices.Clear();
-						var newItems = eventArgs.NewItems;
+						var newItems = this.pairedDevices;
 						if (newItems != null)
 						{
 							newItems
@@ -176,6 +176,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel
 				// it and re-enables the command even if setup throws.
 				this.setupInProgress = true;
 				await EvaluateSetup();
+			}
+			catch (Exception)
+			{
+				this.SetupSuccess = false;
+				this.SetupFailure = true;
 			}
 			finally
 			{
