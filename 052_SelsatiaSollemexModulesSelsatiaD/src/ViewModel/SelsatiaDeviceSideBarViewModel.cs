@@ -663,12 +663,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel {
         ///     .
         /// </summary>
         private async Task TriggerUpdateConfiguration(bool retainDhcp = true) {
+            // The wait is capped at one second; an update that times out still runs but does not
+            // call Release, so the semaphore count never rises above one.
+            bool entered = await updateDeviceConnectionInfoLock.WaitAsync(TimeSpan.FromSeconds(1)).ConfigureAwait(false);
             try {
-                // The wait is capped at one second and its result is ignored, so a second update
-                // that times out still runs the body and still calls Release in finally; the
-                // semaphore count can then rise above one, after which two updates may run
-                // together.
-                await updateDeviceConnectionInfoLock.WaitAsync(TimeSpan.FromSeconds(1)).ConfigureAwait(false);
                 if (Model == null) {
                     return;
                 }
@@ -700,7 +698,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel {
                 Ipconfiguration = newCfg;
             }
             finally {
-                updateDeviceConnectionInfoLock.Release();
+                if (entered) {
+                    updateDeviceConnectionInfoLock.Release();
+                }
             }
         }
 
