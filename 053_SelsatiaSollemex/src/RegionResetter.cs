@@ -69,10 +69,9 @@ namespace Selsatia.Sollemex
                 return;
             }
 
-            // Views that are not FrameworkElement are never matched. Removing a view while this
-            // loop enumerates the region's Views can disturb the enumeration if more than one view
-            // matches.
-            foreach (var viewElement in this.regionManager.Regions[regionName].Views.OfType<System.Windows.FrameworkElement>())
+            // Views that are not FrameworkElement are never matched. The views are copied to a list
+            // first, because removing a view changes the region's Views collection.
+            foreach (var viewElement in this.regionManager.Regions[regionName].Views.OfType<System.Windows.FrameworkElement>().ToList())
             {
                 var viewModelIncarnator = viewElement.DataContext as Selsatia.Sollemex.Universal.Interfaces.Core.IViewModelIncarnator<Selsatia.Sollemex.Universal.Interfaces.ViewModels.IViewModel>;
                 if (viewModelIncarnator != null)
