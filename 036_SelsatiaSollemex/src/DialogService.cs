@@ -62,7 +62,7 @@ namespace Selsatia.Sollemex
 
             // The view is created through Dispatch at DataBind priority so the window is built on
             // the dispatcher thread before it is wired to the close event.
-            Dispatch.Action(() => view = GetView(viewModel), DispatcherPriority.DataBind);
+            Dispatch.Action(() => view = GetView(viewModel), DispatcherPriority.DataBind, async: false);
 
             return ShowDialogTask<IDialogViewModel<TResult>, TResult>(viewModel, view);
         }
@@ -71,7 +71,7 @@ namespace Selsatia.Sollemex
         {
             Window view = null;
 
-            Dispatch.Action(() => view = GetViewWithViewModel(viewModel), DispatcherPriority.DataBind);
+            Dispatch.Action(() => view = GetViewWithViewModel(viewModel), DispatcherPriority.DataBind, async: false);
 
             return ShowDialogTask<T, MessageDialogCommand>(viewModel, view);
         }
@@ -90,7 +90,6 @@ namespace Selsatia.Sollemex
                 // Unsubscribing first means a second close request cannot complete the task source
                 // again.
                 viewModel.CloseRequested -= handler;
-                view.Close();
                 if (args?.Exception != null)
                 {
                     tcs.SetException(args.Exception);
@@ -104,10 +103,18 @@ namespace Selsatia.Sollemex
                     // With null event args the task still completes, using the default of TResult.
                     tcs.SetResult(args != null ? args.Result : default(TResult));
                 }
+
+                view.Close();
             };
 
             // ReSharper disable once AccessToModifiedClosure
             viewModel.CloseRequested += handler;
+            view.Closed += (sender, args) =>
+            {
+                // A window closed by the user, not by the view model, ends the task as cancelled.
+                viewModel.CloseRequested -= handler;
+                tcs.TrySetCanceled();
+            };
 
             // The handler is attached before the view is shown so a close raised during display is
             // not lost.
@@ -154,7 +161,7 @@ namespace Selsatia.Sollemex
             var dialogResult = default(TResult);
 
             Window view = null;
-            Dispatch.Action(() => view = GetView(viewModel), DispatcherPriority.DataBind);
+            Dispatch.Action(() => view = GetView(viewModel), DispatcherPriority.DataBind, async: false);
 
 
             EventHandler<DialogViewModelBase<TResult>.ModalDialogEventArgs> handler = null;
