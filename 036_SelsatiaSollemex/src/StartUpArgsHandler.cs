@@ -73,9 +73,8 @@ namespace Selsatia.Sollemex
 
                 if (!string.IsNullOrEmpty(kfptPath))
                 {
-                    // The whole joined argument string is parsed, not just the matching argument,
-                    // so any extra arguments make the XML invalid and fall into the catch.
-                    var parseKFPT = XDocument.Parse(args);
+                    // Only the matching argument is parsed, not the whole joined argument string.
+                    var parseKFPT = XDocument.Parse(kfptPath);
 
                     this.startUpValuesBuffer.OpenProject = this.createObvobexStartupProject.Invoke(parseKFPT.Element(nameof(IObvobexStartUpProject)));
                 }

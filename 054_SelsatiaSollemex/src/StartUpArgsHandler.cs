@@ -83,9 +83,9 @@ namespace Selsatia.Sollemex
 
                 if (!string.IsNullOrEmpty(fromCmdStartupProject))
                 {
-                    // Parses the whole joined string, not just the matched argument. Its root
+                    // Parses only the matched argument. Its root
                     // element must be named "IObvobexStartUpProject".
-                    XDocument startupXml = XDocument.Parse(cmdArgs);
+                    XDocument startupXml = XDocument.Parse(fromCmdStartupProject);
                     this.startUpValuesBuffer.OpenProject = createObvobexStartupProject.Invoke(startupXml.Element(typeof(IObvobexStartUpProject).Name));
                 }
             }
