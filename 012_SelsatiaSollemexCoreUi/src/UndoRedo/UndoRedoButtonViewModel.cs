@@ -83,7 +83,7 @@ namespace Selsatia.Sollemex.Core.Ui.UndoRedo
         {
             get
             {
-                if (viewModelRedo != null)
+                if (viewModelRedo?.Information != null)
                 {
                     return SafeString.Format(Resources.Resources.TooltipRedoButtonFormat, viewModelRedo.Information.Message);
                 }
@@ -96,8 +96,7 @@ namespace Selsatia.Sollemex.Core.Ui.UndoRedo
         {
             get
             {
-                // The undo tooltip checks Information for null. The redo tooltip does not, so a
-                // redo target without Information throws here.
+                // Information is checked for null here as in TooltipRedo.
                 if (viewModelUndo?.Information != null)
                 {
                     return SafeString.Format(Resources.Resources.TooltipUndoButtonFormat, viewModelUndo.Information.Message);

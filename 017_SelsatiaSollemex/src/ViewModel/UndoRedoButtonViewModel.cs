@@ -86,10 +86,8 @@ namespace Selsatia.Sollemex.ViewModel
         {
             get
             {
-                if (viewModelRedo != null)
+                if (viewModelRedo != null && viewModelRedo.Information != null)
                 {
-                    // Unlike TooltipUndo, this does not check Information for null before reading
-                    // Message.
                     return string.Format(Resources.Resources.TooltipRedoButtonFormat, viewModelRedo.Information.Message);
                 }
                 return string.Empty;

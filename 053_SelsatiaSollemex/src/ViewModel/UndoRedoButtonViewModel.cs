@@ -89,7 +89,7 @@ namespace Selsatia.Sollemex.ViewModel
             get
             {
                 // With no redo entry the tooltip is an empty string, not null.
-                return null != this.viewModelRedo ? string.Format(Resources.TooltipRedoButtonFormat, this.viewModelRedo.Information.Message) : string.Empty;
+                return null != this.viewModelRedo && null != this.viewModelRedo.Information ? string.Format(Resources.TooltipRedoButtonFormat, this.viewModelRedo.Information.Message) : string.Empty;
             }
         }
 

@@ -68,7 +68,7 @@ namespace Selsatia.Sollemex.ViewModel
         {
             get
             {
-                return this.viewModelRedo != null
+                return this.viewModelRedo?.Information != null
                            ? SafeString.Format(Resources.Resources.TooltipRedoButtonFormat, this.viewModelRedo.Information.Message)
                            : string.Empty;
             }
@@ -78,8 +78,7 @@ namespace Selsatia.Sollemex.ViewModel
         {
             get
             {
-                // Information is checked for null here but not in TooltipRedo, which dereferences
-                // it whenever a redo step exists.
+                // Information is checked for null here as in TooltipRedo.
                 return this.viewModelUndo?.Information != null
                            ? SafeString.Format(Resources.Resources.TooltipUndoButtonFormat, this.viewModelUndo.Information.Message)
                            : string.Empty;
