@@ -114,9 +114,9 @@ namespace Selsatia.Sollemex.Core.Ui.UndoRedo
             }
             else
             {
-                // This takes every undone entry up to the chosen one. No ordering is applied, so
-                // the steps run in the collection's own order.
-                IList<IUndoRedoViewModel> redoRedoItems = UndoList.Where(u => !u.Undoable).Where(u => u.SequenceNumber <= undoRedoViewModel.SequenceNumber).ToList();
+                // This takes every undone entry up to the chosen one and redoes them oldest first,
+                // in ascending sequence order.
+                IList<IUndoRedoViewModel> redoRedoItems = UndoList.Where(u => !u.Undoable).Where(u => u.SequenceNumber <= undoRedoViewModel.SequenceNumber).OrderBy(u => u.SequenceNumber).ToList();
 
                 foreach (var undoItem in redoRedoItems)
                 {

@@ -121,12 +121,12 @@ namespace Selsatia.Sollemex.ViewModel
             }
             else
             {
-                // Redo has no explicit ordering and runs in UndoList order, which this code
-                // assumes is oldest first; only steps up to the chosen sequence number are
-                // included.
+                // Redo runs oldest first, in ascending sequence order; only steps up to the chosen
+                // sequence number are included.
                 itemsToExecute =
                     UndoList.Where(u => u.Undoable == false)
                         .Where(u => u.SequenceNumber <= undoRedoViewModel.SequenceNumber)
+                        .OrderBy(u => u.SequenceNumber)
                         .ToList();
                 foreach (IUndoRedoViewModel undoRedoViewModelElement in itemsToExecute)
                 {

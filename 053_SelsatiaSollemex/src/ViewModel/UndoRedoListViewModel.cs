@@ -99,9 +99,8 @@ namespace Selsatia.Sollemex.ViewModel
             }
             else
             {
-                // Redo takes the redoable entries up to the chosen one in the collection's own
-                // order, with no explicit sort.
-                var items = undoList.Where(u => u.Undoable == false).Where(u => u.SequenceNumber <= undoRedoViewModel.SequenceNumber).ToList();
+                // Redo takes the redoable entries up to the chosen one, oldest first.
+                var items = undoList.Where(u => u.Undoable == false).Where(u => u.SequenceNumber <= undoRedoViewModel.SequenceNumber).OrderBy(u => u.SequenceNumber).ToList();
                 foreach (var item in items)
                 {
                     item.UndoRedoCommand.Execute(null);

@@ -124,8 +124,8 @@ namespace Selsatia.Sollemex.ViewModel
             }
             else
             {
-                // This list is not sorted, so redo runs in the collection's own order.
-                IList<IUndoRedoViewModel> undoRedoItems = this.UndoList.Where(u => !u.Undoable).Where(u => u.SequenceNumber <= undoRedoViewModel.SequenceNumber).ToList();
+                // Redo runs oldest first, in ascending sequence order.
+                IList<IUndoRedoViewModel> undoRedoItems = this.UndoList.Where(u => !u.Undoable).Where(u => u.SequenceNumber <= undoRedoViewModel.SequenceNumber).OrderBy(u => u.SequenceNumber).ToList();
                 foreach (IUndoRedoViewModel item in undoRedoItems)
                 {
                     item.UndoRedoCommand.Execute(null);
