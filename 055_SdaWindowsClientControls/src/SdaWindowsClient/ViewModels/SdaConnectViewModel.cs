@@ -102,7 +102,7 @@ namespace SdaWindowsClient.ViewModels
       // Tab index 0 means the portal tab. Any other stored value selects the quick-connect tab.
       ShowPortalOptions = UserSettings.Default.ConnectControlSelectedTabIndex == 0;
       _serviceOnlineOnly = UserSettings.Default.ShowOnlyActiveConnectors;
-      _autoReconnect = true;
+      _autoReconnect = UserSettings.Default.AutoReconnect;
 
       // commands
       DoLogin = new CommandHandler(PerformLogin, () => true, this, new[] { "IsLoginPossible", "IsConnected" });
@@ -487,16 +487,16 @@ namespace SdaWindowsClient.ViewModels
     private void InitSubViewModels()
     {
       ServiceId id = this.CurrentEffectivelyVisibleServiceId;
+      if (_controlCenterViewModel != null)
+      {
+        _controlCenterViewModel.Dispose();
+        _controlCenterViewModel = null;
+      }
+
       if (id == null)
       {
         this.ControlCenterViewModel = null;
         return;
-      }
-
-      if (_controlCenterViewModel != null && !_controlCenterViewModel.Equals(this.ControlCenterViewModel))
-      {
-        _controlCenterViewModel.Dispose();
-        _controlCenterViewModel = null;
       }
 
       this.ControlCenterViewModel = new ControlCenterViewModel(id, this.AddLineToConnectionLog);
