@@ -28,6 +28,8 @@ namespace Sollemex.LegacyModule.Building.ViewModel
 
         private readonly IDictionary<string, IValidationError> errorsOnValidation = new Dictionary<string, IValidationError>();
 
+        private readonly List<ITypedElement> registeredItems = new List<ITypedElement>();
+
         private string name;
 
         private bool suppressInitialValidation;
@@ -359,9 +361,15 @@ namespace Sollemex.LegacyModule.Building.ViewModel
                     this.UnregisterEvents(e.OldItems.OfType<ITypedElement>());
                     break;
                 default:
-                    // For Reset and other actions all current items are unregistered, while none
-                    // are registered afresh.
-                    this.UnregisterEvents(this.SelectedBuildingTypes);
+                    // For Reset and other actions all registered items are unregistered, and the
+                    // current items are registered afresh.
+                    foreach (var viewModel in this.registeredItems.ToList())
+                    {
+                        this.UnregisterEvents(viewModel);
+                        this.UnregisterRoomEvents(viewModel);
+                    }
+
+                    this.RegisterEvents(this.SelectedBuildingTypes.OfType<ITypedElement>());
                     break;
             }
 
@@ -436,6 +444,7 @@ namespace Sollemex.LegacyModule.Building.ViewModel
         private void UnregisterEvents(ITypedElement viewModel)
         {
             PropertyChangedEventManager.RemoveListener(viewModel, this, "Name");
+            this.registeredItems.Remove(viewModel);
         }
 
         private void RegisterRoomEvents(ITypedElement selectedBuildingType)
@@ -449,6 +458,7 @@ namespace Sollemex.LegacyModule.Building.ViewModel
         private void RegisterEvents(ITypedElement selectedBuildingType)
         {
             PropertyChangedEventManager.AddListener(selectedBuildingType, this, "Name");
+            this.registeredItems.Add(selectedBuildingType);
         }
 
         private void ValidateEntityName(string newName)
