@@ -49,7 +49,8 @@ namespace Sollemex.LegacyModule.Building.ViewModel
         private readonly IDeviceViewModelCollectionFactory _deviceViewModelCollectionFactory;
         private readonly IChannelViewViewModelCollectionFactory _channelViewViewModelCollectionFactory;
         private readonly bool applySorting;
-        private readonly IAutoSelectionAttacher buildingTypesObserver;
+        private readonly Func<ISelectedItemsProvider<IViewModel>, INotifyCollectionChanged, IEnumerable<IViewModel>, IAutoSelectConsumer, Func<IViewModel, INotifyCollectionChanged>, IAutoSelectionAttacher> createAutoSelectionAttacher;
+        private IAutoSelectionAttacher buildingTypesObserver;
         private readonly IViewController viewController;
         private readonly IBuildingTileModel structure;
         private readonly BuildingZoomOperationManager operationManager;
@@ -75,6 +76,7 @@ namespace Sollemex.LegacyModule.Building.ViewModel
             , bool applySorting = true)
         {
             this.createGhostPreviewCollection = createGhostPreviewCollection;
+            this.createAutoSelectionAttacher = createAutoSelectionAttacher;
             _currentProjectProvider = currentProjectProvider;
             _buildingFactory = buildingFactory;
             _deviceViewModelCollectionFactory = deviceViewModelCollectionFactory;
@@ -96,8 +98,7 @@ namespace Sollemex.LegacyModule.Building.ViewModel
             Reset();
             CreateChannelCommand = new RelayCommand(param => CreateChannel(param as IChannelViewTemplateModel));
             // The attacher watches LocationCollection, which it captures here. SetCurrentLevel
-            // later replaces LocationCollection, so after navigation the attacher still observes
-            // the collection of the first level.
+            // later replaces LocationCollection and then recreates the attacher for the new level.
             buildingTypesObserver = createAutoSelectionAttacher(this,
                 LocationCollection,
                 LocationCollection as ObservableCollection<ITypedElement>,
@@ -291,6 +292,20 @@ namespace Sollemex.LegacyModule.Building.ViewModel
             // alive. However, they may still call ReceiveWeakEvent until they are collected.
             CollectionChangedEventManager.AddListener(LocationCollection, this);
 
+            if (buildingTypesObserver != null)
+            {
+                buildingTypesObserver.Detach();
+                buildingTypesObserver = createAutoSelectionAttacher(this,
+                    LocationCollection,
+                    LocationCollection as ObservableCollection<ITypedElement>,
+                    LocationCollection,
+                    locationCol =>
+                    {
+                        var typedElement = locationCol as ITypedElement;
+                        return typedElement != null ? typedElement.ChildCollection : null;
+                    });
+            }
+
             if (state.CanContainDevices())
             {
                 itemCollection = new ViewModelCollection<IObservableServiceObject, IViewModel>();
@@ -433,9 +448,12 @@ namespace Sollemex.LegacyModule.Building.ViewModel
 
         private void DeleteSelectedItems(TypedElementDeleteEventArg typedElementDeleteEventArg)
         {
-            // Confirmation counts only the current selection. An element passed with the event
-            // that is not selected is deleted without being included in the count.
-            if (AskForDeleteConfirmation(SelectedItems))
+            // Confirmation counts the current selection and any element passed with the event
+            // that is not selected.
+            var itemsToConfirm = new List<IViewModel>(SelectedItems);
+            if (typedElementDeleteEventArg != null && !SelectedItems.Contains(typedElementDeleteEventArg.Element))
+                itemsToConfirm.Add(typedElementDeleteEventArg.Element);
+            if (AskForDeleteConfirmation(itemsToConfirm))
             {
                 using (var mouseCursor = MouseCursor.Create())
                 {
