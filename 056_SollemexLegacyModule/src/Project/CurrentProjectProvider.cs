@@ -59,7 +59,10 @@ namespace Sollemex.LegacyModule.Project
             // Opening the project that is already open does nothing.
             if (!IsProjectOpen(projectModel))
             {
-                CloseProject();
+                if (IsProjectOpen() && !CloseProject())
+                {
+                    return;
+                }
                 // OpenProjectEvent goes out before the model becomes current. OpenedProjectEvent
                 // goes out only after the model is set and registered.
                 eventAggregator.GetEvent<OpenProjectEvent>().Publish(new OpenProjectEventArgs(projectModel));
