@@ -48,7 +48,7 @@ namespace Sollemex.LegacyModule.Project.ViewModel
         private void DoExportProject()
         {
             // Export goes through the selected project's own command.
-            selectedProject.ExportCommand.Execute(null);
+            selectedProject?.ExportCommand.Execute(null);
         }
     }
 }
