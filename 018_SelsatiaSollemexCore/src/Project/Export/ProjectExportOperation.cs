@@ -62,7 +62,7 @@ namespace Selsatia.Sollemex.Core.Project.Export {
             }
 
             // The extension is set before the filter, because the filter pattern is built from
-            // DefaultExt, e.g. ".obvobex" gives "*..obvobex".
+            // DefaultExt, e.g. ".obvobex" gives "*.obvobex" (the dialog drops the leading dot).
             this.saveFileDialog.DefaultExt = ".obvobex";
             this.saveFileDialog.Filter = string.Format("{0}|*.{1}", Resources.ObvobexProjects, this.saveFileDialog.DefaultExt);
             this.saveFileDialog.FileName = this.fileService.ValidateFileName(project.EntityName);

@@ -310,7 +310,7 @@ namespace Sollemex.LegacyModule.Project.ViewModel
         private async void ImportProject()
         {
             this.openFileDialog.DefaultExt = ".obvobex";
-            // Builds a filter such as "<label>|*..obvobex", since DefaultExt already carries the
+            // Builds a filter such as "<label>|*.obvobex": the dialog's DefaultExt drops the
             // leading dot.
             this.openFileDialog.Filter = string.Format("{0}|*.{1}", Resource.ObvobexProjects, this.openFileDialog.DefaultExt);
             this.openFileDialog.FileName = string.Empty;
