@@ -118,10 +118,13 @@ namespace Sollemex.LegacyModule.User.View
         {
             if (this.listboxUserNames.SelectedItem != null)
             {
-                // ContainerFromItem returns null for an item without a generated container, and
-                // the cast then passes null to Focus.
+                // ContainerFromItem returns null for an item without a generated container, so
+                // focus is only set when a container exists.
                 var focusableElement = (ListBoxItem)this.listboxUserNames.ItemContainerGenerator.ContainerFromItem(this.listboxUserNames.SelectedItem);
-                focusableElement.Focus();
+                if (focusableElement != null)
+                {
+                    focusableElement.Focus();
+                }
             }
         }
 
