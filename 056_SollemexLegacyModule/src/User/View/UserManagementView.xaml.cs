@@ -304,10 +304,14 @@ namespace Sollemex.LegacyModule.User.View
             }
 
             // Moving from the users node steps into the first group; from elsewhere focus returns
-            // to the users node. Indexing the first child fails if no group container exists.
+            // to the users node. Nothing is focused if no group container exists.
             if (e.OldFocus == this.treeViewItemUsers)
             {
-                this.treeViewItemGroups.GetVisualChildren<SelsatiaTreeViewItem>()[0].Focus();
+                foreach (var firstGroupItem in this.treeViewItemGroups.GetVisualChildren<SelsatiaTreeViewItem>())
+                {
+                    firstGroupItem.Focus();
+                    break;
+                }
             }
             else
             {
