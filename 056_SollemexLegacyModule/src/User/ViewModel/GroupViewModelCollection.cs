@@ -57,8 +57,8 @@ namespace Sollemex.LegacyModule.User.ViewModel
 
         private bool CanDeleteGroup(IGroupViewModel viewModel)
         {
-            // Throws on a null parameter; a command source with no parameter would fail here.
-            return viewModel.Removable;
+            // A null parameter reports the command as disabled.
+            return viewModel != null && viewModel.Removable;
         }
     }
 }
