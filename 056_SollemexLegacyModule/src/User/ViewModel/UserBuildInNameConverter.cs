@@ -49,6 +49,9 @@ namespace Sollemex.LegacyModule.User.ViewModel
                 case "guest":
                     return UserBuildInName.Guest;
 
+                case "resident":
+                    return UserBuildInName.Resident;
+
             default:
                 Log.Warn(string.Format(CultureInfo.InvariantCulture, "Unable to convert '{0}' to UserBuildInName", stringValue));
                     
@@ -75,6 +78,9 @@ namespace Sollemex.LegacyModule.User.ViewModel
 
                 case UserBuildInName.Guest:
                     return "Guest";
+
+                case UserBuildInName.Resident:
+                    return "Resident";
 
                 default:
                     Log.Warn(string.Format(CultureInfo.InvariantCulture, "Unable to convert {0}, to string representation.", (UserBuildInName) value));
