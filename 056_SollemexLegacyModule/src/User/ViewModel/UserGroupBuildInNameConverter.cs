@@ -37,8 +37,6 @@ namespace Sollemex.LegacyModule.User.ViewModel
             // null.
             switch (stringValue.ToLower(culture))
             {
-                // Only three group names are mapped here; any other value, including Residents,
-                // goes to the default.
                 case "administrators":
                     return UserGroupBuildInName.Administrators;
 
@@ -47,6 +45,9 @@ namespace Sollemex.LegacyModule.User.ViewModel
 
                 case "guests":
                     return UserGroupBuildInName.Guests;
+
+                case "residents":
+                    return UserGroupBuildInName.Residents;
 
                 default:
                     Log.Warn(string.Format(CultureInfo.InvariantCulture, "Unable to convert '{0}' to UserGroupBuildInName", stringValue));
@@ -70,6 +71,9 @@ namespace Sollemex.LegacyModule.User.ViewModel
 
                 case UserGroupBuildInName.Guests:
                     return "Guests";
+
+                case UserGroupBuildInName.Residents:
+                    return "Residents";
 
                 default:
                     Log.Warn(string.Format(CultureInfo.InvariantCulture, "Unable to convert {0}, to string representation.", (UserGroupBuildInName)value));
