@@ -171,6 +171,7 @@ namespace Selsatia.Sollemex.Models
                 var breadCrumbsElement = new XElement("BreadCrumb");
                 
                 // Skip first entry cause its the root element
+                if (this.navigationHistory != null)
                 foreach (var breadCrumb in this.navigationHistory.BreadcrumbItems.Skip(1).Select(breadCrumbItem => breadCrumbItem.Entry))
                 {
                     var breadcrumbItemElement = new XElement("Item");
