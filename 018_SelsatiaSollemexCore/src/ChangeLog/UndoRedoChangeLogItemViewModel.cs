@@ -18,7 +18,7 @@ namespace Selsatia.Sollemex.Core.ChangeLog
 		{
             // Builds a view model for the wrapped entry only to take its Message text.
             var vm = creator.Create(model.ChangeLog);
-		    this.SetMessageString(vm.Message, model.IsUndo);
+		    this.SetMessageString(vm?.Message, model.IsUndo);
 		}
 
         /// <summary>

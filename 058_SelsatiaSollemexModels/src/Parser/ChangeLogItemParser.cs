@@ -42,6 +42,10 @@ namespace Selsatia.Sollemex.Models.Parser
             // The first registered parser that accepts the SubType wins, so registration order
             // decides ties. Only parsers up to the match are instantiated through Lazy.Value.
             var parser = changeLogParsers.FirstOrDefault(clp => clp.Value.CanCreate(SubType));
+            if (parser == null)
+            {
+                return null;
+            }
             
             // The entry's id object comes from the syndication item, and the parsed XML content is
             // passed along with it.

@@ -56,11 +56,11 @@ namespace Selsatia.Sollemex.Core.ChangeLog.Parser
                 // The nested node is wrapped in a "content" element so it has the same shape as a
                 // top-level syndication item's content.
                 var changelogPart = new XElement("content", changelog);
-                // First throws if no registered change-log parser accepts the nested entry; if
-                // several match, registration order decides.
-                var parser = parserRegistration.GetParsersByCategory(EntityType.ChangeLog).First(c => c.CanExecute(changelogPart));
+                // If no registered change-log parser accepts the nested entry, ChangeLog stays
+                // null; if several match, registration order decides.
+                var parser = parserRegistration.GetParsersByCategory(EntityType.ChangeLog).FirstOrDefault(c => c.CanExecute(changelogPart));
                 var syndicationItem = new SimpleSyndicationItem { Content = changelogPart };
-                result.ChangeLog = (IChangeLogItemModel)parser.Create(syndicationItem);
+                result.ChangeLog = (IChangeLogItemModel)parser?.Create(syndicationItem);
             }
         }
         /// <summary>
