@@ -25,6 +25,7 @@ namespace SdaClientProtocolProxies.KnxIp
         private IProxyManagement _proxyManagement;
         private IPAddress _remoteIp;
         private readonly object _udpServerLock = new object();
+        private readonly object _devicesLock = new object();
         private DateTime _lastDiscoveryRequestSent;
         private Timer _timer;
         private volatile bool _isDisposed;
@@ -119,6 +120,7 @@ namespace SdaClientProtocolProxies.KnxIp
         private void CheckForRemovedDevices()
         {
             var list = new List<KnxIpDevice>();
+            lock (_devicesLock)
             foreach (var device in _knxDevices)
             {
                 // A device counts as gone after three missed cycles, when no response has come for
@@ -129,7 +131,8 @@ namespace SdaClientProtocolProxies.KnxIp
 
             list.ForEach(d =>
             {
-                _knxDevices.Remove(d);
+                lock (_devicesLock)
+                    _knxDevices.Remove(d);
                 if (OnKnxIpDeviceRemoved != null)
                 {
                     // Only devices that were announced as found (tunneling or DevMgmt v2) get a
@@ -184,7 +187,9 @@ namespace SdaClientProtocolProxies.KnxIp
 
                 // Identity is MAC plus individual address, so one MAC with a changed address
                 // counts as a new device.
-                KnxIpDevice knxDevice = _knxDevices.FirstOrDefault(d => d.MacAddress.Equals(response.DeviceInfo.MacAddress) && (d.IndividualAddress.Address == response.DeviceInfo.IndividualAddress.Address));
+                KnxIpDevice knxDevice;
+                lock (_devicesLock)
+                    knxDevice = _knxDevices.FirstOrDefault(d => d.MacAddress.Equals(response.DeviceInfo.MacAddress) && (d.IndividualAddress.Address == response.DeviceInfo.IndividualAddress.Address));
                 if (knxDevice == null)
                 {
                     // A "* " prefix on the name marks a device in programming mode. A zero IP
@@ -201,7 +206,8 @@ namespace SdaClientProtocolProxies.KnxIp
                         SupportsTcp = response.SupportedServiceFamilies.Any(s => s.Family == ServiceFamily.Core && s.Version > 1),
                         OriginalResponse = response
                     };
-                    _knxDevices.Add(knxDevice);
+                    lock (_devicesLock)
+                        _knxDevices.Add(knxDevice);
 
                     // An extended response may arrive before the plain one; it is parked and
                     // attached here when its MAC matches.
@@ -238,7 +244,9 @@ namespace SdaClientProtocolProxies.KnxIp
 
                 // Extended responses are matched by MAC only, so they attach to the first device
                 // with that MAC.
-                KnxIpDevice knxDevice = _knxDevices.FirstOrDefault(d => d.MacAddress.Equals(response.DeviceInfo.MacAddress));
+                KnxIpDevice knxDevice;
+                lock (_devicesLock)
+                    knxDevice = _knxDevices.FirstOrDefault(d => d.MacAddress.Equals(response.DeviceInfo.MacAddress));
                 if (knxDevice != null)
                 {
                     Log.DebugFormat("UDP discovery - applied ext response {0} to device {1}", response, knxDevice);
