@@ -42,6 +42,12 @@ namespace SdaClientProtocolProxies.KnxIp.KnxIpMessages
     {
         public IndividualAddress KnxAddress;
 
+        public CRDTunnel()
+        {
+            StructureLength = 4;
+            ConnectionType = ConnectionType.TunnelConnection;
+        }
+
         public override string ToString()
         {
             return String.Format("{0}, IA: {1}", base.ToString(), KnxAddress);
