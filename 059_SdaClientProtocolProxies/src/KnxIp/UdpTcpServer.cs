@@ -199,6 +199,10 @@ namespace SdaClientProtocolProxies.KnxIp
                         {
                             return ZeroByteArray;
                         }
+                        catch (SocketException)
+                        {
+                            return ZeroByteArray;
+                        }
                     }
                     if (!_isClosed)
                     {
