@@ -9,6 +9,7 @@ using SdaClientProtocolProxies.KnxIp;
 using SdaClientProtocolProxies.Properties;
 using SdaClientProtocolProxies.Settings;
 using SdaClientProtocolProxies.TcpUdpProxies;
+using System.IO;
 using System.IO.Pipes;
 
 namespace SdaClientProtocolProxies.ProxyHandlers
@@ -138,17 +139,37 @@ namespace SdaClientProtocolProxies.ProxyHandlers
         /// </summary>
         private void DoPipeCommunication(IAsyncResult ar)
         {
-            if (_pipeServer == null)
+            var pipeServer = _pipeServer;
+            if (pipeServer == null)
             {
                 return;
             }
 
-            _pipeServer.EndWaitForConnection(ar);
-            var msg = Encoding.UTF8.GetBytes(GetProxyInfo());
-            _pipeServer.Write(msg, 0, msg.Length);
-            Thread.Sleep(1000);
-            _pipeServer.Disconnect();
-            _fwuInfoTask = _pipeServer.BeginWaitForConnection(DoPipeCommunication, null);
+            try
+            {
+                pipeServer.EndWaitForConnection(ar);
+                var msg = Encoding.UTF8.GetBytes(GetProxyInfo());
+                pipeServer.Write(msg, 0, msg.Length);
+                Thread.Sleep(1000);
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
+            catch (IOException ex)
+            {
+                GlobalSettings.Logger.ErrorFormat("FWU pipe communication failed: {0}", ex.Message);
+            }
+
+            try
+            {
+                pipeServer.Disconnect();
+                _fwuInfoTask = pipeServer.BeginWaitForConnection(DoPipeCommunication, null);
+            }
+            catch (Exception ex)
+            {
+                GlobalSettings.Logger.ErrorFormat("FWU pipe could not wait for next client: {0}", ex.Message);
+            }
         }
 
         private string GetProxyInfo()
