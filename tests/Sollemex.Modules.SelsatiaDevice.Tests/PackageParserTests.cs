@@ -148,14 +148,26 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			Assert.Equal(new[] { "Input 1", "Input 2" }, Assert.Single(package.SubDevices).Channels.Select(channel => channel.Name));
 		}
 
-		private IPackageDeviceModel OnlinePackage(string deviceDefinition, string definitions)
+		/// <summary>
+		/// An online package without its device and applications files is read with its sub devices and no tags.
+		/// </summary>
+		[Fact]
+		public void AnOnlinePackageWithoutDeviceAndApplicationsFilesIsReadWithItsSubDevicesAndNoTags()
+		{
+			var package = OnlinePackage(DeviceDefinition, Definitions, "device.xml", "applications.xml");
+
+			Assert.Equal("GITEST01", Assert.Single(package.SubDevices).Name);
+			Assert.Empty(package.Tags);
+		}
+
+		private IPackageDeviceModel OnlinePackage(string deviceDefinition, string definitions, params string[] leftOut)
 		{
 			return Factory.CreateOnlineDevice(
-				Zip(("versions.xml", "<components><component name='obvobex.devicedefinition' version='1.0' /></components>"),
+				Zip(new[] { ("versions.xml", "<components><component name='obvobex.devicedefinition' version='1.0' /></components>"),
 					("device.xml", "<obvobexDeviceDefinition><name Value='Test actuator' /></obvobexDeviceDefinition>"),
 					("applications.xml", "<applications><application type='devicestack' /></applications>"),
 					("deviceDefinition.xml", deviceDefinition),
-					("definitions.xml", definitions)),
+					("definitions.xml", definitions) }.Where(file => !leftOut.Contains(file.Item1)).ToArray()),
 				Mock.Of<Core.Contracts.Discovery.IDiscoveredDeviceModel>(d => d.PackageId == "GITEST01-1.2.3-1" && d.FirmwareVersion == new Version(1, 2, 3) && d.HardwareVersion == "1"));
 		}
 
