@@ -190,6 +190,29 @@ namespace Selsatia.Sollemex.Core.Tests
 		}
 
 		/// <summary>
+		/// An undo entry whose undone change is of a kind no change log parser knows is read without
+		/// that change, instead of aborting the change log.
+		/// </summary>
+		[Fact]
+		public void ChangeLogUndoOfUnknownItemIsParsed()
+		{
+			using (var container = BuildCore())
+			using (var scope = container.BeginLifetimeScope(b => b.RegisterType<ConfigurationServiceClient.Parser.ParserRegistration>().As<IParserRegistration>()))
+			{
+				var xml = new XElement(Ns + "ChangeLogElement",
+					new XElement(Ns + "SubType", "Undo"),
+					new XElement(Ns + "Undo", new XElement(Ns + "SubType", "Rename")));
+				var parser = scope.Resolve<IEnumerable<Meta<Lazy<IEntityParser>>>>()
+					.Where(p => p.Metadata.TryGetValue("Model", out var model) && Equals(model, typeof(UndoRedoChangeLogItemModel)))
+					.Select(p => p.Value.Value).Single(p => p.CanExecute(xml));
+
+				var item = (UndoRedoChangeLogItemModel)parser.Create(new SimpleSyndicationItem { Id = new IdObject("http://localhost/changes", "c2"), Content = xml });
+				Assert.True(item.IsUndo);
+				Assert.Null(item.ChangeLog);
+			}
+		}
+
+		/// <summary>
 		/// The project scope reads which systems and applications a project type may hold from
 		/// the shipped dependency file.
 		/// </summary>
