@@ -165,8 +165,7 @@ namespace Selsatia.Sollemex.Core.Device
             {
                 // Sub-devices are filtered lazily, so the predicate runs only when each result is
                 // enumerated.
-                var subDevices = GetSubDevices<TSubDevice>(physicalDevicePackage)
-                    ?.Where(sd => matchSubDevice(sd));
+                var subDevices = GetSubDevicesBy(physicalDevicePackage, matchSubDevice);
 
                 results.Add(new Tuple<IPhysicalDeviceModel, IEnumerable<TSubDevice>>(physicalDevicePackage, subDevices));
             }
