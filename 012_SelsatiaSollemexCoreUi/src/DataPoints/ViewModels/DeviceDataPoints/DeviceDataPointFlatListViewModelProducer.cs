@@ -206,16 +206,14 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
         var channelCollection = repository.GetChildCollection<IChannelModel>(subComponentModel, QualifiedName.Channels);
 
         var parentName = BracketWrapTogetherName(subComponentModel.EntityName, parentEntity?.EntityName);
-        IIdObject[] parentIDs = null;
-        string displayChannelName = null;
-        IPhysicalDeviceModel physicalDevice = null;
-        IKnxSystemSettingsModel knxSystemSettingsModel = null;
         IList<IDeviceDataPointViewModel> deviceDataPointViewModels = new List<IDeviceDataPointViewModel>();
 
         foreach (var subComponentChannel in channelCollection)
         {
-          parentIDs = null;
-          displayChannelName = null;
+          IIdObject[] parentIDs = null;
+          string displayChannelName = null;
+          IPhysicalDeviceModel physicalDevice = null;
+          IKnxSystemSettingsModel knxSystemSettingsModel = null;
           // Each channel is watched for renames so that its points' display channel name is
           // refreshed through OnChannelNameChanged.
           PropertyObserverFactory.CreateStatic(subComponentChannel, () => subComponentChannel.EntityName, channel => this.OnChannelNameChanged(viewModels, channel)).Register(this);
@@ -233,8 +231,7 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
             // Only the first data point of each channel goes through the full factory. Its
             // parent IDs, physical device, display channel name and system settings are cached,
             // and every later point reuses them through the known-parent factory. The cache is
-            // reset at the start of each channel, so it only carries across points of the same
-            // channel.
+            // declared per channel, so it only carries across points of the same channel.
             if (parentIDs == null)
             {
               deviceDataPointViewModel = this.createDeviceDataPointViewModel(subComponentDataPointModel);
