@@ -219,13 +219,12 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
                 
                 foreach (var locationModel in functionDatapointview.Locations)
                 {
-                    // The Items null check matters because this runs lazily inside the
-                    // constructor's collection initializer, before Items is assigned; entries
-                    // already yielded in this pass are tracked locally, so duplicates across
-                    // datapointviews with the same function and location are filtered on every
-                    // pass.
-                    if ((this.Items == null || !this.Items.Any(viewModel => locationModel.Id.Equals(viewModel.Location?.Id) && functionDatapointview.Function.Id.Equals(viewModel.Function?.Id)))
-                        && !listedEntries.Any(entry => locationModel.Id.Equals(entry.Key.Id) && functionDatapointview.Function.Id.Equals(entry.Value.Id)))
+                    // Items cannot serve as the duplicate check: this runs lazily inside the
+                    // constructor's collection initializer, before Items is assigned, or in
+                    // ReInitialize, after Items was cleared. Entries already yielded in this pass
+                    // are tracked locally, so duplicates across datapointviews with the same
+                    // function and location are filtered on every pass.
+                    if (!listedEntries.Any(entry => locationModel.Id.Equals(entry.Key.Id) && functionDatapointview.Function.Id.Equals(entry.Value.Id)))
                     {
                         listedEntries.Add(new KeyValuePair<ILocationModel, IFunctionModel>(locationModel, functionDatapointview.Function));
 
