@@ -217,26 +217,8 @@ namespace Selsatia.Service.Configuration.Data.Undo
                 {
                     while (reader.Read())
                     {
-                        // Like CreateEntry, this reads column 5 only when there is a change log ID.
-                        var changeLogId = reader.GetValue(4) as string;
-
-                        var entry = new UndoLogEntry(new EntityKeyString(reader.GetString(0)),
-                                                     reader.GetDateTime(6).ToUniversalTime(),
-                                                     reader.GetDateTime(7).ToUniversalTime(),
-                                                     new EntityKeyString(reader.GetString(3)),
-                                                     reader.GetInt32(1),
-                                                     bool.Parse(reader.GetString(2)),
-                                                     new Uri(reader.GetString(8), UriKind.Relative));
-                        if (changeLogId != null)
-                        {
-                            entry.ChangeLogEntryId = new EntityKeyString(changeLogId);
-                            if (!reader.IsDBNull(5))
-                            {
-                                entry.ChangelogContent = reader.GetString(5);
-                            }
-                        }
-
-                        yield return entry;
+                        // CreateEntry reads column 5 only when there is a change log ID.
+                        yield return CreateEntry(reader.GetValue(4) as string, reader);
                     }
                 }
             }
