@@ -55,7 +55,7 @@ namespace Selsatia.Sollemex.Universal.Mvvm
         public TaskStatus Status => this.Task?.Status ?? TaskStatus.Created;
 
         public bool IsCompleted => this.Task?.IsCompleted ?? false;
-        public bool IsNotCompleted => !(this.Task?.IsCompleted ?? false);
+        public bool IsNotCompleted => !this.IsCompleted;
 
         public bool IsSuccessfullyCompleted => this.Task?.Status == TaskStatus.RanToCompletion;
 
