@@ -81,13 +81,10 @@ namespace Selsatia.Sollemex.Interactivity
             // The loop stops at the root, or at MainWindow when refObject is MainWindow.
             while(depObj != null && (!depObj.Equals(Application.Current.MainWindow) || depObj != refObject))
             {
-                if(depObj != null)
+                depObj = VisualTreeHelper.GetParent(depObj);
+                if(depObj is T)
                 {
-                    depObj = VisualTreeHelper.GetParent(depObj);
-                    if(depObj is T)
-                    {
-                        vParent.Add(depObj as T);
-                    }
+                    vParent.Add(depObj as T);
                 }
             }
             return vParent;
