@@ -99,17 +99,7 @@ namespace Sollemex.LegacyModule.Building.ViewModel
             CreateChannelCommand = new RelayCommand(param => CreateChannel(param as IChannelViewTemplateModel));
             // The attacher watches LocationCollection, which it captures here. SetCurrentLevel
             // later replaces LocationCollection and then recreates the attacher for the new level.
-            buildingTypesObserver = createAutoSelectionAttacher(this,
-                LocationCollection,
-                LocationCollection as ObservableCollection<ITypedElement>,
-                LocationCollection,
-                locationCol =>
-                {
-                    // Only typed elements expose children to the attacher; any other item yields
-                    // null, so it is treated as having no child collection.
-                    var typedElement = locationCol as ITypedElement;
-                    return typedElement != null ? typedElement.ChildCollection : null;
-                });
+            buildingTypesObserver = CreateBuildingTypesObserver();
             RenameCommand = new RelayCommand(ignore => RenameSelectedItem());
             structure = model;
         }
@@ -295,15 +285,7 @@ namespace Sollemex.LegacyModule.Building.ViewModel
             if (buildingTypesObserver != null)
             {
                 buildingTypesObserver.Detach();
-                buildingTypesObserver = createAutoSelectionAttacher(this,
-                    LocationCollection,
-                    LocationCollection as ObservableCollection<ITypedElement>,
-                    LocationCollection,
-                    locationCol =>
-                    {
-                        var typedElement = locationCol as ITypedElement;
-                        return typedElement != null ? typedElement.ChildCollection : null;
-                    });
+                buildingTypesObserver = CreateBuildingTypesObserver();
             }
 
             if (state.CanContainDevices())
@@ -335,6 +317,21 @@ namespace Sollemex.LegacyModule.Building.ViewModel
         public void Reset()
         {
             SetCurrentLevel(_currentProjectProvider.GetCurrentOpenedProject(), "");
+        }
+
+        private IAutoSelectionAttacher CreateBuildingTypesObserver()
+        {
+            return createAutoSelectionAttacher(this,
+                LocationCollection,
+                LocationCollection as ObservableCollection<ITypedElement>,
+                LocationCollection,
+                locationCol =>
+                {
+                    // Only typed elements expose children to the attacher; any other item yields
+                    // null, so it is treated as having no child collection.
+                    var typedElement = locationCol as ITypedElement;
+                    return typedElement != null ? typedElement.ChildCollection : null;
+                });
         }
 
         /// <summary>
