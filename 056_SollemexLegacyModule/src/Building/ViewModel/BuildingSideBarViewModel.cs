@@ -363,11 +363,7 @@ namespace Sollemex.LegacyModule.Building.ViewModel
                 default:
                     // For Reset and other actions all registered items are unregistered, and the
                     // current items are registered afresh.
-                    foreach (var viewModel in this.registeredItems.ToList())
-                    {
-                        this.UnregisterEvents(viewModel);
-                        this.UnregisterRoomEvents(viewModel);
-                    }
+                    this.UnregisterEvents(this.registeredItems.ToList());
 
                     this.RegisterEvents(this.SelectedBuildingTypes.OfType<ITypedElement>());
                     break;
