@@ -148,15 +148,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ViewModel
 				default:
 					{
 						this.devices.Clear();
-						var newItems = this.pairedDevices;
-						if (newItems != null)
-						{
-							newItems
-								.OfType<IPhysicalDeviceModel>()
-								.Where(device => this.featureService.IsFeatureAvailable(this.packageService.GetDevice(device.PackageId), FeatureEnum.DevicesIP).Result)
-								.Select(device => this.intercomDeviceViewModelCreator(device, this.statefulConnectionPool.GetConnection(device.DeviceId)))
-								.ForEach(this.devices.Add);
-						}
+						this.pairedDevices
+							.OfType<IPhysicalDeviceModel>()
+							.Where(device => this.featureService.IsFeatureAvailable(this.packageService.GetDevice(device.PackageId), FeatureEnum.DevicesIP).Result)
+							.Select(device => this.intercomDeviceViewModelCreator(device, this.statefulConnectionPool.GetConnection(device.DeviceId)))
+							.ForEach(this.devices.Add);
 						break;
 					}
 			}
