@@ -315,12 +315,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Package
             return this.objectCache.Where(entry => entry.Key.StartsWith(key)).Select(model => model.Value).OfType<TModel>();
         }
 
-        private TModel FindFirstMatchingModel<TModel>(string packageId, params string[] additionalKeys)
+        private TModel FindFirstMatchingModel<TModel>(string packageId, string channelPath)
             where TModel : class, IPackageModelBase
         {
-            string key = this.CheckPackageAndCreateKey(packageId, additionalKeys);
-
-            return this.objectCache.Where(entry => entry.Key.StartsWith($"{key}{KeySuffixSeparator}")).Select(entry => entry.Value).OfType<TModel>().FirstOrDefault();
+            return this.FindModels<TModel>(packageId, $"{channelPath}{KeySuffixSeparator}").FirstOrDefault();
         }
 
         private IPackageChannelModel FindChannel(string packageId, string channelPath, int objectId, string channelName = null)
