@@ -25,7 +25,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge
                     // the element is silently left out.
                     var previousNode = sourceChildElement.ElementsBeforeSelf().LastOrDefault();
                     if (previousNode != null)
-                        elementWithMissingNodes.Element(((XElement)previousNode).Name)
+                        elementWithMissingNodes.Element(previousNode.Name)
                             ?.AddAfterSelf(sourceChildElement);
                     else
                         elementWithMissingNodes.Add(sourceChildElement);
