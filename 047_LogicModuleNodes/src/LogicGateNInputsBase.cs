@@ -43,7 +43,6 @@ namespace LogicModule.Nodes
             : base(context, InputPrefix)
         {
             // Throw argument if null
-            // Rejects a null context before the type service is requested from it.
             context.ThrowIfNull("context");
             // Every value object of the gate is created through this type service.
             var typeService = context.GetService<ITypeService>();
@@ -52,16 +51,12 @@ namespace LogicModule.Nodes
             Output = typeService.CreateBool("BINARY","Output");
             Inputs = new List<BoolValueObject>();
             // Defaults to two inputs and is limited to the range 2 to 99.
-            // Starts at two inputs; the counter's value drives how many input objects exist.
             InputCount = typeService.CreateInt("INTEGER", "InputCount", 2);
-            // Limits of 2 to 99 keep every gate with at least two inputs and cap the list length.
             InputCount.MinValue = 2;
             InputCount.MaxValue = 99;
 
             // Inputs grows or shrinks to match InputCount, each new entry a binary value named
             // with the Input prefix.
-            // Keeps the Inputs list sized to InputCount, creating each new input as a BINARY value
-            // named with InputPrefix.
             Inputs.ConnectListToCounter(InputCount, ListHelpers.GetValueObjectCreator(typeService, "BINARY", InputPrefix, false));
         }
     }

@@ -45,7 +45,6 @@ namespace LogicModule.Nodes
         /// </summary>      
         public override void Execute()
         {
-            // Inverts the current input on each run; there is no stored state.
             // Output is always the inverse of the single input.
             Output.Value = !Input.Value;
         }

@@ -23,7 +23,6 @@ namespace LogicModule.Nodes
         /// </summary>      
         public override void Execute()
         {
-            // True when at least one input is true; stops at the first true input.
             // True as soon as any input is true; false only when all are false.
             Output.Value = Inputs.Any(input => input.Value);
         }

@@ -23,8 +23,6 @@ namespace LogicModule.Nodes
         /// </summary>      
         public override void Execute()
         {
-            // Odd parity: true when an odd number of inputs are true, e.g. 3 true of 4 gives true,
-            // 2 true gives false.
             // True for an odd number of true inputs, so three true of four gives true.
             Output.Value = ((Inputs.Count(input => input.Value) % 2) == 1);
         }
