@@ -24,7 +24,7 @@ namespace LogicModule.Nodes
         public override void Execute()
         {
             // True for an odd number of true inputs, so three true of four gives true.
-            Output.Value = ((Inputs.Count(input => input.Value) % 2) == 1);
+            Output.Value = Inputs.Count(input => input.Value) % 2 == 1;
         }
     }
 }
