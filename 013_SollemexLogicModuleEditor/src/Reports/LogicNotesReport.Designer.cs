@@ -3,9 +3,9 @@ namespace Sollemex.LogicModule.Editor.Reports
     using Telerik.Reporting;
 
     /// <summary>
-    /// Layout of the notes sub-report (its designer layout is not in the sources; plainest form: one detail row per
-    /// node of the page handed in as the data source (NodeModelReportSource), its Left values beside its Right
-    /// values and their Value2, as the other report value lists are laid out).
+    /// Layout of the notes sub-report: one detail row per node of the page handed in as the data source
+    /// (NodeModelReportSource), its Left values beside its Right values and their Value2, as the other report value
+    /// lists are laid out.
     /// </summary>
     public partial class LogicNotesReport
     {
