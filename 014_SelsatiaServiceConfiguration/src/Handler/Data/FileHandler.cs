@@ -144,7 +144,7 @@ namespace Selsatia.Service.Configuration.Handler.Data
                 catch (Exception e) when (e is OperationNotAllowedException || e is AccessRightViolationException)
                 {
                     Log.Error(e);
-                    return new HandlerResult(e.Message, 405);
+                    return new HandlerResult(e.Message, HandlerResult.StatusMethodNotAllowed);
                 }
                 finally
                 {
