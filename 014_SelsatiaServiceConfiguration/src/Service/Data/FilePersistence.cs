@@ -38,7 +38,7 @@ namespace Selsatia.Service.Configuration.Service.Data
         public IFileEntity Insert(RestUri url, Stream content)
         {
             var collection = (ModifiableCollection)DataModelService.Get(url).GetCollection(url.ToString());
-            ThrowExceptionWhenCollectionIsNotWriteable((Uri)url, collection);
+            ThrowExceptionWhenCollectionIsNotWriteable(url, collection);
             var entityUrl = url.Type == RestUriParser.ResourceType.Collection ? url.AppendId(Guid.NewGuid().ToString()) : url;
             var now = DateTime.UtcNow;
             var entity = new FileEntity(entityKeyFactory.FromUrl(entityUrl), now, now, entityUrl, collection.Uid, null, content);
