@@ -205,7 +205,7 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.ViewModels
             this.RaisePropertyChanged(() => this.ShowWarningIcon);
         }
 
-        private void UnlockDevice(object foo)
+        private void UnlockDevice(object parameter)
         {
             // The parameter is unused; the unlock always targets this device's pooled connection.
             this.connectionPool.GetConnection(this.Model.Uid).CheckAuthorization();
