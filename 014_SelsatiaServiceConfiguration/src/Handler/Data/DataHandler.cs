@@ -236,20 +236,20 @@ namespace Selsatia.Service.Configuration.Handler.Data
                     }
                     catch (OperationNotAllowedException ex)
                     {
-                        Log.Error((object) ex.Message);
+                        Log.Error(ex.Message);
                         handlerResult = new HandlerResult(ex.Message, 405);
 
                     }
                     catch (ModelException ex)
                     {
-                        Log.Warn((object) ex.Message);
+                        Log.Warn(ex.Message);
                         handlerResult = new HandlerResult(ex.Message, 500);
 
                     }
                     catch (XmlException)
                     {
                         var errorMsg = string.Format("Request body must be XML.({0})", httpRequest.Url);
-                        Log.Warn((object) errorMsg.ToString());
+                        Log.Warn(errorMsg.ToString());
 
                         handlerResult = new HandlerResult(errorMsg, 400);
                     }
