@@ -57,7 +57,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Channels
       this.channelInformationCreator = channelInformationCreator;
     }
 
-    private static readonly QualifiedName ChannelEntityString = QualifiedName.Channels;
+    private static readonly QualifiedName ChannelCollectionName = QualifiedName.Channels;
 
     /// <summary>Filters out the channels that are marked as hidden.</summary>
     /// <param name="channels">Collection of the package channels to filter</param>
@@ -300,7 +300,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Channels
       else
       {
         IChannelInformation channelInformation = this.channelInformationCreator.Create(channel, existingNames, calculatedObjectId, calculatedIndex, smartIndex);
-        var channelId = IdObject.CreateNewId(parent.Id.UriString, ChannelEntityString);
+        var channelId = IdObject.CreateNewId(parent.Id.UriString, ChannelCollectionName);
 
         model = this.createGenericChannelModel(channelId, channelInformation);
       }

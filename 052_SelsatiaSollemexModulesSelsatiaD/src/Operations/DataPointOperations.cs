@@ -43,7 +43,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
             defaultKnxDataPointTypeInfo = new Lazy<IKnxDataPointTypeInfo>(knx2GdsTypeMapper.GetDefaultDatapointType);
         }
 
-        private static readonly QualifiedName DeviceDataPointsEntityString = QualifiedName.DeviceDataPoints;
+        private static readonly QualifiedName DeviceDataPointsCollectionName = QualifiedName.DeviceDataPoints;
 
         public static void SetDataPointValues(IPackageDataPointModel dataPoint, IDeviceDataPointModel deviceDataPoint)
         {
@@ -104,7 +104,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
 
         public IDeviceDataPointModel CreateDataPoint(IPackageDataPointModel dataPoint, IIdObject parentId)
         {
-            var objectId = IdObject.CreateNewId(parentId.UriString, DeviceDataPointsEntityString);
+            var objectId = IdObject.CreateNewId(parentId.UriString, DeviceDataPointsCollectionName);
             var physicalDataPoint = createDeviceDataPointModel(objectId);
             SetDataPointValues(dataPoint, physicalDataPoint);
             return physicalDataPoint;
