@@ -65,32 +65,32 @@ namespace Sollemex.VisuModule.Editor.Models
 
         public override XNode Serialize(IServiceObject model)
         {
-            var logicEditorSettingsModel = model as IVisuEditorSettingsModel;
+            var visuEditorSettingsModel = model as IVisuEditorSettingsModel;
             var xmlFile = this.xmlGenerator.Create();
             var xmlInterpreter = this.CreateXmlInterpreter(xmlFile);
 
             // XmlConvert writes lowercase "true" or "false" as XML expects, rather than the "True"
             // or "False" that bool.ToString gives.
-            xmlInterpreter.SetNode("Enabled", XmlConvert.ToString(logicEditorSettingsModel.IsActive));
+            xmlInterpreter.SetNode("Enabled", XmlConvert.ToString(visuEditorSettingsModel.IsActive));
             // CanExecute later matches this value against "VisuEditorSettings".
-            xmlInterpreter.SetNode("EntityName", logicEditorSettingsModel.EntityName);
-            xmlInterpreter.SetNode("EntityId", logicEditorSettingsModel.Id.Id);
+            xmlInterpreter.SetNode("EntityName", visuEditorSettingsModel.EntityName);
+            xmlInterpreter.SetNode("EntityId", visuEditorSettingsModel.Id.Id);
             return xmlInterpreter.XmlFile;
         }
 
         protected override void InternalParse(IXmlInterpreter xmlInterpreter, IServiceObject model)
         {
-            var logicEditorSettingsModel = model as VisuEditorSettingsModel;
+            var visuEditorSettingsModel = model as VisuEditorSettingsModel;
             // Reads the same Enabled element that Serialize writes.
-            logicEditorSettingsModel.IsActive = xmlInterpreter.GetCustomTypeValue<bool>("Enabled");
+            visuEditorSettingsModel.IsActive = xmlInterpreter.GetCustomTypeValue<bool>("Enabled");
         }
 
         protected override void UpdateProperties(IServiceObject model)
         {
-            var logicEditorSettingsModel = model as VisuEditorSettingsModel;
+            var visuEditorSettingsModel = model as VisuEditorSettingsModel;
             // Raises change notification for IsActive so that bound views pick up the parsed
             // value.
-            logicEditorSettingsModel.NotifyProperty(() => logicEditorSettingsModel.IsActive);
+            visuEditorSettingsModel.NotifyProperty(() => visuEditorSettingsModel.IsActive);
         }
     }
 }
