@@ -102,8 +102,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
             // getter. An empty value stands for null.
             if (this.model.Parameters.ContainsKey("AppDataReset"))
             {
-                 var storedValue = this.model.Parameters.SingleOrDefault(x => x.Key.Equals("AppDataReset")).Value;
-                 appDataReset = ParseAppDataReset(storedValue);
+                 appDataReset = ParseAppDataReset(this.model.Parameters.SingleOrDefault(x => x.Key.Equals("AppDataReset")).Value);
             }
         }
 
@@ -157,8 +156,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning.ViewModels
                 // a null value as false.
                 if (Model.Parameters.ContainsKey("AppDataReset"))
                 {
-                    var storedValue = Model.Parameters["AppDataReset"];
-                    appDataReset = ParseAppDataReset(storedValue);
+                    appDataReset = ParseAppDataReset(Model.Parameters["AppDataReset"]);
                 }
                 return appDataReset;
             }
