@@ -29,8 +29,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
 
       public string Title {
          get {
-            string FunctionResult = Properties.Resources.CommissioningItemNeedsUnpairMessageTitle;
-            return FunctionResult;
+            return Properties.Resources.CommissioningItemNeedsUnpairMessageTitle;
          }
       }
 
@@ -41,24 +40,21 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
       /// </summary>
       public bool ProjectIndependent {
          get {
-            bool FunctionResult = false;
-            return FunctionResult;
+            return false;
          }
       }
 
 
       public string NavigateButtonContent {
          get {
-            string FunctionResult = Properties.Resources.CommissioningItemNeedsUnpairButton;
-            return FunctionResult;
+            return Properties.Resources.CommissioningItemNeedsUnpairButton;
          }
       }
 
 
       public string Description {
          get {
-            string FunctionResult = Properties.Resources.CommissioningItemNeedsUnpairMessageDescription;
-            return FunctionResult;
+            return Properties.Resources.CommissioningItemNeedsUnpairMessageDescription;
          }
       }
 
@@ -69,8 +65,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
       /// </summary>
       public ICommand GoTo {
          get {
-            ICommand FunctionResult = new RelayCommand(Navigate);
-            return FunctionResult;
+            return new RelayCommand(Navigate);
          }
       }
 
@@ -95,12 +90,10 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
       /// </summary>
       public bool GetState() {
          if ( commissioningItemModelProvider.CommissioningItems != null ) {
-            bool FunctionResult = commissioningItemModelProvider.CommissioningItems.Any(me => me.CommissioningAction == CommissioningActionType.Unpair || me.CommissioningAction == CommissioningActionType.ErrorDuringUnpair);
-            return FunctionResult;
+            return commissioningItemModelProvider.CommissioningItems.Any(me => me.CommissioningAction == CommissioningActionType.Unpair || me.CommissioningAction == CommissioningActionType.ErrorDuringUnpair);
          }
          else {
-            bool FunctionResult = false;
-            return FunctionResult;
+            return false;
 
 
          }

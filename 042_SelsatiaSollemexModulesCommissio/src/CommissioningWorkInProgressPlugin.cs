@@ -28,32 +28,28 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
 
       public string Description {
          get {
-            string FunctionResult = Properties.Resources.CommissioningWorkInProgressMessageDescription;
-            return FunctionResult;
+            return Properties.Resources.CommissioningWorkInProgressMessageDescription;
          }
       }
 
 
       public ICommand GoTo {
          get {
-            ICommand FunctionResult = new RelayCommand(Navigate);
-            return FunctionResult;
+            return new RelayCommand(Navigate);
          }
       }
 
 
       public string NavigateButtonContent {
          get {
-            string FunctionResult = Properties.Resources.CommissioningWorkInProgressButton;
-            return FunctionResult;
+            return Properties.Resources.CommissioningWorkInProgressButton;
          }
       }
 
 
       public string Title {
          get {
-            string FunctionResult = Properties.Resources.CommissioningWorkInProgressMessageTitle;
-            return FunctionResult;
+            return Properties.Resources.CommissioningWorkInProgressMessageTitle;
          }
       }
 
@@ -63,8 +59,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
       /// </summary>
       public bool ProjectIndependent {
          get {
-            bool FunctionResult = false;
-            return FunctionResult;
+            return false;
          }
       }
 
@@ -88,8 +83,7 @@ namespace Selsatia.Sollemex.Modules.Commissioning {
       /// processes gives false.
       /// </summary>
       public bool GetState() {
-         bool FunctionResult = commissioningService.GetProcesses().Any(me => me.Value.Progress.IsRunning == true);
-         return FunctionResult;
+         return commissioningService.GetProcesses().Any(me => me.Value.Progress.IsRunning == true);
 
       }
 
