@@ -46,7 +46,7 @@ namespace Sollemex.GdsChannels.Common
 
         public IServiceObject RetrieveProjectParts()
         {
-            // The opened project holds the collections that its KNX project part held before.
+            // The scene set, timer and device collections lie under the opened project.
             return currentProjectProvider.GetCurrentOpenedProject();
         }
 
