@@ -117,9 +117,9 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Rules
                 viewModels.Add(viewModel);
                 propertyObserverFactory.Create(viewModel, () => viewModel.IsChecked, changed =>
                     {
-                        if (((IRemoteAlarmRuleTargetViewModel)changed).IsChecked)
+                        if (changed.IsChecked)
                         {
-                            select((IRemoteAlarmRuleTargetViewModel)changed);
+                            select(changed);
                         }
                     }).Register(this);
             }
