@@ -134,7 +134,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 
 		private IPhysicalDeviceModel GetAlarmDevice(IEnumerable<IPhysicalDeviceModel> devices)
 		{
-			return devicesCollectionProvider.GetPhysicalDeviceBy(devices ?? new IPhysicalDeviceModel[0], (IPhysicalDeviceModel device) => ((IDeviceInfo)device).SystemType.Equals(SystemTypeEnum.Alarm));
+			return devicesCollectionProvider.GetPhysicalDeviceBy(devices ?? new IPhysicalDeviceModel[0], (IPhysicalDeviceModel device) => device.SystemType.Equals(SystemTypeEnum.Alarm));
 		}
 
 		private void EnsureTheseComponents(IDiscoveredAlarmComponentViewModel[] discoveredComponents)
