@@ -45,14 +45,14 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
             {
                 // First() throws if the project has no zone collection. This path also runs
                 // when parent is null, so GetParent must accept null.
-                var functionsContainer =
+                var zoneCollection =
                     repository.GetChildCollection<IZoneModel>(repository.GetParent<IProjectModel>(parent),
                                 QualifiedName.Node)
                         .First();
 
                 // Falls back to the first security area with the SecurityAreaUi type; this can
                 // still be null if none exists.
-                securityArea = repository.GetChildCollection<ISecurityAreaModel>(functionsContainer, QualifiedName.Node).FirstOrDefault(sam => sam.UiType.Equals(Universal.Types.UiTypeEnum.MainSecurityArea));
+                securityArea = repository.GetChildCollection<ISecurityAreaModel>(zoneCollection, QualifiedName.Node).FirstOrDefault(sam => sam.UiType.Equals(Universal.Types.UiTypeEnum.MainSecurityArea));
             }
 
             securityAreaService.CreateAssociation(repository, modelTemplate, securityArea);
