@@ -50,7 +50,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                                 QualifiedName.Node)
                         .First();
 
-                // Falls back to the first security area with the SecurityAreaUi type; this can
+                // Falls back to the first security area with the MainSecurityArea type; this can
                 // still be null if none exists.
                 securityArea = repository.GetChildCollection<ISecurityAreaModel>(zoneCollection, QualifiedName.Node).FirstOrDefault(sam => sam.UiType.Equals(Universal.Types.UiTypeEnum.MainSecurityArea));
             }
