@@ -49,11 +49,11 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Services
             if (dcsLineModel == null)
             {
                 // Reached with a null parent too, which is passed straight to GetParent. First
-                // throws when the project has no Sam zone; the main line lookup below instead
+                // throws when the project has no zone collection; the main line lookup below instead
                 // yields null when absent.
                 var zoneCollection = repository.GetChildCollection<IZoneModel>(repository.GetParent<IProjectModel>(parent), QualifiedName.Node).First();
                 // Same logical name as DcsLineService.GetMainLine builds, but read under the first
-                // Sam zone via this repository.
+                // zone collection via this repository.
                 dcsLineModel = repository.GetChildCollection<IDcsLineModel>(zoneCollection, QualifiedName.Node).FirstOrDefault(sam => sam.LogicalName.Equals(UiTypeEnum.DcsLine + 1.ToString()));
             }
             
