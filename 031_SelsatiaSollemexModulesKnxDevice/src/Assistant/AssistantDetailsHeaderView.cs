@@ -1,4 +1,4 @@
-// Plain view written for the build: no XAML of it came with this part. The header above the details of an assistant step.
+// Plainest form of the header above the details of an assistant step (its markup is not in the sources).
 namespace Selsatia.Sollemex.Modules.KnxDevices.Assistant
 {
     using System.Windows.Controls;

@@ -1,4 +1,4 @@
-// Plain view written for the build: no XAML of it came with this part. It shows the next-step navigation of an assistant step.
+// Plainest form of the next-step navigation of an assistant step (its markup is not in the sources).
 namespace Selsatia.Sollemex.Modules.KnxDevices.Assistant
 {
     using System.Windows.Controls;

@@ -1,4 +1,4 @@
-// Plain view written for the build: no XAML of the KNX container came with this part. It hosts the regions the container's
+// Plainest form of the KNX container (its markup is not in the sources). It hosts the regions the container's
 // incarnator and the modules fill: header, content, library, side bar and bottom.
 namespace Selsatia.Sollemex.Modules.KnxDevices.View
 {

@@ -1,4 +1,4 @@
-// Plain view written for the build: no XAML of the KNX library came with this part. It hosts the library tab region that the
+// Plainest form of the KNX library (its markup is not in the sources). It hosts the library tab region that the
 // module fills with the Building and Devices tabs; in a SyriTro project (GONE mode) the tabs of the GONE mode region.
 namespace Selsatia.Sollemex.Modules.KnxDevices.View
 {

@@ -1,4 +1,4 @@
-// Plain view written for the build: no XAML of it came with this part. The side bar hint shown while nothing is selected.
+// Plainest form of the side bar hint shown while nothing is selected (its markup is not in the sources).
 namespace Selsatia.Sollemex.Modules.KnxDevices.View
 {
     using System.Windows.Controls;

@@ -1,4 +1,4 @@
-// Plain view written for the build: no XAML of the KNX tile came with this part. It shows its view model (tile name, icon, open command).
+// Plainest form of the KNX tile (its markup is not in the sources). It shows its view model (tile name, icon, open command).
 namespace Selsatia.Sollemex.Modules.KnxDevices.View
 {
     using System.Windows.Controls;
