@@ -378,7 +378,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
 
         private void UpdateArmingOrderEnabled()
         {
-            // Any arming order other than None counts as enabled.
+            // Any arming order other than 0 (none) counts as enabled.
             this.ArmingOrderEnabled = this.securityAreaService.GetMainSecurityArea().ArmingOrder != 0;
         }
 
