@@ -295,7 +295,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 				m.For( s => s.Model, typeof( AlarmSystemSubDeviceModel ) );
 			} );
 
-			// Several parsers further down share the ComponentChannelModel category. Only the
+			// Several parsers further down share the Channel category. Only the
 			// Model metadata tells them apart, so each new channel parser needs its own model type
 			// here.
 			builder.RegisterType<AlarmComponentChannelModelParser>().As<IEntityParser>().WithMetadata<ParserMetaData>( m =>
@@ -323,7 +323,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem
 			builder.RegisterType<ChannelModel>().Keyed<IChannelModel>( "de.selsatia.schema.channels.Alarm.Wireless.IOModule" ).ExternallyOwned();
 			builder.RegisterType<ChannelModel>().Keyed<IChannelModel>( "de.selsatia.schema.channels.Alarm.Wireless.Repeater" ).ExternallyOwned();
 
-			// This parser shares the ComponentChannelModel category with the generic channel
+			// This parser shares the Channel category with the generic channel
 			// parser above. Its Model metadata is what picks it for the technical-contact channel.
 			builder.RegisterType<WirelessTechnicalContactChannelModelParser>()
 				.As<IEntityParser>().WithMetadata<ParserMetaData>( m =>

@@ -33,7 +33,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser
 
 		/// <summary>
 		/// Claims the content only when it has an ApplicationTypes node and its SystemType is
-		/// AlarmSystem; content without that node is left for other parsers.
+		/// Alarm; content without that node is left for other parsers.
 		/// </summary>
 		public override bool CanExecute(XElement content)
 		{

@@ -66,7 +66,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser
                 return false;
             }
 
-            // Both conditions must hold: the Type must be Area and the Subtype must be
+            // Both conditions must hold: the Type must be Zone and the Subtype must be
             // SecurityArea. Other area subtypes are handled elsewhere.
             if (xmlInterpreter.GetCustomTypeValue<TypedElementTypeEnum>("Type") == TypedElementTypeEnum.Zone)
             {

@@ -524,7 +524,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 
         /// <summary>
         /// The identifier must equal the enum member name exactly, with case-sensitive ordinal
-        /// comparison, for example "Alarm_Stay". Single throws if no key matches, so an unknown or
+        /// comparison, for example "AlarmStay". Single throws if no key matches, so an unknown or
         /// null identifier raises InvalidOperationException instead of returning null.
         /// </summary>
         public static string GetHistoryResource(string identifier)
@@ -561,7 +561,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
             // Only groups with at least one event in some arming state for the chosen rule kind
             // become view models. An AreaState left as new AreaState() has null lists, so the
             // null-conditional checks treat it as empty and drop the group. For example, Chime
-            // only shows up for outputs, and Alarm_Stay and ArmStay do not appear for cms rules.
+            // only shows up for outputs, and AlarmStay and ArmStay do not appear for cms rules.
             // The list is sorted by the UiSortIndex of that rule kind, so the same group can sit
             // at different positions in different lists. OrderBy is a stable sort, so two groups
             // with the same index keep their dictionary enumeration order.

@@ -56,7 +56,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
 
         /// <summary>
         /// Returns the rule's child target collection. When the parent device's package lacks the
-        /// Gdsm feature, RemoteAlarmTarget entries are filtered into a new detached collection, so
+        /// AlarmGsmModuleSupport feature, CmsGsm entries are filtered into a new detached collection, so
         /// changes to that result do not reach the repository collection.
         /// </summary>
         public IObservableCollection<IRemoteAlarmRuleTargetModel> GetRuleTargets(IRemoteAlarmRuleModelBase rule)
@@ -128,7 +128,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider
                     // not the deletion above.
                     var currentTarget = this.GetAssociatedTargets(rule, secondTargetCollection).Single();
                     // If the new target equals the partner's current one, the partner is moved to
-                    // the AutoCall target. The rule must have exactly one AutoCall target, or
+                    // the CmsNoAlternative target. The rule must have exactly one such target, or
                     // Single() throws.
                     if (target.Equals(currentTarget))
                     {

@@ -57,7 +57,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
                         LeftHeader = ReportingResource.RemoteAlarmHeaderSetting,
                         RightHeader = ReportingResource.RemoteAlarmHeaderConfiguration
                     };
-            // Only a KfcClassic panel is documented; with no such device the chapter keeps its
+            // Only an Alarm panel is documented; with no such device the chapter keeps its
             // header but has no content.
             var physicalDevice = deviceProvider.GetPhysicalDeviceBy(dev => dev.SystemType.Equals(SystemTypeEnum.Alarm));
             if (physicalDevice != null)
@@ -310,8 +310,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Reports
         }
 
         /// <summary>
-        /// Returns the "at time" suffix only for OncePerDay and TwicePerDay, the intervals that
-        /// have a fixed time of day; for example OncePerDay with 02:30 is formatted through
+        /// Returns the "at time" suffix only for Every24Hours and Every3Days, the intervals that
+        /// have a fixed time of day; for example Every24Hours with 02:30 is formatted through
         /// RemoteAlarmAtTimeSpan.
         /// </summary>
         private string AddRoutineCallTimeSource(RoutineCallIntervalType routineCallInterval, TimeSpan routineCallTime)

@@ -249,7 +249,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
                 var keypadWirelessChannelModel = this.channelService.GetChannels(keypadWirelessComponent).FirstOrDefault() as KeypadWirelessChannelModel;
                 if (keypadWirelessChannelModel != null && keypadWirelessChannelModel.DoorModuleMode == DoorModuleModeType.BlockLock)
                 {
-                    // Only the first associated zone of subtype AlarmZone is used. If none exists
+                    // Only the first associated zone of subtype SecurityArea is used. If none exists
                     // the key is null and Dictionary throws ArgumentNullException.
                     ISecurityAreaModel securityAreaModel = this.zoneService.GetAssociatedZonesByItsLocation<ISecurityAreaModel>(keypadWirelessComponent).FirstOrDefault(zone => zone.SubType == TypedElementSubTypeEnum.SecurityArea);
                     // Several door-module keypads in one area add their three ids to one list, in
@@ -496,7 +496,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Service
             if (secArea.ExternalDetectors)
             {
                 // The external detector channel is the one whose logical name ends in the area
-                // digit, e.g. AlarmZone3 maps to '3'. First throws when no such channel exists.
+                // digit, e.g. SecurityArea3 maps to '3'. First throws when no such channel exists.
                 IExternalDetectorChannelModel channel =
                     this.channelService.GetChannels(this.GetSubDevice(physicalDevice))
                         .OfType<IExternalDetectorChannelModel>()

@@ -34,7 +34,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Validator
             pd => SystemTypeEnum.Alarm.Equals(pd.SystemType));
 
         /// <summary>
-        /// Entities are validated only when a physical device of the Gw13500_091900_091906_091901
+        /// Entities are validated only when a physical device of the Alarm
         /// system type exists. Otherwise the result is empty and nothing is reported.
         /// </summary>
         protected sealed override IEnumerable<TModel> GetEntitiesForValidation() => GetDefaultPhysicalDevice() is not null ? GetEntitiesForValidationInternal() : Array.Empty<TModel>();

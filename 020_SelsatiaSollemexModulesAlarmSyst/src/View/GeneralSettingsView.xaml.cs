@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.View
             DialogTile = Sollemex.Resources.Resources.NoDevicesAddedDialogNoAlarmDeviceTitle,
             MessageText = Sollemex.Resources.Resources.NoDevicesAssignedDialogNoAlarmDeviceMessage
          };
-         // Only devices whose SystemType equals Display satisfy the predicate and count as
+         // Only devices whose SystemType equals Alarm satisfy the predicate and count as
          // assigned.
          IViewModelIncarnator<IGeneralSettingsViewModel> incarnator =
             createMustHaveDecorator(pm => pm.SystemType.Equals(SystemTypeEnum.Alarm), noDeviceAssignedDialogMetaData);

@@ -18,7 +18,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.View
         DialogTile = Selsatia.Sollemex.Resources.Resources.NoDevicesAddedDialogNoAlarmDeviceTitle,
         MessageText = Selsatia.Sollemex.Resources.Resources.NoDevicesAssignedDialogNoAlarmDeviceMessage
       };
-      // Only devices whose SystemType equals Modules match; the view binds to this decorator, not
+      // Only devices whose SystemType equals Alarm match; the view binds to this decorator, not
       // the raw incarnator.
       var result = createMustHaveDecorator(viewModel, dm => dm.SystemType.Equals(Selsatia.Sollemex.Core.Contracts.SystemTypeEnum.Alarm), noDevices);
 

@@ -32,7 +32,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.View
                 DialogTile = Selsatia.Sollemex.Resources.Resources.NoDevicesAddedDialogNoAlarmDeviceTitle,
                 MessageText = Selsatia.Sollemex.Resources.Resources.NoDevicesAssignedDialogNoAlarmDeviceMessage
             };
-            // Only devices whose system type is ALARM count, and the dialog metadata goes with
+            // Only devices whose system type is Alarm count, and the dialog metadata goes with
             // that filter.
             IViewModelIncarnator<IRemoteAlarmListViewModel> abstractViewModelIncarnatorDecoratorConfiguration = createMustHaveDecorator.Invoke(
                 delegate (IPhysicalDeviceModel dm)

@@ -720,8 +720,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
                     this.Model.VitalAlarmPinCode = this.VitalAlarmPin;
                 }
 
-                // When forwarding is inactive, the result is Off whatever OnlyAtKeypads says. Only
-                // an active forwarding distinguishes OnlyAtKeypads from All.
+                // When forwarding is inactive, the result is None whatever OnlyAtKeypads says. Only
+                // an active forwarding distinguishes Silent (only at keypads) from Loud.
                 this.Model.FwdToOtherSaLoudnessType = this.AlarmForwardingActive
                     ? this.AlarmForwardingOnlyAtKeypads
                         ? TypeEventForwardingLoudnessType.Silent
@@ -849,7 +849,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel
         }
 
         /// <summary>
-        /// Derives the two checkboxes from the model. Off means inactive, OnlyAtKeypads means
+        /// Derives the two checkboxes from the model. None means inactive, Silent means
         /// active with keypads only, and any other value means active for all.
         /// </summary>
         private void HandleAlarmForwardingChanged()

@@ -177,7 +177,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
         {
             get
             {
-                // External detector channels always use the WC pre-separator group, whatever the
+                // External detector channels always use the ComponentAndChannel pre-separator group, whatever the
                 // channel information says.
                 return AddressingSchemePreSeparatorGroup.ComponentAndChannel;
             }

@@ -45,8 +45,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Model.Channels
         public string ContactName { get => Get<string>(); set => Set(value); }
 
         /// <summary>
-        /// Outputs report the OUTPUT group for the addressing scheme instead of the base class's
-        /// group.
+        /// Outputs report the ComponentAndChannel group for the addressing scheme, the same group
+        /// as the base class's.
         /// </summary>
         public override AddressingSchemePreSeparatorGroup AddressingSchemePreSeparatorGroup => AddressingSchemePreSeparatorGroup.ComponentAndChannel;
     }

@@ -51,7 +51,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Parser.Rules
 		/// </returns>
 		public override bool CanExecute(XElement content)
 		{
-			// A Gsm TargetType maps to the voice model; Sms targets go to the SMS parser.
+			// A GsmVoice TargetType maps to the voice model; GsmSms targets go to the SMS parser.
 			var xmlInterpreter = this.CreateXmlInterpreter(content);
 			return xmlInterpreter.GetCustomTypeValue<RemoteAlarmTargetType>("TargetType") == RemoteAlarmTargetType.GsmVoice;
 		}

@@ -16,8 +16,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Provider.Types
         }
 
         /// <summary>
-        /// Sort order does not follow declaration order: NoEntry sorts third, at 2, between Sms and
-        /// Ip. Any type missing from this table makes both getters throw KeyNotFoundException.
+        /// Sort order does not follow declaration order: CmsNoAlternative sorts third, at 2, between GsmSms and
+        /// CmsIp. Any type missing from this table makes both getters throw KeyNotFoundException.
         /// </summary>
         private static readonly Dictionary<RemoteAlarmTargetType, RemoteAlarmTargetTypeMetaData> TargetDictionary =
             new Dictionary<RemoteAlarmTargetType, RemoteAlarmTargetTypeMetaData>

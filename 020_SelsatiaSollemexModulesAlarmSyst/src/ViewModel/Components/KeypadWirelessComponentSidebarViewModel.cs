@@ -21,8 +21,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
 {
 	using Resources = Selsatia.Sollemex.Resources.Resources;
 	/// <summary>
-	/// Sidebar for a wireless keypad that lets the door module be switched between Disabled and
-	/// EntryPlanningMode and saved.
+	/// Sidebar for a wireless keypad that lets the door module be switched between None and
+	/// BlockLock and saved.
 	/// </summary>
 	public class KeypadWirelessComponentSidebarViewModel : AlarmComponentSidebarViewModelBase<IAlarmComponentModel, IKeypadWirelessChannelModel>, IKeypadWirelessComponentSidebarViewModel
 	{
@@ -40,7 +40,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
 		}
 
 		/// <summary>
-		/// Switching is allowed when the module is currently in EntryPlanningMode (turning it off),
+		/// Switching is allowed when the module is currently in BlockLock (turning it off),
 		/// or when the first security area at the component's location has Inevitability set; with
 		/// no area found this counts as false.
 		/// </summary>
@@ -53,8 +53,8 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
 
 		private void ExecuteSaveDoorModuleModeCommand(object obj)
 		{
-			// The command acts as a toggle: when the module reads enabled it is set to Disabled,
-			// otherwise to EntryPlanningMode.
+			// The command acts as a toggle: when the module reads enabled it is set to None,
+			// otherwise to BlockLock.
 			ChannelModel.DoorModuleMode = (DoorModuleEnabled ? DoorModuleModeType.None : DoorModuleModeType.BlockLock);
 			ChannelService.UpdateAndSaveChannel(ChannelModel, "ChangeLogUpdateDoorModuleMode", new LocalizationElement(ChannelModel.EntityName), new LocalizationElement(ChannelModel.DoorModuleMode.ToString()));
 		}
