@@ -153,8 +153,8 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
         /// <param name="builder">The container builder.</param>
         private void RegisterOperations(ContainerBuilder builder)
         {
-            // Generic duplication is keyed to any IComponentModel under DefaultEntity, while sub
-            // components use the parent-child operation under DefaultRepository.
+            // Generic duplication is keyed to any IComponentModel under Component, while sub
+            // components use the parent-child operation under GenericSubComponent.
             builder.RegisterType<GenericComponentDuplicationOperation>().As<IAssociationDuplicateOperation>()
                 .WithMetadata<DuplicateMetaData>(m => { m.For(s => s.Category, Universal.Types.EntityType.Component); })
                 .WithMetadata<DuplicateMetaData>(m => { m.For(s => s.Model, typeof(IComponentModel)); });

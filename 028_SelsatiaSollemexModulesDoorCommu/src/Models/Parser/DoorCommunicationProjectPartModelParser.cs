@@ -18,7 +18,7 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication.Models.Parser
         }
 
         /// <summary>
-        /// Claims an XML element only when its SystemType value is DoorCommunicationSystem, so
+        /// Claims an XML element only when its SystemType value is Dcs, so
         /// other system types fall to other parsers.
         /// </summary>
         public override bool CanExecute(XElement content)
