@@ -18,7 +18,7 @@ namespace Selsatia.Sollemex.Universal.Extensions
         /// </summary>
         public static TimeSpan? ToTimeSpan(this string text, CultureInfo culture)
         {
-            return TimeSpan.TryParse(text?.Trim(), culture, out var value) ? value : (TimeSpan?)null;
+            return TimeSpan.TryParse(text?.Trim(), culture, out var value) ? value : null;
         }
     }
 }
