@@ -18,12 +18,12 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Parser
         private readonly Func<IXmlInterpreter> createXmlInterpreterForTemplate;
         private XmlInterpreter templateXmlInterpreter;
 
-        public XmlInterpreterFallbackDecorator(IXmlInterpreter templateXmlInterpreter, ITemplateFetcher templateFetcher, Func<IXmlInterpreter> createXmlInterpreterForTemplate)
+        public XmlInterpreterFallbackDecorator(IXmlInterpreter decoratedInterpreter, ITemplateFetcher templateFetcher, Func<IXmlInterpreter> createXmlInterpreterForTemplate)
         {
             this.createXmlInterpreterForTemplate = createXmlInterpreterForTemplate;
             // The decorated interpreter is the project's XmlInterpreter, whose members beyond the
             // contract (GetUri, GetElements, AddNodesWithValues ...) the decorator hands on.
-            DecoratedInterpreter = (XmlInterpreter)templateXmlInterpreter;
+            DecoratedInterpreter = (XmlInterpreter)decoratedInterpreter;
             TemplateFetcher = templateFetcher;
             // The lambda reads EntityType each time it runs, so EntityType must be set before the
             // first fallback read.
