@@ -22,7 +22,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service
                 ChildrenCollectionsAt(dataModel, parentUri.ParentResourceUrl)?.Elements() ?? Enumerable.Empty<XElement>(),
                 excluding);
 
-            IList<Uri> collectionsx = new List<Uri>();
+            IList<Uri> collectionUris = new List<Uri>();
 
             foreach (var collection in collections)
             {
@@ -30,10 +30,10 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service
                 var resourceName = collection.Attribute("UriPart").Value;
                 var newParentUri = parentUri.Append(resourceName);
 
-                collectionsx.Add((Uri)newParentUri);
+                collectionUris.Add((Uri)newParentUri);
             }
 
-            return collectionsx;
+            return collectionUris;
         }
 
         /// <summary>
