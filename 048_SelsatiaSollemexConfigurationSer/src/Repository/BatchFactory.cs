@@ -94,16 +94,16 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
 				}
 				// DeleteEntity and DeleteAssociation leave value null, so their entry has no category
 				// or content, only the batch element.
-				XElement xElement2 = CreateAtomElement("entry", value);
+				XElement entry = CreateAtomElement("entry", value);
 				if (value != null)
 				{
-					xElement2.Add(new XElement(XmlNamespace.Atom + "category", new XAttribute("term", value)));
-					xElement2.Add(new XElement(XmlNamespace.Atom + "content", new XAttribute("type", "text/xml"), serializedItem));
+					entry.Add(new XElement(XmlNamespace.Atom + "category", new XAttribute("term", value)));
+					entry.Add(new XElement(XmlNamespace.Atom + "content", new XAttribute("type", "text/xml"), serializedItem));
 				}
 				// Every OperationType reaching here must be in MapToCommand, otherwise the indexer
 				// throws KeyNotFoundException.
-				xElement2.Add(new XElement(XmlNamespace.Configuration + "batch", new XAttribute("url", batchItem.BatchUri), new XAttribute("operation", MapToCommand[batchItem.OperationType]), new XAttribute("undo", undoable)));
-				xElement.Add(xElement2);
+				entry.Add(new XElement(XmlNamespace.Configuration + "batch", new XAttribute("url", batchItem.BatchUri), new XAttribute("operation", MapToCommand[batchItem.OperationType]), new XAttribute("undo", undoable)));
+				xElement.Add(entry);
 			}
 			return xElement;
 		}
