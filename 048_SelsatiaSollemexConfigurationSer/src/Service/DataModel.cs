@@ -30,7 +30,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service
                 var resourceName = collection.Attribute("UriPart").Value;
                 var newParentUri = parentUri.Append(resourceName);
 
-                collectionUris.Add((Uri)newParentUri);
+                collectionUris.Add(newParentUri);
             }
 
             return collectionUris;
