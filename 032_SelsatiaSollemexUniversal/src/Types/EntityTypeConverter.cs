@@ -247,8 +247,8 @@ namespace Selsatia.Sollemex.Universal.Types
         {   
             // Unboxing throws InvalidCastException for null or for any value that is not an
             // EntityType.
-            var input1 = (EntityType)value;
-                switch (input1)
+            var entityType = (EntityType)value;
+                switch (entityType)
                 {
                     case EntityType.Project:
                         return "project";
