@@ -310,9 +310,9 @@ namespace Selsatia.Sollemex.Universal.Types
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, System.Type destinationType)
         {
             // Unboxing throws InvalidCastException for null or for a value of another type.
-            var input1 = (QualifiedName)value;
+            var qualifiedName = (QualifiedName)value;
 
-            switch (input1)
+            switch (qualifiedName)
             {
                    case QualifiedName.Projects : 
                         return "projects";
