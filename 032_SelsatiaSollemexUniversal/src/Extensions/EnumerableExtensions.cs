@@ -55,17 +55,17 @@ namespace Selsatia.Sollemex.Universal.Extensions
         {
             // Positions count from zero in enumeration order. An empty sequence or no match gives
             // -1.
-            int num = 0;
+            int index = 0;
             // The default comparer is used, so a null value matches the first null item instead of
             // throwing.
             var comparer = EqualityComparer<T>.Default;
-            foreach (T value2 in source)
+            foreach (T item in source)
             {
-                if (comparer.Equals(value2, value))
+                if (comparer.Equals(item, value))
                 {
-                    return num;
+                    return index;
                 }
-                num++;
+                index++;
             }
             return -1;
         }
