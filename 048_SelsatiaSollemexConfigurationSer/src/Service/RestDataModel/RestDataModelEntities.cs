@@ -334,9 +334,9 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service.RestDataModel
       private bool EntityHasAssociation(IEntityCollection entityCollection, Stack<QualifiedName> childUriStack)
       {
          var targetUri = childUriStack.Pop();        
-         var entityCollection2 = GetEntityCollection(entityCollections[targetUri], childUriStack);
+         var childCollection = GetEntityCollection(entityCollections[targetUri], childUriStack);
 
-         if (entityCollection2 != null)
+         if (childCollection != null)
          {
             foreach (AssociationCollection associationCollection in entityCollection.AssociationCollections)
             {
@@ -344,7 +344,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Service.RestDataModel
                // child's collection uid must appear in that far end.
                if (AssociationTables[associationCollection.AssociationUid]
                   .EndWithout(entityCollection.Uid)
-                  .ContainsCollection(entityCollection2.Uid))
+                  .ContainsCollection(childCollection.Uid))
                {
                   return true;
                }
