@@ -27,11 +27,6 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         }
 
         /// <summary>
-        /// True when either neighbour of the drop position carries the same smart index as the
-        /// dragged item, so dropping there would change nothing. A null neighbour stands for a list
-        /// end and never matches.
-        /// </summary>
-        /// <summary>
         /// Only items that already are among the existing children can be reordered there; a single
         /// item dropped right next to itself is already on that position.
         /// </summary>
@@ -53,6 +48,11 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             return Result.ReOrder;
         }
 
+        /// <summary>
+        /// True when either neighbour of the drop position carries the same smart index as the
+        /// dragged item, so dropping there would change nothing. A null neighbour stands for a list
+        /// end and never matches.
+        /// </summary>
         private bool IsOnSamePosition(IOrderedModel dragItem, ISmartIndex predecessor, ISmartIndex sucessor)
         {
             if (predecessor != null && predecessor.Value.Equals(dragItem.SmartIndex))
