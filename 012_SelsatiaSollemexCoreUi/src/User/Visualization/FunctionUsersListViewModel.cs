@@ -46,8 +46,7 @@ namespace Selsatia.Sollemex.Core.Ui.User.Visualization {
             users = SyncedViewModelCollection<IUserModel, IUserFunctionViewModel>.Create(
                 models: userService.Users,
                 createViewModel: CreateAndInitUserFunctionViewModel,
-                belongsToModel: delegate
-(IUserFunctionViewModel userViewModel, IUserModel userModel) { return userModel.Id.Equals(userViewModel.Id); });
+                belongsToModel: delegate(IUserFunctionViewModel userViewModel, IUserModel userModel) { return userModel.Id.Equals(userViewModel.Id); });
 
             // The default view is shared by every binding to the same collection, so the filter
             // and sort set below apply to all of them.
