@@ -305,7 +305,6 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
         }
 
         private void OnUpdateRelatedLocations(NotifyCollectionChangedEventArgs args, IFunctionModel functionModel, string datapointviewUrn)
-
         {
             switch (args.Action)
             {
