@@ -333,9 +333,7 @@ namespace Selsatia.Sollemex.Core.Ui.Dialogs
             // details that name a wrong password length, so the unknown-error text is shown.
             ErrorDetails = Resources.Resources.UnknownError;
             return Task.CompletedTask;
-
         }
-
 
         /// <summary>
         /// Raises the change notification so bindings re-query CanChangePassword.
