@@ -20,8 +20,6 @@ namespace Selsatia.Sollemex.Core.Ui.User.ViewModel
     using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
     using Resources = Selsatia.Sollemex.Resources.Resources;
 
-
-
     /// <summary>
     /// One user of the user list: name, PINs, role, security areas, access times, the visualization
     /// profile's parameters and remote access. Each change is written through the user service,
