@@ -51,10 +51,10 @@ namespace Selsatia.Sollemex
         /// </summary>
         public void Remove(ICommand command)
         {
-            var input = Commands.FirstOrDefault(foo => command != null && ReferenceEquals(foo.Command, command))
-                ?? Commands.FirstOrDefault(foo => command != null && foo.Command != null
+            var input = Commands.FirstOrDefault(binding => command != null && ReferenceEquals(binding.Command, command))
+                ?? Commands.FirstOrDefault(binding => command != null && binding.Command != null
                     && command.ToString() != command.GetType().ToString()
-                    && foo.Command.ToString().Equals(command.ToString()));
+                    && binding.Command.ToString().Equals(command.ToString()));
 
             Remove(input);
         }
