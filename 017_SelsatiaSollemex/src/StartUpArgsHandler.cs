@@ -44,8 +44,8 @@ namespace Selsatia.Sollemex
             }
 
             // The first argument containing "obvobex" anywhere is opened as a file path.
-            var gppString = startupArgList.FirstOrDefault(foo => foo.Contains("obvobex"));
-            var obvobexStartUpItemString = startupArgList.FirstOrDefault(foo => foo.Contains(typeof(ObvobexStartUpProject).Name));
+            var gppString = startupArgList.FirstOrDefault(arg => arg.Contains("obvobex"));
+            var obvobexStartUpItemString = startupArgList.FirstOrDefault(arg => arg.Contains(typeof(ObvobexStartUpProject).Name));
 
             try
             {
