@@ -261,7 +261,7 @@ namespace Selsatia.Sollemex.ViewModel
         /// </summary>
         private ICommand NavigateTo(int level)
         {
-            return new RelayCommand(foo => navigationHistory.GotoStep(level), foo => navigationHistory.CanGotoStep(level));
+            return new RelayCommand(ignored => navigationHistory.GotoStep(level), ignored => navigationHistory.CanGotoStep(level));
         }
 
         private void OnExitGpt()
