@@ -355,7 +355,7 @@ namespace Selsatia.Sollemex.Core.Ui.Project.Management
          if (openProject != null)
          {
             // Assumes every view model has a non-null Model; a null Model throws here.
-            var project = this.Projects.FirstOrDefault(foo => foo.Model.Id.Equals(openProject.ProjectId));
+            var project = this.Projects.FirstOrDefault(projectViewModel => projectViewModel.Model.Id.Equals(openProject.ProjectId));
 
             if (project != null)
             {
