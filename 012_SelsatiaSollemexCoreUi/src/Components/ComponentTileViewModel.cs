@@ -330,7 +330,7 @@ namespace Selsatia.Sollemex.Core.Ui.Components
                 else
                 {
                     // A structural move is tried only when the item cannot be reordered, is an
-                    // entity, and the move service reports Movement for this component as target.
+                    // entity, and the move service reports Move for this component as target.
                     // Any other result skips the item.
                     if (reorderResult == ReOrderService.Result.UneligibleForReOrder && serviceObject is ISerializedEntity && this.structuralMoveService.CanMove(this.Id, ((IServiceObject)serviceObject).Id) == StructuralMoveService.Result.Move)
                     {
