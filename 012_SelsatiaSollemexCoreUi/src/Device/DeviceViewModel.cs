@@ -285,7 +285,7 @@ namespace Selsatia.Sollemex.Core.Ui.Device
 
     private void ConnectionStateChanged(IStatefulDeviceConnection statefulDeviceConnection)
     {
-      // An unpaired device is always shown as NotConnected, whatever state the pooled connection
+      // An unpaired device is always shown as Offline, whatever state the pooled connection
       // reports.
       this.ConnectionState = this.IsPaired ? statefulDeviceConnection.State : ConnectionState.Offline;
       this.RaisePropertyChanged<bool>((Expression<Func<bool>>) (() => this.ShowWarningIcon), new Action<string>(this.RaisePropertyChanged));
@@ -299,8 +299,8 @@ namespace Selsatia.Sollemex.Core.Ui.Device
 
     private void SetWarningIcon(IStatefulDeviceConnection statefulDeviceConnection)
     {
-      // NotAuthorized shows the lock icon; every other state, including Connected, maps to the
-      // no-connection icon.
+      // UnAuthorized shows the lock icon; every other state, including ConnectionEstablished,
+      // maps to the no-connection icon.
       this.WarningIcon = this.visualizationIconResolver.GetIcon(statefulDeviceConnection.State == ConnectionState.UnAuthorized ? GraphicalIcons.Lock : GraphicalIcons.NoConnection);
       // Raised so bindings re-query the command after the state behind its can-execute check has
       // changed.
@@ -312,7 +312,7 @@ namespace Selsatia.Sollemex.Core.Ui.Device
     private async Task LockOrUnlockDevice()
     {
       // A device awaiting authorization is asked to authorize; any other state reaching here,
-      // which CanLockOrUnlockDevice limits to Connected, is disconnected.
+      // which CanLockOrUnlockDevice limits to ConnectionEstablished, is disconnected.
       if (this.ConnectionState == ConnectionState.UnAuthorized)
         await this.connectionPool.GetConnection(this.Model.DeviceId).CheckAuthorizationAsync(true).ConfigureAwait(true);
       else
@@ -320,7 +320,7 @@ namespace Selsatia.Sollemex.Core.Ui.Device
     }
 
     /// <summary>
-    /// Only paired devices that are Connected or NotAuthorized can be locked or unlocked.
+    /// Only paired devices that are ConnectionEstablished or UnAuthorized can be locked or unlocked.
     /// </summary>
     private bool CanLockOrUnlockDevice() => this.IsPaired && (this.ConnectionState == ConnectionState.ConnectionEstablished || this.ConnectionState == ConnectionState.UnAuthorized);
 
