@@ -221,7 +221,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             var subDevices = this.allDeviceCollectionProvider.GetSubDevices<ISubDeviceModel>(deviceModel);
             foreach (var subDevice in subDevices)
             {
-                // Sub-devices of the Bis system type take their components from the alarm
+                // Sub-devices of the Alarm system type take their components from the alarm
                 // component service; all others use the component service, which also supplies
                 // sub-components and channels.
                 if (subDevice.SystemType.Equals(SystemTypeEnum.Alarm))
