@@ -76,7 +76,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
 
         /// <summary>
         /// Returns an empty list when the host has no parameter sets or the set collection is null.
-        /// Only parameters with ObvobexHint Yes get a view model; all others are skipped.
+        /// Only parameters with ObvobexHint Show get a view model; all others are skipped.
         /// </summary>
         public ICollection<IParameterViewModel> Create(IParameterSetsHostModel parameterSetsHostModel,
                                                        Lazy<IPackageParameterSetsHostModel> localizedPackageParameterSetsHostModel)

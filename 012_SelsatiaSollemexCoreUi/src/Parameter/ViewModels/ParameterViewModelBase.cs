@@ -432,7 +432,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.ViewModels
 
         private void SetAccessibility(IParameterModel parameterModel)
         {
-            // Only Hidden collapses the field and only ReadOnly locks it; any other hint makes it
+            // Only Hide collapses the field and only ReadOnly locks it; any other hint makes it
             // visible and editable.
             Visibility = parameterModel.ObvobexHint == ObvobexHintEnum.Hide ? Visibility.Collapsed : Visibility.Visible;
             IsReadOnly = parameterModel.ObvobexHint == ObvobexHintEnum.ReadOnly;

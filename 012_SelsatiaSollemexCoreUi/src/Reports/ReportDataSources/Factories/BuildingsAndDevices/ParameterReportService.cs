@@ -354,8 +354,8 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories.Building
         }
 
         /// <summary>
-        /// With the One mode active, only explicitly Shown parameters are reported. Otherwise,
-        /// everything that is not Hidden is reported, including parameters with no specific hint.
+        /// With the One mode active, only parameters hinted Show are reported. Otherwise,
+        /// everything that is not hinted Hide is reported, including parameters with no specific hint.
         /// </summary>
         private bool IsParameterReportable(IParameterModel parameter, bool syriTroIsActive)
         {
