@@ -94,8 +94,8 @@ namespace Selsatia.Sollemex.Core.Ui.Reports.ReportDataSources.Factories
             var remoteAccessReportDataSource = new RemoteAccessReportDataSource();
 
             SetLabels(remoteAccessReportDataSource);
-            // SingleOrDefault throws if more than one Communication system is present. A
-            // Communication system that does not implement ISdaConfigurationSettings is treated as
+            // SingleOrDefault throws if more than one Sda system is present. An
+            // Sda system that does not implement ISdaConfigurationSettings is treated as
             // missing.
             var sda = currentProjectProvider.GetSystemsSettings().SingleOrDefault(system => system.SystemType == SystemTypeEnum.Sda) as ISdaConfigurationSettings;
             // Without SDA settings, SetValues is skipped entirely, so portal and VPN status are
