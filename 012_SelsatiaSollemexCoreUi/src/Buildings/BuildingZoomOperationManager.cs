@@ -295,7 +295,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
             // The input is materialised once, because it is filtered twice below.
             IServiceObject[] servieceObjects = items.ToArray();
             // Devices already in the input are kept, and devices found through the
-            // DeviceToLocation association of each location in the input are added, deduplicated
+            // Device association of each location in the input are added, deduplicated
             // by inner id.
             IList<IPhysicalDeviceModel> devices = new List<IPhysicalDeviceModel>(servieceObjects.OfType<IPhysicalDeviceModel>());
 
@@ -328,8 +328,8 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         private IEnumerable<IFunctionModel> CollectFunctions(IRepository repository, IEnumerable<IServiceObject> items)
         {
             // Functions come from three sources: those selected directly, those associated with a
-            // location through FunctionToLocation, and those associated with a device through
-            // FunctionToDevice. All three are merged and deduplicated by inner id.
+            // location and those associated with a device, both through the Function association.
+            // All three are merged and deduplicated by inner id.
             IServiceObject[] servieceObjects = items.ToArray();
             IList<IFunctionModel> functions = new List<IFunctionModel>(servieceObjects.OfType<IFunctionModel>());
 
@@ -641,7 +641,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         /// </returns>
         private IEnumerable<IAlarmComponentModel> CollectLocatedAlarmComponents(IRepository repository, IEnumerable<IServiceObject> items)
         {
-            // Only locations in the input are searched, through the AlarmComponentToLocation
+            // Only locations in the input are searched, through the AlarmComponent
             // association. Any other kind of object adds nothing.
             IList<IAlarmComponentModel> components = new List<IAlarmComponentModel>();
 
@@ -673,7 +673,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         /// </returns>
         private IEnumerable<IComponentModel> CollectLocatedComponents(IRepository repository, IEnumerable<IServiceObject> items)
         {
-            // Only locations in the input are searched, through the ComponentToLocation
+            // Only locations in the input are searched, through the GenericComponent
             // association.
             IList<IComponentModel> components = new List<IComponentModel>();
 
@@ -706,7 +706,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         private IEnumerable<IAlarmComponentModel> CollectAlarmDeviceComponents(IRepository repository, IEnumerable<IServiceObject> items)
         {
             // Device-owned alarm components sit two levels down: device, then its sub-devices
-            // (DeviceSubDevice), then their AlarmComponentToLocation children. Alarm components
+            // (SubDevices), then their Components children. Alarm components
             // attached to the device itself are not reached here.
             IList<IAlarmComponentModel> components = new List<IAlarmComponentModel>();
 
@@ -742,7 +742,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         private IEnumerable<IComponentModel> CollectDeviceComponents(IRepository repository, IEnumerable<IServiceObject> items)
         {
             // Device-owned components follow the same two-level path: device, then sub-device,
-            // then ComponentToLocation children.
+            // then GenericComponents children.
             IList<IComponentModel> components = new List<IComponentModel>();
 
             foreach (IPhysicalDeviceModel deviceModel in items.OfType<IPhysicalDeviceModel>())
@@ -776,7 +776,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         /// </returns>
         private IEnumerable<ISubComponentModel> CollectComponentsSubComponents(IRepository repository, IEnumerable<IServiceObject> items)
         {
-            // Only components in the input are searched, through SubComponentToComponent.
+            // Only components in the input are searched, through GenericSubComponents.
             // Sub-components of sub-components are not reached.
             IList<ISubComponentModel> components = new List<ISubComponentModel>();
 
@@ -808,7 +808,7 @@ namespace Selsatia.Sollemex.Core.Ui.Buildings
         /// </returns>
         private IEnumerable<IChannelRefModel> CollectChannelRefs(IRepository repository, IEnumerable<IServiceObject> items)
         {
-            // Any IComponentModelBase in the input is searched, through ChannelRefToComponent.
+            // Any IComponentModelBase in the input is searched, through ChannelRefs.
             IList<IChannelRefModel> channelRefModels = new List<IChannelRefModel>();
 
             foreach (IComponentModelBase componentModel in items.OfType<IComponentModelBase>())
