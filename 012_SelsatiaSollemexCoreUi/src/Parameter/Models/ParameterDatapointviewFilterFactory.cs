@@ -24,7 +24,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
 
 		/// <summary>
 		/// One pattern per filter type; a type without an entry here is rejected during parsing.
-		/// Range only requires leading digits, so "10-20" passes.
+		/// DatapointIndex only requires leading digits, so "10-20" passes.
 		/// </summary>
 		private static readonly IDictionary<ParameterDatapointviewFilterValue, Regex> ValueValidators = new []
 		{
@@ -71,7 +71,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
 
 		/// <summary>
 		/// A filter is "Type=value" pairs separated by commas, e.g.
-		/// "Channel=de.selsatia.schema.channels.a,Range=5". Invalid pairs are skipped and the rest
+		/// "ChannelUrn=de.selsatia.schema.channels.a,DatapointIndex=5". Invalid pairs are skipped and the rest
 		/// kept; false only when no pair survived.
 		/// </summary>
 		private bool TryParseFilter(string value, out IDictionary<ParameterDatapointviewFilterValue, string> filter)
