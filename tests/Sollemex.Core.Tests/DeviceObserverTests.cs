@@ -21,9 +21,9 @@ namespace Selsatia.Sollemex.Core.Tests
 		[Fact]
 		public void ApplicationObserver_ClearedDeviceList_ForgetsTheApplicationsOfTheRemovedDevices()
 		{
-			var subDevice = AreaCTests.Fake<ISubDeviceModel>.Create((name, args) => name == "get_ApplicationTypes" ? new[] { ApplicationType.Heating } : null);
-			var devices = new Devices { AreaCTests.Fake<IPhysicalDeviceModel>.Create() };
-			var provider = AreaCTests.Fake<IDevicesCollectionProvider>.Create((name, args) => name == "GetAllPhysicalDevices" ? devices : name == "GetSubDevices" ? new[] { subDevice } : null);
+			var subDevice = DeviceDownloadAndProjectIntegrityTests.Fake<ISubDeviceModel>.Create((name, args) => name == "get_ApplicationTypes" ? new[] { ApplicationType.Heating } : null);
+			var devices = new Devices { DeviceDownloadAndProjectIntegrityTests.Fake<IPhysicalDeviceModel>.Create() };
+			var provider = DeviceDownloadAndProjectIntegrityTests.Fake<IDevicesCollectionProvider>.Create((name, args) => name == "GetAllPhysicalDevices" ? devices : name == "GetSubDevices" ? new[] { subDevice } : null);
 			var observer = new ObvobexApplicationObserver(provider, new DirectObserverFactory()) { ApplicationTypes = new[] { ApplicationType.Heating } };
 
 			Assert.False(observer.IsChangeAble);

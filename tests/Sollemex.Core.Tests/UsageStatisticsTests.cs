@@ -81,14 +81,14 @@ namespace Selsatia.Sollemex.Core.Tests
 			builder.RegisterModule<CoreModuleRegistry>();
 			builder.RegisterType<EventAggregator>().As<IEventAggregator>().SingleInstance();
 			builder.RegisterInstance(new HostSettings()).As<Universal.Interfaces.Core.ISettingsModel>();
-			builder.RegisterInstance(AreaCTests.Fake<Contracts.Security.IProjectPasswordService>.Create()).As<Contracts.Security.IProjectPasswordService>();
+			builder.RegisterInstance(DeviceDownloadAndProjectIntegrityTests.Fake<Contracts.Security.IProjectPasswordService>.Create()).As<Contracts.Security.IProjectPasswordService>();
 			builder.RegisterInstance(new AllFeatures()).As<IFeatureService>();
 			var request = core.GetType("Selsatia.Sollemex.Core.GdsApi.Requests.GdsRequestApplicationEvent+IUsageStatisticsGdsRequest", true);
 			var requestStatistics = typeof(IGdsApiConnection).GetMethod("RequestApplicationEvent").MakeGenericMethod(request, typeof(IGdsResponseForGetApplicationEvent));
 			builder.Register<IStatefulDeviceConnection>((context, parameters) =>
 			{
 				var gds = context.Resolve<IGdsApiSynchronizer>();
-				return AreaCTests.Fake<IStatefulDeviceConnection>.Create((name, args) => name == "GetUsageStatistics" ? ReadStatistics(gds, requestStatistics, parameters.TypedAs<string>()) : null);
+				return DeviceDownloadAndProjectIntegrityTests.Fake<IStatefulDeviceConnection>.Create((name, args) => name == "GetUsageStatistics" ? ReadStatistics(gds, requestStatistics, parameters.TypedAs<string>()) : null);
 			});
 			return builder.Build(Autofac.Builder.ContainerBuildOptions.IgnoreStartableComponents);
 		}
@@ -98,7 +98,7 @@ namespace Selsatia.Sollemex.Core.Tests
 			await gds.ConnectAsync(deviceId);
 			var answer = await (Task<IGdsResponseForGetApplicationEvent>)request.Invoke(gds, null);
 			var statistics = await gds.GetApplicationEvent<IGdsApplicationEventForGetUsageStatistics>(answer);
-			return AreaCTests.Fake<IApplicationCommandResult<IGdsApplicationEventForGetUsageStatistics>>.Create((name, args) => name == "get_Result" ? statistics : (object)(statistics != null));
+			return DeviceDownloadAndProjectIntegrityTests.Fake<IApplicationCommandResult<IGdsApplicationEventForGetUsageStatistics>>.Create((name, args) => name == "get_Result" ? statistics : (object)(statistics != null));
 		}
 
 		private static int FreePort()

@@ -39,11 +39,11 @@ using Xunit;
 namespace Selsatia.Sollemex.Core.Tests
 {
 	/// <summary>
-	/// Area B of Core: the GDS API against the device stand-in, the data model upgrade of an imported project,
+	/// The GDS API against the device stand-in, the data model upgrade of an imported project,
 	/// device-feature licences and the release list,
 	/// each through the services as CoreModuleRegistry wires them.
 	/// </summary>
-	public class AreaBTests
+	public class GdsImportLicenceAndReleaseTests
 	{
 		private const string LicenseXml = "<License Version=\"1.0\" xmlns=\"http://www.licensing.example\"><UUID>4711</UUID><Feature>Intercom</Feature><ValidTo>2030-01-31T00:00:00Z</ValidTo></License>";
 
@@ -127,8 +127,8 @@ namespace Selsatia.Sollemex.Core.Tests
 			using (var device = new GdsDevice())
 			using (var container = Build(host =>
 			{
-				host.RegisterInstance(AreaCTests.Fake<Contracts.Security.IProjectPasswordService>.Create()).As<Contracts.Security.IProjectPasswordService>();
-				host.RegisterInstance(AreaCTests.Fake<IStatefulConnectionPool>.Create()).As<IStatefulConnectionPool>();
+				host.RegisterInstance(DeviceDownloadAndProjectIntegrityTests.Fake<Contracts.Security.IProjectPasswordService>.Create()).As<Contracts.Security.IProjectPasswordService>();
+				host.RegisterInstance(DeviceDownloadAndProjectIntegrityTests.Fake<IStatefulConnectionPool>.Create()).As<IStatefulConnectionPool>();
 			}))
 			{
 				device.AddDataPoint(7, "urn:dp:7", "off");
@@ -209,8 +209,8 @@ namespace Selsatia.Sollemex.Core.Tests
 				XElement.Parse($"<PhysicalDevice xmlns='{XmlNamespace.Configuration}'><LogicalName>Device1</LogicalName><Capability /></PhysicalDevice>"), "devices", null);
 			using (var container = Build(host =>
 			{
-				host.RegisterInstance(AreaCTests.Fake<Contracts.Buildings.IRoomToIconIdConverter>.Create()).As<Contracts.Buildings.IRoomToIconIdConverter>();
-				host.RegisterInstance(AreaCTests.Fake<ISubDeviceModelParser>.Create()).As<ISubDeviceModelParser>();
+				host.RegisterInstance(DeviceDownloadAndProjectIntegrityTests.Fake<Contracts.Buildings.IRoomToIconIdConverter>.Create()).As<Contracts.Buildings.IRoomToIconIdConverter>();
+				host.RegisterInstance(DeviceDownloadAndProjectIntegrityTests.Fake<ISubDeviceModelParser>.Create()).As<ISubDeviceModelParser>();
 			}))
 			{
 				var result = container.Resolve<IMajorChangeService>().RunHandler(new List<IEntry> { device }, "project", new Version(2, 0), new DataModelVersion(new Version(3, 0)));

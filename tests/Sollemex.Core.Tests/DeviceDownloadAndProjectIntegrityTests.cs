@@ -46,10 +46,10 @@ using IHttpClient = Selsatia.Sollemex.Core.Contracts.Http.IHttpClient;
 namespace Selsatia.Sollemex.Core.Tests
 {
 	/// <summary>
-	/// Work in progress, commissioning download, device HTTP and project integrity jobs of area C,
+	/// Work in progress, commissioning download, device HTTP and project integrity,
 	/// through Core's services as CoreModuleRegistry wires them.
 	/// </summary>
-	public class AreaCTests
+	public class DeviceDownloadAndProjectIntegrityTests
 	{
 		private static IContainer Build(Action<ContainerBuilder> host)
 		{

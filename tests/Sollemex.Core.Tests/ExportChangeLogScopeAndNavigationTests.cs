@@ -24,10 +24,10 @@ using Xunit;
 namespace Selsatia.Sollemex.Core.Tests
 {
 	/// <summary>
-	/// Export, change log, project scope and navigation jobs of area A, through the services as
+	/// Export, change log, project scope and navigation, through the services as
 	/// CoreModuleRegistry wires them.
 	/// </summary>
-	public class AreaATests
+	public class ExportChangeLogScopeAndNavigationTests
 	{
 		private static readonly XNamespace Ns = "http://service.schema.selsatia.de/configuration";
 
