@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Selsatia.Sollemex.Core.Contracts.Tests
 {
-	public class AreaCTests
+	public class ParserValidationAndEditorTests
 	{
 		private static readonly XNamespace Ns = XmlNamespace.Configuration;
 
@@ -75,8 +75,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Tests
 		[Fact]
 		public void UnlistedValidatorRunsForEveryProjectType()
 		{
-			Assert.True(ProjectValidatorContextProvider.CanValidate(typeof(AreaCTests), Projects.ProjectType.SyriTro));
-			Assert.True(ProjectValidatorContextProvider.CanValidate(typeof(AreaCTests), Projects.ProjectType.SelsatiaX1));
+			Assert.True(ProjectValidatorContextProvider.CanValidate(typeof(ParserValidationAndEditorTests), Projects.ProjectType.SyriTro));
+			Assert.True(ProjectValidatorContextProvider.CanValidate(typeof(ParserValidationAndEditorTests), Projects.ProjectType.SelsatiaX1));
 		}
 
 		[Fact]

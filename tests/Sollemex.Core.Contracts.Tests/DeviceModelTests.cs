@@ -10,9 +10,9 @@ using Xunit;
 
 namespace Selsatia.Sollemex.Core.Contracts.Tests
 {
-    // Area A: the sub-device parser, device package ids, device version lists, device constraints
+    // The sub-device parser, device package ids, device version lists, device constraints
     // and health states.
-    public class AreaATests
+    public class DeviceModelTests
     {
         [Fact]
         public void SubDeviceIsSerializedAndParsedBack()

@@ -22,8 +22,8 @@ using Xunit;
 
 namespace Selsatia.Sollemex.Core.Contracts.Tests
 {
-    // Area B: parameters found or created in a context, licence items, application settings, user defaults.
-    public class AreaBTests
+    // Parameters found or created in a context, licence items, application settings, user defaults.
+    public class ParameterLicenceAndSettingsTests
     {
         private static readonly XNamespace Ns = XmlNamespace.Configuration;
 
