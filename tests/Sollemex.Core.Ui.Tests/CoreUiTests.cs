@@ -28,12 +28,12 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 	/// The jobs of issue 13 through the classes CoreUiModuleRegistry registers (their registrations replayed), with Core's
 	/// services mocked.
 	/// </summary>
-	public class CoreUiJobTests : ReplayedRegistrations
+	public class CoreUiTests : ReplayedRegistrations
 	{
 		private readonly Mock<INavigationRequestPerformer> navigation = new Mock<INavigationRequestPerformer>();
 		private readonly Mock<ICurrentProjectProvider> projectProvider = new Mock<ICurrentProjectProvider>();
 
-		public CoreUiJobTests()
+		public CoreUiTests()
 		{
 			builder.RegisterInstance(navigation.Object);
 			builder.RegisterInstance(projectProvider.Object);

@@ -17,9 +17,9 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 	/// parameter classes CoreUiModuleRegistry registers (their registrations replayed). The parameter set collections are
 	/// mocks: they are SelsatiaObservableCollections, which name ListCollectionView (Mono lacks it) when an item is added.
 	/// </summary>
-	public class ParameterJobTests : ReplayedRegistrations
+	public class ParameterTests : ReplayedRegistrations
 	{
-		public ParameterJobTests()
+		public ParameterTests()
 		{
 			builder.RegisterType<ParameterDependenciesFactory>().As<IParameterDependenciesFactory>();
 			builder.RegisterType<ParameterDatapointviewFilterFactory>().As<IParameterDatapointviewFilterFactory>();

@@ -22,7 +22,7 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 	/// settings, project navigation) and the tiles' registrations in CoreUiModuleRegistry, replayed. The data point and remote
 	/// access tiles watch their project and settings through WPF's PropertyChangedEventManager, which Mono leaves unimplemented.
 	/// </summary>
-	public class TileJobTests
+	public class TileTests
 	{
 		private readonly Mock<ICurrentProjectProvider> projectProvider = new Mock<ICurrentProjectProvider>();
 		private readonly Mock<INavigationRequestPerformer> navigation = new Mock<INavigationRequestPerformer>();

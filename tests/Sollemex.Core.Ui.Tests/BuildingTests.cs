@@ -23,9 +23,9 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 	/// name validator and the location model; the zoom view model, whose constructor sorts through CollectionViewSource, and
 	/// the module services are mocked.
 	/// </summary>
-	public class BuildingJobTests : ReplayedRegistrations
+	public class BuildingTests : ReplayedRegistrations
 	{
-		public BuildingJobTests()
+		public BuildingTests()
 		{
 			builder.RegisterType<NamePropertyValidator>().As<IPropertyValidator>();
 			builder.RegisterType<LocationModel>().As<ILocationModel>();

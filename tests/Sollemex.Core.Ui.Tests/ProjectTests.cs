@@ -44,7 +44,7 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 	/// its Load names WPF views). The view controller, the dialog service and the project tile name WPF types in their
 	/// members, which neither Mono nor a proxy of them can load: they are handed in as null.
 	/// </summary>
-	public class ProjectJobTests
+	public class ProjectTests
 	{
 		private static readonly Lazy<ServiceManagerConfiguration> HostManager = new Lazy<ServiceManagerConfiguration>(() => HostManagerOnThisMachine.Start("coreui"));
 

@@ -35,7 +35,7 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 	/// released-updates list service, the device-feature licensing dialog view model and the assistant user step,
 	/// which watch their models with WPF's weak event managers or name ListCollectionView (Mono lacks both).
 	/// </summary>
-	public class DialogJobTests : ReplayedRegistrations
+	public class DialogTests : ReplayedRegistrations
 	{
 		[Theory]
 		[InlineData("Inputs", "Slots", "Input 1", "7", true, "Inputs", "Input 1", "7")]
