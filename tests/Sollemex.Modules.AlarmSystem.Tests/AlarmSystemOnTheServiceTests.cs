@@ -49,7 +49,7 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.Tests
 	/// through a fresh container (a new client cache).
 	/// </summary>
 	[Collection("ConfigurationService")]
-	public class AlarmJobsOnTheServiceTests
+	public class AlarmSystemOnTheServiceTests
 	{
 		/// <summary>
 		/// A new alarm system device gets its CMS rule as AdditionalCreateDeviceOperationAlarmSystem makes it (in the device
