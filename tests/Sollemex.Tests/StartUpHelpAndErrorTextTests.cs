@@ -25,7 +25,7 @@ namespace Selsatia.Sollemex.Tests
 	/// the dialogs of the unhandled-exception handling live in App (a WPF Application) and the top menu's view model
 	/// sets WPF visibilities and binds WPF routed commands, which Mono lacks: the exception texts App shows are run here.
 	/// </summary>
-	public class JobTests
+	public class StartUpHelpAndErrorTextTests
 	{
 		/// <summary>
 		/// StartUpArgsHandler.Execute itself can't run under Mono: its state machine names the busy cursor of the file import
