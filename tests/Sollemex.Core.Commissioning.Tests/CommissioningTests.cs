@@ -53,7 +53,7 @@ using ICommissioningItemViewModel = Selsatia.Sollemex.Core.Commissioning.Interfa
 namespace Selsatia.Sollemex.Core.Commissioning.Tests
 {
 	/// <summary>
-	/// The commissioning jobs (issue 16) through the services as Core's and the commissioning module's registries wire
+	/// The commissioning jobs through the services as Core's and the commissioning module's registries wire
 	/// them; what the shell and the other modules hand in is registered by the test.
 	/// </summary>
 	public class CommissioningTests
@@ -130,7 +130,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 		}
 
 		/// <summary>
-		/// Job 2: the project sent to a device has its device binaries encrypted with the project password; decrypting
+		/// The project sent to a device has its device binaries encrypted with the project password; decrypting
 		/// with that password restores them.
 		/// </summary>
 		[Fact]
@@ -150,7 +150,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 		}
 
 		/// <summary>
-		/// Job 2, error path: a wrong password is refused; the result carries the failure and hands out no project.
+		/// Error path: a wrong password is refused; the result carries the failure and hands out no project.
 		/// </summary>
 		[Fact]
 		public void Crypto_WrongPassword_IsRefused()
@@ -167,7 +167,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 		}
 
 		/// <summary>
-		/// Job 2: exporting the opened project to a device stores it, with its binaries decrypted by the project password,
+		/// Exporting the opened project to a device stores it, with its binaries decrypted by the project password,
 		/// in the backup of the device the discovery found. Core's device connection (StatefulDeviceConnection) observes
 		/// its state through WPF's PropertyChangedEventManager, which Mono leaves unimplemented: in its place the pool hands
 		/// out a connection that saves the project as it does, through Core's device data storage.
@@ -218,7 +218,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 		}
 
 		/// <summary>
-		/// Job 3: the device's project is compared with the project and the last commissioning by hashes: a change made
+		/// The device's project is compared with the project and the last commissioning by hashes: a change made
 		/// on the device alone is the device's, a change on both sides a conflict, an entity only the device has is
 		/// added by it, one it no longer has and the project left unchanged is deleted by it.
 		/// </summary>
@@ -246,7 +246,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 		}
 
 		/// <summary>
-		/// Job 3: an association of the device's project renamed by the merge (its channel id replaced) is found and
+		/// An association of the device's project renamed by the merge (its channel id replaced) is found and
 		/// removed by its new key.
 		/// </summary>
 		[Fact]
@@ -272,7 +272,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 		}
 
 		/// <summary>
-		/// Job 3, priority rules: system data always comes from the project; user data of a conflict only when the
+		/// Priority rules: system data always comes from the project; user data of a conflict only when the
 		/// user keeps the device's data (the conflict then goes); the project's GDS-prioritized data only when the device
 		/// did not change it too.
 		/// </summary>
@@ -309,7 +309,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 		}
 
 		/// <summary>
-		/// Job 1: the popup's queue transfers to one device after another; a device deleted since it was queued is
+		/// The popup's queue transfers to one device after another; a device deleted since it was queued is
 		/// skipped with a message, and the queue reports itself empty at the end.
 		/// </summary>
 		[Fact]
@@ -347,7 +347,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 		}
 
 		/// <summary>
-		/// Job 1: devices queued while the queue still checks another one are commissioned one after another: the next
+		/// Devices queued while the queue still checks another one are commissioned one after another: the next
 		/// waits until the running one is done.
 		/// </summary>
 		[Fact]
@@ -391,7 +391,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 		}
 
 		/// <summary>
-		/// Job 1: searching a device of the popup asks the discovery for the device's address and spins until the timer
+		/// Searching a device of the popup asks the discovery for the device's address and spins until the timer
 		/// ticks.
 		/// </summary>
 		[Fact]
@@ -419,7 +419,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 		}
 
 		/// <summary>
-		/// Job 4: the DualTec detach dialog is not shown again once the user ticked "do not show again". (Showing it
+		/// The DualTec detach dialog is not shown again once the user ticked "do not show again". (Showing it
 		/// goes through the shell's WPF dialog service, which Mono can't load.)
 		/// </summary>
 		[Fact]

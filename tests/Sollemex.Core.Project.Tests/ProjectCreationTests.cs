@@ -31,7 +31,7 @@ using Xunit;
 namespace Selsatia.Sollemex.Core.Project.Tests
 {
 	/// <summary>
-	/// Creating a project from a template (job 1) against the configuration service that the host manager starts on this
+	/// Creating a project from a template against the configuration service that the host manager starts on this
 	/// machine, through Core and the classes CoreProjectModuleRegistry registers for it.
 	/// </summary>
 	public class ProjectCreationTests

@@ -20,7 +20,7 @@ using Xunit;
 namespace Selsatia.Sollemex.Core.Tests
 {
 	/// <summary>
-	/// Usage statistics (job 6): read from the device stand-in through the connection pool and posted to the host
+	/// Usage statistics: read from the device stand-in through the connection pool and posted to the host
 	/// manager, which hands them on to the statistics server the request named. The device-feature check is a test
 	/// double: the real one (052 FeatureService) reads the device packages.
 	/// </summary>

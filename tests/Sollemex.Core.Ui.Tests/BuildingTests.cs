@@ -18,7 +18,7 @@ using Xunit;
 namespace Selsatia.Sollemex.Core.Ui.Tests
 {
 	/// <summary>
-	/// Job 4 of issue 13 (building zoom and building wizard) through the classes CoreUiModuleRegistry's LoadBuildingTypes
+	/// The building zoom and building wizard through the classes CoreUiModuleRegistry's LoadBuildingTypes
 	/// registers, replayed as the registry makes them (the group also registers WPF views), with Core's registrations of the
 	/// name validator and the location model; the zoom view model, whose constructor sorts through CollectionViewSource, and
 	/// the module services are mocked.

@@ -25,8 +25,8 @@ using Xunit;
 namespace Selsatia.Sollemex.Core.Ui.Tests
 {
 	/// <summary>
-	/// The jobs of issue 13 through the classes CoreUiModuleRegistry registers (their registrations replayed), with Core's
-	/// services mocked.
+	/// The report and app tiles, the about box and the buildings and devices report through the classes
+	/// CoreUiModuleRegistry registers (their registrations replayed), with Core's services mocked.
 	/// </summary>
 	public class CoreUiTests : ReplayedRegistrations
 	{

@@ -30,7 +30,7 @@ using UniversalSettings = Selsatia.Sollemex.Universal.Properties.Settings;
 namespace Selsatia.Sollemex.Core.Ui.Tests
 {
 	/// <summary>
-	/// The slot table and the dialogs of issue 13's job 5 through the classes CoreUiModuleRegistry registers (their
+	/// The slot table and the dialogs through the classes CoreUiModuleRegistry registers (their
 	/// registrations replayed, Core's services mocked). Not run here: the slot table host and row view models, the
 	/// released-updates list service, the device-feature licensing dialog view model and the assistant user step,
 	/// which watch their models with WPF's weak event managers or name ListCollectionView (Mono lacks both).

@@ -39,7 +39,7 @@ using IGeneralProjectSettingsViewModel = Selsatia.Sollemex.Core.Ui.Project.IGene
 namespace Selsatia.Sollemex.Core.Ui.Tests
 {
 	/// <summary>
-	/// The projects and project settings jobs (issue 13, jobs 2 and 3) against the configuration service that the host
+	/// The projects and project settings jobs against the configuration service that the host
 	/// manager starts on this machine, through Core's registry and the classes CoreUiModuleRegistry registers (replayed:
 	/// its Load names WPF views). The view controller, the dialog service and the project tile name WPF types in their
 	/// members, which neither Mono nor a proxy of them can load: they are handed in as null.

@@ -18,7 +18,7 @@ using Xunit;
 namespace Selsatia.Sollemex.Core.Ui.Tests
 {
 	/// <summary>
-	/// The project settings and user tiles of job 1 (issue 13) through Core's registry (dependencies of the systems, application
+	/// The project settings and user tiles through Core's registry (dependencies of the systems, application
 	/// settings, project navigation) and the tiles' registrations in CoreUiModuleRegistry, replayed. The data point and remote
 	/// access tiles watch their project and settings through WPF's PropertyChangedEventManager, which Mono leaves unimplemented.
 	/// </summary>

@@ -29,7 +29,7 @@ using Xunit;
 namespace Sollemex.LogicModule.Editor.Tests
 {
 	/// <summary>
-	/// Page management (job 1) on the configuration service that the host manager starts on this machine, through the real
+	/// Page management on the configuration service that the host manager starts on this machine, through the real
 	/// client, Core's repository factory and the editor's classes as LogicEditorModuleRegistry registers them.
 	/// </summary>
 	public class PageManagementTests

@@ -28,7 +28,7 @@ using Xunit;
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 {
 	/// <summary>
-	/// Device search and connecting a device directly (area B, job 2): the search button's and the connect dialog's
+	/// Device search and connecting a device directly: the search button's and the connect dialog's
 	/// (ConnectDeviceDirectlyViewModel) calls of IDeviceDiscoveryService, through the discovery module and Core's discovery
 	/// classes as their registries join them, to the device stand-in. App.config points the SSDP search at this machine.
 	/// </summary>
@@ -139,7 +139,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 	}
 
 	/// <summary>
-	/// The firmware upload (area B, job 3) through the classes SelsatiaDeviceModuleRegistry registers for it, against the
+	/// The firmware upload through the classes SelsatiaDeviceModuleRegistry registers for it, against the
 	/// device stand-in's XML-RPC. Core's device connection is mocked: it hands the upload to the registered XML-RPC service
 	/// and the XML-RPC reset to its action, as Core's StatefulDeviceConnection does for a device without GDS.
 	/// </summary>

@@ -29,7 +29,7 @@ using static Sollemex.Tests.Shared.UndispatchedValidator;
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 {
 	/// <summary>
-	/// The device module's project check, device rules and a device's channels (area C) through the classes
+	/// The device module's project check, device rules and a device's channels through the classes
 	/// SelsatiaDeviceModuleRegistry registers, with Core's services mocked. The navigation, side bar, intercom list and import-from-bus view models and
 	/// services watch their models with WPF's weak event managers, which Mono does not implement (NotImplementedException):
 	/// they are not run here.

@@ -17,9 +17,9 @@ using Xunit;
 namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 {
 	/// <summary>
-	/// Job 1, device packages (area A): packages are read through the parsers and factories SelsatiaDeviceModuleRegistry
+	/// Device packages: packages are read through the parsers and factories SelsatiaDeviceModuleRegistry
 	/// registers (its two package groups are run; Core's services the factories take are mocked) and imported into the
-	/// catalog; job 5's product information of discovered devices.
+	/// catalog; the product information of discovered devices.
 	/// </summary>
 	public class PackageParserTests : IDisposable
 	{
@@ -217,7 +217,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 		}
 
 		/// <summary>
-		/// Job 5, product information: a discovered device is named after its localized package with the definition
+		/// Product information: a discovered device is named after its localized package with the definition
 		/// package's order number, and a device without package after itself.
 		/// </summary>
 		[Fact]

@@ -47,7 +47,7 @@ namespace Selsatia.Sollemex.Modules.UpnpDiscovery.Tests
         }
 
         /// <summary>
-        /// Core's discovery (issue 11, job 3) as CoreModuleRegistry wires it: the device discovery manager over this module's
+        /// Core's discovery as CoreModuleRegistry wires it: the device discovery manager over this module's
         /// client, with Core's device model factory, discovered device collection and event args.
         /// </summary>
         [Fact]

@@ -37,7 +37,7 @@ using Xunit;
 namespace Selsatia.Sollemex.Modules.Visualization.Tests
 {
 	/// <summary>
-	/// The visualization jobs of issue 21 through the classes VisualizationModuleRegistry registers, with Core's services
+	/// The visualization jobs through the classes VisualizationModuleRegistry registers, with Core's services
 	/// mocked. Load and its project-scope and tile groups also register WPF views, whose types need PresentationFramework,
 	/// which Mono lacks: those registrations of the classes a test runs are replayed as the registry makes them, the
 	/// other groups (module, parsers, duplication, mergers) are run as they are.

@@ -21,7 +21,7 @@ using Xunit;
 namespace Selsatia.Sollemex.Tests
 {
 	/// <summary>
-	/// The jobs of the program's start through its own classes where they run without WPF. The language settings and
+	/// The program's start, help and error texts through its own classes where they run without WPF. The language settings and
 	/// the dialogs of the unhandled-exception handling live in App (a WPF Application) and the top menu's view model
 	/// sets WPF visibilities and binds WPF routed commands, which Mono lacks: the exception texts App shows are run here.
 	/// </summary>
