@@ -66,7 +66,7 @@ namespace Selsatia.Sollemex.Core.Tests
 		[Fact]
 		public void WorkInProgress_PluginsThatDoNotBlock_LetTheCloseGoAheadWithoutDialog()
 		{
-			var allowing = Fake<IWorkInProgressPlugin>.Create((name, args) => name == "get_CanCloseProject" ? (object)true : null);
+			var allowing = Fake<IWorkInProgressPlugin>.Create((name, args) => name == "get_CanCloseProject" ? true : null);
 			var undecided = Fake<IWorkInProgressPlugin>.Create();
 			using (var container = Build(host =>
 			{
@@ -144,7 +144,7 @@ namespace Selsatia.Sollemex.Core.Tests
 			var projectPassword = new SecureString();
 			var newPassword = new SecureString();
 			SecureString sentAsOld = null;
-			var accepted = Fake<IConnectionCommandResult<IGdsResponseForChangePassword>>.Create((name, args) => name == "get_Success" ? (object)true : null);
+			var accepted = Fake<IConnectionCommandResult<IGdsResponseForChangePassword>>.Create((name, args) => name == "get_Success" ? true : null);
 			var connection = Fake<IStatefulDeviceConnection>.Create((name, args) =>
 			{
 				sentAsOld = name == "ChangePassword" ? (SecureString)args[1] : sentAsOld;
@@ -171,7 +171,7 @@ namespace Selsatia.Sollemex.Core.Tests
 		[Fact]
 		public void SystemSettings_ProjectWithoutTheSystemsSettings_DoesNotUseIt()
 		{
-			var knx = Fake<ISystemSettingsModel>.Create((name, args) => name == "get_SystemType" ? (object)SystemTypeEnum.Knx : null);
+			var knx = Fake<ISystemSettingsModel>.Create((name, args) => name == "get_SystemType" ? SystemTypeEnum.Knx : null);
 			var repository = Fake<IRepository>.Create((name, args) => name == "GetChildCollection" ? new SelsatiaObservableCollection<ISystemSettingsModel>(new List<ISystemSettingsModel> { knx }) : null);
 			using (var container = Build(host => { }))
 			{
@@ -213,7 +213,7 @@ namespace Selsatia.Sollemex.Core.Tests
 				new[] { repairer },
 				new[] { rule },
 				Fake<IRepositoryFactory>.Create((name, args) => name == "CreateRepository" ? repository : null),
-				Fake<ICurrentProjectProvider>.Create((name, args) => name == "IsInProject" ? (object)(args[0] == inProject) : null));
+				Fake<ICurrentProjectProvider>.Create((name, args) => name == "IsInProject" ? args[0] == inProject : null));
 
 			Assert.True(service.Repair());
 			Assert.Equal(new[] { "repaired" }, service.ValidationMessages);
@@ -256,10 +256,10 @@ namespace Selsatia.Sollemex.Core.Tests
 					points.Clear();
 				}
 
-				return name == "GetEnumerator" ? (object)points.GetEnumerator() : null;
+				return name == "GetEnumerator" ? points.GetEnumerator() : null;
 			});
 			var timer = Fake<IFunctionTimerModel>.Create((name, args) => name == "get_SceneDataPoints" ? scenePoints : null);
-			var function = Fake<IFunctionModel>.Create((name, args) => name == "get_AssignmentSelection" ? (object)DataAssignmentSelection.Scene : null);
+			var function = Fake<IFunctionModel>.Create((name, args) => name == "get_AssignmentSelection" ? DataAssignmentSelection.Scene : null);
 			var repository = Fake<IRepository>.Create((name, args) => name == "GetAssociatedEntities" ? new SelsatiaObservableCollection<IFunctionModel>(new List<IFunctionModel> { function }) : null);
 
 			var messages = new FunctionTimerDependencyReferenceRule(Fake<IFunctionService>.Create()).CheckAndRepair(new List<IServiceObject> { timer }, repository).ToList();
@@ -290,7 +290,7 @@ namespace Selsatia.Sollemex.Core.Tests
 
 			zip.Position = 0;
 			var project = Fake<IImportedProject>.Create((name, args) => name == "get_ProjectZipStream" ? zip : null);
-			var read = Fake<IConnectionCommandResult<IImportedProject>>.Create((name, args) => name == "get_Success" ? (object)true : name == "get_Result" ? project : null);
+			var read = Fake<IConnectionCommandResult<IImportedProject>>.Create((name, args) => name == "get_Success" ? true : name == "get_Result" ? project : null);
 			var device = Fake<IStatefulDeviceConnection>.Create((name, args) => name == "GetActiveProject" ? Task.FromResult(read) : null);
 			using (var container = Build(host =>
 			{
@@ -353,7 +353,7 @@ namespace Selsatia.Sollemex.Core.Tests
 			host.RegisterInstance(Fake<IDeviceResolver>.Create((name, args) => name == "GetDeviceConnectionInfo" ? connection : null)).As<IDeviceResolver>();
 			host.RegisterInstance(Fake<IStatefulConnectionPool>.Create()).As<IStatefulConnectionPool>();
 			host.RegisterInstance(Fake<IRepositoryFactory>.Create((name, args) => name == "CreateRepository" ? repository : null)).As<IRepositoryFactory>();
-			host.RegisterInstance(Fake<IApplicationSettings>.Create((name, args) => name == "get_IgnoreProxyForDeviceCommunication" ? (object)true : null)).As<IApplicationSettings>();
+			host.RegisterInstance(Fake<IApplicationSettings>.Create((name, args) => name == "get_IgnoreProxyForDeviceCommunication" ? true : null)).As<IApplicationSettings>();
 		}
 
 		/// <summary>

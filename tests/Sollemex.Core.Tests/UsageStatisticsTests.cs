@@ -98,7 +98,7 @@ namespace Selsatia.Sollemex.Core.Tests
 			await gds.ConnectAsync(deviceId);
 			var answer = await (Task<IGdsResponseForGetApplicationEvent>)request.Invoke(gds, null);
 			var statistics = await gds.GetApplicationEvent<IGdsApplicationEventForGetUsageStatistics>(answer);
-			return DeviceDownloadAndProjectIntegrityTests.Fake<IApplicationCommandResult<IGdsApplicationEventForGetUsageStatistics>>.Create((name, args) => name == "get_Result" ? statistics : (object)(statistics != null));
+			return DeviceDownloadAndProjectIntegrityTests.Fake<IApplicationCommandResult<IGdsApplicationEventForGetUsageStatistics>>.Create((name, args) => name == "get_Result" ? statistics : statistics != null);
 		}
 
 		private static int FreePort()
