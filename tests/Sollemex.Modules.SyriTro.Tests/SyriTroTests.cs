@@ -373,7 +373,7 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 
 				return new[]
 				{
-					RegistrationBuilder.ForDelegate(type, (c, p) => type == mocked ? Mock(mocked).Object : (object)Mock(mocked)).As(service).CreateRegistration()
+					RegistrationBuilder.ForDelegate(type, (c, p) => type == mocked ? Mock(mocked).Object : Mock(mocked)).As(service).CreateRegistration()
 				};
 			}
 
