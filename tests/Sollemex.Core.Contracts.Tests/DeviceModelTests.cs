@@ -111,8 +111,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Tests
 
             // Equality looks at this instance's keys only.
             var fewer = new HealthStates { { "Maintenance", true } };
-            Assert.True(fewer.Equals((IHealthStates)states));
-            Assert.False(states.Equals((IHealthStates)fewer));
+            Assert.True(fewer.Equals(states));
+            Assert.False(states.Equals(fewer));
             Assert.False(states.Equals((IHealthStates)null));
         }
 
