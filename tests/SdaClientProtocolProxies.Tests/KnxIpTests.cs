@@ -216,9 +216,9 @@ namespace SdaClientProtocolProxies.Tests
 					(byte)(deviceEndPoint.Port >> 8), (byte)deviceEndPoint.Port, 0x04, 0x04, 0x11, 0xFF };
 				device.Send(response, response.Length, connector);
 
-				var from2 = new IPEndPoint(IPAddress.Any, 0);
+				var relayedFrom = new IPEndPoint(IPAddress.Any, 0);
 				var relayed = new ConnectResponse(ConnectionType.TunnelConnection);
-				relayed.FromByteArray(client.Receive(ref from2));
+				relayed.FromByteArray(client.Receive(ref relayedFrom));
 				Assert.Equal(7, relayed.Channel);
 				Assert.Equal(proxy.ToString(), relayed.DataEndPoint.ToString());
 				Assert.Equal("1.1.255", ((CRDTunnel)relayed.Crd).KnxAddress.ToString());
