@@ -10,7 +10,7 @@ namespace Selsatia.Sollemex.Core.Device
     using Selsatia.Sollemex.Universal.Mvvm;
 
     /// <summary>
-    /// Construction and the application half of the evaluation, which the first piece calls.
+    /// Construction and the application half of the evaluation, which EvaluateChanges calls.
     /// </summary>
     public partial class ProjectScopeRelationObserver
     {
