@@ -66,7 +66,7 @@ namespace Selsatia.Sollemex.Core.Import.Tools
             string logicalName = newUser.GetElementValue<string>("LogicalName") + "FullAccess";
             // The rights entry is a sibling of the user, placed under the user's parent and not
             // under the user.
-            IXmlEntry xmlEntry = this.CreateXmlEntry((QualifiedName)QualifiedNameInfo.System_SdaCatalog_UserType_FullAccessRightModel, newUser.GetParentUri(), this.templateFetcher.GetTemplate(EntityType.Right), this.keyFactory);
+            IXmlEntry xmlEntry = this.CreateXmlEntry(QualifiedNameInfo.System_SdaCatalog_UserType_FullAccessRightModel, newUser.GetParentUri(), this.templateFetcher.GetTemplate(EntityType.Right), this.keyFactory);
             // Configure, Write and Read are all granted, which is what makes this a full-access
             // model.
             xmlEntry.SetElementValue(nodeName: "Configure", value: true);
