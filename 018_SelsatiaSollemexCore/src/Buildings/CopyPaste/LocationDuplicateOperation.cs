@@ -56,8 +56,8 @@ namespace Selsatia.Sollemex.Core.Buildings.CopyPaste {
             var location = duplicator.Execute<ILocationModel>(copyMe, IdObject.CreateNewId(copyTarget, QualifiedName.Location));
             locationService.SetEntityNameCopy(copyTarget, location, repository);
             repository.Create(location);
-            associationHandler.CopyAssociations(location, copyMe, (QualifiedName)55, repository);
-            associationHandler.Execute(copyMe, location, repository, new[] { (QualifiedName)2, (QualifiedName)94, (QualifiedName)45, (QualifiedName)98, QualifiedName.Channels });
+            associationHandler.CopyAssociations(location, copyMe, QualifiedName.Zones, repository);
+            associationHandler.Execute(copyMe, location, repository, new[] { QualifiedName.Devices, QualifiedName.LocationChannelViews, QualifiedName.Components, QualifiedName.GenericComponents, QualifiedName.Channels });
             // Only Location children are passed, so nested locations are copied recursively
             // through this handler while other child kinds are left behind.
             parentChildHandler.Execute(copyMe, location, repository, new[] { QualifiedName.Location });
