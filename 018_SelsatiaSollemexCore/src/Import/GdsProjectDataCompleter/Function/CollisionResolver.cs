@@ -103,7 +103,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
                 case UserDecision.Remove:
                     // The timer is found through the channel view of the first association entry.
                     // With no entries, FirstOrDefault passes null to the retriever.
-                    var timer = entityRetriever?.GetAssociatedEntry(assocsArray.FirstOrDefault(), EntityType.ChannelView) as IXmlEntry;
+                    var timer = entityRetriever?.GetAssociatedEntry(assocsArray.FirstOrDefault(), EntityType.ChannelView);
                     createDeviceRepositoryRemoveOperation?.Invoke(entityRetriever).Execute(timer);
                     break;
                 case UserDecision.Patch:
@@ -261,7 +261,7 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function
             {
                 this.createMoveService?.Invoke(entityRetriever).Execute(conflictingChannel, freeChannel);
                 this.moveEntryService?.UpdateAssociationsToNewTarget(assocEntry, EntityType.Channel, freeChannel?.GetUriString(), entityRetriever, this.patchResult.Value);
-                var channelView = entityRetriever?.GetAssociatedEntry(assocEntry, EntityType.ChannelView) as IXmlEntry;
+                var channelView = entityRetriever?.GetAssociatedEntry(assocEntry, EntityType.ChannelView);
                 this.UpdateNames(channelView, conflictingChannel, freeChannel);
             }
 
