@@ -17,14 +17,14 @@ namespace Selsatia.Sollemex.Core.Helper
       this.previousExecutionState = this.nativeMethods.SetThreadExecutionState(2147483649U);
       if (this.previousExecutionState != 0U)
         return;
-      SleepPreventer.Log.Warn((object) "Failed to disable sleep mode.");
+      SleepPreventer.Log.Warn("Failed to disable sleep mode.");
     }
 
     public void Dispose()
     {
       if (this.previousExecutionState == 0U || this.nativeMethods.SetThreadExecutionState(this.previousExecutionState) != 0U)
         return;
-      SleepPreventer.Log.Warn((object) "Failed to set previous execution state.");
+      SleepPreventer.Log.Warn("Failed to set previous execution state.");
     }
   }
 }
