@@ -50,9 +50,9 @@ namespace Selsatia.Sollemex.Core.Helper
       IProgress progress)
     {
       MemoryStream memoryStream = new MemoryStream();
-      await this.ReadWriteStream((Stream) memoryStream, contentLenght, blockSize, timeout, cancellationToken, progress).ConfigureAwait(false);
+      await this.ReadWriteStream(memoryStream, contentLenght, blockSize, timeout, cancellationToken, progress).ConfigureAwait(false);
       memoryStream.Seek(0L, SeekOrigin.Begin);
-      return (Stream) memoryStream;
+      return memoryStream;
     }
 
     /// <summary>
@@ -74,7 +74,7 @@ namespace Selsatia.Sollemex.Core.Helper
       IProgress progress)
     {
       using (FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.None))
-        await this.ReadWriteStream((Stream) fileStream, contentLenght, blockSize, timeout, cancellationToken, progress).ConfigureAwait(false);
+        await this.ReadWriteStream(fileStream, contentLenght, blockSize, timeout, cancellationToken, progress).ConfigureAwait(false);
     }
 
     /// <summary>
