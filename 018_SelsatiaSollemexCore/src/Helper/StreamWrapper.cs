@@ -32,7 +32,7 @@ namespace Selsatia.Sollemex.Core.Helper
     public void CopyTo(MemoryStream stream)
     {
       this.stream.Position = 0L;
-      this.stream.CopyTo((Stream) stream);
+      this.stream.CopyTo(stream);
       this.stream.Position = 0L;
     }
 
