@@ -8,8 +8,8 @@ namespace Selsatia.Sollemex.Core.Helper
 {
   public class MemoryFileFactory : IMemoryFileFactory
   {
-    public IFileAccess Create(string archiveName, Predicate<string> filter = null) => (IFileAccess) new MemoryArchiveFile(archiveName, filter);
+    public IFileAccess Create(string archiveName, Predicate<string> filter = null) => new MemoryArchiveFile(archiveName, filter);
 
-    public IFileAccess Create(Stream archiveStream, Predicate<string> filter = null) => (IFileAccess) new MemoryArchiveFile(archiveStream, filter);
+    public IFileAccess Create(Stream archiveStream, Predicate<string> filter = null) => new MemoryArchiveFile(archiveStream, filter);
   }
 }
