@@ -94,8 +94,7 @@ namespace Selsatia.Sollemex.Core.ScanCertificate
         {
             // Yields null when any request part is missing; the JSON string is only produced for a
             // complete request.
-            string request = this.CreateRequest(componentOrDevice)?.Let(JsonConvert.SerializeObject);
-            return request;
+            return this.CreateRequest(componentOrDevice)?.Let(JsonConvert.SerializeObject);
         }
 
         private RequestData CreateRequest(IServiceObject componentOrDevice)
