@@ -57,8 +57,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.DataMerge
         {
             // A null action list or no entry for the key yields false, so the association is
             // rejected.
-            var result = ActionType.AddEntity.Equals(this.mergeActions?[channelviewKey]?.ActionType);
-            return result;
+            return ActionType.AddEntity.Equals(this.mergeActions?[channelviewKey]?.ActionType);
         }
     }
 }
