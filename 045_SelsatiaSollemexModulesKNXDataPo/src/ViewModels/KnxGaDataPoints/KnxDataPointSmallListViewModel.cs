@@ -19,7 +19,7 @@ namespace Selsatia.Sollemex.Modules.KNXDataPoint.ViewModels.KnxGaDataPoints
         /// The base receives the same repository before the null check runs, so the check only
         /// guards the column setup below.
         /// </summary>
-        public KnxDataPointSmallListViewModel(IKnxDataPointViewModelCollectionFactory knxDataPointViewModelFactory, IViewSettingsRepository viewSettingsRepository, IDevicesCollectionProvider allDevicesProvider1, bool isSelectionPersistent = true, string context = ""): base(viewSettingsRepository, allDevicesProvider1, isSelectionPersistent, context)
+        public KnxDataPointSmallListViewModel(IKnxDataPointViewModelCollectionFactory knxDataPointViewModelFactory, IViewSettingsRepository viewSettingsRepository, IDevicesCollectionProvider allDevicesProvider, bool isSelectionPersistent = true, string context = ""): base(viewSettingsRepository, allDevicesProvider, isSelectionPersistent, context)
         {
             if (viewSettingsRepository == null)
                 throw new ArgumentNullException("viewSettingsRepository");

@@ -17,8 +17,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.DeviceDataPoints
     {
         private int prio;
         
-        public SmallDeviceDataPointListViewModel(IDeviceDataPointFlatListViewModelProducer dataPointFlatListViewModelProducer, IViewSettingsRepository viewSettingsRepository, IDevicesCollectionProvider allDevicesProvider1, bool isSelectionPersistent = true, string context = "")
-            : base(viewSettingsRepository, allDevicesProvider1, isSelectionPersistent, context)
+        public SmallDeviceDataPointListViewModel(IDeviceDataPointFlatListViewModelProducer dataPointFlatListViewModelProducer, IViewSettingsRepository viewSettingsRepository, IDevicesCollectionProvider allDevicesProvider, bool isSelectionPersistent = true, string context = "")
+            : base(viewSettingsRepository, allDevicesProvider, isSelectionPersistent, context)
         {
             // Column keys are Prefix plus column name plus a dot, so SmallListColumnViewModel
             // appends "Width" or "Path". Example: context "X" gives

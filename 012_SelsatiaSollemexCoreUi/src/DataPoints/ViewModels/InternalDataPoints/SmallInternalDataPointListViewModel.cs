@@ -16,8 +16,8 @@ namespace Selsatia.Sollemex.Core.Ui.DataPoints.ViewModels.InternalDataPoints
     {
         private int prio;
 
-        public SmallInternalDataPointListViewModel(IInternalDataPointViewModelCollectionFactory collectionFactory, IViewSettingsRepository viewSettingsRepository, IDevicesCollectionProvider allDevicesProvider1, bool isSelectionPersistent = true, string context = "") 
-            : base(viewSettingsRepository, allDevicesProvider1, isSelectionPersistent, context)
+        public SmallInternalDataPointListViewModel(IInternalDataPointViewModelCollectionFactory collectionFactory, IViewSettingsRepository viewSettingsRepository, IDevicesCollectionProvider allDevicesProvider, bool isSelectionPersistent = true, string context = "") 
+            : base(viewSettingsRepository, allDevicesProvider, isSelectionPersistent, context)
         {
             this.NameColumn = new SmallListColumnViewModel(this.Prefix + "Name.", this.ViewSettingsRepository);
             this.TypeColumn = new SmallListColumnViewModel(this.Prefix + "Type.", this.ViewSettingsRepository);

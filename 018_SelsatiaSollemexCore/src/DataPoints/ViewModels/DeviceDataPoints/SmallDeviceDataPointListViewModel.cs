@@ -17,8 +17,8 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels.DeviceDataPoints
     {
         private int prio;
 
-        public SmallDeviceDataPointListViewModel(IDeviceDataPointFlatListViewModelProducer dataPointFlatListViewModelProducer, IViewSettingsRepository viewSettingsRepository, IAllDevicesCollectionProvider allDevicesProvider1, bool isSelectionPersistent = true, string context = "")
-            : base(viewSettingsRepository, allDevicesProvider1, isSelectionPersistent, context)
+        public SmallDeviceDataPointListViewModel(IDeviceDataPointFlatListViewModelProducer dataPointFlatListViewModelProducer, IViewSettingsRepository viewSettingsRepository, IAllDevicesCollectionProvider allDevicesProvider, bool isSelectionPersistent = true, string context = "")
+            : base(viewSettingsRepository, allDevicesProvider, isSelectionPersistent, context)
         {
             // Keys look like Prefix + "Device." + "Width", so a Context of "A" gives
             // "LogicEditor.SmallDeviceDataPointList.ADevice.Width"; changing Prefix or these

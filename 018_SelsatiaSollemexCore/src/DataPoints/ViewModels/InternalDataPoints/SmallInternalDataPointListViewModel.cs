@@ -19,10 +19,10 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels.InternalDataPoints
         public SmallInternalDataPointListViewModel(
             IInternalDataPointViewModelCollectionFactory collectionFactory,
             IViewSettingsRepository viewSettingsRepository,
-            IAllDevicesCollectionProvider allDevicesProvider1,
+            IAllDevicesCollectionProvider allDevicesProvider,
             bool isSelectionPersistent = true,
             string context = "")
-            : base(viewSettingsRepository, allDevicesProvider1, isSelectionPersistent, context)
+            : base(viewSettingsRepository, allDevicesProvider, isSelectionPersistent, context)
         {
             // The column settings are keyed by Prefix, so two instances with different Context
             // values keep separate column layouts.
