@@ -25,15 +25,15 @@ using Xunit;
 namespace Selsatia.Sollemex.Core.Ui.Tests
 {
 	/// <summary>
-	/// The jobs of issue 13 through the classes CoreUiModuleRegistry registers (their registrations replayed), with Core's
-	/// services mocked.
+	/// The report and app tiles, the about box and the buildings and devices report through the classes
+	/// CoreUiModuleRegistry registers (their registrations replayed), with Core's services mocked.
 	/// </summary>
-	public class CoreUiJobTests : ReplayedRegistrations
+	public class CoreUiTests : ReplayedRegistrations
 	{
 		private readonly Mock<INavigationRequestPerformer> navigation = new Mock<INavigationRequestPerformer>();
 		private readonly Mock<ICurrentProjectProvider> projectProvider = new Mock<ICurrentProjectProvider>();
 
-		public CoreUiJobTests()
+		public CoreUiTests()
 		{
 			builder.RegisterInstance(navigation.Object);
 			builder.RegisterInstance(projectProvider.Object);

@@ -10,9 +10,9 @@ using Xunit;
 
 namespace Selsatia.Sollemex.Core.Contracts.Tests
 {
-    // Area A: the sub-device parser, device package ids, device version lists, device constraints
+    // The sub-device parser, device package ids, device version lists, device constraints
     // and health states.
-    public class AreaATests
+    public class DeviceModelTests
     {
         [Fact]
         public void SubDeviceIsSerializedAndParsedBack()
@@ -111,8 +111,8 @@ namespace Selsatia.Sollemex.Core.Contracts.Tests
 
             // Equality looks at this instance's keys only.
             var fewer = new HealthStates { { "Maintenance", true } };
-            Assert.True(fewer.Equals((IHealthStates)states));
-            Assert.False(states.Equals((IHealthStates)fewer));
+            Assert.True(fewer.Equals(states));
+            Assert.False(states.Equals(fewer));
             Assert.False(states.Equals((IHealthStates)null));
         }
 
