@@ -103,6 +103,25 @@ namespace Selsatia.Sollemex.Core.Tests
 		}
 
 		/// <summary>
+		/// Exporting without secrets empties the credentials stored with a device.
+		/// </summary>
+		[Fact]
+		public void ExportWithoutSecretsErasesDeviceCredentials()
+		{
+			const string deviceEntry = "projects/$0a1b2c3d-0000-1111-2222-333344445555/projectparts/$1a1b2c3d-0000-1111-2222-333344445555/devices/$2a1b2c3d-0000-1111-2222-333344445555.xml";
+			using (var container = BuildCore())
+			{
+				var archive = Archive(deviceEntry, new XElement(Ns + "PhysicalDevice",
+					new XElement(Ns + "EntityName", "Central"),
+					new XElement(Ns + "DeviceCredentialsContent", "credentials")));
+				Assert.False(container.Resolve<IEraserServiceFactory>().CreateForSecrets().Erase(container.Resolve<Func<Stream, IStream>>()(archive)).Failed);
+				var device = ReadEntry(archive, deviceEntry);
+				Assert.Equal(string.Empty, device.Element(Ns + "DeviceCredentialsContent").Value);
+				Assert.Equal("Central", device.Element(Ns + "EntityName").Value);
+			}
+		}
+
+		/// <summary>
 		/// A file is erased into a "(Cleaned)" copy, never in place, and a taken name gets a number.
 		/// </summary>
 		[Fact]

@@ -6,9 +6,10 @@ namespace Selsatia.Sollemex.Core.Export.SensibleDataEraser.Erasers
     {
 
         /// <summary>
-        /// Intentionally clears nothing.
+        /// Clears stored device credentials.
         /// </summary>
         protected override void InternalExecute(XElement xml) {
+            xml.PatchXmlNode("DeviceCredentialsContent", null);
         }
     }
 }
