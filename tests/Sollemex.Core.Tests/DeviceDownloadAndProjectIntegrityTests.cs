@@ -340,6 +340,24 @@ namespace Selsatia.Sollemex.Core.Tests
 			}
 		}
 
+		/// <summary>
+		/// Copying a sub-component whose parent component is placed in no location gives no item
+		/// for it.
+		/// </summary>
+		[Fact]
+		public void GroupMembership_SubComponentWhoseParentIsNotPlaced_GivesNoParentItem()
+		{
+			var subComponent = Fake<ISubComponentModel>.Create();
+			var parent = Fake<IComponentModel>.Create();
+			var repository = Fake<IRepository>.Create((name, args) => name == "GetById" ? subComponent : name == "GetParent" ? parent : null);
+			using (var container = Build(host => host.RegisterInstance(Fake<IRepositoryFactory>.Create((name, args) => name == "CreateRepository" ? repository : null)).As<IRepositoryFactory>()))
+			{
+				var copied = new[] { Fake<ISerializedServiceObject>.Create() };
+
+				Assert.Empty(container.Resolve<Contracts.Buildings.IGroupMembershipItemFactory>().ReplaceSubComponentsByParentComponent(copied).ToList());
+			}
+		}
+
 		private static string[] Checked(List<IServiceObject> checkedObjects, object objects)
 		{
 			checkedObjects.AddRange((IList<IServiceObject>)objects);

@@ -70,12 +70,14 @@ internal class GroupMembershipItemFactory : IGroupMembershipItemFactory
 
     private IEnumerable<ISerializedServiceObject> CollectParentComponents(IEnumerable<ISerializedServiceObject> componentRelatedSerializedServiceObjects)
     {
-        // Each step feeds the previous result straight on, so a sub-component whose location link
-        // cannot be resolved passes null into transferObjectFactory.Create.
+        // A sub-component without a parent, or whose parent's location link cannot be resolved,
+        // yields no item, as in CreateGroup.
         return componentRelatedSerializedServiceObjects
             .Select(serializedServiceObject => groupingService.GetEntity<IComponentModelBase>(serializedServiceObject.Id))
             .Select(entity => groupingService.GetParentComponent(entity))
+            .Where(componentModel => componentModel != null)
             .Select(componentModel => associationResolver.ResolveCorrespondingAssociation(componentModel, QualifiedName.Components))
+            .Where(associatedComponent => associatedComponent != null)
             .Select(associatedComponent => transferObjectFactory.Create(associatedComponent, "parent component of group"));
     }
 
