@@ -268,9 +268,9 @@ namespace Selsatia.Sollemex.Core.Components
 				IEnumerable<IChannelRefModel> activeChannelRefs = this.GetActiveReferences(componentSubModel)?.ToList();
 				if (activeChannelRefs != null && activeChannelRefs.Any())
 				{
-					// The channel's refs are found through ContainedIn, while links are made
-					// through IsReferencing; a ref counts only if it is active on this component
-					// and its Id is in that set.
+					// The channel's refs are found through the association the links are made
+					// with; a ref counts only if it is active on this component and its Id is in
+					// that set.
 					IEnumerable<IChannelRefModel> associatedChannelRefs = this.GetAssociatedChannelRefs(channelModel).ToList();
 					if (associatedChannelRefs.Any())
 					{
