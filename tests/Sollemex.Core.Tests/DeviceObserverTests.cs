@@ -1,7 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Reflection;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Components;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Device;
 using Selsatia.Sollemex.Universal.Collections;
@@ -32,9 +37,34 @@ namespace Selsatia.Sollemex.Core.Tests
 		}
 
 		/// <summary>
+		/// A used channel reference that the repository knows no channel association for is left out of the connection
+		/// channels. The constructor builds them first; its observer then goes through WPF's CollectionChangedEventManager,
+		/// which Mono leaves unimplemented, so the build is run alone.
+		/// </summary>
+		[Fact]
+		public void ConnectionChannels_UsedReferenceWithoutChannelAssociation_IsLeftOut()
+		{
+			var repository = DeviceDownloadAndProjectIntegrityTests.Fake<IRepository>.Create();
+			var factory = DeviceDownloadAndProjectIntegrityTests.Fake<IRepositoryFactory>.Create((name, args) => repository);
+			var usedChannelRefs = new UsedChannelRefs { DeviceDownloadAndProjectIntegrityTests.Fake<IChannelRefModel>.Create() };
+			var build = typeof(ConnectionChannelsCollection).GetMethod("CreateCollection", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(IComponentModelBase), typeof(IRepositoryFactory), typeof(IUsedChannelRefCollection) }, null);
+
+			var channels = (IEnumerable<IChannelSimpleModel>)build.Invoke(null, new object[] { DeviceDownloadAndProjectIntegrityTests.Fake<IComponentModelBase>.Create(), factory, usedChannelRefs });
+
+			Assert.Empty(channels);
+		}
+
+		/// <summary>
 		/// A device list that can change under Mono (SelsatiaObservableCollection refreshes WPF collection views on changes).
 		/// </summary>
 		private sealed class Devices : ObservableCollection<IPhysicalDeviceModel>, IObservableCollection<IPhysicalDeviceModel>
+		{
+		}
+
+		/// <summary>
+		/// The used channel references, handed in.
+		/// </summary>
+		private sealed class UsedChannelRefs : ObservableCollection<IChannelRefModel>, IUsedChannelRefCollection
 		{
 		}
 

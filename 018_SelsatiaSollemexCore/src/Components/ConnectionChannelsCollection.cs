@@ -90,7 +90,7 @@ public class ConnectionChannelsCollection : SelsatiaObservableCollection<IChanne
         IComponentModelBase originModel, IRepository repository, IUsedChannelRefCollection usedChannelRefCollection)
     {
         var originChannels = repository.GetChildCollection<IChannelModel>(originModel, QualifiedName.Channels)?.ToArray() ?? Array.Empty<IChannelModel>();
-        return usedChannelRefCollection.Where(reference => originChannels.Contains(repository.GetAssociatedEntities<IChannelModel>(reference, QualifiedName.ChannelRefAndChannelAssociation).SingleOrDefault()));
+        return usedChannelRefCollection.Where(reference => originChannels.Contains(repository.GetAssociatedEntities<IChannelModel>(reference, QualifiedName.ChannelRefAndChannelAssociation)?.SingleOrDefault()));
     }
 
     private static IEnumerable<IComponentModelBase> GetChildComponents(IComponentModelBase originModel, IRepository repository)
