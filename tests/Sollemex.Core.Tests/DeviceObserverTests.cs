@@ -37,6 +37,39 @@ namespace Selsatia.Sollemex.Core.Tests
 		}
 
 		/// <summary>
+		/// The used channel references' gathering of the device tree is taken while its repository is open, so the observers
+		/// that the constructor then registers on it (through WPF's CollectionChangedEventManager, which Mono leaves
+		/// unimplemented) do not ask the closed repository again.
+		/// </summary>
+		[Fact]
+		public void UsedChannelRefs_GatheringOfTheDeviceTree_NeedsNoRepositoryOnceClosed()
+		{
+			var disposed = false;
+			var repository = DeviceDownloadAndProjectIntegrityTests.Fake<IRepository>.Create((name, args) =>
+			{
+				if (disposed)
+				{
+					throw new ObjectDisposedException(nameof(IRepository));
+				}
+
+				disposed = name == "Dispose";
+				return null;
+			});
+			var devices = new Devices { DeviceDownloadAndProjectIntegrityTests.Fake<IPhysicalDeviceModel>.Create() };
+			var provider = DeviceDownloadAndProjectIntegrityTests.Fake<IDevicesCollectionProvider>.Create((name, args) => name == "GetAllPhysicalDevices" ? devices : name == "GetSubDevices" ? new[] { DeviceDownloadAndProjectIntegrityTests.Fake<ISubDeviceModel>.Create() } : null);
+			var gatheringType = typeof(UsedChannelRefCollection).GetNestedType("ChannelRefRelatedObjetCollection", BindingFlags.NonPublic);
+
+			object gathering;
+			using (repository)
+			{
+				gathering = Activator.CreateInstance(gatheringType, provider, repository);
+			}
+
+			var deviceComponents = (IEnumerable<IObservableCollection<IComponentModel>>)gatheringType.GetProperty("DeviceComponents").GetValue(gathering);
+			Assert.Empty(Assert.Single(deviceComponents));
+		}
+
+		/// <summary>
 		/// A used channel reference that the repository knows no channel association for is left out of the connection
 		/// channels. The constructor builds them first; its observer then goes through WPF's CollectionChangedEventManager,
 		/// which Mono leaves unimplemented, so the build is run alone.

@@ -149,17 +149,17 @@ namespace Selsatia.Sollemex.Core.Components
         this.Devices = devicesCollectionProvider.GetAllPhysicalDevices();
         var allSubDevices = this.Devices.SelectMany(device => devicesCollectionProvider.GetSubDevices<ISubDeviceModel>(device, null) ?? new ISubDeviceModel[] { }).ToArray();
         this.DeviceComponents = allSubDevices
-          .Select(subDevice => repository.GetChildCollection<IComponentModel>(subDevice, QualifiedName.Components) ?? new SelsatiaObservableCollection<IComponentModel>());
+          .Select(subDevice => repository.GetChildCollection<IComponentModel>(subDevice, QualifiedName.Components) ?? new SelsatiaObservableCollection<IComponentModel>()).ToArray();
         var allComponents = this.DeviceComponents.SelectMany(deviceComponents => deviceComponents).ToArray();
         this.ComponentSubComponents = allComponents
-          .Select(component => repository.GetChildCollection<ISubComponentModel>(component, QualifiedName.GenericSubComponents) ?? new SelsatiaObservableCollection<ISubComponentModel>());
+          .Select(component => repository.GetChildCollection<ISubComponentModel>(component, QualifiedName.GenericSubComponents) ?? new SelsatiaObservableCollection<ISubComponentModel>()).ToArray();
         var allSubComponents = this.ComponentSubComponents.SelectMany(componentSubComponents => componentSubComponents).ToArray();
         // Channel references can hang on components as well as on sub-components, so both sources
         // are joined.
         this.ChannelRefs = allComponents
           .SelectMany(component => repository.GetChildCollection<IChannelRefModel>(component, QualifiedName.ChannelRefs) ?? new SelsatiaObservableCollection<IChannelRefModel>())
           .Concat(
-            allSubComponents.SelectMany(subComponent => repository.GetChildCollection<IChannelRefModel>(subComponent, QualifiedName.ChannelRefs) ?? new SelsatiaObservableCollection<IChannelRefModel>()));
+            allSubComponents.SelectMany(subComponent => repository.GetChildCollection<IChannelRefModel>(subComponent, QualifiedName.ChannelRefs) ?? new SelsatiaObservableCollection<IChannelRefModel>())).ToArray();
       }
 
       public IObservableCollection<IPhysicalDeviceModel> Devices { get; }
