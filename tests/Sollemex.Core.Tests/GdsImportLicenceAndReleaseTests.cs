@@ -26,6 +26,7 @@ using Selsatia.Sollemex.Core.Contracts.Releases;
 using Selsatia.Sollemex.Core.Discovery;
 using Selsatia.Sollemex.Core.GdsApi.Requests;
 using Selsatia.Sollemex.Core.Import;
+using Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function;
 using Selsatia.Sollemex.Core.Interfaces.GdsApi;
 using Selsatia.Sollemex.Core.Interfaces.Import;
 using Selsatia.Sollemex.Core.Releases;
@@ -239,6 +240,33 @@ namespace Selsatia.Sollemex.Core.Tests
 			}
 		}
 
+		/// <summary>
+		/// On a merge, a new function that no location holds has no location association to move: the function stage
+		/// leaves it as it is and patches nothing.
+		/// </summary>
+		[Fact]
+		public void Merge_NewFunctionWithoutLocation_IsLeftAsItIs()
+		{
+			var function = new XmlEntry("projects/$p/channelviews/$f.xml",
+				XElement.Parse($"<ChannelView xmlns='{XmlNamespace.Configuration}'><EntityId>$f</EntityId><ChannelTypeId>urn:f</ChannelTypeId></ChannelView>"), "channelviews", null);
+			var entries = new List<IEntry> { function };
+			var scope = new Scope(new EntityRetrieverFactory(null, null).CreateEntityRetriever(entries),
+				DeviceDownloadAndProjectIntegrityTests.Fake<IMergeEntityRetriever>.Create((name, args) => name == "GetNewFunctions" ? new[] { function } : null));
+			using (var container = Build(host =>
+			{
+				host.RegisterInstance(scope).As<IRuntimeScope>();
+				// The commissioning module's services that the stage's channel collision handler is built with.
+				host.RegisterInstance(DeviceDownloadAndProjectIntegrityTests.Fake<Contracts.Commissioning.IDecisionController>.Create()).As<Contracts.Commissioning.IDecisionController>();
+				host.RegisterInstance(DeviceDownloadAndProjectIntegrityTests.Fake<Contracts.Channel.IFreeChannelService>.Create()).As<Contracts.Channel.IFreeChannelService>();
+				host.RegisterInstance(DeviceDownloadAndProjectIntegrityTests.Fake<Contracts.Commissioning.IKeyFactory>.Create()).As<Contracts.Commissioning.IKeyFactory>();
+			}))
+			{
+				var result = container.ResolveKeyed<IProjectDataCompleter>(CompletionStages.Function).ExecuteOnMerge(entries);
+
+				Assert.Empty(result.AssocsToAdd);
+			}
+		}
+
 		[Fact]
 		public void Licence_Unsigned_IsReadButRefused()
 		{
@@ -331,6 +359,22 @@ namespace Selsatia.Sollemex.Core.Tests
 			var port = ((IPEndPoint)socket.LocalEndpoint).Port;
 			socket.Stop();
 			return port;
+		}
+
+		/// <summary>The merge's scope: gives the one of its services that is asked for.</summary>
+		private class Scope : IRuntimeScope
+		{
+			private readonly object[] services;
+
+			public Scope(params object[] services)
+			{
+				this.services = services;
+			}
+
+			public T Resolve<T>() where T : class
+			{
+				return this.services.OfType<T>().FirstOrDefault();
+			}
 		}
 
 		/// <summary>The program's component versions: only the data model version is read by the upgrade.</summary>

@@ -39,11 +39,17 @@ namespace Selsatia.Sollemex.Core.Import.GdsProjectDataCompleter.Function.DeviceR
                 return;
             }
 
-            // Only the first physical-device-location association is considered.
+            // Only the first physical-device-location association is considered; a function in no
+            // location has none, and nothing to re-point.
             IAssocEntry associationToFunctionGroup = entityRetriever
                 .Value
                 .GetAssociationsAssociatedWith(function, QualifiedName.CPHYSICALDEVICELOCATION)
                 .FirstOrDefault();
+
+            if (associationToFunctionGroup == null)
+            {
+                return;
+            }
 
             IXmlEntry functionGroup = entityRetriever.Value.GetAssociatedEntry(associationToFunctionGroup, EntityType.TypedElement);
 
