@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -51,10 +52,10 @@ namespace Selsatia.Service.Configuration.Controller
         private readonly bool sendChunked;
         private readonly IRoutingTable<IHandler> routingTable;
         /// <summary>
-        /// Not synchronized, yet written from worker threads and read from the callback methods;
-        /// ForkWorkerThread handlers make concurrent access possible.
+        /// Written from worker threads and read from the callback methods; ForkWorkerThread
+        /// handlers make concurrent access possible, so the map is a concurrent one.
         /// </summary>
-        private readonly IDictionary<IHttpRequest, HttpListenerContext> request2ContextMap = new Dictionary<IHttpRequest, HttpListenerContext>();
+        private readonly IDictionary<IHttpRequest, HttpListenerContext> request2ContextMap = new ConcurrentDictionary<IHttpRequest, HttpListenerContext>();
 
         public Controller(IRouter<IHandler> router, Func<IRequestParser, IHandlerInvoker> handlerInvokerCreator, IRoutingTable<IHandler> routingTable, bool sendChunked)
         {
