@@ -7,6 +7,8 @@ using System.Net.Http.Headers;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using Selsatia.Service.Configuration.Xml.Entity;
+using Selsatia.Service.Configuration.Xml.Parser;
 using Xunit;
 
 namespace Selsatia.Service.Configuration.Tests
@@ -170,6 +172,18 @@ namespace Selsatia.Service.Configuration.Tests
             CreateProject();
             Assert.Equal(HttpStatusCode.NoContent, service.Send("DELETE", "test/database").StatusCode);
             Assert.DoesNotContain("<entry>", Read("projects"));
+        }
+
+        [Fact]
+        public void ChangeLogEntryReadsItsSubType()
+        {
+            var project = CreateProject();
+            Create(project + "/devices", Device("D1"));
+            var change = XElement.Parse(Read(project + "/changes")).Descendants(ServiceFixture.Ns + "Change").First();
+            var document = (IChangeLogDocument)new ChangeLogDocumentParser().Parse(change);
+            Assert.Equal("Entity", document.SubType);
+            document.SubType = "Keyed";
+            Assert.Contains("<SubType>Keyed</SubType>", document.Serialize());
         }
 
         [Fact]

@@ -15,7 +15,11 @@ namespace Selsatia.Service.Configuration.Xml.Entity
         /// <summary>
         /// Gets or sets the SubType
         /// </summary>
-        /// <value>The value of the SubType</value>
-        public string SubType { get; set; }
+        /// <value>The value of the SubType element; null, and not set, when there is none</value>
+        public string SubType
+        {
+            get => Root.Element(TargetNamespace + "SubType")?.Value;
+            set => Root.Element(TargetNamespace + "SubType")?.SetValue(value);
+        }
     }
 }
