@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Windows.Data;
 using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Contracts;
 using Selsatia.Sollemex.Modules.GdsFunctionalChannels.Interfaces;
 using Selsatia.Sollemex.Universal.Collections;
@@ -142,9 +143,9 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.ViewModels
 
         private void SetDefaultSelectedItemIfNothingIsSelected()
         {
-            // An existing selection is kept; otherwise the first device is taken, and an empty
-            // list leaves the selection null.
-            SelectedItem = SelectedItem ?? DevicesList.FirstOrDefault();
+            // An existing selection is kept; otherwise the first device the tree shows (the list's
+            // filtered and sorted default view) is taken, and an empty view leaves the selection null.
+            SelectedItem = SelectedItem ?? CollectionViewSource.GetDefaultView(DevicesList).OfType<FunctionalItemDeviceViewModel>().FirstOrDefault();
             if (SelectedItem != null)
             {
                 ((ITreeViewItem) SelectedItem).IsTreeItemSelected = true;
