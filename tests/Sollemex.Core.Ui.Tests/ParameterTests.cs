@@ -103,6 +103,19 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 			Assert.False(usages.Single(usage => usage.Id == "Speed").IsUnused);
 		}
 
+		[Fact]
+		public void SetAttributeWithoutConditionKeepsItsValueAndRangeWhenWrittenBack()
+		{
+			var changeAttributesParser = Build(new Mock<IPackageVariableResolver>()).Resolve<IParameterChangeAttributesParser>();
+			var changeAttributes = changeAttributesParser.Parse(XElement.Parse(
+				"<changeAttributes xmlns='http://service.schema.selsatia.de/configuration' dependencyParameter='Mode'><setAttribute value='2' max='10' /></changeAttributes>"));
+
+			var setAttribute = changeAttributesParser.Serialize(changeAttributes.ToArray()).Single().Elements().Single();
+
+			Assert.Equal("2", (string) setAttribute.Attribute("value"));
+			Assert.Equal("10", (string) setAttribute.Attribute("max"));
+		}
+
 		/// <summary>One parameter set "Main" holding the parameters.</summary>
 		private static IParameterSetsModel ParameterSets(params IParameterModel[] parameters)
 		{

@@ -136,9 +136,8 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
         {
             // Holds only XAttribute instances that become the element's content.
             var attributeContent = new List<dynamic>();
-            // All other attributes are written only when at least one dependency condition exists.
-            // Without conditions, the setAttribute element is emitted empty and its value, range,
-            // unit and hint are lost on reload.
+            // The dependency condition is written only when at least one exists; the value, range,
+            // unit and hint below are written either way.
             if (TryCreateAttribute(
                 parameterSetAttributeModel.DependencyConditions?.Any() == true
                     ? parameterSetAttributeModel.DependencyConditions.Aggregate((src, txt) => src + ";" + txt)
@@ -146,41 +145,41 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                 XmlAttributes.DependencyCondition, out var attribute))
             {
                 attributeContent.Add(attribute);
-                // An empty value is omitted, so it reads back as null, meaning "leave unchanged",
-                // rather than as an empty string.
-                if (TryCreateAttribute(parameterSetAttributeModel.Value, value => !string.IsNullOrEmpty(value),
-                    XmlAttributes.Value, out var valueAttribute))
-                {
-                    attributeContent.Add(valueAttribute);
-                }
+            }
+            // An empty value is omitted, so it reads back as null, meaning "leave unchanged",
+            // rather than as an empty string.
+            if (TryCreateAttribute(parameterSetAttributeModel.Value, value => !string.IsNullOrEmpty(value),
+                XmlAttributes.Value, out var valueAttribute))
+            {
+                attributeContent.Add(valueAttribute);
+            }
 
-                // Min and max are written only when IsNumeric accepts them. Other text is dropped,
-                // so it does not reach the evaluator after a reload.
-                if (TryCreateAttribute(parameterSetAttributeModel.Min, min => min.IsNumeric(), XmlAttributes.Min,
-                    out var minAttribute))
-                {
-                    attributeContent.Add(minAttribute);
-                }
-                if (TryCreateAttribute(parameterSetAttributeModel.Max, max => max.IsNumeric(), XmlAttributes.Max,
-                    out var maxAttribute))
-                {
-                    attributeContent.Add(maxAttribute);
-                }
-                // Unlike value, an empty unit is still written, so it survives a round trip and
-                // clears the unit when applied.
-                if (TryCreateAttribute(parameterSetAttributeModel.Unit, unit => unit != null,
-                    XmlAttributes.Unit, out var unitAttribute))
-                {
-                    attributeContent.Add(unitAttribute);
-                }
-                // The hint is written by its converter name, the form Parse reads back.
-                if (TryCreateAttribute(parameterSetAttributeModel.ObvobexHint.HasValue
-                        ? ObvobexHintConverter.ConvertToString(parameterSetAttributeModel.ObvobexHint)
-                        : null, obvobexHint => !string.IsNullOrEmpty(obvobexHint),
-                    XmlAttributes.ObvobexHint, out var obvobexHintAttribute))
-                {
-                    attributeContent.Add(obvobexHintAttribute);
-                }
+            // Min and max are written only when IsNumeric accepts them. Other text is dropped,
+            // so it does not reach the evaluator after a reload.
+            if (TryCreateAttribute(parameterSetAttributeModel.Min, min => min.IsNumeric(), XmlAttributes.Min,
+                out var minAttribute))
+            {
+                attributeContent.Add(minAttribute);
+            }
+            if (TryCreateAttribute(parameterSetAttributeModel.Max, max => max.IsNumeric(), XmlAttributes.Max,
+                out var maxAttribute))
+            {
+                attributeContent.Add(maxAttribute);
+            }
+            // Unlike value, an empty unit is still written, so it survives a round trip and
+            // clears the unit when applied.
+            if (TryCreateAttribute(parameterSetAttributeModel.Unit, unit => unit != null,
+                XmlAttributes.Unit, out var unitAttribute))
+            {
+                attributeContent.Add(unitAttribute);
+            }
+            // The hint is written by its converter name, the form Parse reads back.
+            if (TryCreateAttribute(parameterSetAttributeModel.ObvobexHint.HasValue
+                    ? ObvobexHintConverter.ConvertToString(parameterSetAttributeModel.ObvobexHint)
+                    : null, obvobexHint => !string.IsNullOrEmpty(obvobexHint),
+                XmlAttributes.ObvobexHint, out var obvobexHintAttribute))
+            {
+                attributeContent.Add(obvobexHintAttribute);
             }
 
             return new XElement(XmlNamespace.Configuration + XmlNodes.SetAttribute,
