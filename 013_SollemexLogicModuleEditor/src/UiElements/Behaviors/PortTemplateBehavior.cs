@@ -59,12 +59,8 @@ namespace Sollemex.LogicModule.Editor.UiElements.Behaviors
             base.OnAttached();
 
             DataContext = AssociatedObject.DataContext as LogicPortViewModel;
-            // The weak listener is added inside DataContextChanged, so it starts only after the
-            // first change and is added again on each later change.
-            AssociatedObject.DataContextChanged += (sender, args) =>
-            {
-                DataContextChangedEventManager.AddListener(AssociatedObject, this);
-            };
+            // Later data context changes reach ReceiveWeakEvent, which moves the port listener.
+            DataContextChangedEventManager.AddListener(AssociatedObject, this);
         }
 
     }
