@@ -71,11 +71,11 @@ namespace Selsatia.Sollemex.Core.Ui.Firmware
                 IsSelectable = true;
                 return CreateUpdateHint();
             }
-            // Reinstalling the version already in use stays selectable, but the hint says it is in
-            // use. Older versions fall through as downgrades and stay unselectable.
+            // The version already in use is not selectable, and the hint says it is in use. Older
+            // versions fall through as downgrades and stay unselectable.
             if (currentDeviceVersion == FirmwareVersion)
             {
-                IsSelectable = true;
+                IsSelectable = false;
                 return Resources.Resources.FirmwareUpdateUnavailableInUse;
             }
             return Resources.Resources.FirmwareUpdateUnavailableDowngrade;
