@@ -12,7 +12,7 @@ namespace Selsatia.Sollemex.Core.Ui
     {
         private readonly IViewController viewController;
 
-        public AddMissingFirmwareDialog(IDialogService dialogService) : base(dialogService)
+        private AddMissingFirmwareDialog(IDialogService dialogService) : base(dialogService)
         {
             // The title format takes one argument; it is filled with an empty string here and
             // replaced when a MAC address is given.
@@ -24,8 +24,8 @@ namespace Selsatia.Sollemex.Core.Ui
         }
 
         /// <summary>
-        /// viewController stays null when only the first constructor is used, so the update command
-        /// needs this overload.
+        /// The only public constructor: the update command needs the view controller, which the
+        /// private constructor above does not set.
         /// </summary>
         public AddMissingFirmwareDialog(IDialogService dialogService, IViewController viewController, string macAddress = null)
             :this(dialogService)
