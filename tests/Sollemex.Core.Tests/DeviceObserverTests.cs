@@ -1,7 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Reflection;
+using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
+using Selsatia.Sollemex.Core.Components;
 using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Components;
 using Selsatia.Sollemex.Core.Contracts.Device;
 using Selsatia.Sollemex.Core.Device;
 using Selsatia.Sollemex.Universal.Collections;
@@ -32,9 +37,67 @@ namespace Selsatia.Sollemex.Core.Tests
 		}
 
 		/// <summary>
+		/// The used channel references' gathering of the device tree is taken while its repository is open, so the observers
+		/// that the constructor then registers on it (through WPF's CollectionChangedEventManager, which Mono leaves
+		/// unimplemented) do not ask the closed repository again.
+		/// </summary>
+		[Fact]
+		public void UsedChannelRefs_GatheringOfTheDeviceTree_NeedsNoRepositoryOnceClosed()
+		{
+			var disposed = false;
+			var repository = DeviceDownloadAndProjectIntegrityTests.Fake<IRepository>.Create((name, args) =>
+			{
+				if (disposed)
+				{
+					throw new ObjectDisposedException(nameof(IRepository));
+				}
+
+				disposed = name == "Dispose";
+				return null;
+			});
+			var devices = new Devices { DeviceDownloadAndProjectIntegrityTests.Fake<IPhysicalDeviceModel>.Create() };
+			var provider = DeviceDownloadAndProjectIntegrityTests.Fake<IDevicesCollectionProvider>.Create((name, args) => name == "GetAllPhysicalDevices" ? devices : name == "GetSubDevices" ? new[] { DeviceDownloadAndProjectIntegrityTests.Fake<ISubDeviceModel>.Create() } : null);
+			var gatheringType = typeof(UsedChannelRefCollection).GetNestedType("ChannelRefRelatedObjetCollection", BindingFlags.NonPublic);
+
+			object gathering;
+			using (repository)
+			{
+				gathering = Activator.CreateInstance(gatheringType, provider, repository);
+			}
+
+			var deviceComponents = (IEnumerable<IObservableCollection<IComponentModel>>)gatheringType.GetProperty("DeviceComponents").GetValue(gathering);
+			Assert.Empty(Assert.Single(deviceComponents));
+		}
+
+		/// <summary>
+		/// A used channel reference that the repository knows no channel association for is left out of the connection
+		/// channels. The constructor builds them first; its observer then goes through WPF's CollectionChangedEventManager,
+		/// which Mono leaves unimplemented, so the build is run alone.
+		/// </summary>
+		[Fact]
+		public void ConnectionChannels_UsedReferenceWithoutChannelAssociation_IsLeftOut()
+		{
+			var repository = DeviceDownloadAndProjectIntegrityTests.Fake<IRepository>.Create();
+			var factory = DeviceDownloadAndProjectIntegrityTests.Fake<IRepositoryFactory>.Create((name, args) => repository);
+			var usedChannelRefs = new UsedChannelRefs { DeviceDownloadAndProjectIntegrityTests.Fake<IChannelRefModel>.Create() };
+			var build = typeof(ConnectionChannelsCollection).GetMethod("CreateCollection", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(IComponentModelBase), typeof(IRepositoryFactory), typeof(IUsedChannelRefCollection) }, null);
+
+			var channels = (IEnumerable<IChannelSimpleModel>)build.Invoke(null, new object[] { DeviceDownloadAndProjectIntegrityTests.Fake<IComponentModelBase>.Create(), factory, usedChannelRefs });
+
+			Assert.Empty(channels);
+		}
+
+		/// <summary>
 		/// A device list that can change under Mono (SelsatiaObservableCollection refreshes WPF collection views on changes).
 		/// </summary>
 		private sealed class Devices : ObservableCollection<IPhysicalDeviceModel>, IObservableCollection<IPhysicalDeviceModel>
+		{
+		}
+
+		/// <summary>
+		/// The used channel references, handed in.
+		/// </summary>
+		private sealed class UsedChannelRefs : ObservableCollection<IChannelRefModel>, IUsedChannelRefCollection
 		{
 		}
 
