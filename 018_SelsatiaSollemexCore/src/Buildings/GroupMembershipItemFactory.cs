@@ -75,9 +75,9 @@ internal class GroupMembershipItemFactory : IGroupMembershipItemFactory
         return componentRelatedSerializedServiceObjects
             .Select(serializedServiceObject => groupingService.GetEntity<IComponentModelBase>(serializedServiceObject.Id))
             .Select(entity => groupingService.GetParentComponent(entity))
-            .Where(componentModel => componentModel != null)
+            .WhereNotNull()
             .Select(componentModel => associationResolver.ResolveCorrespondingAssociation(componentModel, QualifiedName.Components))
-            .Where(associatedComponent => associatedComponent != null)
+            .WhereNotNull()
             .Select(associatedComponent => transferObjectFactory.Create(associatedComponent, "parent component of group"));
     }
 
