@@ -241,6 +241,23 @@ namespace Selsatia.Sollemex.Core.Tests
 		}
 
 		/// <summary>
+		/// The portal password of a project before data model 38 is stored under the project's LogicalName; after the
+		/// upgrade the same password is stored under the current key.
+		/// </summary>
+		[Fact]
+		public void Import_PortalPasswordUnderTheOldKey_IsStoredUnderTheCurrentKey()
+		{
+			var project = new XmlEntry("projects/$p.xml", XElement.Parse($"<Project xmlns='{XmlNamespace.Configuration}'><LogicalName>P1</LogicalName>" +
+				$"<PortalPassword>{new CryptographyHelper("P1").EncryptString("secret")}</PortalPassword></Project>"), "projects", null);
+			using (var container = Build())
+			{
+				container.Resolve<IMajorChangeService>().RunHandler(new List<IEntry> { project }, "project", new Version(37, 0), new DataModelVersion(new Version(38, 0)));
+
+				Assert.Equal("secret", new CryptographyHelper().DecryptString(project.GetElementValue<string>("PortalPassword")));
+			}
+		}
+
+		/// <summary>
 		/// On a merge, a new function that no location holds has no location association to move: the function stage
 		/// leaves it as it is and patches nothing.
 		/// </summary>

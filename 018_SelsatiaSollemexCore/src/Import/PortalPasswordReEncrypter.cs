@@ -29,9 +29,11 @@ namespace Selsatia.Sollemex.Core.Import
 
 			if (!string.IsNullOrEmpty(portalPassword))
 			{
-				// A null key selects the helper's default key, so the password is stored under the
-				// current encryption. An empty password is left as it is.
-				var newCredentials = this.cryptographyHelper(null).EncryptString(portalPassword);
+				// The stored password is decrypted with the old key, the project's LogicalName, as in
+				// SdaCredentialsReEncrypter. A null key selects the helper's default key, so the
+				// password is stored under the current encryption. An empty password is left as it is.
+				var decrypted = this.cryptographyHelper(project.GetElementValue<string>("LogicalName")).DecryptString(portalPassword);
+				var newCredentials = this.cryptographyHelper(null).EncryptString(decrypted);
 				project.SetElementValue("PortalPassword", newCredentials);
 			}
 		}
