@@ -165,6 +165,36 @@ namespace Selsatia.Sollemex.Core.Tests
 		}
 
 		/// <summary>
+		/// On a project password change, a device snapshot whose decryption with the old password gives no stream is
+		/// left as it is and not overwritten.
+		/// </summary>
+		[Fact]
+		public void PasswordChange_SnapshotThatDecryptsToNothing_IsNotOverwritten()
+		{
+			var contracts = typeof(ISnapshotPersistenceService).Assembly;
+			var resultType = contracts.GetType("Selsatia.Sollemex.Core.Contracts.Commissioning.ICommissioningCryptoResult", true);
+			var cryptoType = contracts.GetType("Selsatia.Sollemex.Core.Contracts.Commissioning.ICommissioningCryptoService", true);
+			object Proxy(Type type, Func<string, object[], object> answer) => typeof(Fake<>).MakeGenericType(type).GetMethod("Create").Invoke(null, new object[] { answer });
+			var nothing = Proxy(resultType, (name, args) => null);
+			var encrypted = Proxy(resultType, (name, args) => new MemoryStream());
+			var device = Fake<IPhysicalDeviceModel>.Create((name, args) => name == "get_DeviceId" ? "dev1" : null);
+			var devices = Fake<IObservableCollection<IPhysicalDeviceModel>>.Create((name, args) => name == "GetEnumerator" ? new List<IPhysicalDeviceModel> { device }.GetEnumerator() : null);
+			var updates = 0;
+			var builder = new ContainerBuilder();
+			builder.RegisterType(typeof(CoreModuleRegistry).Assembly.GetType("Selsatia.Sollemex.Core.Security.SnapshotReEncryption", true)).As<IReEncryptionService>();
+			builder.RegisterInstance(Proxy(cryptoType, (name, args) => name == "Decrypt" ? nothing : encrypted)).As(cryptoType);
+			builder.RegisterInstance(Fake<IDevicesCollectionProvider>.Create((name, args) => devices));
+			builder.RegisterInstance(Fake<ISnapshotPersistenceService>.Create((name, args) =>
+				name == "GetLastCommissioningProjectZip" ? new MemoryStream(new byte[] { 1 }) : name == "UpdateSnapshots" ? Task.FromResult(++updates) : null));
+			using (var container = builder.Build())
+			{
+				container.Resolve<IReEncryptionService>().Execute(new SecureString(), new SecureString(), Fake<IProjectModel>.Create(), null);
+			}
+
+			Assert.Equal(0, updates);
+		}
+
+		/// <summary>
 		/// Pairing asks whether the project uses the device's system: a project holding only KNX
 		/// settings uses KNX and not the alarm system.
 		/// </summary>

@@ -54,9 +54,15 @@ namespace Selsatia.Sollemex.Core.Security
                         var result = this.commissioningCryptoService.Value.Decrypt(memoryStream, oldPassword);
                         using (var stream = new System.IO.MemoryStream())
                         {
-                            // A null result stream leaves the buffer empty, so an empty stream is
-                            // encrypted and stored.
-                            result.GetResultStream()?.CopyTo(stream);
+                            // A null result stream means decryption gave nothing; the snapshot is
+                            // then left as it is instead of being overwritten.
+                            var decrypted = result.GetResultStream();
+                            if (decrypted == null)
+                            {
+                                continue;
+                            }
+
+                            decrypted.CopyTo(stream);
                             var encryptedResult = this.commissioningCryptoService.Value.Encrypt(stream, newPassword);
                             this.snapshotPersistenceService.Value.UpdateSnapshots(
                                 encryptedResult.GetResultStream(),
