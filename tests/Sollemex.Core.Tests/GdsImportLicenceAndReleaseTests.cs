@@ -258,6 +258,21 @@ namespace Selsatia.Sollemex.Core.Tests
 		}
 
 		/// <summary>
+		/// An entry made from a template for an upgrade carries the values its setters give.
+		/// </summary>
+		[Fact]
+		public void Import_NewEntryFromATemplate_TakesTheValuesOfItsSetters()
+		{
+			using (var container = Build(host => host.RegisterInstance(DeviceDownloadAndProjectIntegrityTests.Fake<Contracts.Commissioning.IKeyFactory>.Create()).As<Contracts.Commissioning.IKeyFactory>()))
+			{
+				var user = container.Resolve<Interfaces.Import.Tools.IEntryService>().CreateEntry(Universal.Types.EntityType.User, Universal.Types.QualifiedName.Users, "projects/$p",
+					(xml, id) => xml.SetNode("LogicalName", "Installer"));
+
+				Assert.Equal("Installer", user.GetElementValue<string>("LogicalName"));
+			}
+		}
+
+		/// <summary>
 		/// On a merge, a new function that no location holds has no location association to move: the function stage
 		/// leaves it as it is and patches nothing.
 		/// </summary>

@@ -44,7 +44,13 @@ namespace Selsatia.Sollemex.Core.Import.Tools
         {
             IdObject newId = IdObject.CreateNewId(parentUri, entityType);
             XElement template = this.templateFetcher.GetTemplate(templateType);
-            // The setValues actions are accepted but never applied here.
+            // Each setValues action fills the new entry's template, given its interpreter and id.
+            var xmlInterpreter = new XmlInterpreter(template);
+            foreach (var setValue in setValues)
+            {
+                setValue(xmlInterpreter, newId);
+            }
+
             return this.createXmlEntry(newId, template, entityType);
         }
 
