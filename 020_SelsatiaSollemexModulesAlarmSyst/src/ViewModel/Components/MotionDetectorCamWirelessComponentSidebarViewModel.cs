@@ -40,11 +40,19 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
 
 		public IEnumerable<IAlarmComponentProfileViewModel> FirstProfiles { get; set; }
 
-		public int SelectedFirstProfile { get; set; }
+		public int SelectedFirstProfile
+		{
+			get => Get<int>();
+			set => Set(value);
+		}
 
 		public IEnumerable<IAlarmComponentProfileViewModel> SecondProfiles { get; set; }
 
-		public int SelectedSecondProfile { get; set; }
+		public int SelectedSecondProfile
+		{
+			get => Get<int>();
+			set => Set(value);
+		}
 
 		public bool VdsConformityActive { get; private set; }
 

@@ -91,7 +91,11 @@ namespace Selsatia.Sollemex.Modules.AlarmSystem.ViewModel.Components
         /// <summary>
         /// A position in Profiles, not a profile index; saving maps it back through the array.
         /// </summary>
-        public int SelectedProfile { get; set; }
+        public int SelectedProfile
+        {
+            get => Get<int>();
+            set => Set(value);
+        }
         public bool VdsConformityActive { get; private set; }
         #endregion Properties
 
