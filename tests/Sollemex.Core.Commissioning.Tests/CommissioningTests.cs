@@ -16,6 +16,7 @@ using Prism.Events;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Commissioning.DualTec.ViewModels;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge;
+using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.ContentComparison;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.HashComparison;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.HashTableCollection;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData;
@@ -44,6 +45,7 @@ using SollemexDeviceStandIn;
 using Xunit;
 using IServiceObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IServiceObject;
 using IIdObject = Selsatia.Sollemex.ConfigurationServiceClient.Contracts.IIdObject;
+using IAssocEntry = Selsatia.Sollemex.Core.Contracts.Import.IAssocEntry;
 using IViewSettingsRepository = Selsatia.Sollemex.Core.Contracts.IViewSettingsRepository;
 using ICommissioningItemViewModel = Selsatia.Sollemex.Core.Commissioning.Interfaces.ICommissioningItemViewModel;
 
@@ -262,6 +264,32 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 				entries.Remove(KeyFactory.Create("projects/$P/channels/$c2/functionid/$a1.assoc"));
 
 				Assert.Empty(entries.Entries);
+			}
+		}
+
+		/// <summary>
+		/// An association the device added since the last commissioning is added to the project, one it deleted is
+		/// deleted; the project's own association changes need no merge action.
+		/// </summary>
+		[Fact]
+		public void HashMerge_DeviceAssociationChanges_BecomeMergeActions()
+		{
+			using (var container = Build())
+			{
+				IEnumerable<IAssocEntry> Associations(params string[] ids) => ids.SelectMany(id => container.Resolve<Func<MemoryStream, string, IEntries>>()(Archive($"projects/$P/channels/$c1/functionid/${id}.assoc",
+					Encoding.UTF8.GetBytes($"<Association uaid=\"functionid\" uid=\"{id}\" removable=\"true\" xmlns=\"http://service.schema.selsatia.de/configuration\"><End href=\"projects/$P/channels/$c1\" cat=\"channels\" uid=\"c1\" /><End href=\"projects/$P/functions/${id}\" cat=\"functions\" uid=\"{id}\" /></Association>")), id).ImportEntries.OfType<IAssocEntry>()).ToList();
+				var projects = new Mock<IProjectZipCollectorResult>();
+				projects.Setup(p => p.HasProject).Returns(true);
+				var hashes = new Mock<IHashTableCollectorResult>();
+				hashes.Setup(h => h.GetLastCommissioningHash).Returns(Hashes());
+				hashes.Setup(h => h.GetRunningDeviceProjectHash).Returns(Hashes());
+				hashes.Setup(h => h.GetCurrentObvobexProjectHash).Returns(Hashes());
+				var snapshots = container.Resolve<ISnapshotServiceFactory>().Create(Associations("kept", "deviceNew", "projectGone"), Associations("kept", "deviceGone", "projectNew"), Associations("kept", "deviceGone", "projectGone"));
+
+				var firstStage = container.Resolve<IEntryComparer>().Create(projects.Object, hashes.Object, snapshots);
+				var actions = new ContentComparer(null, null).CompareHashMismatches(projects.Object, hashes.Object, firstStage, null).MergeActions;
+
+				Assert.Equal(new[] { $"{ActionType.DeleteAssoc} deviceGone", $"{ActionType.AddAssoc} deviceNew" }, actions.Select(action => $"{action.ActionType} {action.Key.Id}"));
 			}
 		}
 

@@ -63,8 +63,8 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.ContentComparison
         }
 
         /// <summary>
-        /// Only changes made on the planning-service side create association actions; all other
-        /// modification values are skipped.
+        /// Only changes made on the device (gds) side create association actions, as for entities;
+        /// all other modification values are skipped.
         /// </summary>
         private void CreateAssociationActions(IAssociationModifications assocModifications,
             MergeActionList mergeActions)
@@ -73,11 +73,11 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.ContentComparison
             {
                 switch (assocModification.Value)
                 {
-                    case AssociationModification.AddedByObvobex:
+                    case AssociationModification.AddedByGds:
                         mergeActions.AddAddAction(assocModification.Key.AssociationKey);
                         break;
 
-                    case AssociationModification.DeletedByObvobex:
+                    case AssociationModification.DeletedByGds:
                         mergeActions.AddDeleteAction(assocModification.Key.AssociationKey);
                         break;
                 }
