@@ -11,12 +11,14 @@ using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
 using Autofac.Builder;
+using Autofac.Features.Indexed;
 using Moq;
 using Prism.Events;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.Core.Commissioning.DualTec.ViewModels;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.ContentComparison;
+using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.DataMerge;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.HashComparison;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.HashTableCollection;
 using Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.PrioritizedData;
@@ -290,6 +292,24 @@ namespace Selsatia.Sollemex.Core.Commissioning.Tests
 				var actions = new ContentComparer(null, null).CompareHashMismatches(projects.Object, hashes.Object, firstStage, null).MergeActions;
 
 				Assert.Equal(new[] { $"{ActionType.DeleteAssoc} deviceGone", $"{ActionType.AddAssoc} deviceNew" }, actions.Select(action => $"{action.ActionType} {action.Key.Id}"));
+			}
+		}
+
+		/// <summary>
+		/// An association the device added but the merge took out of the device's project again (the user kept the
+		/// project's associations) is not added, and the merge goes on.
+		/// </summary>
+		[Fact]
+		public async Task HashMerge_AssociationTakenOutOfTheDeviceProject_IsNotAdded()
+		{
+			using (var container = Build())
+			{
+				// The device's project no longer holds the association.
+				var deviceProject = Mock.Of<IDeviceRepository>(device => device.GetAssociationAsync(It.IsAny<IKey>()) == Task.FromResult<IKeyedAssociationLink>(null));
+				container.Resolve<IExecutionScope>().Register(Mock.Of<IRepository>()).Register(deviceProject).Register(Mock.Of<IMergeActionReadonlyList>());
+				var addition = Mock.Of<IMergeOperation>(operation => operation.ActionType == ActionType.AddAssoc && operation.Id == KeyFactory.Create("projects/$P/channels/$c1/functionid/$a1.assoc"));
+
+				Assert.False(await container.Resolve<IIndex<ActionType, IMergeQualifier>>()[ActionType.AddAssoc].CanExecute(addition));
 			}
 		}
 

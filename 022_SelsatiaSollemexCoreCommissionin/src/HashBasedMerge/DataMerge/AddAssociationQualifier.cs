@@ -35,9 +35,10 @@ namespace Selsatia.Sollemex.Core.Commissioning.HashBasedMerge.DataMerge
 
         public async Task<bool> CanExecute(IMergeOperation mergeOperation)
         {
-            // The association is loaded from the device repository before qualification.
+            // The association is loaded from the device repository before qualification; one the
+            // device project no longer holds is not added.
             var association = await deviceRepository.GetAssociationAsync(mergeOperation.Id).ConfigureAwait(false);
-            var canExecute = await GetAssocQualifier(association).ShouldAddAssoc(association).ConfigureAwait(false);
+            var canExecute = association != null && await GetAssocQualifier(association).ShouldAddAssoc(association).ConfigureAwait(false);
             Log.Debug($"HASHING: Add Assoc '{mergeOperation}': {canExecute}");
             return canExecute;
         }
