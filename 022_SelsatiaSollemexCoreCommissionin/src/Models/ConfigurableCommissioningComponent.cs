@@ -160,7 +160,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
             sb.Append($"ConfigurableCommissioningComponent: {this.Details}, ");
             if (this.NeedsConfiguration == true)
             {
-                sb.Append(ResultLevel.Error.Equals(this.Result?.Status) == false 
+                sb.Append(ResultLevel.Error.Equals(this.Result?.Status)
                     ? $"NeedsConfiguration (Error), "
                     : $"ChangeId, ");
             }
@@ -186,7 +186,7 @@ namespace Selsatia.Sollemex.Core.Commissioning.Models
                     // holds its old value.
                     this.Result = await this.configurationResultFactory.From(changedConfiguration, this.PackageId).ConfigureAwait(false);
                     var level = ResultLevelFactory.Create(changedConfiguration?.StateEnum);
-                    this.Error = ResultLevel.Error.Equals(level) == false;
+                    this.Error = ResultLevel.Error.Equals(level);
                     return true;
                 };
                 AsyncProperty.Load(updateResult());
