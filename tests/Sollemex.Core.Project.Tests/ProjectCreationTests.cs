@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -7,10 +8,14 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Autofac;
+using Moq;
 using Selsatia.Service.HostManager;
 using Selsatia.Sollemex.ConfigurationServiceClient;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
 using Selsatia.Sollemex.ConfigurationServiceClient.Parser;
+using Selsatia.Sollemex.Core.Contracts;
+using Selsatia.Sollemex.Core.Contracts.Components;
+using Selsatia.Sollemex.Core.Contracts.Parameter;
 using Selsatia.Sollemex.Core.Contracts.ProjectConverter;
 using Selsatia.Sollemex.Core.Contracts.ProjectCreation;
 using Selsatia.Sollemex.Core.Contracts.Projects;
@@ -65,6 +70,37 @@ namespace Selsatia.Sollemex.Core.Project.Tests
 			Assert.Equal("Villa", result.CreatedProject.EntityName);
 			var client = new HttpClient { DefaultRequestHeaders = { Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.ASCII.GetBytes("test:test"))) } };
 			Assert.Contains("Villa", await client.GetStringAsync(hostManager + "ProjectMetadata/" + result.CreatedProject.Id.Id));
+		}
+
+		[Fact]
+		public void MarkedParameterOfAChannelOfASubComponentRenumbersTheSiblingChannelsOfThatSubComponent()
+		{
+			var component = Mock.Of<IComponentModel>();
+			var subComponent = Mock.Of<ISubComponentModel>();
+			IChannelModel Channel(IGenericParameterModel address)
+			{
+				var parameters = new Mock<IGenericParameterModelBaseList>();
+				parameters.As<IEnumerable<IGenericParameterModel>>().Setup(l => l.GetEnumerator()).Returns(() => new List<IGenericParameterModel> { address }.GetEnumerator());
+				return Mock.Of<IChannelModel>(c => c.TypeUrn == "input" && c.Parameters == parameters.Object);
+			}
+			var changed = Mock.Of<IGenericParameterModel>(p => p.Key == "Address" && p.ValueString == "1");
+			var siblingAddress = new Mock<IGenericParameterModel>();
+			siblingAddress.Setup(p => p.Key).Returns("Address");
+			siblingAddress.Setup(p => p.ValueString).Returns("1");
+			var channel = Channel(changed);
+			var sibling = Channel(siblingAddress.Object);
+			// The channel's parents, nearest first, as the repository finds them: its sub-component, then that one's component.
+			var repository = new Mock<IRepository>();
+			repository.Setup(r => r.GetParent<IComponentModelBase>(channel)).Returns(subComponent);
+			repository.Setup(r => r.GetParent<ISubComponentModel>(channel)).Returns(subComponent);
+			repository.Setup(r => r.GetParent<IComponentModel>(channel)).Returns(component);
+			repository.Setup(r => r.GetChildCollection<IChannelModel>(subComponent, QualifiedName.Channels)).Returns(new SelsatiaObservableCollection<IChannelModel>(new[] { channel, sibling }));
+			repository.Setup(r => r.GetChildCollection<IChannelModel>(component, QualifiedName.Channels)).Returns(new SelsatiaObservableCollection<IChannelModel>());
+
+			new AdditionalHostRelatedIntParameterUpdateOperation().Update(channel, changed, Mock.Of<Contracts.ProjectCreation.IParameter>(p => p.Name == "<Alt>Address"), null, repository.Object);
+
+			siblingAddress.Verify(p => p.SetValue(2));
+			repository.Verify(r => r.Update(sibling));
 		}
 
 		/// <summary>The registrations CoreProjectModuleRegistry makes for the template import (its Load does not run under Mono).</summary>

@@ -37,7 +37,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectCreation
             {
                 (parameterHost, target, repository, key) => UpdateComponentParameter<ISubDeviceModel, IComponentModel>(parameterHost, target, repository, QualifiedName.Components, key, component => ((IComponentModel)parameterHost).TypeUrn.Equals(component.TypeUrn)),
                 (parameterHost, target, repository, key) => UpdateComponentParameter<IComponentModel, ISubComponentModel>(parameterHost, target, repository, QualifiedName.GenericSubComponents, key, subComponent => ((ISubComponentModel)parameterHost).TypeUrn.Equals(subComponent.TypeUrn)),
-                (parameterHost, target, repository, key) => UpdateComponentParameter<IComponentModel, IChannelModel>(parameterHost, target, repository, QualifiedName.Channels, key, channel => ((IChannelModel)parameterHost).TypeUrn.Equals(channel.TypeUrn)),
+                (parameterHost, target, repository, key) => repository.GetParent<IComponentModelBase>(parameterHost) is IComponentModel && UpdateComponentParameter<IComponentModel, IChannelModel>(parameterHost, target, repository, QualifiedName.Channels, key, channel => ((IChannelModel)parameterHost).TypeUrn.Equals(channel.TypeUrn)),
                 (parameterHost, target, repository, key) => UpdateComponentParameter<ISubComponentModel, IChannelModel>(parameterHost, target, repository, QualifiedName.Channels, key, channel => ((IChannelModel)parameterHost).TypeUrn.Equals(channel.TypeUrn))
             };
 
