@@ -139,10 +139,9 @@ namespace Selsatia.Sollemex.Modules.DoorCommunication
             var logicalName = UiTypeEnum.DcsLine.ToString() + lineCount.ToString();
             var smartIndex = lineCount.ToString();
 
-            // The match checks only type, sub type and UI type, not the line number, so without
-            // alwaysCreate every call may return the same first existing line instead of creating
-            // line N.
-            this.modelCreator.GetOrCreate<IDcsLineModel>(repository, zonesCollectionId, QualifiedName.Node, alwaysCreate, lineModel => (lineModel.Type.Equals(TypedElementTypeEnum.Zone)) && (lineModel.SubType.Equals(TypedElementSubTypeEnum.DcsLine)) && (lineModel.UiType.Equals(UiTypeEnum.DcsLine)), lineModel =>
+            // The match checks type, sub type, UI type and the line's logical name, so without
+            // alwaysCreate each call finds line N only, not a line created for another number.
+            this.modelCreator.GetOrCreate<IDcsLineModel>(repository, zonesCollectionId, QualifiedName.Node, alwaysCreate, lineModel => (lineModel.Type.Equals(TypedElementTypeEnum.Zone)) && (lineModel.SubType.Equals(TypedElementSubTypeEnum.DcsLine)) && (lineModel.UiType.Equals(UiTypeEnum.DcsLine)) && (lineModel.LogicalName == logicalName), lineModel =>
             {
                 lineModel.UiType = UiTypeEnum.DcsLine;
                 lineModel.EntityName = entityName;

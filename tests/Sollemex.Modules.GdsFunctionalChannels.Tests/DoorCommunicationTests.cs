@@ -142,6 +142,28 @@ namespace Selsatia.Sollemex.Modules.GdsFunctionalChannels.Tests
 		}
 
 		[Fact]
+		public void RequiredEntitiesCreateEveryDefaultLineWhereTheRepositoryShowsTheLinesJustCreated()
+		{
+			// The models as Core and DoorCommunicationModuleRegistry register them, made by Core's model creator; the
+			// repository shows what was created before the save, as the import's repository does.
+			var models = new ContainerBuilder();
+			models.RegisterType<ProjectSettingModel>().As<IApplicationSettingsModel>();
+			models.RegisterType<DoorCommunicationProjectPartModel>().As<IDoorCommunicationSystemSettingsModel>();
+			models.RegisterType<DcsLineModel>().As<IDcsLineModel>();
+			var created = new List<IServiceObject>();
+			var repository = new Mock<IRepository>();
+			repository.Setup(r => r.Create(It.IsAny<IServiceObject>())).Callback<IServiceObject>(created.Add);
+			repository.Setup(r => r.GetById<IServiceObject>(It.IsAny<IIdObject>())).Returns(Mock.Of<IServiceObject>());
+			repository.Setup(r => r.GetChildCollection<IDcsLineModel>(It.IsAny<IServiceObject>(), QualifiedName.Node)).Returns(() => new SelsatiaObservableCollection<IDcsLineModel>(created.OfType<IDcsLineModel>()));
+			var zones = Mock.Of<ITypedElementModel>(z => z.SubType == TypedElementSubTypeEnum.Collection && z.Id == new IdObject("http://localhost/projects/1/typedelements/zones"));
+
+			new DoorCommunicationRequiredEntities(new Core.Project.ModelCreator(new Func<IIdObject, IServiceObject>[0], models.Build(), null))
+				.EnsureRequiredEntitiesExist(repository.Object, new IdObject("http://localhost/projects/1"), new Dictionary<object, IEntityModel> { { TypedElementTypeEnum.Zone, zones } });
+
+			Assert.Equal(Enumerable.Range(1, 6).Select(line => "DcsLine" + line), created.OfType<IDcsLineModel>().Select(line => line.LogicalName));
+		}
+
+		[Fact]
 		public void CameraGatewayValidatorReportsDoorStationsWithCameraLinkedToTheGateway()
 		{
 			var doorStation = Model<IComponentModel>("Door", "de.selsatia.schema.components.DCS.DoorStation.A");
