@@ -105,6 +105,17 @@ namespace Selsatia.Sollemex.Core.Project.Tests
 		}
 
 		[Fact]
+		public void TerminalMappingAnswersNoMatchForATerminalVersionWithoutRules()
+		{
+			var mapping = this.container.Resolve<ProjectConverter.Terminal.Rules.ITerminalMappingService>();
+
+			Assert.NotNull(mapping.GetMatchingRoom(2, 3));
+			Assert.Null(mapping.GetMatchingRoom(7, 3));
+			Assert.False(mapping.ValidateDeviceMapping(7, "visu-1.0.0.0-10"));
+			Assert.Null(mapping.GetMatchingFunction(7, "visu-1.0.0.0-10", 1));
+		}
+
+		[Fact]
 		public async Task TemplateImportRefusesAnUnreadableFileAndAnUnknownVersion()
 		{
 			var unreadable = await this.Import("<root><fileFormatVersion>1.0", service => service.CreateProjectFromTemplate);

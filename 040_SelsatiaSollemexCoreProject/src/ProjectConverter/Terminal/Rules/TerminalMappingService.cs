@@ -27,13 +27,13 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal.Rules
         }
 
         /// <summary>
-        /// An unknown version falls back to 0, so the lookup throws unless a version 0 table
+        /// An unknown version falls back to 0, so the result is null unless a version 0 table
         /// exists.
         /// </summary>
         public IRoomMatch GetMatchingRoom(int terminalVersion, int roomTypeId)
         {
             var terminalVer = ValidateVersion(terminalVersion);
-            return ValidateRoom(terminalMappings[terminalVer], roomTypeId);
+            return terminalMappings.TryGetValue(terminalVer, out var terminalMapping) ? ValidateRoom(terminalMapping, roomTypeId) : null;
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal.Rules
         {
             var packageType = DevicePackageIdBuilder.GetType(packageId);
             var firmwareVersion = DevicePackageIdBuilder.GetFirmwareVersion(packageId);
-            if (Version.TryParse(firmwareVersion ?? string.Empty, out Version version))
+            if (terminalMappings.ContainsKey(terminalVersion) && Version.TryParse(firmwareVersion ?? string.Empty, out Version version))
             {
                 var relevantKeys = lessThanVersion == null ?
                     terminalMappings[terminalVersion].DeviceMapping.Keys
@@ -129,7 +129,8 @@ namespace Selsatia.Sollemex.Core.Project.ProjectConverter.Terminal.Rules
             }
             else
             {
-                // Reached only when the firmware version in the package id cannot be parsed.
+                // Reached when the version has no table or the firmware version in the package id
+                // cannot be parsed.
                 Log.Error($"No mapping for version {terminalVersion} and device {packageId} available.");
             }
 
