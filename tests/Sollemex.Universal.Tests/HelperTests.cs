@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -118,6 +120,22 @@ namespace Selsatia.Sollemex.Universal.Tests
 
             Assert.True(FeatureToggle.Instance["UseShowModal"]);
             Assert.False(FeatureToggle.Instance["NoSuchFeature"]);
+        }
+
+        [Fact]
+        public void MemoryArchiveIsWrittenTwiceAndItsEntriesStayReadable()
+        {
+            var zip = new MemoryStream();
+            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+            using (var writer = new StreamWriter(archive.CreateEntry("a.txt").Open()))
+                writer.Write("text");
+            zip.Position = 0;
+            var memoryArchive = new MemoryArchiveFile(zip);
+
+            memoryArchive.ToByteArray();
+            Assert.NotEmpty(memoryArchive.ToByteArray());
+            using (var reader = new StreamReader(memoryArchive["a.txt"].Open()))
+                Assert.Equal("text", reader.ReadToEnd());
         }
 
         public class Sample

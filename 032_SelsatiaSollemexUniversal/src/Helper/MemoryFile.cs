@@ -29,13 +29,13 @@ namespace Selsatia.Sollemex.Universal.Helper
         public string  FileName { get; }
 
         /// <summary>
-        /// Always returns the same stream, rewound to the start. Disposing it also disposes this
-        /// file's content, and open readers share one position.
+        /// Returns a new read-only stream over the content, which the caller owns; disposing it
+        /// leaves this file's content readable, and each reader has its own position.
         /// </summary>
         public Stream Open()
         {
             memoryStream.Position = 0;
-            return memoryStream;
+            return new MemoryStream(memoryStream.GetBuffer(), 0, (int)memoryStream.Length, false);
         }
 
         public void Dispose() => memoryStream?.Dispose();
