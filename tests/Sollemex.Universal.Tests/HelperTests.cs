@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -11,6 +12,7 @@ using Selsatia.Sollemex.Universal.FeatureToggles;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Http;
 using Selsatia.Sollemex.Universal.Json;
+using Selsatia.Sollemex.Universal.Promisses;
 using Selsatia.Sollemex.Universal.Version;
 using Xunit;
 
@@ -136,6 +138,20 @@ namespace Selsatia.Sollemex.Universal.Tests
             Assert.NotEmpty(memoryArchive.ToByteArray());
             using (var reader = new StreamReader(memoryArchive["a.txt"].Open()))
                 Assert.Equal("text", reader.ReadToEnd());
+        }
+
+        [Fact]
+        public void PromiseWithOnFinishedPassesALaterEventToThen()
+        {
+            var received = new List<int>();
+            var finished = 0;
+            var promise = new Promise<int>();
+            promise.OnFinished(() => finished++).Then((sender, value) => received.Add(value));
+
+            promise.OnEvent(this, 7);
+
+            Assert.Equal(new[] { 7 }, received);
+            Assert.Equal(1, finished);
         }
 
         public class Sample

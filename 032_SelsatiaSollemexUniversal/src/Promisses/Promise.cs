@@ -48,9 +48,12 @@ namespace Selsatia.Sollemex.Universal.Promisses
                 }
                 finally
                 {
-                    // This runs even when no events were buffered, so setting Then together with
-                    // OnFinished finishes the promise immediately.
-                    FireFinishedAction();
+                    // Only replayed events finish the promise here; with none buffered, it waits
+                    // for the first event.
+                    if (eventsToBeFired.Any())
+                    {
+                        FireFinishedAction();
+                    }
                 }
 
                 return this;
