@@ -245,6 +245,20 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 		}
 
 		[Fact]
+		public void SceneStepShowsTheSidebarHintWhenSeveralItemsAreSelected()
+		{
+			// The decorator SyriTroModuleRegistry puts around the side bar service, without the region resetter (it names WPF types).
+			var selected = new Mock<ISelectedTreeItemViewModelCollectionProvider>();
+			selected.Setup(s => s.GetEnumerator()).Returns(() => new List<Core.Contracts.IViewModel> { Mock.Of<Core.Contracts.IViewModel>(), Mock.Of<Core.Contracts.IViewModel>() }.GetEnumerator());
+			var navigator = new Mock<INavigationRequestPerformer>();
+			var sidebar = new AssistantSidebarDecorator(Mock.Of<IBuildingZoomViewSideBarService>(), Mock.Of<IObvobexMode>(m => m.AssistantRunning), selected.Object, navigator.Object,
+				Mock.Of<IConfigurationItemData>(), new Lazy<IAssistant>(() => Mock.Of<IAssistant>(a => a.CurrentStep.Name == AssistantNames.Steps.SceneConfiguration)), null);
+
+			sidebar.ShowSidebarOrHint();
+			navigator.Verify(n => n.PerformNavigation(AssistantNames.Views.AssistantSidebarHint, "AssistantSceneConfigurationDetails", null, false));
+		}
+
+		[Fact]
 		public void CommissioningPassesOverAGroupChannelThatSeveralVisualizationsShow()
 		{
 			// SyriTroModuleRegistry: the evaluator that picks the channel of a group of associated objects for the commissioning.

@@ -114,9 +114,8 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Assistant
 
     private bool IsSingleFunctionSelected()
     {
-      // Unlike the checks that use SingleOrNull, SingleOrDefault here may throw when several items
-      // are selected.
-      return (this.selectedItemsProvider.SingleOrDefault()?.Id.IsChildOf(QualifiedName.ChannelViews)??false) &&
+      // Like the other checks, several selected items count as no single item.
+      return (this.selectedItemsProvider.SingleOrNull()?.Id.IsChildOf(QualifiedName.ChannelViews)??false) &&
              this.IsSceneFunctionSelected();
     }
 
