@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -274,6 +275,18 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 			functions.Setup(s => s.GetAssociatedFunctions(featured)).Returns(Functions(Mock.Of<IFunctionModel>(f => f.AssignmentType == DataAssignmentType.Feature && f.AssignmentSelection == DataAssignmentSelection.FirstConnection)));
 
 			Assert.Same(featured, Container.Resolve<IMostAppropriateAssociatedObjectEvaluator>().Evaluate(group, featured));
+		}
+
+		[Fact]
+		public void ConsumerCacheTakesTheClearingOfTheFunctionCollection()
+		{
+			// SyriTroModuleRegistry; the provider observes the project's functions through WPF's weak events, which Mono lacks:
+			// the change is handed to its handler.
+			builder.RegisterType<SyriTroConsumerProvider>().As<Contracts.Services.ISyriTroConsumerProvider>().SingleInstance();
+			var provider = Container.Resolve<Contracts.Services.ISyriTroConsumerProvider>();
+
+			typeof(SyriTroConsumerProvider).GetMethod("UpdateFunctions", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(provider, new object[] { new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset) });
 		}
 
 		[Fact]

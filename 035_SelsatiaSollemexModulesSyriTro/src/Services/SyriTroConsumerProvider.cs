@@ -117,11 +117,11 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Services
         case NotifyCollectionChangedAction.Add:
           eventArgs.NewItems.OfType<IFunctionModel>().ForEach(AddFunction);
           break;
-        // Reset is handled like Remove, but OldItems is normally null on Reset, so the cache
-        // depends on ClearCache instead.
+        // Reset is handled like Remove, but OldItems is normally null on Reset, so nothing is
+        // removed then and the cache depends on ClearCache instead.
         case NotifyCollectionChangedAction.Remove:
         case NotifyCollectionChangedAction.Reset:
-          eventArgs.OldItems.OfType<IFunctionModel>().ForEach(RemoveFunction);
+          eventArgs.OldItems?.OfType<IFunctionModel>().ForEach(RemoveFunction);
           break;
         default:
           Log.Debug($"Action \"{eventArgs.Action}\" is not recognized.");
