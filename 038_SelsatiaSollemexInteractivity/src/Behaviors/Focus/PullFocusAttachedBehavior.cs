@@ -25,9 +25,9 @@ namespace Selsatia.Sollemex.Interactivity.Behaviors.Focus
             get { return focusCommand; }
         }
 
-        public static TextBox GetRegister(DependencyObject dependencyObject)
+        public static bool GetRegister(DependencyObject dependencyObject)
         {
-            return (TextBox) dependencyObject.GetValue(RegisterProperty);
+            return (bool) dependencyObject.GetValue(RegisterProperty);
         }
 
         public static void SetRegister(DependencyObject dependencyObject, bool value)
