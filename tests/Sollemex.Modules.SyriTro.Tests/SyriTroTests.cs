@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -245,6 +246,20 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 		}
 
 		[Fact]
+		public void SceneStepShowsTheSidebarHintWhenSeveralItemsAreSelected()
+		{
+			// The decorator SyriTroModuleRegistry puts around the side bar service, without the region resetter (it names WPF types).
+			var selected = new Mock<ISelectedTreeItemViewModelCollectionProvider>();
+			selected.Setup(s => s.GetEnumerator()).Returns(() => new List<Core.Contracts.IViewModel> { Mock.Of<Core.Contracts.IViewModel>(), Mock.Of<Core.Contracts.IViewModel>() }.GetEnumerator());
+			var navigator = new Mock<INavigationRequestPerformer>();
+			var sidebar = new AssistantSidebarDecorator(Mock.Of<IBuildingZoomViewSideBarService>(), Mock.Of<IObvobexMode>(m => m.AssistantRunning), selected.Object, navigator.Object,
+				Mock.Of<IConfigurationItemData>(), new Lazy<IAssistant>(() => Mock.Of<IAssistant>(a => a.CurrentStep.Name == AssistantNames.Steps.SceneConfiguration)), null);
+
+			sidebar.ShowSidebarOrHint();
+			navigator.Verify(n => n.PerformNavigation(AssistantNames.Views.AssistantSidebarHint, "AssistantSceneConfigurationDetails", null, false));
+		}
+
+		[Fact]
 		public void CommissioningPassesOverAGroupChannelThatSeveralVisualizationsShow()
 		{
 			// SyriTroModuleRegistry: the evaluator that picks the channel of a group of associated objects for the commissioning.
@@ -260,6 +275,18 @@ namespace Selsatia.Sollemex.Modules.SyriTro.Tests
 			functions.Setup(s => s.GetAssociatedFunctions(featured)).Returns(Functions(Mock.Of<IFunctionModel>(f => f.AssignmentType == DataAssignmentType.Feature && f.AssignmentSelection == DataAssignmentSelection.FirstConnection)));
 
 			Assert.Same(featured, Container.Resolve<IMostAppropriateAssociatedObjectEvaluator>().Evaluate(group, featured));
+		}
+
+		[Fact]
+		public void ConsumerCacheTakesTheClearingOfTheFunctionCollection()
+		{
+			// SyriTroModuleRegistry; the provider observes the project's functions through WPF's weak events, which Mono lacks:
+			// the change is handed to its handler.
+			builder.RegisterType<SyriTroConsumerProvider>().As<Contracts.Services.ISyriTroConsumerProvider>().SingleInstance();
+			var provider = Container.Resolve<Contracts.Services.ISyriTroConsumerProvider>();
+
+			typeof(SyriTroConsumerProvider).GetMethod("UpdateFunctions", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(provider, new object[] { new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset) });
 		}
 
 		[Fact]

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -9,6 +12,7 @@ using Selsatia.Sollemex.Universal.FeatureToggles;
 using Selsatia.Sollemex.Universal.Helper;
 using Selsatia.Sollemex.Universal.Http;
 using Selsatia.Sollemex.Universal.Json;
+using Selsatia.Sollemex.Universal.Promisses;
 using Selsatia.Sollemex.Universal.Version;
 using Xunit;
 
@@ -118,6 +122,36 @@ namespace Selsatia.Sollemex.Universal.Tests
 
             Assert.True(FeatureToggle.Instance["UseShowModal"]);
             Assert.False(FeatureToggle.Instance["NoSuchFeature"]);
+        }
+
+        [Fact]
+        public void MemoryArchiveIsWrittenTwiceAndItsEntriesStayReadable()
+        {
+            var zip = new MemoryStream();
+            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+            using (var writer = new StreamWriter(archive.CreateEntry("a.txt").Open()))
+                writer.Write("text");
+            zip.Position = 0;
+            var memoryArchive = new MemoryArchiveFile(zip);
+
+            memoryArchive.ToByteArray();
+            Assert.NotEmpty(memoryArchive.ToByteArray());
+            using (var reader = new StreamReader(memoryArchive["a.txt"].Open()))
+                Assert.Equal("text", reader.ReadToEnd());
+        }
+
+        [Fact]
+        public void PromiseWithOnFinishedPassesALaterEventToThen()
+        {
+            var received = new List<int>();
+            var finished = 0;
+            var promise = new Promise<int>();
+            promise.OnFinished(() => finished++).Then((sender, value) => received.Add(value));
+
+            promise.OnEvent(this, 7);
+
+            Assert.Equal(new[] { 7 }, received);
+            Assert.Equal(1, finished);
         }
 
         public class Sample
