@@ -27,8 +27,8 @@ namespace Selsatia.Sollemex.Universal.Collections
 		}
 
 		 /// <summary>
-		 /// This hides the base Add rather than overriding it. Calls made through
-		 /// ICollection&lt;T&gt; or IList reach the base and skip the filter.
+		 /// This hides the base Add rather than overriding it. ICollection&lt;T&gt; calls reach it, as
+		 /// the class implements IFilteredCollection&lt;T&gt; itself; calls through IList reach the base.
 		 /// </summary>
 		 public new void
 		Add( T item )

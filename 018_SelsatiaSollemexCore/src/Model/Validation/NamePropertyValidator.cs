@@ -138,8 +138,8 @@ namespace Selsatia.Sollemex.Core.Model.Validation
             if (values.Any())
             {
                 var i = 2;
-                // A blank base value can never pass, so this loops for as long as values is
-                // non-empty.
+                // A blank base value fails only as it is: the next candidate, " (2)", is not blank,
+                // so the loop ends at the first candidate that values does not hold.
                 while (AnyViolations(values, actualValue))
                 {
                     actualValue = $"{baseValue} ({i})";
