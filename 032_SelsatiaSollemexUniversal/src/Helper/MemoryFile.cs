@@ -34,7 +34,6 @@ namespace Selsatia.Sollemex.Universal.Helper
         /// </summary>
         public Stream Open()
         {
-            memoryStream.Position = 0;
             return new MemoryStream(memoryStream.GetBuffer(), 0, (int)memoryStream.Length, false);
         }
 
