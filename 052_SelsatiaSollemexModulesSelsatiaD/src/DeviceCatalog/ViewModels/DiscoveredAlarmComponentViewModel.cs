@@ -106,7 +106,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
         /// <summary>
         /// Gets the type of the system urn.
         /// </summary>
-        public SystemTypeEnum SystemType => SystemTypeEnum.TimeTrigger;
+        public SystemTypeEnum SystemType => SystemTypeEnum.Alarm;
 
         /// <summary>
         /// Gets the icon resource.
