@@ -218,10 +218,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 
 		/// <summary>
 		/// Product information: a discovered device is named after its localized package with the definition
-		/// package's order number, and a device without package after itself.
+		/// package's order number, and a device without package after its model, not its own name.
 		/// </summary>
 		[Fact]
-		public void ADiscoveredDeviceIsNamedByItsLocalizedPackageWithTheDefinitionsOrderNumberAndWithoutPackageByItself()
+		public void ADiscoveredDeviceIsNamedByItsLocalizedPackageWithTheDefinitionsOrderNumberAndWithoutPackageByItsModel()
 		{
 			var service = container.Resolve<IProductInformationService>();
 
@@ -231,7 +231,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			service.FetchProductInformation(foreign);
 
 			Assert.Equal(("Switch actuator", "1234 56"), (known.ProductInformation.ProductName, known.ProductInformation.ProductNumber));
-			Assert.Equal(("en-GB", "GIOTHER1 device", "0000 00"), (foreign.ProductInformation.LanguageCode, foreign.ProductInformation.ProductName, foreign.ProductInformation.ProductNumber));
+			Assert.Equal(("en-GB", "GIOTHER1 model", "0000 00"), (foreign.ProductInformation.LanguageCode, foreign.ProductInformation.ProductName, foreign.ProductInformation.ProductNumber));
 		}
 
 		private static Core.Contracts.Discovery.IDiscoveredDeviceModel Discovered(string type, string packageId)
@@ -241,6 +241,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			device.SetupGet(d => d.Type).Returns(type);
 			device.SetupGet(d => d.PackageId).Returns(packageId);
 			device.SetupGet(d => d.EntityName).Returns(type + " device");
+			device.SetupGet(d => d.ModelName).Returns(type + " model");
 			return device.Object;
 		}
 

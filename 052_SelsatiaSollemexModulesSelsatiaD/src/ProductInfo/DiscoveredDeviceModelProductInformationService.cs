@@ -41,7 +41,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.ProductInfo
                 instance.ProductInformation = new global::Selsatia.Sollemex.Core.Contracts.Device.ProductInfo(
                     // there are no localizations for this devices so we use en-GB
                     "en-GB",
-                    discoveredDeviceModel.EntityName, "0000 00");
+                    discoveredDeviceModel.ModelName, "0000 00");
             }
         }
     }
