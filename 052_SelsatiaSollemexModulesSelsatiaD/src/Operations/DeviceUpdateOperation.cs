@@ -349,6 +349,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
             // Data points are matched by the package Name against the existing EntityName.
             var compareResult = new CompareResult<IPackageDataPointModel, IDeviceDataPointModel>(existingDataPoints, DataPointOperations.ValidDataPointsOfChannel(catalogChannel), (o, n) => n.Name == o.EntityName);
 
+            // New data points are created under the channel id passed as parentId, before the
+            // removed ones are looked at, so the lookup below finds a new data point that
+            // replaces a removed one.
+            compareResult.NewItems.Foreach(d => repository.Create(dataPointOperations.CreateDataPoint(d, parentId)));
+
             ////Deleting data point references in controllers: functions, function entries and sequence items, and plugged links.
             foreach (var removedDataPoint in compareResult.RemovedItems)
             {
@@ -381,8 +386,6 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Operations
 
             compareResult.RemovedItems.Foreach(repository.Delete);
 
-            // New data points are created under the channel id passed as parentId.
-            compareResult.NewItems.Foreach(d => repository.Create(dataPointOperations.CreateDataPoint(d, parentId)));
             foreach (var item in compareResult.RemainingItems)
             {
                 // Matched data points keep their identity and only get their values refreshed from
