@@ -543,6 +543,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
                 }
             }
 
+            // A main type whose last package is gone from both collections is not in the loop
+            // above, so the groupings its devices can sit in are checked here as well.
+            this.CheckForRemovedPackagesInCatalog(this.groupedCatalogItems[GetDefaultGrouping(systemType)]);
+            this.CheckForRemovedPackagesInCatalog(this.groupedCatalogItems[DeviceCatalogGrouping.KeysWithoutCentralFunctions]);
+
             if (systemType == SystemTypeEnum.Alarm)
             {
                 this.SyncDiscoveredAlarmDeviceChildren(this.groupedCatalogItems[DeviceCatalogGrouping.Alarm]);
@@ -696,9 +701,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
 
         private void CheckForRemovedPackagesInFunctionCatalog(SelsatiaObservableCollection<ICatalogItemViewModel> systemCatalogItems)
         {
-            // Only top-level function items are checked here. Functions inside expanders are
-            // handled by UpdateFunctionCatalogItems.
-            systemCatalogItems.OfType<IDeviceFunctionViewModel>()
+            // Top-level function items and those inside expanders are checked, so the functions
+            // of a package gone from both collections are dropped also when no main type of the
+            // system type is left to run UpdateFunctionCatalogItems.
+            this.GetFlatFunctionList(systemCatalogItems)
                 .Where(functionCatalogItem => !this.IsDevicePackageExisting(functionCatalogItem.Model))
                 .ToArray()
                 .ForEach(function => this.RemoveFunction(systemCatalogItems, function));
@@ -753,7 +759,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
             SelsatiaObservableCollection<ICatalogItemViewModel> systemCatalogItems,
             IDeviceFunctionViewModel function)
         {
-            systemCatalogItems.Remove(function);
+            this.RemoveFunctionCatalogItems(systemCatalogItems, new[] { function });
         }
 
         private void CheckCurrentShownCatalogItemsAndUpdateWhenNecessary()
