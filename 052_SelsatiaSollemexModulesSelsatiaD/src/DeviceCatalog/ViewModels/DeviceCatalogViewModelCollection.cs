@@ -223,10 +223,14 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
             var context = this.currentProjectProvider.GetCurrentOpenedProject()?.SyriTro == true ? DeviceCatalogContext.ProjectFunction : CatalogContext;
             foreach (var system in AvailableSystemTypes)
             {
+                var isNewGrouping = !this.systemSpecificFunctionCatalogItems.ContainsKey(GetDefaultGrouping(system));
                 this.InitSystemFunctionEntries(system);
-                // Each system type gets one grouping item whose children are the function list
-                // stored under its default grouping.
-                this.functionCatalogItems.Add(this.deviceCatalogItemViewModelFactory.CreateGroupingItem(context, GetDefaultGrouping(system), this.systemSpecificFunctionCatalogItems[GetDefaultGrouping(system)], false));
+                // Each default grouping gets one grouping item whose children are the function
+                // list stored under it; system types of the same grouping share that list.
+                if (isNewGrouping)
+                {
+                    this.functionCatalogItems.Add(this.deviceCatalogItemViewModelFactory.CreateGroupingItem(context, GetDefaultGrouping(system), this.systemSpecificFunctionCatalogItems[GetDefaultGrouping(system)], false));
+                }
             }
         }
 
@@ -270,7 +274,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
 
         private void InitSystemFunctionEntries(SystemTypeEnum systemType)
         {
-            var systemCatalogItems = new SelsatiaObservableCollection<ICatalogItemViewModel>();
+            // System types of the same default grouping (all but Visu, Gls and Alarm fall to
+            // Others) add their functions to one list.
+            var systemCatalogItems = this.systemSpecificFunctionCatalogItems.TryGetValue(GetDefaultGrouping(systemType), out var groupingItems)
+                ? groupingItems
+                : new SelsatiaObservableCollection<ICatalogItemViewModel>();
 
             foreach (var deviceMainType in this.GetDeviceMainTypes(systemType))
             {
@@ -283,7 +291,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
 
             // Function lists are keyed by the default grouping of the system type, so the update
             // path finds them through the same key.
-            this.systemSpecificFunctionCatalogItems.Add(GetDefaultGrouping(systemType), systemCatalogItems);
+            this.systemSpecificFunctionCatalogItems[GetDefaultGrouping(systemType)] = systemCatalogItems;
         }
 
         private string[] GetDeviceMainTypes(SystemTypeEnum systemType)
@@ -826,8 +834,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
         {
             // Clearing the dictionaries matters for what follows. After a close, the next package
             // change finds CatalogItems empty and runs InitialAddCatalogItems again, which calls
-            // Dictionary.Add for every grouping and system type. Any entry left behind would make
-            // that Add throw on a duplicate key.
+            // Dictionary.Add for every grouping. Any entry left behind would make that Add throw
+            // on a duplicate key, and a function list left behind would get its functions twice.
             this.catalogItems.Clear();
             this.functionCatalogItems.Clear();
             // Grouped collections are emptied without raising change events before they are
