@@ -225,6 +225,17 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 		}
 
 		[Fact]
+		public async Task FragmentTheDeviceReportsFailedFailsTheUploadWithoutReset()
+		{
+			connectionInfo.Setup(i => i.Credentials).Returns(new NetworkCredential("admin", "secret"));
+
+			// The description declares 3 bytes, the file holds 2500: the device answers the first fragment transfer_failed.
+			await Assert.ThrowsAnyAsync<Exception>(() => container.Resolve<IFirmwareUploadService>().UploadAsync(Package(Description(3), new byte[2500]), DeviceId, null, Mock.Of<IProgress>()));
+
+			Assert.Equal(0, device.ResetCount);
+		}
+
+		[Fact]
 		public async Task DescriptionTheSchemaRefusesSendsNothing()
 		{
 			connectionInfo.Setup(i => i.Credentials).Returns(new NetworkCredential("admin", "secret"));

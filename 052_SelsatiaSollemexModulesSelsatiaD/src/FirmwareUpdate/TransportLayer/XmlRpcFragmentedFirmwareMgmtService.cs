@@ -175,7 +175,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.TransportLayer
             var deviceServiceId = GipsDefinitions.XmlRpcSendFirmwareFileFragmentServiceId;
             var xmlData = fileFragment.Serialize(Encoding.UTF8).ToString();
 
-            FileFragmentResponse.Validate(client.Invoke(deviceSerial, deviceServiceId, xmlData));
+            if (FileFragmentResponse.ValidateAndCreate(client.Invoke(deviceSerial, deviceServiceId, xmlData)).Result == XML.FileFragmentResponseResult.transfer_failed)
+            {
+                throw new Exception($"The device reports the transfer of fragment {fileFragment.Offset} ({fileFragment.Length} bytes) failed!");
+            }
         }
     }
 }

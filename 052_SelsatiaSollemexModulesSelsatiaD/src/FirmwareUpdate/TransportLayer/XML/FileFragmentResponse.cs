@@ -35,5 +35,14 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate.TransportLayer
         {
             XmlSerializerHelper.Validate(xmlDocument);
         }
+
+        /// <summary>
+        /// Validate xml document against schema and create the response it holds.
+        /// </summary>
+        /// <param name="xmlDocument">xml document to validate.</param>
+        public static FileFragmentResponse ValidateAndCreate(string xmlDocument)
+        {
+            return XmlSerializerHelper.ValidateAndCreate(xmlDocument);
+        }
     }
 }
