@@ -310,10 +310,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 			case NotifyCollectionChangedAction.Move:
 			case NotifyCollectionChangedAction.Replace:
 			case NotifyCollectionChangedAction.Reset:
+				// The old items' observers go first, so a device that stays (a Move, or a Replace
+				// under the same Uid) gets a new observer instead of losing it.
+				RemoveOldObserver(eventArgs.OldItems?.OfType<IDiscoveredDeviceModel>().ToArray());
 				await AddNewObserver(eventArgs.NewItems?.OfType<IDiscoveredDeviceModel>().ToArray());
-				// This removes the items that were just added (NewItems), not OldItems. As a
-				// result no observer survives a Move, Replace or Reset for those devices.
-				RemoveOldObserver(eventArgs.NewItems?.OfType<IDiscoveredDeviceModel>().ToArray());
 				break;
 			}
 		}
