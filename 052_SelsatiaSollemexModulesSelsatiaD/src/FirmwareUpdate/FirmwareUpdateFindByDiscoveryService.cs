@@ -184,7 +184,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
             {
                 model.FirmwareVersion = model.TargetCatalogItem.FirmwareVersion;
                 model.IsUpdateable = false;
-                model.Status = new FirmwareUpdateStatus(null);
+                model.Status = new FirmwareUpdateStatus(exception: null);
             }
             else
             {

@@ -60,7 +60,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
         public Task UpdateAsync(IFirmwareUpdateItemModel model)
         {
             model.IsUpdateable = false;
-            model.Status = new FirmwareUpdateStatus(default(IConfigurationToProjectResult));
+            model.Status = new FirmwareUpdateStatus(exception: null);
             model.Progress = createProgressInstance();
             var task = Task.Factory.StartNew(() =>
             {
