@@ -524,10 +524,6 @@ namespace Selsatia.Service.Configuration.Handler.Data
                 var documentPersistence = dataContext.CreateDocumentPersistence();
                 if (handlerParameter != null && handlerParameter.Recursive)
                 {
-                    // Set before the persistence check, so the 404 return below also leaves the
-                    // context undisposed in finally.
-                    hasTerminatedContext = true;
-
                     if (documentPersistence == null)
                     {
                         return new HandlerResult(404);
@@ -535,6 +531,10 @@ namespace Selsatia.Service.Configuration.Handler.Data
 
                     // The map holds every collection below the requested URL, nested at any depth.
                     var dtoResult = dtoFactory.Create(Children(handlerParameter.Url, documentPersistence), dataContext);
+
+                    // Set only once the DTO holds the context. If building the map throws, or for
+                    // the 404 above, finally still returns the context to the pool.
+                    hasTerminatedContext = true;
                     handlerResult = new DataHandlerResultBuilder(dtoResult).WithStatusCode(200).Build();
                 }
                 else if (requestUri.Type == RestUriParser.ResourceType.Element)
