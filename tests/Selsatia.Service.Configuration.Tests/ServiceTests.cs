@@ -7,6 +7,7 @@ using System.Net.Http.Headers;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using Selsatia.Service.Configuration.Xml;
 using Selsatia.Service.Configuration.Xml.Entity;
 using Selsatia.Service.Configuration.Xml.Parser;
 using Xunit;
@@ -184,6 +185,15 @@ namespace Selsatia.Service.Configuration.Tests
             Assert.Equal("Entity", document.SubType);
             document.SubType = "Keyed";
             Assert.Contains("<SubType>Keyed</SubType>", document.Serialize());
+        }
+
+        [Fact]
+        public void ChangedNodesHoldOnlyTheLatestComparison()
+        {
+            var comparer = new XmlNodeComparer(XElement.Parse("<R><A><B>1</B></A><C><D>1</D></C></R>"));
+            comparer.CompareTo(XElement.Parse("<R><A><B>2</B></A><C><D>1</D></C></R>"));
+            comparer.CompareTo(XElement.Parse("<R><A><B>1</B></A><C><D>2</D></C></R>"));
+            Assert.Equal($"<Item xmlns=\"{Ns}\"><Value>C</Value></Item>", comparer.ChangedNodes().ToString(SaveOptions.DisableFormatting));
         }
 
         [Fact]

@@ -64,6 +64,7 @@ namespace Selsatia.Service.Configuration.Xml
         private void CollectNodes()
         {
             var list = new List<XElement>();
+            changedNodes = null;
             // Bookkeeping fields are left out, so changes to the id, timestamps or author never
             // appear as changed properties.
             var ignore = new List<XName>
@@ -93,8 +94,8 @@ namespace Selsatia.Service.Configuration.Xml
                             var refElement = o;
 
                             // The ancestor path up to just below the root is prepended into
-                            // changedNodes. This field is never reset, so paths from earlier
-                            // changes and earlier calls pile up in it.
+                            // changedNodes. It is reset on every call, so the paths of all changed
+                            // leaves of this call, the latest first, form one chain.
                             while (refElement.Parent != null
                                    && refElement.Parent.Parent != null
                                    && refElement.Parent != newXmlFile)
@@ -117,7 +118,7 @@ namespace Selsatia.Service.Configuration.Xml
                 }
             }    
 
-            // The list is replaced on every call; ChangedNodes keeps accumulating instead.
+            // The list is replaced on every call, as ChangedNodes is.
             changedElement = list;
         }
     }
