@@ -82,9 +82,9 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Associations
 
     public void HandleAssociationEvent(IServiceChangeEvent serviceChangeEvent)
     {
-      // Events are routed by the id of the changed collection, matching how reads are routed, so
-      // each cache gets the events for its own ids.
-      if (this.listOfNewAssociationRepositoryHandlings.Contains(serviceChangeEvent.ServiceCollectionId.Id))
+      // Events are routed by their association collection id, the key both repositories cache by
+      // and match reads on, so each cache gets the events for its own ids.
+      if (this.listOfNewAssociationRepositoryHandlings.Contains(serviceChangeEvent.CollectionId))
       {
         this.fullyLoadedRepository.HandleAssociationEvent(serviceChangeEvent);
       }
