@@ -234,10 +234,10 @@ namespace LogicModule.Nodes
             else if (newFaultState == FaultState.Acknowledged)
             {
                 // Switching from Alarm to Acknowledged replaces the schedule with the acknowledged
-                // cycle, and the optical output restarts from true.
+                // cycle, the optical output restarts from true and the acoustic output is silenced.
                 ScheduleBlinking();
                 BlinkOutput.Value = true;
-                ConstantAlarmOutput.Value = true;
+                ConstantAlarmOutput.Value = false;
             }
 
             oldFaultState = newFaultState;

@@ -171,6 +171,18 @@ namespace LogicModule.Nodes.Tests
 		}
 
 		[Fact]
+		public void AlarmIndicatorAcknowledgeSilencesTheAcousticOutput()
+		{
+			var alarm = new AlarmIndicator(context);
+			alarm.Startup();
+			Run(alarm, () => alarm.AlarmInput.Value = true);
+			Assert.True(alarm.ConstantAlarmOutput.Value);
+			Run(alarm, () => alarm.Acknowledge.Value = true);
+			Assert.False(alarm.ConstantAlarmOutput.Value);
+			Assert.True(alarm.BlinkOutput.Value);
+		}
+
+		[Fact]
 		public void HourMeterKeepsItsTotalWhenReadingItBrieflyFails()
 		{
 			var persistence = new FlakyPersistence();
