@@ -82,11 +82,12 @@ namespace LogicModule.Nodes
 				return;
 
 			// A new DelayBy drops pending values rather than keep them on the old timing; the same
-			// Execute does not schedule the input.
+			// Execute schedules the input only when the input was set with it.
 			if (DelayBy.WasSet)
 			{
 				CancelCurrentDelays();
-				return;
+				if (!Input.WasSet)
+					return;
 			}
 
 			// The input is captured now, so the value sent is the one present when the delay

@@ -171,6 +171,16 @@ namespace LogicModule.Nodes.Tests
 		}
 
 		[Fact]
+		public void DelaySendsAnInputThatArrivesWithItsDelayBy()
+		{
+			var delay = new Delay(context);
+			delay.Startup();
+			Run(delay, () => { delay.DelayBy.Value = TimeSpan.FromSeconds(2); delay.Input.Value = "x"; });
+			scheduler.Advance(TimeSpan.FromSeconds(2));
+			Assert.Equal("x", delay.Output.Value);
+		}
+
+		[Fact]
 		public void AlarmIndicatorAcknowledgeSilencesTheAcousticOutput()
 		{
 			var alarm = new AlarmIndicator(context);
