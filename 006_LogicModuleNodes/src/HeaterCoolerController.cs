@@ -216,6 +216,15 @@ namespace LogicModule.Nodes
             LastExecution = now;
         }
 
+        /// <summary>
+        /// A timeout in Continue or Fallback mode changes the output, so the PWM output follows it.
+        /// </summary>
+        protected override void OnTimeout()
+        {
+            base.OnTimeout();
+            SetPulseWidthModOutput(Output.Value);
+        }
+
         protected void SetPulseWidthModOutput(double outputValue)
         {
             //Unschedule previous pulse modulation

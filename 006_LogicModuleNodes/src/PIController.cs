@@ -311,7 +311,7 @@ namespace LogicModule.Nodes
             }
         }
 
-        private void OnTimeout()
+        protected virtual void OnTimeout()
         {
             // A timeout that was already removed but still delivered is ignored.
             if(timeoutSchedulerToken == null)

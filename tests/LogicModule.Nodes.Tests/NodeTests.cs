@@ -146,6 +146,19 @@ namespace LogicModule.Nodes.Tests
 		}
 
 		[Fact]
+		public void HeaterCoolerPulseFollowsTheFallbackOutputOnTimeout()
+		{
+			var controller = new HeaterCoolerController(context);
+			controller.TimeoutMode.Value = TimeoutMode.Fallback;
+			controller.Startup();
+			Run(controller, () => { controller.SetPoint.Value = 30; controller.Input.Value = 20; });
+			Assert.True(controller.PulseWidthModulation.Value);
+			scheduler.Advance(TimeSpan.FromMinutes(60));
+			Assert.Equal(0, controller.Output.Value);
+			Assert.False(controller.PulseWidthModulation.Value);
+		}
+
+		[Fact]
 		public void DelayAndWatchdogActWhenTheSchedulerReachesTheirTime()
 		{
 			var delay = new Delay(context);
