@@ -8,7 +8,8 @@ namespace Selsatia.BaseSystem.Threading
 	/// </summary>
 	public abstract class GlobalLockBase : IDisposable
 	{
-		private static readonly object mutex = new object();
+		// Shared with GlobalLockPool, whose lookup counts the instance in the same critical section.
+		internal static readonly object mutex = new object();
 		private static readonly System.Collections.Generic.IDictionary<string, int> lockInstanceCount = new System.Collections.Generic.Dictionary<string, int>();
 
 		private bool disposed = false;
@@ -57,7 +58,14 @@ namespace Selsatia.BaseSystem.Threading
 			}
 			this.LockPool = lockPool;
 			this.Key = key;
+		}
 
+		/// <summary>
+		/// Called by the pool together with its lookup, so the last holder's Dispose cannot remove
+		/// the entry between the lookup and the count.
+		/// </summary>
+		internal static void AddInstance(string key)
+		{
 			// adds the number of simultaneous instances accessing the same lock to a dictionary
 			lock (mutex)
 			{

@@ -9,7 +9,7 @@ namespace Selsatia.BaseSystem.Threading
 	/// </summary>
 	public class GlobalLockPool : Dictionary<string, ReaderWriterLock>, IGlobalLockPool
 	{
-		private readonly object mutex = new object();
+		private readonly object mutex = GlobalLockBase.mutex;
 
 		public GlobalReaderLock LockReader(string key)
 		{
@@ -30,13 +30,14 @@ namespace Selsatia.BaseSystem.Threading
 		}
 
 		/// <summary>
-		/// Lookup and insert share one critical section, so two callers racing on a new key receive
-		/// the same lock.
+		/// Lookup, insert and the instance count share one critical section, so two callers racing on
+		/// a new key receive the same lock and a holder disposing meanwhile does not remove it.
 		/// </summary>
 		private ReaderWriterLock AddOrGetReaderWriterLock(string key)
 		{
 			lock (mutex)
 			{
+				GlobalLockBase.AddInstance(key);
 				if (!this.ContainsKey(key))
 				{
 					var readerWriterLock = new ReaderWriterLock();
