@@ -21,7 +21,7 @@ namespace SdaClientProtocolProxies.KnxIp
 	{
 		private static ILog Log = LogManager.GetLogger("SdaWindowsClient.KnxIpDiscoveryServer");
 		private static KnxIpDiscoveryServer _this;
-		private object _lock = new object();
+		private static object _lock = new object();
 		private List<Tuple<Thread, UdpClient>> _discoveryReceiver = new List<Tuple<Thread, UdpClient>>();
 		/// <summary>
 		/// Guarded by _lock. Start runs only on the 0→1 transition and Stop only on 1→0.
@@ -221,13 +221,18 @@ namespace SdaClientProtocolProxies.KnxIp
 
 		public static KnxIpDiscoveryServerRef GetRunningServerInstance()
 		{
-			if (_this == null)
+			// Held with the AddRef, so no second server is created and no reference attaches to a
+			// server that a last Release is stopping.
+			lock (_lock)
 			{
-				_this = new KnxIpDiscoveryServer();
+				if (_this == null)
+				{
+					_this = new KnxIpDiscoveryServer();
+				}
+				// Each returned reference holds one count on the server and must be disposed exactly
+				// once.
+				return new KnxIpDiscoveryServerRef(_this); // every call leads to addref, dispose leads to release
 			}
-			// Each returned reference holds one count on the server and must be disposed exactly
-			// once.
-			return new KnxIpDiscoveryServerRef(_this); // every call leads to addref, dispose leads to release
 		}
 
 		public class KnxIpDiscoveryServerRef : IDisposable
