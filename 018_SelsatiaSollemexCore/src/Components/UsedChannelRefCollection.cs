@@ -11,6 +11,7 @@ namespace Selsatia.Sollemex.Core.Components
   using log4net;
   using System;
   using System.Collections.Generic;
+  using System.Collections.Specialized;
   using System.Linq;
   using Selsatia.Sollemex.Universal.Types;
 
@@ -76,11 +77,13 @@ namespace Selsatia.Sollemex.Core.Components
         }
       }
 
-      // Every level is observed separately because a change in any device, component or
-      // sub-component list can add or drop channel references.
+      // Every level is observed separately because a change in any device, sub-device, component,
+      // sub-component or channel reference list can add or drop channel references.
       new CollectionObserverFactory().Observe(channelRefObjects.Devices).OnChangeDo(this.UpdateCollection).Register(this);
+      channelRefObjects.DeviceSubDevices.OfType<INotifyCollectionChanged>().ForEach(subDevices => new CollectionObserverFactory().Observe(subDevices).OnChangeDo(this.UpdateCollection).Register(this));
       channelRefObjects.DeviceComponents.ForEach(components => new CollectionObserverFactory().Observe(components).OnChangeDo(this.UpdateCollection).Register(this));
       channelRefObjects.ComponentSubComponents.ForEach(subComponents => new CollectionObserverFactory().Observe(subComponents).OnChangeDo(this.UpdateCollection).Register(this));
+      channelRefObjects.ChannelRefCollections.ForEach(channelRefs => new CollectionObserverFactory().Observe(channelRefs).OnChangeDo(this.UpdateCollection).Register(this));
       // Toggling Enabled changes membership without any collection change, so each reference's
       // Enabled property is watched too.
       channelRefObjects.ChannelRefs.Select(channelRefs => channelRefs).ForEach(channelRef =>
@@ -147,7 +150,8 @@ namespace Selsatia.Sollemex.Core.Components
       public ChannelRefRelatedObjetCollection(IDevicesCollectionProvider devicesCollectionProvider, IRepository repository)
       {
         this.Devices = devicesCollectionProvider.GetAllPhysicalDevices();
-        var allSubDevices = this.Devices.SelectMany(device => devicesCollectionProvider.GetSubDevices<ISubDeviceModel>(device, null) ?? new ISubDeviceModel[] { }).ToArray();
+        this.DeviceSubDevices = this.Devices.Select(device => devicesCollectionProvider.GetSubDevices<ISubDeviceModel>(device, null) ?? new ISubDeviceModel[] { }).ToArray();
+        var allSubDevices = this.DeviceSubDevices.SelectMany(subDevices => subDevices).ToArray();
         this.DeviceComponents = allSubDevices
           .Select(subDevice => repository.GetChildCollection<IComponentModel>(subDevice, QualifiedName.Components) ?? new SelsatiaObservableCollection<IComponentModel>()).ToArray();
         var allComponents = this.DeviceComponents.SelectMany(deviceComponents => deviceComponents).ToArray();
@@ -156,17 +160,22 @@ namespace Selsatia.Sollemex.Core.Components
         var allSubComponents = this.ComponentSubComponents.SelectMany(componentSubComponents => componentSubComponents).ToArray();
         // Channel references can hang on components as well as on sub-components, so both sources
         // are joined.
-        this.ChannelRefs = allComponents
-          .SelectMany(component => repository.GetChildCollection<IChannelRefModel>(component, QualifiedName.ChannelRefs) ?? new SelsatiaObservableCollection<IChannelRefModel>())
+        this.ChannelRefCollections = allComponents
+          .Select(component => repository.GetChildCollection<IChannelRefModel>(component, QualifiedName.ChannelRefs) ?? new SelsatiaObservableCollection<IChannelRefModel>())
           .Concat(
-            allSubComponents.SelectMany(subComponent => repository.GetChildCollection<IChannelRefModel>(subComponent, QualifiedName.ChannelRefs) ?? new SelsatiaObservableCollection<IChannelRefModel>())).ToArray();
+            allSubComponents.Select(subComponent => repository.GetChildCollection<IChannelRefModel>(subComponent, QualifiedName.ChannelRefs) ?? new SelsatiaObservableCollection<IChannelRefModel>())).ToArray();
+        this.ChannelRefs = this.ChannelRefCollections.SelectMany(channelRefs => channelRefs).ToArray();
       }
 
       public IObservableCollection<IPhysicalDeviceModel> Devices { get; }
 
+      public IEnumerable<IEnumerable<ISubDeviceModel>> DeviceSubDevices { get; }
+
       public IEnumerable<IObservableCollection<IComponentModel>> DeviceComponents { get; }
 
       public IEnumerable<IObservableCollection<ISubComponentModel>> ComponentSubComponents { get; }
+
+      public IEnumerable<IObservableCollection<IChannelRefModel>> ChannelRefCollections { get; }
 
       public IEnumerable<IChannelRefModel> ChannelRefs { get; }
     }
