@@ -187,6 +187,25 @@ namespace Sollemex.LogicModule.Editor.Tests
 		}
 
 		/// <summary>
+		/// Nodes of two packages deleted together, with no other node of either package left: both packages' file containers go.
+		/// </summary>
+		[Fact]
+		public void NodesOfTwoPackagesDeletedTogetherDeleteBothFileContainers()
+		{
+			pages.Setup(r => r.RetrieveLogicPageModels()).Returns(new Selsatia.Sollemex.Universal.Collections.SelsatiaObservableCollection<LogicPageModel>(new[] { new LogicPageModel(new IdObject(Logic + "/logicpages/$p1")) }));
+			repository.Setup(r => r.GetCollection<INodeModel>(It.IsAny<string>())).Returns(new Selsatia.Sollemex.Universal.Collections.SelsatiaObservableCollection<INodeModel>());
+			pages.Setup(r => r.RetrieveFileContainer(It.IsAny<string>())).Returns((string id) => new FileContainerModel(new IdObject(Logic + "/filecontainers/$" + id)));
+			var deleted = new List<string>();
+			repository.Setup(r => r.Delete(It.IsAny<FileContainerModel>())).Callback<FileContainerModel>(c => deleted.Add(c.Id.Id));
+
+			new FileContainerController(pages.Object, null).DeleteFileContainer(repository.Object, new IServiceObject[]
+				{ Mock.Of<INodeModel>(n => n.Id == new IdObject(Logic + "/logicpages/$p1/logicnodes/$n1") && n.FileContainerId == "gates"),
+				  Mock.Of<INodeModel>(n => n.Id == new IdObject(Logic + "/logicpages/$p1/logicnodes/$n2") && n.FileContainerId == "timers") });
+
+			Assert.Equal(new[] { "gates", "timers" }, deleted);
+		}
+
+		/// <summary>
 		/// The manifest's package format version picks its parser: a package of a format the editor doesn't know is refused.
 		/// (The manifest's node list is left out: Mono's JavaScriptSerializer can't fill the model's Collection.)
 		/// </summary>

@@ -198,13 +198,13 @@ namespace Sollemex.LogicModule.Editor.Controller
 
         private IEnumerable<string> GetUnusedFileContainerIds(IRepository repository, IList deletedItems)
         {
-            // When node deletions are present, only the first deleted node is checked and any
-            // deleted pages in the same array are ignored.
-            var firstOrDefault = deletedItems.OfType<INodeModel>().FirstOrDefault();
+            // When node deletions are present, the container of each deleted node is checked and
+            // any deleted pages in the same array are ignored.
+            var deletedNodes = deletedItems.OfType<INodeModel>().ToArray();
 
-            if (firstOrDefault != null)
+            if (deletedNodes.Any())
             {
-                return this.GetUnusedFileContainerIdsByDeletedNodes(repository, firstOrDefault);
+                return deletedNodes.SelectMany(deletedNode => this.GetUnusedFileContainerIdsByDeletedNodes(repository, deletedNode)).Distinct().ToList();
             }
 
             var deletedLogicPages = deletedItems.OfType<LogicPageModel>().ToArray();
