@@ -206,6 +206,22 @@ namespace Sollemex.LogicModule.Editor.Tests
 		}
 
 		/// <summary>
+		/// A deleted page's packages that a page left still uses keep their file containers, each of them.
+		/// </summary>
+		[Fact]
+		public void DeletedPageKeepsTheFileContainersThatAPageLeftStillUses()
+		{
+			var deletedPage = new LogicPageModel(new IdObject(Logic + "/logicpages/$p1"));
+			pages.Setup(r => r.RetrieveLogicPageModels()).Returns(new Selsatia.Sollemex.Universal.Collections.SelsatiaObservableCollection<LogicPageModel>(new[] { deletedPage, new LogicPageModel(new IdObject(Logic + "/logicpages/$p2")) }));
+			repository.Setup(r => r.GetCollection<INodeModel>(It.IsAny<string>())).Returns(() => new Selsatia.Sollemex.Universal.Collections.SelsatiaObservableCollection<INodeModel>(new[]
+				{ Mock.Of<INodeModel>(n => n.FileContainerId == "gates"), Mock.Of<INodeModel>(n => n.FileContainerId == "timers") }));
+
+			new FileContainerController(pages.Object, null).DeleteFileContainer(repository.Object, new IServiceObject[] { deletedPage });
+
+			repository.Verify(r => r.Delete(It.IsAny<FileContainerModel>()), Times.Never);
+		}
+
+		/// <summary>
 		/// The manifest's package format version picks its parser: a package of a format the editor doesn't know is refused.
 		/// (The manifest's node list is left out: Mono's JavaScriptSerializer can't fill the model's Collection.)
 		/// </summary>

@@ -255,13 +255,10 @@ namespace Sollemex.LogicModule.Editor.Controller
 
             foreach (var p in this.repositoryService.RetrieveLogicPageModels().Where(p => !deletedPage.Contains(p)))
             {
-                INodeModel model = repository.GetCollection<INodeModel>(IdObject.GetChildCollectionUri(p.Id.UriString, QualifiedName.LogicNodes)).FirstOrDefault(m => result.Contains(m.FileContainerId));
-                if (model != null)
-                {
-                    // Remove drops only one occurrence of the id, and each remaining page removes
-                    // at most one id.
-                    result.Remove(model.FileContainerId);
-                }
+                IObservableCollection<INodeModel> pageNodes = repository.GetCollection<INodeModel>(IdObject.GetChildCollectionUri(p.Id.UriString, QualifiedName.LogicNodes));
+                // Every id that a node on a remaining page still uses is dropped, each occurrence
+                // of it.
+                result.RemoveAll(id => pageNodes.Any(m => m.FileContainerId == id));
             }
 
             return result;
