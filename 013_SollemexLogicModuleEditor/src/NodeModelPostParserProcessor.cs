@@ -66,7 +66,7 @@ namespace Sollemex.LogicModule.Editor
         /// its entry in values is a dictionary keyed by sub-port name; a structure without one is
         /// skipped.
         /// </summary>
-        private static void SetDataPointsOnPortModels(IRepository repository, IEnumerable<PortModel> inputs, IDictionary<string, object> values)
+        private static void SetDataPointsOnPortModels(IRepository repository, IEnumerable<PortModel> inputs, IDictionary<string, object> values, string nodeUri)
         {
             foreach (PortModel input in inputs)
             {
@@ -77,7 +77,7 @@ namespace Sollemex.LogicModule.Editor
                     object structValue;
                     if (values.TryGetValue(input.Name, out structValue) && structValue is IDictionary<string, object>)
                     {
-                        SetDataPointsOnPortModels(repository, inputPortModels, (IDictionary<string, object>)structValue);
+                        SetDataPointsOnPortModels(repository, inputPortModels, (IDictionary<string, object>)structValue, nodeUri);
                     }
                 }
                 else if (!values.ContainsKey(input.Name) && input.SourceEntity != null)
@@ -93,13 +93,15 @@ namespace Sollemex.LogicModule.Editor
                         var link = entity as EntityLink;
                         if (link != null)
                         {
-                            // Re-resolves only when nothing is attached or the stored link points
-                            // elsewhere, so an already matching entity is kept as is.
-                            if (input.SourceEntity == null || input.SourceEntity.Id.Uri.ToString() != link.RelativeUri)
+                            // Re-resolves only when nothing is attached or the stored link, resolved
+                            // against the node's own URI, points elsewhere, so an already matching
+                            // entity is kept as is.
+                            var linkId = link.GetIdObject(nodeUri, QualifiedName.Projects);
+                            if (input.SourceEntity == null || input.SourceEntity.Id.Uri.ToString() != linkId?.Uri.ToString())
                             {
                                 // An empty relative URI clears the binding instead of looking up
                                 // an entity.
-                                input.SourceEntity = string.IsNullOrEmpty(link.RelativeUri) ? null : repository.GetById<IServiceObject>(new IdObject(link.RelativeUri));
+                                input.SourceEntity = string.IsNullOrEmpty(link.RelativeUri) ? null : repository.GetById<IServiceObject>(linkId);
                                 input.SourceEntityType = link.EntityType;
                             }
                         }
@@ -345,7 +347,7 @@ namespace Sollemex.LogicModule.Editor
             if (node.NodeRuntime != null)
             {
                 // Set data points on port models.
-                SetDataPointsOnPortModels(repository, node.NodeRuntime.Inputs.OfType<PortModel>(), inputValues);
+                SetDataPointsOnPortModels(repository, node.NodeRuntime.Inputs.OfType<PortModel>(), inputValues, node.Id.Uri.ToString());
 
                 // Set metadata (e.g. visibility).
                 this.SetInputMetadata(node);

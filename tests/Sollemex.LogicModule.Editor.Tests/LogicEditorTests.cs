@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Autofac;
 using LogicModule.Engine.Core;
 using LogicModule.Engine.Core.LogicPageModel;
@@ -153,6 +154,27 @@ namespace Sollemex.LogicModule.Editor.Tests
 			var repositories = Mock.Of<IRepositoryFactory>(f => f.CreateRepository(null) == repository.Object);
 
 			Assert.Equal(new[] { used }, new LogicModuleDataPointUsedByController(Mock.Of<INodeLibraryController>(), repositories).GetUsedObjects(new[] { used, unused }));
+		}
+
+		/// <summary>
+		/// A node read from the service finds the data point on its input, which is saved as a link relative to the project.
+		/// </summary>
+		[Fact]
+		public void LoadedNodeFindsTheDataPointItsInputWasSavedWith()
+		{
+			var input = new Mock<IPortModel>().SetupAllProperties();
+			input.Object.Name = "Input1";
+			var runtime = Mock.Of<INodeFacade>(f => f.Inputs == new System.Collections.ObjectModel.ObservableCollection<IPortModel> { input.Object } && f.Outputs == new System.Collections.ObjectModel.ObservableCollection<IPortModel>());
+			var dataPoint = Mock.Of<IServiceObject>(d => d.Id == new IdObject("projects/$p/datapoints/$d1"));
+			repository.Setup(r => r.GetById<IServiceObject>(It.Is<IIdObject>(id => id.UriString == "projects/$p/datapoints/$d1"))).Returns(dataPoint);
+			var parser = new LogicNodeParser(e => new Selsatia.Sollemex.Core.XmlInterpreter(e), null, Mock.Of<IEditorNodeRuntimeFactory>(f => f.CreateNodeFacade(It.IsAny<NodeDescription>()) == runtime),
+				new Lazy<IRepositoryFactory>(container.Resolve<IRepositoryFactory>), new Lazy<IDataPointFactory>(Mock.Of<IDataPointFactory>), container.Resolve<EditorTypeManager>());
+			XNamespace c = XmlNamespace.Configuration;
+
+			parser.Create(new SimpleSyndicationItem { Id = new IdObject(Logic + "/logicpages/$p1/logicnodes/$n1"), Content = new XElement(c + "LogicNode", new XElement(c + "Type", AndGate), new XElement(c + "Version", "1.0"),
+				new XElement(c + "Inputs", new XElement(c + "Parameter", new XAttribute("Name", "Input1"), new XAttribute("Type", "datapoint"), new XAttribute("EntityId", "/datapoints/$d1")))) });
+
+			Assert.Same(dataPoint, input.Object.SourceEntity);
 		}
 
 		[Fact]

@@ -316,7 +316,8 @@ namespace Sollemex.LogicModule.Editor.Models
         /// <param name="repository">The repository.</param>
         /// <param name="inputs">The input port models.</param>
         /// <param name="values">The values containing data points.</param>
-        private static void SetDataPointsOnPortModels(IRepository repository, IEnumerable<IPortModel> inputs, IDictionary<string, object> values)
+        /// <param name="nodeUri">The URI of the node, which the saved links are relative to.</param>
+        private static void SetDataPointsOnPortModels(IRepository repository, IEnumerable<IPortModel> inputs, IDictionary<string, object> values, string nodeUri)
         {
             foreach (IPortModel portModel in inputs)
             {
@@ -328,7 +329,7 @@ namespace Sollemex.LogicModule.Editor.Models
                     object structValue;
                     if (values.TryGetValue(portModel.Name, out structValue) && structValue is IDictionary<string, object>)
                     {
-                        SetDataPointsOnPortModels(repository, enumerablePortModel, (IDictionary<string, object>)structValue);
+                        SetDataPointsOnPortModels(repository, enumerablePortModel, (IDictionary<string, object>)structValue, nodeUri);
                     }
                 }
                 else if (!values.ContainsKey(portModel.Name) && portModel.SourceEntity != null)
@@ -344,11 +345,12 @@ namespace Sollemex.LogicModule.Editor.Models
                         if (dataPointEntityLink != null)
                         {
                             // The entity is fetched again only when the port has none or the saved
-                            // URI differs from the current one.
-                            if (portModel.SourceEntity == null || portModel.SourceEntity.Id.UriString != dataPointEntityLink.RelativeUri)
+                            // URI, resolved against the node's own URI, differs from the current one.
+                            var dataPointId = dataPointEntityLink.GetIdObject(nodeUri, QualifiedName.Projects);
+                            if (portModel.SourceEntity == null || portModel.SourceEntity.Id.UriString != dataPointId?.UriString)
                             {
                                 // An empty URI clears the link instead of looking up an empty id.
-                                portModel.SourceEntity = string.IsNullOrEmpty(dataPointEntityLink.RelativeUri) ? null : repository.GetById<IServiceObject>(new IdObject(dataPointEntityLink.RelativeUri));
+                                portModel.SourceEntity = string.IsNullOrEmpty(dataPointEntityLink.RelativeUri) ? null : repository.GetById<IServiceObject>(dataPointId);
                                 portModel.SourceEntityType = dataPointEntityLink.EntityType;
                             }
                         }
@@ -812,7 +814,7 @@ namespace Sollemex.LogicModule.Editor.Models
                 var dataPointValues = node.InputDataHolder.ToDictionary(kvp => kvp.Key, kvp => kvp.Value.Value);
                 if (node.NodeRuntime != null)
                 {
-                    SetDataPointsOnPortModels(repository, node.NodeRuntime.Inputs, dataPointValues);
+                    SetDataPointsOnPortModels(repository, node.NodeRuntime.Inputs, dataPointValues, node.Id.UriString);
                     this.SetInputMetadata(node);
                     this.SetOutputMetadata(node);
 
