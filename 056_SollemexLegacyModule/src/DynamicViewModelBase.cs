@@ -68,11 +68,12 @@ namespace Sollemex.LegacyModule
             this.Model = model;
             this.PropertyChangedEventManagerHelper = new PropertyChangedEventManagerHelper();
 
+            this.ErrorsOnValidation = new Dictionary<string, IValidationError>();
+
             // TypeValidator is abstract and runs inside this base constructor, before any derived
             // constructor body, so derived fields are still at their defaults when it executes.
-            // Model and PropertyChangedEventManagerHelper are already set at this point, but
-            // ErrorsOnValidation is only created further down and is still null while the
-            // validator runs.
+            // Model, PropertyChangedEventManagerHelper and ErrorsOnValidation are already set at
+            // this point, so the validator can record a validation error.
             this.TypeValidator(model);
 
             // The default deleter does nothing and the default predicate always allows deletion,
@@ -93,8 +94,6 @@ namespace Sollemex.LegacyModule
             // on as null.
             this.createAssociationCommand = new RelayCommand(param => CreateAssociation((DynamicViewModelBase)param), param => CanDeleteAssociation((DynamicViewModelBase)param));
             this.deleteAssociationCommand = new RelayCommand(param => DeleteAssociation((DynamicViewModelBase)param), param => CanDeleteAssociation((DynamicViewModelBase)param));
-
-            this.ErrorsOnValidation = new Dictionary<string, IValidationError>();
         }
 
         #endregion //constructors
