@@ -146,6 +146,19 @@ namespace LogicModule.Nodes.Tests
 		}
 
 		[Fact]
+		public void HeaterCoolerPulseFollowsTheFallbackOutputOnTimeout()
+		{
+			var controller = new HeaterCoolerController(context);
+			controller.TimeoutMode.Value = TimeoutMode.Fallback;
+			controller.Startup();
+			Run(controller, () => { controller.SetPoint.Value = 30; controller.Input.Value = 20; });
+			Assert.True(controller.PulseWidthModulation.Value);
+			scheduler.Advance(TimeSpan.FromMinutes(60));
+			Assert.Equal(0, controller.Output.Value);
+			Assert.False(controller.PulseWidthModulation.Value);
+		}
+
+		[Fact]
 		public void DelayAndWatchdogActWhenTheSchedulerReachesTheirTime()
 		{
 			var delay = new Delay(context);
@@ -168,6 +181,28 @@ namespace LogicModule.Nodes.Tests
 			Assert.False(watchdog.Output.HasValue);
 			scheduler.Advance(TimeSpan.FromSeconds(1));
 			Assert.True(watchdog.Output.Value);
+		}
+
+		[Fact]
+		public void DelaySendsAnInputThatArrivesWithItsDelayBy()
+		{
+			var delay = new Delay(context);
+			delay.Startup();
+			Run(delay, () => { delay.DelayBy.Value = TimeSpan.FromSeconds(2); delay.Input.Value = "x"; });
+			scheduler.Advance(TimeSpan.FromSeconds(2));
+			Assert.Equal("x", delay.Output.Value);
+		}
+
+		[Fact]
+		public void AlarmIndicatorAcknowledgeSilencesTheAcousticOutput()
+		{
+			var alarm = new AlarmIndicator(context);
+			alarm.Startup();
+			Run(alarm, () => alarm.AlarmInput.Value = true);
+			Assert.True(alarm.ConstantAlarmOutput.Value);
+			Run(alarm, () => alarm.Acknowledge.Value = true);
+			Assert.False(alarm.ConstantAlarmOutput.Value);
+			Assert.True(alarm.BlinkOutput.Value);
 		}
 
 		[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Autofac;
 using LogicModule.Engine.Core;
 using LogicModule.Engine.Core.LogicPageModel;
@@ -155,6 +156,27 @@ namespace Sollemex.LogicModule.Editor.Tests
 			Assert.Equal(new[] { used }, new LogicModuleDataPointUsedByController(Mock.Of<INodeLibraryController>(), repositories).GetUsedObjects(new[] { used, unused }));
 		}
 
+		/// <summary>
+		/// A node read from the service finds the data point on its input, which is saved as a link relative to the project.
+		/// </summary>
+		[Fact]
+		public void LoadedNodeFindsTheDataPointItsInputWasSavedWith()
+		{
+			var input = new Mock<IPortModel>().SetupAllProperties();
+			input.Object.Name = "Input1";
+			var runtime = Mock.Of<INodeFacade>(f => f.Inputs == new System.Collections.ObjectModel.ObservableCollection<IPortModel> { input.Object } && f.Outputs == new System.Collections.ObjectModel.ObservableCollection<IPortModel>());
+			var dataPoint = Mock.Of<IServiceObject>(d => d.Id == new IdObject("projects/$p/datapoints/$d1"));
+			repository.Setup(r => r.GetById<IServiceObject>(It.Is<IIdObject>(id => id.UriString == "projects/$p/datapoints/$d1"))).Returns(dataPoint);
+			var parser = new LogicNodeParser(e => new Selsatia.Sollemex.Core.XmlInterpreter(e), null, Mock.Of<IEditorNodeRuntimeFactory>(f => f.CreateNodeFacade(It.IsAny<NodeDescription>()) == runtime),
+				new Lazy<IRepositoryFactory>(container.Resolve<IRepositoryFactory>), new Lazy<IDataPointFactory>(Mock.Of<IDataPointFactory>), container.Resolve<EditorTypeManager>());
+			XNamespace c = XmlNamespace.Configuration;
+
+			parser.Create(new SimpleSyndicationItem { Id = new IdObject(Logic + "/logicpages/$p1/logicnodes/$n1"), Content = new XElement(c + "LogicNode", new XElement(c + "Type", AndGate), new XElement(c + "Version", "1.0"),
+				new XElement(c + "Inputs", new XElement(c + "Parameter", new XAttribute("Name", "Input1"), new XAttribute("Type", "datapoint"), new XAttribute("EntityId", "/datapoints/$d1")))) });
+
+			Assert.Same(dataPoint, input.Object.SourceEntity);
+		}
+
 		[Fact]
 		public void CommissioningStoresChangedGraphsAndKeepsTheFilesOfUnchangedOnes()
 		{
@@ -184,6 +206,41 @@ namespace Sollemex.LogicModule.Editor.Tests
 			repository.Verify(r => r.Create(It.Is<FileModel>(f => f.Data == serialized[1].Value)));
 			repository.Verify(r => r.Create(It.IsAny<IServiceObject>()), Times.Once);
 			repository.Verify(r => r.Delete(staleFile));
+		}
+
+		/// <summary>
+		/// Nodes of two packages deleted together, with no other node of either package left: both packages' file containers go.
+		/// </summary>
+		[Fact]
+		public void NodesOfTwoPackagesDeletedTogetherDeleteBothFileContainers()
+		{
+			pages.Setup(r => r.RetrieveLogicPageModels()).Returns(new Selsatia.Sollemex.Universal.Collections.SelsatiaObservableCollection<LogicPageModel>(new[] { new LogicPageModel(new IdObject(Logic + "/logicpages/$p1")) }));
+			repository.Setup(r => r.GetCollection<INodeModel>(It.IsAny<string>())).Returns(new Selsatia.Sollemex.Universal.Collections.SelsatiaObservableCollection<INodeModel>());
+			pages.Setup(r => r.RetrieveFileContainer(It.IsAny<string>())).Returns((string id) => new FileContainerModel(new IdObject(Logic + "/filecontainers/$" + id)));
+			var deleted = new List<string>();
+			repository.Setup(r => r.Delete(It.IsAny<FileContainerModel>())).Callback<FileContainerModel>(c => deleted.Add(c.Id.Id));
+
+			new FileContainerController(pages.Object, null).DeleteFileContainer(repository.Object, new IServiceObject[]
+				{ Mock.Of<INodeModel>(n => n.Id == new IdObject(Logic + "/logicpages/$p1/logicnodes/$n1") && n.FileContainerId == "gates"),
+				  Mock.Of<INodeModel>(n => n.Id == new IdObject(Logic + "/logicpages/$p1/logicnodes/$n2") && n.FileContainerId == "timers") });
+
+			Assert.Equal(new[] { "gates", "timers" }, deleted);
+		}
+
+		/// <summary>
+		/// A deleted page's packages that a page left still uses keep their file containers, each of them.
+		/// </summary>
+		[Fact]
+		public void DeletedPageKeepsTheFileContainersThatAPageLeftStillUses()
+		{
+			var deletedPage = new LogicPageModel(new IdObject(Logic + "/logicpages/$p1"));
+			pages.Setup(r => r.RetrieveLogicPageModels()).Returns(new Selsatia.Sollemex.Universal.Collections.SelsatiaObservableCollection<LogicPageModel>(new[] { deletedPage, new LogicPageModel(new IdObject(Logic + "/logicpages/$p2")) }));
+			repository.Setup(r => r.GetCollection<INodeModel>(It.IsAny<string>())).Returns(() => new Selsatia.Sollemex.Universal.Collections.SelsatiaObservableCollection<INodeModel>(new[]
+				{ Mock.Of<INodeModel>(n => n.FileContainerId == "gates"), Mock.Of<INodeModel>(n => n.FileContainerId == "timers") }));
+
+			new FileContainerController(pages.Object, null).DeleteFileContainer(repository.Object, new IServiceObject[] { deletedPage });
+
+			repository.Verify(r => r.Delete(It.IsAny<FileContainerModel>()), Times.Never);
 		}
 
 		/// <summary>

@@ -198,13 +198,13 @@ namespace Sollemex.LogicModule.Editor.Controller
 
         private IEnumerable<string> GetUnusedFileContainerIds(IRepository repository, IList deletedItems)
         {
-            // When node deletions are present, only the first deleted node is checked and any
-            // deleted pages in the same array are ignored.
-            var firstOrDefault = deletedItems.OfType<INodeModel>().FirstOrDefault();
+            // When node deletions are present, the container of each deleted node is checked and
+            // any deleted pages in the same array are ignored.
+            var deletedNodes = deletedItems.OfType<INodeModel>().ToArray();
 
-            if (firstOrDefault != null)
+            if (deletedNodes.Any())
             {
-                return this.GetUnusedFileContainerIdsByDeletedNodes(repository, firstOrDefault);
+                return deletedNodes.SelectMany(deletedNode => this.GetUnusedFileContainerIdsByDeletedNodes(repository, deletedNode)).Distinct().ToList();
             }
 
             var deletedLogicPages = deletedItems.OfType<LogicPageModel>().ToArray();
@@ -255,13 +255,10 @@ namespace Sollemex.LogicModule.Editor.Controller
 
             foreach (var p in this.repositoryService.RetrieveLogicPageModels().Where(p => !deletedPage.Contains(p)))
             {
-                INodeModel model = repository.GetCollection<INodeModel>(IdObject.GetChildCollectionUri(p.Id.UriString, QualifiedName.LogicNodes)).FirstOrDefault(m => result.Contains(m.FileContainerId));
-                if (model != null)
-                {
-                    // Remove drops only one occurrence of the id, and each remaining page removes
-                    // at most one id.
-                    result.Remove(model.FileContainerId);
-                }
+                IObservableCollection<INodeModel> pageNodes = repository.GetCollection<INodeModel>(IdObject.GetChildCollectionUri(p.Id.UriString, QualifiedName.LogicNodes));
+                // Every id that a node on a remaining page still uses is dropped, each occurrence
+                // of it.
+                result.RemoveAll(id => pageNodes.Any(m => m.FileContainerId == id));
             }
 
             return result;

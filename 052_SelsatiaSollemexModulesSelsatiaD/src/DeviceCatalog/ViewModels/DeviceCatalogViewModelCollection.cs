@@ -223,10 +223,14 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
             var context = this.currentProjectProvider.GetCurrentOpenedProject()?.SyriTro == true ? DeviceCatalogContext.ProjectFunction : CatalogContext;
             foreach (var system in AvailableSystemTypes)
             {
+                var isNewGrouping = !this.systemSpecificFunctionCatalogItems.ContainsKey(GetDefaultGrouping(system));
                 this.InitSystemFunctionEntries(system);
-                // Each system type gets one grouping item whose children are the function list
-                // stored under its default grouping.
-                this.functionCatalogItems.Add(this.deviceCatalogItemViewModelFactory.CreateGroupingItem(context, GetDefaultGrouping(system), this.systemSpecificFunctionCatalogItems[GetDefaultGrouping(system)], false));
+                // Each default grouping gets one grouping item whose children are the function
+                // list stored under it; system types of the same grouping share that list.
+                if (isNewGrouping)
+                {
+                    this.functionCatalogItems.Add(this.deviceCatalogItemViewModelFactory.CreateGroupingItem(context, GetDefaultGrouping(system), this.systemSpecificFunctionCatalogItems[GetDefaultGrouping(system)], false));
+                }
             }
         }
 
@@ -270,7 +274,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
 
         private void InitSystemFunctionEntries(SystemTypeEnum systemType)
         {
-            var systemCatalogItems = new SelsatiaObservableCollection<ICatalogItemViewModel>();
+            // System types of the same default grouping (all but Visu, Gls and Alarm fall to
+            // Others) add their functions to one list.
+            var systemCatalogItems = this.systemSpecificFunctionCatalogItems.TryGetValue(GetDefaultGrouping(systemType), out var groupingItems)
+                ? groupingItems
+                : new SelsatiaObservableCollection<ICatalogItemViewModel>();
 
             foreach (var deviceMainType in this.GetDeviceMainTypes(systemType))
             {
@@ -283,7 +291,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
 
             // Function lists are keyed by the default grouping of the system type, so the update
             // path finds them through the same key.
-            this.systemSpecificFunctionCatalogItems.Add(GetDefaultGrouping(systemType), systemCatalogItems);
+            this.systemSpecificFunctionCatalogItems[GetDefaultGrouping(systemType)] = systemCatalogItems;
         }
 
         private string[] GetDeviceMainTypes(SystemTypeEnum systemType)
@@ -543,6 +551,11 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
                 }
             }
 
+            // A main type whose last package is gone from both collections is not in the loop
+            // above, so the groupings its devices can sit in are checked here as well.
+            this.CheckForRemovedPackagesInCatalog(this.groupedCatalogItems[GetDefaultGrouping(systemType)]);
+            this.CheckForRemovedPackagesInCatalog(this.groupedCatalogItems[DeviceCatalogGrouping.KeysWithoutCentralFunctions]);
+
             if (systemType == SystemTypeEnum.Alarm)
             {
                 this.SyncDiscoveredAlarmDeviceChildren(this.groupedCatalogItems[DeviceCatalogGrouping.Alarm]);
@@ -696,9 +709,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
 
         private void CheckForRemovedPackagesInFunctionCatalog(SelsatiaObservableCollection<ICatalogItemViewModel> systemCatalogItems)
         {
-            // Only top-level function items are checked here. Functions inside expanders are
-            // handled by UpdateFunctionCatalogItems.
-            systemCatalogItems.OfType<IDeviceFunctionViewModel>()
+            // Top-level function items and those inside expanders are checked, so the functions
+            // of a package gone from both collections are dropped also when no main type of the
+            // system type is left to run UpdateFunctionCatalogItems.
+            this.GetFlatFunctionList(systemCatalogItems)
                 .Where(functionCatalogItem => !this.IsDevicePackageExisting(functionCatalogItem.Model))
                 .ToArray()
                 .ForEach(function => this.RemoveFunction(systemCatalogItems, function));
@@ -753,7 +767,7 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
             SelsatiaObservableCollection<ICatalogItemViewModel> systemCatalogItems,
             IDeviceFunctionViewModel function)
         {
-            systemCatalogItems.Remove(function);
+            this.RemoveFunctionCatalogItems(systemCatalogItems, new[] { function });
         }
 
         private void CheckCurrentShownCatalogItemsAndUpdateWhenNecessary()
@@ -820,8 +834,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.DeviceCatalog.ViewModels
         {
             // Clearing the dictionaries matters for what follows. After a close, the next package
             // change finds CatalogItems empty and runs InitialAddCatalogItems again, which calls
-            // Dictionary.Add for every grouping and system type. Any entry left behind would make
-            // that Add throw on a duplicate key.
+            // Dictionary.Add for every grouping. Any entry left behind would make that Add throw
+            // on a duplicate key, and a function list left behind would get its functions twice.
             this.catalogItems.Clear();
             this.functionCatalogItems.Clear();
             // Grouped collections are emptied without raising change events before they are
