@@ -27,11 +27,11 @@ namespace Selsatia.Sollemex.Core.DataPoints
                 return null;
             }
 
-            // An unchecked button yields null rather than clearing to a fixed value. A non-bool
-            // value throws.
+            // An unchecked button leaves the source alone, so it cannot overwrite the value the
+            // newly checked button set. A non-bool value throws.
             if (!(bool)value)
             {
-                return null;
+                return Binding.DoNothing;
             }
 
             return parameter.ToString();
