@@ -120,7 +120,7 @@ namespace Selsatia.Sollemex.Core.DataPoints.ViewModels
 
             if (device != null)
             {
-                DataPointAggregator = createDataPointAggregator(device, (a, currentDataPointCount, maxDataPointCount) => string.Format("{0} {2}/{3} {4}", Resource.DataPointContainerViewCountHeaderPrefix, a, currentDataPointCount, maxDataPointCount, Resource.DataPointContainerViewCountHeaderSuffix));
+                DataPointAggregator = createDataPointAggregator(device, (a, currentDataPointCount, maxDataPointCount) => string.Format("{0} {1} {2}/{3} {4}", Resource.DataPointContainerViewCountHeaderPrefix, a, currentDataPointCount, maxDataPointCount, Resource.DataPointContainerViewCountHeaderSuffix));
             }
         }
 
