@@ -16,19 +16,18 @@ namespace Selsatia.Sollemex.Modules.KnxDevices.View
     public KnxDevicesSettingsItemControl(
         IKnxSettingsViewModel viewModel)
     {
-      // Here InitializeComponent runs first, so the Initialized handler fires while DataContext is
-      // still unset.
-      this.InitializeComponent();
       // The same instance serves as the binding source and as the view model exposed through
-      // IProjectScopeSettingView.
+      // IProjectScopeSettingView. DataContext is set before InitializeComponent so the Initialized
+      // handler already finds the view model.
       this.DataContext = ViewModel = viewModel;
+      this.InitializeComponent();
     }
 
     public IProjectScopeItemViewModel ViewModel { get; }
 
     /// <summary>
-    /// Because DataContext is assigned only after InitializeComponent, this handler may find no
-    /// view model and skip the refresh.
+    /// Refreshes the view model once the XAML is initialized; nothing happens if DataContext is no
+    /// longer a KNX settings view model.
     /// </summary>
     private void KnxDevicesSettingsItemControl_OnInitializedSettingsItemControl(object sender, System.EventArgs e)
     {
