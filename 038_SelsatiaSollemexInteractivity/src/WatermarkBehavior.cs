@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Interactivity;
 using Application = System.Windows.Application;
@@ -21,18 +22,21 @@ namespace Selsatia.Sollemex.Interactivity
         public static readonly DependencyProperty OpacityProperty = DependencyProperty.Register(
              "Opacity", typeof(double), typeof(WatermarkBehavior), new PropertyMetadata(0.5));
 
+        private static readonly DependencyProperty TextProperty = DependencyProperty.Register(
+            "Text", typeof(string), typeof(WatermarkBehavior), new PropertyMetadata(null));
+
         public double Opacity { get => (double)GetValue(OpacityProperty); set => SetValue(OpacityProperty, value); }
         public bool ShowHint { get => (bool)GetValue(ShowHintProperty); set => SetValue(ShowHintProperty, value); }
 
         public FrameworkElement Hint { get => (FrameworkElement)GetValue(HintProperty); set => SetValue(HintProperty, value); }
 
         /// <summary>
-        /// Only ShowHint changes refresh the hint. Changing Hint or Opacity takes effect on the
-        /// next show.
+        /// ShowHint changes, and text changes while the field is not focused, refresh the hint.
+        /// Changing Hint or Opacity takes effect on the next show.
         /// </summary>
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
-            if(e.Property == ShowHintProperty)
+            if(e.Property == ShowHintProperty || (e.Property == TextProperty && AssociatedObject?.IsKeyboardFocusWithin == false))
             {
                 AddOrRemoveWatermark();
             }
@@ -45,6 +49,7 @@ namespace Selsatia.Sollemex.Interactivity
                 AssociatedObject.GotKeyboardFocus += Control_GotKeyboardFocus;
                 AssociatedObject.LostKeyboardFocus += LostKeyboardFocus;
                 AssociatedObject.Loaded += OnLoaded;
+                BindingOperations.SetBinding(this, TextProperty, new Binding("Text") { Source = AssociatedObject });
             }
             base.OnAttached();
         }
