@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Xml.Linq;
 using Autofac;
+using Moq;
 using Prism.Events;
 using Selsatia.Service.HostManager;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
@@ -224,6 +225,24 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Tests
                 repository.Delete(cached);
                 repository.SaveChanges("deleted");
                 Assert.Empty(collection);
+            }
+        }
+
+        [Fact]
+        public void RepositoryWithNewItems_ListsAPendingAssociationDeleteNotAsANewAssociation()
+        {
+            var source = new TestPart(IdObject.CreateNewId("projects/$p/projectparts"));
+            var target = new TestPart(IdObject.CreateNewId("projects/$p/projectparts"));
+            var stored = new Mock<IRepository>();
+            stored.Setup(r => r.GetById<TestPart>(target.Id)).Returns(target);
+            stored.Setup(r => r.GetAssociatedEntities<TestPart>(source, QualifiedName.Devices)).Returns(new SelsatiaObservableCollection<TestPart>(new[] { target }));
+
+            using (var repository = new Repository.RepositoryWithCurrentCreatedItemsDecorator(stored.Object, null))
+            {
+                repository.DeleteAssociation(source, target, QualifiedName.Devices);
+
+                // The stored association is listed until the delete is saved, but not once more as a new one.
+                Assert.Equal(new[] { target }, repository.GetAssociatedEntities<TestPart>(source, QualifiedName.Devices));
             }
         }
 

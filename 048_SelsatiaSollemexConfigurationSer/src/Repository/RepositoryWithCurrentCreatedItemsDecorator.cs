@@ -608,6 +608,17 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
             }
         }
 
+        /// <summary>
+        /// Marker type so CollectNewAssociations can pick out pending association adds; equality is
+        /// inherited, so it equals an AssociationOperationKey for the same association.
+        /// </summary>
+        internal class CreateAssociationOperationKey : AssociationOperationKey
+        {
+            public CreateAssociationOperationKey(IServiceObject sourceEntity, IServiceObject associatedObject, QualifiedName associationName, System.Reflection.MethodBase operationType) : base(sourceEntity, associatedObject, associationName, operationType)
+            {
+            }
+        }
+
         internal class RepositoryOperations : IEnumerable<IServiceObject>
         {
             private static readonly ILog Log = EnUsLogManager.GetLogger(typeof(RepositoryOperations));
@@ -749,7 +760,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
             
             public void CreateAddAssociationOperation(IServiceObject model, IServiceObject associatedModel, QualifiedName qualifiedName, Action action)
             {
-                var key = new AssociationOperationKey(model, 
+                var key = new CreateAssociationOperationKey(model, 
                                                       associatedModel, 
                                                       qualifiedName, 
                                                       System.Reflection.MethodBase.GetCurrentMethod());
@@ -764,13 +775,13 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Repository
             }
             
             /// <summary>
-            /// Yields the far end of each pending association on either side, looked up through the
+            /// Yields the far end of each pending added association on either side, looked up through the
             /// owning decorator (passed in as repository), so new items resolve before stored ones.
             /// Ends that cannot be found or are not of type T are skipped.
             /// </summary>
             public IEnumerable<T> CollectNewAssociations<T>(IServiceObject serviceObject, QualifiedName qualifiedName) where T : class
             {
-                foreach (AssociationOperationKey key in operations.Keys.OfType<AssociationOperationKey>())
+                foreach (AssociationOperationKey key in operations.Keys.OfType<CreateAssociationOperationKey>())
                 {
                     if (key.SourceEntity.Equals(serviceObject))
                     {
