@@ -363,6 +363,22 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Tests
             Assert.True(failed);
         }
 
+        [Fact]
+        public void LongPoll_WaitsBeforeReconnecting_WhileTheServiceIsUnreachable()
+        {
+            this.fixture.Settings.ServiceUri = $"http://127.0.0.1:{ClientFixture.FreePort()}/service/configuration/";
+            var createWebClient = this.fixture.Container.Resolve<Func<Interfaces.IWebClient>>();
+            var requests = 0;
+
+            using (var client = new ServiceEventHandling.ServiceEventClient(this.fixture.Container.Resolve<ICurrentSelectedServiceProvider>(), () => { Interlocked.Increment(ref requests); return createWebClient(); }, null))
+            {
+                client.Subscribe(new XElement("Subscribe"));
+                Thread.Sleep(1500);
+            }
+
+            Assert.InRange(requests, 1, 2);
+        }
+
         /// <summary>
         /// The operation link of the undo stack entry that the program's undo and redo buttons use.
         /// </summary>

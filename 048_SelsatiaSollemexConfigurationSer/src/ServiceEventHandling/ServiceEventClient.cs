@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Linq;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
@@ -22,6 +23,11 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.ServiceEventHandling
   public class ServiceEventClient : IServiceEventClient
   {
     private static readonly log4net.ILog Log = EnUsLogManager.GetLogger(typeof(ServiceEventClient));
+    /// <summary>
+    /// Wait before reconnecting after a failed request, the same as ServiceConnector waits between
+    /// its tries.
+    /// </summary>
+    private const int ReconnectDelayMilliseconds = 1000;
     private readonly Func<IWebClient> createWebClient;
     private readonly object locking = new object();
     private readonly Uri relativeChangesEventUri = new Uri("changes/event", UriKind.Relative);
@@ -93,9 +99,10 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.ServiceEventHandling
 
     private void OnProjectClosed(SelsatiaEventArgs obj)
     {
-      // This unsubscribes the handler before cancelling, so no completion callback runs and no
-      // reconnect follows. currentWebClient still refers to the disposed client.
+      // This unsubscribes the handler before cancelling, so no completion callback runs, and
+      // clearing currentWebClient stops a reconnect that is still waiting after an error.
       DisposeClient(currentWebClient);
+      currentWebClient = null;
     }
 
     private IWebClient CreateWebClient(ICurrentSelectedServiceProvider serviceProvider)
@@ -127,7 +134,7 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.ServiceEventHandling
         lastSucceeded = XmlConvert.ToDateTime(responseXml.Attribute("recenttimestamp").Value, XmlDateTimeSerializationMode.RoundtripKind);
     }
 
-    private void OnCurrentWebClientOnUploadDataCompleted(object sender, UploadDataCompletedEventArgs eventArgs)
+    private async void OnCurrentWebClientOnUploadDataCompleted(object sender, UploadDataCompletedEventArgs eventArgs)
     {
       IWebClient client = (IWebClient)sender;
       // Cancelled while still current means the request should be renewed; cancelled after Dispose
@@ -144,6 +151,9 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.ServiceEventHandling
       else if (eventArgs.Error != null)
       {
         Log.Warn("service eventing error: '" + eventArgs.Error.Message + "' - trying to reconnect...");
+        // Waits without blocking; a Dispose, project close or newer Subscribe meanwhile makes
+        // Reconnect only dispose the client.
+        await Task.Delay(ReconnectDelayMilliseconds);
         Reconnect(client);
       }
       else
