@@ -228,6 +228,20 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.Tests
 			repository.Verify(r => r.Update(inProject.Object));
 		}
 
+		/// <summary>Project import from the firmware list: a device that holds no project is shown as such.</summary>
+		[Fact]
+		public async Task ProjectImport_ShowsTheReasonTheDeviceGaveNoProject()
+		{
+			var factory = new Mock<IImportedProjectFactory>();
+			factory.Setup(f => f.CreateUnsuccessfulResult(It.IsAny<ImportedProjectStatus>())).Returns((ImportedProjectStatus s) => Mock.Of<IImportedProject>(p => p.ImportStatus == s));
+			var model = new Mock<IFirmwareUpdateItemModel>().SetupProperty(m => m.Status);
+			var service = new FirmwareUpdate.ProjectDeviceService(Mock.Of<Universal.Helper.IFileService>(), factory.Object, connections.Object, Mock.Of<IProjectImportService>());
+
+			await service.ImportProject(_ => Mock.Of<IImportedProject>(p => p.ImportStatus == ImportedProjectStatus.NotFound), model.Object);
+
+			Assert.Equal(new FirmwareUpdate.FirmwareUpdateStatus(ImportedProjectStatus.NotFound).ShortMessage, model.Object.Status.ShortMessage);
+		}
+
 		private static IPackageChannelModel PackageChannel(string name, ObvobexHintEnum hint, int count, params IPackageDataPointModel[] dataPoints)
 		{
 			return Mock.Of<IPackageChannelModel>(c => c.LogicalNameTemplate == name && c.ObvobexHint == hint && c.Count == count && c.Index == 4 && c.DataPoints == dataPoints);

@@ -86,11 +86,12 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 
         private IImportedProject GetProject(Func<IStatefulDeviceConnection, IImportedProject> getProjectFromConnection, string deviceId)
         {
+            IImportedProject result = null;
             try
             {
-                // A connection error or thrown exception is logged at debug level only, then
-                // handled the same way as a missing project.
-                IImportedProject result = getProjectFromConnection.Invoke(connectionPool.GetConnection(deviceId));
+                // A thrown exception is logged at debug level only, then handled the same way as
+                // a connection that gave no result.
+                result = getProjectFromConnection.Invoke(connectionPool.GetConnection(deviceId));
                 ImportedProjectStatus expected = ImportedProjectStatus.Success;
                 ImportedProjectStatus? actual = result?.ImportStatus;
                 if (expected.Equals(actual))
@@ -105,8 +106,9 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
             }
 
             Log.Error("Project import failed [DeviceId=" + deviceId + "]");
-            // Every failure, whatever its cause, is reported to callers as None.
-            return importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.None);
+            // The device's own failure status (no project, connection failed, ...) is passed on;
+            // without a result the failure is reported as None.
+            return result ?? importedProjectFactory.CreateUnsuccessfulResult(ImportedProjectStatus.None);
         }
     }
 }
