@@ -309,11 +309,16 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 				break;
 			case NotifyCollectionChangedAction.Move:
 			case NotifyCollectionChangedAction.Replace:
-			case NotifyCollectionChangedAction.Reset:
 				// The old items' observers go first, so a device that stays (a Move, or a Replace
 				// under the same Uid) gets a new observer instead of losing it.
 				RemoveOldObserver(eventArgs.OldItems?.OfType<IDiscoveredDeviceModel>().ToArray());
 				await AddNewObserver(eventArgs.NewItems?.OfType<IDiscoveredDeviceModel>().ToArray());
+				break;
+			case NotifyCollectionChangedAction.Reset:
+				// A Reset (the list cleared) names no items: every observer goes, and the devices
+				// still listed get new ones.
+				configurationObserverList.Clear();
+				await AddNewObserver(discoveredDeviceCollection.ToArray<IDiscoveredDeviceModel>());
 				break;
 			}
 		}
