@@ -31,8 +31,8 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 {
 	/// <summary>
 	/// Keeps one configuration datapoint observer per discovered device Uid, only for devices whose
-	/// package offers the current-config feature. The map is not locked, so it is assumed to be
-	/// touched from one context at a time.
+	/// package offers the current-config feature. The map is locked: the passes that fill it go on
+	/// on worker threads after their awaits, while changes of the device list keep coming.
 	/// </summary>
 	public class ConfigurationFetcherService : IConfigurationFetcherService, IWeakEventListenerHost, IAsyncConstructor
 	{
@@ -317,7 +317,10 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 			case NotifyCollectionChangedAction.Reset:
 				// A Reset (the list cleared) names no items: every observer goes, and the devices
 				// still listed get new ones.
-				configurationObserverList.Clear();
+				lock (configurationObserverList)
+				{
+					configurationObserverList.Clear();
+				}
 				await AddNewObserver(discoveredDeviceCollection.ToArray<IDiscoveredDeviceModel>());
 				break;
 			}
@@ -330,26 +333,34 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 			IDictionary<IDiscoveredDeviceModel, IStatefulDeviceConnection> connections = discoveredDevices.ToDictionary((IDiscoveredDeviceModel discoveredDevice) => discoveredDevice, (IDiscoveredDeviceModel discoveredDevice) => connectionPool.GetConnection(discoveredDevice.Uid));
 			foreach (KeyValuePair<IDiscoveredDeviceModel, IStatefulDeviceConnection> connection in connections)
 			{
-				if (configurationObserverList.ContainsKey(connection.Key.Uid))
+				lock (configurationObserverList)
 				{
-					// Duplicates are skipped with a warning, so an existing observer is never
-					// replaced.
-					Log.Warn("There allready exists a observer for the device $" + connection.Key.Uid + ".");
-					continue;
+					if (configurationObserverList.ContainsKey(connection.Key.Uid))
+					{
+						// Duplicates are skipped with a warning, so an existing observer is never
+						// replaced.
+						Log.Warn("There allready exists a observer for the device $" + connection.Key.Uid + ".");
+						continue;
+					}
 				}
 				if (!await DeviceSupportsConfiguration(connection.Key).ConfigureAwait(false))
 				{
 					continue;
 				}
 				IConfigurationDatapointObserver observer = configurationObserverCreator(connection.Key, connection.Value);
-				// Observer status changes are routed to UpdateObserverStatus. The final false
-				// argument is passed through to the property observer factory.
-				PropertyObserverFactory.CreateStatic(observer, () => observer.LatestStatus, UpdateObserverStatus, false).Register(this);
-				// This is checked again after the await above, because another pass may have added
-				// the same Uid in the meantime.
-				if (!configurationObserverList.ContainsKey(connection.Key.Uid))
+				// Another pass may run on another worker thread: the listeners and the map are
+				// changed under the lock.
+				lock (configurationObserverList)
 				{
-					configurationObserverList.Add(connection.Key.Uid, observer);
+					// Observer status changes are routed to UpdateObserverStatus. The final false
+					// argument is passed through to the property observer factory.
+					PropertyObserverFactory.CreateStatic(observer, () => observer.LatestStatus, UpdateObserverStatus, false).Register(this);
+					// This is checked again after the await above, because another pass may have added
+					// the same Uid in the meantime.
+					if (!configurationObserverList.ContainsKey(connection.Key.Uid))
+					{
+						configurationObserverList.Add(connection.Key.Uid, observer);
+					}
 				}
 			}
 		}
@@ -394,15 +405,18 @@ namespace Selsatia.Sollemex.Modules.SelsatiaDevice.FirmwareUpdate
 
 		void RemoveOldObserver(params IDiscoveredDeviceModel[] discoveredDevices)
 		{
-			foreach (IDiscoveredDeviceModel discoveredDevice in discoveredDevices)
+			lock (configurationObserverList)
 			{
-				if (configurationObserverList.ContainsKey(discoveredDevice.Uid))
+				foreach (IDiscoveredDeviceModel discoveredDevice in discoveredDevices)
 				{
-					configurationObserverList.Remove(discoveredDevice.Uid);
-				}
-				else
-				{
-					Log.Warn("There does not exist any observer for the device $" + discoveredDevice.Uid + ".");
+					if (configurationObserverList.ContainsKey(discoveredDevice.Uid))
+					{
+						configurationObserverList.Remove(discoveredDevice.Uid);
+					}
+					else
+					{
+						Log.Warn("There does not exist any observer for the device $" + discoveredDevice.Uid + ".");
+					}
 				}
 			}
 		}
