@@ -61,6 +61,20 @@ namespace Selsatia.Service.Configuration.Tests
         }
 
         [Fact]
+        public void EachAssociationKeepsTheSortIndexOfTheQueriedEnd()
+        {
+            var project = CreateProject();
+            var device = Create(project + "/devices", Device("D1"));
+            foreach (var index in new[] { "1", "2" })
+            {
+                var element = Create(project + "/location", Doc("TypedElement", "T" + index, "<Subtype /><UiType /><SmartIndex>1</SmartIndex>"));
+                Send("POST", element + "/te2d", $"<Association xmlns=\"{Ns}\" removable=\"true\"><End href=\"{device}\" sortindex=\"{index}\" /></Association>", "application/xml;type=associations");
+            }
+            var ends = XElement.Parse(Read(device + "/te2d")).Descendants(ServiceFixture.Ns + "End").Where(e => ((string)e.Attribute("href")).EndsWith(device));
+            Assert.Equal(new[] { "1", "2" }, ends.Select(e => (string)e.Attribute("sortindex")).OrderBy(i => i));
+        }
+
+        [Fact]
         public void FilesAreStoredListedAndRead()
         {
             var files = CreateProject() + "/files";

@@ -55,20 +55,15 @@ namespace Selsatia.Service.Configuration.Data.Association
             {
                 using (var reader = selectAssociationsCommand.ExecuteReader())
                 {
-                    AssociationEnd relatedEnd = null;
                     while (reader.Read())
                     {
-                        // The queried end is built once from the first row only; every row shares
-                        // that instance, and its URL and sort index come from that row's columns 2
-                        // and 7.
-                        if (relatedEnd == null)
-                        {
-                            // Column order follows the UNION in
-                            // CreateSelectAssociationsByUidCommand: 0 other id, 1 other URL, 2
-                            // queried URL, 3 association id, 5 removable, 6 other sort index, 7
-                            // queried sort index.
-                            relatedEnd = new AssociationEnd(relatedId, reader.GetString(2), reader.GetValue(7).ToString());
-                        }
+                        // The queried end is built for each row, as each association holds its own
+                        // sort index; its URL and sort index come from that row's columns 2 and 7.
+                        // Column order follows the UNION in
+                        // CreateSelectAssociationsByUidCommand: 0 other id, 1 other URL, 2
+                        // queried URL, 3 association id, 5 removable, 6 other sort index, 7
+                        // queried sort index.
+                        var relatedEnd = new AssociationEnd(relatedId, reader.GetString(2), reader.GetValue(7).ToString());
 
                         var otherEnd = new AssociationEnd(new EntityKeyString(reader.GetString(0)), reader.GetString(1), reader.GetValue(6).ToString());
                         // The association uid is taken from the argument rather than column 4,
@@ -90,13 +85,9 @@ namespace Selsatia.Service.Configuration.Data.Association
             {
                 using (var reader = selectAssociationsCommand.ExecuteReader())
                 {
-                    AssociationEnd relatedEnd = null;
                     while (reader.Read())
                     {
-                        if (relatedEnd == null)
-                        {
-                            relatedEnd = new AssociationEnd(relatedId, reader.GetString(2), reader.GetValue(7).ToString());
-                        }
+                        var relatedEnd = new AssociationEnd(relatedId, reader.GetString(2), reader.GetValue(7).ToString());
 
                         var otherEnd = new AssociationEnd(new EntityKeyString(reader.GetString(0)), reader.GetString(1), reader.GetValue(6).ToString());
                         yield return new BaseSystem.Data.Association.Association(new EntityKeyString(reader.GetString(3)), reader.GetString(4), relatedEnd,
