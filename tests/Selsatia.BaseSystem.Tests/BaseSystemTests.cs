@@ -28,6 +28,7 @@ namespace Selsatia.BaseSystem.Tests
             var unformatted = RestUriParser.GetAddressedResourceInfo("templates/my-device.xml");
             Assert.Equal(RestUriParser.ResourceType.Unformatted, unformatted.Type);
             Assert.Equal(new[] { "my-device", "xml" }, new[] { unformatted.UriPart, unformatted.Representation });
+            Assert.Equal(new[] { "projects/$0A/devices/$0B.xml", string.Empty }, new[] { entity.RelativeUrl, RestUriParser.GetAddressedResourceInfo("http://h/templates/my-device.xml").RelativeUrl });
         }
 
         [Fact]

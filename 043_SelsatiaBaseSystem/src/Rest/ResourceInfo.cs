@@ -83,9 +83,11 @@ namespace Selsatia.BaseSystem.Rest
 
 			if (!string.IsNullOrEmpty(BaseUri))
 			{
-				// Assumes the path begins with BaseUri; for "svc/items" with base "svc" the result
-				// is "items". A shorter path throws.
-				trimmedBaseUrl = trimmedBaseUrl.Substring(BaseUri.Length).TrimStart('/');
+				// Assumes the path begins with BaseUri, which is measured like the path; for
+				// "svc/items" with base "svc" the result is "items".
+				var baseUri = new Uri(BaseUri, UriKind.RelativeOrAbsolute);
+				var trimmedBase = baseUri.IsAbsoluteUri ? baseUri.AbsolutePath.Trim('/') : baseUri.ToString().Trim('/');
+				trimmedBaseUrl = trimmedBaseUrl.Substring(trimmedBase.Length).TrimStart('/');
 			}
 
 			return trimmedBaseUrl;
