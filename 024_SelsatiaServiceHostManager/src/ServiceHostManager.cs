@@ -54,7 +54,8 @@ namespace Selsatia.Service.HostManager
 			builder.RegisterType<ConfigurationServiceManager>().As<IConfigurationServiceManager>().SingleInstance();
 			builder.RegisterType<EventFactory>().As<IEventFactory>().SingleInstance();
 			builder.RegisterType<SyndicationFactory>().As<ISyndicationFactory>().SingleInstance();
-			builder.RegisterType<WindowsServiceConfigurationService>().As<IConfigurationService>();
+			// Externally owned: its wrapper disposes it at removal, so this container holds no reference.
+			builder.RegisterType<WindowsServiceConfigurationService>().As<IConfigurationService>().ExternallyOwned();
 			builder.RegisterInstance(configuration).As<IServiceManagerConfiguration>();
 			builder.RegisterType<OldDataBaseAdapter>().As<IOldDataBaseAdapter>();
 			builder.RegisterType<UsageStatisticsHandler>().As<IUsageStatisticsHandler>();

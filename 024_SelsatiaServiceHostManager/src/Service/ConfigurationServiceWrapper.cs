@@ -41,7 +41,8 @@ namespace Selsatia.Service.HostManager.Service
 		}
 
 		/// <summary>
-		/// Deletion failures are only logged, so the listener is still stopped afterwards.
+		/// Deletion failures are only logged, so the listener is still stopped and the service's
+		/// container released afterwards.
 		/// </summary>
 		public void Remove()
 		{
@@ -58,6 +59,7 @@ namespace Selsatia.Service.HostManager.Service
 			}
 
 			this.listener?.Stop();
+			(this.configurationService as IDisposable)?.Dispose();
 		}
 
 		private string GetBaseUri(int port)

@@ -17,11 +17,12 @@ namespace Selsatia.Service.HostManager.Service
 {
 	/// <summary>
 	/// Builds a complete configuration service for one database: its own container, database setup
-	/// and HTTP listener.
+	/// and HTTP listener. Dispose releases the container.
 	/// </summary>
-	public class WindowsServiceConfigurationService : IConfigurationService
+	public class WindowsServiceConfigurationService : IConfigurationService, IDisposable
 	{
 		private readonly IServiceManagerConfiguration serviceManagerConfiguration;
+		private IContainer container;
 
 		public WindowsServiceConfigurationService(IServiceManagerConfiguration serviceManagerConfiguration)
 		{
@@ -45,7 +46,7 @@ namespace Selsatia.Service.HostManager.Service
 			// Each service gets a separate container, so services for different databases share no
 			// resolved state.
 			new PcAutofacBootstrapper(containerBuilder, config).Initialize();
-			var container = containerBuilder.Build();
+			var container = this.container = containerBuilder.Build();
 			// The database must be initialised before the listener starts serving requests.
 			container.Resolve<IDatabaseBootstrapper>()
 				.Initialize(false, true);
@@ -53,6 +54,11 @@ namespace Selsatia.Service.HostManager.Service
 			configurationListener.Start();
 			Log.Debug("Service listener started...");
 			return configurationListener;
+		}
+
+		public void Dispose()
+		{
+			this.container?.Dispose();
 		}
 
 		private IListener StartService(IIocBootstrapperConfiguration config, IContainer container)
