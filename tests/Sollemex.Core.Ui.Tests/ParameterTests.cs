@@ -57,6 +57,20 @@ namespace Selsatia.Sollemex.Core.Ui.Tests
 		}
 
 		[Fact]
+		public void ParameterWithoutValueOrDefaultTakesAValueWithinItsRange()
+		{
+			builder.RegisterType<GenericParameterModelParser>().As<IGenericParameterModelParser>();
+			var parsers = Build(new Mock<IPackageVariableResolver>());
+			var ramp = (IParameterFloatModel) parsers.Resolve<IParameterModelParser>().Parse(XElement.Parse(
+				"<Parameter xmlns='http://service.schema.selsatia.de/configuration' Key='Ramp' type='float' min='20' max='30' />"));
+			var scene = parsers.Resolve<Func<string, IGenericParameterModelParser>>()("Channel").ParseSingleParameter(XElement.Parse(
+				"<Scene id='Scene' index='1' label='Scene' type='unsigned' min='20' max='30' />"));
+
+			Assert.Equal(20, ramp.Value);
+			Assert.Equal(20U, ((GenericParameterUIntModel) scene).Value);
+		}
+
+		[Fact]
 		public void ChangedParameterSetsTheStoredLimitOfAFloatUnderAGermanUi()
 		{
 			builder.RegisterType(Internal("Parameter.Models.ParameterCompareOptionProvider")).As<IParameterCompareOptionProvider>().SingleInstance();

@@ -197,10 +197,11 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
               var hasDefaultFloat = double.TryParse(defaultValue, NumberStyles.Float, CultureInfo.InvariantCulture, out var defaultFloatValue);
               var isMinSet = double.TryParse(parameterXml.Attribute(XmlAttribute.Min)?.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var minNumber);
               var isMaxSet = double.TryParse(parameterXml.Attribute(XmlAttribute.Max)?.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var maxNumber);
-              // When neither Value nor defaultValue parses, the value is (|max| - |min|) / 2.
-              // These are the parsed numbers, not the stored Min and Max. With min=10 and max=30
-              // this gives 10. If min or max is absent, TryParse leaves it at 0, so with min=10
-              // and no max the result is -5.
+              // When neither Value nor defaultValue parses, the value is (|max| - |min|) / 2,
+              // raised to min or lowered to max where it falls outside them. These are the parsed
+              // numbers, not the stored Min and Max. With min=10 and max=30 this gives 10, with
+              // min=20 and max=30 it gives 20. If min or max is absent, TryParse leaves it at 0,
+              // so with min=10 and no max the result is 10.
               var isValueOfTypeFloat = double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var valueFloatValue); // In case there was no value
 
               model = new ParameterFloatModel
@@ -211,7 +212,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                           ? valueFloatValue
                           : hasDefaultFloat
                             ? defaultFloatValue
-                            : (Math.Abs(maxNumber) - Math.Abs(minNumber)) / 2,
+                            : Math.Max(Math.Min((Math.Abs(maxNumber) - Math.Abs(minNumber)) / 2, maxNumber), minNumber),
                 DefaultValue = hasDefaultFloat ? defaultValue : null,
                 Resolution = double.TryParse(parameterXml.Attribute(XmlAttribute.Resolution)?.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var resolutionNumber) ? resolutionNumber : DefaultAttributeValues.FloatResolution,
                 Unit = parameterXml.Attribute(XmlAttribute.Unit)?.Value,
@@ -220,8 +221,9 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
               break;
             case "integer":
               // This follows the same fallback order as the float branch: Value, then
-              // defaultValue, then half of |max| - |min| using the parsed numbers, with an absent
-              // bound counted as 0. Integer division truncates: min=0 and max=5 give 2.
+              // defaultValue, then half of |max| - |min| kept within min..max, using the parsed
+              // numbers, with an absent bound counted as 0. Integer division truncates: min=0 and
+              // max=5 give 2.
               var hasDefaultInteger = int.TryParse(defaultValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out var defaultIntegerValue);
               var isIntegerMinSet = int.TryParse(parameterXml.Attribute(XmlAttribute.Min)?.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var minInteger);
               var isIntegerMaxSet = int.TryParse(parameterXml.Attribute(XmlAttribute.Max)?.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var maxInteger);
@@ -234,15 +236,16 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                             ? intValue
                             : hasDefaultInteger
                             ? defaultIntegerValue
-                            : (int) ((Math.Abs((long) maxInteger) - Math.Abs((long) minInteger)) / 2),
+                            : (int) Math.Max(Math.Min((Math.Abs((long) maxInteger) - Math.Abs((long) minInteger)) / 2, maxInteger), minInteger),
                 DefaultValue = hasDefaultInteger ? defaultValue : null,
                 Resolution = int.TryParse(parameterXml.Attribute(XmlAttribute.Resolution)?.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var resolutionInteger) ? resolutionInteger : DefaultAttributeValues.IntegerResolution,
                 Unit = parameterXml.Attribute(XmlAttribute.Unit)?.Value
               };
               break;
             case "unsigned":
-              // Value falls back to defaultValue and then to (|max| - |min|) / 2. The (long) cast
-              // keeps the subtraction from wrapping: min=10 and max=30 give 10. The result is cast
+              // Value falls back to defaultValue and then to (|max| - |min|) / 2, kept within
+              // min..max like the float branch. The (long) cast keeps the subtraction from
+              // wrapping: min=10 and max=30 give 10, min=20 and max=30 give 20. The result is cast
               // back to uint.
               var hasDefaultUInt = uint.TryParse(defaultValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out var defaultUIntValue);
               model = new ParameterUIntModel
@@ -252,7 +255,7 @@ namespace Selsatia.Sollemex.Core.Ui.Parameter.Models
                 Max = (uint) (uint.TryParse(parameterXml.Attribute(XmlAttribute.Max)?.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var max) ? max : DefaultAttributeValues.UIntMax),
                 Resolution = (uint) (uint.TryParse(parameterXml.Attribute(XmlAttribute.Resolution)?.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var resolution) ? resolution : DefaultAttributeValues.UIntResolution),
                 Unit = parameterXml.Attribute(XmlAttribute.Unit)?.Value,
-                Value = uint.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var @uint) ? @uint : hasDefaultUInt ? defaultUIntValue : (uint) ((Math.Abs(max) - (long) Math.Abs(min)) / 2)
+                Value = uint.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var @uint) ? @uint : hasDefaultUInt ? defaultUIntValue : (uint) Math.Max(Math.Min((Math.Abs(max) - (long) Math.Abs(min)) / 2, max), min)
               };
               break;
             case "enum":
