@@ -224,10 +224,10 @@ namespace Selsatia.Sollemex.Core.Ui.Dialogs
                 .ConfigureAwait(true);
             if (!getDeviceConfigurationIpcTask.Success)
             {
-                // After this await with ConfigureAwait(false) the rest may run off the UI thread,
-                // so the event and log calls below are not guaranteed to be on the dispatcher.
+                // ConfigureAwait(true) keeps the rest on the UI thread, since the event raised
+                // below updates the view.
                 await this.SetErrorDetails(getDeviceConfigurationIpcTask)
-                    .ConfigureAwait(false);
+                    .ConfigureAwait(true);
 
                 RaiseErrorConnectionAttemptEvent();
 
@@ -266,7 +266,7 @@ namespace Selsatia.Sollemex.Core.Ui.Dialogs
                 if (!result.Success)
                 {
                     await this.SetErrorDetails(result)
-                        .ConfigureAwait(false);
+                        .ConfigureAwait(true);
 
                     RaiseErrorOnChangePasswordEvent();
                     Log.Warn("Failed to ApplyNewPassword.");
