@@ -94,6 +94,16 @@ namespace Selsatia.Sollemex.Universal.Tests
         }
 
         [Fact]
+        public void AssociationEntityTypeConvertsToItsCategoryTermAndBack()
+        {
+            // The repository converts every parser's category, the association parsers' too.
+            var converter = System.ComponentModel.TypeDescriptor.GetConverter(typeof(Types.EntityType));
+
+            Assert.Equal("association", converter.ConvertToInvariantString(Types.EntityType.Association));
+            Assert.Equal(Types.EntityType.Association, converter.ConvertFrom("Association"));
+        }
+
+        [Fact]
         public void JsonIsParsedOrRejected()
         {
             Assert.True("{\"a\": [1, 2]}".TryParseJson(out JToken token));

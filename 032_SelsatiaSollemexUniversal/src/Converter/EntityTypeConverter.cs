@@ -69,6 +69,7 @@ namespace Selsatia.Sollemex.Universal.Converter
             { EntityType.GroupAddress, new[] { "groupaddress" } },
             { EntityType.Timer, new[] { "timer" } },
             { EntityType.CommissioningItem, new[] { "commissioningitem" } },
+            { EntityType.Association, new[] { "association" } },
             { EntityType.Zone, new[] { "zone" } },
             { EntityType.ApplicationSettings, new[] { "applicationsettings" } },
             { EntityType.SystemSettings, new[] { "systemsettings" } },
