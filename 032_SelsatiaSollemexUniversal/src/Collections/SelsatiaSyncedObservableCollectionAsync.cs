@@ -141,7 +141,7 @@ namespace Selsatia.Sollemex.Universal.Collections
             var added = await AddInternal(publisher).ConfigureAwait(false);
             new CollectionObserverFactory()
                 .Observe(publisher)
-                .OnChangeDo(async args => await PublisherChangedAsync(args).ConfigureAwait(false))
+                .OnChangeDo(args => PublisherChangedAsync(args).Load())
                 .Register(this);
 
             return added;
@@ -199,8 +199,9 @@ namespace Selsatia.Sollemex.Universal.Collections
                var newItem = await createSubscriber(newPublisher).ConfigureAwait(false);
                 newItems.Add(newItem);
             }
-            // Dictionary.Add throws on a duplicate subscriber key, leaving earlier items of this
-            // batch stored but never announced.
+            // A subscriber whose key is already stored is left out, so every item stored here is
+            // announced.
+            newItems = newItems.Where(item => !items.ContainsKey(getSubscriberProperty(item))).ToList();
             newItems.ForEach(item => items.Add(getSubscriberProperty(item), item));
             RaiseNotifyCollectionChangedAdd(newItems);
             return newItems.Count;
