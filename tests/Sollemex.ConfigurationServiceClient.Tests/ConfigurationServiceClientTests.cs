@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Xml.Linq;
 using Autofac;
+using Moq;
 using Prism.Events;
 using Selsatia.Service.HostManager;
 using Selsatia.Sollemex.ConfigurationServiceClient.Contracts;
@@ -228,6 +229,24 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Tests
         }
 
         [Fact]
+        public void RepositoryWithNewItems_ListsAPendingAssociationDeleteNotAsANewAssociation()
+        {
+            var source = new TestPart(IdObject.CreateNewId("projects/$p/projectparts"));
+            var target = new TestPart(IdObject.CreateNewId("projects/$p/projectparts"));
+            var stored = new Mock<IRepository>();
+            stored.Setup(r => r.GetById<TestPart>(target.Id)).Returns(target);
+            stored.Setup(r => r.GetAssociatedEntities<TestPart>(source, QualifiedName.Devices)).Returns(new SelsatiaObservableCollection<TestPart>(new[] { target }));
+
+            using (var repository = new Repository.RepositoryWithCurrentCreatedItemsDecorator(stored.Object, null))
+            {
+                repository.DeleteAssociation(source, target, QualifiedName.Devices);
+
+                // The stored association is listed until the delete is saved, but not once more as a new one.
+                Assert.Equal(new[] { target }, repository.GetAssociatedEntities<TestPart>(source, QualifiedName.Devices));
+            }
+        }
+
+        [Fact]
         public void Undo_OfASavedBatch_TakesTheEntityOutOfTheCache_AndRedoBringsItBack()
         {
             var metadata = this.fixture.Container.Resolve<IMetadataConfigurationServiceManager>();
@@ -342,6 +361,22 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.Tests
 
             Assert.True(received.Wait(TimeSpan.FromSeconds(10)));
             Assert.True(failed);
+        }
+
+        [Fact]
+        public void LongPoll_WaitsBeforeReconnecting_WhileTheServiceIsUnreachable()
+        {
+            this.fixture.Settings.ServiceUri = $"http://127.0.0.1:{ClientFixture.FreePort()}/service/configuration/";
+            var createWebClient = this.fixture.Container.Resolve<Func<Interfaces.IWebClient>>();
+            var requests = 0;
+
+            using (var client = new ServiceEventHandling.ServiceEventClient(this.fixture.Container.Resolve<ICurrentSelectedServiceProvider>(), () => { Interlocked.Increment(ref requests); return createWebClient(); }, null))
+            {
+                client.Subscribe(new XElement("Subscribe"));
+                Thread.Sleep(1500);
+            }
+
+            Assert.InRange(requests, 1, 2);
         }
 
         /// <summary>
