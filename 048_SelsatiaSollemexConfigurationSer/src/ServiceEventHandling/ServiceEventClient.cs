@@ -102,7 +102,10 @@ namespace Selsatia.Sollemex.ConfigurationServiceClient.ServiceEventHandling
       // This unsubscribes the handler before cancelling, so no completion callback runs, and
       // clearing currentWebClient stops a reconnect that is still waiting after an error.
       DisposeClient(currentWebClient);
-      currentWebClient = null;
+      lock (locking)
+      {
+        currentWebClient = null;
+      }
     }
 
     private IWebClient CreateWebClient(ICurrentSelectedServiceProvider serviceProvider)
